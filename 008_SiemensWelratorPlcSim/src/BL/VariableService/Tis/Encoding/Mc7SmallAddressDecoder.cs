@@ -1,0 +1,53 @@
+using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+
+namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
+{
+	internal class Mc7SmallAddressDecoder
+	{
+		internal Address Decode(byte[] buffer, ref int position)
+		{
+			byte encoding;
+			// The low 2 bits of the first byte give the offset length. The top 3 bits give the
+			// addressing mode, and bits 2-4 give the area.
+			long num = Mc7ValueEncoder.Decode(buffer, out encoding, ref position, 2);
+			if (GetAddressType(ref encoding) == SmallAddressType.Byte)
+			{
+				// Byte-mode offsets are converted to bit offsets. Example: byte offset 3 becomes
+				// bit offset 24.
+				num <<= 3;
+			}
+			return new Address(GetArea(encoding, out var isPeripheral), num, 1L, isPeripheral, 0L, DataBlockArea.DataBlock);
+		}
+
+		private Area GetArea(byte b, out bool isPeripheral)
+		{
+			b >>= 2;
+			isPeripheral = false;
+			switch (b)
+			{
+				case 1:
+					return Area.ProcessInput;
+				case 2:
+					return Area.ProcessOutput;
+				case 3:
+					return Area.Markers;
+				case 4:
+					isPeripheral = true;
+					return Area.ProcessInput;
+				case 5:
+					isPeripheral = true;
+					return Area.ProcessOutput;
+				// Unknown area codes fall back to non-peripheral input.
+				default:
+					return Area.ProcessInput;
+			}
+		}
+
+		private SmallAddressType GetAddressType(ref byte b)
+		{
+			byte result = (byte)(b & 0xE0u);
+			b = (byte)(b & 0x1Fu);
+			return (SmallAddressType)result;
+		}
+	}
+}

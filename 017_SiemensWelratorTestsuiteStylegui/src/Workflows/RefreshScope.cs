@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Base.BL.Workflow;
+using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
+using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
+using Siemens.Welrator.Testsuite.Common.Entity;
+using Siemens.Welrator.Testsuite.Common.Entity.Internal;
+using Status = Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal.Status;
+using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations;
+
+namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
+{
+    /// <summary>
+    /// Workflow that asks the data layer to refresh the style-guide data source. Only Status
+    /// carries the outcome, and Result is always null.
+    /// </summary>
+    internal class RefreshScope : IWorkflow
+    {
+        private readonly IDataAccessManager m_DalManager;
+
+        internal RefreshScope(IDataAccessManager dalManager)
+        {
+            m_DalManager = dalManager;
+        }
+
+        public IWorkflowResult Execute(IPlatformWrapper platformWrapper, List<TestsuiteInformation> informationList, bool isInteractive = false)
+        {
+            // The data layer must return a boxed bool. A null or non-bool value makes this cast
+            // throw instead of yielding NOK.
+            bool validationResult = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.RefreshDataSource, informationList);
+            return new WorkflowResult(GetType().Name, string.Empty)
+            {
+                Result = null,
+                Status = validationResult ? Status.OK : Status.NOK
+            };
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace PlcSim.Pribevex {
+    class FolderFactory {
+    }
+}

@@ -1,0 +1,18 @@
+namespace Siemens.Welrator.Testsuite.Common.SplInjection
+{
+    /// <summary>
+    /// Describes the target type for the SPL Injector
+    /// </summary>
+    public enum ObjectType
+    {
+        /// <summary>
+        /// Data block target
+        /// </summary>
+        DataBlock = 0,
+
+        /// <summary>
+        /// Tag target
+        /// </summary>
+        Tag
+    }
+}

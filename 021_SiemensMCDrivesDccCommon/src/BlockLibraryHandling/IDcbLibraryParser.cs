@@ -1,0 +1,26 @@
+namespace Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling
+{
+    /// <summary>
+    /// Success is the first member, so its value is zero and it is the default of this enum.
+    /// </summary>
+    public enum DcbParserResult
+    {
+        Success,
+        ParseError,
+        GenericPinLimitError,
+        OverallPinLimitError
+    }
+
+    public interface IDcbLibraryParser
+    {
+        DcbParserResult Result
+        {
+            get;
+        }
+
+        DcbLibrary DcbLibrary
+        {
+            get;
+        }
+    }
+}

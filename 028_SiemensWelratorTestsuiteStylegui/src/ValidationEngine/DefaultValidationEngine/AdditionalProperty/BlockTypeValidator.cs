@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
+using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
+
+namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.DefaultValidationEngine.AdditionalProperty
+{
+    /// <summary>
+    /// Checks one additional-property entry of the BlockType kind. Findings are appended to the
+    /// caller's result, not returned, and the result must not be null.
+    /// </summary>
+    internal class BlockTypeValidator : IAdditionalPropertyValidator
+    {
+        /// <summary>
+        /// The only keys an entry may have; every additional-property kind uses the same set.
+        /// </summary>
+        readonly List<String> m_AdditionalProperty = new List<String>
+                                                         {
+                                                             "AdditionalProperty",
+                                                             "Operator",
+                                                             "Value"
+                                                         };
+
+        public void ValidateAdditionalProperty(IDictionary<String, Object> additionalPropertyAttributes, ValidationResult validationResult)
+        {
+            if (additionalPropertyAttributes == null)
+            {
+                throw new ArgumentNullException("additionalPropertyAttributes");
+            }
+            AdditionalPropertyValidationUtility validationUtility = new AdditionalPropertyValidationUtility();
+
+            validationUtility.CheckForMissingAndInvalidKeys(additionalPropertyAttributes, m_AdditionalProperty, validationResult);
+
+            // Operator and Value are each checked against the BlockType entries in their own
+            // config.
+            if (validationUtility.CheckPropertyValue(additionalPropertyAttributes, "BlockType", "Operator", "AdditionalPropertyOperatorConfig"))
+            {
+                validationResult.InvalidAttributeProperties.Add("Operator");
+
+            }
+            if (validationUtility.CheckPropertyValue(additionalPropertyAttributes, "BlockType", "Value", "AdditionalPropertyValueConfig"))
+            {
+                validationResult.InvalidAttributeProperties.Add("Value");
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,21 @@
+namespace Siemens.AutomationInterface.Logic.Interfaces
+{
+   /// <summary>
+   /// Direction of the import operation.
+   /// </summary>
+   public enum ImportDirection
+   {
+      /// <summary>
+      /// enum value after initialization
+      /// </summary>
+      Undefined = 0,
+      /// <summary>
+      /// Import from A to B.
+      /// </summary>
+      ImportFromAToB = 1,
+      /// <summary>
+      /// Import from B to A.
+      /// </summary>
+      ImportFromBToA = 2
+   }
+}

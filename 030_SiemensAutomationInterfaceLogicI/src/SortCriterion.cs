@@ -1,0 +1,18 @@
+namespace Siemens.AutomationInterface.Logic.Interfaces
+{
+   public enum SortCriterion
+   {
+      SortedByTypeAndName = 0,
+      SortedBySpecialTypeAndName = 1,
+      SequenceOriented = 2,
+      SortedByName = 3,
+      AtTheStart = 4,
+      SortedBySpecialTypeAndIdentifier = 5,
+      SortedByIdentifier = 6,
+      SortedByType = 7,
+      /// <summary>
+      /// A value of its own, not 4 OR 1, which gives 5.
+      /// </summary>
+      AtTheStartAndSortedBySpecialTypeAndName = 8,
+   }
+}

@@ -1,0 +1,7 @@
+namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt
+{
+    /// <summary>
+    /// Handlers receive no sender and no data.
+    /// </summary>
+    public delegate void OnDeletion();
+}

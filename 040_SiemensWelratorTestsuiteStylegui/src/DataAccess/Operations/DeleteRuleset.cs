@@ -1,0 +1,71 @@
+using Siemens.Welrator.Testsuite.Common.Entity;
+using Siemens.Welrator.Testsuite.Common.Entity.Internal;
+using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
+using System;
+using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
+using Siemens.Welrator.Testsuite.Common.Services.Caching;
+using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Internal;
+
+namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
+{
+    /// <summary>
+    /// Delete the Ruleset objects from cache as well as from data storage(Xml)
+    /// </summary>
+    internal class DeleteRuleset : IOperation
+    {
+        private IPlatformWrapper m_ParentObject;
+        private Cache<IRulesetDA> m_Cache;
+
+        internal DeleteRuleset(IPlatformWrapper parentObject, string cacheName)
+        {
+            m_ParentObject = parentObject;
+            m_Cache = CacheProvider.Instance.GetCache<IRulesetDA>(cacheName);
+        }
+
+        public object Execute(IStorageAccess storageManager, List<TestsuiteInformation> informationList)
+        {
+            if (storageManager == null)
+            {
+                throw new ArgumentNullException(nameof(storageManager));
+            }
+
+            if (informationList == null)
+            {
+                throw new ArgumentNullException(nameof(informationList));
+            }
+
+            if (informationList.Count == 0)
+            {
+                throw new ArgumentException("Input parameter informationList is empty");
+            }
+
+            ValidateInputParameters(informationList);
+
+            // The whole list is deleted from storage in one call, before any cache entry is
+            // removed.
+            var operationStatus = storageManager.Delete(m_ParentObject, informationList);
+            foreach (var information in informationList)
+            {
+                // The first Id that is missing from the cache returns false at once. Later Ids
+                // stay cached even though the storage delete has already run.
+                if (!m_Cache.Remove(information.Id))
+                {
+                    return false;
+                }
+            }
+
+            // The storage status is returned only when every Id was removed from the cache.
+            return operationStatus;
+        }
+
+        private void ValidateInputParameters(List<TestsuiteInformation> informationList)
+        {
+            string validationResult = ValidationUtility.ValidateInformationList(informationList, isDataDictionaryRequired: false, isChildInformationRequired: false);
+            if (!string.IsNullOrEmpty(validationResult))
+            {
+                throw new ArgumentException(validationResult);
+            }
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.BusinessLogic;
+using Siemens.Welrator.PlcSim.BL.Common.Sequence;
+using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.Common;
+using Siemens.Welrator.PlcSim.Common.Annotations;
+using Siemens.Welrator.PlcSim.BL.Common.Helpers;
+using System.Linq;
+
+namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
+{
+    [UsedImplicitly]
+    class SequenceActionConverterBlFactory : SimpleBlFactory<ActionTypeConverter>
+    {
+    }
+    /// <summary>
+    /// Converts row actions to localized captions and back, and limits the offered actions to those
+    /// that fit the row kind.
+    /// </summary>
+    class ActionTypeConverter : TypeConverter, IBusinessLogicObject
+    {
+        #region properties
+        /// <summary>
+        /// This table and StringToFormat must stay exact inverses of each other. Otherwise a
+        /// caption shown in the list cannot be converted back.
+        /// </summary>
+        protected static Dictionary<ActionType, MultiLanguageString> FormatToString = new Dictionary<ActionType, MultiLanguageString>
+        {
+            { ActionType.SetFrequency, Resource.Set_to_Frequency },
+            { ActionType.SetValue, Resource.Set_to_Value },
+            { ActionType.Stop, Resource.Stop_Sequence },
+            { ActionType.Continue, Resource.Continuous_Sequence },
+            { ActionType.Restart, Resource.Start_Sequence },
+            { ActionType.Repeat, Resource.Repeat_Sequence},
+            { ActionType.Wait, Resource.Trigger_Condition }
+        };
+
+        protected static Dictionary<MultiLanguageString, ActionType> StringToFormat = new Dictionary<MultiLanguageString, ActionType>
+        {
+            { Resource.Set_to_Frequency,  ActionType.SetFrequency},
+            { Resource.Set_to_Value, ActionType.SetValue },
+            { Resource.Stop_Sequence, ActionType.Stop},
+            { Resource.Continuous_Sequence, ActionType.Continue },
+            { Resource.Start_Sequence, ActionType.Restart },
+            { Resource.Repeat_Sequence, ActionType.Repeat },
+            { Resource.Trigger_Condition, ActionType.Wait }
+        };
+        private ICoreObject _CoreObject;
+        private ISequenceRow Row;
+        #endregion Properties
+
+        public ICoreObject CoreObject { 
+            get { 
+                return _CoreObject; 
+            } 
+            set { 
+                _CoreObject = value; 
+                // Setting CoreObject also caches the row attributes. GetStandardValues reads Row,
+                // so CoreObject must be set before the list is requested.
+                Row = CoreObject.GetAttributes<ISequenceRow>();
+            } 
+        }
+
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(MultiLanguageString);
+        }
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+        {
+            return destinationType == typeof(string);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            // The shared static table is rebuilt on every call. A caption missing from it throws
+            // KeyNotFoundException, and a value that is not a MultiLanguageString throws
+            // InvalidCastException.
+            StringToFormat = new Dictionary<MultiLanguageString, ActionType>
+            {
+                { Resource.Set_to_Frequency,  ActionType.SetFrequency},
+                { Resource.Set_to_Value, ActionType.SetValue },
+                { Resource.Stop_Sequence, ActionType.Stop},
+                { Resource.Continuous_Sequence, ActionType.Continue },
+                { Resource.Start_Sequence, ActionType.Restart },
+                { Resource.Repeat_Sequence, ActionType.Repeat },
+                { Resource.Trigger_Condition, ActionType.Wait }
+            };
+            return StringToFormat[(MultiLanguageString)value];
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            FormatToString = new Dictionary<ActionType, MultiLanguageString>
+            {
+                { ActionType.SetFrequency, Resource.Set_to_Frequency },
+                { ActionType.SetValue, Resource.Set_to_Value },
+                { ActionType.Stop, Resource.Stop_Sequence },
+                { ActionType.Continue, Resource.Continuous_Sequence },
+                { ActionType.Restart, Resource.Start_Sequence },
+                { ActionType.Repeat, Resource.Repeat_Sequence},
+                { ActionType.Wait, Resource.Trigger_Condition }
+            };
+            // The caption is rendered in the requested culture. An ActionType missing from the
+            // table throws.
+            return FormatToString[(ActionType)value].ToString(culture);
+        }
+
+        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+        {
+            // Starts from all seven actions and removes those the row kind does not allow.
+            var keys = FormatToString.Keys.ToList();;
+            // End rows offer only Stop, Continue and Repeat.
+            if (Row.Action.IsEndRow()) {
+                keys.Remove(ActionType.SetFrequency);
+                keys.Remove(ActionType.SetValue);
+                keys.Remove(ActionType.Restart);
+                keys.Remove(ActionType.Wait);
+                return new StandardValuesCollection(keys);
+            }
+            // Start rows offer only Restart and Wait.
+            if (Row.Action.IsStartRow()) {
+                keys.Remove(ActionType.SetFrequency);
+                keys.Remove(ActionType.SetValue);
+                keys.Remove(ActionType.Continue);
+                keys.Remove(ActionType.Stop);
+                keys.Remove(ActionType.Repeat);
+                return new StandardValuesCollection(keys);
+            }
+
+            // All other rows offer only SetValue and SetFrequency. Without an address, both
+            // remain.
+            var address = CoreObject.GetAttributeSet(typeof(IAddress)) as IAddress;
+            keys.Remove(ActionType.Stop);
+            keys.Remove(ActionType.Continue);
+            keys.Remove(ActionType.Restart);
+            keys.Remove(ActionType.Repeat);
+            keys.Remove(ActionType.Wait);
+            if(address == null) {
+                return new StandardValuesCollection(keys);
+            }
+            // SetFrequency is kept only for a single bit whose area is None.
+            var isBeginningBitOfOutput = address.BitWidth == 1 && address.Area == Area.None;
+            if(!isBeginningBitOfOutput) {
+                keys.Remove(ActionType.SetFrequency);
+            }
+
+            return new StandardValuesCollection(keys);
+        }
+        /// <summary>
+        /// Returns null when no row is given.
+        /// </summary>
+        public static ActionTypeConverter GetBl(ICoreObject row) {
+            return row?.GetBl<ActionTypeConverter>("PlcSim.Sequence.TypeConverters.Action");
+        }
+    }
+}

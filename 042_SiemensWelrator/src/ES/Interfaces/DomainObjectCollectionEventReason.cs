@@ -1,0 +1,23 @@
+namespace Siemens.Welrator.ES.Interfaces
+{
+   /// <summary>
+   /// Defines the reason of a change in a domain object collection.
+   /// </summary>
+   public enum DomainObjectCollectionEventReason
+   {
+      /// <summary>
+      /// No reason.
+      /// </summary>
+      None = 0,
+
+      /// <summary>
+      /// Objects were added.
+      /// </summary>
+      Added = 1,
+
+      /// <summary>
+      /// Objects were removed.
+      /// </summary>
+      Removed = 2
+   }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.Serialization;
+using Siemens.Automation.Basics;
+using Siemens.Welrator.ES.ErrorHandling;
+
+
+namespace Siemens.MC.Drives.Dcc.Openness.DccExceptions  
+{
+	/// <summary>
+	/// Import failure created for DccImportBlockCreationFailed. It is caught by any
+	/// DccImportException handler.
+	/// </summary>
+	internal class DccImportBlockCreationException : DccImportException
+	{
+		public DccImportBlockCreationException(FeedbackInfo feedbackInfo) : base(feedbackInfo)
+		{
+		}
+
+		public DccImportBlockCreationException(string serviceId, string messageId, params MultilingualText[] messageParameters) : base(serviceId, messageId, messageParameters)
+		{
+		}
+
+		public DccImportBlockCreationException(string serviceId, string messageId, MultilingualText[] messageParameters, Exception innerException) : base(serviceId, messageId, messageParameters, innerException)
+		{
+		}
+
+		/// <summary>
+		/// Serialization constructor for rebuilding from SerializationInfo.
+		/// </summary>
+		protected DccImportBlockCreationException(SerializationInfo serializationInfo, StreamingContext streamingContext) : base(serializationInfo, streamingContext)
+		{
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.Serialization;
+using Siemens.Automation.Basics;
+using Siemens.Welrator.ES.ErrorHandling;
+
+namespace Siemens.MC.Drives.Dcc.Openness.DccExceptions
+{
+	/// <summary>
+	/// Import failure created for SinamicsResultCode.ImportLibraryIsMissing. It is caught by any
+	/// DccImportException handler.
+	/// </summary>
+	internal class DccImportLibraryIsMissingException : DccImportException
+	{
+		public DccImportLibraryIsMissingException(FeedbackInfo feedbackInfo) : base(feedbackInfo)
+		{
+		}
+
+		public DccImportLibraryIsMissingException(string serviceId, string messageId,
+			params MultilingualText[] messageParameters) : base(serviceId, messageId, messageParameters)
+		{
+		}
+
+		public DccImportLibraryIsMissingException(string serviceId, string messageId,
+			MultilingualText[] messageParameters, Exception innerException) : base(serviceId, messageId, messageParameters,
+			innerException)
+		{
+		}
+
+		/// <summary>
+		/// Serialization constructor for rebuilding from SerializationInfo.
+		/// </summary>
+		protected DccImportLibraryIsMissingException(SerializationInfo serializationInfo,
+			StreamingContext streamingContext) : base(serializationInfo, streamingContext)
+		{
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using Siemens.Automation.Basics;
+using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.Common.Resources;
+
+namespace Siemens.Welrator.PlcSim.Common.Constants
+{
+    public static class ActionCode
+    {
+        public static string Set_to_Value => GetString(ActionType.SetToValue);
+
+        public static string Set_to_Frequencey => GetString(ActionType.SetToFrequency);
+
+        public static string Stop_Sequence => GetString(ActionType.StopSequence);
+        
+        public static string Continuous_Sequence => GetString(ActionType.ContinuousSequence);
+        
+        public static string Start_Sequence => GetString(ActionType.StartSequence);
+        
+        public static string Repeat_Sequence => GetString(ActionType.RepeatSequence);
+
+        public static string Trigger_Condition => GetString(ActionType.TriggerCondition);
+        
+        private static string GetString(ActionType action)
+        {
+            // Labels are always English whatever the UI culture; ActionSupport is resolved from
+            // the container on every access.
+            return Ioc.Resolve<ActionSupport>().GetString(action, "en-US");
+        }
+    }
+}

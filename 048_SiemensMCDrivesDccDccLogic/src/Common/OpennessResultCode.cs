@@ -1,0 +1,28 @@
+namespace Siemens.MC.Drives.Dcc.DccLogic.Common
+{
+    /// <summary>
+    /// Result codes of Openness operations.
+    /// </summary>
+    public enum OpennessResultCode
+    {
+        /// <summary>
+        /// Operation succeeded.
+        /// </summary>
+        Ok = 0,
+
+        /// <summary>
+        /// The type is not valid for the pin.
+        /// </summary>
+        Openness_Error_InvalidTypeForPin = 1000,
+
+        /// <summary>
+        /// The block type required for block creation is missing.
+        /// </summary>
+        BlockCreation_Error_MissingBlockType = 1001,
+
+        /// <summary>
+        /// The chart is protected and cannot be modified.
+        /// </summary>
+        Modification_Error_ChartIsProtected = 1002,
+    }
+}

@@ -1,0 +1,15 @@
+using Siemens.Automation.ObjectFrame;
+
+namespace Siemens.MC.Drives.Dcc.DccLogic.CoreModel
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Siemens.Automation.ObjectFrame.CodeGenerator", "18.0.1.0")]
+    internal interface IDcbBlockAttributeSet : IAttributeSet
+    {
+        string DcbName
+        {
+            get;
+            set;
+        }
+
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace Siemens.MC.Drives.Dcc.DccLogic.Import
+{
+    /// <summary>
+    /// Defines operational flags for the import operation.
+    /// </summary>
+    [Flags]
+    public enum ImportConfiguration
+    {
+        /// <summary>
+        /// No options at all
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Skips all UI interaction (like messages or progress panes) as prerequisite for unused
+        /// </summary>
+        Silent = 0x01,
+
+        /// <summary>
+		/// Imports without remapping and adjustment but rename if duplicates encountered. 
+        /// If not set the default import with full remapping and adjustment is invoked
+        /// </summary>
+        RenameOnConflict = 0x02
+    }
+}

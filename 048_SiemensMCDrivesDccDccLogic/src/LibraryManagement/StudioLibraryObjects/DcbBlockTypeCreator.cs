@@ -1,0 +1,17 @@
+using Siemens.Automation.CommonServices.Library;
+using Siemens.Automation.ObjectFrame;
+using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
+
+namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.StudioLibraryObjects
+{
+    /// <summary>
+    /// Creates the core object of a block type under the target object.
+    /// </summary>
+    internal class DcbBlockTypeCreator : ByRefTypeCreatorBase
+    {
+        protected override ICoreObject CreateTypeCoreObject(ICoreContext context, ICoreObject targetCoreObject, ICreateParams createParams)
+        {
+            return DcbBlockTypeObjectData.CreateInstance(context, targetCoreObject,createParams);
+        }
+    }
+}

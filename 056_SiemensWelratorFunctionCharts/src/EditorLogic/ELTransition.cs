@@ -1,0 +1,292 @@
+using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
+
+namespace Siemens.Welrator.FunctionCharts.EditorLogic
+{
+    #region ELTransition
+
+    /// <summary>
+    /// A transition in a sequence. The insert rules depend on its neighbours and the clicked area,
+    /// not on a type.
+    /// </summary>
+    internal class ELTransition : ELElement, IELTransition
+    {
+        static string TransitionText = "Transition";
+
+        #region EditorKernel.Interfaces
+
+        public override ElementTypes ElementType => ElementTypes.Transition;
+
+        #endregion
+
+        public ELTransition( ELSequence bl, IDomainObject domObj, int index, IELEditor editor ) :
+            base( bl, domObj, index, editor )
+        {
+        }
+
+        public override string GetHeaderText()
+        {
+            return TransitionText + " - " + Name;
+        }
+
+        #region EditorKernel.Interfaces
+
+        /// <summary>
+        /// Every side area is accepted whatever the neighbours are, with repetition at the end.
+        /// </summary>
+        public override bool CanInsertSequence( ClickLocation loc, out InsertRepetition canRepeat )
+        {
+            // convetion: 
+            // for inserting a sequence an existing sequence must already exists!
+            // so if you move over transition precending or following transitions there definetely must exists sequences
+            // remark: every click location has to repeat!
+            switch (loc.Area)
+            {
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+                    canRepeat = InsertRepetition.End;
+                    return true;
+            }
+            canRepeat = InsertRepetition.no;
+            return false;
+        }
+
+        /// <summary>
+        /// Mirrors the step rule: an alternative goes on the left of a transition, between Prev and
+        /// this. It needs a predecessor.
+        /// </summary>
+        public override bool CanInsertAlternative(ClickLocation loc, out InsertRepetition canRepeat)
+        {
+            // convetion: 
+            // for inserting an alternative a precending step must already exists!
+            // so if you move over transition following transitions there definetely must exists a precending step
+            // remark: the click location (following transitions) do not have to repeat!
+            if (Prev != null)
+            {
+                switch (loc.Area)
+                {
+                    case ClickArea.Left:
+                    case ClickArea.LeftUpper:
+                    case ClickArea.LeftLower:
+                        canRepeat = InsertRepetition.Middle;
+                        return true;
+                }
+            }
+            canRepeat = InsertRepetition.no;
+            return false;
+        }
+
+        /// <summary>
+        /// A simultaneous branch goes on the right, between this and Next, and needs a predecessor.
+        /// </summary>
+        public override bool CanInsertSimultaneous(ClickLocation loc, out InsertRepetition canRepeat)
+        {
+            // convetion: 
+            // for inserting an simultaneous a precending step must already exists!
+            // so if you move over transition preceding transitions there definetely must exists a precending step
+            // remark: the click location (preceding transitions) do not have to repeat!
+            if (Prev != null)
+            {
+                switch (loc.Area)
+                {
+                    case ClickArea.Right:
+                    case ClickArea.RightUpper:
+                    case ClickArea.RightLower:
+                        canRepeat = InsertRepetition.Middle;
+                        return true;
+                }
+            }
+            canRepeat = InsertRepetition.no;
+            return false;
+        }
+
+        /// <summary>
+        /// The right side needs a step after this transition and the left side needs one before it.
+        /// canRepeat always stays no.
+        /// </summary>
+        public override bool CanInsertLoop(ClickLocation loc, out InsertRepetition canRepeat)
+        {
+            canRepeat = InsertRepetition.no;
+            switch (loc.Area)
+            {
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+                    if (Next is ELStep)
+                        return true;
+                    break;
+
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                    if (Prev is ELStep)
+                        return true;
+                    break;
+            }
+            return false;
+        }
+        /// <summary>
+        /// Accepts every side area plus AlternativeBottom, SimultaneousLeft and SimultaneousRight,
+        /// without checking neighbours. DoInsertJump has no case for the last three, so they reach
+        /// the base with prev and next null.
+        /// </summary>
+        public override bool CanInsertJump(ClickLocation loc, out InsertRepetition canRepeat)
+        {
+            canRepeat = InsertRepetition.no;
+            switch (loc.Area)
+            {
+                case ClickArea.Right:
+                case ClickArea.Left:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                case ClickArea.AlternativeBottom:
+                case ClickArea.SimultaneousLeft:
+                case ClickArea.SimultaneousRight:
+                    return true;
+            }
+            return false;
+        }
+        public override bool DoInsertSequence(ClickLocation loc, int repeat)
+        {
+            ELElement prev = null;
+            ELElement next = null;
+
+            switch (loc.Area)
+            {
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                    // Left or LeftUpper with no predecessor inserts a branch sequence. The flag is
+                    // true only for Left.
+                    if (Prev == null)
+                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.Left);
+                    prev = Prev;
+                    next = this;
+                    break;
+                // LeftLower and RightLower never take the branch path, even at the start or end of
+                // the sequence.
+                case ClickArea.LeftLower:
+                    prev = Prev;
+                    next = this;
+                    break;
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                    // With no successor this also inserts a branch sequence. The flag is always
+                    // false here, since the area is Right or RightUpper.
+                    if (Next == null)
+                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.Left);
+                    prev = this;
+                    next = Next;
+                    break;
+                case ClickArea.RightLower:
+                    prev = this;
+                    next = Next;
+                    break;
+            }
+
+            return base.DoInsertSequence(prev, next, repeat);
+        }
+
+        public override bool DoInsertAlternative(ClickLocation loc, int repeat)
+        {
+            ELElement prev = null;
+            ELElement next = null;
+
+            switch (loc.Area)
+            {
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                    prev = Prev;
+                    next = this;
+                    break;
+
+            }
+
+            return base.DoInsertAlternative(prev, next, repeat);
+        }
+
+        public override bool DoInsertSimultaneous(ClickLocation loc, int repeat)
+        {
+            ELElement prev = null;
+            ELElement next = null;
+
+            switch (loc.Area)
+            {
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+                    prev = this;
+                    next = Next;
+                    break;
+
+            }
+
+            return base.DoInsertSimultaneous(prev, next, repeat);
+        }
+
+        public override bool DoInsertJump(ClickLocation loc, int repeat)
+        {
+            ELElement prev = null;
+            ELElement next = null;
+
+            switch (loc.Area)
+            {
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+                    prev = this;
+                    next = Next;
+                    break;
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                    prev = Prev;
+                    next = this;
+                    break;
+            }
+
+            return base.DoInsertJump(prev, next, repeat);
+        }
+
+        public override bool DoInsertLoop(ClickLocation loc, int repeat)
+        {
+            ELElement prev = null;
+            ELElement next = null;
+
+            switch (loc.Area)
+            {
+                case ClickArea.Right:
+                case ClickArea.RightUpper:
+                case ClickArea.RightLower:
+                    prev = this;
+                    next = Next;
+                    break;
+                case ClickArea.Left:
+                case ClickArea.LeftUpper:
+                case ClickArea.LeftLower:
+                    prev = Prev;
+                    next = this;
+                    break;
+            }
+
+            return base.DoInsertLoop(prev, next, repeat);
+        }
+
+        public override string ToString()
+        {
+            // Example: Name "T1" gives "Transition T1".
+            return "Transition " + Name;
+        }
+
+        #endregion
+    }
+	#endregion
+}

@@ -1,0 +1,33 @@
+namespace Siemens.Welrator.Testsuite.ApplicationTest.Common.Data
+{
+    /// <summary>
+    /// Defines the block types in the Testcase file.
+    /// </summary>
+    public enum TestcaseBlockType
+    {
+        /// <summary>
+        /// Testcase Name block. Will be in the beginning of text
+        /// </summary>
+        NameBlock,
+
+        /// <summary>
+        /// Testcase properties block, immediately after Name Block
+        /// </summary>
+        PropertyBlock,
+
+        /// <summary>
+        /// Data block. Contains ST Code and/or IEC Steps. Immediately after Properties Block
+        /// </summary>
+        DataBlock,
+
+        /// <summary>
+        /// Invalid state
+        /// </summary>
+        Invalid,
+
+        /// <summary>
+        /// None-state. Default.
+        /// </summary>
+        None
+    }
+}

@@ -1,0 +1,52 @@
+namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
+{
+    /// <summary>
+    /// Tc Runmode.
+    /// </summary>
+    public enum RunMode
+    {
+        SingleStep ,
+        TimespanSynchronized 
+    }
+
+    public enum RuntimeOperation
+    {
+        DownloadFailure ,
+        Initialize,
+        PowerOn,
+        SyncPointNotReached,
+        Read,
+        Write,
+        Stop,
+        UnregisterInstance,
+        UpdateTagList
+    }
+
+    /// <summary>
+    /// Run Test Case result.
+    /// </summary>
+    public enum TestReturnCode
+    {
+        /// <summary>
+        /// First member, so a default-initialized TestReturnCode is Unknown.
+        /// </summary>
+        Unknown ,
+        Success ,
+        Ignored ,
+        Failure ,
+        Error
+    }
+    
+   /// <summary>
+   /// Any Error Code.
+   /// </summary>
+    public enum ErrorCode
+    {
+        /// <summary>
+        /// First member, so a default-initialized ErrorCode is Failure, not None.
+        /// </summary>
+        Failure ,
+        Success ,
+        None
+    }
+}

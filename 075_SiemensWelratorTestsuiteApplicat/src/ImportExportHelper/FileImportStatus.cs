@@ -1,0 +1,14 @@
+namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
+{
+    /// <summary>
+    /// Outcome of importing one whole file.
+    /// </summary>
+    public enum FileImportStatus
+    {
+        FileImportCompletedSuccessfully,
+        FileImportCompletedWithWarnings,
+        FileImportCompletedWithError,
+        FileImportFailed,
+        FileImportNotStarted
+    }
+}

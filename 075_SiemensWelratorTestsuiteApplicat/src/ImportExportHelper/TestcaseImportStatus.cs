@@ -1,0 +1,17 @@
+namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
+{
+    /// <summary>
+    /// Outcome for one testcase. The Warning_ values name the cause of a warning.
+    /// </summary>
+    public enum TestcaseImportStatus
+    {
+        TestcaseImportCompletedSuccessfully,
+        TestcaseImportCompletedWithWarnings,
+        TestcaseImportFailed,
+        TestcaseImportInProgress,
+        TestcaseImportFailedIncorrectDefinition,
+        Warning_InvalidAuthor,
+        Warning_InvalidVersion,
+        Warning_InvalidScope
+    }
+}

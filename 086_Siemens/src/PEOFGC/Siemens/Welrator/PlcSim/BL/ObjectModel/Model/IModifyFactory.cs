@@ -1,0 +1,15 @@
+using System.CodeDom.Compiler;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Private;
+
+namespace PEOFGC.Siemens.Welrator.PlcSim.BL.ObjectModel.Model
+{
+  [GeneratedCode("Siemens.Automation.ObjectFrame.CodeGenerator", "1700.0.4302.1")]
+  internal sealed class IModifyFactory : IAttributeSetFactory
+  {
+    public IAttributeSet CreateAttributeSet(ICoreObject obj)
+    {
+      return (IAttributeSet) new IModifyImplementation(obj);
+    }
+  }
+}

@@ -1,0 +1,30 @@
+using System.CodeDom.Compiler;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.ObjectFrame.Private;
+using Siemens.Welrator.PlcSim.Sequence.Model;
+
+namespace PEOFGC.Siemens.Welrator.PlcSim.Sequence.Model
+{
+  [GeneratedCode("Siemens.Automation.ObjectFrame.CodeGenerator", "1700.0.4302.1")]
+  internal sealed class IDefaultIntervalImplementation : FixedAttributeSet, IDefaultInterval, IAttributeSet
+  {
+    internal IDefaultIntervalImplementation(ICoreObject myCoreObject)
+      : base(myCoreObject, AttributeSetId.ID_DEFAULT_INTERVAL)
+    {
+    }
+
+    public int Milliseconds
+    {
+      get
+      {
+        using (this.StateEnterForRead())
+          return this.ProtectedGetAttributeInt32((byte) 0);
+      }
+      set
+      {
+        this.ProtectedSetAttributeWithStateHandling((byte) 0, (object) value, true, true, true);
+      }
+    }
+  }
+}
