@@ -383,7 +383,7 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         private SetValueResult SetPeripheral(ProcessValue val)
         {
             // Throwing here aborts the whole SetValues batch, not just this value.
-            if (val.Address.Area != AreaType.I)
+            if (val.Address.Area != RuntimeArea.Input)
             {
                 throw new InvalidOperationException("Only input areas support peripheral writes.");
             }

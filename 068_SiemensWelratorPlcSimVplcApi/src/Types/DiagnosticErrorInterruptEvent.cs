@@ -41,7 +41,8 @@ namespace Siemens.Welrator.PlcSim.VplcApi.Types
             Error_General,
             Error_UnknownLaddr,
             Error_InvalidChannelNumber,
-            Error_InvalidModuleStatus
+            Error_InvalidModuleStatus,
+            ServiceNotConnected
         }
 
         /// <summary>
