@@ -1,5 +1,4 @@
 using Siemens.Automation.Edd.BaseUI.Controls.SubControls;
-using Siemens.Automation.Edd.BaseUI.Controls.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -763,9 +762,9 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             m_lockMax.AccessibleDescription = "Switchbutton to Lock the Maximum";
             // ToBitmap returns a new bitmap, so the icons can be disposed here while the buttons
             // keep their images.
-            using (Icon unlocked = new Icon(Properties.Resource.unlocked_active, new Size(16, 16)))
+            using (Icon unlocked = new Icon(Resource.unlocked_active, new Size(16, 16)))
             {
-                using (Icon locked = new Icon(Siemens.Automation.Edd.BaseUI.Controls.Properties.Resource.locked_active, new Size(16, 16)))
+                using (Icon locked = new Icon(Resource.locked_active, new Size(16, 16)))
                 {
                     m_lockMax.ImageON = locked.ToBitmap();
                     m_lockMax.ImageOFF = unlocked.ToBitmap();

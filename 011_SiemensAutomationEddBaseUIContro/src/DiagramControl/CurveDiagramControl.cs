@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 {
     using Siemens.Automation.Edd.BaseUI.Controls.SubControls;
+    using Siemens.Automation.Edd.BaseUI.Controls.ConfigurationInterface;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -1982,7 +1983,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         // LookForRuler on the next MouseDown.
                         foreach (Ruler r in m_rulerList)
                         {
-                            if (r.IsTouched((PointF)e.Location))
+                            if (r.IsTouched(e.Location))
                             {
                                 this.Cursor = Cursors.Hand;
                                 r.Enabled = true;
@@ -2156,7 +2157,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                             // Grid snapping (5 px) runs after point snapping, so a grid line wins
                             // over a nearby point. GetGrid values are compared with curve-area
                             // pixel coordinates.
-                            float[] current = this.m_editCurve.XAxis.GetGrid();
+                            float[] current = this.m_editCurve.XAxis.GetGrid().ToArray();
                             for (int k = 0; k < current.Length; k++)
                             {
                                 float g = current[k];
@@ -2165,7 +2166,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                                     this.m_editPoints[i] = new PointF(g, this.m_editPoints[i].Y);
                                 }
                             }
-                            float[] current2 = this.m_editCurve.YAxis.GetGrid();
+                            float[] current2 = this.m_editCurve.YAxis.GetGrid().ToArray();
                             for (int k = 0; k < current2.Length; k++)
                             {
                                 float g = current2[k];

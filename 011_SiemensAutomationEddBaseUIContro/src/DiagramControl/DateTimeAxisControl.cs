@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Drawing.Drawing2D;
-using Siemens.Automation.Edd.BaseUI.Common;
 using Siemens.Automation.Edd.BaseUI.Controls.DiagramControl;
 
 namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl

@@ -269,7 +269,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 }
                 retSize.Width = Math.Max(TextRenderer.MeasureText(m_label + "  " + m_constantUnit, font).Width, this.Font.Height * 2 * this.m_bits * heightMultiplier / (5 * 32));
             }
-            if (m_position == AxisControl.Positioning.Left || m_position == AxisControl.Positioning.Right)
+            if (m_position == Positioning.Left || m_position == Positioning.Right)
             {
                 // The width is three font heights plus the widest bit label.
                 retSize.Width = font.Height * 3 + bitLabelWidth;
@@ -292,7 +292,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 }
                 retSize.Width = Math.Max(TextRenderer.MeasureText(m_label + "  " + m_constantUnit, font_).Width, this.Font.Height * 2 * this.m_bits * heightMultiplier / (5 * 32));
             }
-            if (m_position == AxisControl.Positioning.Left || m_position == AxisControl.Positioning.Right)
+            if (m_position == Positioning.Left || m_position == Positioning.Right)
             {
                 retSize.Width = font_.Height * 3 + bitLabelWidth;
                 retSize.Height = Math.Max(TextRenderer.MeasureText(m_label + "  " + m_constantUnit, font_).Width, this.Font.Height * 2 * m_bits * heightMultiplier / (5 * 16));
@@ -324,7 +324,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             
             CalculateBeginEndValue();
 
-            if (m_position == AxisControl.Positioning.Left || m_position == AxisControl.Positioning.Right)
+            if (m_position == Positioning.Left || m_position == Positioning.Right)
             {
                 CalculateAxisLabelsVertical();
             }
