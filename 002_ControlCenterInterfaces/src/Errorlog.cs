@@ -39,6 +39,16 @@ namespace ControlCenterInterfaces
             ExceptionLogged = true;
         }
 
+        /// <summary>
+        /// Writes the text, when given, before the exception; the form of ErrorLogHandler.
+        /// </summary>
+        public static void WriteException(Exception exception, string text)
+        {
+            if (!string.IsNullOrEmpty(text))
+                WriteText(text);
+            WriteException(exception);
+        }
+
         public static void WriteException(Exception exception, int innerLevel)
         {
             try
