@@ -1,0 +1,9 @@
+namespace PlcSim.Interproc
+{
+    public enum LicenseCheckResult
+    {
+        RunWithNoLimitations,
+        ProLicenseRequired,
+        BasicLicenseRequired
+    }
+}
