@@ -1,5 +1,4 @@
 using ControlCenterInterfaces;
-using MahApps.Metro.Controls.Dialogs;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
