@@ -83,7 +83,7 @@ namespace Siemens.Welrator.PlcSim.VplcHost
     [Conditional("DEBUG")]
     private static void RunWithoutSimClient(SimulationRuntimeService service)
     {
-      service.PowerOn(Types.Family.Simulation, "");
+      service.PowerOn(VplcApi.Types.Family.S71500, "");
       ApplicationContext appContext = new ApplicationContext();
       Application.Run(appContext);
     }
