@@ -32,6 +32,11 @@ namespace ControlCenterInterfaces
         public bool QuickActionStandAlone { get; set; }
         public bool FirstRun { get; set; }
         public bool FirstIfpEth { get; set; }
+        /// <summary>
+        /// The first three parts of the device servers' default network, with the final dot
+        /// ("192.168.1." on a device panel). The default points at this machine.
+        /// </summary>
+        public string EthernetDefaultNetwork { get; set; }
 
         public TraceLevel debugTraceLevel { get; set; }
         public bool WriteDebugFile { get; set; }
@@ -53,6 +58,7 @@ namespace ControlCenterInterfaces
             QuickActionStandAlone = false;
             FirstRun = true;
             FirstIfpEth = true;
+            EthernetDefaultNetwork = "127.0.0.";
             debugTraceLevel = TraceLevel.Error;
             WriteDebugFile = false;
             DebuggerWaitTime = 0;

@@ -418,7 +418,7 @@ namespace EthernetMonitorView
 
                 if (PCCKonfig.Get.FirstIfpEth)
                 {
-                    bool isRouter = AllDevices.Any(x => x.IP.Equals("192.168.1.200") && "On".Equals(x.AutoConnect));
+                    bool isRouter = AllDevices.Any(x => x.IP.Equals(PCCKonfig.Get.EthernetDefaultNetwork + "200") && "On".Equals(x.AutoConnect));
 
                     if (isRouter)
                     {
@@ -856,7 +856,7 @@ namespace EthernetMonitorView
 							if (30 < counter)
 								throw new NetworkInformationException();
 
-							freeIp = "192.168.1." + counter;
+							freeIp = PCCKonfig.Get.EthernetDefaultNetwork + counter;
 
 							var adapters = manager.GetInstances();
 							foreach (ManagementBaseObject adapter in adapters)
@@ -970,7 +970,7 @@ namespace EthernetMonitorView
 
 
 							bool defaultDeviceFound = false;
-							Dispatcher.Invoke(() => { defaultDeviceFound = AllDevices.Any(x => x.IP.Equals("192.168.1.2")); });
+							Dispatcher.Invoke(() => { defaultDeviceFound = AllDevices.Any(x => x.IP.Equals(PCCKonfig.Get.EthernetDefaultNetwork + "2")); });
 
 							while (defaultDeviceFound)
 							{
@@ -981,7 +981,7 @@ namespace EthernetMonitorView
 								_configureEvent.Reset();
 								_configureEvent.WaitOne();
 
-								Dispatcher.Invoke(() => { defaultDeviceFound = AllDevices.Any(x => x.IP.Equals("192.168.1.2")); });
+								Dispatcher.Invoke(() => { defaultDeviceFound = AllDevices.Any(x => x.IP.Equals(PCCKonfig.Get.EthernetDefaultNetwork + "2")); });
 							}
 
 
