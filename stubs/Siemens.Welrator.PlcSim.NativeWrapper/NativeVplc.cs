@@ -130,12 +130,11 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
         {
             while (Powered)
             {
-                bool scan, frozen;
+                bool scan;
                 lock (Sync)
                 {
-                    frozen = IsFrozen;
-                    scan = Mode == OperatingState.Run && (!frozen || PendingSingleScans > 0);
-                    if (scan && frozen) PendingSingleScans--;
+                    scan = Mode == OperatingState.Run && (!IsFrozen || PendingSingleScans > 0);
+                    if (scan && IsFrozen) PendingSingleScans--;
                 }
                 if (!scan)
                 {
@@ -144,7 +143,7 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
                 }
                 Interlocked.Increment(ref scanCount);
                 Events.EndOfScan();
-                if (!frozen) Thread.Sleep(CycleTimeMs);
+                Thread.Sleep(CycleTimeMs);
             }
         }
 
