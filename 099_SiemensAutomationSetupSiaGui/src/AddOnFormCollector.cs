@@ -7,7 +7,7 @@ using Siemens.Automation.Setup.Sia.Engine;
 using System.IO;
 using Siemens.Automation.Setup.Core;
 using Siemens.Automation.Setup.Sia.Engine.Environ;
-using Siemens.Automation.Setup.Sia.Engine.Installer;
+using static Siemens.Automation.Setup.Sia.Engine.Installer;
 
 namespace Siemens.Automation.Setup.Sia.Gui
 {
@@ -175,7 +175,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
             sender.SetContext("NotifyAddOnForm()");
 
             // Create compound InstallerResult
-            InstallerResult result = new InstallerResult(step, InstallerError.OK);
+            InstallerResult result = new InstallerResult(step, InstallerError.Success);
 
             if (null != s_LoadedAddOns && s_LoadedAddOns.Count > 0)
             {

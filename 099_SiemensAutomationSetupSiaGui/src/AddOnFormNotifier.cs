@@ -51,7 +51,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
             this.Data = data;
             if (null == Result)
             {
-                this.Result = new InstallerResult(step, InstallerError.OK);
+                this.Result = new InstallerResult(step, InstallerError.Success);
             }
 
             InstallerResult meta = AddOnFormCollector.NotifyAddOns(step, AddOnFormNotificationContext.Start, data);

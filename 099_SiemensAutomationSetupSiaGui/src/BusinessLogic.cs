@@ -10,7 +10,7 @@ using Siemens.Automation.Setup.Sia.Gui.Controls;
 using Siemens.Automation.Setup.Sia.Gui.Helper;
 using Siemens.Automation.Setup.Sia.Gui.Controls.Install;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
+using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
 using Siemens.Automation.Setup.Sia.Engine.Prod;
 
 namespace Siemens.Automation.Setup.Sia.Gui
@@ -528,7 +528,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
 		private Boolean Install()
 		{
 			SetContext("Install()");
-			InstallerResult initResult = new InstallerResult(InstallerAction.Install, InstallerError.NoError);
+			InstallerResult initResult = new InstallerResult(InstallerAction.Install, InstallerError.Success);
 			FormTypes startFormType = FormTypes.undef;
 
 			if (m_Workflow != null && m_Workflow.StartNode != null)
@@ -939,7 +939,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
 
 						// Save is enabled only when the dialog state is INSTALLSTATE_BROKEN. In
 						// every other state the Save button is visible but not enabled.
-						if (ctrl.CurrentDialogState == Siemens.Automation.Setup.Core.Msi.Interop.INSTALLSTATE.INSTALLSTATE_BROKEN)
+						if (ctrl.CurrentDialogState == SaveRecordMode.SaveRecordModeDialogState.BeforeSave)
 						{
 							result.ButtonSaveEnable = true;
 						}

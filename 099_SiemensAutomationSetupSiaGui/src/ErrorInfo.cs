@@ -269,26 +269,26 @@ namespace Siemens.Automation.Setup.Sia.Gui
 								{
 									if (info.InitResult.IsInfo)
 									{
-										strText = resources.GetRessource(Ressources.RessourceID.ProdInitFailedCaption, aProperties: info.Properties);
+										strText = resources.GetRessource(Ressources.RessourceID.ProdInitFailedCaption, false, info.Properties);
 									}
 									if (info.IsMandatory && info.InitResult.Failed)
 									{
 										switch (info.InitResult.Result)
 										{
 											case InstallerError.ProductDoesNotExist:
-												strText = resources.GetRessource(Ressources.RessourceID.ProdInitFailedText, aProperties: info.Properties);
+												strText = resources.GetRessource(Ressources.RessourceID.ProdInitFailedText, false, info.Properties);
 												break;
 
 											case InstallerError.ProductVersionIsLower:
-												strText = resources.GetRessource(Ressources.RessourceID.ProdInitBiggerVersion, aProperties: info.Properties);
+												strText = resources.GetRessource(Ressources.RessourceID.ProdInitBiggerVersion, false, info.Properties);
 												break;
 
 											case InstallerError.ProductEditionIsLower:
-												strText = resources.GetRessource(Ressources.RessourceID.ProdInitBiggerEdition, aProperties: info.Properties);
+												strText = resources.GetRessource(Ressources.RessourceID.ProdInitBiggerEdition, false, info.Properties);
 												break;
 
 											case InstallerError.ProductMissing:
-												strText = resources.GetRessource(Ressources.RessourceID.ProdInitOptionalWithoutMain, aProperties: info.Properties);
+												strText = resources.GetRessource(Ressources.RessourceID.ProdInitOptionalWithoutMain, false, info.Properties);
 												break;
 										}
 									}

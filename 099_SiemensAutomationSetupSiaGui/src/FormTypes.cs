@@ -32,6 +32,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
         LicenseTransfer,
         SaveRecordMode,
         undef,
+        Logview,
         CustomAddOn,
         CustomAddOn_A,
         CustomAddOn_B,

@@ -4,15 +4,11 @@ using System.Diagnostics;
 using System.Windows.Forms;
 
 using Siemens.Automation.Setup.Sia.Gui.Controls;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Setup;
 using Siemens.Automation.Setup.Sia.Gui.Controls.Install;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Start;
+using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
 using Siemens.Automation.Setup.Sia.Gui;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Common;
 using Siemens.Automation.Setup.Sia.Gui.Helper;
 using Siemens.Automation.Setup.Sia.Gui.Properties;
-using Siemens.Automation.Setup.Sia.Gui.Uninstall;
 
 using Siemens.Automation.Setup.Core;
 

@@ -82,7 +82,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
 				{
 					LogFile oLogFile = LogFile.GetInstance();
 					string sPath = System.IO.Path.GetDirectoryName(oLogFile.FullPath);
-                    string sWindowsPath = Installer.GlobalProperties[Prop.WellKnownProperty.WindowsFolder.FriendlyName].Value;
+                    string sWindowsPath = Installer.GlobalProperties[Engine.Prop.WellKnownProperty.WindowsFolder.FriendlyName].Value;
 					
 					// Makes sure the folder ends with a backslash, so the executable name is
 					// joined correctly.

@@ -133,7 +133,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
         /// </summary>
         private void Installer_EnvironmentAnalyseCompleted(object sender, OperationCompletedEventArgs<Engine.Environ.AnalyserCompletedResult> e)
         {
-            InstallerError result = InstallerError.OK;
+            InstallerError result = InstallerError.Success;
             string errorMessage = null;
 
             if (e.Error != null)
@@ -161,7 +161,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
                 }
             }
 
-            if (result == InstallerError.OK)
+            if (result == InstallerError.Success)
             {
                 m_CurrentStep = "Initialization of execution engine";
                 // All engine events are wired before Initialize and StartAsync, so none are
@@ -293,7 +293,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
                             ask = isRebootRequired;
                             break;
 
-                        case Siemens.Automation.Setup.Sia.Engine.RebootBehavior.Suppress:
+                        case Siemens.Automation.Setup.Sia.Engine.RebootBehavior.Supress:
                             MessageSender.RaiseLogMessage("Sia.Console", LogMessageSeverity.Verbose, "Suppress reboot due to REBOOT=Supress property", "", "CheckForReboot()");
                             break;
 
@@ -308,7 +308,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
             // user decides; otherwise the reboot goes ahead as if confirmed.
             if (!reboot && ask)
             {
-                if (Siemens.Automation.Setup.Sia.Engine.Installer.CommandLine.UiLevel == Core.Msi.Interop.INSTALLUILEVEL.None)
+                if (Siemens.Automation.Setup.Sia.Engine.Installer.CommandLine.UiLevel == Core.Msi.Interop.INSTALLUILEVEL.INSTALLUILEVEL_NONE)
                 {
                     MessageSender.RaiseLogMessage("Sia.Console", LogMessageSeverity.Verbose, "System reboot will be made without asking user: UILevel=NONE", "", "CheckForReboot()");
                     reboot = true;

@@ -5,7 +5,6 @@ using Siemens.Automation.Setup.Sia.Engine;
 using Siemens.Automation.Setup.Sia.Engine.Prop;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 using Siemens.Automation.Setup.Core;
-using Siemens.Automation.Setup.Sia.Engine.SystemServices;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls
 {

@@ -1,4 +1,3 @@
-using Siemens.Automation.Setup.Core.General;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls

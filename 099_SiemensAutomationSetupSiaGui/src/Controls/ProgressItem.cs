@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
-using Siemens.Automation.Setup.Core.General;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls

@@ -1,12 +1,12 @@
 using System;
 using System.Windows.Forms;
 using Siemens.Automation.Setup.Sia.Engine;
-using Siemens.Automation.Setup.Core.General;
+using Win7Taskbar = Siemens.Automation.Setup.Sia.Gui.Helper.Win7Taskbar;
 using Siemens.Automation.Setup.Sia.Gui;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 using Siemens.Automation.Setup.Sia.Gui.Controls;
 using Siemens.Automation.Setup.Sia.Gui.Controls.Install;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
+using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
 using Siemens.Automation.Setup.Sia.Gui.Helper;
 
 

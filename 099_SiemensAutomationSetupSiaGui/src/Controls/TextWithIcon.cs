@@ -5,7 +5,7 @@ using Siemens.Automation.Setup.Core;
 using Siemens.Automation.Setup.Sia.Engine.Prod;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 using Siemens.Automation.Setup.Sia.Gui.Properties;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
+using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls
 {

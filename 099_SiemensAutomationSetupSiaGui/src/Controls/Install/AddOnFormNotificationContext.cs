@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Setup.Core;
 
 using Siemens.Automation.Setup.Sia.Gui.Controls;
 

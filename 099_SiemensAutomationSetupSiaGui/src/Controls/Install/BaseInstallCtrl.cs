@@ -195,7 +195,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
         public virtual InstallerResult ProcessNotification(InstallerAction step, AddOnFormNotificationContext context, Object data)
         {
             // Default reply moves on to the next page with no error.
-            return new Siemens.Automation.Setup.Sia.Engine.InstallerResult(InstallerAction.NextPage, InstallerError.NoError);
+            return new Siemens.Automation.Setup.Sia.Engine.InstallerResult(InstallerAction.NextPage, InstallerError.Success);
         }
 
         public virtual void ApplyResources(Ressources oResources)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
-using Siemens.Automation.Setup.Sia.Gui.Communication;
 using Siemens.Automation.Setup.Core;
 using System.Diagnostics;
 using Siemens.Automation.Setup.Sia.Engine;
@@ -110,7 +109,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             {
                 this.m_nCurrentLanguage = oResources.GetActualLanguageID();
 
-                Environ.Ressources.FontInformation fiFontInformation = oResources.GetFontInformation();
+                FontInformation fiFontInformation = oResources.GetFontInformation();
                 this.CaptionFont = fiFontInformation.HeaderFont;
 
                 this.CaptionText = "";

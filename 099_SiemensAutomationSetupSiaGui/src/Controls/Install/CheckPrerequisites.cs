@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Siemens.Automation.Setup.Sia.Engine;
 using Siemens.Automation.Setup.Sia.Engine.Prod;
 using Siemens.Automation.Setup.Sia.Engine.Environ;
-using Siemens.Automation.Setup.Sia.Engine.Installer;
+using static Siemens.Automation.Setup.Sia.Engine.Installer;
 using Siemens.Automation.Setup.Sia.Engine.Prop;
 
 using Siemens.Automation.Setup.Sia.Gui.Environ;

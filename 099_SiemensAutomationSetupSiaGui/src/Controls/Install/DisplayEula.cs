@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using Siemens.Automation.Setup.Core;
-using Siemens.Automation.Setup.Sia.Engine.Installer;
+using static Siemens.Automation.Setup.Sia.Engine.Installer;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install

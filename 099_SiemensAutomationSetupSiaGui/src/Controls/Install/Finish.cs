@@ -7,8 +7,6 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
     using System.IO;
     using System.Windows.Forms;
     using Siemens.Automation.Setup.Core;
-    using Siemens.Automation.Setup.Core.Param;
-    using Siemens.Automation.Setup.Core.Utilities;
     using static Siemens.Automation.Setup.Sia.Engine.Installer;
     using Siemens.Automation.Setup.Sia.Engine.Param;
     using Siemens.Automation.Setup.Sia.Gui.Environ;
@@ -539,7 +537,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             {
                 // On success or error without cancel, the license text shows only for an ARP
                 // install outside maintenance, or for Remove.
-                if (((this.m_MaintenanceMode == Maintenance.MaintenanceMode.NoMaintenance) && (controller.GetWorkflowType() == WorkflowEnum.ArpInstall))
+                if (((this.m_MaintenanceMode == Maintenance.MaintenanceMode.undef) && (controller.GetWorkflowType() == WorkflowEnum.ArpInstall))
                     || (this.m_MaintenanceMode == Maintenance.MaintenanceMode.Remove))
                 {
                     m_LicenceText.Visible = true;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Setup.Core;
 
 using Siemens.Automation.Setup.Sia.Gui.Controls.Helper;
 

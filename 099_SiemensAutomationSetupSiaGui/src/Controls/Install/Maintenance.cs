@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Siemens.Automation.Setup.Sia.Engine;
 using Siemens.Automation.Setup.Sia.Engine.Prod;
-using Siemens.Automation.Setup.Sia.Gui.Declares;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 using Siemens.Automation.Setup.Sia.Gui.Controls.Install;
 

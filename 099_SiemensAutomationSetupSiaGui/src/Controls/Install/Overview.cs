@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.Setup.Core;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
-using Siemens.Automation.Setup.Sia.Gui.Services;
-using Siemens.Automation.Setup.Sia.Gui.Navigation;
 using Siemens.Automation.Setup.Sia.Engine;
 using Siemens.Automation.Setup.Sia.Engine.Param;
 using Siemens.Automation.Setup.Sia.Engine.Prod;
-using Siemens.Automation.Setup.Sia.Engine.Conf.Product;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Siemens.Automation.Setup.Sia.Gui.Maintenance;
+using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
 {
@@ -137,7 +134,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             {
                 foreach (var pi in Installer.ProductEnvironment.SetupUnits)
                 {
-                    if (pi.InstallState == InstallState.NewerVersion) neverOytherRepairSubModuleWithNewerVersion = true;
+                    if (pi.InstallState == InstallState.Newer) neverOytherRepairSubModuleWithNewerVersion = true;
                 }
             }
 
@@ -346,11 +343,11 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
         private List<TextWithOneIcon> GetListChangedLanguages()
         {
             List<TextWithOneIcon> productLanguages = new List<TextWithOneIcon>();
-            foreach (ProductLanguage pl in Installer.ProductLanguages)
+            foreach (var pl in Installer.ProductLanguages)
             {
                 // Languages with no action are skipped, and Repair actions are listed only in
                 // Repair mode.
-                if (pl.Action != SelectionAction.None && (pl.Action != SelectionAction.Repair || m_Mode == MaintenanceMode.Repair))
+                if (pl.Action != SelectionAction.DoNothing && (pl.Action != SelectionAction.Repair || m_Mode == MaintenanceMode.Repair))
                 {
                     // The LCID is used directly as a resource ID. Without a resource text, the
                     // culture's native name is used, and an LCID unknown to .NET makes
@@ -376,7 +373,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
                         oneWrongLanguageItem.Icon = global::Siemens.Automation.Setup.Sia.Gui.Properties.Resources.ICO_PE_SetupChange.ToBitmap();
                         oneWrongLanguageItem.IconToolTip = m_Resources.GetRessource(Ressources.RessourceID.MDialogProdActionRepair);
                     }
-                    else if (pl.Action == SelectionAction.Remove)
+                    else if (pl.Action == SelectionAction.Uninstall)
                     {
                         oneWrongLanguageItem.Icon = global::Siemens.Automation.Setup.Sia.Gui.Properties.Resources.ICO_PE_SetupDeinstall.ToBitmap();
                         oneWrongLanguageItem.IconToolTip = m_Resources.GetRessource(Ressources.RessourceID.MDialogProdActionUninstall);

@@ -4,7 +4,6 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
     using System.IO;
     using System.Windows.Forms;
     using Siemens.Automation.Setup.Core;
-    using Siemens.Automation.Setup.Core.Param;
     using Siemens.Automation.Setup.Core.Tools;
     using Siemens.Automation.Setup.Sia.Engine;
     using Siemens.Automation.Setup.Sia.Engine.Environ;
@@ -287,7 +286,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
                     && (Installer.ProductEnvironment.Products != null)) {
                 foreach (Product oProduct in Installer.ProductEnvironment.Products) {
                     foreach (ProductFeature feature in oProduct.Features) {
-                        if (feature.IsTbRFeature && feature.Action != SelectionAction.NoAction) {
+                        if (feature.IsTbRFeature && feature.Action != SelectionAction.DoNothing) {
                             // if TUI feature and Action is Install or Uninstall
                             // Check there is an corresponding selected non-TUI Feature 
                             foreach (ProductFeature featurePara in Installer.ProductEnvironment.FindFeaturesCorrespondingToTbRFeature(feature)) {
@@ -301,7 +300,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
                             }
                         } else {
                             if (!feature.IsFolderFeature && feature.IsVisible) {
-                                if (feature.Action != SelectionAction.NoAction) {
+                                if (feature.Action != SelectionAction.DoNothing) {
                                     nextButtonCanBeEnabled = true;
                                     break;
                                 }
@@ -564,7 +563,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
                         }
                         ShowToolTipInstallDriveTextBox(false);
                     } catch (Exception ex) {
-                        MessageSender.RaiseLogMessage("ProductSelection", LogMessageSeverity.Warn, ex.Message, "Exception occured", "m_TimerTbxLocation_Tick()");
+                        MessageSender.RaiseLogMessage("ProductSelection", LogMessageSeverity.Warning, ex.Message, "Exception occured", "m_TimerTbxLocation_Tick()");
                     }
                 } else {
                     localNextButtonEnabled = false;
@@ -624,12 +623,12 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
 
         private void InitializeComponent() {
             this.m_chkDesktopIcon = new System.Windows.Forms.CheckBox();
-            this.m_ProductTree = new Siemens.Automation.Setup.Sia.Gui.Controls.Install.ProductTree();
+            this.m_ProductTree = new Siemens.Automation.Setup.Sia.Gui.Controls.ProductTree();
             this.m_tbxDescription = new Siemens.Automation.Setup.Sia.Gui.Controls.TextBoxWithBorder();
             this.m_lblTargetDir = new System.Windows.Forms.Label();
             this.m_tbxLocation = new System.Windows.Forms.TextBox();
             this.m_btnBrowse = new System.Windows.Forms.Button();
-            this.m_ListViewDriveInfos = new Siemens.Automation.Setup.Sia.Gui.Controls.Install.ListViewDriveInfos();
+            this.m_ListViewDriveInfos = new Siemens.Automation.Setup.Sia.Gui.Controls.ListViewDriveInfos();
             this.m_btnMinimal = new System.Windows.Forms.Button();
             this.m_btnTypical = new System.Windows.Forms.Button();
             this.m_btnUser = new System.Windows.Forms.Button();
@@ -687,8 +686,8 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install {
             this.m_ProductTree.Size = new System.Drawing.Size(494, 185);
             this.m_ProductTree.TabIndex = 3;
             this.m_ProductTree.ToolTipCaption = "";
-            this.m_ProductTree.NodeSelected += new Siemens.Automation.Setup.Sia.Gui.Controls.Install.ProductTree.NodeSelectedEventHandler(this.m_ProductTree_NodeSelected);
-            this.m_ProductTree.NodeChecked += new Siemens.Automation.Setup.Sia.Gui.Controls.Install.ProductTree.NodeCheckedEventHandler(this.m_ProductTree_NodeChecked);
+            this.m_ProductTree.NodeSelected += new Siemens.Automation.Setup.Sia.Gui.Controls.ProductTree.NodeSelectedEventHandler(this.m_ProductTree_NodeSelected);
+            this.m_ProductTree.NodeChecked += new Siemens.Automation.Setup.Sia.Gui.Controls.ProductTree.NodeCheckedEventHandler(this.m_ProductTree_NodeChecked);
             // 
             // m_tbxDescription
             // 

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 using Siemens.Automation.Setup.Core;
 using Siemens.Automation.Setup.Sia.Engine;
-using Siemens.Automation.Setup.Sia.Engine.Base;
 using Siemens.Automation.Setup.Sia.Engine.Prop;
-using Siemens.Automation.Setup.Sia.Gui.Controls.Base;
 using Siemens.Automation.Setup.Sia.Gui.Environ;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
@@ -64,7 +62,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             }
             catch (Exception exc)
             {
-                MessageSender.RaiseLogMessage(this.GetType().Name, LogMessageSeverity.warning,
+                MessageSender.RaiseLogMessage(this.GetType().Name, LogMessageSeverity.Warning,
                     "Exception while opening FolderBrowserDialog : " + exc.ToString(), "", "btnBrowse_Click()");
             }
         }

@@ -8,7 +8,7 @@ using Siemens.Automation.Setup.Core;
 using Siemens.Automation.Setup.Sia.Engine;
 
 using Siemens.Automation.Setup.Sia.Gui.Environ;
-using Siemens.Automation.Setup.Sia.Engine.Installer;
+using static Siemens.Automation.Setup.Sia.Engine.Installer;
 using System.Drawing.Printing;
 
 namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install

@@ -6,7 +6,7 @@ using System;
 
 
 using Siemens.Automation.Setup.Core;
-using Siemens.Automation.Setup.Sia.Engine.Installer;
+using static Siemens.Automation.Setup.Sia.Engine.Installer;
 using Siemens.Automation.Setup.Sia.Engine.Param;
 
 using Siemens.Automation.Setup.Sia.Gui.Environ;
