@@ -60,6 +60,8 @@ namespace Ipc.Tests.Core
             finally
             {
                 InterlockKonfig.KonfigLoaded -= handler;
+                InterlockKonfig.Get.CustomNames.Remove(deviceId);
+                InterlockKonfig.Save();
             }
         }
 
@@ -83,6 +85,7 @@ namespace Ipc.Tests.Core
             Thread.Sleep(1500);
             Assert.False(PCCKonfig.Get.CloseToTray);
             Assert.Equal(new[] { @"ACPI\SIE444D\1;TEST" }, PCCKonfig.Get.debugDevices);
+            PCCKonfig.Get.debugDevices.Clear();
             PCCKonfig.Save();
         }
 
