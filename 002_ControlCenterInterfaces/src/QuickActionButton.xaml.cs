@@ -54,7 +54,7 @@ namespace ControlCenterInterfaces
         private void TimeoutThread()
         {
             TimoutCounter = DisableTimeout * 2;
-            while (--TimoutCounter > 0)
+            for (; TimoutCounter > 0; TimoutCounter--)
             {
                 Thread.Sleep(500);
             }
