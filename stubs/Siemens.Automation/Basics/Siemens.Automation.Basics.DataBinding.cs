@@ -1,0 +1,55 @@
+// Stand-in for the engineering platform's Siemens.Automation.Basics.DataBinding (outside host).
+namespace Siemens.Automation.Basics.DataBinding
+{
+    public partial class AutoCompleteSolution<T> { }
+    public partial class AutoCompleteSolutionColumn { }
+    public enum AutoCompleteSolutionColumnType { Display, Main, MultilingualText, Text, Textual, Type_NameCaption }
+    public partial class AutoCompletionFilterInfo { }
+    public enum AutoCompletionFilterReason { AutoCompletionListFilterTextChanged, AutoCompletionListFilterToggled, ButtonPressed, Char, ComboBoxOpened, ComboBoxOpening, General, None, NormalFiltering, ShortCut, TextChanged }
+    public static partial class AutoCompletionSupportFactory { }
+    public partial class ErrorInfo { }
+    public enum ErrorState { ComponentError, Critical, Error, FixedValue, HardError, Info, Information, Invalid, InvalidAllowButNotSet, InvalidValue, MultiValue, NoError, NoInformation, Noerror, None, OK, Ok, Success, SystemError, UInitialized, UncertainValue, UserInputError, Valid, Warning }
+    public partial class GenericPropertyContainer { }
+    public partial interface IAutoCompleteSolution { }
+    public partial interface IAutoCompletionDisplayInfo { }
+    public partial interface IAutoCompletionSelectedSolution { }
+    public partial interface IAutoCompletionSolutionProvider { }
+    public partial interface IAutoCompletionSupport { }
+    public partial interface IAutocompletionFilterInfo { }
+    public partial interface IErrorInfo { }
+    public partial interface IGenericPropertyAdapterProvider { }
+    public partial interface IIECPLObject { }
+    public partial interface IPETypeDescriptorContext { }
+    public partial interface IPreselectAutoCompletionSolution { }
+    public partial interface IPropertyAdapter { }
+    public partial interface IPropertyContainer { }
+    public partial interface IPropertyContainerExtender { }
+    public partial interface IPropertyContainerMerger { }
+    public partial interface IPropertyLocalization { }
+    public partial interface IPropertyPageTab { }
+    public partial interface IPropertyValidateValue { }
+    public partial interface IPropertyView { }
+    public partial interface ISelectedSolutionListener { }
+    public partial interface IUBlockPin { }
+    public partial class IntellisenseResultEventArgs : System.EventArgs { }
+    public partial class PEPropertySetValueCmdArgsCollection { }
+    public partial class PETypeDescriptorContext { }
+    public partial class ParameterOverride { }
+    public partial class PropertyAdapterUpdateEventArgs : System.EventArgs { }
+    [System.Flags]
+    public enum PropertyChangedReason { All = 1 << 0, AttributeChanged = 1 << 1, Browsing = 1 << 2, EverythingChanged = 1 << 3, Force = 1 << 4, Internal = 1 << 5, PasteBehavior = 1 << 6, RefreshErrorInfo = 1 << 7, Serialization = 1 << 8, UIChanged = 1 << 9, Undefined = 1 << 10, Unspecified = 1 << 11, UpdateAll = 1 << 12, Validation = 1 << 13, VisualizationChanged = 1 << 14 }
+    public partial class PropertyContainer { }
+    public partial class PropertyContainerComposition { }
+    public enum PropertyValueKeys { PictureDown, PictureHover, PictureNormal }
+    public partial class PropertyView { }
+    public partial class ReadOnlyException : System.Exception { }
+    public partial class ReadOnlyPropertyAdapterWrapper { }
+    public partial class ReadOnlyPropertyContainerWrapper { }
+    public delegate void SelectedEventHandler(object sender, global::Siemens.Automation.Basics.Browsing.SelectEventArgs e);
+    public partial class SelectedSolutionInfo { }
+    public partial class TextProviderGen2 { }
+    public partial class TypeConversionException : System.Exception { }
+    public partial class UITypeEditorBase { }
+    public partial class UiMessageConsolidator { }
+    public enum WindowsMessages { WM_KEYDOWN, WM_KEYUP, WM_LBUTTONDOWN, WM_MBUTTONDOWN, WM_MBUTTONUP, WM_MOUSEMOVE, WM_MOUSEWHEEL }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the engineering platform's Siemens.Automation.CommonServices.ClipboardService (outside host).
+namespace Siemens.Automation.CommonServices.ClipboardService
+{
+    public enum ClipboardObjectRoleFilter { MatchAll, MatchSelected }
+    public enum ClipboardObjectRoles { Common, Content, DataTransport, DoBeginDrag, NONE, None, Read, Relative, Selected, Source, SourceObject }
+    public delegate void ClipboardTypeDescriptorFilterCallback(object sender, System.EventArgs e);
+    public static partial class ClipboardUtility { }
+    public partial class GetClipboardData { }
+    public partial class GetReadOnlyFormatter { }
+    public partial interface IClipboardFormattable { }
+    public partial interface IClipboardService { }
+    public partial interface IClipboardSource { }
+    public partial interface IClipboardTarget { }
+    public partial interface IClipboardTypeDescriptor { }
+    public partial interface IClipboardUtility { }
+    public partial interface IFormatterCache { }
+    public partial interface IIndependentFormatter { }
+    public partial interface IObjectResolver { }
+    public partial interface ITargetClipboardObject { }
+    public partial interface ITargetClipboardObjectList { }
+    public partial interface ITextGridFormatter { }
+    public partial interface IViewDescription { }
+    public enum MouseButton { Left, MouseMove, Property }
+    public partial class MouseWheelEventArgs : System.EventArgs { }
+    public enum PasteBehaviour { After, Before, Copy, Default, None, Original, PasteCommand, TextOnly }
+    public partial class TextCell { }
+    public partial class ViewDescription { }
+}

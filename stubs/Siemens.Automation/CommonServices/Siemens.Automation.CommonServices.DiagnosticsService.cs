@@ -1,0 +1,5 @@
+// Stand-in for the engineering platform's Siemens.Automation.CommonServices.DiagnosticsService (outside host).
+namespace Siemens.Automation.CommonServices.DiagnosticsService
+{
+    public partial class UIElementAccessibleObject { }
+}

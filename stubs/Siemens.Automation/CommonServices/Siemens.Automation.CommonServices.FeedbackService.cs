@@ -1,0 +1,5 @@
+// Stand-in for the engineering platform's Siemens.Automation.CommonServices.FeedbackService (outside host).
+namespace Siemens.Automation.CommonServices.FeedbackService
+{
+    public enum ConfirmationResult { OK, Ok, Yes }
+}

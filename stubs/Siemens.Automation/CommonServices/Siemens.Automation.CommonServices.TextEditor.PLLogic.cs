@@ -1,0 +1,9 @@
+// Stand-in for the engineering platform's Siemens.Automation.CommonServices.TextEditor.PLLogic (outside host).
+namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
+{
+    public partial class IntellisenseRange { }
+    public partial class PLLRuleContext { }
+    public partial class PLLRuleManager { }
+    public partial class PLLogicBase { }
+    public static partial class PLLogicHelper { }
+}

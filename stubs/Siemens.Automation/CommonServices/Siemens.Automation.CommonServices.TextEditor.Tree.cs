@@ -1,0 +1,10 @@
+// Stand-in for the engineering platform's Siemens.Automation.CommonServices.TextEditor.Tree (outside host).
+namespace Siemens.Automation.CommonServices.TextEditor.Tree
+{
+    public partial interface IPLITree { }
+    public partial interface IPreSemanticNodeElement { }
+    public partial interface IPreSemanticTreeVisitor { }
+    public partial class PLIConstTypes { }
+    public partial class PLINode { }
+    public partial class Tree { }
+}

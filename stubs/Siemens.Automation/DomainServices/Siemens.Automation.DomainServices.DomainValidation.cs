@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Automation.DomainServices.DomainValidation (outside host).
+namespace Siemens.Automation.DomainServices.DomainValidation
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

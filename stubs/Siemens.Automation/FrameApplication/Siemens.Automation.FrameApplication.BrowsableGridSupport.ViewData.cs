@@ -1,0 +1,7 @@
+// Stand-in for the engineering platform's Siemens.Automation.FrameApplication.BrowsableGridSupport.ViewData (outside host).
+namespace Siemens.Automation.FrameApplication.BrowsableGridSupport.ViewData
+{
+    public partial class AbstractCustomViewDataSupport { }
+    public partial class CustomViewDataSupport { }
+    public static partial class StandardViewDataFactory { }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame.Meta.Builder.Util (outside host).
+namespace Siemens.Automation.ObjectFrame.Meta.Builder.Util
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame.Meta.Origins (outside host).
+namespace Siemens.Automation.ObjectFrame.Meta.Origins
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

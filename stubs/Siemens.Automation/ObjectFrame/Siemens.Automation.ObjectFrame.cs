@@ -1,0 +1,245 @@
+// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame (outside host).
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial class AnyValue { }
+    public partial class ApplicationBlock { }
+    public partial class AttributeAccessCode { }
+    public partial class AttributeValueInfo { }
+    public partial class BicoSinkProperties { }
+    public partial class BicoSourceProperties { }
+    public enum BlobMode { Append, Create, Open, Read, ReadWrite, Write }
+    public partial class BusyCursor { }
+    public partial class ByRefInstanceLogicFactory { }
+    public partial class ByRefTypeCreatorBase { }
+    public partial class ByRefTypeLogicFactory { }
+    public partial class ByRefVersionCreator { }
+    public partial class ByRefVersionLogicFactory { }
+    public partial class ByRefVersionLogicObject { }
+    public partial class CloseProjectParams { }
+    public delegate void CollectionChangedEventHandler(object sender, global::Siemens.Automation.ObjectFrame.Events.CoreObjectCollectionChangedEventArgs e);
+    public enum CollectionFlag { Default, NoTransaction, None, Recursive, Strict }
+    public enum CompileReturnValue { Error, Successful }
+    public partial class ConflictObjectInfoCollection { }
+    public enum ConflictResolution { AddWithNewName, AddWithoutNewName, Exclude, Ignore, MakeCopyOfSourceObject, Skip }
+    public partial class CopyMoveConflictResolver { }
+    public partial class CopyMoveException : System.Exception { }
+    public partial class CopyParams { }
+    public partial class CoreArray { }
+    public partial class CoreArrayBoolean { }
+    public partial class CoreArrayByte { }
+    public partial class CoreArrayCoreBlob { }
+    public partial class CoreArrayCoreXmlBlob { }
+    public partial class CoreArrayDateTime { }
+    public partial class CoreArrayDecimal { }
+    public partial class CoreArrayDouble { }
+    public partial class CoreArrayFloat { }
+    public partial class CoreArrayGuid { }
+    public partial class CoreArrayInt16 { }
+    public partial class CoreArrayInt32 { }
+    public partial class CoreArrayInt64 { }
+    public partial class CoreArrayString { }
+    public partial class CoreBlob { }
+    public partial class CoreCopyLookupContainer { }
+    public partial class CoreMap { }
+    public enum CoreObject { Children, Environment, Parent, TypeId }
+    public partial class CoreObjectCollectionEventArgs : System.EventArgs { }
+    public partial class CoreObjectSelection { }
+    public partial class CoreTextAttribute { }
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public partial class CoreTypeAttribute : System.Attribute { }
+    public partial class CoreXmlBlob { }
+    public partial class CreateInstanceException : System.Exception { }
+    public partial class CreateParams { }
+    public partial class DescendantIterator { }
+    public enum DeviceData { DeviceItems, FullName, LogicalElements, TypeId }
+    public partial class DeviceKnowHowProtectionStateHandler { }
+    public partial class DeviceWriteProtectionStateHandler { }
+    public partial class DomainAttributeEventArgs : System.EventArgs { }
+    public enum DomainClassName { Cfc, CfcInclusion }
+    public partial class DomainIdInfo { }
+    public partial class EditEventArgs : System.EventArgs { }
+    public partial class Element { }
+    public partial class ElementId { }
+    public enum EnvironmentType { Design, ESComponent, Edit, Editor, Hardware, MasterProject, Offline, Project, Prototype, Target, Working }
+    public partial class FormattedString { }
+    public partial class FrequencyPropertyName { }
+    public partial class FunctionForSQ { }
+    [System.Flags]
+    public enum GetLinkedObjectsFlags { ApplyOrder = 1 << 0, Assert = 1 << 1, ConsiderBrowseOrder = 1 << 2, ConsiderFolders = 1 << 3, ConsiderNonPersistedObjects = 1 << 4, ConsiderNonPersistedRelations = 1 << 5, Default = 1 << 6, DeletedRights = 1 << 7, DontCheckAggregatedLinks = 1 << 8, Effective = 1 << 9, EnableReverseEvents = 1 << 10, EverySuperType = 1 << 11, EveryVersion = 1 << 12, ExcludeDeleted = 1 << 13, ExcludeInHierarchy = 1 << 14, ExcludeInheritedObjects = 1 << 15, Extend = 1 << 16, IgnoreDeleted = 1 << 17, IgnoreEsaPins = 1 << 18, IgnoreModification = 1 << 19, IncludeAggregation = 1 << 20, IncludeChildren = 1 << 21, IncludeDeleted = 1 << 22, IncludeSubClassProperties = 1 << 23, Inverse = 1 << 24, IsObjectListPostProcessed = 1 << 25, KeepCoordinatorsAlive = 1 << 26, KeyValue = 1 << 27, LinksInRootDomainOnly = 1 << 28, LoadFromDatabaseOnly = 1 << 29, NeglectImplicitlyClosed = 1 << 30, None = 0, Recursive = 1 << 31, Rename = 1 << 32, RequiredTarget = 1 << 33, SearchForward = 1 << 34, Undefined = 1 << 35, UndeletedObjects = 1 << 36, WaitUntilLinksAreLoaded = 1 << 37, WorkingVersion = 1 << 38 }
+    public partial class GlobalRef { }
+    public partial class Google { }
+    public partial interface IAttributeInfo { }
+    public partial interface IAttributeSet { }
+    public partial interface IAttributes { }
+    public partial interface IBatch<T> { }
+    public partial interface IBatchLogMessage { }
+    public partial interface IBatchLogger { }
+    public partial interface IBlock { }
+    public partial interface IByRefInstanceObject { }
+    public partial interface IByRefTypeObject { }
+    public partial interface IByRefVersionObject { }
+    public partial interface ICanCopyHook { }
+    public partial interface ICanDeleteHook { }
+    public partial interface ICanMoveHook { }
+    public partial interface ICommonCopy { }
+    public partial interface ICommonPaste { }
+    public partial interface ICompile { }
+    public partial interface ICompileCommonData { }
+    public partial interface ICompileData { }
+    public partial interface ICompileLoadTypeService { }
+    public partial interface IConfigBase { }
+    public partial interface IConfigObject { }
+    public partial interface IConfigObjectCollection { }
+    public partial interface IConnection { }
+    public partial interface IConnectionService { }
+    public partial interface IConvertInfo { }
+    public partial interface IConvertInstanceHook { }
+    public partial interface IConvertPhaseHook { }
+    public partial interface IConvertStates { }
+    public partial interface ICopyContext { }
+    public partial interface ICopyHook { }
+    public partial interface ICopyMoveConflictResolver { }
+    public partial interface ICopyParams { }
+    public partial interface ICoreAttributes { }
+    public partial interface ICoreContext { }
+    public partial interface ICoreExpandoAttributes { }
+    public partial interface ICoreFrame { }
+    public partial interface ICoreHook { }
+    public partial interface ICoreLibMasterCopyAttributes { }
+    public partial interface ICoreLibObjectAttributes { }
+    public partial interface ICoreObject { }
+    public partial interface ICoreObjectCollection { }
+    public partial interface ICoreObjectCollectionContainer { }
+    public partial interface ICoreObjectPaste { }
+    public partial interface ICorePersistence { }
+    public partial interface ICoreText { }
+    public partial interface ICoreTextDataAccess { }
+    public partial interface ICreateHook { }
+    public partial interface ICreateParams { }
+    public partial interface ICreationLogic { }
+    public partial interface ICultureManager { }
+    public partial interface ICultureManagerReadEvents { }
+    public partial interface IDataBlock { }
+    public partial interface IDeleteContext { }
+    public partial interface IDeleteHook { }
+    public partial interface IDeletingHook { }
+    public partial interface IDeletionLogic { }
+    public partial interface IDeviceItemData { }
+    public partial interface IDimension { }
+    public partial interface IDocObjectBox { }
+    public partial interface IDownloadReturnValue { }
+    public partial interface IDriveObjectBusinessLogicHookWrapper { }
+    public partial interface IDriveObjectChangeListener { }
+    public partial interface IEditLogic { }
+    public partial interface IEthernetDiscoverNode { }
+    public partial interface IExtraAttributes { }
+    public partial interface IFindExtensionDlc { }
+    public partial interface IFindExtensionSupport { }
+    public partial interface IFixedIndexCollection { }
+    public partial interface IFixedIndexCollectionMergeSupport { }
+    public partial interface IFixedIndexLinkChange { }
+    public partial interface IGenericAttributeSet { }
+    public partial interface IGenericAttributeSetEnumerator { }
+    public partial interface IInitializeHook { }
+    public partial interface IInitializeParams { }
+    public partial interface ILegitimationService { }
+    public partial interface ILibraryVersionData { }
+    public partial interface ILinkChange { }
+    public partial interface ILoad { }
+    public partial interface ILoadObject { }
+    public partial interface ILoadSetting { }
+    public partial interface ILoadSettingCheck { }
+    public partial interface ILoadSettingPassword { }
+    public partial interface ILoadSettingSelection { }
+    public partial interface ILoadSettingService { }
+    public partial interface ILocalStorageAttributes { }
+    public partial interface ILogicObject { }
+    public partial interface IMode { }
+    public partial interface IMonitoringModeService { }
+    public partial interface IMoveHook { }
+    public partial interface IOamIdentification { }
+    public partial interface IObjectChangedHook { }
+    public partial interface IObjectChanges { }
+    public partial interface IObjectClassifier { }
+    public partial interface IOnlineChangeGatekeeper { }
+    public partial class IPAddress { }
+    public partial class IPDefaultRouterAddress { }
+    public partial class IPSubnetMask { }
+    public partial interface IPackageContainer { }
+    public partial interface IPackageContainerService { }
+    public partial interface IPackageContainerSupport { }
+    public partial interface IParameterManager { }
+    public partial interface IPlcHeaderData { }
+    public partial interface IPossibleConflictsDetector { }
+    public partial interface IPossibleConflictsDetectorService { }
+    public partial interface IPrimaryESFrame { }
+    public partial interface IQueryExpression { }
+    public partial interface IRejectMasterCopyByObjectSupport { }
+    public partial interface IRejectMasterCopyByTypeSupport { }
+    public partial interface IRelations { }
+    public partial interface IRow { }
+    public partial interface IRowIdentity { }
+    public partial interface ISdrComponentFactory { }
+    public partial interface ISdrComponentFactoryAccessor { }
+    public partial interface ISignalContainer { }
+    public partial interface ISignalContainerFactory { }
+    public partial interface ISliderRange { }
+    public partial interface ISplSwUnitCodeElement { }
+    public partial interface ITagService { }
+    public partial interface ITargetAttributes { }
+    public partial interface ITextBrowsableFactory { }
+    public partial interface IToolWindowManager { }
+    public partial interface ITraceSampleProvider { }
+    public partial interface ITransparentTextProxy { }
+    public partial interface IUserDataType { }
+    public partial interface IValidateArgument { }
+    public partial class InconsistentDataException : System.Exception { }
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public partial class InjectAttribute : System.Attribute { }
+    public delegate void LoadExternalLegitimationCallback(object sender, System.EventArgs e);
+    public partial class LoadParams { }
+    public partial class LoadUserException : System.Exception { }
+    public partial class NeededProtectionLevel { }
+    public partial class NotExpression { }
+    public partial class Notice { }
+    public static partial class OamIeNodeInfo { }
+    public static partial class OamNodeType { }
+    public static partial class OamProtocolType { }
+    public enum ObjectAttributes { DataType, Name, Source, Target }
+    public partial class ObjectChangedEventArgs : System.EventArgs { }
+    public partial class ObjectId { }
+    public partial class ObjectReferenceExpression { }
+    public partial class ObjectTreeElement { }
+    public partial class OpenProjectParams { }
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public partial class PackageSignatureAttribute : System.Attribute { }
+    public partial class PackageVersion { }
+    public enum PortalNotification { CreateFCChart, CreateFCChartAndOpen, Finish }
+    public partial class PortalViewNotificationEventArgs : System.EventArgs { }
+    public partial class PositionableData { }
+    public enum ProjectData { Devices, Folders }
+    public partial class ProjectHandle { }
+    public enum ProtectionMode { KnowHowProtectionOff, KnowHowProtectionOn, None, Password, Standard, StandardWithCommentsAndLabels }
+    public partial class RegisterUndoSupportParams { }
+    public partial class Responsibility { }
+    public enum RowExpandMode { None }
+    public partial class RowIdentityResult { }
+    public enum RowIdentityType { Address, AddressValid, CreatedWithTag, Empty, Tag, Tag2 }
+    public partial class SaveProjectParams { }
+    public partial class SequenceAddressValidator { }
+    public partial class SequenceCommentAdapter { }
+    public partial class SequenceRowErrorInfo { }
+    public partial class SequenceTagValidator { }
+    public partial class Sie { }
+    public partial class SpeedySplitter { }
+    public enum SplitterStyle { ThreeD, TopBottomSingleArrow }
+    public partial class TraceSampleReaderSettings { }
+    public enum TraceablePinProviderErrorLevel { ChartInstanceDoesNotMatch, InvalidChartServicePackage, Ok }
+    public partial class TrackingCondition { }
+    public partial class UResource { }
+    public partial class UnitData { }
+    public partial class UnresolvableIdException : System.Exception { }
+    public partial class UpdateUsagesBatch { }
+    public partial class ValuePropertyName { }
+    public partial class WindowManager { }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the engineering platform's Siemens.Automation.Archiving (outside host).
+namespace Siemens.Automation.Archiving
+{
+    public static partial class ArchiveFormat { }
+    public static partial class ArchivingServiceFacade { }
+    public partial interface IDirectory { }
+    public partial interface IFile { }
+    public partial class StreamBasedArchiveInfo { }
+}

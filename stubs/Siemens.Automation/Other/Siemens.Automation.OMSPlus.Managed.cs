@@ -1,0 +1,55 @@
+// Stand-in for the engineering platform's Siemens.Automation.OMSPlus.Managed (outside host).
+namespace Siemens.Automation.OMSPlus.Managed
+{
+    public static partial class AbstractTisJob { }
+    public partial class ActivateResponse { }
+    public partial class Aid { }
+    public partial class ArrayDimension { }
+    public partial class ClientSession { }
+    public partial class Error { }
+    public partial class Filter { }
+    public static partial class FilterOperation { }
+    public partial class GuardedObject { }
+    public partial interface IArray { }
+    public partial interface IArrayOfScalar { }
+    public partial interface IArrayOfString { }
+    public partial interface IArrayOfStructure { }
+    public partial interface IDataType { }
+    public partial interface IDownload { }
+    public partial interface IFunctionBlockPadding { }
+    public partial interface ILoadCommonData { }
+    public partial interface ILoadConnection { }
+    public partial interface ILoadData { }
+    public partial interface ILoadMessageHeadline { }
+    public partial interface IMultiInstanceMember { }
+    public partial interface IPlainMember { }
+    public partial interface IScalar { }
+    public partial interface ISimplePadding { }
+    public partial interface IString { }
+    public partial interface IStructMember { }
+    public partial interface IStructureRef { }
+    public partial class IncompleteLink { }
+    public partial class Iterator { }
+    public partial class NotAuthenticatedException : System.Exception { }
+    public partial class Object { }
+    public static partial class OmsBlob { }
+    public static partial class OmsErrorChecker { }
+    public partial class OmsException : System.Exception { }
+    public partial class OomClientEngine { }
+    public partial class ProxyRoot { }
+    public partial class Rid { }
+    public partial class RidNS { }
+    public enum ScalarValueType { OSC_BYTE, ST }
+    public partial class ServiceCBData { }
+    public static partial class ServiceTransactionType { }
+    public enum SoftDataType { DT_AOM_IDENT, DT_BBOOL, DT_BOOL, DT_BYTE, DT_CHAR, DT_DATE, DT_DATE_AND_TIME, DT_DB_ANY, DT_DINT, DT_DTL, DT_DWORD, DT_IEC_COUNTER, DT_IEC_DCOUNTER, DT_IEC_LCOUNTER, DT_IEC_LTIMER, DT_IEC_SCOUNTER, DT_IEC_TIMER, DT_IEC_UCOUNTER, DT_IEC_UDCOUNTER, DT_IEC_ULCOUNTER, DT_IEC_USCOUNTER, DT_INT, DT_LDT, DT_LINT, DT_LREAL, DT_LTIME, DT_LTOD, DT_LWORD, DT_REAL, DT_S5COUNT, DT_S5TIME, DT_SINT, DT_STRING, DT_STRUCT, DT_TIME, DT_TIMER, DT_TIME_OF_DAY, DT_UDINT, DT_UINT, DT_ULINT, DT_UNKNOWN, DT_USINT, DT_WCHAR, DT_WORD, DT_WSTRING }
+    public partial class Subscription { }
+    public partial class SubscriptionAttributeReference { }
+    public partial class SubscriptionReferenceIterator { }
+    public static partial class SubscriptionReferenceTriggerType { }
+    public enum SubscriptionRouteMode { SrmOnReg, TargetSide }
+    public static partial class TisClassIdEnum { }
+    public enum TisCollOffsetEnum { TIS_SubsRefIsTriggered, TIS_SubsRefTargetRIDs }
+    public partial class TypeInfo { }
+    public partial class Value { }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the engineering platform's Siemens.Automation.OnlineAccess.OnlineInterface (outside host).
+namespace Siemens.Automation.OnlineAccess.OnlineInterface
+{
+    public partial interface IOnlineAccessPath { }
+}

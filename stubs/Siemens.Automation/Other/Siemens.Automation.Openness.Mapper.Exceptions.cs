@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Automation.Openness.Mapper.Exceptions (outside host).
+namespace Siemens.Automation.Openness.Mapper.Exceptions
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

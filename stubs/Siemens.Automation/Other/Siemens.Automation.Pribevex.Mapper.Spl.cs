@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Automation.Pribevex.Mapper.Spl (outside host).
+namespace Siemens.Automation.Pribevex.Mapper.Spl
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

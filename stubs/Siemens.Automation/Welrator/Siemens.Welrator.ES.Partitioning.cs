@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Welrator.ES.Partitioning (outside host).
+namespace Siemens.Welrator.ES.Partitioning
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Welrator.ES.ST.CollectionTypes.VariableArray (outside host).
+namespace Siemens.Welrator.ES.ST.CollectionTypes.VariableArray
+{
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
+}

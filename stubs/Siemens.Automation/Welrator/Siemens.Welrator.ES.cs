@@ -1,0 +1,6 @@
+// Stand-in for the engineering platform's Siemens.Welrator.ES (outside host).
+namespace Siemens.Welrator.ES
+{
+    public partial class CopyEngine { }
+    public partial class Introspection { }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the engineering platform's Siemens.Welrator.PlcLanguages.Public.BlockInterface (outside host).
+namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
+{
+    public enum Accessibility { Extern, InOut }
+    public partial interface IMember { }
+    public partial interface IMemberDataView { }
+    public partial interface IMemberStructuralView { }
+    public enum TypeDataKind { InsideExternalString, InsideExternalUdt, InsideExternalWString }
+    public partial class ViewElements { }
+}
