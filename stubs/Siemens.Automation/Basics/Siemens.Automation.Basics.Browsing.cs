@@ -6,8 +6,8 @@ namespace Siemens.Automation.Basics.Browsing
     public partial class BaseDlc { }
     public partial class BaseTargetData { }
     public partial class BrowsableChangedEventArgsWithPosition { }
-    public delegate void BrowsableChangedEventHandler(object sender, System.EventArgs e);
-    public partial class BrowsableCollection { }
+    public delegate void BrowsableChangedEventHandler(object sender, global::Siemens.Automation.Basics.Browsing.BrowsableChangedEventArgsWithPosition e);
+    public partial class BrowsableCollection : System.Collections.Generic.List<global::Siemens.Automation.Basics.Browsing.IBrowsable>, global::Siemens.Automation.Basics.Browsing.IBrowsableCollection, System.IDisposable { public void Dispose() { } }
     public enum BrowsableCollectionBehavior { All, AllowIndexedAccess, AttachToParent, ClientLifetimeUpdated, Default, DefaultBehavior, Disabled, DoNotCreateCollection, Dynamic, ExcludeNonPersistedObjects, ForceRequestOnlyOriginElement, GuiLists, Immutable, IncludeNonPersistedObjects, Independent, KeepFiltered, Lazy, Live, Loaded, NoChanges, NonEmptyNonReadonly, None, Normal, NotPersistent, Optimized, OptimizedContainsIndexOf, PreserveState, QueryOnGetRelated, RaiseBrowsableRelationChanged, ReadOnly, Readonly, ReferenceAllTarget, Sort, SortAndFilter, SortByBrowsableOrder, Standard, Static, StrongCollection, TreeAndFlatListDeferred, Unsorted, WeakCollection }
     public partial class BrowsableCollectionChangedEventArgs : System.EventArgs { }
     public delegate void BrowsableCollectionChangedEventHandler(object sender, global::Siemens.Automation.Basics.Browsing.BrowsableCollectionChangedEventArgs e);
@@ -21,36 +21,19 @@ namespace Siemens.Automation.Basics.Browsing
     public partial class BrowsingContextData { }
     public partial class BrowsingInputExpression { }
     public partial class BrowsingSorter { }
-    public static partial class CaretHandler { }
-    public static partial class CaretPositionRC { }
     public partial class CheckedStateChangedEventArgs : System.EventArgs { }
     public enum CheckedStateChangedReason { Add, Remove }
-    public partial class CollectionModifiedEventArgs : System.EventArgs { }
-    public partial class CommonObjectIdService { }
-    public partial class Configurator { }
-    public static partial class ConfirmationOption { }
-    public partial class CreateNewBrowsableParams { }
-    public partial class CustomLayoutUserControl { }
     public partial class DebugCollectionsException : System.Exception { }
-    public partial class DialogFrameButtonEventArgs : System.EventArgs { }
-    public partial class DisableContextMenu { }
-    public enum ECPUType { CPU_1500, CPU_1500_PRO, CPU_S7_1500R_H, CPU_Simulated }
-    public static partial class EditableEmptyRowBrowsableFactory { }
-    public partial class EditorContextMenuProvider { }
-    public partial class EqualsFilter { }
-    public partial class EventContext { }
+    public partial class EqualsFilter : global::Siemens.Automation.Basics.Browsing.IBrowsingFilter { }
     public partial class ExecuteResult<T> { }
     public enum Features { HasInstanceDb, Styleguide }
-    public static partial class FoldingManager { }
-    public partial class GenericFilter { }
+    public partial class GenericFilter : global::Siemens.Automation.Basics.Browsing.IBrowsingFilter { }
     public partial class HasLinksFilter { }
     public partial interface IAtfNodeElement { }
     public partial interface IAtfTreeVisitor { }
     public partial interface IAttribute { }
-    public partial interface IAutoFillSupport { }
-    public partial interface IBarItemCollection { }
     public partial interface IBrowsable { }
-    public partial interface IBrowsableCollection { }
+    public partial interface IBrowsableCollection : System.Collections.Generic.IEnumerable<global::Siemens.Automation.Basics.Browsing.IBrowsable>, System.IDisposable { }
     public partial interface IBrowsableCollectionEvents { }
     public partial interface IBrowsableEvents { }
     public partial interface IBrowsableExtender { }
@@ -61,62 +44,27 @@ namespace Siemens.Automation.Basics.Browsing
     public partial interface IBrowsingExpression { }
     public partial interface IBrowsingFilter { }
     public partial interface IBrowsingSorter { }
-    public partial interface IContextMenuSupport { }
-    public partial interface ICustomFacadeFactory { }
     public partial interface IDialogFrame { }
     public partial interface IDomainContext { }
-    public partial interface IDragDropSupport { }
     public partial interface IEditableEmptyRowOperations { }
     public partial interface IExpressionTreeGenerator { }
-    public partial interface IFilteringSupport { }
     public partial interface IGridRefresher { }
-    public partial interface IHierarchyFrame { }
     public partial interface IInstance { }
-    public partial interface IMasterCopyInitSupport { }
-    public partial interface IMasterCopyInitializer { }
-    public partial interface IPathNavigator { }
     public partial interface IRelationMapper { }
-    public partial interface IReplaceCommandObject { }
-    public partial interface IResolver { }
     public partial interface ISortingSupport { }
     public partial interface IStaticCachedReverseBrowser { }
-    public partial interface ISupportCreator<T> { }
     public partial interface IToolTipSupport { }
-    public partial class ImportTestcases { }
     public partial class InstanceNotFoundException : System.Exception { }
-    public partial class LastEmptyRowInfo { }
-    public partial class LeafColumnDescription { }
-    public partial class LeafRow { }
-    public static partial class LibraryResourceHelper { }
-    public partial class LogicalPathService { }
     public partial class NotFilter { }
-    public partial class NotificationUpdateParameters { }
     public partial class NullSorter { }
     public static partial class OnlineContextState { }
-    public partial class OpcuaRuntime { }
     public partial class OrFilter { }
-    public partial class PropertyAdapterBag { }
-    public static partial class PropertyViewInfoFactory { }
-    public static partial class RelOpEqNode { }
-    public partial class RelationOperationFlags { }
-    public static partial class RightBracketNode { }
-    public partial class SIPSuite4 { }
-    public partial class SelectAllCommand { }
-    public partial class SelectEventArgs : System.EventArgs { }
-    public partial class Selection { }
-    public partial class SelectionDescription { }
-    public partial class ShowPropertyViewInfoParams { }
-    public partial class SimpleText { }
-    public partial class SimulationInitializationException : System.Exception { }
-    public partial class SingleFragmentTable { }
     public enum SortDirection { Ascending, Descending }
     public partial class SortEventArgs : System.EventArgs { }
     public partial class SortOrder { }
     public partial class StandardBrowsingSupport { }
-    public partial class StartsWithFilter { }
-    public partial class SubTreeStyle { }
+    public partial class StartsWithFilter : global::Siemens.Automation.Basics.Browsing.IBrowsingFilter { }
     [System.Flags]
     public enum Supports { AdditionalGridAspects = 1 << 0, AutoFill = 1 << 1, ClearSelectionWhenLeaveGrid = 1 << 2, ColumnHeader = 1 << 3, ColumnOrder = 1 << 4, ColumnWidth = 1 << 5, ContextMenu = 1 << 6, CreateRowSupport = 1 << 7, CustomViewData = 1 << 8, CutnPasteCellSupport = 1 << 9, CutnPasteRowSupport = 1 << 10, DataBinding = 1 << 11, DeleteRowSupport = 1 << 12, EditCellSupport = 1 << 13, Filtering = 1 << 14, Initialize = 1 << 15, MultiSelect = 1 << 16, ObjectSelection = 1 << 17, RowReorder = 1 << 18, ScrollBars = 1 << 19, SelectColumnSupport = 1 << 20, Sorting = 1 << 21, SupportCellFactory = 1 << 22, SupportCellFontFactory = 1 << 23, SupportCellUpdate = 1 << 24, SupportRowFactory = 1 << 25, ToolTip = 1 << 26, UseOfCommandsIsSupported = 1 << 27 }
     public partial class TargetTypeFilter { }
-    public partial class WorkflowResult { }
 }

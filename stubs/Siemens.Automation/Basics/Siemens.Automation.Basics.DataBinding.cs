@@ -16,6 +16,7 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial interface IAutoCompletionSolutionProvider { }
     public partial interface IAutoCompletionSupport { }
     public partial interface IAutocompletionFilterInfo { }
+    public partial interface ICustomFacadeFactory { }
     public partial interface IErrorInfo { }
     public partial interface IGenericPropertyAdapterProvider { }
     public partial interface IIECPLObject { }
@@ -29,9 +30,11 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial interface IPropertyPageTab { }
     public partial interface IPropertyValidateValue { }
     public partial interface IPropertyView { }
+    public partial interface IReplaceCommandObject { }
     public partial interface ISelectedSolutionListener { }
     public partial interface IUBlockPin { }
     public partial class IntellisenseResultEventArgs : System.EventArgs { }
+    public partial class LogicalPathService { }
     public partial class PEPropertySetValueCmdArgsCollection { }
     public partial class PETypeDescriptorContext { }
     public partial class ParameterOverride { }
@@ -41,15 +44,16 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial class PropertyContainer { }
     public partial class PropertyContainerComposition { }
     public enum PropertyValueKeys { PictureDown, PictureHover, PictureNormal }
-    public partial class PropertyView { }
+    public partial class PropertyView : global::Siemens.Automation.UI.Controls.UserControl, global::Siemens.Automation.Basics.DataBinding.IPropertyView { }
     public partial class ReadOnlyException : System.Exception { }
     public partial class ReadOnlyPropertyAdapterWrapper { }
     public partial class ReadOnlyPropertyContainerWrapper { }
-    public delegate void SelectedEventHandler(object sender, global::Siemens.Automation.Basics.Browsing.SelectEventArgs e);
+    public delegate void SelectedEventHandler(object sender, global::Siemens.Automation.Basics.SelectEventArgs e);
     public partial class SelectedSolutionInfo { }
+    public partial class SelectionDescription { }
     public partial class TextProviderGen2 { }
     public partial class TypeConversionException : System.Exception { }
-    public partial class UITypeEditorBase { }
+    public partial class UITypeEditorBase : System.Drawing.Design.UITypeEditor { }
     public partial class UiMessageConsolidator { }
     public enum WindowsMessages { WM_KEYDOWN, WM_KEYUP, WM_LBUTTONDOWN, WM_MBUTTONDOWN, WM_MBUTTONUP, WM_MOUSEMOVE, WM_MOUSEWHEEL }
 }

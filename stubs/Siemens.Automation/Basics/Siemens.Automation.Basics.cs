@@ -9,40 +9,58 @@ namespace Siemens.Automation.Basics
     public partial class BannerType { }
     public partial class BeginDragEventArgs : System.EventArgs { }
     public partial class CancelPathEventArgs : System.EventArgs { }
-    public partial class CascadingToolTip { }
+    public static partial class CaretHandler { }
+    public static partial class CaretPositionRC { }
+    public partial class CascadingToolTip : global::Siemens.Automation.Basics.FormattedText.Model.FormattedText { }
     public partial class Cell { }
     public partial class CellIdentifier { }
+    public partial class CommonObjectIdService { }
+    public static partial class ConfirmationOption { }
     public static partial class Controls { }
     public partial class CopyMoveParams { }
+    public partial class CreateNewBrowsableParams { }
+    public partial class CustomLayoutUserControl : global::Siemens.Automation.UI.Controls.UserControl { }
     public partial class DataCorruptedException : System.Exception { }
     public partial class DefaultActionItem { }
     public static partial class DefineProtectionArguments { }
     public partial class DeletionParams { }
+    public partial class DialogFrameButtonEventArgs : System.EventArgs { }
+    public partial class DisableContextMenu { }
     public partial class DlcManagerException : System.Exception { }
     public partial class DlcVersion { }
     public enum DomainObjectTypeId { AlternativeBranch, BlockPin, Chart, ChartBlock, ChartContainer, ChartInConnection, ChartInterface, Connection, Declarations, Jump, Loop, SimultaneousBranch, Step, TextBlock, Transition }
     public partial class DrawTools { }
     public partial class DropDownDialogEventArgs : System.EventArgs { }
+    public enum ECPUType { CPU_1500, CPU_1500_PRO, CPU_S7_1500R_H, CPU_Simulated }
+    public static partial class EditableEmptyRowBrowsableFactory { }
+    public partial class EditorContextMenuProvider { }
     public static partial class EngineeringExceptionFactory { }
     public partial class EnvironmentException : System.Exception { }
     public partial class FeedbackInfo { }
     public partial class FeedbackLoggedEventArgs : System.EventArgs { }
     public partial class FinishDragEventArgs : System.EventArgs { }
+    public static partial class FoldingManager { }
     public partial class GenericClipboardFormattable { }
     public static partial class HelpReferenceType { }
     public partial class HelpTopicReference { }
     public partial interface IActionItem { }
     public partial interface IActiveView { }
     public partial interface IAggregateResult { }
+    public partial interface IAutoFillSupport { }
     public partial interface IBarItem { }
+    public partial interface IBarItemCollection { }
     public partial interface IBulkService { }
     public partial interface ICascadedProgress { }
+    public partial interface IContextMenuSupport { }
     public partial interface IDlc { }
     public partial interface IDlcManager { }
     public partial interface IDocumentationContentExtractor { }
     public partial interface IDomainServiceProcessState { }
+    public partial interface IDragDropSupport { }
     public partial interface IFeedbackView { }
-    public partial interface IGridRow { }
+    public partial interface IFilteringSupport { }
+    public partial interface IGridRow : global::Siemens.Automation.Basics.Browsing.IBrowsable { }
+    public partial interface IHierarchyFrame { }
     public partial interface IIconService { }
     public partial interface IIconTrayManager { }
     public partial interface IIconTrayNotifications { }
@@ -50,21 +68,24 @@ namespace Siemens.Automation.Basics
     public partial interface ILog { }
     public partial interface ILogCreator { }
     public partial interface ILogEntry { }
+    public partial interface IMasterCopyInitSupport { }
+    public partial interface IMasterCopyInitializer { }
     public partial interface IMessageCellUIControl { }
-    public partial interface IMicroObject { }
-    public partial interface IMicroObjectCollection { }
     public partial interface IMultiLanguageStringProvider { }
     public partial interface IOaInstallationInfoProvider { }
     public partial interface IOnlineServiceProvider { }
     public partial interface IOpcuaRuntime { }
     public partial interface IPasswordValidator { }
+    public partial interface IPathNavigator { }
     public partial interface IPlatformServiceContainer { }
     public partial interface IPostTransactionExecutor { }
     public partial interface IPrintParameters { }
     public partial interface IPrintSupporter { }
     public partial interface IPromptTextServiceProvider { }
     public partial interface IPropertyViewControlInfoProvider { }
+    public partial interface IResolver { }
     public partial interface IScrollBarCustomizerSupport { }
+    public partial interface ISupportCreator<T> { }
     public partial interface IWindowManager { }
     public partial interface IWorkingContext { }
     public partial interface IWorkingContextProvider { }
@@ -72,6 +93,11 @@ namespace Siemens.Automation.Basics
     public static partial class ImageFactory { }
     public partial class ImageFragment { }
     public partial class ImageResource { }
+    public partial class ImportTestcases { }
+    public partial class LastEmptyRowInfo { }
+    public partial class LeafColumnDescription { }
+    public partial class LeafRow { }
+    public static partial class LibraryResourceHelper { }
     public static partial class LocalSessionInformation { }
     public partial class LogEntryData { }
     public static partial class ModifyProtectionArguments { }
@@ -79,16 +105,18 @@ namespace Siemens.Automation.Basics
     public partial class MultiLanguageStringTypeConverter { }
     public partial class MultilingualText { }
     public static partial class MultilingualTextFactory { }
-    public partial class NameObjectCollection { }
+    public partial class NameObjectCollection : System.Collections.Specialized.NameObjectCollectionBase { }
+    public partial class NotificationUpdateParameters { }
     public enum NumberFormat { Decimal, Hex, Hexadecimal }
     public partial class ObjectScope { }
     public partial class ObjectScopePath { }
     public partial class ObjectSortKey { }
+    public partial class OpcuaRuntime { }
     public static partial class OperationConstraints { }
     public partial class OverlayBase { }
     public partial class PasswordReference { }
     public partial class PeTypeConverter { }
-    public enum PlatformEnvironment { MetaDirectory, RootDirectory }
+    public static partial class PlatformEnvironment { }
     public partial class PlatformOpenFileDialog { }
     public partial class PlatformStream { }
     public enum PreDetachResults { Accepted, Allow, AllowUnload, Allowed, CanBeSafelyUnloaded, CanDetach, CanDetachSilent, CanUnload, Deny, Detach, ForceUnload, NAVT_NoValidation, NoConflict, OK, Ok, Pass, PreDetachOK, PreDetachSuccessful, ResultOk, Succeeded, Successfull, Unload, Unloadable, Yes }
@@ -99,17 +127,30 @@ namespace Siemens.Automation.Basics
     public enum ProgressBoxProgressType { Marquee }
     public static partial class ProjectFolderArchitecture { }
     public static partial class ProjectStateInformation { }
+    public partial class PropertyAdapterBag : System.Collections.Generic.List<global::Siemens.Automation.Basics.DataBinding.IPropertyAdapter> { }
+    public static partial class PropertyViewInfoFactory { }
     public partial class RecoverableException : System.Exception { }
+    public static partial class RelOpEqNode { }
+    public partial class RelationOperationFlags { }
     public partial class ResourceElementDescription { }
+    public static partial class RightBracketNode { }
+    public partial class SIPSuite4 { }
     public static partial class ScrollBarType { }
     public partial class SearchDirection { }
     public partial class SearchScope { }
+    public partial class SelectAllCommand { }
+    public partial class SelectEventArgs : System.EventArgs { }
+    public partial class Selection { }
     public static partial class ServiceProviderHelper { }
-    public partial class SettingsService { }
     public static partial class SettingsServiceConstants { }
     public partial class ShowAccessPasswordDialogParams { }
     public partial class ShowDefinePasswordDialogParams { }
+    public partial class ShowPropertyViewInfoParams { }
+    public partial class SimpleText { }
+    public partial class SimulationInitializationException : System.Exception { }
+    public partial class SingleFragmentTable { }
     public partial class StyleInfo { }
+    public partial class SubTreeStyle { }
     public delegate void TextBoxDropDownEventHandler(object sender, global::Siemens.Automation.Basics.DropDownDialogEventArgs e);
     public enum TextBoxEditorStyle { FolderSelection, ReadOnlyText, ReadOnlyTextAndDropDown }
     public partial class TextBoxFacade { }

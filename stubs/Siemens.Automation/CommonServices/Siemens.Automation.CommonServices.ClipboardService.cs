@@ -3,7 +3,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 {
     public enum ClipboardObjectRoleFilter { MatchAll, MatchSelected }
     public enum ClipboardObjectRoles { Common, Content, DataTransport, DoBeginDrag, NONE, None, Read, Relative, Selected, Source, SourceObject }
-    public delegate void ClipboardTypeDescriptorFilterCallback(object sender, System.EventArgs e);
+    public delegate bool ClipboardTypeDescriptorFilterCallback(global::Siemens.Automation.CommonServices.ClipboardService.IClipboardTypeDescriptor typeDescriptor);
     public static partial class ClipboardUtility { }
     public partial class GetClipboardData { }
     public partial class GetReadOnlyFormatter { }
@@ -12,12 +12,12 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     public partial interface IClipboardSource { }
     public partial interface IClipboardTarget { }
     public partial interface IClipboardTypeDescriptor { }
-    public partial interface IClipboardUtility { }
+    public partial interface IClipboardUtility : System.IDisposable { }
     public partial interface IFormatterCache { }
     public partial interface IIndependentFormatter { }
     public partial interface IObjectResolver { }
     public partial interface ITargetClipboardObject { }
-    public partial interface ITargetClipboardObjectList { }
+    public partial interface ITargetClipboardObjectList : System.Collections.Generic.IEnumerable<global::Siemens.Automation.CommonServices.ClipboardService.ITargetClipboardObject> { }
     public partial interface ITextGridFormatter { }
     public partial interface IViewDescription { }
     public enum MouseButton { Left, MouseMove, Property }

@@ -1,5 +1,5 @@
 // Stand-in for the engineering platform's Siemens.Automation.CommonServices.DiagnosticsService (outside host).
 namespace Siemens.Automation.CommonServices.DiagnosticsService
 {
-    public partial class UIElementAccessibleObject { }
+    public partial class UIElementAccessibleObject : System.Windows.Forms.AccessibleObject { }
 }

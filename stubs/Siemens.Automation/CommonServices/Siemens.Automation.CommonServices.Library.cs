@@ -1,7 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.CommonServices.Library (outside host).
 namespace Siemens.Automation.CommonServices.Library
 {
-    public partial class CommandHandling { }
     public partial interface IInstanceObject { }
     public partial interface ITypeInfo { }
     public partial interface ITypeObject { }

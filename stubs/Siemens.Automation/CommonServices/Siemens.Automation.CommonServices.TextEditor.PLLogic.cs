@@ -4,6 +4,6 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
     public partial class IntellisenseRange { }
     public partial class PLLRuleContext { }
     public partial class PLLRuleManager { }
-    public partial class PLLogicBase { }
+    public partial class PLLogicBase : global::Siemens.Automation.CommonServices.TextEditor.IPLLogic { }
     public static partial class PLLogicHelper { }
 }

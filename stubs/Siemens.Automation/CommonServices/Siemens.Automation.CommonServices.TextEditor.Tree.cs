@@ -5,6 +5,6 @@ namespace Siemens.Automation.CommonServices.TextEditor.Tree
     public partial interface IPreSemanticNodeElement { }
     public partial interface IPreSemanticTreeVisitor { }
     public partial class PLIConstTypes { }
-    public partial class PLINode { }
+    public partial class PLINode : global::Siemens.Automation.CommonServices.TextEditor.IPLINode { }
     public partial class Tree { }
 }

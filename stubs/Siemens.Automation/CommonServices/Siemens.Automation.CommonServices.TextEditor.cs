@@ -6,11 +6,11 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public enum ChangeNodeGranularity { Byte, CharacterLevel, CngGranularityText, Deep, Node, Sentence, WholeRow }
     public enum ChangeNodeOrientation { AffectedBlockAndChildNodes, AffectedBlockVisually, After, Begin, ChangeLeftInformationList, CnoDontKnow, First, Last, Left, LeftAlignment, Right, Self }
     public partial class ChangeRange { }
-    public partial class ColonNode { }
-    public partial class CommaNode { }
+    public partial class ColonNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
+    public partial class CommaNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
     public partial class ConfirmedFinishResult { }
     public partial class CyclesNode { }
-    public partial class DotNode { }
+    public partial class DotNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
     public partial class EndPropertyNode { }
     public partial class EndTestcaseNode { }
     public partial class EqualsNode { }
@@ -33,9 +33,8 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial interface IPLLStubbing { }
     public partial interface IPLLogic { }
     public partial class IntellisenseData { }
-    public partial class IntellisenseProvider { }
     public static partial class LeftBracketNode { }
-    public partial class LeftRoundBracketNode { }
+    public partial class LeftRoundBracketNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
     public partial class LineCommentNode { }
     public partial class PLICaretEventArgs : System.EventArgs { }
     public partial class PLIChangedEventArgs : System.EventArgs { }
@@ -64,7 +63,6 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial class PLLSuggestionsManager { }
     public partial class PropertyNode { }
     public partial class RightRoundBracketNode { }
-    public partial class RuleManager { }
     public static partial class RulesDelete { }
     public static partial class RulesInsert { }
     public static partial class RulesMove { }

@@ -48,6 +48,6 @@ namespace Siemens.Automation.CommonServices
     public enum TargetUndoBehavior { AddCommandToUndoRedo, AllObjectsInUndoPath, AllTargetUndoEntriesRemoved, AttributeChange, AutoBegin, BeforeExecution, BreakUndo, CanUndo, ChildrenUndoable, ContextDependent, CreateTransaction, Disabled, DoUndo, Execute, Ignore, Ignored, Implemented, Log, MergeWithPrevious, ModifiesTarget, ModifiesTargetAndUndo, Native, NoUndo, NonUndoable, None, NotReversible, NotSupported, NotUndoable, NowaySupported, Offer, Ok, OnChain, RequireStructureRefresh, Required, SupportsOwnUndo, SupportsUndo, TUB_UndoNotSupported, TargetCommandAddsNoChange, TargetNoUndo, TargetUndo, Transactional, UndoAndDeactivateActualWacs, UndoIsNotPossible, UndoNone, UndoWithOutExecute, Undoable, UndoableCommand, Unknown, Unsupported, UseCustomTransaction }
     public partial class TiaHmiPlcIndependentBase { }
     public enum UploadExtensionStep { PostParameterUpload, PostUpload, PreUpload }
-    public partial class UserException : System.Exception { }
-    public partial class UserExceptionBase { }
+    public partial class UserException : global::Siemens.Automation.Basics.RecoverableException { }
+    public partial class UserExceptionBase : global::Siemens.Automation.Basics.RecoverableException { }
 }

@@ -10,7 +10,7 @@ namespace Siemens.Automation.DomainServices
     public partial interface IBLTag { }
     public partial interface IDomainGridObject { }
     public partial interface IDomainGridObjectAutoFill { }
-    public partial interface IDomainGridObjectCollection { }
+    public partial interface IDomainGridObjectCollection : System.Collections.Generic.IEnumerable<global::Siemens.Automation.DomainServices.IDomainGridObject> { }
     public partial interface IDomainGridObjectCollectionContext { }
     public partial interface IDomainGridObjectCollectionEvents { }
     public partial interface IDomainGridObjectEvents { }

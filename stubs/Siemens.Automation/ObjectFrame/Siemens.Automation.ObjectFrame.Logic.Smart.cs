@@ -1,5 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.ObjectFrame.Logic.Smart (outside host).
 namespace Siemens.Automation.ObjectFrame.Logic.Smart
 {
-    public static partial class Logic { }
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
 }

@@ -35,13 +35,13 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CoreArrayFloat { }
     public partial class CoreArrayGuid { }
     public partial class CoreArrayInt16 { }
-    public partial class CoreArrayInt32 { }
+    public partial class CoreArrayInt32 : System.Collections.Generic.List<int> { }
     public partial class CoreArrayInt64 { }
-    public partial class CoreArrayString { }
+    public partial class CoreArrayString : System.Collections.Generic.List<string> { }
     public partial class CoreBlob { }
     public partial class CoreCopyLookupContainer { }
     public partial class CoreMap { }
-    public enum CoreObject { Children, Environment, Parent, TypeId }
+    public partial class CoreObject { }
     public partial class CoreObjectCollectionEventArgs : System.EventArgs { }
     public partial class CoreObjectSelection { }
     public partial class CoreTextAttribute { }
@@ -63,11 +63,13 @@ namespace Siemens.Automation.ObjectFrame
     public enum EnvironmentType { Design, ESComponent, Edit, Editor, Hardware, MasterProject, Offline, Project, Prototype, Target, Working }
     public partial class FormattedString { }
     public partial class FrequencyPropertyName { }
-    public partial class FunctionForSQ { }
+    public partial class FunctionForSQ {
+        [System.AttributeUsage(System.AttributeTargets.All)]
+        public partial class FunctionShouldNotBeTooLongAttribute : System.Attribute { public int LimitMethodLength { get; set; } }
+    }
     [System.Flags]
     public enum GetLinkedObjectsFlags { ApplyOrder = 1 << 0, Assert = 1 << 1, ConsiderBrowseOrder = 1 << 2, ConsiderFolders = 1 << 3, ConsiderNonPersistedObjects = 1 << 4, ConsiderNonPersistedRelations = 1 << 5, Default = 1 << 6, DeletedRights = 1 << 7, DontCheckAggregatedLinks = 1 << 8, Effective = 1 << 9, EnableReverseEvents = 1 << 10, EverySuperType = 1 << 11, EveryVersion = 1 << 12, ExcludeDeleted = 1 << 13, ExcludeInHierarchy = 1 << 14, ExcludeInheritedObjects = 1 << 15, Extend = 1 << 16, IgnoreDeleted = 1 << 17, IgnoreEsaPins = 1 << 18, IgnoreModification = 1 << 19, IncludeAggregation = 1 << 20, IncludeChildren = 1 << 21, IncludeDeleted = 1 << 22, IncludeSubClassProperties = 1 << 23, Inverse = 1 << 24, IsObjectListPostProcessed = 1 << 25, KeepCoordinatorsAlive = 1 << 26, KeyValue = 1 << 27, LinksInRootDomainOnly = 1 << 28, LoadFromDatabaseOnly = 1 << 29, NeglectImplicitlyClosed = 1 << 30, None = 0, Recursive = 1 << 31, Rename = 1 << 32, RequiredTarget = 1 << 33, SearchForward = 1 << 34, Undefined = 1 << 35, UndeletedObjects = 1 << 36, WaitUntilLinksAreLoaded = 1 << 37, WorkingVersion = 1 << 38 }
     public partial class GlobalRef { }
-    public partial class Google { }
     public partial interface IAttributeInfo { }
     public partial interface IAttributeSet { }
     public partial interface IAttributes { }
@@ -102,13 +104,13 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ICopyParams { }
     public partial interface ICoreAttributes { }
     public partial interface ICoreContext { }
-    public partial interface ICoreExpandoAttributes { }
+    public partial interface ICoreExpandoAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface ICoreFrame { }
     public partial interface ICoreHook { }
-    public partial interface ICoreLibMasterCopyAttributes { }
+    public partial interface ICoreLibMasterCopyAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface ICoreLibObjectAttributes { }
     public partial interface ICoreObject { }
-    public partial interface ICoreObjectCollection { }
+    public partial interface ICoreObjectCollection : System.Collections.Generic.IEnumerable<global::Siemens.Automation.ObjectFrame.ICoreObject>, System.IDisposable { }
     public partial interface ICoreObjectCollectionContainer { }
     public partial interface ICoreObjectPaste { }
     public partial interface ICorePersistence { }
@@ -132,13 +134,13 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IDriveObjectChangeListener { }
     public partial interface IEditLogic { }
     public partial interface IEthernetDiscoverNode { }
-    public partial interface IExtraAttributes { }
+    public partial interface IExtraAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface IFindExtensionDlc { }
     public partial interface IFindExtensionSupport { }
     public partial interface IFixedIndexCollection { }
     public partial interface IFixedIndexCollectionMergeSupport { }
     public partial interface IFixedIndexLinkChange { }
-    public partial interface IGenericAttributeSet { }
+    public partial interface IGenericAttributeSet : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface IGenericAttributeSetEnumerator { }
     public partial interface IInitializeHook { }
     public partial interface IInitializeParams { }
@@ -146,7 +148,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ILibraryVersionData { }
     public partial interface ILinkChange { }
     public partial interface ILoad { }
-    public partial interface ILoadObject { }
+    public partial interface ILoadObject : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface ILoadSetting { }
     public partial interface ILoadSettingCheck { }
     public partial interface ILoadSettingPassword { }
@@ -186,7 +188,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ISliderRange { }
     public partial interface ISplSwUnitCodeElement { }
     public partial interface ITagService { }
-    public partial interface ITargetAttributes { }
+    public partial interface ITargetAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
     public partial interface ITextBrowsableFactory { }
     public partial interface IToolWindowManager { }
     public partial interface ITraceSampleProvider { }
@@ -196,7 +198,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class InconsistentDataException : System.Exception { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public partial class InjectAttribute : System.Attribute { }
-    public delegate void LoadExternalLegitimationCallback(object sender, System.EventArgs e);
+    public delegate bool LoadExternalLegitimationCallback(global::Siemens.Automation.ObjectFrame.IConnection connection, global::Siemens.Automation.ObjectFrame.NeededProtectionLevel neededProtectionLevel);
     public partial class LoadParams { }
     public partial class LoadUserException : System.Exception { }
     public partial class NeededProtectionLevel { }
@@ -218,7 +220,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial class PortalViewNotificationEventArgs : System.EventArgs { }
     public partial class PositionableData { }
     public enum ProjectData { Devices, Folders }
-    public partial class ProjectHandle { }
     public enum ProtectionMode { KnowHowProtectionOff, KnowHowProtectionOn, None, Password, Standard, StandardWithCommentsAndLabels }
     public partial class RegisterUndoSupportParams { }
     public partial class Responsibility { }
@@ -230,7 +231,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial class SequenceCommentAdapter { }
     public partial class SequenceRowErrorInfo { }
     public partial class SequenceTagValidator { }
-    public partial class Sie { }
     public partial class SpeedySplitter { }
     public enum SplitterStyle { ThreeD, TopBottomSingleArrow }
     public partial class TraceSampleReaderSettings { }
@@ -241,5 +241,4 @@ namespace Siemens.Automation.ObjectFrame
     public partial class UnresolvableIdException : System.Exception { }
     public partial class UpdateUsagesBatch { }
     public partial class ValuePropertyName { }
-    public partial class WindowManager { }
 }

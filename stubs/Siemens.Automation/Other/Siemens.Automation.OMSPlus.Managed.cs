@@ -9,7 +9,7 @@ namespace Siemens.Automation.OMSPlus.Managed
     public partial class Error { }
     public partial class Filter { }
     public static partial class FilterOperation { }
-    public partial class GuardedObject { }
+    public partial class GuardedObject : System.IDisposable { public void Dispose() { } }
     public partial interface IArray { }
     public partial interface IArrayOfScalar { }
     public partial interface IArrayOfString { }
@@ -29,9 +29,9 @@ namespace Siemens.Automation.OMSPlus.Managed
     public partial interface IStructMember { }
     public partial interface IStructureRef { }
     public partial class IncompleteLink { }
-    public partial class Iterator { }
+    public partial class Iterator : System.IDisposable { public void Dispose() { } }
     public partial class NotAuthenticatedException : System.Exception { }
-    public partial class Object { }
+    public partial class Object : System.IDisposable { public void Dispose() { } }
     public static partial class OmsBlob { }
     public static partial class OmsErrorChecker { }
     public partial class OmsException : System.Exception { }
@@ -43,13 +43,13 @@ namespace Siemens.Automation.OMSPlus.Managed
     public partial class ServiceCBData { }
     public static partial class ServiceTransactionType { }
     public enum SoftDataType { DT_AOM_IDENT, DT_BBOOL, DT_BOOL, DT_BYTE, DT_CHAR, DT_DATE, DT_DATE_AND_TIME, DT_DB_ANY, DT_DINT, DT_DTL, DT_DWORD, DT_IEC_COUNTER, DT_IEC_DCOUNTER, DT_IEC_LCOUNTER, DT_IEC_LTIMER, DT_IEC_SCOUNTER, DT_IEC_TIMER, DT_IEC_UCOUNTER, DT_IEC_UDCOUNTER, DT_IEC_ULCOUNTER, DT_IEC_USCOUNTER, DT_INT, DT_LDT, DT_LINT, DT_LREAL, DT_LTIME, DT_LTOD, DT_LWORD, DT_REAL, DT_S5COUNT, DT_S5TIME, DT_SINT, DT_STRING, DT_STRUCT, DT_TIME, DT_TIMER, DT_TIME_OF_DAY, DT_UDINT, DT_UINT, DT_ULINT, DT_UNKNOWN, DT_USINT, DT_WCHAR, DT_WORD, DT_WSTRING }
-    public partial class Subscription { }
+    public partial class Subscription : System.IDisposable { public void Dispose() { } }
     public partial class SubscriptionAttributeReference { }
-    public partial class SubscriptionReferenceIterator { }
+    public partial class SubscriptionReferenceIterator : System.IDisposable { public void Dispose() { } }
     public static partial class SubscriptionReferenceTriggerType { }
     public enum SubscriptionRouteMode { SrmOnReg, TargetSide }
     public static partial class TisClassIdEnum { }
     public enum TisCollOffsetEnum { TIS_SubsRefIsTriggered, TIS_SubsRefTargetRIDs }
-    public partial class TypeInfo { }
-    public partial class Value { }
+    public partial class TypeInfo : System.IDisposable { public void Dispose() { } }
+    public partial class Value : System.IDisposable { public void Dispose() { } }
 }

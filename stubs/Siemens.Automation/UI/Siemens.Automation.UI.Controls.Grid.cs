@@ -11,15 +11,15 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial class CellEditor { }
     public partial class CellPaintEventArgs : System.EventArgs { }
     public partial class CellPainter { }
-    public partial class CheckBoxCellPainter { }
+    public partial class CheckBoxCellPainter : global::Siemens.Automation.UI.Controls.Grid.CellPainter { }
     public partial class Column { }
     public enum ColumnDisplayStyle { ForceDescription, Image, NameAndDescription }
     public partial class ColumnHeaderPainter { }
     public delegate void ColumnSortOrderEventHandler(object sender, global::Siemens.Automation.Basics.Browsing.SortEventArgs e);
-    public partial class ComboBoxCellEditor { }
-    public partial class ComboBoxCellPainter { }
-    public partial class Grid { }
-    public partial class GridSelectionProvider { }
+    public partial class ComboBoxCellEditor : global::Siemens.Automation.UI.Controls.Grid.CellEditor { }
+    public partial class ComboBoxCellPainter : global::Siemens.Automation.UI.Controls.Grid.CellPainter { }
+    public partial class Grid : System.Windows.Forms.Control { }
+    public partial class GridSelectionProvider : global::Siemens.Automation.CommonServices.LocalSelectionProvider { }
     public partial class GridToolTipInfoEventArgs : System.EventArgs { }
     public partial interface IAreaData { }
     public partial interface IBrowsableGridStandardCopyHandler { }
@@ -27,7 +27,7 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial interface IBrowsableGridStateHandler { }
     public partial interface ICellDescriptionFactory { }
     public partial interface IColumnAccess { }
-    public partial interface IGrid { }
+    public partial interface IGrid : global::Siemens.Automation.UI.Controls.Grid.IGridStructure { }
     public partial interface IGridCell { }
     public partial interface IGridColumnHeader { }
     public partial interface IGridPartSensitiveSupport { }
@@ -39,7 +39,7 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial interface IRowHierarchyStateChangeEvents { }
     public partial interface IRowReorderSupport { }
     public partial interface IViewData { }
-    public partial class ImageCellPainter { }
+    public partial class ImageCellPainter : global::Siemens.Automation.UI.Controls.Grid.CellPainter { }
     public partial class InitializationEventArgs : System.EventArgs { }
     public partial class LineNumberCellDescriptionFactory { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
@@ -47,8 +47,8 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial class Row { }
     public partial class RowHierarchyStateChangeEventArgs : System.EventArgs { }
     public enum SelectionMode { ScrollOffsetBack, SingleColumn }
-    public partial class StringCellEditor { }
-    public partial class StringCellPainter { }
+    public partial class StringCellEditor : global::Siemens.Automation.UI.Controls.Grid.CellEditor { }
+    public partial class StringCellPainter : global::Siemens.Automation.UI.Controls.Grid.CellPainter { }
     public partial class ViewData { }
     public enum ViewMode { Edit, Horizontal, Standard, VirtualTable }
 }

@@ -3,20 +3,20 @@ namespace Siemens.Automation.UI.Controls
 {
     public partial class AutoCompletionSessionInfo { }
     public partial class AutoFillOutEventArgs : System.EventArgs { }
-    public partial class Button { }
-    public partial class CheckBox { }
-    public partial class ColorPickerTypeConverter { }
-    public partial class ColorPickerTypeEditor { }
-    public partial class ComboBox { }
+    public partial class Button : System.Windows.Forms.Button { }
+    public partial class CheckBox : System.Windows.Forms.CheckBox { }
+    public partial class ColorPickerTypeConverter : System.ComponentModel.TypeConverter { }
+    public partial class ColorPickerTypeEditor : System.Drawing.Design.UITypeEditor { }
+    public partial class ComboBox : System.Windows.Forms.ComboBox { }
     public enum ComboBoxDropDownListWidth { Auto, AutoSize, BoxAndContentWidthEqually }
     public partial class ComboBoxFacade { }
     public partial class ContextMenuEventArgs : System.EventArgs { }
     public delegate void ContextMenuEventHandler(object sender, global::Siemens.Automation.UI.Controls.ContextMenuEventArgs e);
     public static partial class ContextMenuHelper { }
     public partial class ControlRollOutTipSupport { }
-    public partial class DialogWindow { }
-    public partial class ErrorProvider { }
-    public partial class Form { }
+    public partial class DialogWindow : System.Windows.Forms.Form { }
+    public partial class ErrorProvider : System.Windows.Forms.ErrorProvider { }
+    public partial class Form : System.Windows.Forms.Form { }
     public partial interface IAutoCompletionSessionInfoSupport { }
     public partial interface IContextMenu { }
     public partial interface IControlFacade { }
@@ -25,34 +25,34 @@ namespace Siemens.Automation.UI.Controls
     public partial interface ILinkClick { }
     public partial interface IToolTipNotifications<T> { }
     public partial interface IZoomControlSupport { }
-    public partial class IconicButton { }
+    public partial class IconicButton : global::Siemens.Automation.UI.Controls.Button { }
     public static partial class IconicButtonLayout { }
-    public partial class Label { }
+    public partial class Label : System.Windows.Forms.Label { }
     public enum LabelLine { Double, MultiLine, Single, SingleLine, Top }
     public enum LabelStyle { Level0, Normal }
     public partial class LinkClickedEventArgs : System.EventArgs { }
-    public partial class ListBox { }
+    public partial class ListBox : System.Windows.Forms.ListBox { }
     public static partial class MessageBox { }
     public partial class MessageBoxArguments { }
     public enum MessageBoxButtons { OK, OKCancel, YesNo }
     public enum MessageBoxDialogResult { OK, Yes }
     public enum MessageBoxIcon { Information, Question, Warning }
     public partial class MessageResult { }
-    public partial class Palette { }
+    public partial class Palette : System.Windows.Forms.UserControl { }
     public delegate void PaletteOnCollapsedChangedEventHandler(object sender, System.EventArgs e);
-    public partial class Panel { }
-    public partial class RadioButton { }
+    public partial class Panel : System.Windows.Forms.Panel { }
+    public partial class RadioButton : System.Windows.Forms.RadioButton { }
     public enum RendererStyles { Default, Wizard }
     public partial class RolloutInfo { }
     public enum SchemaType { Default, Design, Windows8 }
     public partial class SessionInfo { }
     public static partial class ShowIcon { }
-    public partial class TextBox { }
-    public partial class ToolTipInfo { }
+    public partial class TextBox : System.Windows.Forms.TextBox { }
+    public partial class ToolTipInfo : global::Siemens.Automation.UI.Controls.IToolTipNotifications<global::Siemens.Automation.UI.Controls.ToolTipInfoEventArgs> { }
     public partial class ToolTipInfoEventArgs : System.EventArgs { }
     public enum ToolTipReason { Initial, ToolTipMouseFocus, Windows }
-    public partial class TreeNode { }
-    public partial class TreeNodeCollection { }
-    public partial class TreeView { }
-    public partial class UserControl { }
+    public partial class TreeNode : System.Windows.Forms.TreeNode { }
+    public partial class TreeNodeCollection : System.Collections.Generic.List<global::Siemens.Automation.UI.Controls.TreeNode> { }
+    public partial class TreeView : System.Windows.Forms.TreeView { }
+    public partial class UserControl : System.Windows.Forms.UserControl { }
 }

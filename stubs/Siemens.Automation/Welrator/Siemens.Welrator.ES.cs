@@ -2,5 +2,4 @@
 namespace Siemens.Welrator.ES
 {
     public partial class CopyEngine { }
-    public partial class Introspection { }
 }
