@@ -57,7 +57,6 @@ namespace Siemens.Automation.Basics.Browsing
     public partial class InstanceNotFoundException : System.Exception { }
     public partial class NotFilter { }
     public partial class NullSorter { }
-    public static partial class OnlineContextState { }
     public partial class OrFilter { }
     public enum SortDirection { Ascending, Descending }
     public partial class SortEventArgs : System.EventArgs { }

@@ -8,31 +8,25 @@ namespace Siemens.Automation.Basics
     public partial class AutomationException : System.Exception { }
     public partial class BannerType { }
     public partial class BeginDragEventArgs : System.EventArgs { }
-    public partial class CancelPathEventArgs : System.EventArgs { }
+    public partial class CancelPathEventArgs : System.ComponentModel.CancelEventArgs { }
     public static partial class CaretHandler { }
     public static partial class CaretPositionRC { }
     public partial class CascadingToolTip : global::Siemens.Automation.Basics.FormattedText.Model.FormattedText { }
     public partial class Cell { }
     public partial class CellIdentifier { }
-    public partial class CommonObjectIdService { }
     public static partial class ConfirmationOption { }
     public static partial class Controls { }
     public partial class CopyMoveParams { }
-    public partial class CreateNewBrowsableParams { }
-    public partial class CustomLayoutUserControl : global::Siemens.Automation.UI.Controls.UserControl { }
     public partial class DataCorruptedException : System.Exception { }
     public partial class DefaultActionItem { }
     public static partial class DefineProtectionArguments { }
     public partial class DeletionParams { }
     public partial class DialogFrameButtonEventArgs : System.EventArgs { }
-    public partial class DisableContextMenu { }
     public partial class DlcManagerException : System.Exception { }
     public partial class DlcVersion { }
     public enum DomainObjectTypeId { AlternativeBranch, BlockPin, Chart, ChartBlock, ChartContainer, ChartInConnection, ChartInterface, Connection, Declarations, Jump, Loop, SimultaneousBranch, Step, TextBlock, Transition }
     public partial class DrawTools { }
-    public partial class DropDownDialogEventArgs : System.EventArgs { }
     public enum ECPUType { CPU_1500, CPU_1500_PRO, CPU_S7_1500R_H, CPU_Simulated }
-    public static partial class EditableEmptyRowBrowsableFactory { }
     public partial class EditorContextMenuProvider { }
     public static partial class EngineeringExceptionFactory { }
     public partial class EnvironmentException : System.Exception { }
@@ -41,16 +35,13 @@ namespace Siemens.Automation.Basics
     public partial class FinishDragEventArgs : System.EventArgs { }
     public static partial class FoldingManager { }
     public partial class GenericClipboardFormattable { }
-    public static partial class HelpReferenceType { }
-    public partial class HelpTopicReference { }
     public partial interface IActionItem { }
     public partial interface IActiveView { }
-    public partial interface IAggregateResult { }
+    public partial interface IAggregateResult : System.Collections.IEnumerable { }
     public partial interface IAutoFillSupport { }
     public partial interface IBarItem { }
-    public partial interface IBarItemCollection { }
     public partial interface IBulkService { }
-    public partial interface ICascadedProgress { }
+    public partial interface ICascadedProgress : System.IDisposable { }
     public partial interface IContextMenuSupport { }
     public partial interface IDlc { }
     public partial interface IDlcManager { }
@@ -64,16 +55,12 @@ namespace Siemens.Automation.Basics
     public partial interface IIconService { }
     public partial interface IIconTrayManager { }
     public partial interface IIconTrayNotifications { }
-    public partial interface IInterfaceConfirmInterfaceResultCommandHandler { }
     public partial interface ILog { }
     public partial interface ILogCreator { }
     public partial interface ILogEntry { }
-    public partial interface IMasterCopyInitSupport { }
-    public partial interface IMasterCopyInitializer { }
     public partial interface IMessageCellUIControl { }
     public partial interface IMultiLanguageStringProvider { }
     public partial interface IOaInstallationInfoProvider { }
-    public partial interface IOnlineServiceProvider { }
     public partial interface IOpcuaRuntime { }
     public partial interface IPasswordValidator { }
     public partial interface IPathNavigator { }
@@ -81,10 +68,8 @@ namespace Siemens.Automation.Basics
     public partial interface IPostTransactionExecutor { }
     public partial interface IPrintParameters { }
     public partial interface IPrintSupporter { }
-    public partial interface IPromptTextServiceProvider { }
     public partial interface IPropertyViewControlInfoProvider { }
     public partial interface IResolver { }
-    public partial interface IScrollBarCustomizerSupport { }
     public partial interface ISupportCreator<T> { }
     public partial interface IWindowManager { }
     public partial interface IWorkingContext { }
@@ -93,11 +78,6 @@ namespace Siemens.Automation.Basics
     public static partial class ImageFactory { }
     public partial class ImageFragment { }
     public partial class ImageResource { }
-    public partial class ImportTestcases { }
-    public partial class LastEmptyRowInfo { }
-    public partial class LeafColumnDescription { }
-    public partial class LeafRow { }
-    public static partial class LibraryResourceHelper { }
     public static partial class LocalSessionInformation { }
     public partial class LogEntryData { }
     public static partial class ModifyProtectionArguments { }
@@ -115,10 +95,9 @@ namespace Siemens.Automation.Basics
     public static partial class OperationConstraints { }
     public partial class OverlayBase { }
     public partial class PasswordReference { }
-    public partial class PeTypeConverter { }
     public static partial class PlatformEnvironment { }
-    public partial class PlatformOpenFileDialog { }
-    public partial class PlatformStream { }
+    public partial class PlatformOpenFileDialog : System.IDisposable { public void Dispose() { } }
+    public partial class PlatformStream : System.IDisposable { public void Dispose() { } }
     public enum PreDetachResults { Accepted, Allow, AllowUnload, Allowed, CanBeSafelyUnloaded, CanDetach, CanDetachSilent, CanUnload, Deny, Detach, ForceUnload, NAVT_NoValidation, NoConflict, OK, Ok, Pass, PreDetachOK, PreDetachSuccessful, ResultOk, Succeeded, Successfull, Unload, Unloadable, Yes }
     public enum PredefinedZoomFactor { BestFit, PageHeight, PageWidth, WholePage }
     public partial class PrintParameters { }
@@ -131,35 +110,21 @@ namespace Siemens.Automation.Basics
     public static partial class PropertyViewInfoFactory { }
     public partial class RecoverableException : System.Exception { }
     public static partial class RelOpEqNode { }
-    public partial class RelationOperationFlags { }
     public partial class ResourceElementDescription { }
     public static partial class RightBracketNode { }
-    public partial class SIPSuite4 { }
-    public static partial class ScrollBarType { }
-    public partial class SearchDirection { }
-    public partial class SearchScope { }
     public partial class SelectAllCommand { }
-    public partial class SelectEventArgs : System.EventArgs { }
     public partial class Selection { }
     public static partial class ServiceProviderHelper { }
-    public static partial class SettingsServiceConstants { }
     public partial class ShowAccessPasswordDialogParams { }
     public partial class ShowDefinePasswordDialogParams { }
     public partial class ShowPropertyViewInfoParams { }
-    public partial class SimpleText { }
     public partial class SimulationInitializationException : System.Exception { }
-    public partial class SingleFragmentTable { }
     public partial class StyleInfo { }
-    public partial class SubTreeStyle { }
-    public delegate void TextBoxDropDownEventHandler(object sender, global::Siemens.Automation.Basics.DropDownDialogEventArgs e);
-    public enum TextBoxEditorStyle { FolderSelection, ReadOnlyText, ReadOnlyTextAndDropDown }
-    public partial class TextBoxFacade { }
     public delegate void TreeViewBeginDragEventHandler(object sender, global::Siemens.Automation.Basics.BeginDragEventArgs e);
     public enum TreeViewContextMenuCommandId { Copy }
     public delegate void TreeViewFinishDragEventHandler(object sender, global::Siemens.Automation.Basics.FinishDragEventArgs e);
     public enum TreeViewNodeType { Folder, Leaf }
     public partial class TreeViewToolTipInfoEventArgs : System.EventArgs { }
-    public partial class Unity { }
     public partial class ViewBlock { }
     public partial class WorkingContext { }
     public enum WorkingContextEnvironment { Bl, Browsing, BusinessLogicContext, Client, Online, Persistence, TargetManager, WelratorManager }

@@ -4,7 +4,7 @@ namespace Siemens.Automation.CommonServices.ProgressService
     public partial class BeginCascadedProgressParameters { }
     public partial class BeginProgressParameters { }
     public partial interface IBatchProgress { }
-    public partial interface IProgress { }
+    public partial interface IProgress : System.IDisposable { }
     public partial interface IProgressService { }
     public partial class ProgressPhase { }
     public static partial class ProgressServiceAccess { }

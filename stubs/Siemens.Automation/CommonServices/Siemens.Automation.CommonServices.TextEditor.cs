@@ -45,7 +45,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public enum PLIErrorNodeLocation { Below, Enclosing, NotFound, Occurred }
     public partial class PLIPersistedFoldingEventArgs : System.EventArgs { }
     public partial class PLISelectionEventArgs : System.EventArgs { }
-    public partial class PLITextView { }
+    public partial class PLITextView : global::Siemens.Automation.UI.Controls.WindowlessFramework.UIElement { }
     public enum PLLAction { Delete, Input, Overwrite, Paste, Replace }
     public partial class PLLBookmarkManager { }
     public partial class PLLCaretMode { }

@@ -34,7 +34,7 @@ namespace Siemens.Automation.CommonServices
     public partial interface ILocationNavigator { }
     public partial interface IMessageCell { }
     public partial interface IMessageCellUI { }
-    public partial interface IMessageList { }
+    public partial interface IMessageList : System.Collections.Generic.IEnumerable<global::Siemens.Automation.CommonServices.IMessageCell> { }
     public partial interface IMessagePathFactory { }
     public partial interface ISelectionAspects { }
     public partial interface ISelectionProvider { }

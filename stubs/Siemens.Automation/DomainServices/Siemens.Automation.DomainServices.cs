@@ -21,5 +21,5 @@ namespace Siemens.Automation.DomainServices
     public partial interface IStructureItem { }
     public partial interface IUserDefinedDataType { }
     public enum OnlineUpdatePriority { CompilationUnit, Independent, Normal }
-    public partial class SecurePassword { }
+    public partial class SecurePassword : System.IDisposable { public void Dispose() { } }
 }

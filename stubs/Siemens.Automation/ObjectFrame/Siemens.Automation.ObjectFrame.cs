@@ -8,7 +8,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class BicoSinkProperties { }
     public partial class BicoSourceProperties { }
     public enum BlobMode { Append, Create, Open, Read, ReadWrite, Write }
-    public partial class BusyCursor { }
+    public partial class BusyCursor : System.IDisposable { public void Dispose() { } }
     public partial class ByRefInstanceLogicFactory { }
     public partial class ByRefTypeCreatorBase { }
     public partial class ByRefTypeLogicFactory { }
@@ -40,7 +40,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CoreArrayString : System.Collections.Generic.List<string> { }
     public partial class CoreBlob { }
     public partial class CoreCopyLookupContainer { }
-    public partial class CoreMap { }
+    public partial class CoreMap : System.Collections.Hashtable { }
     public partial class CoreObject { }
     public partial class CoreObjectCollectionEventArgs : System.EventArgs { }
     public partial class CoreObjectSelection { }
@@ -69,7 +69,6 @@ namespace Siemens.Automation.ObjectFrame
     }
     [System.Flags]
     public enum GetLinkedObjectsFlags { ApplyOrder = 1 << 0, Assert = 1 << 1, ConsiderBrowseOrder = 1 << 2, ConsiderFolders = 1 << 3, ConsiderNonPersistedObjects = 1 << 4, ConsiderNonPersistedRelations = 1 << 5, Default = 1 << 6, DeletedRights = 1 << 7, DontCheckAggregatedLinks = 1 << 8, Effective = 1 << 9, EnableReverseEvents = 1 << 10, EverySuperType = 1 << 11, EveryVersion = 1 << 12, ExcludeDeleted = 1 << 13, ExcludeInHierarchy = 1 << 14, ExcludeInheritedObjects = 1 << 15, Extend = 1 << 16, IgnoreDeleted = 1 << 17, IgnoreEsaPins = 1 << 18, IgnoreModification = 1 << 19, IncludeAggregation = 1 << 20, IncludeChildren = 1 << 21, IncludeDeleted = 1 << 22, IncludeSubClassProperties = 1 << 23, Inverse = 1 << 24, IsObjectListPostProcessed = 1 << 25, KeepCoordinatorsAlive = 1 << 26, KeyValue = 1 << 27, LinksInRootDomainOnly = 1 << 28, LoadFromDatabaseOnly = 1 << 29, NeglectImplicitlyClosed = 1 << 30, None = 0, Recursive = 1 << 31, Rename = 1 << 32, RequiredTarget = 1 << 33, SearchForward = 1 << 34, Undefined = 1 << 35, UndeletedObjects = 1 << 36, WaitUntilLinksAreLoaded = 1 << 37, WorkingVersion = 1 << 38 }
-    public partial class GlobalRef { }
     public partial interface IAttributeInfo { }
     public partial interface IAttributeSet { }
     public partial interface IAttributes { }
@@ -90,8 +89,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ICompileData { }
     public partial interface ICompileLoadTypeService { }
     public partial interface IConfigBase { }
-    public partial interface IConfigObject { }
-    public partial interface IConfigObjectCollection { }
     public partial interface IConnection { }
     public partial interface IConnectionService { }
     public partial interface IConvertInfo { }
@@ -179,7 +176,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IRejectMasterCopyByObjectSupport { }
     public partial interface IRejectMasterCopyByTypeSupport { }
     public partial interface IRelations { }
-    public partial interface IRow { }
+    public partial interface IRow : System.Collections.IEnumerable { }
     public partial interface IRowIdentity { }
     public partial interface ISdrComponentFactory { }
     public partial interface ISdrComponentFactoryAccessor { }

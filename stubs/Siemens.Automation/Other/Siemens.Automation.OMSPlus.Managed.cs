@@ -1,11 +1,15 @@
 // Stand-in for the engineering platform's Siemens.Automation.OMSPlus.Managed (outside host).
 namespace Siemens.Automation.OMSPlus.Managed
 {
-    public static partial class AbstractTisJob { }
+    public partial class AbstractTisJob {
+        public enum Attribute_Ids { Col_MonResult_Aid, Col_Error_Aid, Col_Done_Aid }
+    }
     public partial class ActivateResponse { }
     public partial class Aid { }
     public partial class ArrayDimension { }
-    public partial class ClientSession { }
+    public partial class ClientSession {
+        public delegate bool DownloadObjectCBHandler(global::Siemens.Automation.OMSPlus.Managed.ServiceCBData callbackData, global::Siemens.Automation.OMSPlus.Managed.Object objectPtr, global::Siemens.Automation.OMSPlus.Managed.ActivateResponse[] responseList);
+    }
     public partial class Error { }
     public partial class Filter { }
     public static partial class FilterOperation { }

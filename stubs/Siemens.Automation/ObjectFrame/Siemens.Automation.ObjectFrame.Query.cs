@@ -1,6 +1,0 @@
-// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame.Query (outside host).
-namespace Siemens.Automation.ObjectFrame.Query
-{
-    // The parts import this namespace; none of its types is named in them.
-    internal static class NamespaceAnchor { }
-}

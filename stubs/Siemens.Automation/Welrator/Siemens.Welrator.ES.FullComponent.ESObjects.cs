@@ -1,6 +1,0 @@
-// Stand-in for the engineering platform's Siemens.Welrator.ES.FullComponent.ESObjects (outside host).
-namespace Siemens.Welrator.ES.FullComponent.ESObjects
-{
-    // The parts import this namespace; none of its types is named in them.
-    internal static class NamespaceAnchor { }
-}

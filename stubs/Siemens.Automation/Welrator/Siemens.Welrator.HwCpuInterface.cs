@@ -1,0 +1,5 @@
+// Stand-in for the engineering platform's Siemens.Welrator.HwCpuInterface (outside host).
+namespace Siemens.Welrator.HwCpuInterface
+{
+    public static partial class Constants { }
+}

@@ -1,6 +1,0 @@
-// Stand-in for the engineering platform's Siemens.Welrator.W7.Sinamics.Fw (outside host).
-namespace Siemens.Welrator.W7.Sinamics.Fw
-{
-    // The parts import this namespace; none of its types is named in them.
-    internal static class NamespaceAnchor { }
-}
