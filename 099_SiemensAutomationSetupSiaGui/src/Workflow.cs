@@ -84,6 +84,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
             List<FormTypes> simpleList = null;
             switch (eWorkflow)
             {
+                case WorkflowEnum.Maintenance:
                 case WorkflowEnum.StandardInstall:
                     foreach (FormTypes formType in Enum.GetValues(typeof(FormTypes)))
                     {

@@ -126,6 +126,8 @@ namespace Siemens.Automation.Setup.Sia.Engine
             RebootBehavior = ParseRebootBehavior(Value(CommandLine.Properties, "REBOOT"));
 
             string description = CommandLine.SetupDescription;
+            Parameterization = new SetupParameterization(new SiaIni());
+            SiaEnvironment = new SetupEnvironment(Parameterization.SiaIniInstance, Environment.CurrentDirectory);
             if (CommandLine.UnknownSwitches.Count > 0)
             {
                 result.SetInstallerResult(InstallerError.InvalidCommandLine, "Unknown arguments: " + string.Join(" ", CommandLine.UnknownSwitches));

@@ -200,17 +200,21 @@ namespace Siemens.Automation.Setup.Sia.Engine.Param
 
         /// <summary>
         /// Arguments: the setup description file (required), then any of
-        /// /qn (no UI), /qb (basic UI), /record [file], /play file, /x (remove, as from "Programs and Features"),
+        /// /qn (no UI), /qb (basic UI), /record (the last page saves the record file), /play file, /x (remove, as from "Programs and Features"),
         /// and PROPERTY=value pairs (REBOOT=Auto|Prompt|Force|Supress, ONERROR=User|Suppress|Auto, INSTALLDIR=...).
         /// The first element is the program itself and is skipped.
         /// </summary>
+        private static readonly string[] s_Switches = { "qn", "quiet", "qb", "record", "play", "x" };
+
         public static SetupCommandLine Parse(string[] args)
         {
             SetupCommandLine cl = new SetupCommandLine();
             for (int i = 1; args != null && i < args.Length; i++)
             {
                 string arg = args[i];
-                string sw = arg.StartsWith("/") || arg.StartsWith("-") ? arg.Substring(1).ToLowerInvariant() : null;
+                string sw = arg.Length > 1 && (arg[0] == '/' || arg[0] == '-') ? arg.Substring(1).ToLowerInvariant() : null;
+                if (sw != null && Array.IndexOf(s_Switches, sw) < 0 && (arg[0] == '/' || arg.IndexOf('=') > 0))
+                    sw = null;          // a rooted path or a property, not a switch
                 if (sw == "qn" || sw == "quiet")
                 {
                     cl.UiLevel = INSTALLUILEVEL.INSTALLUILEVEL_NONE;
@@ -224,8 +228,6 @@ namespace Siemens.Automation.Setup.Sia.Engine.Param
                 else if (sw == "record")
                 {
                     cl.RecordMode = true;
-                    if (i + 1 < args.Length && !args[i + 1].StartsWith("/") && args[i + 1].IndexOf('=') < 0)
-                        cl.RecordFile = args[++i];
                 }
                 else if (sw == "play")
                 {

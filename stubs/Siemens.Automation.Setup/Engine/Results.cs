@@ -14,9 +14,9 @@ namespace Siemens.Automation.Setup.Sia.Engine
         CustomExit = 1602,
         InstallFailure = 1603,
         RestartRequested = 3010,
+        CANCELED_BY_USER = CustomExit,
+        UserCancelled = CustomExit,
         General = 10000,
-        CANCELED_BY_USER,
-        UserCancelled,
         SYSINIT_EXCEPTION,
         InitializationOfResourcesFailed,
         INSTSRC_NOT_FOUND,
@@ -164,7 +164,7 @@ namespace Siemens.Automation.Setup.Sia.Engine
             foreach (InstallerResult r in result.All())
             {
                 if (r.Result == InstallerError.RestartRequested || r.Action == InstallerAction.Reboot) c |= InstallerResultClass.Reboot;
-                if (r.Result == InstallerError.CANCELED_BY_USER || r.Result == InstallerError.UserCancelled) c |= InstallerResultClass.Cancelled;
+                if (r.Result == InstallerError.CustomExit) c |= InstallerResultClass.Cancelled;
                 if (r.m_Failed) c |= InstallerResultClass.Failure;
                 else if (r.m_Warning) c |= InstallerResultClass.Warning;
             }
