@@ -56,9 +56,7 @@ namespace ConsoleApplication2
                     ? Logfile.Create()
                     : new FileStream(Logfile.FullName, FileMode.Append);
                 var sw = new StreamWriter(fs);
-                // The format string puts a literal "s" after the minutes, so a time stamp reads
-                // like 20240131-14:05s with no seconds value.
-                var output = DateTime.Now.ToString("yyyyMMdd-HH:mms") + " " + text;
+                var output = DateTime.Now.ToString("yyyyMMdd-HH:mm:ss") + " " + text;
                 sw.WriteLine(output);
                 Console.WriteLine(output);
                 sw.Close();
@@ -225,9 +223,7 @@ namespace ConsoleApplication2
             {
                 string[] args = { "-450", "-1320", "-270", "-360", "-15", "1", "44", "-70", "-16" };
                 SetPPI(args);
-                // The log text names PPI100 although this branch handles the PPI101 identifier;
-                // both branches write the same values.
-                WriteText("set to PPI 1366x768_PPI100");
+                WriteText("set to PPI 1366x768_PPI101");
                 return true;
             }
             
@@ -325,6 +321,9 @@ namespace ConsoleApplication2
         /// </summary>
         public static bool PPI_DP()
         {
+            // A machine without the root\wmi monitor classes (or without WMI) throws here; that
+            // counts as no identification, so Main falls back to the stored LVDS values.
+            try {
             SelectQuery query1 = new SelectQuery("SELECT * FROM WmiMonitorID");
             using (ManagementObjectSearcher searcher1 = new ManagementObjectSearcher(new ManagementScope(@"root\wmi"), query1))
             {
@@ -455,6 +454,7 @@ namespace ConsoleApplication2
                     }
                 }
             }
+            } catch (Exception ex) { WriteText("Error --> Exception!" + ex.Message); }
             return false;
         }
        
