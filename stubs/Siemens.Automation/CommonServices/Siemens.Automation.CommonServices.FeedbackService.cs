@@ -2,4 +2,5 @@
 namespace Siemens.Automation.CommonServices.FeedbackService
 {
     public enum ConfirmationResult { OK, Ok, Yes }
+    public enum NotificationType { None, Debug, Info, Information, Warning, Error, OutcomeSuccessful }
 }

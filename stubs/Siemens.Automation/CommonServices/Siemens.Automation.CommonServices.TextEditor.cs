@@ -35,7 +35,6 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial class IntellisenseData { }
     public static partial class LeftBracketNode { }
     public partial class LeftRoundBracketNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
-    public partial class LineCommentNode { }
     public partial class PLICaretEventArgs : System.EventArgs { }
     public partial class PLIChangedEventArgs : System.EventArgs { }
     public partial class PLICommandSentEventArgs : System.EventArgs { }

@@ -2,7 +2,11 @@
 namespace Siemens.Automation.CommonServices
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public partial class AddinHandlerAttribute : System.Attribute { }
+    public partial class AddinHandlerAttribute : System.Attribute {
+        public global::Siemens.Automation.CommonServices.AddinTypes AddinType { get; set; }
+        public global::Siemens.Automation.Basics.Browsing.Features AuthorizationId { get; set; }
+    }
+    public enum AddinTypes { Handler }
     public partial class CommandCancelEventArgs : System.EventArgs { }
     public partial class CommandEventArgs : System.EventArgs { }
     public delegate void CommandEventHandler(object sender, System.EventArgs e);

@@ -46,7 +46,9 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CoreObjectSelection { }
     public partial class CoreTextAttribute { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public partial class CoreTypeAttribute : System.Attribute { }
+    public partial class CoreTypeAttribute : System.Attribute {
+        public string ID { get; set; }
+    }
     public partial class CoreXmlBlob { }
     public partial class CreateInstanceException : System.Exception { }
     public partial class CreateParams { }
@@ -69,6 +71,7 @@ namespace Siemens.Automation.ObjectFrame
     }
     [System.Flags]
     public enum GetLinkedObjectsFlags { ApplyOrder = 1 << 0, Assert = 1 << 1, ConsiderBrowseOrder = 1 << 2, ConsiderFolders = 1 << 3, ConsiderNonPersistedObjects = 1 << 4, ConsiderNonPersistedRelations = 1 << 5, Default = 1 << 6, DeletedRights = 1 << 7, DontCheckAggregatedLinks = 1 << 8, Effective = 1 << 9, EnableReverseEvents = 1 << 10, EverySuperType = 1 << 11, EveryVersion = 1 << 12, ExcludeDeleted = 1 << 13, ExcludeInHierarchy = 1 << 14, ExcludeInheritedObjects = 1 << 15, Extend = 1 << 16, IgnoreDeleted = 1 << 17, IgnoreEsaPins = 1 << 18, IgnoreModification = 1 << 19, IncludeAggregation = 1 << 20, IncludeChildren = 1 << 21, IncludeDeleted = 1 << 22, IncludeSubClassProperties = 1 << 23, Inverse = 1 << 24, IsObjectListPostProcessed = 1 << 25, KeepCoordinatorsAlive = 1 << 26, KeyValue = 1 << 27, LinksInRootDomainOnly = 1 << 28, LoadFromDatabaseOnly = 1 << 29, NeglectImplicitlyClosed = 1 << 30, None = 0, Recursive = 1 << 31, Rename = 1 << 32, RequiredTarget = 1 << 33, SearchForward = 1 << 34, Undefined = 1 << 35, UndeletedObjects = 1 << 36, WaitUntilLinksAreLoaded = 1 << 37, WorkingVersion = 1 << 38 }
+    public partial class GlobalRef { }
     public partial interface IAttributeInfo { }
     public partial interface IAttributeSet { }
     public partial interface IAttributes { }

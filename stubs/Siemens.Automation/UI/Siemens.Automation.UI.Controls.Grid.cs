@@ -43,7 +43,9 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial class InitializationEventArgs : System.EventArgs { }
     public partial class LineNumberCellDescriptionFactory { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public partial class PropertyGridAccessibilityAttribute : System.Attribute { }
+    public partial class PropertyGridAccessibilityAttribute : System.Attribute {
+        public PropertyGridAccessibilityAttribute(bool accessible) { }
+    }
     public partial class Row { }
     public partial class RowHierarchyStateChangeEventArgs : System.EventArgs { }
     public enum SelectionMode { ScrollOffsetBack, SingleColumn }

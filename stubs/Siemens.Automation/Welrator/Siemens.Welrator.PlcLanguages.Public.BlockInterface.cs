@@ -5,6 +5,6 @@ namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
     public partial interface IMember : System.Collections.Generic.IEnumerable<global::Siemens.Welrator.PlcLanguages.Public.BlockInterface.IMember> { }
     public partial interface IMemberDataView { }
     public partial interface IMemberStructuralView { }
-    public enum TypeDataKind { InsideExternalString, InsideExternalUdt, InsideExternalWString }
+    public enum TypeDataKind { InsideExternalString, InsideExternalUdt, InsideExternalWString, Struct }
     public partial class ViewElements { }
 }
