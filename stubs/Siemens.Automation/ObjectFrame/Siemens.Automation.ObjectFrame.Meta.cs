@@ -12,6 +12,6 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public partial interface IObjectTypeInfo { }
     public partial interface IProgramUnit { }
     public partial interface IRelationInfo { }
-    public enum RelationId { AssociatedVariable, Type, TypeOrganizationUnit }
-    public enum TypeId { CArea, CFCChart, InvalidId, Local }
+    public partial struct RelationId { }
+    public partial struct TypeId { }
 }

@@ -53,7 +53,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CreateInstanceException : System.Exception { }
     public partial class CreateParams { }
     public partial class DescendantIterator { }
-    public enum DeviceData { DeviceItems, FullName, LogicalElements, TypeId }
+    public static partial class DeviceData { }
     public partial class DeviceKnowHowProtectionStateHandler { }
     public partial class DeviceWriteProtectionStateHandler { }
     public partial class DomainAttributeEventArgs : System.EventArgs { }
@@ -219,7 +219,7 @@ namespace Siemens.Automation.ObjectFrame
     public enum PortalNotification { CreateFCChart, CreateFCChartAndOpen, Finish }
     public partial class PortalViewNotificationEventArgs : System.EventArgs { }
     public partial class PositionableData { }
-    public enum ProjectData { Devices, Folders }
+    public static partial class ProjectData { }
     public enum ProtectionMode { KnowHowProtectionOff, KnowHowProtectionOn, None, Password, Standard, StandardWithCommentsAndLabels }
     public partial class RegisterUndoSupportParams { }
     public partial class Responsibility { }
