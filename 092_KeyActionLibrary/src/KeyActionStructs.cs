@@ -35,10 +35,6 @@ namespace KeyActionLibrary
         QuickActionBar,
         [LocalizedDescription("FunctionToggleWifi", typeof(Strings))]
         ToggleWifi,
-        /// <summary>
-        /// The FunctionToggleBT resource currently reads "Toggle WiFi", so this entry shows the
-        /// same label as ToggleWifi.
-        /// </summary>
         [LocalizedDescription("FunctionToggleBT", typeof(Strings))]
         ToggleBT,
     }

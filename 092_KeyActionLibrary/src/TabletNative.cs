@@ -15,6 +15,7 @@ namespace KeyActionLibrary
     {
         EOL = 0,
         HMI_default = 1,
+        Transformer = 2,
     }
     public enum CaptureKey
     {

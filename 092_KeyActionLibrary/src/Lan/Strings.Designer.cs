@@ -105,7 +105,7 @@ namespace KeyActionLibrary.Lan {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Toggle WiFi.
+        ///   Looks up a localized string similar to Toggle Bluetooth.
         /// </summary>
         public static string FunctionToggleBT {
             get {
