@@ -20,17 +20,17 @@ namespace LauncherHelper
                 // so the key passes on.
                 KeyActionDefinition action = KeyDefinitionKonfig.Get.KeyActions.SingleOrDefault(x => (int)x.Name == wrap.KeyCode);
 
-                if (wParam.ToInt32() == Win32Const.WM_KEYDOWN)
+                if (wParam.ToInt32() == (int)WM.WM_KEYDOWN)
                 {
                     wrap.KeyDown();
                 }
 
-                if (wParam.ToInt32() == Win32Const.WM_KEYUP)
+                if (wParam.ToInt32() == (int)WM.WM_KEYUP)
                 {
                     wrap.KeyUp();
                 }
 
-                if (action != null && action.ActionType != KeyActionType.Nothing)
+                if (action != null && action.ActionType != KeyActionType.None)
                 {
                     // A nonzero return keeps the key from other hooks and the focused window; the
                     // wrapper above is still told of the press or release.
