@@ -106,7 +106,7 @@ namespace KeyDefinitionView
 
             // The EasyModeEnabled setter writes to named elements, so it can only run after
             // InitializeComponent.
-            EasyModeEnabled = KeyDefinitionKonfig.Get.CaptureKey == CaptureKey.Button;
+            EasyModeEnabled = KeyDefinitionKonfig.Get.CaptureKey == CaptureKey.Capture;
         }
 
         private void UserControl_Initialized(object sender, EventArgs e)
@@ -135,7 +135,7 @@ namespace KeyDefinitionView
             // any other value retries at once.
             while (result != 1)
             {
-                result = _keyActionCommandPipeClient.SendKeyActionCommand(KeyActionCommands.initTabletStates);
+                result = _keyActionCommandPipeClient.SendKeyActionCommand(KeyActionCommands.InitTabletStates);
                 Common.DebugOut("InitTabletStates Return: " + result);
                 if (result == 0)
                 {
@@ -168,14 +168,14 @@ namespace KeyDefinitionView
             OnPropertyChanged("EasyModeEnabled");
             if (EasyModeEnabled)
             {
-                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.Button;
+                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.Capture;
                 // Capture results arrive when the configuration is reloaded. Toggling subscribes
                 // on "On" and unsubscribes on "Off", keeping one handler per active capture.
                 KeyDefinitionKonfig.KonfigLoaded += KeyDefinitionKonfig_Loaded;
             }
             else
             {
-                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.NoCapture;
+                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.Disabled;
                 KeyDefinitionKonfig.KonfigLoaded -= KeyDefinitionKonfig_Loaded;
             }
             KeyDefinitionKonfig.Save();
@@ -187,7 +187,7 @@ namespace KeyDefinitionView
             short keyCode = KeyDefinitionKonfig.Get.CapturedKeyCode;
             // The handler acts only once a key has been captured; other reloads while capture is
             // armed are ignored.
-            if (KeyDefinitionKonfig.Get.CaptureKey == CaptureKey.Capture && keyCode != 0)
+            if (KeyDefinitionKonfig.Get.CaptureKey == CaptureKey.Captured && keyCode != 0)
             {
                 Dispatcher.Invoke(() =>
                 {
@@ -202,7 +202,7 @@ namespace KeyDefinitionView
                 // Clearing the code and the mode before saving keeps the same capture from being
                 // handled again on the next reload.
                 KeyDefinitionKonfig.Get.CapturedKeyCode = 0;
-                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.NoCapture;
+                KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.Disabled;
                 KeyDefinitionKonfig.KonfigLoaded -= KeyDefinitionKonfig_Loaded;
                 KeyDefinitionKonfig.Save();
             }
@@ -300,7 +300,7 @@ namespace KeyDefinitionView
            if (EasyModeEnabled)
            {
                KeyDefinitionKonfig.Get.CapturedKeyCode = 0;
-               KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.NoCapture;
+               KeyDefinitionKonfig.Get.CaptureKey = CaptureKey.Disabled;
                KeyDefinitionKonfig.KonfigLoaded -= KeyDefinitionKonfig_Loaded;
                KeyDefinitionKonfig.Save();
            }
