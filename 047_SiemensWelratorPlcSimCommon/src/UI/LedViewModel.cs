@@ -81,32 +81,32 @@ namespace Siemens.Welrator.PlcSim.Common.UI
             {
                 switch (CurrentLedState)
                 {
-                    case LedState.Powerdown:
+                    case LedState.DoesNotExist:
                     case LedState.Off:
                         CurrentColor = Colors.LedOffColor;
                         break;
-                    case LedState.On:
+                    case LedState.PrimaryColor:
                         CurrentColor = Colors.PrimaryColor;
                         break;
-                    case LedState.AltOn:
+                    case LedState.SecondaryColor:
                         CurrentColor = Colors.SecondaryColor;
                         break;
-                    case LedState.OnOff:
+                    case LedState.PrimaryFlash:
                         Flasher.Flash(Colors.PrimaryColor, Colors.NeutralColor, FlashDelay);
                         break;
-                    case LedState.AltOnOff:
+                    case LedState.SecondaryFlash:
                         Flasher.Flash(Colors.SecondaryColor, Colors.NeutralColor, FlashDelay);
                         break;
-                    case LedState.OnAltOn:
+                    case LedState.AlternatingFlash:
                         Flasher.Flash(Colors.PrimaryColor, Colors.SecondaryColor, FlashDelay);
                         break;
-                    case LedState.OnAltOnOff:
+                    case LedState.PrimarySlowFlash:
                         Flasher.Flash(Colors.PrimaryColor, Colors.NeutralColor, SlowFlashDelay);
                         break;
-                    case LedState.Blink:
+                    case LedState.PrimaryRapidFlash:
                         Flasher.Flash(Colors.PrimaryColor, Colors.NeutralColor, FastFlashDelay);
                         break;
-                    case LedState.AltBlink:
+                    case LedState.SecondaryRapidFlash:
                         Flasher.Flash(Colors.SecondaryColor, Colors.NeutralColor, FastFlashDelay);
                         break;
                     default:
