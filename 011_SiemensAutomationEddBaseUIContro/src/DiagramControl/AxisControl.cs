@@ -226,7 +226,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     m_sectionTicks = new int[20];
                     m_increaseIndex = 1;
 
-                    this.SetMinMaxValue(Math.Log10(m_min), Math.Log10(m_max));
+                    this.SetMinMaxValue(m_min, m_max);
                 }
                 else
                 {

@@ -56,7 +56,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         }
         public Font Font
         {
-            set { this.m_font = value; }
+            set { this.m_font = (Font)value.Clone(); }
         }
 
         public int YLayoutOffset

@@ -1,0 +1,100 @@
+using System;
+using System.Drawing;
+using Siemens.Automation.Edd.BaseUI.Controls.DiagramControl;
+using Xunit;
+
+namespace DiagramControls.Tests
+{
+    public class CurvesAndAxesTests
+    {
+        private static readonly DateTime Start = new DateTime(2024, 1, 1, 12, 0, 0);
+
+        private static CurveDiagramControl ChartWith(params CurveDiagramItem[] curves)
+        {
+            CurveDiagramControl chart = new CurveDiagramControl("Chart", new Font(FontFamily.GenericSansSerif, 8), ChartType.Static);
+            chart.Size = new Size(900, 600);
+            AxisControl values = new AxisControl("y", Positioning.Left, "Value", 0, 100);
+            DateTimeAxisControl time = new DateTimeAxisControl("t", Positioning.Bottom, "Time", true, Start, TimeSpan.FromMinutes(10), "", Extension.Medium);
+            foreach (CurveDiagramItem curve in curves)
+                chart.AddCurve(curve, time, values);
+            return chart;
+        }
+
+        [Fact]
+        public void CurvesShareRegisteredAxesAndPointsRespectCapacityAndHandling()
+        {
+            CurveDiagramItem capped = new CurveDiagramItem("capped", "Capped", Color.Red);
+            capped.Capacity = 2;
+            CurveDiagramItem fixedX = new CurveDiagramItem("fixed", "Fixed", Color.Blue);
+            fixedX.HandlingXValues = Handling.Read;
+            using (CurveDiagramControl chart = ChartWith(capped, fixedX))
+            {
+                for (int i = 0; i < 3; i++)
+                    chart.SetNewCurveValue("capped", Start.AddMinutes(i), i);
+                chart.SetNewCurveValue("fixed", Start, 5.0);
+                chart.SetNewCurveValue("unknown", Start, 5.0);
+
+                Assert.Equal(Start.AddMinutes(1), capped.GetXValue(1));
+                Assert.Null(capped.GetXValue(2));
+                Assert.Null(fixedX.GetXValue(0));
+
+                // A capacity below the stored count is ignored.
+                capped.Capacity = 1;
+                Assert.Equal(2, capped.Capacity);
+
+                // Unequal x and y lengths leave the stored data as it was.
+                chart.UpdateCurveData("capped", new[] { Start }, new[] { 1.0, 2.0 });
+                Assert.Equal(Start.AddMinutes(1), capped.GetXValue(1));
+            }
+        }
+
+        [Fact]
+        public void ValueAxisZoomsByATenthAndRefusesEmptyOrInvertedRanges()
+        {
+            AxisControl axis = new AxisControl("y", Positioning.Left, "Value", 0, 10);
+            axis.Size = new Size(60, 300);
+
+            axis.ZoomIn();
+            Assert.Equal(1.0, axis.MinValue, 6);
+            Assert.Equal(9.0, axis.MaxValue, 6);
+            axis.ZoomOut();
+            Assert.Equal(0.2, axis.MinValue, 6);
+            Assert.Equal(9.8, axis.MaxValue, 6);
+
+            axis.SetMinMaxValue(5, 5.0005);
+            axis.SetMinMaxValue(8, 2);
+            axis.MinValue = 20;
+            axis.MaxValue = -5;
+            Assert.Equal(0.2, axis.MinValue, 6);
+            Assert.Equal(9.8, axis.MaxValue, 6);
+        }
+
+        [Fact]
+        public void LogarithmicAxisZoomsInDecadesAndNeedsPositiveMinimum()
+        {
+            AxisControl zeroBased = new AxisControl("a", Positioning.Left, "A", 0, 100);
+            zeroBased.AxisMode = Mode.Logarithmic;
+            Assert.Equal(Mode.Linear, zeroBased.AxisMode);
+
+            AxisControl axis = new AxisControl("b", Positioning.Left, "B", 1, 100);
+            axis.Size = new Size(60, 300);
+            axis.AxisMode = Mode.Logarithmic;
+            Assert.Equal(1.0, axis.MinValue, 6);
+            Assert.Equal(100.0, axis.MaxValue, 6);
+            axis.ZoomOut();
+            Assert.Equal(Math.Pow(10, -0.2), axis.MinValue, 6);
+            Assert.Equal(Math.Pow(10, 2.2), axis.MaxValue, 6);
+        }
+
+        [Fact]
+        public void DateTimeAxisZoomInTrimsATenthOfTheRangeAtEachEnd()
+        {
+            DateTimeAxisControl axis = new DateTimeAxisControl("t", Positioning.Bottom, "Time", true, Start, TimeSpan.FromMinutes(10), "", Extension.Medium);
+            axis.Size = new Size(600, 60);
+            axis.ZoomIn();
+            Assert.Equal(Start.AddMinutes(1), axis.MinValue);
+            Assert.Equal(Start.AddMinutes(9), axis.MaxValue);
+            Assert.Equal(TimeSpan.FromMinutes(8), axis.AxisRange);
+        }
+    }
+}
