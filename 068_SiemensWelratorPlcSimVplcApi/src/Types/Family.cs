@@ -1,7 +1,7 @@
 namespace Siemens.Welrator.PlcSim.VplcApi.Types
 {
     /// <summary>
-    /// Passed to PowerOn and to ISimulationRuntimeFactory.Create. Implicit values run from 0 to 4.
+    /// Passed to PowerOn and to ISimulationRuntimeFactory.Create. Implicit values run from 0 to 5.
     /// </summary>
     public enum Family
     {
@@ -9,6 +9,7 @@ namespace Siemens.Welrator.PlcSim.VplcApi.Types
         S71500,
         ET200SP,
         ET200PRO,
-        S71500_RH
+        S71500_RH,
+        WinAC
     }
 }
