@@ -1,0 +1,60 @@
+// Stand-in for the drive-configuration host: Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers (what a hardware object is, read from the host's model).
+using System.Collections.Generic;
+using System.Linq;
+using Siemens.Automation.ObjectFrame;
+
+namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers
+{
+    public static class DriveObjectCoreObjHelper
+    {
+        public static string FullName(bool withAssembly) => ModelTypeName("DriveObject", withAssembly);
+
+        public static bool IsDriveObject(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.DriveObject;
+
+        public static ushort GetDriveObjectNumber(ICoreObject driveObject) => AcxObjectModel.NumberOf(driveObject);
+
+        public static IEnumerable<ICoreObject> GetDriveObjectParts(ICoreObject driveObject)
+        {
+            return AcxObjectModel.Children(driveObject).Where(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObjectPart).ToList();
+        }
+
+        internal static string ModelTypeName(string type, bool withAssembly)
+        {
+            string name = "Siemens.MC.Drives.Acx.Model.I" + type;
+            return withAssembly ? name + ", Siemens.MC.Drives.Acx" : name;
+        }
+    }
+
+    public static class DeviceCoreObjHelper
+    {
+        public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("Device", withAssembly);
+
+        public static bool IsDevice(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.Device;
+    }
+
+    public static class RackCoreObjHelper
+    {
+        public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("Rack", withAssembly);
+
+        public static bool IsRack(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.Rack;
+
+        public static ICoreObject GetDriveObjectCoreObj(ICoreObject rack)
+        {
+            return AcxObjectModel.Children(rack).FirstOrDefault(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObject);
+        }
+    }
+
+    public static class ControlUnitCoreObjHelper
+    {
+        public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("ControlUnit", withAssembly);
+
+        public static bool IsControlUnit(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.ControlUnit;
+    }
+
+    public static class HwCoreObjHelper
+    {
+        public static bool IsOnline(ICoreObject coreObject) => AcxObjectModel.IsOnline(coreObject);
+
+        public static string GetSubtype(ICoreObject coreObject) => AcxObjectModel.SubtypeOf(coreObject);
+    }
+}
