@@ -1,6 +1,24 @@
 // Stand-in for the engineering platform's Siemens.Automation.ObjectFrame.Extensions (outside host).
 namespace Siemens.Automation.ObjectFrame.Extensions
 {
-    // The parts import this namespace; none of its types is named in them.
-    internal static class NamespaceAnchor { }
+    public static partial class CoreObjectExtensions
+    {
+        public static T GetAttributeSet<T>(this ICoreObject coreObject) where T : class => coreObject.GetAttributeSet(typeof(T), false) as T;
+
+        public static string GetName(this ICoreObject coreObject) => coreObject.GetAttributeSet<ICoreAttributes>()?.Name;
+
+        // The target (device) an object belongs to: its own target link or the nearest one up its parents.
+        public static ICoreObject GetTarget(this ICoreObject coreObject)
+        {
+            for (var o = coreObject; o != null; o = o.GetParent())
+            {
+                var target = o.GetLinkedObject(global::Siemens.Automation.ObjectFrame.CoreObject.Target);
+                if (target != null) return target;
+            }
+            return null;
+        }
+
+        public static ICoreObject GetEnvironment(this ICoreObject coreObject)
+            => coreObject.GetLinkedObject(global::Siemens.Automation.ObjectFrame.CoreObject.Environment) ?? coreObject.Context.EnvironmentRootObject;
+    }
 }

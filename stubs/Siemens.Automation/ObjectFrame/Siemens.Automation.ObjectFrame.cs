@@ -5,8 +5,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial class ApplicationBlock { }
     public partial class AttributeAccessCode { }
     public partial class AttributeValueInfo { }
-    public partial class BicoSinkProperties { }
-    public partial class BicoSourceProperties { }
     public enum BlobMode { Append, Create, Open, Read, ReadWrite, Write }
     public partial class BusyCursor : System.IDisposable { public void Dispose() { } }
     public partial class ByRefInstanceLogicFactory { }
@@ -64,7 +62,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial class ElementId { }
     public enum EnvironmentType { Design, ESComponent, Edit, Editor, Hardware, MasterProject, Offline, Project, Prototype, Target, Working }
     public partial class FormattedString { }
-    public partial class FrequencyPropertyName { }
     public partial class FunctionForSQ {
         [System.AttributeUsage(System.AttributeTargets.All)]
         public partial class FunctionShouldNotBeTooLongAttribute : System.Attribute { public int LimitMethodLength { get; set; } }
@@ -78,7 +75,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IBatch<T> { }
     public partial interface IBatchLogMessage { }
     public partial interface IBatchLogger { }
-    public partial interface IBlock { }
     public partial interface IByRefInstanceObject { }
     public partial interface IByRefTypeObject { }
     public partial interface IByRefVersionObject { }
@@ -121,7 +117,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ICreationLogic { }
     public partial interface ICultureManager { }
     public partial interface ICultureManagerReadEvents { }
-    public partial interface IDataBlock { }
     public partial interface IDeleteContext { }
     public partial interface IDeleteHook { }
     public partial interface IDeletingHook { }
@@ -130,8 +125,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IDimension { }
     public partial interface IDocObjectBox { }
     public partial interface IDownloadReturnValue { }
-    public partial interface IDriveObjectBusinessLogicHookWrapper { }
-    public partial interface IDriveObjectChangeListener { }
     public partial interface IEditLogic { }
     public partial interface IEthernetDiscoverNode { }
     public partial interface IExtraAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
@@ -170,7 +163,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IPackageContainer { }
     public partial interface IPackageContainerService { }
     public partial interface IPackageContainerSupport { }
-    public partial interface IParameterManager { }
     public partial interface IPlcHeaderData { }
     public partial interface IPossibleConflictsDetector { }
     public partial interface IPossibleConflictsDetectorService { }
@@ -180,12 +172,8 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IRejectMasterCopyByTypeSupport { }
     public partial interface IRelations { }
     public partial interface IRow : System.Collections.IEnumerable { }
-    public partial interface IRowIdentity { }
-    public partial interface ISdrComponentFactory { }
-    public partial interface ISdrComponentFactoryAccessor { }
     public partial interface ISignalContainer { }
     public partial interface ISignalContainerFactory { }
-    public partial interface ISliderRange { }
     public partial interface ISplSwUnitCodeElement { }
     public partial interface ITagService { }
     public partial interface ITargetAttributes : global::Siemens.Automation.ObjectFrame.IAttributeSet { }
@@ -193,8 +181,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IToolWindowManager { }
     public partial interface ITraceSampleProvider { }
     public partial interface ITransparentTextProxy { }
-    public partial interface IUserDataType { }
-    public partial interface IValidateArgument { }
     public partial class InconsistentDataException : System.Exception { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public partial class InjectAttribute : System.Attribute { }
@@ -203,15 +189,10 @@ namespace Siemens.Automation.ObjectFrame
     public partial class LoadUserException : System.Exception { }
     public partial class NeededProtectionLevel { }
     public partial class NotExpression { }
-    public partial class Notice { }
-    public static partial class OamIeNodeInfo { }
-    public static partial class OamNodeType { }
-    public static partial class OamProtocolType { }
     public enum ObjectAttributes { DataType, Name, Source, Target }
     public partial class ObjectChangedEventArgs : System.EventArgs { }
-    public partial class ObjectId { }
+    public partial struct ObjectId { }
     public partial class ObjectReferenceExpression { }
-    public partial class ObjectTreeElement { }
     public partial class OpenProjectParams { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public partial class PackageSignatureAttribute : System.Attribute { }
@@ -222,23 +203,13 @@ namespace Siemens.Automation.ObjectFrame
     public static partial class ProjectData { }
     public enum ProtectionMode { KnowHowProtectionOff, KnowHowProtectionOn, None, Password, Standard, StandardWithCommentsAndLabels }
     public partial class RegisterUndoSupportParams { }
-    public partial class Responsibility { }
+    public enum Responsibility { None }
     public enum RowExpandMode { None }
-    public partial class RowIdentityResult { }
-    public enum RowIdentityType { Address, AddressValid, CreatedWithTag, Empty, Tag, Tag2 }
     public partial class SaveProjectParams { }
-    public partial class SequenceAddressValidator { }
-    public partial class SequenceCommentAdapter { }
-    public partial class SequenceRowErrorInfo { }
-    public partial class SequenceTagValidator { }
     public partial class SpeedySplitter { }
     public enum SplitterStyle { ThreeD, TopBottomSingleArrow }
     public partial class TraceSampleReaderSettings { }
-    public enum TraceablePinProviderErrorLevel { ChartInstanceDoesNotMatch, InvalidChartServicePackage, Ok }
-    public partial class TrackingCondition { }
-    public partial class UResource { }
     public partial class UnitData { }
     public partial class UnresolvableIdException : System.Exception { }
     public partial class UpdateUsagesBatch { }
-    public partial class ValuePropertyName { }
 }

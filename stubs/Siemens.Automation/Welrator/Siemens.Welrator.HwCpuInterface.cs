@@ -1,5 +1,4 @@
 // Stand-in for the engineering platform's Siemens.Welrator.HwCpuInterface (outside host).
 namespace Siemens.Welrator.HwCpuInterface
 {
-    public static partial class Constants { }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the engineering platform's Siemens.Welrator.PlcLanguages (outside host).
 namespace Siemens.Welrator.PlcLanguages
 {
-    public static partial class PLInterface { }
 }

@@ -1,0 +1,497 @@
+// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame (outside host): parameter, value and event classes of the core object model.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial class CoreObject
+    {
+        public static readonly TypeId TypeId = new TypeId(1);
+        public static readonly RelationId Children = new RelationId(73729);
+        public static readonly RelationId Parent = new RelationId(73730);
+        public static readonly RelationId Target = new RelationId(73731);
+        public static readonly RelationId Environment = new RelationId(73740);
+    }
+
+    public partial class AnyValue
+    {
+        public AnyValue(object value, Type dataType) { Value = value; DataType = dataType; }
+        public object Value { get; }
+        public Type DataType { get; }
+    }
+
+    public partial class AttributeValueInfo
+    {
+        public AttributeValueInfo(IAttributeSetInfo attributeSet, string attributeName, object value)
+        {
+            AttributeSet = attributeSet;
+            AttributeName = attributeName;
+            Value = value;
+        }
+
+        public IAttributeSetInfo AttributeSet { get; }
+        public string AttributeName { get; }
+        public object Value { get; }
+    }
+
+    public partial class AttributeInfo : IAttributeInfo
+    {
+        public AttributeInfo(IAttributeSetInfo attributeSet, int index, string name)
+        {
+            AttributeSet = attributeSet;
+            Index = index;
+            Name = name;
+        }
+
+        public IAttributeSetInfo AttributeSet { get; }
+        public int Index { get; }
+        public string Name { get; }
+    }
+
+    public partial class ApplicationBlock
+    {
+        public ApplicationBlock(global::Siemens.Automation.Basics.IWorkingContext workingContext) { WorkingContext = workingContext; }
+        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; }
+        public event EventHandler ToolbarUpdateRequested;
+        public void UpdateToolbar() { ToolbarUpdateRequested?.Invoke(this, EventArgs.Empty); }
+    }
+
+    public partial class CreateParams : ICreateParams
+    {
+        public bool Transient { get; set; }
+        public bool MakeUnique { get; set; }
+        public RelationId ChildRelationId { get; set; }
+        public Guid Guid { get; set; }
+        public IDictionary Initializer { get; set; }
+        object ICreateParams.Initializer => Initializer;
+    }
+
+    public partial class LoadParams
+    {
+        public bool ReturnDeletedObjects { get; set; }
+    }
+
+    public partial class CopyParams : ICopyParams
+    {
+        private readonly List<KeyValuePair<ICoreObject, RelationId>> m_Sources = new List<KeyValuePair<ICoreObject, RelationId>>();
+
+        public CopyParams(ICoreObject targetParent) { TargetParent = targetParent; }
+
+        public ICoreObject TargetParent { get; }
+        public global::Siemens.Automation.ObjectFrame.Meta.Action Action { get; set; } = global::Siemens.Automation.ObjectFrame.Meta.Action.Copy;
+        public bool CopyTransientObjects { get; set; }
+        public object CustomHandleObject { get; set; }
+        public ICopyMoveConflictResolver ConflictResolver { get; set; }
+        public CoreCopyLookupContainer CopyLookupContainer { get; private set; }
+        public int Count => m_Sources.Count;
+        public IList<KeyValuePair<ICoreObject, RelationId>> Sources => m_Sources;
+
+        public void Add(ICoreObject source, RelationId relation) => m_Sources.Add(new KeyValuePair<ICoreObject, RelationId>(source, relation));
+        public void Add(ICoreObject source, IRelationInfo relation) => Add(source, relation.Id);
+        public void Add(IEnumerable<ICoreObject> sources, RelationId relation) { foreach (var source in sources) Add(source, relation); }
+        public void SetCopyLookupContainer(CoreCopyLookupContainer container) => CopyLookupContainer = container;
+    }
+
+    // Remembers, for each registered source, the copy made of it.
+    public partial class CoreCopyLookupContainer
+    {
+        private readonly Dictionary<ICoreObject, ICoreObject> m_Copies = new Dictionary<ICoreObject, ICoreObject>();
+        public void RegisterSource(ICoreObject source) { if (!m_Copies.ContainsKey(source)) m_Copies.Add(source, null); }
+        public bool IsRegistered(ICoreObject source) => m_Copies.ContainsKey(source);
+        public void SetCopy(ICoreObject source, ICoreObject copy) => m_Copies[source] = copy;
+        public ICoreObject GetCopy(ICoreObject source) => m_Copies.TryGetValue(source, out var copy) ? copy : null;
+    }
+
+    public partial interface ICopyMoveConflictResolver
+    {
+        void ResolveConflicts(ConflictObjectInfoCollection conflictInfos);
+    }
+
+    public partial class ConflictObjectInfo
+    {
+        public ConflictObjectInfo(ObjectId conflictObjectId) { ConflictObjectID = conflictObjectId; }
+        public ObjectId ConflictObjectID { get; }
+        public ConflictResolution ConflictResolution { get; set; }
+    }
+
+    public partial class ConflictObjectInfoCollection : List<ConflictObjectInfo> { }
+
+    // The platform's default resolver: every conflict gets the resolution it was made with.
+    public partial class CopyMoveConflictResolver : ICopyMoveConflictResolver
+    {
+        private readonly ConflictResolution m_Resolution;
+
+        public CopyMoveConflictResolver(ICoreContext context) : this(context, ConflictResolution.AddWithNewName) { }
+
+        public CopyMoveConflictResolver(ICoreContext context, ConflictResolution resolution)
+        {
+            Context = context;
+            m_Resolution = resolution;
+        }
+
+        public ICoreContext Context { get; }
+
+        public void ResolveConflicts(ConflictObjectInfoCollection conflictInfos)
+        {
+            foreach (var info in conflictInfos) info.ConflictResolution = m_Resolution;
+        }
+    }
+
+    public partial class CopyMoveException : Exception
+    {
+        public CopyMoveException() { }
+        public CopyMoveException(string message) : base(message) { }
+        public CopyMoveException(string message, object result) : base(message) { Result = result; }
+        public object Result { get; }
+    }
+
+    public partial class CreateInstanceException : Exception { public CreateInstanceException(string message) : base(message) { } }
+    public partial class InconsistentDataException : Exception { public InconsistentDataException(string message) : base(message) { } }
+
+    public partial class CoreArrayInt16 : List<short> { public CoreArrayInt16(int capacity) : base(capacity) { } }
+
+    public partial class CoreArrayInt32
+    {
+        public CoreArrayInt32() { }
+        public CoreArrayInt32(int capacity) : base(capacity) { }
+    }
+
+    public partial class CoreArrayInt64 : List<long>
+    {
+        public CoreArrayInt64() { }
+        public CoreArrayInt64(int capacity) : base(capacity) { }
+    }
+
+    public partial class CoreArrayString
+    {
+        public CoreArrayString(int capacity) : base(capacity) { }
+        public CoreArrayString(IEnumerable<string> items) : base(items) { }
+    }
+
+    // A binary attribute value held in memory.
+    public partial class CoreBlob
+    {
+        private byte[] m_Data;
+
+        public CoreBlob() { m_Data = new byte[0]; }
+        public CoreBlob(byte[] data) { m_Data = (byte[])(data ?? new byte[0]).Clone(); }
+
+        public long Length => m_Data.Length;
+        public long MaxLength => int.MaxValue;
+        public byte[] ReadToArray() => (byte[])m_Data.Clone();
+        public void WriteFromArray(byte[] data) => m_Data = (byte[])data.Clone();
+        public void SetLength(long length) => Array.Resize(ref m_Data, (int)length);
+        public Stream GetStream() => GetStream(BlobMode.Read, FileAccess.Read);
+
+        public Stream GetStream(BlobMode mode, FileAccess access)
+        {
+            if (access == FileAccess.Read) return new MemoryStream(m_Data, false);
+            return new BlobStream(this, mode == BlobMode.Create ? new byte[0] : m_Data);
+        }
+
+        private sealed class BlobStream : MemoryStream
+        {
+            private readonly CoreBlob m_Owner;
+            public BlobStream(CoreBlob owner, byte[] data) { m_Owner = owner; Write(data, 0, data.Length); Position = 0; }
+            protected override void Dispose(bool disposing) { m_Owner.m_Data = ToArray(); base.Dispose(disposing); }
+        }
+    }
+
+    // A multilingual text attribute: one text per culture, plus a default text.
+    public partial class CoreTextAttribute
+    {
+        private readonly Dictionary<CultureInfo, string> m_Texts = new Dictionary<CultureInfo, string>();
+
+        public string DefaultText { get; set; }
+        public string Category { get; set; }
+
+        public static CoreTextAttribute CreateInstance(ICoreContext context, string category) => new CoreTextAttribute { Category = category };
+
+        public string GetText(CultureInfo culture) => culture != null && m_Texts.TryGetValue(culture, out var text) ? text : DefaultText;
+        public void SetText(CultureInfo culture, string text) => m_Texts[culture] = text;
+        public CultureInfo[] GetAllCultures() => m_Texts.Keys.ToArray();
+        public string GetCategory(ICoreObject referenceObject) => Category;
+        public bool IsEmpty() => m_Texts.Values.All(string.IsNullOrEmpty);
+        public bool IsEmpty(CultureInfo culture) => culture == null ? IsEmpty() : string.IsNullOrEmpty(GetText(culture));
+
+        public void ResetToDefault(CultureInfo culture)
+        {
+            if (culture == null) m_Texts.Clear();
+            else m_Texts.Remove(culture);
+        }
+    }
+
+    public partial class CoreObjectCollectionEventArgs
+    {
+        public CoreObjectCollectionEventArgs(CollectionEventReason reason, ICoreObject obj, int oldPosition, int newPosition)
+        {
+            Reason = reason;
+            Object = obj;
+            OldPosition = oldPosition;
+            NewPosition = newPosition;
+        }
+
+        public CollectionEventReason Reason { get; }
+        public ICoreObject Object { get; }
+        public int OldPosition { get; }
+        public int NewPosition { get; }
+    }
+
+    public enum CollectionEventReason { Added, Removed, Moved, Reset }
+
+    public partial class CoreObjectSelection
+    {
+        public CoreObjectSelection(ICoreObject selectedObject) { SelectedObject = selectedObject; }
+        public ICoreObject SelectedObject { get; }
+    }
+
+    public partial class DomainAttributeEventArgs
+    {
+        public DomainAttributeEventArgs(int id) { Id = id; }
+        public DomainAttributeEventArgs(int id, string customAttributeName) : this(id) { CustomAttributeName = customAttributeName; }
+        public int Id { get; }
+        public string CustomAttributeName { get; }
+    }
+
+    public partial class DomainIdInfo
+    {
+        public DomainIdInfo(int id, string name) { Id = id; Name = name; }
+        public int Id { get; }
+        public string Name { get; }
+    }
+
+    public partial class EditEventArgs { public bool ContinueOperation { get; set; } = true; }
+
+    public partial class FormattedString
+    {
+        public FormattedString(string text) { Text = text; }
+        public string Text { get; }
+        public override string ToString() => Text;
+    }
+
+    public partial class ObjectChangedEventArgs
+    {
+        public ObjectChangedEventArgs(ICoreObject obj, IAttributeSetInfo attributeSet, string attribute, object oldValue)
+        {
+            Object = obj;
+            AttributeSet = attributeSet;
+            Attribute = attribute;
+            OldValue = oldValue;
+        }
+
+        public ICoreObject Object { get; }
+        public IAttributeSetInfo AttributeSet { get; }
+        public string Attribute { get; }
+        public object OldValue { get; }
+    }
+
+    public partial class CloseProjectParams { public bool Silent { get; set; } }
+    public partial class SaveProjectParams { public bool Silent { get; set; } }
+
+    public partial class OpenProjectParams
+    {
+        public OpenProjectParams(string projectFile) { ProjectFile = projectFile; }
+        public string ProjectFile { get; }
+        public bool Silent { get; set; }
+    }
+
+    public partial class PackageSignatureAttribute
+    {
+        public PackageSignatureAttribute(string packageName, string packageVersion, string packageSignature)
+        {
+            PackageName = packageName;
+            PackageVersion = packageVersion;
+            PackageSignature = packageSignature;
+        }
+
+        public string PackageName { get; }
+        public string PackageVersion { get; }
+        public string PackageSignature { get; }
+    }
+
+    public partial class PackageVersion : IComparable<PackageVersion>
+    {
+        private readonly Version m_Version;
+        public PackageVersion(string version) { m_Version = new Version(version); }
+        public int CompareTo(PackageVersion other) => other is null ? 1 : m_Version.CompareTo(other.m_Version);
+        public override bool Equals(object obj) => obj is PackageVersion other && m_Version.Equals(other.m_Version);
+        public override int GetHashCode() => m_Version.GetHashCode();
+        public override string ToString() => m_Version.ToString();
+        public static bool operator >(PackageVersion left, PackageVersion right) => Comparer<PackageVersion>.Default.Compare(left, right) > 0;
+        public static bool operator <(PackageVersion left, PackageVersion right) => Comparer<PackageVersion>.Default.Compare(left, right) < 0;
+    }
+
+    public partial class PortalViewNotificationEventArgs
+    {
+        public PortalViewNotificationEventArgs(PortalNotification notification, object notifyObject)
+        {
+            CurrentPortalNotification = notification;
+            NotifyObject = notifyObject;
+        }
+
+        public PortalNotification CurrentPortalNotification { get; }
+        public object NotifyObject { get; }
+    }
+
+    public partial class PositionableData
+    {
+        public System.Drawing.Point Location { get; set; }
+        public System.Drawing.Size Size { get; set; }
+    }
+
+    public partial class RegisterUndoSupportParams
+    {
+        public RegisterUndoSupportParams(string description, string undoText, string commandId, object commandObjects)
+        {
+            Description = description;
+            UndoText = undoText;
+            CommandId = commandId;
+            CommandObjects = commandObjects;
+        }
+
+        public string Description { get; }
+        public string UndoText { get; }
+        public string CommandId { get; }
+        public object CommandObjects { get; }
+        public object CommandArguments { get; set; }
+    }
+
+    public partial class TraceSampleReaderSettings { public bool TreatGapsAsNaN { get; set; } }
+
+    public partial interface ITraceSampleProvider
+    {
+        ITraceSampleReader CreateReader(long from, long to, TraceSampleReaderSettings settings);
+    }
+
+    public partial interface ITraceSampleReader : IDisposable
+    {
+        bool Read();
+        long GetRelativeSampleTimeStamp();
+        object GetValue(int signalIndex);
+    }
+
+    public partial interface ISignal { string Address { get; } }
+
+    public partial class SpeedySplitter : System.Windows.Forms.Splitter
+    {
+        public SplitterStyle Style { get; set; }
+        public int MinimumPosition { get; set; }
+        public int MaximumPosition { get; set; }
+        public bool IsTwoStopPosition { get; set; }
+    }
+
+    public enum OamIeNodeInfo { LocalHost, Remote }
+    public enum OamNodeType { Station, Device }
+    public enum OamProtocolType { PlcSim, Ethernet }
+
+    public partial class IPAddress
+    {
+        public IPAddress(IConfigBase config) { AsString = config?.GetValue("IPAddress") as string ?? string.Empty; }
+        public string AsString { get; }
+    }
+
+    public partial class IPSubnetMask
+    {
+        public IPSubnetMask(IConfigBase config) { AsString = config?.GetValue("SubnetMask") as string ?? string.Empty; }
+        public string AsString { get; }
+    }
+
+    public partial class IPDefaultRouterAddress
+    {
+        public IPDefaultRouterAddress(IConfigBase config) { AsString = config?.GetValue("DefaultRouterAddress") as string ?? string.Empty; }
+        public string AsString { get; }
+    }
+
+    public partial interface IConfigBase { object GetValue(string name); }
+
+    public static partial class DeviceData
+    {
+        public static readonly TypeId TypeId = new TypeId(2);
+        public static readonly string FullName = "Siemens.Automation.ObjectFrame.DeviceData";
+        public static readonly RelationId DeviceItems = new RelationId(2001);
+        public static readonly RelationId LogicalElements = new RelationId(2002);
+    }
+
+    public static partial class ProjectData
+    {
+        public static readonly RelationId Devices = new RelationId(1001);
+        public static readonly RelationId Folders = new RelationId(1002);
+    }
+
+    public partial class DeviceKnowHowProtectionStateHandler
+    {
+        private System.Action m_Changed;
+        public DeviceKnowHowProtectionStateHandler(ICoreObject device) { Device = device; }
+        public ICoreObject Device { get; }
+        public static bool? IsDeviceKnowHowProtected(ICoreObject device) => (device?.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Protection is ProtectionMode mode ? mode == ProtectionMode.KnowHowProtectionOn : (bool?)null;
+        public void RegisterForKnowHowProtectionStateChanged(System.Action changed) => m_Changed = changed;
+        public void UnregisterForKnowHowProtectionStateChanged() => m_Changed = null;
+        public void PerformOnKnowHowProtectionChanged() => m_Changed?.Invoke();
+    }
+
+    public partial class DeviceWriteProtectionStateHandler
+    {
+        private System.Action m_Changed;
+        public DeviceWriteProtectionStateHandler(ICoreObject device) { Device = device; }
+        public ICoreObject Device { get; }
+        public static bool? IsDeviceWriteProtected(ICoreObject device) => (device?.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Protection is ProtectionMode mode ? mode == ProtectionMode.Password : (bool?)null;
+        public void RegisterForWriteProtectionStateChanged(System.Action changed) => m_Changed = changed;
+        public void UnregisterForWriteProtectionStateChanged() => m_Changed = null;
+        public void PerformOnWriteProtectionChanged() => m_Changed?.Invoke();
+    }
+
+    public partial class UpdateUsagesBatch
+    {
+        public UpdateUsagesBatch(global::Siemens.Automation.CommonServices.Library.IVersionObject source, global::Siemens.Automation.CommonServices.Library.IVersionObject target,
+            IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> usagesToUpdate, global::Siemens.Automation.Basics.MultilingualText description)
+        {
+            Source = source;
+            Target = target;
+            UsagesToUpdate = usagesToUpdate;
+            Description = description;
+        }
+
+        public global::Siemens.Automation.CommonServices.Library.IVersionObject Source { get; }
+        public global::Siemens.Automation.CommonServices.Library.IVersionObject Target { get; }
+        public IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> UsagesToUpdate { get; }
+        public global::Siemens.Automation.Basics.MultilingualText Description { get; }
+    }
+
+    public partial class ByRefVersionLogicObject
+    {
+        public ByRefVersionLogicObject(ICoreObject coreObject) { CoreObject = coreObject; }
+        public ICoreObject CoreObject { get; }
+    }
+
+    public partial class ByRefInstanceLogicFactory
+    {
+        protected virtual IEnumerable<object> GetAdditionalServices(global::Siemens.Automation.CommonServices.Library.IInstanceObject instance) => Enumerable.Empty<object>();
+    }
+
+    public partial interface IMonitoringModeService
+    {
+        bool IsChartMonitoringActivated(object chart);
+    }
+
+    public partial interface ICoreExpandoAttributes { string Family { get; set; } }
+    public partial interface ICoreLibMasterCopyAttributes { string SharedRawData { get; set; } }
+    public partial interface ILoadObject { string LoadType { get; set; } }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    // Collections that are watched together, in the order they were added.
+    public partial class CoreObjectCollectionContainer : ICoreObjectCollectionContainer
+    {
+        private readonly List<ICoreObjectCollection> m_Collections = new List<ICoreObjectCollection>();
+        public ICollection<ICoreObjectCollection> ContainedCollections => m_Collections;
+        public void Add(ICoreObjectCollection collection) => m_Collections.Add(collection);
+        public void Insert(int index, ICoreObjectCollection collection) => m_Collections.Insert(index, collection);
+        public void Remove(ICoreObjectCollection collection) => m_Collections.Remove(collection);
+    }
+}
