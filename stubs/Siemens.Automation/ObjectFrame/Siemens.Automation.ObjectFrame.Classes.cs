@@ -250,21 +250,6 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject SelectedObject { get; }
     }
 
-    public partial class DomainAttributeEventArgs
-    {
-        public DomainAttributeEventArgs(int id) { Id = id; }
-        public DomainAttributeEventArgs(int id, string customAttributeName) : this(id) { CustomAttributeName = customAttributeName; }
-        public int Id { get; }
-        public string CustomAttributeName { get; }
-    }
-
-    public partial class DomainIdInfo
-    {
-        public DomainIdInfo(int id, string name) { Id = id; Name = name; }
-        public int Id { get; }
-        public string Name { get; }
-    }
-
     public partial class EditEventArgs { public bool ContinueOperation { get; set; } = true; }
 
     public partial class FormattedString
@@ -417,6 +402,24 @@ namespace Siemens.Automation.ObjectFrame
         public static readonly RelationId LogicalElements = new RelationId(2002);
     }
 
+    public static partial class DeviceItemData
+    {
+        public static readonly string FullName = "Siemens.Automation.ObjectFrame.DeviceItemData";
+    }
+
+    public static partial class HWObjectData
+    {
+        public static readonly RelationId DeviceItems = DeviceData.DeviceItems;
+    }
+
+    public static partial class NodeData
+    {
+        public static partial class InRelations
+        {
+            public static readonly RelationId DeviceItemNodes = new RelationId(2003);
+        }
+    }
+
     public static partial class ProjectData
     {
         public static readonly RelationId Devices = new RelationId(1001);
@@ -485,13 +488,28 @@ namespace Siemens.Automation.ObjectFrame
 
 namespace Siemens.Automation.ObjectFrame
 {
-    // Collections that are watched together, in the order they were added.
-    public partial class CoreObjectCollectionContainer : ICoreObjectCollectionContainer
+    // A collection made of other collections, one after the other, in the order they were added.
+    public partial class CoreObjectCollectionContainer : CoreObjectCollection, ICoreObjectCollectionContainer
     {
         private readonly List<ICoreObjectCollection> m_Collections = new List<ICoreObjectCollection>();
+
         public ICollection<ICoreObjectCollection> ContainedCollections => m_Collections;
-        public void Add(ICoreObjectCollection collection) => m_Collections.Add(collection);
-        public void Insert(int index, ICoreObjectCollection collection) => m_Collections.Insert(index, collection);
-        public void Remove(ICoreObjectCollection collection) => m_Collections.Remove(collection);
+        public void Add(ICoreObjectCollection collection) => Insert(m_Collections.Count, collection);
+        public void Remove(ICoreObjectCollection collection) { if (m_Collections.Remove(collection)) Refill(); }
+
+        public void Insert(int index, ICoreObjectCollection collection)
+        {
+            m_Collections.Insert(index, collection);
+            Refill();
+        }
+
+        private void Refill()
+        {
+            Clear();
+            foreach (var collection in m_Collections)
+            {
+                foreach (var item in collection) base.Add(item);
+            }
+        }
     }
 }

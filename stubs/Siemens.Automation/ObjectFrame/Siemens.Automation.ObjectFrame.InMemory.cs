@@ -131,8 +131,9 @@ namespace Siemens.Automation.ObjectFrame
         }
 
         // Copies every source with its attributes and aggregated children below the target parent.
-        public ICoreObject[] CopyObjects(CopyParams copyParams)
+        public ICoreObject[] CopyObjects(ICopyParams parameters)
         {
+            var copyParams = (CopyParams)parameters;
             var copies = new List<ICoreObject>();
             foreach (var source in copyParams.Sources)
             {
@@ -143,7 +144,7 @@ namespace Siemens.Automation.ObjectFrame
             return copies.ToArray();
         }
 
-        public ICoreObject[] CopyObjectsAggregationOnly(CopyParams copyParams) => CopyObjects(copyParams);
+        public ICoreObject[] CopyObjectsAggregationOnly(ICopyParams copyParams) => CopyObjects(copyParams);
 
         public ICoreObject[] CopyObjects(ICoreObject[] sources, ICoreObject targetParent)
         {
@@ -371,7 +372,9 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
         public ICoreObjectCollection TryGetLinkedObjects(string relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
         public ICoreObjectCollection TryGetLinkedObjects(string relation) => GetLinkedObjects(relation);
-        public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => o.IsTypeOf(type)));
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type) => new CoreObjectCollection(Linked(relation).Where(o => o.IsTypeOf(type)));
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation, type);
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => TryGetLinkedObjects(relation, types, flags);
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types.Any(o.IsTypeOf)));
         public int AddLink(RelationId relation, ICoreObject target) => Insert(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);

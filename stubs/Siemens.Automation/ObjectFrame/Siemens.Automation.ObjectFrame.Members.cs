@@ -122,7 +122,9 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags);
         ICoreObjectCollection GetLinkedObjects(string relation);
         ICoreObjectCollection GetLinkedObjects(string relation, GetLinkedObjectsFlags flags);
+        ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type);
         ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags);
+        ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relation);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags);
@@ -162,7 +164,7 @@ namespace Siemens.Automation.ObjectFrame
         void Clear();
     }
 
-    public partial interface ICoreObjectCollectionContainer
+    public partial interface ICoreObjectCollectionContainer : ICoreObjectCollection
     {
         ICollection<ICoreObjectCollection> ContainedCollections { get; }
         void Add(ICoreObjectCollection collection);
@@ -195,9 +197,9 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query);
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flag);
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, ICoreObject[] scope, CollectionFlag flag);
-        ICoreObject[] CopyObjects(CopyParams copyParams);
+        ICoreObject[] CopyObjects(ICopyParams copyParams);
         ICoreObject[] CopyObjects(ICoreObject[] sources, ICoreObject targetParent);
-        ICoreObject[] CopyObjectsAggregationOnly(CopyParams copyParams);
+        ICoreObject[] CopyObjectsAggregationOnly(ICopyParams copyParams);
     }
 
     public partial interface ICorePersistence : IServiceProvider

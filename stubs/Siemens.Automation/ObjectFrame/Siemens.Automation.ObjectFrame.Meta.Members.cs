@@ -32,7 +32,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public override string ToString() => Id.ToString();
         public static bool operator ==(RelationId left, RelationId right) => left.Equals(right);
         public static bool operator !=(RelationId left, RelationId right) => !left.Equals(right);
-        public static explicit operator long(RelationId id) => id.Id;
+        public static implicit operator long(RelationId id) => id.Id;
         public static explicit operator RelationId(long id) => new RelationId(id);
     }
 
@@ -83,7 +83,14 @@ namespace Siemens.Automation.ObjectFrame.Meta
 
     public static partial class IProgramUnit
     {
-        public static readonly global::Siemens.Automation.ObjectFrame.DomainIdInfo ProgramNameProperty = new global::Siemens.Automation.ObjectFrame.DomainIdInfo(0, "ProgramName");
+        public static readonly Property ProgramNameProperty = new Property(1, "ProgramName");
+
+        public sealed class Property
+        {
+            public Property(int id, string name) { Id = id; Name = name; }
+            public int Id { get; }
+            public string Name { get; }
+        }
     }
 
     // Named entries of a meta element (attribute sets, relations, attributes, business logic), looked up by name;

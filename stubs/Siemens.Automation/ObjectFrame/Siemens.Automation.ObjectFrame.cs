@@ -54,9 +54,7 @@ namespace Siemens.Automation.ObjectFrame
     public static partial class DeviceData { }
     public partial class DeviceKnowHowProtectionStateHandler { }
     public partial class DeviceWriteProtectionStateHandler { }
-    public partial class DomainAttributeEventArgs : System.EventArgs { }
     public enum DomainClassName { Cfc, CfcInclusion }
-    public partial class DomainIdInfo { }
     public partial class EditEventArgs : System.EventArgs { }
     public partial class Element { }
     public partial class ElementId { }

@@ -87,6 +87,11 @@ namespace Siemens.Welrator.Lang.Model.Blocks
 {
     public enum BlockType { DataBlock, DataTypeBlock, CodeBlock }
 
+    public static partial class DataBlockData
+    {
+        public static readonly string FullName = "Siemens.Welrator.Lang.Model.Blocks.DataBlockData";
+    }
+
     public partial interface IGeneralDataBlockSourceData
     {
         DatablockType Type { get; }
@@ -142,7 +147,7 @@ namespace Siemens.Welrator.PlcLanguages.BlockLogic
         ICoreObject CoreObject { get; }
     }
 
-    public static partial class CoreObjectExtensions
+    public static partial class IecplUtilities
     {
         // The PLC-language object a core object's business logic offers.
         public static global::Siemens.Automation.Basics.DataBinding.IIECPLObject GetIECPLObject(this ICoreObject coreObject)
@@ -197,6 +202,24 @@ namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
     {
         object BlockBL { get; }
     }
+
+    // Member views of a block: the view service the block's core object offers, switched to the given elements.
+    public static partial class MemberViewUtils
+    {
+        public static IMemberDataView CreateMemberDataView(ICoreObject block, ViewElements elements)
+        {
+            var view = block.GetService<IMemberDataView>();
+            view?.SwitchViewElements(elements, true);
+            return view;
+        }
+
+        public static IMemberStructuralView CreateMemberStructuralView(ICoreObject block, ViewElements elements)
+        {
+            var view = block.GetService<IMemberStructuralView>();
+            view?.SwitchViewElements(elements, true);
+            return view;
+        }
+    }
 }
 
 namespace Siemens.Welrator.PlcLanguages.SplTagService
@@ -212,6 +235,13 @@ namespace Siemens.Welrator.PlcLanguages.Utilities.Toolbox.Extensions
     public partial interface ICoreExtensionServiceFacade
     {
         T GetUnitService<T>(ICoreObject coreObject) where T : class;
+    }
+
+    // The facade hands a unit service request on to the services of the core object.
+    public sealed partial class CoreExtensionFacade : ICoreExtensionServiceFacade
+    {
+        public static ICoreExtensionServiceFacade Instance { get; set; } = new CoreExtensionFacade();
+        public T GetUnitService<T>(ICoreObject coreObject) where T : class => coreObject?.GetService<T>();
     }
 }
 
