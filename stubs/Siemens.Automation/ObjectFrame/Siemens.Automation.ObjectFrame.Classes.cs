@@ -18,13 +18,6 @@ namespace Siemens.Automation.ObjectFrame
         public static readonly RelationId Environment = new RelationId(73740);
     }
 
-    public partial class AnyValue
-    {
-        public AnyValue(object value, Type dataType) { Value = value; DataType = dataType; }
-        public object Value { get; }
-        public Type DataType { get; }
-    }
-
     public partial class AttributeValueInfo
     {
         public AttributeValueInfo(IAttributeSetInfo attributeSet, string attributeName, object value)

@@ -1,7 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.ObjectFrame (outside host).
 namespace Siemens.Automation.ObjectFrame
 {
-    public partial class AnyValue { }
     public partial class ApplicationBlock { }
     public partial class AttributeAccessCode { }
     public partial class AttributeValueInfo { }
@@ -65,7 +64,7 @@ namespace Siemens.Automation.ObjectFrame
         public partial class FunctionShouldNotBeTooLongAttribute : System.Attribute { public int LimitMethodLength { get; set; } }
     }
     [System.Flags]
-    public enum GetLinkedObjectsFlags { ApplyOrder = 1 << 0, Assert = 1 << 1, ConsiderBrowseOrder = 1 << 2, ConsiderFolders = 1 << 3, ConsiderNonPersistedObjects = 1 << 4, ConsiderNonPersistedRelations = 1 << 5, Default = 1 << 6, DeletedRights = 1 << 7, DontCheckAggregatedLinks = 1 << 8, Effective = 1 << 9, EnableReverseEvents = 1 << 10, EverySuperType = 1 << 11, EveryVersion = 1 << 12, ExcludeDeleted = 1 << 13, ExcludeInHierarchy = 1 << 14, ExcludeInheritedObjects = 1 << 15, Extend = 1 << 16, IgnoreDeleted = 1 << 17, IgnoreEsaPins = 1 << 18, IgnoreModification = 1 << 19, IncludeAggregation = 1 << 20, IncludeChildren = 1 << 21, IncludeDeleted = 1 << 22, IncludeSubClassProperties = 1 << 23, Inverse = 1 << 24, IsObjectListPostProcessed = 1 << 25, KeepCoordinatorsAlive = 1 << 26, KeyValue = 1 << 27, LinksInRootDomainOnly = 1 << 28, LoadFromDatabaseOnly = 1 << 29, NeglectImplicitlyClosed = 1 << 30, None = 0, Recursive = 1 << 31, Rename = 1 << 32, RequiredTarget = 1 << 33, SearchForward = 1 << 34, Undefined = 1 << 35, UndeletedObjects = 1 << 36, WaitUntilLinksAreLoaded = 1 << 37, WorkingVersion = 1 << 38 }
+    public enum GetLinkedObjectsFlags : long { ApplyOrder = 1L << 0, Assert = 1L << 1, ConsiderBrowseOrder = 1L << 2, ConsiderFolders = 1L << 3, ConsiderNonPersistedObjects = 1L << 4, ConsiderNonPersistedRelations = 1L << 5, Default = 1L << 6, DeletedRights = 1L << 7, DontCheckAggregatedLinks = 1L << 8, Effective = 1L << 9, EnableReverseEvents = 1L << 10, EverySuperType = 1L << 11, EveryVersion = 1L << 12, ExcludeDeleted = 1L << 13, ExcludeInHierarchy = 1L << 14, ExcludeInheritedObjects = 1L << 15, Extend = 1L << 16, IgnoreDeleted = 1L << 17, IgnoreEsaPins = 1L << 18, IgnoreModification = 1L << 19, IncludeAggregation = 1L << 20, IncludeChildren = 1L << 21, IncludeDeleted = 1L << 22, IncludeSubClassProperties = 1L << 23, Inverse = 1L << 24, IsObjectListPostProcessed = 1L << 25, KeepCoordinatorsAlive = 1L << 26, KeyValue = 1L << 27, LinksInRootDomainOnly = 1L << 28, LoadFromDatabaseOnly = 1L << 29, NeglectImplicitlyClosed = 1L << 30, None = 0, Recursive = 1L << 31, Rename = 1L << 32, RequiredTarget = 1L << 33, SearchForward = 1L << 34, Undefined = 1L << 35, UndeletedObjects = 1L << 36, WaitUntilLinksAreLoaded = 1L << 37, WorkingVersion = 1L << 38 }
     public partial class GlobalRef { }
     public partial interface IAttributeInfo { }
     public partial interface IAttributeSet { }
