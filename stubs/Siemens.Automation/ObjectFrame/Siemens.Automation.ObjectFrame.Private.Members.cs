@@ -89,15 +89,20 @@ namespace Siemens.Automation.ObjectFrame.Private
         T Clone();
     }
 
+    public partial interface IEnumerationFactory { object CreateEnumeration(int value); }
+    public partial interface IStructureFactory { object CreateStructure(); }
+
     public partial interface IDynamicTypeInfo { IDataTypeInfo GetDataType(IMetaInfo meta); }
     public partial interface IManagedMemoryInfo { int GetEstimatedSize(); }
     public partial interface IMetaInfoSupport { IDataTypeInfo GetCustomDataType(TypeId dataTypeId); }
 
     // Base of the attribute sets the code generator writes: attribute values by index, kept in the owner's
-    // attribute table under the set's interface name.
+    // attribute table under the set's interface name; the generated properties come in index order, so
+    // index i is stored under the name of the i-th property.
     public partial class FixedAttributeSet : IAttributeSet
     {
         private readonly string m_SetName;
+        private readonly System.Reflection.PropertyInfo[] m_Properties;
         private readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
 
         protected FixedAttributeSet(ICoreObject coreObject, AttributeSetId attributeSetId)
@@ -107,7 +112,10 @@ namespace Siemens.Automation.ObjectFrame.Private
             Type setInterface = Array.Find(GetType().GetInterfaces(), i => i != typeof(IAttributeSet) && typeof(IAttributeSet).IsAssignableFrom(i))
                 ?? Array.Find(GetType().GetInterfaces(), i => i != typeof(IAttributeSet));
             m_SetName = setInterface?.FullName ?? GetType().FullName;
+            m_Properties = GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
         }
+
+        private string AttributeName(int index) => index < m_Properties.Length ? m_Properties[index].Name : "#" + index;
 
         public ICoreObject CoreObject { get; }
         public AttributeSetId AttributeSetId { get; }
@@ -116,7 +124,7 @@ namespace Siemens.Automation.ObjectFrame.Private
 
         protected object ProtectedGetAttribute(int index)
         {
-            if (CoreObject is CoreObject owner) return owner.GetAttributeValue(m_SetName, "#" + index);
+            if (CoreObject is CoreObject owner) return owner.GetAttributeValue(m_SetName, AttributeName(index));
             return m_Values.TryGetValue(index, out var value) ? value : null;
         }
 
@@ -130,7 +138,7 @@ namespace Siemens.Automation.ObjectFrame.Private
 
         protected void ProtectedSetAttributeWithStateHandling(int index, object value, bool checkWrite, bool notify, bool undo)
         {
-            if (CoreObject is CoreObject owner) owner.SetAttributeValue(m_SetName, "#" + index, value);
+            if (CoreObject is CoreObject owner) owner.SetAttributeValue(m_SetName, AttributeName(index), value);
             else m_Values[index] = value;
         }
 
