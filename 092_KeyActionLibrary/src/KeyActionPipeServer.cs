@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Pipes;
 using System.Threading;
-using System.Windows.Threading;
 using ControlCenterInterfaces;
 
 namespace KeyActionLibrary
@@ -11,13 +10,13 @@ namespace KeyActionLibrary
     /// Receives the key action service's status messages (sent by its KeyActionPipeClient) on the
     /// named pipe and hands them on: device states to TabletStates, ShowQuickActionBar to the
     /// session, Error to the owner's message banner. Runs on a background thread until
-    /// CloseServer; when the owner is a UI element the messages are handled on its thread.
+    /// CloseServer; when created on the UI thread, the messages are handled on that thread.
     /// </summary>
     public class KeyActionPipeServer
     {
         private readonly string _pipeName;
         private readonly IControlCenterUserControl _owner;
-        private readonly Dispatcher _dispatcher;
+        private readonly SynchronizationContext _context;
         private readonly Thread _thread;
         private volatile bool _active = true;
 
@@ -25,8 +24,7 @@ namespace KeyActionLibrary
         {
             _pipeName = pipeName;
             _owner = owner;
-            var dispatcherObject = owner as DispatcherObject;
-            _dispatcher = dispatcherObject != null ? dispatcherObject.Dispatcher : null;
+            _context = SynchronizationContext.Current;
             _thread = new Thread(ServerLoop) { IsBackground = true, Name = pipeName };
             _thread.Start();
         }
@@ -50,30 +48,47 @@ namespace KeyActionLibrary
 
         private void ServerLoop()
         {
+            NamedPipeServerStream next = null;
             while (_active)
             {
+                var pipeServer = next;
+                next = null;
                 try
                 {
-                    using (var pipeServer = new NamedPipeServerStream(_pipeName, PipeDirection.InOut, 1))
-                    {
-                        pipeServer.WaitForConnection();
-                        if (!_active)
-                            break;
-                        var reader = new BinaryReader(pipeServer);
-                        var command = (KeyActionCommands)reader.ReadInt32();
-                        var parameter = reader.ReadString();
-                        var writer = new BinaryWriter(pipeServer);
-                        writer.Write(Handle(command, parameter));
-                        writer.Flush();
-                        // Waits until the client has read the answer and closed its end.
-                        pipeServer.ReadByte();
-                    }
+                    if (pipeServer == null)
+                        pipeServer = NewInstance();
+                    pipeServer.WaitForConnection();
+                    if (!_active)
+                        break;
+                    // The next instance listens before this one closes, so a client that
+                    // connects meanwhile is not turned away.
+                    next = NewInstance();
+                    var reader = new BinaryReader(pipeServer);
+                    var command = (KeyActionCommands)reader.ReadInt32();
+                    var parameter = reader.ReadString();
+                    var writer = new BinaryWriter(pipeServer);
+                    writer.Write(Handle(command, parameter));
+                    writer.Flush();
+                    // Waits until the client has read the answer and closed its end.
+                    pipeServer.ReadByte();
                 }
                 catch (Exception)
                 {
                     Thread.Sleep(100);
                 }
+                finally
+                {
+                    if (pipeServer != null)
+                        pipeServer.Dispose();
+                }
             }
+            if (next != null)
+                next.Dispose();
+        }
+
+        private NamedPipeServerStream NewInstance()
+        {
+            return new NamedPipeServerStream(_pipeName, PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances);
         }
 
         /// <summary>
@@ -81,9 +96,15 @@ namespace KeyActionLibrary
         /// </summary>
         private int Handle(KeyActionCommands command, string parameter)
         {
-            if (_dispatcher != null && !_dispatcher.CheckAccess())
-                return _dispatcher.Invoke(() => Handle(command, parameter));
+            if (_context == null)
+                return HandleNow(command, parameter);
+            var result = 0;
+            _context.Send(o => result = HandleNow(command, parameter), null);
+            return result;
+        }
 
+        private int HandleNow(KeyActionCommands command, string parameter)
+        {
             var states = TabletStates.Instance;
             switch (command)
             {
