@@ -12,6 +12,8 @@ namespace Ipc.Tests.Rest
     /// </summary>
     public class InsHelpTests
     {
+        private const string Installed = @"SOFTWARE\Siemens\Automation\_InstalledSW\Global\ICC64";
+
         [Fact]
         public void ReplacesTheHelpFilesInTheInstalledPath_AndLogs()
         {
@@ -26,11 +28,17 @@ namespace Ipc.Tests.Rest
                 File.WriteAllText(Path.Combine(help, "keep.txt"), "keep");
                 File.WriteAllText(Path.Combine(source, "ICC_en.chm"), "new en");
                 File.WriteAllText(Path.Combine(source, "ICC_de.chm"), "new de");
-                using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Siemens\Automation\_InstalledSW\Global\ICC64"))
+                using (var key = Registry.LocalMachine.CreateSubKey(Installed))
                     key.SetValue("Path", install);
-
-                program.Start("InsHelp.exe", "\"" + source + "\"", true);
-                Assert.True(program.WaitForExit());
+                try
+                {
+                    program.Start("InsHelp.exe", "\"" + source + "\"", true);
+                    Assert.True(program.WaitForExit());
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(Installed, false);
+                }
 
                 Assert.Equal(new[] { "ICC_de.chm", "ICC_en.chm", "keep.txt" },
                     Directory.GetFiles(help).Select(Path.GetFileName).OrderBy(n => n).ToArray());

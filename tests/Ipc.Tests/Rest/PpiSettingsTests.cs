@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using Microsoft.Win32;
 using Xunit;
@@ -9,7 +10,7 @@ namespace Ipc.Tests.Rest
     /// Mono's per-user registry. The program's own log is C:\users\Public\PPI_Settings.log (one file
     /// of that name in the working folder).
     /// </summary>
-    public class PpiSettingsTests
+    public class PpiSettingsTests : IDisposable
     {
         private const string Exe = "ConsoleApplication2.exe";
         private const string Log = @"C:\users\Public\PPI_Settings.log";
@@ -36,6 +37,12 @@ namespace Ipc.Tests.Rest
                 }
             }
             return new MonoProgram();
+        }
+
+        public void Dispose()
+        {
+            foreach (var key in new[] { Metrics, Mouse, DevicePanel })
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
         }
 
         private static object Value(string key, string name)
