@@ -52,6 +52,15 @@ namespace KeyDefinitionView.Lan {
         }
 
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Dimm-Display ähnelt.
+        /// </summary>
+        public static string dimDisplay {
+            get {
+                return ResourceManager.GetString("dimDisplay", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Tastenkonfiguration gespeichert ähnelt.
         /// </summary>
         public static string KonfigSaved {
