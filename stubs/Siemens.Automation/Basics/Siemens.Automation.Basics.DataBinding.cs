@@ -1,7 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.Basics.DataBinding (outside host).
 namespace Siemens.Automation.Basics.DataBinding
 {
-    public partial class AutoCompleteSolution<T> { }
     public partial class AutoCompleteSolutionColumn { }
     public enum AutoCompleteSolutionColumnType { Display, Main, MultilingualText, Text, Textual, Type_NameCaption }
     public partial class AutoCompletionFilterInfo { }
@@ -9,13 +8,11 @@ namespace Siemens.Automation.Basics.DataBinding
     public static partial class AutoCompletionSupportFactory { }
     public partial class CreateNewBrowsableParams { }
     public partial class CustomLayoutUserControl : global::Siemens.Automation.UI.Controls.UserControl { }
-    public partial class DisableContextMenu { }
     public partial class DropDownDialogEventArgs : System.EventArgs { }
     public static partial class EditableEmptyRowBrowsableFactory { }
     public partial class ErrorInfo { }
     public enum ErrorState { ComponentError, Critical, Error, FixedValue, HardError, Info, Information, Invalid, InvalidAllowButNotSet, InvalidValue, MultiValue, NoError, NoInformation, Noerror, None, OK, Ok, Success, SystemError, UInitialized, UncertainValue, UserInputError, Valid, Warning }
     public partial class GenericPropertyContainer { }
-    public static partial class HelpReferenceType { }
     public partial class HelpTopicReference { }
     public partial interface IAutoCompleteSolution { }
     public partial interface IAutoCompletionDisplayInfo { }
@@ -24,7 +21,7 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial interface IAutoCompletionSupport { }
     public partial interface IAutocompletionFilterInfo { }
     public partial interface IBarItemCollection { }
-    public partial interface ICustomFacadeFactory { }
+    public partial interface ICustomFacadeFactory : global::Siemens.Automation.UI.Controls.IControlFacadeExtensionFactory { }
     public partial interface IErrorInfo { }
     public partial interface IGenericPropertyAdapterProvider { }
     public partial interface IIECPLObject { }
@@ -46,17 +43,12 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial interface IReplaceCommandObject { }
     public partial interface IScrollBarCustomizerSupport { }
     public partial interface ISelectedSolutionListener { }
-    public partial interface IUBlockPin { }
-    public partial class ImportTestcases { }
-    public partial class IntellisenseResultEventArgs : System.EventArgs { }
     public partial class LastEmptyRowInfo { }
     public partial class LeafColumnDescription { }
     public partial class LeafRow { }
     public static partial class LibraryResourceHelper { }
-    public partial class LogicalPathService { }
     public partial class PEPropertySetValueCmdArgsCollection { }
     public partial class PETypeDescriptorContext { }
-    public partial class ParameterOverride { }
     public partial class PeTypeConverter {
         public partial class UtcTypeConverter : System.ComponentModel.TypeConverter { }
     }
@@ -71,8 +63,6 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial class ReadOnlyPropertyAdapterWrapper { }
     public partial class ReadOnlyPropertyContainerWrapper { }
     public partial class RelationOperationFlags { }
-    public partial class SIPSuite4 { }
-    public static partial class ScrollBarType { }
     public partial class SearchDirection { }
     public partial class SearchScope { }
     public partial class SelectEventArgs : System.EventArgs { }
@@ -86,7 +76,6 @@ namespace Siemens.Automation.Basics.DataBinding
     public delegate void TextBoxDropDownEventHandler(object sender, global::Siemens.Automation.Basics.DataBinding.DropDownDialogEventArgs e);
     public enum TextBoxEditorStyle { FolderSelection, ReadOnlyText, ReadOnlyTextAndDropDown }
     public partial class TextBoxFacade { }
-    public partial class TextProviderGen2 { }
     public partial class TypeConversionException : System.Exception { }
     public partial class UITypeEditorBase : System.Drawing.Design.UITypeEditor { }
     public partial class UiMessageConsolidator { }
