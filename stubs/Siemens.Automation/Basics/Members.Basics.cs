@@ -150,6 +150,7 @@ namespace Siemens.Automation.Basics
         public Siemens.Automation.UI.Controls.Grid.Row AssociatedRow { get; set; }
         public Siemens.Automation.UI.Controls.Grid.CellData CellData { get; set; }
         public Siemens.Automation.UI.Controls.Grid.CellPainter Painter { get; set; }
+        public Siemens.Automation.UI.Controls.Grid.CellEditor Editor { get; set; }
     }
 
     public partial class CellIdentifier
@@ -533,14 +534,28 @@ namespace Siemens.Automation.Basics
 
     public partial class ObjectScope
     {
-        public ObjectScope(object scopeObject) { ScopeObject = scopeObject; }
+        public ObjectScope(object scopeObject, string scopeType)
+        {
+            ScopeObject = scopeObject;
+            ScopeType = scopeType;
+        }
         public object ScopeObject { get; private set; }
-        public static ObjectScope FromObject(IBrowsable browsable) { return new ObjectScope(browsable); }
+        public string ScopeType { get; private set; }
+        public static ObjectScope FromObject(IBrowsable browsable)
+        {
+            var type = browsable == null ? null : browsable.GetBrowsableType();
+            return new ObjectScope(browsable, type == null ? null : type.TypeName);
+        }
         public override string ToString() { return Convert.ToString(ScopeObject, CultureInfo.InvariantCulture); }
     }
 
     public partial class ObjectScopePath : List<ObjectScope>
     {
+        public bool EndsWithScopeType(string scopeType)
+        {
+            return Count > 0 && this[Count - 1] != null && this[Count - 1].ScopeType == scopeType;
+        }
+
         public static ObjectScopePath FromObject(IBrowsable browsable)
         {
             var path = new ObjectScopePath();

@@ -60,6 +60,12 @@ namespace Siemens.Automation.Basics.Browsing
             list.Add(browsable);
         }
 
+        public static T GetService<T>(this IBrowsable browsable) where T : class
+        {
+            var provider = browsable as IServiceProvider;
+            return provider == null ? null : provider.GetService(typeof(T)) as T;
+        }
+
         public static bool IsTypeOf(this IBrowsableTypeInfo type, string typeName)
         {
             return type != null && (type.TypeName == typeName || (type.GetBaseTypes() ?? new IBrowsableTypeInfo[0]).Any(b => b.IsTypeOf(typeName)));
@@ -144,6 +150,7 @@ namespace Siemens.Automation.Basics.Browsing
     public partial interface IDialogFrame
     {
         event EventHandler<DialogFrameButtonEventArgs> ButtonPressed;
+        void Show();
     }
 
     public partial interface IStaticCachedReverseBrowser

@@ -271,6 +271,8 @@ namespace Siemens.Automation.Basics
         }
         public object this[int index] { get { return BaseGet(index); } }
         public IList<string> AllKeys { get { return BaseGetAllKeys(); } }
+        public object[] AllValues { get { return BaseGetAllValues(); } }
+        public bool HasKeys { get { return BaseHasKeys(); } }
     }
 
     public partial class MultiLanguageString

@@ -26,6 +26,14 @@ namespace Siemens.Automation.Basics.DataBinding
         event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged;
     }
 
+    public static partial class DataBindingExtensions
+    {
+        public static T GetService<T>(this IPropertyAdapter propertyAdapter) where T : class
+        {
+            return propertyAdapter == null ? null : propertyAdapter.GetService(typeof(T)) as T;
+        }
+    }
+
     public partial interface IPropertyContainer
     {
         event EventHandler ObjectChanged;
