@@ -5,8 +5,6 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     public enum ClipboardObjectRoles { Common, Content, DataTransport, DoBeginDrag, NONE, None, Read, Relative, Selected, Source, SourceObject }
     public delegate bool ClipboardTypeDescriptorFilterCallback(global::Siemens.Automation.CommonServices.ClipboardService.IClipboardTypeDescriptor typeDescriptor);
     public static partial class ClipboardUtility { }
-    public partial class GetClipboardData { }
-    public partial class GetReadOnlyFormatter { }
     public partial interface IClipboardFormattable { }
     public partial interface IClipboardService { }
     public partial interface IClipboardSource { }
@@ -21,7 +19,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     public partial interface ITextGridFormatter { }
     public partial interface IViewDescription { }
     public enum MouseButton { Left, MouseMove, Property }
-    public partial class MouseWheelEventArgs : System.EventArgs { }
+    public partial class MouseWheelEventArgs : System.Windows.Forms.MouseEventArgs { }
     public enum PasteBehaviour { After, Before, Copy, Default, None, Original, PasteCommand, TextOnly }
     public partial class TextCell { }
     public partial class ViewDescription { }

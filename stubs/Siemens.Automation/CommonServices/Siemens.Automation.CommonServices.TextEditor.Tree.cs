@@ -4,7 +4,6 @@ namespace Siemens.Automation.CommonServices.TextEditor.Tree
     public partial interface IPLITree { }
     public partial interface IPreSemanticNodeElement { }
     public partial interface IPreSemanticTreeVisitor { }
-    public partial class LineCommentNode { }
     public partial class PLIConstTypes { }
     public partial class PLINode : global::Siemens.Automation.CommonServices.TextEditor.IPLINode { }
     public partial class Tree { }

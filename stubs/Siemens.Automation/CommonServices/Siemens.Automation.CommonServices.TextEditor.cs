@@ -1,19 +1,11 @@
 // Stand-in for the engineering platform's Siemens.Automation.CommonServices.TextEditor (outside host).
 namespace Siemens.Automation.CommonServices.TextEditor
 {
-    public partial class AssignNode { }
     public partial class ChangeNode { }
     public enum ChangeNodeGranularity { Byte, CharacterLevel, CngGranularityText, Deep, Node, Sentence, WholeRow }
     public enum ChangeNodeOrientation { AffectedBlockAndChildNodes, AffectedBlockVisually, After, Begin, ChangeLeftInformationList, CnoDontKnow, First, Last, Left, LeftAlignment, Right, Self }
     public partial class ChangeRange { }
-    public partial class ColonNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
-    public partial class CommaNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
     public partial class ConfirmedFinishResult { }
-    public partial class CyclesNode { }
-    public partial class DotNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
-    public partial class EndPropertyNode { }
-    public partial class EndTestcaseNode { }
-    public partial class EqualsNode { }
     public partial interface IChangeNodeRC { }
     public partial interface IPLIBookmarkManager { }
     public partial interface IPLICaretHandler { }
@@ -32,9 +24,6 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial interface IPLLRuleManager { }
     public partial interface IPLLStubbing { }
     public partial interface IPLLogic { }
-    public partial class IntellisenseData { }
-    public static partial class LeftBracketNode { }
-    public partial class LeftRoundBracketNode : global::Siemens.Automation.CommonServices.TextEditor.Tree.PLINode { }
     public partial class PLICaretEventArgs : System.EventArgs { }
     public partial class PLIChangedEventArgs : System.EventArgs { }
     public partial class PLICommandSentEventArgs : System.EventArgs { }
@@ -47,9 +36,9 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial class PLITextView : global::Siemens.Automation.UI.Controls.WindowlessFramework.UIElement { }
     public enum PLLAction { Delete, Input, Overwrite, Paste, Replace }
     public partial class PLLBookmarkManager { }
-    public partial class PLLCaretMode { }
+    public enum PLLCaretMode { None }
     public partial class PLLChangeAction { }
-    public partial class PLLChangeActionType { }
+    public enum PLLChangeActionType { None }
     public partial class PLLCodeFormatting { }
     public partial class PLLConfigurator { }
     public partial class PLLFoldingManager { }
@@ -60,16 +49,4 @@ namespace Siemens.Automation.CommonServices.TextEditor
     public partial class PLLRulesBase { }
     public partial class PLLStubbing { }
     public partial class PLLSuggestionsManager { }
-    public partial class PropertyNode { }
-    public partial class RightRoundBracketNode { }
-    public static partial class RulesDelete { }
-    public static partial class RulesInsert { }
-    public static partial class RulesMove { }
-    public static partial class RulesReplace { }
-    public partial class RuntimeData { }
-    public partial class ST_DataValueConverter { }
-    public partial class SemicolonNode { }
-    public partial class StatementStubNode { }
-    public partial class TestcaseNode { }
-    public partial class TimeNode { }
 }

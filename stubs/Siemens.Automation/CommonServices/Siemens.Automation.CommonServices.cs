@@ -7,17 +7,40 @@ namespace Siemens.Automation.CommonServices
         public global::Siemens.Automation.Basics.Browsing.Features AuthorizationId { get; set; }
     }
     public enum AddinTypes { Handler }
-    public partial class CommandCancelEventArgs : System.EventArgs { }
+    public partial class CommandCancelEventArgs : System.ComponentModel.CancelEventArgs { }
     public partial class CommandEventArgs : System.EventArgs { }
     public delegate void CommandEventHandler(object sender, System.EventArgs e);
     public partial class CommandHelper { }
     public enum CommandProcessingStrategy { AllowUndo, HandlersOnly, Recursive }
     public enum CommandReceiverFlags { LogicLayer, ModelLayer }
     public partial class CommandResult { }
+    // Names that say the same outcome share one value (targets return one spelling, callers compare with another).
     [System.Flags]
-    public enum CommandReturnCodes { Aborted = 1 << 0, AccessDenied = 1 << 1, Blank = 1 << 2, Cancel = 1 << 3, CancelCommand = 1 << 4, Canceled = 1 << 5, Cancelled = 1 << 6, CannotBeProcessed = 1 << 7, CmdReturnSuccess = 1 << 8, CommandExecuted = 1 << 9, CommandFinishedSuccessful = 1 << 10, CommandFinishedWithErrors = 1 << 11, CommandResultContinue = 1 << 12, CommandResultDispatch = 1 << 13, CommandSucceeded = 1 << 14, Consumed = 1 << 15, DataFormatError = 1 << 16, Default = 1 << 17, Deferred = 1 << 18, Disable = 1 << 19, Disabled = 1 << 20, Done = 1 << 21, ERROR = 1 << 22, Error = 1 << 23, ErrorHandlingIgnored = 1 << 24, Exception = 1 << 25, Executed = 1 << 26, ExecutionError = 1 << 27, ExecutionFailed = 1 << 28, Fail = 1 << 29, Failed = 1 << 30, Failure = 1 << 31, Fatal = 1 << 32, GeneralFailure = 1 << 33, HANDLED = 1 << 34, Handled = 1 << 35, Ignored = 1 << 36, Invalid = 1 << 37, InvalidConfiguration = 1 << 38, Modified = 1 << 39, NOT_EXECUTED = 1 << 40, NoAction = 1 << 41, NoError = 1 << 42, NoMoreFreeParamId = 1 << 43, NoSuccess = 1 << 44, NonCompatibleError = 1 << 45, None = 0, NotExecuted = 1 << 46, NotExecutedError = 1 << 47, NotHandled = 1 << 48, NotInitialized = 1 << 49, NotModified = 1 << 50, NotOK = 1 << 51, NotProcessed = 1 << 52, NotSupported = 1 << 53, NotSupportedExecutionFailed = 1 << 54, NothingDone = 1 << 55, OK = 1 << 56, OKWithModification = 1 << 57, ObjectNotSelected = 1 << 58, Ok = 1 << 59, Okay = 1 << 60, OperationNotSucessful = 1 << 61, ParameterLoadFailed = 1 << 62, PartialSuccessful = 1 << 63, Passed = 1 << 64, Processed = 1 << 65, RecoverableError = 1 << 66, RetCode_OK = 1 << 67, SUCCESS = 1 << 68, SecurityError = 1 << 69, Succeeded = 1 << 70, Success = 1 << 71, Successful = 1 << 72, Successfully = 1 << 73, Unchanged = 1 << 74, Undefined = 1 << 75, Unhandled = 1 << 76, Unknown = 1 << 77, UnknownError = 1 << 78, UnrecoverableError = 1 << 79, Unsuccessful = 1 << 80, Unsuccessfully = 1 << 81, Unsupported = 1 << 82, UserCancel = 1 << 83, UserCanceled = 1 << 84, Warning = 1 << 85 }
+    public enum CommandReturnCodes : long
+    {
+        None = 0,
+        Success = 1L << 0, Ok = Success, OK = Success, Okay = Success, SUCCESS = Success, Succeeded = Success, Successful = Success, Successfully = Success,
+        CmdReturnSuccess = Success, CommandSucceeded = Success, CommandFinishedSuccessful = Success, RetCode_OK = Success, NoError = Success,
+        Failed = 1L << 1, Fail = Failed, Failure = Failed, Unsuccessful = Failed, Unsuccessfully = Failed, NoSuccess = Failed, NotOK = Failed,
+        OperationNotSucessful = Failed, GeneralFailure = Failed, Error = Failed, ERROR = Failed, ExecutionError = Failed, ExecutionFailed = Failed,
+        CommandFinishedWithErrors = Failed, UnknownError = Failed,
+        Cancel = 1L << 2, Canceled = Cancel, Cancelled = Cancel, CancelCommand = Cancel, UserCancel = Cancel, UserCanceled = Cancel, Aborted = Cancel,
+        Handled = 1L << 3, HANDLED = Handled,
+        NotHandled = 1L << 4, Unhandled = NotHandled,
+        NotExecuted = 1L << 5, NOT_EXECUTED = NotExecuted,
+        Disabled = 1L << 6, Disable = Disabled,
+        NotSupported = 1L << 7, Unsupported = NotSupported,
+        AccessDenied = 1L << 8, Blank = 1L << 9, CannotBeProcessed = 1L << 10, CommandExecuted = 1L << 11, CommandResultContinue = 1L << 12,
+        CommandResultDispatch = 1L << 13, Consumed = 1L << 14, DataFormatError = 1L << 15, Default = 1L << 16, Deferred = 1L << 17, Done = 1L << 18,
+        ErrorHandlingIgnored = 1L << 19, Exception = 1L << 20, Executed = 1L << 21, Fatal = 1L << 22, Ignored = 1L << 23, Invalid = 1L << 24,
+        InvalidConfiguration = 1L << 25, Modified = 1L << 26, NoAction = 1L << 27, NoMoreFreeParamId = 1L << 28, NonCompatibleError = 1L << 29,
+        NotExecutedError = 1L << 30, NotInitialized = 1L << 31, NotModified = 1L << 32, NotProcessed = 1L << 33, NotSupportedExecutionFailed = 1L << 34,
+        NothingDone = 1L << 35, OKWithModification = 1L << 36, ObjectNotSelected = 1L << 37, ParameterLoadFailed = 1L << 38, PartialSuccessful = 1L << 39,
+        Passed = 1L << 40, Processed = 1L << 41, RecoverableError = 1L << 42, SecurityError = 1L << 43, Unchanged = 1L << 44, Undefined = 1L << 45,
+        Unknown = 1L << 46, UnrecoverableError = 1L << 47, Warning = 1L << 48
+    }
     [System.Flags]
-    public enum DisplayStrategy { Activate = 1 << 0, AddAndAutoRelease = 1 << 1, AddAndWaitUntilReleased = 1 << 2, AddToMessageList = 1 << 3, AppandCountAndMerge = 1 << 4, AsynchronousMessageCell = 1 << 5, Dialog = 1 << 6, DisplayInErrorWindow = 1 << 7, DisplayOnStatusBar = 1 << 8, General = 1 << 9, Info = 1 << 10, Lazy = 1 << 11, Message = 1 << 12, MessageBox = 1 << 13, MessageBoxOnly = 1 << 14, MessageListView = 1 << 15, Messagebox = 1 << 16, Modal = 1 << 17, MsgBoxIfActive = 1 << 18, MsgBoxWithOptionalXf3 = 1 << 19, Normal = 1 << 20, OpenFlyout = 1 << 21, Popup = 1 << 22, ShowAlways = 1 << 23, SynchronousConfirmationDialog = 1 << 24, Text = 1 << 25, UserAdvice = 1 << 26, VisualizeInWorkingView = 1 << 27, WriteWithoutBringToFront = 1 << 28, YesNoCancel = 1 << 29, Yes_No = 1 << 30 }
+    public enum DisplayStrategy { Activate = 1 << 0, BrowserCategory = 1 << 31, AddAndAutoRelease = 1 << 1, AddAndWaitUntilReleased = 1 << 2, AddToMessageList = 1 << 3, AppandCountAndMerge = 1 << 4, AsynchronousMessageCell = 1 << 5, Dialog = 1 << 6, DisplayInErrorWindow = 1 << 7, DisplayOnStatusBar = 1 << 8, General = 1 << 9, Info = 1 << 10, Lazy = 1 << 11, Message = 1 << 12, MessageBox = 1 << 13, MessageBoxOnly = 1 << 14, MessageListView = 1 << 15, Messagebox = 1 << 16, Modal = 1 << 17, MsgBoxIfActive = 1 << 18, MsgBoxWithOptionalXf3 = 1 << 19, Normal = 1 << 20, OpenFlyout = 1 << 21, Popup = 1 << 22, ShowAlways = 1 << 23, SynchronousConfirmationDialog = 1 << 24, Text = 1 << 25, UserAdvice = 1 << 26, VisualizeInWorkingView = 1 << 27, WriteWithoutBringToFront = 1 << 28, YesNoCancel = 1 << 29, Yes_No = 1 << 30 }
     [System.Flags]
     public enum FeedbackDisplayFlags { Dialog = 1 << 0, ExclusiveDialog = 1 << 1, Log = 1 << 2, Show = 1 << 3, ShowDirect = 1 << 4, ShowMessageBoxOnly = 1 << 5, Xf3 = 1 << 6 }
     public static partial class GenericBrowserCacheFactoryExtensions { }
@@ -48,7 +71,6 @@ namespace Siemens.Automation.CommonServices
     public partial class MessageCellUIDlc { }
     public enum MessageClass { EXC_Breakpoint, EXC_FatalError, EXC_NotCompilable, EXC_ProcessingError, Error, Exception, Hint, Information, Notification, Reminder, Success, UserInfo, WARN_Warning, Warning }
     public enum Operation { Copy, Cut, CutCopy, Delete, MemberUpdate, Move, MoveCut, OpDrag }
-    public partial class OperationMonitor { }
     public enum TargetUndoBehavior { AddCommandToUndoRedo, AllObjectsInUndoPath, AllTargetUndoEntriesRemoved, AttributeChange, AutoBegin, BeforeExecution, BreakUndo, CanUndo, ChildrenUndoable, ContextDependent, CreateTransaction, Disabled, DoUndo, Execute, Ignore, Ignored, Implemented, Log, MergeWithPrevious, ModifiesTarget, ModifiesTargetAndUndo, Native, NoUndo, NonUndoable, None, NotReversible, NotSupported, NotUndoable, NowaySupported, Offer, Ok, OnChain, RequireStructureRefresh, Required, SupportsOwnUndo, SupportsUndo, TUB_UndoNotSupported, TargetCommandAddsNoChange, TargetNoUndo, TargetUndo, Transactional, UndoAndDeactivateActualWacs, UndoIsNotPossible, UndoNone, UndoWithOutExecute, Undoable, UndoableCommand, Unknown, Unsupported, UseCustomTransaction }
     public partial class TiaHmiPlcIndependentBase { }
     public enum UploadExtensionStep { PostParameterUpload, PostUpload, PreUpload }
