@@ -2,6 +2,5 @@
 namespace Siemens.Automation.FrameApplication.BrowsableGridSupport.ViewData
 {
     public partial class AbstractCustomViewDataSupport { }
-    public partial class CustomViewDataSupport { }
     public static partial class StandardViewDataFactory { }
 }

@@ -15,6 +15,5 @@ namespace Siemens.Automation.FrameApplication
     public partial interface IViewDomainLogic { }
     public partial interface IViewFrame { }
     public partial interface IViewManager { }
-    public partial class Resources { }
     public static partial class ViewUpdateOptions { }
 }

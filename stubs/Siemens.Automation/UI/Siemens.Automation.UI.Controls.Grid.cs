@@ -3,7 +3,6 @@ namespace Siemens.Automation.UI.Controls.Grid
 {
     public partial class AbstractInitializationSupport { }
     public enum Alignment { Left, MiddleCenter }
-    public enum AreaDescription { AllColumns, BottomRow, TopRow }
     public partial class BrowsableGridColumnInfo { }
     public static partial class BrowsableGridCreator { }
     [System.Flags]

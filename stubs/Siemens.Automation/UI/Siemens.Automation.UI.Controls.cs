@@ -26,7 +26,6 @@ namespace Siemens.Automation.UI.Controls
     public partial interface IToolTipNotifications<T> { }
     public partial interface IZoomControlSupport { }
     public partial class IconicButton : global::Siemens.Automation.UI.Controls.Button { }
-    public static partial class IconicButtonLayout { }
     public partial class Label : System.Windows.Forms.Label { }
     public enum LabelLine { Double, MultiLine, Single, SingleLine, Top }
     public enum LabelStyle { Level0, Normal }
@@ -34,9 +33,9 @@ namespace Siemens.Automation.UI.Controls
     public partial class ListBox : System.Windows.Forms.ListBox { }
     public static partial class MessageBox { }
     public partial class MessageBoxArguments { }
-    public enum MessageBoxButtons { OK, OKCancel, YesNo }
-    public enum MessageBoxDialogResult { OK, Yes }
-    public enum MessageBoxIcon { Information, Question, Warning }
+    public enum MessageBoxButtons { OK, OKCancel, YesNo, YesNoCancel }
+    public enum MessageBoxDialogResult { OK, Yes, No, Cancel }
+    public enum MessageBoxIcon { Information, Question, Warning, Error }
     public partial class MessageResult { }
     public partial class Palette : System.Windows.Forms.UserControl { }
     public delegate void PaletteOnCollapsedChangedEventHandler(object sender, System.EventArgs e);
@@ -46,13 +45,12 @@ namespace Siemens.Automation.UI.Controls
     public partial class RolloutInfo { }
     public enum SchemaType { Default, Design, Windows8 }
     public partial class SessionInfo { }
-    public static partial class ShowIcon { }
     public partial class TextBox : System.Windows.Forms.TextBox { }
     public partial class ToolTipInfo : global::Siemens.Automation.UI.Controls.IToolTipNotifications<global::Siemens.Automation.UI.Controls.ToolTipInfoEventArgs> { }
     public partial class ToolTipInfoEventArgs : System.EventArgs { }
     public enum ToolTipReason { Initial, ToolTipMouseFocus, Windows }
     public partial class TreeNode : System.Windows.Forms.TreeNode { }
-    public partial class TreeNodeCollection : System.Collections.Generic.List<global::Siemens.Automation.UI.Controls.TreeNode> { }
+    public partial class TreeNodeCollection { }
     public partial class TreeView : System.Windows.Forms.TreeView { }
     public partial class UserControl : System.Windows.Forms.UserControl { }
 }
