@@ -441,7 +441,9 @@ namespace Siemens.Automation.ObjectFrame
         public void PerformOnWriteProtectionChanged() => m_Changed?.Invoke();
     }
 
-    public partial class UpdateUsagesBatch
+    // Updates the usages of one library version to another; each usage goes through UpdateUsage, and the
+    // batch succeeds when no usage was refused.
+    public partial class UpdateUsagesBatch : IBatch<global::Siemens.Automation.CommonServices.Library.IInstanceObject>
     {
         public UpdateUsagesBatch(global::Siemens.Automation.CommonServices.Library.IVersionObject source, global::Siemens.Automation.CommonServices.Library.IVersionObject target,
             IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> usagesToUpdate, global::Siemens.Automation.Basics.MultilingualText description)
@@ -456,17 +458,171 @@ namespace Siemens.Automation.ObjectFrame
         public global::Siemens.Automation.CommonServices.Library.IVersionObject Target { get; }
         public IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> UsagesToUpdate { get; }
         public global::Siemens.Automation.Basics.MultilingualText Description { get; }
+
+        public bool Execute<TProgress, TLogger>() where TProgress : global::Siemens.Automation.CommonServices.ProgressService.IBatchProgress, new() where TLogger : IBatchLogger, new()
+        {
+            var logger = new TLogger();
+            var progress = new TProgress();
+            bool updatedAll = true;
+            try
+            {
+                foreach (var usage in UsagesToUpdate)
+                {
+                    updatedAll &= UpdateUsage(usage, logger) != null;
+                }
+            }
+            finally
+            {
+                (progress as IDisposable)?.Dispose();
+            }
+            logger.WriteLog();
+            return updatedAll;
+        }
+
+        protected virtual global::Siemens.Automation.CommonServices.Library.IInstanceObject UpdateUsage(global::Siemens.Automation.CommonServices.Library.IInstanceObject instance, IBatchLogger logger)
+        {
+            instance.ChangeVersionConnection(Target);
+            return instance;
+        }
     }
 
-    public partial class ByRefVersionLogicObject
+    public partial interface IBatch<T>
+    {
+        bool Execute<TProgress, TLogger>() where TProgress : global::Siemens.Automation.CommonServices.ProgressService.IBatchProgress, new() where TLogger : IBatchLogger, new();
+    }
+
+    public partial interface IBatchLogger
+    {
+        global::Siemens.Automation.Basics.MultilingualText LogTitle { get; }
+        void AddMessage(IBatchLogMessage message);
+        IEnumerable<IBatchLogMessage> GetMessages();
+        IEnumerable<IBatchLogger> GetChildLoggers();
+        IBatchLogger GetNewChildLogger(global::Siemens.Automation.Basics.MultilingualText childLogTitle);
+        void WriteLog();
+    }
+
+    // The logic object of a library version: its type, its number (from the version attributes), the instances
+    // connected to it and the batch that moves instances to another version.
+    public partial class ByRefVersionLogicObject : global::Siemens.Automation.CommonServices.Library.IVersionObject, IByRefVersionObject,
+        global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject
     {
         public ByRefVersionLogicObject(ICoreObject coreObject) { CoreObject = coreObject; }
-        public ICoreObject CoreObject { get; }
+
+        public ICoreObject CoreObject { get; set; }
+
+        public global::Siemens.Automation.CommonServices.Library.ITypeObject GetTypeObject()
+            => CoreObject.GetParent()?.GetService<global::Siemens.Automation.CommonServices.Library.ITypeObject>();
+
+        public global::Siemens.Automation.CommonServices.Library.LibraryVersion GetVersionNumber()
+        {
+            var version = (CoreObject.GetAttributeSet(typeof(global::Siemens.Automation.CommonServices.Library.IVersionInfo), false) as global::Siemens.Automation.CommonServices.Library.IVersionInfo)?.Version;
+            return version == null ? null : new global::Siemens.Automation.CommonServices.Library.LibraryVersion(version.Major, version.Minor, version.Build);
+        }
+
+        public bool HasInstancesInProject() => GetInstancesInside(null).Any();
+
+        // The instances connected to this version, below the container when one is given.
+        public IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> GetInstancesInside(global::Siemens.Automation.Basics.Browsing.IBrowsable container)
+        {
+            var scope = container as ICoreObject;
+            var context = CoreObject.Persistence?.ProjectContext as CoreContext;
+            if (context == null) yield break;
+            foreach (var coreObject in context.LiveObjects)
+            {
+                var instance = coreObject.GetService<global::Siemens.Automation.CommonServices.Library.IInstanceObject>();
+                if (instance != null && instance.TryGetVersion(out var version) && Equals(version, this) && (scope == null || coreObject.IsAggregated(scope, null)))
+                {
+                    yield return instance;
+                }
+            }
+        }
+
+        public IBatch<global::Siemens.Automation.CommonServices.Library.IInstanceObject> GetUpdateBatch(global::Siemens.Automation.CommonServices.Library.IVersionObject targetVersion,
+            IList<global::Siemens.Automation.CommonServices.Library.IInstanceObject> instances)
+            => CreateUpdateBatch(targetVersion, instances, null);
+
+        public void SetAsDefaultVersion()
+        {
+            (GetTypeObject() as global::Siemens.Automation.CommonServices.Library.Support.Type.ByRefTypeLogicObject)?.SetDefaultVersion(this);
+            PerformPostSetAsDefaultOperation();
+        }
+
+        protected virtual IBatch<global::Siemens.Automation.CommonServices.Library.IInstanceObject> CreateUpdateBatch(global::Siemens.Automation.CommonServices.Library.IVersionObject target,
+            IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> usages, global::Siemens.Automation.Basics.MultilingualText description)
+            => new UpdateUsagesBatch(this, target, usages, description);
+
+        protected virtual void PerformPostSetAsDefaultOperation() { }
     }
 
-    public partial class ByRefInstanceLogicFactory
+    // Business logic factories of library types, versions and instances: the logic object they make for a core
+    // object is set as its business logic under the factory's cookie.
+    public abstract partial class ByRefTypeLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
     {
-        protected virtual IEnumerable<object> GetAdditionalServices(global::Siemens.Automation.CommonServices.Library.IInstanceObject instance) => Enumerable.Empty<object>();
+        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
+
+        public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
+        {
+            var logic = CreateTypeLogic(coreObject);
+            coreObject.SetBusinessLogic(serviceCookie, logic);
+            return logic as global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject;
+        }
+
+        protected abstract IByRefTypeObject CreateTypeLogic(ICoreObject coreObject);
+    }
+
+    public abstract partial class ByRefVersionLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
+    {
+        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
+
+        public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
+        {
+            var logic = CreateVersionLogic(coreObject);
+            coreObject.SetBusinessLogic(serviceCookie, logic);
+            return logic as global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject;
+        }
+
+        protected abstract IByRefVersionObject CreateVersionLogic(ICoreObject coreObject);
+    }
+
+    public abstract partial class ByRefInstanceLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
+    {
+        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
+
+        public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
+        {
+            var logic = CreateInstanceLogic(coreObject);
+            coreObject.SetBusinessLogic(serviceCookie, logic);
+            if (coreObject is CoreObject owner && logic is global::Siemens.Automation.CommonServices.Library.IInstanceObject instance)
+            {
+                foreach (var service in GetAdditionalServices(instance)) owner.AddService(service.Key, service.Value);
+            }
+            return logic as global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject;
+        }
+
+        protected abstract IByRefInstanceObject CreateInstanceLogic(ICoreObject coreObject);
+
+        protected virtual Dictionary<Type, object> GetAdditionalServices(global::Siemens.Automation.CommonServices.Library.IInstanceObject instance)
+            => new Dictionary<Type, object> { { typeof(global::Siemens.Automation.CommonServices.Library.IInstanceObject), instance } };
+    }
+
+    // Creates the core object of a new library type (ByRefTypeCreatorBase) or the content of a new version (ByRefVersionCreator).
+    public abstract partial class ByRefTypeCreatorBase : global::Siemens.Automation.CommonServices.Library.Support.Type.ITypeCreator
+    {
+        public ICoreObject CreateType(ICoreContext context, ICoreObject targetCoreObject, ICreateParams createParams) => CreateTypeCoreObject(context, targetCoreObject, createParams);
+        protected abstract ICoreObject CreateTypeCoreObject(ICoreContext context, ICoreObject targetCoreObject, ICreateParams createParams);
+    }
+
+    public abstract partial class ByRefVersionCreator : global::Siemens.Automation.CommonServices.Library.IVersionCreator
+    {
+        public ICoreObject CreateVersion(ICoreObject typeCoreObject, ICoreContext context, ICreateParams createParams)
+        {
+            var version = CreateVersionCoreObject(typeCoreObject, context, createParams);
+            CreateContent(version);
+            return version;
+        }
+
+        protected abstract ICoreObject CreateVersionCoreObject(ICoreObject parent, ICoreContext context, ICreateParams createParams);
+        protected abstract void CreateContent(ICoreObject versionCoreObject);
     }
 
     public partial interface IMonitoringModeService

@@ -168,7 +168,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IRejectMasterCopyByObjectSupport { }
     public partial interface IRejectMasterCopyByTypeSupport { }
     public partial interface IRelations { }
-    public partial interface IRow : System.Collections.IEnumerable { }
     public partial interface ISignalContainer { }
     public partial interface ISignalContainerFactory { }
     public partial interface ISplSwUnitCodeElement { }
