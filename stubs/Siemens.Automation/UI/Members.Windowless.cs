@@ -35,6 +35,14 @@ namespace Siemens.Automation.UI.Controls.WindowlessFramework
         }
 
         public new virtual AccessibleObject AccessibilityObject { get { return base.AccessibilityObject; } }
+
+        public new event EventHandler<Siemens.Automation.CommonServices.ClipboardService.MouseWheelEventArgs> MouseWheel;
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            MouseWheel?.Invoke(this, new Siemens.Automation.CommonServices.ClipboardService.MouseWheelEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta));
+        }
     }
 
     public partial class UIElementToolTipInfoEventArgs
