@@ -818,3 +818,16 @@ namespace Siemens.Automation.CommonServices.Printing.Service
         public DocumentationOption SupportedDocumentationOptions { get; set; }
     }
 }
+
+namespace Siemens.Automation.CommonServices.AccessControl
+{
+    public enum AccessRight { None, Modify }
+
+    /// <summary>The access a user has to an object (the platform's access control puts it into command arguments).</summary>
+    public partial class AccessControlResult
+    {
+        public AccessControlResult(AccessRight access) { Access = access; }
+
+        public AccessRight Access { get; private set; }
+    }
+}

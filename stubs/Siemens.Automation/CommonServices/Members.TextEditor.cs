@@ -84,7 +84,13 @@ namespace Siemens.Automation.CommonServices.TextEditor
     {
         FontFamily FontFamily { get; set; }
         float FontSize { get; set; }
-        IList<object> DrawStyleList { get; }
+        IList<PLIDrawStyle> DrawStyleList { get; }
+    }
+
+    public partial class PLIDrawStyle
+    {
+        public Color ForeColor { get; set; } = Color.Black;
+        public Color BackColor { get; set; } = Color.White;
     }
 
     public partial interface IPLIFoldingManager
@@ -92,6 +98,11 @@ namespace Siemens.Automation.CommonServices.TextEditor
         event EventHandler<PLIPersistedFoldingEventArgs> PersistedFoldingUpdated;
         void ReadXml(string foldingXml, bool isCompareNeeded);
         string WriteXml();
+    }
+
+    public partial interface IPLLRuleManager
+    {
+        void TryEdit(PLLRuleContext rContext);
     }
 
     public partial interface IChangeNodeRC
@@ -260,11 +271,11 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
     public partial class PLIDrawSettings : IPLIDrawSettings
     {
-        private readonly List<object> m_DrawStyleList = new List<object>();
+        private readonly List<PLIDrawStyle> m_DrawStyleList = Enumerable.Range(0, 16).Select(i => new PLIDrawStyle()).ToList();
 
         public FontFamily FontFamily { get; set; } = FontFamily.GenericMonospace;
         public float FontSize { get; set; } = 10;
-        public IList<object> DrawStyleList { get { return m_DrawStyleList; } }
+        public IList<PLIDrawStyle> DrawStyleList { get { return m_DrawStyleList; } }
     }
 
     public partial class PLLCodeFormattingParams
@@ -363,7 +374,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
     }
 
     /// <summary>A text view over a logic: caret, selection, command containers and the view's own command handling.</summary>
-    public partial class PLITextView : IPLITextView, ICommandTarget
+    public partial class PLITextView : IPLITextView, ICommandTarget, IDlc
     {
         public PLITextView()
         {
@@ -389,6 +400,14 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public Point LocationOffset { get; set; }
         public System.Windows.Forms.Control HostSite { get; set; }
         public object OverlayManager { get; set; }
+        public IPLIDrawSettings DrawSettings { get; set; } = new PLIDrawSettings();
+        public bool ReadOnly { get; set; }
+        public float ScaleFactor { get; set; } = 1f;
+        public bool ShowIntellisense { get; set; } = true;
+        public bool ShowLinenumbers { get; set; } = true;
+        public IWorkingContext WorkingContext { get; private set; }
+        public virtual string ClassName { get { return GetType().FullName; } }
+        public virtual PreDetachResults CanUnload { get { return PreDetachResults.Allow; } }
 
         public event EventHandler VirtualAreaResizeEvent;
         public event EventHandler<PLISelectionEventArgs> SelectionChanged;
@@ -404,7 +423,27 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
         public Point DetermineCombinedAutoScrollPositions() { return Point.Empty; }
 
+        public virtual bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            return true;
+        }
+
+        public virtual void PostAttach() { }
+
         public virtual void PreDetach() { }
+
+        public virtual void Detach() { WorkingContext = null; }
+
+        public virtual IDlc Clone(IWorkingContext workingContext)
+        {
+            var clone = (PLITextView)Activator.CreateInstance(GetType(), true);
+            clone.Attach(workingContext);
+            return clone;
+        }
+
+        /// <summary>Measures the characters again after a font change (the engine's renderer does the measuring).</summary>
+        public void ReinitMeasurer() { InvalidateRectangleRC(Point.Empty, new Point(int.MaxValue, int.MaxValue)); }
 
         protected virtual void OnGotFocus(EventArgs args) { }
 
@@ -471,7 +510,17 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
         public virtual void ExecutePerformFolding(IPLINode foldNode, bool collapse, bool recursive, bool undoable) { }
 
+        public ChangeRange ResultRange { get; private set; }
+        public ChangeRange ResultCaret { get; private set; }
+
         public void SetCaretSpecialPos(ChangeRange caretPosition) { CaretSpecialPos = caretPosition; }
+
+        /// <summary>Keeps the changed range and the caret after the change.</summary>
+        protected void SaveResult(ChangeRange result, ChangeRange caret, bool keepSelection = false, int visibleLines = 0)
+        {
+            ResultRange = result;
+            ResultCaret = caret;
+        }
     }
 
     public partial class PLLConfigurator
@@ -504,9 +553,63 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public IPLLogic PLLogic { get; private set; }
     }
 
-    public partial class PLLNodeInformation : PLLLogicPart, IPLLNodeInformation { public PLLNodeInformation(IPLLogic plLogic) : base(plLogic) { } }
-    public partial class PLLRestoreNodes : PLLLogicPart, IPLLRestoreNodes { public PLLRestoreNodes(IPLLogic plLogic) : base(plLogic) { } }
-    public partial class PLLObserveNodes : PLLLogicPart, IPLLObserveNodes { public PLLObserveNodes(IPLLogic plLogic) : base(plLogic) { } }
+    /// <summary>Keeps the context and target ranges of a change until they are restored.</summary>
+    public partial class PLLNodeInformation : PLLLogicPart, IPLLNodeInformation
+    {
+        public PLLNodeInformation(IPLLogic plLogic) : base(plLogic) { }
+
+        public ChangeRange StoredContext { get; private set; }
+        public ChangeRange StoredTarget { get; private set; }
+
+        public void Store(ChangeRange contextRange, ChangeRange target)
+        {
+            StoredContext = contextRange;
+            StoredTarget = target;
+        }
+
+        public void Restore(ChangeRange contextRange) { StoredContext = contextRange ?? StoredContext; }
+
+        public void Reset()
+        {
+            StoredContext = null;
+            StoredTarget = null;
+        }
+    }
+
+    /// <summary>Compares a rule context's ranges before and after the context node was exchanged.</summary>
+    public partial class PLLRestoreNodes : PLLLogicPart, IPLLRestoreNodes
+    {
+        public PLLRestoreNodes(IPLLogic plLogic) : base(plLogic) { }
+
+        public bool ContextChanged { get; private set; }
+
+        public void CompareContext(PLLRuleContext rContext, ChangeRange newContextRange)
+        {
+            ContextChanged = rContext?.ContextRange?.Text != newContextRange?.Text;
+        }
+    }
+
+    /// <summary>The rule contexts whose nodes are observed while a change runs.</summary>
+    public partial class PLLObserveNodes : PLLLogicPart, IPLLObserveNodes
+    {
+        private readonly List<PLLRuleContext> m_Observed = new List<PLLRuleContext>();
+
+        public PLLObserveNodes(IPLLogic plLogic) : base(plLogic) { }
+
+        public IList<PLLRuleContext> Observed { get { return m_Observed; } }
+
+        public void InitLists() { m_Observed.Clear(); }
+
+        public void Observe(PLLRuleContext rContext) { m_Observed.Add(rContext); }
+
+        public void Release(PLLRuleContext rContext) { m_Observed.Remove(rContext); }
+
+        /// <summary>Drops the contexts whose target node left the tree.</summary>
+        public void RemoveObservedDeleted()
+        {
+            m_Observed.RemoveAll(c => c.Target?.StartNode != null && c.Target.StartNode.Parent == null && !c.Target.StartNode.IsRoot);
+        }
+    }
     public partial class PLLBookmarkManager : PLLLogicPart, IPLIBookmarkManager { public PLLBookmarkManager(IPLLogic plLogic) : base(plLogic) { } }
     public partial class PLLSuggestionsManager : PLLLogicPart, IPLISuggestionManager { public PLLSuggestionsManager(IPLLogic plLogic) : base(plLogic) { } }
     public partial class PLLCodeFormatting : PLLLogicPart, IPLICodeFormatting { public PLLCodeFormatting(IPLLogic plLogic) : base(plLogic) { } }
@@ -516,6 +619,20 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public PLLStubbing(IPLLogic plLogic) : base(plLogic) { }
 
         public virtual void SetStatementStubs(PLLRuleContext rContext) { }
+
+        /// <summary>Puts the new context node in place of the rule context's context node; returns the new node's range.</summary>
+        public ChangeRange ExchangeContext(PLLRuleContext rContext, PLINode newContextNode)
+        {
+            var oldContext = rContext?.ContextNode;
+            if (oldContext != null && newContextNode != null && oldContext != newContextNode)
+            {
+                oldContext.InsertBefore(newContextNode, true, true);
+                oldContext.Cut(true, true);
+            }
+            return newContextNode == null ? null : new ChangeRange(newContextNode.IsLeaf ? newContextNode : newContextNode.EditNext, newContextNode.LastLeaf);
+        }
+
+        public string GetContextString(PLLRuleContext rContext) { return rContext?.ContextNode?.DeepText ?? string.Empty; }
 
         protected virtual PLINode CreateStubNode(int id = 0, PLINode firstNode = null, PLINode lastNode = null) { return null; }
     }
@@ -597,6 +714,104 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
         public virtual void TryExecuteRule() { }
 
+        // The edit primitives: the action does the edit; the engine records the parse mode for the parser run after it.
+        public void DoExchangeText(ParserCallMode mode, PLINode node, Action action) { Run(mode, action); }
+        public void DoExchangeText(ParserCallMode mode, ChangeNodeOrientation orientation, Action action = null) { Run(mode, action ?? ReplaceTargetText); }
+        public void DoExchangeNodes(ParserCallMode mode, ChangeNodeOrientation orientation, Action action) { Run(mode, action); }
+        public void DoExchangeNodeAndText(ParserCallMode mode, PLINode startNode, PLINode endNode, Action action) { Run(mode, action); }
+        public void DoDeleteNodes(ParserCallMode mode, PLINode startNode, PLINode endNode, Action action) { Run(mode, action); }
+        public void DoDeleteNodesAndMergeBorders(ParserCallMode mode, ChangeNodeOrientation orientation) { Run(mode, ReplaceTargetText); }
+        public void DoDeleteNodesAndTryToMergeBorders(ParserCallMode mode, ChangeNodeOrientation orientation) { Run(mode, ReplaceTargetText); }
+        public void DoCommentAction(ParserCallMode mode, PLINode startNode, PLINode endNode, Action action) { Run(mode, action); }
+        public void DoInsertNodes(ParserCallMode mode, Action action) { Run(mode, action); }
+        public void DoInsertNodes_N(ParserCallMode mode, Action action) { Run(mode, action); }
+        public void DoInsertNodesAndMergeBorders_N(ParserCallMode mode, ChangeNodeOrientation orientation, Action action) { Run(mode, action); }
+
+        /// <summary>The target (and caret) after the edit: an empty range at a position, or explicit ranges.</summary>
+        public void SetTargetAndCaret(PLINode node, int offset) { SetTargetAndCaret(node, offset, node, offset); }
+
+        public void SetTargetAndCaret(PLINode startNode, int startOffset, PLINode endNode, int endOffset)
+        {
+            SetTargetAndCaret(startNode, startOffset, endNode, endOffset, endNode, endOffset, endNode, endOffset);
+        }
+
+        public void SetTargetAndCaret(PLINode startNode, int startOffset, PLINode endNode, int endOffset, PLINode caretStartNode, int caretStartOffset, PLINode caretEndNode, int caretEndOffset)
+        {
+            if (RuleContext == null)
+            {
+                return;
+            }
+            RuleContext.SetTarget(startNode, startOffset, endNode, endOffset);
+            RuleContext.SetCaret(new ChangeRange(caretStartNode, caretStartOffset, ChangeNodeOrientation.Left, caretEndNode, caretEndOffset, ChangeNodeOrientation.Right, ChangeNodeGranularity.Node));
+        }
+
+        /// <summary>Cuts the nodes from the start node to the end node (document order); ancestors of the end node stay.</summary>
+        public void CutNodes(PLINode startNode, PLINode endNode)
+        {
+            var node = startNode;
+            while (node != null)
+            {
+                if (node != endNode && endNode != null && endNode.IsDescendantOf(node))
+                {
+                    node = node.FirstChild;
+                    continue;
+                }
+                var next = node == endNode ? null : NextAfterSubtree(node);
+                node.Cut(true, true);
+                node = next;
+            }
+        }
+
+        private static PLINode NextAfterSubtree(PLINode node)
+        {
+            for (var current = node; current != null; current = current.Parent)
+            {
+                if (current.NextSib != null)
+                {
+                    return current.NextSib;
+                }
+            }
+            return null;
+        }
+
+        public bool IsCompleteEditorText()
+        {
+            var first = PLLogic?.Tree?.Root?.EditNext;
+            return StartNode != null && StartNode == first && StartOffset == 0 && EndNode != null && EndNode.EditNext == null && EndOffset == EndNode.TextLength;
+        }
+
+        private void Run(ParserCallMode mode, Action action)
+        {
+            if (RuleContext != null)
+            {
+                RuleContext.ParserCall = mode;
+            }
+            action?.Invoke();
+        }
+
+        /// <summary>Replaces the target range's text with the inserted text (in the start node; the rest of the range is emptied).</summary>
+        private void ReplaceTargetText()
+        {
+            var start = StartNode;
+            if (start == null)
+            {
+                return;
+            }
+            var end = EndNode ?? start;
+            if (start == end)
+            {
+                start.TEBase = BuildNewNodeText(start, StartOffset, InsertText ?? string.Empty, end, EndOffset);
+                return;
+            }
+            string endText = end.Text ?? string.Empty;
+            start.TEBase = start.Text.Substring(0, Math.Min(StartOffset, start.TextLength)) + (InsertText ?? string.Empty);
+            for (var node = start.EditNext; node != null && node != end; node = node.EditNext)
+            {
+                node.TEBase = string.Empty;
+            }
+            end.TEBase = endText.Substring(Math.Min(EndOffset, endText.Length));
+        }
+
         protected virtual PLINode CreateNodeOfType(string nodeText) { return null; }
 
         public bool IsRangeOfNodes() { return StartNode != null && EndNode != null && StartNode != EndNode; }
@@ -622,6 +837,14 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
 namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
 {
+    /// <summary>When and how far the language parser runs after a change.</summary>
+    public enum ParserCallMode
+    {
+        NoCall, Immediate, Pending, Parsed, CallParser, CallParserInit, DeferredAnalysis, OnEditNodeChanged, OnLostFocus, OnLineIndent,
+        RegExFull, RegExPartial, AlwaysFull, Michel, CheckSemantics, Comment, FromPaste, CtrlS, Intellisense, Syntax, SyntaxAndSemantic,
+        AODrawRest, AOHighlightingA, AOParserPending
+    }
+
     /// <summary>What a rule works on: the text to insert, the target range, the caret and an optional move target.</summary>
     public partial class PLLRuleContext
     {
@@ -641,6 +864,7 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         }
 
         public string InsertText { get; set; }
+        public ParserCallMode ParserCall { get; set; }
         public string DeleteText { get { return Target?.Text; } }
         public ChangeRange Target { get; private set; }
         public ChangeRange Caret { get; private set; }
@@ -663,6 +887,34 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         }
 
         public void SetParsed() { IsParsed = true; }
+
+        public ChangeRange Result { get { return ContextRange ?? Target; } }
+
+        public ChangeRange Range { get { return Target; } }
+
+        public void SetCaret(ChangeRange caret) { Caret = caret; }
+
+        public void SetContext(ParserCallMode mode) { ParserCall = mode; }
+
+        public void SetContextRange(PLINode startNode, PLINode endNode)
+        {
+            ContextRange = startNode == null ? null : new ChangeRange(startNode, endNode ?? startNode);
+        }
+
+        /// <summary>Takes over a pending context that covers the same target: its text goes after this one's.</summary>
+        public bool MergeContext(PLLRuleContext pendingContext)
+        {
+            if (pendingContext == null || pendingContext.Target == null || Target == null || pendingContext.Target.StartNode != Target.StartNode)
+            {
+                return false;
+            }
+            InsertText = (InsertText ?? string.Empty) + pendingContext.InsertText;
+            return true;
+        }
+
+        public void AddObservedNodes(IPLLObserveNodes observeNodes) { (observeNodes as PLLObserveNodes)?.Observe(this); }
+
+        public void ReleaseObservedNodes(IPLLObserveNodes observeNodes) { (observeNodes as PLLObserveNodes)?.Release(this); }
 
         protected virtual void Clear()
         {
@@ -841,6 +1093,11 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         public PLLCodeFormattingParams CodeFormattingParams { get; protected set; } = new PLLCodeFormattingParams();
         public IPLLRuleManager PLLRuleManager { get; protected set; }
         public PLLConfigurator Configurator { get; protected set; }
+        public ICommandProcessor CommandProcessor { get; set; }
+        public IPLLRuleManager RuleManager { get { return PLLRuleManager; } }
+        public PLLNodeInformation NodeInformation { get; protected set; }
+        public PLLObserveNodes ObserveNodesImpl { get; protected set; }
+        public PLLRestoreNodes RestoreNodesManager { get; protected set; }
         public IntellisenseRange IntellisenseRange { get; private set; }
         public PLLKwCasing KwCasing { get; set; }
 
@@ -868,6 +1125,9 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
             Configurator = configurator;
             FoldingManager = configurator.CreateFoldingManager();
             PLLRuleManager = configurator.CreateRuleManager();
+            NodeInformation = configurator.CreateNodeInformationManager() as PLLNodeInformation;
+            ObserveNodesImpl = configurator.CreateObserveNodes() as PLLObserveNodes;
+            RestoreNodesManager = configurator.CreateRestoreNodesManager() as PLLRestoreNodes;
         }
 
         public virtual IPLINode CreateLogicalRoot() { return null; }

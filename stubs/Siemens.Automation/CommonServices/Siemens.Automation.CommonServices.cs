@@ -72,8 +72,13 @@ namespace Siemens.Automation.CommonServices
     public enum MessageClass { EXC_Breakpoint, EXC_FatalError, EXC_NotCompilable, EXC_ProcessingError, Error, Exception, Hint, Information, Notification, Reminder, Success, UserInfo, WARN_Warning, Warning }
     public enum Operation { Copy, Cut, CutCopy, Delete, MemberUpdate, Move, MoveCut, OpDrag }
     public enum TargetUndoBehavior { AddCommandToUndoRedo, AllObjectsInUndoPath, AllTargetUndoEntriesRemoved, AttributeChange, AutoBegin, BeforeExecution, BreakUndo, CanUndo, ChildrenUndoable, ContextDependent, CreateTransaction, Disabled, DoUndo, Execute, Ignore, Ignored, Implemented, Log, MergeWithPrevious, ModifiesTarget, ModifiesTargetAndUndo, Native, NoUndo, NonUndoable, None, NotReversible, NotSupported, NotUndoable, NowaySupported, Offer, Ok, OnChain, RequireStructureRefresh, Required, SupportsOwnUndo, SupportsUndo, TUB_UndoNotSupported, TargetCommandAddsNoChange, TargetNoUndo, TargetUndo, Transactional, UndoAndDeactivateActualWacs, UndoIsNotPossible, UndoNone, UndoWithOutExecute, Undoable, UndoableCommand, Unknown, Unsupported, UseCustomTransaction }
-    public partial class TiaHmiPlcIndependentBase { }
     public enum UploadExtensionStep { PostParameterUpload, PostUpload, PreUpload }
     public partial class UserException : global::Siemens.Automation.Basics.RecoverableException { }
     public partial class UserExceptionBase : global::Siemens.Automation.Basics.RecoverableException { }
+}
+
+namespace TiaHmiPlcIndependentBase
+{
+    // 044 Optimizer_Main imports this namespace of the platform; none of its types is named there.
+    internal static class NamespaceAnchor { }
 }
