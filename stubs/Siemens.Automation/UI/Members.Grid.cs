@@ -205,7 +205,7 @@ namespace Siemens.Automation.UI.Controls.Grid
         }
     }
 
-    public partial class CellData : IGridCell
+    public partial class CellData
     {
         public CellData() { Content = new CellContent(); }
         public CellContent Content { get; set; }

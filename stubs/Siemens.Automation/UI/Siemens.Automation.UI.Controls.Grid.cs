@@ -27,7 +27,6 @@ namespace Siemens.Automation.UI.Controls.Grid
     public partial interface ICellDescriptionFactory { }
     public partial interface IColumnAccess { }
     public partial interface IGrid : global::Siemens.Automation.UI.Controls.Grid.IGridStructure { }
-    public partial interface IGridCell { }
     public partial interface IGridColumnHeader { }
     public partial interface IGridPartSensitiveSupport { }
     public partial interface IGridRowHeader { }
