@@ -222,7 +222,7 @@ namespace Siemens.Automation.FrameApplication.BrowsableGridSupport
 
         protected override IBrowsingSupport OnCreateBrowsingSupport()
         {
-            return (IBrowsingSupport)(object)new StandardBrowsingSupport(RootObjectsParent, new StandardBrowsableProvider(GenericBrowser), ViewDataStructure);
+            return new StandardBrowsingSupport(RootObjectsParent, new StandardBrowsableProvider(GenericBrowser), ViewDataStructure);
         }
 
         protected override IColumnSupport OnCreateColumnSupport()

@@ -394,8 +394,8 @@ namespace Siemens.Automation.UI.Controls.Grid
 
         private static T CreateSupport<T>(IServiceProvider supportProvider) where T : class
         {
-            object creator = supportProvider == null ? null : supportProvider.GetService(typeof(ISupportCreator<T>));
-            return creator == null ? null : creator.GetType().GetMethod("Create", Type.EmptyTypes).Invoke(creator, null) as T;
+            var creator = supportProvider == null ? null : supportProvider.GetService(typeof(ISupportCreator<T>)) as ISupportCreator<T>;
+            return creator == null ? null : creator.Create();
         }
     }
 }
