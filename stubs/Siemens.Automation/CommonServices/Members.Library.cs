@@ -187,7 +187,7 @@ namespace Siemens.Automation.CommonServices.Library.Support.Type
     }
 
     /// <summary>The logic object of a library type: its versions and the default one.</summary>
-    public partial class ByRefTypeLogicObject : ITypeObject
+    public partial class ByRefTypeLogicObject : ITypeObject, IByRefTypeObject
     {
         private readonly List<IVersionObject> m_Versions = new List<IVersionObject>();
         private IVersionObject m_DefaultVersion;

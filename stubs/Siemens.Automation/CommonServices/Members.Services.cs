@@ -525,6 +525,12 @@ namespace Siemens.Automation.CommonServices.ProgressService
         void Update(UpdateParameters parameters);
     }
 
+    public partial interface IBatchProgress : IDisposable
+    {
+        bool IsCancelRequested { get; }
+        void Update(UpdateParameters parameters);
+    }
+
     public partial class BeginProgressParameters
     {
         public MultilingualText Caption { get; set; }

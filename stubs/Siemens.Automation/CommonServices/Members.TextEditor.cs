@@ -445,9 +445,6 @@ namespace Siemens.Automation.CommonServices.TextEditor
         /// <summary>Measures the characters again after a font change (the engine's renderer does the measuring).</summary>
         public void ReinitMeasurer() { InvalidateRectangleRC(Point.Empty, new Point(int.MaxValue, int.MaxValue)); }
 
-        protected virtual void OnGotFocus(EventArgs args) { }
-
-        protected virtual void Dispose(bool disposing) { }
 
         protected virtual void OnTreeChanged(object sender, PLIChangedEventArgs e) { TreeChanged?.Invoke(sender, e); }
 
