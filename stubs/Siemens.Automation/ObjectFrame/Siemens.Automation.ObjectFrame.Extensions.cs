@@ -7,17 +7,6 @@ namespace Siemens.Automation.ObjectFrame.Extensions
 
         public static string GetName(this ICoreObject coreObject) => coreObject.GetAttributeSet<ICoreAttributes>()?.Name;
 
-        // The target (device) an object belongs to: its own target link or the nearest one up its parents.
-        public static ICoreObject GetTarget(this ICoreObject coreObject)
-        {
-            for (var o = coreObject; o != null; o = o.GetParent())
-            {
-                var target = o.GetLinkedObject(global::Siemens.Automation.ObjectFrame.CoreObject.Target);
-                if (target != null) return target;
-            }
-            return null;
-        }
-
         public static ICoreObject GetEnvironment(this ICoreObject coreObject)
             => coreObject.GetLinkedObject(global::Siemens.Automation.ObjectFrame.CoreObject.Environment) ?? coreObject.Context.EnvironmentRootObject;
     }

@@ -50,8 +50,9 @@ namespace Siemens.Automation.ObjectFrame
             => new CoreQuery(iterator, where);
     }
 
-    // The objects of one context, with lookup by id and GUID, queries and copies.
-    public partial class CoreContext : ICoreContext
+    // The objects of one context, with lookup by id and GUID, queries and copies. The context is the DLC through
+    // which code reaches the working context of its objects.
+    public partial class CoreContext : ICoreContext, global::Siemens.Automation.Basics.IDlc
     {
         private readonly List<CoreObject> m_Objects = new List<CoreObject>();
         private long m_NextId;
@@ -73,6 +74,21 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsReadOnly { get; set; }
         public IEnumerable<ICoreObject> RootObjects => m_Objects.Where(o => !o.IsDeleted && o.GetParent() == null);
         internal IEnumerable<CoreObject> LiveObjects => m_Objects.Where(o => !o.IsDeleted);
+
+        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext => CorePersistence.WorkingContext;
+        public string ClassName => GetType().FullName;
+        public global::Siemens.Automation.Basics.PreDetachResults CanUnload => global::Siemens.Automation.Basics.PreDetachResults.CanUnload;
+
+        public bool Attach(global::Siemens.Automation.Basics.IWorkingContext workingContext)
+        {
+            CorePersistence.WorkingContext = workingContext;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() => CorePersistence.WorkingContext = null;
+        public global::Siemens.Automation.Basics.IDlc Clone(global::Siemens.Automation.Basics.IWorkingContext workingContext) => throw new NotSupportedException("A core context is not cloned.");
 
         public ICoreObject CreateInstance(IObjectTypeInfo type, ICoreObject parent) => CreateInstance(type, parent, null);
 
@@ -212,6 +228,7 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsTypeOf(string fullName) => m_Type.IsTypeOf(fullName);
         public bool IsTypeOf(Type type) => m_Type.IsTypeOf(type);
         public ICoreObject GetParent() => m_Parent;
+        public ICoreObject GetTarget() => GetLinkedObject(Target);
 
         public ICoreObject GetRoot(string typeName)
         {

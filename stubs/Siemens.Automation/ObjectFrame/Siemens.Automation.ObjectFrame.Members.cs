@@ -108,6 +108,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsTypeOf(string fullName);
         bool IsTypeOf(Type type);
         ICoreObject GetParent();
+        ICoreObject GetTarget();
         ICoreObject GetRoot(string typeName);
         IAttributeSet GetAttributeSet(Type attributeSetType);
         IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError);
@@ -394,6 +395,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     public partial interface IPlcHeaderData { string HeaderFamily { get; } }
+    public partial interface IOamIdentification : IAttributeSet { string OamName { get; } }
 
     public partial interface IToolWindowManager { IGlobalToolWindowService GetGlobalToolWindowService(); }
     public partial interface IGlobalToolWindowService { IEnumerable<IToolWindow> FindToolWindows(string name, Responsibility responsibility); }
