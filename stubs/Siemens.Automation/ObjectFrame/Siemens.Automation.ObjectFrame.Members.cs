@@ -396,6 +396,7 @@ namespace Siemens.Automation.ObjectFrame
 
     public partial interface IPlcHeaderData { string HeaderFamily { get; } }
     public partial interface IOamIdentification : IAttributeSet { string OamName { get; } }
+    public partial interface IMode { OamProtocolType OamProtocolType { get; } }
 
     public partial interface IToolWindowManager { IGlobalToolWindowService GetGlobalToolWindowService(); }
     public partial interface IGlobalToolWindowService { IEnumerable<IToolWindow> FindToolWindows(string name, Responsibility responsibility); }
