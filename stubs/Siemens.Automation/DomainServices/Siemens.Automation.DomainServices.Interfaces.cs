@@ -1,5 +1,5 @@
 // Stand-in for the engineering platform's Siemens.Automation.DomainServices.Interfaces (outside host).
 namespace Siemens.Automation.DomainServices.Interfaces
 {
-    public static partial class RidTypeEnum { }
+    public enum RidTypeEnum : uint { TIS_ClassJob }
 }

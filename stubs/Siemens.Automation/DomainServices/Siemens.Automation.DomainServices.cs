@@ -10,7 +10,7 @@ namespace Siemens.Automation.DomainServices
     public partial interface IBLTag { }
     public partial interface IDomainGridObject { }
     public partial interface IDomainGridObjectAutoFill { }
-    public partial interface IDomainGridObjectCollection : System.Collections.Generic.IEnumerable<global::Siemens.Automation.DomainServices.IDomainGridObject> { }
+    public partial interface IDomainGridObjectCollection : System.Collections.IList { }
     public partial interface IDomainGridObjectCollectionContext { }
     public partial interface IDomainGridObjectCollectionEvents { }
     public partial interface IDomainGridObjectEvents { }
@@ -21,5 +21,5 @@ namespace Siemens.Automation.DomainServices
     public partial interface IStructureItem { }
     public partial interface IUserDefinedDataType { }
     public enum OnlineUpdatePriority { CompilationUnit, Independent, Normal }
-    public partial class SecurePassword : System.IDisposable { public void Dispose() { } }
+    public partial class SecurePassword : System.IDisposable { }
 }

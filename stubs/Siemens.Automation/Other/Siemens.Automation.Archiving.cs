@@ -1,7 +1,7 @@
 // Stand-in for the engineering platform's Siemens.Automation.Archiving (outside host).
 namespace Siemens.Automation.Archiving
 {
-    public static partial class ArchiveFormat { }
+    public enum ArchiveFormat { Zip }
     public static partial class ArchivingServiceFacade { }
     public partial interface IDirectory { }
     public partial interface IFile { }

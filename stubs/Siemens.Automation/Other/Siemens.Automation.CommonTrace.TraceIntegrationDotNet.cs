@@ -2,5 +2,5 @@
 namespace Siemens.Automation.CommonTrace.TraceIntegrationDotNet
 {
     public partial interface ITrace { }
-    public static partial class TraceManager { }
+    public partial class TraceManager { }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engineering platform's Siemens.Automation.Features (outside host).
 namespace Siemens.Automation.Features
 {
-    public static partial class FeatureSet { }
+    public partial class FeatureSet { }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.Plugins.ApplicationTest.Runtime.Interface (outside host).
 namespace Siemens.Automation.Plugins.ApplicationTest.Runtime.Interface
 {
-    public static partial class ERuntimeErrorCode { }
+    // The parts import this namespace; none of its types is named in them.
+    internal static class NamespaceAnchor { }
 }

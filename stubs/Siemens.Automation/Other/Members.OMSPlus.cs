@@ -1,0 +1,606 @@
+// Stand-in for the engineering platform's Siemens.Automation.OMSPlus.Managed (outside host): the client side of the
+// controller's object model kept in memory. A session holds the objects downloaded to it by RID; values, variables,
+// subscriptions and their notifications are served from those tables. No controller is contacted.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Siemens.Automation.OMSPlus.Managed
+{
+    public enum ErrorCode { OK = 0, OmErrCFactoryClosedCallParm = -1, OmErrObjectNotFound = -2, OmErrWrongValueType = -3 }
+
+    public enum ObjectStateType { OmsExistent, OmsNonExistent }
+
+    public static class ConnectUtil
+    {
+        public const int REMANENT_DOMAIN = 1;
+    }
+
+    public partial class Error
+    {
+        public Error() { }
+        public Error(ErrorCode code) { Code = code; }
+        public ErrorCode Code { get; }
+        public bool Failed => Code < 0;
+        public bool Succeeded => !Failed;
+        internal static Error Ok => new Error();
+        internal static Error Of(bool ok, ErrorCode code) => ok ? new Error() : new Error(code);
+    }
+
+    public partial class Rid
+    {
+        public Rid() { }
+        public Rid(uint rid) { RID = rid; }
+        public uint RID { get; set; }
+        public override bool Equals(object obj) => obj is Rid other && other.RID == RID;
+        public override int GetHashCode() => RID.GetHashCode();
+    }
+
+    public partial class RidNS
+    {
+        public RidNS(uint rid) { RID = rid; }
+        public uint RID { get; }
+    }
+
+    public partial class Aid
+    {
+        public Aid() { }
+        public Aid(uint aid) { AID = aid; }
+        public uint AID { get; set; }
+    }
+
+    public partial class ArrayDimension
+    {
+        public int LowerBound { get; set; }
+        public uint Count { get; set; }
+    }
+
+    public sealed class ValTypeInfo
+    {
+        public ScalarValueType ScalarVT { get; internal set; }
+    }
+
+    public partial class Value
+    {
+        private object m_Data;
+
+        public Value() { }
+        public Value(object value) { SetValue(value); }
+
+        public ValTypeInfo ValType { get; } = new ValTypeInfo();
+
+        public Error SetValue(object value)
+        {
+            m_Data = value;
+            if (value is byte[] || value is byte) ValType.ScalarVT = ScalarValueType.OSC_BYTE;
+            else if (value is string) ValType.ScalarVT = ScalarValueType.ST;
+            return Error.Ok;
+        }
+
+        public Error SetEmptyValueScalar(ScalarValueType type)
+        {
+            m_Data = null;
+            ValType.ScalarVT = type;
+            return Error.Ok;
+        }
+
+        public Error GetValue<T>(ref T value)
+        {
+            if (m_Data is T data)
+            {
+                value = data;
+                return Error.Ok;
+            }
+            if (m_Data is IConvertible && typeof(IConvertible).IsAssignableFrom(typeof(T)))
+            {
+                try
+                {
+                    value = (T)Convert.ChangeType(m_Data, typeof(T));
+                    return Error.Ok;
+                }
+                catch (Exception ex) when (ex is InvalidCastException || ex is OverflowException || ex is FormatException)
+                {
+                }
+            }
+            return new Error(ErrorCode.OmErrWrongValueType);
+        }
+
+        public Error GetValue(uint index, ref Value element)
+        {
+            if (m_Data is Array array && index < array.Length)
+            {
+                element = new Value(array.GetValue(index));
+                return Error.Ok;
+            }
+            return new Error(ErrorCode.OmErrWrongValueType);
+        }
+
+        internal Value Copy()
+        {
+            var copy = new Value(m_Data);
+            copy.ValType.ScalarVT = ValType.ScalarVT;
+            return copy;
+        }
+    }
+
+    public partial class Object
+    {
+        private static uint s_NextRid = 0x80000000u;
+        internal readonly Dictionary<uint, Value> Variables = new Dictionary<uint, Value>();
+        internal readonly List<Object> Children = new List<Object>();
+        internal readonly List<IncompleteLink> IncompleteLinks = new List<IncompleteLink>();
+
+        public Rid RID { get; internal set; } = new Rid();
+        public string Name { get; set; }
+        public Object Parent { get; internal set; }
+        public Object ClassObject { get; internal set; }
+
+        public Error GetVariable(Aid aid, Value value)
+        {
+            if (!Variables.TryGetValue(aid.AID, out var stored))
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            object data = null;
+            stored.GetValue(ref data);
+            return value.SetValue(data);
+        }
+
+        public Error GetVariableSubrange(uint[] aidAndIndex, Value value)
+        {
+            var element = new Value();
+            if (!Variables.TryGetValue(aidAndIndex[0], out var stored) || stored.GetValue(aidAndIndex[1], ref element).Failed)
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            object data = null;
+            element.GetValue(ref data);
+            return value.SetValue(data);
+        }
+
+        public Error SetMultiVariables(Aid[] aids, Value[] values)
+        {
+            for (int i = 0; i < aids.Length && i < values.Length; i++)
+            {
+                Variables[aids[i].AID] = values[i].Copy();
+            }
+            return Error.Of(aids.Length == values.Length, ErrorCode.OmErrWrongValueType);
+        }
+
+        public Error AddIncompleteLinks(IncompleteLink[] links)
+        {
+            IncompleteLinks.AddRange(links);
+            return Error.Ok;
+        }
+
+        public Error CreateChildObject(Rid classRid, ref Object child, Rid temporaryRid = null)
+        {
+            child = child ?? new Object();
+            child.RID = temporaryRid ?? new Rid(s_NextRid++);
+            child.ClassObject = new Object { RID = classRid };
+            child.Parent = this;
+            Children.Add(child);
+            return Error.Ok;
+        }
+
+        public Error CreateChildObject(Rid classRid, ref GuardedObject child)
+        {
+            Object created = null;
+            var error = CreateChildObject(classRid, ref created);
+            child = new GuardedObject(created);
+            return error;
+        }
+
+        internal void CopyFrom(Object source)
+        {
+            RID = source.RID;
+            Name = source.Name;
+            Parent = source.Parent;
+            ClassObject = source.ClassObject;
+            Variables.Clear();
+            foreach (var pair in source.Variables) Variables[pair.Key] = pair.Value;
+            Children.Clear();
+            Children.AddRange(source.Children);
+        }
+
+        internal IEnumerable<Object> SelfAndDescendants()
+        {
+            yield return this;
+            foreach (var child in Children.SelectMany(c => c.SelfAndDescendants())) yield return child;
+        }
+    }
+
+    public partial class GuardedObject
+    {
+        public GuardedObject() { }
+        internal GuardedObject(Object guarded) { ObjectGuarded = guarded; }
+        public Object ObjectGuarded { get; internal set; }
+        public void ReleaseGuard() { }
+    }
+
+    public partial class IncompleteLink
+    {
+        public Aid AIDLink { get; set; }
+        public RidNS[] RIDList { get; set; }
+    }
+
+    public partial class Filter
+    {
+        public Aid AID { get; set; }
+        public FilterOperation Operation { get; set; }
+        public Value OperationValue { get; } = new Value();
+        public void Dispose() { }
+
+        internal bool Matches(Object candidate)
+        {
+            object expected = null;
+            OperationValue.GetValue(ref expected);
+            if (Operation == FilterOperation.TYPE)
+            {
+                return Equals(candidate.ClassObject?.RID, expected);
+            }
+            object actual = null;
+            return candidate.Variables.TryGetValue(AID?.AID ?? 0, out var stored) && stored.GetValue(ref actual).Succeeded && Equals(actual, expected);
+        }
+    }
+
+    public partial class ServiceCBData
+    {
+        public ServiceCBData(Error result) { Result = result; }
+        public Error Result { get; }
+    }
+
+    public partial class Iterator
+    {
+        private IList<Object> m_Objects = new List<Object>();
+        private int m_Position;
+
+        public Object CurrentObject => m_Position < m_Objects.Count ? m_Objects[m_Position] : null;
+
+        public Error InitForEachChildIterator(Object parent)
+        {
+            m_Objects = parent.Children.ToList();
+            m_Position = 0;
+            return Error.Ok;
+        }
+
+        public void Next() => m_Position++;
+    }
+
+    public partial class TypeInfo
+    {
+        private Object m_Object;
+
+        public Error SetObject(Object typeObject)
+        {
+            m_Object = typeObject;
+            return Error.Ok;
+        }
+
+        public IEnumerable<T> GetMembers<T>() => m_Object?.Children.OfType<T>() ?? Enumerable.Empty<T>();
+    }
+
+    public partial class Subscription
+    {
+        internal readonly List<SubscriptionAttributeReference> References = new List<SubscriptionAttributeReference>();
+        internal ClientSession.NotificationCBHandler Notification { get; set; }
+
+        public Error SetObject(Object subscriptionObject)
+        {
+            if (!(subscriptionObject is Subscription source))
+            {
+                return new Error(ErrorCode.OmErrWrongValueType);
+            }
+            CopyFrom(source);
+            References.Clear();
+            References.AddRange(source.References);
+            Notification = source.Notification;
+            return Error.Ok;
+        }
+
+        public Error AddAttributeReference(ref uint serial, Rid target, Aid aid, Rid valueBuffer, byte priority)
+        {
+            References.Add(new SubscriptionAttributeReference(target, aid));
+            serial = (uint)References.Count;
+            return Error.Ok;
+        }
+
+        public SubscriptionReferenceIterator getAttributeReferenceIterator() => new SubscriptionReferenceIterator(References);
+    }
+
+    public partial class SubscriptionAttributeReference
+    {
+        private readonly Rid m_Target;
+        private readonly Aid m_Aid;
+        private Value m_Value;
+        private bool m_Transmitted;
+
+        internal SubscriptionAttributeReference(Rid target, Aid aid)
+        {
+            m_Target = target;
+            m_Aid = aid;
+        }
+
+        public int getAccessResult() => m_Value != null ? 1 : 0;
+        public Rid getTargetRID() => m_Target;
+        public Aid getTargetAID() => m_Aid;
+        public bool GetFlagTransmitted() => m_Transmitted;
+        public void SetFlagTransmitted(bool transmitted) => m_Transmitted = transmitted;
+
+        public Error getTargetValue(ref Value value)
+        {
+            if (m_Value == null)
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            value = m_Value.Copy();
+            return Error.Ok;
+        }
+
+        internal bool Update(uint rid, uint aid, Value value)
+        {
+            if (m_Target?.RID != rid || m_Aid?.AID != aid)
+            {
+                return false;
+            }
+            m_Value = value.Copy();
+            m_Transmitted = true;
+            return true;
+        }
+    }
+
+    public partial class SubscriptionReferenceIterator
+    {
+        private readonly List<SubscriptionAttributeReference> m_References;
+        private int m_Position;
+
+        internal SubscriptionReferenceIterator(IEnumerable<SubscriptionAttributeReference> references)
+        {
+            m_References = references.ToList();
+        }
+
+        public SubscriptionAttributeReference Current => m_Position < m_References.Count ? m_References[m_Position] : null;
+
+        public void Next() => m_Position++;
+
+        public void AdvanceNextTransmitted(bool resetFlag)
+        {
+            do
+            {
+                m_Position++;
+            }
+            while (Current != null && !Current.GetFlagTransmitted());
+            if (resetFlag) Current?.SetFlagTransmitted(false);
+        }
+
+        public void Cleanup() => m_References.Clear();
+    }
+
+    public partial class ProxyRoot
+    {
+        internal readonly Dictionary<uint, Object> Objects = new Dictionary<uint, Object>();
+
+        public Error GetObjectFromID(uint rid, ref Object obj)
+        {
+            if (!Objects.TryGetValue(rid, out var found))
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            obj = found;
+            return Error.Ok;
+        }
+
+        public Error GetObjectFromID(uint rid, ref GuardedObject obj)
+        {
+            Object found = null;
+            var error = GetObjectFromID(rid, ref found);
+            obj = new GuardedObject(found);
+            return error;
+        }
+
+        internal void Add(Object obj)
+        {
+            foreach (var o in obj.SelfAndDescendants()) Objects[o.RID.RID] = o;
+        }
+    }
+
+    public partial class OomClientEngine : ProxyRoot
+    {
+        public new Error GetObjectFromID(uint rid, out GuardedObject obj)
+        {
+            obj = null;
+            return base.GetObjectFromID(rid, ref obj);
+        }
+    }
+
+    public partial class ClientSession : IDisposable
+    {
+        public delegate void NotificationCBHandler(ServiceCBData callbackData, Object subscriptionObject, int changedElements);
+        public delegate void DeleteCBHandler(ServiceCBData callbackData, Rid rid);
+
+        private static uint s_NextTemporaryRid = 0x40000000u;
+        private readonly OomClientEngine m_Root = new OomClientEngine();
+
+        public ClientSession()
+        {
+            var sessionObject = new Object { RID = ServerSessionRID, Name = "ServerSession" };
+            m_Root.Add(sessionObject);
+        }
+
+        public ProxyRoot ProxyObjectRoot => ObjectState == ObjectStateType.OmsNonExistent ? null : m_Root;
+        public Rid ServerSessionRID { get; } = new Rid(0x100u);
+        public ObjectStateType ObjectState { get; private set; }
+
+        public Rid GetNextTemporyRID() => new Rid(s_NextTemporaryRid++);
+
+        public Error Explore(Rid rid, bool recursive, Object target, ref int serial)
+        {
+            if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            target.CopyFrom(found);
+            return Error.Ok;
+        }
+
+        public Error Explore(Rid rid, Aid aids, bool recursive, Filter[] filters, Aid[] attributes, ref Object[] objects, ref int serial)
+        {
+            Object parent = null;
+            return Explore(rid, aids, recursive, filters, attributes, ref objects, ref serial, false, false, false, ref parent);
+        }
+
+        public Error Explore(Rid rid, Aid aids, bool recursive, Filter[] filters, Aid[] attributes, ref Object[] objects, ref int count,
+            bool withParent, bool withClass, bool withLinks, ref Object parent)
+        {
+            if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            IEnumerable<Object> candidates = recursive ? found.SelfAndDescendants().Skip(1) : found.Children;
+            objects = candidates.Where(o => filters == null || filters.All(f => f.Matches(o))).ToArray();
+            count = objects.Length;
+            parent = found;
+            return Error.Ok;
+        }
+
+        public Error CreateSubscription(ref Subscription subscription, SubscriptionRouteMode routeMode, int credits, NotificationCBHandler notification)
+        {
+            subscription = subscription ?? new Subscription();
+            subscription.Notification = notification;
+            return Error.Ok;
+        }
+
+        public Error ModifySubscription(Rid rid, ref Subscription subscription, bool withReferences)
+        {
+            Object found = null;
+            var error = m_Root.GetObjectFromID(rid.RID, ref found);
+            if (error.Succeeded)
+            {
+                subscription = subscription ?? new Subscription();
+                error = subscription.SetObject(found);
+            }
+            return error;
+        }
+
+        public Error BeginSequence(ServiceTransactionType type, Value reference, ref byte transactionNumber, ref int transferOption) => Error.Ok;
+
+        public Error EndSequence(bool rollback, ref int transferOption, ref Object result) => Error.Ok;
+
+        public Error DownloadObject(Object obj, bool withChildren, byte transactionNumber, DownloadObjectCBHandler callback, ref int transferOption)
+        {
+            Register(obj);
+            callback?.Invoke(new ServiceCBData(Error.Ok), obj, new ActivateResponse[0]);
+            return Error.Ok;
+        }
+
+        public Error DownloadSubscription(Subscription subscription, byte transactionNumber, ref int transferOption)
+        {
+            Register(subscription);
+            return Error.Ok;
+        }
+
+        public Error DownloadSubscriptionCB(Subscription subscription, byte transactionNumber, DownloadObjectCBHandler callback)
+        {
+            Register(subscription);
+            callback?.Invoke(new ServiceCBData(Error.Ok), subscription, new ActivateResponse[0]);
+            return Error.Ok;
+        }
+
+        public Error SetVariableRemote(Rid rid, Aid aid, Value value, int elements, ref int remoteError)
+        {
+            if (!m_Root.Objects.TryGetValue(rid.RID, out var target))
+            {
+                return new Error(ErrorCode.OmErrObjectNotFound);
+            }
+            target.Variables[aid.AID] = value.Copy();
+            remoteError = 0;
+            foreach (var subscription in m_Root.Objects.Values.OfType<Subscription>().ToList())
+            {
+                int changed = subscription.References.Count(r => r.Update(rid.RID, aid.AID, value));
+                if (changed > 0)
+                {
+                    subscription.Notification?.Invoke(new ServiceCBData(Error.Ok), subscription, changed);
+                }
+            }
+            return Error.Ok;
+        }
+
+        public Error DeleteObjectRemoteCB(Rid rid, byte transactionNumber, DeleteCBHandler callback) => Delete(rid, callback);
+
+        public Error DeleteSubscriptionCB(Rid rid, DeleteCBHandler callback) => Delete(rid, callback);
+
+        public void Dispose()
+        {
+            ObjectState = ObjectStateType.OmsNonExistent;
+            m_Root.Objects.Clear();
+        }
+
+        private void Register(Object obj)
+        {
+            if (obj.RID.RID == 0)
+            {
+                obj.RID = GetNextTemporyRID();
+            }
+            m_Root.Add(obj);
+        }
+
+        private Error Delete(Rid rid, DeleteCBHandler callback)
+        {
+            var error = Error.Of(rid != null && m_Root.Objects.Remove(rid.RID), ErrorCode.OmErrObjectNotFound);
+            callback?.Invoke(new ServiceCBData(error), rid);
+            return error;
+        }
+    }
+
+    public partial interface ILoadConnection
+    {
+        ClientSession ClientSession { get; }
+    }
+
+    public partial interface IDownload
+    {
+        long CalculateTotalDownloadSize(int id);
+        bool CanCalculateTotalDownloadSize(int id);
+        void Dispose();
+        bool Download(int id);
+        void Init(int id, global::Siemens.Automation.CommonServices.ICommand command, global::Siemens.Automation.CommonServices.IMessagePathFactory messagePathFactory,
+            ILoadMessageHeadline loadMessageHeadline, ILoadConnection loadConnection, global::Siemens.Automation.Basics.IDomainServiceProcessState domainServiceProcessState,
+            ILoadData loadData, ILoadCommonData loadCommonData);
+        bool PostDeviceDownload(int id);
+        bool PostTargetDownload(int id);
+        bool PreDeviceDownload(int id);
+        bool PreTargetDownload(int id);
+    }
+
+    public struct MemberOffset
+    {
+        public uint Absolute { get; set; }
+        public uint BitAbsolute { get; set; }
+        public uint Classic { get; set; }
+        public uint BitClassic { get; set; }
+        public uint Nena { get; set; }
+        public uint BitNena { get; set; }
+        public uint Retain { get; set; }
+        public uint Volatile { get; set; }
+    }
+
+    public partial interface IMember
+    {
+        string Name { get; }
+        bool HmiAccessible { get; }
+    }
+
+    public partial interface IDataType { SoftDataType Sdt { get; } }
+    public partial interface IScalar : IMember { }
+    public partial interface IString : IMember { uint StringLength { get; } }
+    public partial interface IStructureRef : IMember { ulong RidOfNestedTypeInfo { get; } }
+    public partial interface IArray : IMember { object Padding { get; } }
+    public partial interface IArrayOfScalar : IArray { ArrayDimension[] Dimensions { get; } }
+    public partial interface IArrayOfString : IArray { uint StringLength { get; } ArrayDimension[] Dimensions { get; } }
+    public partial interface IArrayOfStructure : IArray { ulong RidOfNestedTypeInfo { get; } ArrayDimension[] Dimensions { get; } }
+    public partial interface IPlainMember : IMember { MemberOffset Offset { get; } bool IsClassic { get; } bool IsRetain { get; } }
+    public partial interface IMultiInstanceMember : IMember { MemberOffset Offset { get; } }
+    public partial interface IStructMember : IMember { MemberOffset Offset { get; } }
+    public partial interface ISimplePadding { uint SizeClassic { get; } uint SizeNena { get; } }
+    public partial interface IFunctionBlockPadding { uint SizeClassic { get; } uint SizeVolatile { get; } uint SizeRetain { get; } }
+}

@@ -1,7 +1,0 @@
-// Stand-in for the engineering platform's Siemens.Automation.TiaAdminLauncher (outside host).
-namespace Siemens.Automation.TiaAdminLauncher
-{
-    public partial class GetSoftwareUpdater { }
-    public partial interface ISoftwareUpdater { }
-    public static partial class TiaAdminLauncher { }
-}
