@@ -17,6 +17,12 @@ namespace Siemens.Automation.Basics.Extensions
             var provider = serviceProvider as IServiceProvider;
             return provider == null ? null : provider.GetService(typeof(T)) as T;
         }
+
+        public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
+        {
+            service = serviceProvider == null ? null : serviceProvider.GetService(typeof(T)) as T;
+            return service != null;
+        }
     }
 }
 

@@ -6,7 +6,6 @@ namespace Siemens.Automation.Basics
     public partial class AutoScrollEventArgs : System.EventArgs { }
     public delegate void AutoScrollEventHandler(object sender, global::Siemens.Automation.Basics.AutoScrollEventArgs e);
     public partial class AutomationException : System.Exception { }
-    public partial class BannerType { }
     public partial class BeginDragEventArgs : System.EventArgs { }
     public partial class CancelPathEventArgs : System.ComponentModel.CancelEventArgs { }
     public partial class CascadingToolTip : global::Siemens.Automation.Basics.FormattedText.Model.FormattedText { }
