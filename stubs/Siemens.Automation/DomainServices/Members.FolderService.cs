@@ -62,12 +62,6 @@ namespace Siemens.Automation.DomainServices.FolderService
         IVirtualFolder CreateInstance(IBrowsable parent);
         IVirtualFolder CreateUniqueInstance(IBrowsable parent);
     }
-
-    public static class VirtualFolderExtensions
-    {
-        public static IWorkingContext GetWorkingContext(this IVirtualFolder virtualFolder) =>
-            virtualFolder.GetService(typeof(IWorkingContext)) as IWorkingContext;
-    }
 }
 
 namespace Siemens.Automation.DomainServices.FolderService.Meta
