@@ -127,20 +127,16 @@ namespace Siemens.Automation.Basics
 
     public partial class CascadingToolTip
     {
-        private readonly List<Siemens.Automation.ObjectFrame.FormattedString> m_Entries = new List<Siemens.Automation.ObjectFrame.FormattedString>();
-        public void Add(Siemens.Automation.ObjectFrame.FormattedString entry) { m_Entries.Add(entry); }
-        public string WriteXml()
-        {
-            var root = new System.Xml.Linq.XElement("CascadingToolTip", m_Entries.Select(e => new System.Xml.Linq.XElement("Entry", Convert.ToString(e, CultureInfo.InvariantCulture))));
-            return root.ToString();
-        }
+        public void Add(Siemens.Automation.ObjectFrame.FormattedString entry) { Parts.Add(Convert.ToString(entry, CultureInfo.InvariantCulture)); }
     }
 
     public static partial class XmlSerializableExtensions
     {
-        public static T CreateFromXml<T>(string xml) where T : new()
+        public static T CreateFromXml<T>(this string xml) where T : Siemens.Automation.Basics.FormattedText.Model.FormattedText, new()
         {
-            return new T();
+            var text = new T();
+            text.ReadXml(xml);
+            return text;
         }
     }
 

@@ -291,8 +291,20 @@ namespace Siemens.Automation.Basics.FormattedText.Model
 {
     public partial class FormattedText
     {
-        private readonly List<object> m_Parts = new List<object>();
-        public IList<object> Parts { get { return m_Parts; } }
+        private readonly List<string> m_Parts = new List<string>();
+        public IList<string> Parts { get { return m_Parts; } }
         public void Clear() { m_Parts.Clear(); }
+
+        public string WriteXml()
+        {
+            return new XElement("FormattedText", m_Parts.Select(p => new XElement("Text", p))).ToString();
+        }
+
+        public void ReadXml(string xml)
+        {
+            XElement root = XElement.Parse(xml);
+            m_Parts.Clear();
+            m_Parts.AddRange(root.Elements("Text").Select(e => e.Value));
+        }
     }
 }
