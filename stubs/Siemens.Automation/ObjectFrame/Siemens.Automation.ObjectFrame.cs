@@ -85,7 +85,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ICompileData { }
     public partial interface ICompileLoadTypeService { }
     public partial interface IConfigBase { }
-    public partial interface IConnection { }
     public partial interface IConnectionService { }
     public partial interface IConvertInfo { }
     public partial interface IConvertInstanceHook { }
@@ -180,7 +179,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class InconsistentDataException : System.Exception { }
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public partial class InjectAttribute : System.Attribute { }
-    public delegate bool LoadExternalLegitimationCallback(global::Siemens.Automation.ObjectFrame.IConnection connection, global::Siemens.Automation.ObjectFrame.NeededProtectionLevel neededProtectionLevel);
+    public delegate bool LoadExternalLegitimationCallback(global::Siemens.Automation.OnlineAccess.OnlineInterface.IConnection connection, global::Siemens.Automation.ObjectFrame.NeededProtectionLevel neededProtectionLevel);
     public partial class LoadParams { }
     public partial class LoadUserException : System.Exception { }
     public partial class NeededProtectionLevel { }
