@@ -18,6 +18,10 @@ namespace Siemens.Automation.Basics.Extensions
             return provider == null ? null : provider.GetService(typeof(T)) as T;
         }
 
+        public static bool IsNullOrEmpty(this string value) { return string.IsNullOrEmpty(value); }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) { return items == null || !items.Any(); }
+
         public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
         {
             service = serviceProvider == null ? null : serviceProvider.GetService(typeof(T)) as T;
