@@ -18,6 +18,24 @@ namespace Siemens.Automation.Basics.Extensions
             return provider == null ? null : provider.GetService(typeof(T)) as T;
         }
 
+        public static T As<T>(this object value) where T : class { return value as T; }
+
+        public static object[] ToObjectArray(this System.Collections.IEnumerable items)
+        {
+            return items == null ? new object[0] : items.Cast<object>().ToArray();
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> items, params Action<T>[] actions)
+        {
+            foreach (T item in items.ToList())
+            {
+                foreach (Action<T> action in actions)
+                {
+                    action(item);
+                }
+            }
+        }
+
         public static bool IsNullOrEmpty(this string value) { return string.IsNullOrEmpty(value); }
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) { return items == null || !items.Any(); }
