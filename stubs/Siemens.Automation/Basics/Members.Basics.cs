@@ -155,7 +155,10 @@ namespace Siemens.Automation.Basics
         public object RowIdentifier { get; set; }
     }
 
-    public enum ConfirmationOption { None, Ok, Yes, No, Cancel }
+    public static partial class ConfirmationOption
+    {
+        public const Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult None = Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult.None;
+    }
 
     public partial class DefaultActionItem : IActionItem
     {
