@@ -45,6 +45,8 @@ namespace PlcSim.Compact
 
 		public void OnStartup(StartupEventArgs e)
 		{
+			AppDomain.CurrentDomain.UnhandledException += Log.Write;
+			InitializePlatformDiagnosticServices();
 			CommandBinding commandBinding = new CommandBinding(ApplicationCommands.Help, delegate
 			{
 				Help.ShowHelp();
@@ -89,6 +91,7 @@ namespace PlcSim.Compact
 		private void ParseArgs(StartupEventArgs e)
 		{
 			CommandLineArgs commandLineArgs = clipr.CliParser.Parse<CommandLineArgs>(e.Args);
+			CheckForDebugStartupArg(commandLineArgs);
 			if (commandLineArgs.CpuFamily != null)
 			{
 				// Enum.Parse is case-sensitive and throws on an unknown family name, which ends up

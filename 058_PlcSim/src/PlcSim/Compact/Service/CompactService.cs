@@ -8,6 +8,8 @@ using Siemens.Welrator.PlcSim.VplcApi;
 using Siemens.Welrator.PlcSim.VplcApi.Sequence;
 using Siemens.Welrator.PlcSim.VplcApi.Types;
 using ICompact = PlcSim.Interproc.ICompact;
+using Family = PlcSim.Interproc.Family;
+using Sequence = PlcSim.Compact.ViewModel.Sequence;
 
 namespace PlcSim.Compact.Service
 {
@@ -568,7 +570,7 @@ namespace PlcSim.Compact.Service
             {
                 Log.Exception(e, nameof(SetValues));
             }
-            return new List<SetValueResult> {SetValueResult.Error};
+            return new List<SetValueResult> {SetValueResult.SetTagValueError};
         }
 
         /// <summary>

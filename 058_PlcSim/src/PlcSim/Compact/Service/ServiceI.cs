@@ -89,7 +89,7 @@ namespace PlcSim.Compact.Service
         public enum StartupView
         {
             CompactView = 0,
-            [Siemens.Welrator.PlcSim.Common.Annotations.UsedImplicitly]
+            [PlcSim.Compact.Annotations.UsedImplicitly]
             ProjectView = 1
         }
 

@@ -6,45 +6,44 @@ namespace PlcSim.Compact.Util
     public static class FamilyExtension
     {
         /// <summary>
-        /// Unknown API values map to None rather than throwing.
+        /// Unknown API values map to UnknownDevice rather than throwing.
         /// </summary>
         public static Family Convert(this Siemens.Welrator.PlcSim.VplcApi.Types.Family f)
         {
             switch (f)
             {
-                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_300:
-                    return Family.S7_300;
-                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_400:
-                    return Family.S7_400;
-                // ET_200MP and iS7_1500 map to each other in both directions, so they round-trip.
-                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET_200MP:
-                    return Family.iS7_1500;
-                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_1200:
-                    return Family.S7_1200;
-                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_1500:
-                    return Family.S7_1500;
+                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71200:
+                    return Family.WELRATOR_S7_1200;
+                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71500:
+                    return Family.WELRATOR_S7_1500;
+                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET200SP:
+                    return Family.WELRATOR_ET200_CPU_SP;
+                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET200PRO:
+                    return Family.WELRATOR_ET200_CPU_PRO;
+                case Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71500_RH:
+                    return Family.WELRATOR_S7_1500_V2;
                 default:
-                    return Family.None;
+                    return Family.UnknownDevice;
             }
         }
         /// <summary>
-        /// Inverse of the mapping above, except that None or any other unlisted value throws, so
-        /// converting None back fails.
+        /// Inverse of the mapping above, except that UnknownDevice or any other unlisted value throws, so
+        /// converting UnknownDevice back fails.
         /// </summary>
         public static Siemens.Welrator.PlcSim.VplcApi.Types.Family Convert(this Family f)
         {
             switch (f)
             {
-                case Family.S7_300:
-                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_300;
-                case Family.S7_400:
-                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_400;
-                case Family.iS7_1500:
-                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET_200MP;
-                case Family.S7_1200:
-                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_1200;
-                case Family.S7_1500:
-                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S7_1500;
+                case Family.WELRATOR_S7_1200:
+                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71200;
+                case Family.WELRATOR_S7_1500:
+                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71500;
+                case Family.WELRATOR_ET200_CPU_SP:
+                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET200SP;
+                case Family.WELRATOR_ET200_CPU_PRO:
+                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.ET200PRO;
+                case Family.WELRATOR_S7_1500_V2:
+                    return Siemens.Welrator.PlcSim.VplcApi.Types.Family.S71500_RH;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(f), f, null);
             }

@@ -9,7 +9,7 @@ namespace PlcSim.Compact.Util
             s.Register(this);
             // Defaults mean not started from the tool; the semaphore strings start empty rather
             // than null.
-            Family = Family.None;
+            Family = Family.UnknownDevice;
             StartedFromStep7 = false;
             Semaphore = "";
             SemaphoreError = "";

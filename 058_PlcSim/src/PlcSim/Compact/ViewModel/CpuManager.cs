@@ -195,12 +195,12 @@ namespace PlcSim.Compact.ViewModel
             // Semaphores are set if we got started from step7, the check on isStep7Started is not strictly necessary, but just to make sure.
             bool reportStartResults = LaunchParams.StartedFromStep7 && !string.IsNullOrEmpty(LaunchParams.Semaphore);
 
-            LicenseCheckResult licenseCheckResult = LicenseCheckResult.AsExpected;
+            LicenseCheckResult licenseCheckResult = LicenseCheckResult.RunWithNoLimitations;
             // The license is checked only after a slot was obtained.
             if (slotResult == RuntimeAllocationResult.Successful)
             {
                 licenseCheckResult = CheckAndEnforceLicense();
-                licenseSuccess     = licenseCheckResult == LicenseCheckResult.AsExpected;
+                licenseSuccess     = licenseCheckResult == LicenseCheckResult.RunWithNoLimitations;
             }
 
             // Start results are reported before any error event is raised.
@@ -247,7 +247,7 @@ namespace PlcSim.Compact.ViewModel
         private LicenseCheckResult CheckAndEnforceLicense()
         {
             LicenseCheckResult checkResult = LicenseCheck.Check(CpuState.Family);
-            if (checkResult != LicenseCheckResult.AsExpected)
+            if (checkResult != LicenseCheckResult.RunWithNoLimitations)
             {
                 // Blocks the caller for 1.5 s. PowerOffVplc is not awaited, so the result returns
                 // while power-off may still be running.

@@ -26,15 +26,15 @@ namespace PlcSim.Compact.ViewModel
         /// </summary>
         public static ComboBoxItem GetComboItem(Family family) {
             switch (family) {
-                case Family.S71200:
+                case Family.WELRATOR_S7_1200:
                     return ComboBox1200Cpu;
-                case Family.S71500:
+                case Family.WELRATOR_S7_1500:
                     return ComboBox1500Cpu;
-                case Family.S71500RH:
+                case Family.WELRATOR_S7_1500_V2:
                     return ComboBox1500RHCpu;
-                case Family.ET200SP:
+                case Family.WELRATOR_ET200_CPU_SP:
                     return ComboBoxEt200SpCpu;
-                case Family.ET200PRO:
+                case Family.WELRATOR_ET200_CPU_PRO:
                     return ComboBoxEt200ProCpu;
             }
 
@@ -65,18 +65,18 @@ namespace PlcSim.Compact.ViewModel
             switch (family)
             {
                 case "S7-1200":
-                    return Family.S71200;
+                    return Family.WELRATOR_S7_1200;
                 case "S7-1500":
-                    return Family.S71500;
+                    return Family.WELRATOR_S7_1500;
                 case "S7-1500R/H":
-                    return Family.S71500RH;
+                    return Family.WELRATOR_S7_1500_V2;
                 case "ET 200SP":
-                    return Family.ET200SP;
+                    return Family.WELRATOR_ET200_CPU_SP;
                 case "ET 200pro":
-                    return Family.ET200PRO;
+                    return Family.WELRATOR_ET200_CPU_PRO;
                 default:
-                    // Any label not listed here, including a renamed item, maps to Undefined.
-                    return Family.Undefined;
+                    // Any label not listed here, including a renamed item, maps to UnknownDevice.
+                    return Family.UnknownDevice;
             }
         }
     }

@@ -8,10 +8,10 @@ namespace PlcSim.Compact.ViewModel
     /// </summary>
     public static class Icons
     {
-        public static readonly ImageSource OnTop    = Resources.ICO_PLCSIM_AlwaysOnTopOn.ToBitmap().CreateBitmapSource();
-        public static readonly ImageSource NotOnTop = Resources.ICO_PLCSIM_AlwaysOnTopOff.ToBitmap().CreateBitmapSource();
+        public static readonly ImageSource OnTop    = UtilityFunctions.CreateBitmapSource(Resources.ICO_PLCSIM_AlwaysOnTopOn.ToBitmap());
+        public static readonly ImageSource NotOnTop = UtilityFunctions.CreateBitmapSource(Resources.ICO_PLCSIM_AlwaysOnTopOff.ToBitmap());
 
-        public static readonly ImageSource Unpowered = Resources.Standby_Power_Off.CreateBitmapSource();
-        public static readonly ImageSource Powered   = Resources.Standby_Power_On_Png.CreateBitmapSource();
+        public static readonly ImageSource Unpowered = UtilityFunctions.CreateBitmapSource(Resources.Standby_Power_Off);
+        public static readonly ImageSource Powered   = UtilityFunctions.CreateBitmapSource(Resources.Standby_Power_On_Png);
     }
 }

@@ -26,7 +26,6 @@ using Siemens.Welrator.PlcSim.Common.UI;
 using Siemens.Welrator.PlcSim.Compact;
 using Siemens.Welrator.PlcSim.Compact.Logic;
 using Siemens.Welrator.PlcSim.Compact.Native;
-using Siemens.Welrator.PlcSim.Resources;
 using Siemens.Welrator.PlcSim.VplcApi;
 using Family = PlcSim.Interproc.Family;
 using MessageBox = Siemens.Welrator.PlcSim.Compact.MessageBox;
@@ -560,7 +559,7 @@ namespace PlcSim.Compact.ViewModel
         /// conditions.
         /// </summary>
         public bool ScanPauseIsEnabled =>
-            CpuState.IsConfigured && CpuState.IsPowerOn && CpuState.OperatingMode == CpuOperatingMode.Run_R;
+            CpuState.IsConfigured && CpuState.IsPowerOn && CpuState.OperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_RUN;
 
         public bool ShowCpuSelectionComboBox
         {
@@ -868,14 +867,14 @@ namespace PlcSim.Compact.ViewModel
         private bool GoToFullViewIfNeeded()
         {
             if (!string.IsNullOrEmpty(Compact.ProjectPathFromCommandLine) &&
-                Settings.StartView == StartView.CompactView)
+                Settings.StartView == AppSettings.StartupView.CompactView)
             {
                 SwitchToFullView(true);
                 Visible = false;
                 return true;
             }
 
-            if (Settings.StartView == StartView.CompactView)
+            if (Settings.StartView == AppSettings.StartupView.CompactView)
             {
                 Visible = true;
                 return false;
@@ -1101,7 +1100,7 @@ namespace PlcSim.Compact.ViewModel
             // Later checks override earlier ones. An unconfigured CPU releases Run and Stop
             // whatever its mode is. Modes that are neither Stop_X nor running leave Run and Stop
             // as they were.
-            if (CpuState.OperatingMode == CpuOperatingMode.Stop_X)
+            if (CpuState.OperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_STOP)
             {
                 RunButtonIsDepressed = false;
                 StopButtonIsDepressed = true;
@@ -1234,7 +1233,7 @@ namespace PlcSim.Compact.ViewModel
             line2 = "";
             switch (allocationRuntimeAllocationResult)
             {
-                case RuntimeAllocationResult.LimitExceeded:
+                case RuntimeAllocationResult.RuntimeLimitReachedInSystem:
                     msg = TextResources.PowerOnErrorLimitExceeded;
                     break;
                 case RuntimeAllocationResult.PlcSimAdvancedIsActive:

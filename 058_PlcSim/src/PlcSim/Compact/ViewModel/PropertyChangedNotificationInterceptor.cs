@@ -1,5 +1,4 @@
 using System;
-using PlcSim.Compact.Util.Constant;
 using Siemens.Welrator.PlcSim.Common;
 
 namespace PlcSim.Compact.ViewModel

@@ -4,6 +4,7 @@ using PlcSim.Compact;
 using PlcSim.Compact.Annotations;
 using PlcSim.Interproc;
 using Siemens.Welrator.PlcSim.VplcApi.Types;
+using Family = Siemens.Welrator.PlcSim.VplcApi.Types.Family;
 
 namespace Siemens.Welrator.PlcSim.Compact.Logic {
  [UsedImplicitly]
@@ -78,10 +79,10 @@ namespace Siemens.Welrator.PlcSim.Compact.Logic {
 
    var license = needPro ? ProLicense : BasicLicense;
    if (!CheckLicense(license)) {
-    return needPro ? LicenseCheckResult.ProfessionalMissing : LicenseCheckResult.BasicMissing;
+    return needPro ? LicenseCheckResult.ProLicenseRequired : LicenseCheckResult.BasicLicenseRequired;
    }
 
-   return LicenseCheckResult.Ok;
+   return LicenseCheckResult.RunWithNoLimitations;
   }
 
 

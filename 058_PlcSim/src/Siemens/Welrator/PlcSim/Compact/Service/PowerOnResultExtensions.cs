@@ -7,8 +7,8 @@ namespace Siemens.Welrator.PlcSim.Compact.Service {
  public static class PowerOnResultExtensions {
   public static PowerOnResult AsPowerOnResult(this RuntimeAllocationResult r) {
    switch (r) {
-   case RuntimeAllocationResult.Ok:
-    return PowerOnResult.Ok;
+   case RuntimeAllocationResult.Successful:
+    return PowerOnResult.PowerOn_Ok;
    case RuntimeAllocationResult.RuntimeLimitReachedInSystem:
     return PowerOnResult.RuntimeLimitReachedInSystem;
    case RuntimeAllocationResult.LicenseMissing:
@@ -24,11 +24,11 @@ namespace Siemens.Welrator.PlcSim.Compact.Service {
 
   public static PowerOnResult AsPowerOnResult(this LicenseCheckResult r) {
    switch (r) {
-   case LicenseCheckResult.Ok:
-    return PowerOnResult.Ok;
-   case LicenseCheckResult.ProfessionalMissing:
+   case LicenseCheckResult.RunWithNoLimitations:
+    return PowerOnResult.PowerOn_Ok;
+   case LicenseCheckResult.ProLicenseRequired:
     return PowerOnResult.ProfessionalLicenseMissing;
-   case LicenseCheckResult.BasicMissing:
+   case LicenseCheckResult.BasicLicenseRequired:
     return PowerOnResult.BasicLicenseMissing;
    default:
     // Any licence check result not listed above becomes GeneralError.
