@@ -11,6 +11,9 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjec
 
         public static bool IsDriveObject(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.DriveObject;
 
+        // A drive object whose online state is the one asked for (false: an offline drive object).
+        public static bool IsDriveObject(this ICoreObject coreObject, bool online) => coreObject.IsDriveObject() && AcxObjectModel.IsOnline(coreObject) == online;
+
         public static ushort GetDriveObjectNumber(ICoreObject driveObject) => AcxObjectModel.NumberOf(driveObject);
 
         public static IEnumerable<ICoreObject> GetDriveObjectParts(ICoreObject driveObject)
@@ -36,7 +39,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjec
     {
         public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("Rack", withAssembly);
 
-        public static bool IsRack(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.Rack;
+        public static bool IsRack(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.Rack;
 
         public static ICoreObject GetDriveObjectCoreObj(ICoreObject rack)
         {

@@ -377,7 +377,8 @@ namespace Siemens.Automation.Basics.Browsing
         public BrowsableCollectionSimpleContainer(BrowsableCollectionBehavior behavior) : base(behavior) { }
     }
 
-    public partial class SortOrder
+    // A value: a default or parameterless SortOrder names no attribute (callers test AttributeName for null).
+    public partial struct SortOrder
     {
         public SortOrder(string attributeName, SortDirection sortDirection)
         {

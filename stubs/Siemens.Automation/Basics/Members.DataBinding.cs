@@ -54,18 +54,6 @@ namespace Siemens.Automation.Basics.DataBinding
         ErrorState ErrorState { get; set; }
     }
 
-    public partial class ErrorInfo : IErrorInfo
-    {
-        public ErrorInfo() { }
-        public ErrorInfo(ErrorState errorState, string errorDescription)
-        {
-            ErrorState = errorState;
-            ErrorDescription = errorDescription;
-        }
-        public string ErrorDescription { get; set; }
-        public ErrorState ErrorState { get; set; }
-    }
-
     public partial interface IPropertyValidateValue
     {
         bool ValidateValue(object inputValue, ITypeDescriptorContext typeContext, CultureInfo cultureInfo, IErrorInfo errorInfo);

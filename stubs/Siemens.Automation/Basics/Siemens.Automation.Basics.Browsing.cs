@@ -55,7 +55,7 @@ namespace Siemens.Automation.Basics.Browsing
     public partial class OrFilter { }
     public enum SortDirection { Ascending, Descending }
     public partial class SortEventArgs : System.EventArgs { }
-    public partial class SortOrder { }
+    public partial struct SortOrder { }
     public partial class StandardBrowsingSupport { }
     public partial class StartsWithFilter { }
     [System.Flags]

@@ -10,7 +10,6 @@ namespace Siemens.Automation.Basics.DataBinding
     public partial class CustomLayoutUserControl : global::Siemens.Automation.UI.Controls.UserControl { }
     public partial class DropDownDialogEventArgs : System.EventArgs { }
     public static partial class EditableEmptyRowBrowsableFactory { }
-    public partial class ErrorInfo { }
     public enum ErrorState { ComponentError, Critical, Error, FixedValue, HardError, Info, Information, Invalid, InvalidAllowButNotSet, InvalidValue, MultiValue, NoError, NoInformation, Noerror, None, OK, Ok, Success, SystemError, UInitialized, UncertainValue, UserInputError, Valid, Warning }
     public partial class GenericPropertyContainer { }
     public partial class HelpTopicReference { }

@@ -1,8 +1,9 @@
 // Stand-in for the engineering platform's project library (outside host): type, version and instance interfaces,
-// the by-reference base classes the add-ins derive from, and the command data that creates a library type.
+// the by-reference base classes the add-ins derive from, the command data that creates a library type, and which library (project or global) an object lies in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
@@ -84,6 +85,38 @@ namespace Siemens.Automation.CommonServices.Library
         public override bool Equals(object obj) { return Equals(obj as LibraryVersion); }
         public override int GetHashCode() { return (Major * 397 ^ Minor) * 397 ^ Build; }
         public override string ToString() { return Major + "." + Minor + "." + Build; }
+    }
+
+    public enum LibraryKind { Project, Global }
+
+    // Which library a core object lies in: the library roots the host registers; an object is in a library
+    // when that root is the object itself or one of its parents.
+    public static partial class LibraryExtensions
+    {
+        private static readonly ConditionalWeakTable<ICoreObject, object> s_Roots = new ConditionalWeakTable<ICoreObject, object>();
+
+        public static void RegisterLibraryRoot(ICoreObject root, LibraryKind kind)
+        {
+            s_Roots.Remove(root);
+            s_Roots.Add(root, kind);
+        }
+
+        public static bool IsInProjectLibrary(this ICoreObject coreObject) { return LibraryOf(coreObject) == LibraryKind.Project; }
+
+        public static bool IsInGlobalLibrary(this ICoreObject coreObject) { return LibraryOf(coreObject) == LibraryKind.Global; }
+
+        private static LibraryKind? LibraryOf(ICoreObject coreObject)
+        {
+            for (var current = coreObject; current != null; current = current.GetParent())
+            {
+                object kind;
+                if (s_Roots.TryGetValue(current, out kind))
+                {
+                    return (LibraryKind)kind;
+                }
+            }
+            return null;
+        }
     }
 }
 

@@ -192,6 +192,35 @@ namespace Siemens.Automation.CommonServices
         public IReadOnlyList<SubTreeStyle> GetSubTreeVisualStyles(IBrowsable browsable) { return new SubTreeStyle[0]; }
     }
 
+    public static partial class BrowsablePathExtensions
+    {
+        // The names along a path, root first, joined by '\\', as one read-only property.
+        public static IPropertyAdapter GetExtendedNamePropertyAdapter(this IBrowsable[] path)
+        {
+            var names = (path ?? new IBrowsable[0]).Select(browsable =>
+                browsable.GetService<IPropertyContainer>()?[browsable.GetBrowsableType()?.GetNameOfNameAttribute() ?? "Name"]?.PropertyValue);
+            return new ExtendedNamePropertyAdapter(string.Join("\\", names));
+        }
+
+        private sealed class ExtendedNamePropertyAdapter : IPropertyAdapter
+        {
+            private readonly string m_Name;
+            public ExtendedNamePropertyAdapter(string name) { m_Name = name; }
+            public bool Browsable { get { return true; } }
+            public bool Enable { get { return true; } }
+            public bool ReadOnly { get { return true; } }
+            public string PropertyName { get { return "ExtendedName"; } }
+            public object PropertyOwner { get { return null; } }
+            public Type PropertyType { get { return typeof(string); } }
+            public object PropertyValue { get { return m_Name; } set { throw new NotSupportedException(); } }
+            public System.ComponentModel.TypeConverter TypeConverter { get { return null; } }
+            public object TypeEditor { get { return null; } }
+            public void SetValueWithoutCommand(object value) { throw new NotSupportedException(); }
+            public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged { add { } remove { } }
+            public object GetService(Type serviceType) { return null; }
+        }
+    }
+
     public static partial class GenericBrowserCacheFactoryExtensions
     {
         public static IStaticCachedReverseBrowser CreateStaticCachedReverseBrowser(this IGenericBrowser browser, int cacheSize)

@@ -1,6 +1,5 @@
 // Stand-in for the engineering platform's Siemens.Automation.DomainServices (outside host): grid row and collection
-// contracts, online and lifelist services, tags, the password holder and the AES-GCM provider (GCM built on the
-// framework's AES block cipher).
+// contracts, online and lifelist services, tags, the password holder and the AES-GCM provider (BouncyCastle's GCM).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +8,10 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Cryptography;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Modes;
+using Org.BouncyCastle.Crypto.Parameters;
 using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 
@@ -185,6 +188,7 @@ namespace Siemens.Automation.DomainServices
         public void Dispose() => m_Secret.Dispose();
     }
 
+    // AES-GCM through BouncyCastle's GcmBlockCipher: a 256-bit key, a 128-bit tag kept apart from the cipher text.
     public partial class AesGcmOpenSSLCryptoServiceProvider
     {
         private const int TagLength = 16;
@@ -197,135 +201,38 @@ namespace Siemens.Automation.DomainServices
 
         public int Encrypt(byte[] plain, byte[] associatedData, byte[] key, byte[] iv, ref byte[] cipher, ref byte[] tag)
         {
-            using (var aes = CreateBlockCipher(key))
-            {
-                byte[] j0 = CounterBlock(aes, iv);
-                cipher = Ctr(aes, j0, plain);
-                tag = Tag(aes, j0, associatedData ?? new byte[0], cipher);
-                return cipher.Length;
-            }
+            byte[] output = Run(true, key, iv, associatedData, plain);
+            cipher = output.Take(output.Length - TagLength).ToArray();
+            tag = output.Skip(output.Length - TagLength).ToArray();
+            return cipher.Length;
         }
 
         public int Decrypt(byte[] cipher, byte[] associatedData, byte[] tag, byte[] key, byte[] iv, ref byte[] plain)
         {
-            using (var aes = CreateBlockCipher(key))
+            try
             {
-                byte[] j0 = CounterBlock(aes, iv);
-                byte[] expected = Tag(aes, j0, associatedData ?? new byte[0], cipher);
-                int difference = tag == null || tag.Length != TagLength ? 1 : 0;
-                for (int i = 0; difference == 0 && i < TagLength; i++)
-                {
-                    difference |= expected[i] ^ tag[i];
-                }
-                if (difference != 0)
-                {
-                    plain = null;
-                    return -1;
-                }
-                plain = Ctr(aes, j0, cipher);
+                plain = Run(false, key, iv, associatedData, cipher.Concat(tag ?? new byte[0]).ToArray());
                 return plain.Length;
+            }
+            catch (InvalidCipherTextException)
+            {
+                plain = null;
+                return -1;
             }
         }
 
-        private ICryptoTransform CreateBlockCipher(byte[] key)
+        private byte[] Run(bool encrypt, byte[] key, byte[] iv, byte[] associatedData, byte[] input)
         {
             if (key == null || key.Length != m_KeyBytes)
             {
                 throw new CryptographicException("Invalid AES-GCM key length.");
             }
-            using (var aes = Aes.Create())
-            {
-                aes.Mode = CipherMode.ECB;
-                aes.Padding = PaddingMode.None;
-                return aes.CreateEncryptor(key, null);
-            }
-        }
-
-        private static byte[] Block(ICryptoTransform aes, byte[] input)
-        {
-            var output = new byte[16];
-            aes.TransformBlock(input, 0, 16, output, 0);
-            return output;
-        }
-
-        private static byte[] CounterBlock(ICryptoTransform aes, byte[] iv)
-        {
-            if (iv.Length == 12)
-            {
-                var j0 = new byte[16];
-                Buffer.BlockCopy(iv, 0, j0, 0, 12);
-                j0[15] = 1;
-                return j0;
-            }
-            return GHash(Block(aes, new byte[16]), new byte[0], iv);
-        }
-
-        private static byte[] Ctr(ICryptoTransform aes, byte[] j0, byte[] input)
-        {
-            var output = new byte[input.Length];
-            var counter = (byte[])j0.Clone();
-            for (int offset = 0; offset < input.Length; offset += 16)
-            {
-                for (int i = 15; i >= 12 && ++counter[i] == 0; i--) { }
-                byte[] stream = Block(aes, counter);
-                for (int i = 0; i < 16 && offset + i < input.Length; i++)
-                {
-                    output[offset + i] = (byte)(input[offset + i] ^ stream[i]);
-                }
-            }
-            return output;
-        }
-
-        private static byte[] Tag(ICryptoTransform aes, byte[] j0, byte[] associatedData, byte[] cipher)
-        {
-            byte[] s = GHash(Block(aes, new byte[16]), associatedData, cipher);
-            byte[] mask = Block(aes, j0);
-            for (int i = 0; i < 16; i++)
-            {
-                s[i] ^= mask[i];
-            }
-            return s;
-        }
-
-        private static byte[] GHash(byte[] h, byte[] associatedData, byte[] cipher)
-        {
-            var y = new byte[16];
-            foreach (byte[] data in new[] { associatedData, cipher })
-            {
-                for (int offset = 0; offset < data.Length; offset += 16)
-                {
-                    for (int i = 0; i < 16 && offset + i < data.Length; i++)
-                    {
-                        y[i] ^= data[offset + i];
-                    }
-                    y = Multiply(y, h);
-                }
-            }
-            var lengths = BitConverter.GetBytes((ulong)associatedData.Length * 8).Reverse()
-                .Concat(BitConverter.GetBytes((ulong)cipher.Length * 8).Reverse()).ToArray();
-            for (int i = 0; i < 16; i++)
-            {
-                y[i] ^= lengths[i];
-            }
-            return Multiply(y, h);
-        }
-
-        private static byte[] Multiply(byte[] x, byte[] y)
-        {
-            var z = new byte[16];
-            var v = (byte[])y.Clone();
-            for (int i = 0; i < 128; i++)
-            {
-                if ((x[i / 8] & (0x80 >> (i % 8))) != 0)
-                {
-                    for (int k = 0; k < 16; k++) z[k] ^= v[k];
-                }
-                bool lsb = (v[15] & 1) != 0;
-                for (int k = 15; k > 0; k--) v[k] = (byte)((v[k] >> 1) | (v[k - 1] << 7));
-                v[0] >>= 1;
-                if (lsb) v[0] ^= 0xE1;
-            }
-            return z;
+            var gcm = new GcmBlockCipher(new AesEngine());
+            gcm.Init(encrypt, new AeadParameters(new KeyParameter(key), TagLength * 8, iv, associatedData));
+            var output = new byte[gcm.GetOutputSize(input.Length)];
+            int length = gcm.ProcessBytes(input, 0, input.Length, output, 0);
+            length += gcm.DoFinal(output, length);
+            return output.Take(length).ToArray();
         }
     }
 }

@@ -367,24 +367,6 @@ namespace Siemens.Automation.ObjectFrame
     public enum OamNodeType { Station, Device }
     public enum OamProtocolType { PlcSim, Ethernet }
 
-    public partial class IPAddress
-    {
-        public IPAddress(IConfigBase config) { AsString = config?.GetValue("IPAddress") as string ?? string.Empty; }
-        public string AsString { get; }
-    }
-
-    public partial class IPSubnetMask
-    {
-        public IPSubnetMask(IConfigBase config) { AsString = config?.GetValue("SubnetMask") as string ?? string.Empty; }
-        public string AsString { get; }
-    }
-
-    public partial class IPDefaultRouterAddress
-    {
-        public IPDefaultRouterAddress(IConfigBase config) { AsString = config?.GetValue("DefaultRouterAddress") as string ?? string.Empty; }
-        public string AsString { get; }
-    }
-
     public partial interface IConfigBase { object GetValue(string name); }
 
     public static partial class DeviceData

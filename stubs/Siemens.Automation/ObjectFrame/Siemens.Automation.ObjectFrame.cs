@@ -153,16 +153,12 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IObjectChanges { }
     public partial interface IObjectClassifier { }
     public partial interface IOnlineChangeGatekeeper { }
-    public partial class IPAddress { }
-    public partial class IPDefaultRouterAddress { }
-    public partial class IPSubnetMask { }
     public partial interface IPackageContainer { }
     public partial interface IPackageContainerService { }
     public partial interface IPackageContainerSupport { }
     public partial interface IPlcHeaderData { }
     public partial interface IPossibleConflictsDetector { }
     public partial interface IPossibleConflictsDetectorService { }
-    public partial interface IPrimaryESFrame { }
     public partial interface IQueryExpression { }
     public partial interface IRejectMasterCopyByObjectSupport { }
     public partial interface IRejectMasterCopyByTypeSupport { }

@@ -1,6 +1,6 @@
 // Stand-in for the engineering platform's smaller service namespaces (outside host): project manager and primary
 // project, persistence contracts, online help, multiuser merge context, advanced-protection workflows, zip archives
-// (central directory read here, entries inflated by the framework's DeflateStream), zlib streams (DeflateStream with the zlib header and Adler-32 trailer),
+// (the framework's ZipArchive), zlib streams (DeflateStream with the zlib header and Adler-32 trailer),
 // Win32 window helpers done through WinForms, tracing, diagnostics, feature toggles and online-access paths.
 using System;
 using System.Collections.Generic;
@@ -308,34 +308,15 @@ namespace Siemens.Automation.Archiving
     {
         public static IArchivingService ArchivingService { get; } = new ZipArchivingService();
 
-        // Reads the archive's central directory; entries are stored or deflated (the framework's DeflateStream).
+        // The framework's ZipArchive reads the archive; its entries are sorted into directories by their paths.
         private sealed class ZipArchivingService : IArchivingService
         {
             public IDirectory OpenRead(StreamBasedArchiveInfo archive)
             {
-                byte[] data;
-                using (var copy = new MemoryStream())
-                {
-                    archive.Stream.CopyTo(copy);
-                    data = copy.ToArray();
-                }
-                int end = data.Length - 22;
-                while (end >= 0 && BitConverter.ToUInt32(data, end) != 0x06054b50u)
-                {
-                    end--;
-                }
-                if (end < 0)
-                {
-                    throw new InvalidDataException("No zip archive.");
-                }
                 var root = new ZipDirectory(string.Empty);
-                int count = BitConverter.ToUInt16(data, end + 10);
-                int position = (int)BitConverter.ToUInt32(data, end + 16);
-                for (int i = 0; i < count; i++)
+                foreach (ZipArchiveEntry entry in new ZipArchive(archive.Stream, ZipArchiveMode.Read, true).Entries)
                 {
-                    int nameLength = BitConverter.ToUInt16(data, position + 28);
-                    string fullName = System.Text.Encoding.UTF8.GetString(data, position + 46, nameLength);
-                    var parts = fullName.Replace('\\', '/').Split('/');
+                    var parts = entry.FullName.Replace('\\', '/').Split('/');
                     var directory = root;
                     for (int k = 0; k < parts.Length - 1; k++)
                     {
@@ -343,13 +324,8 @@ namespace Siemens.Automation.Archiving
                     }
                     if (parts[parts.Length - 1].Length > 0)
                     {
-                        int method = BitConverter.ToUInt16(data, position + 10);
-                        int size = (int)BitConverter.ToUInt32(data, position + 20);
-                        int local = (int)BitConverter.ToUInt32(data, position + 42);
-                        int start = local + 30 + BitConverter.ToUInt16(data, local + 26) + BitConverter.ToUInt16(data, local + 28);
-                        directory.Files.Add(new ZipFile(parts[parts.Length - 1], data, start, size, method == 8));
+                        directory.Files.Add(new ZipFile(parts[parts.Length - 1], entry));
                     }
-                    position += 46 + nameLength + BitConverter.ToUInt16(data, position + 30) + BitConverter.ToUInt16(data, position + 32);
                 }
                 return root;
             }
@@ -384,27 +360,17 @@ namespace Siemens.Automation.Archiving
 
         private sealed class ZipFile : IFile
         {
-            private readonly byte[] m_Data;
-            private readonly int m_Start;
-            private readonly int m_Size;
-            private readonly bool m_Deflated;
+            private readonly ZipArchiveEntry m_Entry;
 
-            public ZipFile(string name, byte[] data, int start, int size, bool deflated)
+            public ZipFile(string name, ZipArchiveEntry entry)
             {
                 Name = name;
-                m_Data = data;
-                m_Start = start;
-                m_Size = size;
-                m_Deflated = deflated;
+                m_Entry = entry;
             }
 
             public string Name { get; }
 
-            public Stream OpenRead()
-            {
-                var raw = new MemoryStream(m_Data, m_Start, m_Size, false);
-                return m_Deflated ? new DeflateStream(raw, CompressionMode.Decompress) : (Stream)raw;
-            }
+            public Stream OpenRead() => m_Entry.Open();
         }
     }
 }
