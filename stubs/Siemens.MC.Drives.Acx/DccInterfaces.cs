@@ -680,7 +680,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
             return AcxObjectModel.Parent(AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject));
         }
 
-        public static ICoreObject GetDriveObject(ICoreObject coreObject, IWorkingContext workingContext = null)
+        public static ICoreObject GetDriveObject(this ICoreObject coreObject, IWorkingContext workingContext = null)
         {
             ICoreObject driveObject = AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject);
             return driveObject ?? AcxObjectModel.Children(coreObject).FirstOrDefault(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObject);
