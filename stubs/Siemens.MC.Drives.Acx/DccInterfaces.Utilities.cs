@@ -71,6 +71,16 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities
         List<IDccOaPackageId> GetDcbStandardLibsThatCanRunOnTheDevice();
     }
 
+    /// <summary>Installed OA packages: the newest block library package, all DCC packages and their installation paths.</summary>
+    public interface IOaInstallationInfoProvider
+    {
+        string GetLatestInstalledDcbLibOaAppIdentifier();
+
+        IEnumerable<IDccOaPackageId> GetAllInstalledDccOaInfo();
+
+        string GetOemOaInstallationPath(IDccOaPackageId packageId);
+    }
+
     /// <summary>Reads OA package description files.</summary>
     public interface IDccOaSdReader
     {

@@ -1238,8 +1238,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
             out List<DccOaApplicationDescriptor> highestOaInfos, out string errorMessage);
     }
 
-    /// <summary>Gives access to the host's drive services.</summary>
-    public interface IDccSdrServiceAccessor
+    /// <summary>Gives access to the host's drive services (also as a service provider: 048 asks it through BasicsExtensions.GetService).</summary>
+    public interface IDccSdrServiceAccessor : IServiceProvider
     {
         T GetService<T>()
             where T : class;

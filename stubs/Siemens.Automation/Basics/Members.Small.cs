@@ -181,6 +181,8 @@ namespace Siemens.Automation.Basics.Xml
     {
         public static XmlReader Create(Stream stream, XmlReaderSettings settings) { return XmlReader.Create(stream, settings ?? SecureXmlReaderSettings.CreateXmlReaderSettings()); }
         public static XmlReader Create(string fileName, XmlReaderSettings settings) { return XmlReader.Create(fileName, settings ?? SecureXmlReaderSettings.CreateXmlReaderSettings()); }
+        public static XmlReader Create(Stream stream) { return Create(stream, null); }
+        public static XmlReader Create(TextReader reader) { return XmlReader.Create(reader, SecureXmlReaderSettings.CreateXmlReaderSettings()); }
     }
 
     public static partial class SecureXDocument

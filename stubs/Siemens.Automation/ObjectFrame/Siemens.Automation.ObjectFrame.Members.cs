@@ -10,7 +10,7 @@ namespace Siemens.Automation.ObjectFrame
 {
     public enum GenericInterfaceMode { AttributeSet, Aware, BestSupported, Instance, Original, Write }
     public enum GenericAccessMode { Direct, Read, ReadOnly, ReadWrite }
-    public enum Scope { SamePersistence, CrossPersistence }
+    public enum Scope { SamePersistence, CrossPersistence, Persistence }
     public enum LoadSettingCheckState { Unchecked, Checked, Indeterminate }
 
     public partial struct ObjectId : IEquatable<ObjectId>, IComparable<ObjectId>
