@@ -1,6 +1,4 @@
 using System;
-using Siemens.Engineering.SW.ExtendedControl.UOEControls;
-using Siemens.Engineering.SW.ExtendedControl.UOEControls.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel.AutoArrange;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
-using Siemens.Engineering.SW.ExtendedControl.UOEControls.Forms;
 using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities;
 using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities.Resources;
 using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities.Errors;

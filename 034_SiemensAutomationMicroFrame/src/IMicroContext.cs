@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Siemens.Automation.MicroFrame.NameService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Action = System.Action;
 
 namespace Siemens.Automation.MicroFrame
 {

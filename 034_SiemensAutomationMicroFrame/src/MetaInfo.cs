@@ -14,6 +14,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using SimpleXmlReader = Siemens.Automation.MicroFrame.Util.SimpleXmlReader;
 
 using MetaTypeId = Siemens.Automation.ObjectFrame.Meta.TypeId;
+using Action = System.Action;
 
 namespace Siemens.Automation.MicroFrame
 {

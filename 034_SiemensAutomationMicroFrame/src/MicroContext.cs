@@ -12,6 +12,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.Mutation;
+using Action = System.Action;
 
 namespace Siemens.Automation.MicroFrame
 {

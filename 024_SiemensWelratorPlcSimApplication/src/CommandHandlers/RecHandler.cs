@@ -24,6 +24,7 @@ using Siemens.Welrator.PlcSim.SequenceRecorder.Implementation;
 using ICommand = Siemens.Automation.CommonServices.ICommand;
 using ISynchronizeInvoke = System.ComponentModel.ISynchronizeInvoke;
 using IWorkingContext = Siemens.Automation.Basics.IWorkingContext;
+using Action = System.Action;
 
 namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
 {

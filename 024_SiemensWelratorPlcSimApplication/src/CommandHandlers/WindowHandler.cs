@@ -14,6 +14,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
     using Siemens.Welrator.PlcSim.Common;
     using Siemens.Welrator.PlcSim.Common.Annotations;
     using Unity;
+    using Form = System.Windows.Forms.Form;
 
     [UsedImplicitly]
     public class WindowHandler : IDlc, ICommandTarget

@@ -3,6 +3,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.Common.Licensing;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.Common.SplInjection;
+using Siemens.Automation.Basics.Browsing;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
 {

@@ -10,6 +10,8 @@ using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.View.ImportExport;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLogic.Import;
+using FeedbackService = Siemens.Automation.CommonServices.FeedbackService;
+using SettingsService = Siemens.Automation.CommonServices.SettingsService;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
 {

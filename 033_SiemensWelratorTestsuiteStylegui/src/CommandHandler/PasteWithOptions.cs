@@ -18,6 +18,7 @@ using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
 using Resources = Siemens.Welrator.Testsuite.Styleguide.Common.Resources;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic;
 using CopySourceType = Siemens.Welrator.Testsuite.Common.Resources.Constants.CopySourceType; 
+using FeedbackService = Siemens.Automation.CommonServices.FeedbackService;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
 {

@@ -34,6 +34,7 @@ using Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload;
 using Siemens.Welrator.PlcSim.SimTable.Common;
 
 using CommandResult = Siemens.Automation.CommonServices.CommandResult;
+using Siemens.Automation.FrameApplication.ViewManager;
 
 namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
 {
@@ -690,7 +691,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
                 return;
             }
 
-            new ViewManager.ViewBlock(View.ViewFrame).UpdateToolbar();
+            new ViewBlock(View.ViewFrame).UpdateToolbar();
         }
 
         #endregion

@@ -25,6 +25,8 @@ using Siemens.Welrator.PlcSim.SimTable.ImportExport;
 using Siemens.Welrator.PlcSim.VariableService;
 using Siemens.Welrator.PlcSim.VariableService.Oms;
 using Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload;
+using Action = System.Action;
+using Siemens.Automation.FrameApplication.ViewManager;
 
 namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 {
@@ -540,7 +542,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
         {
             if (!(View.ViewFrame == null))
             {
-                new ViewManager.ViewBlock(View.ViewFrame).UpdateToolbar();
+                new ViewBlock(View.ViewFrame).UpdateToolbar();
             }
         }
 

@@ -20,6 +20,7 @@ using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using Siemens.Automation.UI.Controls.Grid;
+using WindowManager = Siemens.Automation.FrameApplication.WindowManager;
 
 namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 {

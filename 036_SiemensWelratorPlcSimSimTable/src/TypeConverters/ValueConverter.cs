@@ -10,6 +10,7 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.SimTable;
 using Ioc = Siemens.Welrator.PlcSim.Common.Ioc;
+using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 {

@@ -10,6 +10,7 @@ using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BL.VariableService;
 using Siemens.Welrator.PlcSim.VariableService;
+using UserControl = Siemens.Automation.UI.Controls.UserControl;
 
 namespace Siemens.Welrator.PlcSim.SimTable.Views
 {

@@ -1,4 +1,5 @@
 using Siemens.Welrator.ES.ErrorHandling;
+using Siemens.Automation.Basics;
 
 namespace Siemens.MC.Drives.Dcc.Openness.DccExceptions
 {

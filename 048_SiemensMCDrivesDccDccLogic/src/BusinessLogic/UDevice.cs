@@ -8,6 +8,7 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.Welrator.ES.Interfaces;
+using CoreObjectHelpers = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

@@ -4,6 +4,7 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {
     using Siemens.Automation.ObjectFrame;
+    using CoreObjectHelpers = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers;
 
     /// <summary>
     /// Wraps the rack core object that holds a drive object's hardware.

@@ -9,6 +9,7 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Umac;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineChange;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Automation.Basics;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 {

@@ -11,6 +11,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.MC.Drives.Dcc.DccLogic.Tools;
     using Siemens.Welrator.ES.ErrorHandling;
+    using DccJob = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.DccJob;
 
     /// <summary>
     /// Handles the complexities of the online change communication, allowing

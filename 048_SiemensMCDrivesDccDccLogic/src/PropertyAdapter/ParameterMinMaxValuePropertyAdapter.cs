@@ -18,6 +18,7 @@ using Siemens.MC.Drives.Dcc.Common.DataType;
 using IErrorInfo = Siemens.Automation.Basics.DataBinding.IErrorInfo;
 using ErrorState = Siemens.Automation.Basics.DataBinding.ErrorState;
 using Siemens.MC.Drives.Dcc.Common;
+using IPropertyContainer = Siemens.Automation.Basics.DataBinding.IPropertyContainer;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
 {

@@ -4,6 +4,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces;
+    using Siemens.Automation.Basics;
 
     /// <summary>
     /// Represents class for format the DCC pin name.

@@ -14,6 +14,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.OnlineChange;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using TypeConverter = System.ComponentModel.TypeConverter;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
 {

@@ -8,6 +8,7 @@ using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
 using Siemens.Automation.CommonServices.GenericBrowser.Extensions;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.PropertyContainer;
 using Siemens.Welrator.Testsuite.Styleguide.Openness.Constants;
+using Siemens.Automation.CommonServices.CommonObjectIdService;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Openness.Browsables
 {

@@ -15,6 +15,7 @@ using Siemens.Automation.UI.Theming;
 
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using TextBox = Siemens.Automation.UI.Controls.TextBox;
 
 #endregion
 

@@ -11,6 +11,7 @@ using System.Drawing;
 using Siemens.Welrator.FunctionCharts.EditorKernel;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Siemens.Automation.CommonServices.DiagnosticsService;
+using Siemens.Automation.UI.Controls.WindowlessFramework;
 
 #endregion
 

@@ -11,6 +11,7 @@ using BD = Siemens.Automation.Basics.DataBinding;
 
 namespace Siemens.Welrator.FunctionCharts.EditorLogic
 {
+    using ES = Siemens.Welrator.ES.Interfaces;
     #region ELSfc
 
     /// <summary>

@@ -8,6 +8,7 @@ using Siemens.Welrator.FunctionCharts.Constants;
 
 namespace Siemens.Welrator.FunctionCharts.EditorLogic
 {
+    using ES = Siemens.Welrator.ES.Interfaces;
     #region textblock
 
     /// <summary>

@@ -12,6 +12,7 @@ using Siemens.Welrator.FunctionCharts.Editor;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Automation.DomainServices.DomainGrid;
 using Siemens.Automation.CommonServices.Printing.Service;
+using Siemens.Automation.ObjectFrame;
 
 
 namespace Siemens.Welrator.FunctionCharts.Printing

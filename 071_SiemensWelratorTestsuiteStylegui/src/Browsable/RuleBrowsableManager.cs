@@ -18,6 +18,7 @@ using Siemens.Welrator.Testsuite.Base.UIL.Component.Intellisense;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValidator;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration;
 using Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal;
+using Siemens.Automation.Basics;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 {

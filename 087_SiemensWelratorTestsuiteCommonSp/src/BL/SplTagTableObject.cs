@@ -19,6 +19,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
     using Siemens.Welrator.PlcLanguages.SplTagService;
     using Siemens.Welrator.PlcLanguages.Utilities.Toolbox.Extensions;
     using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
+    using Siemens.Automation.DomainServices;
 
     /// <summary>
     /// Class representing a SPL tag table.

@@ -12,6 +12,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
     using Utility;
     using Base.UIL.Component.Browsable;
     using Common.PlatformEntity.Dlc;    
+    using Automation.Basics;
 
     /// <summary>
     /// Represents the CommonObjectId/clipboard based resolver for Tetcase.

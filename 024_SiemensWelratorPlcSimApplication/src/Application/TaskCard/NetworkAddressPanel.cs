@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.PlcSim.BusinessLogic;
+using Panel = Siemens.Automation.UI.Controls.Panel;
 
 namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.PlcSim.BusinessLogic;
 using Siemens.Welrator.PlcSim.Common;
+using UserControl = Siemens.Automation.UI.Controls.UserControl;
 
 namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 {

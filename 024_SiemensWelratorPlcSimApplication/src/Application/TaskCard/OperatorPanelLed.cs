@@ -4,6 +4,7 @@ using Siemens.Welrator.PlcSim.Common.Util;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using UserControl = Siemens.Automation.UI.Controls.UserControl;
 
 namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 {

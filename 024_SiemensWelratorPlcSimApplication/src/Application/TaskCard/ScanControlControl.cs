@@ -12,6 +12,7 @@ using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.UI;
 using PlcSim.Interproc;
+using UserControl = Siemens.Automation.UI.Controls.UserControl;
 
 namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 {

@@ -6,6 +6,7 @@ using Siemens.Welrator.PlcSim.Common.Validators;
 using Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic;
 using Siemens.Welrator.PlcSim.Application.EventTable.DataAccess;
 using Siemens.Welrator.PlcSim.Application.EventTable.Adapters.Common;
+using Siemens.Automation.Basics;
 
 namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 {

@@ -8,6 +8,7 @@ using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using CommonObjectIdService = Siemens.Automation.CommonServices.CommonObjectIdService;
 
 namespace Siemens.Welrator.Testsuite.Openness.Model.Base
 {

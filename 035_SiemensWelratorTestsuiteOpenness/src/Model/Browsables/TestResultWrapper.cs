@@ -7,6 +7,7 @@ using Siemens.Welrator.Testsuite.Openness.Model.Base;
 using Siemens.Welrator.Testsuite.Openness.Model.Utility;
 using System;
 using System.Threading;
+using CommonObjectIdService = Siemens.Automation.CommonServices.CommonObjectIdService;
 
 namespace Siemens.Welrator.Testsuite.Openness.Model.Browsables
 {

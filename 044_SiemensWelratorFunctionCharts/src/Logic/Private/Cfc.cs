@@ -16,6 +16,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Private.CoreService;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.SystemServices;
+using Siemens.Automation.ObjectFrame;
 
 /*
  * The following objects are used by RelationAttributes defined here:

@@ -19,6 +19,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	using CfcPartitionData = MicroModel.CfcPartitionData;
 	using Relations = MicroModel.ProgramCfcData.Relations;
 	using System.Drawing;
+	using Siemens.Automation.CommonServices;
 
     internal sealed class CfcPartition : DomainObject, IWiringEditorDiagram
 	{

@@ -19,6 +19,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Resources;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using static Siemens.Welrator.ES.CopyEngine;
 using Action = Siemens.Automation.ObjectFrame.Meta.Action;
+using Siemens.Automation.CommonServices;
 
 // ReSharper disable LoopCanBeConvertedToQuery
 

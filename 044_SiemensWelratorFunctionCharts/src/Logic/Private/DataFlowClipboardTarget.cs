@@ -12,6 +12,8 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private.Replace;
 using Siemens.Welrator.FunctionCharts.Logic.Resources;
 using System.Windows.Forms;
+using Siemens.Automation.Basics;
+using FeedbackService = Siemens.Automation.CommonServices.FeedbackService;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -11,6 +11,7 @@ using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 using Siemens.Automation.DomainServices.DomainGrid;
 using Siemens.Automation.CommonServices;
 using System.Windows.Forms;
+using SortOrder = Siemens.Automation.Basics.Browsing.SortOrder;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

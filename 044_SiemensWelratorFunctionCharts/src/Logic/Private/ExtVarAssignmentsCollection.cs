@@ -10,6 +10,7 @@ using Siemens.Automation.ObjectFrame.Services;
 using Siemens.Automation.MicroFrame;
 using Siemens.Automation.MicroFrame.Util;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -14,6 +14,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private.Merge;
 using Siemens.Welrator.FunctionCharts.PublicCoreModel;
+using Siemens.Automation.DomainModel;
 
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -19,6 +19,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.CoreModel;
+using CommonObjectIdService = Siemens.Automation.CommonServices.CommonObjectIdService;
 #endregion
 
 /// <summary>

@@ -21,6 +21,8 @@ using Siemens.Welrator.FunctionCharts.Targets;
 using IAdvancedDomainObject = Siemens.Welrator.ES.Introspection.IAdvancedDomainObject;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
+using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

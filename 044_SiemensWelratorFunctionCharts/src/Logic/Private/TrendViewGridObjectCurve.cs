@@ -8,7 +8,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Utilities;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.Editor.Core.Validation;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Model;

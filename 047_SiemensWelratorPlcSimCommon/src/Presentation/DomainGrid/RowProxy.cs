@@ -16,6 +16,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid;
 using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
 using WelratorObjectModel = Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Action = System.Action;
 
 
 namespace Siemens.Welrator.PlcSim.Common.Presentation.DomainGrid

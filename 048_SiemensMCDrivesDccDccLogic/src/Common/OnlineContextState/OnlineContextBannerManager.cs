@@ -7,6 +7,8 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.Welrator.ES.Interfaces;
 using BusinessLogic = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
+using DccJob = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.DccJob;
+using FrameInfoArea = Siemens.Automation.FrameApplication.WindowManager.FrameInfoArea;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState
 {

@@ -7,8 +7,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools
     using System.Text.RegularExpressions;
     using System.Xml;
     using System.Xml.Linq;
-    using Basics;
-    using Basics.Xml;
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.Basics.Xml;
     using BusinessLogic;
     using Common;
     using Common.BlockLibraryHandling;

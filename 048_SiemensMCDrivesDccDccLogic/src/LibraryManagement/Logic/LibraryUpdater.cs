@@ -11,6 +11,7 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.Welrator.ES.ErrorHandling;
+using FeedbackService = Siemens.Automation.CommonServices.FeedbackService;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 {

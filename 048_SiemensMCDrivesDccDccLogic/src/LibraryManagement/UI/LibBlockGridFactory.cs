@@ -14,6 +14,7 @@ using Siemens.Automation.CommonServices.ClipboardService;
 using System.Windows.Forms;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
+using SortOrder = Siemens.Automation.Basics.Browsing.SortOrder;
 
 #endregion
 

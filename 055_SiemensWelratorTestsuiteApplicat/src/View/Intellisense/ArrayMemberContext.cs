@@ -6,6 +6,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ExpressionNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.SymbolNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ValueNodes;
 using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationTest;
+using Siemens.Automation.CommonServices.TextEditor;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense
 {

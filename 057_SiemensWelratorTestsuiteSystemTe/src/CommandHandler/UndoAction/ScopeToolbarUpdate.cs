@@ -11,6 +11,7 @@ using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.Common.Validators;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using Siemens.Automation.Basics.DataBinding;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoAction
 {

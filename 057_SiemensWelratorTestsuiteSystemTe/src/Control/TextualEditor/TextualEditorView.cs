@@ -22,6 +22,7 @@ using Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense.SessionInfo;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables;
+using SettingsService = Siemens.Automation.CommonServices.SettingsService;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor
 {

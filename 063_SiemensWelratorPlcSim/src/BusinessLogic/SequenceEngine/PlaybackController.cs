@@ -22,6 +22,7 @@ using Siemens.Welrator.PlcSim.Sequence.Model;
 using Siemens.Welrator.PlcSim.VariableService.Tags;
 using Siemens.Welrator.PlcSim.VplcApi.Sequence;
 using Siemens.Welrator.PlcSim.VplcApi.Types;
+using Action = System.Action;
 
 namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 {

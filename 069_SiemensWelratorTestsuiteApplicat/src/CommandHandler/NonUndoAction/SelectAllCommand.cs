@@ -8,6 +8,7 @@ using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.Testsuite.Common.Resources.Properties;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Control.TextualEditor;
+using Siemens.Automation.Basics;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.NonUndoAction
 {

@@ -6,6 +6,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.SymbolNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ValueNodes;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using Siemens.Automation.CommonServices.TextEditor.PLLogic;
 #endregion
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisense

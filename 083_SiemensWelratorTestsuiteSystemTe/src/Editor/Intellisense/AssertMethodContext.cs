@@ -8,6 +8,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ValueNodes;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
 using System.Collections.Generic;
+using Siemens.Automation.CommonServices.TextEditor.PLLogic;
 
 #endregion
 

@@ -171,7 +171,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Tis.Job
             while (iteratorSubscription.CurrentObject != null)
             {
                 rid = iteratorSubscription.CurrentObject.ClassObject.RID;
-                if (rid.RID == (uint)TisClassIdEnum.TIS_SubsRef)
+                if (rid.RID == (uint)OMSPlus.TisClassIdEnum.TIS_SubsRef)
                 {
                     rid = iteratorSubscription.CurrentObject.RID;
                     return rid;

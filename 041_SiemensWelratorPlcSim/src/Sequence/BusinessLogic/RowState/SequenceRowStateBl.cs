@@ -8,6 +8,7 @@ using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.BL.ObjectModel;
 using Annotations=Siemens.Welrator.PlcSim.Common.Annotations;
 using Siemens.Welrator.PlcSim.Sequence.Model;
+using Action = System.Action;
 
 namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.RowState
 {

@@ -15,6 +15,7 @@ using Siemens.Welrator.PlcSim.BL.VariableService;
 using Siemens.Welrator.PlcSim.Sequence.Model;
 using Siemens.Welrator.PlcSim.Sequence.TypeConverters;
 using Annotations=Siemens.Welrator.PlcSim.Common.Annotations;
+using Action = System.Action;
 
 namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
 {

@@ -13,6 +13,7 @@ using Siemens.Automation.UI.Controls.Grid;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TraceReader;
 using Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.BusinessLogic;
 using Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.DataBinding;
+using UserControl = Siemens.Automation.UI.Controls.UserControl;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Controls.TraceImport
 {

@@ -22,6 +22,7 @@ using Siemens.Welrator.FunctionCharts.Targets;
 using System.IO;
 using Siemens.Welrator.FunctionCharts.Logic.TypeUpdate;
 using System.Security;
+using Action = System.Action;
 
 #region Enum
 

@@ -5,6 +5,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;
+using Siemens.Automation.Basics;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.DataExchange
 {

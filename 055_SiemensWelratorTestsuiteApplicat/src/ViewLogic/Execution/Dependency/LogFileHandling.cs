@@ -15,6 +15,7 @@ using Siemens.Welrator.Testsuite.ApplicationTest.Common.Utilities.Enums;
 using Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Base.Services;
 using Siemens.Welrator.Testsuite.Base.Services.Public;
+using FeedbackService = Siemens.Automation.CommonServices.FeedbackService;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dependency
 {
