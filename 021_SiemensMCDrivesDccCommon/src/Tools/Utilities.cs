@@ -39,7 +39,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// generates and saves FunctionChartsFrame
         /// </summary>
         /// <returns></returns>
-        public static IFunctionChartsFrame LoadFunctionChartsFrame(IWorkingContext workingContext)
+        public static IFunctionChartsFrame LoadFunctionChartsFrame(this IWorkingContext workingContext)
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(workingContext, "workingContext");
@@ -59,7 +59,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="workingContext">working context of caller</param>
         /// <returns>ITargetBroker</returns>
-        public static ITargetBroker LoadTargetBroker(IWorkingContext workingContext)
+        public static ITargetBroker LoadTargetBroker(this IWorkingContext workingContext)
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(workingContext, "workingContext");
@@ -73,7 +73,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <returns></returns>
         [FunctionForSQ.FunctionShouldNotBeTooLong(LimitMethodLength = 64)]
-        public static IDataTypeTools LoadCfcDataTypeTools(IWorkingContext workingContext)
+        public static IDataTypeTools LoadCfcDataTypeTools(this IWorkingContext workingContext)
         {
             return LoadFunctionChartsFrame(workingContext).DataTypeTools;
         }
@@ -84,7 +84,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="serviceProvider"></param>
         /// <returns></returns>
-        public static IWorkingContext GetWorkingContext(IServiceProvider serviceProvider)
+        public static IWorkingContext GetWorkingContext(this IServiceProvider serviceProvider)
         {
             if (serviceProvider == null)
             {
@@ -105,7 +105,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="coreObject">Core object</param>
         /// <returns>Working context</returns>
-        public static IWorkingContext GetWorkingContextOfCoreObject(ICoreObject coreObject)
+        public static IWorkingContext GetWorkingContextOfCoreObject(this ICoreObject coreObject)
         {
             return ((IWorkingContextProvider)coreObject.GetService(typeof(IWorkingContextProvider))).WorkingContext;
         }
@@ -116,7 +116,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="workingContext">working context</param>
         /// <returns>command processor</returns>
-        public static ICommandProcessor LoadCommandProcessor(IWorkingContext workingContext)
+        public static ICommandProcessor LoadCommandProcessor(this IWorkingContext workingContext)
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(workingContext, "workingContext");
@@ -140,7 +140,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// <param name="workingContext">working context</param>
         /// <param name="mustBeAvailable">Set to false if the service may not be available, default is true. Throws an exception of type InvalidOperationException if the service is not available and mustBeAvailable is true.</param>
         /// <returns>service</returns>
-        public static T LoadService<T>(IWorkingContext workingContext, string serviceName, bool mustBeAvailable = true) where T : class
+        public static T LoadService<T>(this IWorkingContext workingContext, string serviceName, bool mustBeAvailable = true) where T : class
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(workingContext, "workingContext");
@@ -162,7 +162,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// <typeparam name="T">service type, interface</typeparam>
         /// <param name="workingContext">working context</param>
         /// <returns>service</returns>
-        public static T LoadService<T>(IWorkingContext workingContext) where T : class
+        public static T LoadService<T>(this IWorkingContext workingContext) where T : class
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(workingContext, "workingContext");
@@ -184,7 +184,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="obj">A object that has to be mapped to an ICoreObject.</param>
         /// <returns>The mapped ICoreObject.</returns>
-        public static ICoreObject MapToCoreObject(IServiceProvider obj)
+        public static ICoreObject MapToCoreObject(this IServiceProvider obj)
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(obj, "obj");
@@ -197,7 +197,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="baseObject">baseobject</param>
         /// <returns>IDomainObject</returns>
-        public static IDomainObject MapToDomainObject(object baseObject)
+        public static IDomainObject MapToDomainObject(this object baseObject)
         {
             // Check arguments
             ArgumentForSQ.VerifyNotNull(baseObject, "baseObject");
@@ -222,7 +222,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="persistenceContext">PersistenceContext or ProjectContext</param>
         /// <returns>ProjectContext</returns>
-        public static IWorkingContext CheckAndGetProjectContextFromPersistence(IWorkingContext persistenceContext)
+        public static IWorkingContext CheckAndGetProjectContextFromPersistence(this IWorkingContext persistenceContext)
         {
             ArgumentForSQ.VerifyNotNull(persistenceContext, "persistenceContext");
 
@@ -655,7 +655,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// <param name="driveObject"> core object to be transformated to an interface service </param>
         /// <param name="workingContext">Working context to get the the DriveAdapterServiceResolver, the default is the context in which the core object lives.</param>
         /// <returns>driveobject service as service T</returns>
-        public static T GetDriveObjectService<T>(ICoreObject driveObject, IWorkingContext workingContext = null)
+        public static T GetDriveObjectService<T>(this ICoreObject driveObject, IWorkingContext workingContext = null)
         {
             if (workingContext == null)
             {

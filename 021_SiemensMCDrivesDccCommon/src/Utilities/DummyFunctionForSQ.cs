@@ -24,7 +24,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Utilities
             DoNothing();
         }
 
-        public static void EmptyExceptionSink(Exception e)
+        public static void EmptyExceptionSink(this Exception e)
         {
             DoNothing();
         }

@@ -58,7 +58,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Utilities
         /// <summary>
         /// True for any non-null exception, whatever its type.
         /// </summary>
-        public static bool IsException(Exception ex)
+        public static bool IsException(this Exception ex)
         {
             if (ex is null)
             {

@@ -9,7 +9,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
     /// Looks up the folder by the style-guide folder type name through CoreFolderHelper. The result
     /// when no such folder encloses the object depends on that helper.
     /// </summary>
-    internal static IBrowsable GetStyleguideFolder(IBrowsable selectedObject)
+    internal static IBrowsable GetStyleguideFolder(this IBrowsable selectedObject)
     {
       return (IBrowsable) new CoreFolderHelper().GetCoreFolder(selectedObject, "Siemens.Automation.DomainModel.FolderData.StyleguideFolder");
     }

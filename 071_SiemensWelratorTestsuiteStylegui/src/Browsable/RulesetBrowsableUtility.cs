@@ -10,7 +10,7 @@ using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 {
-    class RulesetBrowsableUtility
+    static class RulesetBrowsableUtility
     {
         /// <summary>
         /// Loads the ruleset collection from "RulesetBrowsingExtension" in the session's current
@@ -54,7 +54,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         /// one level down, a rule property or additional property two, and an attribute three. Null
         /// or an unknown type yields null.
         /// </summary>
-        internal static IBrowsable GetRulesetBrowsable(IBrowsable browsable)
+        internal static IBrowsable GetRulesetBrowsable(this IBrowsable browsable)
         {
             if (browsable == null)
                 return null;

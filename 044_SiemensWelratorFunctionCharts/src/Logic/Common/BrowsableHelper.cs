@@ -169,7 +169,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common {
         /// <returns>
         /// Browsables representing the related objects of the given core browsable.
         /// </returns>
-        public static IBrowsableCollection GetRelatedCoreBrowsables(ICoreObject coreObject, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior) {
+        public static IBrowsableCollection GetRelatedCoreBrowsables(this ICoreObject coreObject, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior) {
             if (coreObject != null) {
                 // The core object's IBrowsable core service is used, and the as-cast turns a
                 // service of another type into null.
@@ -208,7 +208,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common {
         /// <returns>
         /// Browsables representing the related objects of the given core browsable.
         /// </returns>
-        public static IBrowsableCollection GetRelatedDomainBrowsables(ICoreObject coreObject, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior) {
+        public static IBrowsableCollection GetRelatedDomainBrowsables(this ICoreObject coreObject, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior) {
             // Filter, sorter and preload attributes are withheld from the core query. The filter
             // and sorter are handed to the wrapper instead, so they act on the converted domain
             // browsables rather than on core ones.

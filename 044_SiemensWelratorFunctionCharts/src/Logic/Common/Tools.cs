@@ -171,7 +171,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return coreObject;
         }
 
-        public static bool IsAggregated(ICoreObject coreObject, ICoreObject ancestor, IObjectTypeInfo stopTypeInfo)
+        public static bool IsAggregated(this ICoreObject coreObject, ICoreObject ancestor, IObjectTypeInfo stopTypeInfo)
         {
             // The walk includes coreObject itself, so an object counts as aggregated in itself. It
             // stops before testing the first object of stopTypeInfo, so an ancestor of that type
@@ -186,7 +186,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return false;
         }
 
-        public static ICoreObject CreateCoreObject(ICoreObject parent, RelationId relationId, TypeId childTypeId, CreateParams createParams)
+        public static ICoreObject CreateCoreObject(this ICoreObject parent, RelationId relationId, TypeId childTypeId, CreateParams createParams)
         {
             if (parent == null)
             {
@@ -206,7 +206,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return coreContext.CreateInstance(childType, parent, createParams);
         }
 
-        public static ICoreObject CreateCoreObject(ICoreObject parent, RelationId relationId, TypeId childTypeId)
+        public static ICoreObject CreateCoreObject(this ICoreObject parent, RelationId relationId, TypeId childTypeId)
         {
             return CreateCoreObject(parent, relationId, childTypeId, null);
         }
@@ -269,7 +269,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return coreContext.GetCoreObjectCollection(query, new ICoreObject[] { coreObject }, collectionFlag);
         }
 
-        public static int GetLinkedObjectCount(ICoreObject coreObject, RelationId relationId)
+        public static int GetLinkedObjectCount(this ICoreObject coreObject, RelationId relationId)
         {
             if (coreObject == null)
             {
@@ -458,12 +458,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return GetTarget(coreObject, throwOnError, targetSystemName);
         }
 
-        public static ICoreObject GetTarget(object obj, bool throwOnError)
+        public static ICoreObject GetTarget(this object obj, bool throwOnError)
         {
             return GetTarget(obj, throwOnError, null);
         }
 
-        public static ICoreObject GetTarget(object obj)
+        public static ICoreObject GetTarget(this object obj)
         {
             return GetTarget(obj, true, null);
         }
@@ -501,7 +501,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 
         #region Model support
 
-        public static ICoreObject MapToCoreObject(object obj)
+        public static ICoreObject MapToCoreObject(this object obj)
         {
             ICoreObject coreObject = obj as ICoreObject;
             if (coreObject != null)
@@ -518,7 +518,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return GetService<ICoreObject>(obj);
         }
 
-        public static IDomainObject MapToDomainObject(ICoreObject coreObject)
+        public static IDomainObject MapToDomainObject(this ICoreObject coreObject)
         {
             // The domain factory is asked first; the service is used only when it yields nothing.
             IDomainObject domainObject = Private.DomainFactory.Map<IDomainObject>(coreObject, false);
@@ -529,12 +529,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return GetService<IDomainObject>(coreObject);
         }
 
-        public static IDomainObject MapToDomainObject(IMicroObject microObject)
+        public static IDomainObject MapToDomainObject(this IMicroObject microObject)
         {
             return Private.DomainFactory.Map<IDomainObject>(microObject, false);
         }
 
-        public static IDomainObject MapToDomainObject(object obj)
+        public static IDomainObject MapToDomainObject(this object obj)
         {
             return Private.DomainFactory.Map<IDomainObject>(obj, false) ?? GetService<IDomainObject>(obj);
         }
@@ -582,7 +582,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 
         #region Service support
 
-        public static T LoadDlc<T>(IWorkingContext workingContext, string serviceId) where T : class
+        public static T LoadDlc<T>(this IWorkingContext workingContext, string serviceId) where T : class
         {
             if (workingContext == null)
             {
@@ -623,7 +623,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return LoadDlcId<ICorePersistence>(workingContext, s_IdCorePersistence);
         }
 
-        public static ICoreContext LoadCoreContext(IWorkingContext workingContext)
+        public static ICoreContext LoadCoreContext(this IWorkingContext workingContext)
         {
             if (s_IdCoreContext == -1)
             {
@@ -650,7 +650,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return LoadDlcId<INameService>(workingContext, s_IdNameService);
         }
 
-        public static IFolderService LoadFolderService(IWorkingContext workingContext)
+        public static IFolderService LoadFolderService(this IWorkingContext workingContext)
         {
             if (s_IdFolderService == -1)
             {
@@ -686,7 +686,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return LoadDlcId<IFeedbackService>(workingContext, s_IdFeedbackService);
         }
 
-        public static ICommonObjectIdService LoadCommonObjectIdService(IWorkingContext workingContext)
+        public static ICommonObjectIdService LoadCommonObjectIdService(this IWorkingContext workingContext)
         {
             if (s_IdCommonObjectIdService == -1)
             {
@@ -705,7 +705,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return Welrator.FunctionCharts.Logic.Private.TargetBroker.Load(workingContext);
         }
 
-        public static IMicroContext LoadMicroContext(IWorkingContext workingContext)
+        public static IMicroContext LoadMicroContext(this IWorkingContext workingContext)
         {
             if (s_IdMicroContext == -1)
             {
@@ -751,12 +751,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return null;
         }
 
-        public static IWorkingContext GetWorkingContext(IServiceProvider serviceProvider)
+        public static IWorkingContext GetWorkingContext(this IServiceProvider serviceProvider)
         {
             return GetWorkingContext(serviceProvider, true);
         }
 
-        public static IWorkingContext GetWorkingContext(ICoreObject coreObject)
+        public static IWorkingContext GetWorkingContext(this ICoreObject coreObject)
         {
             if (coreObject == null)
             {
@@ -767,7 +767,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return ((IDlc)coreObject.Context).WorkingContext;
         }
 
-        public static IPropertyContainer GetPropertyContainer(object obj)
+        public static IPropertyContainer GetPropertyContainer(this object obj)
         {
             // The service is preferred over the object itself implementing the interface.
             IPropertyContainer container = GetService<IPropertyContainer>(obj);
@@ -844,7 +844,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// The result always has the given length. A null array gives that many default elements.
         /// For example, slicing {a,b,c,d} at 1 with length 2 gives {b,c}.
         /// </summary>
-        public static T[] ArraySlice<T>(T[] array, int index, int length)
+        public static T[] ArraySlice<T>(this T[] array, int index, int length)
         {
             T[] slice = new T[length];
             if ((array != null) && (length > 0))

@@ -66,7 +66,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// <returns>
         /// If the folder exists it returns the folder object. On error it returns null.
         /// </returns>
-        internal static ICoreObject GetSystemFolder(object modelObject, bool createIfNotExisting)
+        internal static ICoreObject GetSystemFolder(this object modelObject, bool createIfNotExisting)
         {
             ICoreObject targetObject = Tools.GetTarget(modelObject);
 

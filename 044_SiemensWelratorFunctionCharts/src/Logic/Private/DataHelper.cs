@@ -79,7 +79,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return null;
         }
 
-        public static IMicroObject ToMicroObject(ICoreObject/*!*/ coreObject)
+        public static IMicroObject ToMicroObject(this ICoreObject/*!*/ coreObject)
         {
             if (coreObject == null)
                 return null;

@@ -161,7 +161,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Keeps the list as a set of topmost objects. Returns true only when newObj was added.
         /// </summary>
-        public static bool AddTopLevelObject<TDomain>(List<TDomain> topLevelObjs, TDomain newObj) where TDomain : IDomainObject
+        public static bool AddTopLevelObject<TDomain>(this List<TDomain> topLevelObjs, TDomain newObj) where TDomain : IDomainObject
         {
             if (newObj == null)
             {

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// A null object or a folder with any other subtype gives None.
         /// </summary>
-        public static FolderType GetFolderType(ICoreObject coreObject)
+        public static FolderType GetFolderType(this ICoreObject coreObject)
         {
             if ((coreObject is object) && coreObject.IsTypeOf(FolderData.TypeId))
             {

@@ -16,7 +16,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.CommonGen
         /// </summary>
         /// <param name="device">The device to acquire text provider for.</param>
         /// <returns>Text provider for the given device.</returns>
-        internal static ITextProvider GetTextProvider(ICoreObject device)
+        internal static ITextProvider GetTextProvider(this ICoreObject device)
         {
             IWorkingContext deviceWorkingContext = Utilities.GetWorkingContextOfCoreObject(device);
             // The device is handed over as a factory delegate. The text provider is created from

@@ -41,7 +41,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation
         /// Resolves the drive object that holds the given item, then that drive object's device.
         /// Returns null if the item has no chart container above it.
         /// </summary>
-        public static ICoreObject GetDevice(IWorkingContext workingContext, IDomainObject domainObject)
+        public static ICoreObject GetDevice(this IWorkingContext workingContext, IDomainObject domainObject)
         {
             Argument.VerifyNotNull(domainObject, nameof(domainObject));
 

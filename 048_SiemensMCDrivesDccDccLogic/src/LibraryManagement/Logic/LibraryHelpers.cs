@@ -145,7 +145,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         /// If core object is DcbBlockInstanceObject, a DcbLibObject that the DcbBlockInstanceObject points to, or null otherwise.
         /// Core object will return null for any other types.
         /// </returns>
-        internal static ICoreObject GetDcbLibraryVersionObject(ICoreObject coreObject)
+        internal static ICoreObject GetDcbLibraryVersionObject(this ICoreObject coreObject)
         {
             Argument.VerifyNotNull(coreObject, nameof(coreObject));
 
@@ -275,7 +275,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         /// </summary>
         /// <param name="blockTypeObject">CoreObject with an icoreddcobjecttype attributeSet, dcb block type external object</param>
         /// <returns>DcbLibObj if one exists</returns>
-        internal static ICoreObject GetDefaultBlockVersionObject(ICoreObject blockTypeObject)
+        internal static ICoreObject GetDefaultBlockVersionObject(this ICoreObject blockTypeObject)
         {
             ITypeObject typeObject = blockTypeObject.GetService<ITypeObject>();
 

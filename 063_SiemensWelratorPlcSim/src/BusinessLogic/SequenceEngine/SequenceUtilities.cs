@@ -64,7 +64,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         /// True when every non-empty, non-boundary row is marked to skip. Also true when there are
         /// no such rows at all.
         /// </summary>
-        public static bool AllRowsShouldSkipped(ICoreObject coreObject)
+        public static bool AllRowsShouldSkipped(this ICoreObject coreObject)
         {
             using (ICoreObjectCollection sequenceRows = coreObject.GetLinkedObjects("SequenceRows"))
             {
@@ -187,7 +187,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
             return maxTime;
         }
 
-        public static int FindMaxTimeInMilliseconds(ICoreObject sequence)
+        public static int FindMaxTimeInMilliseconds(this ICoreObject sequence)
         {
             // The value comes from an int millisecond count, so it converts back without loss.
             return Convert.ToInt32(FindMaxTime(sequence).TotalMilliseconds);

@@ -56,7 +56,7 @@ namespace Siemens.Welrator.PlcSim.BL.Common.Helpers
         /// Returns null, not 0, when the table has no SetToValue or SetToFrequency row, because Max
         /// over int? yields null on an empty sequence.
         /// </summary>
-        public static int? GetLastJobTime(ICoreObject sequenceTable)
+        public static int? GetLastJobTime(this ICoreObject sequenceTable)
         {
             using (var coreRows = sequenceTable.GetLinkedObjects("SequenceRows", default(GetLinkedObjectsFlags)))
             {
