@@ -5,6 +5,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel{
 	using System.Windows.Forms;
 
     using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
+    using System.Collections.Generic;
 
 	internal abstract class SfcControl: BaseControl
 	{

@@ -1,4 +1,4 @@
-using Sie.Automation;
+using Siemens.Automation;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Basics.Collections.Generic;
 using Siemens.Automation.MicroFrame.CoreModel;

@@ -17,7 +17,7 @@ using Siemens.Welrator.FunctionCharts.Targets;
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
     using Editor.Interfaces;
-    using DomainGrid;
+    using Siemens.Automation.DomainServices.DomainGrid;
     using DomainMeta;
 
     /// <summary>
