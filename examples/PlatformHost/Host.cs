@@ -1,0 +1,285 @@
+// PlatformHost: does the engineering platform's part for the add-in parts, over the platform stand-in
+// (stubs/Siemens.Automation). It reads the registration files (*.addin.xml) beside it, registers their DLCs and command
+// targets, creates the working context and a project, then runs commands:
+//     <commandId> [name=value ...] [name:type=value ...] [@<object path or name> ...]
+// and prints the command result, the feedback messages, the project's object tree where the command changed it and
+// the files it wrote.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace PlatformHost
+{
+    public class Host
+    {
+        private readonly Dictionary<string, string> m_CommandDlcs = new Dictionary<string, string>();
+        private readonly List<string> m_Feedback = new List<string>();
+        private CommandProcessor m_Processor;
+
+        public string Folder { get; private set; }
+        public WorkingContext WorkingContext { get; private set; }
+        public CorePersistence Project { get; private set; }
+        public ICoreObject RootObject { get; private set; }
+
+        /// <summary>Registers every *.addin.xml of the folder, then opens the working context and a project in projectFolder.</summary>
+        public static Host Start(string folder, string projectFolder = null)
+        {
+            var host = new Host { Folder = Path.GetFullPath(folder) };
+            var startDlcs = new List<string>();
+            foreach (string file in Directory.GetFiles(host.Folder, "*.addin.xml").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                foreach (XElement element in XDocument.Load(file).Root.Elements())
+                {
+                    string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
+                    if (type != null)
+                    {
+                        DlcManager.Register(id, host.LoadType(type));
+                        if ((bool?)element.Attribute("start") == true)
+                        {
+                            startDlcs.Add(id);
+                        }
+                    }
+                    else if (dlc != null)
+                    {
+                        host.m_CommandDlcs[id] = dlc;
+                    }
+                }
+            }
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
+            WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
+            host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var feedback = host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as StandardFeedbackService;
+            if (feedback != null)
+            {
+                feedback.FeedbackLogged += (sender, e) => host.m_Feedback.Add(e.Cell.FeedbackMessageClass + ": " + e.Cell.Text);
+            }
+            foreach (var command in host.m_CommandDlcs)
+            {
+                host.m_Processor.RegisterTarget(command.Key, new OnDemandTarget(host.WorkingContext, command.Value));
+            }
+            host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
+            foreach (string id in startDlcs)
+            {
+                host.WorkingContext.DlcManager.Load(id);
+            }
+            return host;
+        }
+
+        /// <summary>Opens a project as the platform does: a persistence whose project context holds a root object.</summary>
+        private void OpenProject(string projectFolder)
+        {
+            Directory.CreateDirectory(projectFolder);
+            Project = new CorePersistence(Path.GetFullPath(projectFolder));
+            ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
+            ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
+            RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
+            ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
+            ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
+        }
+
+        private Type LoadType(string typeName)
+        {
+            Type type = Type.GetType(typeName, false);
+            int comma = typeName.IndexOf(',');
+            if (type == null && comma > 0)
+            {
+                string assembly = Path.Combine(Folder, typeName.Substring(comma + 1).Trim());
+                type = Assembly.LoadFrom(File.Exists(assembly + ".dll") ? assembly + ".dll" : assembly + ".exe").GetType(typeName.Substring(0, comma).Trim(), true);
+            }
+            return type ?? throw new TypeLoadException("Registered type not found: " + typeName);
+        }
+
+        /// <summary>Runs one command line and returns what the host prints for it.</summary>
+        public string Run(string commandLine)
+        {
+            var output = new StringBuilder();
+            List<string> words = Split(commandLine);
+            if (words.Count == 0 || words[0].StartsWith("#"))
+            {
+                return string.Empty;
+            }
+            output.AppendLine("> " + commandLine.Trim());
+            m_Feedback.Clear();
+            string treeBefore = Tree();
+            var filesBefore = Files(words);
+            try
+            {
+                var arguments = new NameObjectCollection();
+                var objects = new ArrayList();
+                foreach (string word in words.Skip(1))
+                {
+                    if (word.StartsWith("@"))
+                    {
+                        objects.Add(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word));
+                        continue;
+                    }
+                    int equals = word.IndexOf('=');
+                    string name = equals < 0 ? word : word.Substring(0, equals), value = equals < 0 ? null : word.Substring(equals + 1);
+                    int colon = name.IndexOf(':');
+                    arguments.Add(colon < 0 ? name : name.Substring(0, colon), colon < 0 ? value : Convert(value, name.Substring(colon + 1)));
+                }
+                ICommand command = m_Processor.CreateCommand(words[0], objects, arguments);
+                if (m_Processor.FindTarget(command) == null)
+                {
+                    output.AppendLine("unknown command: " + words[0]);
+                }
+                else
+                {
+                    CommandResult result = m_Processor.Execute(command).CommandResult;
+                    output.AppendLine("result: " + Name(result.ReturnCode) + (result.ReturnValue != null ? " " + result.ReturnValue : string.Empty));
+                    if (result.Exception != null)
+                    {
+                        output.AppendLine("exception: " + result.Exception.Message);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                output.AppendLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+            }
+            m_Feedback.ForEach(message => output.AppendLine("feedback: " + message));
+            string treeAfter = Tree();
+            if (treeAfter != treeBefore)
+            {
+                output.Append("tree:" + Environment.NewLine + treeAfter);
+            }
+            foreach (var file in Files(words).Where(f => !filesBefore.Contains(f)).Select(f => f.Split('|')[0]).Distinct())
+            {
+                output.AppendLine("written: " + file);
+            }
+            return output.ToString();
+        }
+
+        private static string Name(CommandReturnCodes code)
+        {
+            FieldInfo field = typeof(CommandReturnCodes).GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => Equals(f.GetValue(null), code));
+            return field != null ? field.Name : code.ToString();
+        }
+
+        private static object Convert(string value, string type)
+        {
+            switch (type)
+            {
+                case "int": return int.Parse(value);
+                case "long": return long.Parse(value);
+                case "double": return double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                case "bool": return bool.Parse(value);
+                case "strings": return value.Split(',');
+            }
+            Type enumType = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(type, false)).FirstOrDefault(t => t != null);
+            return enumType != null && enumType.IsEnum ? Enum.Parse(enumType, value) : throw new ArgumentException("Unknown argument type " + type);
+        }
+
+        private static List<string> Split(string line)
+        {
+            return Regex.Matches(line, "(?:\"[^\"]*\"|[^\\s\"])+").Cast<Match>().Select(m => m.Value.Replace("\"", string.Empty)).ToList();
+        }
+
+        private static string NameOf(ICoreObject coreObject)
+        {
+            return (coreObject.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Name ?? coreObject.GetObjectType().Name;
+        }
+
+        private static IEnumerable<ICoreObject> Children(ICoreObject coreObject)
+        {
+            return ((CoreObject)coreObject).AggregatedChildren;
+        }
+
+        /// <summary>An object by its path of names from the root ("Folder/Table") or by its name anywhere in the project.</summary>
+        public ICoreObject Find(string pathOrName)
+        {
+            IEnumerable<ICoreObject> level = new[] { RootObject };
+            foreach (string name in pathOrName.Split('/'))
+            {
+                level = level.SelectMany(Children).Where(c => NameOf(c) == name).ToList();
+            }
+            return level.FirstOrDefault() ?? All(RootObject).FirstOrDefault(o => NameOf(o) == pathOrName);
+        }
+
+        private static IEnumerable<ICoreObject> All(ICoreObject root)
+        {
+            return new[] { root }.Concat(Children(root).SelectMany(All));
+        }
+
+        /// <summary>The project's object tree: one line per object, indented by its depth.</summary>
+        public string Tree()
+        {
+            var tree = new StringBuilder();
+            Action<ICoreObject, int> write = null;
+            write = (coreObject, depth) =>
+            {
+                tree.AppendLine(new string(' ', 2 * depth + 2) + NameOf(coreObject) + " (" + coreObject.GetObjectType().Name + ")");
+                foreach (ICoreObject child in Children(coreObject))
+                {
+                    write(child, depth + 1);
+                }
+            };
+            write(RootObject, 0);
+            return tree.ToString();
+        }
+
+        // The files of the working folder, the project folder and the folders the arguments name, with their write times.
+        private HashSet<string> Files(IEnumerable<string> words)
+        {
+            var folders = new[] { Environment.CurrentDirectory, Project.ProjectPath }.Concat(words.Select(w => w.Substring(w.IndexOf('=') + 1))
+                .Where(p => p.IndexOfAny(Path.GetInvalidPathChars()) < 0 && (p.Contains("/") || p.Contains("\\"))).Select(p => Path.GetDirectoryName(Path.GetFullPath(p))));
+            return new HashSet<string>(folders.Where(Directory.Exists).Distinct().SelectMany(d => Directory.GetFiles(d))
+                .Select(f => f + "|" + File.GetLastWriteTimeUtc(f).Ticks + "|" + new FileInfo(f).Length));
+        }
+
+        public static int Main(string[] args)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory, project = null, script = null;
+            var command = new List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "-s" && i + 1 < args.Length) script = args[++i];
+                else if (args[i] == "-p" && i + 1 < args.Length) project = args[++i];
+                else command.Add(args[i].Contains(" ") ? "\"" + args[i] + "\"" : args[i]);
+            }
+            Host host = Start(folder, project);
+            Console.Write("project: " + host.Project.ProjectPath + Environment.NewLine + host.Tree());
+            IEnumerable<string> lines = script != null ? File.ReadAllLines(script) : new[] { string.Join(" ", command) };
+            foreach (string line in lines)
+            {
+                Console.Write(host.Run(line));
+            }
+            return 0;
+        }
+
+        /// <summary>A command target the platform loads on first use: the DLC the registration names for the command id.</summary>
+        private sealed class OnDemandTarget : ICommandTarget
+        {
+            private readonly IWorkingContext m_WorkingContext;
+            private readonly string m_DlcId;
+
+            public OnDemandTarget(IWorkingContext workingContext, string dlcId)
+            {
+                m_WorkingContext = workingContext;
+                m_DlcId = dlcId;
+            }
+
+            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            public bool IsResponsible(ICommand command) => Target.IsResponsible(command);
+            public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
+            public CommandResult Execute(ICommand command) => Target.Execute(command);
+            public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);
+            public string CreateMacro(ICommand command) => Target.CreateMacro(command);
+
+            public void GetDescription(ICommand command, out MultiLanguageString simpleDescription, out MultiLanguageString detailedDescription, out MultiLanguageString tooltipText)
+            {
+                Target.GetDescription(command, out simpleDescription, out detailedDescription, out tooltipText);
+            }
+        }
+    }
+}
