@@ -469,13 +469,13 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto
                 {
                     case SdkResult.Success:
                         return TriggerResultCode.Success;
-                    case SdkResult.GeneralError:
+                    case SdkResult.Error_General:
                         return TriggerResultCode.GeneralError;
-                    case SdkResult.UnknownLaddr:
+                    case SdkResult.Error_UnknownLaddr:
                         return TriggerResultCode.UnknownLaddr;
-                    case SdkResult.InvalidChannelNumber:
+                    case SdkResult.Error_InvalidChannelNumber:
                         return TriggerResultCode.InvalidChannelNumber;
-                    case SdkResult.InvalidModuleStatus:
+                    case SdkResult.Error_InvalidModuleStatus:
                         return TriggerResultCode.InvalidModuleStatus;
                 }
             }

@@ -300,10 +300,10 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto {
       if(result is null) return TriggerResultCode.GeneralError;
       switch(result.Value) {
         case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.Success: return TriggerResultCode.Success;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.GeneralError: return TriggerResultCode.GeneralError;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.UnknownLaddr: return TriggerResultCode.UnknownLaddr;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.UnsupportedEvent: return TriggerResultCode.UnsupportedEvent;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.AlreadyTargetState: return TriggerResultCode.AlreadyInTargetState;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.Error_General: return TriggerResultCode.GeneralError;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.Error_UnknownLaddr: return TriggerResultCode.UnknownLaddr;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.Error_UnsupportedEvent: return TriggerResultCode.UnsupportedEvent;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Result.Error_AlreadyInTargetState: return TriggerResultCode.AlreadyInTargetState;
         default: return TriggerResultCode.GeneralError;
       }
     }
@@ -315,8 +315,8 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto {
       switch(action) {
         case PullOrPlugAction.Pull: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.Pull;
         case PullOrPlugAction.Plug: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.Plug;
-        case PullOrPlugAction.PlugErrorRemains: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.PlugErrorRemains;
-        case PullOrPlugAction.PlugWrongModule: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.PlugWrongModule;
+        case PullOrPlugAction.PlugErrorRemains: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.Plug_ErrorRemains;
+        case PullOrPlugAction.PlugWrongModule: return Siemens.Welrator.PlcSim.VplcApi.Types.PullOrPlugModuleEvent.Type.Plug_WrongModule;
         default: throw new System.ArgumentException($"Unsupported action: {action}");
       }
     }
@@ -595,10 +595,10 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto {
       if(result is null) return TriggerResultCode.GeneralError;
       switch(result.Value) {
         case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.Success: return TriggerResultCode.Success;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.GeneralError: return TriggerResultCode.GeneralError;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.UnknownLaddr: return TriggerResultCode.UnknownLaddr;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.NotDistributedDevice: return TriggerResultCode.NotDistributedDevice;
-        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.AlreadyTargetState: return TriggerResultCode.AlreadyInTargetState;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.Error_General: return TriggerResultCode.GeneralError;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.Error_UnknownLaddr: return TriggerResultCode.UnknownLaddr;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.Error_NotDistributedDevice: return TriggerResultCode.NotDistributedDevice;
+        case Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Result.Error_AlreadyInTargetState: return TriggerResultCode.AlreadyInTargetState;
         default: return TriggerResultCode.GeneralError;
       }
     }
@@ -607,7 +607,7 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto {
     /// </summary>
     private static Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Type Convert(FaultType type) {
       switch(type) {
-        case FaultType.Fault: return Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Type.Fault;
+        case FaultType.Fault: return Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Type.Fail;
         case FaultType.Return: return Siemens.Welrator.PlcSim.VplcApi.Types.RackOrStationFailureEvent.Type.Return;
         default: throw new System.ArgumentException($"Unsupported fault type: {type}");
       }

@@ -360,13 +360,13 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto {
         return TriggerResultCode.GeneralError;
       }
       switch (result.Value) {
-	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.RESULT_SUCCESS:
+	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.Success:
 	        return TriggerResultCode.Success;
-	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.RESULT_ERROR:
+	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.Error_General:
 	        return TriggerResultCode.GeneralError;
-	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.RESULT_ERROR_UNKNOWN_LADDR:
+	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.Error_UnknownLaddr:
 	        return TriggerResultCode.UnknownLaddr;
-	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.RESULT_ERROR_UNSUPPORTED_EVENT:
+	      case global::Siemens.Welrator.PlcSim.VplcApi.Types.HardwareInterruptEvent.Result.Error_UnsupportedEvent:
 	        return TriggerResultCode.UnsupportedEvent;
       }
 	    // Any Result value not listed above also becomes GeneralError, so new simulator codes
