@@ -20,13 +20,13 @@ namespace Siemens.Welrator.PlcSim.Common
             // culture at lookup time.
             AllActions = new Dictionary<ActionType, string>
             {
-                { ContinuousSequence, "Continuous_Sequence" },
-                { RepeatSequence, "Repeat_Sequence" },
-                { SetToFrequency, "Set_to_Frequency" },
-                { SetToValue, "Set_to_Value" },
-                { StartSequence, "Start_Sequence" },
-                { StopSequence, "Stop_Sequence" },
-                { TriggerCondition, "Trigger_Condition" },
+                { Continuous_Sequence, "Continuous_Sequence" },
+                { Repeat_Sequence, "Repeat_Sequence" },
+                { Set_to_Frequency, "Set_to_Frequency" },
+                { Set_to_Value, "Set_to_Value" },
+                { Start_Sequence, "Start_Sequence" },
+                { Stop_Sequence, "Stop_Sequence" },
+                { Trigger_Condition, "Trigger_Condition" },
             }.ToDictionary(kvp => kvp.Key, kvp => new MultiLanguageString(kvp.Value, "Siemens.Welrator.PlcSim.Application.SequenceTable", "Siemens.Welrator.PlcSim.Sequence.Resource"));
         }
 

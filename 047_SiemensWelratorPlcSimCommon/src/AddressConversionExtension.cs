@@ -20,12 +20,12 @@ namespace Siemens.Welrator.PlcSim.Common
                     return RuntimeArea.Output;
                 case Area.Memory:
                     return RuntimeArea.Memory;
-                case Area.Timers:
-                    return RuntimeArea.Timers;
-                case Area.Counters:
-                    return RuntimeArea.Counters;
-                case Area.Peripheral:
-                    return RuntimeArea.Peripheral;
+                case Area.Timer:
+                    return RuntimeArea.Timer;
+                case Area.Counter:
+                    return RuntimeArea.Counter;
+                case Area.DataBlock:
+                    return RuntimeArea.DataBlock;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -33,20 +33,20 @@ namespace Siemens.Welrator.PlcSim.Common
 
         /// <summary>
         /// Unlike AsRuntimeArea, unmapped values do not throw; they become
-        /// DataBlockSection.Undefined, so callers must handle that case.
+        /// DataBlockSection.Unused, so callers must handle that case.
         /// </summary>
         public static DataBlockSection AsSection(this DataBlockArea area)
         {
             switch (area)
             {
-                case DataBlockArea.Input:
-                    return DataBlockSection.Input;
-                case DataBlockArea.Output:
-                    return DataBlockSection.Output;
-                case DataBlockArea.Memory:
-                    return DataBlockSection.Memory;
+                case DataBlockArea.Classic:
+                    return DataBlockSection.Classic;
+                case DataBlockArea.Volatile:
+                    return DataBlockSection.Volatile;
+                case DataBlockArea.Retentive:
+                    return DataBlockSection.Retentive;
                 default:
-                    return DataBlockSection.Undefined;
+                    return DataBlockSection.Unused;
             }
         }
     }

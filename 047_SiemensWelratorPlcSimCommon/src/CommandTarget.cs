@@ -4,7 +4,6 @@ using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.PlcSim.Common.Annotations;
-using Siemens.Welrator.PlcSim.Resources;
 
 namespace Siemens.Welrator.PlcSim.Common
 {

@@ -1,5 +1,4 @@
 using Siemens.Automation.CommonServices.Utilities.OsFileSystem;
-using Siemens.Welrator.PlcSim.BL.ObjectModel.Controller;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 
 namespace Siemens.Welrator.PlcSim.Common
@@ -11,22 +10,22 @@ namespace Siemens.Welrator.PlcSim.Common
         /// </summary>
         public static bool IsOptimizedDb(this IAddress addr)
         {
-            return addr.Area == Area.DataBlocks && addr.DataBlockArea != DataBlockArea.Standard;
+            return addr.Area == Area.DataBlock && addr.DataBlockArea != DataBlockArea.Classic;
         }
 
         public static bool IsTimer(this IAddress addr)
         {
-            return addr.Area == Area.Timers;
+            return addr.Area == Area.Timer;
         }
 
         public static bool IsCounter(this IAddress addr)
         {
-            return addr.Area == Area.Counters;
+            return addr.Area == Area.Counter;
         }
 
         public static bool IsInput(this IAddress addr)
         {
-            return (addr.Area == Area.Inputs);
+            return (addr.Area == Area.Input);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Reflection;
 using Siemens.Automation.Basics;
-using Siemens.Welrator.PlcSim.Resources;
 
 namespace Siemens.Welrator.PlcSim.Common
 {

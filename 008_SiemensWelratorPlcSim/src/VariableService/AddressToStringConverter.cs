@@ -13,22 +13,22 @@ namespace Siemens.Welrator.PlcSim.VariableService
     {
         private static readonly Dictionary<Area, string> InternationalAreaToString = new Dictionary<Area, string>
         {
-            {Area.Inputs, "I"},
-            {Area.Flags, "M"},
-            {Area.Outputs, "Q"},
-            {Area.DataMemory, "DB"},
-            {Area.Timers, "T"},
-            {Area.Counters, "C"}
+            {Area.Input, "I"},
+            {Area.Memory, "M"},
+            {Area.Output, "Q"},
+            {Area.DataBlock, "DB"},
+            {Area.Timer, "T"},
+            {Area.Counter, "C"}
         };
 
         private static readonly Dictionary<Area, string> GermanAreaToString = new Dictionary<Area, string>
         {
-            {Area.Inputs, "E"},
-            {Area.Flags, "M"},
-            {Area.Outputs, "A"},
-            {Area.DataMemory, "DB"},
-            {Area.Timers, "T"},
-            {Area.Counters, "Z"}
+            {Area.Input, "E"},
+            {Area.Memory, "M"},
+            {Area.Output, "A"},
+            {Area.DataBlock, "DB"},
+            {Area.Timer, "T"},
+            {Area.Counter, "Z"}
         };
 
         /// <summary>
@@ -67,10 +67,10 @@ namespace Siemens.Welrator.PlcSim.VariableService
                 return address.AddressUserInput;
             }
 
-            bool isDataBlockArea = address.Area == Area.DataMemory;
+            bool isDataBlockArea = address.Area == Area.DataBlock;
             // A data block address whose DataBlockArea is anything other than NotOpen yields an
             // empty string.
-            if (isDataBlockArea && address.DataBlockArea != DataBlockArea.NotOpen)
+            if (isDataBlockArea && address.DataBlockArea != DataBlockArea.Classic)
             {
                 return "";
             }
@@ -112,13 +112,13 @@ namespace Siemens.Welrator.PlcSim.VariableService
 
             // Single bits in data blocks need an explicit "X", e.g. "DBX10.3"; in other areas a
             // bit has no width letter, e.g. "I10.3".
-            if (area == Area.DataMemory && bitWidth == 1)
+            if (area == Area.DataBlock && bitWidth == 1)
             {
                 widthString = "X";
             }
 
             // Timers and counters never show a width letter.
-            if (area == Area.Counters || area == Area.Timers)
+            if (area == Area.Counter || area == Area.Timer)
             {
                 widthString = "";
             }

@@ -46,7 +46,7 @@ namespace Siemens.Welrator.PlcSim.VariableService
                     vplcMods[a] = keyValuePair.Value;
                 }
 
-                else if (a.Area == BL.ObjectModel.Model.Area.Inputs && (a.IsPeripheral))
+                else if (a.Area == BL.ObjectModel.Model.Area.Input && (a.IsPeripheral))
                 {
                     vplcMods[a] = keyValuePair.Value;
                 }

@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
         {
             var converter = new PaddingByteConverter();
             var format = processValueFormat.FormatSelection;
-            if (format == Format.FloatingPoint) {
+            if (format == Format.Float) {
                 switch (bitWidth) {
                     case 32:
                         var thirtyTwoFloat = 0f;
@@ -39,7 +39,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
                 }
             }
 
-            if (format == Format.SignedDecimal) {
+            if (format == Format.Signed) {
                 switch (bitWidth) {
                     case 8:
                         return converter.GetBytes(
@@ -85,7 +85,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
         {
             var format = processValueFormat.FormatSelection;
             var converter = new PaddingByteConverter();
-            if (format == Format.FloatingPoint) {
+            if (format == Format.Float) {
                 switch (bitWidth) {
                     case 32:
                         var thirtyTwoFloat = 1f;
@@ -98,7 +98,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
                 }
             }
 
-            if (format == Format.SignedDecimal) {
+            if (format == Format.Signed) {
                 switch (bitWidth) {
                     case 8:
                         return converter.GetBytes(sbyte.MaxValue, 1, signed: true);

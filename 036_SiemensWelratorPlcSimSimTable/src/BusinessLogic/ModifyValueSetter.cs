@@ -23,7 +23,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BusinessLogic
 
             // A write to a non-peripheral input also goes to the peripheral address with the same
             // offset and width.
-            if (address.Area == Area.InputArea && !address.IsPeripheral)
+            if (address.Area == Area.Input && !address.IsPeripheral)
             {
                 var peripheralAddress = new Address(address.Area, address.BitOffset, address.BitWidth, true, 0, default(DataBlockArea));
                 writeRequest.Add(peripheralAddress, value);

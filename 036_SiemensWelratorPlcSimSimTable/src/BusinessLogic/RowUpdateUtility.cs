@@ -32,7 +32,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BusinessLogic
 
             // The peripheral flag carries over only when the new address lies in the input or
             // output area. Otherwise it is cleared.
-            newAddress.IsPeripheral = oldAddress.IsPeripheral && (newAddress.Area == Area.InputArea || newAddress.Area == Area.OutputArea);
+            newAddress.IsPeripheral = oldAddress.IsPeripheral && (newAddress.Area == Area.Input || newAddress.Area == Area.Output);
 
             if (newAddressAndTagAreValid || oldAddress.IsOptimizedDb())
             {

@@ -27,7 +27,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
             }
 
             // A key that matches no known format falls back to Format.HexByte.
-            return Format.HexByte;
+            return Format.Hexadecimal;
         }
     }
 }

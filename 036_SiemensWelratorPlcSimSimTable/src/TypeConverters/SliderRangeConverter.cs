@@ -115,7 +115,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             // selection.
             if (bitCount == 0)
             {
-                format = Format.EmptyStringHex;
+                format = Format.Hexadecimal;
             }
             if (bytes.Length == 0)
             {
@@ -139,7 +139,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             {
                 // The value is read as signed only when the selected format is signed integer.
                 // Every other format reads it as unsigned.
-                return ByteConverter.GetProcessValueInt(bytes, format == Format.FormatSignedInteger);
+                return ByteConverter.GetProcessValueInt(bytes, format == Format.Signed);
             }
 
             // Any target other than string or BigInteger throws, although CanConvertTo reports

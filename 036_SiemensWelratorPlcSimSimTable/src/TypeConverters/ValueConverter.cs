@@ -174,7 +174,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             // A width of 0 is formatted as 64-bit Floating, but that text is then replaced below.
             if (bitWidth == 0)
             {
-                format = Format.Floating;
+                format = Format.Float;
             }
             if (bytes.Length == 0)
             {

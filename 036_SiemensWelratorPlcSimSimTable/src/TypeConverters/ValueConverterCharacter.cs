@@ -61,7 +61,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 
         public override Format Format
         {
-            get { return Format.String; }
+            get { return Format.Character; }
         }
 
         /// <summary>

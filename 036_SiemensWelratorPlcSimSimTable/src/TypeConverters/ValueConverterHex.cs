@@ -14,7 +14,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 			Util = util;
 		}
 
-		public override Format Format => Format.Hex;
+		public override Format Format => Format.Hexadecimal;
 
 		public override byte[] ConvertFromString(long bitCount, string inputString)
 		{

@@ -179,7 +179,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 
             if (bitCount == 0)
             {
-                format = Format.EmptyStringHex;
+                format = Format.Hexadecimal;
             }
             if (inputBytes.Length == 0)
             {

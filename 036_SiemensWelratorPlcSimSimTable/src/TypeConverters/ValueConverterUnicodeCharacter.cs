@@ -17,7 +17,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
     {
         public override Format Format
         {
-            get { return Format.Character; }
+            get { return Format.UnicodeCharacter; }
         }
 
         public override byte[] ConvertFromString(long bitCount, string inputString)

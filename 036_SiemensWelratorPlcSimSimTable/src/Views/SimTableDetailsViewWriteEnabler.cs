@@ -11,7 +11,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
         public bool ShouldModificationBeEnabled(bool memOpsAllowed, Area area, bool isPeripheral)
         {
             var memoryOperationsEnabled = memOpsAllowed;
-            const Area outputs = Area.Outputs;
+            const Area outputs = Area.Output;
             if (area == outputs && isPeripheral)
                 return false;
 

@@ -54,7 +54,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
         private TextBox txtMax;
         private Label lblMaxValue;
         private readonly List<Format> AcceptableFormats = new List<Format>
-            {Format.DoublePrecisionFloat, Format.Signed, Format.Unsigned, Format.Enumeration, Format.HexadecimalPadded};
+            {Format.Float, Format.Signed, Format.Unsigned, Format.Octal, Format.Hexadecimal};
 
         /// <summary>
         /// The order matters: limits are read before the value subscription starts, so the first
@@ -197,7 +197,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
 
             double uiPosition = 0;
 
-            if (ProcessValueFormat.FormatSelection == Format.DoublePrecisionFloat)
+            if (ProcessValueFormat.FormatSelection == Format.Float)
             {
                 var processValueDouble = ByteConverter.GetProcessValueDouble(processValueBytes);
                 uiPosition = Scaler.ScaleDouble(processValueDouble, ProcessValueMinDouble, ProcessValueMaxDouble,
@@ -275,7 +275,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
             var expectedByteCount = (int) (VariableServiceAddress.BitWidth / 8);
             double scaledSliderPosition;
 
-            if (ProcessValueFormat.FormatSelection == Format.DoublePrecisionFloat)
+            if (ProcessValueFormat.FormatSelection == Format.Float)
             {
                 scaledSliderPosition = Scaler.ScaleDouble(ctrlSimSlider.UserEnteredValue,
                     ctrlSimSlider.Minimum, ctrlSimSlider.Maximum,
@@ -299,7 +299,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
         {
             var valueIsSigned = ProcessValueFormat.FormatSelection == Format.Signed;
 
-            if (ProcessValueFormat.FormatSelection == Format.DoublePrecisionFloat)
+            if (ProcessValueFormat.FormatSelection == Format.Float)
             {
                 var minValue = ByteConverter.GetProcessValueDouble(minBytes);
                 var maxValue = ByteConverter.GetProcessValueDouble(maxBytes);
@@ -354,7 +354,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
         /// </summary>
         private void UpdateSliderBounds()
         {
-            if (ProcessValueFormat.FormatSelection == Format.DoublePrecisionFloat)
+            if (ProcessValueFormat.FormatSelection == Format.Float)
             {
                 ProcessValueMinDouble = ByteConverter.GetProcessValueDouble((byte[]) MinAdapter.PropertyValue);
                 ProcessValueMaxDouble = ByteConverter.GetProcessValueDouble((byte[]) MaxAdapter.PropertyValue);

@@ -6,19 +6,19 @@ namespace Siemens.Welrator.PlcSim.Common.Constants
 {
     public static class ActionCode
     {
-        public static string Set_to_Value => GetString(ActionType.SetToValue);
+        public static string Set_to_Value => GetString(ActionType.Set_to_Value);
 
-        public static string Set_to_Frequencey => GetString(ActionType.SetToFrequency);
+        public static string Set_to_Frequencey => GetString(ActionType.Set_to_Frequency);
 
-        public static string Stop_Sequence => GetString(ActionType.StopSequence);
+        public static string Stop_Sequence => GetString(ActionType.Stop_Sequence);
         
-        public static string Continuous_Sequence => GetString(ActionType.ContinuousSequence);
+        public static string Continuous_Sequence => GetString(ActionType.Continuous_Sequence);
         
-        public static string Start_Sequence => GetString(ActionType.StartSequence);
+        public static string Start_Sequence => GetString(ActionType.Start_Sequence);
         
-        public static string Repeat_Sequence => GetString(ActionType.RepeatSequence);
+        public static string Repeat_Sequence => GetString(ActionType.Repeat_Sequence);
 
-        public static string Trigger_Condition => GetString(ActionType.TriggerCondition);
+        public static string Trigger_Condition => GetString(ActionType.Trigger_Condition);
         
         private static string GetString(ActionType action)
         {

@@ -14,8 +14,8 @@ namespace Siemens.Welrator.PlcSim.Common.Validators
     {
         private static readonly List<Format> FormatsWithDots = new List<Format> {
             Format.Time,
-            Format.Tod,
-            Format.Real
+            Format.TimeOfDay,
+            Format.Float
         };
 
         public FormatValidator()
@@ -31,34 +31,34 @@ namespace Siemens.Welrator.PlcSim.Common.Validators
             // Hex and octal prefixes are checked on the original string. The keyword prefixes
             // below are matched in upper case, so "t#5s" is Time.
             if (inputString.StartsWith("16#"))
-                return Format.Hex;
+                return Format.Hexadecimal;
             if (inputString.StartsWith("8#"))
-                return Format.Oct;
+                return Format.Octal;
             // A quoted input is String only when String is expected; otherwise it is Char.
             if (inputString.StartsWith("'"))
             {
-                if (expectedFormat == Format.String)
-                    return Format.String;
-                return Format.Char;
+                if (expectedFormat == Format.UnicodeCharacter)
+                    return Format.UnicodeCharacter;
+                return Format.Character;
             }
             // Empty input is treated as Char.
             if (inputString == "")
-                return Format.Char;
+                return Format.Character;
             var inputStringUpper = inputString.ToUpperInvariant();
             if (inputStringUpper.StartsWith("T#") || inputStringUpper.StartsWith("TIME#"))
                 return Format.Time;
             if (inputStringUpper.StartsWith("D#") || inputStringUpper.StartsWith("DATE#"))
                 return Format.Date;
             if (inputStringUpper.StartsWith("TOD#") || inputStringUpper.StartsWith("TIME_OF_DAY#"))
-                return Format.Tod;
+                return Format.TimeOfDay;
             if (inputStringUpper.StartsWith("DT#") || inputStringUpper.StartsWith("DATE_AND_TIME#"))
-                return Format.Dat;
+                return Format.DateAndTime;
             if (inputStringUpper.StartsWith("LDT#"))
-                return Format.Ldt;
+                return Format.LongDateAndTime;
             if (inputStringUpper == "TRUE" || inputStringUpper == "FALSE")
-                return Format.Bool;
+                return Format.Boolean;
             if (inputStringUpper.StartsWith("C#"))
-                return Format.CpuTime;
+                return Format.S5Counter;
             if (inputStringUpper.StartsWith("S5T#"))
                 return Format.S5Time;
 
@@ -68,24 +68,24 @@ namespace Siemens.Welrator.PlcSim.Common.Validators
             {
                 if (FormatsWithDots.Contains(expectedFormat))
                     return expectedFormat;
-                return Format.Real;
+                return Format.Float;
             }
 
-            if (expectedFormat == Format.Real)
-                return Format.Real;
+            if (expectedFormat == Format.Float)
+                return Format.Float;
 
             // A leading minus gives Int unless Real was expected.
             if (inputString.StartsWith("-"))
             {
-                return Format.Int;
+                return Format.Signed;
             }
 
-            if (expectedFormat == Format.Bool)
+            if (expectedFormat == Format.Boolean)
             {
                 // "1" or "0" for an expected Bool is read as Dec.
                 if (inputString == @"1" || inputString == @"0")
                 {
-                    return Format.Dec;
+                    return Format.Signed;
                 }
             }
             // Anything unrecognized keeps the expected format.

@@ -21,7 +21,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         {
             // Only process input and output addresses can belong to a missing module. Every other
             // area counts as present.
-            if (address.Area != Area.ProcessInput && address.Area != Area.ProcessOutput)
+            if (address.Area != Area.Input && address.Area != Area.Output)
                 return false;
             // While offline, no module is reported missing.
             if (!Oms.IsConnected())

@@ -10,7 +10,8 @@ namespace Siemens.Automation.ObjectFrame.Notification
     {
         None, Read, Write, UpdateBL, Backtransaction, UndoRedo, AfterModelChanged, PostModelChanged, ModelChanged, Model, Modified, Changed, Change,
         NotifyChanged, Notification, Direct, DirectDispatch, Instance, Object, Update, UpdateModel, UpdateModelData, WriteModel, Persistence,
-        DatabaseModified, DeleteExecuted, MarkForDelete, MergeStart, MergeEnd, FileReset, AmlDataChanged, Debug, Info, Information, Warning, Error
+        DatabaseModified, DeleteExecuted, MarkForDelete, MergeStart, MergeEnd, FileReset, AmlDataChanged, Debug, Info, Information, Warning, Error,
+        ObjectPropertiesChanged
     }
 
     [Flags]

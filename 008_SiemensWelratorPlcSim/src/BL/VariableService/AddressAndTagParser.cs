@@ -39,7 +39,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
         private static readonly Dictionary<string, ObjectModel.Model.Area> AreaLookup =
             new Dictionary<string, ObjectModel.Model.Area>
             {
-                { "M", ObjectModel.Model.Area.Marker },
+                { "M", ObjectModel.Model.Area.Memory },
                 { "I", ObjectModel.Model.Area.Input }, // E is german input as well as I Input (P.I - 555)
                 { "Q", ObjectModel.Model.Area.Output },
                 { "E", ObjectModel.Model.Area.Input },
@@ -177,7 +177,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
             // All-zero location, empty user input and both flags false; only the entered name is
             // kept.
             return new ConcreteAddress(
-                new Address(0, 0, 0, false, 0, DataBlockArea.DB), string.Empty, false, tagName, false);
+                new Address(0, 0, 0, false, 0, DataBlockArea.Classic), string.Empty, false, tagName, false);
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
             // This is the result of every failed step: an invalid address that keeps the original
             // input for display, with TagIsValid true because no tag name was involved.
             var returnAddress = new ConcreteAddress(
-                    new Address(0, 0, 0, false, 0, DataBlockArea.DB),
+                    new Address(0, 0, 0, false, 0, DataBlockArea.Classic),
                     userInput,
                     false,
                     string.Empty,
@@ -275,7 +275,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
                 tagString = tag.GetFullName();
             }
 
-            return new ConcreteAddress(new Address(area, offset, width, isPeripheral, dbNumber, DataBlockArea.DB), userInput, true, tagString, true);
+            return new ConcreteAddress(new Address(area, offset, width, isPeripheral, dbNumber, DataBlockArea.Classic), userInput, true, tagString, true);
         }
 
         private bool IsInSupportedRange(ObjectModel.Model.Area area, long width, long bitOffset)

@@ -83,7 +83,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Failsafe
                     // A block is skipped if its failsafe flag is not set or its number cannot be
                     // read, so only flagged blocks with a readable number are yielded.
                     if (!flags.GetFlag(FailSafeFlag) ||
-                        !Common.Oms.OmsBlob.ReadUInt16(dbObject, BlockNumberAid, ref dbnum))
+                        !Common.Oms.OmsBlob.ReadUInt16(dbObject, BlockNumberAid, out dbnum))
                     {
                         continue;
                     }

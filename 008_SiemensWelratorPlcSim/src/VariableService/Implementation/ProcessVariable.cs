@@ -55,7 +55,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Implementation
             this.Subscribed = true;
             // Peripheral outputs come from the virtual output wires, everything else from process
             // memory; Unsubscribe must choose the same source.
-            if (Address.Area == Area.Outputs && Address.IsPeripheral)
+            if (Address.Area == Area.Output && Address.IsPeripheral)
             {
                 this.VirtualOutputWires.Subscribe(this.Address, this.UpdateValue);
             }
@@ -74,7 +74,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Implementation
         private void Unsubscribe()
         {
             this.Subscribed = false;
-            if (Address.Area == Area.Outputs && Address.IsPeripheral)
+            if (Address.Area == Area.Output && Address.IsPeripheral)
             {
                 this.VirtualOutputWires.Unsubscribe(this.Address, this.UpdateValue);
             }

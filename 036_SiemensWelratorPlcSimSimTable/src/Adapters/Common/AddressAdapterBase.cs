@@ -198,7 +198,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters.Common
             var rowIdentityResult = this.TagOrAddressIdentity.Get(this.CoreObject);
             var attributeName = rowIdentityResult.Type is
                 RowIdentityType.Tag or
-                RowIdentityType.CreatedWithTag ?
+                RowIdentityType.Tag2 ?
                     (IPropertyLocalization)this.NameField :
                     this.AddressField;
 
@@ -215,7 +215,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters.Common
         {
             // The property pattern matches only a non-null address in area I; null and every other
             // area pass through unchanged.
-            if (address is { Area: Area.I })
+            if (address is { Area: Area.Input })
             {
                 address.IsPeripheral = true;
             }

@@ -103,11 +103,11 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters.Common
                 var coreObject = this.CoreObject;
                 var address = coreObject.GetAttributes<IAddress>();
 
-                if (address.Area == Area.I)
+                if (address.Area == Area.Input)
                 {
                     return false;
                 }
-                if (address.Area == Area.Q
+                if (address.Area == Area.Output
                     && address.IsPeripheral)
                 {
                     return true;

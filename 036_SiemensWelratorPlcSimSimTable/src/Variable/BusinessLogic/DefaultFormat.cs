@@ -57,18 +57,18 @@ namespace Siemens.Welrator.PlcSim.SimTable.Variable.BusinessLogic
             var size = new BitWidth((int)addr.BitWidth);
             switch (addr.Area)
             {
-                case Area.AreaIQ:
-                    return new TagFormat(Format.FormatBinaryString, size);   // we default to binary for IQ
+                case Area.Input:
+                    return new TagFormat(Format.Hexadecimal, size);   // we default to binary for IQ
 
-                case Area.AreaMX:
-                    return new TagFormat(Format.FormatCheckbox, size);
+                case Area.Memory:
+                    return new TagFormat(Format.Boolean, size);
 
                 default:
                     // Outside the IQ and MX areas, a single bit shows as bool and any wider value
                     // as unsigned integer.
                     return addr.BitWidth == 1
-                        ? new TagFormat(Format.FormatBool, size)
-                        : new TagFormat(Format.FormatUnsignedInteger, size);
+                        ? new TagFormat(Format.Boolean, size)
+                        : new TagFormat(Format.Unsigned, size);
             }
         }
     }

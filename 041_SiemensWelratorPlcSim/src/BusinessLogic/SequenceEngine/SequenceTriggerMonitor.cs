@@ -126,7 +126,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
             }
 
             // Only Hex passes through; every other tag format converts as Default.
-            var format = TagFormat == Format.Hex ? Format.Hex : Format.Default;
+            var format = TagFormat == Format.Hexadecimal ? Format.Hexadecimal : Format.Unsigned;
             var converted = ValueConverter.ConvertTo(bytes, AddressBitWidth, format);
             var result = Comparator.Compare(converted, ComparisonOperand);
             // Re-evaluated on every change: a match releases playback and a later mismatch holds

@@ -167,7 +167,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
             {
                 // A bit address gets DWord format when the row becomes a value row. Other
                 // addresses keep their format.
-                SequenceFormat.GetBl(this.CoreObject).PropertyValue = Format.DWord;
+                SequenceFormat.GetBl(this.CoreObject).PropertyValue = Format.Unsigned;
             }
 
             this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.Value;
@@ -188,7 +188,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
         private void SwitchToFrequencyRow()
         {
-            SequenceFormat.GetBl(this.CoreObject).SetValueWithoutCommand(Format.Bit);
+            SequenceFormat.GetBl(this.CoreObject).SetValueWithoutCommand(Format.Boolean);
             this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.Frequency;
             // Frequency rows start from "1" as parsed by FrequencyConverter. If the result is not
             // an IImmediateModify, the "as" cast yields null and SetValue throws.

@@ -166,7 +166,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
         private static void AssignValue(string actionParameter, ICoreObject row)
         {
             var sequenceRow = row.GetAttributes<IAddress>();
-            var valueConverter = new SequenceValueConverter(sequenceRow, Format.Default);
+            var valueConverter = new SequenceValueConverter(sequenceRow, Format.Unsigned);
 
             var immediateModify = row.GetAttributes<IImmediateModify>();
             var result = valueConverter.ConvertFrom(actionParameter) as ValueConcrete;
@@ -227,7 +227,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
 
             var format = customFormats.ContainsValue(formatAsString)
                 ? customFormats.Where(fmt => string.Compare(fmt.Value.ToString("en-US"), formatAsString, StringComparison.Ordinal) == 0).Select(fmt => fmt.Key).FirstOrDefault()
-                : Format.Default;
+                : Format.Unsigned;
             
             // A row without a valid address always gets its own DefaultFormat, whatever text was
             // given.

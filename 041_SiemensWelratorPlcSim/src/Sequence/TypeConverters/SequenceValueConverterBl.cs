@@ -134,7 +134,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
             if (BitWidth == 0)
             {
                 // Without a bit width no format can size the value, so it is shown as an integer.
-                format = Format.Integer;
+                format = Format.Signed;
             }
 
             // sanity check, byte array from blob should be at least length 1

@@ -51,7 +51,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Validators
         /// A tag whose format is not listed here makes the trigger invalid, both online and
         /// offline.
         /// </summary>
-        static readonly Format[] ValidFormats = {Format.Float, Format.Short, Format.Word, Format.Dint, Format.Dword };
+        static readonly Format[] ValidFormats = {Format.Float, Format.Signed, Format.Unsigned, Format.Signed, Format.Unsigned };
         string UserTrigger;
         InternalTrigger Trigger;
 

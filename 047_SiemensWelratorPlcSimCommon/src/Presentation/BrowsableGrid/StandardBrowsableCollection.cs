@@ -117,6 +117,14 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
         }
 
         /// <summary>
+        /// Applies the sorter.
+        /// </summary>
+        public virtual bool ApplySorter(IBrowsingSorter sorter)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Gets the element identified by the specified index.
         /// </summary>
         public IBrowsable this[int index] => BrowsableRoots[index];

@@ -5,6 +5,7 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame.Attributes;
 using Siemens.Welrator.PlcSim.Common.BusinessLogic;
 using Siemens.Automation.ObjectFrame;
+using Notification = Siemens.Automation.ObjectFrame.Notification;
 using Notice = Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange.Notice;
 
 namespace Siemens.Welrator.PlcSim.Common.PropertyAdapters.V15

@@ -210,11 +210,11 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Sorters
         {
             switch (area)
             {
-                case "I": return Area.I;
-                case "Q": return Area.Q;
-                case "M": return Area.M;
-                case "T": return Area.T;
-                case "C": return Area.C;
+                case "I": return Area.Input;
+                case "Q": return Area.Output;
+                case "M": return Area.Memory;
+                case "T": return Area.Timer;
+                case "C": return Area.Counter;
             }
 
             // Any area letter not listed here falls back to DataBlock.

@@ -91,7 +91,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation
         public IAddress GetIAddress()
         {
             // Builds a new address at offset 0 on every call, so callers may change it freely.
-            return new ConcreteAddress(new Address(Area, 0, 0, false, DbNumber), "", true, "", true);
+            return new ConcreteAddress(new Address(Area, 0, 0, false, DbNumber, DataBlockArea.Classic), "", true, "", true);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tags
         ///     Constructs a tag address pointing to the passed offset of the passed area.
         /// </summary>
         internal TagAddress(ControllerArea area, long bitOffset, long bitWidth,
-            DataBlockArea dbSection = DataBlockArea.UnspecifiedDbArea)
+            DataBlockArea dbSection = DataBlockArea.Classic)
         {
             Area = area;
             BitOffset = bitOffset;

@@ -198,7 +198,7 @@ public class TagInstance
     private uint GetRelativeOffset()
     {
         var memberOffset = MemberField.GetOffset(DataBlockArea == DataBlockArea.Classic,
-            DataBlockArea == DataBlockArea.Retain);
+            DataBlockArea == DataBlockArea.Retentive);
 
         var elementOffset = 0U;
         if (MemberField is IArrayMember arrayMember && Subscripts != null)
@@ -235,10 +235,10 @@ public class TagInstance
 
         if (isRetainMember)
         {
-            return DataBlockArea.Retain;
+            return DataBlockArea.Retentive;
         }
 
-        return DataBlockArea.Optimized;
+        return DataBlockArea.Volatile;
     }
 
     private TagInstance FindAncestor(Func<TagInstance, bool> predicate, bool includeSelf = true)

@@ -23,11 +23,11 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
         /// </summary>
         private static readonly Dictionary<uint, ControllerArea> IqmtcRids = new Dictionary<uint, ControllerArea>
         {
-            { 0x0a23, new ControllerArea(Area.Inputs, -1, "") },
-            { 0x0a3d, new ControllerArea(Area.Outputs, -1, "") },
+            { 0x0a23, new ControllerArea(Area.Input, -1, "") },
+            { 0x0a3d, new ControllerArea(Area.Output, -1, "") },
             { 0x0a2a, new ControllerArea(Area.Memory, -1, "") },
-            { 0x0a43, new ControllerArea(Area.Timers, -1, "") },
-            { 0x0a41, new ControllerArea(Area.Counters, -1, "") },
+            { 0x0a43, new ControllerArea(Area.Timer, -1, "") },
+            { 0x0a41, new ControllerArea(Area.Counter, -1, "") },
         };
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
         private static ControllerArea GetDbControllerArea(Siemens.Automation.OMSPlus.Managed.Object block)
         {
             ushort blockNumber = GetBlockNumber(block);
-            return new ControllerArea(Area.Db, blockNumber, block.Name);
+            return new ControllerArea(Area.DataBlock, blockNumber, block.Name);
         }
 
         private static uint GetRootType(Siemens.Automation.OMSPlus.Managed.Object tagRoot, bool isDb)

@@ -53,7 +53,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
 
                     // Unmapped data types fall back to an 8-bit byte format, so they still get a
                     // size and a display form.
-                    return new TagFormat(ModelFormat.Byte, new BitWidth(8), null);
+                    return new TagFormat(ModelFormat.Hexadecimal, new BitWidth(8), null);
                 }
 
                 return format;
@@ -368,7 +368,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
             {
                 // Scalar elements use the format width in the classic area and the packed width in
                 // the volatile and retained areas.
-                return dbSection == DataBlockArea.ClassicArea ? typeMember.Format.Size.Value : typeMember.Format.PackedSize.Value;
+                return dbSection == DataBlockArea.Classic ? typeMember.Format.Size.Value : typeMember.Format.PackedSize.Value;
             }
 
             // Any other element occupies one full padding slot of the area.
@@ -391,11 +391,11 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
             {
                 switch (dbSection)
                 {
-                    case DataBlockArea.ClassicArea:
+                    case DataBlockArea.Classic:
                         return fbPadding.SizeClassic * 8;
-                    case DataBlockArea.VolatileArea:
+                    case DataBlockArea.Volatile:
                         return fbPadding.SizeVolatile * 8;
-                    case DataBlockArea.PersistentArea:
+                    case DataBlockArea.Retentive:
                         return fbPadding.SizeRetain * 8;
                     default:
                         // Any area value other than the three handled ones is rejected.
@@ -405,7 +405,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
 
             if (omsMember.Padding is ISimplePadding simplePadding)
             {
-                return dbSection == DataBlockArea.ClassicArea ? simplePadding.SizeClassic * 8 : simplePadding.SizeNena * 8;
+                return dbSection == DataBlockArea.Classic ? simplePadding.SizeClassic * 8 : simplePadding.SizeNena * 8;
             }
 
             throw new ArgumentOutOfRangeException(nameof(arrMember), "unrecognized padding type");

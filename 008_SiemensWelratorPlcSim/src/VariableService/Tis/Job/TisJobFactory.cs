@@ -6,6 +6,7 @@ using Siemens.Automation.DomainServices.Interfaces;
 using Siemens.Welrator.PlcSim.BL.VariableService;
 using Siemens.Welrator.PlcSim.BL.VariableService.Implementation;
 using Siemens.Welrator.PlcSim.BL.VariableService.Tis.Request;
+using Siemens.Welrator.PlcSim.BL.VariableService.Tis.Job;
 using Siemens.Welrator.PlcSim.BL.VariableService.Tis.Trigger;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Oms;

@@ -84,13 +84,13 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
 
             switch (actionTypeVal)
             {
-                case ActionType.SetToValue:
+                case ActionType.Set_to_Value:
                     return ActionCode.Set_to_Value;
-                case ActionType.SetToFrequency:
+                case ActionType.Set_to_Frequency:
                     return ActionCode.Set_to_Frequencey;
-                case ActionType.StartSequence:
+                case ActionType.Start_Sequence:
                     return ActionCode.Start_Sequence;
-                case ActionType.StopSequence:
+                case ActionType.Stop_Sequence:
                     return ActionCode.Stop_Sequence;
                 case ActionType.Trigger:
                     return ActionCode.Trigger_Condition;

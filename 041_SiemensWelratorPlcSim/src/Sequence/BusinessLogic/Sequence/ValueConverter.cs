@@ -79,7 +79,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
             // thrown away and an empty string is returned.
             if (bitWidth == 0)
             {
-                textFormat = Format.Unknown;
+                textFormat = Format.Unsigned;
             }
 
             // An empty blob becomes one zero byte, so a converter never receives an empty array.

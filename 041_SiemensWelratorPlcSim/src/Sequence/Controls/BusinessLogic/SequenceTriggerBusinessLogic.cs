@@ -115,7 +115,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
                 return false;
             }
 
-            var converter = new SequenceValueConverter(address, Format.Bit);
+            var converter = new SequenceValueConverter(address, Format.Boolean);
 
             var converted = converter
                 .ConvertFrom(Convert.ToString(value)) as ValueConcrete;
@@ -266,13 +266,13 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
         {
             if (!SupportedFormats.ContainsValue(type))
             {
-                return Format.Bit;
+                return Format.Boolean;
             }
 
             var format = FindFormat(type);
 
-            return format is Format.DateTime or Format.DayTime or Format.Bit
-                ? Format.Bit : format;
+            return format is Format.DateAndTime or Format.TimeOfDay or Format.Boolean
+                ? Format.Boolean : format;
         }
 
         /// <summary>
@@ -288,25 +288,19 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
 
             switch (FindFormat(type))
             {
-                case Format.Bool:
+                case Format.Boolean:
                     return BooleanComparisonString;
-                case Format.UDInt:
-                case Format.DInt:
+                case Format.Unsigned:
+                case Format.Signed:
                     return IntegerComparisonString;
-                case Format.Bit:
                 case Format.Character:
-                case Format.DateTime:
-                case Format.DayTime:
+                case Format.DateAndTime:
                 case Format.TimeOfDay:
                 case Format.Time:
                 case Format.S5Time:
-                case Format.LTod:
-                case Format.LDT:
-                case Format.SDT:
-                case Format.LDTL:
-                case Format.LDTS:
+                case Format.LongDateAndTime:
                     return IntegerComparisonString;
-                case Format.Real:
+                case Format.Float:
                     return FloatComparisonString;
                 default:
                     return IntegerComparisonString;

@@ -289,7 +289,7 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine
                     return false;
                 }
 
-                if (string.IsNullOrEmpty(address.Tag) && address.Area != Area.Q)
+                if (string.IsNullOrEmpty(address.Tag) && address.Area != Area.Output)
                 {
                     return false;
                 }

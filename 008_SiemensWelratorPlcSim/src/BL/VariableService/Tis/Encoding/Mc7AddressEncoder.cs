@@ -27,14 +27,14 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
         {
             switch (address.Area)
             {
-                case Area.ProcessInput:
-                case Area.ProcessOutput:
-                case Area.Markers:
+                case Area.Input:
+                case Area.Output:
+                case Area.Memory:
                     return SmallAddressEncoder.Encode(address);
                 case Area.DataBlock:
                     return DbAddressEncoder.Encode(address);
-                case Area.Timers:
-                case Area.Counters:
+                case Area.Timer:
+                case Area.Counter:
                     return TimerCounterAddressEncoder.Encode(address);
                 default:
                     throw new ArgumentOutOfRangeException("address", "Bad Area specified.");

@@ -49,11 +49,11 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
 		{
 			switch (address.DataBlockArea)
 			{
-				case DataBlockArea.DataBlock:
+				case DataBlockArea.Classic:
 					return 0;
-				case DataBlockArea.ShareDataBlock:
+				case DataBlockArea.Volatile:
 					return 1;
-				case DataBlockArea.TempDataBlock:
+				case DataBlockArea.Retentive:
 					return 2;
 				default:
 					throw new ArgumentOutOfRangeException("address", "Bad DataBlockArea.");

@@ -16,7 +16,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
 				// bit offset 24.
 				num <<= 3;
 			}
-			return new Address(GetArea(encoding, out var isPeripheral), num, 1L, isPeripheral, 0L, DataBlockArea.DataBlock);
+			return new Address(GetArea(encoding, out var isPeripheral), num, 1L, isPeripheral, 0L, DataBlockArea.Classic);
 		}
 
 		private Area GetArea(byte b, out bool isPeripheral)
@@ -26,20 +26,20 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
 			switch (b)
 			{
 				case 1:
-					return Area.ProcessInput;
+					return Area.Input;
 				case 2:
-					return Area.ProcessOutput;
+					return Area.Output;
 				case 3:
-					return Area.Markers;
+					return Area.Memory;
 				case 4:
 					isPeripheral = true;
-					return Area.ProcessInput;
+					return Area.Input;
 				case 5:
 					isPeripheral = true;
-					return Area.ProcessOutput;
+					return Area.Output;
 				// Unknown area codes fall back to non-peripheral input.
 				default:
-					return Area.ProcessInput;
+					return Area.Input;
 			}
 		}
 

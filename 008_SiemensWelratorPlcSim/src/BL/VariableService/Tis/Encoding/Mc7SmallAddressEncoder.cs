@@ -39,19 +39,19 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
 		{
 			switch (area)
 			{
-				case Area.ProcessInput:
+				case Area.Input:
 					if (!isPeripheral)
 					{
 						return 4;
 					}
 					return 16;
-				case Area.ProcessOutput:
+				case Area.Output:
 					if (!isPeripheral)
 					{
 						return 8;
 					}
 					return 20;
-				case Area.Markers:
+				case Area.Memory:
 					return 12;
 				default:
 					throw new ArgumentOutOfRangeException("area");

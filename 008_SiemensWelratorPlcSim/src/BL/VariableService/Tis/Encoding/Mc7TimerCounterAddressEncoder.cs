@@ -21,7 +21,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding
 
 		public IEnumerable<byte> Encode(Address address)
 		{
-			bool isTimer = address.Area == Area.Timers;
+			bool isTimer = address.Area == Area.Timer;
 			// Timers and counters are numbered in bytes. Example: bit offset 40 encodes number 5.
 			long offset = address.BitOffset >> 3;
 			Prefix prefix = isTimer ? Prefix.Timer : Prefix.Counter;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.OMSPlus.Managed;
 using Siemens.Welrator.PlcSim.BL.VariableService.Implementation;
-using Siemens.Welrator.PlcSim.BL.VariableService.Jobs;
 using Siemens.Welrator.PlcSim.BL.VariableService.Oms;
 using Siemens.Welrator.PlcSim.BL.VariableService.Tis.Encoding;
 

@@ -26,10 +26,10 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Trigger
 		}
 
 		/// <summary>
-		/// A single-shot trigger is sent with the Read token. Only a repeating trigger uses
+		/// A single-shot trigger is sent with the SingleShot token. Only a repeating trigger uses
 		/// TriggerBuffer.
 		/// </summary>
-		private PlusToken TriggerBufferToken => (!SingleShot) ? PlusToken.TriggerBuffer : PlusToken.Read;
+		private PlusToken TriggerBufferToken => (!SingleShot) ? PlusToken.TriggerBuffer : PlusToken.SingleShot;
 
 		/// <summary>
 		/// Fixed 11-byte layout. Job number and session id are written most significant byte first.

@@ -11,19 +11,19 @@ namespace Siemens.Welrator.PlcSim.BL.Common.Helpers
         /// Every action type in a fixed order; callers that list actions get this order.
         /// </summary>
         [NotNull]
-        public static readonly IEnumerable<ActionType> ActionTypes = new[] { SetToValue, SetToFrequency, StopSequence, RepeatSequence, ContinuousSequence, StartSequence, TriggerCondition };
+        public static readonly IEnumerable<ActionType> ActionTypes = new[] { Set_to_Value, Set_to_Frequency, Stop_Sequence, Repeat_Sequence, Continuous_Sequence, Start_Sequence, Trigger_Condition };
 
         /// <summary>
         /// Start rows and job rows are disjoint; the end actions belong to neither.
         /// </summary>
         public static bool IsStartRow(this ActionType actionType)
         {
-            return actionType == StartSequence || actionType == TriggerCondition;
+            return actionType == Start_Sequence || actionType == Trigger_Condition;
         }
 
         public static bool IsJobRow(this ActionType actionType)
         {
-            return actionType == SetToValue || actionType == SetToFrequency;
+            return actionType == Set_to_Value || actionType == Set_to_Frequency;
         }
     }
 }

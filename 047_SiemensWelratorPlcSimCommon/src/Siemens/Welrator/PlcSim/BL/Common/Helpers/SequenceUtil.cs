@@ -31,9 +31,9 @@ namespace Siemens.Welrator.PlcSim.BL.Common.Helpers
                 {
                     currentRow = sequeceRow;
 
-                    if (currentRow.Action == ActionType.StopSequence
-                            || currentRow.Action == ActionType.ContinuousSequence
-                            || currentRow.Action == ActionType.RepeatSequence)
+                    if (currentRow.Action == ActionType.Stop_Sequence
+                            || currentRow.Action == ActionType.Continuous_Sequence
+                            || currentRow.Action == ActionType.Repeat_Sequence)
                     {
                         return currentRow.Time;
                     }
