@@ -1,0 +1,52 @@
+namespace Siemens.Welrator.ES.Interfaces
+{
+   using System.Collections.Generic;
+   using System.Globalization;
+
+   /// <summary>
+   /// Asks a relation for a collection of a given kind, filtered by a condition and sorted by keys.
+   /// </summary>
+   public sealed class DomainCollectionParams
+   {
+      public DomainCollectionParams(DomainCollectionKind kind) : this(kind, null)
+      {
+      }
+
+      public DomainCollectionParams(DomainCollectionKind kind, Condition filter, params ObjectSortKey[] sorting)
+      {
+         Kind = kind;
+         Filter = filter;
+         Sorting = sorting != null && sorting.Length > 0 ? sorting : null;
+      }
+
+      public DomainCollectionKind Kind { get; }
+
+      public Condition Filter { get; }
+
+      /// <summary>The sort keys in priority order, or null for no sorting.</summary>
+      public IEnumerable<ObjectSortKey> Sorting { get; }
+   }
+
+   /// <summary>
+   /// Sorts by one attribute; with a culture, strings compare in natural order for that culture.
+   /// </summary>
+   public sealed class ObjectSortKey
+   {
+      public ObjectSortKey(int id, ObjectSortOrder order) : this(id, order, null)
+      {
+      }
+
+      public ObjectSortKey(int id, ObjectSortOrder order, CultureInfo culture)
+      {
+         Id = id;
+         Order = order;
+         Culture = culture;
+      }
+
+      public int Id { get; }
+
+      public ObjectSortOrder Order { get; }
+
+      public CultureInfo Culture { get; }
+   }
+}
