@@ -279,7 +279,7 @@ namespace Siemens.Automation.MicroFrame
 
 		private void AddSubscription()
 		{
-			this.m_Subscription = new InstanceSubscription(MicroNotificationType.Read, MicroChangeTypes.LinkChanged, this.OnNotification, new ObjectFrame.GlobalRef[] { this.m_Master.SourceObject.GlobalRef });
+			this.m_Subscription = new InstanceSubscription(MicroNotificationType.Read, MicroChangeTypes.LinkChanged, this.OnNotification, new GlobalRef[] { this.m_Master.SourceObject.GlobalRef });
 			this.m_Subscription.Activate(this.m_Master.LiveHost.LivePool);
 
 			// The baseline is taken when the subscription starts, so the first committed event
@@ -303,6 +303,6 @@ namespace Siemens.Automation.MicroFrame
 		private EventHandler<MicroCollectionChangedEventArgs> m_CollectionChangesCommitted;
 
 		private Subscription m_Subscription;
-		private List<ObjectFrame.GlobalRef> m_OldCommitSnapshot;
+		private List<GlobalRef> m_OldCommitSnapshot;
 	}
 }

@@ -691,7 +691,7 @@ namespace Siemens.Automation.MicroFrame
             // set is left unchanged.
             CheckDeleted();
             // Check Name service
-            if (info.NameServiceScope != MicroNameServiceScope.None)
+            if (info.NameServiceScope != NameService.NameServiceScope.None)
             {
                 var valueSet = Context.NameService.GetValueSet(this, info);
                 if (valueSet != null)

@@ -91,7 +91,6 @@ namespace Siemens.Automation.MicroFrame
         /// </returns>
         public static bool TryParse(string text, out MicroObjectId id)
         {
-            // Must be initialized because ObjectId.TryParse takes it by ref.
             ObjectId hostId = default;
 
             if (text != null)
@@ -101,7 +100,7 @@ namespace Siemens.Automation.MicroFrame
                 string[] parts = text.Split(s_Separator, 2);
                 // Text without '/' yields one part and fails.
                 if (parts.Length == 2 &&
-                    ObjectId.TryParse(parts[0], ref hostId) &&
+                    ObjectId.TryParse(parts[0], out hostId) &&
                     LocalObjectId.TryParse(parts[1], out var localId))
                 {
                     id = new MicroObjectId(hostId, localId);

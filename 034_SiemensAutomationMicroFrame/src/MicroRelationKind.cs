@@ -12,5 +12,6 @@ namespace Siemens.Automation.MicroFrame
 		Aggregation,
 		Local,
 		Global,
+		GlobalLocal,
 	}
 }

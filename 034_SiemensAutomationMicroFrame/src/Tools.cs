@@ -52,7 +52,7 @@ namespace Siemens.Automation.MicroFrame {
 		/// Null passes through as null. An object of the wrong type becomes an ArgumentException.
 		/// </summary>
 		[DebuggerStepThrough]
-		public static T ToImpl<T>(object arg) where T : class {
+		public static T ToImpl<T>(this object arg) where T : class {
 			try {
 				return (T) arg;
 			}
@@ -65,6 +65,16 @@ namespace Siemens.Automation.MicroFrame {
 		public static T ToImplNonNull<T>([ValidatedNotNull] object arg, string paramName) where T : class {
 			CheckNonNull(arg, paramName);
 			return ToImpl<T>(arg);
+		}
+
+		[DebuggerStepThrough]
+		public static MicroObject ToImpl(this IMicroObject arg) {
+			return ToImpl<MicroObject>(arg);
+		}
+
+		[DebuggerStepThrough]
+		public static MicroObject ToImplNonNull(this IMicroObject arg, string paramName) {
+			return ToImplNonNull<MicroObject>(arg, paramName);
 		}
 
 		/// <summary>

@@ -455,7 +455,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public int Count => m_Items.Count;
         public bool IsReadOnly => false;
-        public ICoreObject this[int index] => m_Items[index];
+        public ICoreObject this[int index] { get => m_Items[index]; set => m_Items[index] = value; }
         public ICoreObject GetAt(int index) => m_Items[index];
         public ObjectId GetIdAt(int index) => m_Items[index]?.Id ?? ObjectId.Null;
         public int IndexOf(ICoreObject item) => m_Items.IndexOf(item);

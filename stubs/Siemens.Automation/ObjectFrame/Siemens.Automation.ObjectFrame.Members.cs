@@ -152,7 +152,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         int Count { get; }
         bool IsReadOnly { get; }
-        ICoreObject this[int index] { get; }
+        ICoreObject this[int index] { get; set; }
         ICoreObject GetAt(int index);
         ObjectId GetIdAt(int index);
         int IndexOf(ICoreObject item);
