@@ -377,7 +377,7 @@ namespace Siemens.Automation.Basics
     {
         object ContextObject { get; }
         Siemens.Automation.DomainServices.DomainGrid.DomainGrid DomainGrid { get; }
-        object DomainGridPrintContentExtractor { get; }
+        IDocumentationContentExtractor DomainGridPrintContentExtractor { get; }
     }
 
     public partial class PrintSupporter : IPrintSupporter
@@ -389,7 +389,7 @@ namespace Siemens.Automation.Basics
         public IPrintParameters Parameters { get; private set; }
         public object ContextObject { get { return Parameters == null ? null : Parameters.PrintObject; } }
         public Siemens.Automation.DomainServices.DomainGrid.DomainGrid DomainGrid { get; set; }
-        public object DomainGridPrintContentExtractor { get; set; }
+        public IDocumentationContentExtractor DomainGridPrintContentExtractor { get; set; }
     }
 
     public partial interface IWindowManager
