@@ -38,6 +38,20 @@ namespace Siemens.Welrator.ES.ErrorHandling
       /// <summary>
       /// This result is a cluster error.
       /// </summary>
-      Cluster = 0x0010
+      Cluster = 0x0010,
+      // The names the callers use: other names of the values above, and the further values they need.
+      NoFlag = None,
+      Ok = None,
+      FatalFlag = Important,
+      StopProcessing = Important,
+      ProcessingError = 32,
+      JustFlag = 64,
+      ShowInFeedbackOnly = 128,
+      THFlag = 256,
+      IsUserError = 512,
+      Canceled = 1024,
+      UserMessageAlreadyTracedE = 2048,
+      Exception = 4096,
+      IsInternal = 8192,
    }
 }

@@ -58,6 +58,22 @@ namespace Siemens.Welrator.ES.Interfaces
       /// <summary>
       /// Any element.
       /// </summary>
-      Any = 10
+      Any = 10,
+      // The names the callers use: other names of the values above, and the further values they need.
+      Unequal = NotEqual,
+      Equals = Equal,
+      DoesNotEqual = NotEqual,
+      Greater = GreaterThan,
+      GreaterOrEqual = GreaterThanOrEqual,
+      Less = LessThan,
+      LessOrEqual = LessThanOrEqual,
+      EqualsIgnoreCase = EqualIgnoreCase,
+      ALWAYS = All,
+      Intersect = Any,
+      Contains = 11,
+      NotContains = 12,
+      BinaryAnd = 13,
+      Like = 14,
+      NotLike = 15,
    }
 }

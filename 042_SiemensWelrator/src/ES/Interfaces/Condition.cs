@@ -1,7 +1,5 @@
 namespace Siemens.Welrator.ES.Interfaces
 {
-   using System.Collections.Generic;
-
    /// <summary>
    /// A filter condition of a domain object collection. Conditions form a tree that the collection's
    /// implementation walks with an <see cref="IConditionVisitor"/>.
@@ -42,12 +40,12 @@ namespace Siemens.Welrator.ES.Interfaces
    /// <summary>Matches the objects that are also in <see cref="Collection"/>.</summary>
    public sealed class CollectionCondition : Condition
    {
-      public CollectionCondition(ICollection<IDomainObject> collection)
+      public CollectionCondition(IDomainObjectCollection collection)
       {
          Collection = collection;
       }
 
-      public ICollection<IDomainObject> Collection { get; }
+      public IDomainObjectCollection Collection { get; }
 
       internal override void Process(IConditionVisitor visitor)
       {

@@ -19,6 +19,18 @@ namespace Siemens.Welrator.ES.Interfaces
          Sorting = sorting != null && sorting.Length > 0 ? sorting : null;
       }
 
+      /// <summary>A collection of the given kind, unfiltered and unsorted.</summary>
+      public static implicit operator DomainCollectionParams(DomainCollectionKind kind)
+      {
+         return new DomainCollectionParams(kind);
+      }
+
+      /// <summary>A temporary collection filtered by the condition.</summary>
+      public static implicit operator DomainCollectionParams(Condition filter)
+      {
+         return new DomainCollectionParams(DomainCollectionKind.Temporary, filter);
+      }
+
       public DomainCollectionKind Kind { get; }
 
       public Condition Filter { get; }

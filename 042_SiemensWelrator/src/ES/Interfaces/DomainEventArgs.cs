@@ -89,16 +89,13 @@ namespace Siemens.Welrator.ES.Interfaces
    }
 
    /// <summary>One object added to or removed from a collection at a position.</summary>
-   public sealed class DomainObjectCollectionEventArgs : EventArgs
+   public sealed class DomainObjectCollectionEventArgs : DomainObjectEventArgs
    {
-      public DomainObjectCollectionEventArgs(IDomainObject obj, DomainObjectCollectionEventReason reason, int position)
+      public DomainObjectCollectionEventArgs(IDomainObject obj, DomainObjectCollectionEventReason reason, int position) : base(obj)
       {
-         Object = obj;
          Reason = reason;
          Position = position;
       }
-
-      public IDomainObject Object { get; }
 
       public DomainObjectCollectionEventReason Reason { get; }
 
@@ -129,7 +126,7 @@ namespace Siemens.Welrator.ES.Interfaces
    }
 
    /// <summary>An event about one domain object.</summary>
-   public sealed class DomainObjectEventArgs : EventArgs
+   public class DomainObjectEventArgs : EventArgs
    {
       public DomainObjectEventArgs(IDomainObject obj)
       {

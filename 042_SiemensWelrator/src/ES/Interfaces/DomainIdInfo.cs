@@ -36,11 +36,11 @@ namespace Siemens.Welrator.ES.Interfaces
 
    public sealed class DomainRelationInfo : DomainIdInfo
    {
-      public DomainRelationInfo(DomainIdKind kind, int id, string name, int cardinality, int typeId, bool stable) : base(id, name)
+      public DomainRelationInfo(DomainIdKind kind, int id, string name, int cardinality, int targetTypeId, bool stable) : base(id, name)
       {
          Kind = kind;
          Cardinality = cardinality;
-         TypeId = typeId;
+         TargetTypeId = targetTypeId;
          Stable = stable;
       }
 
@@ -50,7 +50,7 @@ namespace Siemens.Welrator.ES.Interfaces
       public int Cardinality { get; }
 
       /// <summary>The id of the linked objects' type, 0 if none is declared.</summary>
-      public int TypeId { get; }
+      public int TargetTypeId { get; }
 
       public bool Stable { get; }
    }

@@ -28,6 +28,10 @@ namespace Siemens.Welrator.ES.Interfaces
       /// <summary>
       /// A parent relation.
       /// </summary>
-      ParentRelation = 4
+      ParentRelation = 4,
+      // The names the callers use: other names of the values above, and the further values they need.
+      CascadeRelation = 5,
+      Virtual = 6,
+      LocalReference = 7,
    }
 }

@@ -18,6 +18,16 @@ namespace Siemens.Welrator.ES.Interfaces
       /// <summary>
       /// Objects were removed.
       /// </summary>
-      Removed = 2
+      Removed = 2,
+      // The names the callers use: other names of the values above, and the further values they need.
+      Add = Added,
+      Insert = Added,
+      Inserted = Added,
+      ElementInserted = Added,
+      Remove = Removed,
+      Removing = Removed,
+      ElementRemoved = Removed,
+      Deleted = Removed,
+      Changed = 3,
    }
 }

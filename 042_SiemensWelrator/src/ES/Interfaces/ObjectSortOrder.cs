@@ -7,7 +7,10 @@ namespace Siemens.Welrator.ES.Interfaces {
     /// </summary>
     None,
     Ascending,
-    Descending
+    Descending,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Asc = Ascending,
+    Desc = Descending,
   }
 
 }

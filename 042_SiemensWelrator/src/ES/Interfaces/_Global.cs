@@ -82,7 +82,10 @@ namespace Siemens.Welrator.ES.Interfaces {
     Exit,
     Process,
     Skip,
-    Break
+    Break,
+    // The names the callers use: other names of the values above, and the further values they need.
+    IgnoreChildren = Skip,
+    AbortSearch = Exit,
   }
 
   /// <summary>

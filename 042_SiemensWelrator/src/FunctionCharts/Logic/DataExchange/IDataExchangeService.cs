@@ -15,7 +15,22 @@ namespace Siemens.Welrator.FunctionCharts.Logic.DataExchange {
     /// <summary>Export information is redundant to information denoted elsewhere</summary>
     Redundant,
     /// <summary>Export information of attribute requires special treatment when (de-)serialized</summary>
-    SpecialTreatment
+    SpecialTreatment,
+    // The names the callers use: other names of the values above, and the further values they need.
+    DoesntMatter = None,
+    NotStored = None,
+    Actual = IndividualValue,
+    Exportable = IndividualValue,
+    Public = IndividualValue,
+    DataOk = IndividualValue,
+    RuntimeDefault = DefaultValue,
+    Reduceable = Redundant,
+    Optional = Redundant,
+    NonMultiLanguage = SpecialTreatment,
+    Complete = 5,
+    GloballyNotExported = 6,
+    ProjectDataBeforeMinVersion = 7,
+    ProjectDataAfterMaxVersion = 8,
   }
 
   public interface IDataExchangeService {

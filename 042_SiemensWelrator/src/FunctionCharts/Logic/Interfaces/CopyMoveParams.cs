@@ -74,6 +74,22 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
          return ArgumentsInternal != null && ArgumentsInternal.TryGetValue(name, out value) && value is T ? (T)value : default(T);
       }
 
+      /// <summary>The argument of the given name (null if missing); setting it adds or replaces it.</summary>
+      public object this[string name]
+      {
+         get { return GetArgument<object>(name); }
+         set { Arguments[name] = value; }
+      }
+
+      /// <summary>Whether a copy was executed, so that <see cref="Copies"/> holds its copies.</summary>
+      public bool CopyExecuted => Copies != null;
+
+      /// <summary>The copy of a copied object, or null.</summary>
+      public IDomainObject GetCopy(IDomainObject original)
+      {
+         return CopyLookup?.Invoke(original);
+      }
+
       /// <summary>The copies, aligned by index with <see cref="Sources"/>.</summary>
       public IList<IDomainObject> Copies { get; internal set; }
 

@@ -5,7 +5,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
     /// <summary>
     /// Dots is explicitly 5, not 1; keep both numbers when adding or reordering members.
     /// </summary>
-    Dots = 5
+    Dots = 5,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Steps = 6,
+    Transparent = 7,
+    Unknown = 8,
   }
   #endregion
 
@@ -13,21 +17,29 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
   #region AxisKind
   public enum AxisKind {
     Analog,
-    Digital
+    Digital,
+    // The names the callers use: other names of the values above, and the further values they need.
+    AnalogAxis = Analog,
+    DigitalAxis = Digital,
   }
   #endregion
 
   #region AxisPosition
   public enum AxisPosition {
     Left,
-    Right
+    Right,
+    // The names the callers use: other names of the values above, and the further values they need.
+    AxisLeft = Left,
+    AxisRight = Right,
   }
   #endregion
 
   #region AxisMode
   public enum AxisMode {
     Linear,
-    Logarithmic
+    Logarithmic,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Automatic = 2,
   }
   #endregion
 
@@ -35,7 +47,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
   public enum ConnectionState {
     Unknown,
     Offline,
-    Online
+    Online,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Connected = Online,
+    IsOnline = Online,
+    Disconnected = Offline,
+    Unconnected = Offline,
+    Connecting = 3,
+    Monitoring = 4,
+    Automatic = 5,
+    Parameterization = 6,
   }
   #endregion
 
@@ -48,7 +69,19 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
     Undefined,
     Rename,
     Replace,
-    Cancel
+    Cancel,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Overwrite = Replace,
+    KeepBoth = Rename,
+    Add = Rename,
+    ThrowException = Cancel,
+    AbortWithoutConflictExport = Cancel,
+    Skip = 4,
+    IgnoreConflicts = 5,
+    ExcludeConflicts = 6,
+    PromptUser = 7,
+    AbortWithConflictExport = 8,
+    Modified = 9,
   }
 
   #endregion
@@ -56,6 +89,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
   public enum CompatibilityCallContext {
     None,
     CopyMove,
-    Assignment
+    Assignment,
+    // The names the callers use: other names of the values above, and the further values they need.
+    Copy = CopyMove,
+    Paste = CopyMove,
+    ExternalReference = 3,
   }
 }

@@ -29,6 +29,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
    [Serializable]
    public class OperationAbortedException : Exception
    {
+      public OperationAbortedException()
+      {
+      }
+
       public OperationAbortedException(string message) : base(message)
       {
       }

@@ -34,7 +34,10 @@ public enum ExternalVariableFilter
 {
   None,
   WithExternalObject,
-  WithoutExternalObject
+  WithoutExternalObject,
+  // The names the callers use: other names of the values above, and the further values they need.
+  ExternalVariables = WithExternalObject,
+  NotExternalVariables = WithoutExternalObject,
 }
 
 /// <summary>
@@ -79,7 +82,12 @@ public enum FlowPositioning
   Default,
   AtBeginning,
   AtEnd,
-  AtEndOfCycle
+  AtEndOfCycle,
+  // The names the callers use: other names of the values above, and the further values they need.
+  AtBegin = AtBeginning,
+  AtStart = AtBeginning,
+  Normal = Default,
+  Fixed = 5,
 }
 
 /// <summary>
@@ -90,7 +98,12 @@ public enum EditorLayoutType
   Invalid,
   BuiltIn,
   FileName,
-  XmlString
+  XmlString,
+  // The names the callers use: other names of the values above, and the further values they need.
+  Default = BuiltIn,
+  View = 4,
+  Invoke = 5,
+  Template = 6,
 }
 
 #endregion
@@ -594,7 +607,19 @@ public enum HookMode
 {
   None,
   Check,
-  Execute
+  Execute,
+  // The names the callers use: other names of the values above, and the further values they need.
+  CheckOnly = Check,
+  QueryOnly = Check,
+  Validate = Check,
+  PRECHANGE = Check,
+  Process = Execute,
+  ExecuteHandler = Execute,
+  NormalExecution = Execute,
+  QueryAndExecute = Execute,
+  ValidateAndGenerate = 3,
+  TypeGroupCompare = 4,
+  Update = 5,
 }
 
 /// <summary>
@@ -616,6 +641,49 @@ public enum HookCallContext
   Initialization,
   Copy,
   Replace,
+  // The names the callers use: other names of the values above, and the further values they need.
+  Standard = Default,
+  CalleeRecordsSource = Default,
+  Cut = Move,
+  Paste = Copy,
+  CopyPaste = Copy,
+  LocalCopy = Copy,
+  MergeCopy = Merge,
+  AimObjectMerge = Merge,
+  EntireTargetDeletion = EntireTarget,
+  Unknown = None,
+  UpdateType = TypeUpdate,
+  ReplaceBlockType = Replace,
+  ConsistencyMaintenance = Consistency,
+  Checking = DiscreteCheck,
+  DiscreteUserRequest = DiscreteCheck,
+  Connector = 12,
+  Automatic = 13,
+  UserRequest = 14,
+  Internal = 15,
+  Import = 16,
+  Monitoring = 17,
+  Api = 18,
+  WriteToModel = 19,
+  Command = 20,
+  NoHooks = 21,
+  NoHooking = NoHooks,
+  PostInitialization = 22,
+  External = 23,
+  ToolSets = 24,
+  InternalUse = 25,
+  Client = 26,
+  OriginMS = 27,
+  ContractsTest = 28,
+  Current = 29,
+  DomainObject = 30,
+  Offline = 31,
+  Edit = 32,
+  Exchange = 33,
+  DesignTime = 34,
+  CreateAutomark = 35,
+  ConnectedWiringPinsRemoved = 36,
+  ChartInnerObjectRemoved = 37,
 }
 
 public interface ICustomOnlineService

@@ -14,7 +14,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.TypeUpdate
         Moved = 64,
         Position = 4,
         Attributes = 8,
-        Members = 16
+        Members = 16,
+        // The names the callers use: other names of the values above, and the further values they need.
+        New = Added,
+        Reordered = Moved,
+        RealReorder = Position,
+        AttributesChanged = Attributes,
+        Structural = StructureChanged,
+        Modified = 128,
+        ObjInBody = 256,
     }
 
     public interface IAttributeDifference
@@ -81,6 +89,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.TypeUpdate
     {
         Default = 0,
         Always = 1,
-        Never = 2
+        Never = 2,
+        // The names the callers use: other names of the values above, and the further values they need.
+        ForceReassign = Always,
+        Automatic = Default,
     }
 }

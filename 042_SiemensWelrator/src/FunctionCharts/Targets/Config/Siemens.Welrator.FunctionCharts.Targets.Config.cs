@@ -3,7 +3,10 @@ namespace Siemens.Welrator.FunctionCharts.Targets.Config
     public enum HookObjectStrategy
     {
         RootOnly = 0,
-        RootAndAggregated = 1
+        RootAndAggregated = 1,
+        // The names the callers use: other names of the values above, and the further values they need.
+        DontCare = RootOnly,
+        HookAllAndTraverseIfEqual = RootAndAggregated,
     }
 
     public interface ICallOrderConfiguration
