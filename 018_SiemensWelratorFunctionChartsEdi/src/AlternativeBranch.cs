@@ -1,5 +1,5 @@
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.CommonGlobals;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.CommonGlobals;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

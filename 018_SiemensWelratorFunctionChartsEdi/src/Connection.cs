@@ -36,7 +36,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             Line,
             Connector,
             MarginOverflow,
-            Invalid                 //redraw flag, must be determined
+            Invalid,                //redraw flag, must be determined
+            Unknown,
+            DirectOrthogonal,
+            DirectOptimized
         }
 
         #endregion
@@ -1044,7 +1047,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         {
             get
             {
-                return (int)SelectionHandler.MultiSelect.Connection;
+                return WEElement.MSFlagConnection;
             }
         }
         IEL ISelectableObject.BLObject

@@ -365,7 +365,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			for (int i = 0; i < Count; i++)
 			{
 				Connection hoverConnection = this[i];
-				if (hoverConnection.MouseHover != Connection.HitTestResult.None)
+				if (hoverConnection.MouseHover != Connection.HitTestResult.NoHit)
 				{
 					hoverConnection.DrawDragHover(graphics);
 				}
@@ -373,7 +373,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			for (int i = 0; i < Count; i++)
 			{
 				Connection plainLine = this[i];
-				if ((!plainLine.Selected) && (plainLine.MouseHover == Connection.HitTestResult.None))
+				if ((!plainLine.Selected) && (plainLine.MouseHover == Connection.HitTestResult.NoHit))
 				{
 					if (plainLine.Type == Connection.DrawType.Line)
 					{
@@ -384,7 +384,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			for (int i = 0; i < Count; i++)
 			{
 				Connection highlightedLine = this[i];
-				if (highlightedLine.Selected || (highlightedLine.MouseHover != Connection.HitTestResult.None))
+				if (highlightedLine.Selected || (highlightedLine.MouseHover != Connection.HitTestResult.NoHit))
 				{
 					if (highlightedLine.Type == Connection.DrawType.Line)
 					{
@@ -395,7 +395,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			for (int i = 0; i < Count; i++)
 			{
 				Connection plainOther = this[i];
-				if ((!plainOther.Selected) && (plainOther.MouseHover == Connection.HitTestResult.None))
+				if ((!plainOther.Selected) && (plainOther.MouseHover == Connection.HitTestResult.NoHit))
 				{
 					if (plainOther.Type != Connection.DrawType.Line)
 					{
@@ -406,7 +406,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			for (int i = 0; i < Count; i++)
 			{
 				Connection highlightedOther = this[i];
-				if (highlightedOther.Selected || (highlightedOther.MouseHover != Connection.HitTestResult.None))
+				if (highlightedOther.Selected || (highlightedOther.MouseHover != Connection.HitTestResult.NoHit))
 				{
 					if (highlightedOther.Type != Connection.DrawType.Line)
 					{
@@ -428,7 +428,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			foreach (Connection conn in this)
 			{
 				conn.MouseHover = conn.HitTest(rasterPoint);
-				if (conn.MouseHover != Connection.HitTestResult.None)
+				if (conn.MouseHover != Connection.HitTestResult.NoHit)
 				{
 					if (dragHoverConnection == null)
 					{

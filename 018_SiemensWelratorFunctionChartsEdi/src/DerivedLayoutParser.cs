@@ -1,4 +1,3 @@
-using Siemens.Welrator.FunctionCharts.AdapterInterface;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Drawing;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Test;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.EditorErrorIds;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.EditorErrorIds;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

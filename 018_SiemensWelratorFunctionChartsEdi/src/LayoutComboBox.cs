@@ -1,5 +1,5 @@
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

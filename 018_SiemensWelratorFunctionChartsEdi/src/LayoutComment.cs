@@ -1,6 +1,6 @@
 using System.IO;
 
-using Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

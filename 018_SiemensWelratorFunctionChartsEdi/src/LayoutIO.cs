@@ -1,5 +1,3 @@
-using Siemens.Welrator.FunctionCharts.Common;
-using Siemens.Welrator.FunctionCharts.Common.Interface;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using System;
 using System.Drawing;
@@ -260,7 +258,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 get
                 {
                     // NO_ERROR yields an empty string instead of a message.
-                    if (m_ErrorId != EditorErrorIds.Ids.NO_ERROR)
+                    if (m_ErrorId != EditorErrorIds.Ids.None)
                     {
                         // The enum member name is passed along with the EditorErrorIds type and
                         // the parameters, so renaming an Ids member changes the key used here.

@@ -998,7 +998,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 
             // Alternate colors are read only when the main color parsed and a list to receive them
             // was given.
-            if (ok && altColors != LayoutIO.AlternateColor.No && specLayouts != null)
+            if (ok && altColors != LayoutIO.AlternateColor.None && specLayouts != null)
             {
                 ok = this.ParseAlternateColors(node, altColors, specLayouts);
             }
@@ -1013,7 +1013,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         {
             bool ok = true;
 
-            if (altColors == LayoutIO.AlternateColor.No)
+            if (altColors == LayoutIO.AlternateColor.None)
             {
                 return false;
             }

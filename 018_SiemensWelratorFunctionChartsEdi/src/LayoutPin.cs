@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElement;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.WEElementFactory;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

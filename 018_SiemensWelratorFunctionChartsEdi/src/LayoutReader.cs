@@ -4,7 +4,7 @@ using System.Xml.Schema;
 using System.Collections.Generic;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel;
-using Siemens.Welrator.FunctionCharts.EditorKernel.LayoutIO;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.LayoutIO;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel

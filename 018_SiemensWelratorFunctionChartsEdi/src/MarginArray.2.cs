@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.EditorErrorIds;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.EditorErrorIds;
 using System.Collections.Generic;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 
-using Siemens.Welrator.FunctionCharts.EditorKernel.Connection;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Connection;
 #endregion
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Drawing;
 
-using Siemens.Welrator.FunctionCharts.EditorKernel.Connection;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Connection;
 
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 
@@ -597,7 +597,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             m_NextGroupNumber = 1;
         }
 
-        public void AddConnection(Connection.Connection connection, int index)
+        public void AddConnection(Connection connection, int index)
         {
             RouterConnection routerConnection = new RouterConnection(connection, this);
 

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.CommonGlobals;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.CommonGlobals;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

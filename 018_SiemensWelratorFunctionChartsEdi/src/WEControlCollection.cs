@@ -216,7 +216,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
           // controls are placed.
           foreach (IELObject obj in removed)
           {
-            if (obj.GetAttribute("FunctionCharts.Background", false) != m_IsForegroundCollection)
+            if (obj.GetAttribute<bool>("FunctionCharts.Background", false) != m_IsForegroundCollection)
             {
               ParentEditor.DeleteControl(obj, m_IsForegroundCollection);
             }
@@ -224,7 +224,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
           List<WEElement> selectControls = new List<WEElement>();
           foreach (IELObject obj in added)
           {
-            if (obj.GetAttribute("FunctionCharts.Background", false) != m_IsForegroundCollection)
+            if (obj.GetAttribute<bool>("FunctionCharts.Background", false) != m_IsForegroundCollection)
             {
               WEElement ctrl = ParentEditor.NewControl(obj, m_IsForegroundCollection);
               if (ctrl != null && obj.SelectAfterAdd)

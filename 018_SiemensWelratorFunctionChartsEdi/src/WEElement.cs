@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Autoplace;
+using static Siemens.Welrator.FunctionCharts.EditorKernel.Autoplace;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Test;
 using ITestObject = Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.ITestObject;
@@ -25,6 +25,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			Normal = 0x1,
 			Overlap = 0x2,
 			Connected = 0x10,
+			Invisible = 0x20,
 			ConnectedInvalid = 0x10000000,
 			All = Normal | Overlap | Connected | ConnectedInvalid
 		}
@@ -39,7 +40,13 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			BottomCenter,
 			TopRight,
 			CenterRight,
-			BottomRight
+			BottomRight,
+			LeftMarginTop,
+			LeftMarginMiddle,
+			LeftMarginBottom,
+			RightMarginTop,
+			RightMarginMiddle,
+			RightMarginBottom
 		}
 
 		public enum InternalType

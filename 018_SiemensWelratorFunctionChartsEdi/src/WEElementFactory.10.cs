@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using System.Drawing;
 using System.Windows.Forms;
-using Siemens.Welrator.FunctionCharts.LibraryHelper.Interfaces;
-using Siemens.Welrator.FunctionCharts.Layout;
-using Siemens.Welrator.FunctionCharts.SystemCore.Diagnostics.Logging;
-using WEElement = Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.WEElement;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

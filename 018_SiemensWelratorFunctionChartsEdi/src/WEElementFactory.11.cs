@@ -1,7 +1,6 @@
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {
     using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-    using Siemens.Welrator.PlantEngineering.WinElement.Base;
     using System;
     using System.Collections.Generic;
     using System.Drawing;

@@ -1,14 +1,10 @@
 using System;
-using Siemens.Welrator.FunctionCharts.EditorKernel.AutoArrange;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
-using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities;
-using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities.Resources;
-using Siemens.Welrator.FunctionCharts.EditorKernel.NumericUtilities.Errors;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel
 {

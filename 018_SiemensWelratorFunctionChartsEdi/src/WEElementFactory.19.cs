@@ -93,7 +93,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			/// <summary>
 			///     internal button
 			/// </summary>
-			Button
+			Button,
+
+			Block,
+
+			Chart,
+
+			Addon,
+
+			Comment
 		} //end enum InternalType
 
 		/// <summary>
@@ -416,7 +424,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			/// <summary>
 			///     moves the element by one inside the other elements on the bottom right corner
 			/// </summary>
-			AddBottomRightCorner = 38
+			AddBottomRightCorner = 38,
+
+			MiddleLeft = 39,
+
+			MiddleRight = 40
 
 		} //end enum DockStyle
 
@@ -537,7 +549,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 				InternalData.ForeColor = CommonGlobals.TextColor;
 				InternalData.FontName = CfcGlobals.FontNameStdParaAttribute;
 				InternalData.FontSize = 8;
-				InternalData.MinFontSize = (float)4.0;
+				InternalData.MinFontSize = 4;
 				// The name is placed first from the right and drawn right-aligned. The address
 				// below fills the rest of the line from the left, so the name stays on the side of
 				// the right-hand connecting point.
@@ -565,7 +577,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 				InternalData.ForeColor = CommonGlobals.OperandPartitionTextColor;
 				InternalData.FontName = CfcGlobals.FontNameStdParaAttribute;
 				InternalData.FontSize = 8;
-				InternalData.MinFontSize = (float)4.0;
+				InternalData.MinFontSize = 4;
 				InternalData.DockStyle = DockStyle.FillFromLeft;
 				InternalData.Format = new StringFormat();
 				InternalData.Format.Alignment = StringAlignment.Near;
@@ -697,7 +709,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 				InternalData.ForeColor = CommonGlobals.TextColor;										// Forecolor
 				InternalData.FontName = CfcGlobals.FontNameStdParaAttribute;
 				InternalData.FontSize = 8;
-				InternalData.MinFontSize = (float)4.0;
+				InternalData.MinFontSize = 4;
 				InternalData.DockStyle = DockStyle.PositionFromRight;
 				InternalData.Format = new StringFormat();
 				InternalData.Format.Alignment = StringAlignment.Far;
@@ -717,7 +729,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 				InternalData.ForeColor = CommonGlobals.OperandPartitionTextColor;
 				InternalData.FontName = CfcGlobals.FontNameStdParaAttribute;
 				InternalData.FontSize = 8;
-				InternalData.MinFontSize = (float)4.0;
+				InternalData.MinFontSize = 4;
 				InternalData.DockStyle = DockStyle.FillFromLeft;
 				InternalData.Format = new StringFormat();
 				InternalData.Format.Alignment = StringAlignment.Near;
@@ -814,7 +826,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 				InternalData.ForeColor = CommonGlobals.TextColor;										// Forecolor
 				InternalData.FontName = CfcGlobals.FontNameStdParaAttribute;
 				InternalData.FontSize = 8;
-				InternalData.MinFontSize = (float)4.0;
+				InternalData.MinFontSize = 4;
 				// Fill takes the whole header, as this is the only header object.
 				InternalData.DockStyle = DockStyle.Fill;
 				InternalData.Format = new StringFormat();

@@ -6,14 +6,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
     using System.Drawing;
     using System.Windows.Forms;
 
-    using Siemens.Welrator.FunctionCharts.Documentation;
-    using Siemens.Welrator.FunctionCharts.Documentation.Template;
-    using Siemens.Welrator.FunctionCharts.EditorKernel.BaseControl.ToolTip;
-    using Siemens.Welrator.FunctionCharts.EditorKernel.Helpers;
     using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-    using Siemens.Welrator.FunctionCharts.EditorKernel.ObjectModel;
-    using Siemens.Welrator.FunctionCharts.EditorKernel.PlugIns;
-    using Siemens.Welrator.FunctionCharts.EditorKernel.WorkControls;
 
     internal partial class WEElementFactory : IDisposable
     {

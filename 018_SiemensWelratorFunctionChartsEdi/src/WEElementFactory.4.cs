@@ -82,8 +82,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                     internalData.BackColor = CfcGlobals.RunSequenceColor;
                     internalData.ForeColor = CommonGlobals.TextColor;
                     internalData.FontName = CfcGlobals.FontNameStdBlockAttribute;
-                    internalData.FontSize = 8f;
-                    internalData.MinFontSize = 6f;
+                    internalData.FontSize = 8;
+                    internalData.MinFontSize = 6;
                     internalData.Format = new StringFormat();
                     internalData.Format.Alignment = StringAlignment.Center;
                     internalData.DockStyle = WEElementFactory.DockStyle.AddTopRight;
@@ -116,8 +116,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                     internalData.BackColor = CfcGlobals.RunSequenceColor;
                     internalData.ForeColor = CommonGlobals.TextColor;
                     internalData.FontName = CfcGlobals.FontNameStdBlockAttribute;
-                    internalData.FontSize = 8f;
-                    internalData.MinFontSize = 6f;
+                    internalData.FontSize = 8;
+                    internalData.MinFontSize = 6;
                     internalData.Format = new StringFormat();
                     internalData.Format.Alignment = StringAlignment.Center;
                     internalData.DockStyle = WEElementFactory.DockStyle.AddTopRight;
@@ -131,8 +131,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 internalData.BackColor = Color.Transparent;
                 internalData.ForeColor = CommonGlobals.TextColor;
                 internalData.FontName = CfcGlobals.FontNameStdBlockAttribute;
-                internalData.FontSize = 8f;
-                internalData.MinFontSize = 5f;
+                internalData.FontSize = 8;
+                internalData.MinFontSize = 5;
                 internalData.Format = new StringFormat();
                 internalData.Format.Alignment = StringAlignment.Center;
                 internalData.Rect = new Rectangle(0, 0, 1, 1);
@@ -241,8 +241,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 internalData.Format.Alignment = StringAlignment.Center;
                 internalData.Rect = new RectangleF(0f, 0f, 1f, 1f);
                 internalData.DockStyle = WEElementFactory.DockStyle.AddLeftTop;
-                internalData.FontSize = 8f;
-                internalData.MinFontSize = 6f;
+                internalData.FontSize = 8;
+                internalData.MinFontSize = 6;
                 specificColor = new WEElementFactory.WEElementSpecificForeColor();
                 specificColor.Name = "Unknown";
                 specificColor.Color = Color.Black;
@@ -269,11 +269,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 elementData.ChildArea.ChildPositions = new WEElementFactory.ChildPositions();
                 childPosition = new WEElementFactory.ChildPosition();
                 // Inputs and outputs each get half of the child area's width.
-                childPosition.ProportionalSize = 50f;
+                childPosition.ProportionalSize = 50;
                 childPosition.Name = "Input";
                 elementData.ChildArea.ChildPositions.Add(childPosition);
                 childPosition = new WEElementFactory.ChildPosition();
-                childPosition.ProportionalSize = 50f;
+                childPosition.ProportionalSize = 50;
                 childPosition.Name = "Output";
                 elementData.ChildArea.ChildPositions.Add(childPosition);
                 // One router entry covers both areas by name. The strings must match "Header" and

@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 weElementData.Deletable = true;
                 weElementData.Resizeable = BaseControl.ResizeableFlags.Horizontal;
                 weElementData.Movable = true;
-                weElementData.MultiSelectionFlag = MultiSelectionFlags.FromParentPosition;
+                weElementData.MultiSelectionFlag = WEElement.MSFlagBlock;
                 weElementData.Name = "Block";
                 weElementData.ParentPosition = "";
                 weElementData.ConnectingPoint = WEElement.ConnectingPoint.None;

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using GR = System.Drawing.Drawing2D;
-using CG = CommonGlobals;
+using CG = Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces.CommonGlobals;
 
 #endregion
 

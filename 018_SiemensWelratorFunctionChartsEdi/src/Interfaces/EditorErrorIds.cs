@@ -187,6 +187,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
 			/// general error id: schema validation failed.
 			/// </summary>
 			SchemaValidationError = 31,
+			InvalidNumber = 32,
 		};
 	}
 }

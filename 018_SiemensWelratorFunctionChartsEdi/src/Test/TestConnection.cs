@@ -118,10 +118,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 
 				// zuerst feststellen, ob Ziel inverted ist (Negation von Negation = nicht invertiert)
 
-				if ( ((m_Connection.LogObject as IELAnchorConnection).LeftNegation   &&
-					 !(m_Connection.LogObject as IELAnchorConnection).RightNegation) ||
-				    (!(m_Connection.LogObject as IELAnchorConnection).LeftNegation   &&
-					  (m_Connection.LogObject as IELAnchorConnection).RightNegation)    )
+				if ( ((m_Connection.LogObject as IELConnection).LeftNegation   &&
+					 !(m_Connection.LogObject as IELConnection).RightNegation) ||
+				    (!(m_Connection.LogObject as IELConnection).LeftNegation   &&
+					  (m_Connection.LogObject as IELConnection).RightNegation)    )
 				{
 					// Reached only when exactly one of LeftNegation and RightNegation is set. Two
 					// negations cancel and add no suffix.

@@ -3,7 +3,6 @@ using System.Resources;
 using System.Drawing;
 using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 {
@@ -165,7 +164,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 				// Focused only when this element's logical object equals that of the last entry in
 				// the editor's selection.
 				if((m_Control.ParentEditor.SelectionHandler.Count > 0) && 
-					(Object.Equals((m_Control.ParentEditor.SelectionHandler[m_Control.ParentEditor.SelectionHandler.Count - 1] as GraphItem).BLObject, m_Control.LogObject)))
+					(Object.Equals((m_Control.ParentEditor.SelectionHandler[m_Control.ParentEditor.SelectionHandler.Count - 1] as ISelectableObject).BLObject, m_Control.LogObject)))
 					state |= AccessibleStates.Focused;
 				if(m_Control.Selected)
 					state |= AccessibleStates.Selected;

@@ -3,7 +3,6 @@ using System.Resources;
 using System.Drawing;
 using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 {

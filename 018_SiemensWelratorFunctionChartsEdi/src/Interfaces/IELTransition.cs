@@ -1,0 +1,6 @@
+namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
+{
+	public interface IELTransition : IELElement
+	{
+	}
+}

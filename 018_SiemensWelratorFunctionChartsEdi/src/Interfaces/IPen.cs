@@ -1,0 +1,11 @@
+using System;
+
+namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
+{
+    /// <summary>
+    /// A drawing resource that an IGraphics hands out and draws with.
+    /// </summary>
+    public interface IPen : IDisposable
+    {
+    }
+}
