@@ -16,6 +16,10 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
       /// <summary>
       /// Import from B to A.
       /// </summary>
-      ImportFromBToA = 2
+      ImportFromBToA = 2,
+      /// <summary>
+      /// Import from the second object (the file) into the first (the target).
+      /// </summary>
+      ImportToTarget = ImportFromBToA
    }
 }

@@ -5,10 +5,13 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
       SortedByTypeAndName = 0,
       SortedBySpecialTypeAndName = 1,
       SequenceOriented = 2,
+      Position = SequenceOriented,
       SortedByName = 3,
+      AlphabeticalOrder = SortedByName, ByName = SortedByName,
       AtTheStart = 4,
       SortedBySpecialTypeAndIdentifier = 5,
       SortedByIdentifier = 6,
+      ByIdentifier = SortedByIdentifier,
       SortedByType = 7,
       /// <summary>
       /// A value of its own, not 4 OR 1, which gives 5.

@@ -16,6 +16,11 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
       /// <summary>
       /// Transaction mode read and write.
       /// </summary>
-      Write = 2
+      Write = 2,
+      ReadWrite = Write,
+      /// <summary>
+      /// Changes are recorded and done at the end of the transaction.
+      /// </summary>
+      ExplicitRecording = 3
    }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Siemens.AutomationInterface.Logic.Common.CppDefinitions;
+using static Siemens.AutomationInterface.Logic.Common.CppDefinitions;
 using Siemens.AutomationInterface.Logic.Interfaces;
 
 namespace Siemens.AutomationInterface.Logic.Private

@@ -2859,9 +2859,8 @@ namespace Siemens.AutomationInterface.Logic.Private
                 throw new ArgumentNullException("environment");
             }
 
-            // attrValue is out in this method but ref in the callee, so it must be definitely
-            // assigned first; the callee starts from the empty string. The callee takes its
-            // arguments in a different order: availability, target handle, then value.
+            // The callee takes its arguments in a different order: availability, target handle,
+            // then value.
             attrValue = "";
             IAutomationObject sourceObject = 
                 GetAutomationObject(index, environment.WorkingContext, objectHandle);
@@ -2875,7 +2874,7 @@ namespace Siemens.AutomationInterface.Logic.Private
                 // objectHandleTarget is ref both ways, so the object can hand a target handle back
                 // to the caller. A failed lookup leaves it unchanged.
                 return sourceObject.GetAttributeValue(environment, attrName, 
-                    ref attrValueAvailable, ref objectHandleTarget, ref attrValue);
+                    out attrValueAvailable, ref objectHandleTarget, out attrValue);
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using static Siemens.AutomationInterface.Logic.Common.CppDefinitions;
+using AutomationObjectSmartPointerAddressType = Siemens.AutomationInterface.Logic.Interfaces.AutomationObjectAddressType;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.Logic.Common;
 using System.Drawing;

@@ -5,8 +5,8 @@ using Siemens.AutomationInterface.Logic.Interfaces;
 namespace Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer
 {
   /// <summary>
-  /// The values are fixed at 0 and 2 and no member has the value 1. Changing them changes the
-  /// meaning of any integer that is cast to or from ImportMode.
+  /// The values are fixed at 0, 1 and 2. Changing them changes the meaning of any integer that
+  /// is cast to or from ImportMode.
   /// </summary>
   public enum ImportMode
   {
@@ -14,6 +14,11 @@ namespace Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer
     /// Import complete objects (no difference search).
     /// </summary>
     Full = 0,
+
+    /// <summary>
+    /// Import only the objects the target does not have yet.
+    /// </summary>
+    OnlyNew = 1,
 
     /// <summary>
     /// Import differences (automatic difference search).

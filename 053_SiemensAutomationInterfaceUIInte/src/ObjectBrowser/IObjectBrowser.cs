@@ -13,7 +13,8 @@ namespace Siemens.AutomationInterface.UI.Interfaces.ObjectBrowser
     /// The implicit values 0, 1 and 2 follow declaration order, so inserting or reordering members
     /// changes them.
     /// </summary>
-    OK, UserBreak, Error
+    OK, UserBreak, Error,
+    Ok = OK, Cancel = UserBreak, Cancelled = UserBreak
   }
 
     /// <summary>

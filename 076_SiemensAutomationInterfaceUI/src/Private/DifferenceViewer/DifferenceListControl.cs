@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using Siemens.AutomationInterface.Disposals;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer;
 using Siemens.AutomationInterface.UI.Properties;

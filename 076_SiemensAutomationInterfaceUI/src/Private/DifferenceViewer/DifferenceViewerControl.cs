@@ -8,8 +8,6 @@ using System.Windows.Forms;
 
 using Siemens.AutomationInterface.UI.Interfaces;
 using Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer;
-using Siemens.AutomationInterface.UI.Private.Utilities;
-using Siemens.AutomationInterface.UI.Private.Resources;
 using Siemens.AutomationInterface.Logic.Interfaces;
 
 namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer

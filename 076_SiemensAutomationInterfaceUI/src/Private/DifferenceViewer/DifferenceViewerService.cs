@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-using Siemens.AutomationInterface.Logic.Common.CppDefinitions;
+using static Siemens.AutomationInterface.Logic.Common.CppDefinitions;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.Logic.Private;
-using Siemens.AutomationInterface.UI.Common.CppDefinitions;
+using static Siemens.AutomationInterface.UI.Common.CppDefinitions;
 using Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer;
 
 
@@ -63,7 +63,7 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
 
             // Built from whatever ID the native call left in the wrapper, on success and failure
             // alike.
-            workingContext = new AutomationWorkingContext((UInt32)wcWrapper.WorkingContextID);
+            workingContext = new AutomationWorkingContext(wcWrapper.WorkingContextID);
 
             return result;
         }

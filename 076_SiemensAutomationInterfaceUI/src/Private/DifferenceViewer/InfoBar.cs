@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Siemens.AutomationInterface.Logic.Private.Common;
 
 
 namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
