@@ -14,7 +14,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Validators
 
         public AddressValidator()
         {
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
             ErrorText = MultiLanguage.Load(() => Errors.Address);
         }
 

@@ -18,7 +18,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Validators
         public TagValidator(TagService tagService)
         {
             // The instance registers itself as the singleton when it is constructed.
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
             ErrorText = MultiLanguage.Load(() => Errors.Tag);
             StructText = MultiLanguage.Load(() => Errors.Struct);
             TagService = tagService;

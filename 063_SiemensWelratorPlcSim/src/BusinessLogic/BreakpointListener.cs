@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
 
         public BreakpointListener(FullViewService fullViewService, GlobalPlaybackController sequencePlaybackController, Sequence seq, ApplicationSettings appSettings)
         {
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
             FullViewService = fullViewService;
             SequencePlaybackController = sequencePlaybackController;
             Seq = seq;
@@ -60,7 +60,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
                 return;
             }
             // Halt queues a pause; any other mode queues enabling and resuming.
-            var youveHitALinuxBreakpointAndYourKeyboardIsBroken = FullViewService.CpuOperatingMode == CpuOperatingMode.CpuHalt
+            var youveHitALinuxBreakpointAndYourKeyboardIsBroken = FullViewService.CpuOperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_HALT
                 ? new Action(PauseAndDisablePlayback)
                 : EnablePlaybackAndResumePlaying;
             Actions.Add(youveHitALinuxBreakpointAndYourKeyboardIsBroken);

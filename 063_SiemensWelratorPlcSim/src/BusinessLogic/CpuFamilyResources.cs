@@ -10,7 +10,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
     {
         public CpuFamilyResources()
         {
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
         }
 
         public string PoweredOffCpuName { get; private set; }
@@ -25,7 +25,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         /// </summary>
         public void Initialize(string poweredOffCpuName, string persistenceWarningTitle, string persistenceWarningText1, string persistenceWarningText2)
         {
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
             PoweredOffCpuName = poweredOffCpuName;
             PersistenceWarningTitle = persistenceWarningTitle;
             PersistenceWarningText1 = persistenceWarningText1;

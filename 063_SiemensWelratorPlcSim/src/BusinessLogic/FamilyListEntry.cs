@@ -12,11 +12,11 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         /// </summary>
         public static readonly FamilyListEntry[] All =
         {
-            Make(Family.S71200, "S7-1200"),
-            Make(Family.S71500, "S7-1500"),
-            Make(Family.S71500R_H, "S7-1500R/H"),
-            Make(Family.ET200SP, "ET 200SP"),
-            Make(Family.ET200pro, "ET 200pro")
+            Make(Family.WELRATOR_S7_1200, "S7-1200"),
+            Make(Family.WELRATOR_S7_1500, "S7-1500"),
+            Make(Family.WELRATOR_S7_1500_V2, "S7-1500R/H"),
+            Make(Family.WELRATOR_ET200_CPU_SP, "ET 200SP"),
+            Make(Family.WELRATOR_ET200_CPU_PRO, "ET 200pro")
         };
         /// <summary>
         /// Static initializers run in textual order, so this must stay below All or it would read
@@ -33,7 +33,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         public static FamilyListEntry Get(Family fam)
         {
             // Unknown means no selection and gives null; any other family missing from All throws.
-            if(fam == Family.Unknown) {
+            if(fam == Family.UnknownDevice) {
                 return null;
             }
             return Lookup.TryGetValue(fam, out var item) ? item : throw new System.ArgumentOutOfRangeException(nameof(fam), fam, null);

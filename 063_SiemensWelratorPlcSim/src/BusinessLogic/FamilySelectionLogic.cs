@@ -24,7 +24,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
             ApplicationSettings settings,
             CurrentFamily family)
         {
-            this.RegisterSingleton(this);
+            this.RegisterSingleton();
             FullView = fullView;
             FamilySelectionResources = familySelectionResources;
             Syn = syn;

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using PropertyChanged;
 using PlcSim.Interproc;
+using Family = PlcSim.Interproc.Family;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ProjectManager.Persistence;
@@ -88,7 +89,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
 
         void IFull.GoOffline()
         {
-            Oms.Disconnect();
+            Oms.Abort();
         }
 
         void IFull.CompactViewFamilyChanged(Family family)
@@ -120,7 +121,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
 			{
 				// The UI culture follows the configured GUI language before the exit command runs.
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo(Settings.GuiLanguage);
-				ICommandProcessor commandProcessor = Container.Resolve<IDlcManager>().Get<ICommandProcessor>();
+				ICommandProcessor commandProcessor = Ioc.Container.Resolve<IDlcManager>().Get<ICommandProcessor>();
 				var cloud = commandProcessor.CreateCommand("Application.Exit");
 				commandProcessor.Execute(cloud);
 			}
@@ -236,7 +237,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
 		{
 			try
 			{
-				IDlcManager dlcManager = Container.Resolve<IDlcManager>();
+				IDlcManager dlcManager = Ioc.Container.Resolve<IDlcManager>();
 			    IWorkingContext workingContext = Project?.GetMainWorkingContext();
 			    IPrimaryProjectManager primaryProjectManager = workingContext?.DlcResolver.Get<IPrimaryProjectManager>();
 			    ITiaPersistence persistence = primaryProjectManager?.PrimaryProject?.MainPersistence;
@@ -304,7 +305,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         {
             try
             {
-	            ICommandProcessor commandProcessor = Container.Resolve<IDlcManager>().Get<ICommandProcessor>();
+	            ICommandProcessor commandProcessor = Ioc.Container.Resolve<IDlcManager>().Get<ICommandProcessor>();
 	            var cloud = commandProcessor.CreateCommand("ProjectHandler.OpenProject");
 	            cloud.Arguments["ProjectPath"] = projectLocation;
 	            commandProcessor.Execute(cloud);

@@ -4,7 +4,6 @@ using PlcSim.Interproc;
 
 using Siemens.Automation.CommonServices;
 
-using Siemens.Welrator.PlcSim.Application.Feedback;
 
 namespace Siemens.Welrator.PlcSim.BusinessLogic
 {
@@ -22,11 +21,11 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
             switch (powerAllocationResult)
             {
                 // Ok maps to an empty id, meaning there is nothing to report.
-                case PowerOnResult.Ok                   : return String.Empty;
-                case PowerOnResult.AtMaxCapacity        : return "IDS_TOO_MANY_INSTANCES";
+                case PowerOnResult.PowerOn_Ok                   : return String.Empty;
+                case PowerOnResult.RuntimeLimitReachedInSystem        : return "IDS_TOO_MANY_INSTANCES";
                 case PowerOnResult.PlcSimAdvancedIsActive: return "PlcSimAdvancedIsActive";
-                case PowerOnResult.Stp7ProLicenseMissing: return "IDS_STEP7PROLICENSENOTFOUND";
-                case PowerOnResult.Stp7LicenseMissing   : return "IDS_STEP7LICENSENOTFOUND";
+                case PowerOnResult.ProfessionalLicenseMissing: return "IDS_STEP7PROLICENSENOTFOUND";
+                case PowerOnResult.BasicLicenseMissing   : return "IDS_STEP7LICENSENOTFOUND";
                 case PowerOnResult.ExistingUnconfiguredCpu: return "IDS_ExistingUnconfiguredPlc";
             }
 

@@ -43,7 +43,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
         {
             var parentFolder = Locator.GetSimTableFolder();
             var args = GetTableArgs(parentFolder, OMResources.SimTableDefaultName);
-            return SimTable.CreateInstance(parentFolder.Context, parentFolder, args);
+            return BL.ObjectModel.Model.SimTable.CreateInstance(parentFolder.Context, parentFolder, args);
         }
 
         public ICoreObject CreateEventTable()

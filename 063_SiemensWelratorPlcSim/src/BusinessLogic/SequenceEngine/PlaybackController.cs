@@ -54,7 +54,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         /// </summary>
         private readonly ManualResetEvent StopPollingClock = new ManualResetEvent(true);
 
-        private readonly VplcApi.Sequence.Sequence Sequence;
+        private readonly Siemens.Welrator.PlcSim.BusinessLogic.Sequence Sequence;
         private readonly TagService Tags;
         private readonly ApplicationToolbar Toolbar;
         private readonly PlaybackValidator Validator;
@@ -77,7 +77,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
         public PlaybackController([NotNull] PlaybackValidator validator,
             [NotNull] GlobalPlaybackController globalController,
-            [NotNull] VplcApi.Sequence.Sequence sequence,
+            [NotNull] Siemens.Welrator.PlcSim.BusinessLogic.Sequence sequence,
             [NotNull] TagService tags)
         {
             Validator = validator;
@@ -169,7 +169,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             // Non-active controllers always report Idle, because the shared Sequence state belongs
             // to whichever controller holds control.
-            get { return IsActiveController ? Sequence.State : SequenceState.Idle; }
+            get { return IsActiveController ? Sequence.State : SequenceState.Stopped; }
         }
 
         private bool IsActiveController
@@ -204,7 +204,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             if (propertyChangedEventArgs.PropertyName == "State")
             {
-                if (Sequence.State == SequenceState.Idle)
+                if (Sequence.State == SequenceState.Stopped)
                 {
                     StopPollingClock.Set();
                     // Waits at most 100 ms. The thread is a background thread, so if it is still
@@ -266,7 +266,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
         public bool IsStopped()
         {
-            return !IsActiveController || Sequence.State == SequenceState.Idle;
+            return !IsActiveController || Sequence.State == SequenceState.Stopped;
         }
 
         public bool IsPaused()
@@ -381,9 +381,9 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
                     switch (row.Action)
                     {
-                        case ActionType.WaitTime:
-                        case ActionType.TriggerOneWeb:
-                        case ActionType.TriggerOneExt:
+                        case ActionType.Stop_Sequence:
+                        case ActionType.Continuous_Sequence:
+                        case ActionType.Repeat_Sequence:
                         {
                             if (time > totalSequenceTime) totalSequenceTime = time;
                             continue;
@@ -400,21 +400,21 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
                     switch (row.Action)
                     {
-                        case ActionType.Write:
+                        case ActionType.Set_to_Value:
                         {
                             pv.Value = im.Value.ReadToArray();
                             pv.FixEndianness();
-                            var entry = new SequenceEntry(time, SequenceEntry.Kind.Write, pv);
+                            var entry = new SequenceEntry(time, SequenceEntry.Kind.SetValue, pv);
                             configurationList.Add(entry);
                             break;
                         }
-                        case ActionType.WriteIfTrue:
+                        case ActionType.Set_to_Frequency:
                         {
                             // WriteIfTrue always sends exactly 4 bytes, laid out in host byte
                             // order by BitConverter, whatever the tag width.
                             var value = (uint) im.Value.ReadLittleEndianInt32FromBigEndian();
                             pv.Value = BitConverter.GetBytes(value);
-                            var entry = new SequenceEntry(time, SequenceEntry.Kind.WriteIfTrue, pv);
+                            var entry = new SequenceEntry(time, SequenceEntry.Kind.StartSignalGenerator, pv);
                             configurationList.Add(entry);
                             break;
                         }

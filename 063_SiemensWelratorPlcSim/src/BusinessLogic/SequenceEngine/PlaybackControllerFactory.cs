@@ -14,7 +14,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
     [Siemens.Welrator.PlcSim.Common.Annotations.UsedImplicitly]
     public class PlaybackControllerFactory : IBusinessLogicObjectFactory, IDlc
     {
-        private readonly VplcApi.Sequence.Sequence Sequence;
+        private readonly Siemens.Welrator.PlcSim.BusinessLogic.Sequence Sequence;
         private readonly TagService Tags;
         /// <summary>
         /// Kept only so Detach can dispose every controller built here.
@@ -25,7 +25,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             // Resolved once per factory, so every controller shares one player and one tag
             // service. This is why only one sequence can run at a time.
-            Sequence = Ioc.Resolve<VplcApi.Sequence.Sequence>();
+            Sequence = Ioc.Resolve<Siemens.Welrator.PlcSim.BusinessLogic.Sequence>();
             Tags = Ioc.Resolve<TagService>();
         }
 

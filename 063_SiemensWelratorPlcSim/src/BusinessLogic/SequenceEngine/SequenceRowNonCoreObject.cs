@@ -3,9 +3,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
     using System;
 
     using Siemens.Automation.ObjectFrame;
-    using Siemens.Welrator.PlcSim.BL.VariableService.SymbolTable;
     using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
-    using Siemens.Welrator.PlcSim.Common.Expressions;
 
     /// <summary>
     /// An ISequenceRow that has no backing core object. CoreObject is always null. Only Time,

@@ -137,7 +137,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             switch (clockState)
             {
-                case SequenceState.Stop:
+                case SequenceState.Stopped:
                     return IconStateWhenPlaybackIsStopped(recordingState);
                 case SequenceState.Running:
                     return IconStates.SequencePlaying;
@@ -231,7 +231,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
             this.GlobalController.PropertyChanged -= this.OnGlobalControllerPropertyChanged;
             // Resetting to Stop clears the icons, unless the recording state is Recording; in that
             // case the record icon stays.
-            this.UpdateState(SequenceState.Stop);
+            this.UpdateState(SequenceState.Stopped);
         }
 
         IDlc IDlc.Clone(IWorkingContext workingContext)

@@ -17,7 +17,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         /// </summary>
         public static bool IsValidActionType(ISequenceRow row)
         {
-            return row != null && (row.Action == ActionType.BreakAndSet || row.Action == ActionType.WaitForTrigger);
+            return row != null && (row.Action == ActionType.Set_to_Value || row.Action == ActionType.Set_to_Frequency);
         }
 
         /// <summary>
@@ -36,12 +36,12 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
         private static bool FirstRowActionType(ISequenceRow row)
         {
-            return row.Action == ActionType.Default || row.Action == ActionType.Clocked;
+            return row.Action == ActionType.Start_Sequence || row.Action == ActionType.Trigger_Condition;
         }
 
         private static bool ValidActionType(ISequenceRow row)
         {
-            return row.Action == ActionType.BreakAndSet || row.Action == ActionType.WaitForTrigger;
+            return row.Action == ActionType.Set_to_Value || row.Action == ActionType.Set_to_Frequency;
         }
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             ISequenceRow row = coreObject.GetAttributes<ISequenceRow>();
 
-            if (row.Action == ActionType.Clocked || row.Action == ActionType.Default || row.Action == ActionType.Start ||
-                row.Action == ActionType.Stop)
+            if (row.Action == ActionType.Trigger_Condition || row.Action == ActionType.Start_Sequence || row.Action == ActionType.Continuous_Sequence ||
+                row.Action == ActionType.Stop_Sequence)
             {
                 return true;
             }
@@ -96,9 +96,9 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
                 {
                     switch (row.Action)
                     {
-                        case ActionType.Start:
-                        case ActionType.RestartAndSet:
-                        case ActionType.Stop:
+                        case ActionType.Continuous_Sequence:
+                        case ActionType.Repeat_Sequence:
+                        case ActionType.Stop_Sequence:
                             return row.CoreObject;
                     }
                 }
@@ -128,7 +128,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
         {
             if (sequence == null)
             {
-                return ActionType.Default;
+                return ActionType.Start_Sequence;
             }
 
             using (
@@ -142,11 +142,11 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
                 if (sortedRows.Count == 0)
                 {
-                    return ActionType.Default;
+                    return ActionType.Start_Sequence;
                 }
 
                 ISequenceRow row = sortedRows[0].GetAttributes<ISequenceRow>();
-                return row?.Action ?? ActionType.Default;
+                return row?.Action ?? ActionType.Start_Sequence;
             }
         }
 

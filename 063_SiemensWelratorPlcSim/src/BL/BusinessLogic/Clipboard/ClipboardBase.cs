@@ -78,7 +78,7 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.Clipboard
             }
             // Requires at least one command object, the first being an ICoreObject; otherwise
             // First or the cast throws.
-            var sourceObject = (ICoreObject) command.CommandObjects.First();
+            var sourceObject = (ICoreObject) command.CommandObjects[0];
             var objectsOnClipboardAsRowList = objectsOnClipboard.Select(o => o.RealObject).ToList().OfType<ICoreObject>().ToList();
             if (objectsOnClipboardAsRowList.Count == 0) return false;
             // Only the first clipboard object is checked: the paste counts as same-table when its

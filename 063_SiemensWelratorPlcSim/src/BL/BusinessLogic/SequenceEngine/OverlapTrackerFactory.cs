@@ -2,7 +2,6 @@
 
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Sequence.Model.ObjectModel;
 
 #endregion
 

@@ -14,7 +14,6 @@ using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Oms;
 using Siemens.Welrator.PlcSim.Sequence;
 using Siemens.Welrator.PlcSim.Sequence.Model;
-using Siemens.Welrator.PlcSim.Sequence.Model.ObjectModel;
 
 #endregion
 
@@ -99,7 +98,7 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine
                 return false;
             }
 
-            return attributes.Action == ActionType.Trigger || attributes.Action == ActionType.WaitTimerStart;
+            return attributes.Action == ActionType.Start_Sequence || attributes.Action == ActionType.Trigger_Condition;
         }
 
         private static ICoreObject GetFirstRow(ICoreObject table)
@@ -140,12 +139,12 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine
                 return false;
             }
 
-            if (firstRowAttr.Action == ActionType.Trigger)
+            if (firstRowAttr.Action == ActionType.Start_Sequence)
             {
                 return true;
             }
 
-            var startByStatement = firstRowAttr.Action == ActionType.WaitTimerStart;
+            var startByStatement = firstRowAttr.Action == ActionType.Trigger_Condition;
             return triggerValid && startByStatement;
         }
 
@@ -177,14 +176,14 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine
 
             // Repeat needs the last job strictly before its time, so equal times fail. Stop allows
             // a job at the same time.
-            return stopRow.Action == ActionType.WaitTimerRepeat
+            return stopRow.Action == ActionType.Repeat_Sequence
                 ? new SequenceFeedbackArgs(lastTime < stopRowTime, nameof(Localization.StatusInvalidRepeatTime))
                 : new SequenceFeedbackArgs(lastTime <= stopRowTime, nameof(Localization.StatusInvalidStopTime));
         }
 
         private static bool IsStopOrRepeatSequence(ActionType actionType)
         {
-            return actionType == ActionType.WaitTimerRepeat || actionType == ActionType.StopTimer;
+            return actionType == ActionType.Repeat_Sequence || actionType == ActionType.Stop_Sequence;
         }
 
         private static FeedbackArgs CheckForInvalidFrequency(List<ICoreObject> rows)
@@ -214,7 +213,7 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine
         {
             var actionType = row.GetAttributes<ISequenceRow>().Action;
             var rowShouldSkipped = GetRowState(row);
-            return actionType == ActionType.FrequencyChange && !rowShouldSkipped;
+            return actionType == ActionType.Set_to_Frequency && !rowShouldSkipped;
         }
 
         private static bool AnyFrequencyIsOutsideOfRange(IEnumerable<ICoreObject> frequencyRows, int min, int max)

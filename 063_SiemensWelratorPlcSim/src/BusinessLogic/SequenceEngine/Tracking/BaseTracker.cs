@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PmAutomation::Siemens.Automation.ObjectFrame;
 using PmAutomation::Siemens.Automation.ObjectFrame.BusinessLogic;
-using Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine.TrackingService;
 using Siemens.Welrator.PlcSim.BL.Common;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.Common;
@@ -20,7 +19,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking
     public abstract class BaseTracker : IBusinessLogicObject, ITracker
     {
         private ICoreObject _CoreObject;
-        protected static readonly ActionType[] ExcludedRowTypes = { ActionType.Label };
+        protected static readonly ActionType[] ExcludedRowTypes = { ActionType.Trigger_Condition };
 
         public ICoreObject CoreObject
         {

@@ -1,4 +1,3 @@
-using Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine.TrackingService;
 
 namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking
 {

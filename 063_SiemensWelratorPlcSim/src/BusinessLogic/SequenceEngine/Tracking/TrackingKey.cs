@@ -1,5 +1,4 @@
 using System;
-using Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine.TrackingService;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 
 namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking

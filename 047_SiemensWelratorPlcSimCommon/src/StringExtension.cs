@@ -1,0 +1,13 @@
+namespace Siemens.Welrator.PlcSim.Common
+{
+    public static class StringExtension
+    {
+        /// <summary>
+        /// True when the text is neither null nor empty.
+        /// </summary>
+        public static bool Exists(this string text)
+        {
+            return !string.IsNullOrEmpty(text);
+        }
+    }
+}
