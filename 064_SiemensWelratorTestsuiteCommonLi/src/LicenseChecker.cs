@@ -134,7 +134,7 @@ namespace Siemens.Welrator.Testsuite.Common.Licensing
 
         protected override string GetClassName()
         {
-            return ((IDlc)this).ClassName;
+            return GetType().FullName;
         }
 
         protected override void OnPreDetach()

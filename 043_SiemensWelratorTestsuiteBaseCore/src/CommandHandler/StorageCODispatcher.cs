@@ -184,13 +184,13 @@ namespace Siemens.Welrator.Testsuite.Base.CoreStorage.CommandHandler
       }
 
       // The out parameters get empty defaults first, so they are assigned even for unknown ids.
-      // They are passed by ref, so a handler may overwrite them.
+      // A handler assigns them again.
       simpleDescription = detailedDescription = tooltipText = new MultiLanguageString(string.Empty);
 
       if (this.m_Container.ContainsKey(command.CommandID))
       {
         this.m_Container[command.CommandID].GetDescription(
-          command, ref simpleDescription, ref detailedDescription, ref tooltipText);
+          command, out simpleDescription, out detailedDescription, out tooltipText);
       }
     }
 

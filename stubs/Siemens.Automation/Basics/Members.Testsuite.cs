@@ -1,0 +1,10 @@
+// Stand-in for the engineering platform (outside host): the members the test suite parts call.
+namespace Siemens.Automation.Basics.Licensing
+{
+    /// <summary>Result codes of a licence grant.</summary>
+    public enum eLicenseMsgError
+    {
+        ERR_SUCCEEDED = 0,
+        ERR_NO_LICENSE = 1,
+    }
+}
