@@ -20,7 +20,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage
     /// <summary>
     /// System test storage(generator) access.
     /// </summary>
-    internal class SystemTestStorageAccess : IStorageAccess
+    internal partial class SystemTestStorageAccess : IStorageAccess
     {
         /// <summary>
         /// Holds one UndoRedoHandler per core object, so each stored item is watched for undo and

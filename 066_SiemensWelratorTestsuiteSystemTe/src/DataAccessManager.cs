@@ -93,10 +93,10 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
             this.m_NotificationProvider = Broker.GetActiveInstance(instanceId);
             // The same delegates must be passed to Unsubscribe in Dispose. Until then the broker
             // keeps calling this manager.
-            this.m_NotificationProvider.Subscribe(this.OnUndoCreateTestcase, NotificationType.UndoCreateTestcase);
-            this.m_NotificationProvider.Subscribe(this.OnUndoDeleteTestcase, NotificationType.UndoDeleteTestcase);
-            this.m_NotificationProvider.Subscribe(this.OnUndoUpdateTestcaseAttribute, NotificationType.UndoUpdateTestcaseAttribute);
-            this.m_NotificationProvider.Subscribe(this.OnUndoUpdateTestcaseScope, NotificationType.UndoUpdateScope);
+            this.m_NotificationProvider.Subscribe(this.OnUndoCreateTestcase, NotificationType.StorageObjectCreated);
+            this.m_NotificationProvider.Subscribe(this.OnUndoDeleteTestcase, NotificationType.StorageObjectDeleted);
+            this.m_NotificationProvider.Subscribe(this.OnUndoUpdateTestcaseAttribute, NotificationType.StorageObjectUpdated);
+            this.m_NotificationProvider.Subscribe(this.OnUndoUpdateTestcaseScope, NotificationType.StorageScopeModified);
         }
 
         /// <summary>
@@ -319,10 +319,10 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
             if (m_NotificationProvider != null)
             {
                 // Unsubscribe takes the notification type first, the reverse of Subscribe.
-                m_NotificationProvider.Unsubscribe(NotificationType.UndoCreateTestcase, this.OnUndoCreateTestcase);
-                m_NotificationProvider.Unsubscribe(NotificationType.UndoDeleteTestcase, this.OnUndoDeleteTestcase);
-                m_NotificationProvider.Unsubscribe(NotificationType.UndoUpdateTestcaseAttribute, this.OnUndoUpdateTestcaseAttribute);
-                m_NotificationProvider.Unsubscribe(NotificationType.UndoUpdateScope, this.OnUndoUpdateTestcaseScope);
+                m_NotificationProvider.Unsubscribe(NotificationType.StorageObjectCreated, this.OnUndoCreateTestcase);
+                m_NotificationProvider.Unsubscribe(NotificationType.StorageObjectDeleted, this.OnUndoDeleteTestcase);
+                m_NotificationProvider.Unsubscribe(NotificationType.StorageObjectUpdated, this.OnUndoUpdateTestcaseAttribute);
+                m_NotificationProvider.Unsubscribe(NotificationType.StorageScopeModified, this.OnUndoUpdateTestcaseScope);
             }
             m_Disposed = true;
         }

@@ -1,4 +1,3 @@
-using Siemens.Welrator.Testsuite.Base.CoreStorage.Factory;
 using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage;
 using System;

@@ -67,7 +67,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL
             // ObjectDeleted see no cached data for this id.
             string id = e.Id;
             Delete(id);
-            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, id), NotificationType.ObjectDeleted);
+            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, id), NotificationType.DomainObjectDeleted);
         }
 
         private void DataAccessManager_ObjectCreated(object sender, DataAccessObjectEventArgs e)
@@ -92,7 +92,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL
             }
 
             IDomainObject domainObject = Create(testcaseDa);
-            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, domainObject), NotificationType.ObjectCreated);
+            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, domainObject), NotificationType.DomainObjectCreated);
         }
 
         public IDomainObject Create(IDataObject dataObject)

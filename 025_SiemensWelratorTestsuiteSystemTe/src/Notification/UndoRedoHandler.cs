@@ -20,9 +20,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage.Notification
     {
         #region Members
 
-        private NotificationId m_CreateNotificationId = null;
-        private NotificationId m_DeleteNotificationId = null;
-        private NotificationId m_AttributeUpdateNotificationId = null;
+        private NotificationId m_CreateNotificationId;
+        private NotificationId m_DeleteNotificationId;
+        private NotificationId m_AttributeUpdateNotificationId;
         private ICoreContext m_CoreContext = null;
         private INotificationService m_TestcaseNotification = null;
         private string m_InstanceId;
@@ -96,7 +96,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage.Notification
                 IPlatformWrapper platformWrapper = new PlatformWrapper(this.m_ParentCoreObject);
                 // Only the id string is sent; receivers get no stored data for the removed test
                 // case.
-                currentBroker.Publish(new NotificationArgs(platformWrapper, objectId.ToString()), NotificationType.TestDataDelete);
+                currentBroker.Publish(new NotificationArgs(platformWrapper, objectId.ToString()), NotificationType.StorageObjectDeleted);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage.Notification
                 // Unlike DeleteHandler, the wrapper is built from the recreated object's own
                 // parent, not from the parent captured in the constructor.
                 IPlatformWrapper platformWrapper = new PlatformWrapper(parentCoreObject.GetParent());
-                currentBroker.Publish(new NotificationArgs(platformWrapper,restoredTestData),NotificationType.TestDataCreate);
+                currentBroker.Publish(new NotificationArgs(platformWrapper,restoredTestData),NotificationType.StorageObjectCreated);
             }
         }
 
@@ -169,7 +169,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage.Notification
                                 string executionInfo = genericAttribute.GetAttribute("ExecutionInfo").ToString();
                                 ConvertUtility convertUtility = new ConvertUtility();
                                 List<IBaseScopeStorageData> scopeData = convertUtility.GetScopeStorageData(executionInfo, parentCoreObject.Id.ToString());
-                                currentBroker.Publish(new NotificationArgs(scopeData), NotificationType.ScopeParameterChange);
+                                currentBroker.Publish(new NotificationArgs(scopeData), NotificationType.StorageScopeModified);
                                 break;
                     }
                 }
@@ -177,7 +177,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage.Notification
                 // message is sent even when only ExecutionInfo or unlisted attributes changed, and
                 // then carries just the id.
                 changedAttributes.Add("ID",objectId.ToString());
-                currentBroker.Publish(new NotificationArgs(changedAttributes), NotificationType.TestDataAttributeChange);
+                currentBroker.Publish(new NotificationArgs(changedAttributes), NotificationType.StorageObjectUpdated);
             }
         }
         #endregion 

@@ -35,8 +35,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.NotificationHa
             m_TestcaseUtility = new TestcaseBrowsableUtility();
             // Subscribes on the broker for this session's instance id.
             IBroker broker = Siemens.Welrator.Testsuite.Common.Services.Notification.Broker.GetActiveInstance(session.InstanceId);
-            broker.Subscribe(OnUndoCreateTestcase, NotificationType.CrtTestcaseInSystemtestEditor);
-            broker.Subscribe(OnUndoDeleteTestcase, NotificationType.DelTestcaseInSystemtestEditor);
+            broker.Subscribe(OnUndoCreateTestcase, NotificationType.DomainObjectCreated);
+            broker.Subscribe(OnUndoDeleteTestcase, NotificationType.DomainObjectDeleted);
         }
         
         /// <summary>

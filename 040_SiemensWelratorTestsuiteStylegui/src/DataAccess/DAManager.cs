@@ -279,16 +279,16 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             this.m_NotificationProvider = Broker.GetActiveInstance(instanceId);
             this.m_NotificationProvider.Subscribe(
                 new NotificationHandler(this.OnUndoOfDeleteRuleset),
-                NotificationType.ObjectDeleted);
+                NotificationType.StorageObjectDeleted);
             this.m_NotificationProvider.Subscribe(
                 new NotificationHandler(this.OnUndoOfCreateRuleset),
-                NotificationType.ObjectCreated);
+                NotificationType.StorageObjectCreated);
             this.m_NotificationProvider.Subscribe(
                 new NotificationHandler(this.OnUndoOfUpdateRulesetAttribute),
-                NotificationType.ObjectModified);
+                NotificationType.StorageObjectUpdated);
             this.m_NotificationProvider.Subscribe(
                 new NotificationHandler(this.OnUndoUpdateRulesetScope),
-                NotificationType.Refresh);
+                NotificationType.StorageScopeModified);
         }
 
         #endregion Constructor
@@ -559,16 +559,16 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             // A fresh delegate for the same method and instance compares equal to the one
             // subscribed in the constructor.
             this.m_NotificationProvider.Unsubscribe(
-                NotificationType.ObjectDeleted,
+                NotificationType.StorageObjectDeleted,
                 new NotificationHandler(this.OnUndoOfDeleteRuleset));
             this.m_NotificationProvider.Unsubscribe(
-                NotificationType.ObjectCreated,
+                NotificationType.StorageObjectCreated,
                 new NotificationHandler(this.OnUndoOfCreateRuleset));
             this.m_NotificationProvider.Unsubscribe(
-                NotificationType.ObjectModified,
+                NotificationType.StorageObjectUpdated,
                 new NotificationHandler(this.OnUndoOfUpdateRulesetAttribute));
             this.m_NotificationProvider.Unsubscribe(
-                NotificationType.Refresh,
+                NotificationType.StorageScopeModified,
                 new NotificationHandler(this.OnUndoUpdateRulesetScope));
             // The flag is set last, so if any step above throws, a later Dispose call runs every
             // step again.

@@ -146,7 +146,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.Notification
                 // attributes changed.
                 updatedAttribute.Add("ID", instanceId.ToString());
                 //Sending notification to client
-                updatebroker.Publish(new NotificationArgs(updatedAttribute), NotificationType.RulesetUpdateAttribute);
+                updatebroker.Publish(new NotificationArgs(updatedAttribute), NotificationType.StorageObjectUpdated);
             }
         }
         /// <summary>
@@ -198,7 +198,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.Notification
                     updatedAttrib.Add(scopeStorageData as IBaseScopeStorageData);
                 }
                 //Sending notification to client
-                updateBroker.Publish(new NotificationArgs(updatedAttrib), NotificationType.ScopeUpdateAttribute);
+                updateBroker.Publish(new NotificationArgs(updatedAttrib), NotificationType.StorageScopeModified);
             }
         }
 
@@ -213,7 +213,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.Notification
             foreach (ObjectId instanceId in modelChanges.GetChangedObjects(m_CreateNotificationId))
             {
                 // Only the id string is published for a created ruleset.
-                Common.Services.Notification.Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(instanceId.ToString()), NotificationType.RulesetCreate);
+                Common.Services.Notification.Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(instanceId.ToString()), NotificationType.StorageObjectCreated);
             }
         }
 
@@ -233,7 +233,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.Notification
                 IStorageData storageData = ConvertUtility.ConvertCoreObjectToStorageData(coreObject);
                 IBroker gablobBroker = Broker.GetActiveInstance(m_InstanceId);
                 PlatformWrapper platformWrapperData = new PlatformWrapper(coreObject.GetParent());
-                gablobBroker.Publish(new NotificationArgs(platformWrapperData as IPlatformWrapper, storageData), NotificationType.RulesetDelete);
+                gablobBroker.Publish(new NotificationArgs(platformWrapperData as IPlatformWrapper, storageData), NotificationType.StorageObjectDeleted);
             }
         }
     }
