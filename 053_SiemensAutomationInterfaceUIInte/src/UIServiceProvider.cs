@@ -25,7 +25,7 @@ namespace Siemens.AutomationInterface.UI.Interfaces
             path = currentAssembly.Location;
             // Cutting after the last backslash keeps the separator, so the library file name can
             // be appended directly.
-            int lastIdx = path.LastIndexOf('\\');
+            int lastIdx = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             if (lastIdx > 0) {
               path = path.Substring(0, lastIdx + 1);
             }

@@ -82,12 +82,12 @@ namespace Siemens.AutomationInterface.Logic.Private
                 if (assembly == null) return;
                 pathData = assembly.Location;
                 // remove the file name of this dll
-                int idx = pathData.LastIndexOf('\\');
+                int idx = pathData.LastIndexOf(Path.DirectorySeparatorChar);
                 // DllName paths are relative to this folder. An assembly at C:\P\bin\L.dll gives
                 // C:\P\bin as the DLL folder.
                 pathData = pathData.Substring(0, idx);
                 // remove 'bin' of the wow6432node - in case we run on x64
-                idx = pathData.LastIndexOf('\\');
+                idx = pathData.LastIndexOf(Path.DirectorySeparatorChar);
                 // This goes one level up, so C:\P\bin becomes C:\P, and the config folder becomes
                 // C:\P\Data\AutomationInterface\Adapters.
                 String subDir = pathData.Substring(0, idx);

@@ -182,7 +182,7 @@ namespace Siemens.AutomationInterface.UI.Private.ObjectBrowser
                 if (m_CppMediator == null)
                 {
                     string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                    int idx = location.LastIndexOf('\\');
+                    int idx = location.LastIndexOf(Path.DirectorySeparatorChar);
                     if (idx > 0)
                     {
                         location = location.Substring(0, idx + 1);

@@ -1,0 +1,480 @@
+// Stand-in for the data-exchange core behind ServiceInvocation.dll, DataExchangeFramework.dll and DifferenceViewer.dll:
+// it keeps the working contexts, the objects the adapters hand it and the transactions, and calls the adapters
+// through CSAdapterMediator. Exchange files are plain XML (see WriteFile).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Siemens.AutomationInterface.Logic.Common;
+using Siemens.AutomationInterface.Logic.Interfaces;
+using Siemens.AutomationInterface.Logic.Private;
+
+namespace CLIMediator
+{
+    /// <summary>One object of a working context: an adapter's object, or one read from an exchange file.</summary>
+    internal sealed class Node
+    {
+        public AutomationObjectSmartPointer Handle;
+        public Node Parent;
+        public readonly List<Node> Children = new List<Node>();
+        public string Type = "", SpecializedType = "", Name = "";
+        public List<AutomationObjectAttribute> Attributes = new List<AutomationObjectAttribute>();
+        public List<AutomationObjectRelation> Relations = new List<AutomationObjectRelation>();
+
+        /// <summary>Objects of two trees are counterparts when type, specialized type and name agree.</summary>
+        public string Key
+        {
+            get { return Type + "\n" + SpecializedType + "\n" + Name; }
+        }
+
+        public string Value(string attribute)
+        {
+            return Attributes.Where(a => a.Name == attribute).Select(a => a.Value).FirstOrDefault();
+        }
+    }
+
+    /// <summary>A working context: the objects of one exchange, with its settings and its system transaction.</summary>
+    internal sealed class Context
+    {
+        public int Id;
+        public int AddressType;
+        public string File;
+        public AutomationObjectReference Reference;
+        public DataExchangeModel Model;
+        public AutomationObjectScope Scope;
+        public long Filter;
+        public bool Unattended, DeleteAtTarget, DeleteExternalReferences;
+        public long Transaction;
+        public readonly Node Top = new Node();
+        public readonly List<AutomationObjectSmartPointerAndTypeInfo> Selection = new List<AutomationObjectSmartPointerAndTypeInfo>();
+        public readonly Dictionary<int, int> ContextObjects = new Dictionary<int, int>();
+        public readonly List<string> Log = new List<string>();
+
+        public IAutomationWorkingContext WorkingContext
+        {
+            get { return new AutomationWorkingContext(Id); }
+        }
+
+        public IAutomationEnvironment Environment
+        {
+            get { return new AutomationEnvironment(Id, Transaction); }
+        }
+
+        public IEnumerable<Node> Nodes
+        {
+            get { return All(Top).Skip(1); }
+        }
+
+        private static IEnumerable<Node> All(Node node)
+        {
+            return new[] { node }.Concat(node.Children.SelectMany(All));
+        }
+
+        public Node Find(AutomationObjectSmartPointer handle)
+        {
+            if (handle.AddressType == Core.FileAddressType)
+                return Core.FileNode(handle);
+            return Nodes.FirstOrDefault(n => n.Handle.Handle == handle.Handle && n.Handle.AddressType == handle.AddressType);
+        }
+
+        /// <summary>Appends an object under its parent (a parent the context does not hold puts it at the top).</summary>
+        public Node Append(AutomationObjectSmartPointer handle, AutomationObjectSmartPointer parent)
+        {
+            Node node = Find(handle);
+            if (node == null)
+                node = new Node() { Handle = handle };
+            else
+                node.Parent.Children.Remove(node);
+            node.Parent = Find(parent) ?? Top;
+            node.Parent.Children.Add(node);
+            return node;
+        }
+    }
+
+    internal static class Core
+    {
+        public const int FileAddressType = 1;
+        public const string FileAddressName = "XML_FILE_ADDR";
+
+        /// <summary>The CSAdapterMediator instance while a client is registered.</summary>
+        public static int Index;
+        private static int s_Clients;
+        private static int s_NextContext;
+        private static long s_NextTransaction, s_NextFileObject;
+        public static readonly Dictionary<int, Context> Contexts = new Dictionary<int, Context>();
+        private static readonly Dictionary<long, Node> s_FileObjects = new Dictionary<long, Node>();
+        public static readonly Dictionary<long, TransactionMode> TransactionModes = new Dictionary<long, TransactionMode>();
+        public static readonly Dictionary<long, Dictionary<int, Transaction>> AdapterTransactions = new Dictionary<long, Dictionary<int, Transaction>>();
+
+        /// <summary>The list an Init call prepared, read by the GetOne calls that follow it, per kind of list.</summary>
+        public static readonly Dictionary<string, System.Collections.IList> Pending = new Dictionary<string, System.Collections.IList>();
+
+        public static ResultCode Register()
+        {
+            if (s_Clients++ == 0)
+            {
+                Index = CSAdapterMediator.CreateInstance();
+                foreach (int addressType in CSAdapterMediator.GetRegisteredAddressTypes(Index))
+                    CSAdapterMediator.ApplicationRegister(Index, addressType);
+            }
+            return ResultCode.OK;
+        }
+
+        public static ResultCode Unregister()
+        {
+            if (s_Clients == 0)
+                return ResultCode.Error;
+            if (--s_Clients == 0)
+            {
+                foreach (int addressType in CSAdapterMediator.GetRegisteredAddressTypes(Index) ?? new int[0])
+                    CSAdapterMediator.ApplicationUnregister(Index, addressType);
+                CSAdapterMediator.DeleteInstance(Index);
+            }
+            return ResultCode.OK;
+        }
+
+        #region Address types
+
+        /// <summary>
+        /// The address-type names of the adapters: the AddressType attribute of their entries in
+        /// Data\AutomationInterface\Adapters\*.xml (beside the program's folder, as the adapter factory reads them).
+        /// </summary>
+        private static IEnumerable<KeyValuePair<string, int>> AddressTypes()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(Core).Assembly.Location)), "Data", "AutomationInterface", "Adapters");
+            yield return new KeyValuePair<string, int>(FileAddressName, FileAddressType);
+            if (!Directory.Exists(folder))
+                yield break;
+            foreach (string file in Directory.GetFiles(folder, "*.xml"))
+                foreach (XElement adapter in XDocument.Load(file).Root.Elements("Adapter"))
+                    if (adapter.Attribute("AddressType") != null)
+                        yield return new KeyValuePair<string, int>((string)adapter.Attribute("AddressType"), (int)adapter.Attribute("TypeNumber"));
+        }
+
+        public static int AddressType(string name)
+        {
+            return AddressTypes().Where(t => t.Key == name).Select(t => t.Value).FirstOrDefault();
+        }
+
+        public static string AddressTypeName(int addressType)
+        {
+            return AddressTypes().Where(t => t.Value == addressType).Select(t => t.Key).FirstOrDefault() ?? "";
+        }
+
+        #endregion
+
+        #region Transactions
+
+        /// <summary>Begins a system transaction and the adapters' transactions of the given address types in it.</summary>
+        public static long Begin(TransactionMode mode, IEnumerable<int> addressTypes)
+        {
+            long id = ++s_NextTransaction;
+            TransactionModes[id] = mode;
+            AdapterTransactions[id] = new Dictionary<int, Transaction>();
+            foreach (int addressType in addressTypes)
+            {
+                Transaction transaction;
+                if (CSAdapterMediator.TransactionBegin(Index, new SystemTransaction(id), addressType, mode, null, out transaction) == ResultCode.OK)
+                    AdapterTransactions[id][addressType] = transaction;
+            }
+            return id;
+        }
+
+        /// <summary>Commits, aborts or checkpoints the adapters' transactions; commit and abort end the system transaction.</summary>
+        public static ResultCode End(long id, Func<int, SystemTransaction, int, Transaction, ResultCode> call, bool final)
+        {
+            Dictionary<int, Transaction> transactions;
+            if (!AdapterTransactions.TryGetValue(id, out transactions))
+                return ResultCode.KeyNotFound;
+            ResultCode result = ResultCode.OK;
+            foreach (KeyValuePair<int, Transaction> transaction in transactions)
+            {
+                ResultCode one = call(Index, new SystemTransaction(id), transaction.Key, transaction.Value);
+                if (one != ResultCode.OK)
+                    result = one;
+            }
+            if (final)
+            {
+                AdapterTransactions.Remove(id);
+                TransactionModes.Remove(id);
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region Working contexts
+
+        public static Context NewContext(DataExchangeModel model, long filter, bool unattended)
+        {
+            Context context = new Context() { Id = ++s_NextContext, Model = model, Filter = filter, Unattended = unattended };
+            Contexts[context.Id] = context;
+            return context;
+        }
+
+        public static Context Context(int id)
+        {
+            Context context;
+            Contexts.TryGetValue(id, out context);
+            return context;
+        }
+
+        /// <summary>
+        /// Opens a working context on the object a reference names: an exchange file is read, an adapter's object is
+        /// resolved by its adapter and hands the core its objects (ObjectsAdd), which are then read. An empty address
+        /// type gives an empty context.
+        /// </summary>
+        public static ResultCode Open(AutomationObjectReference reference, DataExchangeModel model, long filter, bool unattended,
+            TransactionMode mode, IList<AutomationObjectIdentifier> selection, out Context context)
+        {
+            context = NewContext(model, filter, unattended);
+            context.Reference = reference;
+            if (string.IsNullOrEmpty(reference.AddressType))
+                return ResultCode.OK;
+            if (reference.AddressType == FileAddressName)
+            {
+                context.AddressType = FileAddressType;
+                context.File = FileName(reference);
+                return File.Exists(context.File) ? ReadFile(context) : ResultCode.KeyNotFound;
+            }
+            context.AddressType = AddressType(reference.AddressType);
+            if (context.AddressType == 0)
+                return ResultCode.NotSupported;
+            context.Transaction = Begin(mode, new[] { context.AddressType });
+            foreach (AutomationObjectIdentifier identifier in selection ?? new AutomationObjectIdentifier[0])
+            {
+                AutomationObjectSmartPointer selected = new AutomationObjectSmartPointer() { AddressType = AddressType(identifier.ObjectReference.AddressType) };
+                if (CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref selected, identifier.ObjectReference.Address) != ResultCode.OK)
+                    continue;
+                string name;
+                CSAdapterMediator.ObjectNameGet(Index, context.Environment, selected, out name);
+                context.Selection.Add(new AutomationObjectSmartPointerAndTypeInfo() { ObjectHandle = selected, ObjectName = name ?? "", TypeName = identifier.TypeName, SpecializedTypeName = identifier.SpecializedTypeName });
+            }
+            context.Scope = context.Selection.Count > 0 ? AutomationObjectScope.SelectedObjects : AutomationObjectScope.WholeWorkingContext;
+            return Load(context);
+        }
+
+        /// <summary>Lets the adapter add the context's objects again, and reads them.</summary>
+        public static ResultCode Load(Context context)
+        {
+            context.Top.Children.Clear();
+            AutomationObjectSmartPointer root = new AutomationObjectSmartPointer() { AddressType = context.AddressType };
+            ResultCode result = CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref root, context.Reference.Address);
+            if (result != ResultCode.OK)
+                return result;
+            if (root.Handle == 0)
+                return ResultCode.KeyNotFound;
+            AutomationObjectSmartPointer added = new AutomationObjectSmartPointer();
+            result = CSAdapterMediator.ObjectsAdd(Index, context.Environment, root, new AutomationObjectSmartPointer(), ref added);
+            if (result != ResultCode.OK)
+                return result;
+            foreach (Node node in context.Nodes.ToList())
+                Read(context, node);
+            return ResultCode.OK;
+        }
+
+        /// <summary>Reads type, name, attributes and relations of an adapter's object through its adapter.</summary>
+        public static void Read(Context context, Node node)
+        {
+            IAutomationEnvironment environment = context.Environment;
+            AutomationObjectSmartPointer handle = node.Handle;
+            string text;
+            if (CSAdapterMediator.TypeNameGet(Index, environment, handle, false, out text) == ResultCode.OK)
+                node.Type = text ?? "";
+            if (CSAdapterMediator.SpecializedTypeNameGet(Index, environment, handle, out text) == ResultCode.OK)
+                node.SpecializedType = text ?? "";
+            if (CSAdapterMediator.ObjectNameGet(Index, environment, handle, out text) == ResultCode.OK)
+                node.Name = text ?? "";
+            if (node.Name.Length == 0 && CSAdapterMediator.GeneratedObjectNameGet(Index, environment, handle, handle, out text) == ResultCode.OK)
+                node.Name = text ?? "";
+            IList<ObjectAttribute> attributes;
+            IList<MultilingualObjectAttribute> multilingual;
+            if (CSAdapterMediator.AttributesGet(Index, environment, handle, false, false, false, false, out attributes, out multilingual) == ResultCode.OK && attributes != null)
+                node.Attributes = attributes.Where(a => !a.isRelation).Select(a => new AutomationObjectAttribute() { Name = a.name, Value = a.value ?? "" }).ToList();
+            IList<AutomationObjectRelation> relations;
+            if (CSAdapterMediator.RelationsGet(Index, environment, handle, out relations) == ResultCode.OK && relations != null)
+                node.Relations = relations.ToList();
+        }
+
+        public static void Close(Context context)
+        {
+            if (context.Transaction != 0)
+                End(context.Transaction, CSAdapterMediator.TransactionCommit, true);
+            foreach (KeyValuePair<int, int> contextObjects in context.ContextObjects)
+                CSAdapterMediator.ReleaseContextObjects(Index, context.WorkingContext, contextObjects.Key, contextObjects.Value);
+            foreach (Node node in context.Nodes.Where(n => n.Handle.AddressType == FileAddressType))
+                s_FileObjects.Remove(node.Handle.Handle);
+            Contexts.Remove(context.Id);
+        }
+
+        #endregion
+
+        #region Exchange files
+
+        public static string FileName(AutomationObjectReference reference)
+        {
+            return new string(reference.Address.TakeWhile(b => b != 0).Select(b => (char)b).ToArray());
+        }
+
+        public static Node FileNode(AutomationObjectSmartPointer handle)
+        {
+            Node node;
+            s_FileObjects.TryGetValue(handle.Handle, out node);
+            return node;
+        }
+
+        /// <summary>
+        /// Writes the objects of a context: the data model, filter and the root's reference, the selection, then each
+        /// object with its attributes, relations and children.
+        /// </summary>
+        public static void WriteFile(Context context, string file)
+        {
+            XElement root = new XElement("AutomationInterface",
+                new XAttribute("Model", context.Model.Name ?? ""), new XAttribute("Version", context.Model.Version ?? ""),
+                new XAttribute("Filter", context.Filter), new XAttribute("AddressType", context.Reference.AddressType ?? ""),
+                new XAttribute("Address", Convert.ToBase64String(context.Reference.Address ?? new byte[0])));
+            if (context.Selection.Count > 0)
+                root.Add(new XElement("Selection", context.Selection.Select(s => new XElement("Object",
+                    new XAttribute("Type", s.TypeName ?? ""), new XAttribute("SpecializedType", s.SpecializedTypeName ?? ""), new XAttribute("Name", s.ObjectName ?? "")))));
+            root.Add(context.Top.Children.Select(Element));
+            new XDocument(root).Save(file);
+        }
+
+        private static XElement Element(Node node)
+        {
+            return new XElement("Object", new XAttribute("Type", node.Type), new XAttribute("SpecializedType", node.SpecializedType), new XAttribute("Name", node.Name),
+                node.Attributes.Select(a => new XElement("Attribute", new XAttribute("Name", a.Name), new XAttribute("Value", a.Value ?? ""))),
+                node.Relations.Select(r => new XElement("Relation", new XAttribute("Name", r.Name), new XAttribute("Object", r.RelatedObject ?? ""))),
+                node.Children.Select(Element));
+        }
+
+        /// <summary>Reads an exchange file into a context; a file that does not parse gives an error.</summary>
+        public static ResultCode ReadFile(Context context)
+        {
+            XElement root;
+            try
+            {
+                root = XDocument.Load(context.File).Root;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return ResultCode.Error;
+            }
+            if (root.Name != "AutomationInterface")
+                return ResultCode.Error;
+            context.Model = new DataExchangeModel() { Name = (string)root.Attribute("Model"), Version = (string)root.Attribute("Version") };
+            context.Filter = (long?)root.Attribute("Filter") ?? 0;
+            foreach (XElement selected in root.Elements("Selection").Elements("Object"))
+                context.Selection.Add(new AutomationObjectSmartPointerAndTypeInfo() { TypeName = (string)selected.Attribute("Type"), SpecializedTypeName = (string)selected.Attribute("SpecializedType"), ObjectName = (string)selected.Attribute("Name") });
+            foreach (XElement element in root.Elements("Object"))
+                ReadObject(element, context.Top);
+            return ResultCode.OK;
+        }
+
+        private static void ReadObject(XElement element, Node parent)
+        {
+            Node node = new Node()
+            {
+                Handle = new AutomationObjectSmartPointer() { AddressType = FileAddressType, Handle = ++s_NextFileObject },
+                Parent = parent,
+                Type = (string)element.Attribute("Type") ?? "",
+                SpecializedType = (string)element.Attribute("SpecializedType") ?? "",
+                Name = (string)element.Attribute("Name") ?? "",
+                Attributes = element.Elements("Attribute").Select(a => new AutomationObjectAttribute() { Name = (string)a.Attribute("Name"), Value = (string)a.Attribute("Value") }).ToList(),
+                Relations = element.Elements("Relation").Select(r => new AutomationObjectRelation() { Name = (string)r.Attribute("Name"), RelatedObject = (string)r.Attribute("Object") }).ToList()
+            };
+            s_FileObjects[node.Handle.Handle] = node;
+            parent.Children.Add(node);
+            foreach (XElement child in element.Elements("Object"))
+                ReadObject(child, node);
+        }
+
+        /// <summary>The persistent address of an object in an exchange file, as its selection entries are read back.</summary>
+        public static byte[] FileAddress(string name, string type, string specializedType)
+        {
+            return ("%N" + name + "%T" + type + "%S" + specializedType + "\0").Select(c => (byte)c).ToArray();
+        }
+
+        #endregion
+
+        #region Import
+
+        public enum Mode { Import, Merge, OnlyNew, Update }
+
+        /// <summary>
+        /// Imports the objects of the source context into the target context's adapter: counterparts (same type and
+        /// name) get the source's attributes, missing objects are imported by the adapter's delegate, and target
+        /// objects without a counterpart are deleted when the mode is Import and deletion is not suppressed.
+        /// </summary>
+        public static ResultCode Import(Context source, Context target, Mode mode, bool suppressDeletion)
+        {
+            if (target.AddressType == 0 || target.AddressType == FileAddressType)
+                return ResultCode.NotSupported;
+            Node sourceRoot = source.Top.Children.Count == 1 ? source.Top.Children[0] : source.Top;
+            Node targetRoot = target.Top.Children.Count == 1 ? target.Top.Children[0] : target.Top;
+            ResultCode result = ImportNode(source, sourceRoot, target, targetRoot, mode, suppressDeletion);
+            if (result == ResultCode.OK)
+                result = CSAdapterMediator.ImportTermination(Index, target.AddressType, target.Environment);
+            return result;
+        }
+
+        private static ResultCode ImportNode(Context source, Node master, Context target, Node node, Mode mode, bool suppressDeletion)
+        {
+            ResultCode result = ResultCode.OK;
+            if (node != target.Top && mode != Mode.OnlyNew)
+                result = UpdateAttributes(master, target, node);
+            Node predecessor = null;
+            foreach (Node masterChild in master.Children)
+            {
+                if (result != ResultCode.OK)
+                    return result;
+                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key);
+                if (child == null && mode != Mode.Update)
+                {
+                    AutomationObjectSmartPointer created = new AutomationObjectSmartPointer() { AddressType = target.AddressType };
+                    bool supported = false;
+                    result = CSAdapterMediator.AddressComplete(Index, target.WorkingContext, ref created, masterChild.Type, masterChild.SpecializedType, null, ref supported);
+                    if (result == ResultCode.OK)
+                        result = CSAdapterMediator.ObjectImport(Index, target.Environment, masterChild.Handle, master.Handle, node.Handle,
+                            predecessor == null ? new AutomationObjectSmartPointer() : predecessor.Handle, masterChild.Type, masterChild.SpecializedType, ref created);
+                    if (result != ResultCode.OK)
+                        return result;
+                    child = target.Append(created, node.Handle);
+                    child.Parent = node;
+                    Read(target, child);
+                    result = ImportNode(source, masterChild, target, child, mode == Mode.OnlyNew ? Mode.Merge : mode, suppressDeletion);
+                }
+                else if (child != null)
+                {
+                    result = ImportNode(source, masterChild, target, child, mode, suppressDeletion);
+                }
+                predecessor = child ?? predecessor;
+            }
+            if (result == ResultCode.OK && mode == Mode.Import && !suppressDeletion)
+                foreach (Node extra in node.Children.Where(c => !master.Children.Any(m => m.Key == c.Key)).ToList())
+                {
+                    result = CSAdapterMediator.ObjectDelete(Index, target.Environment, (target.Top.Children.FirstOrDefault() ?? extra).Handle, extra.Handle);
+                    if (result != ResultCode.OK)
+                        return result;
+                    node.Children.Remove(extra);
+                }
+            return result;
+        }
+
+        /// <summary>Hands the adapter the master's attributes whose values the target object does not have.</summary>
+        private static ResultCode UpdateAttributes(Node master, Context target, Node node)
+        {
+            List<AutomationObjectAttribute> changed = master.Attributes.Where(a => node.Value(a.Name) != a.Value).ToList();
+            if (changed.Count == 0)
+                return ResultCode.OK;
+            ResultCode result = CSAdapterMediator.AttributesUpdate(Index, target.Environment, node.Handle, master.Handle, changed);
+            if (result == ResultCode.OK)
+                Read(target, node);
+            return result;
+        }
+
+        #endregion
+    }
+}
