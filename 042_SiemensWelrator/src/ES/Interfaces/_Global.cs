@@ -85,6 +85,9 @@ namespace Siemens.Welrator.ES.Interfaces {
     Break,
     // The names the callers use: other names of the values above, and the further values they need.
     IgnoreChildren = Skip,
+    SkipChildren = Skip,
+    IgnoreSubtree = Break,
+    Continue = Process,
     AbortSearch = Exit,
   }
 
