@@ -82,7 +82,13 @@ namespace Siemens.Welrator.ES.Interfaces {
     Exit,
     Process,
     Skip,
-    Break
+    Break,
+    // The names the callers use: other names of the values above, and the further values they need.
+    IgnoreChildren = Skip,
+    SkipChildren = Skip,
+    IgnoreSubtree = Break,
+    Continue = Process,
+    AbortSearch = Exit,
   }
 
   /// <summary>
