@@ -4,7 +4,6 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.Undo;
 using Siemens.Automation.WorkingContext;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Hosting;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FunctionCharts = Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using Siemens.Automation.Basics;
-using Siemens.Welrator.FunctionCharts.Localization;
 using FC = Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Localization;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common
 {

@@ -9,7 +9,6 @@ using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.ES.Localization;
 #pragma warning restore 168
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.FunctionCharts.Model;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.ES.Localization;
-using Siemens.Welrator.FunctionCharts.Localization;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.ES.Logging;
 

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Drawing;
 using System.Drawing.Design;
 using Siemens.Automation.Basics;
-using Siemens.Welrator.FunctionCharts.Localization;
 using Siemens.Automation.UI.Controls;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common

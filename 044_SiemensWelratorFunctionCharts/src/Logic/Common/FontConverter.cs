@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Drawing;
 using System.Drawing.Text;
 using Siemens.Automation.Basics;
-using Siemens.Welrator.FunctionCharts.Localization;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common
 {

@@ -5,9 +5,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
-using Siemens.Welrator.FunctionCharts.CoreModel.Util;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using Siemens.Welrator.FunctionCharts.MicroModel.Util;
 using System;
 using System.Runtime.Serialization;
 

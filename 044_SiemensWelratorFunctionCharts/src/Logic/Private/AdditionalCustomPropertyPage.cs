@@ -1,7 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame.Edit.Forms;
 using Siemens.Welrator.ES;
-using Siemens.Welrator.FunctionCharts.Editor.Forms;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

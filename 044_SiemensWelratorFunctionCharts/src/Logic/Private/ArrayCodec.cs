@@ -4,7 +4,6 @@ using System.Text;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Library;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -6,9 +6,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.FcpServer;
-using Siemens.Welrator.FunctionCharts.Logic.Common.ResultCodes;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.ResultCodes;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

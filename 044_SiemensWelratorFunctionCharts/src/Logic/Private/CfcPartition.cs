@@ -9,7 +9,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	using Siemens.Automation.Basics.DataBinding;
 	using Siemens.Welrator.ES.ErrorHandling;
 	using Siemens.Welrator.ES.Interfaces;
-	using Siemens.Welrator.FunctionCharts.Browser.Common;
 	using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 	using Siemens.Welrator.FunctionCharts.Logic.Common;
 	using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.MicroFrame;
-using Siemens.Automation.MicroFrame.Meta;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.DataModel.Interfaces.General;

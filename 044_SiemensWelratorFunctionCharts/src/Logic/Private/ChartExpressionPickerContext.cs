@@ -10,7 +10,6 @@ using Siemens.Welrator.ES.FolderSystem;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.BrowserStructures;
 using Siemens.Welrator.FunctionCharts.SystemServices;
 using Siemens.Welrator.ES.BrowserTreeStructures;
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Collections.Generic;
 using Siemens.Automation.MicroFrame;
-using Siemens.Automation.MicroFrame.Meta;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.DomainModel;

@@ -6,7 +6,6 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectManager.Basics;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Editor.Interfaces.SingleInstance;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private.Replace;

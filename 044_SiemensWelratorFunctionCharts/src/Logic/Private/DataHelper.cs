@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Siemens.Automation.Basics;
 using Siemens.Automation.MicroFrame;
-using Siemens.Automation.MicroFrame.Storage;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.CommonServices.CommonObjectIdService;

@@ -15,7 +15,6 @@ using Siemens.Automation.DomainServices.DomainGrid;
 #endregion
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.CommonDLC;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

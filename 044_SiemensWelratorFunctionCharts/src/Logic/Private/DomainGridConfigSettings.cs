@@ -14,7 +14,6 @@ using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.PropertyService;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -21,7 +21,6 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Properties;
-using Siemens.Welrator.FunctionCharts.Logic.Targets;
 using Siemens.Welrator.FunctionCharts.Targets;
 using TargetMeta = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetMeta;
 using TargetProxy = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetProxy;

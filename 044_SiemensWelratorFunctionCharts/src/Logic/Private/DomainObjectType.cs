@@ -4,9 +4,7 @@ using System.Reflection;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.DomainModel;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 

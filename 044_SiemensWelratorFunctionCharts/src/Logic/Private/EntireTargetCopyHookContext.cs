@@ -3,7 +3,6 @@ using Siemens.Automation.CommonServices.ObjectServices.ServiceManagement;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Module;
-using Siemens.Welrator.FunctionCharts.ProjectApplication;
 using System;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

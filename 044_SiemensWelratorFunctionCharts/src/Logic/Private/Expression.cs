@@ -8,7 +8,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     using Siemens.Automation.MicroFrame;
     using Siemens.Welrator.ES.ErrorHandling;
     using Siemens.Welrator.ES.Interfaces;
-    using Siemens.Welrator.FunctionCharts.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Common;
     using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;

@@ -8,9 +8,7 @@ using Siemens.Welrator.DcsGraph.ObjectsLib.Wrapper;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
-using Siemens.Welrator.FunctionCharts.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Common.Validation;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.PublicCoreModel;
 

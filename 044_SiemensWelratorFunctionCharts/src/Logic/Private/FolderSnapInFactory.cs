@@ -5,7 +5,6 @@ using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Welrator.FunctionCharts.Logic.Combivis;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -11,7 +11,6 @@ using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.SafeBlocks;
 using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Targets;
@@ -19,7 +18,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
-using Siemens.Welrator.FunctionCharts.Shared.Logging;
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
 	/// <summary>

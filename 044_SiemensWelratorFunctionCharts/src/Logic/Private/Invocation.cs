@@ -12,8 +12,6 @@ using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;
-using Siemens.Welrator.FunctionCharts.Logic.Private.Extensions;
-using Siemens.Welrator.FunctionCharts.Logic.Private.TypeMigration;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Targets;
 

@@ -16,10 +16,7 @@ using Siemens.Automation.ObjectFrame.LinkTypeEnum;
 using Siemens.Automation.BLLibrary;
 using KeyValue = Siemens.Welrator.ES.Interfaces.KeyValue;
 using Siemens.Automation.MicroFrame.Util;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
-using Siemens.Welrator.FunctionCharts.Logic.Common.Serialization;
 using System.IO;
-using Siemens.Welrator.FunctionCharts.Logic.Common.Conformance;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -6,7 +6,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.Interfaces.ExtensionMethods;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.FunctionCharts.Logic.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.Maintenance;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

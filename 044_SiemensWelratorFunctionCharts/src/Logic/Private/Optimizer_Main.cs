@@ -12,24 +12,13 @@ using Siemens.Welrator.Fupla.EsHelper;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.FcpServer;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Controls;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Resource.Common;
-using Siemens.Welrator.FunctionCharts.Resource.Core;
-using Siemens.Welrator.FunctionCharts.Resource.Fcp;
-using Siemens.Welrator.FunctionCharts.Resource.Forms;
-using Siemens.Welrator.FunctionCharts.Resource.Messages;
-using Siemens.Welrator.FunctionCharts.Resource.PlausibilityCheck;
-using Siemens.Welrator.FunctionCharts.Resource.Plc;
-using Siemens.Welrator.FunctionCharts.Resource.Start;
-using Siemens.Welrator.FunctionCharts.Semantics.Interfaces;
 using Siemens.Welrator.STDataElementPool;
 using Siemens.Welrator.STDataElementPool.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Siemens.Welrator.FunctionCharts.Semantics;
 using TiaHmiPlcIndependentBase;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -30,18 +30,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
   using Siemens.Welrator.ES.Interfaces;
   using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
   using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
-  using Siemens.Welrator.FunctionCharts.Logic.Base;
-  using Siemens.Welrator.FunctionCharts.Logic.Checking;
-  using Siemens.Welrator.FunctionCharts.Logic.CodeContract;
   using Siemens.Welrator.FunctionCharts.Logic.Common;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.CommandHandling;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.ComponentModel;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.Diagnostics;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.ObjectModel;
   using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-  using Siemens.Welrator.FunctionCharts.Logic.MoveResource;
-  using Siemens.Welrator.FunctionCharts.Logic.ObjectModel;
-  using Siemens.Welrator.FunctionCharts.Logic.SIPA;
   using Siemens.Welrator.FunctionCharts.CoreModel;
   using Siemens.Welrator.FunctionCharts.Targets;
 

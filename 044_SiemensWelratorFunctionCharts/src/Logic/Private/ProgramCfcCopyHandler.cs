@@ -3,7 +3,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System.Collections.Generic;
 

@@ -8,7 +8,6 @@ using Siemens.Welrator.FunctionCharts.Targets;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
-using Siemens.Welrator.FunctionCharts.Logic.Internals;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.ES.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

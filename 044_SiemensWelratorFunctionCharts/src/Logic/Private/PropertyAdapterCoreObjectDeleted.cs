@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.GraphAdapter;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -2,10 +2,8 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.FrameApplication.ObjectPicker;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.ES.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Validation;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

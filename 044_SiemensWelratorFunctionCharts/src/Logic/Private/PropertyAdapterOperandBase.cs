@@ -8,7 +8,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Validation;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

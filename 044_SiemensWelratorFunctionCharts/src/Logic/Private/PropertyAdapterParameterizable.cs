@@ -1,5 +1,4 @@
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.ES.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 

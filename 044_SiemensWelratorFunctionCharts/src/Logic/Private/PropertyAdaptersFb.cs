@@ -9,7 +9,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
-using Siemens.Welrator.FunctionCharts.Hmi.AttributeInformation;
 using Siemens.Welrator.ES;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

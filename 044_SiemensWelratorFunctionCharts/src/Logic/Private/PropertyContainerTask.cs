@@ -7,7 +7,6 @@ using Siemens.Automation.ObjectFrame.AP_ATTRIBUTES;
 using Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
 using Siemens.Automation.ObjectFrame.Meta.PROPERTYIDS;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Editor.Common;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

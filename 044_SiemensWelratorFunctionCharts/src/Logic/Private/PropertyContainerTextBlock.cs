@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
 using Siemens.Welrator.ES.Interfaces;
 
-using Siemens.Welrator.FunctionCharts.Editor.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

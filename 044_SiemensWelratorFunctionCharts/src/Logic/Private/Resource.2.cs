@@ -14,10 +14,8 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Private.CopyMove;
 using Siemens.Welrator.FunctionCharts.Logic.Private.Replace;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using Siemens.Welrator.FunctionCharts.SymbolicData;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

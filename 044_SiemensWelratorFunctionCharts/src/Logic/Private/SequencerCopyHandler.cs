@@ -6,7 +6,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -2,7 +2,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.Interfaces.ExtensionMethods;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Automation.ObjectFrame.ExtensionMethods;
 using Siemens.Automation.MicroFrame;

@@ -4,7 +4,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Browsing;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -45,30 +45,30 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			switch (dependentType)
 			{
 				case CommonObjectId_InitializationLoupe:
-					return GetLinkedObject(Steps.InitializationLoupe);
+					return GetLinkedObject(DomainObjectIds.Step.Relations.Initialization);
 				case CommonObjectId_ProcessingLoupe:
-					return GetLinkedObject(Steps.ProcessingLoupe);
+					return GetLinkedObject(DomainObjectIds.Step.Relations.Processing);
 				case CommonObjectId_TerminationLoupe:
-					return GetLinkedObject(Steps.TerminationLoupe);
+					return GetLinkedObject(DomainObjectIds.Step.Relations.Termination);
 				default:
 					return base.ResolveCommonObjectId(reader, dependentType);
 			}
 		}
 
-		[Implements(Name)]
+		[Implements(DomainObjectIds.Step.Attributes.Name)]
 		private sealed class NameAttribute : NameAttributeBase
 		{
 			/// <summary>
 			/// The name preset depends on the kind, so a kind change re-evaluates the name.
 			/// </summary>
-			public override int[] DependsOn() => new[] { Steps.Kind };
+			public override int[] DependsOn() => new[] { DomainObjectIds.Step.Attributes.StepKind };
 
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext) =>
 				new MicroAttributeAccess(StepData.Attributes.Name);
 
 			protected override string GetPreset(AttributeContext context)
 			{
-				switch ((StepKind)context.GetEffectiveValue(Steps.Kind))
+				switch ((StepKind)context.GetEffectiveValue(DomainObjectIds.Step.Attributes.StepKind))
 				{
 					case StepKind.Start:
 						return "Start";
@@ -79,7 +79,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(Comment)]
+		[Implements(DomainObjectIds.Step.Attributes.CommentDictionary)]
 		private sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
 		{
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext) =>
@@ -87,7 +87,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					DataHelper.CoreTextAttributeToMultilingualValue);
 		}
 
-		[Implements(Steps.MinActivityTime)]
+		[Implements(DomainObjectIds.Step.Attributes.MinActivityTime)]
 		private sealed class MinActivityTimeAttribute : DomainAttribute
 		{
 			public override IEsResult ValidateValue(AttributeContext context, object value)
@@ -113,19 +113,19 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				new MicroAttributeAccess(StepData.Attributes.MinActivityTime);
 		}
 
-		[Implements(Steps.MaxActivityTime)]
+		[Implements(DomainObjectIds.Step.Attributes.MaxActivityTime)]
 		private sealed class MaxActivityTimeAttribute : DomainAttribute
 		{
 			/// <summary>
 			/// Declaring the dependency on the minimum re-runs this validation in Adjust mode
 			/// whenever the minimum changes.
 			/// </summary>
-			public override int[] DependsOn() => new[] { Steps.MinActivityTime };
+			public override int[] DependsOn() => new[] { DomainObjectIds.Step.Attributes.MinActivityTime };
 
 			public override IEsResult ValidateValue(AttributeContext context, object value)
 			{
 				var typeDef = TypeDef.Lookup(IecDataType.TIME);
-				string minTime = (string)context.GetEffectiveValue(Steps.MinActivityTime);
+				string minTime = (string)context.GetEffectiveValue(DomainObjectIds.Step.Attributes.MinActivityTime);
 				// In Adjust mode, the stored maximum is only checked against the current minimum;
 				// nothing is written. An empty or unparsable maximum passes.
 				if (context.Mode == AttributeMode.Adjust)
@@ -161,16 +161,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				new MicroAttributeAccess(StepData.Attributes.MaxActivityTime);
 		}
 
-		[Implements(Steps.AckRequest)]
+		[Implements(DomainObjectIds.Step.Attributes.AckRequest)]
 		private sealed class AckRequestAttribute : DomainAttribute
 		{
-			public override int[] DependsOn() => new[] { Steps.Kind };
+			public override int[] DependsOn() => new[] { DomainObjectIds.Step.Attributes.StepKind };
 
 			public override IEsResult ValidateValue(AttributeContext context, object value)
 			{
 				// Only End steps reject a missing acknowledge value; for other kinds the value
 				// goes through the bool setter unchanged.
-				if (context.ViolatesNoValue(value, false) && StepKind.End.Equals(context.GetEffectiveValue(Steps.Kind)))
+				if (context.ViolatesNoValue(value, false) && StepKind.End.Equals(context.GetEffectiveValue(DomainObjectIds.Step.Attributes.StepKind)))
 					return EsResult.ElementHasNoValue;
 				return SetValue<bool>(context, value);
 			}
@@ -179,7 +179,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				new MicroAttributeAccess(StepData.Attributes.AckRequest);
 		}
 
-		[Implements(Steps.Kind)]
+		[Implements(DomainObjectIds.Step.Attributes.StepKind)]
 		private sealed class StepKindAttribute : DomainAttribute
 		{
 			/// <summary>
@@ -193,7 +193,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				delegate(object v) { return (byte)(StepKind)v; }, delegate(object v) { return (StepKind)(byte)v; });
 		}
 
-		[Implements(Steps.InitializationLoupe)]
+		[Implements(DomainObjectIds.Step.Relations.Initialization)]
 		private sealed class InitializationRelation : Loupe.Aggregation
 		{
 			public InitializationRelation()
@@ -202,7 +202,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(Steps.ProcessingLoupe)]
+		[Implements(DomainObjectIds.Step.Relations.Processing)]
 		private sealed class ProcessingRelation : Loupe.Aggregation
 		{
 			public ProcessingRelation()
@@ -211,7 +211,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(Steps.TerminationLoupe)]
+		[Implements(DomainObjectIds.Step.Relations.Termination)]
 		private sealed class TerminationRelation : Loupe.Aggregation
 		{
 			public TerminationRelation()
@@ -220,7 +220,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(Steps.TargetingJumps)]
+		[Implements(DomainObjectIds.Step.Relations.TargetingJumps)]
 		private sealed class TargetingJumpsRelation : DomainRelation
 		{
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext) =>
@@ -247,9 +247,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					// termination.
 					return new BrowsableCollection
 					{
-						GetLinkedObject(Steps.InitializationLoupe),
-						GetLinkedObject(Steps.ProcessingLoupe),
-						GetLinkedObject(Steps.TerminationLoupe)
+						GetLinkedObject(DomainObjectIds.Step.Relations.Initialization),
+						GetLinkedObject(DomainObjectIds.Step.Relations.Processing),
+						GetLinkedObject(DomainObjectIds.Step.Relations.Termination)
 					};
 			}
 			return base.GetRelatedBrowsables(relationNames, filter, sorter, preloadAttributes, collectionBehavior);

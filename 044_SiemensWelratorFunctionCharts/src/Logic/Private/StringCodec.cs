@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Constants;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -23,7 +23,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// Graphical text box on a wiring chart, placed in one chart partition, and offered to the
     /// editor as both a wiring editor object and a positionable object.
     /// </summary>
-    internal sealed class TextBlock : DomainObject, IWiringEditorObject
+    internal sealed class TextBlock : DomainObject, IWiringEditorObject, IPositionable
     {
         #region TextBlockCopy
 
@@ -166,7 +166,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // The partition id selects which diagram of the parent chart holds the block. The
             // result is null when the parent is not a WiringChart.
-            var partitionId = GetAttribute(TextBlockData.Attributes.PartitionId);
+            var partitionId = GetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId);
             return (this.Parent as WiringChart)?.GetWiringEditorDiagram(partitionId);
         }
 
@@ -219,11 +219,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         IDomainObject IPositionable.DomainObject => this;
 
-        int IPositionable.LocationAttribute => TextBlockData.Attributes.Location;
+        int IPositionable.LocationAttribute => DomainObjectIds.TextBlock.Attributes.Location;
 
-        int IPositionable.SizeAttribute => TextBlockData.Attributes.Size;
+        int IPositionable.SizeAttribute => DomainObjectIds.TextBlock.Attributes.Size;
 
-        int IPositionable.PartitionIdAttribute => TextBlockData.Attributes.PartitionId;
+        int IPositionable.PartitionIdAttribute => DomainObjectIds.TextBlock.Attributes.PartitionId;
 
         IDomainObject IPositionable.GetWiringChart() => this.Parent;
 
@@ -231,7 +231,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Moving to another partition changes only the partition id attribute, so it goes
             // through PartitionIdAttribute.CommitValue.
-            return ((IDomainObject)this).SetAttribute(TextBlockData.Attributes.PartitionId, partitionId);
+            return ((IDomainObject)this).SetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId, partitionId);
         }
 
         IDomainObject IPositionable.GetSourceForCopying() => this;
@@ -267,7 +267,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CoreAttributeId.TI_CommentDictionary)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.CommentDictionary)]
         private sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
         {
             /// <inheritdoc />
@@ -284,7 +284,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Location of Graphical text block
         /// </summary>
-        [Implements(TextBlockData.Attributes.Location)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Location)]
         private sealed class LocationAttribute : DomainAttribute
         {
             /// <summary>
@@ -305,7 +305,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Size of Graphical text block
         /// </summary>
-        [Implements(TextBlockData.Attributes.Size)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Size)]
         private sealed class SizeAttribute : DomainAttribute
         {
             /// <summary>
@@ -326,7 +326,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Helper attribute for the GfxTextBlock for easier grouping and deleting
         /// </summary>
-        [Implements(TextBlockData.Attributes.PartitionId)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.PartitionId)]
         private sealed class PartitionIdAttribute : DomainAttribute
         {
             public override object DefaultValue => WiringChart.InvalidPartitionId;
@@ -361,7 +361,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Font name of Graphical text block
         /// </summary>
-        [Implements(TextBlockData.Attributes.Font)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Font)]
         private sealed class FontAttribute : DomainAttribute
         {
             /// <summary>
@@ -377,7 +377,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Font size of Graphical text block
         /// </summary>
-        [Implements(TextBlockData.Attributes.FontSize)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.FontSize)]
         private sealed class FontSizeAttribute : DomainAttribute
         {
             public override object DefaultValue => 10;
@@ -395,7 +395,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Font color as system drawing color
         /// </summary>
-        [Implements(TextBlockData.Attributes.TextColor)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.TextColor)]
         private sealed class TextColorAttribute : DomainAttribute
         {
             /// <summary>
@@ -412,7 +412,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Back color as system drawing color
         /// </summary>
-        [Implements(TextBlockData.Attributes.BackColor)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.BackColor)]
         private sealed class BackColorAttribute : DomainAttribute
         {
             public override IEsResult ValidateValue(AttributeContext context, object value) => SetValue<int>(context, value);
@@ -425,7 +425,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Border line color as system drawing color
         /// </summary>
-        [Implements(TextBlockData.Attributes.LineColor)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.LineColor)]
         private sealed class LineColorAttribute : DomainAttribute
         {
             public override IEsResult ValidateValue(AttributeContext context, object value) => SetValue<int>(context, value);
@@ -438,7 +438,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// The width of the border (in pixel)
         /// </summary>
-        [Implements(TextBlockData.Attributes.LineWidth)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.LineWidth)]
         private sealed class LineWidthAttribute : DomainAttribute
         {
             /// <summary>
@@ -455,7 +455,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// AttributeId: Alignment of the text in the label
         /// Expected type: constant from StringAlignment[near, center, far]
         /// </summary>
-        [Implements(TextBlockData.Attributes.Alignment)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Alignment)]
         private sealed class AlignmentAttribute : DomainAttribute
         {
             /// <summary>
@@ -478,7 +478,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// If text will be presented longer than a label,
         /// a word wrap is performed
         /// </summary>
-        [Implements(TextBlockData.Attributes.AutoWrap)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.AutoWrap)]
         private sealed class AutoWrapAttribute : DomainBoolAttribute
         {
             /// <summary>
@@ -494,7 +494,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// AttributeId: Background of the text in the label
         /// </summary>
-        [Implements(TextBlockData.Attributes.Background)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Background)]
         private sealed class BackgroundAttribute : DomainBoolAttribute
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -506,7 +506,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Store a reference to the image file as relative url
         /// </summary>
-        [Implements(TextBlockData.Attributes.Wallpaper)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.Wallpaper)]
         private sealed class WallpaperAttribute : DomainAttribute
         {
             public override IEsResult ValidateValue(AttributeContext context, object value)
@@ -524,7 +524,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Gamma value of the image given by attribute url
         /// </summary>
-        [Implements(TextBlockData.Attributes.WallpaperGamma)]
+        [Implements(DomainObjectIds.TextBlock.Attributes.WallpaperGamma)]
         private sealed class WallpaperGammaAttribute : DomainAttribute
         {
             public override object DefaultValue => 100;

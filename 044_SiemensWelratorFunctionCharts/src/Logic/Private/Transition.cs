@@ -28,7 +28,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			/// </summary>
 			protected override IEsResult PostPersist()
 			{
-				var conditionLoupe = (Loupe)DomainObject.GetLinkedObject(Transitions.ConditionLoupe);
+				var conditionLoupe = (Loupe)DomainObject.GetLinkedObject(DomainObjectIds.Transition.Relations.Condition);
 				return conditionLoupe.CreateResultIOVariable();
 			}
 		}
@@ -46,11 +46,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		public override object ResolveCommonObjectId(ICommonObjectIdReader reader, byte dependentType)
 		{
 			if (dependentType == CommonObjectId_ConditionLoupe)
-				return GetLinkedObject(Transitions.ConditionLoupe);
+				return GetLinkedObject(DomainObjectIds.Transition.Relations.Condition);
 			return base.ResolveCommonObjectId(reader, dependentType);
 		}
 
-		[Implements(Name)]
+		[Implements(DomainObjectIds.Transition.Attributes.Name)]
 		private sealed class NameAttribute : NameAttributeBase
 		{
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext) =>
@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			protected override string GetPreset(AttributeContext context) => "Transition_1";
 		}
 
-		[Implements(Comment)]
+		[Implements(DomainObjectIds.Transition.Attributes.CommentDictionary)]
 		private sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
 		{
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext) =>
@@ -70,7 +70,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					DataHelper.CoreTextAttributeToMultilingualValue);
 		}
 
-		[Implements(Transitions.ConditionLoupe)]
+		[Implements(DomainObjectIds.Transition.Relations.Condition)]
 		private sealed class ConditionRelation : Loupe.Aggregation
 		{
 			public ConditionRelation()
@@ -97,7 +97,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				case "Loupes":
 					return new BrowsableCollection
 					{
-						GetLinkedObject(Transitions.ConditionLoupe)
+						GetLinkedObject(DomainObjectIds.Transition.Relations.Condition)
 					};
 			}
 			return base.GetRelatedBrowsables(relationNames, filter, sorter, preloadAttributes, collectionBehavior);

@@ -8,9 +8,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.Interfaces.Plt;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.Interactions;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.Maintenance;
-using Siemens.Welrator.FunctionCharts.Logic.Test;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -10,8 +10,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Model;
-using Siemens.Welrator.FunctionCharts.Resources;
 using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 using System;
 using System.Collections;

@@ -8,7 +8,6 @@ using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
-using Siemens.Welrator.FunctionCharts.Proxy;
 using Siemens.Welrator.ES.Member.Interfaces;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 

@@ -10,7 +10,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Model;
 using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 using System;
 using System.Collections;

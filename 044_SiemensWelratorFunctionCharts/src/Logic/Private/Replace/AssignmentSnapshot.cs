@@ -3,9 +3,7 @@ using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.TypeManagement;
-using Siemens.Welrator.FunctionCharts.Logic.Expressions;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Proxy;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.Replace
 {

@@ -4,7 +4,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
-using Siemens.Welrator.FunctionCharts.Logic.Expressions;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.Replace

@@ -4,7 +4,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.LocationStates;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.Replace
 {

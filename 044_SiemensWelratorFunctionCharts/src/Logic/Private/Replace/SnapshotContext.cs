@@ -1,17 +1,11 @@
 using System;
 using Siemens.Automation.MicroFrame;
-using Siemens.Automation.MicroFrame.Operation;
 using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.TypeManagement;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Constraints;
-using Siemens.Welrator.FunctionCharts.Logic.Expressions;
-using Siemens.Welrator.FunctionCharts.Logic.InterfaceUsages;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.LocationStates;
-using Siemens.Welrator.FunctionCharts.Logic.ObjectReferences;
 using Siemens.Welrator.FunctionCharts.Targets;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.Replace

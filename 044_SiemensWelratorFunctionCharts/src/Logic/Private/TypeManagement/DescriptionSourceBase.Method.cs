@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.CoreModel.IOData;
 using Siemens.Automation.MicroFrame;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.TypeUpdate;

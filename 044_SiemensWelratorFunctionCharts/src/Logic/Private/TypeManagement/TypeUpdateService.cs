@@ -10,15 +10,9 @@ using Siemens.Welrator.ES.ST.CollectionTypes.ConstantArray;
 using Siemens.Welrator.ES.ST.CollectionTypes.VariableArray;
 using Siemens.Welrator.ES.ST.Evaluation;
 using Siemens.Welrator.ES.ST.IEC.Instance;
-using Siemens.Welrator.FunctionCharts.Logger.MessageBox;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Helpers;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Navigation;
-using Siemens.Welrator.FunctionCharts.Logic.Private.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Private.Types;
 using Siemens.Welrator.FunctionCharts.Logic.Resources;
-using Siemens.Welrator.FunctionCharts.Logic.Triple;
 using Siemens.Welrator.FunctionCharts.Logic.TypeUpdate;
 using Siemens.Welrator.Instance.ES.Instance;
 

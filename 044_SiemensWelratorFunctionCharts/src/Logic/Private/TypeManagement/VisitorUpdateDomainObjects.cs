@@ -6,7 +6,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.TypeManagement;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Proxy;
 using Siemens.Welrator.FunctionCharts.Targets;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
