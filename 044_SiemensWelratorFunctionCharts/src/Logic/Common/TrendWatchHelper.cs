@@ -129,7 +129,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
                 IMicroObject microObject = watchValue.ToMicroObject();
                 if (microObject != null)
                 {
-                    IMicroObject variable = microObject.GetLinkedObject(WatchValueData.Relations.Expression);
+                    IMicroObject variable = microObject.GetLinkedObject(MicroModel.WatchValueData.Relations.Expression);
                     return variable.MapToDomainObject();
                 }
             }
@@ -168,7 +168,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // The watch value is linked to its expression first. It is then registered in the
             // watch values of the variable's OrgUnit, which GetWatchValues later enumerates.
             var mWatchValue = watchValue.ToMicroObject();
-            mWatchValue.AddLink(WatchValueData.Relations.Expression, variable);
+            mWatchValue.AddLink(MicroModel.WatchValueData.Relations.Expression, variable);
             // orgunit is parent from variable
             var orgUnit = variable.FindParent(OrgUnitData.TypeId);
             orgUnit.AddLink(OrgUnitData.Relations.WatchValues, mWatchValue);
@@ -186,7 +186,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
                 foreach (IMicroObject watchValue in GetWatchValues(orgUnit))
                 {
                     IMicroObject expression = watchValue.GetLinkedObject(
-                        WatchValueData.Relations.Expression);
+                        MicroModel.WatchValueData.Relations.Expression);
 
                     // Equals is called on the variable, so a watch value without an expression
                     // link simply does not match.
@@ -208,7 +208,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
                 foreach (IMicroObject watchValue in GetWatchValues(orgUnit))
                 {
                     IMicroObject expression = watchValue.GetLinkedObject(
-                        WatchValueData.Relations.Expression);
+                        MicroModel.WatchValueData.Relations.Expression);
 
                     // Matching uses IsAggregated with the OrgUnit type as bound, not the plain
                     // equality used by IsWatched.

@@ -656,10 +656,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return null;
         }
 
-        public virtual DataExchange.AttributeExportInfo GetExportInfo(DomainObject obj)
+        public virtual Logic.DataExchange.AttributeExportInfo GetExportInfo(DomainObject obj)
         {
             if (m_DataAccess == null)
-                return new DataExchange.AttributeExportInfo(DataExchange.AttributeExportQuality.Excluded, null);
+                return new Logic.DataExchange.AttributeExportInfo(Logic.DataExchange.AttributeExportQuality.None, null);
 
             Object value = m_DataAccess.ReadValue(obj);
             Object defaultValue = DefaultValue;
@@ -667,8 +667,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // A stored value equal to the default is exported as a default, for example 0 on an
             // int attribute. Only a non-null value that differs is exported as explicit.
             if (value != null && !value.Equals(defaultValue))
-                return new DataExchange.AttributeExportInfo(DataExchange.AttributeExportQuality.ExplicitValue, value);
-            return new DataExchange.AttributeExportInfo(DataExchange.AttributeExportQuality.DefaultValue, defaultValue);
+                return new Logic.DataExchange.AttributeExportInfo(Logic.DataExchange.AttributeExportQuality.IndividualValue, value);
+            return new Logic.DataExchange.AttributeExportInfo(Logic.DataExchange.AttributeExportQuality.DefaultValue, defaultValue);
         }
 
         // only required if the implementation of Equals does not consider DomainObject

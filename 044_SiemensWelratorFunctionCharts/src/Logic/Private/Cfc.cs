@@ -11,9 +11,11 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.SystemServices;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.MicroFrame;
 
 /*
  * The following objects are used by RelationAttributes defined here:
@@ -42,7 +44,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // type update later on. isObjectListPostProcessed = true to
             // ensure that the corresponding target objects have been copied.
 
-            IObjectTypeInfo typeInvocation = CoreObject.Context.Meta.GetObjectType(InvocationData.TypeId);
+            IObjectTypeInfo typeInvocation = CoreObject.Context.Meta.GetObjectType(CoreModel.InvocationData.TypeId);
 
             // As an iterator, this does no work until it is enumerated. The invocation collection
             // is disposed when enumeration ends or the enumerator is disposed.
@@ -56,7 +58,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // target objects are copied along with the chart.
                         yield return
                             invocation.GetLinkedObject(
-                                InvocationData.TypeOrganizationUnit,
+                                CoreModel.InvocationData.TypeOrganizationUnit,
                                 GetLinkedObjectsFlags.RequiredTarget);
                     }
                 }
@@ -152,7 +154,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Cfc can host a CfcPartition only.
 
-            if ((typeIds == null) || (Array.IndexOf(typeIds, CfcPartitionData.TypeId) >= 0))
+            if ((typeIds == null) || (Array.IndexOf(typeIds, DomainObjectIds.CfcPartition.Type) >= 0))
             {
                 Condition searchCondition = null;
 
@@ -164,14 +166,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 if (name != null)
                 {
                     searchCondition = new ValueCondition(
-                        CfcPartitionData.Attributes.Name,
+                        DomainObjectIds.CfcPartition.Attributes.Name,
                         Comparison.EqualsIgnoreCase,
                         name.Trim());
                 }
                 else if (id is byte)
                 {
                     searchCondition = new ValueCondition(
-                        CfcPartitionData.Attributes.Id,
+                        DomainObjectIds.CfcPartition.Attributes.Id,
                         Comparison.Equals,
                         id);
                 }
@@ -197,39 +199,39 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             switch (objectParams.TypeId)
             {
-                case CfcPartitionData.TypeId:
+                case DomainObjectIds.CfcPartition.Type:
                     {
                         return new CfcPartition.Builder(objectParams, this, 10505);
                     }
-                case IOAssignmentData.TypeId:
-                case IOAssignmentAsSourceData.TypeId:
-                case IOAssignmentAsSinkData.TypeId:
+                case DomainObjectIds.IOAssignment.Type:
+                case DomainObjectIds.InputAssignment.Type:
+                case DomainObjectIds.OutputAssignment.Type:
                     {
                         return new IOAssignment.Builder(objectParams, this, 504);
                     }
-                case TextBlockData.TypeId:
+                case DomainObjectIds.TextBlock.Type:
                     {
                         return new TextBlock.Builder(objectParams, this, 10503);
                     }
-                case StatementData.TypeId:
+                case DomainObjectIds.Statement.Type:
                     {
                         // A statement whose associated object is a note statement is built as a
                         // program inclusion. Every other statement becomes an invocation.
                         StatementParams sParams = objectParams as StatementParams;
                         if (sParams != null &&
                             sParams.AssociatedObject != null &&
-                            sParams.AssociatedObject.TypeId == NoteStatementData.TypeId)
+                            sParams.AssociatedObject.TypeId == DomainObjectIds.Program.Type)
                         {
                             return new ProgramInclusion.Builder(objectParams, this, 503);
                         }
                         return new Invocation.Builder(objectParams, this, 503);
                     }
-                case InvocationData.TypeId:
-                case TempInvocationData.TypeId:
+                case DomainObjectIds.Invocation.Type:
+                case DomainObjectIds.FbInvocation.Type:
                     {
                         return new Invocation.Builder(objectParams, this, 503);
                     }
-                case ProgramInclusionData.TypeId:
+                case DomainObjectIds.ProgramInclusion.Type:
                     {
                         return new ProgramInclusion.Builder(objectParams, this, 503);
                     }
@@ -244,12 +246,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (partitionId == null)
             {
                 // default (first) partition
-                IMicroObject partition = MicroObject.GetLinkedObject(ProgramCfcData.Relations.Partitions, 0);
+                IMicroObject partition = MicroObject.GetLinkedObject(MicroModel.ProgramCfcData.Relations.Partitions, 0);
                 return DomainFactory.Map<CfcPartition>(partition, false);
             }
             else
             {
-                using (IMicroObjectCollection partitions = MicroObject.GetLinkedObjects(ProgramCfcData.Relations.Partitions))
+                using (IMicroObjectCollection partitions = MicroObject.GetLinkedObjects(MicroModel.ProgramCfcData.Relations.Partitions))
                 {
                     foreach (IMicroObject partition in partitions)
                     {
@@ -276,7 +278,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             if (partitionId == null)
             {
-                IMicroObject partition = MicroObject.GetLinkedObject(ProgramCfcData.Relations.Partitions, 0);
+                IMicroObject partition = MicroObject.GetLinkedObject(MicroModel.ProgramCfcData.Relations.Partitions, 0);
                 if (partition != null)
                 {
                     return partition.GetAttribute(CfcPartitionData.Attributes.Id);
@@ -284,7 +286,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
             else
             {
-                using (IMicroObjectCollection partitions = MicroObject.GetLinkedObjects(ProgramCfcData.Relations.Partitions))
+                using (IMicroObjectCollection partitions = MicroObject.GetLinkedObjects(MicroModel.ProgramCfcData.Relations.Partitions))
                 {
                     foreach (IMicroObject partition in partitions)
                     {
@@ -335,11 +337,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // never trigger due to changes to IOAssignments:
                 if (!involvedObjects.Any(obj => obj is CfcPartition))
                 {
-                    // With no CfcPartition among the involved objects, MicroChild and Remove are
+                    // With no CfcPartition among the involved objects, CreateChild and DeleteChild are
                     // cleared. A change that affects only other children, such as IO assignments,
                     // then starts no job for them. When involvedObjects is null, nothing is
                     // cleared.
-                    triggers &= ~(MaintenanceTriggers.MicroChild | MaintenanceTriggers.Remove);
+                    triggers &= ~(MaintenanceTriggers.CreateChild | MaintenanceTriggers.DeleteChild);
                 }
             }
 
@@ -413,13 +415,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         IEsResult MaintainPartitions()
         {
-            using (IMicroObjectCollection partitons = MicroObject.GetLinkedObjects(ProgramCfcData.Relations.Partitions))
+            using (IMicroObjectCollection partitons = MicroObject.GetLinkedObjects(MicroModel.ProgramCfcData.Relations.Partitions))
             {
                 if (partitons.Count == 0)
                 {
                     // Always ensure at least one partition object:
                     DomainCreator creator = new DomainCreator(false, HookCallContext.Monitoring);
-                    ObjectParams objectParams = new ObjectParams(CfcPartitionData.TypeId);
+                    ObjectParams objectParams = new ObjectParams(DomainObjectIds.CfcPartition.Type);
                     return creator.CreateInstance(this, objectParams);
                 }
                 else if (partitons.Count > 1)
@@ -457,17 +459,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             using (OperationMonitor.WriteContext writeContext = Monitor.EnterWriteContext(OperationConstraints.Merge))
             {
                 IMicroObject cfcParent = MicroObject;
-                IMicroObject partition = cfcParent.GetLinkedObject(ProgramCfcData.Relations.Partitions, 0);
+                IMicroObject partition = cfcParent.GetLinkedObject(MicroModel.ProgramCfcData.Relations.Partitions, 0);
                 // This expects at least one partition. Execute runs MaintainPartitions first and
                 // stops on its failure, so a partition exists by this point.
                 object defautPartitionId = partition.GetAttribute(CfcPartitionData.Attributes.Id);
 
-                BitSet usedIds = DataHelper.GetUsedByteIds(cfcParent, ProgramCfcData.Relations.Partitions, CfcPartitionData.Attributes.Id);
+                BitSet usedIds = DataHelper.GetUsedByteIds(cfcParent, MicroModel.ProgramCfcData.Relations.Partitions, CfcPartitionData.Attributes.Id);
 
                 foreach (DomainObject thisRef in this.EnumerateLinkedObjects(503)
                     .Concat(this.EnumerateLinkedObjects(10503)))
                 {
-                    object usedId = thisRef.GetAttribute(CoreAttributeCodes.PartitionId);
+                    object usedId = thisRef.GetAttribute(DomainObjectIds.Common.Attributes.PartitionId);
                     // PartitionId is unboxed as byte, so it must be stored as a boxed byte. Any
                     // other boxed type throws InvalidCastException. Blocks and text boxes with no
                     // partition id, or with an id no existing partition uses, are moved to the
@@ -478,7 +480,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             thisRef,
                             AttributeMode.Set,
                             HookCallContext.Monitoring,
-                            CoreAttributeCodes.PartitionId,
+                            DomainObjectIds.Common.Attributes.PartitionId,
                             defautPartitionId);
 
                         if (!result.IsOK)
@@ -507,7 +509,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #endregion
 
-        [Implements(CfcAttributeCodes.PageSize)]
+        [Implements(DomainObjectIds.Cfc.Attributes.PageSize)]
         private sealed class PageSizeAttribute : PageSizeAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -547,7 +549,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CfcAttributeCodes.Rows)]
+        [Implements(DomainObjectIds.Cfc.Attributes.Rows)]
         private sealed class RowsAttribute : RowsAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -565,7 +567,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CfcAttributeCodes.Columns)]
+        [Implements(DomainObjectIds.Cfc.Attributes.Columns)]
         private sealed class ColumnsAttribute : ColumnsAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -582,7 +584,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CfcAttributeCodes.MarginMode)]
+        [Implements(DomainObjectIds.Cfc.Attributes.MarginMode)]
         private sealed class MarginModeAttribute : MarginModeAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -614,7 +616,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CfcAttributeCodes.MarginSize)]
+        [Implements(DomainObjectIds.Cfc.Attributes.MarginSize)]
         private sealed class MarginSizeAttribute : MarginSizeAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -631,7 +633,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CfcAttributeCodes.MarginLines)]
+        [Implements(DomainObjectIds.Cfc.Attributes.MarginLines)]
         private sealed class MarginLinesAttribute : MarginLinesAttributeBase
         {
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -688,7 +690,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
             {
-                return new CoreRelationAccess(CfcData.Statements, ProgramCfcData.Relations.Statements, 0);
+                return new CoreRelationAccess(CfcData.Statements, MicroModel.ProgramCfcData.Relations.Statements, 0);
             }
         }
 
@@ -768,16 +770,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // Exactly MaxCfcPartitions is still accepted. Only a count above it is rejected,
                 // and the limit is reported in the error.
-                if (count > FunctionCharts.CoreModel.Constants.MaxCfcPartitions)
+                if (count > AdvancedServices.Limits.PartitionsPerCfc)
                 {
-                    return new FunctionCharts.Logic.Common.EsResult(ResultCode.ErrorPartitionsMaxCount, FunctionCharts.CoreModel.Constants.MaxCfcPartitions);
+                    return new FunctionCharts.Logic.Common.EsResult(ResultCode.ErrorPartitionsMaxCount, AdvancedServices.Limits.PartitionsPerCfc);
                 }
                 return FunctionCharts.Logic.Common.EsResult.OK;
             }
 
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
             {
-                return new MicroRelationAccess(ProgramCfcData.Relations.Partitions);
+                return new MicroRelationAccess(MicroModel.ProgramCfcData.Relations.Partitions);
             }
         }
         #endregion Relations

@@ -524,7 +524,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // be no expressions that already use them. And thus they will get GC'd as expected soon.
                 using (IMicroObjectCollection ioVariables = program.TryGetLinkedObjects(OrgUnitData.Relations.IOVariables))
                 {
-                    CollectReferencesOfExpressions(ioVariables, IOVariableData.Relations.IOVariables, false);
+                    CollectReferencesOfExpressions(ioVariables, MicroModel.IOVariableData.Relations.IOVariables, false);
                 }
 
             }
@@ -547,9 +547,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             // Check recursion into nested programs
-            if (program.IsTypeOf(ProgramCfcData.TypeId))
+            if (program.IsTypeOf(MicroModel.ProgramCfcData.TypeId))
             {
-                using (IMicroObjectCollection nestedPrograms = program.TryGetLinkedObjects(ProgramCfcData.Relations.NestedPrograms))
+                using (IMicroObjectCollection nestedPrograms = program.TryGetLinkedObjects(MicroModel.ProgramCfcData.Relations.NestedPrograms))
                 {
                     if (nestedPrograms != null)
                     {
@@ -609,7 +609,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         private static bool IsRootType(TypeId typeId)
         {
-            return typeId == ResourceData2.TypeId || typeId == EnvironmentData.TypeId;
+            return typeId == ResourceData2.TypeId || typeId == CoreModel.EnvironmentData.TypeId;
         }
 
         /// <summary>

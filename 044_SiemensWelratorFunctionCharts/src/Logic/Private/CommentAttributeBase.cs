@@ -71,7 +71,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     public override AttributeExportInfo GetExportInfo(DomainObject obj)
     {
       // Exported as plain text of a single language.
-      return new AttributeExportInfo(AttributeExportQuality.NonMultiLanguage, null);
+      return new AttributeExportInfo(AttributeExportQuality.SpecialTreatment, null);
     }
   }
 }

@@ -139,32 +139,32 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       {
         foreach (ICoreObject ioVariable in ioVariables)
         {
-          IMicroObject newObject = m_MicroContext.CreateInstance(newParent, IOVariableParentData.Relations.IOVariables, IOVariableData.TypeId);
+          IMicroObject newObject = m_MicroContext.CreateInstance(newParent, MicroModel.IOVariableParentData.Relations.IOVariables, MicroModel.IOVariableData.TypeId);
 
           RegisterConvertedObject(ioVariable, newObject);
           IGenericAttributeSet coreAttributes = (IGenericAttributeSet)ioVariable.GetAttributeSet(typeof(ICoreAttributes));
           IGenericAttributeSet oldAttributes = GetObsoleteAttributeSet(ioVariable, "Siemens.Welrator.FunctionCharts.CoreModel.IIOVariableAttributes");
-          CopyAttribute(coreAttributes, "Name", newObject, IOVariableData.Attributes.Name);
-          CopyAttribute(coreAttributes, "Comment", newObject, IOVariableData.Attributes.Comment, ConvertCoreTextAttribute);
+          CopyAttribute(coreAttributes, "Name", newObject, MicroModel.IOVariableData.Attributes.Name);
+          CopyAttribute(coreAttributes, "Comment", newObject, MicroModel.IOVariableData.Attributes.Comment, ConvertCoreTextAttribute);
 
-          CopyAttribute(oldAttributes, "SectionType", newObject, IOVariableData.Attributes.SectionType);
-          CopyAttribute(oldAttributes, "DataType", newObject, IOVariableData.Attributes.DataType);
-          CopyAttribute(oldAttributes, "Bounds", newObject, IOVariableData.Attributes.Bounds);
-          CopyAttribute(oldAttributes, "Subrange", newObject, IOVariableData.Attributes.Subrange);
-          CopyAttribute(oldAttributes, "TypeName", newObject, IOVariableData.Attributes.TypeName, EmptyIsNull);
-          CopyAttribute(oldAttributes, "Value", newObject, IOVariableData.Attributes.Value, EmptyIsNull);
-          CopyAttribute(oldAttributes, "Unit", newObject, IOVariableData.Attributes.Unit, EmptyIsNull);
-          CopyAttribute(oldAttributes, "Invisible", newObject, IOVariableData.Attributes.Invisible);
-          CopyAttribute(oldAttributes, "ForTest", newObject, IOVariableData.Attributes.ForTest);
-          CopyAttribute(oldAttributes, "Assignable", newObject, IOVariableData.Attributes.Assignable);
-          CopyAttribute(oldAttributes, "Parameterizable", newObject, IOVariableData.Attributes.Parameterizable);
-          CopyAttribute(oldAttributes, "Kind", newObject, IOVariableData.Attributes.Kind);
-          CopyAttribute(oldAttributes, "Flags", newObject, IOVariableData.Attributes.Flags);
-          CopyAttribute(oldAttributes, "MinInstances", newObject, IOVariableData.Attributes.MinInstances, ByteToInt);
-          CopyAttribute(oldAttributes, "MaxInstances", newObject, IOVariableData.Attributes.MaxInstances, ByteToInt);
-          CopyAttribute(oldAttributes, "FirstNumber", newObject, IOVariableData.Attributes.FirstNumber, ByteToInt);
+          CopyAttribute(oldAttributes, "SectionType", newObject, MicroModel.IOVariableData.Attributes.SectionType);
+          CopyAttribute(oldAttributes, "DataType", newObject, MicroModel.IOVariableData.Attributes.DataType);
+          CopyAttribute(oldAttributes, "Bounds", newObject, MicroModel.IOVariableData.Attributes.Bounds);
+          CopyAttribute(oldAttributes, "Subrange", newObject, MicroModel.IOVariableData.Attributes.Subrange);
+          CopyAttribute(oldAttributes, "TypeName", newObject, MicroModel.IOVariableData.Attributes.TypeName, EmptyIsNull);
+          CopyAttribute(oldAttributes, "Value", newObject, MicroModel.IOVariableData.Attributes.Value, EmptyIsNull);
+          CopyAttribute(oldAttributes, "Unit", newObject, MicroModel.IOVariableData.Attributes.Unit, EmptyIsNull);
+          CopyAttribute(oldAttributes, "Invisible", newObject, MicroModel.IOVariableData.Attributes.Invisible);
+          CopyAttribute(oldAttributes, "ForTest", newObject, MicroModel.IOVariableData.Attributes.ForTest);
+          CopyAttribute(oldAttributes, "Assignable", newObject, MicroModel.IOVariableData.Attributes.Assignable);
+          CopyAttribute(oldAttributes, "Parameterizable", newObject, MicroModel.IOVariableData.Attributes.Parameterizable);
+          CopyAttribute(oldAttributes, "Kind", newObject, MicroModel.IOVariableData.Attributes.Kind);
+          CopyAttribute(oldAttributes, "Flags", newObject, MicroModel.IOVariableData.Attributes.Flags);
+          CopyAttribute(oldAttributes, "MinInstances", newObject, MicroModel.IOVariableData.Attributes.MinInstances, ByteToInt);
+          CopyAttribute(oldAttributes, "MaxInstances", newObject, MicroModel.IOVariableData.Attributes.MaxInstances, ByteToInt);
+          CopyAttribute(oldAttributes, "FirstNumber", newObject, MicroModel.IOVariableData.Attributes.FirstNumber, ByteToInt);
 
-          CopyAttributes(ioVariable.GetGenericAttributeSet<ITargetAttributes>(), newObject.GetAttributeSet(IOVariableData.AttributeSets.TargetAttributes));
+          CopyAttributes(ioVariable.GetGenericAttributeSet<ITargetAttributes>(), newObject.GetAttributeSet(MicroModel.IOVariableData.AttributeSets.TargetAttributes));
 
           // Nested IO variables are converted under the new object before the old one is deleted,
           // so the whole subtree is moved first.
@@ -181,7 +181,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       ICoreObject body = oldProgram.GetLinkedObject("Body");
       var assignments = SaveAssignments(body, CfcData.IOAssignments);
 
-      ICoreObject newProgram = Tools.CreateCoreObject(newParent, childRelationId, ProgramCfcData.TypeId);
+      ICoreObject newProgram = Tools.CreateCoreObject(newParent, childRelationId, CoreModel.ProgramCfcData.TypeId);
       IMicroObject microProgram = m_MicroContext.GetMicroObject(newProgram);
 
       // The old program and its body both map to the one new program, so assignments that named
@@ -245,7 +245,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
           Move(body, StatementParentData.Statements, statement, newProgram);
 
-          if (statement.IsTypeOf(InvocationData.TypeId))
+          if (statement.IsTypeOf(CoreModel.InvocationData.TypeId))
             ConvertInvocation(statement, microProgram);
         }
       }
@@ -266,7 +266,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
       // This program's assignments are rebuilt only after everything inside it, including nested
       // programs, has been converted.
-      ConvertAssignments(assignments, microProgram, IOAssignmentParentData.Relations.IOAssignments, InputAssignmentData.TypeId, OutputAssignmentData.TypeId);
+      ConvertAssignments(assignments, microProgram, MicroModel.IOAssignmentParentData.Relations.IOAssignments, MicroModel.InputAssignmentData.TypeId, MicroModel.OutputAssignmentData.TypeId);
 
       ICoreObject afEnvironment = oldProgram.GetLinkedObject(ProgramData2.Statement);
       ICoreObject organizationBlockActivity = oldProgram.GetLinkedObject(ProgramData2.Task);
@@ -325,7 +325,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       ConvertFromV14.UpgradeParameters(microInvocation, parameterPositions, m_MicroContext.GetMicroObject(oldTypeOrganizationUnit));
 
       oldVariableRoot.Delete();
-      invocation.AddLink(InvocationData.TypeOrganizationUnit, oldTypeOrganizationUnit);
+      invocation.AddLink(CoreModel.InvocationData.TypeOrganizationUnit, oldTypeOrganizationUnit);
       if (browsingProxy != null)
         invocation.AddLink(BrowsingMasterData.BrowsingProxy, browsingProxy);
     }
@@ -374,7 +374,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // forcing is switched on for the whole program.
             if (true.Equals(oldAttributes.GetAttribute("ForcingEnabled")))
             {
-              newProgramCfc.AddLink(ProgramCfcData.Relations.ForcedExpressions, newParameter);
+              newProgramCfc.AddLink(MicroModel.ProgramCfcData.Relations.ForcedExpressions, newParameter);
               newProgramCfc.Host.GetAttributeSet<IOrganizationUnitAttributes>().ForcingEnabled = true;
             }
 
@@ -391,29 +391,29 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// </summary>
     private void ConvertTextBlock(ICoreObject oldTextBlock, IMicroObject newParent)
     {
-      IMicroObject newTextBlock = m_MicroContext.CreateInstance(newParent, WiringChartData.Relations.TextBlocks, TextBlockData.TypeId);
+      IMicroObject newTextBlock = m_MicroContext.CreateInstance(newParent, WiringChartData.Relations.TextBlocks, MicroModel.TextBlockData.TypeId);
 
       RegisterConvertedObject(oldTextBlock, newTextBlock);
 
       IGenericAttributeSet coreAttributes = oldTextBlock.GetGenericAttributeSet<ICoreAttributes>();
       IGenericAttributeSet oldTextBlockAttributes = GetObsoleteAttributeSet(oldTextBlock, "Siemens.Welrator.FunctionCharts.CoreModel.ITextBlockAttributes");
 
-      CopyAttribute(coreAttributes, "Comment", newTextBlock, TextBlockData.Attributes.Comment, ConvertCoreTextAttribute);
-      CopyAttribute(oldTextBlockAttributes, "Location", newTextBlock, TextBlockData.Attributes.Location, DataHelper.PointToULong);
-      CopyAttribute(oldTextBlockAttributes, "Size", newTextBlock, TextBlockData.Attributes.Size, DataHelper.SizeToULong);
-      CopyAttribute(oldTextBlockAttributes, "Font", newTextBlock, TextBlockData.Attributes.Font);
-      CopyAttribute(oldTextBlockAttributes, "FontSize", newTextBlock, TextBlockData.Attributes.FontSize);
-      CopyAttribute(oldTextBlockAttributes, "TextColor", newTextBlock, TextBlockData.Attributes.TextColor);
-      CopyAttribute(oldTextBlockAttributes, "BackColor", newTextBlock, TextBlockData.Attributes.BackColor);
-      CopyAttribute(oldTextBlockAttributes, "LineColor", newTextBlock, TextBlockData.Attributes.LineColor);
-      CopyAttribute(oldTextBlockAttributes, "LineWidth", newTextBlock, TextBlockData.Attributes.LineWidth);
-      CopyAttribute(oldTextBlockAttributes, "Alignment", newTextBlock, TextBlockData.Attributes.Alignment);
-      CopyAttribute(oldTextBlockAttributes, "AutoWrap", newTextBlock, TextBlockData.Attributes.AutoWrap);
-      CopyAttribute(oldTextBlockAttributes, "Wallpaper", newTextBlock, TextBlockData.Attributes.Wallpaper);
-      CopyAttribute(oldTextBlockAttributes, "WallpaperGamma", newTextBlock, TextBlockData.Attributes.WallpaperGamma);
-      CopyAttribute(oldTextBlockAttributes, "Background", newTextBlock, TextBlockData.Attributes.Background);
+      CopyAttribute(coreAttributes, "Comment", newTextBlock, MicroModel.TextBlockData.Attributes.Comment, ConvertCoreTextAttribute);
+      CopyAttribute(oldTextBlockAttributes, "Location", newTextBlock, MicroModel.TextBlockData.Attributes.Location, DataHelper.PointToULong);
+      CopyAttribute(oldTextBlockAttributes, "Size", newTextBlock, MicroModel.TextBlockData.Attributes.Size, DataHelper.SizeToULong);
+      CopyAttribute(oldTextBlockAttributes, "Font", newTextBlock, MicroModel.TextBlockData.Attributes.Font);
+      CopyAttribute(oldTextBlockAttributes, "FontSize", newTextBlock, MicroModel.TextBlockData.Attributes.FontSize);
+      CopyAttribute(oldTextBlockAttributes, "TextColor", newTextBlock, MicroModel.TextBlockData.Attributes.TextColor);
+      CopyAttribute(oldTextBlockAttributes, "BackColor", newTextBlock, MicroModel.TextBlockData.Attributes.BackColor);
+      CopyAttribute(oldTextBlockAttributes, "LineColor", newTextBlock, MicroModel.TextBlockData.Attributes.LineColor);
+      CopyAttribute(oldTextBlockAttributes, "LineWidth", newTextBlock, MicroModel.TextBlockData.Attributes.LineWidth);
+      CopyAttribute(oldTextBlockAttributes, "Alignment", newTextBlock, MicroModel.TextBlockData.Attributes.Alignment);
+      CopyAttribute(oldTextBlockAttributes, "AutoWrap", newTextBlock, MicroModel.TextBlockData.Attributes.AutoWrap);
+      CopyAttribute(oldTextBlockAttributes, "Wallpaper", newTextBlock, MicroModel.TextBlockData.Attributes.Wallpaper);
+      CopyAttribute(oldTextBlockAttributes, "WallpaperGamma", newTextBlock, MicroModel.TextBlockData.Attributes.WallpaperGamma);
+      CopyAttribute(oldTextBlockAttributes, "Background", newTextBlock, MicroModel.TextBlockData.Attributes.Background);
 
-      CopyAttributes(oldTextBlock.GetGenericAttributeSet<ITargetAttributes>(), newTextBlock.GetAttributeSet(TextBlockData.AttributeSets.TargetAttributes));
+      CopyAttributes(oldTextBlock.GetGenericAttributeSet<ITargetAttributes>(), newTextBlock.GetAttributeSet(MicroModel.TextBlockData.AttributeSets.TargetAttributes));
     }
 
     private void RegisterConvertedObject(ICoreObject oldObject, IMicroObject newObject)
@@ -489,24 +489,24 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         RegisterConvertedObject(assignment.CoreObject, newAssignment);
 
         IGenericAttributeSet oldIOAssignmentAttributes = GetObsoleteAttributeSet(assignment.CoreObject, "Siemens.Welrator.FunctionCharts.CoreModel.IIOAssignmentAttributes");
-        CopyAttribute(oldIOAssignmentAttributes, "Negation", newAssignment, IOAssignmentData.Attributes.Negation);
-        CopyAttribute(oldIOAssignmentAttributes, "SourceLocation", newAssignment, IOAssignmentData.Attributes.SourceLocation, ConnectorPointToULong);
-        CopyAttribute(oldIOAssignmentAttributes, "SourceSize", newAssignment, IOAssignmentData.Attributes.SourceSize, ConnectorSizeToULong);
-        CopyAttribute(oldIOAssignmentAttributes, "SinkLocation", newAssignment, IOAssignmentData.Attributes.SinkLocation, ConnectorPointToULong);
-        CopyAttribute(oldIOAssignmentAttributes, "SinkSize", newAssignment, IOAssignmentData.Attributes.SinkSize, ConnectorSizeToULong);
+        CopyAttribute(oldIOAssignmentAttributes, "Negation", newAssignment, MicroModel.IOAssignmentData.Attributes.Negation);
+        CopyAttribute(oldIOAssignmentAttributes, "SourceLocation", newAssignment, MicroModel.IOAssignmentData.Attributes.SourceLocation, ConnectorPointToULong);
+        CopyAttribute(oldIOAssignmentAttributes, "SourceSize", newAssignment, MicroModel.IOAssignmentData.Attributes.SourceSize, ConnectorSizeToULong);
+        CopyAttribute(oldIOAssignmentAttributes, "SinkLocation", newAssignment, MicroModel.IOAssignmentData.Attributes.SinkLocation, ConnectorPointToULong);
+        CopyAttribute(oldIOAssignmentAttributes, "SinkSize", newAssignment, MicroModel.IOAssignmentData.Attributes.SinkSize, ConnectorSizeToULong);
 
-        CopyAttributes(assignment.CoreObject.GetGenericAttributeSet<ITargetAttributes>(), newAssignment.GetAttributeSet(IOAssignmentData.AttributeSets.TargetAttributes));
+        CopyAttributes(assignment.CoreObject.GetGenericAttributeSet<ITargetAttributes>(), newAssignment.GetAttributeSet(MicroModel.IOAssignmentData.AttributeSets.TargetAttributes));
 
         // The old assignment is deleted before the new links are added. The endpoints were
         // resolved above, so the delete does not affect them.
         assignment.CoreObject.Delete();
 
-        newAssignment.AddLink(IOAssignmentData.Relations.SourceExpression, sourceExpression);
-        newAssignment.AddLink(IOAssignmentData.Relations.SinkExpression, sinkExpression);
+        newAssignment.AddLink(MicroModel.IOAssignmentData.Relations.SourceExpression, sourceExpression);
+        newAssignment.AddLink(MicroModel.IOAssignmentData.Relations.SinkExpression, sinkExpression);
         if (sourceChart != null)
-          newAssignment.AddLink(IOAssignmentData.Relations.SourceChart, sourceChart);
+          newAssignment.AddLink(MicroModel.IOAssignmentData.Relations.SourceChart, sourceChart);
         if (sinkChart != null)
-          newAssignment.AddLink(IOAssignmentData.Relations.SinkChart, sinkChart);
+          newAssignment.AddLink(MicroModel.IOAssignmentData.Relations.SinkChart, sinkChart);
       }
     }
 
@@ -517,9 +517,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     private bool IsOutputAssignment(IMicroObject sink)
     {
       MicroTypeId typeId = sink.GetObjectType().Id;
-      if (typeId == IOVariableData.TypeId)
+      if (typeId == MicroModel.IOVariableData.TypeId)
       {
-        var flags = (VariableFlags)(byte)sink.GetAttribute(IOVariableData.Attributes.Flags);
+        var flags = (VariableFlags)(byte)sink.GetAttribute(MicroModel.IOVariableData.Attributes.Flags);
         return (flags & VariableFlags.Input) == 0;
       }
       return typeId == ExternalVarData.TypeId;

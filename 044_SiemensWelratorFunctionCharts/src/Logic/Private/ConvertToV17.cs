@@ -32,7 +32,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public static void PartitionCfcs(ICoreObject resource)
         {
-            using (var programCfcs = resource.GetDescendants(new[] {ProgramCfcData.TypeId}))  // must not cross UserProgramWithInstances/AccessArea
+            using (var programCfcs = resource.GetDescendants(new[] {CoreModel.ProgramCfcData.TypeId}))  // must not cross UserProgramWithInstances/AccessArea
             {
                 var monitor = OperationMonitor.Load(Siemens.Welrator.FunctionCharts.Logic.Common.Tools.GetWorkingContext(resource));
                 // This runs with default(HookCallContext), not the Api context of the injection

@@ -245,7 +245,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // The curve reaches its variable through the same micro model Expression relation
                 // a watch table entry uses.
-                return new MicroRelationAccess(WatchValueData.Relations.Expression);
+                return new MicroRelationAccess(MicroModel.WatchValueData.Relations.Expression);
             }
         }
     }

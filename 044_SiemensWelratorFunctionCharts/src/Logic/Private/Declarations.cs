@@ -148,7 +148,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
        {
            if (typeIds == null)
            {
-               return new[] { ProgramCfcData.TypeId, ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
+               return new[] { CoreModel.ProgramCfcData.TypeId, CoreModel.ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
            }
            List<TypeId> result = new List<TypeId>(typeIds.Length);
            foreach (int typeId in typeIds)
@@ -156,10 +156,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                switch (typeId)
                {
                    case (int)BrowsableObjects.OrganizationUnit:
-                       return new[] { ProgramCfcData.TypeId, ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
+                       return new[] { CoreModel.ProgramCfcData.TypeId, CoreModel.ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
                    case (int)BrowsableObjects.Program:
-                       result.Add(ProgramCfcData.TypeId);
-                       result.Add(ProgramSfcData.TypeId);
+                       result.Add(CoreModel.ProgramCfcData.TypeId);
+                       result.Add(CoreModel.ProgramSfcData.TypeId);
                        continue;
                    case (int)BrowsableObjects.FunctionBlock:
                        result.Add(FunctionBlockData2.TypeId);

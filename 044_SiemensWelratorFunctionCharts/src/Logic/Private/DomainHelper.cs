@@ -388,7 +388,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             foreach (DomainAttribute attribute in obj.Implementation.Attributes)
             {
                 // Only attributes whose export quality is Public get a hint.
-                if (attribute.GetExportInfo(obj).Quality == AttributeExportQuality.Public)
+                if (attribute.GetExportInfo(obj).Quality == AttributeExportQuality.IndividualValue)
                 {
                     AddAttributeAndDependentHints(hints, new DomainAttributeEventArgs(attribute.Id), obj.Implementation);
                 }

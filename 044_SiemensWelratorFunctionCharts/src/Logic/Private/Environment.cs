@@ -92,10 +92,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // All three IO assignment type ids are built as IOAssignment in the IOAssignments
                 // relation; any other type falls back to the base builder.
-                case IOAssignmentData.TypeId:
-                case SerializedIOAssignmentData.TypeId:
-                case IOAssignmentTemplate.TypeId:
-                    return new IOAssignment.Builder(objectParams, this, CoreModel.EnvironmentData.IOAssignments.Id);
+                case DomainObjectIds.IOAssignment.Type:
+                case DomainObjectIds.InputAssignment.Type:
+                case DomainObjectIds.OutputAssignment.Type:
+                    return new IOAssignment.Builder(objectParams, this, DomainObjectIds.Environment.Relations.IOAssignments);
                 default:
                     return base.GetChildBuilder(objectParams);
             }
@@ -103,7 +103,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Implements
 
-        [Implements(CoreModel.EnvironmentData.IOAssignments.Id)]
+        [Implements(DomainObjectIds.Environment.Relations.IOAssignments)]
         sealed class IOAssignmentsRelation : DomainRelation
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -112,7 +112,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(CoreModel.EnvironmentData.Resources.Id)]
+        [Implements(DomainObjectIds.Environment.Relations.Resources)]
         private sealed class ResourcesRelation : DomainRelation
         {
             public override DomainCollection GetLinkedObjects(DomainObject obj, DomainCollectionKind kind)
@@ -186,7 +186,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Both conditions are needed: the object must be its context's root and also be of the
             // environment type.
-            return coreObject != null && coreObject == coreObject.Context.EnvironmentRootObject && Tools.IsTypeOf(coreObject, CoreEnvironment.TypeId);
+            return coreObject != null && coreObject == coreObject.Context.EnvironmentRootObject && Tools.IsTypeOf(coreObject, CoreModel.EnvironmentData.TypeId);
         }
 
         #endregion

@@ -167,7 +167,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // The sink's target system must be present and must advertise
                         // CustomLinkage, and the source's target metadata must be present.
                         if (targetSystem == null || sourceMeta == null ||
-                            !((targetSystem.Meta.Features & TargetFeature.CustomLinkage) != 0L))
+                            !((targetSystem.Meta.Features & TargetFeatures.CrossTargetAssignment) != 0L))
                         {
                             IEsResult oresult = new EsResult(ResultCode.ExternalLinkageNotSupported);
                             return oresult;
@@ -289,7 +289,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     
                     if (sink.Expression.IsReferenced(
-                        RefTypes.Outgoing, oldAssignment) )
+                        RefTypes.SinkAssignment | RefTypes.IgnoreSymbolicRef, oldAssignment) )
                     {
                         // The navigator attached to the result points at the sink expression.
                         FunctionChartsFrame frame = FunctionChartsFrame.Load(
@@ -303,14 +303,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         return result;
                     }
                     if (sink.Expression.IsReferenced(
-                        RefTypes.Outgoing, RefTargets.HardRef, oldAssignment) )
+                        RefTypes.HardRef, RefTargets.Self, oldAssignment) )
                     {
                         result = new EsResult(ResultCode.ExtRefAlreadyAssigned,
                             PathHelper.GetPath(sink.Expression));
                         return result;
                     }
                     if (sink.Expression.IsReferenced(
-                        RefTypes.Outgoing, RefTargets.SymRef, oldAssignment))
+                        RefTypes.SinkAssignment, RefTargets.Self, oldAssignment))
                     {
                         result = new EsResult(ResultCode.SymRefAlreadyAssigned,
                             PathHelper.GetPath(sink.Expression));
@@ -325,8 +325,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 switch (sink.TypeId)
                 {
-                    case DomainObjectType.ExternalVariable:
-                    case DomainObjectType.HardReference:
+                    case DomainObjectIds.ExternalVariable.Type:
+                    case DomainObjectIds.HardReference.Type:
                         if (loupe.NoWriteAccess)
                         {
                             result = new EsResult(ResultCode.ExternalReferenceNotPossible);
@@ -355,14 +355,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             switch (sink.TypeId)
             {
-                case DomainObjectType.IOVariable:
+                case DomainObjectIds.IOVariable.Type:
                     if (!ConnectorHelper.CorrespondsToRole(sink.Flags, false))
                         return new OutputAssignmentMicroBased();
 
                     break;
 
-                case DomainObjectType.ExternalVariable:
-                case DomainObjectType.HardReference:
+                case DomainObjectIds.ExternalVariable.Type:
+                case DomainObjectIds.HardReference.Type:
                     return new OutputAssignmentMicroBased();
             }
 
@@ -405,7 +405,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     return new EsResult(ResultCode.WrongParentObject,
                         PathHelper.GetPath(m_Endpoint1.Expression),
                         DomainObjectType.GetLocalizedTypeName(
-                            m_Endpoint1.Expression.Meta, DomainObjectType.SymbolicReference));
+                            m_Endpoint1.Expression.Meta, DomainObjectIds.SymbolicReference.Type));
                 }
 
                 IEsResult result = SymbolicReference.GetOrCreateInstance(
@@ -457,7 +457,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return  new EsResult(ResultCode.WrongParentObject,
                     PathHelper.GetPath(m_Endpoint1.Expression),
                     DomainObjectType.GetLocalizedTypeName(
-                        m_Endpoint1.Expression.Meta, DomainObjectType.ExternalVariable));
+                        m_Endpoint1.Expression.Meta, DomainObjectIds.ExternalVariable.Type));
             }
 
             IEsResult result = ResolveOperand(
@@ -469,8 +469,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             // Resolution in check mode may produce no object. Using an ExternalVariable endpoint
             // of the unit, with no expression, still lets roles and environment be checked.
-            if (m_Endpoint2.TypeId == DomainObjectType.Undefined)
-                m_Endpoint2 = new Endpoint(DomainObjectType.ExternalVariable, orgUnit);
+            if (m_Endpoint2.TypeId == 0)
+                m_Endpoint2 = new Endpoint(DomainObjectIds.ExternalVariable.Type, orgUnit);
 
             return this.EvaluateEndpoints();
         }
@@ -596,7 +596,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // The other endpoint has not been substituted yet by some referential object.
 
                 if (otherEndpoint.Expression is IOVariable otherIOVariable &&
-                    (VariableKind)otherIOVariable.GetAttribute(AttributeIds.VariableKind) == VariableKind.Direct &&
+                    (VariableKind)otherIOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableKind) == VariableKind.Direct &&
                     localEndpoint.Expression != null)
                 {
                     // The other endpoint represents an operand. Let's ask for symbolic resolution.
@@ -689,7 +689,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                         // The symbolic object key serves as the path for the lookup or creation in
                         // the local unit.
-                        string objKey = (string)symRef.GetAttribute(AttributeIds.ObjectKeySym);
+                        string objKey = (string)symRef.GetAttribute(DomainObjectIds.SymbolicReference.Attributes.Path);
 
                         IEsResult result = SymbolicReference.GetOrCreateInstance(
                             m_CheckOnly, localUnit, objKey, out IDomainObject localRelatedObject);
@@ -718,7 +718,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     m_ExternalCall = true;
 
                     ExpressionReferenceParams referenceParams = new ExpressionReferenceParams(
-                        DomainObjectType.HardReference)
+                        DomainObjectIds.HardReference.Type)
                     {
                         Expression = otherEndpoint.Expression as IDomainObject
                     };
@@ -775,8 +775,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                 resolvedObject = DomainHelper.ResolveInputByName(
                     operand, orgUnit.ExternalVarDeclaration,
-                    new int[] { DomainObjectType.ExternalVariable },
-                    m_CheckOnly ? DomainObjectType.Undefined : DomainObjectType.ExternalVariable);
+                    new int[] { DomainObjectIds.ExternalVariable.Type },
+                    m_CheckOnly ? 0 : DomainObjectIds.ExternalVariable.Type);
 
                 if (resolvedObject == null)
                     return EsResult.OperationNotSupported;
@@ -865,7 +865,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             if (endpoint.Expression != null)
             {
-                object isValid = endpoint.Expression.GetAttribute(AttributeIds.IsValid);
+                object isValid = endpoint.Expression.GetAttribute(DomainObjectIds.Common.Attributes.Assignable);
                 if (false.Equals(isValid))
                 {
                     result = new EsResult(ResultCode.CannotCreateUnitAssignment,
@@ -885,7 +885,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     TargetMeta targetMeta = endpoint.Expression.GetTargetMeta();
                     if (targetMeta != null &&
-                         ((targetMeta.Features & TargetFeature.SkipExternalBindings) == 0L))
+                         ((targetMeta.Features & TargetFeatures.NestedCharts) == 0L))
                     {
                         result = new EsResult(
                                 ResultCode.AssignmentToMacroInstanceNotAllowed);
@@ -905,16 +905,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         private static bool IntroducesFeedbackLoop(IDomainObject source, IDomainObject sink)
         {
-            if (source != null && source.GetObjectType().Id == DomainObjectType.VariableMember &&
-                sink != null && sink.GetObjectType().Id == DomainObjectType.VariableMember)
+            if (source != null && source.GetObjectType().Id == DomainObjectIds.VariableMember.Type &&
+                sink != null && sink.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
             {
                 // Analyze output assignments only...
 
                 IDomainObject sourceUnit = source.FindParent(
-                    DomainObjectType.OrganizationUnit, false);
+                    DomainObjectIds.OrganizationUnit.Type, false);
 
                 IDomainObject sinkUnit = sink.FindParent(
-                    DomainObjectType.OrganizationUnit, false);
+                    DomainObjectIds.OrganizationUnit.Type, false);
 
                 if (sourceUnit != null && sinkUnit != null)
                 {
@@ -940,7 +940,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // further tracing in that case.
 
                         using (IDomainObjectCollection eiVariables =
-                            unit.GetLinkedObjects(DomainObjectType.ExternalInterface))
+                            unit.GetLinkedObject(DomainObjectIds.OrganizationUnit.Relations.IOVarDeclaration).GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members))
                         {
                             // Scanning starts at the position FindSection reports for the static
                             // section and runs to the end of the collection.
@@ -969,17 +969,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
              IDomainObject member, HashSet<IDomainObject> visited, Queue<IDomainObject> toVisit)
         {
             using (IDomainObjectCollection sources =
-                member.GetLinkedObjects(DomainObjectType.OutputAssignment))
+                member.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSource))
             {
                 foreach (IDomainObject outputAssignment in sources)
                 {
                     IDomainObject sink = outputAssignment.GetLinkedObject(
-                        DomainObjectType.SinkOfOutputAssignment);
+                        DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
-                    if (sink.GetObjectType().Id == DomainObjectType.VariableMember)
+                    if (sink.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
                     {
                         IDomainObject unit = sink.FindParent(
-                            DomainObjectType.OrganizationUnit, false);
+                            DomainObjectIds.OrganizationUnit.Type, false);
 
                         if (unit != null && visited.Add(unit))
                             toVisit.Enqueue(unit);
@@ -988,7 +988,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             using (IDomainObjectCollection components =
-                member.GetLinkedObjects(DomainObjectType.ExternalInterface))
+                member.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.Members))
             {
                 foreach (IDomainObject component in components)
                 {
@@ -1004,9 +1004,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             int typeId = sink?.DomainType.Id ?? -1;
 
-            return typeId == DomainObjectType.ExternalVariable ||
-                   typeId == DomainObjectType.SymbolicReference ||
-                   typeId == DomainObjectType.HardReference;
+            return typeId == DomainObjectIds.ExternalVariable.Type ||
+                   typeId == DomainObjectIds.SymbolicReference.Type ||
+                   typeId == DomainObjectIds.HardReference.Type;
         }
 
 
@@ -1139,20 +1139,20 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             s_RoleCheckers = 
             new Dictionary<(int type1, int type2), Func<Endpoint, Endpoint, Roles>>
             {
-                { (DomainObjectType.IOVariable     , DomainObjectType.IOVariable     ), (e1, e2) => Check_IO_IO        (e1, e2) },
-                { (DomainObjectType.VariableMember , DomainObjectType.VariableMember ), (e1, e2) => Check_VM_VM        (e1, e2) },
-                { (DomainObjectType.VariableMember , DomainObjectType.IOVariable     ), (e1, e2) => Check_VM_IO        (e1, e2) },
-                { (DomainObjectType.VariableMember , DomainObjectType.ExternalVariable ), (e1, e2) => Check_VM_ExtRef    (e1, e2) },
-                { (DomainObjectType.VariableMember , DomainObjectType.HardReference ), (e1, e2) => Check_VM_ExtRef    (e1, e2) },
-                { (DomainObjectType.VariableMember , DomainObjectType.SymbolicReference ), (e1, e2) => Check_VM_SymRef    (e1, e2) },
-                { (DomainObjectType.IOVariable     , DomainObjectType.ExternalVariable ), (e1, e2) => Check_IO_ExtRef    (e1, e2) },
-                { (DomainObjectType.IOVariable     , DomainObjectType.SymbolicReference ), (e1, e2) => Check_IO_SymRef    (e1, e2) },
+                { (DomainObjectIds.IOVariable.Type     , DomainObjectIds.IOVariable.Type     ), (e1, e2) => Check_IO_IO        (e1, e2) },
+                { (DomainObjectIds.VariableMember.Type , DomainObjectIds.VariableMember.Type ), (e1, e2) => Check_VM_VM        (e1, e2) },
+                { (DomainObjectIds.VariableMember.Type , DomainObjectIds.IOVariable.Type     ), (e1, e2) => Check_VM_IO        (e1, e2) },
+                { (DomainObjectIds.VariableMember.Type , DomainObjectIds.ExternalVariable.Type ), (e1, e2) => Check_VM_ExtRef    (e1, e2) },
+                { (DomainObjectIds.VariableMember.Type , DomainObjectIds.HardReference.Type ), (e1, e2) => Check_VM_ExtRef    (e1, e2) },
+                { (DomainObjectIds.VariableMember.Type , DomainObjectIds.SymbolicReference.Type ), (e1, e2) => Check_VM_SymRef    (e1, e2) },
+                { (DomainObjectIds.IOVariable.Type     , DomainObjectIds.ExternalVariable.Type ), (e1, e2) => Check_IO_ExtRef    (e1, e2) },
+                { (DomainObjectIds.IOVariable.Type     , DomainObjectIds.SymbolicReference.Type ), (e1, e2) => Check_IO_SymRef    (e1, e2) },
 
-                { (DomainObjectType.IOVariable     , DomainObjectType.Undefined      ), (e1, e2) => Roles.Source | Roles.Sink },
-                { (DomainObjectType.VariableMember , DomainObjectType.Undefined      ), (e1, e2) => e1.RoleFromFlags() },
-                { (DomainObjectType.ExternalVariable, DomainObjectType.Undefined     ), (e1, e2) => Roles.Source | Roles.Sink },
-                { (DomainObjectType.HardReference, DomainObjectType.Undefined      ), (e1, e2) => Roles.Source | Roles.Sink },
-                { (DomainObjectType.SymbolicReference, DomainObjectType.Undefined     ), (e1, e2) => Roles.Source }
+                { (DomainObjectIds.IOVariable.Type     , 0      ), (e1, e2) => Roles.Source | Roles.Sink },
+                { (DomainObjectIds.VariableMember.Type , 0      ), (e1, e2) => e1.RoleFromFlags() },
+                { (DomainObjectIds.ExternalVariable.Type, 0     ), (e1, e2) => Roles.Source | Roles.Sink },
+                { (DomainObjectIds.HardReference.Type, 0      ), (e1, e2) => Roles.Source | Roles.Sink },
+                { (DomainObjectIds.SymbolicReference.Type, 0     ), (e1, e2) => Roles.Source }
             };
 
 
@@ -1171,7 +1171,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     this.Expression = expression;
                     TypeId = expression.DomainType.Id;
 
-                    object attribute = expression.GetAttribute(AttributeIds.VariableFlags);
+                    object attribute = expression.GetAttribute(DomainObjectIds.Common.Attributes.VariableFlags);
                     Flags = (attribute == null) ? 0 : (VariableFlags)attribute;
                     IsSubstitute = isSubstitute;
 

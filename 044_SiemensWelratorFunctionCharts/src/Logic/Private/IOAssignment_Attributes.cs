@@ -42,7 +42,7 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30001u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30001)]
     private sealed class NegationAttribute : IOAssignmentAttribute
     {
         protected override bool SourceEnvironment => false;
@@ -101,7 +101,7 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30002u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30002)]
     private sealed class SourceLocationAttribute : IOAssignmentAttribute
     {
         public override object DefaultValue => null;
@@ -126,7 +126,7 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30003u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30003)]
     private sealed class SourceSizeAttribute : IOAssignmentAttribute
     {
         public override object DefaultValue => null;
@@ -149,7 +149,7 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30004u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30004)]
     private sealed class SinkLocationAttribute : IOAssignmentAttribute
     {
         public override object DefaultValue => null;
@@ -172,7 +172,7 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30005u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30005)]
     private sealed class SinkSizeAttribute : IOAssignmentAttribute
     {
         public override object DefaultValue => null;
@@ -199,14 +199,14 @@ internal abstract partial class IOAssignment
     /// Derived by UpdateConnectors from endpoint positions. For that reason it is exported with no
     /// quality demand.
     /// </summary>
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30006u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30006)]
     private sealed class SourcePartitionIdAttribute : DomainAttribute
     {
         public override object DefaultValue => null;
 
         public override Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo GetExportInfo(DomainObject obj)
         {
-            return new Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo(Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportQuality.DoesntMatter, null);
+            return new Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo(Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportQuality.Redundant, null);
         }
 
         public override AttributeDataAccess CreateDataAccess(Siemens.Automation.Basics.IWorkingContext workingContext)
@@ -215,14 +215,14 @@ internal abstract partial class IOAssignment
         }
     }
 
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30007u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30007)]
     private sealed class SinkPartitionIdAttribute : DomainAttribute
     {
         public override object DefaultValue => null;
 
         public override Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo GetExportInfo(DomainObject obj)
         {
-            return new Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo(Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportQuality.DoesntMatter, null);
+            return new Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportInfo(Siemens.Welrator.FunctionCharts.Logic.DataExchange.AttributeExportQuality.Redundant, null);
         }
 
         public override AttributeDataAccess CreateDataAccess(Siemens.Automation.Basics.IWorkingContext workingContext)
@@ -234,7 +234,7 @@ internal abstract partial class IOAssignment
     /// <summary>
     /// Substitute value checked against the source expression's type. An empty string clears it.
     /// </summary>
-    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30008u)]
+    [Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta.Implements(30008)]
     private sealed class SubstituteValueAttribute : IOAssignmentAttribute
     {
         protected override bool SourceEnvironment => false;

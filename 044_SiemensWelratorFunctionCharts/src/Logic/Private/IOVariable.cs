@@ -1,4 +1,5 @@
 using System;
+using AttributeId = Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.IOVariable.Attributes;
 using System.Drawing;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// Only subvariables and user section variables can be deleted, and only while the
 			// parent's type is not referenced.
-			return !IsSystemDefined(this.ReadValue(AttributeId.Kind)) &&
+			return !IsSystemDefined(this.ReadValue(AttributeId.VariableKind)) &&
 				!IsParentDataTypeReadOnly(this);
 		}
 
@@ -165,15 +166,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </summary>
 		protected override IDomainObject LookupChild(int[] typeIds, object id)
 		{
-			return DomainHelper.FindObjectByName(this, AggregationId.Subvariables, typeIds, id);
+			return DomainHelper.FindObjectByName(this, DomainObjectIds.IOVariable.Relations.Members, typeIds, id);
 		}
 
 		public override DomainBuilder GetChildBuilder(ObjectParams objectParams)
 		{
 			switch (objectParams.TypeId)
 			{
-				case ObjectId.Variable:
-					return new Builder(objectParams, this, AggregationId.Subvariables, AttributeMode.Init);
+				case DomainObjectIds.IOVariable.Type:
+					return new Builder(objectParams, this, DomainObjectIds.IOVariable.Relations.Members, AttributeMode.Init);
 			}
 			return base.GetChildBuilder(objectParams);
 		}
@@ -182,17 +183,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			switch (relationNames[0])
 			{
-				case ModelRelation.Parent:
-				case ModelRelation.LogicalPathParent:
+				case "Parent":
+				case "LogicalPathParent":
 					// Members report their parent variable. Top-level variables report the
 					// representative.
 					return BrowsableHelper.MakeCollection(Parent as IOVariable ?? // local aggregation!
 
 						GetRepresentative(), collectionBehavior);
 
-				case ModelRelation.Members:
+				case "Members":
 					{
-						int aggregationId = AggregationId.Subvariables; // local variable
+						int aggregationId = DomainObjectIds.IOVariable.Relations.Members; // local variable
 						// A behavior of 0 includes invalid members, and any other value uses the
 						// cache.
 						DomainCollectionParams collectionParams = collectionBehavior == 0 ? DomainCollectionParams.IncludeInvalid :
@@ -307,7 +308,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			get
 			{
-				string displayName = (string)this.ReadValue(AttributeId.DisplayName); // local variable
+				string displayName = (string)this.ReadValue(AttributeId.DataTypeDisplayName); // local variable
 				return displayName;
 			}
 		}
@@ -343,7 +344,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		IList<IIecTypeMemberInfo> IIecTypeInfo.GetMembers()
 		{
 			using (IDomainObjectCollection memberCollection = // local variable
-				GetLinkedObjects(AggregationId.Subvariables, null))
+				GetLinkedObjects(DomainObjectIds.IOVariable.Relations.Members, null))
 			{
 				// A variable without members returns an empty array.
 				IOVariable[] members = new IOVariable[memberCollection.Count]; // local variable
@@ -401,7 +402,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				if (HaveMembersChanged(reasons, linkChanges))
 				{
-					DomainHelper.AddAttributeHint(hints, new DomainAttributeEventArgs(AggregationId.Subvariables));
+					DomainHelper.AddAttributeHint(hints, new DomainAttributeEventArgs(DomainObjectIds.IOVariable.Relations.Members));
 				}
 			}
 
@@ -433,12 +434,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		private static bool IsDataTypeReadOnly(IOVariable ioVariable)
 		{
-			return ioVariable != null && ((Expression)ioVariable).IsReferenced(RefTypes.Type, RefTargets.This, null);
+			return ioVariable != null && ((Expression)ioVariable).IsReferenced(RefTypes.SourceAssignment | RefTypes.SinkAssignment, RefTargets.Self, null);
 		}
 
 		private static bool IsParentDataTypeReadOnly(IOVariable ioVariable)
 		{
-			return ioVariable != null && ((Expression)ioVariable).IsReferenced(RefTypes.Type, RefTargets.Parent, null);
+			return ioVariable != null && ((Expression)ioVariable).IsReferenced(RefTypes.SourceAssignment | RefTypes.SinkAssignment, RefTargets.Parents, null);
 		}
 
 		private static bool InLoupe(DomainObject ioVariable)
@@ -504,7 +505,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				return new int[]
 				{
 					AttributeId.SectionType,
-					AttributeId.Kind
+					AttributeId.VariableKind
 				};
 			}
 
@@ -529,7 +530,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if (context.Mode == AttributeMode.Set)
 				{
 					// system defined (In/Out/InOut/Result) or data type read-only
-					if (IsSystemDefined(context.GetEffectiveValue(AttributeId.Kind)) || IsParentDataTypeReadOnly(variable))
+					if (IsSystemDefined(context.GetEffectiveValue(AttributeId.VariableKind)) || IsParentDataTypeReadOnly(variable))
 					{
 						return EsResult.ElementIsReadOnly;
 					}
@@ -596,7 +597,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Localized comments.
 		/// </summary>
-		[Implements(AttributeId.LocalizedComments)]
+		[Implements(AttributeId.CommentDictionary)]
 		private sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
 		{
 			public override AccessArea Area
@@ -650,7 +651,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				return new int[]
 				{
-					AttributeId.Kind
+					AttributeId.VariableKind
 				};
 			}
 
@@ -659,7 +660,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if (context.Mode == AttributeMode.Set)
 				{
 					IOVariable ioVariable = (IOVariable)context.Object; // local variable
-					if (IsSystemDefined(context.GetEffectiveValue(AttributeId.Kind)) || IsDataTypeReadOnly(ioVariable))
+					if (IsSystemDefined(context.GetEffectiveValue(AttributeId.VariableKind)) || IsDataTypeReadOnly(ioVariable))
 					{
 						return EsResult.ElementIsReadOnly;
 					}
@@ -698,7 +699,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						const Boolean HooksEnabled = true;
 
 						using (IDomainObjectCollection subvariables = // local variable
-							context.Object.GetLinkedObjects(AggregationId.Subvariables, null))
+							context.Object.GetLinkedObjects(DomainObjectIds.IOVariable.Relations.Members, null))
 						{
 							IEsResult result = context.Object.Frame.Delete(subvariables, HooksEnabled, HookCallContext.Automatic, null);
 							if (!result.IsOK)
@@ -878,7 +879,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// The data type display name.
 		/// </summary>
-		[Implements(AttributeId.DisplayName)]
+		[Implements(AttributeId.DataTypeDisplayName)]
 		private sealed class DataTypeDisplayNameAttribute : DomainAttribute
 		{
 			public override AccessArea Area
@@ -978,7 +979,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					// parameterizable data type without value ("variable" function block)
 					TypeDef typeDef = TypeDef.Lookup(obj.GetAttribute(AttributeId.DataType));
-					if (typeDef.IsGeneric && typeDef.IsParameterizable && !((IOVariable)obj).IsReferenced(RefTypes.Unresolved, RefTargets.This, null))
+					if (typeDef.IsGeneric && typeDef.IsParameterizable && !((IOVariable)obj).IsReferenced(RefTypes.SourceAssignment | RefTypes.SinkAssignment, RefTargets.Self, null))
 					{
 						value = String.Empty;
 					}
@@ -1009,7 +1010,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 				// A generic block input with an unresolved reference reports the value as not
 				// applicable.
-				if (context.IsStateCheck(value) && ioVariable.IsReferenced(RefTypes.Unresolved, RefTargets.This, null))
+				if (context.IsStateCheck(value) && ioVariable.IsReferenced(RefTypes.SourceAssignment | RefTypes.SinkAssignment, RefTargets.Self, null))
 				{
 					return EsResult.ElementHasNoValue; // "variable" function block with reference enforces attribute value as not applicable
 				}
@@ -1180,7 +1181,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				// for nested variables, false for top-level ones. Otherwise it is redundant.
 				if (!Object.Equals(invisible, IsNestedIOVariable(obj)))
 				{
-					return new AttributeExportInfo(AttributeExportQuality.Optional, invisible);
+					return new AttributeExportInfo(AttributeExportQuality.IndividualValue, invisible);
 				}
 				return new AttributeExportInfo(AttributeExportQuality.Redundant, invisible);
 			}
@@ -1416,7 +1417,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					AttributeId.DataType,
 					AttributeId.SectionType,
-					AttributeId.Kind
+					AttributeId.VariableKind
 				};
 			}
 
@@ -1492,7 +1493,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 				// 4) command type flag
 
-				VariableKind kind = (VariableKind)context.GetEffectiveValue(AttributeId.Kind); // local variable
+				VariableKind kind = (VariableKind)context.GetEffectiveValue(AttributeId.VariableKind); // local variable
 				// Local variables carry the Command flag.
 				if (kind == VariableKind.LocalVariable)
 				{
@@ -1505,7 +1506,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			public override AttributeExportInfo GetExportInfo(DomainObject obj)
 			{
 				// not stored in microdata and therefore restored automatically
-				return new AttributeExportInfo(AttributeExportQuality.NotStored, null);
+				return new AttributeExportInfo(AttributeExportQuality.Redundant, null);
 			}
 
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -1517,7 +1518,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// The variable kind i.e. input, output, etc.
 		/// </summary>
-		[Implements(AttributeId.Kind)]
+		[Implements(AttributeId.VariableKind)]
 		private sealed class VariableKindAttribute : DomainAttribute
 		{
 			public override IEsResult ValidateValue(AttributeContext context, object value)
@@ -1535,7 +1536,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Calculated instance count. For subvariables of STRUCT only.
 		/// </summary>
-		[Implements(AttributeId.MinimumInstances)]
+		[Implements(AttributeId.MinInstanceCount)]
 		private sealed class MinInstanceCountAttribute : DomainAttribute
 		{
 			public override int[] DependsOn()
@@ -1567,14 +1568,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// Maximum instance count i.e. fixed size (= minimum, MinInstanceCount) or extensible (&gt; minimum).
 		/// For subvariables of STRUCT only.
 		/// </summary>
-		[Implements(AttributeId.MaximumInstances)]
+		[Implements(AttributeId.MaxInstanceCount)]
 		private sealed class MaxInstanceCountAttribute : DomainAttribute
 		{
 			public override int[] DependsOn()
 			{
 				return new int[]
 				{
-					AttributeId.MinimumInstances
+					AttributeId.MinInstanceCount
 				};
 			}
 
@@ -1590,7 +1591,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				// The range depends on the minimum: a minimum of 0 allows only 0, and any other
 				// minimum allows minimum to 255. Example: minimum 2 accepts 2..255, and minimum 0
 				// rejects 1.
-				int minimum = (int)context.GetEffectiveValue(AttributeId.MinimumInstances); // local variable
+				int minimum = (int)context.GetEffectiveValue(AttributeId.MinInstanceCount); // local variable
 				int maximum = (minimum == 0 ? 0 : 255); // local variable
 				if (newValue < minimum || newValue > maximum)
 				{
@@ -1671,14 +1672,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// I/O variables. Variable -> Subvariables; only one instance of a STRUCT-variable is shown in the editor while the calculation can handle more than one subvariable
 		/// </summary>
-		[Implements(AggregationId.Subvariables)]
+		[Implements(DomainObjectIds.IOVariable.Relations.Members)]
 		private class MembersRelation : DomainRelation
 		{
 			public override int SequenceId
 			{
 				get
 				{
-					return AggregationId.Subvariables;
+					return DomainObjectIds.IOVariable.Relations.Members;
 				}
 			}
 
@@ -1747,7 +1748,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		// private relations //
 
-		[Implements(AggregationId.PersistedSubvariables)]
+		[Implements(DomainObjectIds.IOVariable.Relations.PersistedMembers)]
 		private sealed class PersistedMembersRelation : MembersRelation
 		{
 			/// <summary>
@@ -1757,7 +1758,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				get
 				{
-					return AggregationId.Subvariables;
+					return DomainObjectIds.IOVariable.Relations.Members;
 				}
 			}
 		}

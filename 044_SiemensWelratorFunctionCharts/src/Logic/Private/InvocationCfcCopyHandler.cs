@@ -41,11 +41,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (checkOnly || context.InSameTarget)
 				return;
 
-			IEnumerable<ICoreObject> tasks = TaskSubstitute.GetTasks(m_Source.CoreObject, InvocationData.TaskSubstitutes);
+			IEnumerable<ICoreObject> tasks = TaskSubstitute.GetTasks(m_Source.CoreObject, CoreModel.InvocationData.TaskSubstitutes);
 			context.AddDependencies(tasks);
 
 			ICoreObject typeOrgUnit = m_Source.CoreObject.GetLinkedObject(
-						InvocationData.TypeOrganizationUnit, GetLinkedObjectsFlags.Assert);
+						CoreModel.InvocationData.TypeOrganizationUnit, GetLinkedObjectsFlags.Assert);
 			context.AddDependency(typeOrgUnit);
 		}
 
@@ -81,14 +81,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// Relink nested reference to FB type when postcopying
 			ICoreObject typeOrgUnit = invocation.GetLinkedObject(
-						InvocationData.TypeOrganizationUnit, GetLinkedObjectsFlags.Assert);
+						CoreModel.InvocationData.TypeOrganizationUnit, GetLinkedObjectsFlags.Assert);
 			ICoreObject renamedType;
 			if (renameMapping.TryGetValue(typeOrgUnit, out renamedType))
 			{
 				// Removing all links before adding leaves the invocation with exactly one type
 				// link.
-				invocation.RemoveLinks(InvocationData.TypeOrganizationUnit);
-				invocation.AddLink(InvocationData.TypeOrganizationUnit, renamedType);
+				invocation.RemoveLinks(CoreModel.InvocationData.TypeOrganizationUnit);
+				invocation.AddLink(CoreModel.InvocationData.TypeOrganizationUnit, renamedType);
 			}
 		}
 		
@@ -122,7 +122,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </summary>
 		private static void RelinkTasks(ICoreObject sourceStatement, ICoreObject copiedStatement, DomainCopyContext context)
 		{
-			using (var taskSubstitutes = sourceStatement.TryGetLinkedObjects(InvocationData.TaskSubstitutes, GetLinkedObjectsFlags.Rename))
+			using (var taskSubstitutes = sourceStatement.TryGetLinkedObjects(CoreModel.InvocationData.TaskSubstitutes, GetLinkedObjectsFlags.Rename))
 			{
 				if (taskSubstitutes != null)
 				{
@@ -166,7 +166,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						taskSubstitutesCopy[index] = taskSubstituteCopy;
 						index++;
 					}
-					copiedStatement.AddLinks(InvocationData.TaskSubstitutes, taskSubstitutesCopy);
+					copiedStatement.AddLinks(CoreModel.InvocationData.TaskSubstitutes, taskSubstitutesCopy);
 				}
 			}
 		}

@@ -446,7 +446,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // On a merge, the target is resolved through its merge id only when it
                         // lies in the source unit or inside a ProgramCfc.
                         if (sourceOrgUnit == sourceTarget.Host
-                            || Tools.FindParent(sourceTarget.Host, OrgUnitData2.TypeId, true, true).GetObjectType().Id == ProgramCfcData.TypeId)
+                            || Tools.FindParent(sourceTarget.Host, OrgUnitData2.TypeId, true, true).GetObjectType().Id == CoreModel.ProgramCfcData.TypeId)
                         {
                             var expression = DomainFactory.Map<Expression>(sourceTarget, true);
                             var mergeId = expression.GetMergeId();
@@ -520,8 +520,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         var symbolicReference = SymbolicReference.CreateInstance(orgUnit, path);
                         foreach (IMicroObject assignment in sourceAssignments)
                         {
-                            assignment.AddLink(IOAssignmentData.Relations.SourceExpression, symbolicReference);
-                            var sinkExpression = assignment.GetLinkedObject(IOAssignmentData.Relations.SinkExpression);
+                            assignment.AddLink(MicroModel.IOAssignmentData.Relations.SourceExpression, symbolicReference);
+                            var sinkExpression = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SinkExpression);
                             // Each redirected assignment is reported as a lost hard reference,
                             // naming its sink and the source path.
                             LogLostHardRef(sinkExpression, path, domainCopyContext);
@@ -535,7 +535,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         var path = PathHelper.GetPath(DomainFactory.Map<Expression>(pathForSymbRef, true));
                         foreach (IMicroObject assignment in sinkAssignments)
                         {
-                            var sourceExpression = assignment.GetLinkedObject(IOAssignmentData.Relations.SourceExpression);
+                            var sourceExpression = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SourceExpression);
                             LogLostHardRef(sourceExpression, path, domainCopyContext);
                         }
                     }

@@ -103,7 +103,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     // All ordered sources are copied in one call into the loupe's statements
                     // relation. The shared lookup container lets the loop below and assignment
                     // mapping find each copy.
-                    MicroCopyParams copyParams = new MicroCopyParams(destinationMicro, LoupeData.Relations.Statements);
+                    MicroCopyParams copyParams = new MicroCopyParams(destinationMicro, MicroModel.LoupeData.Relations.Statements);
                     copyParams.AddSources(m_Context.OrderedSources.Select(obj => obj.MicroObject));
                     copyParams.MergeCopy = m_Context.Operation == HookCallContext.MergeCopy;
                     copyParams.CustomHandleObject = m_Context;

@@ -471,7 +471,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					foreach (var expression in expressions)
 					{
-						using (var hardRefs = expression.TryGetLinkedObjects(ExpressionData.Relations.HardReferences))
+						using (var hardRefs = expression.TryGetLinkedObjects(MicroModel.ExpressionData.Relations.HardReferences))
 						{
 							if (hardRefs == null)
 								continue;
@@ -611,7 +611,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (targetExpression == null)
 				return;
 
-			using (var refs = targetExpression.TryGetLinkedObjects(ExpressionData.Relations.HardReferences))
+			using (var refs = targetExpression.TryGetLinkedObjects(MicroModel.ExpressionData.Relations.HardReferences))
 			{
 				if (refs != null && refs.Count > 0)
 					return;

@@ -260,7 +260,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       using (IMicroObjectCollection members = ioVariableParent.TryGetLinkedObjects(OrgUnitData.Relations.IOVariables)) {
         if (members != null) {
           foreach (IMicroObject ioVar in members) {
-            IOAssignment.CopyInHook(ioVar, IOVariableData.Relations.IOAssignmentsAsSink, copyContext);
+            IOAssignment.CopyInHook(ioVar, MicroModel.IOVariableData.Relations.IOAssignmentsAsSink, copyContext);
             // Recurses depth-first, so IO assignments of nested IO variables are copied as well.
             CopyInterfaceSinkAssignments(ioVar, copyContext);
           }

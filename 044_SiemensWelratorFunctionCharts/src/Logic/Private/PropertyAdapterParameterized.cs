@@ -73,7 +73,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       var domObject = (IDomainObjectInternal)m_Object;
 
       foreach(var attrId in m_RelevantAttributes) {
-        if(domObject.GetAttributeExportInfo(attrId).Quality == AttributeExportQuality.Complete) {
+        if(domObject.GetAttributeExportInfo(attrId).Quality == AttributeExportQuality.IndividualValue) {
           return true;
         }
       }

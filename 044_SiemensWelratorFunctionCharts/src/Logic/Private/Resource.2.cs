@@ -101,8 +101,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // Valid if source and target are NOT in the same hierarchy
                         if (!copyContext.IsSourceObject(assignment.Host))
                         {
-                            var expObj1 = assignment.GetLinkedObject(IOAssignmentData.Relations.SourceExpression);
-                            var expObj2 = assignment.GetLinkedObject(IOAssignmentData.Relations.SinkExpression);
+                            var expObj1 = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SourceExpression);
+                            var expObj2 = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SinkExpression);
 
                             IMicroObject targetExpressionMicroObj = null;
                             IMicroObject referencedExpressionMicroObj = null;

@@ -753,10 +753,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             switch (bodyTypeId)
             {
                 case 10:
-                    return meta.GetObjectType(ProgramCfcData.TypeId);
+                    return meta.GetObjectType(CoreModel.ProgramCfcData.TypeId);
 
                 case 11:
-                    return meta.GetObjectType(ProgramSfcData.TypeId);
+                    return meta.GetObjectType(CoreModel.ProgramSfcData.TypeId);
 
                 default:
                     throw new ArgumentException(String.Format("Invalid body type ID '{0}'", bodyTypeId));
@@ -782,7 +782,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         context.DeleteObjects(commentTextCollection.ToArray());
                     }
 
-                    using (var coreEnvironments = QueryCoreObjects(context, EnvironmentData.TypeId))
+                    using (var coreEnvironments = QueryCoreObjects(context, CoreModel.EnvironmentData.TypeId))
                     {
                         context.DeleteObjects(coreEnvironments.ToArray());
                     }

@@ -104,7 +104,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		private void PrepareHardReferences( ICoreObject loupe )
 		{
 			IMicroObject microLoupe = loupe.ToMicroObject();
-			using (IMicroObjectCollection hardRefs = microLoupe.GetLinkedObjects( LoupeData.Relations.HardReferences ))
+			using (IMicroObjectCollection hardRefs = microLoupe.GetLinkedObjects( MicroModel.LoupeData.Relations.HardReferences ))
 			{
 				foreach (IMicroObject hardRef in hardRefs)
 				{
@@ -143,9 +143,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					if (m_Mapping != null)
 					{
 						IMicroObject microLoupe = m_Object.ToMicroObject();
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.StartConditionLoupe );
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.PreprocessingLoupe );
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.PostprocessingLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.StartConditionLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.PreprocessingLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.PostprocessingLoupe );
 
 						// update references of steps & transitions
 						microLoupe.DepthFirstSearch(

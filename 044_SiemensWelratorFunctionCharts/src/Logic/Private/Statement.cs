@@ -29,7 +29,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// <summary>
     /// Encapsulates a simplified domain model of statements of any kind.
     /// </summary>
-    internal abstract class Statement : DomainObject, IStatement
+    internal abstract class Statement : DomainObject, IStatement, IPositionable
     {
         #region Constants
 
@@ -188,7 +188,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             public override AttributeExportInfo GetExportInfo(DomainObject obj)
             {
                 // The main task mode is excluded from export everywhere.
-                return new AttributeExportInfo(AttributeExportQuality.GloballyNotExported, null);
+                return new AttributeExportInfo(AttributeExportQuality.None, null);
             }
 
             public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)

@@ -21,7 +21,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (typeId == WatchEntryData.TypeId || typeId == CurveData.TypeId)
 			{
 				var microObject = DataHelper.ToMicroObject(objectToDelete);
-				var linkedObject = microObject.GetLinkedObject(WatchValueData.Relations.Expression);
+				var linkedObject = microObject.GetLinkedObject(MicroModel.WatchValueData.Relations.Expression);
 				// Skipped when the variable's host is being deleted as well. Otherwise the org
 				// unit above the variable drops its WatchValues link to this entry.
 				if (linkedObject != null && !linkedObject.Host.IsDeleting)
@@ -53,7 +53,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (typeId == WatchEntryData.TypeId || typeId == CurveData.TypeId)
 			{
 				var microObject = DataHelper.ToMicroObject(sourceObject);
-				var linkedObject = microObject.GetLinkedObject(WatchValueData.Relations.Expression);
+				var linkedObject = microObject.GetLinkedObject(MicroModel.WatchValueData.Relations.Expression);
 				// When the variable is copied along with the entry, no link is set here.
 				if (!copyContext.IsSourceObject(linkedObject.Host))
 				{

@@ -96,7 +96,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     return null;
                 }
-                IObjectTypeInfo invType = core.Context.Meta.GetObjectType(InvocationData.TypeId);
+                IObjectTypeInfo invType = core.Context.Meta.GetObjectType(CoreModel.InvocationData.TypeId);
                 ICoreObjectCollection members = DataHelper.GetCoreObjectCollection(core,
                     StatementParentData.Statements, new[] { invType }, kind);
 

@@ -276,7 +276,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public static void CreateParameters(IMicroObject parameterParent, IMicroObject ioParent)
         {
-            using (IMicroObjectCollection ioVariables = ioParent.TryGetLinkedObjects(IOVariableParentData.Relations.IOVariables))
+            using (IMicroObjectCollection ioVariables = ioParent.TryGetLinkedObjects(MicroModel.IOVariableParentData.Relations.IOVariables))
             {
                 if (ioVariables != null)
                 {
@@ -288,7 +288,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     for (int i = 0; i < ioVariables.Count; ++i)
                     {
                         IMicroObject ioVariable = ioVariables[i];
-                        int min = (int) (ioVariable.GetAttribute(IOVariableData.Attributes.MinInstances));
+                        int min = (int) (ioVariable.GetAttribute(MicroModel.IOVariableData.Attributes.MinInstances));
                         if (min > 0)
                         {
                             ParameterInfo.AddAndWrite(parameterParent, i, min, ref parameterInfo);

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return null;
             }
 
-            return ou.GetLinkedObject(InvocationData.TypeOrganizationUnit).ToMicroObject();
+            return ou.GetLinkedObject(CoreModel.InvocationData.TypeOrganizationUnit).ToMicroObject();
         }
 
         [DomainMeta.Implements(1)]
@@ -64,7 +64,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
             {
-                return new CoreRelationAccess(InvocationData.TypeOrganizationUnit);
+                return new CoreRelationAccess(CoreModel.InvocationData.TypeOrganizationUnit);
             }
         }
 

@@ -91,7 +91,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // The entry reaches its variable through the micro model Expression relation, the
                 // same relation a curve uses.
-                return new MicroRelationAccess(WatchValueData.Relations.Expression);
+                return new MicroRelationAccess(MicroModel.WatchValueData.Relations.Expression);
             }
         }
     }

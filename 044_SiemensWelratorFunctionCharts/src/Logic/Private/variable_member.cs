@@ -640,7 +640,7 @@ public override object GetValue(DomainObject obj) {
 VariableMember member=(obj as VariableMember);
 // A member that is the source of a reference returns no value of its own.
 if(member!=(null))
-if(member.IsReferenced(RefTypes.Source,RefTargets.All))
+if(member.IsReferenced(RefTypes.SourceAssignment,RefTargets.Self | RefTargets.Parents | RefTargets.Members))
 return null;
 return base.GetValue(obj);}
 public override Siemens.Welrator.ES.ErrorHandling.IEsResult ValidateValue (AttributeContext context,object value) {
@@ -650,7 +650,7 @@ TypeDef typeDef=(TypeDef .Lookup (dataType));
 // A non-parameterizable type or an existing source reference allows no value: any input is
 // rejected and the stored value is cleared.
 if(!(typeDef.IsParameterizable)||
-((VariableMember)(context.Object)).IsReferenced (RefTypes.Source,RefTargets.All))
+((VariableMember)(context.Object)).IsReferenced (RefTypes.SourceAssignment,RefTargets.Self | RefTargets.Parents | RefTargets.Members))
 {
 if(context.ViolatesNoValue (strValue,""))
 return Siemens.Welrator.FunctionCharts.Logic.Common.EsResult.ElementHasNoValue;
@@ -828,7 +828,7 @@ string strValue=((string )(value));
 // rejected and the stored value is cleared.
 if(!(((bool)(context.GetEffectiveValue (ForcingEnabledAttributeId)))&&
 (((VariableMember )(context.Object)).IsReferenced
-(RefTypes.Sink,RefTargets.All))))
+(RefTypes.SinkAssignment,RefTargets.Self | RefTargets.Parents | RefTargets.Members))))
 { if(context.ViolatesNoValue (strValue,""))
 return Siemens.Welrator.FunctionCharts.Logic.Common.EsResult.ElementHasNoValue;
 return (SetValue (context,null));}

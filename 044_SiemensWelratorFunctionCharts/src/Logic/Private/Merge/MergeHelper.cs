@@ -216,7 +216,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			foreach (DomainAttribute attr in attributes)
 			{
 				AttributeExportInfo exp = attr.GetExportInfo(source);
-				if (exp.Quality == AttributeExportQuality.Exportable || exp.Quality == AttributeExportQuality.Reduceable)
+				if (exp.Quality == AttributeExportQuality.IndividualValue || exp.Quality == AttributeExportQuality.DefaultValue)
 				{
 					// Only exportable or reduceable attributes are considered. One is written when
 					// tracking marks it modified in the source, or when its exported value differs
@@ -262,7 +262,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				foreach (DomainAttribute attr in source.Implementation.Attributes)
 				{
 					AttributeExportInfo exp = attr.GetExportInfo(source);
-					if (exp.Quality == AttributeExportQuality.Exportable)
+					if (exp.Quality == AttributeExportQuality.IndividualValue)
 					{
 						destination.SetAttribute(attr.Id, exp.Value);
 					}

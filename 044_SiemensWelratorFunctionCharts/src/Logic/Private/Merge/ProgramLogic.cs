@@ -360,7 +360,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				{
 					foreach (IMicroObject refExpression in refExpressions)
 					{
-						using ( IMicroObjectCollection hardRefs = refExpression.GetLinkedObjects( ExpressionData.Relations.HardReferences ) )
+						using ( IMicroObjectCollection hardRefs = refExpression.GetLinkedObjects( MicroModel.ExpressionData.Relations.HardReferences ) )
 						{
 							foreach (IMicroObject hardRef in hardRefs)
 							{

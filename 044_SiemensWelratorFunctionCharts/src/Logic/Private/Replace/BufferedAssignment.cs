@@ -132,7 +132,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Replace
         private void AddAttribute(IOAssignment assignment, int attributeId)
         {
             AttributeExportInfo info = assignment.GetAttributeExportInfo(attributeId);
-            if (info.Quality == AttributeExportQuality.DataOk)
+            if (info.Quality == AttributeExportQuality.IndividualValue)
             {
                 if (m_Attributes == null)
                 {

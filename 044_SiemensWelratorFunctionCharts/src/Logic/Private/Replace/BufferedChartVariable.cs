@@ -61,7 +61,7 @@ internal sealed class BufferedChartVariable
 
       // Only a start value that is actually set is kept; otherwise m_Value stays null and Restore
       // leaves the start value alone.
-      if (valueInfo.Quality == AttributeExportQuality.Actual)
+      if (valueInfo.Quality == AttributeExportQuality.IndividualValue)
       {
         m_Value = (string)valueInfo.Value;
       }
@@ -84,7 +84,7 @@ internal sealed class BufferedChartVariable
           {
             AttributeExportInfo info = attribute.GetExportInfo(variable);
 
-            if (info.Quality == AttributeExportQuality.Actual)
+            if (info.Quality == AttributeExportQuality.IndividualValue)
             {
               m_OtherAttributes.Add(new KeyValuePair<int, object>(id, info.Value));
             }
