@@ -958,7 +958,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 							Condition visibilityCondition =
 								new OrCondition(
 								new ValueCondition( FCAttributeType.Invisible, Comparison.Equal, false ),
-								new ValueCondition( FCAttributeType.DataTypeFlags, Comparison.BinaryAnd, FunctionCharts.Logic.Interfaces.VariableFlags.ParameterNet ) );
+								new ValueCondition( FCAttributeType.DataTypeFlags, Comparison.All, FunctionCharts.Logic.Interfaces.VariableFlags.ParameterNet ) );
 
 							m_DynamicStructElements = ConnectorHelper.GetEnabledMembers(m_DomainObject,
 								DomainCollectionKind.Valid, visibilityCondition);

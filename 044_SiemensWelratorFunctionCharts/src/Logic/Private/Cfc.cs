@@ -167,14 +167,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     searchCondition = new ValueCondition(
                         DomainObjectIds.CfcPartition.Attributes.Name,
-                        Comparison.EqualsIgnoreCase,
+                        Comparison.EqualIgnoreCase,
                         name.Trim());
                 }
                 else if (id is byte)
                 {
                     searchCondition = new ValueCondition(
                         DomainObjectIds.CfcPartition.Attributes.Id,
-                        Comparison.Equals,
+                        Comparison.Equal,
                         id);
                 }
 

@@ -77,7 +77,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 				DomainObject program = m_Partition.Parent;
 				object partitionId = m_Partition.GetAttribute( PartitionIdAttributeId );
-                ValueCondition condition = new ValueCondition(InvocationPartitionIdAttributeId, Comparison.Contains, partitionId);
+                ValueCondition condition = new ValueCondition(InvocationPartitionIdAttributeId, Comparison.Equal, partitionId);
 
                 IEnumerable<DomainObject> referenceObjects =
 					program.EnumerateLinkedObjects( ProgramCfcRootsRelationId, condition )
@@ -269,7 +269,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			DomainObject program = Parent;
 			DomainObject project = program.Parent;
 			object partitionId = GetAttribute( PartitionIdAttributeId );
-			ValueCondition condition = new ValueCondition(InvocationPartitionIdAttributeId, Comparison.Contains, partitionId);
+			ValueCondition condition = new ValueCondition(InvocationPartitionIdAttributeId, Comparison.Equal, partitionId);
 
             if ( filterType == WiringEditorObjectType.All
 				|| filterType == WiringEditorObjectType.SourceConnector ) {
@@ -297,10 +297,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// Connections starting here, limited to the local chart, and call lines starting here
 			// become sink connectors.
 			if( filterType == WiringEditorObjectType.All || filterType == WiringEditorObjectType.FloatingConnector ) {
-				AndCondition sinkConnectedCondition = new AndCondition( new ValueCondition( SinkPartitionIdAttributeId, Comparison.Contains, partitionId ),
-					new ValueCondition( SinkIdAttributeId, Comparison.NotContains, null ) );
-				AndCondition sourceConnectedCondition = new AndCondition( new ValueCondition( SourcePartitionIdAttributeId, Comparison.Contains, partitionId ),
-					new ValueCondition( SourceIdAttributeId, Comparison.NotContains, null ) );
+				AndCondition sinkConnectedCondition = new AndCondition( new ValueCondition( SinkPartitionIdAttributeId, Comparison.Equal, partitionId ),
+					new ValueCondition( SinkIdAttributeId, Comparison.NotEqual, null ) );
+				AndCondition sourceConnectedCondition = new AndCondition( new ValueCondition( SourcePartitionIdAttributeId, Comparison.Equal, partitionId ),
+					new ValueCondition( SourceIdAttributeId, Comparison.NotEqual, null ) );
 
 				WiringEditorLocalChartFilter.Condition localChartCondition = new WiringEditorLocalChartFilter.Condition();
 				IDomainObjectCollection sinkCollection = program.GetLinkedObjects( SynConnectionsRelationId,
@@ -346,8 +346,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		IWiringEditorCollection IWiringEditorDiagram.GetConnections() {
 			DomainObject program = Parent;
 			object partitionID = GetAttribute( PartitionIdAttributeId );
-			ValueCondition sinkCondition = new ValueCondition(SinkPartitionIdAttributeId, Comparison.Contains, partitionID);
-			ValueCondition sourceCondition = new ValueCondition(SourcePartitionIdAttributeId, Comparison.Contains, partitionID);
+			ValueCondition sinkCondition = new ValueCondition(SinkPartitionIdAttributeId, Comparison.Equal, partitionID);
+			ValueCondition sourceCondition = new ValueCondition(SourcePartitionIdAttributeId, Comparison.Equal, partitionID);
             WiringEditorLocalChartFilter.Condition localChartCondition = new WiringEditorLocalChartFilter.Condition();
 
             IDomainObjectCollection variableConnectionCollection = program.GetLinkedObjects(SynConnectionsRelationId, new DomainCollectionParams(DomainCollectionKind.Cursor, sinkCondition));

@@ -101,10 +101,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // is null.
             return delegate(object v) { return Object.Equals(v, m_Value); };
 
-          case Comparison.Unequal:
+          case Comparison.NotEqual:
             return delegate(object v) { return !Object.Equals(v, m_Value); };
 
-          case Comparison.Greater:
+          case Comparison.GreaterThan:
             return delegate(object v)
             {
               // The attribute value's CompareTo decides the result, with m_Value as the argument.
@@ -113,41 +113,41 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
               return cmp != null && (cmp.CompareTo(m_Value) > 0);
             };
 
-          case Comparison.GreaterOrEqual:
+          case Comparison.GreaterThanOrEqual:
             return delegate(object v)
             {
               IComparable cmp = v as IComparable;
               return cmp != null && (cmp.CompareTo(m_Value) >= 0);
             };
 
-          case Comparison.Less:
+          case Comparison.LessThan:
             return delegate(object v)
             {
               IComparable cmp = v as IComparable;
               return cmp != null && (cmp.CompareTo(m_Value) < 0);
             };
 
-          case Comparison.LessOrEqual:
+          case Comparison.LessThanOrEqual:
             return delegate(object v)
             {
               IComparable cmp = v as IComparable;
               return cmp != null && (cmp.CompareTo(m_Value) <= 0);
             };
 
-          // Like is a whole-string comparison that ignores case, not a pattern match. Values that
+          // EqualIgnoreCase is a whole-string comparison that ignores case, not a pattern match. Values that
           // are not strings become null, and two nulls count as equal.
-          case Comparison.Like:
+          case Comparison.EqualIgnoreCase:
             return delegate(object v) { return String.Equals(v as string, m_Value as string, StringComparison.OrdinalIgnoreCase); };
 
-          case Comparison.NotLike:
+          case Comparison.NotEqualIgnoreCase:
             return delegate(object v) { return !String.Equals(v as string, m_Value as string, StringComparison.OrdinalIgnoreCase); };
 
           // Both values are unboxed as int bit masks, and the filter matches when every bit of
           // m_Value is set. For example, 13 & 5 == 5 matches, but 13 & 2 == 0 does not.
-          case Comparison.Contains:
+          case Comparison.All:
             return delegate(object v) { return (v != null) && (m_Value != null) && (((int)v & (int)m_Value) == (int)m_Value); };
 
-          case Comparison.Intersect:
+          case Comparison.Any:
             // Matches when at least one bit is shared. For example, 13 & 4 == 4 matches.
             return delegate(object v) { return (v != null) && (m_Value != null) && (((int)v & (int)m_Value) != 0); };
 

@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 if (typeIds == null || Array.IndexOf(typeIds, (int)BrowsableObjects.ExternalVariableReference) >= 0)
                 {
                     return DomainObjectTools.GetFirstLinkedObject(this, (int)AttributeIds.ExternalVarDeclaration_References,
-                        new ValueCondition((int)AttributeIds.ExternalVarRef_SymbolicName, Comparison.Equals, name));
+                        new ValueCondition((int)AttributeIds.ExternalVarRef_SymbolicName, Comparison.Equal, name));
                 }
             }
             return null;

@@ -48,11 +48,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 string name;
                 if ((name = id as string) != null)
                 {
-                    condition = new ValueCondition((int)AttributeIds.Browsable_Name, Comparison.Equals, name.Trim());
+                    condition = new ValueCondition((int)AttributeIds.Browsable_Name, Comparison.Equal, name.Trim());
                 }
                 else if (id is VariableKind)
                 {
-                    condition = new ValueCondition(23, Comparison.DoesNotEqual, id);
+                    condition = new ValueCondition(23, Comparison.NotEqual, id);
                 }
                 if (condition != null)
                 {

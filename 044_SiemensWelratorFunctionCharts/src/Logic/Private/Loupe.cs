@@ -101,7 +101,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             var workingContext = Tools.GetWorkingContext(m_CoreObject);
             var microContext = Tools.LoadMicroContext(workingContext);
             var parent = DomainFactory.Map<DomainObject>(microContext.GetMicroObject(sequencer, localId),
-                allowMissing: true);
+                throwOnError: false);
 
             // fixup the parent
             ApplyParent(parent);
@@ -146,7 +146,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Events come from the sequencer's Loupes relation, not from an object of the loupe's
             // own.
-            return new CoreEventSourceTransient(Parent.MicroObject.Host, SequencerData.Loupes);
+            return new CoreEventSourceTransient(Parent.MicroObject.Host, CoreModel.SequencerData.Loupes);
         }
 
         protected override void EnableEvent()
@@ -299,10 +299,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             var context = parent.Host;
             var loupe = Tools.CreateCoreObject(context,
-                SequencerData.Loupes, CoreModel.LoupeData.TypeId);
+                CoreModel.SequencerData.Loupes, CoreModel.LoupeData.TypeId);
 
             // set the aggregation on the parent
-            using (var loupes = context.GetLinkedObjects(SequencerData.Loupes))
+            using (var loupes = context.GetLinkedObjects(CoreModel.SequencerData.Loupes))
             {
                 // The new loupe is taken to be last. For example, with three existing loupes Count
                 // is 4 and the stored index is 3.
@@ -321,7 +321,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return null;
             }
 
-            using (var loupes = sequencer.GetLinkedObjects(SequencerData.Loupes))
+            using (var loupes = sequencer.GetLinkedObjects(CoreModel.SequencerData.Loupes))
             {
                 return loupes[(int)index];
             }
@@ -366,12 +366,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 IOVariableParams ioVarParams = new IOVariableParams
                 {
-                    [IOVariableParams.Index.Name] = "Result",
-                    [IOVariableParams.Index.Section] = SectionType.Output,
-                    [IOVariableParams.Index.IecType] = IecDataType.Bool,
-                    [IOVariableParams.Index.VariableKind] = VariableKind.Internal,
-                    [IOVariableParams.Index.InitialPosition] = new Point(-1, -1),
-                    [IOVariableParams.Index.InitialSize] = new Size(-1, 1)
+                    [DomainObjectIds.IOVariable.Attributes.Name] = "Result",
+                    [DomainObjectIds.IOVariable.Attributes.SectionType] = SectionType.Output,
+                    [DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.Bool,
+                    [DomainObjectIds.IOVariable.Attributes.VariableKind] = VariableKind.Internal,
+                    [DomainObjectIds.IOVariable.Attributes.Location] = new Point(-1, -1),
+                    [DomainObjectIds.IOVariable.Attributes.Size] = new Size(-1, 1)
                 };
                 var creator = new DomainCreator(false);
                 var result = creator.CreateInstance(IOVarDeclaration, ioVarParams);
@@ -411,8 +411,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             IDomainObject targetIOVar = localOrgUnit?.IOVarDeclaration;
             while (targetIOVar != null && stackPath.Count > 0)
             {
-                var condition = new ValueCondition((int)BrowsingObjectMembers.Name, Comparison.Equals, stackPath.Pop());
-                targetIOVar = targetIOVar.GetFirstLinkedObject(Members.Variables, condition);
+                var condition = new ValueCondition(DomainObjectIds.Common.Attributes.Name, Comparison.Equal, stackPath.Pop());
+                targetIOVar = targetIOVar.GetFirstLinkedObject(DomainObjectIds.IOVariable.Relations.Members, condition);
             }
             return targetIOVar as IOVariable;
         }
@@ -568,7 +568,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #region Nested type: NameAttribute
 
         /// The name is provided by the aggregation:
-        [DomainMeta.Implements(Members.Name)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.Name)]
         private sealed class NameAttribute : DomainAttributeNoValue
         {
             public override object GetValue(DomainObject obj)
@@ -585,15 +585,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         // attributes that do not have concrete values and thus cannot be
         // read explicitly:
-        [DomainMeta.Implements(Members.ExecutionOrder)]
-        [DomainMeta.Implements(Members.RepVariableName)]
-        [DomainMeta.Implements(Members.RepVariableType)]
-        [DomainMeta.Implements(Members.RepVariableCategory)]
-        [DomainMeta.Implements(Members.RepVariablePlcAddress)]
-        [DomainMeta.Implements(Members.RepVariableIsArchive)]
-        [DomainMeta.Implements(Members.RepVariableLocation)]
-        [DomainMeta.Implements(Members.RepVariableIsUsedIn)]
-        [DomainMeta.Implements(Members.BlockLanguageType)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.CommentDictionary)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.Version)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.Author)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.CreationTime)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.ModifiedTime)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.LastModifiedBy)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.Family)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.InitialMainTaskMode)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.InitialTasks)]
         private sealed class NoValueAttribute : DomainAttributeNoValue
         {
         }
@@ -604,7 +604,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// The attribute allows concrete values but does not provide write access.
         /// </summary>
-        [DomainMeta.Implements(Members.ReadOnly)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.ReadOnly)]
         private sealed class ReadOnlyAttribute : DomainAttribute
         {
             public override object DefaultValue
@@ -615,7 +615,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region Nested type: OrgUnitKindAttribute
-        [DomainMeta.Implements(Members.OrgUnitKind)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.OrgUnitKind)]
         private sealed class OrgUnitKindAttribute : DomainAttribute
         {
             public override object DefaultValue
@@ -626,7 +626,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region Nested type: StateAttribute
-        [DomainMeta.Implements(Members.State)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Attributes.State)]
         private sealed class StateAttribute : DomainAttribute
         {
             public override object DefaultValue
@@ -655,7 +655,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Nested type: InstanceVariablesRelation
 
-        [DomainMeta.Implements(Members.InstanceVariables)]
+        [DomainMeta.Implements(DomainObjectIds.Loupe.Relations.InstanceVariables)]
         private sealed class InstanceVariablesRelation : DomainRelation
         {
         }

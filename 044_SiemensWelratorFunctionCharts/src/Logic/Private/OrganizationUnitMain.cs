@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       // pointing at it.
       return !CoreObject.GetCoreAttributes().IsUndeletable
         && CoreObject.GetLinkedObjectCount(OrgUnitData2.Invocations) == 0
-        && CoreObject.GetLinkedObjectCount(LoupeData.InRelations.InvokingLoupes) == 0;
+        && CoreObject.GetLinkedObjectCount(CoreModel.LoupeData.InRelations.InvokingLoupes) == 0;
     }
 
     protected override IBrowsableCollection GetRelatedBrowsables (string[] relationNames, IBrowsingFilter filter,
@@ -249,7 +249,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       DomainCopyContext domainCopyContext = copyContext.CustomHandleObject as DomainCopyContext;
 
       // add original sourceObject (orgUnit) and target orgUnit to context
-      domainCopyContext?.AddCopy(DomainFactory.Map<OrganizationUnit>(sourceObject, unload : true), this);
+      domainCopyContext?.AddCopy(DomainFactory.Map<OrganizationUnit>(sourceObject, throwOnError : true), this);
     }
 
     // Kopiert noch die IO-Assignments.
@@ -294,7 +294,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         // Direct invocations are yielded first, then invocations found through invoking loupes.
         using (ICoreObjectCollection links = this.m_OrgUnit.CoreObject.GetLinkedObjects(OrgUnitData2.Invocations)) {
           foreach (ICoreObject linkedCoreObject in links) {
-            Invocation invocation = DomainFactory.Map<Invocation>(linkedCoreObject, unload : true);
+            Invocation invocation = DomainFactory.Map<Invocation>(linkedCoreObject, throwOnError : true);
             if (filter == null || filter.IsMatch(invocation)) {
               // The collection yields the variable root of each matching invocation, not the
               // invocation itself.
@@ -303,14 +303,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
           }
         }
 
-        using (ICoreObjectCollection links = this.m_OrgUnit.CoreObject.GetLinkedObjects(LoupeData.InRelations.InvokingLoupes)) {
+        using (ICoreObjectCollection links = this.m_OrgUnit.CoreObject.GetLinkedObjects(CoreModel.LoupeData.InRelations.InvokingLoupes)) {
           foreach (ICoreObject linkedCoreObject in links) {
             // The type index restricts each loupe's invocations to those belonging to this unit.
             int typeIndex = VariableRootLoupe.GetTypeIndex(linkedCoreObject, this.m_OrgUnit.CoreObject);
-            IMicroObjectCollection filteredInvocations =
+            var filteredInvocations =
               VariableRootLoupe.FilterInvocations(linkedCoreObject, typeIndex);
             foreach (IMicroObject microObject in filteredInvocations) {
-              Invocation invocation = DomainFactory.Map<Invocation>(microObject, unload : true);
+              Invocation invocation = DomainFactory.Map<Invocation>(microObject, throwOnError : true);
               if (filter == null || filter.IsMatch(invocation)) {
                 yield return invocation.VariableRoot;
               }
@@ -322,7 +322,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       protected override int GetSourceCount () {
         return
           this.m_OrgUnit.CoreObject.GetLinkedObjectCount(OrgUnitData2.Invocations) +
-          this.m_OrgUnit.CoreObject.GetLinkedObjectCount(LoupeData.InRelations.InvokingLoupes) * 4;
+          this.m_OrgUnit.CoreObject.GetLinkedObjectCount(CoreModel.LoupeData.InRelations.InvokingLoupes) * 4;
       }
 
 

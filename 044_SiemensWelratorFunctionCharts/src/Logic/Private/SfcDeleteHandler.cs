@@ -28,7 +28,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </summary>
 		public void PrepareSequencer( ICoreObject sequencer )
 		{
-			using (ICoreObjectCollection loupes = sequencer.GetLinkedObjects( SequencerData.Loupes, GetLinkedObjectsFlags.IgnoreEsaPins ))
+			using (ICoreObjectCollection loupes = sequencer.GetLinkedObjects( CoreModel.SequencerData.Loupes, GetLinkedObjectsFlags.IgnoreEsaPins ))
 			{
 				foreach (ICoreObject loupe in loupes)
 				{
@@ -134,7 +134,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					return EsResult.OK;
 				}
 
-				using (ICoreObjectCollection loupes = m_Object.GetLinkedObjects( SequencerData.Loupes ))
+				using (ICoreObjectCollection loupes = m_Object.GetLinkedObjects( CoreModel.SequencerData.Loupes ))
 				{
 					// update references of sequencer
 					m_Mapping = ((IFixedIndexCollection)loupes).Reorganize();
