@@ -1,7 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.FrameApplication;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
-using ILogic = Siemens.Welrator.FunctionCharts.Logic.Interfaces.ILogic;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Targets;

@@ -8,7 +8,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
-using ILogic = Siemens.Welrator.FunctionCharts.Logic.Interfaces.ILogic;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;

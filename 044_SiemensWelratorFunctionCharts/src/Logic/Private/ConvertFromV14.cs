@@ -4,7 +4,6 @@ using Siemens.Automation.MicroFrame;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.FunctionCharts.Logic;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Meta = Siemens.Welrator.FunctionCharts.Logic.MetaModel.Meta;
 using MicroModel = Siemens.Welrator.FunctionCharts.MicroModel;
 using CoreModel = Siemens.Welrator.FunctionCharts.CoreModel;
 

@@ -7,7 +7,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Common.UndoText;
+using static Siemens.Welrator.FunctionCharts.Logic.Common.UndoText;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 
@@ -86,7 +86,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             var monitor = OperationMonitor.Load(DestinationWorkingContext(copyMoveParams));
             using (var opWrite = monitor.EnterWriteContext(
                 OperationConstraints.None,
-                m_Operation, copyMoveParams.Destination, copyMoveParams.Sources))
+                args: (m_Operation, copyMoveParams.Destination, copyMoveParams.Sources)))
             {
                 result = Execute(false, copyMoveParams);
                 return opWrite.CommitOrAbort(result);
@@ -231,10 +231,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 case "child":
                     // Dropping onto a wiring chart targets the chart's parent instead. The chart's
                     // own partition overrides the partition passed with the command.
-                    if (m_CommandObject != null && m_CommandObject.GetObjectType().Id == ObjectType.WiringChart)
+                    if (m_CommandObject != null && m_CommandObject.GetObjectType().Id == DomainObjectIds.WiringChart.Type)
                     {
                         copyMoveParams.Destination = m_CommandObject.GetParent();
-                        partitionId = m_CommandObject.GetAttribute(WiringChartAttributes.PartitionId);
+                        partitionId = m_CommandObject.GetAttribute(DomainObjectIds.Common.Attributes.PartitionId);
                     }
                     else
                     {
@@ -269,7 +269,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     if (relation.Kind != DomainIdKind.CascadeRelation) continue;
                     // Relations with SourceOne cardinality are skipped. Only the first matching
                     // relation sets the destination.
-                    if (relation.Cardinality == DomainCardinalityKind.SourceOne) continue;
+                    if (relation.Cardinality == 1) continue;
                     if (!childType.IsTypeOf(relation.TargetTypeId)) continue;
 
                     using (var siblings = parent.GetLinkedObjects(relation.Id))
@@ -305,8 +305,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     {
                         var name = BrowsableHelper.GetName(obj);
                         return string.IsNullOrEmpty(name) 
-                               ? new EsResult((ResultCode)FcStatusCodes.UnexpectedObject)
-                               : new EsResult((ResultCode)FcStatusCodes.UnexpectedObjectWithName, name);
+                               ? new EsResult(ResultCode.CannotCopyOrMoveObject)
+                               : new EsResult(ResultCode.CannotCopyOrMoveObject, name);
                     }
 
                     source = positionable.GetSourceForCopying();
@@ -334,7 +334,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // conditions.
             if (foundVariablesOrExpressions && !foundValidSource)
             {
-                return new EsResult((ResultCode)FcStatusCodes.UnexpectedObject);
+                return new EsResult(ResultCode.CannotCopyOrMoveObject);
             }
             return EsResult.OK;
         }
@@ -418,34 +418,34 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 case null:
                     return false;
-                case ObjectType.StructuredTextOperation:
-                    var parent1 = obj.GetLinkedObject(StructTextOpAssociations.StructTextOpToLoupeDownwardRelation);
+                case DomainObjectIds.Transition.Type:
+                    var parent1 = obj.GetLinkedObject(DomainObjectIds.Transition.Relations.Condition);
                     if (parent1 != null) obj = parent1;
                     return true;
-                case ObjectType.STTAction:
-                    var parent2 = obj.GetLinkedObject(StepActionAssociations.StepActionToLoupeDownwardRelation);
+                case DomainObjectIds.Sequencer.Type:
+                    var parent2 = obj.GetLinkedObject(DomainObjectIds.Sequencer.Relations.StartCondition);
                     if (parent2 != null) obj = parent2;
                     return true;
-                case ObjectType.FunctionCallOperation:
+                case DomainObjectIds.Jump.Type:
                     return false;
-                case ObjectType.Step:
-                    return StepKind.Simple.Equals(obj.GetAttribute(StepAttributes.StepKind));
+                case DomainObjectIds.Step.Type:
+                    return StepKind.Regular.Equals(obj.GetAttribute(DomainObjectIds.Step.Attributes.StepKind));
             }
             return true;
         }
 
         private static bool ChartHasMovableConnectors(IDomainObject destination)
         {
-            if (destination.IsTypeOf(ObjectType.GraphicChart))
+            if (destination.IsTypeOf(DomainObjectIds.Program.Type))
             {
-                destination = destination.GetLinkedObject(GraphicChartAssociations.GraphicChartToWiringChartCascadeRelation);
+                destination = destination.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             }
 
-            if (destination.IsTypeOf(ObjectType.WiringChartBase))
+            if (destination.IsTypeOf(DomainObjectIds.WiringChart.Type))
             {
                 // Connectors count as movable only in wiring charts whose margin mode is None.
                 // Destinations of any other type return false.
-                return MarginMode.None.Equals(destination.GetAttribute(WiringChartAttributes.MarginMode));
+                return MarginMode.None.Equals(destination.GetAttribute(DomainObjectIds.WiringChart.Attributes.MarginMode));
             }
             return false;
         }
@@ -461,27 +461,27 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             switch (parent.GetObjectType().Id)
             {
-                case ObjectType.OrderCluster:
-                case ObjectType.OrderEdge:
+                case DomainObjectIds.Sequence.Type:
+                case DomainObjectIds.SequenceElement.Type:
                     // Order clusters and edges consolidate only when several groups remain and all
                     // of their expressions are selected.
-                    return (destinationType == null && children.IsSupersetOf(parent.EnumerateLinkedObjects(EdgeAssociations.EdgeToExpressionDownwardRelation)));
-                case ObjectType.StepBranchCondition:
-                    return ((destinationType == null || destinationType.IsTypeOf(ObjectType.Edge)) && children.IsSupersetOf(parent.EnumerateLinkedObjects(StepBranchConditionAssociations.StepBranchConditionToExpressionDownwardRelation)));
-                case ObjectType.TransitionBranchCondition:
-                    return ((destinationType == null || destinationType.IsTypeOf(ObjectType.Edge)) && children.IsSupersetOf(parent.EnumerateLinkedObjects(TransitionBranchConditionAssociations.TransitionBranchConditionToExpressionDownwardRelation)));
-                case ObjectType.OrderHierarchy:
+                    return (destinationType == null && children.IsSupersetOf(parent.EnumerateLinkedObjects(DomainObjectIds.Sequence.Relations.Elements)));
+                case DomainObjectIds.StepSequence.Type:
+                    return ((destinationType == null || destinationType.IsTypeOf(DomainObjectIds.TransitionElement.Type)) && children.IsSupersetOf(parent.EnumerateLinkedObjects(DomainObjectIds.StepSequence.Relations.Elements)));
+                case DomainObjectIds.TransitionSequence.Type:
+                    return ((destinationType == null || destinationType.IsTypeOf(DomainObjectIds.TransitionElement.Type)) && children.IsSupersetOf(parent.EnumerateLinkedObjects(DomainObjectIds.TransitionSequence.Relations.Elements)));
+                case DomainObjectIds.JumpBranch.Type:
                     // An order hierarchy consolidates only when both its edge and its output are
                     // selected.
-                    return (children.Contains(parent.GetLinkedObject(OrderHierarchyAssociations.OrderHierarchyToEdgeDownwardRelation)) 
-                         && children.Contains(parent.GetLinkedObject(OrderHierarchyAssociations.OrderHierarchyToOutputDownwardRelation)));
-                case ObjectType.StepCluster:
+                    return (children.Contains(parent.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Step)) 
+                         && children.Contains(parent.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Jumps)));
+                case DomainObjectIds.ParallelBranch.Type:
                     // A step cluster consolidates when its step is selected. Without a destination
                     // type, it also consolidates when all of its branch conditions are selected.
-                    return (children.Contains(parent.GetLinkedObject(StepClusterAssociations.StepClusterToStepDownwardRelation))
-                         || (destinationType == null && children.IsSupersetOf(parent.EnumerateLinkedObjects(StepClusterAssociations.StepClusterToStepBranchConditionDownwardRelation))));
-                case ObjectType.StepBranchSelection:
-                    return ((destinationType == null || destinationType.IsTypeOf(ObjectType.StepCluster)) && children.Contains(parent.GetLinkedObject(StepBranchSelectionAssociations.StepBranchSelectionToExpressionDownwardRelation)));
+                    return (children.Contains(parent.GetLinkedObject(DomainObjectIds.ParallelBranch.Relations.Parent))
+                         || (destinationType == null && children.IsSupersetOf(parent.EnumerateLinkedObjects(DomainObjectIds.ParallelBranch.Relations.Sequences))));
+                case DomainObjectIds.AlternativeBranch.Type:
+                    return ((destinationType == null || destinationType.IsTypeOf(DomainObjectIds.ParallelBranch.Type)) && children.Contains(parent.GetLinkedObject(DomainObjectIds.AlternativeBranch.Relations.Sequences)));
             }
             return false;
         }
@@ -491,32 +491,32 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             IEsResult result = EsResult.OK;
             switch (copyMoveParams.Destination.GetObjectType().Id)
             {
-                case ObjectType.Loupe:
-                case ObjectType.LoupeChart:
+                case DomainObjectIds.Loupe.Type:
+                case DomainObjectIds.LoupeChart.Type:
                     result = ClearInitialLoupeContent(checkOnly, copyMoveParams);
                     break;
 
-                case ObjectType.StepBranchCondition:
+                case DomainObjectIds.StepSequence.Type:
                     // All returns true for an empty source list, so the container is also created
                     // in that case.
-                    if (copyMoveParams.Sources.All(source => source.IsTypeOf(ObjectType.StepBranchExpression)))
+                    if (copyMoveParams.Sources.All(source => source.IsTypeOf(DomainObjectIds.StepElement.Type)))
                     {
-                        result = CreateMissingDestination(checkOnly, copyMoveParams, ObjectType.OrderCluster);
+                        result = CreateMissingDestination(checkOnly, copyMoveParams, DomainObjectIds.Sequence.Type);
                     }
                     break;
 
-                case ObjectType.TransitionBranchCondition:
-                    if (copyMoveParams.Sources.All(source => source.IsTypeOf(ObjectType.StepBranchExpression)))
+                case DomainObjectIds.TransitionSequence.Type:
+                    if (copyMoveParams.Sources.All(source => source.IsTypeOf(DomainObjectIds.StepElement.Type)))
                     {
-                        result = CreateMissingDestination(checkOnly, copyMoveParams, ObjectType.OrderEdge);
+                        result = CreateMissingDestination(checkOnly, copyMoveParams, DomainObjectIds.SequenceElement.Type);
                     }
                     break;
 
-                case ObjectType.StepCluster:
+                case DomainObjectIds.ParallelBranch.Type:
                     // A selection branch is created only for exactly one branch condition.
-                    if (copyMoveParams.Sources.Count == 1 && copyMoveParams.Sources[0].IsTypeOf(ObjectType.BranchCondition))
+                    if (copyMoveParams.Sources.Count == 1 && copyMoveParams.Sources[0].IsTypeOf(DomainObjectIds.Loop.Type))
                     {
-                        result = CreateMissingDestination(checkOnly, copyMoveParams, ObjectType.StepBranchSelection);
+                        result = CreateMissingDestination(checkOnly, copyMoveParams, DomainObjectIds.AlternativeBranch.Type);
                     }
                     break;
             }
@@ -544,17 +544,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!checkOnly)
             {
                 var representative = copyMoveParams.Destination.GetRepresentative();
-                if (LoupeState.Empty.Equals(representative.GetAttribute(LoupeAttributes.LoupeState)))
+                if (LoupeState.Empty.Equals(representative.GetAttribute(DomainObjectIds.Loupe.Attributes.State)))
                 {
                     // Existing connectors are deleted only when the loupe is still in its Empty
                     // state and a dropped empty expression is assigned to a function call
                     // operation.
-                    var dropSources = copyMoveParams.Sources.Any(obj => obj.GetObjectType().Id == ObjectType.EmptyExpression
-                      && ConnectorHelper.GetAssignedExpression(obj).IsTypeOf(ObjectType.FunctionCallOperation));
+                    var dropSources = copyMoveParams.Sources.Any(obj => obj.GetObjectType().Id == DomainObjectIds.Expression.Type
+                      && ConnectorHelper.GetAssignedExpression(obj).IsTypeOf(DomainObjectIds.FcInvocation.Type));
                     if (dropSources)
                     {
-                        var grid = representative.GetLinkedObject(GraphicChartAssociations.GraphicChartToWiringChartCascadeRelation);
-                        var connectors = DomainObjectTools.EnumerateLinkedObjects(grid, GridAssociations.GridToCompleteUtilityObjectCascadeRelation);
+                        var grid = representative.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+                        var connectors = DomainObjectTools.EnumerateLinkedObjects(grid, DomainObjectIds.WiringChart.Relations.IOAssignments);
                         var frame = DestinationWorkingContext(copyMoveParams).DlcResolver.Get<IFunctionChartsFrame>();
                         frame.Delete(connectors);
                     }

@@ -20,10 +20,9 @@ using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
 using Siemens.Welrator.FunctionCharts.Targets;
-using TargetMeta = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetMeta;
-using TargetProxy = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetProxy;
+using TargetMeta = Siemens.Welrator.FunctionCharts.Logic.Private.TargetMeta;
+using TargetProxy = Siemens.Welrator.FunctionCharts.Logic.Private.TargetProxy;
 using TargetSystem = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetSystem;
 using Tools = Siemens.Welrator.FunctionCharts.Logic.Common.Tools;
 

@@ -12,9 +12,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-	using C = Siemens.Welrator.FunctionCharts.Logic.Common.Messages;
-	using R = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
-	using Res = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
 
 	using Private;
 

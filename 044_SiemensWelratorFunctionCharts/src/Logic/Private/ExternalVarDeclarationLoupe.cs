@@ -37,7 +37,7 @@ internal sealed class ExternalVarDeclarationLoupe : ExternalVarDeclaration
     {
         public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
         {
-            return new MicroRelationAccess(Siemens.Welrator.FunctionCharts.MicroModel.LoupeData.Relations.HardReferences, 0, isOwner: true);
+            return new MicroRelationAccess(Siemens.Welrator.FunctionCharts.MicroModel.LoupeData.Relations.HardReferences, 0, transient: true);
         }
     }
 
@@ -46,7 +46,7 @@ internal sealed class ExternalVarDeclarationLoupe : ExternalVarDeclaration
     {
         public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
         {
-            return new MicroRelationAccess(OrgUnitData.Relations.SymbolicReferences, 0, isOwner: true);
+            return new MicroRelationAccess(OrgUnitData.Relations.SymbolicReferences, 0, transient: true);
         }
     }
 

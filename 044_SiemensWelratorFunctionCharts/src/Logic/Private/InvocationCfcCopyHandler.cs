@@ -14,7 +14,6 @@ using Siemens.Automation.MicroFrame;
 using Siemens.Automation.ObjectFrame.ExtensionMethods;
 using Siemens.Automation.ObjectFrame.LinkTypeEnum;
 using Siemens.Automation.BLLibrary;
-using KeyValue = Siemens.Welrator.ES.Interfaces.KeyValue;
 using Siemens.Automation.MicroFrame.Util;
 using System.IO;
 

@@ -8,7 +8,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
 using ObjectParams = Siemens.Welrator.FunctionCharts.Logic.Interfaces.ObjectParams;
-using HookContext = Siemens.Welrator.FunctionCharts.Logic.CreateHookContext;
+using HookContext = Siemens.Welrator.FunctionCharts.Logic.Private.CreateHookContext;
 using IEsResult = Siemens.Welrator.ES.ErrorHandling.IEsResult;
 using IDomainObject = Siemens.Welrator.ES.Interfaces.IDomainObject;
 using IJump = Siemens.Welrator.FunctionCharts.Logic.Interfaces.IJump;

@@ -1,7 +1,7 @@
 using Siemens.Welrator.FunctionCharts.Targets;
 using System.Collections.Generic;
 using ObjectParams = Siemens.Welrator.FunctionCharts.Logic.Interfaces.ObjectParams;
-using HookContext = Siemens.Welrator.FunctionCharts.Logic.CreateHookContext;
+using HookContext = Siemens.Welrator.FunctionCharts.Logic.Private.CreateHookContext;
 using IEsResult = Siemens.Welrator.ES.ErrorHandling.IEsResult;
 using IDomainObject = Siemens.Welrator.ES.Interfaces.IDomainObject;
 using Siemens.Automation.Basics.DataBinding;

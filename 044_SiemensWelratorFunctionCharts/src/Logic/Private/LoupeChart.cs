@@ -73,16 +73,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// for emptiness. Any other type id is handled by the base class.
 			switch (objectParams.TypeId)
 			{
-				case LoupeChartData.DomainObjects.EnableAssignment:
-				case LoupeChartData.DomainObjects.CallerAssignment:
-				case LoupeChartData.DomainObjects.EnableOutAssignment:
-					return new IOAssignment.Builder(objectParams, this, LoupeChartData.Attributes.WiringChartData.Relations.IOAssignments);
-				case LoupeChartData.DomainObjects.TextBlock:
-					return new TextBlock.Builder(objectParams, this, LoupeChartData.Attributes.WiringChartData.Relations.TextBlocks);
+				case DomainObjectIds.IOAssignment.Type:
+				case DomainObjectIds.InputAssignment.Type:
+				case DomainObjectIds.OutputAssignment.Type:
+					return new IOAssignment.Builder(objectParams, this, DomainObjectIds.LoupeChart.Relations.IOAssignments);
+				case DomainObjectIds.TextBlock.Type:
+					return new TextBlock.Builder(objectParams, this, DomainObjectIds.LoupeChart.Relations.TextBlocks);
 
-				case LoupeChartData.DomainObjects.Function:
-				case LoupeChartData.DomainObjects.RunningSequence:
-					return new Invocation.Builder(objectParams, this, LoupeChartData.Attributes.Relations.Statements);
+				case DomainObjectIds.FcInvocation.Type:
+				case DomainObjectIds.FbInvocation.Type:
+					return new Invocation.Builder(objectParams, this, DomainObjectIds.LoupeChart.Relations.Statements);
 				default:
 					return base.GetChildBuilder(objectParams);
 			}
@@ -298,35 +298,35 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (filterType == WiringEditorObjectType.None || filterType == WiringEditorObjectType.FreeConnector)
 				{
 				//get all source droplets = not used variables and make new droplet connectors out of those
-				sources.Add(loupe.VarDeclaration.GetLinkedObjects((int)VarDeclarationData.Relations.Child, DomainCollectionKind.MicroFrameReal));
+				sources.Add(loupe.VarDeclaration.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members, DomainCollectionKind.MicroFrameReal));
 				converters.Add(WiringEditorCollection.DirectConverter);
 			}
 
 			if (filterType == WiringEditorObjectType.None || filterType == WiringEditorObjectType.TextBlock)
 			{
 				//add all text blocks
-				sources.Add(this.GetLinkedObjects(LoupeChartData.Attributes.WiringChartData.Relations.TextBlocks, DomainCollectionKind.MicroFrameReal));
+				sources.Add(this.GetLinkedObjects(DomainObjectIds.LoupeChart.Relations.TextBlocks, DomainCollectionKind.MicroFrameReal));
 				converters.Add(WiringEditorCollection.DirectConverter);
 			}
 
 			if (filterType == WiringEditorObjectType.None || filterType == WiringEditorObjectType.IOAssignment)
 			{
 				//IOAssignment - use interface assignments that are not connected
-				sources.Add(loupe.IOVarDeclaration.GetLinkedObjects((int)VarDeclarationData.Relations.Child, DomainCollectionKind.MicroFrameReal));
+				sources.Add(loupe.IOVarDeclaration.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members, DomainCollectionKind.MicroFrameReal));
 				converters.Add(ChartIOConnector.NewFreeConnector);
 
 				//get all current connections
 				AndCondition sinkDstCondition = new AndCondition(
-					new ValueCondition((int)LoupeChartData.Attributes.Common.Dst.PartitionId, Comparison.Equal, WiringChart.InvalidPartitionId),
-					new ValueCondition((int)LoupeChartData.Attributes.Common.Dst.PartitionIndex, Comparison.NotEqual, null));
+					new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SinkPartitionId, Comparison.Equal, WiringChart.InvalidPartitionId),
+					new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SinkLocation, Comparison.NotEqual, null));
 				// This is the same rule applied to the source end.
 				AndCondition sourceSrcCondition = new AndCondition(
-					new ValueCondition((int)LoupeChartData.Attributes.Common.Src.PartitionId, Comparison.Equal, WiringChart.InvalidPartitionId),
-					new ValueCondition((int)LoupeChartData.Attributes.Common.Src.PartitionIndex, Comparison.NotEqual, null));
+					new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SourcePartitionId, Comparison.Equal, WiringChart.InvalidPartitionId),
+					new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SourceLocation, Comparison.NotEqual, null));
 
-				IDomainObjectCollection sinkIOAssign = this.GetLinkedObjects(LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSink,
+				IDomainObjectCollection sinkIOAssign = this.GetLinkedObjects(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSink,
 					new DomainCollectionParams(DomainCollectionKind.MicroFrameReal, sinkDstCondition));
-				IDomainObjectCollection sourceIOAssign = this.GetLinkedObjects(LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSink,
+				IDomainObjectCollection sourceIOAssign = this.GetLinkedObjects(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSource,
 					new DomainCollectionParams(DomainCollectionKind.MicroFrameReal, sourceSrcCondition));
 
 				//create new floating connectors out of those
@@ -376,11 +376,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		IWiringEditorCollection IWiringEditorDiagram.GetConnections()
 		{
 			//get interface assignment connections
-			ValueCondition sink = new ValueCondition((int)LoupeChartData.Attributes.Common.Dst.PartitionId, Comparison.Equal, WiringChart.InvalidPartitionId);
-			ValueCondition source = new ValueCondition((int)LoupeChartData.Attributes.Common.Src.PartitionId, Comparison.Equal, WiringChart.InvalidPartitionId);
-			IDomainObjectCollection sinkIO = GetLinkedObjects(LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSink,
+			ValueCondition sink = new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SinkPartitionId, Comparison.Equal, WiringChart.InvalidPartitionId);
+			ValueCondition source = new ValueCondition(DomainObjectIds.IOAssignment.Attributes.SourcePartitionId, Comparison.Equal, WiringChart.InvalidPartitionId);
+			IDomainObjectCollection sinkIO = GetLinkedObjects(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSink,
 				new DomainCollectionParams(DomainCollectionKind.MicroFrameReal, sink));
-			IDomainObjectCollection sourceIO = GetLinkedObjects(LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSink,
+			IDomainObjectCollection sourceIO = GetLinkedObjects(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSource,
 				new DomainCollectionParams(DomainCollectionKind.MicroFrameReal, source));
 
 			//create wiring editor connections for both
@@ -446,8 +446,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (cp != null)
 			{
 				// Get object params, set the place where the element should be located and resized.
-				cp.SetAttribute((int)WiringChartData.Attributes.BasicCommon.Location, location);
-				cp.SetAttribute((int)WiringChartData.Attributes.BasicCommon.Size, size);
+				cp.SetAttribute(DomainObjectIds.Common.Attributes.Location, location);
+				cp.SetAttribute(DomainObjectIds.Common.Attributes.Size, size);
 			}
 			var objAdd = ((IDomainObject)this).CreateChild(cp);
 			// On failure the result is shown to the user as feedback; the result object is still
@@ -520,7 +520,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// get null parameters.
 			if (objectType == WiringEditorObjectType.TextBlock)
 			{
-				return new ObjectParams(LoupeChartData.DomainObjects.TextBlock);
+				return new ObjectParams(DomainObjectIds.TextBlock.Type);
 			}
 			return null;
 		}
@@ -531,7 +531,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Page size enum value
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.PageSize)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.PageSize)]
 		private sealed class PageSizeAttribute : PageSizeAttributeBase
 		{
 			/// <summary>
@@ -547,7 +547,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				// the enum into an int and the other turns the int back into the enum, and null
 				// passes through unchanged in both directions.
 				return new CoreAttributeAccess(workingContext, typeof(ICoreExpandoAttributes),
-					nameof(LoupeChartData.Attributes.WiringChartData.PageSize),
+					nameof(DomainObjectIds.LoupeChart.Attributes.PageSize),
 					(v) => { return (v == null) ? null : (object)(int)(PageSize)v; },
 					(v) => { return (v == null) ? null : (object)(PageSize)(int)v; });
 			}
@@ -556,7 +556,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Default number of rows
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Rows)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.Rows)]
 		private sealed class RowsAttribute : RowsAttributeBase
 		{
 			/// <summary>
@@ -570,14 +570,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// No converters are given, so the row count is stored and read as is.
 				return new CoreAttributeAccess(workingContext, typeof(ICoreExpandoAttributes),
-					nameof(LoupeChartData.Attributes.WiringChartData.Rows), null, null); // Rows property
+					nameof(DomainObjectIds.LoupeChart.Attributes.Rows), null, null); // Rows property
 			}
 		}
 
 		/// <summary>
 		/// Default number of columns
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Columns)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.Columns)]
 		private sealed class ColumnsAttribute : ColumnsAttributeBase
 		{
 			/// <summary>
@@ -591,14 +591,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// The column count is also stored without conversion.
 				return new CoreAttributeAccess(workingContext, typeof(ICoreExpandoAttributes),
-					nameof(LoupeChartData.Attributes.WiringChartData.Columns), null, null); // Columns property
+					nameof(DomainObjectIds.LoupeChart.Attributes.Columns), null, null); // Columns property
 			}
 		}
 
 		/// <summary>
 		/// Describes how margins are valuated
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.MarginMode)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.MarginMode)]
 		private sealed class MarginModeAttribute : DomainAttribute
 		{
 			/// <summary>
@@ -613,7 +613,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Default margins
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.MarginSize)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.MarginSize)]
 		private sealed class MarginSizeAttribute : DomainAttribute
 		{
 			/// <summary>
@@ -628,7 +628,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Describes the minimum margins in percent of the page.
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.MarginsLines)]
+		[Implements(DomainObjectIds.LoupeChart.Attributes.MarginLines)]
 		private sealed class MarginLinesAttribute : DomainAttribute
 		{
 			/// <summary>
@@ -643,13 +643,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// <summary>
 		/// Represents the statements in a loupe chart.
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.Relations.Statements)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.Statements)]
 		private sealed class StatementsRelation : DomainRelation
 		{
 			/// <summary>
 			/// Gets the sequenceId of the domain relation.
 			/// </summary>
-			public override int SequenceId { get { return (int)LoupeChartData.Attributes.Relations.Statements; } }
+			public override int SequenceId { get { return DomainObjectIds.LoupeChart.Relations.Statements; } }
 
 			/// <summary>
 			/// Create a access representing the classification of a data item in the source data layer,
@@ -662,14 +662,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// This is the same micro relation that MaintainConsistency reads to decide whether
 				// the Loupe is empty.
-				return new MicroRelationAccess(LoupeData.Relations.Statements, (int)LoupeData.Parents.Loupe, true);
+				return new MicroRelationAccess(LoupeData.Relations.Statements, DomainObjectIds.Loupe.Type, true);
 			}
 		}
 
 		/// <summary>
 		/// Represents all IO assignments of a wiring editor.
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Relations.IOAssignments)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.IOAssignments)]
 		private sealed class IOAssignmentsRelation : DomainRelation
 		{
 			/// <summary>
@@ -701,40 +701,40 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// Interface assignments are stored in the generic wiring-chart relation, with
 				// WiringChart as the parent role.
-				return new MicroRelationAccess(WiringChartData.Relations.IOAssignments, (int)WiringChartData.Parents.WiringChart, true);
+				return new MicroRelationAccess(WiringChartData.Relations.IOAssignments, DomainObjectIds.WiringChart.Type, true);
 			}
 		}
 
 		/// <summary>
 		/// Represents all IO assignments of a LoupeChart for source relation of connections.
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSource)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSource)]
 		private sealed class IOAssignmentsAsSourceRelation: DomainRelation
 		{
 			/// <inheritdoc/>
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
 			{
-				return new MicroRelationAccess(WiringChartData.Relations.IOAssignmentsAsSource, (int)WiringChartData.Parents.WiringChart, true);
+				return new MicroRelationAccess(WiringChartData.Relations.IOAssignmentsAsSource, DomainObjectIds.WiringChart.Type, true);
 			}
 		}
 
 		/// <summary>
 		/// Represents all IO assignments of a LoupeChart for sink relation of connections.
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Relations.IOAssignmentsAsSink)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.IOAssignmentsAsSink)]
 		private sealed class IOAssignmentsAsSinkRelation : DomainRelation
 		{
 			/// <inheritdoc/>
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
 			{
-				return new MicroRelationAccess(WiringChartData.Relations.IOAssignmentsAsSink, (int)WiringChartData.Parents.WiringChart, true);
+				return new MicroRelationAccess(WiringChartData.Relations.IOAssignmentsAsSink, DomainObjectIds.WiringChart.Type, true);
 			}
 		}
 
 		/// <summary>
 		/// Goes over all TextBlocks in the chart
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Relations.TextBlocks)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.TextBlocks)]
 		private sealed class TextBlocksRelation : DomainRelation
 		{
 			/// <summary>
@@ -747,14 +747,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
 			{
 				return new MicroRelationAccess(WiringChartData.Relations.TextBlocks,
-					(int)WiringChartData.Parents.WiringChart, true);
+					DomainObjectIds.WiringChart.Type, true);
 			}
 		}
 
 		/// <summary>
 		/// Points to the diagram inside which the text block/connection is placed
 		/// </summary>
-		[Implements((int)LoupeChartData.Attributes.WiringChartData.Relations.InsertPosition)]
+		[Implements(DomainObjectIds.LoupeChart.Relations.InsertPosition)]
 		private sealed class InsertPositionRelation : DomainRelation
 		{
 		}

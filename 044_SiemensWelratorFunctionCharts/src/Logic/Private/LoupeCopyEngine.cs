@@ -9,7 +9,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using DomainHelper = Siemens.Automation.MicroFrame.Util.DomainHelper;
+using DomainHelper = Siemens.Welrator.FunctionCharts.Logic.Private.DomainHelper;
 using Siemens.Automation.MicroFrame;
 using Siemens.Automation.MicroFrame.Util;
 

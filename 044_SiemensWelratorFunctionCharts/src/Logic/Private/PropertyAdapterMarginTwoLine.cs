@@ -7,7 +7,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using ES5 = Siemens.Welrator.FunctionCharts.Logic.AdvancedServices.ES5;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

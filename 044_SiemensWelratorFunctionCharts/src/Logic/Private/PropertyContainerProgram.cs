@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using StringTable = Siemens.Welrator.FunctionCharts.Logic.Properties.Resources;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

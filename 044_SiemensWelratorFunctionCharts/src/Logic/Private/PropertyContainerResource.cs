@@ -2,6 +2,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
+using ICoreAttributes = Siemens.Automation.ObjectFrame.ES_ATTRIBUTES.ICoreAttributes;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;

@@ -5,6 +5,7 @@ using Siemens.Automation.ES;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.AP_ATTRIBUTES;
 using Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
+using ICoreAttributes = Siemens.Automation.ObjectFrame.ES_ATTRIBUTES.ICoreAttributes;
 using Siemens.Automation.ObjectFrame.Meta.PROPERTYIDS;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;

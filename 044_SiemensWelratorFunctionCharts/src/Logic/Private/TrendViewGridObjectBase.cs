@@ -19,10 +19,8 @@ using System.Windows.Forms;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-	using C = Siemens.Welrator.FunctionCharts.Logic.Common.Messages;
-	using Meta = Siemens.Automation.ObjectFrame.Meta;
+	using Meta = Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
 	using R = Siemens.Welrator.FunctionCharts.Logic.Resources;
-	using Res = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
 
 	using Private;
 

@@ -7,7 +7,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

@@ -12,7 +12,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Relations = Siemens.Welrator.FunctionCharts.Logic.Private.RelationDefs;
-using Attributes = Siemens.Welrator.FunctionCharts.Logic.Private.AttributeDefs;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -17,9 +17,7 @@ using System.Collections.Generic;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-	using C = Siemens.Welrator.FunctionCharts.Logic.Common.Messages;
     using R = Siemens.Welrator.FunctionCharts.Logic.Resources;
-	using Res = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
 
 	using Private;
 
