@@ -23,6 +23,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	internal class BlockVariableGridObject :
 		DomainGridObjectBase
 	{
+		// Policies of the collections this row builds (as DomainGridCollection names them) and its own column ids.
+		private const string BlockVariables = "BlockVariables";
+		private const string PolicyControlFlow = "PolicyControlFlow";
+		private const string GridChildCollection = "GridChildCollection";
+		private const string InvisibleInterconnection = "InvisibleInterconnection";
+		private const string InvisibleInterconnectionChildren = "InvisibleInterconnectionChildren";
+		private const string StructName = "FunctionCharts.StructName";
+		private const string Interconnection = "FunctionCharts.Interconnection";
+
 		/// <summary>
 		/// Zero means the type id has not been read yet. GetObjectTypeId loads it on first use.
 		/// </summary>
@@ -136,7 +145,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			
 				if( o != null )
 				{
-					object oDataType = o.GetAttribute( FCAttributeType.DataType );
+					object oDataType = o.GetAttribute( DomainObjectIds.Common.Attributes.DataType );
 					if( oDataType != null )
 						m_IecDataType = (Interfaces.IecDataType) oDataType;
 				}
@@ -151,7 +160,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 				if( o != null )
 				{
-					object oSection = o.GetAttribute( FCAttributeType.SectionType );
+					object oSection = o.GetAttribute( DomainObjectIds.Common.Attributes.SectionType );
 					if( oSection != null )
 						m_SectionType = (SectionType) oSection;
 				}
@@ -925,7 +934,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						// Under BlockVariables the collection has no item list. It is driven by
 						// setting Context to this variable.
 						this.DomainGridCollection = new DomainGridCollection( m_ParentCollection.WorkingContext,
-																																	 m_Policy, m_DomainGridContext, m_DomainGridFactory);
+																																	 m_Policy, m_DomainGridContext, m_DomainGridFactory, null);
 						this.DomainGridCollection.Context = m_DomainObject;
 						return this.DomainGridCollection;
 					}
@@ -957,8 +966,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 							// DataTypeFlags include the ParameterNet bit.
 							Condition visibilityCondition =
 								new OrCondition(
-								new ValueCondition( FCAttributeType.Invisible, Comparison.Equal, false ),
-								new ValueCondition( FCAttributeType.DataTypeFlags, Comparison.All, FunctionCharts.Logic.Interfaces.VariableFlags.ParameterNet ) );
+								new ValueCondition( DomainObjectIds.Common.Attributes.Invisible, Comparison.Equal, false ),
+								new ValueCondition( DomainObjectIds.Common.Attributes.VariableFlags, Comparison.All, FunctionCharts.Logic.Interfaces.VariableFlags.ParameterNet ) );
 
 							m_DynamicStructElements = ConnectorHelper.GetEnabledMembers(m_DomainObject,
 								DomainCollectionKind.Valid, visibilityCondition);
@@ -1321,7 +1330,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				IDomainObject element = m_DynamicStructElements[i];
 
 				// Variable visible or not visible but having visible structure elements
-				if( (bool) element.GetAttribute(FCAttributeType.Invisible) == false || HasVisibleStructElements( element ) )
+				if( (bool) element.GetAttribute(DomainObjectIds.Common.Attributes.Invisible) == false || HasVisibleStructElements( element ) )
 				{
 					BlockVariableGridObject grid = new BlockVariableGridObject( element, GridChildCollection, this,
 																		 m_ParentCollection, DomainGridContext, this.DomainGridFactory );
@@ -1356,12 +1365,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					foreach (IDomainObject v in members)
 					{
-						if ((bool) v.GetAttribute(FCAttributeType.Invisible) == false)
+						if ((bool) v.GetAttribute(DomainObjectIds.Common.Attributes.Invisible) == false)
 						{
 							return true;
 						}
 
-						if (TypeDef.IsStructured((Interfaces.IecDataType) v.GetAttribute(FCAttributeType.DataType)) && HasVisibleStructElements(v))
+						if (TypeDef.IsStructured((Interfaces.IecDataType) v.GetAttribute(DomainObjectIds.Common.Attributes.DataType)) && HasVisibleStructElements(v))
 						{
 							return true;
 						}
@@ -1385,7 +1394,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if( e.HasHints == false || e.Hints[0].Reason == DomainObjectCollectionEventReason.Added )
 				{
 					DomainGridCollection = new DomainGridCollection( m_ParentCollection.WorkingContext,
-																	m_Policy, m_DomainGridContext, m_DomainGridFactory);
+																	m_Policy, m_DomainGridContext, m_DomainGridFactory, null);
 					DomainGridCollection.Context = m_DomainObject;
 				}
 				else
@@ -1487,7 +1496,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 							m_ParentStatementType = ChainingStep.GetLinkedObject( FCRelationshipType.StatementOfStep );
 							break;
 						}
-						else if( ChainingStep.GetObjectType().Id == CompilerObjectType.Block )
+						else if( ChainingStep.GetObjectType().Id == DomainObjectIds.VariableRoot.Type )
 						{
 							m_ParentStatementType = ChainingStep.GetLinkedObject( FCRelationshipType.InstanceOfBlock );
 							break;
