@@ -84,7 +84,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             // Each adjustment is validated and committed offline in its own write context.
-            using (var _ = TargetSystem.Monitor.EnterWriteContext(OperationConstraints.None, m_Object, attributeId, value))
+            using (var _ = TargetSystem.Monitor.EnterWriteContext(OperationConstraints.None, args: (m_Object, attributeId, value)))
             { 
                 var result = AttributeBuffer.ValidateAndCommitValue(
                     m_Object, AttributeMode.Set, HookCallContext.Offline, attributeId, value);

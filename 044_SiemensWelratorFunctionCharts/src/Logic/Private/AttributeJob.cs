@@ -105,7 +105,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       if (!result.IsOK)
         return result;
 
-      using (OperationMonitor.WriteContext writeContext = m_Object.Monitor.EnterWriteContext(OperationConstraints.None, m_Object, m_AttributeId, prevValue))
+      using (OperationMonitor.WriteContext writeContext = m_Object.Monitor.EnterWriteContext(OperationConstraints.None, args: (m_Object, m_AttributeId, prevValue)))
       {
         result = hook.ExecuteHook();
         return writeContext.CommitOrAbort(result);

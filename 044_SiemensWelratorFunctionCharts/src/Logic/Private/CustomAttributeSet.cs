@@ -259,7 +259,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     IEsResult  ICustomAttributeSet.SetAttribute(string name, object value)
     {
       // The write context decides commit or abort from the result of the inner call.
-      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, m_DomainObject, name, value))
+      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, args: (m_DomainObject, name, value)))
       {
         IEsResult  result = SetAttribute(false, name, value, HookCallContext.Standard, null);
         return scope.CommitOrAbort(result);
@@ -268,7 +268,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     IEsResult  ICustomAttributeSet.SetAttribute(string name, object value, object targetSystemData)
     {
-      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, m_DomainObject, name, value, targetSystemData))
+      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, args: (m_DomainObject, name, value, targetSystemData)))
       {
         IEsResult  result = SetAttribute(false, name, value, HookCallContext.Standard, targetSystemData);
         return scope.CommitOrAbort(result);
@@ -287,7 +287,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     IEsResult  ICustomAttributeSet.SetAttributes(IDictionary<string, object> attributes)
     {
-      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, m_DomainObject, attributes))
+      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, args: (m_DomainObject, attributes)))
       {
         IEsResult  result = SetAttributes(false, attributes, HookCallContext.Standard, null);
         return scope.CommitOrAbort(result);
@@ -296,7 +296,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     IEsResult  ICustomAttributeSet.SetAttributes(IDictionary<string, object> attributes, object targetSystemData)
     {
-      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, m_DomainObject, attributes, targetSystemData))
+      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, args: (m_DomainObject, attributes, targetSystemData)))
       {
         IEsResult  result = SetAttributes(false, attributes, HookCallContext.Standard, targetSystemData);
         return scope.CommitOrAbort(result);
@@ -308,7 +308,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// </summary>
     IEsResult  ICustomAttributeSet.Clear()
     {
-      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, m_DomainObject))
+      using (OperationMonitor.WriteContext scope = m_DomainObject.Monitor.EnterWriteContext(OperationConstraints.SkipAccessCheck, args: m_DomainObject))
       {
         IEsResult  result = m_DomainObject.WriteCheck(AccessArea.DomainObject);
         if (!result.IsOK)

@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			OperationMonitor monitor = OperationMonitor.Load(WorkingContext);
 			// All changes run inside this write context, and the result decides between commit and
 			// abort.
-			using (var tracer = monitor.EnterWriteContext(OperationConstraints.None, targetObject, operation))
+			using (var tracer = monitor.EnterWriteContext(OperationConstraints.None, args: (targetObject, operation)))
 			{
 				FolderCopyMove copyMove = new FolderCopyMove();
 

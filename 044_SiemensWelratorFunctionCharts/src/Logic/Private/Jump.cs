@@ -178,7 +178,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!readCheckResult.IsOK)
                 return readCheckResult;
             // The write context commits only when the result is OK and aborts otherwise.
-            using (OperationMonitor.WriteContext writeContext = Monitor.EnterWriteContext(OperationConstraints.None, this, targetStep))
+            using (OperationMonitor.WriteContext writeContext = Monitor.EnterWriteContext(OperationConstraints.None, args: (this, targetStep)))
             {
                 IEsResult result = SetTargetStep(false, targetStep, HookCallContext.External);
                 return writeContext.CommitOrAbort(result);

@@ -363,7 +363,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       if (CanAccess(onlineValueIdentifier)) {
         var address = m_OnlineTarget.GetOnlineWriteAddress(onlineValueIdentifier);
         if (address != null) {
-          using (OperationMonitor.WriteContext monitor = m_Monitor.EnterWriteContext(OperationConstraints.None, onlineValueIdentifier.DomainObject, onlineValueIdentifier.SubIdentifier, value))
+          using (OperationMonitor.WriteContext monitor = m_Monitor.EnterWriteContext(OperationConstraints.None, args: (onlineValueIdentifier.DomainObject, onlineValueIdentifier.SubIdentifier, value)))
           using (var writer = m_OnlineTarget.CreateSingleWriter()) {
             if (writer != null) {
               var varResult = writer.WriteVariable(address, value);

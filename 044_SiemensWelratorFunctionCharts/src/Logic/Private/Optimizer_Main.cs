@@ -67,7 +67,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             using (EsLog.FunctionTracer2 tracer = new EsLog.FunctionTracer2("Optimize_Chart '" + chart.GetRepresentative().Name + "'", TraceHelper.tracer_FCP_OPT_MAIN))
             {
-                if(!DomainObjectTools.IsTypeOf(chart, OT.FunctionChart))
+                if(!DomainObjectTools.IsTypeOf(chart, DomainObjectIds.Cfc.Type))
                 {
                     return new EsResult(ResultCode.EncounteredError, "9C786CAE-CEBB-42D2-B737-33B164F2FED2");
                 }
@@ -111,7 +111,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                     // With fewer than two statements there is nothing to reorder. The context
                     // created above is still released in the finally block.
-                    using (IDomainObjectCollection statements = chart.GetLinkedObjects(M.FunctionChartSta.StatementsSta))
+                    using (IDomainObjectCollection statements = chart.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.Statements))
                     {
                         if ((statements == null) || (statements.Count < 2))
                         {
@@ -132,13 +132,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                             // An activity reference is keyed by the activity it references; every
                             // other statement is keyed by the object behind its StaRef link.
-                            if (DomainObjectTools.IsTypeOf(statements[i - 1], OT.ActivityReferenceSta))
+                            if (DomainObjectTools.IsTypeOf(statements[i - 1], DomainObjectIds.ProgramInclusion.Type))
                             {
-                                statement = statements[i - 1].GetLinkedObject(M.ActivityReferenceSta.ReferencedActivityStaRef);
+                                statement = statements[i - 1].GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
                             }
                             else
                             {
-                                statement = statements[i - 1].GetLinkedObject(M.CallFunctionBlockSta.StaRef);
+                                statement = statements[i - 1].GetLinkedObject(DomainObjectIds.Invocation.Relations.AssociatedVariable);
                             }
                             // The key is the object the entry links to, not the entry itself,
                             // because connection endpoints resolve to those objects. Add throws if
@@ -181,7 +181,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     }
 
 
-                     using (IDomainObjectCollection expressions = chart.GetLinkedObjects(M.FunctionChartSta.ExpressionsSta))
+                     using (IDomainObjectCollection expressions = chart.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.IOAssignments))
                      {
                          // Without expressions no dependency is added, and the optimizer still
                          // runs on flags and priorities alone.
@@ -196,15 +196,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                              foreach (IDomainObject expression in expressions)
                              {
                                  // Comments carry no data flow.
-                                 if (!DomainObjectTools.IsTypeOf(expression, OT.Comment))
+                                 if (!DomainObjectTools.IsTypeOf(expression, DomainObjectIds.TextBlock.Type))
                                  {
 
                                      int sourceIdx = -1, sinkIdx = -1;
                                      IDomainObject sourceStatementInSameChart = null, sinkStatementInSameChart = null;
 
 
-                                     IDomainObject varSource = expression.GetLinkedObject(M.DisplayExpressionSta.VariableSoruceStaRef);
-                                     IDomainObject varSink = expression.GetLinkedObject(M.DisplayExpressionSta.VariableSinkStaRef);
+                                     IDomainObject varSource = expression.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+                                     IDomainObject varSink = expression.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
                                      //here we need either a statement or the chart with the reference chart inside
                                      if ((varSource == null) || (varSink == null))
@@ -213,10 +213,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                                              "C0866349-E53A-410B-972F-AB3A82FD880C " + chart.GetRepresentative().Name);
                                      }
 
-                                     if (   DomainObjectTools.IsTypeOf(varSource, OT.VarsIn)
-                                         || DomainObjectTools.IsTypeOf(varSource, OT.VarsOut)
-                                         || DomainObjectTools.IsTypeOf(varSource, OT.VarsInExpr)
-                                         || (DomainObjectTools.IsTypeOf(varSource, OT.StateExpr) && (varSource.GetRepresentative().Equals(parent))))
+                                     if (   DomainObjectTools.IsTypeOf(varSource, DomainObjectIds.IOVariable.Type)
+                                         || DomainObjectTools.IsTypeOf(varSource, DomainObjectIds.ExternalVariable.Type)
+                                         || DomainObjectTools.IsTypeOf(varSource, DomainObjectIds.SymbolicReference.Type)
+                                         || (DomainObjectTools.IsTypeOf(varSource, DomainObjectIds.HardReference.Type) && (varSource.GetRepresentative().Equals(parent))))
                                      {
                                          //this is not supported right now.
                                          continue;
@@ -229,13 +229,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                      // contains it.
                                      if (IsMemberInReferenceChart(varSource, parent))
                                      {
-                                         if (DomainObjectTools.IsTypeOf(varSource, OT.ConnectionPoint))
+                                         if (DomainObjectTools.IsTypeOf(varSource, DomainObjectIds.VariableMember.Type))
                                          {
-                                             sourceStatementInSameChart = DomainObjectTools.FindParent(varSource, OT.ProcessingBlock, false);
+                                             sourceStatementInSameChart = DomainObjectTools.FindParent(varSource, DomainObjectIds.VariableRoot.Type, false);
                                          }
                                          else
                                          {
-                                             sourceStatementInSameChart = DomainObjectTools.FindParent(varSource, OT.Statement, false);
+                                             sourceStatementInSameChart = DomainObjectTools.FindParent(varSource, DomainObjectIds.Statement.Type, false);
                                          }
                                      }
                                      else
@@ -256,13 +256,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                                      if (IsMemberInReferenceChart(varSink, parent))
                                      {
-                                         if (DomainObjectTools.IsTypeOf(varSink, OT.ConnectionPoint))
+                                         if (DomainObjectTools.IsTypeOf(varSink, DomainObjectIds.VariableMember.Type))
                                          {
-                                             sinkStatementInSameChart = DomainObjectTools.FindParent(varSink, OT.ProcessingBlock, false);
+                                             sinkStatementInSameChart = DomainObjectTools.FindParent(varSink, DomainObjectIds.VariableRoot.Type, false);
                                          }
                                          else
                                          {
-                                             sinkStatementInSameChart = DomainObjectTools.FindParent(varSink, OT.Statement, false);
+                                             sinkStatementInSameChart = DomainObjectTools.FindParent(varSink, DomainObjectIds.Statement.Type, false);
                                          }
                                      }
                                      else
@@ -388,7 +388,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                                 // The offset is 0 because the array covers the whole statement
                                 // list.
-                                IEsResult newRes = chart.ChangeSequence(M.FunctionChartSta.StatementsSta, positionArray, 0, true);
+                                IEsResult newRes = chart.ChangeSequence(DomainObjectIds.WiringChart.Relations.Statements, positionArray, 0, true);
                                 if (newRes.IsOK)
                                 {
                                     // Falls through to the warning case so that a procedure chart
@@ -403,7 +403,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                         case FcpServer.ErrorCode.Warning_FlowPositionsNotChanged:
                             // Only procedure charts get an insert position.
-                            if (DomainObjectTools.IsTypeOf(chart, OT.ProcedureChart))
+                            if (DomainObjectTools.IsTypeOf(chart, DomainObjectIds.LoupeChart.Type))
                             {
                                 //according to documentation:
                                 //the "hen-ei" case - trying to give a solution in all cases.
@@ -412,7 +412,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                 //But the code loops now recognize the need of an InsertPos. The usual situation where
                                 //this happens is a chart which call procedures, but has no insert position because all statements
                                 //are bound to the start.
-                                using (IDomainObjectCollection stats = chart.GetLinkedObjects(M.FunctionChartSta.StatementsSta))
+                                using (IDomainObjectCollection stats = chart.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.Statements))
                                 {
                                     int statementsCount = stats.Count;
 
@@ -473,12 +473,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 try
                 {
                     // Only a declarations object is accepted.
-                    if ((declaration == null) || (declaration.GetObjectType().Id != FC.Declarations))
+                    if ((declaration == null) || (declaration.GetObjectType().Id != DomainObjectIds.Declarations.Type))
                     {
                         return new EsResult(ResultCode.EncounteredError, "EF815F68-7973-49C5-80F5-F1CF0D0A873A");
                     }
 
-                    using (IDomainObjectCollection chartVars = declaration.GetLinkedObjects(M.Declarations.ChVariableDec))
+                    using (IDomainObjectCollection chartVars = declaration.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms))
                     {
                         //here we should find out where chart vars start and where the end
                         int startPos = Declarations.GetSectionPos(OrgUnitKind.Static);
@@ -552,7 +552,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     // Connections are read from the declaration's parent chart.
                     IDomainObject parent = declaration.GetParent();
 
-                    using (IDomainObjectCollection dependency = parent.GetLinkedObjects(M.FunctionChartSta.ExpressionsSta))
+                    using (IDomainObjectCollection dependency = parent.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.IOAssignments))
                     {
                         if ((dependency != null) && (dependency.Count != 0))
                         {
@@ -567,8 +567,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                 ulong major;
 
 
-                                IDomainObject sourceObj = root.GetLinkedObject(M.DisplayExpressionSta.VariableSoruceStaRef);
-                                IDomainObject sinkObj = root.GetLinkedObject(M.DisplayExpressionSta.VariableSinkStaRef);
+                                IDomainObject sourceObj = root.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+                                IDomainObject sinkObj = root.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
                                 IDomainObject sourceVader = null;
                                 IDomainObject sinkVader = null;
@@ -707,7 +707,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                                 // startIdx is passed as the offset because the array holds
                                 // absolute indices that start there.
-                                IEsResult esResult = declaration.ChangeSequence(M.Declarations.ChVariableDec, positionArray, startIdx, true);
+                                IEsResult esResult = declaration.ChangeSequence(DomainObjectIds.Declarations.Relations.OrderedPrograms, positionArray, startIdx, true);
                                 if (esResult.IsOK)
                                 {
                                     goto case FcpServer.ErrorCode.Warning_FlowPositionsNotChanged;
@@ -755,13 +755,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             result = expression.GetRepresentative();
 
-            while (DomainObjectTools.IsTypeOf(result, OT.Statement) && (!result.GetParent().Equals(referenceChart)))
+            while (DomainObjectTools.IsTypeOf(result, DomainObjectIds.Statement.Type) && (!result.GetParent().Equals(referenceChart)))
             {
                 result = result.GetParent();
             }
 
 
-            return DomainObjectTools.IsTypeOf(result, OT.Statement) ? result : null;
+            return DomainObjectTools.IsTypeOf(result, DomainObjectIds.Statement.Type) ? result : null;
         }
 
         /// <summary>
@@ -771,7 +771,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         internal static bool IsMemberInReferenceChart(IDomainObject member, IDomainObject referenceChart)
         {
-            if (DomainObjectTools.IsTypeOf(member, OT.ConnectionPoint))
+            if (DomainObjectTools.IsTypeOf(member, DomainObjectIds.VariableMember.Type))
             {
                 IDomainObject chart = member.GetRepresentative();
                 if ((chart != null) && (referenceChart != null) && chart.Equals(referenceChart))
@@ -779,7 +779,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     return true;
                 }
             }
-            else if (DomainObjectTools.IsTypeOf(member, OT.StateExpr))
+            else if (DomainObjectTools.IsTypeOf(member, DomainObjectIds.HardReference.Type))
             {
                 IDomainObject cp = member.GetRepresentative();
 
@@ -823,7 +823,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (chart != null)
             {
 
-                for (IDomainObject curChart = chart; (curChart != null) && DomainObjectTools.IsTypeOf(curChart, OT.Statement); curChart = curChart.GetParent())
+                for (IDomainObject curChart = chart; (curChart != null) && DomainObjectTools.IsTypeOf(curChart, DomainObjectIds.Statement.Type); curChart = curChart.GetParent())
                 {
                     result = curChart;
                 }

@@ -35,7 +35,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
   using Siemens.Welrator.FunctionCharts.CoreModel;
   using Siemens.Welrator.FunctionCharts.Targets;
 
-  using EsLog = Siemens.Welrator.Dcs.Common.Tracing.Managed.API;
 
   internal class TraceHelper {
     public static readonly EsLog.EsLogClient tracer_FCP_OPT_MAIN = new EsLog.EsLogClient("FCP_OPT_MAIN");

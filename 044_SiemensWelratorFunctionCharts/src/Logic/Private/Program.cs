@@ -85,7 +85,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             /// </summary>
             public override DomainObject GetLinkedObject(DomainObject obj, int relationId)
             {
-                if (relationId == (int)DomainRelationName.AssociatedStatement)
+                if (relationId == DomainObjectIds.Program.Relations.AssociatedStatement)
                     return m_Inclusion;
                 return base.GetLinkedObject(obj, relationId);
             }
@@ -93,7 +93,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region NameAttribute
-        [Implements((int)DomainAttributeName.Name)]
+        [Implements(DomainObjectIds.Program.Attributes.Name)]
         public sealed class NameAttribute : NameAttributeBase
         {
             public override AccessArea Area { get { return AccessArea.CompileUnit; } }
@@ -111,14 +111,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 INameService ns = Tools.LoadNameService(workingContext);
                 ICoreContext context = target.Context;
 
-                ICoreObject name = Resource.FindInTarget(target) ?? target;
+                ICoreObject name = Resource.FindInTarget(target, false) ?? target;
                 IObjectTypeInfo objectType = context.Meta.GetObjectType(ProgramData2.TypeId);
                 IAttributeInfo attrInfo = context.Meta.GetAttributeSet(typeof(ICoreAttributes).FullName).Attributes["Name"];
 
                 string newName = GetPreset(targetMeta, bodyTypeId);
 
                 NameServiceResult nsr = ns.GetUniqueValue(context, name, objectType, attrInfo, newName, null, null);
-                if (nsr.Return == ReturnCode.ok)
+                if (nsr.Return == NameServiceReturn.Ok)
                     ns.ReleaseValue(context, name, objectType, attrInfo, nsr.Value, null, null);
 
                 return nsr.Value as string ?? newName;
@@ -136,11 +136,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 IWorkingContext workingContext = Tools.GetWorkingContext(target);
                 INameService ns = Tools.LoadNameService(workingContext);
                 ICoreContext context = target.Context;
-                ICoreObject oResource = Resource.FindInTarget(target) ?? target;
+                ICoreObject oResource = Resource.FindInTarget(target, false) ?? target;
                 IObjectTypeInfo objectType = context.Meta.GetObjectType(ProgramData2.TypeId);
                 IAttributeInfo attrInfo = context.Meta.GetAttributeSet(typeof(ICoreAttributes).FullName).Attributes["Name"];
                 NameServiceResult nsRes = (NameServiceResult)ns.IsUniqueValue(context, oResource, objectType, attrInfo, name, false, null, null, TRefBehaviour.OnlyOne);
-                if (nsRes.Return != ReturnCode.ok)
+                if (nsRes.Return != NameServiceReturn.Ok)
                     return new EsResult(ResultCode.RootElementAlreadyExists, name);
                 return EsResult.OK;
             }
@@ -160,7 +160,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
 
                 TargetMeta targetMeta = context.Object.Factory.TargetBroker.GetTargetMeta(context.Object);
-                IDomainObject body = context.Object.GetLinkedObject((int)DomainRelationName.Body);
+                IDomainObject body = context.Object.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
                 return GetPreset(targetMeta, body?.GetObjectType().Id ?? 0);
             }
 
@@ -188,7 +188,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region CommentAttribute
-        [Implements((int)DomainAttributeName.Comment)]
+        [Implements(DomainObjectIds.Program.Attributes.Comment)]
         sealed class CommentAttribute : CommentAttributeBase
         {
             public override AccessArea Area { get { return AccessArea.CompileUnit; } }
@@ -196,7 +196,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region CommentDictionaryAttribute
-        [Implements((int)DomainAttributeName.CommentDictionary)]
+        [Implements(DomainObjectIds.Program.Attributes.CommentDictionary)]
         sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
         {
             public override AccessArea Area { get { return AccessArea.CompileUnit; } }
@@ -214,7 +214,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
         }
 
-        [Implements((int)DomainAttributeName.OrgUnitKind)]
+        [Implements(DomainObjectIds.Program.Attributes.OrgUnitKind)]
         sealed class OrgUnitKindAttribute : DomainAttribute
         {
             public override object DefaultValue
@@ -238,7 +238,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #region FeatureAttribute
 
         #region OptimizableAttribute
-        [Implements((int)DomainAttributeName.Optimizable)]
+        [Implements(DomainObjectIds.Program.Attributes.Optimizable)]
         sealed class OptimizableAttribute : FeatureAttribute<bool>
         {
             public OptimizableAttribute()
@@ -262,7 +262,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// Reduction and Phase are top-only, so nested programs inside a chart never carry them.
         /// Optimizable applies at every level and defaults to true.
         /// </summary>
-        [Implements((int)DomainAttributeName.Reduction)]
+        [Implements(DomainObjectIds.Program.Attributes.Reduction)]
         sealed class ReductionAttribute : FeatureAttribute<int>
         {
             public ReductionAttribute()
@@ -279,7 +279,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         #endregion
 
         #region PhaseAttribute
-        [Implements((int)DomainAttributeName.Phase)]
+        [Implements(DomainObjectIds.Program.Attributes.Phase)]
         sealed class PhaseAttribute : FeatureAttribute<int>
         {
             public PhaseAttribute()
@@ -294,7 +294,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             /// </summary>
             public override int[] DependsOn()
             {
-                return new int[] { (int)DomainAttributeName.Reduction };
+                return new int[] { DomainObjectIds.Program.Attributes.Reduction };
             }
 
 
@@ -312,14 +312,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 if (value != null)
                 {
                     int phase = (int)value;
-                    int reduction = (int)context.GetEffectiveValue((int)DomainAttributeName.Reduction);
+                    int reduction = (int)context.GetEffectiveValue(DomainObjectIds.Program.Attributes.Reduction);
                     if (!InRange(reduction, phase))
                         return new EsResult(ResultCode.ValueOutOfRange, 0, reduction - 1);
                 }
                 else if (context.Mode == AttributeMode.Adjust)
                 {
                     int phase = (int)DataAccess.ReadValue(context.Object);
-                    int reduction = (int)context.GetEffectiveValue((int)DomainAttributeName.Reduction);
+                    int reduction = (int)context.GetEffectiveValue(DomainObjectIds.Program.Attributes.Reduction);
                     if (InRange(reduction, phase)) // Nothing to do.
                         return EsResult.OK;
 
@@ -388,7 +388,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Relations
 
-        [Implements((int)DomainRelationName.AssociatedTask)]
+        [Implements(DomainObjectIds.Program.Relations.AssociatedTask)]
         sealed class AssociatedTaskRelation : DomainRelation
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -397,7 +397,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements((int)DomainRelationName.AdditionalTasks)]
+        [Implements(DomainObjectIds.Program.Relations.AdditionalTasks)]
         sealed class AdditionalTasksRelation : DomainRelation
         {
             /// <summary>
@@ -411,7 +411,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements((int)DomainRelationName.AssociatedStatement)]
+        [Implements(DomainObjectIds.Program.Relations.AssociatedStatement)]
         sealed class AssociatedStatementRelation : DomainRelation
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -420,7 +420,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements((int)DomainRelationName.NestedPrograms)]
+        [Implements(DomainObjectIds.Program.Relations.NestedPrograms)]
         sealed class NestedProgramsRelation : DomainRelation
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -471,7 +471,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     yield return childObject;
             }
 
-            using (IDomainObjectCollection nestedPrograms = GetLinkedObjects((int)DomainRelationName.NestedPrograms))
+            using (IDomainObjectCollection nestedPrograms = GetLinkedObjects(DomainObjectIds.Program.Relations.NestedPrograms))
             {
                 foreach (Program program in nestedPrograms)
                 {
@@ -509,7 +509,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             base.CollectLinksToDelete(objectsToDelete);
 
-            foreach (Program nestedProgram in DomainObjectTools.EnumerateLinkedObjects(this, (int)DomainRelationName.NestedPrograms))
+            foreach (Program nestedProgram in DomainObjectTools.EnumerateLinkedObjects(this, DomainObjectIds.Program.Relations.NestedPrograms))
             {
                 nestedProgram.CollectLinksToDelete(objectsToDelete);
             }
@@ -538,7 +538,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 dTask.ScheduleCleanUp();
             }
 
-            using (IDomainObjectCollection programs = GetLinkedObjects((int)DomainRelationName.NestedPrograms))
+            using (IDomainObjectCollection programs = GetLinkedObjects(DomainObjectIds.Program.Relations.NestedPrograms))
             {
                 foreach (Program program in programs)
                 {
@@ -732,7 +732,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             Task oldTask2 = DomainFactory.Map<Task>(oldTask, false);
 
             TargetProxy ts = GetTargetSystem();
-            TaskHookContext hcontext = new TaskHookContext(this)
+            TaskHookContext hcontext = new TaskHookContext(this, null)
             {
                 TaskRemoved = true,
                 OldTask = oldTask2,
@@ -761,7 +761,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             ProgramInclusion programInclusion = GetStatement();
             if (programInclusion != null)
-                programInclusion.WriteValue((int)ProgramInclusionAttributeName.MainTaskMode, task != null ? MainTaskMode.UserDefined : MainTaskMode.Automatic);
+                programInclusion.WriteValue(DomainObjectIds.ProgramInclusion.Attributes.MainTaskMode, task != null ? MainTaskMode.UserDefined : MainTaskMode.Automatic);
 
             return hcontext.ExecuteHook();
         }
@@ -771,7 +771,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         public ProgramInclusion GetStatement()
         {
-            return GetLinkedObject((int)DomainRelationName.AssociatedStatement) as ProgramInclusion;
+            return GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedStatement) as ProgramInclusion;
         }
 
         /// <summary>
@@ -853,7 +853,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!r.IsOK)
                 return r;
             TargetProxy ts = GetTargetSystem();
-            TaskHookContext hcontext = new TaskHookContext(this);
+            TaskHookContext hcontext = new TaskHookContext(this, null);
             r = hcontext.PrepareHook(ts, HookCallContext.ToolSets, true);
             if (!r.IsOK)
                 return r;
@@ -866,7 +866,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!r.IsOK)
                 return r;
             // The write context commits when the result is OK and aborts otherwise.
-            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, this, task))
+            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, args: (this, task)))
             {
                 r = SetAssociatedTask(task, HookCallContext.ToolSets);
                 return writeContext.CommitOrAbort(r);
@@ -891,7 +891,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         ICreationResult IProgram.ReplaceWith(IDomainObject sourceProgram, out IList<IEsResult> results)
         {
-            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, this, sourceProgram))
+            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, args: (this, sourceProgram)))
             {
                 IDomainObject createdObject;
                 IEsResult er = ProgramReplacer.Execute(false, this, sourceProgram, out createdObject);
@@ -978,7 +978,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         public IEsResult SetProtection(string hash, string id)
         {
-            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, this))
+            using (var writeContext = Monitor.EnterWriteContext(OperationConstraints.None, args: this))
             {
                 IEsResult r = CanSetProtection();
                 if (!r.IsOK)
@@ -987,7 +987,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 if (!ProtectionHelper.IsValidHashString(hash))
                     return EsResult.InvalidArgument("Invalid hash");
 
-                r = Touch(AccessArea.ExternalVariable);
+                r = Touch(AccessArea.ExternalVariable, null);
                 if (!r.IsOK)
                     return writeContext.Abort(r);
 

@@ -583,7 +583,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Resolution attaches objects, so it runs in a write context, and the CreationResult
             // goes through CommitOrAbort.
-            using (var monitor = Monitor.EnterWriteContext(OperationConstraints.None, this, type))
+            using (var monitor = Monitor.EnterWriteContext(OperationConstraints.None, args: (this, type)))
             {
                 IDomainObject resultObject;
                 IEsResult result = ResolveBlockType(false, this, type, out resultObject);

@@ -220,7 +220,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public override ICreationResult ReplaceWith(object newType, out IList<IEsResult> results)
         {
             // The replacement runs in a write context that commits or aborts as a whole.
-            using (var _ = Monitor.EnterWriteContext(OperationConstraints.None, this, newType))
+            using (var _ = Monitor.EnterWriteContext(OperationConstraints.None, args: (this, newType)))
             {
                 IDomainObject replacement;
                 var result = VariableRootReplacer.Execute(false, this, newType, out replacement);

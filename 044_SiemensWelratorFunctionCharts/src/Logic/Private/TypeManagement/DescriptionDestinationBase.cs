@@ -41,7 +41,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 		/// <param name="orgUnit">the organization type</param>
 		/// <param name="context"></param>
 		protected DescriptionDestinationBase(IDomainObject orgUnit, TypeManagementContext context) 
-			: base(context)
+			: base(context, null)
 		{
 			// With a builder, NewObject is taken from the builder, and the passed object is not
 			// stored.
@@ -55,7 +55,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 			m_AttributesDifferences = new List<IAttributeDifference>();
 			// The unit's IO variables hang off its linked interface object, whereas an IO
 			// variable's sub-members are linked to the variable itself.
-			InitMembers(orgUnit.GetLinkedObject((int)Association.CFC_Interface)); 
+			InitMembers(orgUnit.GetLinkedObject(DomainObjectIds.OrganizationUnit.Relations.IOVarDeclaration)); 
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 		void InitMembers(IDomainObject ioVariableParent)
 		{
 			// first, create descriptions for existing object in the new organization 
-			using (var members = ioVariableParent.GetLinkedObjects((int)Association.VariableStructure))
+			using (var members = ioVariableParent.GetLinkedObjects(DomainObjectIds.IOVariable.Relations.Members))
 			{
 				m_Members = new List<DescriptionDestinationBase>(members.Count);
 				for (int i = 0; i < members.Count; ++i)
@@ -93,7 +93,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 					var member = members[i];
 					// Any member with a nonzero extensible children limit marks the whole context
 					// as having extensible IOs.
-					if ((int)member.GetAttribute((int)Attribute.ExtensibleChildrenLimit) != 0)
+					if ((int)member.GetAttribute(DomainObjectIds.IOVariable.Attributes.MaxInstanceCount) != 0)
 					{
 						Context.SetExtensibleIOs();
 					}
@@ -148,7 +148,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 		public bool HasDataTypeChanged()
 		{
 			// A data type change counts if any of the three type-related attributes differs.
-			return m_AttributesDifferences.Any(diff => diff.Id == (int)Attribute.DataType || diff.Id == (int)Attribute.DataTypeDefinition || diff.Id == (int)Attribute.DataTypeStructuredName); 
+			return m_AttributesDifferences.Any(diff => diff.Id == DomainObjectIds.IOVariable.Attributes.DataType || diff.Id == DomainObjectIds.IOVariable.Attributes.BaseDataType || diff.Id == DomainObjectIds.IOVariable.Attributes.DataTypeDisplayName); 
 		}
 
 		/// <summary>
@@ -157,7 +157,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 		/// <returns>True if instance has invisible attribute difference</returns>
 		public bool HasInvisibleChanged()
 		{
-			return m_AttributesDifferences.Any(diff => diff.Id == (int)Attribute.IsInvisible);
+			return m_AttributesDifferences.Any(diff => diff.Id == DomainObjectIds.IOVariable.Attributes.Invisible);
 		}
 
 		/// <summary>
@@ -178,10 +178,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 				{
 					switch (info.Id)
 					{
-						case (int)Attribute.Comment:
+						case DomainObjectIds.IOVariable.Attributes.CommentDictionary:
 							// special treatment for this attribute; if A and B both contain a comment, but in a different language, standard compare doesn't detect the difference 
-							var oldDict = oldModel.GetAttribute((int)Attribute.Comment) as IDictionary<CultureInfo, string>;
-							var newDict = newModel.GetAttribute((int)Attribute.Comment) as IDictionary<CultureInfo, string>;
+							var oldDict = oldModel.GetAttribute(DomainObjectIds.IOVariable.Attributes.CommentDictionary) as IDictionary<CultureInfo, string>;
+							var newDict = newModel.GetAttribute(DomainObjectIds.IOVariable.Attributes.CommentDictionary) as IDictionary<CultureInfo, string>;
 							// The capacity is the total of both comment dictionaries, which is
 							// enough even if every culture differs.
 							int max = (oldDict != null ? oldDict.Count : 0) + (newDict != null ? newDict.Count : 0);
@@ -210,7 +210,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 							}
 							break;
 
-						case (int)Attribute.DataType:
+						case DomainObjectIds.IOVariable.Attributes.DataType:
 							// Type aspects are compared through the IEC type info, but the
 							// recorded difference holds the raw attribute values.
 							if (!TypeDef.Compare(oldTypeInfo, newTypeInfo, TypeInfoAspects.DataType))
@@ -219,28 +219,28 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 							}
 							break;
 							
-						case (int)Attribute.DataTypeDefinition:
+						case DomainObjectIds.IOVariable.Attributes.BaseDataType:
 							if (!TypeDef.Compare(oldTypeInfo, newTypeInfo, TypeInfoAspects.TypeDefinition))
 							{
 								AddAttributeDifference(info, oldModel, newModel);
 							}
 							break;
 							
-						case (int)Attribute.DataTypeStructuredName:
+						case DomainObjectIds.IOVariable.Attributes.DataTypeDisplayName:
 							if (!TypeDef.Compare(oldTypeInfo, newTypeInfo, TypeInfoAspects.StructuredName))
 							{
 								AddAttributeDifference(info, oldModel, newModel);
 							}
 							break;
 							
-						case (int)Attribute.Bounds:
+						case DomainObjectIds.IOVariable.Attributes.DataTypeBounds:
 							if (!TypeDef.Compare(oldTypeInfo, newTypeInfo, TypeInfoAspects.Bounds))
 							{
 								AddAttributeDifference(info, oldModel, newModel);
 							}
 							break;
 
-						case (int)Attribute.PlcTagParameters:
+						case DomainObjectIds.IOVariable.Attributes.Parameterizable:
 							{
 								IList<string> oldValue = oldModel.GetAttribute(info.Id) as IList<string>;
 								IList<string> newValue = newModel.GetAttribute(info.Id) as IList<string>;
@@ -252,7 +252,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 							}
 							break;
 							
-						case (int)Attribute.Subrange:
+						case DomainObjectIds.IOVariable.Attributes.DataTypeSubrange:
 							{
 								// special treatment for subrange: if bounds or datatype are unknown do a plain compare otherwise normalize the value first
 								object oldValue = IsArrayMember(oldModel) ? null : oldModel.GetAttribute(info.Id);
@@ -279,24 +279,24 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 							}
 							break;
 
-						case (int)Attribute.Name:
-						case (int)Attribute.Unit:
-						case (int)Attribute.BlockNameExt:
-						case (int)Attribute.BlockNumberExt:
-						case (int)Attribute.ExtensibleAddPriority:
-						case (int)Attribute.ExtensibleChildrenLimit:
-						case (int)Attribute.ExtensibleIndexOffset:
-						case (int)Attribute.InitialValue:
-						case (int)Attribute.IOVariableKind:
-						case (int)Attribute.IsConnectable:
-						case (int)Attribute.IsInvisible:
-						case (int)Attribute.SectionType: 
-						case (int)Attribute.StructAttributes: 
-						case (int)Attribute.WideAttributes:
-						case (int)Attribute.PositionInParent:
-						case (int)Attribute.InitialSize:
-						case (int)Attribute.SourceRepresentation:
-						case (int)Attribute.ConnectorScope:
+						case DomainObjectIds.IOVariable.Attributes.Name:
+						case DomainObjectIds.IOVariable.Attributes.Unit:
+						case DomainObjectIds.IOVariable.Attributes.ForTest:
+						case DomainObjectIds.IOVariable.Attributes.ForcingEnabled:
+						case DomainObjectIds.IOVariable.Attributes.MinInstanceCount:
+						case DomainObjectIds.IOVariable.Attributes.MaxInstanceCount:
+						case DomainObjectIds.IOVariable.Attributes.FirstInstanceNumber:
+						case DomainObjectIds.IOVariable.Attributes.Value:
+						case DomainObjectIds.IOVariable.Attributes.VariableKind:
+						case DomainObjectIds.IOVariable.Attributes.Assignable:
+						case DomainObjectIds.IOVariable.Attributes.Invisible:
+						case DomainObjectIds.IOVariable.Attributes.SectionType: 
+						case DomainObjectIds.IOVariable.Attributes.ForcingActive: 
+						case DomainObjectIds.IOVariable.Attributes.ForceValue:
+						case DomainObjectIds.IOVariable.Attributes.Location:
+						case DomainObjectIds.IOVariable.Attributes.Size:
+						case DomainObjectIds.IOVariable.Attributes.Comment:
+						case DomainObjectIds.IOVariable.Attributes.VariableFlags:
 							{
 								// default attribute treatment
 								object oldValue = oldModel.GetAttribute(info.Id);
@@ -314,8 +314,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 				}
 
 				{ // Compare target system attributes (BlockIconDefinitionReference)
-					var oldSet = oldModel.GetCustomAttributeSet((int)ArchiveType.BlockIconDefinitionReference);
-					var newSet = newModel.GetCustomAttributeSet((int)ArchiveType.BlockIconDefinitionReference);
+					var oldSet = oldModel.GetCustomAttributeSet(DomainObjectIds.IOVariable.AttributeSets.TargetAttributes);
+					var newSet = newModel.GetCustomAttributeSet(DomainObjectIds.IOVariable.AttributeSets.TargetAttributes);
 					IEnumerable<string> oldKeys = oldSet?.Names ?? Enumerable.Empty<string>();
 					IEnumerable<string> newKeys = newSet?.Names ?? Enumerable.Empty<string>();
 
@@ -346,7 +346,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 							{
 								// key/value pair sorting doesn't matter, the difference does
 								compared.Add(key, null);
-								var diff = new DifferenceAttribute((int)ArchiveType.BlockIconDefinitionReference, key, oldValue, newValue);
+								var diff = new DifferenceAttribute(DomainObjectIds.IOVariable.AttributeSets.TargetAttributes, key, oldValue, newValue);
 								m_TargetSystemAttributesDifferences.Add(diff);
 							}
 						}
@@ -455,7 +455,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 		/// <returns>whether the passed variable belongs to an array</returns>
 		static bool IsArrayMember(IDomainObject ioVariable)
 		{
-			var flags = (VariableFlags)ioVariable.GetAttribute((int)Attribute.VariableFlags);
+			var flags = (VariableFlags)ioVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableFlags);
 			return (flags & VariableFlags.IsArrayMember) != 0;
 		}
 
@@ -474,7 +474,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 				{
 					foreach (var e in Parent.Instances)
 					{
-						using (var members = e.GetLinkedObjects((int)Association.VariableStructure))
+						using (var members = e.GetLinkedObjects(DomainObjectIds.IOVariable.Relations.Members))
 						{
 							yield return members[NewPosition];
 						}
@@ -552,8 +552,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 				throw new ArgumentException("The merge partners must have the same parent"); 
 			}
 
-			SectionType srcType = (SectionType)src.OldObject.GetAttribute((int)Attribute.SectionType);
-			SectionType destType = (SectionType)NewObject.GetAttribute((int)Attribute.SectionType);
+			SectionType srcType = (SectionType)src.OldObject.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType);
+			SectionType destType = (SectionType)NewObject.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType);
 			if (srcType != destType)
 			{
 				throw new ArgumentException("The merge partners must have the same SectionType");

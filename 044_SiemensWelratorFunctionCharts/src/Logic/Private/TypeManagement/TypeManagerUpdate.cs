@@ -87,7 +87,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
             // Every change made by the steps below happens inside this one write context, and its
             // fate is decided by CommitOrAbort at the end.
             using (OperationMonitor.WriteContext writeContext = functionChartsFrame.Monitor
-                .EnterWriteContext(OperationConstraints.SkipAccessCheck, SourceOrganizationUnit))
+                .EnterWriteContext(OperationConstraints.SkipAccessCheck, args: SourceOrganizationUnit))
             using (Progress.Cascade cascade = progress.BeginCascade())
             {
                 //
