@@ -318,9 +318,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             var context = new AttributeHookContext(typeId, attributeId);
             context.Value = value;
 
-            // Prepared with optional: true for the current hook call context. A failing
+            // Prepared with checkOnly: true for the current hook call context. A failing
             // preparation is returned as it is, and the hook is not executed.
-            IEsResult result = context.PrepareHook(target, HookCallContext.Current, optional: true);
+            IEsResult result = context.PrepareHook(target, HookCallContext.Current, checkOnly: true);
             if (!result.IsOK)
             {
                 return result;

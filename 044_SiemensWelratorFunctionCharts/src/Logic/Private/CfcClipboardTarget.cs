@@ -151,7 +151,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           };
           statementParams.SetAttribute(24, sourceProperties);
           statementParams.SetAttribute(18, vPoint);
-          IEsResult esResult3 = Invocation.Create(checkOnly, domainObject2, utility, statementParams, useDefaultIfInvocationFormatFails: false, out var createdObject);
+          IEsResult esResult3 = Invocation.Create(checkOnly, domainObject2, utility, statementParams, tryCreateWithUndefinedType: false, out var createdObject);
           // A null result or one carrying code 1006 falls through to the write check and paste
           // extension instead of being returned.
           if (esResult3 != null && !EsResult.HasCode(esResult3, (ResultCode)1006))
@@ -264,7 +264,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       }
       foreach (object item in catalogTypes)
       {
-        IEsResult esResult = Invocation.Create(checkOnly, target, item, statementParams, useDefaultIfInvocationFormatFails: false, out var createdObject);
+        IEsResult esResult = Invocation.Create(checkOnly, target, item, statementParams, tryCreateWithUndefinedType: false, out var createdObject);
         // Stops at the first failure; objects created earlier in the loop are undone by the
         // surrounding write context abort.
         if (!EsResultHelper.IsNullOrOK(esResult))

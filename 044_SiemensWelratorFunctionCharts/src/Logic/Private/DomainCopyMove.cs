@@ -406,8 +406,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 count -= sequenceMoveSources.Count;
 
             return sequenceInfo.DestinationParent.ChangeSequence(
-                relationId: sequenceInfo.DestinationRelationId, indexList: sequenceMoveSources, index: Math.Min(destinationIndex, count),
-                removeFirst: indexIsPositionAfterMove, context: HookCallContext.Move);
+                relationId: sequenceInfo.DestinationRelationId, fromIndices: sequenceMoveSources, toIndex: Math.Min(destinationIndex, count),
+                toEffective: indexIsPositionAfterMove, callContext: HookCallContext.Move);
         }
 
         /// <summary>

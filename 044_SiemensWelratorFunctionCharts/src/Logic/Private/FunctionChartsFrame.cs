@@ -332,7 +332,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public ICoreObject GetTarget(IDomainObject obj)
         {
-            return Tools.GetTarget(obj, exact: true);
+            return Tools.GetTarget(obj, throwOnError: true);
         }
 
         /// <summary>
@@ -578,12 +578,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return new EsResult(ResultCode.TargetSystemNotExisting, targetSystemName);
             }
             CheckContext(target);
-            ICoreObject existingResource = Resource.FindInTarget(target, enableHooks: false);
+            ICoreObject existingResource = Resource.FindInTarget(target, throwOnError: false);
             // An existing resource is returned, mapped with hooks enabled, together with
             // AlreadyExisting and its target system.
             if (existingResource != null)
             {
-                resource = DomainFactory.Map<Resource>(existingResource, enableHooks: true);
+                resource = DomainFactory.Map<Resource>(existingResource, throwOnError: true);
                 if (resourceParams != null)
                 {
                     resourceParams.TargetSystem = resource.GetTargetSystem();
@@ -657,7 +657,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!checkOnly)
             {
                 // Persisting happens only in a real run.
-                result = builder.Persist(tran: null);
+                result = builder.Persist(instanceId: null);
                 if (!result.IsNullOrOK())
                 {
                     return result;

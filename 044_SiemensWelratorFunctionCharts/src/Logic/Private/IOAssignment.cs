@@ -58,7 +58,7 @@ public static void CopyInHook(Siemens.Automation.MicroFrame.IMicroObject sourceO
             Siemens.Automation.MicroFrame.IMicroContext workingContext = Siemens.Welrator.FunctionCharts.Logic.Common.Tools.LoadMicroContext(Siemens.Welrator.FunctionCharts.Logic.Common.Tools.GetWorkingContext(sinkCopy));
             Siemens.Automation.MicroFrame.IMicroObject newSource = workingContext.GetMicroObject(sourceCopy, sourceExpression.LocalId);
             Siemens.Automation.MicroFrame.IMicroObject newSink = workingContext.GetMicroObject(sinkCopy, sinkExpression.LocalId);
-            IOAssignment assignment = DomainFactory.Map<IOAssignment>(microObject, throwException: true);
+            IOAssignment assignment = DomainFactory.Map<IOAssignment>(microObject, throwOnError: true);
             // Connector positions are kept (resetConnectors: false) so copied charts keep their
             // layout. Any failure aborts the whole copy operation.
             if (Siemens.Welrator.FunctionCharts.Logic.Common.EsResultHelper.IsNullOrOK(assignment.Copy(newSource, newSink, resetConnectors: false, out var _)))
@@ -114,13 +114,13 @@ public override object ResolveCommonObjectId(Siemens.Automation.CommonServices.C
     switch (dependentType)
     {
         case 1:
-            return new FloatingConnector(this, isSource: true);
+            return new FloatingConnector(this, source: true);
         case 2:
-            return new FloatingConnector(this, isSource: false);
+            return new FloatingConnector(this, source: false);
         case 3:
-            return new WiringEditorConnection(this, isSource: true);
+            return new WiringEditorConnection(this, source: true);
         case 4:
-            return new WiringEditorConnection(this, isSource: false);
+            return new WiringEditorConnection(this, source: false);
     }
 
     return base.ResolveCommonObjectId(reader, dependentType);
@@ -190,7 +190,7 @@ public override Siemens.Automation.Basics.Browsing.IDomainContext GetNavigatorDe
     }
 
     DomainObject expression = GetExpression(useSource);
-    return expression.GetNavigatorDestination();
+    return expression.GetNavigatorDestination(null);
 }
 
 protected override Siemens.Automation.Basics.DataBinding.IPropertyContainer CreatePropertyContainer()
@@ -220,7 +220,7 @@ public DomainObject GetExpression(bool source)
 
 public object GetPartitionId(bool source)
 {
-    return GetAttribute(source ? 30006u : 30007u);
+    return GetAttribute(source ? 30006 : 30007);
 }
 
 /// <summary>
@@ -243,7 +243,7 @@ public DomainObject GetWiringChart(bool source)
 /// </summary>
 public bool HasConnector(bool source)
 {
-    object attribute = GetAttribute(source ? 30002u : 30004u);
+    object attribute = GetAttribute(source ? 30002 : 30004);
     return attribute != null;
 }
 
@@ -298,8 +298,8 @@ public void UpdateConnectors(bool reset)
 public Siemens.Welrator.ES.ErrorHandling.IEsResult Copy(Siemens.Automation.MicroFrame.IMicroObject newSource, Siemens.Automation.MicroFrame.IMicroObject newSink, bool resetConnectors, out IOAssignment copiedAssignment)
 {
     copiedAssignment = null;
-    IOAssignmentSetup.Endpoint source = new IOAssignmentSetup.Endpoint(DomainFactory.Map<Expression>(newSource, throwException: true), checkOnly: false);
-    IOAssignmentSetup.Endpoint sink = new IOAssignmentSetup.Endpoint(DomainFactory.Map<Expression>(newSink, throwException: true), checkOnly: false);
+    IOAssignmentSetup.Endpoint source = new IOAssignmentSetup.Endpoint(DomainFactory.Map<Expression>(newSource, throwOnError: true));
+    IOAssignmentSetup.Endpoint sink = new IOAssignmentSetup.Endpoint(DomainFactory.Map<Expression>(newSink, throwOnError: true));
     Siemens.Welrator.ES.ErrorHandling.IEsResult esResult = IOAssignmentSetup.DetermineEnvironment(source, sink, out var parent);
     if (!Siemens.Welrator.FunctionCharts.Logic.Common.EsResultHelper.IsNullOrOK(esResult))
     {
@@ -310,9 +310,9 @@ public Siemens.Welrator.ES.ErrorHandling.IEsResult Copy(Siemens.Automation.Micro
     DomainImplementation implementation = parent.Factory.GetImplementation(copy.GetType());
     copy.ApplyParent(parent);
     DomainRelation relation = parent.Implementation.GetRelation(504);
-    relation.PersistInstance(copy, implementation);
-    Siemens.Automation.MicroFrame.IMicroObject originalData = (Siemens.Automation.MicroFrame.IMicroObject)GetData(writeAccess: false);
-    Siemens.Automation.MicroFrame.IMicroObject copyData = (Siemens.Automation.MicroFrame.IMicroObject)copy.GetData(writeAccess: false);
+    relation.PersistInstance(copy, implementation, -1, null);
+    Siemens.Automation.MicroFrame.IMicroObject originalData = (Siemens.Automation.MicroFrame.IMicroObject)GetData(forWrite: false);
+    Siemens.Automation.MicroFrame.IMicroObject copyData = (Siemens.Automation.MicroFrame.IMicroObject)copy.GetData(forWrite: false);
     // Negation, substitute value and the connector attributes come over unchanged.
     // UpdateConnectors below then adjusts the connector attributes.
     DataHelper.CopyAttributes(originalData, copyData, Siemens.Welrator.FunctionCharts.MicroModel.IOAssignmentData.TypeId);
@@ -355,7 +355,7 @@ public static Siemens.Welrator.ES.Interfaces.ICreationResult CanCreate(Expressio
 
 public static Siemens.Welrator.ES.Interfaces.ICreationResult Create(Expression expression, object partner, IOAssignment oldAssignment, Siemens.Welrator.FunctionCharts.Logic.Interfaces.IOAssignmentParams assignmentParams, Siemens.Welrator.FunctionCharts.Logic.Interfaces.HookCallContext callContext = Siemens.Welrator.FunctionCharts.Logic.Interfaces.HookCallContext.None)
 {
-    using OperationMonitor.WriteContext writeContext = expression.Monitor.EnterWriteContext(OperationConstraints.None, "D:\\agent\\_work\\63\\s\\src\\FCP\\FunctionCharts\\Logic\\_src\\Private\\_DomainObjects\\IOAssignment.cs", "Create", 475, expression, partner, oldAssignment);
+    using OperationMonitor.WriteContext writeContext = expression.Monitor.EnterWriteContext(OperationConstraints.None, args: (expression, partner, oldAssignment));
     if (assignmentParams == null)
     {
         assignmentParams = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.IOAssignmentParams();
@@ -415,7 +415,7 @@ public static Siemens.Welrator.ES.ErrorHandling.IEsResult Create(bool checkOnly,
 
         // The old assignment must be gone before the new one is built, or both would link the same
         // endpoints.
-        esResult = oldAssignment.Frame.Delete(checkOnly, new IOAssignment[1] { oldAssignment }, recursive: false, callContext);
+        esResult = oldAssignment.Frame.Delete(checkOnly, new IOAssignment[1] { oldAssignment }, false, callContext);
         if (!esResult.IsOK)
         {
             return esResult;
@@ -425,7 +425,7 @@ public static Siemens.Welrator.ES.ErrorHandling.IEsResult Create(bool checkOnly,
         // check mode nothing was deleted, so the first preparation stands.
         if (!checkOnly)
         {
-            esResult = assignmentSetup.PrepareEndpoints(assignable, partner);
+            esResult = assignmentSetup.PrepareEndpoints(assignable, partner, null);
             if (!esResult.IsOK)
             {
                 return esResult;
@@ -435,7 +435,7 @@ public static Siemens.Welrator.ES.ErrorHandling.IEsResult Create(bool checkOnly,
 
     // TypeId 0 leaves the concrete type to the builder, which creates it through
     // IOAssignmentSetup.CreateDomainObject.
-    assignmentParams.TypeId = 0u;
+    assignmentParams.TypeId = 0;
     assignmentParams.Source = assignmentSetup.Source.Expression;
     assignmentParams.Sink = assignmentSetup.Sink.Expression;
     assignmentParams.OldIOAssignment = oldAssignment;
@@ -486,7 +486,7 @@ private static void UpdateConnector(bool hasConnector, bool reset, Siemens.Autom
 /// </summary>
 private void ScheduleValueCopy(Siemens.Welrator.ES.Interfaces.IDomainObject source, Siemens.Welrator.ES.Interfaces.IDomainObject sink)
 {
-    object attribute = source.GetAttribute(12u);
+    object attribute = source.GetAttribute(12);
     if (attribute != null)
     {
         new AttributeJob((DomainObject)sink, 12).NewValue(attribute);
@@ -512,7 +512,7 @@ private static Siemens.Welrator.ES.Interfaces.IDomainObject FindValueSource(Siem
 {
     Siemens.Welrator.ES.Interfaces.IDomainObject originalSource = source;
     bool linked = false;
-    while (source.IsTypeOf(23) && ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags)source.GetAttribute(20u)).HasFlag(Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags.CopyByLink))
+    while (source.IsTypeOf(23) && ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags)source.GetAttribute(20)).HasFlag(Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags.CopyByLink))
     {
         linked = true;
         Siemens.Welrator.ES.Interfaces.IDomainObject firstLinkedObject = source.GetFirstLinkedObject(15502);
@@ -556,8 +556,8 @@ private static Siemens.Welrator.ES.ErrorHandling.IEsResult Touch(DomainObject as
 /// </summary>
 private static bool CollectDataFromOldAssignment(bool checkOnly, IOAssignment oldAssignment, Expression source, Expression sink, Siemens.Welrator.FunctionCharts.Logic.Interfaces.IOAssignmentParams assignmentParams, ref Func<Siemens.Welrator.ES.Interfaces.IDomainObject, Siemens.Welrator.ES.ErrorHandling.IEsResult> restoreSourceState, ref Func<Siemens.Welrator.ES.Interfaces.IDomainObject, Siemens.Welrator.ES.ErrorHandling.IEsResult> restoreSinkState)
 {
-    assignmentParams.CopyAttribute(30001u, oldAssignment);
-    assignmentParams.CopyAttribute(30008u, oldAssignment);
+    assignmentParams.CopyAttribute(30001, oldAssignment);
+    assignmentParams.CopyAttribute(30008, oldAssignment);
     if (source != null && sink != null)
     {
         DomainObject oldSource = oldAssignment.GetSource();
@@ -584,14 +584,14 @@ private static bool CollectDataFromOldAssignment(bool checkOnly, IOAssignment ol
 
             if (object.Equals(source.GetRepresentative(), oldSource.GetRepresentative()))
             {
-                assignmentParams.CopyAttribute(30002u, oldAssignment);
-                assignmentParams.CopyAttribute(30003u, oldAssignment);
+                assignmentParams.CopyAttribute(30002, oldAssignment);
+                assignmentParams.CopyAttribute(30003, oldAssignment);
             }
 
             if (object.Equals(sink.GetRepresentative(), oldSink.GetRepresentative()))
             {
-                assignmentParams.CopyAttribute(30004u, oldAssignment);
-                assignmentParams.CopyAttribute(30005u, oldAssignment);
+                assignmentParams.CopyAttribute(30004, oldAssignment);
+                assignmentParams.CopyAttribute(30005, oldAssignment);
             }
         }
     }

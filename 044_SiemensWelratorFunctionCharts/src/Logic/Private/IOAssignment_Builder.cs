@@ -37,8 +37,8 @@ internal abstract partial class IOAssignment
                     return DomainHelper.InvalidInitializer<Siemens.Welrator.FunctionCharts.Logic.Interfaces.IOAssignmentParams>();
                 }
 
-                m_Source = new IOAssignmentSetup.Endpoint(assignmentParams.Source as Expression, checkOnly: false);
-                m_Sink = new IOAssignmentSetup.Endpoint(assignmentParams.Sink as Expression, checkOnly: false);
+                m_Source = new IOAssignmentSetup.Endpoint(assignmentParams.Source as Expression);
+                m_Sink = new IOAssignmentSetup.Endpoint(assignmentParams.Sink as Expression);
                 // Checks are ordered: deleted endpoints, then direction, then environment, then
                 // assignment rules. The first failure is returned.
                 if (m_Source.IsDeleted || m_Sink.IsDeleted)

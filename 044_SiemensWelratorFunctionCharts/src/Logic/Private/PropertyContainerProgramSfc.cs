@@ -26,35 +26,35 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			},
 			{
 				"FunctionCharts.OperatingMode",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11001, typeof(SfcOperatingMode), "UndoValue", new EnumDisplayConverter(typeof(SfcOperatingMode), typeof(PropertyResource)), convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11001, typeof(SfcOperatingMode), "UndoValue", new EnumDisplayConverter(typeof(SfcOperatingMode), typeof(PropertyResource)), listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.RestartMode",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11002, typeof(SfcRestartMode), "UndoValue", new EnumDisplayConverter(typeof(SfcRestartMode), typeof(PropertyResource)), convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11002, typeof(SfcRestartMode), "UndoValue", new EnumDisplayConverter(typeof(SfcRestartMode), typeof(PropertyResource)), listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.Autostart",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11003, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11003, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.UseDefaultsOnStart",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11004, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11004, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.StepControlMode",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11005, typeof(StepControlMode), "UndoValue", new PropertyContainerProgramSfc.StepControlModeTypeConverter(ctr.m_Sfc), convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11005, typeof(StepControlMode), "UndoValue", new PropertyContainerProgramSfc.StepControlModeTypeConverter(ctr.m_Sfc), listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.CommandOutput",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11006, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11006, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.CyclicOperation",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11007, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11007, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.TimeMonitoring",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11008, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomain(name, ctr.m_Sfc, 11008, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			}
 		};
 

@@ -46,7 +46,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			},
 			{
 				"FunctionCharts.Priority",
-				(string name, PropertyContainerSequencer ctr) => new PropertyAdapterDomain(name, ctr.Owner, 50001, typeof(int), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerSequencer ctr) => new PropertyAdapterDomain(name, ctr.Owner, 50001, typeof(int), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"ControlFlow.Position",

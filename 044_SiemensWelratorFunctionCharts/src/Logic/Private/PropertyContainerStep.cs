@@ -34,15 +34,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			},
 			{
 				"FunctionCharts.MinActivityTime",
-				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57001, typeof(string), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57001, typeof(string), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.MaxActivityTime",
-				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57002, typeof(string), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57002, typeof(string), "UndoValue", listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.AckRequest",
-				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57003, typeof(bool), "UndoValue", convertReadValue: true)
+				(string name, PropertyContainerStep ctr) => new PropertyAdapterDomain(name, ctr.Owner, 57003, typeof(bool), "UndoValue", listenForEnvEvents: true)
 			}
 		};
 

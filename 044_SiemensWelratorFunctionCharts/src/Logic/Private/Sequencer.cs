@@ -175,7 +175,7 @@ internal sealed class Sequencer : DomainObject, IConsistencyMaintainer
         /// loupes pass false.
         /// </summary>
         public StartConditionRelation()
-            : base(MicroModel.SequencerData.Attributes.StartConditionLoupe, isTop: true, commonObjectId: CommonObjectId_StartConditionLoupe)
+            : base(MicroModel.SequencerData.Attributes.StartConditionLoupe, noWriteAccess: true, coidType: CommonObjectId_StartConditionLoupe)
         {
         }
     }
@@ -188,7 +188,7 @@ internal sealed class Sequencer : DomainObject, IConsistencyMaintainer
     private sealed class PreprocessingRelation : Loupe.Aggregation
     {
         public PreprocessingRelation()
-            : base(MicroModel.SequencerData.Attributes.PreprocessingLoupe, isTop: false, commonObjectId: CommonObjectId_PreprocessingLoupe)
+            : base(MicroModel.SequencerData.Attributes.PreprocessingLoupe, noWriteAccess: false, coidType: CommonObjectId_PreprocessingLoupe)
         {
         }
     }
@@ -201,7 +201,7 @@ internal sealed class Sequencer : DomainObject, IConsistencyMaintainer
     private sealed class PostprocessingRelation : Loupe.Aggregation
     {
         public PostprocessingRelation()
-            : base(MicroModel.SequencerData.Attributes.PostprocessingLoupe, isTop: false, commonObjectId: CommonObjectId_PostprocessingLoupe)
+            : base(MicroModel.SequencerData.Attributes.PostprocessingLoupe, noWriteAccess: false, coidType: CommonObjectId_PostprocessingLoupe)
         {
         }
     }

@@ -157,7 +157,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
 
                 // Line breaks and tabs count as control characters here and are rejected too.
-                if (DomainHelper.ContainsControlChars(strValue, allowForLineBreakOrTab: false))
+                if (DomainHelper.ContainsControlChars(strValue, ignoreWhitespace: false))
                 {
                     return new EsResult(ResultCode.InvalidName);
                 }

@@ -30,9 +30,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			if (mergedSource != null && mergedTarget != null)
 			{
 				//source is Expression; target is Expression
-				IEsResult result = IOAssignment.Create(isLocalAction: false,
-					callContext: HookCallContext.Merge, mergedSource,
-					destination: mergedTarget, baseIOAssignment: null, pars);
+				IEsResult result = IOAssignment.Create(checkOnly: false,
+					callContext: HookCallContext.Merge, assignable: mergedSource,
+					partner: mergedTarget, oldAssignment: null, assignmentParams: pars);
 
 				m_Controller.ThrowOnError(result, target);
 
@@ -59,9 +59,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				// attribute parameters are passed.
 				if (mergedTarget != null)
 				{ //source not found
-					IOAssignment.Create(isLocalAction: false,
-						callContext: HookCallContext.Merge, mergedTarget,
-						destination: new LogicalPath(objPathSource), baseIOAssignment: null, parameters: null);
+					IOAssignment.Create(checkOnly: false,
+						callContext: HookCallContext.Merge, assignable: mergedTarget,
+						partner: new LogicalPath(objPathSource), oldAssignment: null, assignmentParams: null);
 				}
 			}
 		}

@@ -143,7 +143,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				if (indexList != null)
 				{
 					IEsResult result = destAnchor.ChangeSequence(relationId, indexList, toIndex, true, HookCallContext.Merge);
-					m_Controller.ThrowOnError(result, source: sourceAnchor);
+					m_Controller.ThrowOnError(result, affectedObject: sourceAnchor);
 				}
 			}
 		}
@@ -248,7 +248,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				int typeId = source.DomainType.Id;
 				ReconcileCustomAttributes(typeId, source: source, destination: destination, customAttributeSettings: target.CustomAttributeSettings);
 
-				IEsResult result = target.OnExecuteMerge(new MergeHookContext(typeId: typeId, source: source, destination: destination, m_Controller));
+				IEsResult result = target.OnExecuteMerge(new MergeHookContext(typeId: typeId, sourceObject: source, destinationObject: destination, m_Controller));
 				m_Controller.ThrowOnError(result, source);
 			}
 		}
@@ -293,9 +293,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		protected void DeleteObjects(IEnumerable<IDomainObject> objs)
 		{
 			// Linked objects are deleted along with the given ones.
-			IEsResult result = m_Controller.DestinationFrame.Delete(isLocalAction: false, objects: objs, includingLinkedObjects: true, callContext: HookCallContext.Merge, parameters: null);
+			IEsResult result = m_Controller.DestinationFrame.Delete(checkOnly: false, objs: objs, force: true, callContext: HookCallContext.Merge, deletionParams: null);
 
-			m_Controller.ThrowOnError(result, source: null);
+			m_Controller.ThrowOnError(result, affectedObject: null);
 		}
 
 		protected IList<IDomainObject> CopyObjects(IList<IDomainObject> sources, IDomainObject destination, int index, CopyMoveConflictBehavior conflictBehavior, bool excludeReferencesOnRootLevel)
@@ -307,7 +307,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			copyParams.ConflictBehavior = conflictBehavior;
 			copyParams.FolderParams = this;
 
-			IEsResult result = DomainCopyMove.Execute(isLocalAction: false, callContext: HookCallContext.Merge, copyParams);
+			IEsResult result = DomainCopyMove.Execute(checkOnly: false, operation: HookCallContext.Merge, copyParams);
 			// Each failed sub-operation is logged against the object it returned, or against all
 			// sources when it returned none, before the overall result is checked.
 			if (result is IAggregateResult resultX)
@@ -318,11 +318,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 					if (!operationResult.IsOK)
 					{
 						IDomainObject returnValue = (operationResult as IEsResult<IDomainObject>)?.ReturnValue;
-						m_Controller.LogCriticalError(operationResult, target: null, returnValue != null ? new IDomainObject[] { returnValue } : sources);
+						m_Controller.LogCriticalError(operationResult, internalMessage: null, returnValue != null ? new IDomainObject[] { returnValue } : sources);
 					}
 				}
 			}
-			m_Controller.ThrowOnError(result, source: null);
+			m_Controller.ThrowOnError(result, affectedObject: null);
 
 			// References captured during the copy go to ProcessExternalReference, which does
 			// nothing unless overridden.
@@ -355,7 +355,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 						object dstAttrVal = dstSet.GetAttribute(setting.AttributeName);
 						if (!Equals(srcAttrVal, dstAttrVal))
 						{
-							IEsResult result = dstSet.SetAttribute(isLocalAction: false, setting.AttributeName, srcAttrVal, HookCallContext.Merge);
+							IEsResult result = dstSet.SetAttribute(checkOnly: false, setting.AttributeName, srcAttrVal, HookCallContext.Merge, null);
 							m_Controller.ThrowOnError(result, source);
 						}
 					}

@@ -16,7 +16,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		/// </summary>
 		public IObjectClassification Classify(ICoreObject coreObject, ICorePersistence persistence)
 		{
-			return new ObjectClassification(isExtended: true, matchByName: false);
+			return new ObjectClassification(hasIdentity: true, mergeEnabled: false);
 		}
 	}
 }
