@@ -33,7 +33,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="contextObject">The object that serves as a basis for the calculation of relative paths.</param>
         /// <param name="assignmentProvider">The delegate that provides the data type to which the path results must be assigned.</param>
         /// <param name="prepopulator">The delegate that provides pre-populated initial solutions.</param>
-        public AutoCompletionSolutionProvider(IExpression expression, IDomainObject contextObject, Func<IDomainObject> assignmentProvider, Action<List<IAutoCompleteSolution>> prepopulator)
+        public AutoCompletionSolutionProvider(IExpression expression, IDomainObject contextObject, Func<IDomainObject> assignmentProvider, Action<List<IAutoCompleteSolution>> prepopulator = null)
         {
             // The browser view is disposed right after resolving the context node; m_ContextNode
             // is kept and used later with views created per filter.

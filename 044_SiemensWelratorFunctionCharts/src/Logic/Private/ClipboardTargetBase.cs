@@ -414,7 +414,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return DragDropEffects.None;
         }
 
-        protected static IList<T> GetSelectedClipboardObjects<T>(IClipboardUtility utility, ClipboardTypeDescriptorFilterCallback typeFilter, Converter<ITargetClipboardObject, T> converter)
+        protected static IList<T> GetSelectedClipboardObjects<T>(IClipboardUtility utility, ClipboardTypeDescriptorFilterCallback typeFilter, Converter<ITargetClipboardObject, T> converter = null)
             where T : class
         {
             if (utility != null)

@@ -70,7 +70,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Protected Members
 
-        protected void InvokeCallbacks(Reasons reasons, IObjectChanges objectChanges)
+        protected void InvokeCallbacks(Reasons reasons, IObjectChanges objectChanges = null)
         {
             if (m_Callbacks != null)
             {

@@ -59,7 +59,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 : hookExecution(this);
         }
 
-        internal void Add(ObjectParams objectParams, DomainObject parent, DomainObject obj, bool noRoot)
+        internal void Add(ObjectParams objectParams, DomainObject parent, DomainObject obj, bool noRoot = false)
         {
             m_Initializers.Original.Add(objectParams);
             m_Objects.Original.Add(obj);

@@ -389,7 +389,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         /// master: the builder implementation if the master uses one. A null dependent object is
         /// ignored.
         /// </summary>
-        public static void SyncDependentObject(DomainObject master, DomainObject dependentObject, object data) {
+        public static void SyncDependentObject(DomainObject master, DomainObject dependentObject, object data = null) {
             if (dependentObject != null) {
                 void CopyData(DomainObject dom) {
                     System.Type implementingType = dom.GetType();

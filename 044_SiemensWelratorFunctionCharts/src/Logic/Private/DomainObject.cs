@@ -581,7 +581,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       /// <summary>
       /// Support direct access to relations.
       /// </summary>
-      public int InsertLink(int relationId, DomainObject linkTarget, int index) {
+      public int InsertLink(int relationId, DomainObject linkTarget, int index = -1) {
          DomainRelation relation = m_Implementation.GetRelation(relationId);
 
          return relation.InsertLink(this, linkTarget, index);

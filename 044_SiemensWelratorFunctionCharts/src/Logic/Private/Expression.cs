@@ -90,7 +90,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         /// <param name="type">The type of addition reference.</param>
         /// <param name="hooksEnabled">Specified whether the hooks are enabled for parameters setting (set to true) or not (set to false).</param>
-        public virtual void OnReferenceRemoved(RefTypes type, bool hooksEnabled)
+        public virtual void OnReferenceRemoved(RefTypes type, bool hooksEnabled = true)
         {
         }
 

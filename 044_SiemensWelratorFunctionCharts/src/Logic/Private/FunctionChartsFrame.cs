@@ -313,7 +313,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return new CreationResult(resource, result);
         }
 
-        public ICreationResult CreateResource(object contextObject, string targetSystemName, ObjectParams objectParams)
+        public ICreationResult CreateResource(object contextObject, string targetSystemName = null, ObjectParams objectParams = null)
         {
             using (OperationMonitor.WriteContext context = m_Monitor.EnterWriteContext(
                 OperationConstraints.None, args: new object[] { contextObject, targetSystemName }))
@@ -339,7 +339,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// A deleted destination gets no navigator, and neither does a context without a
         /// representative that has an editor.
         /// </summary>
-        public ILocationNavigator GetLocationNavigator(object destination, object contextObject, string view)
+        public ILocationNavigator GetLocationNavigator(object destination, object contextObject = null, string view = null)
         {
             IDomainContext ctx = null;
             if (Tools.MapToDomainObject(destination) is DomainObject dest)

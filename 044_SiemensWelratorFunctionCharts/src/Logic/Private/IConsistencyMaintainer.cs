@@ -13,6 +13,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// </summary>
     /// <param name="triggers">The maintenance triggers (remove, create or modify).</param>
     /// <param name="involvedObjects">The affected objects</param>
-    void MaintainConsistency(MaintenanceTriggers triggers, IEnumerable<object> involvedObjects);
+    void MaintainConsistency(MaintenanceTriggers triggers, IEnumerable<object> involvedObjects = null);
   }
 }

@@ -215,7 +215,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// assignment being replaced, so it does not count as a conflicting existing assignment.
         /// </summary>
         public static IEsResult CanCreateAssignment(
-            Endpoint source, Endpoint sink, DomainObject oldAssignment)
+            Endpoint source, Endpoint sink, DomainObject oldAssignment = null)
         {
             IEsResult result;
 

@@ -439,7 +439,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Inithiiert das Event-Handling.
         /// </summary>
-        public void ScheduleEvent(Action<object> handler, object data)
+        public void ScheduleEvent(Action<object> handler, object data = null)
         {
             // Outside a scheduling context the event runs at the end of the write context, or at
             // once if none is open.

@@ -24,7 +24,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="domainObject">The domain object of which the comment is read.</param>
         /// <param name="culture">The language of the comment. It can be null to indicate the editing language.</param>
         /// <param name="undoTextId">The ID of the undo text to be used when setting the comment.</param>
-        public PropertyAdapterComment(string name, IDomainObject domainObject, CultureInfo culture, string undoTextId)
+        public PropertyAdapterComment(string name, IDomainObject domainObject, CultureInfo culture = null, string undoTextId = null)
             : base(name, domainObject, Attributes.CommentRef, typeof(string), undoTextId)
         {
             // A null culture makes the adapter follow the editing language, both for reading and

@@ -122,7 +122,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// Validating a null value is used here only to read the attribute flags.
 				return (m_DomainObject.ValidateValue(m_AttributeId, null).Flags
-					& EsAttributeFlags.AF_HIDDEN_FROM_EDITOR) == 0;
+					& ResultFlags.Invisible) == 0;
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				return m_UndoTextId == null ||
 					(m_DomainObject.ValidateValue(m_AttributeId, null).Flags
-					& EsAttributeFlags.AF_READONLY) != 0;
+					& ResultFlags.ReadOnly) != 0;
 			}
 		}
 
@@ -380,7 +380,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		private bool IsStruct()
 		{
 			// Any value that is not an IecDataType, including null, counts as not a struct.
-			var dataType = m_Variable.GetAttribute(VariableAttributes.AID_IecDataType);
+			var dataType = m_Variable.GetAttribute(DomainObjectIds.Common.Attributes.DataType);
 			return dataType is IecDataType && (IecDataType)dataType == IecDataType.DT_STRUCT;
 		}
 
@@ -403,8 +403,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if (mainMember != null)
 				{
 					int typeID = mainMember.GetObjectType().Id;
-					if (typeID != VariableAttributes.OTID_VARIABLEMEMBER
-						&& typeID != VariableAttributes.OTID_EXTERNALINOUT)
+					if (typeID != DomainObjectIds.VariableMember.Type
+						&& typeID != DomainObjectIds.ExternalVariable.Type)
 						throw new FunctionChartException("IMainMemberProvider.GetMainMember: Returned object must be of type VariableMember or IOVariable");
 				}
 				return mainMember;
@@ -412,7 +412,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			else
 			{
 				// Using the standard ES-2.0 search method
-				return m_Variable.GetFirstLinkedObject(VariableAttributes.AID_VariableUsage);
+				return m_Variable.GetFirstLinkedObject(DomainObjectIds.VariableMember.Relations.TypeIOVariable);
 			}
 		}
 
@@ -420,8 +420,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// A data type change always re-resolves the source. A usage link change matters only
 			// without a provider, because the link search is used only then.
-			if (e.Contains(VariableAttributes.AID_IecDataType) ||
-				m_MainMemberProvider == null && e.Contains(VariableAttributes.AID_VariableUsage))
+			if (e.Contains(DomainObjectIds.Common.Attributes.DataType) ||
+				m_MainMemberProvider == null && e.Contains(DomainObjectIds.VariableMember.Relations.TypeIOVariable))
 				Source = DetermineSource();
 		}
 

@@ -68,7 +68,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			m_ShowOffline = showOffline;
 			m_UseForTest = useForTest;
 			// io variables etc can hold references to variables defined elsewhere.
-			m_HideNonBrowsableValue = DomainObjectTools.IsTypeOf(domainObject, VariableAttributes.OTID_EXTERNALINOUT);
+			m_HideNonBrowsableValue = DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.ExternalVariable.Type);
 		}
 
 		#endregion (Con||De)struktion
@@ -106,7 +106,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if (m_HideNonBrowsableValue && (!OfflineBrowsable()))
 					return string.Empty;
 
-				strValue = this.DomainObject.GetAttribute(VariableAttributes.AID_InitValue) as string;
+				strValue = this.DomainObject.GetAttribute(DomainObjectIds.Common.Attributes.Value) as string;
 				ValueFormatter.ConvertDisplayValue(this.DomainObject, true, ref strValue);
 				return strValue;
 			}
@@ -121,7 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// Read-only is decided by a check-only SetValue with null, so it follows the same
 			// rules as editing.
-			get { return (SetValue(true, null).Flags & EsAttributeFlags.AF_READONLY) != 0; }
+			get { return (SetValue(true, null).Flags & ResultFlags.ReadOnly) != 0; }
 		}
 
 		public override TypeConverter TypeConverter
@@ -180,7 +180,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (baseResult != null && OnlineEnabled())
 				return baseResult;
 			if (m_ShowOffline && DomainObject is IVariable variable)
-				if (variable.IsValueInherited(VariableAttributes.AID_InitValue))
+				if (variable.IsValueInherited(DomainObjectIds.Common.Attributes.Value))
 					return "FromType";
 			return null;
 		}
@@ -224,7 +224,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		#region m_Accessors ---------
 		private bool ForTest()
 		{
-			var value = this.DomainObject.GetAttribute(VariableAttributes.AID_ForTest);
+			var value = this.DomainObject.GetAttribute(DomainObjectIds.Common.Attributes.ForTest);
 			return value != null && (bool)value;
 		}
 
@@ -236,8 +236,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		private bool OfflineBrowsable()
 		{
 			return m_ShowOffline &&
-				(this.DomainObject.ValidateValue(VariableAttributes.AID_InitValue, null).Flags
-					& EsAttributeFlags.AF_HIDDEN_FROM_EDITOR) == 0;
+				(this.DomainObject.ValidateValue(DomainObjectIds.Common.Attributes.Value, null).Flags
+					& ResultFlags.Invisible) == 0;
 		}
 
 		private IEsResult SetValue(bool checkOnly, object value)
@@ -251,11 +251,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// domain object.
 			IDomainObject target = isOnlineSet ? GetReferencingVariable() ?? this.DomainObject : this.DomainObject;
 
-			object editAllowed = target.GetAttribute(VariableAttributes.AID_OnlineEditValue);
+			object editAllowed = target.GetAttribute(DomainObjectIds.Common.Attributes.Assignable);
 			if (editAllowed == null || !(bool)editAllowed)
 				return EsResult.ElementIsReadOnly;
 
-			TypeDef type = TypeDef.Lookup(target.GetAttribute(VariableAttributes.AID_IecDataType));
+			TypeDef type = TypeDef.Lookup(target.GetAttribute(DomainObjectIds.Common.Attributes.DataType));
 			// Generic data types accept a value only when the target reports the
 			// DynamicAttributeOnMotionControlVisu feature.
 			if (type.IsGeneric && !ParameterizableAny())
@@ -269,21 +269,21 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				return r;
 
 			r = checkOnly ?
-				target.ValidateValue(VariableAttributes.AID_InitValue, daValue) :
-				target.SetAttribute(VariableAttributes.AID_InitValue, daValue);
+				target.ValidateValue(DomainObjectIds.Common.Attributes.Value, daValue) :
+				target.SetAttribute(DomainObjectIds.Common.Attributes.Value, daValue);
 			ValueFormatter.ConvertResultValues(target, r);
 			return r;
 		}
 
 		private void DomainObjectObjectChangedEvent(object sender, DomainObjectChangedEventArgs e)
 		{
-			if (e.Contains(IOVariableAttributes.AID_VariableMemberRef))
+			if (e.Contains(DomainObjectIds.VariableMember.Relations.TypeIOVariable))
 				ClearReferencingVariable();
 
 			// A change of the init value matters only while no online value covers it.
-			var recalcOnChange = (OnlineValue == null && e.Contains(VariableAttributes.AID_InitValue)) ||
-				e.Contains(VariableAttributes.AID_OffsetInfo) ||
-				e.Contains(VariableAttributes.AID_OnlineEditValue) ||
+			var recalcOnChange = (OnlineValue == null && e.Contains(DomainObjectIds.Common.Attributes.Value)) ||
+				e.Contains(DomainObjectIds.Common.Attributes.DataTypeBounds) ||
+				e.Contains(DomainObjectIds.Common.Attributes.Assignable) ||
 				// AID_FCSymbol happens when the variable is made online by the workbench
 				// In TIA Portal, various AF_EXTERNAL attributes will change instead
 				e.Contains(15001) ||
@@ -291,7 +291,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			// Toggling AID_ForTest switches the online subscription on or off, and the display is
 			// always refreshed.
-			if (CycleType != OnlineCycleType.None && m_UseForTest && e.Contains(VariableAttributes.AID_ForTest))
+			if (CycleType != OnlineCycleType.None && m_UseForTest && e.Contains(DomainObjectIds.Common.Attributes.ForTest))
 			{
 				if (ForTest())
 					base.EnableEvent();
@@ -335,7 +335,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		private bool ParameterizableAny()
 		{
 			var meta = this.DomainObject.GetService<ITargetMeta>();
-			return meta is object && ((meta.Features & (long)CpuFeatures.DynamicAttributeOnMotionControlVisu) != 0);
+			return meta is object && ((meta.Features & TargetFeatures.ParameterizableAny) != 0);
 		}
 		#endregion
 	}
@@ -354,7 +354,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		#region Construction and destruction ------------------------------------
 
 		public PropertyAdapterIcon(string name, IDomainObject domainObject) :
-			base(name, domainObject, EsObjectInfoAttributes.AID_Icon, typeof(ImageResource), null)
+			base(name, domainObject, DomainObjectIds.Common.ObjectInfo.Icon, typeof(ImageResource), null)
 		{
 		}
 

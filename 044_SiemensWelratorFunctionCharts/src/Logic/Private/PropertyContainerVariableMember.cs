@@ -107,65 +107,65 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         new PropertyAdapterHybridValue(name, ctr.Owner, 
                         OnlineCycleType.Probe, false, false)) },
                 { "FunctionCharts.LabelTextValue",(name,ctr) => 
-                    new PropertyAdapterLabelText(name,ctr.Owner,RepresentativeAttributes.ControlTextValue,"ControlTextValue")},
+                    new PropertyAdapterLabelText(name,ctr.Owner,DomainObjectIds.VariableMember.Attributes.Value,"ControlTextValue")},
                 { "FunctionCharts.LabelTextUnit",(name,ctr) =>
-                    new PropertyAdapterLabelText(name,ctr.Owner,RepresentativeAttributes.ControlTextUnit,"ControlTextUnit")},
+                    new PropertyAdapterLabelText(name,ctr.Owner,DomainObjectIds.VariableMember.Attributes.Unit,"ControlTextUnit")},
                 { "FunctionCharts.UnitFirstMember",(name,ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.Unit"]) },
                 { "FunctionCharts.Unit",(name,ctr) => new PropertyAdapterVariableUnit(name, ctr.Owner) },
                 { "FunctionCharts.Invisible",(name, ctr) => 
-                    new PropertyAdapterDomainConv(name, ctr.Owner, RepresentativeAttributes.Invisible,typeof(bool), 
+                    new PropertyAdapterDomainConv(name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Invisible,typeof(bool), 
                         "UndoInvisible", new BoolToEmptyStringConverter()) },
                 { "FunctionCharts.ForTest",(name,ctr) => new PropertyAdapterDomainConv(
-                    name,ctr.Owner, RepresentativeAttributes.ForTest,typeof(bool),
+                    name,ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForTest,typeof(bool),
                     "UndoForTest", new BoolToEmptyStringConverter()) },
                 { "FunctionCharts.ForTestFirstMember",(name,ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForTest"]) },
                 { "FunctionCharts.Type", (name, ctr) => new PropertyAdapterDataType(name, ctr.Owner, null, null)},
                 { "FunctionCharts.SectionType", (name, ctr) => new PropertyAdapterDomainConv(
                     name, ctr.Owner,
-                    InterfaceAttributes.SectionType, typeof(SectionType), "UndoIdChangeTo",
+                    DomainObjectIds.VariableMember.Attributes.SectionType, typeof(SectionType), "UndoIdChangeTo",
                     new SectionTypeConverter())},
                 { "FunctionCharts.SpecificHelp", (name, ctr) => new PropertyAdapterDataTypeHelp(name, ctr.Owner)},
                 { "FunctionCharts.NewConnectionToOperand",(name, ctr) =>
                     ctr.GetNewConnectionAdapter(name, "*")},
                 { "FunctionCharts.NewConnectionToChart",(name, ctr) => ctr.GetNewConnectionAdapter(name, null)},
                 { "FunctionCharts.ValueInherited", (name, ctr) => new PropertyAdapterIsInherited(
-                    name, ctr.Owner, RepresentativeAttributes.ControlTextValue,"UndoValueInherited")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Value,"UndoValueInherited")},
                 { "FunctionCharts.UnitInherited", (name, ctr) => new PropertyAdapterIsInherited(
-                    name, ctr.Owner, RepresentativeAttributes.ControlTextUnit,"UndoUnitInherited")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Unit,"UndoUnitInherited")},
                 { "FunctionCharts.InvisibleInherited", (name, ctr) => new PropertyAdapterIsInherited(
-                    name, ctr.Owner, RepresentativeAttributes.Invisible,"UndoInvisible")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Invisible,"UndoInvisible")},
                 { "FunctionCharts.ForTestInherited", (name, ctr) => new PropertyAdapterIsInherited(
-                    name, ctr.Owner, RepresentativeAttributes.ForTest,"UndoForTest")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForTest,"UndoForTest")},
                 { "FunctionCharts.ValueInheritedImage", (name, ctr) => new PropertyAdapterIsInheritedImage(
-                    name, ctr.Owner, RepresentativeAttributes.ControlTextValue)},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Value)},
                 { "FunctionCharts.UnitInheritedImage", (name, ctr) => new PropertyAdapterIsInheritedImage(
-                    name, ctr.Owner, RepresentativeAttributes.ControlTextUnit)},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Unit)},
                 { "FunctionCharts.InvisibleInheritedImage", (name, ctr) => new PropertyAdapterIsInheritedImage(
-                    name, ctr.Owner, RepresentativeAttributes.Invisible)},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.Invisible)},
                 { "FunctionCharts.ForTestInheritedImage", (name, ctr) => new PropertyAdapterIsInheritedImage(
-                    name, ctr.Owner, RepresentativeAttributes.ForTest)},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForTest)},
                 { "FunctionCharts.ForcingEnabled", (name, ctr) => new PropertyAdapterDomainConv(
-                    name, ctr.Owner, RepresentativeAttributes.ForcingEnabled,typeof(bool),
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForcingEnabled,typeof(bool),
                     "UndoForcingEnabled", new BoolToEmptyStringConverter(),true) },
                 { "FunctionCharts.ForcingEnabledFirstMember",(name, ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForcingEnabled"])},
                 { "FunctionCharts.ForcingActive", (name, ctr) => new PropertyAdapterDomainConv(
-                    name, ctr.Owner, RepresentativeAttributes.ForcingActive,typeof(bool),
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForcingActive,typeof(bool),
                     "UndoForcingActive", new BoolToEmptyStringConverter()) },
                 { "FunctionCharts.ForcingActiveFirstMember",(name, ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForcingActive"])},
                 { "FunctionCharts.ForceValue", (name, ctr) => new PropertyAdapterDomain(
-                    name, ctr.Owner, RepresentativeAttributes.ForceValue,typeof(string),"UndoForceValue")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForceValue,typeof(string),"UndoForceValue")},
                 { "FunctionCharts.ForceValueFirstMember",(name, ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForceValue"]) },
                 { "FunctionCharts.LabelTextForceValue", (name, ctr) => new PropertyAdapterLabelText(
-                    name, ctr.Owner, RepresentativeAttributes.ForceValue,"ControlTextForceValue")},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.ForceValue,"ControlTextForceValue")},
                 { "FunctionCharts.LabelTextForceValueFirstMember",(name, ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.LabelTextForceValue"]) },
                 { "FunctionCharts.VariableFlags", (name, ctr) => new PropertyAdapterDomain(
-                    name, ctr.Owner, RepresentativeAttributes.VarFlags,typeof(VariableFlags),null)},
+                    name, ctr.Owner, DomainObjectIds.VariableMember.Attributes.VariableFlags,typeof(VariableFlags),null)},
                 { "FunctionCharts.Comment",(name, ctr) =>
                         ctr.GetAdapterFromTargetContainer(name) ??
                         new PropertyAdapterComment(name, ctr.Owner, null, "UndoComment")},
@@ -195,7 +195,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 { "FunctionCharts.Negation", (name, ctr) => ConnectorHelper.IsSource(ctr.Owner) ? null :
                     new PropertyAdapterVariableNegation(name,ctr.Owner) },
                 { "FunctionCharts.Layout",(name,ctr) =>
-                    ctr.GetAdapterFromTargetContainer(name) ?? new PropertyAdapterObjectInfo(name,ctr.Owner,ObjectInfoIds.Layout,
+                    ctr.GetAdapterFromTargetContainer(name) ?? new PropertyAdapterObjectInfo(name,ctr.Owner,DomainObjectIds.VariableMember.ObjectInfo.Layout,
                     typeof(ObjectLayout), null) },
                 { "FunctionCharts.VariableFirstMember",(name,ctr) => 
                     new PropertyAdapterMainMember(name, ctr.Owner, 
@@ -226,7 +226,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return adapter;
             }
             VariableFlags varFlags = (VariableFlags)Owner.GetAttribute(
-                RepresentativeAttributes.VarFlags);
+                DomainObjectIds.VariableMember.Attributes.VariableFlags);
             // This is a bit test, so other flags set alongside ArrayElement do not change the
             // result.
             if ((varFlags & VariableFlags.ArrayElement) != 0)
@@ -245,7 +245,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         private IPropertyAdapter GetTypeAdapter(string name)
         {
             IDomainObject typeObj = Owner.GetLinkedObject(
-                RepresentativeAttributes.Type);
+                DomainObjectIds.VariableMember.Attributes.DataType);
             IPropertyContainer container = Tools.GetService<IPropertyContainer>(typeObj);
             // A type without a property container yields null. Callers such as the
             // ValueTypeFirstMember entry then wrap a null adapter.

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Tracing
         /// Falls back to the shared DefaultTraceClient when the DCS tracer cannot be loaded, so
         /// this never returns null.
         /// </summary>
-        public static TraceClient Create(string subsystem, string module, TraceLevel level, string flag)
+        public static TraceClient Create(string subsystem, string module, TraceLevel level, string flag = null)
         {
             TraceClient tracer = DcsTraceClientFactory.CreateTracer(subsystem, module, level, flag);
             return tracer ?? DefaultTraceClient.Instance;

@@ -26,7 +26,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
         private Queue<Action> m_LocalReferenceJobs;
         private HashSet<object> m_ResolvedDependencies;
 
-        public MergeController(MergeContext context, PendingMergeChecker pendingMergeChecker)
+        public MergeController(MergeContext context, PendingMergeChecker pendingMergeChecker = null)
         {
             m_MergeContext = context;
             m_DestinationFrame = FunctionChartsFrame.Load(context.Target.WorkingContext);

@@ -79,7 +79,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		/// destination to follow the source. The order is read again, so it already reflects what
 		/// the handlers deleted and created.
 		/// </summary>
-		protected void Reconcile<TDomain>(DomainObject sourceAnchor, DomainObject destAnchor, int relationId, bool sequence, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler, Action<TDomain, int> createHandler) where TDomain: DomainObject
+		protected void Reconcile<TDomain>(DomainObject sourceAnchor, DomainObject destAnchor, int relationId, bool sequence, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler, Action<TDomain, int> createHandler = null) where TDomain: DomainObject
 		{
 			using (IDomainObjectCollection sourceObjs = sourceAnchor.GetLinkedObjects(relationId))
 			using (IDomainObjectCollection destObjs = destAnchor.GetLinkedObjects(relationId))
