@@ -46,8 +46,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			switch (objectParams.TypeId)
 			{
-				case CurveData.TypeId:
-					return new Curve.Builder( objectParams, this, AxisData.AttributeIds.Curves );
+				case DomainObjectIds.Curve.Type:
+					return new Curve.Builder( objectParams, this, DomainObjectIds.Axis.Relations.Curves );
 
 				default:
 					return base.GetChildBuilder( objectParams );
@@ -77,15 +77,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// Reads the effective Kind. Every attribute that calls this lists Kind in DependsOn,
 			// so it is revalidated when the kind changes.
-			return (AxisKind)context.GetEffectiveValue( AxisData.AttributeIds.Kind ) == AxisKind.Digital;
+			return (AxisKind)context.GetEffectiveValue( DomainObjectIds.Axis.Attributes.Kind ) == AxisKind.Digital;
 		}
 
-		[Implements( AxisData.AttributeIds.Name )]
+		[Implements( DomainObjectIds.Axis.Attributes.Name )]
 		private sealed class NameAttribute : NameAttributeBase
 		{
 			public override int[] DependsOn()
 			{
-				return new[] { AxisData.AttributeIds.Kind };
+				return new[] { DomainObjectIds.Axis.Attributes.Kind };
 			}
 
 			protected override string GetPreset( AttributeContext context )
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendWatchModel.AxisData.AttributeIds.Kind )]
+		[Implements( DomainObjectIds.Axis.Attributes.Kind )]
 		private sealed class KindAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -120,7 +120,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendWatchModel.AxisData.AttributeIds.Position )]
+		[Implements( DomainObjectIds.Axis.Attributes.Position )]
 		private sealed class PositionAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -140,7 +140,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendWatchModel.AxisData.AttributeIds.Mode )]
+		[Implements( DomainObjectIds.Axis.Attributes.Mode )]
 		private sealed class ModeAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -150,7 +150,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			public override int[] DependsOn()
 			{
-				return new[] { AxisData.AttributeIds.Kind };
+				return new[] { DomainObjectIds.Axis.Attributes.Kind };
 			}
 
 			public override IEsResult ValidateValue( AttributeContext context, object value )
@@ -170,7 +170,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( AxisData.AttributeIds.Minimum )]
+		[Implements( DomainObjectIds.Axis.Attributes.Minimum )]
 		private sealed class MinimumAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -182,7 +182,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// Depends on Mode so that switching to Logarithmic re-checks the minimum; a stored
 				// value of 0 or below is then rejected.
-				return new[] { AxisData.AttributeIds.Kind, AxisData.AttributeIds.Mode };
+				return new[] { DomainObjectIds.Axis.Attributes.Kind, DomainObjectIds.Axis.Attributes.Mode };
 			}
 
 			public override IEsResult ValidateValue( AttributeContext context, object value )
@@ -199,7 +199,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					// Logarithmic mode needs a strictly positive minimum, so the default becomes
 					// 0.1 instead of -100.
-					bool minIsPositive = (AxisMode)context.GetEffectiveValue( AxisData.AttributeIds.Mode ) == AxisMode.Logarithmic;
+					bool minIsPositive = (AxisMode)context.GetEffectiveValue( DomainObjectIds.Axis.Attributes.Mode ) == AxisMode.Logarithmic;
 
 					if (value == null)
 					{
@@ -226,7 +226,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( AxisData.AttributeIds.Maximum )]
+		[Implements( DomainObjectIds.Axis.Attributes.Maximum )]
 		private sealed class MaximumAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -237,7 +237,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			public override int[] DependsOn()
 			{
 				// Depends on Minimum, so changing the minimum revalidates the maximum against it.
-				return new[] { AxisData.AttributeIds.Kind, AxisData.AttributeIds.Minimum };
+				return new[] { DomainObjectIds.Axis.Attributes.Kind, DomainObjectIds.Axis.Attributes.Minimum };
 			}
 
 			public override IEsResult ValidateValue( AttributeContext context, object value )
@@ -270,7 +270,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					double maximum = (double)value;
 					// With defaults this gives -100 to 100 in linear mode and 0.1 to 100 in
 					// logarithmic mode.
-					double minimum = (double)context.GetEffectiveValue( AxisData.AttributeIds.Minimum );
+					double minimum = (double)context.GetEffectiveValue( DomainObjectIds.Axis.Attributes.Minimum );
 					if (maximum <= minimum)
 					{
 						// The bound is formatted with the invariant culture, so the text uses '.'
@@ -294,7 +294,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( AxisData.AttributeIds.Unit )]
+		[Implements( DomainObjectIds.Axis.Attributes.Unit )]
 		private sealed class UnitAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -304,7 +304,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			public override int[] DependsOn()
 			{
-				return new[] { AxisData.AttributeIds.Kind };
+				return new[] { DomainObjectIds.Axis.Attributes.Kind };
 			}
 
 			public override IEsResult ValidateValue( AttributeContext context, object value )
@@ -325,7 +325,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( AxisData.AttributeIds.Curves )]
+		[Implements( DomainObjectIds.Axis.Relations.Curves )]
 		private sealed class CurvesRelation : DomainRelation
 		{
 			public override RelationDataAccess CreateDataAccess( IWorkingContext workingContext )

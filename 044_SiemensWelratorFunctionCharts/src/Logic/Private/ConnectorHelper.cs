@@ -22,7 +22,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static void UpdateConnectors(IDomainObject expression)
         {
             //assignments having the expression as source
-            using (IDomainObjectCollection sources = expression.GetLinkedObjects(Relations.IOAssignmentsAsSource))
+            using (IDomainObjectCollection sources = expression.GetLinkedObjects(DomainObjectIds.Expression.Relations.IOAssignmentsAsSource))
             {
                 foreach (IOAssignment assignment in sources)
                 {
@@ -32,7 +32,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             //assignments having the expression as sink
-            using (IDomainObjectCollection sinks = expression.GetLinkedObjects(Relations.IOAssignmentsAsSink))
+            using (IDomainObjectCollection sinks = expression.GetLinkedObjects(DomainObjectIds.Expression.Relations.IOAssignmentsAsSink))
             {
                 foreach (IOAssignment assignment in sinks)
                 {
@@ -72,7 +72,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     bool asSource = ConnectorHelper.IsSource(member);
                     // The cleared attribute matches the member's role, and only assignments on
                     // that same side are touched. Setting null removes any stored location.
-                    int attrId = asSource ? Attributes.ConnectorLocationAsSource : Attributes.ConnectorLocationAsSink;
+                    int attrId = asSource ? DomainObjectIds.IOAssignment.Attributes.SourceLocation : DomainObjectIds.IOAssignment.Attributes.SinkLocation;
                     using (IDomainObjectCollection ioAssignments = GetIOAssignments(member, asSource))
                     {
                         foreach (IDomainObject ioAssignment in ioAssignments)
@@ -92,7 +92,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         public static bool IsSource(IDomainObject expression)
         {
-            object sectionType = expression.GetAttribute(Attributes.SectionType);
+            object sectionType = expression.GetAttribute(DomainObjectIds.Common.Attributes.SectionType);
             // An expression without a SectionType attribute is never a source, so it is treated as
             // a sink.
             return sectionType != null && IsSource((SectionType)sectionType);
@@ -115,7 +115,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <returns>Expression instance or <c>null</c>.</returns>
         public static IDomainObject GetAssignedExpression(IDomainObject assignment, bool source)
         {
-            return assignment.GetLinkedObject(source ? Relations.SourceExpression : Relations.SinkExpression);
+            return assignment.GetLinkedObject(source ? DomainObjectIds.IOAssignment.Relations.SourceExpression : DomainObjectIds.IOAssignment.Relations.SinkExpression);
         }
 
         /// <summary>
@@ -127,8 +127,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static IMicroObject GetAssignedExpression(IMicroObject assignment, bool source)
         {
             return assignment.GetLinkedObject(source
-                ? IOAssignmentData.Relations.SourceExpression
-                : IOAssignmentData.Relations.SinkExpression);
+                ? IOAssignmentData.DomainObjectIds.IOAssignment.Relations.SourceExpression
+                : IOAssignmentData.DomainObjectIds.IOAssignment.Relations.SinkExpression);
         }
 
         /// <summary>
@@ -140,8 +140,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static IDomainObjectCollection GetIOAssignments(IDomainObject expression, bool asSource)
         {
             return expression.GetLinkedObjects(asSource
-                ? Relations.IOAssignmentsAsSource
-                : Relations.IOAssignmentsAsSink);
+                ? DomainObjectIds.Expression.Relations.IOAssignmentsAsSource
+                : DomainObjectIds.Expression.Relations.IOAssignmentsAsSink);
         }
 
         /// <summary>
@@ -155,8 +155,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // A null expression gives null, and the Try lookup may itself return null, so callers
             // must check the result.
             return expression?.TryGetLinkedObjects(asSource
-                ? ExpressionData.Relations.IOAssignmentsAsSource
-                : ExpressionData.Relations.IOAssignmentsAsSink);
+                ? ExpressionData.DomainObjectIds.Expression.Relations.IOAssignmentsAsSource
+                : ExpressionData.DomainObjectIds.Expression.Relations.IOAssignmentsAsSink);
         }
 
         /// <summary>
@@ -182,8 +182,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static IDomainObject GetEnMember(IDomainObject parent)
         {
             // Only the first member is checked; later members are never considered.
-            IDomainObject firstMember = DomainObjectTools.GetFirstLinkedObject(parent, Relations.MemberIOVariables);
-            object flags = firstMember?.GetAttribute(Attributes.Flags);
+            IDomainObject firstMember = DomainObjectTools.GetFirstLinkedObject(parent, DomainObjectIds.Common.Relations.Members);
+            object flags = firstMember?.GetAttribute(DomainObjectIds.Common.Attributes.VariableFlags);
             // Both bits must be set. Flags that carry EnableMember without Readable yield null.
             if ((flags != null) &&
                 ((((VariableFlags)flags) & (VariableFlags.Readable | VariableFlags.EnableMember)) ==
@@ -206,10 +206,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // These four keys are overwritten in the caller's dictionary, including the member
             // dictionaries created below.
-            attributes[Attributes.DataType] = typeInfo.DataType;
-            attributes[Attributes.Bounds] = typeInfo.GetBounds();
-            attributes[Attributes.SubrangeData] = typeInfo.GetSubrange();
-            attributes[Attributes.DisplayName] = typeInfo.DisplayName;
+            attributes[DomainObjectIds.Common.Attributes.DataType] = typeInfo.DataType;
+            attributes[DomainObjectIds.Common.Attributes.DataTypeBounds] = typeInfo.GetBounds();
+            attributes[DomainObjectIds.Common.Attributes.DataTypeSubrange] = typeInfo.GetSubrange();
+            attributes[DomainObjectIds.Common.Attributes.DataTypeDisplayName] = typeInfo.DisplayName;
 
             IList<IIecTypeMemberInfo> members = typeInfo.GetMembers();
             // Without members only the attributes are set, and memberParams stays untouched.
@@ -226,7 +226,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     // call: 1 + 4 = 5.
                     Dictionary<int, object> memberAttributes = new Dictionary<int, object>(5);
                     paramsForMember.Attributes = memberAttributes;
-                    memberAttributes[Attributes.Name] = member.Name;
+                    memberAttributes[DomainObjectIds.Common.Attributes.Name] = member.Name;
 
                     IIecTypeInfo typeInfoOfMember = member.GetTypeInfo();
                     if (typeInfoOfMember != null)
@@ -250,16 +250,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             DomainCollectionKind kind = DomainCollectionKind.All, Condition filter = null)
         {
             //special handling for en variables selected for test
-            if (parent.GetObjectType().Id == TypeId.Local)
+            if (parent.GetObjectType().Id == DomainObjectIds.VariableRoot.Type)
             {
-                // Local parents show only members whose Enabled attribute is true.
-                ValueCondition condition = new ValueCondition(Attributes.Enabled, Comparison.Equal, true);
+                // Variable roots show only members that are not disabled.
+                ValueCondition condition = new ValueCondition(DomainObjectIds.VariableMember.Attributes.Disabled, Comparison.Equal, false);
                 // A caller filter is kept and combined with the Enabled condition by AND; other
                 // parent types pass the filter through unchanged, possibly null.
                 filter = filter == null ? (Condition)condition : new AndCondition(condition, filter);
             }
 
-            return parent.GetLinkedObjects(Relations.MemberIOVariables,
+            return parent.GetLinkedObjects(DomainObjectIds.Common.Relations.Members,
                 new DomainCollectionParams(kind, filter));
         }
 
@@ -281,12 +281,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // The fallback takes the first linked member, which may be null when there are no
                 // members.
-                member = DomainObjectTools.GetFirstLinkedObject(expression, Relations.MemberIOVariables);
+                member = DomainObjectTools.GetFirstLinkedObject(expression, DomainObjectIds.Common.Relations.Members);
             }
 
             // DataType is unboxed directly, so a member without that attribute throws
             // NullReferenceException. No member gives Unknown.
-            dataType = member != null ? (IecDataType)member.GetAttribute(Attributes.DataType) : IecDataType.Unknown;
+            dataType = member != null ? (IecDataType)member.GetAttribute(DomainObjectIds.Common.Attributes.DataType) : IecDataType.Unknown;
             return member;
         }
     }

@@ -954,18 +954,18 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{
 					// Functional objects other than IO binding proxies are shown through their
 					// linked source variable.
-					if ( (m_DomainObject.GetObjectType().IsTypeOf((int)ObjectType.FunctionalObject)) && (!m_DomainObject.GetObjectType().IsTypeOf((int)ObjectType.IOBindingProxy)) )
+					if ( (m_DomainObject.GetObjectType().IsTypeOf(DomainObjectIds.HardReference.Type)) && (!m_DomainObject.GetObjectType().IsTypeOf(DomainObjectIds.SymbolicReference.Type)) )
 					{
 						//x Map to module variable
-						m_DomainObject = m_DomainObject.GetLinkedObject((int)VariableRootAttributesId.SourceVariable);
+						m_DomainObject = m_DomainObject.GetLinkedObject(DomainObjectIds.HardReference.Relations.TargetExpression);
 					}
 
 
 					int objType = m_DomainObject.GetObjectType().Id;
-					m_IsPNVObject = (objType == (int) ObjectType.PNModule);
+					m_IsPNVObject = (objType == DomainObjectIds.WatchReference.Type);
 
 					// IODevice: evaluate grid to display with extern information
-					if (objType == (int)ObjectType.TargetDefinedIOObject)
+					if (objType == DomainObjectIds.ExternalVariable.Type)
 					{
 						ITargetBroker targetBroker = Tools.LoadTargetBroker(workingContext);
 						TargetModule targetModule = targetBroker.GetTargetSystem(m_DomainObject) as TargetModule;
@@ -1025,7 +1025,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 						switch (objType)
 						{
-							case (int)ObjectType.SequenceVariableRoot:
+							case DomainObjectIds.VariableRoot.Type:
 								var chartLogic = Tools.GetService<IChartLogic>(m_DomainObject.GetRepresentative());
 
 								// Only an unlocked chart gets the block page. Otherwise no base
@@ -1045,7 +1045,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 									xmlFileName = null;
 								}
 								break;
-							case (int)ObjectType.SequenceVariable:
+							case DomainObjectIds.VariableMember.Type:
 								// Variable (from struct variable or local chart)
 								if (isStruct)
 								{
@@ -1065,7 +1065,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 								}
 								xmlFile3Name = "VariableMember";
 								break;
-							case (int)ObjectType.SequenceIOVariable:
+							case DomainObjectIds.IOVariable.Type:
 								// IO-Variable
 								if (isStruct)
 								{
@@ -1075,8 +1075,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 								xmlFileName = "Welrator-FunctionCharts-IOVariable-PropertyEditor.xml";
 								xmlFile3Name = "IOVariable";
 								break;
-							case (int)ObjectType.Cfc:
-							case (int)ObjectType.PartitionNS:
+							case DomainObjectIds.Cfc.Type:
+							case DomainObjectIds.CfcPartition.Type:
 								// Chart
 								var chartLogic2 = Tools.GetService<IChartLogic>(m_DomainObject);
 
@@ -1088,23 +1088,23 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 								}
 								else
 								{
-									xmlFileName = (objType == (int)ObjectType.PartitionNS ? "Welrator-FunctionCharts-CfcPartition-PropertyEditor.xml" : "Welrator-FunctionCharts-Cfc-PropertyEditor.xml");
+									xmlFileName = (objType == DomainObjectIds.CfcPartition.Type ? "Welrator-FunctionCharts-CfcPartition-PropertyEditor.xml" : "Welrator-FunctionCharts-Cfc-PropertyEditor.xml");
 									xmlFile3Name = "Cfc";
 								}
 								break;
-							case (int)ObjectType.Program:
+							case DomainObjectIds.Program.Type:
 								xmlFileName = "Welrator-FunctionCharts-Chart-PropertyEditor.xml";
 								xmlFile3Name = "Program";
 								break;
-							case (int)ObjectType.ProgramInclusion:
+							case DomainObjectIds.ProgramInclusion.Type:
 								xmlFileName = "Welrator-FunctionCharts-ProgramInclusion-PropertyEditor.xml";
 								xmlFile3Name = "ProgramInclusion";
 								break;
-							case (int)ObjectType.TextBlock:
+							case DomainObjectIds.TextBlock.Type:
 								xmlFileName = "Welrator-FunctionCharts-TextBlock-PropertyEditor.xml";
 								xmlFile3Name = "TextBlock";
 								break;
-							case (int)ObjectType.TargetDefinedIOObject:
+							case DomainObjectIds.ExternalVariable.Type:
 								{
 									if (propertyContainer == null)
 									{
@@ -1118,26 +1118,26 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 									}
 								}
 								break;
-							case (int)ObjectType.Job:
+							case DomainObjectIds.Task.Type:
 								xmlFileName = "Welrator-FunctionCharts-Task-PropertyEditor.xml";
 								xmlFile3Name = "Task";
 								break;
-							case (int)ObjectType.FunctionBlockType:
+							case DomainObjectIds.FunctionBlock.Type:
 								xmlFileName = "Welrator-FunctionCharts-FunctionBlock-PropertyEditor.xml";
 								xmlFile3Name = "FunctionBlock";
 								break;
-							case (int)ObjectType.FunctionType:
+							case DomainObjectIds.Function.Type:
 								xmlFileName = "Welrator-FunctionCharts-FunctionBlock-PropertyEditor.xml";
 								xmlFile3Name = "Function";
 								break;
 
-							case (int)ObjectType.Sequencer:
+							case DomainObjectIds.Sequencer.Type:
 								xmlFileName = "Welrator-FunctionCharts-Sequencer-PropertyEditor.xml";
 								break;
-							case (int)ObjectType.Step:
+							case DomainObjectIds.Step.Type:
 								xmlFileName = "Welrator-FunctionCharts-Step-PropertyEditor.xml";
 								break;
-							case (int)ObjectType.Transition:
+							case DomainObjectIds.Transition.Type:
 								xmlFileName = "Welrator-FunctionCharts-Transition-PropertyEditor.xml";
 								break;
 

@@ -17,7 +17,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
   /// </summary>
   internal sealed class DomainInitializer : AttributeBuffer
   {
-    public DomainInitializer(DomainObject obj, AttributeMode mode, Int32 capacity)
+    public DomainInitializer(DomainObject obj, AttributeMode mode, Int32 capacity = 0)
       : base(obj, mode, false, capacity)
     {
     }

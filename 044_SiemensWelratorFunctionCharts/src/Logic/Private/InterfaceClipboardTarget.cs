@@ -10,7 +10,7 @@ using Siemens.Automation.UI.Controls.Grid;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Common.UndoText;
+using static Siemens.Welrator.FunctionCharts.Logic.Common.UndoText;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private {
@@ -69,11 +69,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       // whole drop.
       foreach (var obj in objects) {
         switch (obj.GetObjectType ().Id) {
-        case NamedObjectType.Variable:
+        case DomainObjectIds.IOVariable.Type:
           if (operation == DragDropEffects.None ||
               operation == DragDropEffects.Move) {
             var source = (SectionType)obj.GetAttribute (
-              ExpressionNumericAttribute.SectionType);
+              DomainObjectIds.Common.Attributes.SectionType);
             // A variable dragged within the same section of the same parent is a reorder, not a
             // new entry.
             if (source == targetItem.ParentCollection.SectionType &&
@@ -90,7 +90,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
             DragDropEffects.Link : DragDropEffects.Copy;
           break;
         // Constants can only be linked or copied, never reordered.
-        case NamedObjectType.Constant:
+        case DomainObjectIds.Variable.Type:
           operation = (operation == DragDropEffects.None) ?
             DragDropEffects.Link : DragDropEffects.Copy;
           break;
@@ -115,7 +115,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         var sequenceControl = targetItem.ParentCollection.Parent
           as ISequenceControl;
         if (sequenceControl == null || !sequenceControl.CanChangeSequence (
-            NamedSets.Member_Set).IsOK)
+            DomainObjectIds.IOVarDeclaration.Relations.Members).IsOK)
           return DragDropEffects.None;
       } else {
         foreach (var obj in objects) {
@@ -124,7 +124,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
           // checked here without creating it.
           if (source == null || operation == DragDropEffects.Copy) {
             var p = DeriveParams (obj, false);
-            p.SetAttribute (ExpressionNumericAttribute.SectionType,
+            p.SetAttribute (DomainObjectIds.Common.Attributes.SectionType,
               targetItem.ParentCollection.SectionType);
             var result = targetItem.ParentCollection.Parent.CanCreateChild (p);
             if (!result.IsOK)
@@ -195,7 +195,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
 
         var section = targetItem.ParentCollection.Parent as ISequenceControl;
         if (section == null || !section.ChangeSequence (
-              NamedSets.Member_Set, list, insertIndex, false).IsOK)
+              DomainObjectIds.IOVarDeclaration.Relations.Members, list, insertIndex, false).IsOK)
           return new CommandResult (CommandReturnCodes.Error);
 
         SetUndoText (command, undo.GetText ("UndoMoveObject",
@@ -216,7 +216,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
           // insert position.
           if (source == null || operation == DragDropEffects.Copy) {
             var p = DeriveParams (obj, false);
-            p.SetAttribute (ExpressionNumericAttribute.SectionType,
+            p.SetAttribute (DomainObjectIds.Common.Attributes.SectionType,
               targetItem.ParentCollection.SectionType);
             p.Index = insertIndex;
             result = targetItem.ParentCollection.Parent.CreateChild (p);
@@ -274,33 +274,33 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
     private static IOVariableParams DeriveParams (IDomainObject source,
       bool isArrayMember) {
       var result = new IOVariableParams ();
-      result.CopyAttribute (NamedObjectAttribute.Name, source);
-      result.CopyAttribute (NamedObjectAttribute.Prefix, source);
-      result.CopyAttribute (ExpressionNumericAttribute.DataType, source);
-      result.CopyAttribute (ExpressionNumericAttribute.UserType, source);
-      result.CopyAttribute (ExpressionNumericAttribute.Constness, source);
+      result.CopyAttribute (DomainObjectIds.Common.Attributes.Name, source);
+      result.CopyAttribute (DomainObjectIds.Common.Attributes.Unit, source);
+      result.CopyAttribute (DomainObjectIds.Common.Attributes.DataType, source);
+      result.CopyAttribute (DomainObjectIds.Common.Attributes.DataTypeDisplayName, source);
+      result.CopyAttribute (DomainObjectIds.Common.Attributes.VariableKind, source);
 
-      var dataType = result.GetAttribute (ExpressionNumericAttribute.DataType);
+      var dataType = result.GetAttribute (DomainObjectIds.Common.Attributes.DataType);
       // Extern access is copied only for non-structured IEC data types.
       if (dataType is IecDataType &&
           !TypeDef.IsStructured ((IecDataType)dataType)) {
-        result.CopyAttribute (VariableNumericAttribute.ExternAccess, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.Assignable, source);
       }
 
       // Address, comment, default, retain and HMI settings belong to standalone variables, so
       // array members do not carry them.
       if (!isArrayMember) {
-        result.CopyAttribute (VariableNumericAttribute.Address, source);
-        result.CopyAttribute (VariableNumericAttribute.Comment, source);
-        result.CopyAttribute (VariableNumericAttribute.Default, source);
-        result.CopyAttribute (VariableNumericAttribute.Retain, source);
-        result.CopyAttribute (VariableNumericAttribute.HMIAccess, source);
-        result.CopyAttribute (VariableNumericAttribute.HMIVisible, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.Comment, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.CommentDictionary, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.Value, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.Invisible, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.ForTest, source);
+        result.CopyAttribute (DomainObjectIds.Common.Attributes.Parameterizable, source);
       }
 
       // Members are derived recursively. Once an ARRAY is reached, every descendant below it is
       // treated as an array member.
-      using (var o = source.GetLinkedObjects (NamedSets.Member_Set)) {
+      using (var o = source.GetLinkedObjects (DomainObjectIds.IOVarDeclaration.Relations.Members)) {
         if (o != null) {
           var list = new List<ObjectParams> (o.Count);
           foreach (var child in o) {

@@ -29,7 +29,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	{
 		#region Relations
 
-		[Implements(R.OrganizationUnit.IOVarDeclaration)]
+		[Implements(DomainObjectIds.OrganizationUnit.Relations.IOVarDeclaration)]
 		sealed class IOVarDeclarationRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -38,7 +38,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(R.OrganizationUnit.VarDeclaration)]
+		[Implements(DomainObjectIds.OrganizationUnit.Relations.VarDeclaration)]
 		sealed class VarDeclarationRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(R.OrganizationUnit.ExternalVarDeclaration)]
+		[Implements(DomainObjectIds.OrganizationUnit.Relations.ExternalVarDeclaration)]
 		sealed class ExternalVarDeclarationRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(R.OrganizationUnit.Body)]
+		[Implements(DomainObjectIds.OrganizationUnit.Relations.Body)]
 		sealed class BodyRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -131,16 +131,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				if (m_InsertEn)
 				{
 					var enVar = varParams?.FirstOrDefault();
-					if (!VariableKind.Input.Equals(enVar?.GetAttribute(A.IOVariable.Kind)))
+					if (!VariableKind.Input.Equals(enVar?.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableKind)))
 						varParams = new[]
 						{
 							new ObjectParams
 							{
-								[Attr.Name] = "EN",
-								[A.IOVariable.Section] = SectionType.Input,
-								[Attr.DataType] = IecDataType.Bool,
-								[A.IOVariable.Kind] = VariableKind.Input,
-								[A.Variable.ValueFormat] = TypeDef.Lookup(IecDataType.Bool).FormatValue((Object)true),
+								[DomainObjectIds.IOVariable.Attributes.Name] = "EN",
+								[DomainObjectIds.IOVariable.Attributes.SectionType] = SectionType.Input,
+								[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.Bool,
+								[DomainObjectIds.IOVariable.Attributes.VariableKind] = VariableKind.Input,
+								[DomainObjectIds.IOVariable.Attributes.Value] = TypeDef.Lookup(IecDataType.Bool).FormatValue((Object)true),
 							},
 						}.Concat(varParams ?? Enumerable.Empty<ObjectParams>());
 				}
@@ -458,7 +458,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </summary>
 		public override void CollectLinksToDelete(ICollection<DomainObject> objectsToDelete)
 		{
-			foreach (IOVariable variable in IOVarDeclaration.EnumerateLinkedObjects(R.IOVariable.VariableGroups))
+			foreach (IOVariable variable in IOVarDeclaration.EnumerateLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members))
 				variable.CollectLinksToDelete(objectsToDelete);
 
 			Body?.CollectLinksToDelete(objectsToDelete);
@@ -517,20 +517,20 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			switch (name)
 			{
-				case R.OrganizationUnit.VariableRoots:
+				case "VariableRoots":
 					if (IsAccessible(AccessArea.Variable))
 					{
-						var variables = VarDeclaration.GetLinkedObjects(R.VarElement.Variables, collectionBehavior != BrowsableCollectionBehavior.DoNotCreateCollection ? DomainCollectionParams.NewInstance : DomainCollectionParams.ExistingOrDefault);
+						var variables = VarDeclaration.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members, collectionBehavior != BrowsableCollectionBehavior.DoNotCreateCollection ? DomainCollectionParams.NewInstance : DomainCollectionParams.ExistingOrDefault);
 						var matched = BrowsableHelper.WrapDomainCollection(variables);
 
 						return new WrappedBrowsableCollection(matched, null, filter, sorter, WorkingContext);
 					}
 					return null;
 
-				case R.OrganizationUnit.IOVariables:
+				case "IOVariables":
 					if (IsAccessible(AccessArea.IOVariable))
 					{
-						var ioVariables = IOVarDeclaration.GetLinkedObjects(R.IOVariable.VariableGroups, collectionBehavior != BrowsableCollectionBehavior.DoNotCreateCollection ? DomainCollectionParams.NewInstance : DomainCollectionParams.ExistingOrDefault);
+						var ioVariables = IOVarDeclaration.GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members, collectionBehavior != BrowsableCollectionBehavior.DoNotCreateCollection ? DomainCollectionParams.NewInstance : DomainCollectionParams.ExistingOrDefault);
 						var matched = BrowsableHelper.WrapDomainCollection(ioVariables);
 
 						return new WrappedBrowsableCollection(matched, null, filter, sorter, WorkingContext);

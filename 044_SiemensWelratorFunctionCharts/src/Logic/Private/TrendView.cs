@@ -35,7 +35,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				case AxisData.TypeId:
 					// Axes are the only children built here; other types go to the base builder.
-					return new Axis.Builder( objectParams, this, TrendViewData.AttributeIds.Axes );
+					return new Axis.Builder( objectParams, this, DomainObjectIds.TrendView.Relations.Axes );
 
 				default:
 					return base.GetChildBuilder( objectParams );
@@ -81,7 +81,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendViewData.AttributeIds.Name )]
+		[Implements( DomainObjectIds.TrendView.Attributes.Name )]
 		private sealed class NameAttribute : NameAttributeBase
 		{
 			public override AccessArea Area
@@ -101,7 +101,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendViewData.AttributeIds.TimeSpan )]
+		[Implements( DomainObjectIds.TrendView.Attributes.TimeSpan )]
 		private sealed class TimeSpanAttribute : DomainAttribute
 		{
 			public override object DefaultValue
@@ -122,7 +122,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements( TrendViewData.AttributeIds.Axes )]
+		[Implements( DomainObjectIds.TrendView.Relations.Axes )]
 		private sealed class AxesRelation : DomainRelation
 		{
 			public override RelationDataAccess CreateDataAccess( IWorkingContext workingContext )
