@@ -1,7 +1,5 @@
 namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
 {
-    using DomainObjectIds = Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds;
-
     /// <summary>
     /// Property names (grid column ids) of a block variable row: "FunctionCharts.X", the first
     /// member variants "FunctionCharts.XFirstMember" (X1) and the control flow columns.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Siemens.Welrator.ES.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
@@ -11,6 +12,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     internal sealed class BuilderRelationAccess : RelationDataAccess
     {
         #region Public Construction
+
+        private readonly int m_Id;
 
         public BuilderRelationAccess(int relationId)
         {

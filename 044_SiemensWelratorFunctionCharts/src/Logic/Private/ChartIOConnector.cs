@@ -277,8 +277,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             // Both attributes are unboxed directly, so block variables must carry Flags and
             // IsSource. A missing value throws NullReferenceException.
-            VariableFlags flags = (VariableFlags)m_IOVariable.GetAttribute(Attributes.Flags);
-            bool isSource = (bool)m_IOVariable.GetAttribute(Attributes.IsSource);
+            VariableFlags flags = (VariableFlags)m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableFlags);
+            bool isSource = ConnectorHelper.IsSource(m_IOVariable);
             string layoutDefaultType = WiringEditorIOFilter.GetLayoutDefaultType(flags, isSource);
             return new WiringEditorLayout(layoutDefaultType);
         }
@@ -298,7 +298,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // Store returns the buffered display entry, and the assignment on the next line
                 // changes that entry. Location and size are each stored by separate calls.
-                Variable var = m_IOVariable.Factory.DisplayDataBuffer.Store(m_IOVariable, m_IOVariable.RawData);
+                DisplayDataBuffer.DisplayData var = m_IOVariable.Factory.DisplayDataBuffer.Store(m_IOVariable, m_IOVariable.RawData);
                 var.Location = value;
             }
         }
@@ -314,7 +314,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
             set
             {
-                Variable var = m_IOVariable.Factory.DisplayDataBuffer.Store(m_IOVariable, m_IOVariable.RawData);
+                DisplayDataBuffer.DisplayData var = m_IOVariable.Factory.DisplayDataBuffer.Store(m_IOVariable, m_IOVariable.RawData);
                 var.Size = value;
             }
         }
@@ -346,7 +346,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             // get member variables passing the wiring editor filter
-            var children = m_IOVariable.GetLinkedObjects(Relations.MemberIOVariables,
+            var children = m_IOVariable.GetLinkedObjects(DomainObjectIds.IOVariable.Relations.Members,
                 new DomainCollectionParams(DomainCollectionKind.Result, new WiringEditorIOFilter.Condition()));
             // Only member variables that pass the wiring editor condition are included, and each
             // one is wrapped as a block connector.
@@ -422,7 +422,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // All three must hold: target meta exists, its feature set includes textual
             // connections, and the variable is not a source.
             return targetMeta != null &&
-                ((targetMeta.Features & TargetMeta.Feature.TextualConnectionsPossible) != 0) &&
+                ((targetMeta.Features & TargetFeatures.SymbolicReferences) != 0) &&
                 !(ConnectorHelper.IsSource(m_IOVariable)); //only wiring targets use textual connections
         }
 
@@ -436,9 +436,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        int IPositionable.LocationAttribute => Attributes.Location;
+        int IPositionable.LocationAttribute => DomainObjectIds.IOVariable.Attributes.Location;
 
-        int IPositionable.SizeAttribute => Attributes.Size;
+        int IPositionable.SizeAttribute => DomainObjectIds.IOVariable.Attributes.Size;
 
         int IPositionable.PartitionIdAttribute => 0;
 
@@ -460,7 +460,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // The copy source is the first assignment that has this variable as its sink, or null
             // if there is none.
-            return DomainObjectTools.GetFirstLinkedObject(m_IOVariable, Relations.IOAssignmentsAsSink);
+            return DomainObjectTools.GetFirstLinkedObject(m_IOVariable, DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSink);
         }
 
         IPositionable IPositionable.CreatePositionableOfCopy(IDomainObject copy)
@@ -471,7 +471,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if ((assignment = copy as IOAssignment) != null)
             {
                 IOVariable ioVariable;
-                if ((ioVariable = assignment.GetLinkedObject(Relations.SinkExpression) as IOVariable) != null)
+                if ((ioVariable = assignment.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression) as IOVariable) != null)
                 {
                     // A copied assignment is always represented by a free connector, whatever this
                     // connector's own kind is.
@@ -511,8 +511,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // The leading kind byte keeps the ids of a free connector and a block connector over
             // the same variable apart, just as Equals does.
-            writer.WriteByte(m_FreeConnector ? (byte)ConnectorKind.TextBuffer
-                : (byte)ConnectorKind.BlockPin);
+            writer.WriteByte(m_FreeConnector ? IOVariable.CommonObjectId_FreeConnector
+                : IOVariable.CommonObjectId_BlockConnector);
             return m_IOVariable.GetCommonObjectIdBase();
         }
 

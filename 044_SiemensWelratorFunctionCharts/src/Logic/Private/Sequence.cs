@@ -12,10 +12,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
 	internal abstract class Sequence : DomainObject, IConsistencyMaintainer, IMaintenanceJob
 	{
-		[Implements(Sequences.Elements)]
+		[Implements(DomainObjectIds.Sequence.Relations.Elements)]
 		private sealed class ElementsRelation : DomainRelation
 		{
-			public override int SequenceId => Sequences.Elements;
+			public override int SequenceId => DomainObjectIds.Sequence.Relations.Elements;
 
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext) =>
 				new MicroRelationAccess(SequenceData.Relations.Elements);
@@ -34,12 +34,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		public override DomainBuilder GetChildBuilder(ObjectParams objectParams) => objectParams.TypeId switch
 		{
-			ElementType.Step => new Step.Builder(objectParams, this, Sequences.Elements),
-			ElementType.Transition => new Transition.Builder(objectParams, this, Sequences.Elements),
-			ElementType.ParallelBranch => new ParallelBranch.Builder(objectParams, this, Sequences.Elements),
-			ElementType.AlternativeBranch => new AlternativeBranch.Builder(objectParams, this, Sequences.Elements),
-			ElementType.Loop => new Loop.Builder(objectParams, this, Sequences.Elements),
-			ElementType.JumpBranch => new JumpBranch.Builder(objectParams, this, Sequences.Elements),
+			DomainObjectIds.Step.Type => new Step.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
+			DomainObjectIds.Transition.Type => new Transition.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
+			DomainObjectIds.ParallelBranch.Type => new ParallelBranch.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
+			DomainObjectIds.AlternativeBranch.Type => new AlternativeBranch.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
+			DomainObjectIds.Loop.Type => new Loop.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
+			DomainObjectIds.JumpBranch.Type => new JumpBranch.Builder(objectParams, this, DomainObjectIds.Sequence.Relations.Elements),
 			_ => base.GetChildBuilder(objectParams)
 		};
 
@@ -64,12 +64,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			var branchSteps = new List<Tuple<DomainObject, ObjectParams>>();
 			var newChildParams = new List<ObjectParams>();
 
-			using (var elements = GetLinkedObjects(Sequences.Elements))
+			using (var elements = GetLinkedObjects(DomainObjectIds.Sequence.Relations.Elements))
 			{
-				bool isStepSequence = DomainType.IsTypeOf(ElementType.StepSequence);
+				bool isStepSequence = DomainType.IsTypeOf(DomainObjectIds.StepSequence.Type);
 				// Only a step sequence directly under a Sequencer must begin with a Start step and
 				// end with an End step.
-				bool isMainSequence = isStepSequence && Parent.DomainType.Id == ElementType.Sequencer;
+				bool isMainSequence = isStepSequence && Parent.DomainType.Id == DomainObjectIds.Sequencer.Type;
 				int elementIndex = 0;
 				int sequenceIndex = 0;
 				var lastStepKind = StepKind.Normal;
@@ -98,7 +98,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					bool isStepElementExpected = IsStepElementExpected(isStepSequence, elementIndex);
 					// When the kind does not match the slot, the missing kind is planned at this
 					// slot and the existing element shifts one position.
-					if (isStepElementExpected != element.DomainType.IsTypeOf(ElementType.StepElement))
+					if (isStepElementExpected != element.DomainType.IsTypeOf(DomainObjectIds.StepElement.Type))
 					{
 						newChildParams.Add(isStepElementExpected ? GetStepParams(elementIndex, StepKind.Normal) :
 							GetTransitionParams(elementIndex));
@@ -114,7 +114,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						// of the main sequence. Reaching here returns an error before anything is
 						// created.
 						if (lastStepKind != StepKind.Normal && (lastStepKind != StepKind.End ||
-								element.DomainType.Id != ElementType.Step || !isMainSequence ||
+								element.DomainType.Id != DomainObjectIds.Step.Type || !isMainSequence ||
 								sequenceIndex != elements.Count - 1))
 						{
 							return new EsResult(ResultCode.InvalidElementInSequence, BrowsableHelper.GetName(step));
@@ -168,11 +168,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			switch (element.DomainType.Id)
 			{
-				case ElementType.Step:
+				case DomainObjectIds.Step.Type:
 					step = element;
 					return true;
-				case ElementType.JumpBranch:
-					step = element.GetLinkedObject(JumpBranch.TargetStep);
+				case DomainObjectIds.JumpBranch.Type:
+					step = element.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Step);
 					if (step == null)
 						jumpBranchSteps.Add(new Tuple<DomainObject, ObjectParams>(element, GetStepParams(-1, stepKind)));
 					return true;
@@ -181,7 +181,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			return false;
 		}
 
-		private static StepKind GetStepKind(DomainObject step) => (StepKind)step.GetAttribute(Steps.Kind);
+		private static StepKind GetStepKind(DomainObject step) => (StepKind)step.GetAttribute(DomainObjectIds.Step.Attributes.StepKind);
 
 		/// <summary>
 		/// In a step sequence, steps occupy even positions; in other sequences they occupy odd
@@ -193,12 +193,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			// Index -1 is used for steps created under a jump branch, not at a position in this
 			// list.
-			var p = new ObjectParams(ElementType.Step) { Index = index };
+			var p = new ObjectParams(DomainObjectIds.Step.Type) { Index = index };
 			if (stepKind != StepKind.Normal)
-				p.SetAttribute(Steps.Kind, stepKind);
+				p.SetAttribute(DomainObjectIds.Step.Attributes.StepKind, stepKind);
 			return p;
 		}
 
-		private static ObjectParams GetTransitionParams(int index) => new ObjectParams(ElementType.Transition) { Index = index };
+		private static ObjectParams GetTransitionParams(int index) => new ObjectParams(DomainObjectIds.Transition.Type) { Index = index };
 	}
 }
