@@ -271,7 +271,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             }
         }
 
-        public static IMessageCell ShowFeedbackMessage(IEsResult result, IWorkingContext workingContext, IMessageCell messageCellParent, IFeedbackContext feedbackContext, bool showMessageBox, MultiLanguageString messageBoxTitle)
+        public static IMessageCell ShowFeedbackMessage(IEsResult result, IWorkingContext workingContext, IMessageCell messageCellParent = null, IFeedbackContext feedbackContext = null, bool showMessageBox = true, MultiLanguageString messageBoxTitle = null)
         {
             FeedbackInfo feedbackInfo = GetFeedbackInfo(workingContext, result);
 
@@ -299,7 +299,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// A null feedbackContext falls back to the default context. When both Log and Xf3 are set,
         /// the cell from the Xf3 call is returned.
         /// </summary>
-        public static IMessageCell ShowFeedbackMessage(string serviceId, string messageId, MessageCellParameters parameters, IMessageCell messageCellParent, IWorkingContext workingContext, IFeedbackContext feedbackContext, FeedbackDisplayFlags display, MultiLanguageString messageBoxTitle)
+        public static IMessageCell ShowFeedbackMessage(string serviceId, string messageId, MessageCellParameters parameters, IMessageCell messageCellParent, IWorkingContext workingContext, IFeedbackContext feedbackContext = null, FeedbackDisplayFlags display = FeedbackDisplayFlags.Xf3, MultiLanguageString messageBoxTitle = null)
         {
             if (feedbackContext == null)
             {

@@ -277,10 +277,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                     // Blocks that are neither a VariableRoot nor an Access are skipped, and no
                     // optimizer element is created for them.
-                    if (stmt == null || stmt.GetObjectType().Id != (int)SclDomainClasses.Access)
+                    if (stmt == null || stmt.GetObjectType().Id != DomainObjectIds.ProgramInclusion.Type)
                         continue;
 
-                    IDomainObject symInstanceObject = stmt.GetLinkedObject((int)LinkName.LocalType.IsTypedBy);
+                    IDomainObject symInstanceObject = stmt.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
                     symInstanceName = symInstanceObject.Name;
                 }
                 
@@ -323,7 +323,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         private IEsResult DefineDependencies(Dictionary<Int32, IWiringEditorArrangeObject> blocks, FcpServer.FcpServer fcpServer, Handle elementsRootHandle)
         {
             int countDependencies = 0;
-            using (IDomainObjectCollection wires = m_Chart.GetLinkedObjects((int)LinkName.ParentType.Uses))
+            using (IDomainObjectCollection wires = m_Chart.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.IOAssignments))
             {
                 if (wires == null ||
                     wires.Count == 0)
@@ -338,44 +338,44 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     IDomainObject sourceObject = null;
                     IDomainObject sinkObject = null;
 
-                    IDomainObject src = wire.GetLinkedObject((int)LinkName.LocalType.Source);
-                    IDomainObject snk = wire.GetLinkedObject((int)LinkName.LocalType.Sink);
+                    IDomainObject src = wire.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+                    IDomainObject snk = wire.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
                     // A wire that lacks either end aborts the whole dependency definition.
                     if (snk != null && src != null)
                     {
                         // only wires that are not linked to output parameters are of interest
-                        if (wire.GetLinkedObject((int)LinkName.LocalType.OutputParameters) == null)
+                        if (wire.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkCfc) == null)
                         {
                             // get the statements the wire is connected to
                             // if wire is connected to a data member, take the parent object instead
-                            if (src.GetObjectType().IsTypeOf((int)SclDomainClasses.DataMemberAccess))
+                            if (src.GetObjectType().IsTypeOf(DomainObjectIds.VariableMember.Type))
                             {
                                 sourceObject = src;
                                 // Climbs out of nested data member accesses to the object that
                                 // owns them.
-                                while (sourceObject.GetObjectType().Id == (int)SclDomainClasses.DataMemberAccess)
+                                while (sourceObject.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
                                     sourceObject = sourceObject.GetParent();
                             }
-                            else if (src.GetObjectType().IsTypeOf((int)SclDomainClasses.OutputParameter))
+                            else if (src.GetObjectType().IsTypeOf(DomainObjectIds.IOVariable.Type))
                             {
                                 // Climbs to the enclosing statement. If none is found, this yields
                                 // null and the wire is ignored. Ends of any other type also stay
                                 // null and are ignored.
                                 sourceObject = src;
-                                while (sourceObject != null && sourceObject.GetObjectType().Id != (int)SclDomainClasses.Statement) sourceObject = sourceObject.GetParent();
+                                while (sourceObject != null && sourceObject.GetObjectType().Id != DomainObjectIds.Statement.Type) sourceObject = sourceObject.GetParent();
                             }
 
-                            if (snk.GetObjectType().IsTypeOf((int)SclDomainClasses.DataMemberAccess))
+                            if (snk.GetObjectType().IsTypeOf(DomainObjectIds.VariableMember.Type))
                             {
 
                                 sinkObject = snk;
-                                while (sinkObject.GetObjectType().Id == (int)SclDomainClasses.DataMemberAccess) sinkObject = sinkObject.GetParent();
+                                while (sinkObject.GetObjectType().Id == DomainObjectIds.VariableMember.Type) sinkObject = sinkObject.GetParent();
                             }
-                            else if (snk.GetObjectType().IsTypeOf((int)SclDomainClasses.OutputParameter))
+                            else if (snk.GetObjectType().IsTypeOf(DomainObjectIds.IOVariable.Type))
                             {
                                 sinkObject = snk;
-                                while (sinkObject != null && sinkObject.GetObjectType().Id != (int)SclDomainClasses.Statement) sinkObject = sinkObject.GetParent();
+                                while (sinkObject != null && sinkObject.GetObjectType().Id != DomainObjectIds.Statement.Type) sinkObject = sinkObject.GetParent();
                             }
 
                             // Wires that lead back into the same object add no ordering and are
@@ -443,7 +443,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // Statement link first.
             IDomainObject stmt = block as VariableRoot;
             if (stmt == null)
-                stmt = block.GetLinkedObject((int)LinkName.LocalType.Statement);
+                stmt = block.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedStatement);
 
             KeyValuePair<Int32, IWiringEditorArrangeObject> retVal = new KeyValuePair<Int32, IWiringEditorArrangeObject>(-1, null);
 
@@ -472,7 +472,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             blocks = new Dictionary<Int32, IWiringEditorArrangeObject>();
 
-            using (IDomainObjectCollection children = m_Chart.GetLinkedObjects((int)LinkName.ParentType.Access))
+            using (IDomainObjectCollection children = m_Chart.GetLinkedObjects(DomainObjectIds.WiringChart.Relations.Statements))
             {
                 if (children == null || children.Count == 0)
                     return EsResult.OK;
@@ -483,13 +483,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     // Access children are matched directly. Other children are matched through
                     // their Identifier link.
-                    if (statement.GetObjectType().Id == (int)SclDomainClasses.Access)
+                    if (statement.GetObjectType().Id == DomainObjectIds.ProgramInclusion.Type)
                     {
                         object2 = statement;
                     }
                     else
                     {
-                        object2 = statement.GetLinkedObject((int)LinkName.LocalType.Identifier);
+                        object2 = statement.GetLinkedObject(DomainObjectIds.Invocation.Relations.AssociatedVariable);
                     }
 
                     if (object2 != null)

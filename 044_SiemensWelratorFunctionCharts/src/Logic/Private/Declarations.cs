@@ -128,7 +128,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
        public static int GetSectionPos(IDomainObject program)
        {
            // The attribute value is cast to OrgUnitKind without a check.
-           OrgUnitKind kind = (OrgUnitKind)program.GetAttribute((int)AttributeIds.Declaration_OrgUnitType);
+           OrgUnitKind kind = (OrgUnitKind)program.GetAttribute(DomainObjectIds.Program.Attributes.OrgUnitKind);
            return GetSectionPos(kind);
        }
 
@@ -247,7 +247,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
            {
                // A statement takes its section from the linked program. Without one,
                // default(OrgUnitKind) is mapped through the same switch.
-               IDomainObject program = obj.GetLinkedObject((int) AttributeIds.ProgramInclusion_Program);
+               IDomainObject program = obj.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
                return program == null ? Declarations.GetSectionPos(default(OrgUnitKind)) : Declarations.GetSectionPos(program);
            }
        }

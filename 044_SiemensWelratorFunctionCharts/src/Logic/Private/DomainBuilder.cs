@@ -170,7 +170,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             string name = (m_Initializer != null) ? m_Initializer.DomainObject.Name : null;
             // Falls back to the Name attribute of the params when there is no initializer or its
             // name is empty.
-            return (string.IsNullOrEmpty(name)) ? m_ObjectParams.GetAttribute((int) AttributeIds.Browsable_Name) as string : name;
+            return (string.IsNullOrEmpty(name)) ? m_ObjectParams.GetAttribute(DomainObjectIds.Common.Attributes.Name) as string : name;
         }
 
         /// <summary>
@@ -180,10 +180,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             object attribute = m_Initializer.GetValue(attributeId);
             // Only the Name attribute has a fallback. Other missing values stay null.
-            if (attributeId == (int) AttributeIds.Browsable_Name && attribute == null)
+            if (attributeId == DomainObjectIds.Common.Attributes.Name && attribute == null)
             {
                 // Fallback
-                attribute = m_ObjectParams.GetAttribute((int) AttributeIds.Browsable_Name) as string;
+                attribute = m_ObjectParams.GetAttribute(DomainObjectIds.Common.Attributes.Name) as string;
             }
             return attribute;
         }

@@ -55,8 +55,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
                 if (typeIds == null || Array.IndexOf(typeIds, (int)BrowsableObjects.ExternalVariableReference) >= 0)
                 {
-                    return DomainObjectTools.GetFirstLinkedObject(this, (int)AttributeIds.ExternalVarDeclaration_References,
-                        new ValueCondition((int)AttributeIds.ExternalVarRef_SymbolicName, Comparison.Equal, name));
+                    return DomainObjectTools.GetFirstLinkedObject(this, DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences,
+                        new ValueCondition(DomainObjectIds.SymbolicReference.Attributes.Path, Comparison.Equal, name));
                 }
             }
             return null;
@@ -127,7 +127,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// The <c>HardReferences</c> relation class of the domain type
         /// <c>External variable declaration (Cfc)</c>.
         /// </summary>
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_HardReferences)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.HardReferences)]
         private sealed class HardReferencesRelation : DomainRelation
         { }
 
@@ -135,7 +135,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// The <c>SymbolicReferences</c> relation class
         /// of the <c>External variable declaration (Cfc)</c> domain type.
         /// </summary>
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_References)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences)]
         private sealed class SymbolicReferencesRelation : DomainRelation
         {
             public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -157,10 +157,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Private Relations
 
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_Members)]
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_References)]
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_HardReferences)]
-        [DomainMeta.Implements((int)AttributeIds.ExternalVarDeclaration_Variables)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.Members)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.HardReferences)]
+        [DomainMeta.Implements(DomainObjectIds.ExternalVarDeclaration.Relations.ExternalVariables)]
         class EmptyRelation : DomainRelation { }
         #endregion
     }

@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 string name;
                 if ((name = id as string) != null)
                 {
-                    condition = new ValueCondition((int)AttributeIds.Browsable_Name, Comparison.Equal, name.Trim());
+                    condition = new ValueCondition(DomainObjectIds.Common.Attributes.Name, Comparison.Equal, name.Trim());
                 }
                 else if (id is VariableKind)
                 {
@@ -55,7 +55,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
                 if (condition != null)
                 {
-                    IDomainObject variable = DomainObjectTools.GetFirstLinkedObject(this, (int)AttributeIds.VarDeclaration_Members, condition);
+                    IDomainObject variable = DomainObjectTools.GetFirstLinkedObject(this, DomainObjectIds.VarDeclaration.Relations.Members, condition);
                     if (variable != null)
                     {
                         return variable;
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public static int GetSectionPos(IDomainObject ioVariable)
         {
-            SectionType section = (SectionType)ioVariable.GetAttribute((int)AttributeIds.IOVariable_SectionType);
+            SectionType section = (SectionType)ioVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType);
             return GetSectionPos(section);
         }
 

@@ -106,7 +106,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				statementParams.AssociatedObject = varParams;
 			}
 			varParams.TypeObject = typeObject;
-			var builder = new Builder(statementParams, parent, ParentId.Invocation);
+			var builder = new Builder(statementParams, parent, DomainObjectIds.Cfc.Relations.Statements);
 			var creator = new DomainCreator(checkOnly);
 			result = creator.CreateInstance(builder);
 			// Read even on failure, when it may be null.
@@ -185,7 +185,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 		
-		[Implements(RelationId.AssociatedVariable)]
+		[Implements(DomainObjectIds.Invocation.Relations.AssociatedVariable)]
 		private sealed class AssociatedVariableRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -251,7 +251,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					return new EsResult(ResultCode.B_CROSS_LOGIC_FORBIDDEN);
 				}
 				
-				var result = InitDomainObject(invocation);
+				var result = InitDomainObject(invocation, hookContext);
 				if (!result.IsOK)
 				{
 					return result;
@@ -259,7 +259,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				// Registered so hooks see both new objects with their parents.
 				hookContext?.Add(varParams, invocation.VariableRoot.Parent, invocation.VariableRoot);
 				hookContext?.Add(statementParams, invocation.Parent, invocation);
-				m_VarInitializer = new DomainInitializer(invocation.VariableRoot);
+				m_VarInitializer = new DomainInitializer(invocation.VariableRoot, AttributeMode.Init);
 				// Variable params are only validated here and committed in PostPersist.
 				return m_VarInitializer.ValidateParams(varParams);
 			}
@@ -279,7 +279,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// The type is linked before the parameters are created from its micro object and
 				// before the variable values are committed.
-				m_VarInitializer.DomainObject.InsertLink(RelationId.Type, m_TypeObject, -1);
+				m_VarInitializer.DomainObject.InsertLink(DomainObjectIds.VariableRoot.Relations.TypeObject, m_TypeObject, -1);
 				Variable.CreateParameters(DomainObject.MicroObject, m_TypeObject.MicroObject);
 
 				var result = m_VarInitializer.CommitValues();
@@ -296,8 +296,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					Cfc.SetInsertPosition(Parent.CoreObject, this.DomainObject.CoreObject);
 				}
 
-				var mainTaskMode = (MainTaskMode)m_TypeObject.GetAttribute(AttributeId.MainTaskMode);
-				IList<string> executingTasks = (IList<string>)m_TypeObject.GetAttribute(AttributeId.ExecutingTasks);
+				var mainTaskMode = (MainTaskMode)m_TypeObject.GetAttribute(DomainObjectIds.OrganizationUnit.Attributes.InitialMainTaskMode);
+				IList<string> executingTasks = (IList<string>)m_TypeObject.GetAttribute(DomainObjectIds.OrganizationUnit.Attributes.InitialTasks);
 				// Scheduled only when the type has a main task mode or executing tasks.
 				if (mainTaskMode != MainTaskMode.None || executingTasks != null)
 				{
@@ -311,7 +311,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			public override object ReadValue(DomainObject obj, int attributeId)
 			{
 				// While building, variable attributes come from the pending initializer values.
-				if (obj.DomainType.Id == DomainType.Variable)
+				if (obj.DomainType.Id == DomainObjectIds.VariableRoot.Type)
 				{
 					// Variable attributes (incl. overrides) are returned by VariableRoot
 					return Tools.GetValue<int, object>(m_VarInitializer, attributeId);
@@ -321,7 +321,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			
 			public override IDictionary<string, object> GetTargetAttributes(DomainObject obj)
 			{
-				if (obj.DomainType.Id == DomainType.Variable)
+				if (obj.DomainType.Id == DomainObjectIds.VariableRoot.Type)
 				{
 					return m_VarInitializer.TargetAttributes;
 				}
@@ -330,8 +330,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			public override DomainObject GetLinkedObject(DomainObject obj, int relationId)
 			{
-				if (relationId == RelationId.Type ||
-				    relationId == RelationId.TypeOrganizationUnit)
+				if (relationId == DomainObjectIds.VariableRoot.Relations.TypeObject ||
+				    relationId == DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit)
 				{
 					// The type picked in CreateDomainObject, available before PostPersist links
 					// it.

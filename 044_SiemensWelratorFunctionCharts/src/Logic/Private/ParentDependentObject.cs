@@ -49,7 +49,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // A parent with Id-based common ids passes on its own base; otherwise the parent
             // object itself is the base.
-            if (Parent.CommonObjectIdType == CommonObjectIdType.Id)
+            if (Parent.CommonObjectIdType == CommonObjectId_Direct)
             {
                 return Parent.GetCommonObjectIdBase();
             }

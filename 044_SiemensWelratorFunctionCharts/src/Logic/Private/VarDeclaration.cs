@@ -40,7 +40,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         protected override IDomainObject LookupChild(int[] typeIds, Object id)
         {
             // Children are found by name among the members.
-            return DomainHelper.FindObjectByName(this, (int)AttributeIds.VarDeclaration_Members, typeIds, id);
+            return DomainHelper.FindObjectByName(this, DomainObjectIds.VarDeclaration.Relations.Members, typeIds, id);
         }
 
         /// <summary>
@@ -139,8 +139,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Empty relation class of the domain type <c>Var declaration</c>.
         /// </summary>
-        [DomainMeta.Implements((int)AttributeIds.VarDeclaration_Members)]
-        [DomainMeta.Implements((int)AttributeIds.VarDeclaration_Variables)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Members)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Variables)]
         private sealed class EmptyRelation : DomainRelation
         { }
         #endregion

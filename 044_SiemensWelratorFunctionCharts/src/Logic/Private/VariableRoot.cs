@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Relations = Siemens.Welrator.FunctionCharts.Logic.Private.RelationDefs;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
@@ -42,7 +41,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Attribute definitions:
         // attribute definitions in the data model which are not already present in the MicroModel:
-        [Implements(AttributeDefs.VarRoot.SectionType)]
+        [Implements(DomainObjectIds.VariableRoot.Attributes.SectionType)]
         private sealed class SectionTypeAttribute : DomainAttribute
         {
             public override object DefaultValue { get { return SectionType.Input; } }
@@ -52,12 +51,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         #region Relations with special definitions in the domain model:
         // Relation definitions in the data model which are not already present in the MicroModel:
-        [Implements(RelationDefs.VarRoot.VarDeclaration)]
-        [Implements(RelationDefs.VarRoot.VarDeclarationWC)]
-        [Implements(RelationDefs.VarRoot.VarDeclarationBC)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.IOAssignmentsAsSource)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.IOAssignmentsAsSink)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.HardReferences)]
         private sealed class EmptyRelation : DomainRelation { /* override not necessary; use standard mechanism */}
 
-        [Implements(RelationDefs.VarRoot.Members)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.Members)]
         private sealed class MembersRelation : DomainRelation
         {
             public override DomainCollection GetLinkedObjects(DomainObject obj, DomainCollectionKind kind)
@@ -70,7 +69,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
         }
 
-        [Implements(RelationDefs.VarRoot.PersistedMembers)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.PersistedMembers)]
         private sealed class PersistedMembersRelation : DomainRelation
         {
             public override DomainCollection GetLinkedObjects(DomainObject obj, DomainCollectionKind kind)
@@ -86,7 +85,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return new MicroRelationAccess(MicroModel.ParameterParentData.Relations.Parameters);
             }
         }
-        [Implements(RelationDefs.VarRoot.AssociatedStatement)]
+        [Implements(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)]
         private sealed class AssociatedStatementRelation : DomainRelation
         {
             public override DomainObject GetLinkedObject(DomainObject obj)
@@ -165,7 +164,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return pouVersion?.IOVarDeclaration.GetLinkedObjects(502, collectionParams);
         }
 
-        public override byte CommonObjectIdType { get { return CommonObjectType.Variable; } }
+        public override byte CommonObjectIdType { get { return Invocation.CommonObjectId_VariableRoot; } }
 
         /// <summary>
         /// The parent is the var declaration of the organization unit that encloses the statement.
@@ -267,7 +266,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // The diagram is looked up by the statement's parent identifier. The result is null
             // when the statement's parent is not a WiringChart.
-            object statementParentId = this.Statement.GetAttribute(AttributeDefs.DomainObject.ParentIdentifier);
+            object statementParentId = this.Statement.GetAttribute(DomainObjectIds.Common.Attributes.PartitionId);
             return (this.Statement.Parent as WiringChart)?.GetWiringEditorDiagram(statementParentId);
         }
 
@@ -321,7 +320,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return null;
             }
             var children = this.GetLinkedObjects(
-                RelationDefs.VarRoot.Members,
+                DomainObjectIds.VariableRoot.Relations.Members,
                 new DomainCollectionParams(DomainCollectionKind.Sorted, new WiringEditorIOFilter.Condition()));
             return new WiringEditorCollection(children, WiringEditorCollection.DirectConverter);
         }

@@ -88,9 +88,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 switch(obj.GetObjectType().Id)
                 {
                     case (int)BrowsableObjects.Invocation:
-                        return obj.GetLinkedObject((int)AttributeIds.Invocation_Callee);
+                        return obj.GetLinkedObject(DomainObjectIds.Invocation.Relations.AssociatedVariable);
                     case (int)BrowsableObjects.ProgramInclusion:
-                        return obj.GetLinkedObject((int) AttributeIds.ProgramInclusion_Program);
+                        return obj.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
                     default:
                         return null;
                 }
