@@ -4,8 +4,8 @@ namespace Siemens.Welrator.ES.Interfaces
    using System.Collections.Generic;
 
    /// <summary>
-   /// Queries over domain objects: type tests, parents, linked objects of one relation and a
-   /// depth-first walk over the child relations.
+   /// Helpers over the <see cref="IDomainObject"/> interface: type tests, linked objects, the parent chain and
+   /// a depth-first search through the child relations of the meta model.
    /// </summary>
    public static class DomainObjectTools
    {
@@ -14,100 +14,118 @@ namespace Siemens.Welrator.ES.Interfaces
          return obj != null && obj.GetObjectType().IsTypeOf(typeId);
       }
 
-      /// <summary>The nearest parent (or the object itself) of the given type, or null.</summary>
-      public static IDomainObject FindParent(this IDomainObject obj, int typeId, bool includeSelf)
+      /// <summary>The object's service of the type, or null.</summary>
+      public static T GetService<T>(this IDomainObject obj) where T : class
       {
-         for (var current = includeSelf ? obj : obj?.GetParent(); current != null; current = current.GetParent())
+         return obj?.GetService(typeof(T)) as T;
+      }
+
+      /// <summary>The first object linked through the relation (that matches the filter), or null.</summary>
+      public static IDomainObject GetFirstLinkedObject(this IDomainObject obj, int relationId, Condition filter = null)
+      {
+         foreach (IDomainObject linked in EnumerateLinkedObjects(obj, relationId, filter))
          {
-            if (current.IsTypeOf(typeId))
-            {
-               return current;
-            }
+            return linked;
          }
          return null;
       }
 
-      /// <summary>Whether ancestor is a parent of obj (or obj itself when includeSelf).</summary>
-      public static bool IsAggregated(this IDomainObject obj, IDomainObject ancestor, bool includeSelf = false)
-      {
-         for (var current = includeSelf ? obj : obj?.GetParent(); current != null; current = current.GetParent())
-         {
-            if (current.Equals(ancestor))
-            {
-               return true;
-            }
-         }
-         return false;
-      }
-
       public static IEnumerable<IDomainObject> EnumerateLinkedObjects(this IDomainObject obj, int relationId)
       {
-         using (var linked = obj.GetLinkedObjects(relationId, DomainCollectionKind.Snapshot))
+         return EnumerateLinkedObjects(obj, relationId, null);
+      }
+
+      /// <summary>The objects linked through the relation that match the filter; the collection is disposed after the enumeration.</summary>
+      public static IEnumerable<IDomainObject> EnumerateLinkedObjects(this IDomainObject obj, int relationId, Condition filter)
+      {
+         using (IDomainObjectCollection collection = obj.GetLinkedObjects(relationId, new DomainCollectionParams(DomainCollectionKind.Temporary, filter)))
          {
-            if (linked != null)
+            if (collection != null)
             {
-               foreach (var linkedObject in linked)
+               foreach (IDomainObject linked in collection)
                {
-                  yield return linkedObject;
+                  yield return linked;
                }
             }
          }
       }
 
-      public static IDomainObject GetFirstLinkedObject(this IDomainObject obj, int relationId, Condition condition = null)
+      public static int GetLinkedObjectCount(this IDomainObject obj, int relationId, Condition filter = null)
       {
-         using (var linked = obj.GetLinkedObjects(relationId, new DomainCollectionParams(DomainCollectionKind.Snapshot, condition)))
+         using (IDomainObjectCollection collection = obj.GetLinkedObjects(relationId, new DomainCollectionParams(DomainCollectionKind.Temporary, filter)))
          {
-            return linked != null && linked.Count > 0 ? linked[0] : null;
-         }
-      }
-
-      public static int GetLinkedObjectCount(this IDomainObject obj, int relationId, Condition condition = null)
-      {
-         using (var linked = obj.GetLinkedObjects(relationId, new DomainCollectionParams(DomainCollectionKind.Snapshot, condition)))
-         {
-            return linked?.Count ?? 0;
+            return collection != null ? collection.Count : 0;
          }
       }
 
       public static bool HasLinkedObjects(this IDomainObject obj, int relationId)
       {
-         return GetLinkedObjectCount(obj, relationId) > 0;
+         return GetFirstLinkedObject(obj, relationId) != null;
+      }
+
+      /// <summary>The nearest ancestor of the type (the object itself first if includeSelf), or null.</summary>
+      public static IDomainObject FindParent(this IDomainObject obj, int typeId, bool includeSelf = false)
+      {
+         IDomainObject current = includeSelf ? obj : obj?.GetParent();
+         while (current != null && !current.GetObjectType().IsTypeOf(typeId))
+         {
+            current = current.GetParent();
+         }
+         return current;
+      }
+
+      /// <summary>Whether the object lies in the containment tree below the ancestor (or is it, if includeSelf).</summary>
+      public static bool IsAggregated(this IDomainObject obj, IDomainObject ancestor, bool includeSelf = true)
+      {
+         IDomainObject current = includeSelf ? obj : obj?.GetParent();
+         while (current != null)
+         {
+            if (current.Equals(ancestor))
+            {
+               return true;
+            }
+            current = current.GetParent();
+         }
+         return false;
       }
 
       /// <summary>
-      /// Visits root and, depth first, the objects of its child relations. Skip leaves out the
-      /// children of the visited object; Exit and Break end the walk.
+      /// Visits the object and, depth-first, the objects of its child relations in the order of the meta
+      /// model. The visitor's answer for an object decides the walk: Process goes on into its children, Skip
+      /// leaves them out, Break also leaves out the siblings that follow it, Exit ends the search.
       /// </summary>
-      public static bool DepthFirstSearch(IDomainObject root, Func<IDomainObject, SearchMode> visit)
+      /// <returns>False if the search was ended by Exit.</returns>
+      public static bool DepthFirstSearch(this IDomainObject obj, Func<IDomainObject, SearchMode> visitor)
       {
-         if (root == null)
+         return Visit(obj, visitor) != SearchMode.Exit;
+      }
+
+      private static SearchMode Visit(IDomainObject obj, Func<IDomainObject, SearchMode> visitor)
+      {
+         SearchMode mode = visitor(obj);
+         if (mode == SearchMode.Process)
          {
-            return true;
-         }
-         var mode = visit(root);
-         if (mode == SearchMode.Exit || mode == SearchMode.Break)
-         {
-            return false;
-         }
-         if (mode != SearchMode.Skip)
-         {
-            foreach (var relation in root.GetObjectType().GetRelations())
+            foreach (DomainRelationInfo relation in obj.GetObjectType().GetRelations())
             {
                if (relation.Kind != DomainIdKind.ChildRelation)
                {
                   continue;
                }
-               foreach (var child in root.EnumerateLinkedObjects(relation.Id))
+               foreach (IDomainObject child in EnumerateLinkedObjects(obj, relation.Id))
                {
-                  if (!DepthFirstSearch(child, visit))
+                  SearchMode childMode = Visit(child, visitor);
+                  if (childMode == SearchMode.Exit)
                   {
-                     return false;
+                     return SearchMode.Exit;
+                  }
+                  if (childMode == SearchMode.Break)
+                  {
+                     break;
                   }
                }
             }
          }
-         return true;
+         return mode;
       }
    }
 }
