@@ -7,7 +7,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
@@ -41,7 +40,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         protected override IDomainObject LookupChild(int[] typeIds, Object id)
         {
             // Children are found by name among the members.
-            return DomainHelper.FindObjectByName(this, (int)AttributeIds.VarDeclaration_Members, typeIds, id);
+            return DomainHelper.FindObjectByName(this, DomainObjectIds.VarDeclaration.Relations.Members, typeIds, id);
         }
 
         /// <summary>
@@ -96,7 +95,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     return null;
                 }
-                IObjectTypeInfo invType = core.Context.Meta.GetObjectType(InvocationData.TypeId);
+                IObjectTypeInfo invType = core.Context.Meta.GetObjectType(CoreModel.InvocationData.TypeId);
                 ICoreObjectCollection members = DataHelper.GetCoreObjectCollection(core,
                     StatementParentData.Statements, new[] { invType }, kind);
 
@@ -140,8 +139,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <summary>
         /// Empty relation class of the domain type <c>Var declaration</c>.
         /// </summary>
-        [DomainMeta.Implements((int)AttributeIds.VarDeclaration_Members)]
-        [DomainMeta.Implements((int)AttributeIds.VarDeclaration_Variables)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Members)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Variables)]
         private sealed class EmptyRelation : DomainRelation
         { }
         #endregion

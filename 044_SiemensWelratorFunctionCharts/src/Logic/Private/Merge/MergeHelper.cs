@@ -15,7 +15,6 @@ using Siemens.Welrator.Dcs.Common.Tracing;
 using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Editor.Interfaces.Extensions;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
@@ -80,7 +79,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		/// destination to follow the source. The order is read again, so it already reflects what
 		/// the handlers deleted and created.
 		/// </summary>
-		protected void Reconcile<TDomain>(DomainObject sourceAnchor, DomainObject destAnchor, int relationId, bool sequence, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler, Action<TDomain, int> createHandler) where TDomain: DomainObject
+		protected void Reconcile<TDomain>(DomainObject sourceAnchor, DomainObject destAnchor, int relationId, bool sequence, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler, Action<TDomain, int> createHandler = null) where TDomain: DomainObject
 		{
 			using (IDomainObjectCollection sourceObjs = sourceAnchor.GetLinkedObjects(relationId))
 			using (IDomainObjectCollection destObjs = destAnchor.GetLinkedObjects(relationId))
@@ -144,7 +143,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				if (indexList != null)
 				{
 					IEsResult result = destAnchor.ChangeSequence(relationId, indexList, toIndex, true, HookCallContext.Merge);
-					m_Controller.ThrowOnError(result, source: sourceAnchor);
+					m_Controller.ThrowOnError(result, affectedObject: sourceAnchor);
 				}
 			}
 		}
@@ -217,7 +216,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			foreach (DomainAttribute attr in attributes)
 			{
 				AttributeExportInfo exp = attr.GetExportInfo(source);
-				if (exp.Quality == AttributeExportQuality.Exportable || exp.Quality == AttributeExportQuality.Reduceable)
+				if (exp.Quality == AttributeExportQuality.IndividualValue || exp.Quality == AttributeExportQuality.DefaultValue)
 				{
 					// Only exportable or reduceable attributes are considered. One is written when
 					// tracking marks it modified in the source, or when its exported value differs
@@ -249,7 +248,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				int typeId = source.DomainType.Id;
 				ReconcileCustomAttributes(typeId, source: source, destination: destination, customAttributeSettings: target.CustomAttributeSettings);
 
-				IEsResult result = target.OnExecuteMerge(new MergeHookContext(typeId: typeId, source: source, destination: destination, m_Controller));
+				IEsResult result = target.OnExecuteMerge(new MergeHookContext(typeId: typeId, sourceObject: source, destinationObject: destination, m_Controller));
 				m_Controller.ThrowOnError(result, source);
 			}
 		}
@@ -263,7 +262,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				foreach (DomainAttribute attr in source.Implementation.Attributes)
 				{
 					AttributeExportInfo exp = attr.GetExportInfo(source);
-					if (exp.Quality == AttributeExportQuality.Exportable)
+					if (exp.Quality == AttributeExportQuality.IndividualValue)
 					{
 						destination.SetAttribute(attr.Id, exp.Value);
 					}
@@ -294,9 +293,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		protected void DeleteObjects(IEnumerable<IDomainObject> objs)
 		{
 			// Linked objects are deleted along with the given ones.
-			IEsResult result = m_Controller.DestinationFrame.Delete(isLocalAction: false, objects: objs, includingLinkedObjects: true, callContext: HookCallContext.Merge, parameters: null);
+			IEsResult result = m_Controller.DestinationFrame.Delete(checkOnly: false, objs: objs, force: true, callContext: HookCallContext.Merge, deletionParams: null);
 
-			m_Controller.ThrowOnError(result, source: null);
+			m_Controller.ThrowOnError(result, affectedObject: null);
 		}
 
 		protected IList<IDomainObject> CopyObjects(IList<IDomainObject> sources, IDomainObject destination, int index, CopyMoveConflictBehavior conflictBehavior, bool excludeReferencesOnRootLevel)
@@ -308,7 +307,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			copyParams.ConflictBehavior = conflictBehavior;
 			copyParams.FolderParams = this;
 
-			IEsResult result = DomainCopyMove.Execute(isLocalAction: false, callContext: HookCallContext.Merge, copyParams);
+			IEsResult result = DomainCopyMove.Execute(checkOnly: false, operation: HookCallContext.Merge, copyParams);
 			// Each failed sub-operation is logged against the object it returned, or against all
 			// sources when it returned none, before the overall result is checked.
 			if (result is IAggregateResult resultX)
@@ -319,11 +318,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 					if (!operationResult.IsOK)
 					{
 						IDomainObject returnValue = (operationResult as IEsResult<IDomainObject>)?.ReturnValue;
-						m_Controller.LogCriticalError(operationResult, target: null, returnValue != null ? new IDomainObject[] { returnValue } : sources);
+						m_Controller.LogCriticalError(operationResult, internalMessage: null, returnValue != null ? new IDomainObject[] { returnValue } : sources);
 					}
 				}
 			}
-			m_Controller.ThrowOnError(result, source: null);
+			m_Controller.ThrowOnError(result, affectedObject: null);
 
 			// References captured during the copy go to ProcessExternalReference, which does
 			// nothing unless overridden.
@@ -356,7 +355,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 						object dstAttrVal = dstSet.GetAttribute(setting.AttributeName);
 						if (!Equals(srcAttrVal, dstAttrVal))
 						{
-							IEsResult result = dstSet.SetAttribute(isLocalAction: false, setting.AttributeName, srcAttrVal, HookCallContext.Merge);
+							IEsResult result = dstSet.SetAttribute(checkOnly: false, setting.AttributeName, srcAttrVal, HookCallContext.Merge, null);
 							m_Controller.ThrowOnError(result, source);
 						}
 					}
