@@ -4,11 +4,9 @@ using Siemens.Automation.CommonServices.Diagnostics;
 using Siemens.Automation.MicroFrame;
 using Siemens.Automation.UserProjectManagement.BL;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.FunctionCharts.Code;
 using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.ProjectManagement;
 using Siemens.Welrator.FunctionCharts.Logic.Resources;
 using Siemens.Welrator.FunctionCharts.Logic.TypeUpdate;
 using Siemens.Welrator.FunctionCharts.Targets;
@@ -89,7 +87,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
             // Every change made by the steps below happens inside this one write context, and its
             // fate is decided by CommitOrAbort at the end.
             using (OperationMonitor.WriteContext writeContext = functionChartsFrame.Monitor
-                .EnterWriteContext(OperationConstraints.SkipAccessCheck, SourceOrganizationUnit))
+                .EnterWriteContext(OperationConstraints.SkipAccessCheck, args: SourceOrganizationUnit))
             using (Progress.Cascade cascade = progress.BeginCascade())
             {
                 //
