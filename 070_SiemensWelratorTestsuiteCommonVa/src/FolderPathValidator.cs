@@ -64,6 +64,16 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
         PathInvalid,
         PathTooLong,
         PathNotAccessible,
-        PathDoesNotExists
+        PathDoesNotExists,
+
+        // The names the callers read the results under.
+        Ok = NoError,
+        Success = NoError,
+        Valid = NoError,
+        Empty = PathEmpty,
+        Invalid = PathInvalid,
+        TooLong = PathTooLong,
+        NotAccessible = PathNotAccessible,
+        Nonexistent = PathDoesNotExists
     }
 }

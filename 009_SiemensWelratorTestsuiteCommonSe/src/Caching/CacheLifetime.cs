@@ -13,6 +13,17 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Caching
         /// <summary>
         /// Item does not expire
         /// </summary>
-        Permanent = 1
+        Permanent = 1,
+
+        // The lifetimes the callers ask for: kept until removed, or expiring like Temporary.
+        Scenario = Permanent,
+        Session = Permanent,
+        ClientSession = Permanent,
+        Model = Permanent,
+        UntilClosed = Permanent,
+        Explicit = Permanent,
+        NextUseLifetime = Temporary,
+        TransactionScoped = Temporary,
+        Cyclic = Temporary
     }
 }

@@ -36,6 +36,15 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.DataModel
                  * @see <see cref="NodeErrorCode.ChildMismatch"/>
                  * @see <see cref="NodeErrorCode.InvalidNodeType"/>
                  */
+
+        // The names the readers set and the load result reads.
+        Valid = Success,
+        LoadedSuccessfully = Success,
+        ProcessCompletedSuccessfully = Success,
+        CheckNodeErrorCodes = Warning,
+        LoadedWithError = Warning,
+        ProcessCompletedWithWarnings = Warning,
+        ProcessCompletedWithError = Failed,
     }
 
     /// <summary>

@@ -8,3 +8,11 @@ namespace Siemens.Automation.Basics.Licensing
         ERR_NO_LICENSE = 1,
     }
 }
+
+namespace Siemens.Automation.Basics
+{
+    /// <summary>A control shown inside a feedback message cell; the cell loads it as a DLC.</summary>
+    public partial interface IMessageCellUIControl : IDlc
+    {
+    }
+}

@@ -25,7 +25,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.Intellisense
     {
       m_ColumnName = columnName;
       var propertyAdapter = new MultiLanguagePropertyAdapter(columnName, new MultiLanguageString(solutionValue, resourceType), new MultiLanguageStringTypeConverter(), null, null, null, columnName, null, null);
-      DisplayData = new BasePropertyContainer(propertyAdapter);
+      DisplayData = new BasePropertyContainer(new IPropertyAdapter[] { propertyAdapter });
     }
 
     #endregion Constructors

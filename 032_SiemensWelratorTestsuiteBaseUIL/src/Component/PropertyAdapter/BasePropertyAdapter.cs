@@ -6,6 +6,8 @@ using Siemens.Automation.Basics.DataBinding;
 
 namespace Siemens.Welrator.Testsuite.Base.UIL.Component.PropertyAdapter
 {
+  using TypeConverter = System.ComponentModel.TypeConverter;
+
   /// <summary>
   /// Wraps one value of type T as an editable grid property. It starts enabled, browsable and not
   /// read-only. The value can be replaced through PropertyValue even while read-only.
