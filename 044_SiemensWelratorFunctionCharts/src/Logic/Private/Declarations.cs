@@ -10,7 +10,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Targets;
 
@@ -129,7 +128,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
        public static int GetSectionPos(IDomainObject program)
        {
            // The attribute value is cast to OrgUnitKind without a check.
-           OrgUnitKind kind = (OrgUnitKind)program.GetAttribute((int)AttributeIds.Declaration_OrgUnitType);
+           OrgUnitKind kind = (OrgUnitKind)program.GetAttribute(DomainObjectIds.Program.Attributes.OrgUnitKind);
            return GetSectionPos(kind);
        }
 
@@ -148,7 +147,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
        {
            if (typeIds == null)
            {
-               return new[] { ProgramCfcData.TypeId, ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
+               return new[] { CoreModel.ProgramCfcData.TypeId, CoreModel.ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
            }
            List<TypeId> result = new List<TypeId>(typeIds.Length);
            foreach (int typeId in typeIds)
@@ -156,10 +155,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                switch (typeId)
                {
                    case (int)BrowsableObjects.OrganizationUnit:
-                       return new[] { ProgramCfcData.TypeId, ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
+                       return new[] { CoreModel.ProgramCfcData.TypeId, CoreModel.ProgramSfcData.TypeId, FunctionBlockData2.TypeId, FunctionData2.TypeId };
                    case (int)BrowsableObjects.Program:
-                       result.Add(ProgramCfcData.TypeId);
-                       result.Add(ProgramSfcData.TypeId);
+                       result.Add(CoreModel.ProgramCfcData.TypeId);
+                       result.Add(CoreModel.ProgramSfcData.TypeId);
                        continue;
                    case (int)BrowsableObjects.FunctionBlock:
                        result.Add(FunctionBlockData2.TypeId);
@@ -248,7 +247,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
            {
                // A statement takes its section from the linked program. Without one,
                // default(OrgUnitKind) is mapped through the same switch.
-               IDomainObject program = obj.GetLinkedObject((int) AttributeIds.ProgramInclusion_Program);
+               IDomainObject program = obj.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
                return program == null ? Declarations.GetSectionPos(default(OrgUnitKind)) : Declarations.GetSectionPos(program);
            }
        }

@@ -9,7 +9,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
@@ -48,15 +47,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 string name;
                 if ((name = id as string) != null)
                 {
-                    condition = new ValueCondition((int)AttributeIds.Browsable_Name, Comparison.Equals, name.Trim());
+                    condition = new ValueCondition(DomainObjectIds.Common.Attributes.Name, Comparison.Equal, name.Trim());
                 }
                 else if (id is VariableKind)
                 {
-                    condition = new ValueCondition(23, Comparison.DoesNotEqual, id);
+                    condition = new ValueCondition(23, Comparison.NotEqual, id);
                 }
                 if (condition != null)
                 {
-                    IDomainObject variable = DomainObjectTools.GetFirstLinkedObject(this, (int)AttributeIds.VarDeclaration_Members, condition);
+                    IDomainObject variable = DomainObjectTools.GetFirstLinkedObject(this, DomainObjectIds.VarDeclaration.Relations.Members, condition);
                     if (variable != null)
                     {
                         return variable;
@@ -101,7 +100,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public static int GetSectionPos(IDomainObject ioVariable)
         {
-            SectionType section = (SectionType)ioVariable.GetAttribute((int)AttributeIds.IOVariable_SectionType);
+            SectionType section = (SectionType)ioVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType);
             return GetSectionPos(section);
         }
 

@@ -10,8 +10,6 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Model;
-using Siemens.Welrator.FunctionCharts.Resources;
 using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 using System;
 using System.Collections;
@@ -19,10 +17,8 @@ using System.Collections.Generic;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-	using C = Siemens.Welrator.FunctionCharts.Logic.Common.Messages;
-	using Meta = Siemens.Automation.ObjectFrame.Meta;
+	using Meta = Siemens.Automation.ObjectFrame.ES_ATTRIBUTES;
     using R = Siemens.Welrator.FunctionCharts.Logic.Resources;
-	using Res = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
 
 	using Private;
 
