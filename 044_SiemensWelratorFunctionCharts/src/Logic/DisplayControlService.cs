@@ -14,11 +14,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic
     /// </summary>
     internal sealed class DisplayControlService : IDisplayControlService, IEnvironmentChangeProvider
     {
-        private readonly OperationMonitor m_Monitor;
+        private readonly Private.OperationMonitor m_Monitor;
         private EventHandler<EventArgs> m_EnvironmentChanged;
         private List<IDomainObject> m_SuppressedSelection;
 
-        public DisplayControlService(OperationMonitor monitor)
+        public DisplayControlService(Private.OperationMonitor monitor)
         {
             m_Monitor = monitor;
         }

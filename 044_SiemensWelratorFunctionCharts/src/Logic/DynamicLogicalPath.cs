@@ -3,6 +3,7 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
 namespace Siemens.Welrator.FunctionCharts.Logic

@@ -1,5 +1,6 @@
 using Siemens.Automation.FrameApplication.Services;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.ES.SpecialCollections;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

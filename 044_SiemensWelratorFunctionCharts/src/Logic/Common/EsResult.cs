@@ -342,6 +342,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// </summary>
         public bool IsOK { get { return this.m_Code < (ResultCode)FirstErrorCode; } }
 
+        public FeedbackInfo GetFeedbackInfo(IWorkingContext workingContext)
+        {
+            return EsResultHelper.GetFeedbackInfo(workingContext, this);
+        }
+
         /// <summary>
         /// <para>
         /// Specifies the severity level of a result with respect to continuation of the service and the need to notify the user.

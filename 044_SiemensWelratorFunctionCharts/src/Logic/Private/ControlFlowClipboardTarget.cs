@@ -20,7 +20,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// A variable target is replaced by its statement. Pasting on a statement inserts at that
         /// statement's index in its parent.
         /// </summary>
-        protected override (DomainObject parent, int index, object insertPosition) GetInsertPosition(IDomainObject targetObject)
+        protected override (DomainObject, int, object) GetInsertPosition(IDomainObject targetObject)
         {
             var targetVariable = targetObject as VariableRoot;
 

@@ -8,7 +8,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
-using static Siemens.Welrator.ES.ErrorHandling.EsResultSeverities;
 
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

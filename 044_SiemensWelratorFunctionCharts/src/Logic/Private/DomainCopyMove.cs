@@ -9,7 +9,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Targets;
 using Siemens.Welrator.TiaPortal.WinEditorLibrary;
-using LoupeChart = Siemens.Welrator.FunctionCharts.Logic.Private.Loupe.LoupeChart;
+using LoupeChart = Siemens.Welrator.FunctionCharts.Logic.Private.LoupeChart;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Siemens.Automation.Basics.Collections.Generic;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

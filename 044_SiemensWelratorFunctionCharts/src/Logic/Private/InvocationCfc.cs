@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Utilities.Diagnostics;
 using Siemens.Welrator.ES.ErrorHandling;
@@ -36,7 +37,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			return result;
 		}
 
-		[Implements(AttributeId.PartitionId)]
+		[Implements(DomainObjectIds.Invocation.Attributes.PartitionId)]
 		private sealed class PartitionIdAttribute : PartitionIdAttributeBase
 		{
 			public override IEsResult CommitValue(AttributeContext context, object value)

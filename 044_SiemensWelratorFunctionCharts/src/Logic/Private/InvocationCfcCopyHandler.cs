@@ -5,7 +5,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.ES.Interfaces.ExtensionMethods;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

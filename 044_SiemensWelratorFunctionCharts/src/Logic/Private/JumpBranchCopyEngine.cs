@@ -4,7 +4,6 @@ using Siemens.Automation.ObjectFrame.ExtensionMethods;
 using Siemens.Automation.ObjectFrame.LinkTypeEnum;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.ExtensionMethods;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private;

@@ -170,6 +170,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return false;
             }
 
+            public override int GetHashCode()
+            {
+                return m_Guid.GetHashCode() ^ m_LocalId.GetHashCode() ^ m_NewObject.GetHashCode();
+            }
+
             /// <summary>
             /// Returns null when no host with the Guid exists. Otherwise the local id is looked up
             /// within that host.

@@ -26,10 +26,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				InitDomainObject(new ParallelBranch(), hookContext);
 		}
 
-		[Implements(ParallelBranches.Sequences)]
+		[Implements(DomainObjectIds.ParallelBranch.Relations.Sequences)]
 		private sealed class SequencesRelation : DomainRelation
 		{
-			public override int SequenceId => ParallelBranches.Sequences;
+			public override int SequenceId => DomainObjectIds.ParallelBranch.Relations.Sequences;
 
 			public override RelationDataAccess CreateDataAccess(IWorkingContext workingContext) => 
 				new MicroRelationAccess(BranchData.Relations.Sequences);
@@ -41,7 +41,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		public override DomainBuilder GetChildBuilder(ObjectParams objectParams) => objectParams.TypeId switch
 		{
-			ElementType.Sequence or ElementType.StepSequence => new StepSequence.Builder(objectParams, this, ParallelBranches.Sequences),
+			ElementType.Sequence or ElementType.StepSequence => new StepSequence.Builder(objectParams, this, DomainObjectIds.ParallelBranch.Relations.Sequences),
 			_ => base.GetChildBuilder(objectParams)
 		};
 
@@ -61,7 +61,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (IsDeleted)
 				return EsResult.OK;
 
-			using (var sequences = GetLinkedObjects(ParallelBranches.Sequences))
+			using (var sequences = GetLinkedObjects(DomainObjectIds.ParallelBranch.Relations.Sequences))
 			{
 				if (sequences.Count < 2)
 				{

@@ -7,7 +7,7 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.Dcs.Common.Tracing;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.MicroModel.ExpressionData;
+using static Siemens.Welrator.FunctionCharts.MicroModel.ExpressionData;
 using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 

@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.Data;

@@ -1,6 +1,5 @@
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.ExtensionMethods;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Automation.ObjectFrame.ExtensionMethods;

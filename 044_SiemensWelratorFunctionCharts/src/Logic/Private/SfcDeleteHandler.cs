@@ -1,3 +1,4 @@
+using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Automation.MicroFrame.Util;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.FunctionCharts.Logic.Common;

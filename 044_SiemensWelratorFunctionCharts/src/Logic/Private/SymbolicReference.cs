@@ -112,7 +112,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return this.InitDomainObject(new SymbolicReference(), hookContext);
             }
 
-            protected override ES.ErrorHandling.IEsResult PostPersist()
+            protected override EsErrorHandling.IEsResult PostPersist()
             {
                 // This sets the same flag that PrepareDelete clears and that CreateInstance also
                 // sets.
@@ -183,7 +183,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return retVal;
         }
 
-        public static ES.ErrorHandling.IEsResult GetOrCreateInstance(bool checkOnly, OrganizationUnit orgUnit, string path, out ES.IDomainObject symbolicReference)
+        public static EsErrorHandling.IEsResult GetOrCreateInstance(bool checkOnly, OrganizationUnit orgUnit, string path, out ES.IDomainObject symbolicReference)
         {
             // An existing reference whose path matches exactly is reused, and the call returns OK
             // without creating anything.
@@ -199,7 +199,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // When checkOnly is true the creator only checks. symbolicReference then holds
             // whatever the creation data reports.
             DomainCreator creator = new DomainCreator(checkOnly, HookCallContext.DesignTime);
-            ES.ErrorHandling.IEsResult result = creator.CreateInstance(orgUnit.ExternalVarDeclaration, creationData);
+            EsErrorHandling.IEsResult result = creator.CreateInstance(orgUnit.ExternalVarDeclaration, creationData);
             symbolicReference = creationData.CreatedObject;
             return result;
         }

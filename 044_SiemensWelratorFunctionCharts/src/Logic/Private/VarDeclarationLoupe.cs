@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.FunctionCharts.MicroModel;
@@ -7,7 +8,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
     internal sealed class VarDeclarationLoupe : VarDeclaration
     {
-        [DomainMeta.Implements(Members.Variables)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Members)]
         private class MembersRelation : DomainRelation
         {
             public override void PersistInstance(DomainObject child, DomainImplementation childImplementation,
@@ -36,13 +37,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// wasn't eased when symbolic references reference such variables. The attribute on relation level was
         /// definitely easier with a couple of users, especially the codegen.
         /// </remarks>
-        [DomainMeta.Implements(Members.ModuleStatementTable)]
+        [DomainMeta.Implements(DomainObjectIds.VarDeclaration.Relations.Variables)]
         private sealed class VariablesRelation : MembersRelation
         {
             /// <summary>
             /// Aliases Variables, so both members resolve to the same relation.
             /// </summary>
-            public override int IsAliasOf { get { return Members.Variables; } }
+            public override int IsAliasOf { get { return DomainObjectIds.VarDeclaration.Relations.Members; } }
         }
         #endregion
     }

@@ -159,6 +159,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				    && id.m_NewObject == m_NewObject;
 			}
 
+			public override int GetHashCode()
+			{
+				return m_TopologyId.GetHashCode() ^ m_AggegationId ^ m_LocalId.GetHashCode() ^ m_NewObject.GetHashCode();
+			}
+
 			public override DomainObject Resolve(ICorePersistence persistence)
 			{
 				var topology = m_TopologyId.Resolve(persistence);
@@ -176,7 +181,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 		}
 
-		[Implements(AttributeId.Name)]
+		[Implements(DomainObjectIds.VariableRoot.Attributes.Name)]
 		private sealed class NameAttribute : VarRootNameAttributeBase
 		{
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -187,7 +192,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		// M84181: Overridden to ensure CommentDictionaryAttribute does also have a "Comment" entry
 		// that actually is used instead of "Comments"
-		[Implements(AttributeId.CommentDictionary)]
+		[Implements(DomainObjectIds.VariableRoot.Attributes.CommentDictionary)]
 		private sealed class CommentDictionaryAttribute : CommentDictionaryAttributeBase
 		{
 			public override AttributeDataAccess CreateDataAccess(IWorkingContext workingContext)
@@ -197,7 +202,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		}
 
 		// M84181: Overridden due to new relation
-		[Implements(RelationId.Type)]
+		[Implements(DomainObjectIds.VariableRoot.Relations.TypeObject)]
 		private class TypeObjectRelation : DomainRelation
 		{
 			public override DomainObject GetLinkedObject(DomainObject obj)
@@ -217,7 +222,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		}
 
 		// M84181: Overridden due to new relation
-		[Implements(RelationId.TypeOrganizationUnit)]
+		[Implements(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit)]
 		private sealed class TypeOrganizationUnitRelation : TypeObjectRelation
 		{
 			/// <summary>

@@ -14,7 +14,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
     using System;
     using System.Collections.Generic;
 
-    internal sealed class WiringEditorConnection : IWiringEditorConnection, IStrongCommonObjectIdSupport, IOnlineValueListener {
+    internal sealed class WiringEditorConnection : IWiringEditorConnection, IStrongCommonObjectIdSupport, IOnlineValueListener, IBrowsable {
         private readonly IOAssignment m_Assignment;
         private readonly bool m_Source;
 
