@@ -468,7 +468,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				}
 				// Children are skipped only when the refusal carries ParentBlocksWriteAccess; any
 				// other refusal still lets the recursion visit them.
-				recursive &= (canOptimize.Flags & EsResultFlags.ParentBlocksWriteAccess) == 0;
+				recursive &= (canOptimize.Flags & ResultFlags.ReadOnly) == 0;
 			}
 			else
 			{

@@ -46,10 +46,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             get
             {
                 // is there a linked operand
-                if (Expression.GetLinkedObjectCount(Elements.OperandRef) == 0)
+                if (Expression.GetLinkedObjectCount(DomainObjectIds.Expression.Relations.IOAssignmentsAsSink) == 0)
                 {
                     // no: return constant name
-                    return Expression.GetAttribute(Elements.ConstName) ?? string.Empty;
+                    return Expression.GetAttribute(DomainObjectIds.Expression.Attributes.Value) ?? string.Empty;
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // Read-only only when both hold: the constant name reports itself as redirected,
                 // and the base also reports read-only.
                 return
-                    Expression.ValidateValue(Elements.ConstName, null).Flags.HasFlag(EsResultFlags.Redirected) &&
+                    Expression.ValidateValue(DomainObjectIds.Expression.Attributes.Value, null).Flags.HasFlag(ResultFlags.JustFlag) &&
                     base.ReadOnly;
             }
         }
@@ -159,7 +159,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <returns>Returns the assigned operand, if any; otherwise null.</returns>
         protected override IDomainObject GetAssignment()
         {
-            return Expression.GetFirstLinkedObject(Elements.OperandRef);
+            return Expression.GetFirstLinkedObject(DomainObjectIds.Expression.Relations.IOAssignmentsAsSink);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             // Without a linked operand only the constant name is validated. With
                             // one, it must be deletable, because assigning a constant replaces it.
-                            return Expression.ValidateValue(Elements.ConstName, txt);
+                            return Expression.ValidateValue(DomainObjectIds.Expression.Attributes.Value, txt);
                         }
 
                         // has io: check whether the io can be deleted
@@ -226,7 +226,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             return result;
                         }
                     }
-                    return Expression.SetAttribute(Elements.ConstName, txt);
+                    return Expression.SetAttribute(DomainObjectIds.Expression.Attributes.Value, txt);
                 }
             }
             return null;
@@ -239,7 +239,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Both a constant name change and an operand reference count change affect
             // PropertyValue and ReadOnly.
-            if(e.Contains(Elements.ConstName) || e.Contains(Attributes.OperandRefCount))
+            if(e.Contains(DomainObjectIds.Expression.Attributes.Value) || e.Contains(DomainObjectIds.Expression.Relations.IOAssignmentsAsSink))
             {
                 if(m_PropertyChanged.HasListeners)
                 {

@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 //
                 // 1108 - Not allowed here/Do not setting count here
                 //
-                return (m_Variable.CanSetInstanceCount(null, -1).Flags & EsResultFlags.ContextSensitive) == 0;
+                return (m_Variable.CanSetInstanceCount(null, -1).Flags & ResultFlags.NoDetail) == 0;
             }
         }
 
@@ -71,7 +71,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             get
             {
                 // A HorizontalFunction flag on the probe result makes the count read-only.
-                if ((m_Variable.CanSetInstanceCount(null, -1).Flags & EsResultFlags.HorizontalFunction) != 0)
+                if ((m_Variable.CanSetInstanceCount(null, -1).Flags & ResultFlags.Cluster) != 0)
                 {
                     return true;
                 }
@@ -95,7 +95,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             result = m_Variable.CanSetInstanceCount(null, (int)inputValue);
 
             // HorizontalFunction results count as valid and clear any shown error.
-            if ((result.Flags & EsResultFlags.HorizontalFunction) != 0)
+            if ((result.Flags & ResultFlags.Cluster) != 0)
             {
                 errorInfo.ErrorState = ErrorState.None;
                 errorInfo.ErrorDescription = null;

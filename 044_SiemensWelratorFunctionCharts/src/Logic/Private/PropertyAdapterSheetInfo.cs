@@ -47,14 +47,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         if(!PositionHelper.IsAuto(location)) {
           // For some reason the page size is sometimes null.
           // In this case, we don't output the sheet number.
-          var pageSize = (PageSize)m_WiringChart.GetAttribute(WiringChartAttributeTypeId.PageSize);
+          var pageSize = (PageSize)m_WiringChart.GetAttribute(DomainObjectIds.WiringChart.Attributes.PageSize);
           var page = EditorHelper.EditorPage.GetSize(pageSize);
 
           if(page != null) {
             // Sheets are numbered row by row starting at 1, e.g. x 2 and y 1 on a chart with 3
             // columns give 1 * 3 + 2 + 1 = 6.
-            var columns = (int)m_WiringChart.GetAttribute(WiringChartAttributeTypeId.WCNumberOfColumns);
-            var rows = (int)m_WiringChart.GetAttribute(WiringChartAttributeTypeId.WCNumberOfRows);
+            var columns = (int)m_WiringChart.GetAttribute(DomainObjectIds.WiringChart.Attributes.Columns);
+            var rows = (int)m_WiringChart.GetAttribute(DomainObjectIds.WiringChart.Attributes.Rows);
             var x = location.X / page.Size.Width;
             var y = location.Y / page.Size.Height;
 
@@ -154,9 +154,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
     /// Occurs when the wiring chart that is associated with this property changed.
     /// </summary>
     private void OnWiringChartChanged(object sender, DomainObjectChangedEventArgs e) {
-      if(e.Contains(WiringChartAttributeTypeId.PageSize)
-        || e.Contains(WiringChartAttributeTypeId.WCNumberOfRows)
-        || e.Contains(WiringChartAttributeTypeId.WCNumberOfColumns)) {
+      if(e.Contains(DomainObjectIds.WiringChart.Attributes.PageSize)
+        || e.Contains(DomainObjectIds.WiringChart.Attributes.Rows)
+        || e.Contains(DomainObjectIds.WiringChart.Attributes.Columns)) {
         this.OnObjectChanged();
       }
     }

@@ -43,7 +43,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // The collection is held only for its change event; DisableEvent disposes and releases
             // it, so EnableEvent must run first.
-            m_Assignments = m_SymbolicReference.GetLinkedObjects(Associations.SymbolicReferenceRef, DomainCollectionKind.ByAssociatedObjectLink);
+            m_Assignments = m_SymbolicReference.GetLinkedObjects(DomainObjectIds.SymbolicReference.Relations.IOAssignmentsAsSource, DomainCollectionKind.ByAssociatedObjectLink);
             m_Assignments.CollectionChangedEvent += Assignments_CollectionChangedEvent;
         }
 
@@ -60,7 +60,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // A separate collection is read on each call and disposed here, independent of
             // m_Assignments.
-            using(IDomainObjectCollection collection = m_SymbolicReference.GetLinkedObjects(Associations.SymbolicReferenceRef, null))
+            using(IDomainObjectCollection collection = m_SymbolicReference.GetLinkedObjects(DomainObjectIds.SymbolicReference.Relations.IOAssignmentsAsSource, null))
             {
                 // Example: sinks with paths "A.x" and "B.y" give "A.x; B.y". No assignments give
                 // an empty string. Trailing spaces and semicolons of the last path are trimmed as

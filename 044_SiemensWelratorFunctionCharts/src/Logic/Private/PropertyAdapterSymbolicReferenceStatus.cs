@@ -101,7 +101,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         protected override void EnableEvent()
         {
-            m_Assignments = ((IDomainObject)m_SymbolicReference).GetLinkedObjects(Associations.SymbolicReferenceRef, DomainCollectionKind.ByAssociatedObjectLink);
+            m_Assignments = ((IDomainObject)m_SymbolicReference).GetLinkedObjects(DomainObjectIds.SymbolicReference.Relations.IOAssignmentsAsSource, DomainCollectionKind.ByAssociatedObjectLink);
             m_Assignments.CollectionChangedEvent += Assignments_CollectionChangedEvent;
         }
 

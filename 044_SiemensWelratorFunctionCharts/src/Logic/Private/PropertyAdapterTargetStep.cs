@@ -86,7 +86,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             get
             {
                 // A jump without a target step shows an empty string.
-                IDomainObject targetStep = m_Jump.GetLinkedObject(Associations.TargetStepRef);
+                IDomainObject targetStep = m_Jump.GetLinkedObject(DomainObjectIds.Jump.Relations.TargetStep);
                 if(targetStep == null)
                 {
                     return string.Empty;
@@ -151,7 +151,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         protected override void EnableEvent()
         {
             // Held only for the change event of the target step link; disposed in DisableEvent.
-            m_StepCollection = m_Jump.GetLinkedObjects(Associations.TargetStepRef, DomainCollectionKind.ByAssociatedObjectLink);
+            m_StepCollection = m_Jump.GetLinkedObjects(DomainObjectIds.Jump.Relations.TargetStep, DomainCollectionKind.ByAssociatedObjectLink);
             m_StepCollection.CollectionChangedEvent += StepCollection_CollectionChangedEvent;
         }
 
@@ -191,7 +191,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             IDomainObject seq = m_Jump.FindParent(Types.Sequence, false);
             if(seq != null)
             {
-                IDomainObject rootStep = seq.GetLinkedObject(Associations.StepRef);
+                IDomainObject rootStep = seq.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Step);
                 if(rootStep != null)
                 {
                     rootStep.DepthFirstSearch(obj =>

@@ -61,21 +61,21 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			{
 				"FunctionCharts.ForcingEnabled", (name, ctr) =>
-				                 new PropertyAdapterDomainConv(name, ctr.Owner, (int)DomainIds.ForcingGroup.ForcingEnabled, typeof(bool), "UndoForcingEnabled", new BoolToEmptyStringConverter())
+				                 new PropertyAdapterDomainConv(name, ctr.Owner, DomainObjectIds.IOVariable.Attributes.ForcingEnabled, typeof(bool), "UndoForcingEnabled", new BoolToEmptyStringConverter())
 			},
 			{"FunctionCharts.ForcingEnabledFirstMember", (name, ctr) => new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForcingEnabled"])},
 			{
 				"FunctionCharts.ForcingActive", (name, ctr) =>
-				                 new PropertyAdapterDomainConv(name, ctr.Owner, (int)DomainIds.ForcingGroup.ForcingActive, typeof(bool), "UndoForcingActive", new BoolToEmptyStringConverter())
+				                 new PropertyAdapterDomainConv(name, ctr.Owner, DomainObjectIds.IOVariable.Attributes.ForcingActive, typeof(bool), "UndoForcingActive", new BoolToEmptyStringConverter())
 			},
 			{"FunctionCharts.ForcingActiveFirstMember", (name, ctr) => new PropertyAdapterMainMember(name, ctr.Owner, ctr["FunctionCharts.ForcingActive"])},
 			{
 				"FunctionCharts.ForceValue", (name, ctr) =>
-				                 new PropertyAdapterDomain(name, ctr.Owner, (int)DomainIds.ForcingGroup.ForceValue, typeof(string), "UndoForceValue")
+				                 new PropertyAdapterDomain(name, ctr.Owner, DomainObjectIds.IOVariable.Attributes.ForceValue, typeof(string), "UndoForceValue")
 			},
 			{
 				"FunctionCharts.LabelTextForceValue", (name, ctr) =>
-				                 new PropertyAdapterLabelText(name, ctr.Owner, (int)DomainIds.ForcingGroup.ForceValue, "ControlTextForceValue")
+				                 new PropertyAdapterLabelText(name, ctr.Owner, DomainObjectIds.IOVariable.Attributes.ForceValue, "ControlTextForceValue")
 			},
 
 			{"FunctionCharts.Location", (name, ctr) => new PropertyAdapterDomain(name, ctr.Owner, 18, typeof(Point), "UndoLocation")},

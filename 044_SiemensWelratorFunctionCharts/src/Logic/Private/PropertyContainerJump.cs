@@ -102,7 +102,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // When the jump is linked to another transition, the bridge switches to that
                 // transition's adapter.
-                if(e.Contains(Elements.TransitionRef))
+                if(e.Contains(DomainObjectIds.Jump.Relations.Transition))
                 {
                     Source = GetTransitionAdapter();
                 }
@@ -110,7 +110,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             IPropertyAdapter GetTransitionAdapter()
             {
-                IDomainObject trans = m_Jump.GetLinkedObject(Elements.TransitionRef);
+                IDomainObject trans = m_Jump.GetLinkedObject(DomainObjectIds.Jump.Relations.Transition);
                 IPropertyContainer propCtr = Tools.GetService<IPropertyContainer>(trans);
                 // If there is no container or it lacks this property, a constant string adapter
                 // with a null value is used, so the bridge always has a source.

@@ -52,7 +52,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{"FunctionCharts.GeneralHelp", (name, ctr) => new PropertyAdapterConstant(name, ctr.Owner, typeof(string), "oh-hlp:CTCfcFCP/3000")},
 			{
 				"FunctionCharts.SpecificHelp", (name, ctr) => ctr.GetAdapterFromTargetContainer(name) ??
-				                                              new PropertyAdapterObjectInfo(name, ctr.Owner, (int)DomainIds.Template.Help, typeof(string), null)
+				                                              new PropertyAdapterObjectInfo(name, ctr.Owner, DomainObjectIds.Common.ObjectInfo.HelpId, typeof(string), null)
 			},
 			{"FunctionCharts.StatementType", (name, ctr) => ctr.GetStatementTypeAdapter(name)},
 			{"FunctionCharts.InvisibleBlockParts", (name, ctr) => new PropertyAdapterInvisibleBlockParts(name, ctr.Owner.GetLinkedObject((int)DomainIds.FerOrgUnit.InvisibleParts))},

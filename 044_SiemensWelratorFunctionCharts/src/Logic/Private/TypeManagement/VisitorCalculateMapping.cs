@@ -106,8 +106,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 
                     if (sourceMember != null)
                     {
-                        object sourceType = sourceMember.OldObject.GetAttribute(AttributeNames.DATATYPE);
-                        object destType = destMember.NewObject.GetAttribute(AttributeNames.DATATYPE);
+                        object sourceType = sourceMember.OldObject.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType);
+                        object destType = destMember.NewObject.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType);
 
                         // Equals treats two null data types as equal; members whose data types
                         // differ stay unmerged.

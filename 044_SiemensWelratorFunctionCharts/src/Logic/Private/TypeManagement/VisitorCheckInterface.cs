@@ -94,13 +94,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
                 {
                     // Any difference in one of these attributes fails the check; a NAME difference
                     // fails only when checkName is set.
-                    if (attr.Id == AttributeNames.BOOL_INITIALVALUE ||
-                        attr.Id == AttributeNames.DATATYPE ||
-                        attr.Id == AttributeNames.INITIALVALUE ||
-                        attr.Id == AttributeNames.DOMAIN_BITRIST ||
-                        attr.Id == AttributeNames.DOMAIN_NONVOLATILE ||
-                        attr.Id == AttributeNames.DOMAIN_EXTERNALVALID ||
-                        attr.Id == AttributeNames.DOMAIN_AREA
+                    if (attr.Id == DomainObjectIds.IOVariable.Attributes.ForTest ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.DataType ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.Value ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.Invisible ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.Parameterizable ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.Unit ||
+                        attr.Id == DomainObjectIds.IOVariable.Attributes.SectionType
                         )
                     {
                         // BOOL_INITIALVALUE,DATATYPE,INITIALVALUE,DOMAIN_BITRIST,DOMAIN_NONVOLATILE,
@@ -111,7 +111,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
                     }
                     else
                     {
-                        if (attr.Id == AttributeNames.NAME && checkName)
+                        if (attr.Id == DomainObjectIds.IOVariable.Attributes.Name && checkName)
                         {
                             OperationResult = new EsResult(ResultCode.COMMON_INCONSISTENCYBUG,
                                 "5F3BB2A7-01F5-4E16-B2A5-C86AFA30C212"); // variable name cannot changed.

@@ -102,7 +102,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
             {
                 // For a kept node, nothing is done when the new object has no ASSIGNABLE value.
                 object assignable = myDescription.DestinationObject.NewObject.GetAttribute
-                    (AttributeNames.ASSIGNABLE);
+                    (DomainObjectIds.IOVariable.Attributes.Assignable);
 
                 if (assignable != null)
                 {
