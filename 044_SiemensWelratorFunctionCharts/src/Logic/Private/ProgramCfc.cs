@@ -36,11 +36,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			switch (name)
 			{
-				case R.OrganizationUnit.Content:
+				case DomainObjectIds.OrganizationUnit.Relations.Content:
 					{
 						if (IsAccessible(AccessArea.Variable))
 						{
-							var contentCollection = BrowsableHelper.GetRelatedCoreBrowsables(CoreObject, new[] { R.CFC.NestedPrograms }, null, null, null, collectionBehavior);
+							var contentCollection = BrowsableHelper.GetRelatedCoreBrowsables(CoreObject, new[] { DomainObjectIds.Program.Relations.NestedPrograms }, null, null, null, collectionBehavior);
 
 							return new WrappedBrowsableCollection(contentCollection, BrowsableHelper.ConvertCoreToDomainBrowsable, filter, sorter, WorkingContext);
 						}

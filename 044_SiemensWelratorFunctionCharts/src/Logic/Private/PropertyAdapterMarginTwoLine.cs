@@ -17,7 +17,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     internal sealed class PropertyAdapterMarginTwoLine : PropertyAdapterDomain
     {
         public PropertyAdapterMarginTwoLine(string name, IDomainObject cfc)
-            : base(name, cfc, (int)ExpressionPropertyAttributeIds.InputMarginVariant, typeof(bool), "UndoMarginTwoLine")
+            : base(name, cfc, DomainObjectIds.Cfc.Attributes.MarginLines, typeof(bool), "UndoMarginTwoLine")
         {
         }
 
@@ -42,7 +42,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             get
             {
                 // Bug 12024:Two line input is not allowed for unconvertible input type
-                object value = m_DomainObject.GetAttribute((int)ExpressionPropertyAttributeIds.InputMarginMode);
+                object value = m_DomainObject.GetAttribute(DomainObjectIds.Cfc.Attributes.MarginMode);
                 MarginMode mode = (MarginMode)value;
                 // When the mode forces two lines, the option is hidden.
                 if (mode == MarginMode.ForceTwoLine)
@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         protected override void OnObjectChanged(object sender, DomainObjectChangedEventArgs e)
         {
             // Also reacts to InputMarginMode because Browsable depends on it.
-            if (e.Contains(m_AttributeId) || e.Contains((int)ExpressionPropertyAttributeIds.InputMarginMode))
+            if (e.Contains(m_AttributeId) || e.Contains(DomainObjectIds.Cfc.Attributes.MarginMode))
             {
                 OnPropertyChanged(true);
             }

@@ -17,7 +17,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     readonly bool m_IsSource;
 
     public PropertyAdapterVariableUnit(string name, IDomainObject expression)
-        : base(name, expression, DomainAttributes.IUnitTo, typeof(string), MultiLanguageId.UndoUnitTo, new UnitsConverter(expression))
+        : base(name, expression, DomainAttributes.IUnitTo, typeof(string), "UndoUnitTo", new UnitsConverter(expression))
     {
       // The direction is fixed at construction. Sources count FlowMaster links in IsConnected and
       // sinks count FlowSlave links.

@@ -62,10 +62,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     private static readonly AdapterDictionary<PropertyContainerFloatingConnector> s_Adapters
         = new()
         {
-          { "FunctionCharts.Name", (name, ctr) => new PropertyAdapterDataFlowOperand(name, ctr.Owner.GetPartnerExpression(), !ctr.Owner.Source, ctr.Owner.WiringChart?.GetRepresentative(), ctr.Owner.Assignment, null, MultiLanguageId.UndoConnectorName) },
+          { "FunctionCharts.Name", (name, ctr) => new PropertyAdapterDataFlowOperand(name, ctr.Owner.GetPartnerExpression(), !ctr.Owner.Source, ctr.Owner.WiringChart?.GetRepresentative(), ctr.Owner.Assignment, null, "UndoConnectorName") },
           { "FunctionCharts.LogicalPath", GetAdapterFromExpression },
-          { "FunctionCharts.Location", (name, ctr) => new PropertyAdapterDomain(name, ctr.Owner.Assignment, ctr.Owner.Source ? DomainAttributes.IPosition : DomainAttributes.IPosition2, typeof(Point), MultiLanguageId.UndoLocation) },
-          { "FunctionCharts.Size", (name, ctr) => new PropertyAdapterDomain(name, ctr.Owner.Assignment, ctr.Owner.Source ? DomainAttributes.ISize : DomainAttributes.ISize2, typeof(Size), MultiLanguageId.UndoSize) },
+          { "FunctionCharts.Location", (name, ctr) => new PropertyAdapterDomain(name, ctr.Owner.Assignment, ctr.Owner.Source ? DomainAttributes.IPosition : DomainAttributes.IPosition2, typeof(Point), "UndoLocation") },
+          { "FunctionCharts.Size", (name, ctr) => new PropertyAdapterDomain(name, ctr.Owner.Assignment, ctr.Owner.Source ? DomainAttributes.ISize : DomainAttributes.ISize2, typeof(Size), "UndoSize") },
           { "FunctionCharts.AutoPos", (name, ctr) => new PropertyAdapterAutoPos(name, ctr.Owner) },
           { "FunctionCharts.ForcingEnabled", (name, ctr) => new PropertyAdapterConstant(name, ctr.Owner, typeof(bool), false) },
           { "FunctionCharts.ForcingActive", (name, ctr) => new PropertyAdapterConstant(name, ctr.Owner, typeof(bool), false) },
@@ -76,7 +76,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           { "FunctionCharts.Type", GetAdapterFromExpression },
           { "FunctionCharts.SpecificHelp", GetAdapterFromExpression },
           { "FunctionCharts.ConnectorClass", (name, ctr) => new PropertyAdapterConstant(name, ctr.Owner, typeof(string), ctr.Owner.UnderlyingExpression?.DomainType.Name) },
-          { "FunctionCharts.SubstituteValue", (name, ctr) => !ctr.Owner.Source ? null : new PropertyAdapterDomain(name, ctr.Owner.Assignment, DomainAttributes.IConValue, typeof(string), MultiLanguageId.UndoValue) },
+          { "FunctionCharts.SubstituteValue", (name, ctr) => !ctr.Owner.Source ? null : new PropertyAdapterDomain(name, ctr.Owner.Assignment, DomainAttributes.IConValue, typeof(string), "UndoValue") },
           { "FunctionCharts.Online.OnlineState", (name, ctr) => ctr.Owner.Assignment.PropertyContainer?[ctr.Owner.Source ? "FunctionCharts.Online.OnlineStateAtSink" : "FunctionCharts.Online.OnlineStateAtSource"] },
           { "FunctionCharts.Online.SendError", (name, ctr) => ctr.Owner.Assignment.PropertyContainer?[ctr.Owner.Source ? "FunctionCharts.Online.SendErrorAtSink" : "FunctionCharts.Online.SendErrorAtSource"] },
           { "FunctionCharts.Online.ReceiveError", (name, ctr) => ctr.Owner.Assignment.PropertyContainer?[ctr.Owner.Source ? "FunctionCharts.Online.ReceiveErrorAtSink" : "FunctionCharts.Online.ReceiveErrorAtSource"] },
