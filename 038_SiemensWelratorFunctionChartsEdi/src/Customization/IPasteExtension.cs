@@ -20,7 +20,13 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Customization
         Link = 0x4, 
         PreferCopy = 0x100, 
         PreferMove = 0x200, 
-        PreferLink = 0x400 
+        PreferLink = 0x400,
+        // The names the callers use: other names of the values above, and the further values they need.
+        CopyNew = Copy,
+        MoveNew = Move,
+        Interconnect = Link,
+        MoveOptimized = PreferMove,
+        InterconnectOptimized = PreferLink,
     }
 
     public interface IPasteExtension

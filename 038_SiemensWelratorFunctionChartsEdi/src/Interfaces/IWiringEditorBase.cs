@@ -22,7 +22,24 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
         /// <summary>
         /// Values are compared against ObjectType, so reordering them changes the stored numbers.
         /// </summary>
-        FreeConnector 
+        FreeConnector,
+        // The names the callers use: other names of the values above, and the further values they need.
+        All = None,
+        PartitionDiagram = Diagram,
+        LoupeChart = Diagram,
+        Chart = Diagram,
+        SinkConnector = InputConnector,
+        Sink = InputConnector,
+        SourceConnector = OutputConnector,
+        Source = OutputConnector,
+        FreeSource = FreeConnector,
+        FreeSink = FreeConnector,
+        FloatingConnector = FreeConnector,
+        IOReference = FreeConnector,
+        IOAssignment = FreeConnector,
+        ProgramIO = Block,
+        BlockIo = Block,
+        TextField = TextBlock, 
     }
 
 

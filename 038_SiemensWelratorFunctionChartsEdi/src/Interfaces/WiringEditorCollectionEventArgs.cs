@@ -3,7 +3,7 @@ using System;
 
 namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
 {
-    public enum WiringEditorCollectionEventReason { Added, Removed }
+    public enum WiringEditorCollectionEventReason { Added, Removed, Add = Added, Remove = Removed }
 
     /// <summary>
     /// Describes a single object added to or removed from an IWiringEditorCollection. Both values
