@@ -19,6 +19,14 @@ namespace Siemens.Welrator.ES.Interfaces
          Sorting = sorting != null && sorting.Length > 0 ? sorting : null;
       }
 
+      /// <summary>Preset parameters the callers name: the members of an object (invalid ones included), its cached members, a new
+      /// or the existing collection of a browsing request, the child objects an editor follows.</summary>
+      public static readonly DomainCollectionParams IncludeInvalid = new DomainCollectionParams(DomainCollectionKind.Snapshot);
+      public static readonly DomainCollectionParams UseCache = new DomainCollectionParams(DomainCollectionKind.Cache);
+      public static readonly DomainCollectionParams NewInstance = new DomainCollectionParams(DomainCollectionKind.Dynamic);
+      public static readonly DomainCollectionParams ExistingOrDefault = new DomainCollectionParams(DomainCollectionKind.Snapshot);
+      public static readonly DomainCollectionParams Children = new DomainCollectionParams(DomainCollectionKind.Dynamic);
+
       /// <summary>A collection of the given kind, unfiltered and unsorted.</summary>
       public static implicit operator DomainCollectionParams(DomainCollectionKind kind)
       {

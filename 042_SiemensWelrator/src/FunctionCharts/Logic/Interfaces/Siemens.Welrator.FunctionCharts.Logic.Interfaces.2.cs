@@ -57,7 +57,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         /// </summary>
         Siemens.Welrator.ES.ErrorHandling.IEsResult CanSetInstanceCount(Siemens.Welrator.ES.Interfaces.IDomainObject ioVariable, int count);
         Siemens.Welrator.ES.ErrorHandling.IEsResult SetInstanceCount(Siemens.Welrator.ES.Interfaces.IDomainObject ioVariable, int count);
-        Siemens.Welrator.ES.Interfaces.IDomainObjectCollection GetIOVariables(Siemens.Welrator.ES.Interfaces.DomainCollectionParams collectionParams);
+        Siemens.Welrator.ES.Interfaces.IDomainObjectCollection GetIOVariables(Siemens.Welrator.ES.Interfaces.DomainCollectionParams collectionParams = null);
         bool IsInherited();
         bool IsValueInherited(int attributeId);
 
