@@ -20,11 +20,9 @@ using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Properties;
-using Siemens.Welrator.FunctionCharts.Logic.Targets;
 using Siemens.Welrator.FunctionCharts.Targets;
-using TargetMeta = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetMeta;
-using TargetProxy = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetProxy;
+using TargetMeta = Siemens.Welrator.FunctionCharts.Logic.Private.TargetMeta;
+using TargetProxy = Siemens.Welrator.FunctionCharts.Logic.Private.TargetProxy;
 using TargetSystem = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetSystem;
 using Tools = Siemens.Welrator.FunctionCharts.Logic.Common.Tools;
 
@@ -583,7 +581,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       /// <summary>
       /// Support direct access to relations.
       /// </summary>
-      public int InsertLink(int relationId, DomainObject linkTarget, int index) {
+      public int InsertLink(int relationId, DomainObject linkTarget, int index = -1) {
          DomainRelation relation = m_Implementation.GetRelation(relationId);
 
          return relation.InsertLink(this, linkTarget, index);

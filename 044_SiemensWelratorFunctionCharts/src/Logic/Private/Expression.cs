@@ -8,7 +8,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     using Siemens.Automation.MicroFrame;
     using Siemens.Welrator.ES.ErrorHandling;
     using Siemens.Welrator.ES.Interfaces;
-    using Siemens.Welrator.FunctionCharts.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Common;
     using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Private.DomainMeta;
@@ -91,7 +90,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         /// <param name="type">The type of addition reference.</param>
         /// <param name="hooksEnabled">Specified whether the hooks are enabled for parameters setting (set to true) or not (set to false).</param>
-        public virtual void OnReferenceRemoved(RefTypes type, bool hooksEnabled)
+        public virtual void OnReferenceRemoved(RefTypes type, bool hooksEnabled = true)
         {
         }
 

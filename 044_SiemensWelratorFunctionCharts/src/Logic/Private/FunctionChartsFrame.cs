@@ -313,7 +313,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return new CreationResult(resource, result);
         }
 
-        public ICreationResult CreateResource(object contextObject, string targetSystemName, ObjectParams objectParams)
+        public ICreationResult CreateResource(object contextObject, string targetSystemName = null, ObjectParams objectParams = null)
         {
             using (OperationMonitor.WriteContext context = m_Monitor.EnterWriteContext(
                 OperationConstraints.None, args: new object[] { contextObject, targetSystemName }))
@@ -332,14 +332,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public ICoreObject GetTarget(IDomainObject obj)
         {
-            return Tools.GetTarget(obj, exact: true);
+            return Tools.GetTarget(obj, throwOnError: true);
         }
 
         /// <summary>
         /// A deleted destination gets no navigator, and neither does a context without a
         /// representative that has an editor.
         /// </summary>
-        public ILocationNavigator GetLocationNavigator(object destination, object contextObject, string view)
+        public ILocationNavigator GetLocationNavigator(object destination, object contextObject = null, string view = null)
         {
             IDomainContext ctx = null;
             if (Tools.MapToDomainObject(destination) is DomainObject dest)
@@ -578,12 +578,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return new EsResult(ResultCode.TargetSystemNotExisting, targetSystemName);
             }
             CheckContext(target);
-            ICoreObject existingResource = Resource.FindInTarget(target, enableHooks: false);
+            ICoreObject existingResource = Resource.FindInTarget(target, throwOnError: false);
             // An existing resource is returned, mapped with hooks enabled, together with
             // AlreadyExisting and its target system.
             if (existingResource != null)
             {
-                resource = DomainFactory.Map<Resource>(existingResource, enableHooks: true);
+                resource = DomainFactory.Map<Resource>(existingResource, throwOnError: true);
                 if (resourceParams != null)
                 {
                     resourceParams.TargetSystem = resource.GetTargetSystem();
@@ -657,7 +657,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (!checkOnly)
             {
                 // Persisting happens only in a real run.
-                result = builder.Persist(tran: null);
+                result = builder.Persist(instanceId: null);
                 if (!result.IsNullOrOK())
                 {
                     return result;
