@@ -61,6 +61,15 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities
         }
     }
 
+    /// <summary>The host's trace: messages go to the framework's trace listeners.</summary>
+    public static class Trace
+    {
+        public static void Error(string message, object context)
+        {
+            System.Diagnostics.Trace.TraceError(message);
+        }
+    }
+
     /// <summary>Activates the block library package of a drive object.</summary>
     public interface IDcbLibOaActivator
     {

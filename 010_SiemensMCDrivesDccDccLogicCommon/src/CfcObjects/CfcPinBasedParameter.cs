@@ -31,7 +31,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.CfcObjects
         /// </summary>
         /// <param name="pin">The pin.</param>
         public CfcPinBasedParameter(CfcPin pin, ValueConverter valueConverter)
-            : base(pin?.DomainObject, trueIfAccessViaValueNode: false) // because CFC-pin works like this.
+            : base(pin?.DomainObject, suppressTargetHooks: false) // because CFC-pin works like this.
         {
             // The base initializer uses pin?.DomainObject, so building the base arguments does not
             // itself dereference a null pin.

@@ -425,7 +425,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Returns the smalest possible value of the data type. Returns null if unknown.
 		/// </summary>
-		public static object GetMinValue(DccDataType dataType)
+		public static object GetMinValue(this DccDataType dataType)
 		{
 			// Each case returns a different boxed type (bool, float, uint, byte, short, int,
 			// ushort), so callers must compare against a value of the same type, such as one from
@@ -467,7 +467,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Returns the biggest possible value of the data type. Returns null if unknown.
 		/// </summary>
-		public static object GetMaxValue(DccDataType dataType)
+		public static object GetMaxValue(this DccDataType dataType)
 		{
 			switch (dataType)
 			{
@@ -845,7 +845,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 			return returnValue;
 		}
 
-		public static string GetCFCStringStorageFormat(object value)
+		public static string GetCFCStringStorageFormat(this object value)
 		{
 			ArgumentForSQ.VerifyNotNull(value, "value");
 
