@@ -210,11 +210,11 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
             {
                 {
                     "BlockType",
-                    BlockResolutionAspect.BlockType
+                    BlockResolutionAspect.BlockTypeName
                 },
                 {
                     "LibraryName",
-                    BlockResolutionAspect.Library
+                    BlockResolutionAspect.LibraryName
                 }
             };
 

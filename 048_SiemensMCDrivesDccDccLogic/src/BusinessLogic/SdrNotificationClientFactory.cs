@@ -9,7 +9,7 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.SdrServices;
-using Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
+using static Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

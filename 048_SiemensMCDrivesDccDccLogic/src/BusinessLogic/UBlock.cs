@@ -253,7 +253,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.GetLinkedObject(LinkType.References);
+                return m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.GetLinkedObject(LinkType.BlockTypeReferences);
+                return m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
             }
         }
 
@@ -410,7 +410,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return FunctionBlockInvocation.EnumerateLinkedObjects((int)eDcaLinkTypes.ReferencingOM_DCA_USER);
+                return FunctionBlockInvocation.EnumerateLinkedObjects((int)DomainObjectIds.FbInvocation.Relations.AssociatedTasks);
             }
         }
 
@@ -526,7 +526,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.EnumerateLinkedObjects(LinkType.Pins);
+                return m_VariableRoot.EnumerateLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members);
             }
         }
 
@@ -553,7 +553,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // as bool? yields null for a missing or non-boolean value, so only a stored true
                 // reads as copying.
-                return (m_VariableRoot.GetCustomAttributeSet(AttributeSetId.COMMON).GetAttribute("BlockIsCopying") as bool?) == true;
+                return (m_VariableRoot.GetCustomAttributeSet(DomainObjectIds.VariableRoot.AttributeSets.TargetAttributes).GetAttribute("BlockIsCopying") as bool?) == true;
             }
 
             set
@@ -565,7 +565,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 {
                     boolValue = true;
                 }
-                m_VariableRoot.GetCustomAttributeSet(AttributeSetId.COMMON).SetAttribute("BlockIsCopying", boolValue);
+                m_VariableRoot.GetCustomAttributeSet(DomainObjectIds.VariableRoot.AttributeSets.TargetAttributes).SetAttribute("BlockIsCopying", boolValue);
             }
         }
 
@@ -578,11 +578,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // The unboxing cast throws if the attribute is unset or not a Point. Position and
                 // size are stored on the invocation, not on the variable root.
-                return (Point)FunctionBlockInvocation.GetAttribute(AttributeId.CFC_POSITION);
+                return (Point)FunctionBlockInvocation.GetAttribute(DomainObjectIds.FbInvocation.Attributes.Location);
             }
             set
             {
-                FunctionBlockInvocation.SetAttribute(AttributeId.CFC_POSITION, value);
+                FunctionBlockInvocation.SetAttribute(DomainObjectIds.FbInvocation.Attributes.Location, value);
             }
         }
 
@@ -594,11 +594,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // Throws like Position if the attribute is unset or not a Size.
-                return (Size)FunctionBlockInvocation.GetAttribute(AttributeId.CFC_SIZE);
+                return (Size)FunctionBlockInvocation.GetAttribute(DomainObjectIds.FbInvocation.Attributes.Size);
             }
             set
             {
-                FunctionBlockInvocation.SetAttribute(AttributeId.CFC_SIZE, value);
+                FunctionBlockInvocation.SetAttribute(DomainObjectIds.FbInvocation.Attributes.Size, value);
             }
         }
         #endregion
@@ -611,10 +611,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <param name="block">Block represented as IDomainObject.</param>
         public UBlock(IDomainObject block)
         {
-            // Only a variable root of type VariableTypes.Block is accepted; null also throws
+            // Only a variable root of type DomainObjectIds.VariableRoot.Type is accepted; null also throws
             // ArgumentException, not ArgumentNullException.
             if (block == null || block.GetObjectType().Id
-                != VariableTypes.Block)
+                != DomainObjectIds.VariableRoot.Type)
             {
                 throw new ArgumentException(
                           "VariableRoot is required as IDomainObject!");
@@ -805,7 +805,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <returns>a block type.</returns>
         public IDomainObject GetTypeObject()
         {
-            return this.m_VariableRoot.GetLinkedObject(LinkType.BlockTypeReferences);
+            return this.m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Dcc.Dictionary.Common;
     using Siemens.Welrator.ES.Interfaces;
     using System;
+    using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
     /// <summary>
     /// Representation of the function block's signal with regards to properties of the block type.
@@ -152,7 +153,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // Convert.ToString turns a missing attribute into an empty string, not null;
                 // Comment, Unit and Direction behave the same.
-                return Convert.ToString(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_NAME));
+                return Convert.ToString(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.Name));
             }
         }
 
@@ -165,7 +166,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // Convert.ToBoolean(null) is false, so an unset attribute reads as false;
                 // IsInvisible behaves the same.
-                return Convert.ToBoolean(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_IS_VISIBLE_TO_TEST_FW));
+                return Convert.ToBoolean(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.ForTest));
             }
         }
 
@@ -176,7 +177,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return Convert.ToBoolean(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_IS_VISIBLE));
+                return Convert.ToBoolean(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.Invisible));
             }
         }
 
@@ -187,7 +188,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return Convert.ToString(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_COMMENT));
+                return Convert.ToString(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.Comment));
             }
         }
 
@@ -198,7 +199,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return Convert.ToString(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_UNIT));
+                return Convert.ToString(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.Unit));
             }
         }
 
@@ -209,7 +210,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return Convert.ToString(this.idomainObj.GetAttribute(AttributeId.CFC_VARIABLE_DIRECTION));
+                return Convert.ToString(this.idomainObj.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType));
             }
         }
 
@@ -272,8 +273,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <param name="pinType">PinType represented as IDomainObject.</param>
         public UBlockPinType(IDomainObject pinType)
         {
-            // Both null and any object type other than VariableTypes.Data throw ArgumentException.
-            if (pinType == null || pinType.GetObjectType().Id != VariableTypes.Data)
+            // Both null and any object type other than DomainObjectIds.IOVariable.Type throw ArgumentException.
+            if (pinType == null || pinType.GetObjectType().Id != DomainObjectIds.IOVariable.Type)
             {
                 throw new ArgumentException(
                           "IOVariable is required as IDomainObject!");

@@ -38,8 +38,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // Goes from the function block to its interface object, then enumerates that
                 // interface's entries.
-                return m_FunctionBlock.GetLinkedObject(AssocOfaFunctionBlock.FunctionBlockInterface.FunctionBlockInterface_FunctionBlock).EnumerateLinkedObjects(
-                    AssocOaFunctionBlockInterface.FunctionBlockInterfaceEntry.FunctionBlockInterfaceEntry_FunctionBlockInterface);
+                return m_FunctionBlock.GetLinkedObject(DomainObjectIds.FunctionBlock.Relations.IOVarDeclaration).EnumerateLinkedObjects(
+                    DomainObjectIds.IOVarDeclaration.Relations.IOVariables);
             }
         }
 
@@ -67,7 +67,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 {
                     // The high bound is read as int; a negative value makes Convert.ToUInt32 throw
                     // OverflowException.
-                    return Convert.ToUInt32((int)genPin.GetAttribute(SinamicsInstructions.AttrOaBlkIntfHigh));
+                    return Convert.ToUInt32((int)genPin.GetAttribute(DomainObjectIds.IOVariable.Attributes.MaxInstanceCount));
                 }
                 // Zero when the interface has no generic pin.
                 return 0;
@@ -80,9 +80,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 foreach (IDomainObject ioVar in IOVariables)
                 {
-                    var sectionType = (SectionType)ioVar.GetAttribute(CommonTypeDef.AttrOaBlockInterfaceType);
-                    int ioLow = (int)ioVar.GetAttribute(SinamicsInstructions.AttrOaBlkIntfLow);
-                    int ioHigh = (int)ioVar.GetAttribute(SinamicsInstructions.AttrOaBlkIntfHigh);
+                    var sectionType = (SectionType)ioVar.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType);
+                    int ioLow = (int)ioVar.GetAttribute(DomainObjectIds.IOVariable.Attributes.MinInstanceCount);
+                    int ioHigh = (int)ioVar.GetAttribute(DomainObjectIds.IOVariable.Attributes.MaxInstanceCount);
                     // A generic pin is an input whose low and high bounds are both non-zero; only
                     // the first such entry is returned. Null when none exists.
                     bool isGenericVar = sectionType == SectionType.VarInput && ioLow != 0 && ioHigh != 0;
@@ -104,7 +104,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // True when at least one instance links to this type.
-                return (DomainObjectTools.GetLinkedObjectCount(m_FunctionBlock, AssocOfaFunctionBlockInstance.FunctionBlockInstance_FunctionBlock) > 0);
+                return (DomainObjectTools.GetLinkedObjectCount(m_FunctionBlock, DomainObjectIds.FunctionBlock.Relations.InstanceVariables) > 0);
             }
         }
 
@@ -149,7 +149,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 {
                     // The version is returned only when exactly one IsInstanceOf link exists; zero
                     // or several links give null. The list is disposed on leaving the block.
-                    using (var blockVersionObjects = dcbBlockInstanceObject.GetLinkedObjects(InstanceObject.IsInstanceOf))
+                    using (var blockVersionObjects = dcbBlockInstanceObject.GetLinkedObjects(DcbBlockInstanceObjectData.IsInstanceOf))
                     {
                         if (blockVersionObjects.Count == 1)
                         {
@@ -203,7 +203,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_FunctionBlock.GetAttribute(CommonTypeDef.AttrOaApplElementVersion) as string;
+                return m_FunctionBlock.GetAttribute(DomainObjectIds.FunctionBlock.Attributes.Version) as string;
             }
         }
 
@@ -237,7 +237,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var libraryGuid = (Guid)m_FunctionBlock.GetCustomAttributeSet(CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.LIBRARY_GUID_ATTRIBUTE_NAME);
+                var libraryGuid = (Guid)m_FunctionBlock.GetCustomAttributeSet(DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockLibraryGuid);
                 // Always throws after reading the stored value. The Obsolete error flag also turns
                 // any compiled use into a build error.
                 throw new NotSupportedException(string.Format("Deprecated attribute {0}, used only in V15.1", libraryGuid));
@@ -247,18 +247,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <summary>
         /// The library where this block type comes from.
         /// </summary>
-        public string LibraryName { get { return (string)m_FunctionBlock.GetCustomAttributeSet(CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.LIBRARY_NAME_ATTRIBUTE_NAME); } }
+        public string LibraryName { get { return (string)m_FunctionBlock.GetCustomAttributeSet(DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockLibraryName); } }
 
 
         /// <summary>
         /// For the V16 LLD_EXT blocktypes the Xml saved within the property
         /// </summary>
-        public string Xml { get { return (string)m_FunctionBlock.GetCustomAttributeSet(CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.DCC_BLOCK_TYPE_XML); } }
+        public string Xml { get { return (string)m_FunctionBlock.GetCustomAttributeSet(DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockTypeXml); } }
 
         /// <summary>
         /// In case of a custom library the size of retain memory in byte allocated for this block type (instance); otherwise null
         /// </summary>
-        public UInt16? RetainMemorySize { get { return (UInt16?)m_FunctionBlock.GetCustomAttributeSet(CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.CUSTOM_BLOCK_RETAIN_MEMORY_SIZE); } }
+        public UInt16? RetainMemorySize { get { return (UInt16?)m_FunctionBlock.GetCustomAttributeSet(DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockRetainMemorySize); } }
 
         /// <summary>
         /// Is this block type using NVRam?
@@ -306,7 +306,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 // Convert.ToUInt32 turns a missing (null) attribute into 0 and throws on negative
                 // or too large values.
                 return Convert.ToUInt32(m_FunctionBlock.GetCustomAttributeSet(
-                         CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.DCC_BLOCK_TYPE_ID));
+                         DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockTypeId));
             }
         }
 
@@ -318,7 +318,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // Lazy iterator: each enumeration queries the links again and yields new wrappers.
-                foreach (var blockInstance in DomainObjectTools.EnumerateLinkedObjects(m_FunctionBlock, AssocOfaOfaFunctionBlock.OfaFunctionBlockInstance_OfaFunctionBlock))
+                foreach (var blockInstance in DomainObjectTools.EnumerateLinkedObjects(m_FunctionBlock, DomainObjectIds.FunctionBlock.Relations.InstanceVariables))
                 {
                     yield return new UBlock(blockInstance);
                 }
@@ -328,7 +328,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <summary>
         /// Returns true if block type is online insertable (only relevant in LLD).
         /// </summary>
-        public bool IsOnlineInsertable { get { return (bool)m_FunctionBlock.GetCustomAttributeSet(CoreTypeDef.AttrSetDcc).GetAttribute(DccAttributes.Blocks.IS_ONLINE_INSERTABLE); } }
+        public bool IsOnlineInsertable { get { return (bool)m_FunctionBlock.GetCustomAttributeSet(DomainObjectIds.FunctionBlock.AttributeSets.TargetAttributes).GetAttribute(SinamicsTargetAttributes.s_FunctionBlockIsOnlineInsertable); } }
 
         #endregion
 

@@ -44,7 +44,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         private const int REACTIVE_CONTROL_TIME_SLICE_INDEX = 1001;
 
-        private static readonly BlockResolutionAspectBoxedEnum s_BlockTypeNameAspect = BlockResolutionAspect.TypeName;
+        private static readonly BlockResolutionAspectBoxedEnum s_BlockTypeNameAspect = BlockResolutionAspect.BlockTypeName;
         private static readonly BlockResolutionAspectBoxedEnum s_LibraryNameAspect = BlockResolutionAspect.LibraryName;
 
         private readonly IDomainObject m_Program;
@@ -58,13 +58,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         [PropertyGridAccessibility(false)]
         public bool HasChartId => GetRootChartId() != null;
 
-        public bool Protected => Convert.ToBoolean(Program.GetAttribute((int)PID.Protected));
+        public bool Protected => Convert.ToBoolean(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.ReadOnly));
 
         public bool IsChartKnowHowProtected => CoreAttributeSet.Protection != ProtectionMode.KnowHowProtectionOff;
 
-        public string Optimization => Convert.ToString(Program.GetAttribute((int)PID.Optimization));
+        public string Optimization => Convert.ToString(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.Optimizable));
 
-        public PageSize PageSize => (PageSize)CfcBody.GetAttribute((int)PID.PageSize);
+        public PageSize PageSize => (PageSize)CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.PageSize);
 
         public IEnumerable<UChartPartition> ChartPartitions
         {
@@ -88,14 +88,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 if (IsRootChart) return 0;
-                return Convert.ToByte(ChartStatement.GetAttribute((int)PID.ObjectIndex));
+                return Convert.ToByte(ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.PartitionId));
             }
 
             set
             {
                 if (IsRootChart) return;
 
-                ChartStatement.SetAttribute((int)PID.ObjectIndex, value);
+                ChartStatement.SetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.PartitionId, value);
             }
         }
 
@@ -107,14 +107,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 if (IsRootChart) return new Point(0, 0);
-                    return (Point)ChartStatement.GetAttribute((int)PID.RelativePos);
+                    return (Point)ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Location);
             }
 
             set
             {
                 if (IsRootChart) return;
 
-                ChartStatement.SetAttribute((int)PID.RelativePos, value);
+                ChartStatement.SetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Location, value);
             }
         }
 
@@ -135,8 +135,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         }
         public Size Size
         {
-            get => (Size) ChartStatement.GetAttribute((int)PID.RelativeSize);
-            set => ChartStatement.SetAttribute((int) PID.RelativeSize, value);
+            get => (Size) ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Size);
+            set => ChartStatement.SetAttribute((int) DomainObjectIds.ProgramInclusion.Attributes.Size, value);
         }
 
         /// <summary>
@@ -145,29 +145,29 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public int Columns
         {
-            get => Convert.ToInt32(CfcBody.GetAttribute((int)PID.PageCount));
+            get => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.Columns));
             set
             {
-                IEsResult result = CfcBody.SetAttribute((int) PID.PageCount, value);
+                IEsResult result = CfcBody.SetAttribute((int) DomainObjectIds.Cfc.Attributes.Columns, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
 
         public int Rows
         {
-            get => Convert.ToInt32(CfcBody.GetAttribute((int)PID.PageRows));
+            get => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.Rows));
             set
             {
-                IEsResult result = CfcBody.SetAttribute((int) PID.PageRows, value);
+                IEsResult result = CfcBody.SetAttribute((int) DomainObjectIds.Cfc.Attributes.Rows, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
 
-        public MarginMode MarginMode => (MarginMode)CfcBody.GetAttribute((int)PID.MarginText);
+        public MarginMode MarginMode => (MarginMode)CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginMode);
 
-        public int MarginSize => Convert.ToInt32(CfcBody.GetAttribute((int)PID.MarginSize));
+        public int MarginSize => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginSize));
 
-        public int MarginLines => Convert.ToInt32(CfcBody.GetAttribute((int)PID.MarginLines));
+        public int MarginLines => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginLines));
 
         /// <summary>
         /// 16-Bit Id - Consists of the ROOT CHART-ID(most significant Byte / Upper Nibble)
@@ -200,7 +200,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IEsResult result = UStatement.ValidateName(value);
 
-                if (result.IsOK) result = m_Program.SetAttribute((int) PID.Name, value);
+                if (result.IsOK) result = m_Program.SetAttribute((int) DomainObjectIds.Program.Attributes.Name, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
@@ -216,7 +216,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IDomainObject resourceObject = m_Program.GetParent();
 
-                while (resourceObject != null && !resourceObject.GetObjectType().IsTypeOf((int) OBA_OT.Resource))
+                while (resourceObject != null && !resourceObject.GetObjectType().IsTypeOf((int) DomainObjectIds.Resource.Type))
                 {
                     resourceObject = resourceObject.GetParent();
                 }
@@ -247,13 +247,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         
         public Boolean IsRootChart { get; private set; }
 
-        public IDomainObject ExternalVarDeclaration => m_Program.GetLinkedObject((int) Door.ExternalVarDeclaration);
+        public IDomainObject ExternalVarDeclaration => m_Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.ExternalVarDeclaration);
 
         public IDomainObject ChartInterfacesDeclaration
         {
             get
             {
-                return m_Program.GetLinkedObject((int)Door.ChartInterfacesDeclaration);
+                return m_Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.IOVarDeclaration);
             }
         }
 
@@ -261,14 +261,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                foreach (IDomainObject chartInterfaceDo in ChartInterfacesDeclaration.EnumerateLinkedObjects((int) Door.ChartInterface))
+                foreach (IDomainObject chartInterfaceDo in ChartInterfacesDeclaration.EnumerateLinkedObjects((int) DomainObjectIds.IOVarDeclaration.Relations.IOVariables))
                 {
                     yield return new UChartInterface(chartInterfaceDo);
                 }
             }
         }
 
-        public IDomainObject DefaultRuntimeGroup => Program.GetLinkedObject((int)Door.ReferenceToTask);
+        public IDomainObject DefaultRuntimeGroup => Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.AssociatedTask);
 
         /// <summary>
         /// Stored on this chart's own program, unlike ParameterGuid. Guid.Parse throws when the
@@ -276,11 +276,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public Guid ChartGuid
         {
-            get => Guid.Parse((string) m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("DriveObjectDccPartGuid"));
-            set => m_Program.GetCustomAttributeSet((int)OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("DriveObjectDccPartGuid", value.ToString());
+            get => Guid.Parse((string) m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid"));
+            set => m_Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("DriveObjectDccPartGuid", value.ToString());
         }
 
-        public Boolean IsDcc => m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("DriveObjectDccPartGuid") != null;
+        public Boolean IsDcc => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid") != null;
 
         /// <summary>
         /// Always stored on the root chart, so all charts of one tree share it. A missing or
@@ -290,7 +290,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var parameterGuidString = URootChart.Program.GetCustomAttributeSet((int)OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("ParameterGuid") as string;
+                var parameterGuidString = URootChart.Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ParameterGuid") as string;
                 Guid parameterGuid;
                 if (!string.IsNullOrEmpty(parameterGuidString) && Guid.TryParse(parameterGuidString, out parameterGuid))
                 {
@@ -302,27 +302,27 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 }
             }
 
-            private set => URootChart.Program.GetCustomAttributeSet((int)OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("ParameterGuid", value.ToString());
+            private set => URootChart.Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ParameterGuid", value.ToString());
         }
         public byte[] BlockAddressArray
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("BlockAddressArray") as IBinaryData).ReadToArray();
-            set => m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("BlockAddressArray", value);
+            get => (m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("BlockAddressArray") as IBinaryData).ReadToArray();
+            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("BlockAddressArray", value);
         }
 
         public UInt16? NextFreeBlockAddress
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (UInt16?)m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("NextFreeBlockAddress");
-            set => m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("NextFreeBlockAddress", value);
+            get => (UInt16?)m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("NextFreeBlockAddress");
+            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("NextFreeBlockAddress", value);
         }
 
         public UInt16? LastFreeBlockAddress
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (UInt16?)m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("LastFreeBlockAddress");
-            set => m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("LastFreeBlockAddress", value);
+            get => (UInt16?)m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("LastFreeBlockAddress");
+            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("LastFreeBlockAddress", value);
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public int LastOccupiedRunSequenceId => UBlocksInRunSequenceOrder.Count - 1;
 
-        public IDomainObject CfcBody => m_Program.GetLinkedObject((int) Door.CfcBody);
+        public IDomainObject CfcBody => m_Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.Body);
 
         /// <summary>
         /// Names run from the outermost chart down to this one; the walk stops at the first parent
@@ -357,14 +357,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <summary>
         /// FunctionInvocation (=Blocks of chart)
         /// </summary>
-        public IEnumerable<IDomainObject> FbInvocations => CfcBody.EnumerateLinkedObjects((int) Door.StatementSet, new TypeCondition((int) DOT.FunctionInvocation));
+        public IEnumerable<IDomainObject> FbInvocations => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Statements, new TypeCondition((int) DomainObjectIds.FbInvocation.Type));
 
-        public IEnumerable<IDomainObject> Statements => CfcBody.EnumerateLinkedObjects((int) Door.StatementSet);
+        public IEnumerable<IDomainObject> Statements => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Statements);
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public IEnumerable<UStatement> UStatements => Statements.Select(statementDomainObject => new UStatement(statementDomainObject));
 
-        public IStatement ChartStatement => Program.GetLinkedObject((int)Door.ReferenceToStatement) as IStatement;
+        public IStatement ChartStatement => Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.AssociatedStatement) as IStatement;
 
         /// <summary>
         /// Blocks and sub-chart statements are collected in run order, mixed together. Visitors
@@ -428,16 +428,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 foreach (IDomainObject fbInvocation in FbInvocations)
                 {
-                    yield return new UBlock(fbInvocation.GetLinkedObject((int) Door.ReferenceToFunction));
+                    yield return new UBlock(fbInvocation.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable));
                 }
             }
         }
 
         public IEnumerable<IBlock> Blocks => UBlocks;
 
-        public IEnumerable<IDomainObject> SubPrograms => m_Program.EnumerateLinkedObjects((int) Door.ReferenceToSubCharts);
+        public IEnumerable<IDomainObject> SubPrograms => m_Program.EnumerateLinkedObjects((int) DomainObjectIds.Program.Relations.NestedPrograms);
 
-        public IEnumerable<IDomainObject> TextBlocks => CfcBody.EnumerateLinkedObjects((int) Door.ReferenceToTextBlock);
+        public IEnumerable<IDomainObject> TextBlocks => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.TextBlocks);
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public IEnumerable<UTextBlock> UTextBlocks => TextBlocks.Select(tb => new UTextBlock(tb));
@@ -487,8 +487,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var externalVarDecl = m_Program.GetLinkedObject((int)Door.ExternalVarDeclaration);
-                foreach (var extVarDo in externalVarDecl.EnumerateLinkedObjects((int)Door.ExtVarSet))
+                var externalVarDecl = m_Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.ExternalVarDeclaration);
+                foreach (var extVarDo in externalVarDecl.EnumerateLinkedObjects((int)DomainObjectIds.ExternalVarDeclaration.Relations.ExternalVariables))
                 {
                     yield return new UExternalVariable(extVarDo);
                 }
@@ -518,26 +518,26 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public bool IsCopying
         {
-            get => m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).GetAttribute("ChartIsCopying") as bool? == true;
+            get => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ChartIsCopying") as bool? == true;
             set 
             {
                 bool? valueToSet = null;
                 if (value)
                     valueToSet = true;
-                m_Program.GetCustomAttributeSet((int) OBAAttributSet.MC_DRVCFC_DCCPART).SetAttribute("ChartIsCopying", valueToSet);
+                m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ChartIsCopying", valueToSet);
             }
         }
 
-        public string Author => Program.GetAttribute((int) PID.Author).ToString();
+        public string Author => Program.GetAttribute((int) DomainObjectIds.Program.Attributes.Author).ToString();
 
-        public string Version => Convert.ToString(Program.GetAttribute((int)PID.Version));
+        public string Version => Convert.ToString(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.Version));
 
         public string Comment
         {
-            get => Program.GetAttribute((int) PID.Comment).ToString();
+            get => Program.GetAttribute((int) DomainObjectIds.Program.Attributes.Comment).ToString();
             set
             {
-                var resultToComment = Program.SetAttribute((int) PID.Comment, value);
+                var resultToComment = Program.SetAttribute((int) DomainObjectIds.Program.Attributes.Comment, value);
                 if (!resultToComment.IsOK) throw new FailedResultException(resultToComment);
             }
         }
@@ -553,7 +553,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IDomainObject prevChartDO = m_Program;
                 IDomainObject parentChartDO = prevChartDO.GetParent();
-                while (parentChartDO != null && !parentChartDO.GetObjectType().IsTypeOf((int)OBA_OT.ChartFolder))
+                while (parentChartDO != null && !parentChartDO.GetObjectType().IsTypeOf((int)DomainObjectIds.Declarations.Type))
                 {
                     prevChartDO = parentChartDO;
                     parentChartDO = prevChartDO.GetParent();
@@ -632,7 +632,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             }
         }
 
-        private IEnumerable<IDomainObject> Partitions => CfcBody.EnumerateLinkedObjects((int) Door.ReferenceToChartPartition);
+        private IEnumerable<IDomainObject> Partitions => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Partitions);
 
         /// <summary>
         /// IsRootChart is worked out once here, from whether the parent is a ChartFolder, and is
@@ -645,7 +645,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             m_CoreAttributeSet = null;
 
             var potentialResource = m_Program.GetParent();
-            this.IsRootChart = potentialResource != null && potentialResource.GetObjectType().IsTypeOf((int) OBA_OT.ChartFolder);
+            this.IsRootChart = potentialResource != null && potentialResource.GetObjectType().IsTypeOf((int) DomainObjectIds.Declarations.Type);
         }
 
         /// <summary>
@@ -724,7 +724,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // The name is read before the lookup-and-delete below, so the DCC part deletion
             // receives the name from before that child was removed.
             string chartName = Name;
-            ResourceObject.LookupChild(new[] { (int)PID.DomainObjectType }, Name).Delete();
+            ResourceObject.LookupChild(new[] { (int)DomainObjectIds.Task.Type }, Name).Delete();
 
             //Deletes Dcc Part
             DeleteDriveObjectDccPartExecutor.DeleteDriveObjectChartPart(workingContext, DriveObject, chartName, true);
@@ -774,7 +774,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             var defaultRuntimeGroupDo = DefaultRuntimeGroup;
             // The default runtime group takes the program's new name so both stay equal. OnCreate
             // named it after the root chart, and this code path is reached only for root charts.
-            defaultRuntimeGroupDo.SetAttribute((int) PID.Name, m_Program.Name);
+            defaultRuntimeGroupDo.SetAttribute((int) DomainObjectIds.Program.Attributes.Name, m_Program.Name);
 
             var timeSlices = RtgTimeSliceSettings.GetOrCreate(DriveObject.CoreObject, workingContext);
             timeSlices.OnChartRenamed(m_Program);
@@ -812,13 +812,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             var tasks = new List<TaskDisplayItem>();
 
-            IDomainObject defaultRuntimeGroup = Program.GetLinkedObject((int) Door.ReferenceToTask);
+            IDomainObject defaultRuntimeGroup = Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.AssociatedTask);
             if (defaultRuntimeGroup != null)
             {
                 tasks.Add(new TaskDisplayItem(defaultRuntimeGroup.Name, new MultiLanguageString("RuntimeGroup")));
             }
 
-            foreach (IDomainObject extraRunTimeGroup in Program.EnumerateLinkedObjects((int) Door.ReferenceToSecondaryTasks))
+            foreach (IDomainObject extraRunTimeGroup in Program.EnumerateLinkedObjects((int) DomainObjectIds.Program.Relations.AdditionalTasks))
             {
                 if (defaultRuntimeGroup != null && defaultRuntimeGroup.Name == extraRunTimeGroup.Name)
                     continue;
@@ -862,7 +862,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             foreach (IDomainObject fbi in FbInvocations)
             {
-                IDomainObject uFb = fbi.GetLinkedObject((int) Door.ReferenceToFunction);
+                IDomainObject uFb = fbi.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
                 if (uFb.Name.ToUpper(DccConstants.DccCultureInfo).Equals(blockName.ToUpper(DccConstants.DccCultureInfo)))
                     return uFb;
             }
@@ -899,8 +899,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         public IDomainObject GetChartInterfaceByName(string name)
         {
-            Condition nameCondition = new ValueCondition((int)PID.Name, Comparison.ALWAYS, name);
-            return ChartInterfacesDeclaration.GetFirstLinkedObject((int)Door.ChartInterface, nameCondition);
+            Condition nameCondition = new ValueCondition((int)DomainObjectIds.Program.Attributes.Name, Comparison.ALWAYS, name);
+            return ChartInterfacesDeclaration.GetFirstLinkedObject((int)DomainObjectIds.IOVarDeclaration.Relations.IOVariables, nameCondition);
         }
 
         /// <summary>
@@ -984,12 +984,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (parent == null)
                 return null;
 
-            var programParams = new OrganizationUnitParams((int)DOT.Program);
-            programParams[(int)PID.Name] = name;
-            programParams[(int)PID.Comment] = comment;
-            programParams[(int)PID.Author] = author;
-            programParams[(int)PID.Version] = version;
-            programParams.Body = new ObjectParams((int)DOT.FC_BODY);
+            var programParams = new OrganizationUnitParams((int)DomainObjectIds.Program.Type);
+            programParams[(int)DomainObjectIds.Program.Attributes.Name] = name;
+            programParams[(int)DomainObjectIds.Program.Attributes.Comment] = comment;
+            programParams[(int)DomainObjectIds.Program.Attributes.Author] = author;
+            programParams[(int)DomainObjectIds.Program.Attributes.Version] = version;
+            programParams.Body = new ObjectParams((int)DomainObjectIds.Cfc.Type);
 
 
             if (folder != null)
@@ -1086,7 +1086,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             ICreationResult uBlockRr = UBlock.CreateBlock(this, blockType, libraryName);
             if (!uBlockRr.IsOK) return uBlockRr;
 
-            IDomainObject blockDo = uBlockRr.Object.GetLinkedObject((int) Door.ReferenceToFunction);
+            IDomainObject blockDo = uBlockRr.Object.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
             block = new UBlock(blockDo);
 
             return uBlockRr;
@@ -1151,7 +1151,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         internal static bool IsChart(IDomainObject domainObject)
         {
-            return domainObject.GetObjectType().Id == (int) DOT.Program;
+            return domainObject.GetObjectType().Id == (int) DomainObjectIds.Program.Type;
         }
 
         #endregion
@@ -1167,7 +1167,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             var librariesInfo = new Dictionary<Guid, DccOaApplicationDescriptor>();
             foreach (var statement in RecursiveAllStatementsInRunSequenceOrder)
             {
-                if (statement.GetObjectType().Id != (int)DOT.FunctionInvocation)
+                if (statement.GetObjectType().Id != (int)DomainObjectIds.FbInvocation.Type)
                     continue;
 
                 var library = new UStatement(statement).UBlock.GetLibrary();

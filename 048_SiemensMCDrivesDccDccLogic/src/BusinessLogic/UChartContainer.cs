@@ -48,7 +48,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // Resolved through the link on every access; Programs, NumberOfCharts and
                 // BlockTypes all go through it.
-                return m_Resource.GetLinkedObject(LinkTypeDefinition.c_Resource_Program);
+                return m_Resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_Resource.EnumerateLinkedObjects(LinkTypeDefinition.c_Resource_Task);
+                return m_Resource.EnumerateLinkedObjects(DomainObjectIds.Resource.Relations.Tasks);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // Each entry is a chart program linked to the declarations, not a wrapper object.
-                return Declarations.EnumerateLinkedObjects(LinkTypeDefinition.c_ProgramContainer_UChart);
+                return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms);
             }
         }
 
@@ -140,7 +140,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // Counts the links directly without creating chart wrappers.
-                return Declarations.GetLinkedObjectCount(LinkTypeDefinition.c_ProgramContainer_UChart);
+                return Declarations.GetLinkedObjectCount(DomainObjectIds.Declarations.Relations.OrderedPrograms);
             }
         }
 
@@ -177,8 +177,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return Declarations.EnumerateLinkedObjects(LinkTypeDefinition.c_ProgramContainer_FunctionBlock,
-                    conditionOrNull: new TypeCondition((int)ObjectTypeDefinition.FunctionBlock));
+                return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
+                    conditionOrNull: new TypeCondition((int)DomainObjectIds.FunctionBlock.Type));
             }
         }
 
@@ -190,7 +190,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UBlockType GetBlockTypeOfName(string name)
         {
             // Matches only objects of type FunctionBlock with exactly this name.
-            IDomainObject functionBlock = Declarations.LookupChild(new int[] { (int)ObjectTypeDefinition.FunctionBlock }, name);
+            IDomainObject functionBlock = Declarations.LookupChild(new int[] { (int)DomainObjectIds.FunctionBlock.Type }, name);
             return functionBlock != null ? new UBlockType(functionBlock) : null;
         }
 
@@ -285,16 +285,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // The table is stored as serialized binary in the custom attribute set. The getter
                 // expects the attribute to be present and to hold binary data.
-                ICustomAttributeSet attributeSet = m_Resource.GetCustomAttributeSet(DccLogicServices.c_DccLogicCAS);
+                ICustomAttributeSet attributeSet = m_Resource.GetCustomAttributeSet(DomainObjectIds.Common.AttributeSets.TargetAttributes);
 
-                return FromArray((attributeSet.GetAttribute(DccLogicServices.TimeSliceIdsTextsAttribute) as IBinaryData).ReadToArray());
+                return FromArray((attributeSet.GetAttribute(SinamicsTargetAttributes.s_TimeSliceIdsAndText) as IBinaryData).ReadToArray());
             }
 
             set
             {
                 // Each set replaces the whole stored table.
                 byte[] binaryData = ToArray(value);
-                m_Resource.GetCustomAttributeSet(DccLogicServices.c_DccLogicCAS).SetAttribute(DccLogicServices.TimeSliceIdsTextsAttribute, binaryData);
+                m_Resource.GetCustomAttributeSet(DomainObjectIds.Common.AttributeSets.TargetAttributes).SetAttribute(SinamicsTargetAttributes.s_TimeSliceIdsAndText, binaryData);
             }
         }
 
@@ -336,7 +336,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UChartContainer(IDomainObject chartContainer)
         {
             // A null argument also raises ArgumentException, not ArgumentNullException.
-            if (chartContainer == null || chartContainer.GetObjectType().Id != (int)ObjectTypeDefinition.Resource)
+            if (chartContainer == null || chartContainer.GetObjectType().Id != (int)DomainObjectIds.Resource.Type)
                 throw new ArgumentException("ChartContainer must be a Resource object!");
 
             m_Resource = chartContainer;
@@ -355,7 +355,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             // Returns the object itself if it is already a Resource; otherwise it returns the
             // nearest Resource ancestor. It throws when the root is reached without one.
-            while (anyDomainObject.GetObjectType().Id != (int)ObjectTypeDefinition.Resource)
+            while (anyDomainObject.GetObjectType().Id != (int)DomainObjectIds.Resource.Type)
             {
                 anyDomainObject = anyDomainObject.GetParent();
                 if (anyDomainObject == null)
@@ -374,8 +374,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // The names are combined with OR, and the result is ANDed with the FunctionBlock type
             // check.
             Condition filter = BuildValueCondition(typeNames);
-            return Declarations.EnumerateLinkedObjects(LinkTypeDefinition.c_ProgramContainer_FunctionBlock,
-                    conditionOrNull: new AndCondition(new TypeCondition((int)ObjectTypeDefinition.FunctionBlock), filter))
+            return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
+                    conditionOrNull: new AndCondition(new TypeCondition((int)DomainObjectIds.FunctionBlock.Type), filter))
                 .Select(functionBlockDomainObject => new UBlockType(functionBlockDomainObject));
         }
 
@@ -404,7 +404,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <returns>Returns the charts matching the specified criteria.</returns>
         public IDomainObjectCollection GetCharts(DomainCollectionParams collectionParams)
         {
-            return (this.Declarations).GetLinkedObjects(LinkTypeDefinition.c_ProgramContainer_UChart, collectionParams);
+            return (this.Declarations).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms, collectionParams);
         }
 
         ///<inheritdoc/>
@@ -573,7 +573,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         #region Internal Support Members
         internal static bool IsChartContainer( IDomainObject domainObject)
         {
-            return domainObject.IsTypeOf((int)ObjectTypeDefinition.Resource);
+            return domainObject.IsTypeOf((int)DomainObjectIds.Resource.Type);
         }
 
         internal void ApplyNVRamWorkaround(
@@ -614,12 +614,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // Build up a condition consisting of multiple conditions connected by an or operator.
             foreach (string typeName in typeNames)
             {
-                ValueCondition valueCondition2 = new ValueCondition((int)ObjectAttribute.Name, Comparison.Equal, typeName);
+                ValueCondition valueCondition2 = new ValueCondition((int)DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
 
                 // First condition.
                 if (valueCondition == null)
                 {
-                    valueCondition = new ValueCondition((int)ObjectAttribute.Name, Comparison.Equal, typeName);
+                    valueCondition = new ValueCondition((int)DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
                 }
                 else
                 {

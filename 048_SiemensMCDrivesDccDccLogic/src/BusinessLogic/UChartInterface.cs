@@ -21,41 +21,41 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // The source list holds connections in which this variable is the source, so a nonzero
             // count means something reads from it.
-            get { return m_IOVariable.GetLinkedObjectCount(UConnectionAttributeId.SourceListId) > 0; }
+            get { return m_IOVariable.GetLinkedObjectCount(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSource) > 0; }
         }
 
         public bool ForTest
         {
             // Convert.ToBoolean turns an unset (null) attribute into false; the same applies to
             // IsInvisible and IsParameterizable.
-            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(DccAttributeId.Test)); }
-            set { m_IOVariable.SetAttribute(DccAttributeId.Test, value); }
+            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.ForTest)); }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.ForTest, value); }
         }
 
         public bool IsInvisible
         {
-            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(DccAttributeId.InvisibleFlag)); }
-            set { m_IOVariable.SetAttribute(DccAttributeId.InvisibleFlag, value); }
+            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.Invisible)); }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.Invisible, value); }
         }
 
         public string Unit
         {
             // Convert.ToString turns an unset (null) attribute into an empty string rather than
             // null; the same applies to Comment.
-            get { return Convert.ToString(m_IOVariable.GetAttribute(KnowHowAttributes.Unit)); }
-            set { m_IOVariable.SetAttribute(KnowHowAttributes.Unit, value); }
+            get { return Convert.ToString(m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.Unit)); }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.Unit, value); }
         }
 
         public bool IsParameterizable
         {
-            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(KnowHowAttributes.WasValueEntered)); }
-            set { m_IOVariable.SetAttribute(KnowHowAttributes.WasValueEntered, value); }
+            get { return Convert.ToBoolean(m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.Parameterizable)); }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.Parameterizable, value); }
         }
         
         public string Comment
         {
-            get { return Convert.ToString(m_IOVariable.GetAttribute(CommonChartsAttributeId.Notes)); }
-            set { m_IOVariable.SetAttribute(CommonChartsAttributeId.Notes, value); }
+            get { return Convert.ToString(m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.Comment)); }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.Comment, value); }
         }
 
         public IDomainObject IOVariable
@@ -77,7 +77,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return (IecDataType)m_IOVariable.GetAttribute(ChartsAttributeId.DataType);
+                return (IecDataType)m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType);
             }
         }
 
@@ -87,8 +87,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public string Value
         {
             // Returns null when the attribute is unset or is not a string.
-            get { return m_IOVariable.GetAttribute(ChartsAttributeId.Value) as string; }
-            set { m_IOVariable.SetAttribute(ChartsAttributeId.Value, value); }
+            get { return m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.Value) as string; }
+            set { m_IOVariable.SetAttribute(DomainObjectIds.IOVariable.Attributes.Value, value); }
         }
 
         public bool IsSourcedFromChartInterface
@@ -103,7 +103,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 }
 
                 var chartObjectType = sourcePartner.GetObjectType().Id;
-                if (chartObjectType != KnowHowObjectTypeId.ChartInterfaceId)
+                if (chartObjectType != DomainObjectIds.IOVariable.Type)
                 {
                     return false;
                 }
@@ -144,10 +144,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             switch (type)
             {
-                case KnowHowObjectTypeId.ChartInterfaceId:
+                case DomainObjectIds.IOVariable.Type:
                     return new UChartInterface(domainObject);
 
-                case KnowHowObjectTypeId.BlockPinTypeId:
+                case DomainObjectIds.VariableMember.Type:
                     return new UBlockPin(domainObject);
             }
             return null;
@@ -162,14 +162,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (chartInterface == null)
                 return false;
 
-            if (!chartInterface.IsTypeOf(KnowHowObjectTypeId.ChartInterfaceId))
+            if (!chartInterface.IsTypeOf(DomainObjectIds.IOVariable.Type))
                 return false;
 
             var varDecl = chartInterface.GetParent();
-            if (!varDecl.IsTypeOf(KnowHowObjectTypeId.ChartVariableDeclarationId))
+            if (!varDecl.IsTypeOf(DomainObjectIds.IOVarDeclaration.Type))
                 return false;
 
-            if (!varDecl.GetParent().IsTypeOf(KnowHowObjectTypeId.BlockTypeId))
+            if (!varDecl.GetParent().IsTypeOf(DomainObjectIds.OrganizationUnit.Type))
                 return false;
 
             return true;
@@ -208,7 +208,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             }
 
             var chartObjectType = sourcePartner.GetObjectType().Id;
-            if (chartObjectType == KnowHowObjectTypeId.BlockPinTypeId)
+            if (chartObjectType == DomainObjectIds.VariableMember.Type)
             {
                 return sourcePartner;
             }
@@ -245,7 +245,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var flags = (VariableFlags)m_IOVariable.GetAttribute(ChartsAttributeId.VariableFlags);
+                var flags = (VariableFlags)m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableFlags);
                 return (flags & VariableFlags.Input) != 0;
             }
         }
@@ -254,7 +254,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var flags = (VariableFlags)m_IOVariable.GetAttribute(ChartsAttributeId.VariableFlags);
+                var flags = (VariableFlags)m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.VariableFlags);
                 return (flags & VariableFlags.Output) != 0;
             }
         }
@@ -306,7 +306,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // The sink list holds connections in which this variable is the sink, so a nonzero
             // count means it is fed by something.
-            get { return m_IOVariable.GetLinkedObjectCount(UConnectionAttributeId.SinkListId) > 0; }
+            get { return m_IOVariable.GetLinkedObjectCount(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSink) > 0; }
         }
 
         public bool IsValid { get; set; }
@@ -319,8 +319,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public IEnumerable<IDomainObject> GetIOAssignments()
         {
             return IsInput
-                ? m_IOVariable.EnumerateLinkedObjects(UConnectionAttributeId.SinkListId)
-                : m_IOVariable.EnumerateLinkedObjects(UConnectionAttributeId.SourceListId);
+                ? m_IOVariable.EnumerateLinkedObjects(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSink)
+                : m_IOVariable.EnumerateLinkedObjects(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSource);
         }
 
         /// <summary>
@@ -331,11 +331,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             if (IsInput)
             {
-                return from connection in m_IOVariable.EnumerateLinkedObjects(UConnectionAttributeId.SourceListId)
+                return from connection in m_IOVariable.EnumerateLinkedObjects(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSource)
                     select GetConnectableObject(new UConnection(connection).SinkExpression);
             }
 
-            return from connection in m_IOVariable.EnumerateLinkedObjects(UConnectionAttributeId.SinkListId)
+            return from connection in m_IOVariable.EnumerateLinkedObjects(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSink)
                 select GetConnectableObject(new UConnection(connection).SourceExpression);
         }
 
@@ -421,7 +421,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 // null and is read again on each access.
                 if (m_DataTypeSubrange == null)
                 {
-                    var attribute = m_IOVariable.GetAttribute(ChartsAttributeId.ForcedRange);
+                    var attribute = m_IOVariable.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataTypeSubrange);
                     m_DataTypeSubrange = (CoreArrayString)attribute;
                 }
                 return m_DataTypeSubrange;
@@ -430,27 +430,27 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         private IEnumerable<IDomainObject> GetExternalVariables()
         {
-            return GetConnectedPartners(KnowHowObjectTypeId.ExternalVariableId);
+            return GetConnectedPartners(DomainObjectIds.ExternalVariable.Type);
         }
 
         private IEnumerable<IDomainObject> GetConnectedPins()
         {
-            return GetConnectedPartners(KnowHowObjectTypeId.BlockPinTypeId);
+            return GetConnectedPartners(DomainObjectIds.VariableMember.Type);
         }
 
         private IEnumerable<IDomainObject> GetConnectedChartInterfaces()
         {
-            return GetConnectedPartners(KnowHowObjectTypeId.ChartInterfaceId);
+            return GetConnectedPartners(DomainObjectIds.IOVariable.Type);
         }
 
         private IEnumerable<IDomainObject> GetConnectedPartners(int typeFilter)
         {
             // Inputs look at what feeds each assignment, and outputs at what each assignment
             // feeds. This must match the side chosen in GetIOAssignments.
-            var expressionAttribute = UConnectionAttributeId.SourceExpression;
+            var expressionAttribute = DomainObjectIds.IOAssignment.Relations.SourceExpression;
             if (IsOutput)
             {
-                expressionAttribute = UConnectionAttributeId.SinkExpression;
+                expressionAttribute = DomainObjectIds.IOAssignment.Relations.SinkExpression;
             }
 
             foreach (var connection in GetIOAssignments())
@@ -470,10 +470,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         private IDomainObject GetSourcePartner()
         {
             IDomainObject partner = null;
-            var connection = m_IOVariable.EnumerateLinkedObjects(UConnectionAttributeId.SinkListId).FirstOrDefault();
+            var connection = m_IOVariable.EnumerateLinkedObjects(DomainObjectIds.IOVariable.Relations.IOAssignmentsAsSink).FirstOrDefault();
             if (connection != null)
             {
-                partner = connection.GetLinkedObject(UConnectionAttributeId.SourceExpression);
+                partner = connection.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
             }
 
             return partner;

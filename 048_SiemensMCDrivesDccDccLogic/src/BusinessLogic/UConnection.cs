@@ -72,8 +72,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         // Pins are either source or sink depending where the pin is attached to the connection
         // Where the pin is attached is indicated by a linked object with the following meanings
-        internal IDomainObject SinkExpression => m_DomainObject.GetLinkedObject((int)InterfaceConnectionLinkedObject.SinkExpression);
-        internal IDomainObject SourceExpression => m_DomainObject.GetLinkedObject((int)InterfaceConnectionLinkedObject.SourceExpression);
+        internal IDomainObject SinkExpression => m_DomainObject.GetLinkedObject((int)DomainObjectIds.IOAssignment.Relations.SinkExpression);
+        internal IDomainObject SourceExpression => m_DomainObject.GetLinkedObject((int)DomainObjectIds.IOAssignment.Relations.SourceExpression);
 
         /// <summary>
         /// Decided by the sink side only; with no sink expression the result is false. A BlockPin
@@ -91,9 +91,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
                 switch (sinkObject.GetObjectType().Id)
                 {
-                    case (int)CfcLogicalDomainObjects.BlockPin:
+                    case (int)DomainObjectIds.ExternalVariable.Type:
                         return true;
-                    case (int)CfcLogicalDomainObjects.IOParameter:
+                    case (int)DomainObjectIds.VariableMember.Type:
                         var pin = new UBlockPin(sinkObject);
                         return pin.IsBico;
                     default:
@@ -109,7 +109,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// accepts, give false. GetExternalContinuation uses this to decide which partner is the
         /// external one.
         /// </summary>
-        public bool IsInputAssignment => m_DomainObject.GetObjectType().Id == (int)HWCnOtDomainObjects.Assignment;
+        public bool IsInputAssignment => m_DomainObject.GetObjectType().Id == (int)DomainObjectIds.InputAssignment.Type;
 
         #endregion
 
@@ -307,7 +307,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         public static bool IsConnection(IDomainObject domainObject)
         {
-            return domainObject.IsTypeOf((int)ESLogicalDomainObjects.AssignmentList, (int)HWCnOtDomainObjects.Assignment);
+            return domainObject.IsTypeOf((int)DomainObjectIds.OutputAssignment.Type, (int)DomainObjectIds.InputAssignment.Type);
         }
 
         #endregion
@@ -338,10 +338,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         internal static IEsResult CanAssign(IDomainObject source, IDomainObject sink, HookCallContext callContext, IList<IDomainObject> rewiredConnections = null)
         {
-            if (source.GetObjectType().Id == (int)CfcLogicalDomainObjects.IOParameter && sink.GetObjectType().Id == (int)CfcLogicalDomainObjects.IOParameter)
+            if (source.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type && sink.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type)
             {
-                var sinkType = (IecDataType)sink.GetAttribute((int)CfcAttributeTypes.Ecfc_DataType);
-                var sourceType = (IecDataType)source.GetAttribute((int)CfcAttributeTypes.Ecfc_DataType);
+                var sinkType = (IecDataType)sink.GetAttribute((int)DomainObjectIds.VariableMember.Attributes.DataType);
+                var sourceType = (IecDataType)source.GetAttribute((int)DomainObjectIds.VariableMember.Attributes.DataType);
                 var sinkDataType = Drives.Dcc.Common.DataType.DataTypeHelper.ConvertToDcc(sinkType);
                 var sourceDataType = Drives.Dcc.Common.DataType.DataTypeHelper.ConvertToDcc(sourceType);
 
@@ -389,7 +389,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface) && source.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface))
+            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
             {
                 var sourceChartInterface = new UChartInterface(source);
                 var sinkChartInterface = new UChartInterface(sink);
@@ -401,7 +401,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     return SinamicsResult.OperationNotSupported;
                 }
             }
-            else if (sink.IsTypeOf((int)CfcLogicalDomainObjects.IOParameter) && source.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface))
+            else if (sink.IsTypeOf((int)DomainObjectIds.VariableMember.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
             {
                 var sinkIOPin = new UBlockPin(sink);
                 var sourceChartInterface = new UChartInterface(source);
@@ -438,7 +438,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface) && source.IsTypeOf((int)CfcLogicalDomainObjects.IOParameter))
+            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
             {
                 var sinkChartInterface = new UChartInterface(sink);
                 var sourceIOPin = new UBlockPin(source);
@@ -474,15 +474,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface) && source.IsTypeOf((int)CfcLogicalDomainObjects.BlockPin))
+            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.ExternalVariable.Type))
             {
                 return SinamicsResult.OperationNotSupported;
             }
-            else if (sink.IsTypeOf((int)CfcLogicalDomainObjects.BlockPin) && source.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface))
+            else if (sink.IsTypeOf((int)DomainObjectIds.ExternalVariable.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
             {
                 return SinamicsResult.OperationNotSupported;
             }
-            else if (sink.GetObjectType().Id == (int)CfcLogicalDomainObjects.BlockPin)
+            else if (sink.GetObjectType().Id == (int)DomainObjectIds.ExternalVariable.Type)
             {
                 var externalBlockIO = new UExternalVariable(sink);
                 var sourceBlockPin = new UBlockPin(source);
@@ -516,7 +516,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     return SinamicsResult.OperationNotSupported;
                 }
             }
-            else if (sink.GetObjectType().Id == (int)CfcLogicalDomainObjects.IOParameter)
+            else if (sink.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type)
             {
                 var blockIOPin = new UBlockPin(sink);
 
@@ -549,12 +549,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         internal UBlockPin GetSinkPin()
         {
-            if (m_DomainObject.IsTypeOf((int)HWCnOtDomainObjects.Assignment))
+            if (m_DomainObject.IsTypeOf((int)DomainObjectIds.InputAssignment.Type))
             {
                 IDomainObject sinkExpression = SinkExpression;
                 if (sinkExpression != null)
                 {
-                    if (sinkExpression.IsTypeOf((int)CfcLogicalDomainObjects.IOParameter))
+                    if (sinkExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
                     {
                         return new UBlockPin(sinkExpression);
                     }
@@ -568,7 +568,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             IDomainObject sourceExpression = SourceExpression;
             if (sourceExpression != null)
             {
-                if (sourceExpression.IsTypeOf((int)CfcLogicalDomainObjects.IOParameter))
+                if (sourceExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
                 {
                     return new UBlockPin(sourceExpression);
                 }
@@ -588,7 +588,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 IDomainObject sourceExpression = SourceExpression;
                 if (sourceExpression != null)
                 {
-                    if (sourceExpression.IsTypeOf((int)CfcLogicalDomainObjects.IOParameter))
+                    if (sourceExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
                     {
                         block = new UBlockPin(sourceExpression);
                     }
@@ -701,7 +701,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         private static int GetAttributeIdOfDataType(IDomainObject chartInterfaceOrPin)
         {
-            return chartInterfaceOrPin.IsTypeOf((int)ESLogicalDomainObjects.ChartInterface) ? (int)ESLogicalDomainObjects.ChartInterface_DataType : (int)CfcAttributeTypes.Ecfc_DataType;
+            return chartInterfaceOrPin.IsTypeOf((int)DomainObjectIds.IOVariable.Type) ? (int)DomainObjectIds.IOVariable.Attributes.DataType : (int)DomainObjectIds.VariableMember.Attributes.DataType;
         }
 
         /// <summary>

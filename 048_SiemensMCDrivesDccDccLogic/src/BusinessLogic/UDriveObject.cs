@@ -11,7 +11,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.SdrObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
-using Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
+using static Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
 using Siemens.Welrator.ES.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic

@@ -41,7 +41,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // of the task.
             get
             {
-                return this.m_RuntimeGroup.GetCustomAttributeSet(DccLogicServices.c_DccLogicCAS);
+                return this.m_RuntimeGroup.GetCustomAttributeSet(DomainObjectIds.Common.AttributeSets.TargetAttributes);
             }
         }
         #endregion
@@ -52,7 +52,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_RuntimeGroup.EnumerateLinkedObjects(LinkTypeDefinition.c_Task_UCallTask);
+                return m_RuntimeGroup.EnumerateLinkedObjects(DomainObjectIds.Task.Relations.AssociatedStatements);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 if (timeSliceId == null)
                 {
                     //Default is EXE-DP
-                    return DccLogicServices.c_TimeSliceExeDp;
+                    return RtgTimeSliceSettings.s_DefaultTimeSliceId;
                 }
                 else
                 {
@@ -152,14 +152,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public URuntimeGroup(IDomainObject task)
         {
             // A null task fails on GetObjectType before this check.
-            if (task.GetObjectType().Id != (int)ObjectTypeDefinition.Task)
+            if (task.GetObjectType().Id != (int)DomainObjectIds.Task.Type)
                 throw new ArgumentException("DomainObject must be a Task!");
 
             m_RuntimeGroup = task;
             // A group built through this constructor always has id 0.
             m_Id = 0;
             // Takes the first chart linked to the task; First throws if the task has none.
-            m_Chart = new UChart(task.EnumerateLinkedObjects(LinkTypeDefinition.c_Task_UChart).First());
+            m_Chart = new UChart(task.EnumerateLinkedObjects(DomainObjectIds.Task.Relations.AssociatedPrograms).First());
         }
 
         /// <summary>
@@ -183,11 +183,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <returns>IDomainObject corresponding to the created RTG</returns>
         public static IDomainObject CreateNewRtg(IDomainObject resource, string rtgName)
         {
-            ObjectParams cpo = new ObjectParams((int)ObjectTypeDefinition.Task);
-            cpo[(int)ObjectAttribute.Name] = rtgName;
+            ObjectParams cpo = new ObjectParams((int)DomainObjectIds.Task.Type);
+            cpo[(int)DomainObjectIds.Common.Attributes.Name] = rtgName;
             // The name is the caller's rtgName, while the display name is always the fixed
             // multilingual runtime group text.
-            cpo[(int)ObjectAttribute.DisplayName] = new MultiLanguageString(WelratorServices.RuntimeGroup);
+            cpo[(int)DomainObjectIds.Task.Attributes.Comment] = new MultiLanguageString("RuntimeGroup");
             return resource.CreateChild(cpo).Object;
         }
 
@@ -206,7 +206,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             // A Task with this name is reused if one exists, so repeated calls with the same name
             // return the same group. The id is always 0.
-            IDomainObject rtg = resource.LookupChild(new int[] { (int)ObjectTypeDefinition.Task }, rtgName);
+            IDomainObject rtg = resource.LookupChild(new int[] { (int)DomainObjectIds.Task.Type }, rtgName);
             if (rtg == null)
                 rtg = CreateNewRtg(resource, rtgName);
 
@@ -235,9 +235,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // Uses the first chart linked to the task. A null filter returns all task call
             // references, in link order.
-            return this.m_RuntimeGroup.EnumerateLinkedObjects(LinkTypeDefinition.c_Task_UChart).
-                First().GetLinkedObject(LinkTypeDefinition.c_UControlElement_FunctionInstance).
-                EnumerateLinkedObjects(LinkTypeDefinition.c_UTaskCall_TaskCallRef, filter);
+            return this.m_RuntimeGroup.EnumerateLinkedObjects(DomainObjectIds.Task.Relations.AssociatedPrograms).
+                First().GetLinkedObject(DomainObjectIds.Program.Relations.Body).
+                EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.Statements, filter);
         }
         #endregion
     }

@@ -200,5 +200,56 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
         /// integer.
         /// </summary>
         Openness_Error_InvalidTypeForPin = 4390,
+
+        /// <summary>
+        /// The framework's conversion result for a value outside its type's range.
+        /// </summary>
+        BL_InvalidValue = 1008,
+
+        // Other names the callers use for the codes above.
+        Success = Ok,
+        _4201 = Error_ValueOutOfRange,
+        _4363 = DccOperationNotSupported,
+        Error_ValueOutOfRange_1s1s = Error_ValueOutOfRange,
+        Pin_Value_Outside_Range_Min_Max = Error_ValueOutOfRange,
+        DccInvalidParameterNumberInvalidValue = Error_ValueOutOfRange,
+        InvalidBicoValue = Error_InvalidBicoValue,
+        InvalidBicoSimpleValue = Error_InvalidBicoValueBoolean,
+        ImportLibraryIsMissing = Error_LibraryIsMissingForBlockType,
+        DccInvalidNameChartName = Error_InvalidName,
+        INALLOCATION_CONNOT_GET_FREE_PARAM_NUMBER = Error_NoMoreFreeParameterNumberInDriveObject,
+        DccNoMoreFreeParameterNumberInDriveObject = Error_NoMoreFreeParameterNumberInDriveObject,
+        DccTooManyChartsChart = Error_NoMoreFreeChartNumberInDriveObject,
+        DCC_Import_Error_DeviceChartLimitReached = Error_NoMoreFreeChartNumberInDriveObject,
+        Error_RtgSettingsRestoredFromSwTimeslice = Warning_TimesliceSettingDefaultIsSelected,
+        LibraryImportAlreadyAvailable = LibraryImport_Error_Duplicated,
+        DCBLibraryImportError_AlreadyImported = LibraryImport_Error_Duplicated,
+        LibraryImportStandardLibraryAlreadyAvailable = LibraryImport_Error_StandardLibAlreadyAvailable,
+        LibraryImportUnsupportedLibraryType = LibraryImport_Error_UnsupportedLibraryType,
+        LibraryImportCorruptedStudioLibrary = LibraryImport_Error_CouldNotParseStudioLib,
+        DCBLibraryImportError_Create = LibraryImport_Error_CouldNotParseStudioLib,
+        LibraryImportOverallPinLimitExceeded = LibraryImport_Error_OverallPinLimitExceeded,
+        LibraryImport_Ext_Pin_LimitError = LibraryImport_Error_OverallPinLimitExceeded,
+        LibraryImportGenericPinLimitExceeded = LibraryImport_Error_GenericPinLimitExceeded,
+        LibraryImport_Ext_Generic_LimitError = LibraryImport_Error_GenericPinLimitExceeded,
+        LibraryImportLatchIntegrityBroken = LibraryImport_Error_InvalidHash,
+        LibraryImportStatisticDataIntegrityBroken = LibraryImport_Error_IntegrityCheckFailed,
+        DccImportFailed = Import_Error,
+        DccImportBlockCreationFailed = Import_Error_BlockCreation,
+        DccImportBlockTypeNotFound = Import_Error_BlockTypeNotFound,
+        DccImportChartCreationFailed = Import_Error_ChartCreation,
+        ImportChartWithSameNameAlreadyAvailable = Import_Error_ContainsChartWithSameName,
+        ApcAlarmIdNotEqualInDriveobject = Import_Error_PublishedStructAlarmId,
+        IMPORT_FILE_NOT_FOUND = Import_Error_FileNotExists,
+        DCBLibraryImportError_FileNotFound = Import_Error_FileNotExists,
+        DccInvalidDocument = Import_Error_XmlParseError,
+        DccLibraryImportDcbTypeAlreadyExistsWithDifferentVersion = Import_Error_DcbTypeDifferentVersionAlreadyUsed,
+        ImportFileAlreadyInUse = Import_Error_FileAlreadyInUse,
+        DCBLibraryImportError_LockForWrite = Import_Error_FileAlreadyInUse,
+        LibraryImport_Error_FileAccess = Import_Error_FileAlreadyInUse,
+        DccGeneralExportExceptionFailed = Export_Error_Info,
+        DccGeneralExportExceptionException = Export_Error_UndefinedBlockType,
+        PUBLISH_VARIABLE_TYPE_NOT_SUPPORTED = DccOperationNotSupported,
+        ChartKhp_Error_ParameterExitsAlready = ChartKhp_Error_ParameterNumberCollision,
     }
 }

@@ -217,11 +217,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
         {
           var dccDataType = lastInputPin.VariableDataType;
           var pinId = lastInputPin.PinId + i;
-          var pinIecTypeInfo = (string)uBlockType.GenericPin.GetAttribute(AttributeCategory.IecTypeInfo);
+          var pinIecTypeInfo = (string)uBlockType.GenericPin.GetAttribute(DomainObjectIds.IOVariable.Attributes.Value);
           // The value comes from ValueToObject applied to the last input pin's type info and the
           // generic pin's type info. Only ReturnValue is used.
           var pinValueResult = cfcDataTypeTools.ValueToObject(lastInputPin.PinIecTypeInfo, pinIecTypeInfo);
-          var pinName = $"{uBlockType.GenericPin.GetAttribute(AttributeCategory.NamePrefix)}{pinId}";
+          var pinName = $"{uBlockType.GenericPin.GetAttribute(DomainObjectIds.IOVariable.Attributes.Name)}{pinId}";
 
           var ydbPin = new YdbPin(pinId, pinName, dccDataType, pinValueResult.ReturnValue);
           ydbBlock.AddPin(ydbPin);
@@ -239,14 +239,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
       var uCharts = rootChartToCompile.UChartAndAllSubCharts;
       foreach (var uChart in uCharts)
       {
-        var domObjConnections = uChart.CfcBody.EnumerateLinkedObjects(ClassNames.CfcConnection);
+        var domObjConnections = uChart.CfcBody.EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.IOAssignments);
         foreach (var dobObjConnection in domObjConnections)
         {
-          var sourceDoTarget = dobObjConnection.GetLinkedObject(ClassNames.CfcSourceRef);
-          var destDoTarget = dobObjConnection.GetLinkedObject(ClassNames.CfcGenericTargetRef);
+          var sourceDoTarget = dobObjConnection.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+          var destDoTarget = dobObjConnection.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
           // Pin -> Pin
-          if (sourceDoTarget.GetObjectType().Id == ClassId.CfcBlockPin && destDoTarget.GetObjectType().Id == ClassId.CfcBlockPin)
+          if (sourceDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type && destDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
           {
             var blockPinSource = new UBlockPin(sourceDoTarget);
             var blockPinTarget = new UBlockPin(destDoTarget);
@@ -263,7 +263,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
             }
           }
           // Pin -> LocalInterface
-          else if (sourceDoTarget.GetObjectType().Id == ClassId.CfcBlockPin && destDoTarget.GetObjectType().Id == ClassId.CfcLocalInterfacePin)
+          else if (sourceDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type && destDoTarget.GetObjectType().Id == DomainObjectIds.IOVariable.Type)
           {
             var blockPinSource = new UBlockPin(sourceDoTarget);
             var uChartInterfaceDestination = new UChartInterface(destDoTarget);
@@ -282,11 +282,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
             }
           }
           // Pin -> ChartInterface || ChartInterface -> Pin || LocalInterface -> Pin || LocalInterface -> LocalInterface
-          else if ((sourceDoTarget.GetObjectType().Id == ClassId.CfcBlockPin && destDoTarget.GetObjectType().Id == CfcChartInterfacePinClassId) ||
-                   (sourceDoTarget.GetObjectType().Id == CfcChartInterfacePinClassId && destDoTarget.GetObjectType().Id == ClassId.CfcBlockPin) ||
-                   (sourceDoTarget.GetObjectType().Id == ClassId.CfcLocalInterfacePin &&
-                    destDoTarget.GetObjectType().Id == ClassId.CfcBlockPin) ||
-                   (sourceDoTarget.GetObjectType().Id == ClassId.CfcLocalInterfacePin && destDoTarget.GetObjectType().Id == ClassId.CfcLocalInterfacePin))
+          else if ((sourceDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type && destDoTarget.GetObjectType().Id == CfcChartInterfacePinClassId) ||
+                   (sourceDoTarget.GetObjectType().Id == CfcChartInterfacePinClassId && destDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type) ||
+                   (sourceDoTarget.GetObjectType().Id == DomainObjectIds.IOVariable.Type &&
+                    destDoTarget.GetObjectType().Id == DomainObjectIds.VariableMember.Type) ||
+                   (sourceDoTarget.GetObjectType().Id == DomainObjectIds.IOVariable.Type && destDoTarget.GetObjectType().Id == DomainObjectIds.IOVariable.Type))
           {
             // Connections via chart and local interfaces will be handled by the connection above -> do nothing here.
           }

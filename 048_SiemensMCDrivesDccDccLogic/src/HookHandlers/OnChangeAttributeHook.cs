@@ -47,18 +47,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             {
                 switch(domainObject.GetObjectType().Id)
                 {
-                    case (int)EsTypeDefId.DccChart:
-                        if (hookParameter.AttributeId == (int)AttributeId.SymbolicName)
+                    case (int)DomainObjectIds.Program.Type:
+                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                             return UStatement.ValidateName(hookParameter.Value);
                         break;
-                    case (int)EsTypeDefId.DccStatement:
-                        if (hookParameter.AttributeId == (int)AttributeId.SymbolicName)
+                    case (int)DomainObjectIds.VariableRoot.Type:
+                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                             return UStatement.ValidateName(hookParameter.Value);
                         break;
-                    case (int)EsTypeDefId.DccAddress:
+                    case (int)DomainObjectIds.ExternalVariable.Type:
                         // Changing this attribute on an address is always refused, with an
                         // internal result.
-                        if (hookParameter.AttributeId == (int)AttributeId.ILibMasterBlock_Deprecated)   //changing the physical address
+                        if (hookParameter.AttributeId == (int)DomainObjectIds.ExternalVariable.Attributes.Name)   //changing the physical address
                             return new SinamicsResult(SinamicsResultCode.OperationNotSupported, ResultFlags.IsInternal);
                         break;
                 }
@@ -80,25 +80,25 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             IDomainObject domainObject = hookParameter.CfcObject;
             switch (domainObject.GetObjectType().Id)
             {
-                case (int)EsTypeDefId.DccChart:
+                case (int)DomainObjectIds.Program.Type:
                     {
-                        if (hookParameter.AttributeId == (int)AttributeId.SymbolicName)
+                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                         {
                             UChart uChart = new UChart(domainObject);
                             result = uChart.OnChangeAttributeName(HookMode.Execute, workingContext);
                         }
                     }
                     break;
-                case (int)EsTypeDefId.DccStatement:
+                case (int)DomainObjectIds.VariableRoot.Type:
                     {
-                        if (hookParameter.AttributeId == (int)AttributeId.SymbolicName)
+                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                         {
                             UBlock uBlock = new UBlock(domainObject);
                             result = uBlock.OnChangeAttribute(hookParameter, workingContext);
                         }
                     }
                     break;
-                case (int)EsTypeDefId.DccPin:
+                case (int)DomainObjectIds.VariableMember.Type:
                     {
                         // The pin wrapper must peel to UBlockPin. Otherwise an exception is
                         // thrown, not an error result.
@@ -130,14 +130,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         {
             var id = change.CfcObject.GetObjectType().Id;
             var isRelevant = false;
-            if (id == (int)EsTypeDefId.DccPin
-                && change.AttributeId == (int)AttributeId.SymbolicName)
+            if (id == (int)DomainObjectIds.VariableMember.Type
+                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
-            if (id == (int)EsTypeDefId.DccStatement
-                && change.AttributeId == (int)AttributeId.SymbolicName)
+            if (id == (int)DomainObjectIds.VariableRoot.Type
+                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
-            if (id == (int)EsTypeDefId.DccChart
-                && change.AttributeId == (int)AttributeId.SymbolicName)
+            if (id == (int)DomainObjectIds.Program.Type
+                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
             if (isRelevant)
             {

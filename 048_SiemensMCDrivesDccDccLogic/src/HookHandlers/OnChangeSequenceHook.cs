@@ -37,7 +37,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
             // Protected data and time-slice sync run only when a chart moved. Statement moves
             // inside a chart only notify and record change infos.
-            if (concreteHookParameter.CfcObject.GetObjectType().Id == (int)ObjectTypeDCC.Chart)
+            if (concreteHookParameter.CfcObject.GetObjectType().Id == (int)DomainObjectIds.Declarations.Type)
             {
                 // Synchronize the best known sequence order with the KHP chart
                 SyncChartSequenceChangeInKhpChart(concreteHookParameter);
@@ -54,7 +54,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
         private void NotifyTechTraceIfSequenceChangeRelevant(OnChangeSequenceHookParameter context, IWorkingContext workingContext)
         {
-            if (context.CfcObject.IsTypeOf(ObjectTypeESOnlineOffline.IEsChart))
+            if (context.CfcObject.IsTypeOf(DomainObjectIds.Cfc.Type))
             {
                 UDriveObject driveObject = context.GetDriveObject(workingContext);
 

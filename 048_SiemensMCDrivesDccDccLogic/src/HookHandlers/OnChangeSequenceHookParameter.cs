@@ -43,12 +43,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             // Object types other than chart and program statement give an empty map.
             switch (CfcObject.GetObjectType().Id)
             {
-                case (int)ObjectTypeDCC.Chart:
+                case (int)DomainObjectIds.Declarations.Type:
                 {
                     return GetMappingOfChangedChartIds();
                 }
 
-                case (int)ObjectTypeDCC.ProgramStatement:
+                case (int)DomainObjectIds.Cfc.Type:
                 {
                     return GetMappingOfChangedStatementIds();
                 }
@@ -79,7 +79,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         private Dictionary<UStatement, int> GetMappingOfChangedChartIds()
         {
             Dictionary<UStatement, int> result = new Dictionary<UStatement, int>();
-            IDomainObjectCollection linkedCharts = CfcObject.GetLinkedObjects((int)ObjectTypeESOnlineOffline.IEsGraphicalNetworkElement);
+            IDomainObjectCollection linkedCharts = CfcObject.GetLinkedObjects((int)DomainObjectIds.Declarations.Relations.OrderedPrograms);
             // Sequence ids are 1-based by list position. Charts listed with ids 1,3,2 map the
             // second to 2 and the third to 3; the first is unchanged and left out.
             for (int i = 0; i < ((ICollection<IDomainObject>)linkedCharts).Count; i++)
@@ -118,7 +118,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
         private UChart GetUChart()
         {
-            return new UChart(m_CfcContext.Object.GetLinkedObject(ObjectTypeESOnlineOffline.IEsLogicalChart));
+            return new UChart(m_CfcContext.Object.GetLinkedObject(DomainObjectIds.Cfc.Relations.Parent));
         }
     }
 }

@@ -7,6 +7,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
     using BusinessLogic;
     using Common.Navigation;
     using InternalModel;
+    using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
     /// <summary>
     /// Represents the injection point of online changes into the CFC model
@@ -39,7 +40,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             switch (changeInfo.ObjectTypeId)
             {
 
-                case (int)SinamicsModelTypes.Pin:
+                case (int)DomainObjectIds.VariableMember.Type:
                     // The pin is looked up right away, before any delay. A missing pin therefore
                     // throws at call time, and the deferred action captures the already resolved
                     // pin.
@@ -51,7 +52,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 
                     switch (changeInfo.AttributeId)
                     {
-                        case (int)SinamicsPinAttributeIds.ModifiedValue:
+                        case (int)DomainObjectIds.VariableMember.Attributes.Value:
                             PerformWhenAppropriate(
                                 () =>
                                     {

@@ -19,6 +19,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             Opcode = opcode;
         }
 
+        protected ChangeCommand(DeltaChangeOpcode opcode) : this((ushort)opcode)
+        {
+        }
+
         public abstract ChangeInfo ProcessToChangeInfo(IDeltaChangeProcessor commandProcessor);
 
         public abstract Stream ToHeaderlessBytes(ICommandBinarizer commandBinarizer);

@@ -5,8 +5,8 @@ using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
-using Siemens.MC.Drives.Dcc.DccLogic.OnlineChange.Internal;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 {
@@ -45,7 +45,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 
             yield return new BlockCreationInfo(
                 blockIdentifier: blockIdentifier,
-                parentChartPath: newBlock.FullYdbPath,
+                blockInstancePath: newBlock.FullYdbPath,
                 blockLibraryGuid: type.ULibrary.OaDescriptor.Guid,
                 blockTypeName: type.Name,
                 majorVersion: type.ULibrary.OaDescriptor.MajorVersion,
@@ -62,10 +62,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             // a block placed between existing blocks needs a sequence record.
             if (IsBlockInsertedAfterInbetweenPredecessor(newBlock, sequenceId))
             {
-                yield return new BlockSequenceChangeInfo(blockIdentifier, (ushort)sequenceId, multiUse: false);
+                yield return new BlockSequenceChangeInfo(blockIdentifier, (ushort)sequenceId, isSequenceIdLocal: false);
             }
-            yield return new AttributeChangeInfo((int)EClass.EcUBlock, (int)ClassUBlock.PartitionId, blockIdentifier, newBlock.PartitionId);
-            yield return new AttributeChangeInfo((int)EClass.EcUBlock, (int)ClassUBlock.Position, blockIdentifier, newBlock.Position);
+            yield return new AttributeChangeInfo((int)DomainObjectIds.FbInvocation.Type, (int)DomainObjectIds.FbInvocation.Attributes.PartitionId, blockIdentifier, newBlock.PartitionId);
+            yield return new AttributeChangeInfo((int)DomainObjectIds.FbInvocation.Type, (int)DomainObjectIds.FbInvocation.Attributes.Location, blockIdentifier, newBlock.Position);
         }
 
         public static IEnumerable<ChangeInfo> CreateChangeInfo(UTextBlock newTextblock)
@@ -75,11 +75,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             // The chart path is lower-cased with the fixed DCC culture, so the result does not
             // depend on the current thread culture.
             yield return new TextblockCreationInfo(
-                blockIdentifier: textblockIdentifier,
-                parentChartPath: newTextblock.UChart.GetPathString().ToLower(DccConstants.DccCultureInfo));
-            yield return new AttributeChangeInfo((int)EClass.EcUTextBlock, (int)ClassUTextBlock.PartitionId, textblockIdentifier, newTextblock.PartitionId);
-            yield return new AttributeChangeInfo((int)EClass.EcUTextBlock, (int)ClassUTextBlock.Location, textblockIdentifier, newTextblock.Location);
-            yield return new AttributeChangeInfo((int)EClass.EcUTextBlock, (int)ClassUTextBlock.Size, textblockIdentifier, newTextblock.Size);
+                textblockIdentifier: textblockIdentifier,
+                textblockInstancePath: newTextblock.UChart.GetPathString().ToLower(DccConstants.DccCultureInfo));
+            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.PartitionId, textblockIdentifier, newTextblock.PartitionId);
+            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.Location, textblockIdentifier, newTextblock.Location);
+            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.Size, textblockIdentifier, newTextblock.Size);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
                 if (changedIdMapping.Key.IsBlockStatement)
                 {
                     BlockIdentifier blockIdentifier = InternalModelUtilities.GetBlockIdentifier(changedIdMapping.Key.UBlock);
-                    yield return new BlockSequenceChangeInfo(blockIdentifier, changedIdMapping.Value, multiUse: true);
+                    yield return new BlockSequenceChangeInfo(blockIdentifier, changedIdMapping.Value, isSequenceIdLocal: true);
                 }
                 else
                 {
@@ -163,26 +163,26 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             IDomainObject domainObject = changeDomainInfo.CfcObject;
             switch (domainObject.GetObjectType().Id)
             {
-                case (int)EClass.EcUStatement:
+                case (int)DomainObjectIds.VariableMember.Type:
                     var uBlockPin = new UBlockPin(domainObject);
                     return InternalModelUtilities.GetPinIdentifier(uBlockPin);
-                case (int)EClass.EcUChartInterface:
+                case (int)DomainObjectIds.IOVariable.Type:
                     var uChartInterface = new UChartInterface(domainObject);
                     return InternalModelUtilities.GetChartInterfaceIdentifier(uChartInterface);
                 // Edits on a Statement0 and on a block both address the owning block.
-                case (int)EClass.EcUStatement0:
-                case (int)EClass.EcUBlock:
+                case (int)DomainObjectIds.VariableRoot.Type:
+                case (int)DomainObjectIds.FbInvocation.Type:
                     var generalStatement = new UStatement(domainObject);
                     return InternalModelUtilities.GetBlockIdentifier(generalStatement.UBlock);
-                case (int)EClass.EcUTextBlock:
+                case (int)DomainObjectIds.TextBlock.Type:
                     var textBlock = new UTextBlock(domainObject);
                     return InternalModelUtilities.GetTextblockIdentifier(textBlock);
-                case (int)EClass.EcUChart:
+                case (int)DomainObjectIds.Program.Type:
                     var chart = new UChart(domainObject);
                     return InternalModelUtilities.GetChartStatementIdentifier(chart);
                 // A library edit is addressed to the chart statement of its chart, not to the
                 // library itself.
-                case (int)EClass.EcULibrary:
+                case (int)DomainObjectIds.ProgramInclusion.Type:
                     var library = new UStatement(domainObject);
                     return InternalModelUtilities.GetChartStatementIdentifier(library.UChart);
                 default:

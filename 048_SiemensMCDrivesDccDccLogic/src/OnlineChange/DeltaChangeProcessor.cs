@@ -9,6 +9,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
     using Siemens.MC.Drives.Dcc.Common.DataType;
     using Siemens.MC.Drives.Dcc.DccLogic.InternalModel;
     using Siemens.MC.Drives.Dcc.DccLogic.Tools;
+    using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
     /// <summary>
     /// Deltas format converter.
@@ -41,12 +42,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             // interface, unless the drive itself started the change.
             // ConvertToRaw(AttributeChangeInfo) reverses this.
             if (raw.ObjectIdentifier is PinIdentifier pinId &&
-                attributeId == AttributeIds.PinAttributes.InitialValue &&
+                attributeId == DomainObjectIds.VariableMember.Attributes.Value &&
                 !raw.StatusFlags.HasFlag(StatusFlags.InitiatedByRuntime) &&
                 this.m_ModelContext.IsPinSourcedFromChartInterface(pinId, out ChartInterfaceIdentifier chartInterfaceId))
             {
                 // This is a special case where we map pin changes to OC regarding ChartInterface pins to an attribute change of the block running them
-                return new AttributeChangeInfo(23, AttributeIds.PinAttributes.InitialValue, chartInterfaceId, value);
+                return new AttributeChangeInfo(23, DomainObjectIds.VariableMember.Attributes.Value, chartInterfaceId, value);
             }
             // In every other case the object identifier is passed through unchanged, with the type
             // and attribute derived from the opcode.
@@ -113,12 +114,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             // This reverses the chart interface mapping in ConvertFromRaw: an initial-value change
             // on a chart interface is sent as a pin change.
             if (changeInfo.ObjectIdentifier is ChartInterfaceIdentifier chartInterfaceId &&
-                changeInfo.AttributeId == AttributeIds.PinAttributes.InitialValue)
+                changeInfo.AttributeId == DomainObjectIds.VariableMember.Attributes.Value)
             {
                 // The interface must resolve to one terminating pin, and that pin carries the
                 // change to the drive.
                 PinIdentifier pin = this.m_ModelContext.GetSingleTerminatingPin(chartInterfaceId);
-                changeInfo = new AttributeChangeInfo(TypeIds.Pin, AttributeIds.PinAttributes.InitialValue, pin, changeInfo.Value);
+                changeInfo = new AttributeChangeInfo(DomainObjectIds.VariableMember.Type, DomainObjectIds.VariableMember.Attributes.Value, pin, changeInfo.Value);
             }
             // The opcode and value bytes come from the possibly rewritten info, so a chart
             // interface change goes out as PinValueChange.
@@ -209,67 +210,67 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
         {
             switch (changeInfo.ObjectTypeId)
             {
-                case TypeIds.Pin:
+                case DomainObjectIds.VariableMember.Type:
                     switch (changeInfo.AttributeId)
                     {
-                        case AttributeIds.PinAttributes.Comment:
+                        case DomainObjectIds.VariableMember.Attributes.CommentDictionary:
                             // Only one language of a multilingual comment is sent.
                             string commentText = GetStringFromMultilingualValue(changeInfo);
                             return s_UserTextEncoding.GetBytes(commentText);
-                        case AttributeIds.PinAttributes.InitialValue:
+                        case DomainObjectIds.VariableMember.Attributes.Value:
                             // Initial values are text on the editor side. They are encoded using
                             // the pin's data type from the model, so the object must be a
                             // PinIdentifier.
                             return DataTypeHelper.CfcStringToByteArray(this.m_ModelContext.GetPinDataType((PinIdentifier)changeInfo.ObjectIdentifier), (string)changeInfo.Value);
                     }
                     break;
-                case TypeIds.Block:
+                case DomainObjectIds.VariableRoot.Type:
                 // Type 38 is handled like a block here and in DetermineAttributeChangeOpcode,
                 // because decoding produces 38 for relocation and partition changes.
                 case 38:
                     switch (changeInfo.AttributeId)
                     {
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             // Value must be a boxed Point, or the unboxing throws
                             // InvalidCastException.
                             var point = (Point)changeInfo.Value;
                             return this.GetLocationBytes(point);
-                        case AttributeIds.CommonAttributes.Partition:
+                        case DomainObjectIds.Common.Attributes.PartitionId:
                             // The partition is sent as a single byte. Value must be a boxed byte,
                             // because unboxing any other type throws InvalidCastException.
                             return new[] { (byte)changeInfo.Value };
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             string commentText = GetStringFromMultilingualValue(changeInfo);
                             return s_UserTextEncoding.GetBytes(commentText);
-                        case AttributeIds.BlockAttributes.InstancePath:
+                        case DomainObjectIds.VariableRoot.Attributes.Name:
                             // The instance path is a plain string, not a multilingual value.
                             return s_UserTextEncoding.GetBytes((string)changeInfo.Value);
                     }
                     break;
-                case TypeIds.Textblock:
+                case DomainObjectIds.TextBlock.Type:
                     switch (changeInfo.AttributeId)
                     {
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             return s_UserTextEncoding.GetBytes(GetStringFromMultilingualValue(changeInfo));
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             var point = (Point)changeInfo.Value;
                             return this.GetLocationBytes(point);
-                        case AttributeIds.CommonAttributes.Size:
+                        case DomainObjectIds.Common.Attributes.Size:
                             // Value must be a boxed Size. It is written as width then height.
                             var size = (Size)changeInfo.Value;
                             return this.GetSizeBytes(size);
-                        case AttributeIds.CommonAttributes.Partition:
+                        case DomainObjectIds.Common.Attributes.PartitionId:
                             return new[] { (byte)changeInfo.Value };
                     }
                     break;
-                case TypeIds.Chart:
-                case TypeIds.CompositeChart:
+                case DomainObjectIds.Program.Type:
+                case DomainObjectIds.ProgramInclusion.Type:
                     switch (changeInfo.AttributeId)
                     {
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             return s_UserTextEncoding.GetBytes(GetStringFromMultilingualValue(changeInfo));
 
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             var point = (Point)changeInfo.Value;
                             return this.GetLocationBytes(point);
                     }
@@ -310,57 +311,57 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
         }
 
         /// <summary>
-        /// This must stay the inverse of ConvertAttributeChangeOpcode. Both TypeIds.Block and 38
+        /// This must stay the inverse of ConvertAttributeChangeOpcode. Both DomainObjectIds.VariableRoot.Type and 38
         /// are accepted so that decoded changes map back to the same opcodes.
         /// </summary>
         private DeltaChangeOpcode DetermineAttributeChangeOpcode(int typeId, int attributeId)
         {
             switch (typeId)
             {
-                case TypeIds.Pin:
+                case DomainObjectIds.VariableMember.Type:
                     switch (attributeId)
                     {
-                        case AttributeIds.PinAttributes.Comment:
+                        case DomainObjectIds.VariableMember.Attributes.CommentDictionary:
                             return DeltaChangeOpcode.PinCommentChange;
-                        case AttributeIds.PinAttributes.InitialValue:
+                        case DomainObjectIds.VariableMember.Attributes.Value:
                             return DeltaChangeOpcode.PinValueChange;
                     }
                     break;
-                case TypeIds.Block:
+                case DomainObjectIds.VariableRoot.Type:
                 case 38:
                     switch (attributeId)
                     {
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             return DeltaChangeOpcode.BlockCommentChange;
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             return DeltaChangeOpcode.BlockRelocation;
-                        case AttributeIds.BlockAttributes.InstancePath:
+                        case DomainObjectIds.VariableRoot.Attributes.Name:
                             return DeltaChangeOpcode.BlockRename;
-                        case AttributeIds.CommonAttributes.Partition:
+                        case DomainObjectIds.Common.Attributes.PartitionId:
                             return DeltaChangeOpcode.BlockPartitionChange;
                     }
                     break;
-                case TypeIds.Textblock:
+                case DomainObjectIds.TextBlock.Type:
                     switch (attributeId)
                     {
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             return DeltaChangeOpcode.TextblockRelocation;
-                        case AttributeIds.CommonAttributes.Partition:
+                        case DomainObjectIds.Common.Attributes.PartitionId:
                             return DeltaChangeOpcode.TextblockPartitionChange;
-                        case AttributeIds.CommonAttributes.Size:
+                        case DomainObjectIds.Common.Attributes.Size:
                             return DeltaChangeOpcode.TextblockResize;
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             return DeltaChangeOpcode.TextblockChange;
                     }
                     break;
-                case TypeIds.Chart:
-                case TypeIds.CompositeChart:
+                case DomainObjectIds.Program.Type:
+                case DomainObjectIds.ProgramInclusion.Type:
                     switch (attributeId)
                     {
-                        case AttributeIds.CommonAttributes.Comment:
+                        case DomainObjectIds.Common.Attributes.CommentDictionary:
                             return DeltaChangeOpcode.ChartCommentChange;
 
-                        case AttributeIds.CommonAttributes.Location:
+                        case DomainObjectIds.Common.Attributes.Location:
                             return DeltaChangeOpcode.SubchartRelocation;
                     }
                     break;
@@ -427,61 +428,61 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 
         /// <summary>
         /// Block relocation and partition opcodes decode to type 38, while block rename and comment
-        /// decode to TypeIds.Block.
+        /// decode to DomainObjectIds.VariableRoot.Type.
         /// </summary>
         private void ConvertAttributeChangeOpcode(DeltaChangeOpcode opcode, out int typeId, out int attributeId)
         {
             switch (opcode)
             {
                 case DeltaChangeOpcode.PinValueChange:
-                    typeId = TypeIds.Pin;
-                    attributeId = AttributeIds.PinAttributes.InitialValue;
+                    typeId = DomainObjectIds.VariableMember.Type;
+                    attributeId = DomainObjectIds.VariableMember.Attributes.Value;
                     return;
                 case DeltaChangeOpcode.PinCommentChange:
-                    typeId = TypeIds.Pin;
-                    attributeId = AttributeIds.PinAttributes.Comment;
+                    typeId = DomainObjectIds.VariableMember.Type;
+                    attributeId = DomainObjectIds.VariableMember.Attributes.CommentDictionary;
                     return;
                 case DeltaChangeOpcode.ChartCommentChange:
-                    typeId = TypeIds.Chart;
-                    attributeId = AttributeIds.CommonAttributes.Comment;
+                    typeId = DomainObjectIds.Program.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.CommentDictionary;
                     return;
                 case DeltaChangeOpcode.BlockCommentChange:
-                    typeId = TypeIds.Block;
-                    attributeId = AttributeIds.CommonAttributes.Comment;
+                    typeId = DomainObjectIds.VariableRoot.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.CommentDictionary;
                     return;
                 case DeltaChangeOpcode.BlockRelocation:
                     typeId = 38;
-                    attributeId = AttributeIds.CommonAttributes.Location;
+                    attributeId = DomainObjectIds.Common.Attributes.Location;
                     return;
                 case DeltaChangeOpcode.BlockRename:
-                    typeId = TypeIds.Block;
-                    attributeId = AttributeIds.BlockAttributes.InstancePath;
+                    typeId = DomainObjectIds.VariableRoot.Type;
+                    attributeId = DomainObjectIds.VariableRoot.Attributes.Name;
                     return;
                 case DeltaChangeOpcode.BlockPartitionChange:
                     typeId = 38;
-                    attributeId = AttributeIds.CommonAttributes.Partition;
+                    attributeId = DomainObjectIds.Common.Attributes.PartitionId;
                     return;
                 case DeltaChangeOpcode.TextblockRelocation:
-                    typeId = TypeIds.Textblock;
-                    attributeId = AttributeIds.CommonAttributes.Location;
+                    typeId = DomainObjectIds.TextBlock.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.Location;
                     return;
                 case DeltaChangeOpcode.TextblockPartitionChange:
-                    typeId = TypeIds.Textblock;
-                    attributeId = AttributeIds.CommonAttributes.Partition;
+                    typeId = DomainObjectIds.TextBlock.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.PartitionId;
                     return;
                 case DeltaChangeOpcode.TextblockResize:
-                    typeId = TypeIds.Textblock;
-                    attributeId = AttributeIds.CommonAttributes.Size;
+                    typeId = DomainObjectIds.TextBlock.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.Size;
                     return;
                 case DeltaChangeOpcode.TextblockChange:
-                    typeId = TypeIds.Textblock;
-                    attributeId = AttributeIds.CommonAttributes.Comment;
+                    typeId = DomainObjectIds.TextBlock.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.CommentDictionary;
                     return;
                 // Subchart relocation decodes to CompositeChart, while chart comments decode to
                 // Chart. Both are accepted again when encoding.
                 case DeltaChangeOpcode.SubchartRelocation:
-                    typeId = TypeIds.CompositeChart;
-                    attributeId = AttributeIds.CommonAttributes.Location;
+                    typeId = DomainObjectIds.ProgramInclusion.Type;
+                    attributeId = DomainObjectIds.Common.Attributes.Location;
                     return;
                 default:
                     // Non-attribute opcodes, such as creation or deletion, are rejected here.

@@ -6,7 +6,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.InternalModel;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
-using DataType = Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects.DataType;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 {

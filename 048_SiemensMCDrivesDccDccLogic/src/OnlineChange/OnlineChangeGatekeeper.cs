@@ -501,7 +501,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             }
 
             // With monitoring off, even the two connection commands below are refused.
-            IMonitoringModeService monitoringModeService = device.GetMonitoringModeService();
+            IDccMonitoringModeService monitoringModeService = device.GetMonitoringModeService();
             if (!monitoringModeService.IsChartMonitoringActivated(chart))
             {
                 return false;
@@ -549,7 +549,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             IEnumerable<UChart> charts = changeInfo.GetAffectedCharts();
             foreach (var uChart in charts)
             {
-                IMonitoringModeService monitoringModeService = device.GetMonitoringModeService();
+                IDccMonitoringModeService monitoringModeService = device.GetMonitoringModeService();
                 if (!monitoringModeService.IsChartMonitoringActivated(uChart))
                 {
                     reasoning = new SinamicsResult(SinamicsResultCode.OnlineEngineering_Error_MonitoringOff, uChart.Name);

@@ -24,7 +24,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
 using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection.Crypto;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
-using Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
+using static Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
 using Siemens.Welrator.DocObjects;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
@@ -129,9 +129,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			if (!chart.IsRootChart)
 			{
 				Point sizeOfChart = new Point(chart.Position.XPosition, chart.Position.YPosition);
-				uChart.ChartStatement.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.ChartPositionAttribute, sizeOfChart);
+				uChart.ChartStatement.SetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Location, sizeOfChart);
 				uChart.PartitionId = chart.PartitionId;
-				uChart.ChartStatement.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.ChartSizeAttribute, chart.Size);
+				uChart.ChartStatement.SetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Size, chart.Size);
 			}
 
 			// Called before partitions and statements are created, so they are placed into the
@@ -233,20 +233,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			SetNonDefaultPinValues(domainObjectOfPin, pin);
 
 			string comment = pin.Comment;
-			domainObjectOfPin.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Pin.CommentAttribute, comment);
+			domainObjectOfPin.SetAttribute(DomainObjectIds.VariableMember.Attributes.Comment, comment);
 
 			// The invisible flag is always written, true or false, so the type's setting never
 			// survives unchanged.
 			if (pin.IsInvisible == true)
 			{
-				if (!domainObjectOfPin.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Pin.InvisibleAttribute, true).IsOK)
+				if (!domainObjectOfPin.SetAttribute(DomainObjectIds.VariableMember.Attributes.Invisible, true).IsOK)
 				{
 					throw new XmlImportException(SinamicsResultCode.Import_Error_SetInvisible);
 				}
 			}
 			else
 			{
-				if (!domainObjectOfPin.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Pin.InvisibleAttribute, false).IsOK)
+				if (!domainObjectOfPin.SetAttribute(DomainObjectIds.VariableMember.Attributes.Invisible, false).IsOK)
 				{
 					throw new XmlImportException(SinamicsResultCode.Import_Error_SetInvisible);
 				}
@@ -255,7 +255,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			// The test flag is only ever set, never cleared.
 			if (pin.IsForTest)
 			{
-				if (!domainObjectOfPin.SetAttribute(Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Pin.ForTestAttribute, true).IsOK)
+				if (!domainObjectOfPin.SetAttribute(DomainObjectIds.VariableMember.Attributes.ForTest, true).IsOK)
 				{
 					throw new XmlImportException(SinamicsResultCode.Import_Error_SetTest);
 				}
@@ -264,7 +264,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			string unit = pin.Unit;
 			if (!string.IsNullOrEmpty(unit))
 			{
-				if (!domainObjectOfPin.SetAttribute(StatementAPI.Pin.UnitAttribute, unit).IsOK)
+				if (!domainObjectOfPin.SetAttribute(DomainObjectIds.VariableMember.Attributes.Unit, unit).IsOK)
 				{
 					throw new XmlImportException(SinamicsResultCode.Import_Error_UnitName);
 				}
@@ -358,7 +358,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 					timeSliceId.ToString(),
 					m_DriveObject.Name,
 					rtgChart.Name,
-					((short)ImportSinamicsResult.TimesliceSettingActivated_DoesNotExist_but_Setting_IsNecessary_For_ActivateChartInRuntimegroup).ToString());
+					((short)SinamicsResultCode.Warning_TimesliceSettingDoesNotExist).ToString());
 			}
 		}
 
@@ -428,16 +428,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			ushort blockAddress = block.BlockAddress;
 			string blockComment = block.Comment;
 			VariableParams variableParams = new VariableParams();
-			variableParams[StatementAPI.Statement.NameAttribute] = blockName;
+			variableParams[DomainObjectIds.VariableRoot.Attributes.Name] = blockName;
 			// A null comment falls back to the block type's comment, while an empty comment is
 			// kept.
 			if (blockComment != null)
 			{
-				variableParams[StatementAPI.Statement.CommentAttribute] = blockComment;
+				variableParams[DomainObjectIds.VariableRoot.Attributes.Comment] = blockComment;
 			}
 			else
 			{
-				variableParams[StatementAPI.Statement.CommentAttribute] = block.BlockType.Comment;
+				variableParams[DomainObjectIds.VariableRoot.Attributes.Comment] = block.BlockType.Comment;
 			}
 			variableParams.TypeObject = block.BlockType.Context as IDomainObject;
 			StatementParams statementParams = new StatementParams();
@@ -446,7 +446,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			{
 				statementParams.VariableRoot.TargetAttributes = new Dictionary<string, object>();
 			}
-			statementParams.VariableRoot.TargetAttributes.Add(StatementAPI.Block.TargetAttributeNameForBlockAddress, blockAddress);
+			statementParams.VariableRoot.TargetAttributes.Add(SinamicsTargetAttributes.s_VariableRootBlockAddress, blockAddress);
 
 			// During uploads and know-how-protection deactivation, automatic publishing is turned
 			// off for every pin. Otherwise only predefined numbers that collide are suppressed.
@@ -469,9 +469,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			IDomainObject createdBlockObject = creationResult.Object;
 			// A block reference is swapped for its linked component, so the later pin lookups run
 			// on the real block.
-			if (createdBlockObject.GetObjectType().Id == (int)ObjectType.BlockReference)
+			if (createdBlockObject.GetObjectType().Id == (int)DomainObjectIds.FbInvocation.Type)
 			{
-				createdBlockObject = createdBlockObject.GetLinkedObject(DsObjectTypes.OD_CFC_BLOCKREFCOMPONENT);
+				createdBlockObject = createdBlockObject.GetLinkedObject(DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
 			}
 
 			UBlock uBlock = new UBlock(createdBlockObject);
@@ -665,23 +665,23 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			size.Width = textBlock.Size.Width;
 
 			objParams[18] = points;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PartitionIdAttribute] = textBlock.PartitionId;
+			objParams[DomainObjectIds.TextBlock.Attributes.PartitionId] = textBlock.PartitionId;
 			objParams[19] = size;
 
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.FontAttribute] = textBlock.TextLayout.Font;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.FontSizeAttribute] = textBlock.TextLayout.FontSize;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.TextColorAttribute] = textBlock.TextLayout.TextColor;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.BackColorAttribute] = textBlock.TextLayout.BackColor;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.LineColorAttribute] = textBlock.TextLayout.LineColor;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.LineWidthAttribute] = textBlock.TextLayout.LineWidth;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.AlignmentAttribute] = textBlock.TextLayout.Alignment;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.AutoWrapAttribute] = textBlock.TextLayout.AutoWrap;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.BackgroundAttribute] = textBlock.TextLayout.Background;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.WallpaperAttribute] = textBlock.TextLayout.Wallpaper;
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.WallpaperGammaAttribute] = textBlock.TextLayout.WallpaperGamma;
+			objParams[DomainObjectIds.TextBlock.Attributes.Font] = textBlock.TextLayout.Font;
+			objParams[DomainObjectIds.TextBlock.Attributes.FontSize] = textBlock.TextLayout.FontSize;
+			objParams[DomainObjectIds.TextBlock.Attributes.TextColor] = textBlock.TextLayout.TextColor;
+			objParams[DomainObjectIds.TextBlock.Attributes.BackColor] = textBlock.TextLayout.BackColor;
+			objParams[DomainObjectIds.TextBlock.Attributes.LineColor] = textBlock.TextLayout.LineColor;
+			objParams[DomainObjectIds.TextBlock.Attributes.LineWidth] = textBlock.TextLayout.LineWidth;
+			objParams[DomainObjectIds.TextBlock.Attributes.Alignment] = textBlock.TextLayout.Alignment;
+			objParams[DomainObjectIds.TextBlock.Attributes.AutoWrap] = textBlock.TextLayout.AutoWrap;
+			objParams[DomainObjectIds.TextBlock.Attributes.Background] = textBlock.TextLayout.Background;
+			objParams[DomainObjectIds.TextBlock.Attributes.Wallpaper] = textBlock.TextLayout.Wallpaper;
+			objParams[DomainObjectIds.TextBlock.Attributes.WallpaperGamma] = textBlock.TextLayout.WallpaperGamma;
 
-			objParams[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.TextAttribute] = textBlock.Text;
-			objParams.TargetAttributes[Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementAPI.Textblock.TargetAttributeNameForTextblockId] = textBlock.Id;
+			objParams[DomainObjectIds.TextBlock.Attributes.Comment] = textBlock.Text;
+			objParams.TargetAttributes[SinamicsTargetAttributes.s_TextblockId] = textBlock.Id;
 
 			UChart chart = new UChart(textBlock.Chart.Context as IDomainObject);
 			if (!chart.CfcBody.CreateChild(objParams).IsOK)
@@ -871,11 +871,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 				if (otherPartner.UChart.DriveObject.DriveObjectId == localDriveObject.DriveObjectId)
 				{
 					IConnectableObject connectableConnectionPartner = null;
-					if (connectionPartner.GetObjectType().Id == DsObjectTypes.OD_CFC_BLOCKPIN)
+					if (connectionPartner.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
 					{
 						connectableConnectionPartner = new UBlockPin(connectionPartner);
 					}
-					else if (connectionPartner.GetObjectType().Id == DsObjectTypes.OD_CFC_INTERFACE)
+					else if (connectionPartner.GetObjectType().Id == DomainObjectIds.IOVariable.Type)
 					{
 						connectableConnectionPartner = new UChartInterface(connectionPartner);
 					}
@@ -919,7 +919,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 		/// </summary>
 		private void CreateBicoBicoConnection(IDomainObject localConnectionPartner, UDriveObject localDriveObject, UBlockPin uBlockPin)
 		{
-			if (localConnectionPartner.GetObjectType().Id != DsObjectTypes.OD_CFC_BLOCKPIN)
+			if (localConnectionPartner.GetObjectType().Id != DomainObjectIds.VariableMember.Type)
 			{
 				throw new XmlImportException(SinamicsResultCode.Import_Error_IllegalConnection);
 			}
@@ -945,12 +945,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 		private string GetConnectionPartnerName(Chart chart, IDomainObject connectionPartner)
 		{
 			string connectionPartnerName = string.Empty;
-			if (connectionPartner.IsTypeOf(DsObjectTypes.OD_CFC_BLOCKPIN))
+			if (connectionPartner.IsTypeOf(DomainObjectIds.VariableMember.Type))
 			{
 				UBlockPin uBlockPin = new UBlockPin(connectionPartner);
 				connectionPartnerName = string.Format(InternalModelConstants.s_TextualPathToPinFormat, chart.TiaConnectionString, uBlockPin.Block.Name, uBlockPin.Name);
 			}
-			else if (connectionPartner.IsTypeOf(DsObjectTypes.OD_CFC_INTERFACE))
+			else if (connectionPartner.IsTypeOf(DomainObjectIds.IOVariable.Type))
 			{
 				connectionPartnerName = string.Format(InternalModelConstants.s_TextualPathToChartInterfaceFormat, chart.TiaConnectionString, connectionPartner.Name);
 			}
@@ -1555,7 +1555,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 				const SinamicsResultCode rtg_in_orgdata_exist_in_proj = (SinamicsResultCode)4214;
 				if (createDocumentResult.Code == (int)rtg_in_orgdata_exist_in_proj)
 				{
-					throw new XmlImportException(rtg_in_orgdata_exist_in_proj, ((int)SinamicsError.ChartNameMustBeUnique).ToString());
+					throw new XmlImportException(rtg_in_orgdata_exist_in_proj, ((int)SinamicsResultCode.Import_Error_ContainsChartWithSameName).ToString());
 				}
 				throw new XmlImportException(SinamicsResultCode.Import_Error_ChartCreation);
 			}
@@ -1578,24 +1578,24 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			int marginLines = chart.ChartLayout.MarginLines;
 			IEsResult result = uChart.CfcBody.SetAttributes(new Dictionary<int, object>
 			{
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageRowCountAttribute, rows },
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageLineCountAttribute, columns },
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageSizeAttribute,  pageSize },
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginModeAttribute,  marginMode },
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginWidthAttribute,  marginSize },
-				{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginLineCountAttribute, marginLines }
+				{  DomainObjectIds.Cfc.Attributes.Rows, rows },
+				{  DomainObjectIds.Cfc.Attributes.Columns, columns },
+				{  DomainObjectIds.Cfc.Attributes.PageSize,  pageSize },
+				{  DomainObjectIds.Cfc.Attributes.MarginMode,  marginMode },
+				{  DomainObjectIds.Cfc.Attributes.MarginSize,  marginSize },
+				{  DomainObjectIds.Cfc.Attributes.MarginLines, marginLines }
 			});
 
 			var layoutDidHaveToBeAdjusted = false;
-			if (result.Code == (int)WelratorAxErrorCode.AlgoChart_Rows_Lines_attribut_editiert)
+			if (result.Code == (int)ResultCode.SheetCountOutOfRange)
 			{
 				layoutDidHaveToBeAdjusted = true;
 				result = uChart.CfcBody.SetAttributes(new Dictionary<int, object>
 				{
-					{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageSizeAttribute,  pageSize },
-					{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginModeAttribute,  marginMode },
-					{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginWidthAttribute,  marginSize },
-					{  Siemens.Welrator.FunctionCharts.Logic.Interfaces.PageAPI.PageMarginLineCountAttribute, marginLines }
+					{  DomainObjectIds.Cfc.Attributes.PageSize,  pageSize },
+					{  DomainObjectIds.Cfc.Attributes.MarginMode,  marginMode },
+					{  DomainObjectIds.Cfc.Attributes.MarginSize,  marginSize },
+					{  DomainObjectIds.Cfc.Attributes.MarginLines, marginLines }
 				});
 			}
 			if (!result.IsOK)

@@ -113,7 +113,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             }
 
             //TextBlocks
-            foreach (IDomainObject textBlock in DomainObjectTools.EnumerateLinkedObjects(uChart.CfcBody, ClassId.TextBlock))
+            foreach (IDomainObject textBlock in DomainObjectTools.EnumerateLinkedObjects(uChart.CfcBody, DomainObjectIds.Cfc.Relations.TextBlocks))
             {
                 TextBlock internalTextBlock = new TextBlock
                 {
@@ -133,7 +133,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             }
 
             // Connections
-            foreach (IDomainObject cfcConnection in DomainObjectTools.EnumerateLinkedObjects(uChart.CfcBody, ClassId.CfcConnection))
+            foreach (IDomainObject cfcConnection in DomainObjectTools.EnumerateLinkedObjects(uChart.CfcBody, DomainObjectIds.Common.Relations.IOAssignments))
             {
                 Connection connection = new Connection
                 {
@@ -689,7 +689,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             // Container-level connections are read after all charts, so pins and interfaces of
             // every exported chart can be resolved to model objects. Only connections with at
             // least one end in an exported chart are kept.
-            List<IDomainObject> cfcAllChartConnections = DomainObjectTools.EnumerateLinkedObjects(chartContainerDomainObject, ClassId.CfcConnection).ToList();
+            List<IDomainObject> cfcAllChartConnections = DomainObjectTools.EnumerateLinkedObjects(chartContainerDomainObject, DomainObjectIds.Common.Relations.IOAssignments).ToList();
             foreach (IDomainObject cfcConnection in cfcAllChartConnections)
             {
                 if (IsExportRelevantConnection(cfcConnection, chartDomainObjects))
@@ -952,11 +952,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
         /// </summary>
         private static IConnectableObject GetIConnectableObject(IDomainObject domainObject)
         {
-            if (DomainObjectTools.IsTypeOf(domainObject, ClassId.Pin))
+            if (DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.VariableMember.Type))
             {
                 return new UBlockPin(domainObject);
             }
-            if (DomainObjectTools.IsTypeOf(domainObject, ClassId.Interface))
+            if (DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.IOVariable.Type))
             {
                 return new UChartInterface(domainObject);
             }
@@ -1153,17 +1153,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             // else throws.
             switch (connectablePartner.GetObjectType().Id)
             {
-                case (ClassId.Pin):
+                case (DomainObjectIds.VariableMember.Type):
                 {
                     UBlockPin uBlockPin = new UBlockPin(connectablePartner);
                     return GetConnectablePartner(uBlockPin);
                 }
-                case (ClassId.Interface):
+                case (DomainObjectIds.IOVariable.Type):
                 {
                     UChartInterface uChartInterface = new UChartInterface(connectablePartner);
                     return GetConnectablePartner(uChartInterface);
                 }
-                case (ClassId.ExternalVariable):
+                case (DomainObjectIds.ExternalVariable.Type):
                 {
                     UExternalVariable uExternalVariable = new UExternalVariable(connectablePartner);
                     return CreateExternalVariable(uExternalVariable);
@@ -1183,17 +1183,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             if (sourceConnectionPartner is ExternalVariable externalVariable &&
                 !(sinkConnectionPartner is Pin pin && pin.IsInvisible))
             {
-                var position = ((Point) cfcConnection.GetAttribute(CfcConnectionAttribute.SourcePosition));
+                var position = ((Point) cfcConnection.GetAttribute(DomainObjectIds.IOAssignment.Attributes.SourceLocation));
                 externalVariable.Position = new Position(position.X, position.Y);
-                externalVariable.Size = (Size) cfcConnection.GetAttribute(CfcConnectionAttribute.SourceSize);
+                externalVariable.Size = (Size) cfcConnection.GetAttribute(DomainObjectIds.IOAssignment.Attributes.SourceSize);
                 return;
             }
 
             if (sinkConnectionPartner is ExternalVariable externalVariable1 && !(sourceConnectionPartner is Pin pin1 && pin1.IsInvisible))
             {
-                var position = ((Point)cfcConnection.GetAttribute(CfcConnectionAttribute.SinkPosition));
+                var position = ((Point)cfcConnection.GetAttribute(DomainObjectIds.IOAssignment.Attributes.SinkLocation));
                 externalVariable1.Position = new Position(position.X, position.Y);
-                externalVariable1.Size = (Size)cfcConnection.GetAttribute(CfcConnectionAttribute.SinkSize);
+                externalVariable1.Size = (Size)cfcConnection.GetAttribute(DomainObjectIds.IOAssignment.Attributes.SinkSize);
             }
         }
 

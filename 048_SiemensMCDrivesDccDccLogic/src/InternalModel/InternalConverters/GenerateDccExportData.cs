@@ -3,7 +3,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
-using Siemens.MC.Drives.Dcc.DccLogic.TargetSystemResolver;
+using static Siemens.MC.Drives.Dcc.DccLogic.TargetSystemResolver;
 using Siemens.Welrator.ES.Interfaces;
 using System.Collections.Generic;
 using System.IO;

@@ -6,7 +6,7 @@ using Siemens.Automation.ObjectFrame.Private;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-using Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
+using static Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
 using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.Factories;
 using Siemens.Welrator.ES.Interfaces;
