@@ -19,18 +19,14 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.Online;
-using Siemens.MC.Drives.Dcc.DccLogic.DccObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineChange;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration;
 using Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter;
-using Siemens.MC.Drives.Dcc.Common.Tools.Notification.Messages;
 using Siemens.MC.Drives.Dcc.DccLogic.UI;
 using Siemens.Welrator.Gridview;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.Welrator.ES.ErrorHandling.CustomErrors;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.Library;
 using Siemens.Welrator.FunctionCharts.Editor.Customization;
@@ -155,7 +151,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
       // Only pins and placeholders are handled. Any other assignment type returns Ok without
       // setting IsProcessed.
       int assignmentTypeId = context.AssignmentContext.GetObjectType().Id;
-      if (assignmentTypeId == ESUIntClasses.Parameter || assignmentTypeId == ESUIntClasses.Placeholder)
+      if (assignmentTypeId == DomainObjectIds.VariableMember.Type || assignmentTypeId == DomainObjectIds.IOVariable.Type)
       {
         // In Check mode, a non-null operand is accepted and marked processed unless it is
         // clipboard content or plain text. It returns early, so nothing is resolved during a
@@ -177,7 +173,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
         {
           // A tuple operand is resolved only on a pin. On a placeholder it is ignored, and Ok is
           // returned without marking it processed.
-          if (assignmentTypeId == ESUIntClasses.Parameter)
+          if (assignmentTypeId == DomainObjectIds.VariableMember.Type)
           {
             ResolveExternalVariable(context, extVarData);
           }
@@ -187,7 +183,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
           var operandObject = context.Operand as IDomainObject;
           // A variable-list object is an external variable. It is repacked into the same tuple
           // shape so both paths share ResolveExternalVariable.
-          if (operandObject != null && operandObject.IsTypeOf(ESClasses.VariableList))
+          if (operandObject != null && operandObject.IsTypeOf(DomainObjectIds.ExternalVariable.Type))
           {
             var externalVariable = new UExternalVariable(operandObject);
             ResolveExternalVariable(context, new Tuple<string, string, BicoParameterReference>(externalVariable.Name, externalVariable.ParameterText, externalVariable.ReferencedParameter));
@@ -221,11 +217,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
         return null;
 
       // Offer only for CFC variables and Imports allowed DataTypes
-      if (!obj.IsTypeOf(ESClasses.Variable))
+      if (!obj.IsTypeOf(DomainObjectIds.Variable.Type))
         return null;
 
       IDomainObject parent = obj.GetParent();
-      if (!parent.IsTypeOf(ESClasses.Chart))
+      if (!parent.IsTypeOf(DomainObjectIds.Program.Type))
         return null;
 
       var parentChart = new UChart(parent);
@@ -292,8 +288,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
       {
         // Only pins and placeholders are redirected to their domain object. Other targets keep the
         // UI object for the base class.
-        if (domainObject.GetObjectType().Id == ESUIntClasses.Parameter ||
-            domainObject.GetObjectType().Id == ESUIntClasses.Placeholder)
+        if (domainObject.GetObjectType().Id == DomainObjectIds.VariableMember.Type ||
+            domainObject.GetObjectType().Id == DomainObjectIds.IOVariable.Type)
         {
           originalCommandObject = domainObject;
           return true;
@@ -370,7 +366,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
       }
 
       IDomainObject typeInfoObject = typeInfo as IDomainObject;
-      if (typeInfoObject != null && typeInfoObject.IsTypeOf(ESClasses.Parameter))
+      if (typeInfoObject != null && typeInfoObject.IsTypeOf(DomainObjectIds.VariableMember.Type))
       {
         var uBlockPin = new UBlockPin(typeInfoObject);
         if (uBlockPin.DisplayDataType != null)
@@ -416,7 +412,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
     public override IEsResult ConvertIecToDisplayValue(IIecTypeInfo typeInfo, string iecValue, out string displayValue)
     {
       IDomainObject typeInfoObject = typeInfo as IDomainObject;
-      if (typeInfoObject != null && typeInfoObject.IsTypeOf(ESClasses.Parameter))
+      if (typeInfoObject != null && typeInfoObject.IsTypeOf(DomainObjectIds.VariableMember.Type))
       {
         var uBlockPin = new UBlockPin(typeInfoObject);
         if (uBlockPin.DisplayDataType != null && uBlockPin.IsBico && uBlockPin.IsInput)
@@ -553,9 +549,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
       ArgumentForSQ.VerifyNotNull(obj, "obj");
       switch (obj.GetObjectType().Id)
       {
-        case ESClasses.BlockPin:
+        case DomainObjectIds.VariableRoot.Type:
           return new BlockPropertyContainer(obj);
-        case ESClasses.Chart:
+        case DomainObjectIds.Program.Type:
           {
             var chart = new UChart(obj);
             // Only qualifying root charts get the consistency container. Any other chart breaks
@@ -565,9 +561,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
               return propertyContainer;
             break;
           }
-        case ESClasses.Connection:
+        case DomainObjectIds.InputAssignment.Type:
         // Normal and feedback connections share one property container type.
-        case ESClasses.FeedbackConnection:
+        case DomainObjectIds.OutputAssignment.Type:
           return new ConnectionPropertyContainer(obj);
       }
       return base.GetPropertyContainer(obj);
@@ -632,7 +628,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
     {
       // For MC-Chart root objects, just return the children since there is no ambiguity what
       // tasks they reference. 
-      if (obj.IsTypeOf(ESClasses.Chart))
+      if (obj.IsTypeOf(DomainObjectIds.Program.Type))
       {
         // Root charts supply their own task list. Non-root charts return null rather than asking
         // the base class.
@@ -644,7 +640,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
         return null;
       }
       // Don't return any tasks if we stand on LibTypes because there is no asssociation to a specific MC-Chart
-      if (obj.IsTypeOf(ESClasses.LibType))
+      if (obj.IsTypeOf(DomainObjectIds.FunctionBlock.Type))
       {
         return null;
       }
@@ -673,14 +669,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
 
       switch (obj.GetObjectType().Id)
       {
-        case ESClasses.MacroList:
+        case DomainObjectIds.FunctionBlock.Type:
           {
             // The DCB library type is looked up by the object's name in the type catalog of the
             // chart container.
             info = UChartContainer.GetUChartContainer(obj).DcbTypeCatalog.GetDcbLibType(obj.Name);
             break;
           }
-        case ESClasses.VariableList:
+        case DomainObjectIds.ExternalVariable.Type:
           {
             info = new UExternalVariable(obj); // external variable is not MacroList but VariableList, still treat it like a MacroList
             break;

@@ -61,6 +61,18 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities
         }
     }
 
+    /// <summary>Checks of an object's own state; a failed check throws.</summary>
+    public static class Member
+    {
+        public static void VerifyTrue(bool condition, string message)
+        {
+            if (!condition)
+            {
+                throw new InvalidOperationException(message);
+            }
+        }
+    }
+
     /// <summary>The host's trace: messages go to the framework's trace listeners.</summary>
     public static class Trace
     {

@@ -7,8 +7,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Bico
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-    using Siemens.MC.Drives.Dcc.DccLogic.DccExtensions;
-    using Siemens.MC.Drives.Dcc.DccLogic.DccServices;
 
     /// <summary>
     /// Extension helpers over IDccBicoServerAdapter that query, reset and display bico connections

@@ -5,7 +5,6 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
 using Siemens.Automation.Basics;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.Automation.ObjectFrame;
-using Siemens.MC.Drives.Dcc.DccLogic.Properties;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

@@ -161,7 +161,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       Argument.VerifyNotNull(pinDomainObject, "domainObject");
       Argument.VerifyNotNull(bicoReference, "bicoReference");
 
-      if (pinDomainObject.GetObjectType().Id != ObjectTypeIds.VariableMember)
+      if (pinDomainObject.GetObjectType().Id != DomainObjectIds.VariableMember.Type)
       {
         throw new ArgumentException("The given IDomainObject is not a VariableMember!");
       }
@@ -349,7 +349,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       var partner = GetConnectablePartner(pin, bicoParameterReference, externalAddress, displayText);
 
       //get or create external 
-      if (partner != null && DomainObjectTools.IsTypeOf(partner, ObjectTypeIds.VariableMember))
+      if (partner != null && DomainObjectTools.IsTypeOf(partner, DomainObjectIds.VariableMember.Type))
       {
         // A pin partner needs no resolution of an external variable, so the flag is cleared and
         // the pin is returned directly.
@@ -1164,8 +1164,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         if (pin.IsConnectedToSource == true)
         {
           assignment = pin.GetIOAssignment();
-          IDomainObject other = assignment.GetLinkedObject(DomainObjectLinks.Target);
-          if (DomainObjectTools.IsTypeOf(other, ObjectTypeIds.ExternalVariable))
+          IDomainObject other = assignment.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+          if (DomainObjectTools.IsTypeOf(other, DomainObjectIds.ExternalVariable.Type))
           {
             // The connected variable's reference is compared below.
             UExternalVariable tobeconnected = new UExternalVariable(other);
@@ -1265,7 +1265,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         //Along with updating the connection inside the BICO server it would be necessary to update the reference
         //in the bico block to reflect the source DCC parameter reference (IDccDriveObjectService)
-        if (assignmentPartner.GetObjectType().Id == ObjectTypeIds.ExternalVariable)
+        if (assignmentPartner.GetObjectType().Id == DomainObjectIds.ExternalVariable.Type)
         {
           var externalVariableOfSource = new UExternalVariable(assignmentPartner);
           // Only DCC BICO parameters need a mirror on the other drive object.
@@ -1357,13 +1357,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       //if the sink pin is connected -> get the old assignment correctly
       if (sinkPin.IsConnectedToSource)
       {
-        var connection = sinkPin.GetIOAssignment().GetLinkedObject(DomainObjectLinks.Target);
+        var connection = sinkPin.GetIOAssignment().GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
         // Only external variables and pins are recognised as existing connections; any other type
         // returns false.
         switch (connection.GetObjectType().Id)
         {
         //in this case we want to create no connection at all as the connection is already right
-        case ObjectTypeIds.ExternalVariable:
+        case DomainObjectIds.ExternalVariable.Type:
           {
             UExternalVariable uVariable = new UExternalVariable(connection);
             // The reference of the connected variable is compared against the incoming source.
@@ -1385,7 +1385,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
           }
           break;
 
-        case ObjectTypeIds.VariableMember:
+        case DomainObjectIds.VariableMember.Type:
           {
             UBlockPin uPin = new UBlockPin(connection);
             // Pin-to-pin case: correct when the source pin has the source parameter number and
@@ -1469,9 +1469,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       // the same assignment. Returns the first match, or null.
       foreach (var assignment in outputPin.GetIOAssignments())
       {
-        var connectedExternalVariable = assignment.GetLinkedObject(DomainObjectLinks.Source);
+        var connectedExternalVariable = assignment.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
         // Assignments whose source is not an external variable are skipped.
-        if (connectedExternalVariable.GetObjectType().Id == ObjectTypeIds.ExternalVariable)
+        if (connectedExternalVariable.GetObjectType().Id == DomainObjectIds.ExternalVariable.Type)
         {
           var uExtVar = new UExternalVariable(connectedExternalVariable);
           if (uExtVar.ReferencedParameter.ParameterIdentifier.ParameterNumber == parameterNumber)
@@ -1558,8 +1558,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       // Otherwise an external variable is found or created. Its global flag is set when the drive
       // objects differ or isGlobalConnection is true. Example: pin on drive object 3, partner on
       // drive object 4 gives a global external variable.
-      if (partnerParameterId.ParameterNumber >= DccDomainConstants.s_ParamRangeMin &&
-          partnerParameterId.ParameterNumber <= DccDomainConstants.s_ParamRangeMax &&
+      if (partnerParameterId.ParameterNumber >= DccConstants.s_MinParameterNumber &&
+          partnerParameterId.ParameterNumber <= DccConstants.s_MaxParameterNumber &&
           pinDriveObjectId == partnerDriveObject.DriveObjectId &&
           !isGlobalConnection)
       {

@@ -4,7 +4,6 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.Bico;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.ResultCode;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Compatibility;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;

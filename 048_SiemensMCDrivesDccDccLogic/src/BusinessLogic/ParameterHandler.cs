@@ -7,7 +7,6 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.DataType;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors;

@@ -90,7 +90,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 			}
 
 			// The digits are an offset from s_ParamRangeMin. "@*859" gives s_ParamRangeMin + 859.
-			ushort parameterNumber = (ushort)(DccDomainConstants.s_ParamRangeMin + offset);
+			ushort parameterNumber = (ushort)(DccConstants.s_MinParameterNumber + offset);
 			if (!ParameterHandler.IsDccParameterNumber(parameterNumber))
 			{
 				return;

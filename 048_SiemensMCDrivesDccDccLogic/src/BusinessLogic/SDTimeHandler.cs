@@ -7,6 +7,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Dcc.Common.DataType;
     using Siemens.MC.Drives.Dcc.DccLogic.Common;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
+    using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
     /// <summary>
     /// Encapsulates logic around the SD time type
@@ -96,7 +97,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             string[] newRsGeneralMinMaxValues = new[] { DataTypeHelper.GetSdTimeCfcString(newMinimumValue), DataTypeHelper.GetSdTimeCfcString(newMaximumValue) };
             // Add throws if the dictionary already holds this key.
-            iecAttributes.Add((int)DccIecProperties.GeneralMinMaxValues, newRsGeneralMinMaxValues);
+            iecAttributes.Add((int)DomainObjectIds.Common.Attributes.DataTypeSubrange, newRsGeneralMinMaxValues);
         }
     }
 }

@@ -6,7 +6,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.MC.Drives.Dcc.Common;
     using Siemens.MC.Drives.Dcc.Common.DataType;
-    using Siemens.MC.Drives.Dcc.Common.Exceptions;
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.NVRamCollisionHandling;
     using Siemens.MC.Drives.Dcc.DccLogic.Common;
@@ -14,10 +13,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.CfcObjects;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
     using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
-    using Siemens.MC.Drives.Dcc.Dictionary.Common;
-    using Siemens.MC.Drives.Dcc.Dictionary.Diagnose;
     using Siemens.MC.Drives.Dcc.Ydb;
-    using Siemens.MC.Drives.Dcc.Ydb.Common;
     using Siemens.Welrator.ES.ErrorHandling;
     using Siemens.Welrator.ES.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

@@ -17,7 +17,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.PathConfiguration;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors;
 using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
@@ -1391,7 +1390,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // A number outside the DCC dynamic range returns false before any attribute is
             // written. This applies to a number passed in by the caller as well as to a freshly
             // allocated one.
-            if( DccDomainConstants.IsParamNumInDccDynamicParameterRange( parameterNumber.Value ) == false )
+            if( ParameterHandler.IsDccParameterNumber( parameterNumber.Value ) == false )
             {
                 return false;
             }

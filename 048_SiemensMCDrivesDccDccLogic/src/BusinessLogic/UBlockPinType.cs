@@ -2,16 +2,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {
     using Siemens.Automation.Basics;
     using Siemens.Automation.Basics.Extensions;
-    using Siemens.MC.Drives.Dcc.Common.Core;
     using Siemens.MC.Drives.Dcc.Common.DataType;
-    using Siemens.MC.Drives.Dcc.Common.Exceptions;
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.CommonGen;
     using Siemens.MC.Drives.Dcc.DccLogic.Common;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.CfcObjects;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-    using Siemens.MC.Drives.Dcc.Dictionary.Common;
     using Siemens.Welrator.ES.Interfaces;
     using System;
     using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

@@ -7,7 +7,6 @@ using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.TypeSystem;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic

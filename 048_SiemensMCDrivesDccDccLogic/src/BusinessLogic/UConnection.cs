@@ -14,9 +14,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Constants;
-using Siemens.Welrator.FunctionCharts.Logic.GlobalConstants;
-using Siemens.Welrator.FunctionCharts.Types.Constants;
 using Siemens.Welrator.HwCn.Constants;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic

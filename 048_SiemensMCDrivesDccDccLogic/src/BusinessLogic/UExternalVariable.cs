@@ -3,7 +3,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
-using Siemens.MC.Drives.Dcc.Common.BaseTypes;
 using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
@@ -80,12 +79,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_ExternalVariable.GetAttribute((int)DomainAttributes.Name).ToString();
+                return m_ExternalVariable.GetAttribute((int)DomainObjectIds.ExternalVariable.Attributes.Name).ToString();
             }
 
             set
             {
-                m_ExternalVariable.SetAttribute((int)DomainAttributes.Name, value);
+                m_ExternalVariable.SetAttribute((int)DomainObjectIds.ExternalVariable.Attributes.Name, value);
             }
         }
 
@@ -372,7 +371,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UExternalVariable(IDomainObject externalVariable)
         {
             // Passing null throws NullReferenceException here, before the type check.
-            if (externalVariable.GetObjectType().Id != (int)ObjectTypeId.E_EXTVAR_DECL)
+            if (externalVariable.GetObjectType().Id != (int)DomainObjectIds.ExternalVariable.Type)
             {
                 throw new ArgumentException("Object is not an ExternalVariable!");
             }
@@ -386,7 +385,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             switch (id)
             {
-                case (int)GenericParameterPropertyIDs.ReferencesInvalidObject:
+                case (int)DomainObjectIds.Common.ObjectInfo.Status:
                 {
                     if (IsTextualReference)
                     {
@@ -395,15 +394,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     // A non-textual variable falls through and reports null, meaning no error.
                     break;
                 }
-                case (int)ExternalVariableProperties.NameParameterTextHeaderParameterTupleProperty:
+                case (int)DomainObjectIds.Common.ObjectInfo.ExternalObject:
                     return new Tuple<string, string, BicoParameterReference>(Name, ParameterText, this.ReferencedParameter);
 
-                case (int)GenericObjectPropertyIDs.BicoDataType:
+                case (int)DomainObjectIds.Common.ObjectInfo.DataType:
                     {
                         BicoTypeInfo bicoDataGenericProperty = new BicoTypeInfo(IsInput, ReferencedParameter.ConnectionType == BicoConnectionType.BINNECTION);
                         return bicoDataGenericProperty;
                     }
-                case (int)ObjectProperties.ObjectListWrapper:
+                case (int)DomainObjectIds.Common.ObjectInfo.Name:
                     {
                         string displayedString = this.Name;
                         if (!string.IsNullOrEmpty(ParameterText))
@@ -415,7 +414,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                         return displayedString;
                     }
 
-                case (int)ObjectProperties.Description:
+                case (int)DomainObjectIds.Common.ObjectInfo.Comment:
                 {
                     return this.HeaderParameterText;
                 }
@@ -441,7 +440,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return (int)DccObjectTypeId.ExternalVariable;
+                return (int)DomainObjectIds.ExternalVariable.Type;
             }
         }
 
@@ -657,7 +656,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         internal static bool IsExternalVariable(IDomainObject domainObject)
         {
-            return DomainObjectTools.IsTypeOf(domainObject, (int)ObjectTypeId.E_EXTVAR_DECL);
+            return DomainObjectTools.IsTypeOf(domainObject, (int)DomainObjectIds.ExternalVariable.Type);
         }
 
         internal void ResolveInputReference(IWorkingContext workingContext, UBlockPin pin, bool forceSync = false)
@@ -859,11 +858,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // "Source" selects assignments whose Source end links to this variable.
             if (whereThisExtVarServesAsSource)
             {
-                assignmentAttribId = (int)DomainAttributes.Source;
+                assignmentAttribId = (int)DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSource;
             }
             else
             {
-                assignmentAttribId = (int)DomainAttributes.Target;
+                assignmentAttribId = (int)DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSink;
             }
             return
                 this.m_ExternalVariable.EnumerateLinkedObjects(assignmentAttribId);
@@ -1176,7 +1175,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 // make sure we create a textual reference only for invalid sink or source
                 externalAddress = TextualConnectionMarker + externalAddress;
             }
-            ObjectParams objectParams = new ObjectParams((int)ObjectTypeId.E_EXTVAR_DECL)
+            ObjectParams objectParams = new ObjectParams((int)DomainObjectIds.ExternalVariable.Type)
             {
                 [(int)ObjectAttributes.Name] = externalAddress
             };

@@ -7,17 +7,12 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.DomainObjectHelpers;
-using Siemens.MC.Drives.BicoProvider;
 using Siemens.MC.Drives.Dcc.Common.Base;
 using Siemens.MC.Drives.Dcc.Common.Navigation;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.BicoDevice;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.BicoDevice.DomainHelpers;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-using Siemens.MC.Drives.Dcc.DccLogic.Controls.Special.BicoControl;
-using Siemens.MC.Drives.Dcc.DccLogic.CustomCommands;
 using Siemens.MC.Drives.Dcc.DccLogic.UI;
 using Siemens.Welrator.ES.Interfaces;
 

@@ -9,6 +9,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineChange;
 using Siemens.MC.Drives.Dcc.DccLogic.UI;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 {
@@ -26,7 +27,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			IConnectableObject connection;
 			checked
 			{
-				if (DomainObjectTools.IsTypeOf(domainObject, DomainModelTypes.UBlockPin))
+				if (DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.VariableMember.Type))
 				{
 					var uBlockPin = new UBlockPin(domainObject);
 					// A pin without connections has nothing to delete.
@@ -39,7 +40,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 				}
 				else
 				{
-					if (!DomainObjectTools.IsTypeOf(domainObject, DomainModelTypes.UChartInterface))
+					if (!DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.IOVariable.Type))
 					{
 						return false;
 					}
@@ -92,13 +93,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 					return new CommandResult(CommandReturnCodes.NotHandled);
 				}
 
-				if (DomainObjectTools.IsTypeOf(domainObject, DomainModelTypes.UBlockPin))
+				if (DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.VariableMember.Type))
 				{
 					connectableObject = new UBlockPin(domainObject);
 				}
 				else
 				{
-					if (!DomainObjectTools.IsTypeOf(domainObject, DomainModelTypes.UChartInterface))
+					if (!DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.IOVariable.Type))
 					{
 						return new CommandResult(CommandReturnCodes.NotHandled);
 					}
@@ -137,7 +138,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			{
 				foreach (IDomainObject domainObject in connectableObject.GetIOAssignments())
 				{
-					if (!DomainObjectTools.IsTypeOf(domainObject, DomainModelTypes.UConnection))
+					if (!DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.IOAssignment.Type))
 					{
 						return false;
 					}

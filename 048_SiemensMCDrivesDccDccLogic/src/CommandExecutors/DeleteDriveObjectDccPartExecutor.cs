@@ -7,8 +7,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.SdrServices;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.UI.Dcc.Interfaces;
-using Siemens.MC.Drives.Dcc.DccLogic.UI.ResourceStrings;
-using Siemens.MC.Drives.Dcc.Common.MessageHandling;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 {

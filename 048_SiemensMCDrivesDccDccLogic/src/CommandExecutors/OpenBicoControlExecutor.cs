@@ -26,7 +26,6 @@ using Siemens.MC.Drives.Acx.UI.Dcc.Interfaces.BicoControl;
 using DccUtilities = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using DccExceptions = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Exceptions;
 using Siemens.MC.Drives.Dcc.DccLogic.UI;
-using Siemens.Welrator.FunctionCharts.Logic.BlockInterface;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.DataType;

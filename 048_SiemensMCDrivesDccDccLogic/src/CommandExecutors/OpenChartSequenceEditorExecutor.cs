@@ -4,8 +4,6 @@ using Siemens.Automation.CommonServices;
 using Siemens.MC.Drives.Dcc.Common.Base;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.UI.ResourceStrings;
-using Siemens.MC.Drives.Dcc.DccLogic.UI.EditorControl;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.FrameApplication.UiService;
 using Siemens.Automation.FrameApplication.Views;

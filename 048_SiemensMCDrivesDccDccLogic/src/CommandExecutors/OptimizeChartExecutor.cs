@@ -4,7 +4,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Editor.CommandExecutors;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 {

@@ -1,5 +1,4 @@
 using System;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Esadapter;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.DomainServices.Interfaces.Service;
@@ -12,9 +11,6 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Service;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
-using Siemens.MC.Drives.Dcc.Common.WedgingException;
-using Siemens.MC.Drives.Dcc.DccLogic.Structure.PerFunction;
-using Siemens.MC.Drives.Dcc.Ydb.Types;
 using Siemens.MC.Drives.Dcc.Ydb;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.Hw;

@@ -3,7 +3,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
-using Siemens.MC.Drives.Dcc.DccLogic.Logging;
 using Siemens.Welrator.ES.ErrorHandling;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.Common

@@ -1,6 +1,5 @@
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Esadapter;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
 using Siemens.Automation.Basics;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Esadapter;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.Feedback;
@@ -11,17 +10,11 @@ using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
-using Siemens.MC.Drives.Dcc.DccLogic.Structure.PerFunction.SourcePath;
-using Siemens.MC.Drives.Dcc.DccLogic.Structure.Simplified;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.Common.Base;
 using Siemens.MC.Drives.Dcc.DccLogic.Bico;
-using Siemens.MC.Drives.Dcc.DccLogic.Structure.PerFunction;
-using Siemens.MC.Drives.Dcc.DccLogic.Structure.PerFunction.TimingProperty;
-using Siemens.MC.Drives.Dcc.Ydb.Types;
 using Siemens.MC.Drives.Dcc.Ydb;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.MC.Drives.Dcc.DccLogic.ESAdapterCustomInterface;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.Common
 {

@@ -152,7 +152,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
 
       if (ydbUmcVersionStamp == null)
       {
-        var locationNavigator = Tools.Utilities.GetLocationNavigator(workingContext, uBlock.VariableRoot);
+        var locationNavigator = Dcc.Common.Tools.Utilities.GetLocationNavigator(workingContext, uBlock.VariableRoot);
         compileMessages?.AddErrorMessage(SinamicsResultCode.Compile_Error_UndefinedBlockType, new[] { uBlock.Name }, locationNavigator);
         return;
       }
@@ -210,7 +210,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
         }
 
         var numberOfGenericPinsToAdd = uBlock.NumberOfMaximalGenericPins - uBlock.NumberOfGenericPins;
-        var cfcDataTypeTools = Tools.Utilities.LoadCfcDataTypeTools(workingContext);
+        var cfcDataTypeTools = Dcc.Common.Tools.Utilities.LoadCfcDataTypeTools(workingContext);
         var uBlockType = new UBlockType(uBlock.TypeObject);
         // The counter starts at 1, so the first generated id is one above the last input pin's id.
         for (uint i = 1; i <= numberOfGenericPinsToAdd; i++)
@@ -409,7 +409,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
         {
           if (uExternalVariable.IsTextualReference)
           {
-            var locationNavigator = Tools.Utilities.GetLocationNavigator(workingContext, uExternalVariable.DomainObject);
+            var locationNavigator = Dcc.Common.Tools.Utilities.GetLocationNavigator(workingContext, uExternalVariable.DomainObject);
             compileMessages?.AddErrorMessage(SinamicsResultCode.Compile_Error_TextualReference, new[] { uExternalVariable.Name }, locationNavigator);
             preCompileSuccessful = false;
           }
@@ -431,7 +431,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
             {
               if (!uChartInterface.IsConnectedToSink)
               {
-                var locationNavigator = Tools.Utilities.GetLocationNavigator(workingContext, uChartInterface.DomainObject);
+                var locationNavigator = Dcc.Common.Tools.Utilities.GetLocationNavigator(workingContext, uChartInterface.DomainObject);
                 compileMessages?.AddErrorMessage(SinamicsResultCode.Compile_Error_ChartInterfaceWithoutConnection, new[] { uChartInterface.Name }, locationNavigator);
                 preCompileSuccessful = false;
               }
@@ -440,7 +440,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
             {
               if (!uChartInterface.IsConnectedToSource)
               {
-                var locationNavigator = Tools.Utilities.GetLocationNavigator(workingContext, uChartInterface.DomainObject);
+                var locationNavigator = Dcc.Common.Tools.Utilities.GetLocationNavigator(workingContext, uChartInterface.DomainObject);
                 compileMessages?.AddErrorMessage(SinamicsResultCode.Compile_Error_ChartInterfaceWithoutConnection, new[] { uChartInterface.Name }, locationNavigator);
                 preCompileSuccessful = false;
               }
@@ -478,7 +478,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
     /// </summary>
     private static bool CheckInvalidBicoConnectionsInProtectedCharts(IWorkingContext workingContext, UChart uChart, IDccMessageCollector compileMessages)
     {
-      var dccBicoServerAdapter = Tools.Utilities.GetDriveObjectService<IDccBicoServerAdapter>(uChart.DriveObject.CoreObject, workingContext);
+      var dccBicoServerAdapter = Dcc.Common.Tools.Utilities.GetDriveObjectService<IDccBicoServerAdapter>(uChart.DriveObject.CoreObject, workingContext);
       var chartBicoInputSinkParameterQuery = new ChartBicoInputSinkParameterQuery(uChart, workingContext);
       var chartBicoInputSinkParameters = chartBicoInputSinkParameterQuery.Execute();
 

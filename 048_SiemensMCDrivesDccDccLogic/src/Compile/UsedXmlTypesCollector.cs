@@ -6,7 +6,6 @@ using Siemens.MC.Drives.Dcc.Common;
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Oa;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.Welrator.ES.Interfaces;
 using System;

@@ -5,7 +5,6 @@ using Siemens.Automation.ObjectFrame.ProjectTreeService;
 using Siemens.Automation.ServiceFrame;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.Services;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.Consistency
 {

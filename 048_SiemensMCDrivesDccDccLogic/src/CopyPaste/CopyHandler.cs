@@ -7,14 +7,12 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection;
-using Siemens.MC.Drives.Dcc.DccLogic.Res;
 using Siemens.MC.Drives.Dcc.DccLogic.SdrServices;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers;
-using Siemens.MC.Drives.Dcc.DccLogic.CopySdrToChart;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 {
@@ -132,7 +130,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 
     KeyValuePair<UDriveObject, UDriveObject> GetDestinationAndSourceDriveObject()
     {
-      IFunctionChartsFrame frame = Tools.Utilities.LoadFunctionChartsFrame(WorkingContext);
+      IFunctionChartsFrame frame = Dcc.Common.Tools.Utilities.LoadFunctionChartsFrame(WorkingContext);
 
       IEnumerator<KeyValuePair<IDomainObject, IDomainObject>> enumerator = DestToSourceDomainObjectMap.GetEnumerator();
       enumerator.MoveNext();
@@ -195,7 +193,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
     {
       foreach (KeyValuePair<IDomainObject, IDomainObject> domainObjectPair in DestToSourceDomainObjectMap)
       {
-        if (domainObjectPair.Key.IsTypeOf(DomainClassAccess.UChart))
+        if (domainObjectPair.Key.IsTypeOf(DomainObjectIds.Program.Type))
         {
           UChart destinationUChart = new UChart(domainObjectPair.Key);
           if (!destinationUChart.IsRootChart)
@@ -204,7 +202,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
           return CopyType.RootChartCopy;
         }
 
-        if (domainObjectPair.Key.IsTypeOf(DomainClassAccess.UChartContainer))
+        if (domainObjectPair.Key.IsTypeOf(DomainObjectIds.Resource.Type))
         {
           _ = m_DccCopyHookContext.CopyHookContext.TryGetService(out ICopyContext copyContext);
           // Without a copy context the container cannot be tested for a device copy, so it is
@@ -239,14 +237,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
         int objectType = domainObjectCopyPair.Key.GetObjectType().Id;
         switch (objectType)
         {
-          case (int)DomainClassId.UChart:
+          case (int)DomainObjectIds.Program.Type:
           {
             UChart destination = new UChart(domainObjectCopyPair.Key);
             UChart source = new UChart(domainObjectCopyPair.Value);
             chartWithSubChartsPairs.Enqueue(new KeyValuePair<UChart, UChart>(destination, source));
             break;
           }
-          case (int)DomainClassId.UBlock:
+          case (int)DomainObjectIds.VariableRoot.Type:
           {
             // For block copy, immediately get published pin copy.
             UBlock destination = new UBlock(domainObjectCopyPair.Key);
@@ -262,7 +260,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 
             break;
           }
-          case (int)DomainClassId.UChartContainer:
+          case (int)DomainObjectIds.Resource.Type:
           {
             UChartContainer destination = new UChartContainer(domainObjectCopyPair.Key);
             UChartContainer original = new UChartContainer(domainObjectCopyPair.Value);
@@ -348,7 +346,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
       
       if (sourceUBlock.UBlockType.ULibrary == null)
       {
-        ICoreObject libRoot = Tools.Utilities.MapToCoreObject(sourceUBlock.VariableRoot.GetLinkedObject((ushort)EsPropertyId.LibraryRoot));
+        ICoreObject libRoot = Dcc.Common.Tools.Utilities.MapToCoreObject(sourceUBlock.VariableRoot.GetLinkedObject((ushort)DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit));
         ICoreAttributes libAttribute = (ICoreAttributes) libRoot?.GetAttributeSet(typeof(ICoreAttributes));
 
         //Get the version and stuff

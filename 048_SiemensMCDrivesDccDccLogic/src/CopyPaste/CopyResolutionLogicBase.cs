@@ -6,7 +6,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Utilities.Messaging;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
-using Siemens.MC.Drives.Dcc.Common.Enums;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;

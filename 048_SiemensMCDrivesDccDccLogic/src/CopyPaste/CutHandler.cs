@@ -7,6 +7,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 {
@@ -46,7 +47,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             }
 
             // Entries that are neither blocks nor charts are ignored.
-            var destinationStatementToSourceStatementMap = destToSrcMap.Where(kvp => kvp.Key.IsTypeOf((int)DataTypes.Block) || kvp.Key.IsTypeOf((int)DataTypes.Chart));
+            var destinationStatementToSourceStatementMap = destToSrcMap.Where(kvp => kvp.Key.IsTypeOf((int)DomainObjectIds.VariableRoot.Type) || kvp.Key.IsTypeOf((int)DomainObjectIds.Program.Type));
             return MoveStatements(destinationStatementToSourceStatementMap);
         }
 
@@ -56,12 +57,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             // Stops at the first failure. Statements moved before it stay moved.
             foreach (var destToSourceStatement in destToSourceStatements)
             {
-                if (destToSourceStatement.Key.IsTypeOf((int)DataTypes.Chart))
+                if (destToSourceStatement.Key.IsTypeOf((int)DomainObjectIds.Program.Type))
                 {
                     result = MoveSubChart(destToSourceStatement);
                 }
 
-                else if (destToSourceStatement.Key.IsTypeOf((int)DataTypes.Block))
+                else if (destToSourceStatement.Key.IsTypeOf((int)DomainObjectIds.VariableRoot.Type))
                 {
                     result = MoveBlock(destToSourceStatement);
                 }

@@ -9,7 +9,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CoreModel
 	
 	
 	
-	using Siemens.MC.Drives.Dcc.Common.ErrorTools.ErrorManager;
 
 	/// <summary>
 	/// Factory for <see cref="IDccUndoRedoRegister"/>.

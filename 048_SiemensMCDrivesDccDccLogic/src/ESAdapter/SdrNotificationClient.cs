@@ -6,7 +6,6 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Notification;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjectHelpers;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.DCCComponents;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.Bico;
 

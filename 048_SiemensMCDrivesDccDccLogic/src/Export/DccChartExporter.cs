@@ -16,6 +16,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Export
     using InternalModel.InternalConverters;
     using Siemens.Welrator.ES.Interfaces;
     using Siemens.MC.Drives.Dcc.Common.Progress;
+    using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
     /// <summary>
     /// Provides the exporting functionality for DCC charts.
@@ -281,7 +282,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Export
             {
                 // The first resource wins. Charts collected before it are discarded, and objects
                 // after it are not examined.
-                if (inputObj.GetObjectType().Id == (int)DccObjectType.Resource)
+                if (inputObj.GetObjectType().Id == (int)DomainObjectIds.Resource.Type)
                 {
                     resourceDomainObject = inputObj;
                     chartDomainObjects.Clear();

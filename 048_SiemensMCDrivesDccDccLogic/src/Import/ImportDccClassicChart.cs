@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common.Progress;
-using Siemens.MC.Drives.Dcc.Common.Versions;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Progress;

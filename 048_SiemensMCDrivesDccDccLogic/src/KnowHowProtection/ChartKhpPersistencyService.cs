@@ -8,7 +8,6 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common;
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
-using Siemens.MC.Drives.Dcc.Common.Validation;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.NVRamCollisionHandling;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;

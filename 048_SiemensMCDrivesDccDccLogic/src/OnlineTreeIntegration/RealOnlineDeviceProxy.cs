@@ -522,13 +522,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
         private static IDccParameterReaderFactory CreateDccParameterReaderFactory(ICoreObject anyCoreObject)
         {
             return
-                (IDccParameterReaderFactory)Tools.Utilities.GetWorkingContextOfCoreObject(anyCoreObject)
+                (IDccParameterReaderFactory)Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(anyCoreObject)
                                                        .DlcManager.Load(DccBasisDlcServiceIds.s_DccParameterReader);
         }
 
         private void SubscribeForClosingEvent()
         {
-            IWorkingContext workingContext = Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
+            IWorkingContext workingContext = Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
             // The handler only sets a flag. Work in progress checks it between steps and stops.
             workingContext.WorkingContextClosingEvent += OnCoreObjectWorkingContextClosed;
         }
@@ -555,7 +555,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
             {
                 return null;
             }
-            return Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
+            return Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
         }
 
         private void RegisterNewOnlineStateDetectedHandler(EventHandler handler)

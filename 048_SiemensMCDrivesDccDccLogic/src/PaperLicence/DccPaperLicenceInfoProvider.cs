@@ -49,8 +49,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PaperLicence
         public event EventHandler<DccLicenceUsageChangedEventArgs> LicenceUsageChangedOnDeviceEvent;
 
         /// <summary>
-        /// Only id 100 and ids 101 to 120 can yield a name. Cranes_02, Cranes_03, ids in that range
-        /// with no named member, and every other id all yield an empty string.
+        /// Only id 100 and ids 101 to 120 can yield a name. Ids in that range with no named member,
+        /// and every other id, yield an empty string.
         /// </summary>
         string IDccPaperLicenceProvider.GetNameForLicenceTypeId(uint licenceTypeId)
         {
@@ -66,8 +66,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PaperLicence
                 switch (SdrLicToDccLic(licenceTypeId))
                 {
                     case DccPaperLicenceTypes.Cranes_01: return PaperLicenceResources.LicenceNameCranes1;
-                    case DccPaperLicenceTypes.Cranes_02: return String.Empty;
-                    case DccPaperLicenceTypes.Cranes_03: return String.Empty;
+                    case DccPaperLicenceTypes.Cranes_02: return PaperLicenceResources.LicenceNameCranes2;
+                    case DccPaperLicenceTypes.Cranes_03: return PaperLicenceResources.LicenceNameCranes3;
                     case DccPaperLicenceTypes.Cranes_04: return PaperLicenceResources.LicenceNameCranes4;
                     case DccPaperLicenceTypes.Cranes_05: return PaperLicenceResources.LicenceNameCranes5;
                     case DccPaperLicenceTypes.Cranes_06: return PaperLicenceResources.LicenceNameCranes6;

@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.Library.Core;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Siemens.MC.Drives.Dcc.Ydb.MetaData;
 using Siemens.Welrator.ES.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter

@@ -7,8 +7,6 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.SdrObjects;
-using Siemens.MC.Drives.Dcc.DccLogic.ESAdapter.SdrObjects.CommunicationObjects;
-using Siemens.MC.Drives.Dcc.Ydb.MetaData;
 using Siemens.Welrator.ES.Interface;
 using Siemens.Welrator.ES.Interfaces;
 

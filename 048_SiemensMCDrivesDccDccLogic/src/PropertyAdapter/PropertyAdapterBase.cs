@@ -6,7 +6,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.MC.Drives.Dcc.Common;
-using Siemens.MC.Drives.Dcc.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Umac;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;

@@ -19,7 +19,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.UI
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
     using Siemens.MC.Drives.Dcc.DccLogic.Common;
-    using Siemens.MC.Drives.Dcc.DccLogic.Transfer;
     using Siemens.Welrator.ES.Interfaces;
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 

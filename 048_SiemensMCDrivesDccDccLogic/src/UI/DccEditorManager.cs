@@ -3,7 +3,6 @@ using System;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.FrameApplication;
-using Siemens.MC.Drives.Dcc.Common.Transfer;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState;

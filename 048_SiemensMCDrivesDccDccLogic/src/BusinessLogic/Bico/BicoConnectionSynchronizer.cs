@@ -6,7 +6,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.Bico;
-    using Siemens.MC.Drives.Dcc.DccLogic.DccExtensions;
     using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 
     /// <summary>

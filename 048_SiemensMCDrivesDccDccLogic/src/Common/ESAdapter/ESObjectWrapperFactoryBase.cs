@@ -1,7 +1,6 @@
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Tools;
-using Siemens.MC.Drives.Dcc.Ydb.Revision;
 using Siemens.Welrator.ES.Base;
 using Siemens.Welrator.ES.Enums;
 using Siemens.Welrator.ES.Helpers;

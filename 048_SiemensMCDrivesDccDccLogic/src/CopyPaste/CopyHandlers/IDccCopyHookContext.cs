@@ -7,8 +7,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.ServiceEntities;
-using Siemens.Welrator.FunctionCharts.Logic.ServiceEntities.Consistency;
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
 using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection;
 using Siemens.Automation.ObjectFrame.Meta;

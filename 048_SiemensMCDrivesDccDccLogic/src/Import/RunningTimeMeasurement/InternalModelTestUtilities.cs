@@ -1,6 +1,4 @@
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
-using Siemens.MC.Drives.Dcc.DccLogic.EsSchemaAdapter;
-using Siemens.MC.Drives.Dcc.DccLogic.EsSchemaAdapter.XmlHelpers;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalProperties;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;

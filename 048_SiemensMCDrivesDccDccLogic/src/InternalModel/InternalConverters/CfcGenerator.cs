@@ -31,8 +31,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.DataExchange;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.CRCs;
-using Siemens.MC.Drives.Dcc.DccLogic.FeatureAvailability;
 
 using IWorkingContext = Siemens.Automation.Basics.IWorkingContext;
 using VariableParams = Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableParams;

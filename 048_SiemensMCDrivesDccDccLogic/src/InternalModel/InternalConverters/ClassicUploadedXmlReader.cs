@@ -2,7 +2,6 @@ using System;
 using System.Xml.Linq;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
-using Siemens.MC.Drives.Dcc.DccLogic.Import.Base;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters

@@ -360,8 +360,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             // Summed as int, so the range check sees the true value. With ParameterBase 100 and
             // offset 5 the number is s_ParamRangeMin + 105. The root chart's base applies to
             // blocks in subcharts as well.
-            int parameterNumber = DccDomainConstants.s_ParamRangeMin + m_Chart.ParameterBase + parameterOffset;
-            if (parameterNumber < DccDomainConstants.s_ParamRangeMin || DccDomainConstants.s_ParamRangeMax < parameterNumber)
+            int parameterNumber = DccConstants.s_MinParameterNumber + m_Chart.ParameterBase + parameterOffset;
+            if (parameterNumber < DccConstants.s_MinParameterNumber || DccConstants.s_MaxParameterNumber < parameterNumber)
             {
                 // Out-of-range numbers are reported as no free parameter number left in the drive
                 // object.

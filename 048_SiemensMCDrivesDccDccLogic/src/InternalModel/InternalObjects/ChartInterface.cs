@@ -103,20 +103,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         /// <returns>Returns an object containing the information of a chart interface in the form of an <see cref="ObjectParams"/> object.</returns>
         internal ObjectParams GetObjectParams()
         {
-            var actualChartInterfaceData = new ObjectParams((int)eAOchart_if.FIRST_EOBJECTPARAM - 1);
-            actualChartInterfaceData[(int)ObjectDescriptionProperty.NAME] = Name;
-            actualChartInterfaceData[(int)eAOchart_if.DATATYPE] = DataType;
-            actualChartInterfaceData[(int)eAOchart_if.VALUE] = Value;
+            var actualChartInterfaceData = new ObjectParams((int)DomainObjectIds.IOVariable.Type);
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Name] = Name;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.DataType] = DataType;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Value] = Value;
             // Min and Max go in as a two-element string array in that order.
-            actualChartInterfaceData[(int)eAOchart_if.MIN_MAX_VALUE] = new CoreArrayString(new[] { Min, Max });
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.DataTypeSubrange] = new CoreArrayString(new[] { Min, Max });
             // There is no in/out case: any interface that is not an input is written to the output
             // section.
-            actualChartInterfaceData[(int)eAOchart_if.SECTION] = IsInput ? SectionType.INTERFACE_INPUT_SECTION : SectionType.INTERFACE_OUTPUT_SECTION;
-            actualChartInterfaceData[(int)eAOchart_if.FOR_TEST] = ForTest;
-            actualChartInterfaceData[(int)eAOchart_if.INVISIBLE] = IsInvisible;
-            actualChartInterfaceData[(int)eAOchart_if.UNIT] = Unit;
-            actualChartInterfaceData[(int)eAOchart_if.PARAMETERIZABLE] = IsParameterizable;
-            actualChartInterfaceData[(int)ObjectDescriptionProperty.COMMENT] = Comment;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.SectionType] = IsInput ? SectionType.INTERFACE_INPUT_SECTION : SectionType.INTERFACE_OUTPUT_SECTION;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.ForTest] = ForTest;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Invisible] = IsInvisible;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Unit] = Unit;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Parameterizable] = IsParameterizable;
+            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Comment] = Comment;
             return actualChartInterfaceData;
         }
 

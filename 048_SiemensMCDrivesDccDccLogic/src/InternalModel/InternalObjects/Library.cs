@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
-using Siemens.MC.Drives.Dcc.Ydb.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
 {

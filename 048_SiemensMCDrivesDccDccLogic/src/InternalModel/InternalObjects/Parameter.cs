@@ -5,6 +5,7 @@ using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
+using AcxDataType = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.acxdatatype;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
 {

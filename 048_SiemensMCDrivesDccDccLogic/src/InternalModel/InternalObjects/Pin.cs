@@ -6,6 +6,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalProperties;
 using Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools;
+using AcxDataType = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.acxdatatype;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
 {

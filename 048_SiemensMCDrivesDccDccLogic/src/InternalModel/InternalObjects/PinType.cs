@@ -7,6 +7,7 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using AcxDataType = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.acxdatatype;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
 {

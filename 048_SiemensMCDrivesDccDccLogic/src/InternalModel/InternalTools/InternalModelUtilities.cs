@@ -11,8 +11,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalTools
     using Siemens.Automation.Basics.Xml;
     using BusinessLogic;
     using Common;
-    using Common.BlockLibraryHandling;
-    using Common.Tools;
+    using Dcc.Common.BlockLibraryHandling;
+    using Dcc.Common.Tools;
     using Export;
     using Import;
     using LibraryManagement.Logic;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+using Utilities = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection.DialogPropertyAdapter
 {

@@ -29,7 +29,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.ConversionHooks
             Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.Argument.VerifyNotNull(conversionInfo, "conversionInfo");
 
             bool success = true;
-            ICorePersistence persistence = Tools.Utilities.LoadService<ICorePersistence>(this.WorkingContext, DccLogic.Common.DlcServiceIds.s_CorePersistence);
+            ICorePersistence persistence = Dcc.Common.Tools.Utilities.LoadService<ICorePersistence>(this.WorkingContext, DccLogic.Common.DlcServiceIds.s_CorePersistence);
             Version oldVersion = conversionInfo.GetOldVersion(persistence.Meta.GetObjectType(Siemens.MC.Drives.Dcc.DccLogic.CoreModel.DcbLibraryTypeObjectData.TypeId));
             bool conversionFrom_1_0_0_0_To_1_0_0_1 = (oldVersion.Major == 1) && (oldVersion.Minor == 0) && (oldVersion.Build == 0) && (oldVersion.Revision == 0);
 

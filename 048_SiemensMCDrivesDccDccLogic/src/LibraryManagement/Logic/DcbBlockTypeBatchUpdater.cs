@@ -8,6 +8,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Umac;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
 using System.Collections.Generic;
+using Utilities = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 
@@ -38,7 +39,7 @@ internal class DcbBlockTypeBatchUpdater : UpdateUsagesBatch
     {
         Utilities.Argument.VerifyNotNull(instance, nameof(instance));
         ULibrary targetLibrary = new ULibrary(LibraryHelpers.GetDcbLibraryVersionObject(Target.CoreObject));
-        ICoreObject driveObject = instance.CoreObject.GetLinkedObject(CoreTarget.Target);
+        ICoreObject driveObject = instance.CoreObject.GetLinkedObject(DcbBlockInstanceObjectData.Target);
         if (!DoesNewInstanceTypeSupportDevice(targetLibrary, driveObject))
         {
             return null;

@@ -6,7 +6,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
     using Siemens.MC.Drives.Dcc.Common;
     using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-    using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Common;
     using DataTypeHelper = Siemens.MC.Drives.Dcc.Common.DataType.DataTypeHelper;
 
     //---DCC.INTERFACE.DOCUMENTED---

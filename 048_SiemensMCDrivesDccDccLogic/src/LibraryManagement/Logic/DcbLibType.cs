@@ -119,20 +119,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             if (null != parent.Folder.Library)
             {
                 String version = LibraryHelpers.GetFormattedVersionString(parent.Folder.Library.OaDescriptor);
-                attributes.Add((int)OrganizationUnitAttribute.Version, version);
+                attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Version, version);
 
                 if (!parent.Folder.Library.OaDescriptor.IsStandardLibrary)
                 {
                     String libName = parent.Folder.Library.OaDescriptor.DisplayName;
-                    attributes.Add((int)OrganizationUnitAttribute.LibraryName, libName);
+                    attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Author, libName);
                 }
             }
 
-            attributes.Add((int)OrganizationUnitAttribute.Comment, m_Comment);
+            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Comment, m_Comment);
 
             // Unlocalized stuff!
-            attributes.Add((int)OrganizationUnitAttribute.BlockName, m_Name);
-            attributes.Add((int)OrganizationUnitAttribute.FamilyName, parent.Folder.Name);
+            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Name, m_Name);
+            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Family, parent.Folder.Name);
 
             m_Params.Attributes = attributes;
 
@@ -212,8 +212,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
         private static void FinalizeGenericPinInfo(IOVariableParams ioParamsToStoreInfoIn, int genericPinBundleSize)
         {
-            ioParamsToStoreInfoIn.Attributes.Add((int)DcbLibAttribute.GenericPinMinCount, s_DefaultMinGenericPinCount );
-            ioParamsToStoreInfoIn.Attributes.Add((int)DcbLibAttribute.GenericPinBundleSize, genericPinBundleSize);
+            ioParamsToStoreInfoIn.Attributes.Add((int)DomainObjectIds.IOVariable.Attributes.MinInstanceCount, s_DefaultMinGenericPinCount );
+            ioParamsToStoreInfoIn.Attributes.Add((int)DomainObjectIds.IOVariable.Attributes.MaxInstanceCount, genericPinBundleSize);
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         /// </summary>
         public long ErrorState
         {
-            get { return (long)EErrorState.OK; }
+            get { return (long)ResultCode.OK; }
         }
 
         /// <summary>
@@ -645,7 +645,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         {
             switch (id)
             {
-                case (int)OrganizationUnitAttribute.Icon:
+                case (int)DomainObjectIds.FunctionBlock.ObjectInfo.Icon:
                     // The icon file is checked on every request, and a new ImageResource is built
                     // each time. Null means this block has no icon file.
                     string fileName = ReadIconNameFromDcbLib(m_Name);
@@ -656,7 +656,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
                     return null;
 
-                case (int)OrganizationUnitAttribute.OhlHelpId:
+                case (int)DomainObjectIds.FunctionBlock.ObjectInfo.TooltipHelpId:
                     return m_TooltipHelpId;
             }
 

@@ -10,7 +10,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.Channel;
 using Siemens.Welrator.FunctionCharts.PublicCoreModel;
 using Siemens.Automation.CommonServices;
 using Utilities = Siemens.MC.Drives.Dcc.Common.Tools.Utilities;

@@ -9,6 +9,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.UI;
 using Siemens.Welrator.ES.Interfaces;
+using Utilities = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using UResources = Siemens.MC.Drives.Dcc.DccLogic.UI.Resources;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;

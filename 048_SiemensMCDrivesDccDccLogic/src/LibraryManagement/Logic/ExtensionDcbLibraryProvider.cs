@@ -8,7 +8,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-    using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Common;
     using Siemens.MC.Drives.Dcc.Common.Base;
 
     /// <summary>

@@ -5,7 +5,6 @@ using Siemens.Automation.Multiuser.Session;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common;
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
-using Siemens.MC.Drives.Dcc.Common.Log;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 

@@ -8,7 +8,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
     using Siemens.MC.Drives.Dcc.DccLogic.SdrServices;
-    using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Common;
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.Welrator.ES.Interfaces;
 

@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using Siemens.Automation.CommonServices.Library;
 using Siemens.Automation.CommonServices.Library.Model;
 using Siemens.Automation.ObjectFrame;
-using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Core.StudioLibraryDefinition;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.StudioLibraryObjects
 {

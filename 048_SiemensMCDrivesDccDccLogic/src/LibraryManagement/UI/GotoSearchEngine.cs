@@ -113,7 +113,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.UI
                 return;
             }
 
-            ICommandProcessor cmd = Tools.Utilities.LoadCommandProcessor(m_WorkingContext);
+            ICommandProcessor cmd = Dcc.Common.Tools.Utilities.LoadCommandProcessor(m_WorkingContext);
             ICommand command = cmd.CreateCommand("DomainGrid.ScrollToGridItem");
             command.Arguments["GridItem"] = libType;
             command.Arguments["GridColumn"] = "RowHeader";

@@ -11,21 +11,16 @@ using Siemens.Automation.Utilities;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
-using Siemens.MC.Drives.Dcc.Common.Utilities.DCCException;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.Conditions;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using IWorkingContext = Siemens.Automation.Basics.IWorkingContext;
 using Siemens.MC.Drives.Dcc.Common.Base;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.Conditions.Results;
 using Siemens.MC.Drives.Acx.UI.Dcc.Interfaces;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.WinCCControlFactories;
 using Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration;
 using Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter;
-using Siemens.MC.Drives.Dcc.Ydb.PguEngineering.ResourceComponents;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
 {

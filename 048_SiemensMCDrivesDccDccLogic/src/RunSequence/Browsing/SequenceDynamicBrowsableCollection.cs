@@ -6,6 +6,7 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
@@ -336,7 +337,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
             }
 
             // Only runtime groups get a row; every other object type yields null.
-            if ((DomainObjectTools.IsTypeOf(domainObject, ESClassId.RuntimeGroup)))
+            if ((DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.Task.Type)))
             {
                 return new RuntimeGroupBrowsable(m_Environment, domainObject);
             }

@@ -11,7 +11,6 @@ using Siemens.Welrator.ES;
 using Siemens.Welrator.ES.Factories;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Sinamics.BusinessLogicObjects;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 
 namespace Siemens.MC.Drives.Dcc.Common.Navigation
@@ -37,7 +36,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Navigation
                 }
             }
 
-            return Utilities.LoadFunctionChartsFrame(workingContext).GetResource(contextObject);
+            return Tools.Utilities.LoadFunctionChartsFrame(workingContext).GetResource(contextObject);
         }
 
         /// <summary>
@@ -56,7 +55,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Navigation
 
             if (boResult == null)
             {
-                IFunctionChartsFrame functionChartsFrame = Utilities.LoadFunctionChartsFrame(workingContext);
+                IFunctionChartsFrame functionChartsFrame = Tools.Utilities.LoadFunctionChartsFrame(workingContext);
                 // CreateResource is only called after CanCreateResource reports OK, with the same
                 // "SinamicsTarget" resource type.
                 Siemens.Welrator.ES.ErrorHandling.IEsResult esResult = functionChartsFrame.CanCreateResource(driveObject, "SinamicsTarget", null);

@@ -1,0 +1,21 @@
+namespace Siemens.MC.Drives.Dcc.DccLogic.Common
+{
+    /// <summary>
+    /// Numbers and paths of the drive domain that the DCC logic relies on.
+    /// </summary>
+    internal static class DccDomainConstants
+    {
+        /// <summary>
+        /// Distance between the run-time-group setting parameters (time slice, sample time, computing
+        /// load) of consecutive root charts, from 21100 on; with 30 charts they stay below the chart
+        /// parameters at 21500.
+        /// </summary>
+        public const ushort s_StepSizeForRtgConfigParam = 10;
+
+        /// <summary>
+        /// The drive descriptions of the installation, relative to its folder; the library
+        /// certificates are in its Keys folder.
+        /// </summary>
+        public const string s_DriveDescriptionsPathRelative = @"Data\Startdrive\DriveDescriptions";
+    }
+}
