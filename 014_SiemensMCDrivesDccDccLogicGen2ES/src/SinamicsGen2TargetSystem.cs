@@ -2,7 +2,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.It.Data;
 using Siemens.MC.Drives.Dcc.Common.DataType;
-using Siemens.MC.Drives.Dcc.Common.Logging;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;

@@ -1,7 +1,6 @@
 using System;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
-using Siemens.MC.Drives.Dcc.Common.Basics;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
-using Siemens.MC.Drives.Dcc.Common.Basics;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.Openness.DccExceptions;

@@ -1,6 +1,5 @@
 using Siemens.It.Data;
 using Siemens.MC.Drives.Dcc.Common.DataType;
-using Siemens.MC.Drives.Dcc.Common.SparePinLib;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico;

@@ -1,5 +1,4 @@
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.StPinLib;
 using Siemens.MC.Drives.Dcc.DccLogic.ESAdapter;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;

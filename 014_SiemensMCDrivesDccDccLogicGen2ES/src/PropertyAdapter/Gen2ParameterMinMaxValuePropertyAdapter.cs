@@ -8,8 +8,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.CommonGen;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools.Pin;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools.Status;
 using Siemens.MC.Drives.Dcc.DccLogic.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter;
 using Siemens.Welrator.ES.Interfaces;

@@ -6,24 +6,14 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.CommonServices.Diagnostic;
-using Siemens.MC.Drives.Dcc.Common.DCL.ResourceAccess;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.ES7Integration;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.FCIntegration;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.SinamicsIntegration;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.SinamicsIntegration.ESAbstraction;
 using Siemens.MC.Drives.Dcc.DccLogic.Export;
-using Siemens.MC.Drives.Dcc.DccLogic.Utilities;
 using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
-using Siemens.MC.Drives.Dcc.Openness.ListRelations;
 using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters;
-using Siemens.MC.Drives.Dcc.Openness.Tools.CommonObjectIdSupport;
-using Siemens.MC.Drives.Dcc.Openness.Tools.RelationSpecification;
 using Siemens.Welrator.ES.ErrorHandling;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles

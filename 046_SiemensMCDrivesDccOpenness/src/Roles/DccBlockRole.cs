@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.MC.Drives.Dcc.Common.Basics;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters;
-using Siemens.MC.Drives.Dcc.Common.Tools.ChartUtilityService.Utility.Converter;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using System;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.Welrator.ES.ErrorHandling;
-using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Service;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles
 {

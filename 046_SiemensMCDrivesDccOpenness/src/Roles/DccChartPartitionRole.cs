@@ -1,5 +1,4 @@
 using Siemens.Automation.Basics.Browsing;
-using Siemens.MC.Drives.Dcc.Common.Basics;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.Automation.Basics;

@@ -2,7 +2,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using System.Collections.Generic;
 using Siemens.Automation.CommonServices;
-using Siemens.MC.Drives.Dcc.Common.Basics;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.Welrator.ES.ErrorHandling;

@@ -9,14 +9,12 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
 using Siemens.Automation.CommonServices.Diagnostic;
-using Siemens.MC.Drives.Dcc.Common.DCL.ResourceAccess;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.Common.Utilities;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
 using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters;
-using Siemens.MC.Drives.Dcc.Openness.Tools.CommonObjectIdSupport;
 using Siemens.Automation.Openness.ObjectModel;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles

@@ -149,7 +149,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
         private bool IsParameterValueChange (OnChangeAttributeHookParameter hookParameter, UBlockPin uBlockPin)
         {
-            return hookParameter.AttributeId == (int) AttributeId.Value && uBlockPin.IsPublished;
+            return hookParameter.AttributeId == (int) DomainObjectIds.VariableMember.Attributes.Value && uBlockPin.IsPublished;
         }
     }
 }

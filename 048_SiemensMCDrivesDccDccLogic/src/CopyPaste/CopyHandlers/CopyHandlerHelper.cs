@@ -73,7 +73,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
 
             // Any return code other than Ok is reported as OperationNotSupported, and the detail
             // of the command result is not passed on.
-            DccChartPart chartPart = CreateDriveObjectDccPartExecutor.CreateDriveObjectDccPart(destinationRootChart, workingContext,true);
+            ICommand chartPart = CreateDriveObjectDccPartExecutor.CreateDriveObjectDccPart(destinationRootChart, workingContext,true);
             if (chartPart.CommandResult.ReturnCode != CommandReturnCodes.Ok)
             {
                 return new SinamicsResult(SinamicsResultCode.OperationNotSupported);

@@ -628,7 +628,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                 // The connection type of the imported variable carries over to the rewritten one.
                 newExtVar.BicoConnectionType = originalExtvar.BicoConnectionType;
             }
-            if (newExtVar != null && newExtVar.PartnerType == PartnerType.DodbParameter)
+            if (newExtVar != null && newExtVar.PartnerType == ExternalVariable.ExternalVariableType.BicoReference)
             {
                 // Header flags are read only for non-bit DodbParameter references. If the
                 // parameter is not found, the partner is returned without them.

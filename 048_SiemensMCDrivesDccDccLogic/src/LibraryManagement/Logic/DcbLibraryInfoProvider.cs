@@ -110,7 +110,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             }
 
             UDriveObject uDriveObject = new UDriveObject(driveObject);
-            UResource resource = uDriveObject.GetUResource(this.WorkingContext);
+            UChartContainer resource = uDriveObject.GetUResource(this.WorkingContext);
             DcbTypeCatalog dcbTypeCatalog = resource?.DcbTypeCatalog;
 
             if (dcbTypeCatalog != null && libraryGuids.Contains(dcbTypeCatalog.StandardLibrary.OaDescriptor.Guid))

@@ -13,6 +13,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Globalization;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
 {
@@ -40,7 +41,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
                     case "Target.SequenceView.Type":
                         // The type text is only given for the run-sequence folder. Other domain
                         // objects fall through to null.
-                        if (m_DomainObject.IsTypeOf(MarkedClass.RunSequenceFolder))
+                        if (m_DomainObject.IsTypeOf(DomainObjectIds.Task.Type))
                         {
                             return Resources.SequenceView_TypeChart;
                         }

@@ -18,6 +18,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Globalization;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using OnlineContextState = Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
 {
@@ -58,7 +60,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
                         return null;
                     }
 
-                    if (m_DomainObject.IsTypeOf(MarkedClass.RunSequenceFolder))
+                    if (m_DomainObject.IsTypeOf(DomainObjectIds.Task.Type))
                     {
                         // Checked before the cast and lookup below, so a protected device never
                         // exposes its assigned time slice id.
@@ -104,7 +106,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
             {
                 if (PropertyName == "Target.SequenceView.SamplingInterval")
                 {
-                    if (m_DomainObject.IsTypeOf(MarkedClass.RunSequenceFolder))
+                    if (m_DomainObject.IsTypeOf(DomainObjectIds.Task.Type))
                     {
                         // The placeholder "####" is not an enum key, so a plain string converter
                         // is returned to show it as text.
@@ -280,7 +282,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
                         return;
                     }
 
-                    if (m_DomainObject.IsTypeOf(MarkedClass.RunSequenceFolder))
+                    if (m_DomainObject.IsTypeOf(DomainObjectIds.Task.Type))
                     {
                         RuntimeGroupBrowsable runSequenceRuntimeTask = (RuntimeGroupBrowsable)m_RunSequenceBrowsable;
                         // Convert.ToInt16 throws FormatException for a non-numeric string and

@@ -11,6 +11,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState;
 using Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing;
 using Siemens.Welrator.ES.Interfaces;
+using OnlineContextState = Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState;
 
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.UI
