@@ -816,7 +816,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic
     /// <returns>
     /// <code>True</code> if TargetSystem is DCC TargetSystem, otherwise <code>False</code>
     /// </returns>
-    public static bool IsDomainObjectUnderSinamics(IDomainObject domainObject)
+    public static bool IsDomainObjectUnderSinamics(this IDomainObject domainObject)
     {
       return GetSinamicsTargetSystem(domainObject) != null;
     }

@@ -1292,3 +1292,33 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
         void DisposeUpload(ICoreObject controlUnit);
     }
 }
+
+namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
+{
+    /// <summary>Version texts of OA packages.</summary>
+    public static class OaVersionExtensions
+    {
+        /// <summary>
+        /// The second-generation number of a version text: two decimal digits per part, for example
+        /// "5.1.0.2" (or "V5.1.0.2") gives 05010002. Missing parts count as 0; a text that is no
+        /// version gives 0.
+        /// </summary>
+        public static uint To2NdGenVersionFormat(this string version)
+        {
+            uint result = 0;
+            string[] parts = (version ?? string.Empty).TrimStart('V', 'v').Split('.');
+            for (int i = 0; i < 4; i++)
+            {
+                uint part = 0;
+                if (i < parts.Length && !uint.TryParse(parts[i], out part))
+                {
+                    return 0;
+                }
+
+                result = result * 100 + part;
+            }
+
+            return result;
+        }
+    }
+}

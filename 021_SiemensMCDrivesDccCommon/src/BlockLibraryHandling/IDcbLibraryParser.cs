@@ -8,7 +8,11 @@ namespace Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling
         Success,
         ParseError,
         GenericPinLimitError,
-        OverallPinLimitError
+        OverallPinLimitError,
+        Ok = Success,
+        InvalidLibrary = ParseError,
+        TooManyGenerics = GenericPinLimitError,
+        TooManyPins = OverallPinLimitError
     }
 
     public interface IDcbLibraryParser

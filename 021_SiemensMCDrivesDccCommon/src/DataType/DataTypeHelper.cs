@@ -210,7 +210,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// Converts the text representation of a data type (case insensitive) to a DccDataType.
 		/// </summary>
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "The argument is checked using Argument.VerifyNotNull(), but it is not visible for code analyzer.")]
-		public static DccDataType ConvertToDcc(string dataType)
+		public static DccDataType ConvertToDcc(this string dataType)
 		{
 			ArgumentForSQ.VerifyNotNull(dataType, "dataType");
 
@@ -254,7 +254,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <param name="dataType">Enum value to be converted.</param>
 		/// <returns>Text representation.</returns>
 		/// <remarks>Text representation is not localized.</remarks>
-		public static string ConvertToString(DccDataType dataType)
+		public static string ConvertToString(this DccDataType dataType)
 		{
 			switch (dataType)
 			{
@@ -328,7 +328,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Converts DccDataType to ACX acxdatatype.
 		/// </summary>
-		public static acxdatatype GetAcxDataType(DccDataType dataType, bool convertBool = true)
+		public static acxdatatype GetAcxDataType(this DccDataType dataType, bool convertBool = true)
 		{
 			switch (dataType)
 			{

@@ -430,7 +430,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
         /// </summary>
         /// <param name="filePaths">List of file paths</param>
         /// <returns>Extended list with Tia-Portal-Directory</returns>
-        public static List<string> ExtendPathWithTiaDirectory(List<string> filePaths)
+        public static List<string> ExtendPathWithTiaDirectory(this List<string> filePaths)
         {
             ArgumentForSQ.VerifyNotNull(filePaths, "filePaths");
             return filePaths.Select(path => Path.Combine(GetTiaDirectory(), path)).ToList();

@@ -561,6 +561,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UBlock Block => ( (ILayeredLogic<IBlock>)( (IPin)this ).Block ).PeelAs<UBlock>();
 
         /// <summary>
+        /// The parameter of a published pin as a BICO source names it; null when not published.
+        /// </summary>
+        public DccParameterIdentifier? ParameterIdentifier => ParameterNumber.HasValue
+            ? new DccParameterIdentifier(ParameterNumber.Value, DccParameterIdentifier.HeaderType.ParameterNumberfileIndex)
+            : (DccParameterIdentifier?)null;
+
+        /// <summary>
         /// Get the parameter number that has been assigned to this pin. When this pin is not published, null will be returned.
         /// </summary>
         public ushort? ParameterNumber

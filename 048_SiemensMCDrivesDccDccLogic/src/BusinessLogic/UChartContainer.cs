@@ -260,7 +260,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return new UProxyData(m_Resource.ProxyCoreObject);
+                return new UProxyData(((IBrowsingMaster)m_Resource).ProxyCoreObject);
             }
         }
 
@@ -271,7 +271,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_Resource.ExternalCoreObject;
+                return ((ILinkableObject)m_Resource).ExternalCoreObject;
             }
         }
 
@@ -445,7 +445,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             ICoreObject undoRedoRegister = DccUndoRedoRegister.CreateInstance(driveObject.CoreObject.Context, driveObject.CoreObject);
             // Stored as the external core object; UndoRedoRegister reads it back, and OnDelete
             // deletes it.
-            m_Resource.ExternalCoreObject = undoRedoRegister;
+            ((ILinkableObject)m_Resource).ExternalCoreObject = undoRedoRegister;
             return result;
         }
 

@@ -98,7 +98,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             }
 
             // The attribute arrives as text; for example, "88" becomes 88.
-            nodeTypeId = nodeTypeIdString.SafeGenericConvert<ushort>();
+            nodeTypeId = ValueConverter.SafeGenericConvert<ushort>(nodeTypeIdString);
             return nodeTypeId;
         }
 

@@ -89,7 +89,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			// Plus undo text.
 			if (string.Equals(extension, ".xml", System.StringComparison.OrdinalIgnoreCase))
 			{
-				ok = ImportDccClassicChart.Import(command.WorkingContext, folderChart, fileName, new DccProgressBoxFactory(isForOffline: false));
+				ok = ImportDccClassicChart.Import(command.WorkingContext, folderChart, fileName, new DccProgressBoxFactory(silent: false));
 				m_UndoText = new MultiLanguageString(UI.Resources.UndoText_ImportDccClassicChart);
 			}
 			else if (string.Equals(extension, ".dcc", System.StringComparison.OrdinalIgnoreCase))

@@ -61,7 +61,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
             // pin is unpublished.
             if(!blockPin.IsPublished)
             {
-                if (handler.Publish(workingContext, blockPin, argsValue:null, defaultParamName: null))    
+                if (handler.Publish(workingContext, blockPin, parameterNumber:null, parameterText: null))    
                 {
                     result.ReturnCode = CommandReturnCodes.OKWithModification;
                     if (blockPin.IsInput)

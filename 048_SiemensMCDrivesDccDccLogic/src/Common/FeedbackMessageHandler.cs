@@ -37,7 +37,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
             return currentMessage;
         }      
 
-        public static void ShowSingleMessage(IWorkingContext workingContext, SinamicsResultCode messageCode, string[] attributes, ILocationNavigator locationNavigator = null)
+        public static void ShowSingleMessage(IWorkingContext workingContext, SinamicsResultCode messageCode, string[] attributes = null, ILocationNavigator locationNavigator = null)
         {
             ShowSingleMessage(workingContext, new SinamicsResult(messageCode, locationNavigator, attributes).GetFeedbackInfo(workingContext));
         }

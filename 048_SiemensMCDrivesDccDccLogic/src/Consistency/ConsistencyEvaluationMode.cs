@@ -18,5 +18,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Consistency
         /// reading only, no evaluation, no comparison
         /// </summary>
         OnlyReadExisting = 1,
+        FocusedInterfaceChange = 2,
     }
 }

@@ -80,7 +80,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             // itself is requested in Execute.
             if (ShouldTreatAsOnlineChange(concreteHookParameter, device))
             {
-                if (!OnlineChangeGatekeeper.Instance.MayRequestChange(concreteHookParameter, device, workingContext, out SinamicsResult reasoning, force: false))
+                if (!OnlineChangeGatekeeper.Instance.MayRequestChange(concreteHookParameter, device, workingContext, out SinamicsResult reasoning, isPostChangeCall: false))
                 {
                     return reasoning;
                 }

@@ -47,6 +47,19 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         /// </summary>
         public DeletedType DeletedObjectType { get; set; }
 
+        /// <summary>
+        /// Runs the action once the deletion's hook work is done: it is scheduled as the last of
+        /// the hook executions of this deletion.
+        /// </summary>
+        public void RegisterCleanup(Action cleanup)
+        {
+            m_CfcContext.Execute(int.MaxValue, context =>
+            {
+                cleanup();
+                return null;
+            });
+        }
+
         public override bool DispatchApprovalCall(IOnlineChangeGatekeeperInternal gatekeeper, IWorkingContext workingContext, out SinamicsResult reasoning)
         {
             return gatekeeper.RequestApprovalForChangeInternal(this, GetDevice(workingContext), workingContext, out reasoning);

@@ -81,11 +81,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
         }
 
         /// <summary>
-        /// A null element, a missing required attribute or an empty required attribute is passed to
-        /// EmptyImportExceptionSink. When the sink returns, a missing attribute or element gives
-        /// null and an empty one gives its empty value.
+        /// A null element, a missing required attribute or an empty required attribute (unless
+        /// allowEmpty) is passed to EmptyImportExceptionSink. When the sink returns, a missing
+        /// attribute or element gives null and an empty one gives its empty value.
         /// </summary>
-        public static string GetAttribute(XElement element, string attribute, bool required = true, bool unescape = false)
+        public static string GetAttribute(XElement element, string attribute, bool required = true, bool unescape = false, bool allowEmpty = false)
         {
             XAttribute attrib = null;
             if (element == null)
@@ -99,7 +99,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
 
             if (attrib != null)
             {
-                if (required && String.IsNullOrEmpty(attrib.Value))
+                if (required && !allowEmpty && String.IsNullOrEmpty(attrib.Value))
                     DummyFunctionForSQ.EmptyImportExceptionSink(SinamicsResultCode.Import_Error_XmlParseError);
                 // This reverses the percent-escaping that the attribute fixers apply with
                 // Uri.EscapeDataString.

@@ -46,7 +46,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             yield return new BlockCreationInfo(
                 blockIdentifier: blockIdentifier,
                 blockInstancePath: newBlock.FullYdbPath,
-                blockLibraryGuid: type.ULibrary.OaDescriptor.Guid,
+                libraryGuid: type.ULibrary.OaDescriptor.Guid,
                 blockTypeName: type.Name,
                 majorVersion: type.ULibrary.OaDescriptor.MajorVersion,
                 minorVersion: type.ULibrary.OaDescriptor.MinorVersion);

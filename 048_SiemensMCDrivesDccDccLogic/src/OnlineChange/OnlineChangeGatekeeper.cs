@@ -749,7 +749,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 
                         return true;
                     },
-                    includeCompositesOnTraversal: false
+                    depthSearch: false
                     ); // don't include composites in traversal - as they deliver only placeholder block types that do not restrict relative order
 
             return !allStatementsInSequenceOrderWithoutProblem;

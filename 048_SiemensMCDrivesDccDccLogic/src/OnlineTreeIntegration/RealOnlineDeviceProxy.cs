@@ -582,13 +582,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 
             if(result.Succeeded)
             {
-                // On success the response arguments become the encoded licence key. On failure the
-                // result carries licenseKeyCommandHandled set to false.
+                // On success the device supports online engineering, and the response arguments
+                // give the path its delta file is downloaded to. On failure it does not.
                 string encodedLicenseKey = cci.CCIArgumentToString(new List<uint>(result.ResponseArguments));
-                return new OnlineEngineeringDeviceInformation(licenseKeyCommandHandled: true,
-                    encodedLicenseKey: encodedLicenseKey);
+                return new OnlineEngineeringDeviceInformation(supportsOnlineEngineering: true,
+                    deltaFileDownloadPath: encodedLicenseKey);
             }
-            return new OnlineEngineeringDeviceInformation(licenseKeyCommandHandled: false, encodedLicenseKey: "");
+            return new OnlineEngineeringDeviceInformation(supportsOnlineEngineering: false, deltaFileDownloadPath: "");
         }
 
         private IEnumerable<DccOaApplicationDescriptor> ReadUsedOaDescriptors()

@@ -9,6 +9,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Tools
     /// </summary>
     public static class DccParameterIdentifierHelper
     {
+        /// <summary>Parameter numbers of the fixed BICO sources 0 and 1.</summary>
+        internal const ushort c_Fixed0ParameterNr = 0;
+        internal const ushort c_Fixed1ParameterNr = 1;
+
         /// <summary>
         /// Build a DCC Parameter identifier.
         /// </summary>

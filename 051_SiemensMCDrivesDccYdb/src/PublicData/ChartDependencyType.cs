@@ -18,5 +18,7 @@ namespace Siemens.MC.Drives.Dcc.Ydb.PublicData
         DependencyInstances, // Chart depends on some instances.
         DependencyRtgroups, // Chart depends On SubRuntimeGroups
         DependencyConnections, // Chart depends on some connections.
+        SectionOrderChangeOrCompileSettingsChange = DependencyRtgroups,
+        ConnectionChangeOrPublicVariableChange = DependencyConnections,
     }
 }

@@ -36,7 +36,9 @@ namespace Siemens.MC.Drives.Dcc.Ydb.PublicData
             /// <summary>
             /// No member has the value 2.
             /// </summary>
-            UNKNOWN = 3
+            UNKNOWN = 3,
+            Bico = BICO,
+            Bus = PARAMETER
         }
 
         #endregion

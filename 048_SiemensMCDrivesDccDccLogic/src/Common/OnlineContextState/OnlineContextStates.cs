@@ -13,6 +13,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.OnlineContextState
         /// nothing is going on
         /// </summary>
         None = 0x00,
+        Offline = None,
 
         /// <summary>
         /// Editor was opened in readonly mode after the user accepted that the chart's content is outdated

@@ -287,7 +287,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
                     FeedbackMessageHandler.ShowSingleMessage(m_DccCopyHookContext.WorkingContext,
                         SinamicsResultCode.Info_ParameterNumberChanged,
                         new string[] {destinationPin.Block.Name + "." + destinationPin.Name,
-                        paramNr.ToString(), overrideParamNr.ToString()}, locationNav: locationNav);
+                        paramNr.ToString(), overrideParamNr.ToString()}, locationNavigator: locationNav);
                 }
                 else
                 {

@@ -394,7 +394,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 				else if (originalParameterNumber != uBlockPin.ParameterNumber)
 				{
 					AddRemappedParameterAndSendMessage(parameter, originalParameterNumber, internalPin);
-					uBlockPin.ModifyParameter(m_WorkingContext, UBlockPin.AttributeName.ParameterNumber, parameter.ParameterNumber, true);
+					uBlockPin.ModifyParameter(m_WorkingContext, SinamicsTargetAttributes.s_ParameterNumber, parameter.ParameterNumber, true);
 				}
 
 				// A pin that is BICO in the import but not on the drive becomes a fixed BICO
@@ -404,7 +404,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 				{
 					if (this.ShouldSkipBicoRestoration)
 					{
-						m_BicoConnectionCreator.ChangeToFixedBicoParameter(uBlockPin, considerBicoConnectionRules: true, chartClientCallMode: true);
+						m_BicoConnectionCreator.ChangeToFixedBicoParameter(uBlockPin, syncToSdr: true, syncToSdrSilently: true);
 					}
 					else
 					{
@@ -937,7 +937,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			}
 			bicoHandler.CreateBicoConnection(uSinkPin.VariableMember, new BicoParameterReference(sourceUPin.DriveObject.DriveObjectId,
 				new DccParameterIdentifier(sourceUPin.ParameterNumber.Value, DccParameterIdentifier.HeaderType.ParameterNumberfileIndex), sourceUPin.PossibleBicoConnectionType.Value,
-				true), saveRelatedServoParameters: false);
+				true), forceSync: false);
 		}
 
 		private string GetConnectionPartnerName(Chart chart, IDomainObject connectionPartner)
@@ -1243,7 +1243,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			}
 
 			// Textual connections shall only be created when the user knows that the object does not exist and creates it at a later point of time
-			IDomainObject textualExternalVariable = UExternalVariable.GetOrCreateExternalVariable(m_WorkingContext, uConnectablePartner, externalVariable.BicoParameterReference, externalVariable.ConnectionString, null, isBicoEXTVariable: false);
+			IDomainObject textualExternalVariable = UExternalVariable.GetOrCreateExternalVariable(m_WorkingContext, uConnectablePartner, externalVariable.BicoParameterReference, externalVariable.ConnectionString, null, overwrite: false);
 			UExternalVariable uTextualExternalVariable = new UExternalVariable(textualExternalVariable);
 			uTextualExternalVariable.IsTextualReference = true;
 			// The imported parameter text is applied only when the referenced parameter is unknown

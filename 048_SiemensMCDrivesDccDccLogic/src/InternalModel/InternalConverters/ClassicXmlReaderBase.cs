@@ -71,13 +71,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             XElement xmlChart = (XElement)chart.Context;
 
             // Get Name
-            chart.Author = ImportTools.GetAttribute(xmlChart, "Author", isMandatory: false, allowEmptyString: false);
+            chart.Author = ImportTools.GetAttribute(xmlChart, "Author", required: false, allowEmpty: false);
 
-            string comment = ImportTools.GetAttribute(xmlChart, "Comment", isMandatory: false, allowEmptyString: false);
+            string comment = ImportTools.GetAttribute(xmlChart, "Comment", required: false, allowEmpty: false);
             // The attribute carries the two-character sequences backslash-r backslash-n, not real
             // line breaks. They are turned into Environment.NewLine here.
             chart.Comment = comment?.Replace("\\r\\n", Environment.NewLine);
-            chart.Version = ImportTools.GetAttribute(xmlChart, "UMCVersion", isMandatory: false, allowEmptyString: false);
+            chart.Version = ImportTools.GetAttribute(xmlChart, "UMCVersion", required: false, allowEmpty: false);
 
             chart.ChartLayout = new ChartLayout();
             chart.ChartLayout.Rows = 3;
@@ -89,11 +89,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
             if (chart.IsRootChart)
             {
-                string name = ImportTools.GetAttribute(xmlChart, "Name", isMandatory: true, allowEmptyString: false);
+                string name = ImportTools.GetAttribute(xmlChart, "Name", required: true, allowEmpty: false);
                 chart.Name = name;
                 // UInt16.Parse throws when the value is outside 0..65535 or not numeric. This base
                 // is later added into every published parameter number.
-                chart.ParameterBase = UInt16.Parse(ImportTools.GetAttribute(xmlChart, "ParameterBase", isMandatory: true, allowEmptyString: false));
+                chart.ParameterBase = UInt16.Parse(ImportTools.GetAttribute(xmlChart, "ParameterBase", required: true, allowEmpty: false));
                 GetChartCUAndDriveObject(xmlChart, chart);
             }
             else
@@ -129,7 +129,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
             // get comment
             textBlock.Text = ImportTools.GetAttribute(xmlTextBlock, "Comment",
-                isMandatory: false, allowEmptyString: false);
+                required: false, allowEmpty: false);
 
             if (textBlock.Text == null)
             {
@@ -290,8 +290,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             var libraryXml  = (XElement)runTimeGroupSetting.Context;
             // Index of the first character after "p21000[", which is 7.
             int paramIndexBeginning = "p21000[".Length;
-            string paramName = ImportTools.GetAttribute(libraryXml, "Name", isMandatory: true, false);
-            string tsValue = ImportTools.GetAttribute(libraryXml, "Val", isMandatory: true, false);
+            string paramName = ImportTools.GetAttribute(libraryXml, "Name", required: true, false);
+            string tsValue = ImportTools.GetAttribute(libraryXml, "Val", required: true, false);
 
             ushort runTimeGroupIndex;
             // Only one digit is read. "p21000[3]" gives 3, and "p21000[12]" gives 1.
@@ -430,13 +430,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                                                     false, -1);
             string chartNumber = ImportTools.GetAttribute(xmlPosition,
                                                     "CHART",
-                                                    isMandatory: true,
-                                                    allowEmptyString: false);
+                                                    required: true,
+                                                    allowEmpty: false);
 
             string chartPosition = ImportTools.GetAttribute(xmlPosition,
                                                     "ChartPosition",
-                                                    isMandatory: false,
-                                                    allowEmptyString: false);
+                                                    required: false,
+                                                    allowEmpty: false);
 
             var typeInfo = InternalModelUtilities.SplitBlockName(
                             ImportTools.GetAttribute(xmlBlock,
@@ -541,7 +541,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             }
 
             generic = ImportTools.GetAttribute(xmlBlockType, "Generic",
-                                            isMandatory: false, allowEmptyString: false);
+                                            required: false, allowEmpty: false);
             // Only the exact string "1" marks the type as generic.
             if (generic != null && generic.CompareTo("1") == 0)
             {
@@ -755,7 +755,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             // Libraries are loaded first, because block types and blocks look them up by name.
             foreach (var lib in libraries)
             {
-                string used = ImportTools.GetAttribute(lib, "UserLib", isMandatory: false, allowEmptyString: false);
+                string used = ImportTools.GetAttribute(lib, "UserLib", required: false, allowEmpty: false);
                 // Only the exact string "1" marks a user library. Any chart with one is rejected.
                 if (used != null && used.Equals("1"))
                 {
@@ -855,11 +855,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             {
                 string prevaddr = ImportTools.GetAttribute(blk.
                                         Element("EXEC_INFO"),
-                                        "PrevAddr", isMandatory: true,
-                                        allowEmptyString: false);
+                                        "PrevAddr", required: true,
+                                        allowEmpty: false);
 
                 string addr = ImportTools.GetAttribute(blk, "Addr",
-                                        isMandatory: true, allowEmptyString: false);
+                                        required: true, allowEmpty: false);
 
                 int prevAddr = Int32.Parse(prevaddr);
                 int addrKey = Int32.Parse(addr);
@@ -886,12 +886,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                 }
 
                 var typeInfo = InternalModelUtilities.SplitBlockName(ImportTools.GetAttribute(actualBlk, "Type",
-                                                    true, allowEmptyString: false));
+                                                    true, allowEmpty: false));
 
                 string blockTypeName = typeInfo.Key;
                 string libName = typeInfo.Value;
-                string curAddr = ImportTools.GetAttribute(actualBlk, "Addr", isMandatory: true,
-                                                    allowEmptyString: false);
+                string curAddr = ImportTools.GetAttribute(actualBlk, "Addr", required: true,
+                                                    allowEmpty: false);
 
                 if (!m_Chart.ChartContainer.MapOfUsedLibrary[libName].MapOfBlockType.ContainsKey(blockTypeName))
                 {
@@ -900,7 +900,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                 var blkType = m_Chart.ChartContainer.MapOfUsedLibrary[libName].MapOfBlockType[blockTypeName];
 
                 string parent = ImportTools.GetAttribute(actualBlk, "Parent",
-                                                    isMandatory: false, allowEmptyString: false);
+                                                    required: false, allowEmpty: false);
                 parent = TrimSeparatorFromBeginning(parent);
 
                 var block = new DccLogic.InternalModel.InternalObjects.Block(m_Chart, blkType);
@@ -1155,16 +1155,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             var position = chartXml.Element("POSITION");
 
             chart.Position.XPosition = ImportTools.GetAttributeInt(position, "X",
-                                                    isMandatory: false, defaultValue: -1);
+                                                    required: false, defaultValue: -1);
             chart.Position.YPosition = ImportTools.GetAttributeInt(position, "Y",
-                                                    isMandatory: false, defaultValue: -1);
+                                                    required: false, defaultValue: -1);
             // The same CHART value serves as both the position string and the partition number.
             chart.ChartPosition = ImportTools.GetAttribute(
                                                     position, "CHART",
-                                                    isMandatory: true, allowEmptyString: false);
+                                                    required: true, allowEmpty: false);
 
             string partitionNumber = ImportTools.GetAttribute(position, "CHART",
-                isMandatory: true, allowEmptyString: false);
+                required: true, allowEmpty: false);
             // UInt16.Parse throws when CHART is not a number in 0..65535.
             chart.ChartPartitionNumber = UInt16.Parse(partitionNumber);
         }
@@ -1172,9 +1172,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
         private void GetSubChartNameAndSetContext(XElement chartXml, Chart chart)
         {
             string name = ImportTools.GetAttribute(chartXml, "Name",
-                                                    isMandatory: true, allowEmptyString: false);
+                                                    required: true, allowEmpty: false);
             string parent = ImportTools.GetAttribute(chartXml, "Parent",
-                                                     isMandatory: false, allowEmptyString: false);
+                                                     required: false, allowEmpty: false);
 
             parent = TrimSeparatorFromBeginning(parent);
             name = TrimSeparatorFromBeginning(name);
@@ -1262,10 +1262,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
         private string GetBlockName(XElement xmlBlock)
         {
             string parent = ImportTools.GetAttribute(xmlBlock, "Parent",
-                                                     isMandatory: true, allowEmptyString: false);
+                                                     required: true, allowEmpty: false);
             parent = TrimSeparatorFromBeginning(parent);
             string name = ImportTools.GetAttribute(xmlBlock, "Name",
-                                                     isMandatory: true, allowEmptyString: false);
+                                                     required: true, allowEmpty: false);
             name = TrimSeparatorFromBeginning(name);
             // Parent "_Main" and name "_Main_Add1" give "Add1".
             return TrimSeparatorFromBeginning(name.Substring(parent.Length));

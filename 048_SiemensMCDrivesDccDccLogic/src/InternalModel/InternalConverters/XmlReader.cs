@@ -464,7 +464,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             textBlock.Name = ImportTools.GetAttribute(textBlockElement, "Name");
             // The default argument is evaluated before GetAttributeUshort runs. So
             // GetNextTextblockId is called, and can throw, even when an Id attribute is present.
-            textBlock.Id = ImportTools.GetAttributeUshort(textBlockElement, "Id", required: false, defaultValue: GetNextTextblockId(textBlock));
+            textBlock.Id = ImportTools.GetAttributeUshort(textBlockElement, "Id", required: false, defaultvalue: GetNextTextblockId(textBlock));
 
             //position
             XElement locationElement = textBlockElement.Element("Location");

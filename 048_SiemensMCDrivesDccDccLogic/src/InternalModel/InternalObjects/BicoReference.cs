@@ -48,7 +48,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
                     cstStepOneentationString += '[' + this.Index.ToString() + ']';
                 if (this.IsBit)
                     cstStepOneentationString += '.' + this.Bit.ToString();
-                if (this.DriveObjectId != DccConstants.s_CDriveObjectIdLocalDriveObject)
+                if (this.DriveObjectId != DccConstants.s_LocalDriveObjectId)
                 {
                     if (!string.IsNullOrEmpty(this.DriveObjectName))
                     {

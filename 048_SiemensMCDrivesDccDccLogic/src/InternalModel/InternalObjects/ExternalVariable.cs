@@ -186,7 +186,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
                 else
                 {
                     driveObjectId = m_BicoReference.DriveObjectId;
-                    isDriveObjectIdImported = !(m_BicoReference.DriveObjectId == DccConstants.s_CDriveObjectIdLocalDriveObject);
+                    isDriveObjectIdImported = !(m_BicoReference.DriveObjectId == DccConstants.s_LocalDriveObjectId);
                     parameterIdentifier = DccParameterIdentifierHelper.BuildParameterIdentifier(
                         m_BicoReference.ParameterNumber, m_BicoReference.Bit, m_BicoReference.Index,
                         m_BicoReference.IsBit, m_BicoReference.HasIndex, m_BicoReference.IsBitfieldHeader,
@@ -209,7 +209,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         
         internal bool IsLocalReference
         {
-            get { return DriveObjectId == DccConstants.s_CDriveObjectIdLocalDriveObject; }
+            get { return DriveObjectId == DccConstants.s_LocalDriveObjectId; }
         }
         #endregion
 

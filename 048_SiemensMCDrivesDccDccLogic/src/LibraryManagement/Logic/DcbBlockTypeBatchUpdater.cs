@@ -71,7 +71,7 @@ internal class DcbBlockTypeBatchUpdater : UpdateUsagesBatch
     {
         LibraryUpdater libraryUpdater = new LibraryUpdater(m_WorkingContext);
         ULibrary sourceLibrary = new ULibrary(LibraryHelpers.GetDcbLibraryVersionObject(Source.CoreObject));
-        libraryUpdater.UpdateLibrary(sourceLibrary, targetLibrary, targetData, updateIEChart: true);
+        libraryUpdater.UpdateLibrary(sourceLibrary, targetLibrary, targetData, suppressDialog: true);
     }
 
     private IInstanceObject UpdateBlockTypesAndInstances(IInstanceObject instance)

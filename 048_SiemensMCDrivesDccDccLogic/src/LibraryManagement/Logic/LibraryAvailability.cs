@@ -28,6 +28,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         /// <summary>
         /// Installed library and required library can't be exchanged (Target doesn't support meta charts, not updateable libraries)
         /// </summary>
-        CannotBeUsed = 3
+        CannotBeUsed = 3,
+        AvailableWithSameVersion = Available,
+        AvailableWithHigherMinorVersion = CanBeUpdated
     }
 }

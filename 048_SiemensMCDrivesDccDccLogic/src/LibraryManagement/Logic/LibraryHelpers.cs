@@ -617,7 +617,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                         {
                             return new SinamicsResult(SinamicsResultCode.LibraryImport_Error_InvalidHash);
                         }
-                        DcbLibraryParser libraryParser = new(libEntryZip, isAllowedToLoadNewDockableWindows: false, iniFile.MajorVersion, iniFile.MinorVersion, iniFile.OaName);
+                        DcbLibraryParser libraryParser = new(libEntryZip, isStandardLibrary: false, iniFile.MajorVersion, iniFile.MinorVersion, iniFile.OaName);
                         // library is assigned before the parser result is checked. On
                         // InvalidLibrary, TooManyGenerics or TooManyPins the out value can be
                         // non-null while the result is an error, so callers must look at the
@@ -831,7 +831,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                 DccOaApplicationDescriptor prefLib;
                 // tryToImportIfNotAvailable may import the preferred library as a side effect of
                 // this check.
-                switch (LibraryAvailabilityChecker.DetermineExtensionLibraryAvailability(uChartContainer.DriveObject.UDevice, uLib.OaDescriptor, out prefLib, tryToImportIfNotAvailable: true))
+                switch (LibraryAvailabilityChecker.DetermineExtensionLibraryAvailability(uChartContainer.DriveObject.UDevice, uLib.OaDescriptor, out prefLib, checkInterfaceCompatibility: true))
                 {
                     // Available and CanBeUpdated both switch to the block version of the preferred
                     // library in the declaration's project. Any other availability value falls
@@ -954,7 +954,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                     return null;
                 }
 
-                IDcbLibraryParser libParser = new DcbLibraryParser(dcbXmlStream, isAllowedToLoadNewDockableWindows: false, iniFile.MajorVersion, iniFile.MinorVersion, iniFile.OaName);
+                IDcbLibraryParser libParser = new DcbLibraryParser(dcbXmlStream, isStandardLibrary: false, iniFile.MajorVersion, iniFile.MinorVersion, iniFile.OaName);
 
                 Result.VerifyEqualValue(libParser.Result, DcbParserResult.Ok, string.Empty);
                 

@@ -25,7 +25,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Tools
         /// Each pattern opens the archive again from the same stream. Files are yielded lazily in
         /// pattern order.
         /// </summary>
-        internal static IEnumerable<MemoryStream> StreamFilesToSignatureCheck(FileStream archiveStream)
+        internal static IEnumerable<MemoryStream> StreamFilesToSignatureCheck(this FileStream archiveStream)
         {
             foreach (string filePath in s_PathPatternsOfFilesToSignatureCheck)
                 foreach (MemoryStream file in UnzipFile(archiveStream, filePath))

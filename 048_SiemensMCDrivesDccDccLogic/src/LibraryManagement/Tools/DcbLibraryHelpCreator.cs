@@ -39,7 +39,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Tools
         internal static void CreateDcbStudioHelp(IWorkingContext workingContext, string libraryZipPath)
         {
             var projectLanguageDirectories = PrepareProjectDirectories(workingContext);
-            XmlTransformator(GetHelpDirectories(Utilities.UnzipToTempFolder(libraryZipPath: libraryZipPath)),
+            XmlTransformator(GetHelpDirectories(Utilities.UnzipToTempFolder(zipFilePath: libraryZipPath)),
                 projectLanguageDirectories);
             Utilities.DeleteTempFolders();
         }
