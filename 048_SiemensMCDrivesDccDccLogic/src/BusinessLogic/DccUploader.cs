@@ -28,7 +28,6 @@ using Siemens.MC.Drives.Dcc.Ydb;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using TiaCoreObject = Siemens.Automation.ObjectFrame.ICoreObject;
-using SinamicsNonTiaCoreObject = Siemens.MC.Drives.Dcc.Common.Base.CoreObjectAdapter;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

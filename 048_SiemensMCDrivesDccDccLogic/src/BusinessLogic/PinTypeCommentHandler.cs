@@ -27,7 +27,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
 		internal bool IsParameterDefined
 		{
-			get { return Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement.ParameterHandler.IsDccParameterNumber(ParameterNumber); }
+			get { return ParameterHandler.IsDccParameterNumber(ParameterNumber); }
 		}
 
 		internal ushort ParameterNumber

@@ -15,6 +15,7 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.TypeUpdate;
+using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

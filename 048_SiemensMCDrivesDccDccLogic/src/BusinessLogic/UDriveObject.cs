@@ -76,7 +76,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // Null means either the function charts frame could not be loaded or it has no
             // resource for this drive object. Callers such as IsChartContainerAvailable treat both
             // as "no chart container".
-            IPrimaryESFrame funcChartsFrame = Utilities.LoadFunctionChartsFrame(workingContext);
+            IFunctionChartsFrame funcChartsFrame = Utilities.LoadFunctionChartsFrame(workingContext);
 
             if (funcChartsFrame == null)
             {
@@ -257,7 +257,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             const int c_Resource2Chart = 1502;
             const int c_RecursiveChartsBelowLibrary = 4502;
 
-            IPrimaryESFrame funcChartsFrame = Utilities.LoadFunctionChartsFrame(workingContext);
+            IFunctionChartsFrame funcChartsFrame = Utilities.LoadFunctionChartsFrame(workingContext);
 
             if (funcChartsFrame == null)
             {

@@ -20,7 +20,6 @@ using UChart = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UChart;
 using UDevice = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UDevice;
 using UDriveObject = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UDriveObject;
 using UExternalVariable = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UExternalVariable;
-using USubConstant = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.USubConstant;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 {

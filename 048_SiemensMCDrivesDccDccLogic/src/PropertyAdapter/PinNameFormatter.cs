@@ -5,6 +5,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces;
     using Siemens.Automation.Basics;
+    using Siemens.MC.Drives.Dcc.DccLogic.Common;
 
     /// <summary>
     /// Represents class for format the DCC pin name.

@@ -49,7 +49,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                         // not map to a domain object.
                         if (isDomainObjectUnderSinamics || UPnvChartContainer.IsObjectUnderSinamicsPnvChartContainer(frameObject))
                         {
-                            rejectionRationale = UI.Resources.ErrorInfo_MasterCopyNotSupported;
+                            rejectionRationale = DccLogic.UI.Resources.ErrorInfo_MasterCopyNotSupported;
                             return true; // reject
                         }
                     }
@@ -62,7 +62,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             {
                 // After an argument exception the rationale is still filled in, but the copy is
                 // not rejected. Other exceptions propagate to the caller.
-                rejectionRationale = UI.Resources.ErrorInfo_MasterCopyNotSupported;
+                rejectionRationale = DccLogic.UI.Resources.ErrorInfo_MasterCopyNotSupported;
                 return false; // not to reject
             }
         }
