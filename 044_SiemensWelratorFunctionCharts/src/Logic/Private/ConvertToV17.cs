@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Targets;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
@@ -33,7 +32,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public static void PartitionCfcs(ICoreObject resource)
         {
-            using (var programCfcs = resource.GetDescendants(new[] {ProgramCfcData.TypeId}))  // must not cross UserProgramWithInstances/AccessArea
+            using (var programCfcs = resource.GetDescendants(new[] {CoreModel.ProgramCfcData.TypeId}))  // must not cross UserProgramWithInstances/AccessArea
             {
                 var monitor = OperationMonitor.Load(Siemens.Welrator.FunctionCharts.Logic.Common.Tools.GetWorkingContext(resource));
                 // This runs with default(HookCallContext), not the Api context of the injection

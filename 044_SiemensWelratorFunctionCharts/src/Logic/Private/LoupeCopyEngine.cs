@@ -5,13 +5,11 @@ using Siemens.Automation.ObjectFrame.ExtensionMethods;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
-using Siemens.Welrator.FunctionCharts.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Error;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Private;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using DomainHelper = Siemens.Automation.MicroFrame.Util.DomainHelper;
+using DomainHelper = Siemens.Welrator.FunctionCharts.Logic.Private.DomainHelper;
 using Siemens.Automation.MicroFrame;
 using Siemens.Automation.MicroFrame.Util;
 
@@ -105,7 +103,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     // All ordered sources are copied in one call into the loupe's statements
                     // relation. The shared lookup container lets the loop below and assignment
                     // mapping find each copy.
-                    MicroCopyParams copyParams = new MicroCopyParams(destinationMicro, LoupeData.Relations.Statements);
+                    MicroCopyParams copyParams = new MicroCopyParams(destinationMicro, MicroModel.LoupeData.Relations.Statements);
                     copyParams.AddSources(m_Context.OrderedSources.Select(obj => obj.MicroObject));
                     copyParams.MergeCopy = m_Context.Operation == HookCallContext.MergeCopy;
                     copyParams.CustomHandleObject = m_Context;

@@ -14,10 +14,8 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.CoreModel;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Private.CopyMove;
 using Siemens.Welrator.FunctionCharts.Logic.Private.Replace;
 using Siemens.Welrator.FunctionCharts.MicroModel;
-using Siemens.Welrator.FunctionCharts.SymbolicData;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
@@ -103,8 +101,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         // Valid if source and target are NOT in the same hierarchy
                         if (!copyContext.IsSourceObject(assignment.Host))
                         {
-                            var expObj1 = assignment.GetLinkedObject(IOAssignmentData.Relations.SourceExpression);
-                            var expObj2 = assignment.GetLinkedObject(IOAssignmentData.Relations.SinkExpression);
+                            var expObj1 = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SourceExpression);
+                            var expObj2 = assignment.GetLinkedObject(MicroModel.IOAssignmentData.Relations.SinkExpression);
 
                             IMicroObject targetExpressionMicroObj = null;
                             IMicroObject referencedExpressionMicroObj = null;

@@ -28,7 +28,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </summary>
 		public void PrepareSequencer( ICoreObject sequencer )
 		{
-			using (ICoreObjectCollection loupes = sequencer.GetLinkedObjects( SequencerData.Loupes, GetLinkedObjectsFlags.IgnoreEsaPins ))
+			using (ICoreObjectCollection loupes = sequencer.GetLinkedObjects( CoreModel.SequencerData.Loupes, GetLinkedObjectsFlags.IgnoreEsaPins ))
 			{
 				foreach (ICoreObject loupe in loupes)
 				{
@@ -104,7 +104,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		private void PrepareHardReferences( ICoreObject loupe )
 		{
 			IMicroObject microLoupe = loupe.ToMicroObject();
-			using (IMicroObjectCollection hardRefs = microLoupe.GetLinkedObjects( LoupeData.Relations.HardReferences ))
+			using (IMicroObjectCollection hardRefs = microLoupe.GetLinkedObjects( MicroModel.LoupeData.Relations.HardReferences ))
 			{
 				foreach (IMicroObject hardRef in hardRefs)
 				{
@@ -134,7 +134,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					return EsResult.OK;
 				}
 
-				using (ICoreObjectCollection loupes = m_Object.GetLinkedObjects( SequencerData.Loupes ))
+				using (ICoreObjectCollection loupes = m_Object.GetLinkedObjects( CoreModel.SequencerData.Loupes ))
 				{
 					// update references of sequencer
 					m_Mapping = ((IFixedIndexCollection)loupes).Reorganize();
@@ -143,9 +143,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					if (m_Mapping != null)
 					{
 						IMicroObject microLoupe = m_Object.ToMicroObject();
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.StartConditionLoupe );
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.PreprocessingLoupe );
-						UpdateLoupeIndex( microLoupe, SequencerData.Attributes.PostprocessingLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.StartConditionLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.PreprocessingLoupe );
+						UpdateLoupeIndex( microLoupe, MicroModel.SequencerData.Attributes.PostprocessingLoupe );
 
 						// update references of steps & transitions
 						microLoupe.DepthFirstSearch(
