@@ -210,7 +210,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// Converts the text representation of a data type (case insensitive) to a DccDataType.
 		/// </summary>
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "The argument is checked using Argument.VerifyNotNull(), but it is not visible for code analyzer.")]
-		public static DccDataType ConvertToDcc(string dataType)
+		public static DccDataType ConvertToDcc(this string dataType)
 		{
 			ArgumentForSQ.VerifyNotNull(dataType, "dataType");
 
@@ -254,7 +254,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <param name="dataType">Enum value to be converted.</param>
 		/// <returns>Text representation.</returns>
 		/// <remarks>Text representation is not localized.</remarks>
-		public static string ConvertToString(DccDataType dataType)
+		public static string ConvertToString(this DccDataType dataType)
 		{
 			switch (dataType)
 			{
@@ -328,7 +328,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Converts DccDataType to ACX acxdatatype.
 		/// </summary>
-		public static acxdatatype GetAcxDataType(DccDataType dataType, bool convertBool = true)
+		public static acxdatatype GetAcxDataType(this DccDataType dataType, bool convertBool = true)
 		{
 			switch (dataType)
 			{
@@ -425,7 +425,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Returns the smalest possible value of the data type. Returns null if unknown.
 		/// </summary>
-		public static object GetMinValue(DccDataType dataType)
+		public static object GetMinValue(this DccDataType dataType)
 		{
 			// Each case returns a different boxed type (bool, float, uint, byte, short, int,
 			// ushort), so callers must compare against a value of the same type, such as one from
@@ -467,7 +467,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 		/// <summary>
 		/// Returns the biggest possible value of the data type. Returns null if unknown.
 		/// </summary>
-		public static object GetMaxValue(DccDataType dataType)
+		public static object GetMaxValue(this DccDataType dataType)
 		{
 			switch (dataType)
 			{
@@ -845,7 +845,7 @@ namespace Siemens.MC.Drives.Dcc.Common.DataType
 			return returnValue;
 		}
 
-		public static string GetCFCStringStorageFormat(object value)
+		public static string GetCFCStringStorageFormat(this object value)
 		{
 			ArgumentForSQ.VerifyNotNull(value, "value");
 

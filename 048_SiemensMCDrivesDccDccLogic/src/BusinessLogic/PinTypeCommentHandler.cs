@@ -27,7 +27,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
 		internal bool IsParameterDefined
 		{
-			get { return Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement.ParameterHandler.IsDccParameterNumber(ParameterNumber); }
+			get { return ParameterHandler.IsDccParameterNumber(ParameterNumber); }
 		}
 
 		internal ushort ParameterNumber
@@ -90,7 +90,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 			}
 
 			// The digits are an offset from s_ParamRangeMin. "@*859" gives s_ParamRangeMin + 859.
-			ushort parameterNumber = (ushort)(DccDomainConstants.s_ParamRangeMin + offset);
+			ushort parameterNumber = (ushort)(DccConstants.s_MinParameterNumber + offset);
 			if (!ParameterHandler.IsDccParameterNumber(parameterNumber))
 			{
 				return;
