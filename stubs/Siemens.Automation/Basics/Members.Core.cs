@@ -97,7 +97,7 @@ namespace Siemens.Automation.Basics
                 return null;
             }
             IDlc dlc;
-            if (!useUniqueInstance && m_Loaded.TryGetValue(dlcId, out dlc))
+            if (m_Loaded.TryGetValue(dlcId, out dlc))
             {
                 return dlc;
             }
@@ -107,10 +107,7 @@ namespace Siemens.Automation.Basics
                 throw new DlcManagerException("DLC '" + dlcId + "' refused to attach.");
             }
             dlc.PostAttach();
-            if (!useUniqueInstance)
-            {
-                m_Loaded[dlcId] = dlc;
-            }
+            m_Loaded[dlcId] = dlc;
             return dlc;
         }
 

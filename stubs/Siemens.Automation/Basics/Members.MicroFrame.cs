@@ -28,3 +28,51 @@ namespace Siemens.Automation.Basics.PackagingService
         }
     }
 }
+
+namespace Siemens.Automation.Basics.Synchronizer
+{
+    // Stand-in for the platform's thread synchronizer DLC: calls are marshalled to the thread that attached it,
+    // through that thread's synchronization context (a WinForms message loop); without one it is not operational.
+    public class ThreadSynchronizer : ISynchronizer, IDlc
+    {
+        private System.Threading.SynchronizationContext m_Context;
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public System.Threading.Thread MainThread { get; private set; }
+        public bool IsOperational => m_Context != null;
+        public bool InvokeRequired => System.Threading.Thread.CurrentThread != MainThread;
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            MainThread = System.Threading.Thread.CurrentThread;
+            m_Context = System.Threading.SynchronizationContext.Current;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() => m_Context = null;
+        public IDlc Clone(IWorkingContext workingContext) => null;
+        public bool WaitForRun(int timeout) => IsOperational;
+
+        public IAsyncResult BeginInvoke(Delegate method, object[] args)
+        {
+            var task = new System.Threading.Tasks.TaskCompletionSource<object>();
+            m_Context.Post(state => { try { task.SetResult(method.DynamicInvoke(args)); } catch (Exception e) { task.SetException(e); } }, null);
+            return task.Task;
+        }
+
+        public object EndInvoke(IAsyncResult result) => ((System.Threading.Tasks.Task<object>)result).Result;
+
+        public object Invoke(Delegate method, object[] args)
+        {
+            if (!InvokeRequired || m_Context == null) return method.DynamicInvoke(args);
+            object result = null;
+            m_Context.Send(state => result = method.DynamicInvoke(args), null);
+            return result;
+        }
+    }
+}

@@ -383,7 +383,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject GetLinkedObject(string relation) => Linked(relation).FirstOrDefault();
         public ICoreObject GetLinkedObject(string relation, GetLinkedObjectsFlags flags) => GetLinkedObject(relation);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation) => new CoreObjectCollection(Linked(relation));
-        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Links(relation, true), true);
         public ICoreObjectCollection GetLinkedObjects(string relation) => new CoreObjectCollection(Linked(relation));
         public ICoreObjectCollection GetLinkedObjects(string relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
