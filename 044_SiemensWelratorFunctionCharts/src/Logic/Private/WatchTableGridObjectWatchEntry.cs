@@ -10,7 +10,6 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Model;
 using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 using System;
 using System.Collections;
@@ -18,9 +17,7 @@ using System.Collections.Generic;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-	using C = Siemens.Welrator.FunctionCharts.Logic.Common.Messages;
     using R = Siemens.Welrator.FunctionCharts.Logic.Resources;
-	using Res = Siemens.Welrator.FunctionCharts.Logic.InterfaceGridResource;
 
 	using Private;
 
