@@ -6,7 +6,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Utilities.Messaging;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
-using Siemens.MC.Drives.Dcc.Common.Enums;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Bico;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
@@ -21,7 +20,6 @@ using UChart = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UChart;
 using UDevice = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UDevice;
 using UDriveObject = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UDriveObject;
 using UExternalVariable = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.UExternalVariable;
-using USubConstant = Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.USubConstant;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 {
