@@ -650,11 +650,6 @@ namespace Siemens.Automation.Basics.Browsing
         void DeleteEmptyRow(IBrowsable emptyRow);
     }
 
-    public partial interface IAtfNodeElement
-    {
-        void Accept(IAtfTreeVisitor visitor);
-    }
-
     public abstract partial class AbstractSupportCreatorProvider : IServiceProvider
     {
         private delegate T Factory<T>();

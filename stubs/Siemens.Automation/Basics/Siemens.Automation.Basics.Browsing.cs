@@ -28,8 +28,6 @@ namespace Siemens.Automation.Basics.Browsing
     public enum Features { HasInstanceDb, Styleguide }
     public partial class GenericFilter { }
     public partial class HasLinksFilter { }
-    public partial interface IAtfNodeElement { }
-    public partial interface IAtfTreeVisitor { }
     public partial interface IAttribute { }
     public partial interface IBrowsable { }
     public partial interface IBrowsableCollection { }

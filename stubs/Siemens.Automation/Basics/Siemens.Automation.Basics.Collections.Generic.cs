@@ -8,5 +8,5 @@ namespace Siemens.Automation.Basics.Collections.Generic
     public partial class PELeastRecentlyUsedCache<T1, T2> : System.Collections.Generic.Dictionary<T1, T2> { }
     public partial class PEList<T> : System.Collections.Generic.List<T> { }
     public partial class PESharedStringTable { }
-    public partial class ReservedUId { }
+    public enum ReservedUId { }
 }

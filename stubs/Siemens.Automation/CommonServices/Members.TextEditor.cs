@@ -1209,11 +1209,6 @@ namespace Siemens.Automation.CommonServices.TextEditor.Tree
         int GetLogicalLineNo(int visibleLineNumber);
     }
 
-    public partial interface IPreSemanticNodeElement
-    {
-        void Accept(IPreSemanticTreeVisitor visitor);
-    }
-
     /// <summary>Character classes of the text languages.</summary>
     public partial class PLIConstTypes
     {

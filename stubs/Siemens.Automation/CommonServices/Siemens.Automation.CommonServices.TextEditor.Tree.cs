@@ -2,8 +2,6 @@
 namespace Siemens.Automation.CommonServices.TextEditor.Tree
 {
     public partial interface IPLITree { }
-    public partial interface IPreSemanticNodeElement { }
-    public partial interface IPreSemanticTreeVisitor { }
     public partial class PLIConstTypes { }
     public partial class PLINode : global::Siemens.Automation.CommonServices.TextEditor.IPLINode { }
     public partial class Tree { }
