@@ -4,7 +4,6 @@ using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.Bico;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.ResultCode;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Compatibility;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
@@ -29,7 +28,6 @@ using Siemens.MC.Drives.Dcc.Ydb;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using TiaCoreObject = Siemens.Automation.ObjectFrame.ICoreObject;
-using SinamicsNonTiaCoreObject = Siemens.MC.Drives.Dcc.Common.Base.CoreObjectAdapter;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

@@ -10,7 +10,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.Channel;
 using Siemens.Welrator.FunctionCharts.PublicCoreModel;
 using Siemens.Automation.CommonServices;
 using Utilities = Siemens.MC.Drives.Dcc.Common.Tools.Utilities;
@@ -111,7 +110,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             }
 
             UDriveObject uDriveObject = new UDriveObject(driveObject);
-            UResource resource = uDriveObject.GetUResource(this.WorkingContext);
+            UChartContainer resource = uDriveObject.GetUResource(this.WorkingContext);
             DcbTypeCatalog dcbTypeCatalog = resource?.DcbTypeCatalog;
 
             if (dcbTypeCatalog != null && libraryGuids.Contains(dcbTypeCatalog.StandardLibrary.OaDescriptor.Guid))
