@@ -204,7 +204,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // The resource lookup is not null-checked. Block types are sorted by name with the
             // current culture, so the catalog order depends on the UI culture.
             var collection = resource.GetBlockTypes(new DomainCollectionParams(DomainCollectionKind.Result,
-                null, new ObjectSortKey(Attributes.Name, ObjectSortOrder.Ascending, CultureInfo.CurrentCulture)));
+                null, new ObjectSortKey(DomainObjectIds.Common.Attributes.Name, ObjectSortOrder.Ascending, CultureInfo.CurrentCulture)));
 
             return new CatalogUnitCollection(collection);
         }

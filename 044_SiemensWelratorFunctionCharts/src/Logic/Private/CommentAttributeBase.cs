@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using System.Globalization;
 
@@ -20,12 +21,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     /// </summary>
     public override int[] DependsOn()
     {
-      return new[] { (int)AttributeId.MLName };
+      return new[] { DomainObjectIds.Common.Attributes.CommentDictionary };
     }
 
     public override object GetValue(DomainObject obj)
     {
-      var mlsValue = (MultilingualValue)obj.GetAttribute(AttributeId.MLName);
+      var mlsValue = (MultilingualValue)obj.GetAttribute(DomainObjectIds.Common.Attributes.CommentDictionary);
       if (mlsValue == null)
       {
         return string.Empty;
@@ -46,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       {
         // The effective value keeps changes already pending in this context. A new multilingual
         // value is created when none exists yet.
-        var mlsValue = (MultilingualValue)context.GetEffectiveValue(AttributeId.MLName)
+        var mlsValue = (MultilingualValue)context.GetEffectiveValue(DomainObjectIds.Common.Attributes.CommentDictionary)
           ?? new MultilingualValue(context.Object.GetContextCoreObject());
         CultureInfo culture = DomainHelper.GetDefaultLanguage(context.Object);
         IEsResult result = mlsValue.ValidateAndSet(culture, dispValue);
@@ -55,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           return result;
         }
 
-        context.SetValue(AttributeId.MLName, mlsValue);
+        context.SetValue(DomainObjectIds.Common.Attributes.CommentDictionary, mlsValue);
       }
 
       return SetValue(context, dispValue);

@@ -83,7 +83,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (obj == null && createTypeId != 0)
             {
                 ObjectParams param = new ObjectParams(createTypeId);
-                param.SetAttribute((int)AttributeId.Name, name);
+                param.SetAttribute(DomainObjectIds.Common.Attributes.Name, name);
                 obj = parent.CreateChild(param).Object;
             }
             return obj;

@@ -27,7 +27,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		public override IEsResult MoveToPartition(object partitionId)
 		{
-			var result = ((IDomainObject)this).SetAttribute(AttributeId.PartitionId, partitionId);
+			var result = ((IDomainObject)this).SetAttribute(DomainObjectIds.Invocation.Attributes.PartitionId, partitionId);
 			if (result.IsOK)
 			{
 				// Connector locations are reset only after the partition was set successfully.

@@ -41,7 +41,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		public override DomainBuilder GetChildBuilder(ObjectParams objectParams) => objectParams.TypeId switch
 		{
-			ElementType.Sequence or ElementType.StepSequence => new StepSequence.Builder(objectParams, this, DomainObjectIds.ParallelBranch.Relations.Sequences),
+			DomainObjectIds.Sequence.Type or DomainObjectIds.StepSequence.Type => new StepSequence.Builder(objectParams, this, DomainObjectIds.ParallelBranch.Relations.Sequences),
 			_ => base.GetChildBuilder(objectParams)
 		};
 
@@ -88,9 +88,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						// deleted.
 						return Delete();
 					}
-					var childParams = new List<ObjectParams> { new ObjectParams(ElementType.StepSequence) };
+					var childParams = new List<ObjectParams> { new ObjectParams(DomainObjectIds.StepSequence.Type) };
 					if (sequences.Count < 1)
-						childParams.Add(new ObjectParams(ElementType.StepSequence));
+						childParams.Add(new ObjectParams(DomainObjectIds.StepSequence.Type));
 					var creator = new DomainCreator(false, HookCallContext.ConsistencyMaintenance);
 					return creator.CreateInstances(this, childParams);
 				}

@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
@@ -36,7 +37,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			switch (name)
 			{
-				case DomainObjectIds.OrganizationUnit.Relations.Content:
+				case "Content":
 					{
 						if (IsAccessible(AccessArea.Variable))
 						{

@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -25,7 +26,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="culture">The language of the comment. It can be null to indicate the editing language.</param>
         /// <param name="undoTextId">The ID of the undo text to be used when setting the comment.</param>
         public PropertyAdapterComment(string name, IDomainObject domainObject, CultureInfo culture = null, string undoTextId = null)
-            : base(name, domainObject, Attributes.CommentRef, typeof(string), undoTextId)
+            : base(name, domainObject, DomainObjectIds.Common.Attributes.CommentDictionary, typeof(string), undoTextId)
         {
             // A null culture makes the adapter follow the editing language, both for reading and
             // through the culture change event.
@@ -41,7 +42,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // A missing comment attribute, or a null text for the culture, is shown as an
                 // empty string.
-                MultilingualValue value = (MultilingualValue)m_DomainObject.GetAttribute(Attributes.CommentRef);
+                MultilingualValue value = (MultilingualValue)m_DomainObject.GetAttribute(DomainObjectIds.Common.Attributes.CommentDictionary);
                 return value?[GetCulture()] ?? string.Empty;
             }
         }
@@ -147,7 +148,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         IDictionary<CultureInfo, string> IMultilingualTextAccess.GetTexts()
         {
             // Returns null when no comment has been set yet.
-            return (MultilingualValue)m_DomainObject.GetAttribute(Attributes.CommentRef);
+            return (MultilingualValue)m_DomainObject.GetAttribute(DomainObjectIds.Common.Attributes.CommentDictionary);
         }
 
         /// <summary>
@@ -168,7 +169,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // When no comment exists yet, a new empty value bound to the object's target is
             // created, so the first comment can be set.
-            comments = (MultilingualValue)m_DomainObject.GetAttribute(Attributes.CommentRef) ?? new MultilingualValue(Tools.GetTarget(m_DomainObject, false));
+            comments = (MultilingualValue)m_DomainObject.GetAttribute(DomainObjectIds.Common.Attributes.CommentDictionary) ?? new MultilingualValue(Tools.GetTarget(m_DomainObject, false));
             string text = value as string;
             // A null value is passed on as a null text; any value that is not a string is rejected
             // with OperationNotSupported.

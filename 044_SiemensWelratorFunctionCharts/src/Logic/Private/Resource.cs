@@ -485,7 +485,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             var collectionKind = DomainCollectionWizard.GetKind(collectionParams);
             var coreCollection = Tools.GetDescendants(CoreObject, new[] { OrgUnitBaseData.TypeId }, typeof(IOrganizationUnitAttributes), "HasSymbolicReferences", (Boolean?) true, (collectionKind == DomainCollectionKind.ReadOnly) ? CollectionFlag.NoTransaction : CollectionFlag.None);
-            var domainCollection = new CoreDomainCollection(this, coreCollection, collectionKind, CoreCollectionType.Normal);
+            var domainCollection = new CoreDomainCollection(this, coreCollection, collectionKind, 0);
             return DomainCollectionWizard.Initialize(domainCollection, this, 5, collectionParams);
         }
 
@@ -527,7 +527,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // The query runs with this resource's core object as its root.
             ICoreObjectCollection coreCollection = coreContext.GetCoreObjectCollection(query, new ICoreObject[] { coreThis }, (collectionKind == DomainCollectionKind.ReadOnly) ? CollectionFlag.NoTransaction : CollectionFlag.None);
 
-            var domainCollection = new CoreDomainCollection(this, coreCollection, collectionKind, CoreCollectionType.Normal);
+            var domainCollection = new CoreDomainCollection(this, coreCollection, collectionKind, 0);
             return DomainCollectionWizard.Initialize(domainCollection, this, 21, collectionParams);
         }
 
@@ -744,7 +744,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				return FixedDomainCollection.GetEmptyCollection(collectionKind);
 
 		    // The collection is owned by Declarations, not by the resource.
-		    var domainCollection = new CoreDomainCollection(m_Declarations, coreCollection, collectionKind, CoreCollectionType.Normal);
+		    var domainCollection = new CoreDomainCollection(m_Declarations, coreCollection, collectionKind, 0);
 		    return DomainCollectionWizard.Initialize (domainCollection, m_Declarations, contentTypeId, collectionParams);
 		}
 
@@ -947,7 +947,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // Watch tables and trend views are gathered from descendants of the resource's
                 // core parent, not of the resource itself.
                 var coreCollection = Tools.GetDescendants(obj.CoreObject.GetParent(), new[] { WatchTableData.TypeId }, null, null, null, (kind == DomainCollectionKind.ReadOnly) ? CollectionFlag.NoTransaction : CollectionFlag.None);
-                return new CoreDomainCollection(obj, coreCollection, kind, CoreCollectionType.Normal);
+                return new CoreDomainCollection(obj, coreCollection, kind, 0);
             }
         }
 
@@ -957,7 +957,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             public override DomainCollection GetLinkedObjects(DomainObject obj, DomainCollectionKind kind)
             {
                 var coreCollection = Tools.GetDescendants(obj.CoreObject.GetParent(), new[] { TrendViewData.TypeId }, null, null, null, (kind == DomainCollectionKind.ReadOnly) ? CollectionFlag.NoTransaction : CollectionFlag.None);
-                return new CoreDomainCollection(obj, coreCollection, kind, CoreCollectionType.Normal);
+                return new CoreDomainCollection(obj, coreCollection, kind, 0);
             }
         }
 
