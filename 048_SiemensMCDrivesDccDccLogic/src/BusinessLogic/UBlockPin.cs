@@ -17,7 +17,6 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
-using Siemens.MC.Drives.Dcc.DccLogic.Common.PathConfiguration;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors;
 using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
@@ -560,6 +559,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         }
 
         public UBlock Block => ( (ILayeredLogic<IBlock>)( (IPin)this ).Block ).PeelAs<UBlock>();
+
+        /// <summary>
+        /// The parameter of a published pin as a BICO source names it; null when not published.
+        /// </summary>
+        public DccParameterIdentifier? ParameterIdentifier => ParameterNumber.HasValue
+            ? new DccParameterIdentifier(ParameterNumber.Value, DccParameterIdentifier.HeaderType.ParameterNumberfileIndex)
+            : (DccParameterIdentifier?)null;
 
         /// <summary>
         /// Get the parameter number that has been assigned to this pin. When this pin is not published, null will be returned.
@@ -1391,7 +1397,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // A number outside the DCC dynamic range returns false before any attribute is
             // written. This applies to a number passed in by the caller as well as to a freshly
             // allocated one.
-            if( DccDomainConstants.IsParamNumInDccDynamicParameterRange( parameterNumber.Value ) == false )
+            if( ParameterHandler.IsDccParameterNumber( parameterNumber.Value ) == false )
             {
                 return false;
             }

@@ -522,13 +522,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
         private static IDccParameterReaderFactory CreateDccParameterReaderFactory(ICoreObject anyCoreObject)
         {
             return
-                (IDccParameterReaderFactory)Tools.Utilities.GetWorkingContextOfCoreObject(anyCoreObject)
+                (IDccParameterReaderFactory)Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(anyCoreObject)
                                                        .DlcManager.Load(DccBasisDlcServiceIds.s_DccParameterReader);
         }
 
         private void SubscribeForClosingEvent()
         {
-            IWorkingContext workingContext = Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
+            IWorkingContext workingContext = Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
             // The handler only sets a flag. Work in progress checks it between steps and stops.
             workingContext.WorkingContextClosingEvent += OnCoreObjectWorkingContextClosed;
         }
@@ -555,7 +555,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
             {
                 return null;
             }
-            return Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
+            return Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(m_OfflineNonprogrammableTarget);
         }
 
         private void RegisterNewOnlineStateDetectedHandler(EventHandler handler)
@@ -582,13 +582,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 
             if(result.Succeeded)
             {
-                // On success the response arguments become the encoded licence key. On failure the
-                // result carries licenseKeyCommandHandled set to false.
+                // On success the device supports online engineering, and the response arguments
+                // give the path its delta file is downloaded to. On failure it does not.
                 string encodedLicenseKey = cci.CCIArgumentToString(new List<uint>(result.ResponseArguments));
-                return new OnlineEngineeringDeviceInformation(licenseKeyCommandHandled: true,
-                    encodedLicenseKey: encodedLicenseKey);
+                return new OnlineEngineeringDeviceInformation(supportsOnlineEngineering: true,
+                    deltaFileDownloadPath: encodedLicenseKey);
             }
-            return new OnlineEngineeringDeviceInformation(licenseKeyCommandHandled: false, encodedLicenseKey: "");
+            return new OnlineEngineeringDeviceInformation(supportsOnlineEngineering: false, deltaFileDownloadPath: "");
         }
 
         private IEnumerable<DccOaApplicationDescriptor> ReadUsedOaDescriptors()
