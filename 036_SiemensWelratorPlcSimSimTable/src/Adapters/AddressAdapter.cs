@@ -10,7 +10,6 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
     using Siemens.Welrator.PlcSim.Common;
     using Siemens.Welrator.PlcSim.Common.Annotations;
     using Siemens.Welrator.PlcSim.Common.Util;
-    using Siemens.Welrator.PlcSim.Common.Views;
     using Siemens.Welrator.PlcSim.SimTable.Adapters.Common;
     using Siemens.Welrator.PlcSim.SimTable.Validators;
     using Siemens.Welrator.PlcSim.VariableService;

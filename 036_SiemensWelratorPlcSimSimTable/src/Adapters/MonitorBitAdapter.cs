@@ -72,7 +72,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
                         return false;
                     }
             }
-            if (baseAddress.Area == Area.Instance || baseAddress.Area == Area.Input)
+            if (baseAddress.Area == Area.Output || baseAddress.Area == Area.Input)
             {
                 // raw bits do not support the monitor value
                 return false;

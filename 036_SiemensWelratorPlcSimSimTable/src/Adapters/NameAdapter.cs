@@ -16,7 +16,6 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
     using Siemens.Welrator.PlcSim.Common;
     using Siemens.Welrator.PlcSim.Common.Annotations;
     using Siemens.Welrator.PlcSim.Common.Util;
-    using Siemens.Welrator.PlcSim.Common.Views;
     using Siemens.Welrator.PlcSim.SimTable.Adapters.Common;
     using Siemens.Welrator.PlcSim.SimTable.TypeConverters;
     using Siemens.Welrator.PlcSim.SimTable.Validators;

@@ -19,7 +19,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
    /// Read-only status cell of a row. The icon, tooltip and colour are all derived from the row
    /// state of the address.
    /// </summary>
-   internal class StatusAdapter : PropertyAdapterBase, IBusinessLogicObject
+   internal class StatusAdapter : PropertyAdapterBase, IBusinessLogicObject, IPropertyAdapter
    {
         public ICoreObject? CoreObject { get; set; }
 

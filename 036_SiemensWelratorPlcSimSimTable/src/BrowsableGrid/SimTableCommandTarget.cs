@@ -20,18 +20,15 @@ using Siemens.Automation.Features.DomainServices.Settings;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BL.VariableService;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.ConsoleOutput;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.Common.Oms;
 using Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid;
 using Siemens.Welrator.PlcSim.Common.UI;
-using Siemens.Welrator.PlcSim.BL.VariableService.AddressRangeCheck;
 using Siemens.Welrator.PlcSim.SimTable.ImportExport;
 using Siemens.Welrator.PlcSim.SimTable.Variable.BusinessLogic;
 using Siemens.Welrator.PlcSim.VariableService;
 using Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload;
 
-using Siemens.Welrator.PlcSim.SimTable.Common;
 
 using CommandResult = Siemens.Automation.CommonServices.CommandResult;
 using Siemens.Automation.FrameApplication.ViewManager;

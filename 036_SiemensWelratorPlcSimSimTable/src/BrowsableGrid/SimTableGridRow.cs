@@ -3,7 +3,6 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
     using System;
     using System.Linq;
     using Common.Presentation.BrowsableGrid;
-    using BL.ObjectModel.Addressing;
     using Siemens.Automation.ObjectFrame;
     using Siemens.Automation.ObjectFrame.Notification;
     using Siemens.Automation.Basics.Browsing;

@@ -241,7 +241,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
         /// </summary>
         public void Fill(IDomainGridObject source, int repetitionCount)
         {
-            IPropertyAdapter nameAdapter = source["Name"];
+            IPropertyAdapter nameAdapter = ((IPropertyContainer)source)["Name"];
             TagService tagService = Ioc.Resolve<TagService>();
             
             string nameValue = nameAdapter.TypeConverter.ConvertToString(nameAdapter.PropertyValue);

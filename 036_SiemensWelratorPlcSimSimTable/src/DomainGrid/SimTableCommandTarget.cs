@@ -251,7 +251,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             {
                 using (ProgressWindow progressWindow = new ProgressWindow())
                 {
-                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressService.ProgressType.Percent, num, doCancel: false);
+                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressType.Percent, num, doCancel: false);
                     progressWindow.Begin();
                     foreach (IDomainGridObject item in enumerable)
                     {
@@ -429,7 +429,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             {
                 return false;
             }
-            if (attributes.Area == Area.None)
+            if (attributes.Area == Area.Input)
             {
                 return true;
             }
@@ -498,7 +498,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
                 dictionary[address] = array3;
                 // A row with Area.None is also written to the peripheral form of the same address
                 // with the same bytes. A row already marked peripheral gets only its own entry.
-                if (address.Area == Area.None && !address.IsPeripheral)
+                if (address.Area == Area.Input && !address.IsPeripheral)
                 {
                     Address key = new Address(attributes)
                     {
@@ -519,7 +519,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
                 // Every known tag is appended at the end of the table as a new row whose Name is
                 // the tag's full name. Row creation is batched, and the grid is refreshed only
                 // after the batch ends.
-                progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.LoadTagsCaption), null, MultiLingual.Load(() => ProgressWindowResources.LoadTagsProgressText), ProgressService.ProgressType.Value, list.Count, doCancel: false);
+                progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.LoadTagsCaption), null, MultiLingual.Load(() => ProgressWindowResources.LoadTagsProgressText), ProgressType.Value, list.Count, doCancel: false);
                 progressWindow.Begin();
                 simTableGrid.BeginBatchRowCreation();
                 foreach (TagInstance item in list)
@@ -593,7 +593,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.ExportCaption), MultiLingual.Load(() => ProgressWindowResources.ExcelExportCoreText), MultiLingual.Load(() => ProgressWindowResources.ExportProgressText, new MultilingualText[1]
             {
                 MultilingualTextFactory.CreateStringBased(fileName)
-            }), ProgressService.ProgressType.Value, 1, doCancel: false);
+            }), ProgressType.Value, 1, doCancel: false);
             progressWindow.Begin();
             return progressWindow;
         }

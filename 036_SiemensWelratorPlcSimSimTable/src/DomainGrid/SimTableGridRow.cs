@@ -126,6 +126,14 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 		}
 
 		/// <summary>
+		/// Deletes the row's core object; the deletion notification then removes the row from the grid.
+		/// </summary>
+		public void Delete()
+		{
+			this.CoreObject.Delete();
+		}
+
+		/// <summary>
 		/// An unknown attributeId throws KeyNotFoundException.
 		/// </summary>
 		public void SetAttribute(string attributeId, object value)

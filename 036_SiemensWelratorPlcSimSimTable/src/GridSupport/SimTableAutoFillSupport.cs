@@ -72,7 +72,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.GridSupport
                 ConcreteAddress address = new ConcreteAddress(baseAddress);
                 long bitWidth = baseAddress.BitWidth;
                 // These two areas always advance one byte at a time, whatever the base width.
-                if(address.Area == Area.Capital_PQW || address.Area == Area.Capital_PEW)
+                if(address.Area == Area.Output || address.Area == Area.Input)
                 {
                     bitWidth = 8;
                 }

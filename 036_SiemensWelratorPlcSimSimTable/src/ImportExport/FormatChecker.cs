@@ -14,9 +14,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
         /// <summary>
         /// Converts a key into an action type.
         /// </summary>
-        public static ActionType ReadActionType(string key) => key == Constants.ActionCode.Set_to_Value
-                ? ActionType.Value
-                : ActionType.Toggle;
+        public static ActionType ReadActionType(string key) => key == Common.Constants.ActionCode.Set_to_Value
+                ? ActionType.Set_to_Value
+                : ActionType.Set_to_Frequency;
 
         /// <summary>
         /// Checks if an attribute is a "ModifyWarning"

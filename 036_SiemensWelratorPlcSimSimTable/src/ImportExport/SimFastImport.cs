@@ -31,7 +31,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
             AddressParser = addressParser;
             Setters = new Dictionary<string, Action<ICoreObject, string>>
                       {
-                          { "SimTable.NameColumn", (row, value) => { SetAddress(row, value, AddressAndTagParser.ExpectedInputType.Tag); } },
+                          { "SimTable.NameColumn", (row, value) => { SetAddress(row, value, AddressAndTagParser.ExpectedInputType.TagName); } },
                           { "SimTable.AddressColumn", (row, value) => { SetAddress(row, value); } },
                           {
                               "SimTable.FormatColumn", (row, value) =>

@@ -4,6 +4,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.SimTable.Model;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.SimTable.Adapters;

@@ -190,7 +190,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
 
             bool areMemoryOperationsEnabled = !(bool) EnableMemoryOperationsProperty.PropertyValue;
             var inputOnlyBecauseOfInputArea =
-                VariableServiceAddress.Area == Area.I_Read && !areMemoryOperationsEnabled;
+                VariableServiceAddress.Area == Area.Input && !areMemoryOperationsEnabled;
             // This sets Enabled by its own rule on every live value, which overrides what
             // UpdateMemoryOperationsState set.
             ctrlSimSlider.Enabled = !inputOnlyBecauseOfInputArea;

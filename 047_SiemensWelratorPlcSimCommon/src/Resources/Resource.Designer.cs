@@ -68,6 +68,17 @@ namespace Siemens.Welrator.PlcSim.Common.Resources
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Comment.
+        /// </summary>
+        public static string ID_Comment
+        {
+            get
+            {
+                return ResourceManager.GetString("ID_Comment", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Object upload was invoked on a null client session.
         /// </summary>
         public static string ID_Object_upload_was_invoked_on_a_null_client_session

@@ -17,7 +17,7 @@ namespace Siemens.Welrator.PlcSim.Common.UI
 
         public void Init(IWorkingContext wc, MultilingualText caption, MultilingualText text = null, 
             MultilingualText detailedText = null, ProgressType type = ProgressType.PT_Infinite, 
-            int steps = 1, bool cancelable = false)
+            int steps = 1, bool doCancel = false)
         {
             progServAccess = ProgressServiceAccess.GetFromWorkingContext(wc);
 
@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.Common.UI
                 Caption = caption, 
                 Text = text,
                 DetailedText = detailedText,
-                Cancelable = cancelable,
+                Cancelable = doCancel,
                 Steps = steps,
                 ProgressType = type
             };

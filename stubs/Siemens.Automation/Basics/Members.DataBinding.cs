@@ -71,10 +71,10 @@ namespace Siemens.Automation.Basics.DataBinding
 
     public partial class PETypeDescriptorContext : IPETypeDescriptorContext
     {
-        public PETypeDescriptorContext(object instance, IPropertyAdapter propertyAdapter)
+        public PETypeDescriptorContext(object instance = null, IPropertyAdapter PropertyAdapter = null)
         {
             Instance = instance;
-            PropertyAdapter = propertyAdapter;
+            this.PropertyAdapter = PropertyAdapter;
         }
         public IPropertyAdapter PropertyAdapter { get; private set; }
         public object Instance { get; private set; }

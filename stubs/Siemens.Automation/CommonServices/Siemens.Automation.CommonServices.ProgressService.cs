@@ -8,6 +8,6 @@ namespace Siemens.Automation.CommonServices.ProgressService
     public partial interface IProgressService { }
     public partial class ProgressPhase { }
     public static partial class ProgressServiceAccess { }
-    public enum ProgressType { Determinate, Determined, Indeterminate, Marquee, NormalTimerHidden, PT_Finite, PT_Infinite }
+    public enum ProgressType { Determinate, Determined, Indeterminate, Marquee, NormalTimerHidden, PT_Finite, PT_Infinite, Percent, Value }
     public partial class UpdateParameters { }
 }

@@ -375,7 +375,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                     MultiLingual.Load(() => ProgressWindowResources.ImportCaption),
                     MultiLingual.Load(() => ProgressWindowResources.ExcelImportCoreText),
                     MultiLingual.Load(() => ProgressWindowResources.ImportProgressText, Siemens.Automation.Basics.MultilingualTextFactory.CreateStringBased(fileName)),
-                    ProgressService.ProgressType.Indeterminate,
+                    ProgressType.Indeterminate,
                     1,
                     false);
 

@@ -15,7 +15,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence
 
         /// <summary> Round a timespan to the nearest time allowed by the sequence engine.</summary>
         /// <returns> A timespan that is rounded to the nearest multiple of the minimum step interval.</returns>
-        public static TimeSpan RoundToNearestPermissibleTime(TimeSpan time)
+        public static TimeSpan RoundToNearestPermissibleTime(this TimeSpan time)
         {
             var ticks = time.Ticks;
             var step = SequenceConstants.MinimumStepInterval.Ticks;
