@@ -90,42 +90,42 @@ namespace Siemens.Welrator.ES.Interfaces
       }
 
       /// <summary>
-      /// Visits the object and, depth-first, the objects of its child relations in the order of the meta
-      /// model. The visitor's answer for an object decides the walk: Process goes on into its children, Skip
-      /// leaves them out, Break also leaves out the siblings that follow it, Exit ends the search.
+      /// Visits, depth-first, the objects below the object: those of its child relations in the order of the meta
+      /// model, and theirs. The visitor's answer for an object decides the walk: Process goes on into its children,
+      /// Skip leaves them out, Break also leaves out the siblings that follow it, Exit ends the search.
       /// </summary>
       /// <returns>False if the search was ended by Exit.</returns>
       public static bool DepthFirstSearch(this IDomainObject obj, Func<IDomainObject, SearchMode> visitor)
       {
-         return Visit(obj, visitor) != SearchMode.Exit;
+         return VisitChildren(obj, visitor) != SearchMode.Exit;
       }
 
-      private static SearchMode Visit(IDomainObject obj, Func<IDomainObject, SearchMode> visitor)
+      private static SearchMode VisitChildren(IDomainObject obj, Func<IDomainObject, SearchMode> visitor)
       {
-         SearchMode mode = visitor(obj);
-         if (mode == SearchMode.Process)
+         foreach (DomainRelationInfo relation in obj.GetObjectType().GetRelations())
          {
-            foreach (DomainRelationInfo relation in obj.GetObjectType().GetRelations())
+            if (relation.Kind != DomainIdKind.ChildRelation)
             {
-               if (relation.Kind != DomainIdKind.ChildRelation)
+               continue;
+            }
+            foreach (IDomainObject child in EnumerateLinkedObjects(obj, relation.Id))
+            {
+               SearchMode mode = visitor(child);
+               if (mode == SearchMode.Process)
                {
-                  continue;
+                  mode = VisitChildren(child, visitor);
                }
-               foreach (IDomainObject child in EnumerateLinkedObjects(obj, relation.Id))
+               if (mode == SearchMode.Exit)
                {
-                  SearchMode childMode = Visit(child, visitor);
-                  if (childMode == SearchMode.Exit)
-                  {
-                     return SearchMode.Exit;
-                  }
-                  if (childMode == SearchMode.Break)
-                  {
-                     break;
-                  }
+                  return SearchMode.Exit;
+               }
+               if (mode == SearchMode.Break)
+               {
+                  break;
                }
             }
          }
-         return mode;
+         return SearchMode.Process;
       }
    }
 }
