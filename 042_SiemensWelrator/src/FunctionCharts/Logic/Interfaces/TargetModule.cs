@@ -72,6 +72,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
          return null;
       }
 
+      /// <summary>The module's service of the type, or null.</summary>
+      public T GetService<T>() where T : class
+      {
+         return GetService(typeof(T)) as T;
+      }
+
       /// <summary>The module itself for the types it is (e.g. its configuration interfaces), else null.</summary>
       public virtual object GetService(Type serviceType)
       {
