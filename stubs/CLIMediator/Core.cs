@@ -20,6 +20,8 @@ namespace CLIMediator
         public Node Parent;
         public readonly List<Node> Children = new List<Node>();
         public string Type = "", SpecializedType = "", Name = "";
+        /// <summary>The adapter's icon of the object (a blank one for objects of exchange files).</summary>
+        public IntPtr Icon = Core.BlankIcon;
         public List<AutomationObjectAttribute> Attributes = new List<AutomationObjectAttribute>();
         public List<AutomationObjectRelation> Relations = new List<AutomationObjectRelation>();
 
@@ -97,6 +99,7 @@ namespace CLIMediator
     {
         public const int FileAddressType = 1;
         public const string FileAddressName = "XML_FILE_ADDR";
+        public static readonly IntPtr BlankIcon = new System.Drawing.Bitmap(16, 16).GetHicon();
 
         /// <summary>The CSAdapterMediator instance while a client is registered.</summary>
         public static int Index;
@@ -289,6 +292,9 @@ namespace CLIMediator
                 node.Name = text ?? "";
             if (node.Name.Length == 0 && CSAdapterMediator.GeneratedObjectNameGet(Index, environment, handle, handle, out text) == ResultCode.OK)
                 node.Name = text ?? "";
+            AIIcon icon;
+            if (CSAdapterMediator.IconGet(Index, environment, handle, out icon) == ResultCode.OK && icon != null && icon.IntPtr != IntPtr.Zero)
+                node.Icon = icon.IntPtr;
             IList<ObjectAttribute> attributes;
             IList<MultilingualObjectAttribute> multilingual;
             if (CSAdapterMediator.AttributesGet(Index, environment, handle, false, false, false, false, out attributes, out multilingual) == ResultCode.OK && attributes != null)
@@ -461,6 +467,40 @@ namespace CLIMediator
                     node.Children.Remove(extra);
                 }
             return result;
+        }
+
+        /// <summary>
+        /// Imports one side of a compared pair into the other when that side is an exchange file: objects only the
+        /// source has are copied in, counterparts take the source's attributes, and with deletion the objects only the
+        /// target has are removed (as the modes of Import say).
+        /// </summary>
+        public static void ImportIntoFile(DiffNode pair, bool firstToSecond, Mode mode, bool suppressDeletion)
+        {
+            Node master = firstToSecond ? pair.A : pair.B, node = firstToSecond ? pair.B : pair.A;
+            if (master == null && mode == Mode.Import && !suppressDeletion)
+                node.Parent.Children.Remove(node);
+            if (master == null || node == null)
+                return;
+            if (mode != Mode.OnlyNew)
+                node.Attributes = master.Attributes.ToList();
+            foreach (DiffNode child in pair.Children.ToList())
+                if ((firstToSecond ? child.B : child.A) == null)
+                    node.Children.Add(Copy(firstToSecond ? child.A : child.B, node));
+                else
+                    ImportIntoFile(child, firstToSecond, mode, suppressDeletion);
+        }
+
+        private static Node Copy(Node master, Node parent)
+        {
+            Node node = new Node()
+            {
+                Handle = new AutomationObjectSmartPointer() { AddressType = FileAddressType, Handle = ++s_NextFileObject },
+                Parent = parent, Type = master.Type, SpecializedType = master.SpecializedType, Name = master.Name,
+                Attributes = master.Attributes.ToList(), Relations = master.Relations.ToList()
+            };
+            s_FileObjects[node.Handle.Handle] = node;
+            node.Children.AddRange(master.Children.Select(c => Copy(c, node)));
+            return node;
         }
 
         /// <summary>Hands the adapter the master's attributes whose values the target object does not have.</summary>

@@ -129,6 +129,7 @@ namespace CLIMediator
             {
                 ObjectName = pair.Either.Name,
                 ObjectTypeName = pair.Either.Type,
+                ObjectIcon = pair.Either.Icon,
                 Status = pair.Status,
                 Index = pair.Index,
                 StateOfCheckBox = CheckBoxState.None,
@@ -306,18 +307,18 @@ namespace CLIMediator
                 return result;
             Session session = SessionOf(wcWrapper);
             Context source = importFirstToSecond ? session.A : session.B, target = importFirstToSecond ? session.B : session.A;
+            Core.Mode coreMode = mode == Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer.ImportMode.OnlyNew ? Core.Mode.OnlyNew
+                : mode == Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer.ImportMode.Full ? Core.Mode.Import : Core.Mode.Merge;
             if (target.AddressType == Core.FileAddressType)
             {
-                Core.WriteFile(source, target.File);
-                target.Top.Children.Clear();
-                result = Core.ReadFile(target);
+                Core.ImportIntoFile(session.Root, importFirstToSecond, coreMode, suppressDeletion);
+                Core.WriteFile(target, target.File);
             }
             else
             {
                 long read = target.Transaction;
                 target.Transaction = Core.Begin(TransactionMode.ReadWrite, new[] { target.AddressType });
-                result = Core.Import(source, target, mode == Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer.ImportMode.OnlyNew ? Core.Mode.OnlyNew
-                    : mode == Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer.ImportMode.Full ? Core.Mode.Import : Core.Mode.Merge, suppressDeletion);
+                result = Core.Import(source, target, coreMode, suppressDeletion);
                 if (result == ResultCode.OK)
                     Core.End(target.Transaction, CSAdapterMediator.TransactionCommit, true);
                 else

@@ -295,8 +295,6 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
                 result = ResultCode.RC_SUCCESS;
             }
 
-            differentNodes.Clear();
-
             return result;
         }
 

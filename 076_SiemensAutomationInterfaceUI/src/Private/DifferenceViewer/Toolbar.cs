@@ -66,12 +66,12 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
 		#endregion
 
 		/// <summary>
-		/// The empty strip exists before any derived constructor body runs, so subclasses can add
-		/// their items in their own constructors.
+		/// The strip, with the items a subclass's InitializeComponent override adds, exists before any
+		/// derived constructor body runs.
 		/// </summary>
 		protected Toolbar()
 		{
-			InitializeComponentInternal();
+			InitializeComponent();
 		}
 
 		/// <summary>

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Siemens.AutomationInterface.Logic.Interfaces;
+
+namespace AutomationInterface.Tests
+{
+    /// <summary>The data-exchange core as its clients reach it: the logic's service provider, registered once.</summary>
+    internal static class Exchange
+    {
+        public static readonly ServiceProvider Services = new ServiceProvider();
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "AutomationInterface.Tests");
+
+        static Exchange()
+        {
+            Directory.CreateDirectory(Folder);
+            // the viewer keeps its settings under the user's application data
+            Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Folder, "AppData"));
+            ((IAIRegisterService)Services.GetService(typeof(IAIRegisterService))).AIRegister(null);
+        }
+
+        public static IDataExchangeService DataExchange
+        {
+            get { return (IDataExchangeService)Services.GetService(typeof(IDataExchangeService)); }
+        }
+
+        /// <summary>A reference to an exchange file, as the clients make them: the file name's bytes and a terminator.</summary>
+        public static AutomationObjectReference FileReference(string file)
+        {
+            return new AutomationObjectReference() { AddressType = "XML_FILE_ADDR", Address = file.Select(c => (byte)c).Concat(new byte[] { 0 }).ToArray() };
+        }
+
+        /// <summary>Writes an exchange file with one program whose blocks are given as "name=value" (value of attribute Value).</summary>
+        public static string WriteFile(string name, string comment, params string[] blocks)
+        {
+            string file = Path.Combine(Folder, name);
+            new XElement("AutomationInterface", new XAttribute("Model", "FunctionCharts"), new XAttribute("Version", "1.0"),
+                new XElement("Object", new XAttribute("Type", "Program"), new XAttribute("SpecializedType", "Cfc"), new XAttribute("Name", "Plant"),
+                    new XElement("Attribute", new XAttribute("Name", "Comment"), new XAttribute("Value", comment)),
+                    blocks.Select(b => new XElement("Object", new XAttribute("Type", "Block"), new XAttribute("SpecializedType", ""), new XAttribute("Name", b.Split('=')[0]),
+                        new XElement("Attribute", new XAttribute("Name", "Value"), new XAttribute("Value", b.Split('=')[1])))))).Save(file);
+            return file;
+        }
+
+        public static string[] Blocks(string file)
+        {
+            return XDocument.Load(file).Descendants("Object").Where(o => (string)o.Attribute("Type") == "Block").Select(o => (string)o.Attribute("Name")).ToArray();
+        }
+    }
+}
