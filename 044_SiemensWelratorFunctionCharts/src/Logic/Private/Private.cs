@@ -30,22 +30,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
   using Siemens.Welrator.ES.Interfaces;
   using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
   using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
-  using Siemens.Welrator.FunctionCharts.Logic.Base;
-  using Siemens.Welrator.FunctionCharts.Logic.Checking;
-  using Siemens.Welrator.FunctionCharts.Logic.CodeContract;
   using Siemens.Welrator.FunctionCharts.Logic.Common;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.CommandHandling;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.ComponentModel;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.Diagnostics;
-  using Siemens.Welrator.FunctionCharts.Logic.Common.ObjectModel;
   using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-  using Siemens.Welrator.FunctionCharts.Logic.MoveResource;
-  using Siemens.Welrator.FunctionCharts.Logic.ObjectModel;
-  using Siemens.Welrator.FunctionCharts.Logic.SIPA;
   using Siemens.Welrator.FunctionCharts.CoreModel;
   using Siemens.Welrator.FunctionCharts.Targets;
 
-  using EsLog = Siemens.Welrator.Dcs.Common.Tracing.Managed.API;
 
   internal class TraceHelper {
     public static readonly EsLog.EsLogClient tracer_FCP_OPT_MAIN = new EsLog.EsLogClient("FCP_OPT_MAIN");
