@@ -6,7 +6,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
     using Siemens.MC.Drives.Dcc.Common;
     using Siemens.MC.Drives.Dcc.Common.DataType;
-    using Siemens.MC.Drives.Dcc.Common.Exceptions;
     using Siemens.MC.Drives.Dcc.Common.Tools;
     using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.NVRamCollisionHandling;
     using Siemens.MC.Drives.Dcc.DccLogic.Common;
@@ -14,10 +13,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.CfcObjects;
     using Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation;
     using Siemens.MC.Drives.Dcc.DccLogic.HookHandlers;
-    using Siemens.MC.Drives.Dcc.Dictionary.Common;
-    using Siemens.MC.Drives.Dcc.Dictionary.Diagnose;
     using Siemens.MC.Drives.Dcc.Ydb;
-    using Siemens.MC.Drives.Dcc.Ydb.Common;
     using Siemens.Welrator.ES.ErrorHandling;
     using Siemens.Welrator.ES.Interfaces;
     using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
@@ -253,7 +249,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.GetLinkedObject(LinkType.References);
+                return m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement);
             }
         }
 
@@ -316,7 +312,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.GetLinkedObject(LinkType.BlockTypeReferences);
+                return m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
             }
         }
 
@@ -410,7 +406,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return FunctionBlockInvocation.EnumerateLinkedObjects((int)eDcaLinkTypes.ReferencingOM_DCA_USER);
+                return FunctionBlockInvocation.EnumerateLinkedObjects((int)DomainObjectIds.FbInvocation.Relations.AssociatedTasks);
             }
         }
 
@@ -526,7 +522,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_VariableRoot.EnumerateLinkedObjects(LinkType.Pins);
+                return m_VariableRoot.EnumerateLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members);
             }
         }
 
@@ -553,7 +549,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // as bool? yields null for a missing or non-boolean value, so only a stored true
                 // reads as copying.
-                return (m_VariableRoot.GetCustomAttributeSet(AttributeSetId.COMMON).GetAttribute("BlockIsCopying") as bool?) == true;
+                return (m_VariableRoot.GetCustomAttributeSet(DomainObjectIds.VariableRoot.AttributeSets.TargetAttributes).GetAttribute("BlockIsCopying") as bool?) == true;
             }
 
             set
@@ -565,7 +561,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 {
                     boolValue = true;
                 }
-                m_VariableRoot.GetCustomAttributeSet(AttributeSetId.COMMON).SetAttribute("BlockIsCopying", boolValue);
+                m_VariableRoot.GetCustomAttributeSet(DomainObjectIds.VariableRoot.AttributeSets.TargetAttributes).SetAttribute("BlockIsCopying", boolValue);
             }
         }
 
@@ -578,11 +574,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 // The unboxing cast throws if the attribute is unset or not a Point. Position and
                 // size are stored on the invocation, not on the variable root.
-                return (Point)FunctionBlockInvocation.GetAttribute(AttributeId.CFC_POSITION);
+                return (Point)FunctionBlockInvocation.GetAttribute(DomainObjectIds.FbInvocation.Attributes.Location);
             }
             set
             {
-                FunctionBlockInvocation.SetAttribute(AttributeId.CFC_POSITION, value);
+                FunctionBlockInvocation.SetAttribute(DomainObjectIds.FbInvocation.Attributes.Location, value);
             }
         }
 
@@ -594,11 +590,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 // Throws like Position if the attribute is unset or not a Size.
-                return (Size)FunctionBlockInvocation.GetAttribute(AttributeId.CFC_SIZE);
+                return (Size)FunctionBlockInvocation.GetAttribute(DomainObjectIds.FbInvocation.Attributes.Size);
             }
             set
             {
-                FunctionBlockInvocation.SetAttribute(AttributeId.CFC_SIZE, value);
+                FunctionBlockInvocation.SetAttribute(DomainObjectIds.FbInvocation.Attributes.Size, value);
             }
         }
         #endregion
@@ -611,10 +607,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <param name="block">Block represented as IDomainObject.</param>
         public UBlock(IDomainObject block)
         {
-            // Only a variable root of type VariableTypes.Block is accepted; null also throws
+            // Only a variable root of type DomainObjectIds.VariableRoot.Type is accepted; null also throws
             // ArgumentException, not ArgumentNullException.
             if (block == null || block.GetObjectType().Id
-                != VariableTypes.Block)
+                != DomainObjectIds.VariableRoot.Type)
             {
                 throw new ArgumentException(
                           "VariableRoot is required as IDomainObject!");
@@ -805,7 +801,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <returns>a block type.</returns>
         public IDomainObject GetTypeObject()
         {
-            return this.m_VariableRoot.GetLinkedObject(LinkType.BlockTypeReferences);
+            return this.m_VariableRoot.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
         }
 
         /// <summary>
