@@ -279,6 +279,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             // The sequence area itself never counts as a hit.
             return false;
 		}
+		public override ITestObject GetAccessibleObject()
+		{
+			return new Test.TestSfcSequence(ParentEditor, this);
+		}
+
 		#endregion Overrides
 
         #region Drawing engine extensions

@@ -11,11 +11,11 @@ using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 namespace FunctionCharts.Tests.Kernel
 {
     /// <summary>
-    /// The editor side the kernel (018) is handed by its caller (056's CfcEditor): a WinForms window that hosts the
-    /// wiring editor kernel, draws it, passes the mouse on and answers its adapter calls; routing and placing run on
-    /// the window's timers, as in 056.
+    /// The editor side the kernel (018) is handed by its caller (056's CfcEditor and SfcEditor): a WinForms window that
+    /// hosts the wiring or SFC editor kernel, draws it, passes the mouse on and answers its adapter calls; routing and
+    /// placing run on the window's timers, as in 056.
     /// </summary>
-    internal sealed class ChartWindow : Form, IWiringEditorAdapter, IConnectMode
+    internal sealed class ChartWindow : Form, IWiringEditorAdapter, ISfcEditorAdapter, IConnectMode
     {
         private readonly Dictionary<ReentranceFlag, Action> m_Pending = new Dictionary<ReentranceFlag, Action>();
         private Point m_Scroll;
@@ -27,8 +27,18 @@ namespace FunctionCharts.Tests.Kernel
         {
             Chart = chart;
             Options = options.ToList();
+            Open(EditorProvider.GetWiringEditor(this, chart, false, true));
+        }
+
+        public ChartWindow(Sequencer sequencer)
+        {
+            Open(EditorProvider.GetSfcEditor(this, sequencer, false, true));
+        }
+
+        private void Open(IEditorKernelBase kernel)
+        {
+            Kernel = kernel;
             ClientSize = new Size(800, 600);
-            Kernel = EditorProvider.GetWiringEditor(this, chart, false, true);
             Paint += (sender, e) => Kernel.DoDraw(new DotNetGraphics(e.Graphics, 1f));
             Show();
             Kernel.Init();
@@ -36,8 +46,9 @@ namespace FunctionCharts.Tests.Kernel
         }
 
         public Chart Chart { get; }
-        public IWiringEditorKernel Kernel { get; }
-        public List<string> Options { get; }
+        public IEditorKernelBase Kernel { get; private set; }
+        public IWiringEditorKernel Wiring => (IWiringEditorKernel)Kernel;
+        public List<string> Options { get; } = new List<string>();
         public List<string> Log { get; } = new List<string>();
         public List<IEL> Selection { get; private set; } = new List<IEL>();
 
@@ -152,7 +163,7 @@ namespace FunctionCharts.Tests.Kernel
         /// <summary>A drop of the chart's own objects moves them by the distance dragged (in chart units).</summary>
         public void Paste(IEL obj, ExtendedDragEventArgs e)
         {
-            Point start = Kernel.GetLogicLocation(m_DragFrom);
+            Point start = Wiring.GetLogicLocation(m_DragFrom);
             foreach (El moved in ((List<IEL>)e.Data.GetData(typeof(List<IEL>))).OfType<El>())
             {
                 Point location = moved.GetAttribute<Point>("FunctionCharts.Location", false);
@@ -190,6 +201,13 @@ namespace FunctionCharts.Tests.Kernel
         public Stream GetXmlStream(string fileName) => File.Exists(fileName) ? File.OpenRead(fileName) : null;
         public void DisposeXmlStream(Stream stream) => stream.Dispose();
         public void LogMessage(string message, EditorErrorIds.ErrorLevel errorLevel, EditorErrorIds.Editor editor) => Log.Add(errorLevel + ": " + message);
+
+        #endregion
+
+        #region ISfcEditorAdapter
+
+        public void OpenLoupe(IELElement element) => Log.Add("OpenLoupe " + element.Name);
+        public IImageObject GetStateImage(SfcStateGlobals.State state) => null;
 
         #endregion
 

@@ -79,7 +79,7 @@ namespace FunctionCharts.Tests.Kernel
                 Assert.Equal(new[] { "ADD" }, window.Selection.Select(e => e.Name));
 
                 window.Kernel.SetZoom(1f, false);
-                window.Kernel.SetMargingSize(20, 15);
+                window.Wiring.SetMargingSize(20, 15);
                 window.Pump();
                 Assert.Equal(200, window.Shown("Margin-0-L").Bounds.Width);
             }
