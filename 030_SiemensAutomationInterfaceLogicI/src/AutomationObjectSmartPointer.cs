@@ -22,7 +22,10 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
       public const int Illegal = 0;
       public const int AP_NullHandle = Illegal;
       public const int ASAPIHandle = Illegal;
+      public const int AT_NULL = Illegal;
+      public const int NoObject = Illegal;
       public const int Internal = 18;
       public const int AP_AIHandle = Internal;
+      public const int AbsolutIndex = Internal;
    }
 }

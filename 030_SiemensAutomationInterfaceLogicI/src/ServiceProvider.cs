@@ -9,7 +9,7 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
    /// assembly and creates a new service object of it for each request, as UIServiceProvider does
    /// for the user interface.
    /// </summary>
-   public class ServiceProvider : IServiceProvider
+   public class ServiceProvider : IServiceProvider, IDisposable
    {
       private readonly Assembly m_Assembly;
 
@@ -17,6 +17,13 @@ namespace Siemens.AutomationInterface.Logic.Interfaces
       {
          string folder = Path.GetDirectoryName(typeof(ServiceProvider).Assembly.Location);
          m_Assembly = Assembly.LoadFrom(Path.Combine(folder, "Siemens.AutomationInterface.Logic.dll"));
+      }
+
+      /// <summary>
+      /// Releases nothing: each service object belongs to its caller.
+      /// </summary>
+      public void Dispose()
+      {
       }
 
       /// <summary>

@@ -320,8 +320,8 @@ namespace Siemens.Automation.AutomationInterface
                 xmlRef.Address[i] = Convert.ToByte(xmlFileName[i]);
             }
 
-            // The filter may be changed by the call because it is passed by reference.
-            selectedXMLObjects = m_DataExchangeService.GetSelectedObjectsFromXMLFileService(xmlRef, true, ref filter);
+            // The call hands back the filter the file was exported with.
+            selectedXMLObjects = m_DataExchangeService.GetSelectedObjectsFromXMLFileService(xmlRef, true, out filter);
 
             // Workaround: To avoid an error message if there are no selected objects for ZCFC general API's selective import service will be used
             if (selectedXMLObjects == null || selectedXMLObjects.Count() == 0)
@@ -447,8 +447,8 @@ namespace Siemens.Automation.AutomationInterface
                 model = new DataExchangeModel();
                 result = false;
             }
-            // The filter is always 0 whatever the arguments contain.
-            filter = 0;
+            // The command targets hand the filter on as "Filer"; without it the filter is 0.
+            filter = Convert.ToInt64(m_Arguments["Filer"]);
 
             var unattendedParameter = Convert.ToBoolean(m_Arguments["Unattended"]);
             if (unattendedParameter != null)

@@ -4,7 +4,6 @@ using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.ObjectFrame.Meta;
-using TypedDomainObject = Siemens.Welrator.ES.Interfaces.TypedDomainObject;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
 

@@ -6,7 +6,7 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.Logic.Interfaces.StandardTypeInfos;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {

@@ -11,6 +11,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {
@@ -121,7 +122,7 @@ namespace Siemens.Automation.AutomationInterface
                 attributes = new List<ObjectAttribute>();
                 if (!suppressNameAttribute)
                 {
-                    ObjectAttribute tempAttr;
+                    ObjectAttribute tempAttr = new ObjectAttribute();
                     tempAttr.name = "Name";
                     tempAttr.value = DomainObject.Name;
                     tempAttr.isRelation = false;
@@ -182,7 +183,7 @@ namespace Siemens.Automation.AutomationInterface
                     if (relations != null)
                     {
 
-                        ObjectAttribute attr;
+                        ObjectAttribute attr = new ObjectAttribute();
                         foreach (IDomainObject relObj in relations)
                         {
                             attr.name = relation.Name;
@@ -838,7 +839,7 @@ namespace Siemens.Automation.AutomationInterface
             if (obj is IDictionary<System.Globalization.CultureInfo, string>)
             {
                 IDictionary<System.Globalization.CultureInfo, string> languages = obj as IDictionary<System.Globalization.CultureInfo, string>;
-                MultilingualObjectAttribute attr;
+                MultilingualObjectAttribute attr = new MultilingualObjectAttribute();
                 attr.name = name;
                 attr.values = new List<CultureDependentAttributeValue>();
                 CultureDependentAttributeValue langValue;
@@ -860,7 +861,7 @@ namespace Siemens.Automation.AutomationInterface
             }
             else if (obj is System.Drawing.Point)
             {
-                ObjectAttribute attr;
+                ObjectAttribute attr = new ObjectAttribute();
                 System.Drawing.Point pos = (System.Drawing.Point)obj;
                 string posXName, posYName;
                 switch (name)
@@ -895,7 +896,7 @@ namespace Siemens.Automation.AutomationInterface
             }
             else if (obj is System.Drawing.Size)
             {
-                ObjectAttribute attr;
+                ObjectAttribute attr = new ObjectAttribute();
                 System.Drawing.Size size = (System.Drawing.Size)obj;
                 string sizeWName, sizeHName;
                 switch (name)
@@ -926,7 +927,7 @@ namespace Siemens.Automation.AutomationInterface
             }
             else
             {
-                ObjectAttribute attr;
+                ObjectAttribute attr = new ObjectAttribute();
                 attr.name = name;
                 attr.value = obj.ToString();
                 // Truncate value to the maximum attribute length

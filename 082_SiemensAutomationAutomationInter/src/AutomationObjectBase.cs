@@ -15,7 +15,7 @@ namespace Siemens.Automation.AutomationInterface {
         /// </summary>
         private Object m_Object = null;
         protected ProjectManager m_ProjectManager = null;
-        protected ProjectManager.ProjectHandle m_ProjectHandle = null;
+        protected ProjectManager.ProjectHandle m_ProjectHandle;
         protected S.AutomationObjectSmartPointer m_Handle;
         protected AdapterType m_AdapterType;
         protected bool m_Unattended = false;

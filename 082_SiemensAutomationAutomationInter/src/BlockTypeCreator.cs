@@ -5,6 +5,7 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {
@@ -116,7 +117,7 @@ namespace Siemens.Automation.AutomationInterface
 
             // Still unset when no child matched, so a block type without an IO declaration is
             // never created.
-            if (iovarDecl.AddressType == AutomationObjectSmartPointer.AddressTypes.AT_NULL)
+            if (iovarDecl.AddressType == AutomationObjectAddressType.AT_NULL)
                 return false;
 
             // append children to the OU params

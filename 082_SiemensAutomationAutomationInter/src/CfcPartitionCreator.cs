@@ -16,7 +16,7 @@ namespace Siemens.Automation.AutomationInterface
         protected override bool CreateObjectInternal(AutomationDomainObject parent, IAutomationEnvironment environment, AdapterType adapter, IAutomationObject master, AutomationObjectBase targetPredecessor, string specializedTypeName, ProjectManager projectManager, ProjectManager.ProjectHandle project, int folderIndex, out AutomationObjectSmartPointer createdObject)
         {
             createdObject = new AutomationObjectSmartPointer();
-            createdObject.AddressType = AutomationObjectSmartPointer.AddressTypes.AT_NULL;
+            createdObject.AddressType = AutomationObjectAddressType.AT_NULL;
 
             // Ask the device, if it has already one default cfc partition.
             // If yes, this partition is used as default partition for CFC charts.

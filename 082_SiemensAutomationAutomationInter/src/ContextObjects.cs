@@ -14,6 +14,8 @@ using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.DomainServices.Interfaces.Adapter;
 
 using Siemens.AutomationInterface.Logic.Interfaces;
+using PointerAddressType = Siemens.AutomationInterface.Logic.Interfaces.AutomationObjectAddressType;
+using ProjectHandle = Siemens.Automation.AutomationInterface.ProjectManager.ProjectHandle;
 
 namespace Siemens.Automation.AutomationInterface
 {

@@ -5,6 +5,7 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {
@@ -18,7 +19,7 @@ namespace Siemens.Automation.AutomationInterface
 		{
 			IDomainObject cfcChild = null;
 			createdObject = new AutomationObjectSmartPointer();
-			createdObject.AddressType = AutomationObjectSmartPointer.AddressTypes.AT_NULL;
+			createdObject.AddressType = AutomationObjectAddressType.AT_NULL;
 
 
 			// Index 0 searches the parent adapter's child relations. Any other index selects that

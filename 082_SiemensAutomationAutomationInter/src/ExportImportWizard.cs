@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 
-using AIServices = Siemens.Automation.AutomationInterface.AutomationInterfaceServices;
+using AIServices = Siemens.Automation.AutomationInterface.AIServices;
 using ACS = Siemens.Automation.CommonServices.CommonObjectIdService;
 
 #endregion

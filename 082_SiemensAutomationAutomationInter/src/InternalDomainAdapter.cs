@@ -4,7 +4,6 @@ using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.ObjectFrame.Meta;
-using TypedDomainObject = Siemens.Welrator.ES.Interfaces.TypedDomainObject;
 using Siemens.Automation.Basics;
 
 
@@ -34,7 +33,7 @@ namespace Siemens.Automation.AutomationInterface
 		{
 			m_Attributes = new List<AutomationObjectAttribute>();
 			m_CreatedObjectHandle = new AutomationObjectSmartPointer();
-			m_CreatedObjectHandle.AddressType = AutomationObjectSmartPointer.AddressTypeEnum.NoObject;
+			m_CreatedObjectHandle.AddressType = AutomationObjectAddressType.NoObject;
 			m_AdapterType = adapter;
 		}
 

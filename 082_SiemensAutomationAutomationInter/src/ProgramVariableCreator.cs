@@ -5,6 +5,7 @@ using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {

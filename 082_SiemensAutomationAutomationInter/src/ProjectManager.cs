@@ -421,7 +421,7 @@ namespace Siemens.Automation.AutomationInterface
             // otherwise a new working context is created.
             if (s_GlobalApplicationWorkingContext == null)
             {
-                m_ApplicationWorkingContext = new WorkingContext(false, default(WorkingContextEnvironment), (ApplicationId)"appid");
+                m_ApplicationWorkingContext = new Basics.WorkingContext(false, default(WorkingContextEnvironment), (Basics.ApplicationId)"appid");
             }
             else
             {

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
+using AddressType = Siemens.AutomationInterface.Logic.Interfaces.AutomationObjectAddressType;
 namespace Siemens.Automation.AutomationInterface
 {
   /// <summary>

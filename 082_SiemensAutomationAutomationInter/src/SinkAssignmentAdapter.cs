@@ -3,7 +3,6 @@ using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.ObjectFrame.Meta;
-using TypedDomainObject = Siemens.Welrator.ES.Interfaces.TypedDomainObject;
 using XmlUtil = Siemens.Automation.Basics.Xml.XmlUtil;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 

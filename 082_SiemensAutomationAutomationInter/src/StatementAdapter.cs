@@ -5,11 +5,11 @@ using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.ObjectFrame.Meta;
-using TypedDomainObject = Siemens.Welrator.ES.Interfaces.TypedDomainObject;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.Basics;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {

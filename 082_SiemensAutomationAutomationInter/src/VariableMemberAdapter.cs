@@ -9,7 +9,7 @@ using Siemens.Automation.ObjectFrame.Logic.Smart;
 using Siemens.Welrator.ES.Interfaces;
 using Smart = Siemens.Automation.ObjectFrame.Logic.Smart;
 using FC = Siemens.Welrator.FunctionCharts.Logic;
-using FCContant = Siemens.Welrator.FunctionCharts.Logic.FunctionChartConstant;
+using Logic = Siemens.AutomationInterface.Logic;
 
 namespace Siemens.Automation.AutomationInterface
 {

@@ -7,6 +7,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Logic;
 using Siemens.Automation.ObjectFrame.Logic.Smart;
 using FC = Siemens.Welrator.FunctionCharts.Logic;
+using Logic = Siemens.AutomationInterface.Logic;
 
 namespace Siemens.Automation.AutomationInterface
 {

@@ -8,6 +8,7 @@ using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.Basics;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 
 namespace Siemens.Automation.AutomationInterface
 {
@@ -59,7 +60,7 @@ namespace Siemens.Automation.AutomationInterface
             bool isNew = false;
 
             // we need to hook into the referenced Root DataTypeGroup (parent.items[0])                                                            
-            if (aos.GetCounterpart(environment.WorkingContext, parents[0], ref masterParent, ref isNew) != ResultCode.SUCCEED || !isNew)
+            if (aos.GetCounterpart(environment.WorkingContext, parents[0], ref masterParent, out isNew) != ResultCode.SUCCEED || !isNew)
                 return false;
 
             enclosingOuAd = aof.GetAutomationObject(environment.WorkingContext, masterParent) as AutomationDomainObject;
