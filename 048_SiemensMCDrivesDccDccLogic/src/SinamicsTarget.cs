@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using JetBrains.Annotations;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;

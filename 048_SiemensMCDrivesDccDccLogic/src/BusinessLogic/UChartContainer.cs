@@ -31,7 +31,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     /// <summary>
     /// Represents a UChartContainer
     /// </summary>
-    internal class UChartContainer : IChartContainer
+    internal class UChartContainer : IChartContainer, IChildCreator<IChart>
     {
         /// <summary>
         /// The IDomainObject corresponding to this UChartContainer

@@ -1,6 +1,7 @@
 using Siemens.Automation.CommonServices.Library;
 using Siemens.Automation.CommonServices.Library.Model;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Extensions;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.MC.Drives.Dcc.Common.Base;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;

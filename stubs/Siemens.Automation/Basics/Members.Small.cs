@@ -40,9 +40,9 @@ namespace Siemens.Automation.Basics.Extensions
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) { return items == null || !items.Any(); }
 
-        public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
+        public static bool TryGetService<T>(this object serviceProvider, out T service) where T : class
         {
-            service = serviceProvider == null ? null : serviceProvider.GetService(typeof(T)) as T;
+            service = (serviceProvider as IServiceProvider)?.GetService(typeof(T)) as T;
             return service != null;
         }
     }
@@ -194,6 +194,7 @@ namespace Siemens.Automation.Basics.Xml
                 return XDocument.Load(reader);
             }
         }
+        public static XDocument Load(XmlReader reader) { return XDocument.Load(reader); }
         public static XDocument Load(string fileName)
         {
             using (var reader = SecureXmlReader.Create(fileName, null))

@@ -104,7 +104,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     }
 
     [Flags]
-    public enum ClipboardTypeDescriptorDisposition { None = 0, ClipboardData = 1 << 0 }
+    public enum ClipboardTypeDescriptorDisposition { None = 0, ClipboardData = 1 << 0, ObjectType = 1 << 1 }
 
     public partial class ViewDescription : IViewDescription
     {
@@ -171,7 +171,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             var descriptor = m_Descriptors.FirstOrDefault(d => d.Type == type);
             if (descriptor == null)
             {
-                m_Descriptors.Add(descriptor = new ClipboardTypeDescriptor(type, ClipboardTypeDescriptorDisposition.ClipboardData));
+                m_Descriptors.Add(descriptor = new ClipboardTypeDescriptor(type, ClipboardTypeDescriptorDisposition.ClipboardData | ClipboardTypeDescriptorDisposition.ObjectType));
             }
             m_Objects.Add(new TargetClipboardObject(formattable, roles, descriptor));
         }

@@ -6,6 +6,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using System.Collections.Generic;
 using Argument = Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.Argument;
@@ -25,7 +26,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation
 
             while (domainObject != null)
             {
-                if (domainObject.GetObjectType().Id == TypeId.CArea)
+                if (domainObject.GetObjectType().Id == DomainObjectIds.Resource.Type)
                 {
                     UChartContainer driveObject = new UChartContainer(domainObject);
                     return driveObject.DriveObject.CoreObject;
@@ -163,8 +164,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation
 
         private static bool IsResourceOrChart(IDomainObject domainObject)
         {
-            // Chart containers (CArea) count as resources; CFCChart is the chart type.
-            return domainObject.IsTypeOf(TypeId.CArea) || domainObject.IsTypeOf(TypeId.CFCChart);
+            // Chart containers (CArea) are resources; CFC charts are programs.
+            return domainObject.IsTypeOf(DomainObjectIds.Resource.Type) || domainObject.IsTypeOf(DomainObjectIds.Program.Type);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;

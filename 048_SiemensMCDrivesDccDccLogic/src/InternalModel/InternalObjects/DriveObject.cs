@@ -69,6 +69,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         /// <inheritdoc />
         ushort IDriveObject.DriveObjectId => DriveObjectId;
 
+        /// <inheritdoc />
+        /// <remarks>The internal model keeps one id per drive object; the target's id is the same number.</remarks>
+        ushort IDriveObject.SysDoId => DriveObjectId;
+
         /// <summary>
         /// Creates a new object that is a copy of the current instance.
         /// </summary>

@@ -201,6 +201,34 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         IPinType IPin.PinType => PinType;
 
         /// <summary>
+        /// The other ends of the container's connections that start or end at this pin, those
+        /// that are pins or other connectable partners of the chart API.
+        /// </summary>
+        IEnumerable<IConnectablePartner> IPin.ConnectedPartners
+        {
+            get
+            {
+                foreach (Connection connection in Chart.ChartContainer.ConnectionSet)
+                {
+                    if (ReferenceEquals(connection.From, this) && connection.To is IConnectablePartner sink)
+                    {
+                        yield return sink;
+                    }
+                    else if (ReferenceEquals(connection.To, this) && connection.From is IConnectablePartner source)
+                    {
+                        yield return source;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Always empty: the internal model's connections are plain records of the import and
+        /// have no chart object behind them that could be handed out (or deleted) as IConnection.
+        /// </summary>
+        IEnumerable<IConnection> IPin.Connections => Array.Empty<IConnection>();
+
+        /// <summary>
         /// Get actual working pin type
         /// </summary>
         /// <returns>The actual working pintype</returns>

@@ -98,7 +98,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             m_Parent = parent;
 
             // parameter overview stores parameter info
-            m_Params = new OrganizationUnitParams((int)OrganizationUnitParams.Fields.Object | (int)OrganizationUnitParams.Fields.IOVariables);
+            // The params describe a function block type by its object attributes and IO variables;
+            // the body stays null, which keeps the type's own body on an update.
+            m_Params = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type);
 
             m_Name = dcbType.Name;
             m_Id = dcbType.Id;

@@ -21,6 +21,7 @@ using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.ObjectFrame;
 using System.Collections;
+using ClipboardTypeDescriptorUse = Siemens.Automation.CommonServices.ClipboardService.ClipboardTypeDescriptorDisposition;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Logic
 {
