@@ -450,7 +450,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         public bool Tracable { get; set; }
 
-        public int DriveAccessLevel { get; set; }
+        public byte DriveAccessLevel { get; set; }
 
         public DccArrayParamProperties ArrayProperties { get; set; }
 
@@ -888,7 +888,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         void StoreCompilationResultData(string chartName, string dataKey, object data);
 
-        void StoreCompilationResultFile(string chartName, string dataKey, byte[] data);
+        void StoreCompilationResultFile(string chartName, string dataKey, CoreBlob data);
 
         void DeleteCompilationResult(string chartName);
 
@@ -922,6 +922,9 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
         void Stop();
 
         void ModifyTracedParameters(IEnumerable<ushort> addedParameterNumbers, IEnumerable<ushort> removedParameterNumbers);
+
+        /// <summary>The same for parameters given with their index and header (array elements, local parameters).</summary>
+        void ModifyTracedParameters(IEnumerable<DccParameterIdentifier> addedParameters, IEnumerable<DccParameterIdentifier> removedParameters);
     }
 
     public interface IDccParameterReaderFactory
@@ -943,9 +946,12 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         void RenameDccDriveObjectPart(string chartOldName, string chartNewName);
 
+        /// <summary>Renames the part of the chart with the GUID, whatever its current name.</summary>
+        void RenameDccDriveObjectPart(Guid chartGuid, string chartNewName);
+
         bool IsDccChartSupportedOnDriveObject();
 
-        void UpdateChartIdInDccChartPart(Guid chartPartGuid, byte newChartId);
+        void UpdateChartIdInDccChartPart(Guid chartPartGuid, ushort newChartId);
 
         DccVersion GetDriveObjectVersion();
     }
@@ -1077,9 +1083,11 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
     {
         string ApplSymbol { get; }
 
-        string Authentication { get; }
+        /// <summary>The signature level the package asks for (2: strong, the studio signature is checked).</summary>
+        uint Authentication { get; }
 
-        IList<string> SupportedSinamicsTypeIdsList { get; }
+        /// <summary>The SINAMICS device type ids the package runs on; empty for all.</summary>
+        IList<ushort> SupportedSinamicsTypeIdsList { get; }
     }
 
     /// <summary>Describes a block library (an OA application).</summary>
@@ -1125,15 +1133,19 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         public bool IsStandardLibrary { get; set; }
 
-        public uint MinRequiredFwMajorVersion { get; set; }
+        public int MinRequiredFwMajorVersion { get; set; }
 
-        public uint MinRequiredFwMinorVersion { get; set; }
+        public int MinRequiredFwMinorVersion { get; set; }
 
-        public uint MinRequiredFwServicePackVersion { get; set; }
+        public int MinRequiredFwServicePackVersion { get; set; }
 
-        public DccOaFirmwareVersion MinDccOaFirmwareVersion => new DccOaFirmwareVersion((int)MinRequiredFwMajorVersion, (int)MinRequiredFwMinorVersion, (int)MinRequiredFwServicePackVersion);
+        public DccOaFirmwareVersion MinDccOaFirmwareVersion => new DccOaFirmwareVersion(MinRequiredFwMajorVersion, MinRequiredFwMinorVersion, MinRequiredFwServicePackVersion);
 
-        public string Version => $"{MajorVersion}.{MinorVersion}.{ServicePackVersion}.{HotfixVersion}";
+        /// <summary>The four version parts packed into one number, a byte each: major.minor.servicepack.hotfix.</summary>
+        public uint Version => ((uint)MajorVersion << 24) | ((uint)MinorVersion << 16) | ((uint)ServicePackVersion << 8) | HotfixVersion;
+
+        /// <summary>The version as text, major.minor.servicepack.hotfix.</summary>
+        public string VersionText => $"{MajorVersion}.{MinorVersion}.{ServicePackVersion}.{HotfixVersion}";
 
         /// <summary>
         /// Reads the descriptor from a package's SD file. The host's reader of that file format is

@@ -387,7 +387,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
               m_WorkingContext, referencedPin,
               new BicoParameterReference(pin.DriveObject.DriveObjectId, new DccParameterIdentifier(pin.ParameterNumber.Value, DccParameterIdentifier.HeaderType.None), referencedPin.PossibleBicoConnectionType.Value, true));
 
-            referencedPin.VariableMember.Assign(outputExternalVariable);
+            ((IExpression)referencedPin.VariableMember).Assign(outputExternalVariable);
           }
         }
       }
@@ -782,7 +782,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         IDomainObject assignmentPartner = GetOrCreateAssignmentPartner(
           referencedBlockPin, new UDriveObject(driveObject), parameterId, dccParameterReference.IsGlobalConnection);
 
-        referencedBlockPin.VariableMember.Assign(assignmentPartner);
+        ((IExpression)referencedBlockPin.VariableMember).Assign(assignmentPartner);
       }
     }
 
@@ -1261,7 +1261,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         IDomainObject assignmentPartner =
           GetOrCreateAssignmentPartner(pin, new UDriveObject(sourceDriveObject), sourceParameterId);
         // Replaces the old assignment if there was one.
-        bool result = uMember.Assign(assignmentPartner, oldAssignment).IsOK;
+        bool result = uMember.Assign(assignmentPartner, oldAssignment, null).IsOK;
 
         //Along with updating the connection inside the BICO server it would be necessary to update the reference
         //in the bico block to reflect the source DCC parameter reference (IDccDriveObjectService)
@@ -1421,7 +1421,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
       // Reuses an existing external variable for the same reference when there is one.
       IDomainObject extVar = UExternalVariable.GetOrCreateExternalVariable(m_WorkingContext, uPin, bicoReference);
-      ((IExpression)uPin.DomainObject).Assign(extVar, oldAssignment);
+      ((IExpression)uPin.DomainObject).Assign(extVar, oldAssignment, null);
     }
 
     private bool CheckIfParameterBelongsToKhpChart(ICoreObject driveObject, DccParameterIdentifier parameterId)
@@ -1439,7 +1439,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
           ParameterDescriptionProvider descriptionProvider =
             new ParameterDescriptionProvider(driveObject, uChart.Name, m_WorkingContext);
-          Dictionary<ushort, DccParameterDescriptionHolder> descriptions = descriptionProvider.GetDescriptions();
+          SortedDictionary<ushort, DccParameterDescriptionHolder> descriptions = descriptionProvider.GetDescriptions();
           // Only the description keys are compared with the parameter number.
           foreach (var description in descriptions)
           {

@@ -40,7 +40,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <summary>
         /// Creates a BICO parameter reference from its parts.
         /// </summary>
-        public BicoParameterReference(ushort driveObjId, DccParameterIdentifier paramId, BicoConnectionType connectionType, bool globalConnection)
+        public BicoParameterReference(ushort driveObjId, DccParameterIdentifier paramId, BicoConnectionType connectionType, bool globalConnection = false)
         {
             m_DriveObjId = driveObjId;
             m_ParameterId = paramId;

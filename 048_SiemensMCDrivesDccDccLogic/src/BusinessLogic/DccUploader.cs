@@ -437,7 +437,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 				{
 					// On a corrupt stream, both messages are shown and an empty map is returned,
 					// so the charts are still imported without online changes.
-					var commands = deviceBinarySpecialist.ByteStreamToCommands(reader, out var abortMessage);
+					var abortMessage = deviceBinarySpecialist.ByteStreamToCommands(reader, out var commands);
 
 					// needs to be split this early because deep down in the model we need working contexts of the drive objects and we cannot get that from a corrupt transaction
 					if (abortMessage.IsOK)

@@ -401,7 +401,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // The lookup runs in every mode, so in Input mode the caller receives either the
             // existing type or null.
-            resolvedObject = destination.LookupChild(BlockTypeClassId, dcbLibraryType.Name);
+            resolvedObject = destination.LookupChild(new[] { BlockTypeClassId }, dcbLibraryType.Name);
             if (mode != ResolutionMode.Output)
             {
                 return SinamicsResult.Ok;

@@ -141,7 +141,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <param name="silentSyncToSdr">Whether parameter creation should be silent, regarding notifications coming back from SDR sync.</param>
         /// <returns>True, if the pin has been published. False otherwise.</returns>
         /// 
-        internal bool Publish(IWorkingContext workingContext, UBlockPin pin, ushort? parameterNumber, string parameterText = null, bool silentSyncToSdr = false, ParameterChangeNotifier parameterChangeNotifier = null)
+        internal bool Publish(IWorkingContext workingContext, UBlockPin pin, ushort? parameterNumber = null, string parameterText = null, bool silentSyncToSdr = false, ParameterChangeNotifier parameterChangeNotifier = null)
         {
             if (pin.IsPublished)
                 return false;
@@ -796,7 +796,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // Only an assignment whose source is an external variable is renumbered. Without a pin
             // or an assignment nothing happens.
             var connection = referencedPin.GetExternalAssignmentOn(oldParameterId, driveObject.DriveObjectId);
-            ((UExternalVariable)connection?.Source)?.RenumberReferencedParameter(newParameterId.ParameterNumber);
+            if (connection?.Source is UExternalVariable externalVariable)
+            {
+                externalVariable.RenumberReferencedParameter(newParameterId.ParameterNumber);
+            }
         }
 
         internal static UBlockPin GetReferencedPinIfAny(ushort doId, DccParameterIdentifier parameterIdentifier, UDevice device)

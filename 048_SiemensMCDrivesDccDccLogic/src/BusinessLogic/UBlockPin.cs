@@ -1427,7 +1427,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             return true;
         }
 
-        public void UnsetBico ( IWorkingContext workingContext, bool silentSyncToSdr )
+        public void UnsetBico ( IWorkingContext workingContext, bool silentSyncToSdr = false )
         {
             ParameterStateModifier.UnsetBico( this, silentSyncToSdr );
         }

@@ -1124,7 +1124,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// Know-how protected charts take library information from the stored chart data; other
         /// charts take it from the blocks of this chart and all its sub-charts.
         /// </summary>
-        internal IDictionary<Guid, DccOaApplicationDescriptor> GetChartsLibrariesInfo(bool onlyExtensionLibs = false)
+        internal Dictionary<Guid, DccOaApplicationDescriptor> GetChartsLibrariesInfo(bool onlyExtensionLibs = false)
         {
             if (IsChartKnowHowProtected)
                 return GetKhpChartsLibrariesInfo(onlyExtensionLibs);

@@ -34,6 +34,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     internal class UChartContainer : IChartContainer, IChildCreator<IChart>
     {
         /// <summary>
+        /// The type of the domain object a chart container wraps: the drive object's resource.
+        /// </summary>
+        internal const int TypeOaObject = DomainObjectIds.Resource.Type;
+
+        /// <summary>
         /// The IDomainObject corresponding to this UChartContainer
         /// </summary>
         private readonly IDomainObject m_Resource;
@@ -177,7 +182,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
-                    conditionOrNull: new TypeCondition((int)DomainObjectIds.FunctionBlock.Type));
+                    new TypeCondition((int)DomainObjectIds.FunctionBlock.Type));
             }
         }
 
@@ -374,7 +379,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // check.
             Condition filter = BuildValueCondition(typeNames);
             return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
-                    conditionOrNull: new AndCondition(new TypeCondition((int)DomainObjectIds.FunctionBlock.Type), filter))
+                    new AndCondition(new TypeCondition((int)DomainObjectIds.FunctionBlock.Type), filter))
                 .Select(functionBlockDomainObject => new UBlockType(functionBlockDomainObject));
         }
 

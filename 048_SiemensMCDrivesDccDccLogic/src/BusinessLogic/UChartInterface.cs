@@ -323,6 +323,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         }
 
         /// <summary>
+        /// The first assignment on the outside of the chart (see GetIOAssignments), or null.
+        /// </summary>
+        public IDomainObject GetIOAssignment()
+        {
+            return GetIOAssignments().FirstOrDefault();
+        }
+
+        /// <summary>
         /// Walks the chart-internal side. An input feeds inner sinks, and an output is fed by inner
         /// sources. Entries are null for partners that are neither pins nor chart interfaces.
         /// </summary>

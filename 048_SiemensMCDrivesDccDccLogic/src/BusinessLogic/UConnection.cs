@@ -304,7 +304,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         public static bool IsConnection(IDomainObject domainObject)
         {
-            return domainObject.IsTypeOf((int)DomainObjectIds.OutputAssignment.Type, (int)DomainObjectIds.InputAssignment.Type);
+            return domainObject.IsTypeOf((int)DomainObjectIds.OutputAssignment.Type) || domainObject.IsTypeOf((int)DomainObjectIds.InputAssignment.Type);
         }
 
         #endregion

@@ -13,6 +13,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.SdrObjects;
 using Siemens.MC.Drives.Dcc.DccLogic.CoreModel;
 using static Siemens.MC.Drives.Dcc.DccLogic.Tools.ValidateArgument;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 {

@@ -42,7 +42,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
             ShowSingleMessage(workingContext, new SinamicsResult(messageCode, locationNavigator, attributes).GetFeedbackInfo(workingContext));
         }
 
-        public static IMessageCell ShowGroupMessage(IWorkingContext workingContext, SinamicsResultCode messageCode, string[] attributes, ILocationNavigator locationNavigator = null)
+        public static IMessageCell ShowGroupMessage(IWorkingContext workingContext, SinamicsResultCode messageCode, string[] attributes = null, ILocationNavigator locationNavigator = null)
         {
             return ShowGroupMessage(workingContext, new SinamicsResult(messageCode, locationNavigator, attributes).GetFeedbackInfo(workingContext));
         }

@@ -13,7 +13,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
         /// <param name="errorMsg">description for the error</param>
         /// <param name="parameters">parameters to compose message</param>
         /// <param name="locationNavigator">navigator of the error source</param>
-        void AddErrorMessage(SinamicsResultCode errorMsg, string[] parameters, ILocationNavigator locationNavigator = null);
+        void AddErrorMessage(SinamicsResultCode errorMsg, string[] parameters = null, ILocationNavigator locationNavigator = null);
 
         /// <summary>
         /// Shows the messages.

@@ -139,7 +139,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
         private static void SendFeedbackMessageParameterCreateOrChange(IWorkingContext workingContext, Parameter parameter, ushort originalParameterNumber, Pin pin, bool group = true)
         {
             // The pin is named as "Block.Pin" in both messages.
-            UBlockPin uBlockPin = new UBlockPin(pin.Context);
+            UBlockPin uBlockPin = new UBlockPin((IDomainObject)pin.Context);
             // A virtual parameter always reports its creation. A real parameter reports only a
             // changed number, so an unchanged number sends nothing. For example, original 5 and
             // current 7 give ["B.P", "5", "7"].

@@ -145,7 +145,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                 ushort id = 0;
                 foreach (var block in chartTextBlocksEnum)
                 {
-                    block.Id = id;
+                    // UTextBlock is a struct over the text block's domain object: the copy writes
+                    // the id to the same object.
+                    var textBlock = block;
+                    textBlock.Id = id;
                     // The counter stops at ushort.MaxValue instead of wrapping, so every block
                     // past that point shares the id 65535.
                     if (id < ushort.MaxValue)

@@ -119,17 +119,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
             return null;
         }
 
-        public static int GetAttributeInt(XElement element, string attribute, bool required = true, int defaultvalue = 0)
+        public static int GetAttributeInt(XElement element, string attribute, bool required = true, int defaultValue = 0)
         {
             // get value from attribute
             string sValue = GetAttribute(element, attribute, required);
 
             // TryParse fails on null, so a missing attribute and an unparsable one both yield
-            // defaultvalue.
+            // defaultValue.
             if (int.TryParse(sValue, out int value))
                 return value;
             else
-                return defaultvalue;
+                return defaultValue;
         }
 
         public static ushort GetAttributeUshort(XElement element, string attribute, bool required = true, ushort defaultvalue = 0)

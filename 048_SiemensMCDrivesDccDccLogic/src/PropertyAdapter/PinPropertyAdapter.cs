@@ -63,13 +63,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                             // Minimum and maximum exist only for published input pins. They are
                             // rendered with the pin's IEC type info, so the grid shows
                             // type-formatted text and not the raw stored value.
-                            pinValue = pin.ParameterDataType.ConvertToString(pin.Parameter.MinValue, pin.PinIecTypeInfo, WorkingContext);
+                            pinValue = ValueConverter.ConvertToString(pin.ParameterDataType, pin.Parameter.MinValue, pin.PinIecTypeInfo, WorkingContext);
                         }
                         break;
                     case "Target.MaximumValue":
                         if (pin.IsInput && pin.IsPublished)
                         {
-                            pinValue = pin.ParameterDataType.ConvertToString(pin.Parameter.MaxValue, pin.PinIecTypeInfo, WorkingContext);
+                            pinValue = ValueConverter.ConvertToString(pin.ParameterDataType, pin.Parameter.MaxValue, pin.PinIecTypeInfo, WorkingContext);
                         }
                         break;
                     case "FunctionCharts.Name":

@@ -15,7 +15,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
     /// Represents the pin property container.
     /// </summary>
     [Serializable]
-    internal abstract class PinPropertyContainer : IPropertyContainerExtender
+    internal abstract class PinPropertyContainer : IPropertyContainerExtender, IPropertyContainer
     {
         /// <summary>
         /// The object type id of a block pin.

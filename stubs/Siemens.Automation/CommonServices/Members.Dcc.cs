@@ -47,6 +47,15 @@ namespace Siemens.Automation.CommonServices
     }
 }
 
+namespace Siemens.Automation.CommonServices
+{
+    /// <summary>The selection can be listed, and so filled by a collection initializer.</summary>
+    public partial class LocalSelectionProvider : System.Collections.IEnumerable
+    {
+        public System.Collections.IEnumerator GetEnumerator() { return m_Selection.GetEnumerator(); }
+    }
+}
+
 namespace Siemens.Automation.CommonServices.Library.Model
 {
     /// <summary>The visibility state of a library object (the "State" attribute of ICoreLibObjectAttributes).</summary>

@@ -57,3 +57,41 @@ namespace Siemens.Automation.ObjectFrame
         }
     }
 }
+
+namespace Siemens.Automation.ObjectFrame.Meta
+{
+    /// <summary>A type attribute of the meta model: a single value or an array of values.</summary>
+    public partial interface ITypeAttribute
+    {
+        string Name { get; }
+        object Value { get; }
+        /// <summary>The values of an array attribute; a single value as one element.</summary>
+        System.Collections.IList Elements { get; }
+    }
+
+    public partial class TypeAttribute : ITypeAttribute
+    {
+        public TypeAttribute(string name, object value)
+        {
+            Name = name;
+            Value = value;
+            var elements = new List<object>();
+            if (value is System.Collections.IEnumerable items && !(value is string))
+            {
+                foreach (object item in items)
+                {
+                    elements.Add(item);
+                }
+            }
+            else if (value != null)
+            {
+                elements.Add(value);
+            }
+            Elements = elements;
+        }
+
+        public string Name { get; private set; }
+        public object Value { get; private set; }
+        public System.Collections.IList Elements { get; private set; }
+    }
+}

@@ -403,24 +403,24 @@ namespace Siemens.Automation.ObjectFrame
 
     public partial class DeviceKnowHowProtectionStateHandler
     {
-        private System.Action m_Changed;
+        private System.Action<bool> m_Changed;
         public DeviceKnowHowProtectionStateHandler(ICoreObject device) { Device = device; }
         public ICoreObject Device { get; }
         public static bool? IsDeviceKnowHowProtected(ICoreObject device) => (device?.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Protection is ProtectionMode mode ? mode == ProtectionMode.KnowHowProtectionOn : (bool?)null;
-        public void RegisterForKnowHowProtectionStateChanged(System.Action changed) => m_Changed = changed;
+        public void RegisterForKnowHowProtectionStateChanged(System.Action<bool> changed) => m_Changed = changed;
         public void UnregisterForKnowHowProtectionStateChanged() => m_Changed = null;
-        public void PerformOnKnowHowProtectionChanged() => m_Changed?.Invoke();
+        public void PerformOnKnowHowProtectionChanged() => m_Changed?.Invoke(IsDeviceKnowHowProtected(Device) == true);
     }
 
     public partial class DeviceWriteProtectionStateHandler
     {
-        private System.Action m_Changed;
+        private System.Action<bool> m_Changed;
         public DeviceWriteProtectionStateHandler(ICoreObject device) { Device = device; }
         public ICoreObject Device { get; }
         public static bool? IsDeviceWriteProtected(ICoreObject device) => (device?.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Protection is ProtectionMode mode ? mode == ProtectionMode.Password : (bool?)null;
-        public void RegisterForWriteProtectionStateChanged(System.Action changed) => m_Changed = changed;
+        public void RegisterForWriteProtectionStateChanged(System.Action<bool> changed) => m_Changed = changed;
         public void UnregisterForWriteProtectionStateChanged() => m_Changed = null;
-        public void PerformOnWriteProtectionChanged() => m_Changed?.Invoke();
+        public void PerformOnWriteProtectionChanged() => m_Changed?.Invoke(IsDeviceWriteProtected(Device) == true);
     }
 
     // Updates the usages of one library version to another; each usage goes through UpdateUsage, and the

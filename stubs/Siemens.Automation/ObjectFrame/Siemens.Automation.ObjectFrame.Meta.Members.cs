@@ -60,7 +60,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         bool IsTypeOf(TypeId typeId);
         bool IsTypeOf(string fullName);
         bool IsTypeOf(Type type);
-        object GetTypeAttribute(string name);
+        ITypeAttribute GetTypeAttribute(string name);
     }
 
     public partial interface IRelationInfo
@@ -183,7 +183,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public ObjectTypeInfo BaseType { get; }
         public bool IsAbstract { get; set; }
         public Dictionary<string, object> TypeAttributes { get; } = new Dictionary<string, object>();
-        public object GetTypeAttribute(string name) => TypeAttributes.TryGetValue(name, out var value) ? value : null;
+        public ITypeAttribute GetTypeAttribute(string name) => TypeAttributes.TryGetValue(name, out var value) ? new TypeAttribute(name, value) : null;
         public Type ImplementationType { get; set; }
         public MetaInfoCollection<IAttributeSetInfo> AttributeSets { get; } = new MetaInfoCollection<IAttributeSetInfo>();
         public MetaInfoCollection<IRelationInfo> Relations { get; } = new MetaInfoCollection<IRelationInfo>();

@@ -461,7 +461,7 @@ namespace Siemens.Automation.UI.Controls.Grid
         }
 
         public event EventHandler VerticallyRebuiltEvent;
-        public event EventHandler EndEdit;
+        public event EventHandler<Siemens.Automation.ObjectFrame.EditEventArgs> EndEdit;
         public event ColumnSortOrderEventHandler SortRequested;
         public event EventHandler<ColumnHeaderCheckBoxClickEventArgs> ColumnHeaderCheckBoxClick;
 
@@ -564,7 +564,7 @@ namespace Siemens.Automation.UI.Controls.Grid
 
         public void OnEndEdit()
         {
-            Main.EndEdit?.Invoke(Main, EventArgs.Empty);
+            Main.EndEdit?.Invoke(Main, new Siemens.Automation.ObjectFrame.EditEventArgs());
         }
 
         public Siemens.Automation.Basics.Cell HitTest(Point clientPoint)

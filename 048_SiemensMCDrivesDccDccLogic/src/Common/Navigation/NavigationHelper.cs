@@ -20,7 +20,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.Navigation
         /// stops at the first chart container (CArea). Returns null if no object in that chain is a
         /// chart container.
         /// </summary>
-        public static ICoreObject GetDriveObject(IDomainObject domainObject)
+        public static ICoreObject GetDriveObject(this IDomainObject domainObject)
         {
             Argument.VerifyNotNull(domainObject, nameof(domainObject));
 

@@ -220,7 +220,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
         /// False if there are connections that couldn't be created</returns>
         private IEsResult CopyPublishedPins(DccParameterNumberSet definedDccParameters, ParameterChangeNotifier parameterChangeNotifier)
         {
-            var esResult = SinamicsResult.Ok;
+            IEsResult esResult = SinamicsResult.Ok;
 
             if (m_DccCopyHookContext.CopiedParameterNumbers == null ||
                 !m_DccCopyHookContext.CopiedParameterNumbers.Any())
@@ -288,7 +288,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
         /// Returns false if the copy is not successful</returns>
         private IEsResult CopyCharts(ParameterChangeNotifier parameterChangeNotifier)
         {
-            var esResult = SinamicsResult.Ok;
+            IEsResult esResult = SinamicsResult.Ok;
 
             foreach (UChart destinationChart in m_DccCopyHookContext.DestinationChartsSortedByChartId.Values)
             {
@@ -352,7 +352,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
                 if (freeParameterNumber != 0)
                 {
                     destinationPin.SetTargetAttribute(nameof(destinationPin.ParameterNumber), freeParameterNumber);
-                    var locationNavigator = m_DccCopyHookContext.WorkingContext.LoadFunctionChartsFrame().GetLocationNavigator(destinationPin.VariableMember, null);
+                    var locationNavigator = m_DccCopyHookContext.WorkingContext.LoadFunctionChartsFrame().GetLocationNavigator(destinationPin.VariableMember, null, null);
                     FeedbackMessageHandler.ShowSingleMessage(
                         m_DccCopyHookContext.WorkingContext,
                         SinamicsResultCode.Info_ParameterNumberChanged,

@@ -284,7 +284,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
                     // 1000 is taken and 1002 is the next free number.
                     destinationPin.SetTargetAttribute("ParameterNumber", overrideParamNr);
                     ILocationNavigator locationNav = Utilities.LoadFunctionChartsFrame(m_DccCopyHookContext.WorkingContext)
-                                                              .GetLocationNavigator(destinationPin.VariableMember);
+                                                              .GetLocationNavigator(destinationPin.VariableMember, null, null);
                     FeedbackMessageHandler.ShowSingleMessage(m_DccCopyHookContext.WorkingContext,
                         SinamicsResultCode.Info_ParameterNumberChanged,
                         new string[] {destinationPin.Block.Name + "." + destinationPin.Name,

@@ -49,7 +49,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(Chart chart)
         {
-            UChart uChart = new UChart(chart.Context);
+            UChart uChart = new UChart((IDomainObject)chart.Context);
             if (chart.IsRootChart)
             {
                 UProxyData uProxyData = uChart.ProxyData;
@@ -146,7 +146,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(KnowHowProtectedChart protectedChart)
         {
-            UChart uchart = new UChart(protectedChart.Context);
+            UChart uchart = new UChart((IDomainObject)protectedChart.Context);
             UProxyData uProxyData = uchart.ProxyData;
             protectedChart.GroupPathFromChartContainer = uProxyData.GetPathToChartsFolder(uchart.UChartContainer.FunctionChartsFolderData);
 
@@ -258,7 +258,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(Block block)
         {
-            UBlock uBlock = new UBlock(block.Context);
+            UBlock uBlock = new UBlock((IDomainObject)block.Context);
             block.Name = uBlock.Name;
             // The generic count is read only for block types that have generic pins.
             if (block.HasGeneric)
@@ -357,7 +357,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(TextBlock textBlock)
         {
-            IDomainObject context = textBlock.Context;
+            IDomainObject context = (IDomainObject)textBlock.Context;
             UTextBlock uTextBlock = new UTextBlock(context);
             Point location = uTextBlock.Location;
             textBlock.Position.XPosition = location.X;
@@ -393,7 +393,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(Connection connection)
         {
-            IDomainObject context = connection.Context;
+            IDomainObject context = (IDomainObject)connection.Context;
             UConnection uConnection = new UConnection(context);
 
             ConnectablePartner sinkConnectionPartner = GetConnectableObject(uConnection.SinkExpression);
@@ -577,14 +577,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(ChartContainer chartContainer)
         {
-            var uChartContainer = new UChartContainer(chartContainer.Context);
+            var uChartContainer = new UChartContainer((IDomainObject)chartContainer.Context);
             UDriveObject driveObject = uChartContainer.DriveObject;
             chartContainer.DriveObject = m_Device.GetDriveObjectByName(driveObject.Name);
         }
 
         protected override void Process(PinType pinType)
         {
-            UBlockPinType uBlockPinType = new UBlockPinType(pinType.Context);
+            UBlockPinType uBlockPinType = new UBlockPinType((IDomainObject)pinType.Context);
             pinType.Name = uBlockPinType.Name;
             pinType.ForTest = uBlockPinType.ForTest;
             pinType.IsInvisible = uBlockPinType.IsInvisible;
@@ -600,7 +600,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 
         protected override void Process(ChartInterface chartInterface)
         {
-            UChartInterface uChartInterface = new UChartInterface(chartInterface.Context);
+            UChartInterface uChartInterface = new UChartInterface((IDomainObject)chartInterface.Context);
             chartInterface.Name = uChartInterface.Name;
             chartInterface.IsInput = uChartInterface.IsInput;
             chartInterface.DataType = uChartInterface.IecDataType;

@@ -693,7 +693,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                 Match connectionStringMatch = regex.Match(connectionString);
                 if (connectionStringMatch.Success)
                 {
-                    Group driveObjectIdGroup = connectionStringMatch.Groups["driveObjectID"];
+                    System.Text.RegularExpressions.Group driveObjectIdGroup = connectionStringMatch.Groups["driveObjectID"];
                     if (!driveObjectIdGroup.Success)
                     {
                         return connectionStringMatch.Groups["parameterDefinition"].Value;

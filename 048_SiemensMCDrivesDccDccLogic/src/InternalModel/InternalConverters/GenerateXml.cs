@@ -132,7 +132,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             // Only blocks and nested charts are written. Any other kind of statement is skipped
             // without an error. The recursive Process(innerChart) call writes the nested chart
             // inside this OrderedStatements element.
-            foreach(KeyValuePair<byte, Statement> statementToIdMap in chart.OrderedStatements)
+            foreach(KeyValuePair<int, Statement> statementToIdMap in chart.OrderedStatements)
             {
                 Block block = statementToIdMap.Value as Block;
                 Chart innerChart = statementToIdMap.Value as Chart;

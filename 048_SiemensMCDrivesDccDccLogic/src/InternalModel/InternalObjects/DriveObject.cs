@@ -54,6 +54,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             Device = device;
         }
 
+        /// <summary>
+        /// For ids computed as int (the classic reader's drive roles); an id outside 0..65535 throws
+        /// OverflowException.
+        /// </summary>
+        internal DriveObject(int id, Device device)
+            : this(checked((ushort)id), device)
+        {
+        }
+
         /// <inheritdoc />
         TSoughtImplementation ILayeredLogic<IDriveObject>.PeelAs<TSoughtImplementation>()
         {

@@ -39,7 +39,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             UserDefined = 2,
             GlobalPinReference = 3,
             ChartInterface = 4,
-            KhpBicoReference = 5
+            KhpBicoReference = 5,
+            /// <summary>A reference to a parameter that is no BICO parameter; written like a BICO reference.</summary>
+            NotBico = 6
         }
 
         #region Properties

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Siemens.Automation.FrameApplication;
 using Siemens.Automation.ObjectFrame;
@@ -251,7 +252,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             // Only libraries that are used by the drive, listed in libraryGuids and holding a
             // stored zip blob are written. A missing attribute makes ToString throw, and a
             // malformed GUID string makes the Guid constructor throw FormatException.
-            IList<ICoreObject> coreObjectOfUsedLibraries = LibraryHelpers.GetUsedDcbLibraryVersionObjects(driveObject);
+            IList<ICoreObject> coreObjectOfUsedLibraries = LibraryHelpers.GetUsedDcbLibraryVersionObjects(driveObject).ToList();
             foreach (ICoreObject libCoreObject in coreObjectOfUsedLibraries)
             {
                 IGenericAttributeSet genericAttributeSet = (IGenericAttributeSet)libCoreObject.GetAttributeSet(typeof(ILibraryVersionData));

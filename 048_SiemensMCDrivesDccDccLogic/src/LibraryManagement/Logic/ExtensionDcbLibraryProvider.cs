@@ -185,8 +185,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
             // Takes the first block type with this exact name across the project's libraries, in
             // the order the helper enumerates them.
-            var foundDcbType = allLibraryTypes.SelectMany(libraryType => libraryType
-                .GetAllDcbTypes())
+            var foundDcbType = allLibraryTypes.SelectMany(libraryType => ULibraryTypeObject
+                .GetAllDcbTypes(libraryType))
                 .FirstOrDefault(dcbType => dcbType.Name.Equals(blockTypeName));
 
             if (foundDcbType == null)

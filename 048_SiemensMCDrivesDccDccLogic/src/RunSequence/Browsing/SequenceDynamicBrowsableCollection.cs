@@ -17,7 +17,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
     /// 
     /// Inspired by <see cref="Siemens.MC.Drives.Dcc.DccLogic.ValueSpecification.ValueSpecificationBrowsableCollection"/>
     /// </summary>
-    internal sealed class SequenceDynamicBrowsableCollection : IBrowsableCollection
+    internal sealed class SequenceDynamicBrowsableCollection : IBrowsableCollection, IBrowsableCollectionEvents
     {
         #region Defensive Checks
 
