@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
@@ -283,7 +284,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
                     // 1000 is taken and 1002 is the next free number.
                     destinationPin.SetTargetAttribute("ParameterNumber", overrideParamNr);
                     ILocationNavigator locationNav = Utilities.LoadFunctionChartsFrame(m_DccCopyHookContext.WorkingContext)
-                                                              .GetLocationNavigator(destinationPin.VariableMember);
+                                                              .GetLocationNavigator(destinationPin.VariableMember, null, null);
                     FeedbackMessageHandler.ShowSingleMessage(m_DccCopyHookContext.WorkingContext,
                         SinamicsResultCode.Info_ParameterNumberChanged,
                         new string[] {destinationPin.Block.Name + "." + destinationPin.Name,
