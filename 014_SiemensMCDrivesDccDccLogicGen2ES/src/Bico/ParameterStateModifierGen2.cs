@@ -24,7 +24,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Gen2.ESAdapter.Bico
             object value = null;
             // value starts as null and is filled by reference from the saved string, parsed with
             // the pin's IEC type info.
-            ValueConverter.ConvertFromString(ublockPin.DomainObject.GetWorkingContext(), ublockPin.PinIecTypeInfo, savedValue, ref value);
+            ValueConverter.ConvertFromString(ublockPin.DomainObject.GetWorkingContext(), ublockPin.PinIecTypeInfo, savedValue, out value);
             return value;
         }
 

@@ -9,6 +9,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.ESAdapter;
+using Siemens.MC.Drives.Dcc.DccLogic.Gen2.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
@@ -67,7 +68,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Gen2.ESAdapter.PropertyAdapter
                 {
                     // Adapters built here are not stored. Each read creates a new one unless a
                     // setter has stored an adapter under that name.
-                    IUBlockPin pin = new UBlockPin(m_DomainObject);
+                    UBlockPin pin = new UBlockPin(m_DomainObject);
                     var pinNameFormatter = new PinNameFormatter(pin, m_ParameterNameFormatter);
 
                     switch (name)
