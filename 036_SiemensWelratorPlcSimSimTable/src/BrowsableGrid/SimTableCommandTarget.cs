@@ -24,6 +24,7 @@ using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.Common.Oms;
 using Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid;
 using Siemens.Welrator.PlcSim.Common.UI;
+using ProgressWindow = Siemens.Welrator.PlcSim.Common.UI.ProgressWindow;
 using Siemens.Welrator.PlcSim.SimTable.ImportExport;
 using Siemens.Welrator.PlcSim.SimTable.Variable.BusinessLogic;
 using Siemens.Welrator.PlcSim.VariableService;

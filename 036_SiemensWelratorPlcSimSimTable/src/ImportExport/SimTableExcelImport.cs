@@ -6,6 +6,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.Common.UI;
+using ProgressWindow = Siemens.Welrator.PlcSim.Common.UI.ProgressWindow;
 using Siemens.Welrator.PlcSim.Common.Util;
 
 namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
