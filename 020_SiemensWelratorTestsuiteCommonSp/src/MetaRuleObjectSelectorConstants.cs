@@ -3,7 +3,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
     /// <summary>
     /// Provides constants of all combinations of ObjectSelectors of MetaRules
     /// </summary>
-    public class MetaRuleObjectSelectorConstants
+    public class SplObjectSelector
     {
         /// <summary>
         /// ObjectSelector CodeBlock_FB_FC_OB

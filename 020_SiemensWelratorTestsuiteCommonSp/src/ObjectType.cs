@@ -13,6 +13,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
         /// <summary>
         /// Tag target
         /// </summary>
-        Tag
+        Tag,
+
+        // The name the member navigator reads data blocks under.
+        Datablock = DataBlock
     }
 }

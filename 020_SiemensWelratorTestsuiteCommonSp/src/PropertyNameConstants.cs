@@ -5,7 +5,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
     /// <summary>
     /// Provides constants of all property names
     /// </summary>
-    public class PropertyNameConstants
+    public class SplProperty
     {
         /// <summary>
         /// Constant for property label.

@@ -4,7 +4,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
     /// Provides the constant values for SplInjection
     /// and so avoids duplicate string constants in the code
     /// </summary>
-    public class SplConstants
+    public class SplObjectAttributes
     {
         /// <summary>
         /// The target name attribute
@@ -18,6 +18,11 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
         /// The attribute Plc name of the block.
         /// </summary>
         public const string PlcName = "PlcName";
+
+        /// <summary>
+        /// The attribute that names the software unit of a block.
+        /// </summary>
+        public const string Unit = "Unit";
 
         /// <summary>
         /// CodeBlockData

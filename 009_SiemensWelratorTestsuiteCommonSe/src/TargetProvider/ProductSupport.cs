@@ -8,6 +8,12 @@ namespace Siemens.Welrator.Testsuite.Common.Services.TargetProvider
         /// <summary>
         /// S7-1500
         /// </summary>
-        SPL
+        SPL,
+
+        // The names the provider is registered and asked for under: the PLC program is the only target.
+        Spl = SPL,
+        SAPLocal = SPL,
+        ApplicationTest = SPL,
+        NONE = SPL
     }
 }

@@ -18,6 +18,13 @@ namespace Siemens.Welrator.Testsuite.Common.Entity.Semantic
         /// <summary>
         /// The end portion of the variable is out of range.
         /// </summary>
-        OutOfIndex
+        OutOfIndex,
+
+        // The names the data providers and semantic checks use for the same outcomes.
+        NONE = None,
+        NoError = None,
+        Success = None,
+        Fail = UnAvailable,
+        ARRAY_ELEMENT_DOES_NOT_EXIST = OutOfIndex
     }
 }

@@ -10,6 +10,10 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.DataModel
         CurrentWrite,
         CurrentReadWrite,
         NoAccess,
+
+        // The names the variable lookup reads.
+        Read = CurrentRead,
+        NotSpecific = None,
     }
 
     /// <summary>

@@ -10,8 +10,6 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
     using Siemens.Welrator.Hwcn;
     using Siemens.Welrator.Services.Diagnostics;
     using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
-    using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.PropertyReaders;
-    using Siemens.Welrator.Testsuite.Common.Services.Framework.Diagnostics;
     using Siemens.Welrator.PlcLanguages.BlockLogic;
     using Siemens.Automation.ObjectFrame.Extensions;
     /// <summary>

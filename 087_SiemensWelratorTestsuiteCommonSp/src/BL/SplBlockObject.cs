@@ -176,6 +176,19 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
          return m_AttributeFunctions[attributeId]();
       }
 
+      /// <summary>
+      /// The block class (DataBlock, DataType, FB, FC, OB).
+      /// </summary>
+      public string Type
+      {
+         get { return m_BlockType.ToString(); }
+      }
+
+      public IList<ITiaObjectAttribute> GetAttributes(IList<string> attributes)
+      {
+         return attributes.Select(GetAttribute).ToList();
+      }
+
       public bool GetAttributeValue(string attributeId)
       {
          // An unknown id gives false rather than throwing. LibraryType is the only key in this

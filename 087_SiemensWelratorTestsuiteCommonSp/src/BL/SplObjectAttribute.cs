@@ -23,5 +23,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
         /// Gets or sets the attribute value.
         /// </summary>
         public object Value { get; set; }
+
+        // Names of the attributes a tag reports beside its HMI and address attributes.
+        internal const string Comment = "Comment";
+        internal const string OperandType = "OperandType";
     }
 }

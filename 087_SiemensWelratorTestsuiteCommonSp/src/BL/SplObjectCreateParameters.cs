@@ -18,12 +18,12 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
 
         public bool SkipNestedChildrens { get; set; }
 
-        public SplObjectCreateParameters(IBrowsable scopeBrowsable, string objectSelector, string property, bool childrenRequired, bool skipNestedChildrens)
+        public SplObjectCreateParameters(IBrowsable scopeBrowsable, string objectSelector, string property, bool loadChildren, bool skipNestedChildrens)
         {
             ScopeBrowsable = scopeBrowsable;
             ObjectSelector = objectSelector;
             Property = property;
-            ChildrenRequired = childrenRequired;
+            ChildrenRequired = loadChildren;
             SkipNestedChildrens = skipNestedChildrens;
         }
 

@@ -20,7 +20,6 @@ using Siemens.Welrator.Lang.Model.Blocks;
 using Siemens.Welrator.Lang.Model.ProgUnit;
 using Siemens.Welrator.PlcLanguages.BlockLogic;
 using Siemens.Welrator.PlcLanguages.Utilities.Toolbox;
-using Siemens.Welrator.Testsuite.UIL.Controls.Browsing;
 
 namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
 {
@@ -84,7 +83,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
         /// <param name="collectionBehavior"></param>
         /// <returns>List of supported blocks</returns>
         internal List<IBrowsable> GetSupportedBlocks(IBrowsable parent, string[] relationNames,
-            IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
+            IBrowsingFilter filter = null, IBrowsingSorter sorter = null, BrowsableCollectionBehavior collectionBehavior = BrowsableCollectionBehavior.None)
         {
             // Children keep the order in which GetRelatedObjects returns them, after the given
             // filter and sorter are applied.

@@ -194,7 +194,7 @@ namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
         bool IsMultiInstance { get; }
         bool IsReference { get; }
         int MaxStringLength { get; }
-        IList<IDimension> ArrayDimensions { get; }
+        IDimension[] ArrayDimensions { get; }
         ICoreObject GetExternalType();
     }
 

@@ -2,11 +2,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
 {
     using System;
     using System.Collections.Generic;
-    using Siemens.Welrator.Testsuite.Base.Resources;
     using Siemens.Welrator.Testsuite.Common.Services;
     using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration;
     using Siemens.Welrator.Testsuite.Common.SplInjection.Resources;
-    using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ViewModel;
     using Siemens.Welrator.Testsuite.Styleguide.Common;
 
     /// <summary>

@@ -10,7 +10,8 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
     /// </summary>
     public enum NavigatorScope
     {
-        Invalid, DataBlock, StructuredTag
+        Invalid, DataBlock, StructuredTag,
+        NotFound = Invalid
     }
 
     public interface IInterfaceNavigator

@@ -20,6 +20,7 @@ using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
 using Siemens.Welrator.Testsuite.Common.SplInjection.BL;
 using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.Intellisense._Parse;
 
+using Idents = Siemens.Welrator.Lang.Model.Idents;
 namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationTest.Intellisense._InterfaceMember
 {
     /// <summary>Navigates through the block interface path according to the dot notation.</summary>
@@ -150,7 +151,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
             m_ObjectType = objectType;
             // The collection is disposed right after its first element is read, so callers must
             // not use it after constructing the navigator.
-            m_FirstLevelObject = collection[0];
+            m_FirstLevelObject = (ICoreObject)collection[0];
             collection.Dispose();
         }
 
