@@ -134,7 +134,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.CoreStorage
                             { "RequiresInputValidation", false },
                             { "UndoDescription", undoDescription },
                             { "Scope", multipleTestcaseScope },
-                            { "ApplicationContext", ApplicationContext.ApplicationTest.ToString()},
+                            { "ApplicationContext", ApplicationContext.Applicationtest.ToString()},
                             {"CreateCoreFolder", informationList[0].Data.ContainsKey("CreateCoreFolder") ? informationList[0].Data["CreateCoreFolder"] : string.Empty}
                             }, commandTarget);
 
@@ -218,7 +218,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.CoreStorage
                             { "ObjectParams", objectParams },
                             { "RequiresInputValidation", false },
                             { "UndoDescription", undoDescription },
-                            { "ApplicationContext", ApplicationContext.ApplicationTest.ToString() },
+                            { "ApplicationContext", ApplicationContext.Applicationtest.ToString() },
                             { "Scope", multipleTestcaseScope },
                             {"CreateCoreFolder", informationList[0].Data.ContainsKey("CreateCoreFolder") ? informationList[0].Data["CreateCoreFolder"] : string.Empty}
                             }, commandTarget);

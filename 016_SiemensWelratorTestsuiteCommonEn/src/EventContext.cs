@@ -14,5 +14,34 @@ namespace Siemens.Welrator.Testsuite.Common.Entity
         /// Specifies that event is raised while executing a workflow
         /// </summary>
         WorkflowExecution,
+
+        // Where a change comes from, under the names the layers raise and test it: an undo or redo reload ...
+        Undo = UndoAction,
+        Redo = UndoAction,
+        AfterRedo = UndoAction,
+        RevertDataChange = UndoAction,
+        None = UndoAction,
+        ExternalChange = UndoAction,
+
+        // ... a change made by a workflow (an edit, a paste, a copy from another object) ...
+        Regular = WorkflowExecution,
+        External = WorkflowExecution,
+        Callback = WorkflowExecution,
+        Server = WorkflowExecution,
+        Default = WorkflowExecution,
+        Normal = WorkflowExecution,
+
+        // ... an editor's own change, and the other sources.
+        Gui,
+        UI = Gui,
+        Internal,
+        Local,
+        Forward,
+        Fetch,
+        Operation,
+        OperationModel,
+        Model,
+        RemoteAccess,
+        ConcreteDataChanged,
     }
 }

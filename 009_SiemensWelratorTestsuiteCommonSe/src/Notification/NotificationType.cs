@@ -38,6 +38,21 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Notification
         /// <summary>
         /// Notification when a domain object is deleted
         /// </summary>
-        DomainObjectDeleted
+        DomainObjectDeleted,
+
+        // The names the storage publishes under (after a model change, an undo or a redo), the data access layer
+        // subscribes to, and the domain layer publishes and the browsables subscribe to.
+        Added = StorageObjectCreated,
+        CreateTestcase = StorageObjectCreated,
+        Deleted = StorageObjectDeleted,
+        DeleteTestcase = StorageObjectDeleted,
+        AttributeUpdated = StorageObjectUpdated,
+        UpdateTestcaseAttribute = StorageObjectUpdated,
+        LinkUpdated = StorageScopeModified,
+        UpdateTestcaseScope = StorageScopeModified,
+        DataObjectCreated = DomainObjectCreated,
+        UndoCreate = DomainObjectCreated,
+        DataObjectDeleted = DomainObjectDeleted,
+        UndoDelete = DomainObjectDeleted
     }
 }

@@ -58,7 +58,7 @@ namespace Siemens.Welrator.Testsuite.Base.BL.Workflow
             set;
         }
 
-        public WorkflowResult(string workflowName, string workflowID)
+        public WorkflowResult(string workflowName, string workflowID = "")
         {
             m_WorkflowName = workflowName;
             m_WorkflowId = workflowID;

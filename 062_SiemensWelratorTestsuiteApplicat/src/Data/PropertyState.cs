@@ -28,6 +28,14 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Common.Data
         /// <summary>
         /// None-state
         /// </summary>
-        None
+        None,
+
+        // The names the property block readers give their states.
+        UnInitialized = None,
+        Unknown = None,
+        NameRead = PropertyName,
+        ColonRead = PropertyAssignment,
+        FindingEndOfValue = PropertyAssignment,
+        ReadingValue = PropertyValue
     }
 }

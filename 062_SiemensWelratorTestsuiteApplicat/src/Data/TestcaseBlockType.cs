@@ -28,6 +28,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Common.Data
         /// <summary>
         /// None-state. Default.
         /// </summary>
-        None
+        None,
+
+        // The names the exchange file readers give the blocks: the TEST_CASE line, the properties, the body.
+        Testcase = NameBlock,
+        Test = NameBlock,
+        Property = PropertyBlock,
+        Body = DataBlock,
+        TestcaseData = DataBlock,
+        Error = Invalid,
+        Begin = None
     }
 }

@@ -1,6 +1,7 @@
 using System;
 
 using Siemens.Welrator.Testsuite.Common.Resources;
+using Resources = Siemens.Welrator.Testsuite.Common.Resources.Resources;
 using Siemens.Welrator.Testsuite.Common.Validators;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Validators

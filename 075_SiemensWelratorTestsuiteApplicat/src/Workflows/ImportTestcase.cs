@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.Data;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
-using Siemens.Welrator.Testsuite.ApplicationTest.BL.TargetProvider;
+using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.ApplicationTest.DAL;
 using Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss;
 using Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Internal;

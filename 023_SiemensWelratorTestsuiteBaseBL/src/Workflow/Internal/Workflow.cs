@@ -21,7 +21,18 @@ namespace Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal
 
         NonDeterministic,
 
-        Aborted
+        Aborted,
+
+        // The names the workflows return and the user interface layers test a result under.
+        OK = Success,
+        Ok = Success,
+        Okay = Success,
+        Sucess = Success,
+        Completed = Success,
+        Unique = Success,
+        Error = Failure,
+        Failed = Failure,
+        Halted = Aborted
     }
 
     public interface IWorkflow

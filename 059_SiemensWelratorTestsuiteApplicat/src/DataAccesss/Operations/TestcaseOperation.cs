@@ -20,6 +20,21 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations
         PasteTestcase,
         UpdateTestcaseFromCopiedObject,
         FindTestcase,
-        RefreshScope
+        RefreshScope,
+
+        // The names the business logic's workflows ask for the operations under.
+        CreateTestcase = CreateTestcaseWithDefaultValues,
+        CreateObject = CreateTestcaseWithImportedValues,
+        UpdateObject = UpdateTestcaseWithImportedValues,
+        Rename = UpdateTestcaseForName,
+        FoldingInformationUpdate = UpdateTestcaseForFoldingInfo,
+        MetaAttributesChanged = UpdateTestcaseForPropertyInfo,
+        SaveScope = UpdateTestcaseForScope,
+        Update = UpdateTestcaseForTestcaseData,
+        DeleteTestcase = DeleteTestCase,
+        UniqueNameCheck = TestcaseUniqueName,
+        Paste = PasteTestcase,
+        ExportTestcase = FindTestcase,
+        SimilarTestcaseNamesFromStorage = FindTestcase
     }
 }

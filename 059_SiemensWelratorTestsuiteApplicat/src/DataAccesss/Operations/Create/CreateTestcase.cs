@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources.Constants;
+using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Internal;
 using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
 using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;
 using Siemens.Welrator.Testsuite.Common.Services.Caching;
-using Siemens.Welrator.Testsuite.Common.Services.PlatformWrapper.Internal;
+using Siemens.Welrator.Testsuite.Common.Entity.Internal;
 using Siemens.Welrator.Testsuite.Common.Services.Utility;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations.Create
