@@ -1,4 +1,4 @@
-namespace Siemens.Welrator.PlcSim.Common
+namespace Siemens.Welrator.PlcSim.BL.Common
 {
     public static class StringExtension
     {

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.BL.Common;
 using Siemens.Welrator.PlcSim.Common;
 
 namespace Siemens.Welrator.PlcSim.SimTable.Validators

@@ -92,7 +92,7 @@ namespace Siemens.Welrator.PlcSim.Sequence
             var sequenceGridRow = Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid.SequenceGridRow.GetBl(row);
             // Only Read and Write rows carry an address to refresh; all others are skipped.
             if (!IsJobRow(sequenceGridRow)) return;
-            var address = row.GetAttributes<Model.IAddress>();
+            var address = row.GetAttributes<BL.ObjectModel.Model.IAddress>();
             // The new address is validated first, then handed to the grid row as its tag.
             var updated = RowUpdateUtility.GetNewAddressWithValidation(address);
             sequenceGridRow?.UpdateTag(updated);
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.PlcSim.Sequence
 
         private static bool IsJobRow(Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid.SequenceGridRow row)
         {
-            return row.RowType == ActionType.Read || row.RowType == ActionType.Write;
+            return row.RowType == ActionType.Set_to_Frequency || row.RowType == ActionType.Set_to_Value;
         }
     }
 }

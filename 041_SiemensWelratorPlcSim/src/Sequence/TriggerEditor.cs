@@ -92,12 +92,12 @@ namespace Siemens.Welrator.PlcSim.Sequence
         private void StoreTriggerData()
         {
             var trigger = TriggerControl.GetTriggerData();
-            ActionType = ActionType.Trigger;
+            ActionType = ActionType.Trigger_Condition;
 
             // The trigger always goes to the table's first row. If that row has no business
             // object, rowBl is null, so the write is skipped while the transaction still runs.
             var row = Controls.BusinessLogic.SequenceTriggerBusinessLogic.GetFirstRow(CoreObject);
-            var rowBl = DomainGrid.SequenceGridRow.GetBl(row);
+            var rowBl = Application.SequenceTable.DomainGrid.SequenceGridRow.GetBl(row);
 
 
             Action action = () =>

@@ -105,7 +105,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
         /// <param name="tagNameOrAddress">The input.</param>
         /// <param name="inputType">Determines in which order to try to resolve the input first.</param>
         /// <returns>An <see cref="IAddress"/> representing input</returns>
-        public IAddress GetAddress(string tagNameOrAddress, ExpectedInputType inputType)
+        public IAddress GetAddress(string tagNameOrAddress, ExpectedInputType inputType = ExpectedInputType.TagName)
         {
             // Tag lookup runs first unless an address is expected, in which case the order is
             // reversed.

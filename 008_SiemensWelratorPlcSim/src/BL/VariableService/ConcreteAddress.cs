@@ -35,7 +35,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
         /// <param name="addressIsValid">A value indicating whether the address was valid</param>
         /// <param name="tag">The base tag for this address</param>
         /// <param name="tagIsValid">Indicates whether the user entered a valid tag</param>
-        public ConcreteAddress(Address address, string addressInput, bool addressIsValid, string tag, bool tagIsValid)
+        public ConcreteAddress(Address address, string addressInput, bool addressIsValid = true, string tag = "", bool tagIsValid = true)
         {
             // Validity and user input are kept on this object; the wrapped Address keeps its own
             // values of those properties unchanged.

@@ -68,7 +68,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 			return (from r in rows.ToList().Where(delegate(SequenceGridRow r)
 				{
 					ActionType actionType = (ActionType)r["Action"].PropertyValue;
-					return actionType != ActionType.Comment;
+					return actionType != ActionType.Trigger_Condition;
 				}).OrderBy(delegate(SequenceGridRow r)
 				{
 					ISequenceRow sequenceRow = (ISequenceRow)r["Time"].PropertyValue;
@@ -96,9 +96,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 		{
 			IAddress addressAttrs = row.CoreObject.GetAttributes<IAddress>();
 			ISequenceRow sequenceAttrs = (ISequenceRow)row["Time"].PropertyValue;
-			if (!addressAttrs.AddressIsValid && sequenceAttrs.Action != ActionType.ReadResult && sequenceAttrs.Action != ActionType.Sync)
+			if (!addressAttrs.AddressIsValid && sequenceAttrs.Action != ActionType.Stop_Sequence && sequenceAttrs.Action != ActionType.Start_Sequence)
 			{
-				return sequenceAttrs.Action == ActionType.RawWrite;
+				return sequenceAttrs.Action == ActionType.Repeat_Sequence;
 			}
 			return true;
 		}

@@ -23,31 +23,31 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 		private readonly Dictionary<MessageCodes, string[]> Feedback = new Dictionary<MessageCodes, string[]>
 		{
 			{
-				MessageCodes.InvalidDurationTime,
+				MessageCodes.StopTimeInvalid,
 				new string[2] { "SequenceFeedback", "StatusInvalidStopTime" }
 			},
 			{
-				MessageCodes.InvalidRepeatTime,
+				MessageCodes.RepeatTimeInvalid,
 				new string[2] { "SequenceFeedback", "StatusInvalidRepeatTime" }
 			},
 			{
-				MessageCodes.SimulationNotRunning,
+				MessageCodes.Offline,
 				new string[2] { "Siemens.Welrator.PlcSim.Application.Feedback.Main", "IDS_SIMULATION_NOT_ACTIVE" }
 			},
 			{
-				MessageCodes.InvalidSequence,
+				MessageCodes.InvalidRow,
 				new string[2] { "SequenceFeedback", "InvalidSequence" }
 			},
 			{
-				MessageCodes.SequenceFrequencyInvalid,
+				MessageCodes.FrequencyInvalid,
 				new string[2] { "SequenceFeedback", "SequenceFrequencyInvalid" }
 			},
 			{
-				MessageCodes.SequenceTimeInvalid,
+				MessageCodes.InvalidTime,
 				new string[2] { "SequenceFeedback", "SequenceTimeInvalid" }
 			},
 			{
-				MessageCodes.OverlapAddress,
+				MessageCodes.AddressOverlap,
 				new string[2] { "SequenceFeedback", "OverlapAddress" }
 			},
 			{
@@ -71,7 +71,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 				new string[2] { "SequenceFeedback", "SequenceImportExcelFailedOfWrongRowCount" }
 			},
 			{
-				MessageCodes.WrongExcelFormat,
+				MessageCodes.WrongFormat,
 				new string[2] { "SequenceFeedback", "SequenceWrongFormat" }
 			},
 			{
@@ -91,7 +91,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 				new string[2] { "SequenceFeedback", "SequenceImportTraceWithErrors" }
 			},
 			{
-				MessageCodes.ImportTraceSucceed,
+				MessageCodes.ImportTraceSucceeded,
 				new string[2] { "SequenceFeedback", "SequenceImportTraceSucceeded" }
 			},
 			{
@@ -103,7 +103,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 				new string[2] { "SequenceFeedback", "TriggerIsInvalid" }
 			},
 			{
-				MessageCodes.EmptyActionList,
+				MessageCodes.NoEnabledActionSteps,
 				new string[2] { "SequenceFeedback", "NoEnabledActionSteps" }
 			},
 			{
@@ -111,7 +111,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 				new string[2] { "SequenceFeedback", "EditorCanNotBeClosed" }
 			},
 			{
-				MessageCodes.SequenceFileInUse,
+				MessageCodes.FileInUse,
 				new string[2] { "SequenceFeedback", "SequenceFileInUse" }
 			}
 		};

@@ -52,9 +52,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 
 		private void InitRows()
 		{
-			CreateGridRow(ActionType.Sync).SetAttribute("Action", ActionType.Sync);
-			CreateGridRow(ActionType.Write).SetTime(0);
-			CreateGridRow(ActionType.Sync).SetAttribute("Action", ActionType.ReadResult);
+			CreateGridRow(ActionType.Start_Sequence).SetAttribute("Action", ActionType.Start_Sequence);
+			CreateGridRow(ActionType.Set_to_Value).SetTime(0);
+			CreateGridRow(ActionType.Start_Sequence).SetAttribute("Action", ActionType.Stop_Sequence);
 		}
 	}
 }

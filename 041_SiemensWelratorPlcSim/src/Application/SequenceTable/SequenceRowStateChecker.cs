@@ -114,9 +114,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 
             switch (this.SequenceRow.Action)
             {
-                case ActionType.RowStart:
+                case ActionType.Start_Sequence:
                     return RowState.FirstRow;
-                case ActionType.Trigger:
+                case ActionType.Trigger_Condition:
                     // While playback runs, trigger rows are shown read-only before validity is
                     // checked, so an invalid trigger is not flagged during a run.
                     if (!this.Playback.IsStopped())
@@ -130,10 +130,10 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
                     }
 
                     return RowState.InvalidTrigger;
-                case ActionType.End:
+                case ActionType.Continuous_Sequence:
                     return RowState.EndRowContinue;
-                case ActionType.RowEnd:
-                case ActionType.Loop:
+                case ActionType.Stop_Sequence:
+                case ActionType.Repeat_Sequence:
                     return RowState.EndRowStopOrRepeat;
                 default:
                     IAddress a = this.SequenceRow.CoreObject.GetAttributes<IAddress>();
@@ -187,7 +187,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
                     // validate. Other actions skip straight to the address checks.
                     switch (this.SequenceRow.Action)
                     {
-                        case ActionType.SingleCycleData:
+                        case ActionType.Set_to_Value:
                             var singleCycleDataErrorInfo = new Siemens.Welrator.PlcSim.Common.PropertyAdapters.ErrorInfo();
                             if (!ModifyValueValidator.Instance.ValidateValue(immediateModify, null,
                                     null, singleCycleDataErrorInfo) ||
@@ -197,7 +197,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
                             }
 
                             break;
-                        case ActionType.PeriodicData:
+                        case ActionType.Set_to_Frequency:
                             var frequencyErrorInfo =
                                 new Siemens.Welrator.PlcSim.Common.PropertyAdapters.ErrorInfo();
                             if (!this.FrequencyValidator.ValidateValue(immediateModify,

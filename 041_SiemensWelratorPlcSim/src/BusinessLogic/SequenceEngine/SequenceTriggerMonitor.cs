@@ -88,7 +88,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
                 .Action;
             // Without a trigger as the first row, waiting is lifted at once and no address is
             // watched.
-            if (firstRowAction != ActionType.Trigger)
+            if (firstRowAction != ActionType.Trigger_Condition)
             {
                 Playback.ShouldWaitForTrigger = false;
                 return;

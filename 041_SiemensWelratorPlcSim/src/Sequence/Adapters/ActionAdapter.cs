@@ -11,7 +11,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
     using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
     using Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.SimTable;
     using Siemens.Welrator.PlcSim.Common;
-    using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
+    using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
     using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
     using Siemens.Welrator.PlcSim.Sequence.TypeConverters;
 
@@ -86,7 +86,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
             // parent's playback controller is repeating, otherwise ValueToEnd.
             if (this.IsEndRow())
             {
-                return PlaybackController.GetBl(this.CoreObject.GetParent()).IsRepeating ? ActionType.ValueToEndWithRepeat : ActionType.ValueToEnd;
+                return PlaybackController.GetBl(this.CoreObject.GetParent()).IsRepeating ? ActionType.Repeat_Sequence : ActionType.Stop_Sequence;
             }
 
             return this.SequenceRow.Action;
@@ -99,9 +99,9 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
         public void RevertToValueRowIfNeeded()
         {
             var address = this.CoreObject.GetAttributes<IAddress>();
-            if (this.SequenceRow.Action != ActionType.ValueRow && !SupportsFrequencyAction(address))
+            if (this.SequenceRow.Action != ActionType.Set_to_Value && !SupportsFrequencyAction(address))
             {
-                this.SetValueWithoutCommand(ActionType.ValueRow);
+                this.SetValueWithoutCommand(ActionType.Set_to_Value);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
         private bool IsEndRow()
         {
-            return this.ActionType == ActionType.ValueToEnd || this.ActionType == ActionType.FrequencyToEnd || this.ActionType == ActionType.ValueToEndWithRepeat;
+            return this.ActionType == ActionType.Stop_Sequence || this.ActionType == ActionType.Continuous_Sequence || this.ActionType == ActionType.Repeat_Sequence;
         }
 
         /// <summary>
@@ -149,12 +149,12 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
         /// </summary>
         private void SwitchRowType()
         {
-            if (this.ActionType == ActionType.FrequencyRow)
+            if (this.ActionType == ActionType.Set_to_Frequency)
             {
                 this.SwitchToFrequencyRow();
             }
 
-            if (this.ActionType == ActionType.ValueRow)
+            if (this.ActionType == ActionType.Set_to_Value)
             {
                 this.SwitchToValueRow();
             }
@@ -170,7 +170,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
                 SequenceFormat.GetBl(this.CoreObject).PropertyValue = Format.Unsigned;
             }
 
-            this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.Value;
+            this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.NA;
             // The frequency value is replaced by a fresh 4-byte blob.
             this.SetValue(new ValueConcrete { Value = new CoreBlob(new byte[4]) });
         }
@@ -189,7 +189,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
         private void SwitchToFrequencyRow()
         {
             SequenceFormat.GetBl(this.CoreObject).SetValueWithoutCommand(Format.Boolean);
-            this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.Frequency;
+            this.CoreObject.GetAttributes<ISequenceRow>().Unit = UnitType.Hz;
             // Frequency rows start from "1" as parsed by FrequencyConverter. If the result is not
             // an IImmediateModify, the "as" cast yields null and SetValue throws.
             this.SetValue(Ioc.Resolve<FrequencyConverter>().ConvertFromString("1") as IImmediateModify);

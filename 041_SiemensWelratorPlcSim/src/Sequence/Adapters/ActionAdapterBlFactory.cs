@@ -1,4 +1,3 @@
-using Siemens.Welrator.PlcSim.BusinessLogic.Extensions;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine._Interfaces;
 using Siemens.Welrator.PlcSim.Common;

@@ -9,7 +9,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
     using Siemens.Automation.ObjectFrame;
     using Siemens.Automation.ObjectFrame.Notification;
     using Siemens.Welrator.PlcSim.Common;
-    using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
+    using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
     using Siemens.Welrator.PlcSim.Common.Resources;
     using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence;
     using Siemens.Welrator.PlcSim.Sequence.Model;

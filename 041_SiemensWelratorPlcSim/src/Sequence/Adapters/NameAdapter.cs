@@ -1,23 +1,14 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BaseObjects;
-using Siemens.Welrator.PlcSim.BL.Services.Symbols.AutoComplete.Util;
-using Siemens.Welrator.PlcSim.BL.Symbols;
-using Siemens.Welrator.PlcSim.BL.Symbols.AddressInfo;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
-using Siemens.Welrator.PlcSim.CommonPE.PropertyAdapters;
-using Siemens.Welrator.PlcSim.CommonPE.SymbolManagement;
-using Siemens.Welrator.PlcSim.CommonPE.Validators.DefinedSymbolValidators;
 using Siemens.Welrator.PlcSim.Sequence.Adapters.Common;
-using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Adapters;
-using Siemens.Welrator.PlcSim.Sequence.Interfaces;
 using Siemens.Welrator.PlcSim.Sequence.Validators;
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
-using Siemens.Welrator.PlcSim.VariableService.BusinessLogic.Interfaces;
 using Siemens.Welrator.PlcSim.VariableService.Tags;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Adapters
@@ -45,7 +36,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
          // The converter and property name are fixed at construction and stay the same when the
          // core object changes.
          TypeConverter  = typeTypeConverter;
-         PropertyName   = nameof(IAddress.Name);
+         PropertyName   = nameof(ISequenceRow.Name);
          // The validator is also stored here so it can be pointed at each new row.
          TagValidator   = validator;
          // Tag autocomplete is offered first; GetService falls back to the base provider only when

@@ -2,7 +2,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.SimTable.Adapters.Common;
-using Siemens.Welrator.PlcSim.SimTable.PropertyAdapters;
 using System.ComponentModel;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Adapters

@@ -12,7 +12,7 @@ using Siemens.Welrator.PlcSim.BL.Common.Helpers;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
+using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
 using Siemens.Welrator.PlcSim.Common.Constants;
 using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.Sequence.DomainGrid;
@@ -86,7 +86,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
       }
       public          TypeConverter       TypeConverter { get; private set; }
       public          Object              TypeEditor    => null;
-      public          Boolean             ReadOnly      => CoreObject.GetAttributes<ISequenceRow>().Action == ActionType.StartRow;
+      public          Boolean             ReadOnly      => CoreObject.GetAttributes<ISequenceRow>().Action == ActionType.Start_Sequence;
       public          Boolean             Browsable     => false;
       public          Boolean             Enable        => true;
       public          String              PropertyName  => nameof(ISequenceRow.Time);
@@ -153,7 +153,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
          // With no job rows the minimum starts at 0.
          int previousTime = SequenceUtil.GetLastJobTime(CoreObject.GetParent()) ?? 0;
 
-         if (row.Action == ActionType.EndRow)
+         if (row.Action == ActionType.Stop_Sequence)
          {
             previousTime += SequenceConstants.MinimumSequenceStepIntervalMs;
          }

@@ -7,10 +7,8 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.Basics.Notification;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
-using Siemens.Welrator.PlcSim.BL.Services.TimeFormat;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
-using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Interfaces;
+using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Adapters

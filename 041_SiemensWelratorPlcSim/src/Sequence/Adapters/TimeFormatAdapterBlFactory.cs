@@ -2,11 +2,9 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.DataExchange;
-using Siemens.Welrator.PlcSim.BL.Services.TimeFormat;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Annotations;
-using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
-using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Interfaces;
+using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Adapters

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Welrator.PlcSim.BL.Services.TimeFormat;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 {

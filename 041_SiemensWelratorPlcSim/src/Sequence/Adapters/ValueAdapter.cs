@@ -9,9 +9,8 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
+using static Siemens.Welrator.PlcSim.Common.BusinessLogic.ModelChange;
 using Siemens.Welrator.PlcSim.Sequence.Adapters.Common;
-using Siemens.Welrator.PlcSim.Sequence.Interfaces;
 using Siemens.Welrator.PlcSim.Sequence.TypeConverters;
 using Siemens.Welrator.PlcSim.Sequence.Validators;
 using Siemens.Welrator.PlcSim.SimTable.Validators;
@@ -49,7 +48,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
          InTransaction   = inTransaction;
          UndoDescription = undoDescription;
          RowIdentity     = rowIdentity;
-         PropertyNames   = new Dictionary<ActionType, IPropertyLocalization> {{ActionType.Frequency, frequencyName}, {ActionType.Value, valueName}};
+         PropertyNames   = new Dictionary<ActionType, IPropertyLocalization> {{ActionType.Set_to_Frequency, frequencyName}, {ActionType.Set_to_Value, valueName}};
       }
 
       public override ICoreObject CoreObject
@@ -87,7 +86,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
       public override Boolean         ReadOnly      { get; }
       public override TypeConverter   TypeConverter => GetTypeConverter();
-      public override String          PropertyName  => nameof(ISequenceRow.ActionParameter);
+      public override String          PropertyName  => "ActionParameter";
       public override Type            PropertyType  => typeof(IImmediateModify);
 
       MultiLanguageString GetPropertyName ()
@@ -140,7 +139,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
          switch (GetCurrentActionType())
          {
-            case ActionType.Frequency: return FreqValidator;
+            case ActionType.Set_to_Frequency: return FreqValidator;
 
             default: return ModifyValueValidator.Instance;
          }
@@ -208,8 +207,8 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
          switch (GetCurrentActionType())
          {
-            case    ActionType.Value: return SequenceValueConverter.GetBl(CoreObject);
-            case    ActionType.Frequency: return Ioc.Resolve<FrequencyConverter>();
+            case    ActionType.Set_to_Value: return SequenceValueConverter.GetBl(CoreObject);
+            case    ActionType.Set_to_Frequency: return Ioc.Resolve<FrequencyConverter>();
             default: return null;
          }
       }

@@ -1,7 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Sequence.Interfaces;
 using System.ComponentModel;
 using System.Linq.Expressions;
 

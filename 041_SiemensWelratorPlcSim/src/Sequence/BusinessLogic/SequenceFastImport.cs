@@ -152,10 +152,10 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
 
             // For SetFrequency, both the row attribute and the grid's frequency unit adapter are
             // set to Hertz, so the stored unit and the grid unit agree.
-            if (actionType == ActionType.SetFrequency)
+            if (actionType == ActionType.Set_to_Frequency)
             {
-                sequenceRow.Unit = UnitType.Hertz;
-                SequenceGridRow.GetBl(row).GetService<Adapters.FrequencyUnitAdapter>().PropertyValue = UnitType.Hertz;
+                sequenceRow.Unit = UnitType.Hz;
+                SequenceGridRow.GetBl(row).GetService<Adapters.FrequencyUnitAdapter>().PropertyValue = UnitType.Hz;
             }
         }
 
@@ -166,7 +166,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
         private static void AssignValue(string actionParameter, ICoreObject row)
         {
             var sequenceRow = row.GetAttributes<IAddress>();
-            var valueConverter = new SequenceValueConverter(sequenceRow, Format.Unsigned);
+            var valueConverter = new Controls.SequenceValueConverter(sequenceRow, Format.Unsigned);
 
             var immediateModify = row.GetAttributes<IImmediateModify>();
             var result = valueConverter.ConvertFrom(actionParameter) as ValueConcrete;
@@ -274,7 +274,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
 
         private void AssignAddress(string addressString, ICoreObject row)
         {
-            var address = AddressAndTagParser.GetAddress(addressString, AddressAndTagParser.ExpectedInputType.VariableName);
+            var address = AddressAndTagParser.GetAddress(addressString, AddressAndTagParser.ExpectedInputType.TagName);
             if (address?.AddressIsValid != true)
             {
                 return;
@@ -316,7 +316,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
                 // Depends on the Action already written to the row: write Action before
                 // ActionParameter, or a frequency goes through the ordinary value converter.
                 case "ActionParameter":
-                    if (row.GetAttributes<ISequenceRow>().Action == ActionType.SetFrequency)
+                    if (row.GetAttributes<ISequenceRow>().Action == ActionType.Set_to_Frequency)
                     {
                         AssignToFrequency(value, row);
                     }

@@ -7,6 +7,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BL.Common.Sequence;
 using Siemens.Welrator.PlcSim.BL.Common;
+using Siemens.Welrator.PlcSim.BL.Common.Helpers;
 using Siemens.Welrator.PlcSim.BusinessLogic.Sorters;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.VariableService;
@@ -114,7 +115,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
             var sequenceRow = row.GetAttributes<ISequenceRow>();
             // Only the Start action counts as the start row. Any action for which IsEndRow holds
             // places the row last.
-            if (sequenceRow.Action == ActionType.Start) return RowType.Start;
+            if (sequenceRow.Action == ActionType.Start_Sequence) return RowType.Start;
             if (sequenceRow.Action.IsEndRow()) return RowType.End;
             return RowType.Job;
         }

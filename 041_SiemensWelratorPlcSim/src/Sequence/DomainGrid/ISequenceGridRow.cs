@@ -1,6 +1,6 @@
 namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
 {
-    using BusinessLogic.SequenceEngine.Tracking;
+    using PlcSim.BusinessLogic.SequenceEngine.Tracking;
     using Automation.ObjectFrame;
     using BL.ObjectModel.Model;
 

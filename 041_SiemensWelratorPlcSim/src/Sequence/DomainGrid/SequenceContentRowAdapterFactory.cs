@@ -104,7 +104,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
          commentAdapter.SetCoreObject(Row);
 
          // The unit is reset to Global every time adapters are created.
-         unitAdapter.PropertyValue = UnitType.Global;
+         unitAdapter.PropertyValue = UnitType.NA;
 
          var adapters = new IPropertyAdapter[]
          {

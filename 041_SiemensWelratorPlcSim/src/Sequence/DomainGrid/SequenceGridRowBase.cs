@@ -908,7 +908,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
 
             this.Adapters.PropertyAdaptersDictionary.TryGetValue("Address", out IPropertyAdapter pAddressValue);
 
-            var addressHandler = Ioc.Resolve<SimTable.BusinessLogic.AddressHandler>();
+            var addressHandler = Ioc.Resolve<PlcSim.SimTable.BusinessLogic.AddressHandler>();
             addressHandler.Adapter = pAddressValue;
             addressHandler.SolutionProvider = this.SolutionProvider;
         }
@@ -990,7 +990,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         {
             // Row updates from force status, module address or address changes are dropped unless
             // playback is idle.
-            if (this.PlaybackController.SequenceState != VplcApi.Sequence.SequenceState.Idle)
+            if (this.PlaybackController.SequenceState != VplcApi.Sequence.SequenceState.Stopped)
             {
                 return;
             }

@@ -7,7 +7,6 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.DomainServices;
 using Siemens.Automation.ObjectFrame;
 
-using Siemens.Welrator.PlcSim.BL.Common.Events;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking;
 using Siemens.Welrator.PlcSim.Common;

@@ -56,7 +56,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
             return false;
 
          // A missing tag is accepted only for the FB_NOP area.
-         if (String.IsNullOrEmpty(address.Tag) && address.Area != Area.FB_NOP)
+         if (String.IsNullOrEmpty(address.Tag) && address.Area != Area.Input)
          {
             return false;
          }

@@ -31,24 +31,24 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
         /// </summary>
         protected static Dictionary<ActionType, MultiLanguageString> FormatToString = new Dictionary<ActionType, MultiLanguageString>
         {
-            { ActionType.SetFrequency, Resource.Set_to_Frequency },
-            { ActionType.SetValue, Resource.Set_to_Value },
-            { ActionType.Stop, Resource.Stop_Sequence },
-            { ActionType.Continue, Resource.Continuous_Sequence },
-            { ActionType.Restart, Resource.Start_Sequence },
-            { ActionType.Repeat, Resource.Repeat_Sequence},
-            { ActionType.Wait, Resource.Trigger_Condition }
+            { ActionType.Set_to_Frequency, Resource.Set_to_Frequency },
+            { ActionType.Set_to_Value, Resource.Set_to_Value },
+            { ActionType.Stop_Sequence, Resource.Stop_Sequence },
+            { ActionType.Continuous_Sequence, Resource.Continuous_Sequence },
+            { ActionType.Start_Sequence, Resource.Start_Sequence },
+            { ActionType.Repeat_Sequence, Resource.Repeat_Sequence},
+            { ActionType.Trigger_Condition, Resource.Trigger_Condition }
         };
 
         protected static Dictionary<MultiLanguageString, ActionType> StringToFormat = new Dictionary<MultiLanguageString, ActionType>
         {
-            { Resource.Set_to_Frequency,  ActionType.SetFrequency},
-            { Resource.Set_to_Value, ActionType.SetValue },
-            { Resource.Stop_Sequence, ActionType.Stop},
-            { Resource.Continuous_Sequence, ActionType.Continue },
-            { Resource.Start_Sequence, ActionType.Restart },
-            { Resource.Repeat_Sequence, ActionType.Repeat },
-            { Resource.Trigger_Condition, ActionType.Wait }
+            { Resource.Set_to_Frequency,  ActionType.Set_to_Frequency},
+            { Resource.Set_to_Value, ActionType.Set_to_Value },
+            { Resource.Stop_Sequence, ActionType.Stop_Sequence},
+            { Resource.Continuous_Sequence, ActionType.Continuous_Sequence },
+            { Resource.Start_Sequence, ActionType.Start_Sequence },
+            { Resource.Repeat_Sequence, ActionType.Repeat_Sequence },
+            { Resource.Trigger_Condition, ActionType.Trigger_Condition }
         };
         private ICoreObject _CoreObject;
         private ISequenceRow Row;
@@ -83,13 +83,13 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
             // InvalidCastException.
             StringToFormat = new Dictionary<MultiLanguageString, ActionType>
             {
-                { Resource.Set_to_Frequency,  ActionType.SetFrequency},
-                { Resource.Set_to_Value, ActionType.SetValue },
-                { Resource.Stop_Sequence, ActionType.Stop},
-                { Resource.Continuous_Sequence, ActionType.Continue },
-                { Resource.Start_Sequence, ActionType.Restart },
-                { Resource.Repeat_Sequence, ActionType.Repeat },
-                { Resource.Trigger_Condition, ActionType.Wait }
+                { Resource.Set_to_Frequency,  ActionType.Set_to_Frequency},
+                { Resource.Set_to_Value, ActionType.Set_to_Value },
+                { Resource.Stop_Sequence, ActionType.Stop_Sequence},
+                { Resource.Continuous_Sequence, ActionType.Continuous_Sequence },
+                { Resource.Start_Sequence, ActionType.Start_Sequence },
+                { Resource.Repeat_Sequence, ActionType.Repeat_Sequence },
+                { Resource.Trigger_Condition, ActionType.Trigger_Condition }
             };
             return StringToFormat[(MultiLanguageString)value];
         }
@@ -98,13 +98,13 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
         {
             FormatToString = new Dictionary<ActionType, MultiLanguageString>
             {
-                { ActionType.SetFrequency, Resource.Set_to_Frequency },
-                { ActionType.SetValue, Resource.Set_to_Value },
-                { ActionType.Stop, Resource.Stop_Sequence },
-                { ActionType.Continue, Resource.Continuous_Sequence },
-                { ActionType.Restart, Resource.Start_Sequence },
-                { ActionType.Repeat, Resource.Repeat_Sequence},
-                { ActionType.Wait, Resource.Trigger_Condition }
+                { ActionType.Set_to_Frequency, Resource.Set_to_Frequency },
+                { ActionType.Set_to_Value, Resource.Set_to_Value },
+                { ActionType.Stop_Sequence, Resource.Stop_Sequence },
+                { ActionType.Continuous_Sequence, Resource.Continuous_Sequence },
+                { ActionType.Start_Sequence, Resource.Start_Sequence },
+                { ActionType.Repeat_Sequence, Resource.Repeat_Sequence},
+                { ActionType.Trigger_Condition, Resource.Trigger_Condition }
             };
             // The caption is rendered in the requested culture. An ActionType missing from the
             // table throws.
@@ -122,37 +122,37 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
             var keys = FormatToString.Keys.ToList();;
             // End rows offer only Stop, Continue and Repeat.
             if (Row.Action.IsEndRow()) {
-                keys.Remove(ActionType.SetFrequency);
-                keys.Remove(ActionType.SetValue);
-                keys.Remove(ActionType.Restart);
-                keys.Remove(ActionType.Wait);
+                keys.Remove(ActionType.Set_to_Frequency);
+                keys.Remove(ActionType.Set_to_Value);
+                keys.Remove(ActionType.Start_Sequence);
+                keys.Remove(ActionType.Trigger_Condition);
                 return new StandardValuesCollection(keys);
             }
             // Start rows offer only Restart and Wait.
             if (Row.Action.IsStartRow()) {
-                keys.Remove(ActionType.SetFrequency);
-                keys.Remove(ActionType.SetValue);
-                keys.Remove(ActionType.Continue);
-                keys.Remove(ActionType.Stop);
-                keys.Remove(ActionType.Repeat);
+                keys.Remove(ActionType.Set_to_Frequency);
+                keys.Remove(ActionType.Set_to_Value);
+                keys.Remove(ActionType.Continuous_Sequence);
+                keys.Remove(ActionType.Stop_Sequence);
+                keys.Remove(ActionType.Repeat_Sequence);
                 return new StandardValuesCollection(keys);
             }
 
             // All other rows offer only SetValue and SetFrequency. Without an address, both
             // remain.
             var address = CoreObject.GetAttributeSet(typeof(IAddress)) as IAddress;
-            keys.Remove(ActionType.Stop);
-            keys.Remove(ActionType.Continue);
-            keys.Remove(ActionType.Restart);
-            keys.Remove(ActionType.Repeat);
-            keys.Remove(ActionType.Wait);
+            keys.Remove(ActionType.Stop_Sequence);
+            keys.Remove(ActionType.Continuous_Sequence);
+            keys.Remove(ActionType.Start_Sequence);
+            keys.Remove(ActionType.Repeat_Sequence);
+            keys.Remove(ActionType.Trigger_Condition);
             if(address == null) {
                 return new StandardValuesCollection(keys);
             }
             // SetFrequency is kept only for a single bit whose area is None.
-            var isBeginningBitOfOutput = address.BitWidth == 1 && address.Area == Area.None;
+            var isBeginningBitOfOutput = address.BitWidth == 1 && address.Area == Area.Output;
             if(!isBeginningBitOfOutput) {
-                keys.Remove(ActionType.SetFrequency);
+                keys.Remove(ActionType.Set_to_Frequency);
             }
 
             return new StandardValuesCollection(keys);

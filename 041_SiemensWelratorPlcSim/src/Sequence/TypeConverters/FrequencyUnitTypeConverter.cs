@@ -28,14 +28,14 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
         /// </summary>
         private static readonly Dictionary<UnitType, string> FormatToString = new Dictionary<UnitType, string>
         {
-            { UnitType.Hertz, "Hz" },
-            { UnitType.None, "" }
+            { UnitType.Hz, "Hz" },
+            { UnitType.NA, "" }
         };
 
         private static readonly Dictionary<string, UnitType> StringToFormat = new Dictionary<string, UnitType>
         {
-            { "Hz",  UnitType.Hertz},
-            { "",  UnitType.None}
+            { "Hz",  UnitType.Hz},
+            { "",  UnitType.NA}
         };
 
         private ICoreObject _CoreObject;
@@ -102,11 +102,11 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
             // Outside SetFrequency rows only UnitType.None is offered.
-            var isSetFrequency = (ActionType.SetFrequency == ActionType);
+            var isSetFrequency = (ActionType.Set_to_Frequency == ActionType);
             var keys = new List<UnitType>(FormatToString.Keys);
             if (!isSetFrequency)
             {
-                keys.Remove(UnitType.Hertz);
+                keys.Remove(UnitType.Hz);
             }
             return new TypeConverter.StandardValuesCollection(keys);
         }

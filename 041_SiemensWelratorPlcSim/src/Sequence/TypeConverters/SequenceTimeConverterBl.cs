@@ -62,7 +62,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
                 case SequenceTimeFormats.DateTime:
                     return TimeFormatConverter.ParseDateTime(timeAsString);
 
-                case SequenceTimeFormats.MilliSeconds:
+                case SequenceTimeFormats.Milliseconds:
                     return TimeFormatConverter.FromMilliSecondsToSequenceTime(timeAsString);
 
                 case SequenceTimeFormats.Minutes:

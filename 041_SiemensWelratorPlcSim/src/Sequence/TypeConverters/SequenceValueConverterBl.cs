@@ -10,7 +10,6 @@ using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Annotations;
 using Siemens.Welrator.PlcSim.SimTable.TypeConverters;
 using static Siemens.Welrator.PlcSim.BL.Common.StringExtension;
-using Siemens.Welrator.PlcSim.Common.ApplicationHelper;
 
 namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
 {

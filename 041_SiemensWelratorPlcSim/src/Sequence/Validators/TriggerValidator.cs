@@ -92,7 +92,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Validators
         IAddress ParseAddress(string address) {
             var addressParsed = AddressAndTagParser.GetAddress(address);
             // An address parsed without an area is treated as a peripheral address.
-            if (addressParsed.Area == Area.None) {
+            if (addressParsed.Area == Area.Input) {
                 addressParsed.IsPeripheral = true;
             }
             return addressParsed; 

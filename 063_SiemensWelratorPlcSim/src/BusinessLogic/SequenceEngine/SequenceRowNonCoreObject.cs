@@ -12,7 +12,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
     /// </summary>
     public class SequenceRowNonCoreObject : ISequenceRow
     {
-        public SequenceRowNonCoreObject(int milliseconds, bool timeIsValid, string invalidTime)
+        public SequenceRowNonCoreObject(int milliseconds, bool timeIsValid = true, string invalidTime = null)
         {
             this.Time = milliseconds;
             this.TimeIsValid = timeIsValid;

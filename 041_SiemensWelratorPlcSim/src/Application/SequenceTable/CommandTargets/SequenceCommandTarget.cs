@@ -21,7 +21,6 @@ using Siemens.Automation.FrameApplication.ViewManager.Generic.ProviderModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.PlcSim.BL.BusinessLogic.SequenceEngine;
-using Siemens.Welrator.PlcSim.BL.Common.DataBinding;
 using Siemens.Welrator.PlcSim.BL.Common.Helpers;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
@@ -31,10 +30,10 @@ using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Helpers;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.Common.UI;
+using ProgressWindow = Siemens.Welrator.PlcSim.Common.UI.ProgressWindow;
 using Siemens.Welrator.PlcSim.Common.Util;
 using Siemens.Welrator.PlcSim.Sequence;
 using Siemens.Welrator.PlcSim.Sequence.Adapters;
-using Siemens.Welrator.PlcSim.Sequence.Adapters.Symbols;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Extensions;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence;
@@ -43,7 +42,6 @@ using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TraceReader;
 using Siemens.Welrator.PlcSim.Sequence.Dialog;
 using Siemens.Welrator.PlcSim.Sequence.DomainGrid;
 using Siemens.Welrator.PlcSim.Sequence.Model;
-using Siemens.Welrator.PlcSim.Sequence.Resources;
 using Siemens.Welrator.PlcSim.VplcApi.Sequence;
 using TextBox = Siemens.Automation.UI.Controls.TextBox;
 using SortOrder = Siemens.Automation.Basics.Browsing.SortOrder;
@@ -555,13 +553,13 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
         {
             switch (Playback.SequenceState)
             {
-                case SequenceState.Stop:
+                case SequenceState.Stopped:
                     PlaybackStopped();
                     break;
-                case SequenceState.Play:
+                case SequenceState.Running:
                     PlaybackRan();
                     break;
-                case SequenceState.Pause:
+                case SequenceState.Paused:
                     PlaybackPaused();
                     break;
                 default:
@@ -610,7 +608,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
 
             if (!sequenceRow.TimeIsValid)
             {
-                InfoDisplayer.DisplayInfoMessage(MessageCodes.WrongTimeValue);
+                InfoDisplayer.DisplayInfoMessage(MessageCodes.InvalidTime);
                 return;
             }
 
@@ -824,7 +822,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
                 // Only Compare and Write rows can be enabled or disabled. Other actions and
                 // objects that are not ICoreObject are skipped.
                 var seqRow = co.GetAttributes<ISequenceRow>();
-                if (seqRow.Action != ActionType.Compare && seqRow.Action != ActionType.Write)
+                if (seqRow.Action != ActionType.Set_to_Frequency && seqRow.Action != ActionType.Set_to_Value)
                 {
                     continue;
                 }
@@ -1138,19 +1136,19 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
             // "s". Any other format leaves the unit text as it was.
             switch (GetCurrentTimeFormat())
             {
-                case SequenceTimeFormats.DayHourMinSec:
+                case SequenceTimeFormats.DateTime:
                     textbox.UnitText = Toolbar.IntervalMsLabel;
                     break;
-                case SequenceTimeFormats.HourMinSec:
+                case SequenceTimeFormats.Milliseconds:
 
                     textbox.UnitText = Toolbar.IntervalMsLabel;
                     
                     break;
-                case SequenceTimeFormats.MinSecMs:
+                case SequenceTimeFormats.Minutes:
                     textbox.UnitText = new MultiLanguageString("m ");
 
                     break;
-                case SequenceTimeFormats.SecMs:
+                case SequenceTimeFormats.Seconds:
                     textbox.UnitText = new MultiLanguageString("s ");
                     break;
             }

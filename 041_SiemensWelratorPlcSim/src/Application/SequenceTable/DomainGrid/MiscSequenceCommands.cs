@@ -8,6 +8,7 @@ using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Annotations;
 using Siemens.Welrator.PlcSim.Common.UI;
+using ProgressWindow = Siemens.Welrator.PlcSim.Common.UI.ProgressWindow;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TraceReader;
 using Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.SimTable;
@@ -157,9 +158,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
         /// </summary>
         private void CreateInitalSequenceRows(ICoreObject sequence)
         {
-            CreateGridRow(ActionType.End, sequence).SetAttribute("Action", ActionType.End);
-            CreateGridRow(ActionType.Abs, sequence).SetTime(0);
-            CreateGridRow(ActionType.End, sequence).SetAttribute("Action", ActionType.Stop);
+            CreateGridRow(ActionType.Start_Sequence, sequence).SetAttribute("Action", ActionType.Start_Sequence);
+            CreateGridRow(ActionType.Set_to_Value, sequence).SetTime(0);
+            CreateGridRow(ActionType.Start_Sequence, sequence).SetAttribute("Action", ActionType.Stop_Sequence);
         }
 
         private void CommandRecorderPlaybackCreateSequence(ICommand command)
@@ -201,7 +202,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
 
                 // parsedTime is declared outside the loop and passed by ref, so every row shares
                 // one variable; the parsed value is then written as the row's Time text.
-                TimeFormatConverter.ParseTime(time, ref parsedTime);
+                TimeFormatConverter.ParseTime(time, out parsedTime);
                 sequenceImport.WriteAttribute(newRow, "Time", parsedTime.ToString());
 
                 if (addr.Area == Area.DataBlock)

@@ -45,16 +45,16 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
         {
             switch (RowType)
             {
-                case ActionType.SingleCycleData:
-                case ActionType.PeriodicData:
+                case ActionType.Set_to_Value:
+                case ActionType.Set_to_Frequency:
                     // Only content rows receive the attribute id and value.
                     return new SequenceContentRowAdapterFactory(Row, AttributeId, AttributeValue);
-                case ActionType.RowEnd:
-                case ActionType.End:
-                case ActionType.Loop:
+                case ActionType.Stop_Sequence:
+                case ActionType.Continuous_Sequence:
+                case ActionType.Repeat_Sequence:
                     return new EndRowAdapters(Row);
-                case ActionType.RowStart:
-                case ActionType.Trigger:
+                case ActionType.Start_Sequence:
+                case ActionType.Trigger_Condition:
                     return new StartRowAdapters(Row);
                 default:
                     return null;

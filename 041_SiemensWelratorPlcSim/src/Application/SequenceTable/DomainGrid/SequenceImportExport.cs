@@ -92,9 +92,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                     return ActionCode.Start_Sequence;
                 case ActionType.Stop_Sequence:
                     return ActionCode.Stop_Sequence;
-                case ActionType.Trigger:
+                case ActionType.Trigger_Condition:
                     return ActionCode.Trigger_Condition;
-                case ActionType.Restart:
+                case ActionType.Repeat_Sequence:
                     return ActionCode.Stop_Sequence;
             }
 

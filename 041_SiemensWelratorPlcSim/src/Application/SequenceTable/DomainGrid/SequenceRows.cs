@@ -125,7 +125,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
 
             using (var result = Table.GetLinkedObjects("SequenceRows", GetLinkedObjectsFlags.None))
             {
-                foreach (var row in result.Cast<ICoreObject>().SortRows(CoreObject, ActualSortOrder))
+                foreach (var row in GridSorter.SortRows(result.Cast<ICoreObject>(), CoreObject, ActualSortOrder))
                     Add(SequenceGridRow.GetBl(row));
 
                 EnsureCorrectSpecialRowPositioning();
@@ -485,7 +485,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
             };
 
             // All steps run in a single transaction, so they are undone as one unit.
-            Table.InTransaction(action, createUndoDescription: CreateUndoDescription);
+            Table.InTransaction(action, undoText: CreateUndoDescription);
         }
 
         public void EnsureCorrectSpecialRowPositioning()
@@ -636,7 +636,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                 var sequenceRow = rowCoreObject.GetAttributes<ISequenceRow>();
                 // A row counts as empty here when its action is StepTime, its time is 0 and it has
                 // no address and no name. Only such rows get the new time.
-                if (sequenceRow.Action == ActionType.StepTime && sequenceRow.Time == 0 && string.IsNullOrEmpty(sequenceRow.Address) && string.IsNullOrEmpty(sequenceRow.Name))
+                if (sequenceRow.Action == ActionType.Set_to_Value && sequenceRow.Time == 0 && string.IsNullOrEmpty(sequenceRow.Address) && string.IsNullOrEmpty(sequenceRow.Name))
                 {
                     var sequenceGridRow = SequenceGridRow.GetBl(rowCoreObject);
                     sequenceGridRow.SetTime(newTime);
@@ -819,8 +819,8 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
             using (RowsLock.Read())
             {
                 if (Rows.Count == 0) return;
-                actions = Rows.Where(r => r.RowType() == ActionType.StepInActions).ToList();
-                checkpoints = Rows.Where(r => r.RowType() == ActionType.Checkpoint).ToList();
+                actions = Rows.Where(r => r.RowType() == ActionType.Stop_Sequence).ToList();
+                checkpoints = Rows.Where(r => r.RowType() == ActionType.Repeat_Sequence).ToList();
             }
             foreach (var dataGridRow in actions)
             {

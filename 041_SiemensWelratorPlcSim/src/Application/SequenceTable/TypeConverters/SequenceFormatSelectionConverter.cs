@@ -16,7 +16,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.TypeConverters
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
             var sequenceRow = base.CoreObject.GetAttributes<ISequenceRow>();
-            if (sequenceRow.Action == ActionType.PeriodicData)
+            if (sequenceRow.Action == ActionType.Set_to_Frequency)
             {
                 return new StandardValuesCollection(new List<Format>
                 {

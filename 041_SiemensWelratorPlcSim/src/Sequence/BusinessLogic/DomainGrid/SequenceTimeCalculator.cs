@@ -115,7 +115,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.DomainGrid
         {
             switch (timeFormat)
             {
-                case SequenceTimeFormats.HourMinSecMS:
+                case SequenceTimeFormats.DateTime:
                     return ConvertFromDateTimeFormat(currentTime);
                 case SequenceTimeFormats.Seconds:
                     return ConvertFromSecond(currentTime);

@@ -9,7 +9,6 @@ using Siemens.Welrator.PlcSim.BL.Common.Helpers;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.Extensions;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.SimTable;
 using Siemens.Automation.Basics;
@@ -82,7 +81,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
             }
             catch (Exception)
             {
-                MessageCode = MessageCodes.FileExportProblem;
+                MessageCode = MessageCodes.ExportExcelFailed;
             }
 
             return null;
@@ -97,7 +96,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
             if (sequenceRows == null)
             {
                 // Without the rows business logic, nothing is exported and a problem is reported.
-                MessageCode = MessageCodes.FileExportProblem;
+                MessageCode = MessageCodes.ExportExcelFailed;
                 return;
             }
             var rows = sequenceRows.Cast<SequenceGridRow>().ToList();
@@ -115,12 +114,12 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                 MessageCode = SequenceImportExport.ExportToExcel(
                     new SequenceImportExport.ExcelExportData(rows, GetTriggerData(sequence, context), incrementString),
                     fileName, context.DlcManager, sequence)
-                        ? MessageCodes.ExportSuccessful
-                        : MessageCodes.FileExportProblem;
+                        ? MessageCodes.ExportExcelSucceed
+                        : MessageCodes.ExportExcelFailed;
             }
             catch
             {
-                MessageCode = MessageCodes.FileExportProblem;
+                MessageCode = MessageCodes.ExportExcelFailed;
             }
             finally
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.Application.SequenceTable;
@@ -14,6 +15,7 @@ using Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.ImportExport;
 using Siemens.Welrator.PlcSim.Common.UI;
+using ProgressWindow = Siemens.Welrator.PlcSim.Common.UI.ProgressWindow;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Extensions;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Trigger;
@@ -138,10 +140,10 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                         // The action text is compared with its "en-US" form, so the workbook is
                         // expected to hold the English action name.
                         var actionValue = workbook.Sheets["SEQUENCE TABLE"].Rows[0].Cells[4];
-                        string writeValueString = Ioc.Resolve<ActionSupport>().GetString(ActionType.Write, "en-US");
+                        string writeValueString = Ioc.Resolve<ActionSupport>().GetString(ActionType.Set_to_Value, "en-US");
                         if (actionValue.ToString() == writeValueString)
                         {
-                            row.SetAttribute("Action", ActionType.Write);
+                            row.SetAttribute("Action", ActionType.Set_to_Value);
                         }
                     };
 
@@ -201,7 +203,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                         var dataItem = newRow.GetSequenceRowCoreObject();
                         fastImport.WriteAttribute(dataItem, attrList[3], stepType);
                         TimeSpan timespan = default(TimeSpan);
-                        TimeFormatConverter.ParseTime(row.Cells[0], ref timespan);
+                        TimeFormatConverter.ParseTime(row.Cells[0], out timespan);
                         // Fractions of a millisecond are dropped. For example, 1.5 s becomes 1500.
                         var time = (int)timespan.TotalMilliseconds;
                         fastImport.WriteAttribute(dataItem, attrList[0], time.ToString());
@@ -223,7 +225,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                                     int timeInt = 0;
                                     // A time that fails to parse leaves the attribute unwritten
                                     // rather than stopping the import.
-                                    var result = TimeFormatConverter.ParseTime(cellText, ref timeInt);
+                                    var result = TimeFormatConverter.ParseTime(cellText, out timeInt);
                                     if (result)
                                             fastImport.WriteAttribute(coreRow , attrList[col],timeInt.ToString());
                                 }
@@ -266,12 +268,12 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
         private ExcelWorkbook ReadWorkBook(string fileName, ICommandProcessor commandProcessor)
         {
             if (Ioc.Resolve<FileService>().IsFileInUse(fileName))
-                throw new ExcelImportException(MessageCodes.FileIsOpen);
+                throw new ExcelImportException(MessageCodes.FileInUse);
 
             var workBook = Ioc.Resolve<Common.ImportExport.Excel>().ReadFromFile(fileName, SequenceImportCallback, commandProcessor);
             var excelWorkBook = workBook as ExcelWorkbook;
             if (excelWorkBook == null)
-                throw new ExcelImportException(MessageCodes.WorkbookEmpty);
+                throw new ExcelImportException(MessageCodes.ImportExcelFailed);
           
             if (excelWorkBook.Sheets.ContainsKey("SEQUENCE TABLE"))
             {
@@ -305,9 +307,9 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
         {
            
             SequenceRows rowsBl = SequenceRows.GetBl(sequence);
-            if (rowsBl == null) throw new ExcelImportException(MessageCodes.InvalidWorkBook);
+            if (rowsBl == null) throw new ExcelImportException(MessageCodes.WrongFormat);
             // The table must already hold at least two rows before any are imported.
-            if (rowsBl.Count < 2) throw new ExcelImportException(MessageCodes.InvalidRowCount);
+            if (rowsBl.Count < 2) throw new ExcelImportException(MessageCodes.ImportExcelFailedOfWrongRowCount);
             // A non-zero result is raised only after the rows are finalised below, so rows
             // imported before a bad row still get the empty row, special-row positioning and
             // refresh.
@@ -317,7 +319,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
             rowsBl.EnsureCorrectSpecialRowPositioning();
             rowsBl.Refresh();
             if (processedRows > 0)
-                throw new ExcelImportException(MessageCodes.NogoodRows);
+                throw new ExcelImportException(MessageCodes.ImportExcelWithErrors);
         }
 
         private MessageCodes Import(ICoreObject sequence, string fileName)
@@ -327,7 +329,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                 ExcelWorkbook workbook = ReadWorkBook(fileName, sequence.GetDlc<ICommandProcessor>(null));
                
                 if (workbook== null || !workbook.Sheets.ContainsKey("SEQUENCE TABLE"))
-                    return MessageCodes.InvalidWorkBook;
+                    return MessageCodes.WrongFormat;
 
                 // The busy state is set only after the workbook is read. The finally block always
                 // restores it.
@@ -335,7 +337,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
                 // The rows are imported before the trigger and interval. A failed row import
                 // throws, and the trigger and interval are then never imported.
                 WriteToSequence(workbook, sequence);
-                return MessageCodes.Complete;
+                return MessageCodes.ImportExcelSucceed;
             }
             catch (ExcelImportException e)
             {
@@ -345,7 +347,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
             }
             catch (Exception)
             {
-                return MessageCodes.InvalidWorkBook;
+                return MessageCodes.WrongFormat;
             }
             finally
             {
@@ -365,7 +367,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
         {
             var context = ((IWorkingContextProvider)sequence).WorkingContext;
 
-            MessageCodes result = MessageCodes.InvalidWorkBook;
+            MessageCodes result = MessageCodes.WrongFormat;
            
             using (ProgressWindow pw = new ProgressWindow())
             {
@@ -397,7 +399,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport
             sequenceInfoDisplayer.DisplayInfoMessage(result);
             // NogoodRows also counts as success, because the rows before the bad one were
             // imported.
-            return (result == MessageCodes.Complete || result == MessageCodes.NogoodRows);
+            return (result == MessageCodes.ImportExcelSucceed || result == MessageCodes.ImportExcelWithErrors);
         }
     }
 

@@ -7,10 +7,10 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.PlcSim.BusinessLogic;
+using Siemens.Welrator.PlcSim.BL.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.BL.ObjectModel;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
-using Siemens.Welrator.PlcSim.BL.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.BL.VariableService;
 using Siemens.Welrator.PlcSim.Sequence.Model;
 using Siemens.Welrator.PlcSim.Sequence.TypeConverters;
@@ -34,6 +34,8 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
         public const string DlcId = "PlcSim.Sequence.RowActionType";
 
         private AdapterWrapper Adapter;
+
+        private ICoreObject _CoreObject;
         
         public ICoreObject CoreObject { get { return _CoreObject; } 
             set
@@ -78,17 +80,17 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
             // Undefined for a deleted row, a missing command processor or a missing action object.
             if (CoreObject.IsDeleted)
             {
-                return ActionType.Undefined;
+                return ActionType.Set_to_Value;
             }
             var cp = CoreObject.GetDlc<ICommandProcessor>();
             if (null == cp)
             {
-                return ActionType.Undefined;
+                return ActionType.Set_to_Value;
             }
             var rowAction = GetRowActionCoreObject(cp);
             if (null == rowAction)
             {
-                return ActionType.Undefined;
+                return ActionType.Set_to_Value;
             }
             var rowActionType = rowAction.GetAttributes<IRowActionType>();
             return rowActionType.Action;

@@ -11,9 +11,7 @@ using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Welrator.PlcSim.BL.Common.PropertyAdapters;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Annotations;
-using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Common;
 using Siemens.Welrator.PlcSim.Sequence.Model;
-using Siemens.Welrator.PlcSim.Sequence.Resources;
 using Siemens.Welrator.PlcSim.Sequence.TypeConverters;
 
 namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat

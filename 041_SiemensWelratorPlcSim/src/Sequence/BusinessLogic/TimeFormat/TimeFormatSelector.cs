@@ -75,7 +75,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat
             {
                 return;
             }
-            var propertyContainer = new BL.Common.DataBinding.GenericPropertyContainer(null);
+            var propertyContainer = new Automation.Basics.DataBinding.GenericPropertyContainer(null);
             wrap.PropertyContainer = propertyContainer;
             Adapter = TimeFormatAdapter.GetBl(Sequence);
             propertyContainer.AddAdapter(Adapter);

@@ -250,7 +250,7 @@ public static class TraceImportLogic
             if (!IsAttributeValid(address) && !IsAttributeValid(name))
             {
                 // 'TracedObject has no Name and Address attribute'
-                TraceImportLogic.MessageCode = MessageCodes.TraceNotImportable;
+                TraceImportLogic.MessageCode = MessageCodes.ImportTraceInvalidAddress;
                 failed = true;
                 return;
             }
@@ -281,7 +281,7 @@ public static class TraceImportLogic
         catch (Exception)
         {
             // unexpected error
-            TraceImportLogic.MessageCode = MessageCodes.TraceNotImported;
+            TraceImportLogic.MessageCode = MessageCodes.ImportTraceFailed;
             failed = true;
         }
         finally
@@ -291,8 +291,8 @@ public static class TraceImportLogic
             if (!failed)
             {
                 TraceImportLogic.MessageCode = error > 0
-                    ? MessageCodes.TraceImportedWithWarnings
-                    : MessageCodes.TraceImported;
+                    ? MessageCodes.ImportTraceWithErrors
+                    : MessageCodes.ImportTraceSucceeded;
             }
         }
     }

@@ -386,7 +386,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
         {
             if (IsValidTagName(tag))
             {
-                var address = ConvertAddress(tag, AddressAndTagParser.ExpectedInputType.Tag);
+                var address = ConvertAddress(tag, AddressAndTagParser.ExpectedInputType.TagName);
 
                 if (address != null && address.IsOptimizedDb())
                 {
@@ -402,7 +402,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
         /// </summary>
         private IAddress GetAddress(string tag)
         {
-            var address = ConvertAddress(tag, AddressAndTagParser.ExpectedInputType.Tag)
+            var address = ConvertAddress(tag, AddressAndTagParser.ExpectedInputType.TagName)
                           ?? ConvertAddress(tag);
             return address;
         }

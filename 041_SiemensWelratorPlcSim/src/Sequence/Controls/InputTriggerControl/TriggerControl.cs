@@ -4,7 +4,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
-using Siemens.Welrator.PlcSim.BL.ObjectModel.Projects;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Controls.InputTriggerControl
 {
@@ -149,7 +148,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.InputTriggerControl
             var firstRow = SequenceTriggerBusinessLogic.GetFirstRow(table);
             var row = firstRow?.GetAttributes<ISequenceRow>();
             // A table without a first row is treated as Release mode.
-            return row == null ? ActionType.Release : row.Action;
+            return row == null ? ActionType.Trigger_Condition : row.Action;
         }
 
         private AddressAndTagParser TagParser => Ioc.Resolve<AddressAndTagParser>();
@@ -218,7 +217,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.InputTriggerControl
                 return;
             }
             // Check if button mode is set
-            if (InitTriggerMode(table) == ActionType.Button)
+            if (InitTriggerMode(table) == ActionType.Start_Sequence)
             {
                 // In button mode the controls stay as the constructor left them.
                 return;

@@ -25,7 +25,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.SimTable
     /// Holds raw bytes and exposes them only as a Boolean. Every other conversion returns zero, min
     /// or empty, whatever the bytes are.
     /// </summary>
-    public class ValueConcrete : DummyAttributeSet, IModify
+    public class ValueConcrete : DummyAttributeSet, IModify, IImmediateModify
     {
         /// <summary>
         /// Starts as one zero byte, so ToBoolean is false until Value is set.

@@ -1,5 +1,4 @@
 using Siemens.Automation.UI.Controls.Grid;
-using Siemens.Welrator.PlcSim.Sequence.Controls.Common;
 using System.Windows.Forms;
 
 namespace Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.GridSupport

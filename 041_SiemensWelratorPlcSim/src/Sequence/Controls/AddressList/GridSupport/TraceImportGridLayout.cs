@@ -1,7 +1,6 @@
 using Siemens.Automation.FrameApplication.BrowsableGridSupport;
 using Siemens.Automation.UI.Controls.Grid;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Sequence.Controls.Common;
 using Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.BusinessLogic;
 using Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.DataBinding;
 using SelectionMode = Siemens.Automation.UI.Controls.Grid.SelectionMode;

@@ -21,6 +21,11 @@ namespace Siemens.Welrator.PlcSim.BL.Common.Helpers
             return actionType == Start_Sequence || actionType == Trigger_Condition;
         }
 
+        public static bool IsEndRow(this ActionType actionType)
+        {
+            return actionType == Stop_Sequence || actionType == Continuous_Sequence || actionType == Repeat_Sequence;
+        }
+
         public static bool IsJobRow(this ActionType actionType)
         {
             return actionType == Set_to_Value || actionType == Set_to_Frequency;
