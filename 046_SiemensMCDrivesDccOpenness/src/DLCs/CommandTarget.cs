@@ -139,7 +139,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.DLCs
             if (parent is IDccRole dccRole)
             {
                 // ToList runs the role's query now instead of returning a lazy sequence.
-                return dccRole.Find(relationName, attributes).ToList();
+                return dccRole.Find(relationName, attributes).ToList<IBrowsable>();
             }
 
             return null;

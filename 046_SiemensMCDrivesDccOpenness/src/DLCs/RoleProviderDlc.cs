@@ -38,6 +38,16 @@ namespace Siemens.MC.Drives.Dcc.Openness.DLCs
 		}
 
 		/// <summary>
+		/// The chart container role is served as a child of its own (GetChildren); no children are
+		/// added to the collections of other extensions, so the answer is an empty collection of
+		/// the target's behaviour.
+		/// </summary>
+		public IBrowsableCollection GetAdditionalChildren(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, IBrowsableCollection targetCollection)
+		{
+			return new BrowsableCollection(new IBrowsable[] { }, sorter, filter, targetCollection?.Behavior ?? BrowsableCollectionBehavior.None);
+		}
+
+		/// <summary>
 		/// Returns related services of a CIR or ModBlock connected to "parent" via one of given "relationNames".
 		/// </summary>
 		/// <param name="parent">Browsable object whose connected browsables are to be retrieved.</param>

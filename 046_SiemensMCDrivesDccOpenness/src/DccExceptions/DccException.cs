@@ -35,6 +35,26 @@ namespace Siemens.MC.Drives.Dcc.Openness.DccExceptions
         }
 
         /// <summary>
+        /// The exception for a feedback message of the business logic: its service, message id and
+        /// parameters (the text parameters, else those of the message cell).
+        /// </summary>
+        public DccException(FeedbackInfo feedbackInfo)
+            : base(feedbackInfo.ServiceId, feedbackInfo.MessageId, GetMessageParameters(feedbackInfo))
+        {
+        }
+
+        private static MultilingualText[] GetMessageParameters(FeedbackInfo feedbackInfo)
+        {
+            object[] parameters = (object[])feedbackInfo.TextParameters ?? feedbackInfo.Parameters?.GetParameters() ?? new object[0];
+            var texts = new MultilingualText[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                texts[i] = parameters[i] as MultilingualText ?? MultilingualTextFactory.CreateStringBased(Convert.ToString(parameters[i], System.Globalization.CultureInfo.CurrentCulture));
+            }
+            return texts;
+        }
+
+        /// <summary>
         /// Derived types chain their serialization constructors to this one, so removing it breaks
         /// them at compile time.
         /// </summary>

@@ -70,7 +70,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
             // result role as the parameter-number assignments.
             Dictionary <ushort, ushort> assignments = null;
             ICoreObject driveObject = DccObject.DriveObject.PeelAs<UDriveObject>().CoreObject;
-            return Utilities.CreateCommandResult(chartImporter.Import(driveObject, path, ref assignments), 
+            return Utilities.CreateCommandResult(chartImporter.Import(driveObject, path, out assignments), 
                 WorkingContext, new DccImportResultDataRole(this, WorkingContext, assignments));
         }
 

@@ -11,7 +11,7 @@ using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
 using Siemens.Welrator.ES.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Utilities = Siemens.MC.Drives.Dcc.DccLogic.Common.Utilities;
+using Utilities = Siemens.MC.Drives.Dcc.Openness.Utilities;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles
 {

@@ -200,11 +200,11 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
             {
                 {
                     "BlockType",
-                    BlockResolutionAspect.BlockTypeName
+                    new BlockResolutionAspectBoxedEnum(BlockResolutionAspect.BlockTypeName)
                 },
                 {
                     "LibraryName",
-                    BlockResolutionAspect.LibraryName
+                    new BlockResolutionAspectBoxedEnum(BlockResolutionAspect.LibraryName)
                 }
             };
 

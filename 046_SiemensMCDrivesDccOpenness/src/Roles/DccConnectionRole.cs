@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Siemens.Automation.CommonServices;
 using Siemens.MC.Drives.Dcc.Common.Tools;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
+using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters;
 using Siemens.Welrator.ES.ErrorHandling;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles

@@ -9,6 +9,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.UI;
 using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters;
 using Siemens.MC.Drives.Dcc.Openness.PropertyAdapters.Pin;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -240,7 +241,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
                 UBlockPin partner = partnerPin.DccObject.PeelAs<UBlockPin>();
 
                 //check validity before connect
-                var result = dccPin.VariableMember.CanAssign(partner.VariableMember) as ICreationResult;
+                var result = ((IExpression)dccPin.VariableMember).CanAssign(partner.VariableMember) as ICreationResult;
                 // The connection is checked with CanAssign before anything is changed, so an
                 // invalid pairing leaves both pins untouched.
                 if (!result.IsOK)
@@ -255,7 +256,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
                     return Utilities.CreateCommandResult(SinamicsResult.OperationNotSupported, WorkingContext);
                 }
 
-                result = (ICreationResult)dccPin.VariableMember.Assign(partner.VariableMember);
+                result = (ICreationResult)((IExpression)dccPin.VariableMember).Assign(partner.VariableMember);
 
                 if (! result.IsOK)
                 {

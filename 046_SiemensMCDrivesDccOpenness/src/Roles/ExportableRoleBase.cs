@@ -2,7 +2,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Utilities = Siemens.MC.Drives.Dcc.DccLogic.Common.Utilities;
+using Utilities = Siemens.MC.Drives.Dcc.Openness.Utilities;
 
 namespace Siemens.MC.Drives.Dcc.Openness.Roles
 {

@@ -24,5 +24,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
         /// The chart is protected and cannot be modified.
         /// </summary>
         Modification_Error_ChartIsProtected = 1002,
+
+        /// <summary>
+        /// The number the invalid-type error is also known by.
+        /// </summary>
+        _1000 = Openness_Error_InvalidTypeForPin,
+
+        /// <summary>
+        /// The object is know-how protected; it can't be read or changed through the API.
+        /// </summary>
+        AccessIsProtected = 1003,
+
+        /// <summary>
+        /// The parameter number is outside the range a DCC parameter may have.
+        /// </summary>
+        ParameterNumberInvalid = 1004,
     }
 }

@@ -17,5 +17,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Export
         /// Skips all UI interaction (like messages or progress panes) as prerequisite for unused
         /// </summary>
         Silent = 0x01,
+
+        /// <summary>
+        /// The API's export of a chart container, which adds the charts as members of the
+        /// device's program data; the files written are those of a plain export
+        /// </summary>
+        AddDccChartAsMemberOfPlc = 0x02,
+
+        /// <summary>
+        /// The options an export through the API uses now: those of a plain export
+        /// </summary>
+        Current = None,
     }
 }

@@ -41,6 +41,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
     }
 
     /// <summary>
+    /// Creates the importers of DCC chart exports.
+    /// </summary>
+    internal static class ChartImporterFactory
+    {
+        internal static IChartImporter CreateChartImporter(IWorkingContext workingContext, ImportProcess importProcess, ImportConfiguration importConfiguration)
+        {
+            return new ChartImporter(workingContext, importProcess, importConfiguration);
+        }
+    }
+
+    /// <summary>
     /// Imports a DCC chart export (.dcc, written by DccChartExporter) into a drive object: a zip
     /// archive holding DccExport.xml, which pulls Charts/CommonData.xml, Connections.xml,
     /// Parameters.xml and one Charts/ChartData_&lt;name&gt;.xml per chart in through XInclude,
@@ -308,8 +319,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
             generator.GlobalPinPinReferenceResolvedToBico += (sender, args) => m_ConnectionsResolvedToBico.Add(args);
             generator.Execute(container);
 
-            // The map of renumbered parameters is only handed out for the rename-on-conflict import.
-            if ((m_ImportConfiguration & ImportConfiguration.RenameOnConflict) != 0)
+            // The map of renumbered parameters is only handed out for the imports that ask for it
+            // (rename on conflict, or parameter numbers assigned anew with a warning).
+            if ((m_ImportConfiguration & (ImportConfiguration.RenameOnConflict | ImportConfiguration.ExecuteWarningAssigmParameterNumber)) != 0)
             {
                 remappedParameters = new Dictionary<ushort, ushort>(generator.RemappedParameters);
             }

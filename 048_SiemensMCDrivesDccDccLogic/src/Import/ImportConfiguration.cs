@@ -22,6 +22,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
 		/// Imports without remapping and adjustment but rename if duplicates encountered. 
         /// If not set the default import with full remapping and adjustment is invoked
         /// </summary>
-        RenameOnConflict = 0x02
+        RenameOnConflict = 0x02,
+
+        /// <summary>
+        /// The API's name for RenameOnConflict: charts whose names are taken are renamed, with a
+        /// warning.
+        /// </summary>
+        ExecuteWarningAssigmNameContent = RenameOnConflict,
+
+        /// <summary>
+        /// Parameter numbers that are taken are assigned anew, with a warning, and the caller gets
+        /// the map of old to new numbers.
+        /// </summary>
+        ExecuteWarningAssigmParameterNumber = 0x04
     }
 }

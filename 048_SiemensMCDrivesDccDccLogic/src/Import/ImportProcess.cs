@@ -29,5 +29,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
         /// Classic format import triggered by device copy
         /// </summary>
         ClassicUpload,
+        /// <summary>
+        /// PLUS format import called through the API (Openness); runs as the PLUS import
+        /// </summary>
+        ImportViaApi,
     }
 }

@@ -69,7 +69,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         // something was repaired, the call reports Ok instead of AlreadyImported, so a repeated
         // import still counts as useful.
         if (IsLibraryAlreadyImported(libraryData, newDcbLibrary))
-          return problemsFixed ? SinamicsResult.Ok : new SinamicsResult(SinamicsResultCode.DCBLibraryImportError_AlreadyImported, newDcbLibrary.OaDescriptor.DisplayName, LibraryHelpers.GetFormattedVersionString(newDcbLibrary.OaDescriptor));
+          return problemsFixed || configuration.HasFlag(LibraryImportConfiguration.Replace) ? SinamicsResult.Ok : new SinamicsResult(SinamicsResultCode.DCBLibraryImportError_AlreadyImported, newDcbLibrary.OaDescriptor.DisplayName, LibraryHelpers.GetFormattedVersionString(newDcbLibrary.OaDescriptor));
 
         var createLibraryResult = ImportLibrary(workingContext, dcbLibraryFilePath, libraryData, newDcbLibrary);
         // Only the return code is checked. Any other command detail is dropped and replaced by a
