@@ -310,15 +310,15 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
 		{
 			switch (fam)
 			{
-				case Family.S7_1200:
+				case Family.WELRATOR_S7_1200:
 					return PowerOn1200(persistence);
-				case Family.S7_1500:
+				case Family.WELRATOR_S7_1500:
 					return PowerOn1500(persistence);
-				case Family.S7_1500R_H:
+				case Family.WELRATOR_S7_1500_V2:
 					return PowerOn1500RH(persistence);
-				case Family.ET_200SP:
+				case Family.WELRATOR_ET200_CPU_SP:
 					return PowerOnET200(persistence);
-				case Family.ET_200pRO:
+				case Family.WELRATOR_ET200_CPU_PRO:
 					return PowerOnET200pro(persistence);
 				default:
 					throw new ArgumentOutOfRangeException();

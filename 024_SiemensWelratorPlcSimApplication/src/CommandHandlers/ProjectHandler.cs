@@ -24,9 +24,6 @@ using Siemens.Welrator.PlcSim.Common.Util;
 using Siemens.Welrator.PlcSim.Sequence.BusinessLogic.ExcelImportExport;
 using Siemens.Welrator.PlcSim.SimTable;
 using Siemens.Welrator.PlcSim.SimTable.ImportExport;
-using Siemens.Welrator.PlcSim.SimTable.IOCard;
-using Siemens.Welrator.PlcSim.SimTable.Trace;
-using Siemens.Welrator.PlcSim.SimTable.VariableService;
 using Unity;
 using PlcSim.UI.SimTable;
 
@@ -233,7 +230,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             }
 
             var result = Ioc.Resolve<SimTableExcelImport>().Read(simTable);
-            if (result.ResultCode != SimMessageCodes.Success)
+            if (result.ResultCode != SimMessageCodes.ImportExcelSucceed)
             {
                 return new CommandResult(CommandReturnCodes.ParameterLoadFailed);
             }

@@ -17,9 +17,6 @@ using Siemens.Welrator.PlcSim.BusinessLogic.SequenceRecorder;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.Annotations;
 using Siemens.Welrator.PlcSim.Common.Oms;
-using Siemens.Welrator.PlcSim.Common.PlcSimApi.Service;
-using Siemens.Welrator.PlcSim.Common.UiCommands;
-using Siemens.Welrator.PlcSim.Os.ApiInterface;
 using Siemens.Welrator.PlcSim.SequenceRecorder.Implementation;
 using ICommand = Siemens.Automation.CommonServices.ICommand;
 using ISynchronizeInvoke = System.ComponentModel.ISynchronizeInvoke;
@@ -33,7 +30,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
     /// the playback blocker.
     /// </summary>
     [UsedImplicitly]
-    public class RecHandler : IObservable<RecordingState>, IDlc
+    public class RecHandler : IObservable<RecordingState>, IDlc, ICommandTarget
     {
         private readonly EditorToolbar                   EditorToolbar;
         private readonly ApplicationToolbar              Toolbar;
@@ -72,12 +69,12 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
         /// </summary>
         private void GoingOffline()
         {
-            if (State == RecordingState.Idle)
+            if (State == RecordingState.Stopped)
             {
                 return;
             }
 
-            State = RecordingState.Idle;
+            State = RecordingState.Stopped;
             var data = Recorder.StopRecording();
             if (data.Length > 0)
             {
@@ -108,7 +105,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             // Stop is enabled for both Recording and Pending, so a paused recording can still be
             // finished.
             if (State != RecordingState.Recording
-                && (State != RecordingState.Pending))
+                && (State != RecordingState.Paused))
             {
                 return true;
             }
@@ -209,7 +206,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             updateUI.Enabled = true;
             updateUI.Icon = Resources.StartRecording;
             // Shown as checked for the whole recording session, including while paused.
-            updateUI.Checked = ((State == RecordingState.Recording) || (State == RecordingState.Pending));
+            updateUI.Checked = ((State == RecordingState.Recording) || (State == RecordingState.Paused));
 
             return true;
         }
@@ -218,7 +215,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
         {
             // Stop does not check State, so StopRecording is called even when already Idle. An
             // empty result creates no table, but toolbars and observers are still updated.
-            State = RecordingState.Idle;
+            State = RecordingState.Stopped;
             var userActions = Recorder.StopRecording();
             var commandProcessor = WorkingContext.GetDlc<ICommandProcessor>();
 
@@ -287,9 +284,9 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             if (State == RecordingState.Recording)
             {
                 Recorder.PauseRecording();
-                State = RecordingState.Pending;
+                State = RecordingState.Paused;
             }
-            else if (State == RecordingState.Pending)
+            else if (State == RecordingState.Paused)
             {
                 Recorder.StartRecording();
                 State = RecordingState.Recording;
@@ -317,7 +314,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
                 return true;
             }
 
-            if (State == RecordingState.Idle)
+            if (State == RecordingState.Stopped)
             {
                 return true;
             }
@@ -329,7 +326,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
 
             updateUI.Enabled = true;
             // Checked marks the paused state, and the same command resumes it.
-            updateUI.Checked = State == RecordingState.Pending;
+            updateUI.Checked = State == RecordingState.Paused;
 
             updateUI.Icon = Resources.PauseRecording;
             return true;
@@ -368,7 +365,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             Observers.Add(observer);
             // A new observer is always sent Idle, whatever State holds at that moment. Later
             // values arrive only through ReactToStateChange.
-            observer.OnNext(RecordingState.Idle);
+            observer.OnNext(RecordingState.Stopped);
             return new DisposeWrapper(() => Observers.Remove(observer));
         }
 
@@ -471,7 +468,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
     /// Wraps the application's undo and redo commands so that sequence playback can suppress them.
     /// </summary>
     [UsedImplicitly]
-    public class UndoRedoHandler : IDlc
+    public class UndoRedoHandler : IDlc, ICommandTarget
     {
         private ICommandProcessor CommandProcessor;
         private GlobalPlaybackController Controller;

@@ -63,22 +63,22 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable
             commandHandler.Add(new CommandTarget("EventTable.TriggerSingleEvent", TriggerSingleEvent));
             commandHandler.Add(new CommandTarget("EventTable.TriggerSelectedEvents", TriggerSelectedEvents));
             commandHandler.Add(new CommandTarget("EventTable.Add", Add, AddUi,
-                createUndoDescription: CreateAddUndoDescription));
+                undoDescription: CreateAddUndoDescription));
             commandHandler.Add(new CommandTarget("EventTable.Insert", Insert, InsertUi,
-                createUndoDescription: CreateInsertUndoDescription));
+                undoDescription: CreateInsertUndoDescription));
             commandHandler.Add(new CommandTarget("EventTable.AddNewEvent", AddNewEvent,
-                createUndoDescription: CreateAddEventUndoDescription));
+                undoDescription: CreateAddEventUndoDescription));
             commandHandler.Add(new CommandTarget("EventTable.InsertNewEvent", InsertNewEvent, InsertNewEventUi,
-                createUndoDescription: CreateAddEventUndoDescription));
+                undoDescription: CreateAddEventUndoDescription));
             commandHandler.Add(new CommandTarget("EventTable.AddNewChannel", AddNewChannel,
-                createUndoDescription: CreateAddChannelUndoDescription));
+                undoDescription: CreateAddChannelUndoDescription));
             commandHandler.Add(new CommandTarget("EventTable.InsertNewChannel", InsertNewChannel, InsertNewChannelUi,
-                createUndoDescription: CreateAddChannelUndoDescription));
+                undoDescription: CreateAddChannelUndoDescription));
             commandHandler.Add(new CommandTarget("Common.Delete", Delete, DeleteUi,
-                createUndoDescription: CreateDeleteUndoDescription));
+                undoDescription: CreateDeleteUndoDescription));
             commandHandler.Add(new CommandTarget("Common.Copy", Copy, CopyUi));
             commandHandler.Add(new CommandTarget("Common.Paste", Paste, PasteUi,
-                createUndoDescription: CreatePasteUndoDescription));
+                undoDescription: CreatePasteUndoDescription));
             // Application.NewLine shares AddNewEvent but registers no undo description.
             commandHandler.Add(new CommandTarget("Application.NewLine", AddNewEvent));
             Handler = commandHandler;

@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 {
     /// <summary>View for the SimTable DomainGrid.</summary>
     [UsedImplicitly]
-    public class SimTableView : IView, IServiceProvider, WindowManager.IViewSessionState
+    public class SimTableView : IView, IServiceProvider, WindowManager.IViewSessionState, IDlc
     {
         /// <summary>Local selection provider of the internal grid</summary>
         private ILocalSelectionProvider LocalSelectionProvider;

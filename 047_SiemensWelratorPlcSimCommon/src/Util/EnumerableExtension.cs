@@ -17,5 +17,10 @@ namespace Siemens.Welrator.PlcSim.Common.Util
                 from item in sequence
                 select combination.Concat(new[] { item }));
         }
+
+        /// <summary>
+        /// The texts in order, with the separator between each two.
+        /// </summary>
+        public static string JoinStrings(this IEnumerable<string> texts, string separator) => string.Join(separator, texts);
     }
 }

@@ -7,3 +7,13 @@ namespace Siemens.Automation.Basics.Constants
         public const string RequiresInputValidationCommandArgsKey = "RequiresInputValidation";
     }
 }
+
+// Stand-in for Siemens.Automation.Basics.DataBinding (outside host): a change notice that asks the display to show the
+// value again.
+namespace Siemens.Automation.Basics.DataBinding
+{
+    public partial class PropertyAdapterUpdateEventArgs
+    {
+        public PropertyAdapterUpdateEventArgs(bool updateDisplay) : this(null, PropertyChangedReason.Unspecified, updateDisplay, false) { }
+    }
+}

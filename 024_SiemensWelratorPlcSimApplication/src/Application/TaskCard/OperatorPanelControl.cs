@@ -144,7 +144,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
         private void CancelScanControlWhenCpuGoesToStop()
         {
             // A CPU in Stop cannot keep a frozen scan, so the freeze in Compact.Current is lifted.
-            if (FullView.CpuOperatingMode == CpuOperatingMode.Stop)
+            if (FullView.CpuOperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_STOP)
                 Compact.Current.UnfreezeScan();
         }
     }

@@ -13,7 +13,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
         /// <summary>
         /// PAUSE can only be used while the CPU is powered and in Run.
         /// </summary>
-        protected override bool IsEnabled => Controller.CpuIsPoweredOn && (Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.Run);
+        protected override bool IsEnabled => Controller.CpuIsPoweredOn && (Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.CPU_OPERATING_MODE_RUN);
 
         /// <summary>
         /// IsBoundedScanRunning is listed so the button also refreshes when a bounded scan starts

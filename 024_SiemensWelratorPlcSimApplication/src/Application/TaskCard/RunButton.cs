@@ -16,7 +16,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
         /// <summary>
         /// RUN shows pressed only in Run without a pause, so pausing releases it.
         /// </summary>
-        protected override bool IsPressed => !Controller.IsScanPaused && Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.Run;
+        protected override bool IsPressed => !Controller.IsScanPaused && Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.CPU_OPERATING_MODE_RUN;
 
         /// <summary>
         /// RUN can be clicked whenever the CPU is powered, whatever the current mode.

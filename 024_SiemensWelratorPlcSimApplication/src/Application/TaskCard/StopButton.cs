@@ -11,7 +11,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 		/// <summary>
 		/// Shown pressed whenever the CPU is already in STOP.
 		/// </summary>
-		protected override bool IsPressed => Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.Stop;
+		protected override bool IsPressed => Controller.CurrentMode == global::PlcSim.Interproc.CpuOperatingMode.CPU_OPERATING_MODE_STOP;
 		protected override bool IsEnabled => Controller.CpuIsPoweredOn;
 		/// <summary>
 		/// Names of the controller properties that IsPressed and IsEnabled read.

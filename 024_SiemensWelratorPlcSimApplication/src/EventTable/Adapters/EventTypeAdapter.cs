@@ -6,7 +6,6 @@ using Siemens.Welrator.PlcSim.Application.EventTable.DataAccess;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Proto;
 using Siemens.Welrator.PlcSim.Common;
 using Siemens.Welrator.PlcSim.Common.TypeConverters;
-using Siemens.Welrator.PlcSim.Properties;
 
 namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 {

@@ -76,7 +76,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 			{
 				propertyNameId = GetPropertyName(eventType, propertyName.Replace("Comment",""));
 				if (propertyNameId != null)
-					propertyNameId += CommentText;
+					propertyNameId = new MultiLanguageString("{0}{1}", propertyNameId, CommentText);
 			}
 			if (propertyNameId == null)
 			{

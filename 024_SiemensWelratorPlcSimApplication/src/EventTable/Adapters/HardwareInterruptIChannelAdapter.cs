@@ -3,7 +3,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.PlcSim.Application.EventTable.Adapters.Common;
 using Siemens.Welrator.PlcSim.Application.EventTable.DataAccess;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Proto;
-using Siemens.Welrator.PlcSim.Properties;
 using System.ComponentModel;
 using Siemens.Welrator.PlcSim.Common.TypeConverters;
 using Siemens.Welrator.PlcSim.Common.Validators;

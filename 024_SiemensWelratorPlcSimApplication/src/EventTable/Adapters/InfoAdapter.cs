@@ -7,7 +7,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Proto;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Properties;
 
 namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 {
@@ -28,11 +27,11 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
         private readonly Dictionary<TriggerResultCode, MultiLanguageString> ResultMessages = new Dictionary<TriggerResultCode, MultiLanguageString>
         {
             {
-                TriggerResultCode.Ok,
+                TriggerResultCode.Success,
                 null
             },
             {
-                TriggerResultCode.StateTargetIsCurrentState,
+                TriggerResultCode.AlreadyInTargetState,
                 MultiLanguage.Load(() => Resources.AlreadyInTargetStateErrorMessage)
             },
             {
@@ -40,7 +39,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
                 MultiLanguage.Load(() => Resources.UnknownLaddrErrorMessage)
             },
             {
-                TriggerResultCode.UnsupportedEventTypeOrChannel,
+                TriggerResultCode.UnsupportedEvent,
                 MultiLanguage.Load(() => Resources.UnsupportedEventErrorMessage)
             },
             {
@@ -48,15 +47,15 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
                 MultiLanguage.Load(() => Resources.NotDistributedDeviceErrorMessage)
             },
             {
-                TriggerResultCode.InvalidStatus,
+                TriggerResultCode.InvalidModuleStatus,
                 MultiLanguage.Load(() => Resources.InvalidModuleStatusErrorMessage)
             },
             {
-                TriggerResultCode.InvalidIchannel,
+                TriggerResultCode.InvalidChannelNumber,
                 MultiLanguage.Load(() => Resources.InvalidChannelNumberErrorMessage)
             },
             {
-                TriggerResultCode.TechnicalError,
+                TriggerResultCode.GeneralError,
                 MultiLanguage.Load(() => Resources.GeneralErrorMessage)
             }
         };
@@ -97,7 +96,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
             get
             {
                 // Null leaves the cell empty; any other code shows the icon.
-                if (TriggerResults.GetTriggerResult(EventCoreObject) == TriggerResultCode.Ok)
+                if (TriggerResults.GetTriggerResult(EventCoreObject) == TriggerResultCode.Success)
                 {
                     return null;
                 }

@@ -31,7 +31,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 				{
 					{PullOrPlugAction.Pull, MultiLanguage.Load(() => Resources.PullOptionText)},
 					{PullOrPlugAction.Plug, MultiLanguage.Load(() => Resources.PlugOptionText)},
-					{PullOrPlugAction.PlugWrongModuleAddr, MultiLanguage.Load(() => Resources.PlugWrongModuleOptionText)}
+					{PullOrPlugAction.PlugWrongModule, MultiLanguage.Load(() => Resources.PlugWrongModuleOptionText)}
 				};
 			}
 		}

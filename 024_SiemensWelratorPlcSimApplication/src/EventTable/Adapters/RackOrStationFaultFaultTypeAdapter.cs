@@ -19,7 +19,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
 		protected override Dictionary<FaultType, MultiLanguageString> StringMappings { get; } = new Dictionary
 			<FaultType, MultiLanguageString>
 			{
-				{FaultType.Fail, MultiLanguage.Load(() => Resources.FailOptionText)},
+				{FaultType.Fault, MultiLanguage.Load(() => Resources.FailOptionText)},
 				{FaultType.Return, MultiLanguage.Load(() => Resources.ReturnOptionText)}
 			};
 

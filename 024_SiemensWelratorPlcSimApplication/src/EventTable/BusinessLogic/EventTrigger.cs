@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic
         /// </summary>
         public bool CanTrigger()
         {
-            bool GoneOnlineOrGoneOnlinePartial = FullView.CpuOperatingMode == CpuOperatingMode.StopPartialRun || FullView.CpuOperatingMode == CpuOperatingMode.StopPartialRunInit;
+            bool GoneOnlineOrGoneOnlinePartial = FullView.CpuOperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_RUN || FullView.CpuOperatingMode == CpuOperatingMode.CPU_OPERATING_MODE_STARTUP;
 
             return FullView.CpuIsPoweredOn && GoneOnlineOrGoneOnlinePartial;
         }

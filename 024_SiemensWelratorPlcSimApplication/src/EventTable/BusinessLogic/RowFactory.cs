@@ -47,7 +47,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic
                     new ChannelEvent
                     {
                         ChannelNumber = 0,
-                        Severity      = EventSeverity.Error,
+                        Severity      = EventSeverity.Failure,
                         Direction     = EventDirection.Incoming
                     }
                 }
@@ -66,7 +66,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic
         {
             return new RackOrStationFaultEvent
             {
-                FaultType     = FaultType.SelectedByConfiguration
+                FaultType     = FaultType.Fault
             };
         }
 

@@ -55,7 +55,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic
         {
             if (!Results.ContainsKey(eventCoreObject))
             {
-                return TriggerResultCode.NotTriggered;
+                return TriggerResultCode.Success;
             }
 
             return Results[eventCoreObject];

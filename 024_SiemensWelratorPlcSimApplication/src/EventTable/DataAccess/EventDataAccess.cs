@@ -4,10 +4,10 @@ using Siemens.Welrator.PlcSim.Application.EventTable.BusinessLogic;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Proto;
 using Siemens.Welrator.PlcSim.Common;
-using Siemens.Welrator.PlcSim.Common.CsharpExtension;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Extensions;
 using System;
+using Google.Protobuf;
 
 namespace Siemens.Welrator.PlcSim.Application.EventTable.DataAccess
 {

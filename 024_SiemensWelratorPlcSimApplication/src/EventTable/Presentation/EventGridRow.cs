@@ -398,10 +398,10 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Presentation
                 case EventRow.EventOneofCase.None:
                     return null;
 
-                case EventRow.EventOneofCase.PullOrPlugOfModules:
+                case EventRow.EventOneofCase.PullOrPlugEvent:
                     return new PullOrPlugLaddrAdapter(DataAcess.EventRow, DataAcess);
 
-                case EventRow.EventOneofCase.RackOrStationFailure:
+                case EventRow.EventOneofCase.RackOrStationFaultEvent:
                     return new RackOrStationFaultLaddrAdapter(DataAcess.EventRow, DataAcess);
 
                 case EventRow.EventOneofCase.HardwareInterrupt:

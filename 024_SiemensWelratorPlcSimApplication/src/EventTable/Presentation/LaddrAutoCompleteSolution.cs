@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Welrator.PlcSim.BL.Common.DataBinding;
 using Siemens.Welrator.PlcSim.Common.PropertyAdapters;
 
 namespace Siemens.Welrator.PlcSim.Application.EventTable.Presentation

@@ -24,7 +24,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Validators
 
         private readonly MultiLanguageString ChannelNumberOutOfRangeText = MultiLanguage.Load(() => Resources.ChannelNumberOutOfRangeText);
 
-        public ChannelNumberValidator(IEnumerable<ChannelEvent> channels, int? thisChannelId)
+        public ChannelNumberValidator(IEnumerable<ChannelEvent> channels, int? thisChannelId = null)
         {
             Channels = channels;
             ThisChannelId = thisChannelId;

@@ -49,7 +49,7 @@ namespace Siemens.Welrator.PlcSim.Application.SimTable.TiaBrowse
                 }
 
                 // An address with no area is flagged as peripheral before being copied.
-                if (addr.Area == Area.None) { addr.IsPeripheral = true; }
+                if (addr.Area == Area.Input) { addr.IsPeripheral = true; }
 
                 // Each row becomes a new table row holding a copy of the resolved address, in
                 // content order.

@@ -20,7 +20,7 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
         /// </summary>
         /// <param name="rowId">Identifier of the row.</param>
         /// <param name="parent">Parent row or <c>null</c>.</param>
-        protected BrowsableGridRow(string rowId, IGridRow parent) : base("RowId", null)
+        protected BrowsableGridRow(string rowId = null, IGridRow parent = null) : base("RowId", null)
         {
             RowId = rowId;
             Parent = parent;

@@ -40,7 +40,7 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
         /// The given row is always expanded. With any mode other than None, every descendant is
         /// expanded as well.
         /// </summary>
-        public void ExpandRow(IGridRow row, RowExpandMode expandMode)
+        public void ExpandRow(IGridRow row, RowExpandMode expandMode = RowExpandMode.None)
         {
             ViewData.ExpandRow(row);
             if (expandMode == RowExpandMode.None)
