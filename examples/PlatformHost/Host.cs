@@ -28,6 +28,8 @@ namespace PlatformHost
 
         public string Folder { get; private set; }
         public WorkingContext WorkingContext { get; private set; }
+        /// <summary>The view working context beside it (a child that sees the platform services loaded in WorkingContext).</summary>
+        public WorkingContext ViewContext { get; private set; }
         public CorePersistence Project { get; private set; }
         public ICoreObject RootObject { get; private set; }
 
@@ -35,7 +37,7 @@ namespace PlatformHost
         public static Host Start(string folder, string projectFolder = null)
         {
             var host = new Host { Folder = Path.GetFullPath(folder) };
-            var startDlcs = new List<string>();
+            var startDlcs = new List<KeyValuePair<string, string>>();
             foreach (string file in Directory.GetFiles(host.Folder, "*.addin.xml").OrderBy(f => f, StringComparer.Ordinal))
             {
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
@@ -44,9 +46,9 @@ namespace PlatformHost
                     if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
-                        if ((bool?)element.Attribute("start") == true)
+                        if ((string)element.Attribute("start") is string start)
                         {
-                            startDlcs.Add(id);
+                            startDlcs.Add(new KeyValuePair<string, string>(id, start));
                         }
                     }
                     else if (dlc != null)
@@ -57,6 +59,7 @@ namespace PlatformHost
             }
             host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
+            host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             var feedback = host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as StandardFeedbackService;
             if (feedback != null)
@@ -68,9 +71,9 @@ namespace PlatformHost
                 host.m_Processor.RegisterTarget(command.Key, new OnDemandTarget(host.WorkingContext, command.Value));
             }
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
-            foreach (string id in startDlcs)
+            foreach (var start in startDlcs)
             {
-                host.WorkingContext.DlcManager.Load(id);
+                (start.Value == "view" ? host.ViewContext : host.WorkingContext).DlcManager.Load(start.Key);
             }
             return host;
         }

@@ -101,6 +101,11 @@ namespace Siemens.Automation.Basics
             {
                 return dlc;
             }
+            // A view context sees the DLCs its business-logic context has loaded.
+            if ((m_WorkingContext.ParentWorkingContext?.DlcManager as DlcManager)?.m_Loaded.TryGetValue(dlcId, out dlc) == true)
+            {
+                return dlc;
+            }
             dlc = (IDlc)Activator.CreateInstance(type, true);
             if (!dlc.Attach(m_WorkingContext))
             {

@@ -11,5 +11,8 @@ namespace Siemens.Automation.Basics
             dlc.Attach(m_WorkingContext);
             m_Loaded[dlcId] = dlc;
         }
+
+        /// <summary>Whether the DLC id is registered with a class that is a T (without loading it).</summary>
+        public static bool IsRegistered<T>(string dlcId) => typeof(T).IsAssignableFrom(Lookup(dlcId) ?? typeof(void));
     }
 }

@@ -437,7 +437,14 @@ namespace Siemens.Automation.ObjectFrame
 
         public IBusinessLogicObject GetBusinessLogic() => m_BusinessLogic.Values.OfType<IBusinessLogicObject>().FirstOrDefault();
         public object GetBusinessLogic(int cookie) => m_BusinessLogic.TryGetValue(cookie, out var logic) ? logic : null;
-        public object GetBusinessLogic(string id) => m_BusinessLogic.TryGetValue(id, out var logic) ? logic : null;
+        // As the platform does, the first request makes the business logic with the factory DLC registered under the id.
+        public object GetBusinessLogic(string id)
+        {
+            if (m_BusinessLogic.TryGetValue(id, out var logic) || !Basics.DlcManager.IsRegistered<IBusinessLogicObjectFactory>(id)) return logic;
+            var dlcManager = Basics.WorkingContext.ApplicationWorkingContextInBusinessLogic.DlcManager;
+            var factory = (IBusinessLogicObjectFactory)dlcManager.Load(id);
+            return m_BusinessLogic[id] = factory.CreateBusinessLogicObject(this, dlcManager.LookupDlcTemporaryId(id));
+        }
         public void SetBusinessLogic(int cookie, object businessLogic) => m_BusinessLogic[cookie] = businessLogic;
         public void SetBusinessLogic(string id, object businessLogic) => m_BusinessLogic[id] = businessLogic;
 
