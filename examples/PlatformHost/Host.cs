@@ -15,6 +15,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 
@@ -22,7 +23,7 @@ namespace PlatformHost
 {
     public class Host
     {
-        private readonly Dictionary<string, string> m_CommandDlcs = new Dictionary<string, string>();
+        private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
         private CommandProcessor m_Processor;
 
@@ -33,17 +34,32 @@ namespace PlatformHost
         public CorePersistence Project { get; private set; }
         public ICoreObject RootObject { get; private set; }
 
-        /// <summary>Registers every *.addin.xml of the folder, then opens the working context and a project in projectFolder.</summary>
-        public static Host Start(string folder, string projectFolder = null)
+        /// <summary>
+        /// Registers every *.addin.xml of the folder (or, given addIns, Platform.addin.xml and the named ones, e.g. "PlcSim"),
+        /// then opens the working context and a project in projectFolder.
+        /// </summary>
+        public static Host Start(string folder, string projectFolder = null, params string[] addIns)
         {
             var host = new Host { Folder = Path.GetFullPath(folder) };
+            // The platform's UI thread: with a display, work posted to it runs after each command.
+            if (Environment.GetEnvironmentVariable("DISPLAY") != null && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            }
             var startDlcs = new List<KeyValuePair<string, string>>();
-            foreach (string file in Directory.GetFiles(host.Folder, "*.addin.xml").OrderBy(f => f, StringComparer.Ordinal))
+            var settings = new List<XElement>();
+            var types = new List<XElement>();
+            foreach (string file in Directory.GetFiles(host.Folder, "*.addin.xml").OrderBy(f => f, StringComparer.Ordinal)
+                .Where(f => addIns == null || addIns.Length == 0 || addIns.Concat(new[] { "Platform" }).Contains(Path.GetFileName(f).Replace(".addin.xml", string.Empty))))
             {
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
                 {
                     string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
-                    if (type != null)
+                    if (element.Name == "Setting" || element.Name == "Type")
+                    {
+                        (element.Name == "Setting" ? settings : types).Add(element);
+                    }
+                    else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
                         if ((string)element.Attribute("start") is string start)
@@ -53,7 +69,7 @@ namespace PlatformHost
                     }
                     else if (dlc != null)
                     {
-                        host.m_CommandDlcs[id] = dlc;
+                        host.m_CommandDlcs.Add((id, dlc, (string)element.Attribute("objectType")));
                     }
                 }
             }
@@ -61,6 +77,12 @@ namespace PlatformHost
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var settingsService = host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.SettingsService") as StandardSettingsService;
+            foreach (XElement setting in settings)
+            {
+                string type = (string)setting.Attribute("type"), value = (string)setting.Attribute("value");
+                settingsService?.DefineSetting((string)setting.Attribute("id"), type == null ? value : Convert(value, type));
+            }
             var feedback = host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as StandardFeedbackService;
             if (feedback != null)
             {
@@ -68,12 +90,23 @@ namespace PlatformHost
             }
             foreach (var command in host.m_CommandDlcs)
             {
-                host.m_Processor.RegisterTarget(command.Key, new OnDemandTarget(host.WorkingContext, command.Value));
+                host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(host.WorkingContext, command.Dlc, command.ObjectType));
             }
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
+            foreach (XElement type in types)
+            {
+                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"));
+            }
             foreach (var start in startDlcs)
             {
-                (start.Value == "view" ? host.ViewContext : host.WorkingContext).DlcManager.Load(start.Key);
+                try
+                {
+                    (start.Value == "view" ? host.ViewContext : host.WorkingContext).DlcManager.Load(start.Key);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("start DLC " + start.Key + " failed: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+                }
             }
             return host;
         }
@@ -148,7 +181,12 @@ namespace PlatformHost
             }
             catch (Exception e)
             {
-                output.AppendLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+                Exception error = e is TargetInvocationException ? e.InnerException : e;
+                output.AppendLine("error: " + (Environment.GetEnvironmentVariable("PLATFORMHOST_DEBUG") != null ? error.ToString() : error.Message));
+            }
+            if (System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext)
+            {
+                System.Windows.Forms.Application.DoEvents();
             }
             m_Feedback.ForEach(message => output.AppendLine("feedback: " + message));
             string treeAfter = Tree();
@@ -264,16 +302,21 @@ namespace PlatformHost
         private sealed class OnDemandTarget : ICommandTarget
         {
             private readonly IWorkingContext m_WorkingContext;
-            private readonly string m_DlcId;
+            private readonly string m_DlcId, m_ObjectType;
 
-            public OnDemandTarget(IWorkingContext workingContext, string dlcId)
+            public OnDemandTarget(IWorkingContext workingContext, string dlcId, string objectType)
             {
                 m_WorkingContext = workingContext;
                 m_DlcId = dlcId;
+                m_ObjectType = objectType;
             }
 
             private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
-            public bool IsResponsible(ICommand command) => Target.IsResponsible(command);
+
+            /// <summary>With an object type (its type id or name), only for commands on an object of that type.</summary>
+            public bool IsResponsible(ICommand command) => (m_ObjectType == null
+                || command.CommandObjects?.OfType<ICoreObject>().FirstOrDefault()?.GetObjectType() is IObjectTypeInfo type
+                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)) && Target.IsResponsible(command);
             public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
             public CommandResult Execute(ICommand command) => Target.Execute(command);
             public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);

@@ -74,3 +74,12 @@ namespace Siemens.Welrator.PlcSim.Common.BusinessLogic
         }
     }
 }
+
+namespace Siemens.Welrator.PlcSim.Common.BusinessLogic
+{
+    /// <summary>An object's change notices (ModelChange.Id).</summary>
+    [Annotations.UsedImplicitly]
+    public class ModelChangeBlFactory : SimpleBlFactory<ModelChange>
+    {
+    }
+}

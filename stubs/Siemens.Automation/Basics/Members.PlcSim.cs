@@ -17,3 +17,50 @@ namespace Siemens.Automation.Basics.DataBinding
         public PropertyAdapterUpdateEventArgs(bool updateDisplay) : this(null, PropertyChangedReason.Unspecified, updateDisplay, false) { }
     }
 }
+
+// Stand-in for the platform's frame services (Siemens.Automation.FrameApplication, outside host): the window manager
+// (DLC "Siemens.Automation.FrameApplication.WindowManager") with a main window that is never shown and an idle-delay
+// service that runs the work at once; the bulk service (DLC "Siemens.Automation.Basics.BulkService"), no bulk
+// operation ever running.
+namespace Siemens.Automation.Basics
+{
+    using System;
+    using System.Windows.Forms;
+    using Siemens.Automation.Basics.IdleDelayService;
+
+    public class StandardWindowManager : IWindowManager, IDlc, IServiceProvider, IIdleDelayService
+    {
+        private Form m_Frame;
+
+        public IServiceProvider ApplicationFrame => this;
+        public Form ApplicationFrameWindow => m_Frame ?? (m_Frame = new Form { Text = "Frame" });
+        public int ShowProjectCount { get; private set; }
+        public void ShowProject() => ShowProjectCount++;
+        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+        public void Invoke(Action action) => action();
+        public void Invoke(Action action, int delay) => action();
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+
+    public class StandardBulkService : IBulkService, IDlc
+    {
+        public bool BulkOperationStarted => false;
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+}

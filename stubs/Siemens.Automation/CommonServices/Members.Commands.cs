@@ -202,9 +202,17 @@ namespace Siemens.Automation.CommonServices
                 return command.CommandTarget;
             }
             List<ICommandTarget> targets;
-            return command.CommandID != null && m_Targets.TryGetValue(command.CommandID, out targets)
+            return (command.CommandID != null && m_Targets.TryGetValue(command.CommandID, out targets)
                 ? targets.FirstOrDefault(t => t.IsResponsible(command))
-                : null;
+                : null) ?? FocusedTarget(command);
+        }
+
+        // A command no registered target takes goes to the focused view's command target.
+        private ICommandTarget FocusedTarget(ICommand command)
+        {
+            var router = WorkingContext?.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter;
+            var focused = (router?.FocusedComponent as IServiceProvider)?.GetService(typeof(ICommandTarget)) as ICommandTarget;
+            return focused != null && focused.IsResponsible(command) ? focused : null;
         }
 
         public CommandEventArgs Execute(ICommand command)

@@ -304,6 +304,7 @@ namespace Siemens.Automation.DomainServices.DomainGrid
         {
             if (serviceType == typeof(IWorkingContext)) return m_WorkingContext;
             if (serviceType == typeof(IViewFrame)) return ViewFrame;
+            if (serviceType == typeof(global::Siemens.Automation.CommonServices.ILocalSelectionProvider)) return LocalSelection;
             if (m_Grid != null && serviceType.IsInstanceOfType(m_Grid)) return m_Grid;
             return serviceType.IsInstanceOfType(this) ? this : null;
         }

@@ -64,3 +64,50 @@ namespace Siemens.Automation.DomainServices
         }
     }
 }
+
+// Stand-in for the platform's lifelist service (DLC "Siemens.Automation.DomainServices.LifelistService"): this machine
+// has no interface cards, so no node is accessible.
+namespace Siemens.Automation.DomainServices
+{
+    using System.Collections.Generic;
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.ObjectFrame;
+
+    public class StandardLifelistService : ILifelistService, IDlc
+    {
+        public ICoreObjectCollection GetLocalInterfaceCards(bool refresh) => new CoreObjectCollection();
+        public ICoreObjectCollection GetBoardConfigurations(ICoreObject interfaceCard) => new CoreObjectCollection();
+        public void SetActiveConfiguration(ICoreObject interfaceCard, ICoreObject boardConfiguration) { }
+        public ICoreObject GetActiveConfiguration(ICoreObject interfaceCard) => null;
+        public IAsyncResult BeginGetAccessibleNodes(ICoreObject boardConfiguration, AsyncCallback callback, object state, bool refresh)
+        {
+            var done = System.Threading.Tasks.Task.FromResult<object>(null);
+            callback?.Invoke(done);
+            return done;
+        }
+        public List<ICoreObject> GetLifelistResult(ICoreObject interfaceCard, bool refresh) => new List<ICoreObject>();
+        public global::Siemens.Automation.OnlineAccess.OnlineInterface.IOamNode GetOamNode(ICoreObject lifelistNode) => null;
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+}
+
+// Stand-in for the domain grid's selection (Siemens.Automation.DomainServices.DomainGrid, outside host): the rows the
+// user selected, as a local selection provider of the grid.
+namespace Siemens.Automation.DomainServices.DomainGrid
+{
+    public partial class DomainGrid
+    {
+        private global::Siemens.Automation.CommonServices.LocalSelectionProvider m_LocalSelection;
+
+        public global::Siemens.Automation.CommonServices.LocalSelectionProvider LocalSelection
+            => m_LocalSelection ?? (m_LocalSelection = new global::Siemens.Automation.CommonServices.LocalSelectionProvider());
+    }
+}

@@ -67,6 +67,9 @@ namespace Siemens.Automation.FrameApplication
                 m_Frames.Add(frame);
                 view.ViewFrame = frame;
                 view.SetPayload(payload);
+                // The view shown last has the focus: commands no registered target takes go to it.
+                var router = workingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as global::Siemens.Automation.CommonServices.CommandRouter;
+                if (router != null) router.FocusedComponent = view;
                 if (!m_Initializing)
                 {
                     frame.ShowWindow();

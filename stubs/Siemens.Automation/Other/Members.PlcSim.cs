@@ -7,3 +7,74 @@ namespace Siemens.Automation.OMSPlus.Managed
         public static System.IO.TextWriter Error => System.Console.Error;
     }
 }
+
+// Stand-in for the platform's project management (Siemens.Automation.UserProjectManagement, ProjectManager; outside
+// host): the primary project is the project whose persistence the working context holds (a host opens it); saving
+// and closing tell the project's listeners.
+namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
+{
+    using System;
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.ObjectFrame;
+    using Siemens.Automation.ProjectManager;
+    using Siemens.Automation.ProjectManager.Persistence;
+
+    public class StandardPrimaryProjectManager : IPrimaryProjectManager, IDlc
+    {
+        public ITiaProject PrimaryProject { get; private set; }
+        public event EventHandler<TiaProjectEventArgs> ProjectOpened = delegate { };
+        public event EventHandler<TiaProjectEventArgs> ProjectClosed = delegate { };
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            var persistence = workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as CorePersistence;
+            if (persistence != null)
+            {
+                var project = new StandardTiaProject(persistence);
+                project.Closed += (sender, e) => { PrimaryProject = null; ProjectClosed(this, new TiaProjectEventArgs(project)); };
+                PrimaryProject = project;
+                ProjectOpened(this, new TiaProjectEventArgs(project));
+            }
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+
+    /// <summary>A project as the project manager sees it: name, folder, root object, working context, persistence.</summary>
+    public class StandardTiaProject : ITiaProject, ITiaPersistence, IWorkingContextProvider
+    {
+        private readonly CorePersistence m_Persistence;
+
+        public StandardTiaProject(CorePersistence persistence) { m_Persistence = persistence; }
+
+        public string Name => System.IO.Path.GetFileName(DirectoryPath);
+        public string DirectoryPath => m_Persistence.ProjectPath;
+        public object RootObject => m_Persistence.ProjectContext.EnvironmentRootObject;
+        public IWorkingContext WorkingContext => m_Persistence.WorkingContext;
+        public ITiaPersistence MainPersistence => this;
+        public event EventHandler Closing = delegate { };
+        public event EventHandler Closed = delegate { };
+        public event EventHandler Saving = delegate { };
+        public event EventHandler Saved = delegate { };
+
+        public void Save(SaveProjectParams parameters) { Saving(this, EventArgs.Empty); Saved(this, EventArgs.Empty); }
+
+        public void Close(CloseProjectParams parameters)
+        {
+            Closing(this, EventArgs.Empty);
+            m_Persistence.IsOpen = false;
+            Closed(this, EventArgs.Empty);
+        }
+
+        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : m_Persistence.GetService(serviceType);
+    }
+}

@@ -141,3 +141,12 @@ namespace Siemens.Welrator.PlcSim.Sequence.Validators
         }
     }
 }
+
+namespace Siemens.Welrator.PlcSim.Sequence.Validators
+{
+    /// <summary>The row's time validator (TimeValidator.Id).</summary>
+    [Siemens.Welrator.PlcSim.Common.Annotations.UsedImplicitly]
+    internal class TimeValidatorBlFactory : Siemens.Welrator.PlcSim.Common.SimpleBlFactory<TimeValidator>
+    {
+    }
+}
