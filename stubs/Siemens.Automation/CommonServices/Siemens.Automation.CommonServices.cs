@@ -37,7 +37,8 @@ namespace Siemens.Automation.CommonServices
         NotExecutedError = 1L << 30, NotInitialized = 1L << 31, NotModified = 1L << 32, NotProcessed = 1L << 33, NotSupportedExecutionFailed = 1L << 34,
         NothingDone = 1L << 35, OKWithModification = 1L << 36, ObjectNotSelected = 1L << 37, ParameterLoadFailed = 1L << 38, PartialSuccessful = 1L << 39,
         Passed = 1L << 40, Processed = 1L << 41, RecoverableError = 1L << 42, SecurityError = 1L << 43, Unchanged = 1L << 44, Undefined = 1L << 45,
-        Unknown = 1L << 46, UnrecoverableError = 1L << 47, Warning = 1L << 48
+        Unknown = 1L << 46, UnrecoverableError = 1L << 47, Warning = 1L << 48,
+        OutOfBand = Success | Failed | Cancel
     }
     [System.Flags]
     public enum DisplayStrategy { Activate = 1 << 0, BrowserCategory = 1 << 31, AddAndAutoRelease = 1 << 1, AddAndWaitUntilReleased = 1 << 2, AddToMessageList = 1 << 3, AppandCountAndMerge = 1 << 4, AsynchronousMessageCell = 1 << 5, Dialog = 1 << 6, DisplayInErrorWindow = 1 << 7, DisplayOnStatusBar = 1 << 8, General = 1 << 9, Info = 1 << 10, Lazy = 1 << 11, Message = 1 << 12, MessageBox = 1 << 13, MessageBoxOnly = 1 << 14, MessageListView = 1 << 15, Messagebox = 1 << 16, Modal = 1 << 17, MsgBoxIfActive = 1 << 18, MsgBoxWithOptionalXf3 = 1 << 19, Normal = 1 << 20, OpenFlyout = 1 << 21, Popup = 1 << 22, ShowAlways = 1 << 23, SynchronousConfirmationDialog = 1 << 24, Text = 1 << 25, UserAdvice = 1 << 26, VisualizeInWorkingView = 1 << 27, WriteWithoutBringToFront = 1 << 28, YesNoCancel = 1 << 29, Yes_No = 1 << 30 }

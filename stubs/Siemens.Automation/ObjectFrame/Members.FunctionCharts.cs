@@ -8,3 +8,21 @@ namespace Siemens.Automation.ObjectFrame.ES_ATTRIBUTES
         public const int NameId = 1;
     }
 }
+
+// Stand-in for the platform's model differ: the name of the property that tells whether a compared object is marked.
+namespace Siemens.Automation.ObjectFrame
+{
+    public static class ObjectFrameModelDiffer
+    {
+        public const string PropertyIsMarked = "IsMarked";
+    }
+}
+
+// Stand-in for the platform's core type of a target (the device item that holds a chart resource).
+namespace Siemens.Automation.ObjectFrame
+{
+    public static partial class CoreTarget
+    {
+        public static readonly Meta.TypeId TypeId = new Meta.TypeId(3);
+    }
+}

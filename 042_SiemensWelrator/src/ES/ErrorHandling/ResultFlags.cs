@@ -53,5 +53,6 @@ namespace Siemens.Welrator.ES.ErrorHandling
       UserMessageAlreadyTracedE = 2048,
       Exception = 4096,
       IsInternal = 8192,
+      ValidationStarted = 16384,
    }
 }

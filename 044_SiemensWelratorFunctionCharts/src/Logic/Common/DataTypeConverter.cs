@@ -58,7 +58,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // GetDefault returns.
             foreach (var item in displayItems)
             {
-                object typeValue = item?.GetPropertyValue(DisplayProperty.DataType);
+                object typeValue = item?.GetPropertyValue(DisplayItemIds.Type.DataType);
                 if (Equals(IecDataType.Array, typeValue))
                 {
                     names[i++] = ArrayTemplate;
@@ -76,7 +76,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         public IIecTypeInfo GetDefault()
         {
             var displayItems = GetDisplayItems();
-            var value = displayItems?.FirstOrDefault()?.GetPropertyValue(DisplayProperty.DataType);
+            var value = displayItems?.FirstOrDefault()?.GetPropertyValue(DisplayItemIds.Type.DataType);
 
             switch (value)
             {
@@ -121,7 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 
                     TypeInfoAspects requiredAspects;
                     IIecTypeInfo type;
-                    var value = item.GetPropertyValue(DisplayProperty.DataType);
+                    var value = item.GetPropertyValue(DisplayItemIds.Type.DataType);
                     if (value is IecDataType dataType)
                     {
                         type = new IecTypeInfo(dataType);

@@ -193,7 +193,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             if (policy == "BlockInstances")
             {
                 ITargetMeta targetMetaService = Tools.GetService<ITargetMeta>(RootItemsContext);
-                if (targetMetaService != null && (targetMetaService.Features & ChartsTargetMetaFeatures.ChartInstancingByReferenceOnly) != 0)
+                if (targetMetaService != null && (targetMetaService.Features & TargetFeatures.ChartInstancingByReferenceOnly) != 0)
                     return string.Empty;
             }
             return m_policy + "." +"All";

@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // Only a failure inside a running command or multi-command aborts here. The OutOfBand
             // mask decides which return-code bits count as failure. Outside a running command a
             // failed result passes silently, so callers cannot use this as a general result check.
-            if ((command.CommandResult.ReturnCode & ReturnCode.OutOfBand) != ReturnCode.Success && (commandProcessor.IsCommandBeingExecuted || commandProcessor.IsMultiCommandBeingExecuted))
+            if ((command.CommandResult.ReturnCode & CommandReturnCodes.OutOfBand) != CommandReturnCodes.Success && (commandProcessor.IsCommandBeingExecuted || commandProcessor.IsMultiCommandBeingExecuted))
             {
                 throw new Siemens.Welrator.FunctionCharts.Logic.Interfaces.OperationAbortedException("Nested command failed: " + command.CommandID);
             }

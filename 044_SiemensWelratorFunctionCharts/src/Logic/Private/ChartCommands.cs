@@ -339,7 +339,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// Only the first object's target metadata is consulted; the feature flag is taken as
 			// valid for the whole selection.
 			ITargetMeta targetMeta = toBeOptimized[0].GetService<ITargetMeta>();
-			return targetMeta != null && ((targetMeta.Features & DeviceFeatures.ChartBasedPartition) != 0);
+			return targetMeta != null && ((targetMeta.Features & TargetFeatures.ChartBasedPartition) != 0);
 		}
 
 		private static bool CanOptimizeDeclarations(IDomainObject declarations)

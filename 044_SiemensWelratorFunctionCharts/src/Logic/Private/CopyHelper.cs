@@ -174,7 +174,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         Enqueue(queue, relatedObjects, selectedObject);
 
                         // If a master is part of the graph, also investigate the related browsing proxy
-                        if (Tools.IsTypeOf(domainObject.CoreObject, BrowsingMasterData.TypeId))
+                        if (Tools.IsTypeOf(domainObject.CoreObject, CoreModel.BrowsingMasterData.TypeId))
                         {
                             ICoreObject proxy = FolderHelper.GetBrowsingProxy(domainObject.CoreObject);
                             Enqueue(queue, proxy, selectedObject);
@@ -196,7 +196,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         else
                         {
                             // If a folder is part of the graph, traverse all folder elements
-                            if (FolderHelper.GetFolderType(currentObject as ICoreObject) != FolderElementType.None)
+                            if (FolderHelper.GetFolderType(currentObject as ICoreObject) != FolderHelper.FolderType.None)
                             {
                                 // A folder's elements are queued, and the target system is not
                                 // asked about the folder itself.

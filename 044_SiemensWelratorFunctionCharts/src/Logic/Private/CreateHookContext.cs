@@ -140,8 +140,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         IEnumerable<HookItem> IHookObjectAccess.GetRootObjects()
         {
             SetupObjectCollector();
-            // Undefined as the type asks for the root objects of every type.
-            return m_ObjectCollector.GetObjects(DomainType.Undefined, true);
+            // Type 0 asks for the root objects of every type.
+            return m_ObjectCollector.GetObjects(0, true);
         }
 
         IEnumerable<HookItem> IHookObjectAccess.GetRootObjects(int typeId)

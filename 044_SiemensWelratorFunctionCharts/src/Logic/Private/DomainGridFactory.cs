@@ -186,7 +186,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     ITargetMeta targetMeta = targetBroker.GetTargetMeta(RootItemsContext);
                     if (targetMeta != null)
                     {
-                        if ((targetMeta.Features & (long)TargetFeature.SupportsStaOnServer) != 0)
+                        if ((targetMeta.Features & TargetFeatures.SupportsStaOnServer) != 0)
                         {
                             return string.Empty;
                         }

@@ -144,7 +144,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 TargetMeta targetMeta = doContextObject.Factory.TargetBroker.GetTargetMeta(targetObject);
                 // The NoLanguage feature is checked first, so such targets always get en-US,
                 // whatever their context's default language.
-                if (targetMeta != null && (targetMeta.Features & FeaturesOfTarget.NoLanguage) != 0)
+                if (targetMeta != null && (targetMeta.Features & TargetFeatures.NoLanguage) != 0)
                 {
                     return CultureInfo.GetCultureInfo("en-US");
                 }

@@ -121,7 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             get
             {
-                return DomainObjectTools.GetLinkedObjectCount(m_DomainObject, CrossLinkKind.DataModelTree, null) > 0;
+                return DomainObjectTools.GetLinkedObjectCount(m_DomainObject, DomainObjectIds.Common.Relations.Members, null) > 0;
             }
         }
 
@@ -149,7 +149,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public IList<IEsVariableTooltipItem> GetChildren()
         {
-            using (var linkedObjects = m_DomainObject.GetLinkedObjects(CrossLinkKind.DataModelTree))
+            using (var linkedObjects = m_DomainObject.GetLinkedObjects(DomainObjectIds.Common.Relations.Members))
             {
                 // No linked objects yields null, not an empty list.
                 if (linkedObjects == null || linkedObjects.Count <= 0)

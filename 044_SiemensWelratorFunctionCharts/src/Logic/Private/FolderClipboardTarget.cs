@@ -69,7 +69,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		private bool IsKnownType(IClipboardTypeDescriptor typeDescriptor)
 		{
-			if ((typeDescriptor.DescriptorUse & ClipboardDescriptorUses.Paste) == 0)
+			if ((typeDescriptor.DescriptorUse & ClipboardTypeDescriptorDisposition.ClipboardData) == 0)
 			{
 				return false;
 			}

@@ -27,10 +27,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			DomainObject copy = context.GetCopy(m_Source);
 
-			DomainAttribute attribute = copy.Implementation.GetAttribute(IOVariableData.Attributes.BackLinks);
+			DomainAttribute attribute = copy.Implementation.GetAttribute(VariableRootLoupeData.Attributes.BackLinks);
 			// The copy starts with no back links. The block type copy resolver does not relink
 			// them for these variables, so the source's values are not carried over.
-			attribute.DataAccess.SetUniqueValue(copy, null);
+			attribute?.DataAccess.SetUniqueValue(copy, null);
 
 			return EsResult.OK;
 		}

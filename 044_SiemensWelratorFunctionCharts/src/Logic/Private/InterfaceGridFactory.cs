@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       if (linkObj != null) {
         var baseObj = linkObj.GetRepresentative ();
         if (baseObj != null) {
-          var intf = baseObj.GetLinkedObject (NamedSets.Function_Interface);
+          var intf = baseObj.GetLinkedObject (DomainObjectIds.OrganizationUnit.Relations.IOVarDeclaration);
           if (intf != null)
             return new InterfaceRootItemCollection (intf);
         }

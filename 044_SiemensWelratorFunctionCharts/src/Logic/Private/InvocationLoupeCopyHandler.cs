@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			DomainAttribute attribute = copy.VariableRoot.Implementation.GetAttribute(VariableRootLoupeData.Attributes.BackLinks);
 			// The copy starts with empty back links instead of the source's.
-			attribute.DataAccess.SetUniqueValue(copy, null);
+			attribute?.DataAccess.SetUniqueValue(copy, null);
 
 			return EsResult.OK;
 		}

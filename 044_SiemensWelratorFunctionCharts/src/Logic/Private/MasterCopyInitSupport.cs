@@ -90,7 +90,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         else
         {
           var coreObject = obj.MapToCoreObject();
-          if (coreObject.GetFolderType() != FolderType.None)
+          if (coreObject.GetFolderType() != FolderHelper.FolderType.None)
           {
             coreList.Add(coreObject);
           }

@@ -73,7 +73,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         }
 
         // Without this feature the TargetOnlineStateChangedEvent accessors do nothing.
-        if (onlineMeta != null && (onlineMeta.Features & TargetFeature.TargetOnlineState) != 0) {
+        if (onlineMeta != null && (onlineMeta.Features & TargetFeatures.TargetOnlineState) != 0) {
           m_TargetOnlineStateAdapter = new TargetOnlineStateAdapter(this);
         }
         m_AutoOnlineMode = m_OnlineService.IsAutoOnlineModeEnabled(m_Target);

@@ -72,11 +72,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						if (sequences.Count == 1)
 						{
 							var sequenceToMove = sequences[0];
-							using (var steps = sequenceToMove.GetLinkedObjects(Sequences.Elements))
+							using (var steps = sequenceToMove.GetLinkedObjects(DomainObjectIds.Sequence.Relations.Elements))
 							{
 								// The surviving path's elements take the branch's own position in
 								// the parent, so the chart reads the same without the branch.
-								var insertIndex = DomainHelper.IndexOf(Parent, Sequences.Elements, this);
+								var insertIndex = DomainHelper.IndexOf(Parent, DomainObjectIds.Sequence.Relations.Elements, this);
 								var moveParams = new CopyMoveParams(steps, Parent, insertIndex);
 								var result = DomainCopyMove.Move(false, moveParams);
 								if (!result.IsOK)

@@ -1,4 +1,5 @@
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using Siemens.Welrator.FunctionCharts.Targets;
 using System;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
@@ -41,7 +42,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					{
 						if (IsAccessible(AccessArea.Variable))
 						{
-							var contentCollection = BrowsableHelper.GetRelatedCoreBrowsables(CoreObject, new[] { DomainObjectIds.Program.Relations.NestedPrograms }, null, null, null, collectionBehavior);
+							var contentCollection = BrowsableHelper.GetRelatedCoreBrowsables(CoreObject, new[] { nameof(DomainObjectIds.Program.Relations.NestedPrograms) }, null, null, null, collectionBehavior);
 
 							return new WrappedBrowsableCollection(contentCollection, BrowsableHelper.ConvertCoreToDomainBrowsable, filter, sorter, WorkingContext);
 						}

@@ -23,7 +23,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     {
       if (targetObject is Program program && program.Parent is Declarations declarations)
       {
-        using (var list = declarations.GetLinkedObjects((int)CollectionTypes.CtDeclarationToDeclarationSection))
+        using (var list = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms))
         {
           return (declarations, list.IndexOf(program), null);
         }

@@ -329,7 +329,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // A null result, or one still flagged ValidationStarted, clears errorInfo and returns
             // false. The value then counts as not accepted, but no error is shown.
-            if ((result == null) || ((result.Flags & EsResultFlag.ValidationStarted) != 0))
+            if ((result == null) || ((result.Flags & ResultFlags.ValidationStarted) != 0))
             {
                 if (errorInfo != null)
                 {

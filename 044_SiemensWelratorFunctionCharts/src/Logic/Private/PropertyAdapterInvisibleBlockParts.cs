@@ -215,7 +215,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return InvisibleParts.None;
             }
 
-            using (IDomainObjectCollection collection = m_Root.GetLinkedObjects((int)MfBaRelations.CompositeChildren/*502*/))
+            using (IDomainObjectCollection collection = m_Root.GetLinkedObjects(DomainObjectIds.Common.Relations.Members/*502*/))
             {
                 InvisibleParts invisibleParts = InvisibleParts.None;
 
@@ -285,7 +285,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (invisible)
             {
                 var expressionMicroObject = GetMicroObject(expression);
-                if (expressionMicroObject != null && expressionMicroObject.GetLinkedObject(assignmentRelationId, MicroRelationDirection.Forward) != null)
+                if (expressionMicroObject != null && expressionMicroObject.GetLinkedObject(assignmentRelationId) != null)
                 {
                     return true;
                 }

@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     //
                     // 1108 - Not allowed here/Do not setting count here
                     //
-                    return (variable.CanSetInstanceCount(null, -1).Flags & ResultFlags.NoDetail) == 0;
+                    return (variable.CanSetInstanceCount(null, -1).Flags & Siemens.Welrator.ES.ErrorHandling.ResultFlags.NoDetail) == 0;
                 }
 
                 if (this.PropertyName == "FunctionCharts.LabelTextEnableChart")

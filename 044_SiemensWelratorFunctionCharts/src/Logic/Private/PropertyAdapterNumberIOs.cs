@@ -121,7 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // Any add or remove among the children can change the count, so the whole child list
             // is watched.
             m_Members = m_Variable.GetLinkedObjects(
-                (int)MfBaRelations.CompositeChildren,
+                DomainObjectIds.Common.Relations.Members,
                 (DomainCollectionParams)DomainCollectionKind.IterateList);
 
             m_Members.CollectionChangedEvent += Members_CollectionChangedEvent;

@@ -4,6 +4,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.AdvancedServices;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 

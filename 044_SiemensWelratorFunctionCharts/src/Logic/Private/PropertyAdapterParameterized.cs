@@ -79,7 +79,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       }
 
       for(var i = 0; i < m_Loupes.Length; ++i) {
-        if((LoupeState)m_Loupes[i].GetAttribute(LoupeAttributeTypeId.state) == LoupeState.Activated) {
+        if((LoupeState)m_Loupes[i].GetAttribute(DomainObjectIds.Loupe.Attributes.State) == LoupeState.Activated) {
           return true;
         }
       }

@@ -107,11 +107,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
     private IDomainObject GetPartition() {
       // Only wiring charts of this object type are searched; any other type, or no matching file
       // id, returns null.
-      if(m_WiringChart.GetObjectType().Id == ObjectInterfaceType.WiringChart_Wiring_WiringChart) {
+      if(m_WiringChart.GetObjectType().Id == DomainObjectIds.Cfc.Type) {
         var fileId = PositionHelper.GetPartitionId(m_Positionable);
 
         foreach(var partition in m_WiringChart.EnumerateLinkedObjects(10505)) {
-          if(object.Equals(fileId, partition.GetAttribute(StatementNetworkAttributeTypeId.foldernetworkFileId))) {
+          if(object.Equals(fileId, partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id))) {
             return partition;
           }
         }

@@ -61,7 +61,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       // Only a change of the parent's program-stream link refreshes the position. Other parent
       // changes are ignored.
       if ((reasons & DataEventSource.Reasons.LinkChanged) != 0
-        && linkChanges.Contains(Links.IProgramStream))
+        && linkChanges.Contains(DomainObjectIds.Common.Relations.Statements))
       {
         OnPropertyChanged(true);
       }

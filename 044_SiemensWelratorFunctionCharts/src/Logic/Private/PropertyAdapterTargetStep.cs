@@ -45,7 +45,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     // Steps of kind SelectionEnd are never offered, and children of a step are not
                     // searched.
-                    if((StepKind)step.GetAttribute(IfPartAttributes.StepKind) != StepKind.SelectionEnd)
+                    if((StepKind)step.GetAttribute(DomainObjectIds.Step.Attributes.StepKind) != StepKind.SelectionEnd)
                     {
                         steps.Add(step.Name);
                     }
@@ -188,7 +188,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Without an enclosing sequence or a root step the visitor is never called, and the
             // choice list holds only the empty entry.
-            IDomainObject seq = m_Jump.FindParent(Types.Sequence, false);
+            IDomainObject seq = m_Jump.FindParent(DomainObjectIds.Sequence.Type, false);
             if(seq != null)
             {
                 IDomainObject rootStep = seq.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Step);
@@ -198,7 +198,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     {
                         switch(obj.GetObjectType().Id)
                         {
-                        case Types.Step:
+                        case DomainObjectIds.Step.Type:
                             return visitor(obj);
                         // These object types return IgnoreSubtree, unlike the default
                         // IgnoreChildren, so steps below them are never visited.

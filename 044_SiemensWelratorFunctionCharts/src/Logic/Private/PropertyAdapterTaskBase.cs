@@ -74,7 +74,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       // linked explicit task. A missing mode or any other mode value falls through to the final
       // result.
       if(this.DomainObject is IStatement) {
-        var mode = this.DomainObject.GetAttribute(StatementAttributeTypeId.mainTaskMode);
+        var mode = this.DomainObject.GetAttribute(DomainObjectIds.Statement.Attributes.MainTaskMode);
 
         if(mode != null) {
           switch((MainTaskMode)mode) {
@@ -83,13 +83,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
               return null;
             case MainTaskMode.Explicit:
               isDefault = false;
-              return this.DomainObject.GetFirstLinkedObject(LinkInterfaceType.Statement_StatementTask_StatementTask_ExplicitMainTask);
+              return this.DomainObject.GetFirstLinkedObject(DomainObjectIds.Statement.Relations.AssociatedTasks);
           }
         }
       } else if(this.DomainObject is IProgram) {
         // Programs always report their implicit main task as the default.
         isDefault = true;
-        return this.DomainObject.GetLinkedObject(LinkInterfaceType.Program_Task_ImplicitMainTask);
+        return this.DomainObject.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedTask);
       }
 
       // Any other object, or a statement without a handled mode, yields no task with isDefault
@@ -105,19 +105,19 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       // both a mode change and a link change raises two notifications.
       if(obj is IStatement) {
         if((reasons & DataEventSource.Reasons.AttributeChanged) != 0) {
-          if(attributeChanges.Any(args => args.Id == StatementAttributeTypeId.mainTaskMode)) {
+          if(attributeChanges.Any(args => args.Id == DomainObjectIds.Statement.Attributes.MainTaskMode)) {
             this.OnPropertyChanged(true, TaskChangedReason);
           }
         }
 
         if((reasons & DataEventSource.Reasons.LinkChanged) != 0) {
-          if(linkChanges.Contains(LinkInterfaceType.Statement_StatementTask_StatementTask_ExplicitMainTask)) {
+          if(linkChanges.Contains(DomainObjectIds.Statement.Relations.AssociatedTasks)) {
             this.OnPropertyChanged(true, TaskChangedReason);
           }
         }
       } else if(obj is IProgram) {
         if((reasons & DataEventSource.Reasons.LinkChanged) != 0) {
-          if(linkChanges.Contains(LinkInterfaceType.Program_Task_ImplicitMainTask)) {
+          if(linkChanges.Contains(DomainObjectIds.Program.Relations.AssociatedTask)) {
             this.OnPropertyChanged(true, TaskChangedReason);
           }
         }

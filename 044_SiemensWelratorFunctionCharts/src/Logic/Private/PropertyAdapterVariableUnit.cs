@@ -91,7 +91,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       // of that type also counts. Stops at a null parent or a parent of another type.
       do
       {
-        if (DomainObjectTools.GetLinkedObjectCount(obj, m_IsSource ? Links.FlowMaster : Links.FlowSlave, null) > 0)
+        if (DomainObjectTools.GetLinkedObjectCount(obj, m_IsSource ? DomainObjectIds.Expression.Relations.IOAssignmentsAsSource : DomainObjectIds.Expression.Relations.IOAssignmentsAsSink, null) > 0)
         {
           return true;
         }

@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				                                              new PropertyAdapterObjectInfo(name, ctr.Owner, DomainObjectIds.Common.ObjectInfo.HelpId, typeof(string), null)
 			},
 			{"FunctionCharts.StatementType", (name, ctr) => ctr.GetStatementTypeAdapter(name)},
-			{"FunctionCharts.InvisibleBlockParts", (name, ctr) => new PropertyAdapterInvisibleBlockParts(name, ctr.Owner.GetLinkedObject((int)DomainIds.FerOrgUnit.InvisibleParts))},
+			{"FunctionCharts.InvisibleBlockParts", (name, ctr) => new PropertyAdapterInvisibleBlockParts(name, ctr.Owner.GetLinkedObject(DomainObjectIds.OrganizationUnit.Relations.IOVarDeclaration))},
 			{"Icon", (name, ctr) => ctr.GetAdapterFromTargetContainer(name) ?? new PropertyAdapterIcon(name, ctr.Owner)},
 
 			{"FinalIcon", GetAdapterFromObjectFrame},
@@ -112,10 +112,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			string strType = string.Empty;
 			switch (Owner.GetObjectType().Id)
 			{
-				case (int)ObjectTypeIds.FunctionBlock:
+				case DomainObjectIds.FunctionBlock.Type:
 					strType = PropertyResource.GetString("OrganisationUnitFunctionBlock").ToString();
 					break;
-				case (int)ObjectTypeIds.Function:
+				case DomainObjectIds.Function.Type:
 					strType = PropertyResource.GetString("OrganisationUnitFunction").ToString();
 					break;
 				// Object types other than function and function block get an empty statement type

@@ -136,8 +136,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // EnableChart is null unless the target declares EN connector support and the linked
             // block end has an EN member that is an expression.
             if (targetMeta != null &&
-                (targetMeta.Features & Capabilities.SupportsEnConnector) !=
-                Capabilities.None)
+                (targetMeta.Features & TargetFeatures.ChartEnable) !=
+                TargetFeatures.None)
             {
                 // Only when target supports EN connector
                 // we provide EnableChart property.

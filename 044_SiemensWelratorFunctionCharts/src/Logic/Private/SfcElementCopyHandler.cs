@@ -332,7 +332,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // fix name before move so that the target loupe and the source loupe have a unique name
             // in the same target until the source loupe is removed
             DomainObject domainElement = element.MapTo<DomainObject>(true);
-            DomainAttribute nameAttribute = domainElement.Implementation.GetAttribute((int)DomainAttributeId.Name);
+            DomainAttribute nameAttribute = domainElement.Implementation.GetAttribute(DomainObjectIds.Common.Attributes.Name);
             nameAttribute.DataAccess.SetUniqueValue(domainElement, null);
         }
     }

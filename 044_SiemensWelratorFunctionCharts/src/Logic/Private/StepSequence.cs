@@ -59,7 +59,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (serviceType == typeof(DomainDeleteProvider))
             {
                 // Deletion is carried out on the objects linked through the aggregation.
-                return new DefaultDomainDeleteProvider(this.EnumerateLinkedObjects(Members.Aggregation).Cast<DomainObject>());
+                return new DefaultDomainDeleteProvider(this.EnumerateLinkedObjects(DomainObjectIds.StepSequence.Relations.Elements).Cast<DomainObject>());
             }
 
             return base.GetService(serviceType);

@@ -104,7 +104,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 TargetMeta targetMeta = this.Parent.GetTargetMeta();
                 // Creation is refused when the target has no metadata, not only when it lacks the
                 // feature.
-                if (targetMeta == null || (targetMeta.Features & Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetFeature.SymbolicReferences) == 0)
+                if (targetMeta == null || (targetMeta.Features & Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetFeatures.SymbolicReferences) == 0)
                 {
                     return EsResult.OperationNotSupported;
                 }
@@ -187,7 +187,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // An existing reference whose path matches exactly is reused, and the call returns OK
             // without creating anything.
-            symbolicReference = orgUnit.ExternalVarDeclaration.GetFirstLinkedObject(ExternalVarDeclarationData.Relations.SymbolicReferences, new ES.ValueCondition(SymbolicReferenceData.Attributes.Path.Id, ES.Comparison.Equal, path));
+            symbolicReference = orgUnit.ExternalVarDeclaration.GetFirstLinkedObject(DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences, new ES.ValueCondition(SymbolicReferenceData.Attributes.Path.Id, ES.Comparison.Equal, path));
             if (symbolicReference != null)
             {
                 return EsResult.OK;

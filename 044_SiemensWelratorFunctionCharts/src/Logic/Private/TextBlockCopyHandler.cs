@@ -1,4 +1,5 @@
 using Siemens.Welrator.ES.ErrorHandling;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.MicroModel;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private

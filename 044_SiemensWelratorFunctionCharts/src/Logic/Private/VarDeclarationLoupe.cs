@@ -24,7 +24,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // Variables of a loupe live in its Statements relation, under the variable-table
                 // element id type.
                 return new MicroRelationAccess(
-                    LoupeData.Relations.Statements, (byte)TargetSystemCoidType.VariableTableElement,
+                    LoupeData.Relations.Statements, DomainObjectIds.VariableRoot.Type,
                     true);
             }
         }

@@ -228,7 +228,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			/// <summary>
 			/// Alias of Type, so both relation ids read and write the same index.
 			/// </summary>
-			public override int IsAliasOf => RelationId.Type;
+			public override int IsAliasOf => DomainObjectIds.VariableRoot.Relations.TypeObject;
 		}
 	}
 }

@@ -74,7 +74,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			var targets = GetTargetBroker().DetermineValidTargetSystems(m_BrowsingParent.GetTarget(false));
 			if (targets.Count == 1)
 			{
-				return (targets[0].Features & TargetSystemFeatures.ForcingAccess) != 0;
+				return (targets[0].Features & TargetFeatures.ForcingAccess) != 0;
 			}
 			return false;
 		}

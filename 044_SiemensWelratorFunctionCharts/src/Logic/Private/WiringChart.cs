@@ -240,11 +240,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // IO assignments that target this chart as parameter or constant are deleted along
             // with it.
-            foreach (IOAssignment ioa in this.EnumerateLinkedObjects(BodyData.InIORelations.IoParameter))
+            foreach (IOAssignment ioa in this.EnumerateLinkedObjects(DomainObjectIds.WiringChart.Relations.IOAssignmentsAsSink))
             {
                 objectsToDelete.Add(ioa);
             }
-            foreach (IOAssignment ioa in this.EnumerateLinkedObjects(BodyData.InIORelations.IoConstant))
+            foreach (IOAssignment ioa in this.EnumerateLinkedObjects(DomainObjectIds.WiringChart.Relations.IOAssignmentsAsSource))
             {
                 objectsToDelete.Add(ioa);
             }

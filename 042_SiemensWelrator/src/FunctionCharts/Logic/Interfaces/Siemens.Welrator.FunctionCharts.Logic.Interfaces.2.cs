@@ -980,6 +980,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         NoAssignment = 4294967296L,
         COMPILE_ONLY = 8589934592L,
         RATIO_OFFSET = 17179869184L,
+        ChartInstancingByReferenceOnly = 34359738368L,
+        SupportsStaOnServer = 68719476736L,
+        ChartBasedPartition = 137438953472L,
+        NoLanguage = 274877906944L,
+        TargetOnlineState = ApplyTargetOnlineState,
+        ForcingAccess = Forcing,
     }
 
     /// <summary>

@@ -226,9 +226,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
                 // The navigator points to the POU holding the end that is an IOVariableIn;
                 // otherwise it uses the source end.
                 IDomainObject currentDomainObject =
-                    dest.IsTypeOf(DomainDescription.IOVariableInDef) ? dest : source;
+                    dest.IsTypeOf(DomainObjectIds.IOVariable.Type) ? dest : source;
 
-                currentDomainObject = DomainObjectTools.FindParent(currentDomainObject, DomainDescription.POUDef,
+                currentDomainObject = DomainObjectTools.FindParent(currentDomainObject, DomainObjectIds.OrganizationUnit.Type,
                     includeSelf: true);
 
                 resultToDisplay.LocationNavigator = m_FunctionChartsFrame.GetLocationNavigator(currentDomainObject);
