@@ -21,5 +21,11 @@ namespace Siemens.Automation.MicroFrame
 		/// ObjectChanged equals AttributeChanged | LinkChanged: 0x04 | 0x18 = 0x1C.
 		/// </summary>
 		ObjectChanged		=0x001C,
+		// The names the 044 callers use: other names of the values above, and the two link bits of LinkChanged.
+		Created = ObjectCreated,
+		Deleted = ObjectDeleted,
+		AttributeSetChanged = AttributeChanged,
+		CreatedAndDeletedLinks = 0x0008,
+		ChangedLinksOfChangedObject = 0x0010,
 	}
 }

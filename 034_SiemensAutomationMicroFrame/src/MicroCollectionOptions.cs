@@ -10,5 +10,9 @@ namespace Siemens.Automation.MicroFrame
 		/// </summary>
 		None	= 0x0000,
 		Dynamic	= 0x0001,
+		// The names the 044 callers use for a snapshot: it holds the live links only, with no groups.
+		NoGroups = None,
+		Filter = None,
+		SkipDeleted = None,
 	}
 }

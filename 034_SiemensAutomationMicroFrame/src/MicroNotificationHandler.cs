@@ -15,5 +15,10 @@ namespace Siemens.Automation.MicroFrame
 		UpdateBL,
 
 		Read,
+
+		// The names the 044 callers use for the notification after a write.
+		Change = Write,
+
+		DataChanges = Write,
 	}
 }

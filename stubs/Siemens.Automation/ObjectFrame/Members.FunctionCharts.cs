@@ -26,3 +26,46 @@ namespace Siemens.Automation.ObjectFrame
         public static readonly Meta.TypeId TypeId = new Meta.TypeId(3);
     }
 }
+
+// Stand-in for the platform's core frame and persistence: the meta model installed with the platform, and whether
+// a project conversion (an upgrade) runs now; in this stand-in none does.
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial interface ICoreFrame
+    {
+        Meta.IMetaInfo InstalledMeta { get; }
+    }
+
+    public partial interface ICorePersistence
+    {
+        bool IsProjectConversionActive { get; }
+    }
+
+    public partial class CorePersistence
+    {
+        public bool IsProjectConversionActive => false;
+    }
+}
+
+// Stand-in for the platform's multilingual text attribute and text data: the text of one culture, read and written
+// by index; the local storage's attributes are an attribute set.
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial interface ICoreTextDataAccess
+    {
+        string this[System.Globalization.CultureInfo culture] { get; }
+    }
+
+    public partial interface ILocalStorageAttributes : IAttributeSet
+    {
+    }
+
+    public partial class CoreTextAttribute
+    {
+        public string this[System.Globalization.CultureInfo culture]
+        {
+            get { return GetText(culture); }
+            set { SetText(culture, value); }
+        }
+    }
+}

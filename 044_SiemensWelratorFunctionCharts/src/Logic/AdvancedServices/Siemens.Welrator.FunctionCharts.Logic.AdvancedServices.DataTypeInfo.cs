@@ -115,7 +115,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.AdvancedServices
 		/// </summary>
 		/// <param name="dataType">The data type.</param>
 		/// <returns>True, if data type has value.</returns>
-		public static bool HasValue(IecDataType dataType)
+		public static bool HasValue(this IecDataType dataType)
 		{
 			return TypeDef.HasValue(dataType);
 		}

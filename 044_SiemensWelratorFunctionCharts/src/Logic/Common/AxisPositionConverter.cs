@@ -21,7 +21,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         MultiLanguageString multiRight;
 
         public AxisPositionConverter()
-            : base(typeof(FunctionCharts.AxisPosition))
+            : base(typeof(Interfaces.AxisPosition))
 		{
 			m_Alignments = new List<MultiLanguageString>();
             // These two instances serve as display entries and also as the keys that ConvertFrom

@@ -188,6 +188,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return result != null && result.IsOK;
         }
 
+        public static bool IsNotNullAndNotOK(this IEsResult result)
+        {
+            return result != null && !result.IsOK;
+        }
+
         public static CommandResult ToCommandResult(this IEsResult result)
         {
             // An OK result is itself the success return value.
@@ -271,7 +276,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             }
         }
 
-        public static IMessageCell ShowFeedbackMessage(IEsResult result, IWorkingContext workingContext, IMessageCell messageCellParent = null, IFeedbackContext feedbackContext = null, bool showMessageBox = true, MultiLanguageString messageBoxTitle = null)
+        public static IMessageCell ShowFeedbackMessage(this IEsResult result, IWorkingContext workingContext, IMessageCell messageCellParent = null, IFeedbackContext feedbackContext = null, bool showMessageBox = true, MultiLanguageString messageBoxTitle = null)
         {
             FeedbackInfo feedbackInfo = GetFeedbackInfo(workingContext, result);
 
@@ -438,7 +443,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// Ranks results 0 (null or OK) to 4. The checks run from the highest flag down, so
         /// StopProcessing wins when several flags are set.
         /// </summary>
-        public static int GetErrorSignificance(IEsResult result)
+        public static int GetErrorSignificance(this IEsResult result)
         {
             if (result == null || result.IsOK)
                 return 0;

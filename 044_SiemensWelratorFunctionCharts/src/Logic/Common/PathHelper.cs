@@ -77,7 +77,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// </summary>
 		/// <param name="pathObject">this context</param>
 		/// <returns>when null, no path available</returns>
-		public static string GetPath(IDomainObject pathObject)
+		public static string GetPath(this IDomainObject pathObject)
 		{
 			// The adapter is never null because of the constant fallback. The result is null only
 			// when the adapter's value is not a string.
@@ -91,7 +91,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// <param name="pathObject">this context</param>
 		/// <param name="contextObject">other object</param>
 		/// <returns>when null, no relative path available</returns>
-		public static string GetPath(IDomainObject pathObject, IDomainObject contextObject)
+		public static string GetPath(this IDomainObject pathObject, IDomainObject contextObject)
 		{
 			IPropertyAdapter adapter = GetPathAdapter(pathObject, contextObject);
 			return adapter.PropertyValue as string;
@@ -103,7 +103,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// <param name="pathObject">this context</param>
 		/// <param name="contextNode">other node</param>
 		/// <returns>when null, no relative path available</returns>
-		public static string GetPath(IDomainObject pathObject, IBrowsable contextNode)
+		public static string GetPath(this IDomainObject pathObject, IBrowsable contextNode)
 		{
 			IPropertyAdapter adapter = GetPathAdapter(pathObject, contextNode);
 			return adapter.PropertyValue as string;
@@ -114,7 +114,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// </summary>
 		/// <param name="pathObject">this context</param>
 		/// <returns>returned adapter could not be changed</returns>
-		public static IPropertyAdapter GetPathAdapter(IDomainObject pathObject)
+		public static IPropertyAdapter GetPathAdapter(this IDomainObject pathObject)
 		{
 			return GetPathAdapterWithContextProvider(pathObject, null);
 		}
@@ -125,7 +125,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// <param name="pathObject">this context</param>
 		/// <param name="contextObject">other object</param>
 		/// <returns>returned adapter could not be changed</returns>
-		public static IPropertyAdapter GetPathAdapter(IDomainObject pathObject, IDomainObject contextObject)
+		public static IPropertyAdapter GetPathAdapter(this IDomainObject pathObject, IDomainObject contextObject)
 		{
 			// The lambda defers finding the context node until the adapter supplies a generic
 			// browser.
@@ -141,7 +141,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 		/// <param name="pathObject">this context</param>
 		/// <param name="contextNode">other node</param>
 		/// <returns>returned adapter could not be changed</returns>
-		public static IPropertyAdapter GetPathAdapter(IDomainObject pathObject, IBrowsable contextNode)
+		public static IPropertyAdapter GetPathAdapter(this IDomainObject pathObject, IBrowsable contextNode)
 		{
 			return (contextNode != null) ?
 				GetPathAdapterWithContextProvider(pathObject, (gb) => contextNode) :

@@ -34,7 +34,7 @@ using Siemens.Automation.Diagnostics.Client;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common
 {
-    public static class Tools
+    public static partial class Tools
     {
 
 
@@ -134,7 +134,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return coreObject != null && coreObject.IsTypeOf(coreObject.Context.Meta.GetObjectType(coreTypeId));
         }
 
-        public static ICoreObject FindParent(ICoreObject coreObject, TypeId coreTypeId, bool includeStartObject, bool throwOnError)
+        public static ICoreObject FindParent(ICoreObject coreObject, TypeId coreTypeId, bool includeStartObject = false, bool throwOnError = false)
         {
             if (coreObject == null)
             {
@@ -408,7 +408,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return GetTarget(coreObject, true, null);
         }
 
-        public static ICoreObject GetTarget(object obj, bool throwOnError, string targetSystemName)
+        public static ICoreObject GetTarget(object obj, bool throwOnError = true, string targetSystemName = null)
         {
             if (obj == null)
             {
@@ -557,7 +557,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return (domainObject as Private.DomainObject)?.Factory.ReplacementTracker.GetReplacement(domainObject) as IDomainObject;
         }
 
-        public static IDomainObject GetContextRepresentative(object obj)
+        public static IDomainObject GetContextRepresentative(this object obj)
         {
             IDomainContext context = obj as IDomainContext;
             if (context != null)
@@ -726,7 +726,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return (obj != null) ? obj.GetService(typeof(T)) as T : null;
         }
 
-        public static T GetService<T>(object obj) where T : class
+        public static T GetService<T>(this object obj) where T : class
         {
             return GetService<T>(obj as IServiceProvider);
         }

@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Globalization;

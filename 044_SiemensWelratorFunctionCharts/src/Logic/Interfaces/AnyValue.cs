@@ -1,7 +1,7 @@
 namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
 {
     /// <summary>A value parsed for an ANY data type, with the IEC type it was read as.</summary>
-    public sealed class AnyValue
+    public sealed class AnyValue : System.IComparable
     {
         public AnyValue(IecDataType dataType, object value)
         {
@@ -21,6 +21,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         public override int GetHashCode()
         {
             return DataType.GetHashCode() ^ (Value?.GetHashCode() ?? 0);
+        }
+
+        /// <summary>Orders by data type, then by value; any other object sorts before.</summary>
+        public int CompareTo(object obj)
+        {
+            if (!(obj is AnyValue other)) return 1;
+            int result = DataType.CompareTo(other.DataType);
+            return result != 0 ? result : System.Collections.Comparer.Default.Compare(Value, other.Value);
         }
     }
 }

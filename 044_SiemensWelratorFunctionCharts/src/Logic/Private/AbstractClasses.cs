@@ -305,7 +305,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             String path = m_Mode == AttributeMode.Init || m_Mode == AttributeMode.InitNested || m_CallContext == Interfaces.HookCallContext.Import ? Common.PathHelper.GetPath(m_DomainObject) : null;
             // This flag is true when the DetailMessage flag is clear. Only then is the attribute
             // display name added to the message.
-            bool hasDetailMessage = (result.Flags & Interfaces.ResultFlags.DetailMessage) == 0;
+            bool hasDetailMessage = (result.Flags & Siemens.Welrator.ES.ErrorHandling.ResultFlags.NoDetail) == 0;
 
             if (!string.IsNullOrEmpty(path))
             {

@@ -1,3 +1,4 @@
+using Siemens.Welrator.ES.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,7 +12,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     {
         public abstract object      ReadValue(DomainObject obj);
         public abstract void        WriteValue(DomainObject obj, object value);
-        public abstract bool        IsUniqueValue(DomainObject obj, object suggestedValue);
+        public abstract bool        IsUniqueValue(DomainObject obj, object suggestedValue = null);
         public abstract object      SetUniqueValue(DomainObject obj, object suggestedValue);
         public abstract object      GetDataId();
     }

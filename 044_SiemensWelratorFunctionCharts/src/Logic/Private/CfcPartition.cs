@@ -82,7 +82,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 IEnumerable<DomainObject> referenceObjects =
 					program.EnumerateLinkedObjects( ProgramCfcRootsRelationId, condition )
 					.Concat( program.EnumerateLinkedObjects( TargetInformationRelationId, condition ) )
-					.SelectMany( element => ( element as DomainObject ).GetService<DomainDeleteProvider>().
+					.SelectMany( element => ( (IDomainObject)( element as DomainObject ) ).GetService<DomainDeleteProvider>().
 					GetObjectsToDelete(deletionParams) );
 
 				// The partition goes last, after all objects that reference its id.

@@ -113,7 +113,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // unit.
                 if (m_ChartDeleted.AddListener(value))
                 {
-                    m_OrgUnit.ObjectChangedEvent += DomainObject_ObjectChangedEvent;
+                    ((IDomainObject)m_OrgUnit).ObjectChangedEvent += DomainObject_ObjectChangedEvent;
                 }
             }
 
@@ -121,7 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 if (m_ChartDeleted.RemoveListener(value))
                 {
-                    m_OrgUnit.ObjectChangedEvent -= DomainObject_ObjectChangedEvent;
+                    ((IDomainObject)m_OrgUnit).ObjectChangedEvent -= DomainObject_ObjectChangedEvent;
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	{
 		private readonly string[] m_Names;
 
-		public BlockNumberCodec(string[] names)
+		public BlockNumberCodec(params string[] names)
 			: base(16)
 		{
 			m_Names = names;

@@ -113,7 +113,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="assignment">The assignment.</param>
         /// <param name="source">if set to <c>true</c>, gets the source expression.</param>
         /// <returns>Expression instance or <c>null</c>.</returns>
-        public static IDomainObject GetAssignedExpression(IDomainObject assignment, bool source)
+        public static IDomainObject GetAssignedExpression(this IDomainObject assignment, bool source)
         {
             return assignment.GetLinkedObject(source ? DomainObjectIds.IOAssignment.Relations.SourceExpression : DomainObjectIds.IOAssignment.Relations.SinkExpression);
         }
@@ -127,8 +127,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static IMicroObject GetAssignedExpression(IMicroObject assignment, bool source)
         {
             return assignment.GetLinkedObject(source
-                ? IOAssignmentData.DomainObjectIds.IOAssignment.Relations.SourceExpression
-                : IOAssignmentData.DomainObjectIds.IOAssignment.Relations.SinkExpression);
+                ? IOAssignmentData.Relations.SourceExpression
+                : IOAssignmentData.Relations.SinkExpression);
         }
 
         /// <summary>
@@ -155,8 +155,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // A null expression gives null, and the Try lookup may itself return null, so callers
             // must check the result.
             return expression?.TryGetLinkedObjects(asSource
-                ? ExpressionData.DomainObjectIds.Expression.Relations.IOAssignmentsAsSource
-                : ExpressionData.DomainObjectIds.Expression.Relations.IOAssignmentsAsSink);
+                ? ExpressionData.Relations.IOAssignmentsAsSource
+                : ExpressionData.Relations.IOAssignmentsAsSink);
         }
 
         /// <summary>

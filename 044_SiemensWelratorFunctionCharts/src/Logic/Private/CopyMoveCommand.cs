@@ -550,7 +550,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     // state and a dropped empty expression is assigned to a function call
                     // operation.
                     var dropSources = copyMoveParams.Sources.Any(obj => obj.GetObjectType().Id == DomainObjectIds.Expression.Type
-                      && ConnectorHelper.GetAssignedExpression(obj).IsTypeOf(DomainObjectIds.FcInvocation.Type));
+                      && obj.GetParent().IsTypeOf(DomainObjectIds.FcInvocation.Type));
                     if (dropSources)
                     {
                         var grid = representative.GetLinkedObject(DomainObjectIds.Program.Relations.Body);

@@ -130,7 +130,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// instanceId must be null or a boxed Guid, otherwise the cast throws. Null leaves the Guid
         /// unset.
         /// </summary>
-        public static CreateParams GetCreateParams(object instanceId)
+        public static CreateParams GetCreateParams(this object instanceId)
         {
             var args = new CreateParams();
             args.MakeUnique = false;

@@ -73,7 +73,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// given, not trimmed. A missing child is created only when createTypeId is nonzero, and it
         /// gets that name.
         /// </summary>
-        public static IDomainObject ResolveInputByName(object input, IDomainObject parent, int[] lookupTypeIds, int createTypeId)
+        public static IDomainObject ResolveInputByName(object input, IDomainObject parent, int[] lookupTypeIds, int createTypeId = 0)
         {
             if (!(input is string name))
             {
@@ -410,7 +410,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// Example: positions 2, 4, 4, 7 give 1 for 4, 3 for 5 and 4 for 8. A null collection gives
         /// 0.
         /// </summary>
-        public static int FindSection<TItem>(IList<TItem> collection, int sectionPos, Func<TItem, int> positioner)
+        public static int FindSection<TItem>(this IList<TItem> collection, int sectionPos, Func<TItem, int> positioner)
         {
             int lowerBound = 0;
             int upperBound = collection != null ? collection.Count : 0;

@@ -360,7 +360,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       /// <summary>
       /// Prepare an edit operation, which involves content checking including hook processing. There are multiple reasons for rejection 
       /// </summary>
-      public IEsResult Touch(AccessArea area, object targetSystemData) {
+      public IEsResult Touch(AccessArea area, object targetSystemData = null) {
          // With SkipEditCheck the edit hook is bypassed, but the monitor is still touched.
          if (!Monitor.HasConstraints(OperationConstraints.SkipEditCheck)) {
             IRepresentative representative = Find<IRepresentative>();
@@ -658,7 +658,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                return result;
 
             // in this case we can give immediate feedback if the sequence is accessible, otherwise we fall back on exception based method for safety
-            using (OperationMonitor.WriteContext operation = Monitor.EnterWriteContext(new object[] { this, relationId })) {
+            using (OperationMonitor.WriteContext operation = Monitor.EnterWriteContext(args: new object[] { this, relationId })) {
                result = Touch(relation.Area, null);
                if (!result.IsOK) {
                   return operation.Abort(result);
@@ -673,7 +673,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                   return operation.Abort(result);
                }
 
-               ((this as IConsistencyMaintainer)?.MaintainConsistency(MaintenanceTriggers.ChangeSequence, null));
+               (this as IConsistencyMaintainer)?.MaintainConsistency(MaintenanceTriggers.ChangeSequence, null);
 
                // Consistency maintenance runs only after the hook has succeeded, and only for
                // objects implementing IConsistencyMaintainer. The commit follows it.
@@ -791,13 +791,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       IEsResult IDomainObject.ValidateValue(int attributeId, object value) { return SetAttribute(true, attributeId, value, HookCallContext.CalleeRecordsSource, null); }
       IEsResult IDomainObject.ValidateValue(int attributeId, object value, object targetSystemData) { return SetAttribute(true, attributeId, value, HookCallContext.CalleeRecordsSource, targetSystemData); }
       IEsResult IDomainObject.SetAttribute(int attributeId, object value) {
-         using (var operation = Monitor.EnterWriteContext(new object[] { this, attributeId, value })) {
+         using (var operation = Monitor.EnterWriteContext(args: new object[] { this, attributeId, value })) {
             var result = SetAttribute(false, attributeId, value, HookCallContext.CalleeRecordsSource, null);
             return operation.CommitOrAbort(result);
          }
       }
       IEsResult IDomainObject.SetAttribute(int attributeId, object value, object targetSystemData) {
-         using (var operation = Monitor.EnterWriteContext(new object[] { this, attributeId, value, targetSystemData })) {
+         using (var operation = Monitor.EnterWriteContext(args: new object[] { this, attributeId, value, targetSystemData })) {
             var result = SetAttribute(false, attributeId, value, HookCallContext.CalleeRecordsSource, targetSystemData);
             return operation.CommitOrAbort(result);
          }
@@ -805,13 +805,13 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       IEsResult IDomainObject.ValidateValues(IDictionary<int, object> attributes) { return SetAttributes(true, attributes, HookCallContext.CalleeRecordsSource, null); }
       IEsResult IDomainObject.ValidateValues(IDictionary<int, object> attributes, object targetSystemData) { return SetAttributes(true, attributes, HookCallContext.CalleeRecordsSource, targetSystemData); }
       IEsResult IDomainObject.SetAttributes(IDictionary<int, object> attributes) {
-         using (var operation = Monitor.EnterWriteContext(new object[] { this, attributes })) {
+         using (var operation = Monitor.EnterWriteContext(args: new object[] { this, attributes })) {
             var result = SetAttributes(false, attributes, HookCallContext.CalleeRecordsSource, null);
             return operation.CommitOrAbort(result);
          }
       }
       IEsResult IDomainObject.SetAttributes(IDictionary<int, object> attributes, object targetSystemData) {
-         using (var operation = Monitor.EnterWriteContext(new object[] { this, attributes, targetSystemData })) {
+         using (var operation = Monitor.EnterWriteContext(args: new object[] { this, attributes, targetSystemData })) {
             var result = SetAttributes(false, attributes, HookCallContext.CalleeRecordsSource, targetSystemData);
             return operation.CommitOrAbort(result);
          }
@@ -843,7 +843,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
          return new CreationResult(initializer?.CreatedObject, result);
       }
       ICreationResult IDomainObject.CreateChild(Interfaces.ObjectParams initializer) {
-         using (var operation = Monitor.EnterWriteContext(this)) {
+         using (var operation = Monitor.EnterWriteContext(args: this)) {
             var creator = new DomainCreator(false, HookCallContext.CalleeRecordsSource);
             IEsResult result = creator.CreateInstance(this, initializer);
             operation.CommitOrAbort(result);
@@ -860,7 +860,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
          return creator.CreateInstances(this, initializers);
       }
       IEsResult IDomainObject.CreateChildren(IEnumerable<Interfaces.ObjectParams> initializers) {
-         using (var operation = Monitor.EnterWriteContext(this)) {
+         using (var operation = Monitor.EnterWriteContext(args: this)) {
             var creator = new DomainCreator(false, HookCallContext.CalleeRecordsSource);
             IEsResult result = creator.CreateInstances(this, initializers);
             operation.CommitOrAbort(result);
@@ -937,7 +937,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       IMicroObject IDataObjectAccess.GetMicroObject() { return MicroObject; }
       IDomainMergeId IDataObjectAccess.GetMergeId() { return GetMergeId(); }
       void IDataObjectAccess.MakePersistent() {
-         using (var operation = Monitor.EnterWriteContext(this)) {
+         using (var operation = Monitor.EnterWriteContext(args: this)) {
             // The returned data is not used; the point is to request writable data inside a
             // committed write context.
             GetData(true);

@@ -135,7 +135,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public ICustomAttributeSet TargetAttributes
         {
-            get { return m_Obj.GetCustomAttributeSet(FunctionCharts.AttributeSetKind.Target); }
+            get { return m_Obj.GetCustomAttributeSet(Interfaces.DomainObjectIds.Common.AttributeSets.TargetAttributes); }
         }
 
         public DomainObjectDebugView(IDomainObject obj)

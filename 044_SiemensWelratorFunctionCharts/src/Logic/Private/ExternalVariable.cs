@@ -221,7 +221,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // Uses the ExternalVariableData2 relation, not the LinkableObjectData one. A direct
             // link wins. Otherwise the target system's object info is asked for display process
             // object, then object instance, then object class, and the first non-null is returned.
-            var externalObject = CoreObject.GetLinkedObject(ExternalVariableData2.ExternalObject);
+            object externalObject = CoreObject.GetLinkedObject(ExternalVariableData2.ExternalObject);
             if (externalObject != null)
             {
                 return externalObject;
@@ -235,15 +235,15 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             if (objectInfo == null)
                 return null;
 
-            externalObject = objectInfo.GetPropertyValue((int)MetaAttribute.DisplayProcessObject);
+            externalObject = objectInfo.GetPropertyValue((int)ExternalObjectInfo.DisplayProcessObject);
             if (externalObject != null)
                 return externalObject;
 
-            externalObject = objectInfo.GetPropertyValue((int)MetaAttribute.ObjectInstance);
+            externalObject = objectInfo.GetPropertyValue((int)ExternalObjectInfo.ObjectInstance);
             if (externalObject != null)
                 return externalObject;
 
-            externalObject = objectInfo.GetPropertyValue((int)MetaAttribute.ObjectClass);
+            externalObject = objectInfo.GetPropertyValue((int)ExternalObjectInfo.ObjectClass);
             return externalObject;
         }
 

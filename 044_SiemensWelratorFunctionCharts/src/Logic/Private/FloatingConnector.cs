@@ -270,12 +270,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// The buffer entry is selected by chart and connector, so reads go through
 				// Retrieve and writes through Store.
-				PositionableData data = Assignment.Factory.DisplayDataBuffer.Retrieve(WiringChart, this);
+				DisplayDataBuffer.DisplayData data = Assignment.Factory.DisplayDataBuffer.Retrieve(WiringChart, this);
 				return data.Location;
 			}
 			set
 			{
-				PositionableData data = Assignment.Factory.DisplayDataBuffer.Store(WiringChart, this);
+				DisplayDataBuffer.DisplayData data = Assignment.Factory.DisplayDataBuffer.Store(WiringChart, this);
 				data.Location = value;
 			}
 		}
@@ -287,12 +287,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			get
 			{
-				PositionableData data = Assignment.Factory.DisplayDataBuffer.Retrieve(WiringChart, this);
+				DisplayDataBuffer.DisplayData data = Assignment.Factory.DisplayDataBuffer.Retrieve(WiringChart, this);
 				return data.Size;
 			}
 			set
 			{
-				PositionableData data = Assignment.Factory.DisplayDataBuffer.Store(WiringChart, this);
+				DisplayDataBuffer.DisplayData data = Assignment.Factory.DisplayDataBuffer.Store(WiringChart, this);
 				data.Size = value;
 			}
 		}

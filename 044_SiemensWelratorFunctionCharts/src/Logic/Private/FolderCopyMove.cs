@@ -259,7 +259,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
 
                 // Collect programs
-                if ((dSrc.GetObjectType().Id == DomainObjectType.Program) &&
+                if ((dSrc.GetObjectType().Id == DomainObjectIds.Program.Type) &&
                     DomainHelper.AddTopLevelObject(m_ProgramSources, dSrc))
                 {
                     // Programs that are not IBrowsingMaster or that have no proxy get no mapping.

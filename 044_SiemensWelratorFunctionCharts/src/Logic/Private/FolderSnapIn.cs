@@ -61,7 +61,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				//Only consider the effective download object. A resource specific to a download host is disregarded.
 				ICoreObject target = Tools.GetTarget(m_GenericSnapIn.CoreObject, false);
-				ICoreObject resource = Siemens.Welrator.FunctionCharts.Logic.Resource.FindInTarget(target,false);
+				ICoreObject resource = Resource.FindInTarget(target,false);
 				return resource;
 			}
 		}

@@ -15,7 +15,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public sealed class Builder : OrgUnitBuilder
         {
-            public Builder(ObjectParams objectParams, DomainObject parent, int aggregationId)
+            public Builder(ObjectParams objectParams, DomainObject parent, int aggregationId = DomainObjectIds.Declarations.Relations.OrganizationUnits)
                 : base(objectParams, parent, aggregationId)
             {
             }

@@ -512,10 +512,10 @@ private static Siemens.Welrator.ES.Interfaces.IDomainObject FindValueSource(Siem
 {
     Siemens.Welrator.ES.Interfaces.IDomainObject originalSource = source;
     bool linked = false;
-    while (source.IsTypeOf(23) && ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags)source.GetAttribute(20)).HasFlag(Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags.CopyByLink))
+    while (Siemens.Welrator.ES.Interfaces.DomainObjectTools.IsTypeOf(source, 23) && ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags)source.GetAttribute(20)).HasFlag(Siemens.Welrator.FunctionCharts.Logic.Interfaces.VariableFlags.CopyByLink))
     {
         linked = true;
-        Siemens.Welrator.ES.Interfaces.IDomainObject firstLinkedObject = source.GetFirstLinkedObject(15502);
+        Siemens.Welrator.ES.Interfaces.IDomainObject firstLinkedObject = Siemens.Welrator.ES.Interfaces.DomainObjectTools.GetFirstLinkedObject(source, 15502);
         if (firstLinkedObject == null)
         {
             return source;

@@ -299,7 +299,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             sink.Expression, null, null);
                         result = new EsResult(ResultCode.MultipleSinkAssignmentsNotAllowed,
                             PathHelper.GetPath(sink.Expression));
-                        result.LocationNavigator = navigator;
+                        ((EsResult)result).LocationNavigator = navigator;
                         return result;
                     }
                     if (sink.Expression.IsReferenced(

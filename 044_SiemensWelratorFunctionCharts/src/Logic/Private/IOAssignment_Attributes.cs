@@ -81,13 +81,13 @@ internal abstract partial class IOAssignment
                     case 27:
                     case 23:
                         {
-                            if ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.SectionType)sink.GetAttribute(11u) != Siemens.Welrator.FunctionCharts.Logic.Interfaces.SectionType.Direct)
+                            if ((Siemens.Welrator.FunctionCharts.Logic.Interfaces.SectionType)sink.GetAttribute(11) != Siemens.Welrator.FunctionCharts.Logic.Interfaces.SectionType.Direct)
                             {
                                 return false;
                             }
 
                             TargetMeta targetMeta = sink.GetTargetMeta();
-                            if ((targetMeta == null || ((long)targetMeta.Features & 0x10000) == 0L) && (Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType)sink.GetAttribute(9u) != Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType.PrimitiveBoolean)
+                            if ((targetMeta == null || ((long)targetMeta.Features & 0x10000) == 0L) && (Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType)sink.GetAttribute(9) != Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType.PrimitiveBoolean)
                             {
                                 return false;
                             }
@@ -281,7 +281,7 @@ internal abstract partial class IOAssignment
             }
 
             Siemens.Welrator.ES.Interfaces.IDomainObject valueObject = sourceExpression;
-            Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType iecDataType = (Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType)sourceExpression.GetAttribute(9u);
+            Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType iecDataType = (Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType)sourceExpression.GetAttribute(9);
             if (iecDataType == Siemens.Welrator.FunctionCharts.Logic.Interfaces.IecDataType.Connector)
             {
                 valueObject = ConnectorHelper.GetMainMember(valueObject, out iecDataType);
@@ -292,8 +292,8 @@ internal abstract partial class IOAssignment
                 return Siemens.Welrator.FunctionCharts.Logic.Common.EsResult.ElementHasNoValue;
             }
 
-            IList<int> varDimensions = (IList<int>)valueObject.GetAttribute(10u);
-            IList<string> arrayBounds = (IList<string>)valueObject.GetAttribute(21u);
+            IList<int> varDimensions = (IList<int>)valueObject.GetAttribute(10);
+            IList<string> arrayBounds = (IList<string>)valueObject.GetAttribute(21);
             Siemens.Welrator.ES.ErrorHandling.IEsResult esResult = ValueFormatter.PreformatValue(iecDataType, valueObject, ref stringValue);
             if (!Siemens.Welrator.FunctionCharts.Logic.Common.EsResultHelper.IsNullOrOK(esResult))
             {

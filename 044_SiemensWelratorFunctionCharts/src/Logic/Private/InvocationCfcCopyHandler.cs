@@ -65,7 +65,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// A partition id passed in the copy parameters takes precedence over the copy's stored
 			// value. Without a wiring chart parent, or when PreparePartitionId yields null, the
 			// invalid partition id is written.
-			object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte>("PartitionId") ?? copy.ReadValue(24));
+			object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte?>("PartitionId") ?? copy.ReadValue(24));
 			copy.WriteValue(24, partitionId ?? WiringChart.InvalidPartitionId);
 
 			return EsResult.OK;

@@ -142,7 +142,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 								[DomainObjectIds.IOVariable.Attributes.VariableKind] = VariableKind.Input,
 								[DomainObjectIds.IOVariable.Attributes.Value] = TypeDef.Lookup(IecDataType.Bool).FormatValue((Object)true),
 							},
-						}.Concat(varParams ?? Enumerable.Empty<ObjectParams>());
+						}.Concat(varParams ?? Enumerable.Empty<ObjectParams>()).ToList();
 				}
 
 				// The hook context reaches the IO variables only when m_HooksForChildren is set.

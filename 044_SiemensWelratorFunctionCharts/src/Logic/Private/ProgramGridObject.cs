@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 #region Usings
 using System;
 using System.Collections;
@@ -462,7 +463,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     if (m_DomainObject != null)
                     {
                         var childChart = m_DomainObject.GetParent();
-                        if (DomainObjectTools.IsTypeOf(childChart, DomainObjectType.Macro))
+                        if (DomainObjectTools.IsTypeOf(childChart, DomainObjectIds.Program.Type))
                         {
                             return base.DoBeginDrag(formatterCache);
                         }
@@ -484,7 +485,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     if (m_DomainObject != null)
                     {
                         var childChart = m_DomainObject.GetParent();
-                        if (DomainObjectTools.IsTypeOf(childChart, DomainObjectType.Macro))
+                        if (DomainObjectTools.IsTypeOf(childChart, DomainObjectIds.Program.Type))
                         {
                             if ((formatterCache != null ? formatterCache.SharedDataObject : null) != null)
                             {

@@ -33,7 +33,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // An explicit "PartitionId" copy argument takes precedence over the value copied with
             // the inclusion. If the parent is not a WiringChart, or PreparePartitionId gives null,
             // InvalidPartitionId is written.
-            object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte>("PartitionId") ?? copiedIncl.ReadValue(PartitionIdAttributeId))
+            object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte?>("PartitionId") ?? copiedIncl.ReadValue(PartitionIdAttributeId))
                                  ?? WiringChart.InvalidPartitionId;
 
             copiedIncl.WriteValue(PartitionIdAttributeId, partitionId);

@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.ES.Interfaces;
 

@@ -8,6 +8,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 	/// </summary>
 	internal sealed class PropertyAdapterSlider : PropertyAdapterBridge
 	{
+		public const string LinewidthSliderId = Globals.PROP_LINEWIDTH + "Slider";
+		public const string GammaSliderId = Globals.PROP_WALLPAPERGAMMA + "Slider";
+
 		readonly int m_ScaleFactor;
 
 		public PropertyAdapterSlider(string name, IPropertyAdapter source, int scaleFactor) : base(name, source)

@@ -1,3 +1,4 @@
+using Siemens.Welrator.ES.ErrorHandling;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

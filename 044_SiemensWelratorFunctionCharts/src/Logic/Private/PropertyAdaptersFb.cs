@@ -158,7 +158,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				new MultiLanguageString(m_UndoTextId, typeof(PropertyResource),
 					new object[]
 					{
-						m_DomainObject.GetName(),
+						m_DomainObject.Name,
 						value == null ? (string.Empty) : value,
 					});
 		}

@@ -24,6 +24,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// specific structure members (by index, name is uncheckable)
         /// spanned from the reference owner (which acts as the structure obj) and/or any of it's parents
         /// </summary>
-        Members = 4
+        Members = 4,
+
+        All = Self | Parents | Members
     }
 }

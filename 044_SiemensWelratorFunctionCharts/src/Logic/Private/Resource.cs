@@ -238,7 +238,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// Returns null for a null target or a target without a linked resource, unless
         /// throwOnError is set.
         /// </summary>
-        public static ICoreObject FindInTarget(ICoreObject target, Boolean throwOnError)
+        public static ICoreObject FindInTarget(ICoreObject target, Boolean throwOnError = true)
         {
             var resource = (target == null) ? null : target.GetLinkedObject(ResourceData2.InRelations.FunctionChartsResource2);
             if (resource == null && throwOnError)

@@ -106,7 +106,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 case "LogicalPathParent":
                 {
-                    return BrowsableHelper.MakeCollection(m_Sequencer.GetService<IBrowsable>(), collectionBehavior, filter, sorter);
+                    return BrowsableHelper.MakeCollection(((IDomainObject)m_Sequencer).GetService<IBrowsable>(), collectionBehavior, filter, sorter);
                 }
 
                 case "Elements":

@@ -338,7 +338,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to associate with the statement (if mode is 'UseOtherTask').</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult SetMainTask(MainTaskMode mode, object task, HookCallContext callContext)
+        public IEsResult SetMainTask(MainTaskMode mode, object task, HookCallContext callContext = default)
         {
             // In any mode other than UseOtherTask, the task argument is ignored and null is passed
             // on.
@@ -360,7 +360,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to associate with the statement (if mode is 'UseOtherTask').</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult SetMainTask(MainTaskMode mode, Task task, HookCallContext callContext)
+        public IEsResult SetMainTask(MainTaskMode mode, Task task, HookCallContext callContext = default)
         {
             // Verify that the statement currently supports task associations.
             var program = GetRepresentative() as Program;
@@ -494,7 +494,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to associate with the statement.</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult AddToTask(object task, HookCallContext callContext)
+        public IEsResult AddToTask(object task, HookCallContext callContext = default)
         {
             Task resolvedTask;
             var result = Task.ResolveArgument(this, task, ResolutionMode.File, callContext, out resolvedTask);
@@ -510,7 +510,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to associate with the statement.</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult AddToTask(Task task, HookCallContext callContext)
+        public IEsResult AddToTask(Task task, HookCallContext callContext = default)
         {
             // Verify that the statement currently supports task associations.
             var program = GetRepresentative() as Program;
@@ -553,7 +553,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to remove from the statement.</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult RemoveFromTask(object task, HookCallContext callContext)
+        public IEsResult RemoveFromTask(object task, HookCallContext callContext = default)
         {
             Task resolvedTask;
             var result = Task.ResolveArgument(this, task, ResolutionMode.CurrentContext, callContext, out resolvedTask);
@@ -569,7 +569,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// <param name="task">Task to remove from the statement.</param>
         /// <param name="callContext">Context to use for any executed hooks.</param>
         /// <returns>The result of the operation.</returns>
-        public IEsResult RemoveFromTask(Task task, HookCallContext callContext)
+        public IEsResult RemoveFromTask(Task task, HookCallContext callContext = default)
         {
             // Verify that the statement currently supports task associations.
             var program = GetRepresentative() as Program;

@@ -27,7 +27,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public override string ToString()
         {
             string type = DomainType.Name;
-            string source = (string)GetAttribute(SymbolicReferenceData.Attributes.Path.Id);
+            string source = (string)GetAttribute(DomainObjectIds.SymbolicReference.Attributes.Path);
             string tag = Implementation.GetDebugTag();
             // Output format: type, then debug tag, then "(-> path)".
             return string.Format("{0}{2}(-> {1})", type, source, tag);
@@ -187,14 +187,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // An existing reference whose path matches exactly is reused, and the call returns OK
             // without creating anything.
-            symbolicReference = orgUnit.ExternalVarDeclaration.GetFirstLinkedObject(DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences, new ES.ValueCondition(SymbolicReferenceData.Attributes.Path.Id, ES.Comparison.Equal, path));
+            symbolicReference = ES.DomainObjectTools.GetFirstLinkedObject(orgUnit.ExternalVarDeclaration, DomainObjectIds.ExternalVarDeclaration.Relations.SymbolicReferences, new ES.ValueCondition(DomainObjectIds.SymbolicReference.Attributes.Path, ES.Comparison.Equal, path));
             if (symbolicReference != null)
             {
                 return EsResult.OK;
             }
 
-            ObjectParams creationData = new ObjectParams(SymbolicReferenceData.TypeId);
-            creationData.SetAttribute(SymbolicReferenceData.Attributes.Path.Id, path);
+            ObjectParams creationData = new ObjectParams(DomainObjectIds.SymbolicReference.Type);
+            creationData.SetAttribute(DomainObjectIds.SymbolicReference.Attributes.Path, path);
 
             // When checkOnly is true the creator only checks. symbolicReference then holds
             // whatever the creation data reports.
@@ -221,17 +221,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             List<SymbolicReferenceResolution> resolutions = new List<SymbolicReferenceResolution>();
 
-            string path = (string)GetAttribute(SymbolicReferenceData.Attributes.Path.Id);
+            string path = (string)GetAttribute(DomainObjectIds.SymbolicReference.Attributes.Path);
             ES.IDomainObject parsedNode;
             // The path is parsed once and the result is shared by every referencing assignment.
             EsErrorHandling.IEsResult parseError = PathHelper.ParsePath(path, this.GetRepresentative(), false, out parsedNode);
             // The loop may reassign targets, so it works on a snapshot rather than the live link
             // set.
-            using (ES.IDomainObjectCollection references = GetLinkedObjects(SymbolicReferenceData.InRelations.References, (ES.DomainCollectionParams)ES.DomainCollectionKind.Snapshot))
+            using (ES.IDomainObjectCollection references = GetLinkedObjects(DomainObjectIds.SymbolicReference.Relations.HardReferences, (ES.DomainCollectionParams)ES.DomainCollectionKind.Snapshot))
             {
                 foreach (ES.IDomainObject item in references)
                 {
-                    IExpression expr = (IExpression)item.GetLinkedObject(IOAssignmentData.Relations.Target);
+                    IExpression expr = (IExpression)item.GetLinkedObject(DomainObjectIds.HardReference.Relations.TargetExpression);
                     if (parsedNode == null)
                     {
                         // If parsing failed, each assignment still gets an entry, carrying the

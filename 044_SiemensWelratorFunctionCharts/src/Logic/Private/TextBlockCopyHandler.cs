@@ -25,8 +25,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             var wiringChart = copiedTextBlock.Parent as WiringChart;
             // A PartitionId argument of the copy takes precedence over the stored value. Outside a
             // wiring chart, or when no id results, InvalidPartitionId is written.
-            object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte>("PartitionId") ?? copiedTextBlock.ReadValue((int)TextBlock.Attributes.PartitionId));
-            copiedTextBlock.WriteValue((int)TextBlock.Attributes.PartitionId, partitionId ?? WiringChart.InvalidPartitionId);
+            object partitionId = wiringChart?.PreparePartitionId(context.Params.GetArgument<byte?>("PartitionId") ?? copiedTextBlock.ReadValue(Interfaces.DomainObjectIds.TextBlock.Attributes.PartitionId));
+            copiedTextBlock.WriteValue(Interfaces.DomainObjectIds.TextBlock.Attributes.PartitionId, partitionId ?? WiringChart.InvalidPartitionId);
 
             TextBlock.OnCopy(m_Source.MicroObject, copiedTextBlock.MicroObject, context);
 

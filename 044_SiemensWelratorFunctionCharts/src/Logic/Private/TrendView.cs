@@ -33,7 +33,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			switch (objectParams.TypeId)
 			{
-				case AxisData.TypeId:
+				case DomainObjectIds.Axis.Type:
 					// Axes are the only children built here; other types go to the base builder.
 					return new Axis.Builder( objectParams, this, DomainObjectIds.TrendView.Relations.Axes );
 

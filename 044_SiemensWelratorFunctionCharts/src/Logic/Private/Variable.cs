@@ -27,7 +27,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public abstract IMicroObject GetTypeMicroObject();
 
-        public abstract IDomainObjectCollection GetIOVariables(DomainCollectionParams collectionParams);
+        public abstract IDomainObjectCollection GetIOVariables(DomainCollectionParams collectionParams = null);
 
         public virtual IEsResult CanReplaceWith(object newType)
         {
@@ -128,7 +128,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return parameterInfo.GetInstanceCount(entry);
         }
 
-        public IEsResult SetInstanceCount(bool checkOnly, IOVariable ioVariable, int count, HookCallContext callContext)
+        public IEsResult SetInstanceCount(bool checkOnly, IOVariable ioVariable, int count, HookCallContext callContext = default)
         {
             if (IsDeleted)
             {

@@ -98,7 +98,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				}
 				else
 				{
-					typeIndex = typeOrgUnits.Add(orgUnit);
+					typeIndex = ((IList)typeOrgUnits).Add(orgUnit);
 				}
 			}
 			invocation.SetAttribute(CallData.Attributes.TypeIndex, typeIndex);

@@ -78,7 +78,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             public override int[] DependsOn()
             {
-                return new int[] { WiringChartData.Attributes.Rows.Id };
+                return new int[] { DomainObjectIds.WiringChart.Attributes.Rows };
             }
 
             public override object DefaultValue
@@ -112,7 +112,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     }
                 }
 
-                int rows = (int)context.GetEffectiveValue(WiringChartData.Attributes.Rows.Id);
+                int rows = (int)context.GetEffectiveValue(DomainObjectIds.WiringChart.Attributes.Rows);
                 int cols = (int)value;
                 // Both sides must be 1..6 and the page count at most 6: 2x3 passes, 3x3 fails.
                 // Every failure reports the range 1..6.
@@ -162,7 +162,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // The maximum margin depends on the page size, so this is re-validated when the
                 // page size changes.
-                return new int[] { WiringChartData.Attributes.PageSize.Id };
+                return new int[] { DomainObjectIds.WiringChart.Attributes.PageSize };
             }
 
             public override object DefaultValue
@@ -195,7 +195,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
 
                 int marginSize = (int)value;
-                PageSize pageSize = (PageSize)context.GetEffectiveValue(WiringChartData.Attributes.PageSize.Id);
+                PageSize pageSize = (PageSize)context.GetEffectiveValue(DomainObjectIds.WiringChart.Attributes.PageSize);
                 int min = EditorHelper.EditorPage.MinMarginSize;
                 int max = EditorHelper.EditorPage.GetMaxMarginSize(pageSize);
                 if (marginSize < min || marginSize > max)

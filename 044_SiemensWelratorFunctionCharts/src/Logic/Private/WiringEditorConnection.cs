@@ -82,7 +82,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
 
         public static bool Create(IAssignable assignable, IWiringEditorConnector partner, IWiringEditorConnection oldConnection, bool replace) {
             Expression chart = assignable.UnderlyingExpression;
-            using (OperationMonitor.WriteContext context = chart.Monitor.EnterWriteContext(OperationConstraints.None, @"D:\agent\_work\63\s\src\FCP\FunctionCharts\Logic\_src\Private\_Editor\WiringEditorConnection.cs", "Create", 123, assignable, partner, oldConnection, replace)) {
+            using (OperationMonitor.WriteContext context = chart.Monitor.EnterWriteContext(OperationConstraints.None, args: (assignable, partner, oldConnection, replace))) {
                 IOAssignment oldAssignment = (oldConnection as WiringEditorConnection)?.m_Assignment;
                 IOAssignmentParams createParams = new IOAssignmentParams();
                 if (!replace) {
@@ -237,7 +237,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                 // returns true. They are unhooked only when RemoveListener returns true, so the
                 // two stay paired.
                 if (m_ConnectionChanged.AddListener(value)) {
-                    m_Assignment.ObjectChangedEvent += Assignment_ObjectChangedEvent;
+                    ((IDomainObject)m_Assignment).ObjectChangedEvent += Assignment_ObjectChangedEvent;
                     EnableOnlineValueListener();
                 }
             }
@@ -247,7 +247,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                 if (m_ConnectionChanged.RemoveListener(value)) {
                     try {
                         DisableOnlineValueListener();
-                        m_Assignment.ObjectChangedEvent -= Assignment_ObjectChangedEvent;
+                        ((IDomainObject)m_Assignment).ObjectChangedEvent -= Assignment_ObjectChangedEvent;
                     } catch (ObjectDisposedException) {
                     }
                 }
@@ -274,11 +274,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         #region IBrowsable Members
 
         IBrowsableTypeInfo IBrowsable.GetBrowsableType() {
-            return m_Assignment.GetBrowsableType();
+            return ((IBrowsable)m_Assignment).GetBrowsableType();
         }
 
         IBrowsableCollection IBrowsable.GetRelatedObjects(string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior) {
-            return m_Assignment.GetRelatedObjects(relationNames, filter, sorter, preloadAttributes, collectionBehavior);
+            return ((IBrowsable)m_Assignment).GetRelatedObjects(relationNames, filter, sorter, preloadAttributes, collectionBehavior);
         }
 
         bool IBrowsable.IsLink {
@@ -381,7 +381,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
             if (m_Source != source && m_Assignment.HasConnector(source)) {
                 return new FloatingConnector(m_Assignment, source);
             }
-            return m_Assignment.GetExpression(source).GetService<IWiringEditorConnector>();
+            return ((IDomainObject)m_Assignment.GetExpression(source)).GetService<IWiringEditorConnector>();
         }
 
         private void EnableOnlineValueListener() {

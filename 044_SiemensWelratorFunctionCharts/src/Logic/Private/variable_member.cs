@@ -802,7 +802,7 @@ public override Siemens.Welrator.ES.ErrorHandling.IEsResult ValidateValue (Attri
 if(context.ViolatesNoValue<bool>(value,false)){
 // Activation requires forcing to be enabled and the member to be a sink of a reference.
 if(!((bool)(context.GetEffectiveValue (ForcingEnabledAttributeId)))
-||!((((VariableMember )(context.Object)).IsReferenced (RefTypes .Sink ,RefTargets .All)))){
+||!((((VariableMember )(context.Object)).IsReferenced (RefTypes .SinkAssignment ,RefTargets .All)))){
 return Siemens.Welrator.FunctionCharts.Logic.Common.EsResult.ElementHasNoValue;}
 }
 return (SetValue <bool>(context,value));}

@@ -12,7 +12,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.DataExchange
       /// </summary>
       /// <param name="quality">Contains information about the quality of the exported attribute.</param>
       /// <param name="value">The object attributes value.</param>
-      public AttributeExportInfo(AttributeExportQuality quality, Object value)
+      public AttributeExportInfo(AttributeExportQuality quality, Object value = null)
       {
          this.Quality = quality;
          this.Value = value;

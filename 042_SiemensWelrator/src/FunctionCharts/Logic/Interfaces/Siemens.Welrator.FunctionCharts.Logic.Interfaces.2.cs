@@ -411,6 +411,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         DIN_A4 = A4,
         A0 = 7,
         A6 = 8,
+        Landscape = 9,
+        A1 = 10,
     }
 
     public enum ResolutionMode

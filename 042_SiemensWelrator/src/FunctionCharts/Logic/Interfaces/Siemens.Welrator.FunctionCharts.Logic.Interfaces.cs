@@ -175,7 +175,7 @@ public interface IExpression : IDomainObject, IServiceProvider
   /// </summary>
   ICreationResult CanAssign(object partner);
 
-  ICreationResult CanAssign(object partner, IDomainObject oldIOAssignment, IOAssignmentParams assignmentParams);
+  ICreationResult CanAssign(object partner, IDomainObject oldIOAssignment, IOAssignmentParams assignmentParams = null);
 
   ICreationResult Assign(object partner);
 
@@ -848,7 +848,7 @@ public interface IFunctionChartsFrame
 
     ICoreObject GetTarget(IDomainObject obj);
 
-    ILocationNavigator GetLocationNavigator(object destination, object contextObject, string view);
+    ILocationNavigator GetLocationNavigator(object destination, object contextObject, string view = null);
 
     IEsResult CanDelete(IEnumerable objs);
 

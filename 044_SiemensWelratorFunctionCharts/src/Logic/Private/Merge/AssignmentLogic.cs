@@ -37,12 +37,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				m_Controller.ThrowOnError(result, target);
 
 				// Handle references
-				result = source.SaveReferenceRelatedState(RefTypes.SourceAssignment)?.Invoke(pars.CreatedObject.GetAssignedExpression(pickupSource: true));
+				result = source.SaveReferenceRelatedState(RefTypes.SourceAssignment)?.Invoke(pars.CreatedObject.GetAssignedExpression(source: true));
 				m_Controller.ThrowOnError(result, target);
 
 				// Each end's reference state is saved against the matching expression of the
 				// created assignment. A null delegate yields a null result.
-				result = target.SaveReferenceRelatedState(RefTypes.SinkAssignment)?.Invoke(pars.CreatedObject.GetAssignedExpression(pickupSource: false));
+				result = target.SaveReferenceRelatedState(RefTypes.SinkAssignment)?.Invoke(pars.CreatedObject.GetAssignedExpression(source: false));
 				m_Controller.ThrowOnError(result, target);
 			}
 			else

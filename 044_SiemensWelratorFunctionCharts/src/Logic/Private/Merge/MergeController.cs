@@ -143,7 +143,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
             return internalMessage;
         }
 
-        public void LogWarning(Siemens.Welrator.ES.ErrorHandling.IEsResult result, IEnumerable<object> affectedObjects)
+        public void LogWarning(Siemens.Welrator.ES.ErrorHandling.IEsResult result, params object[] affectedObjects)
         {
             var message = EsResultHelper.GetMultilingualText(m_MergeContext.Source.WorkingContext, result);
             m_MergeContext.Log.Warning(message, GetAffectedMarkedObjects(affectedObjects));

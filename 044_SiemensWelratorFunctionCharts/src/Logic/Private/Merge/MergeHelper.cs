@@ -91,7 +91,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 				ReconcileSequence(sourceAnchor, destAnchor, relationId);
 		}
 
-		protected static void Reconcile<TDomain>(IEnumerable<IDomainObject> sourceObjs, IEnumerable<IDomainObject> destObjs, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler, Action<TDomain, int> createHandler) where TDomain : DomainObject
+		protected static void Reconcile<TDomain>(IEnumerable<IDomainObject> sourceObjs, IEnumerable<IDomainObject> destObjs, Action<IEnumerable<TDomain>> deleteHandler, Action<TDomain, TDomain> editHandler = null, Action<TDomain, int> createHandler = null) where TDomain : DomainObject
 		{
 			var destList = destObjs as ICollection<IDomainObject>;
 			// Capacity is only a hint; a non-collection starts at zero.

@@ -138,7 +138,7 @@ internal sealed class BufferedChartVariable
 
           if (value != null)
           {
-            valueHolder.SetAttribute(AttrStartValue, value);
+            ((IDomainObject)valueHolder).SetAttribute(AttrStartValue, value);
           }
         }
 
@@ -167,7 +167,7 @@ internal sealed class BufferedChartVariable
         {
           foreach (KeyValuePair<int, object> attribute in m_OtherAttributes)
           {
-            restoredOo.SetAttribute(attribute.Key, attribute.Value);
+            ((IDomainObject)restoredOo).SetAttribute(attribute.Key, attribute.Value);
           }
         }
       }
