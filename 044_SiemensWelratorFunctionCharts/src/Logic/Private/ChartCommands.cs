@@ -147,7 +147,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 
 			var title = new MultiLanguageString("Message.DeleteSelectedObjectsDecision.Title",
-				typeof (Siemens.Automation.FrameApplication.Resources));
+				typeof (SharedResources));
 
 			IMessageCell msgCell = EsResultHelper.ShowFeedbackMessage("FunctionCharts", decision, cellParams, null,
 			                                                          WorkingContext, null,
