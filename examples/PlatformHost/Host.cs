@@ -174,6 +174,9 @@ namespace PlatformHost
                 case "long": return long.Parse(value);
                 case "double": return double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                 case "bool": return bool.Parse(value);
+                case "byte": return byte.Parse(value);
+                case "ushort": return ushort.Parse(value);
+                case "guid": return Guid.Parse(value);
                 case "strings": return value.Split(',');
             }
             Type enumType = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(type, false)).FirstOrDefault(t => t != null);

@@ -6,7 +6,7 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Notification;
 namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 {
     /// <summary>Gives each drive object one notification broker.</summary>
-    public class DccNotificationBrokerFactory : IDccNotificationBrokerFactory
+    public class DccNotificationBrokerFactory : Siemens.Automation.CommonServices.ServiceDlc, IDccNotificationBrokerFactory
     {
         private readonly ConditionalWeakTable<ICoreObject, DccNotificationBroker> m_Brokers = new ConditionalWeakTable<ICoreObject, DccNotificationBroker>();
 

@@ -41,3 +41,44 @@ namespace Siemens.Automation.OnlineHelp
         public string Text { get; set; }
     }
 }
+
+namespace Siemens.Automation.Basics.Licensing
+{
+    /// <summary>
+    /// The platform's licence service (ALM) as a DLC. There is no licence store here: every grant is refused
+    /// (result 1, no licence found; all restrictions set) and the feedback the callers ask for is logged as
+    /// an error message.
+    /// </summary>
+    public partial class StandardLicenseManager : Siemens.Automation.CommonServices.ServiceDlc, ILicenseManager
+    {
+        /// <summary>The result of a refused grant: no licence of the module was found.</summary>
+        public const int c_NoLicenseFound = 1;
+
+        public int GrantLicense(System.Globalization.CultureInfo culture, string moduleId, string version, string p1, string p2, string p3, string p4, LicenseGrantModes mode, ref byte restrictions)
+        {
+            restrictions = byte.MaxValue;
+            return c_NoLicenseFound;
+        }
+
+        public void FreeLicense(System.Globalization.CultureInfo culture, string moduleId, string version, ref byte restrictions)
+        {
+            restrictions = byte.MaxValue;
+        }
+
+        public void ShowLicenseFeedback(string productName, int result)
+        {
+            Log("No valid licence for " + productName + " (licence result " + result + ").");
+        }
+
+        public void ShowMissingLicenseFeedback(string productName)
+        {
+            Log("The licence for " + productName + " is missing or restricted.");
+        }
+
+        private void Log(string text)
+        {
+            var feedback = WorkingContext?.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as Siemens.Automation.CommonServices.IFeedbackService;
+            feedback?.DefaultContext.LogDirect(Siemens.Automation.CommonServices.MessageClass.Error, 0, 0, new MultiLanguageString(text), null, false);
+        }
+    }
+}

@@ -1,0 +1,235 @@
+// Stand-in for the drive-configuration host (Siemens.MC.Drives.Acx, outside host): what its hardware catalog and its
+// drive-object services do for the DCC parts. A host command puts a SINAMICS device into the project (device, control
+// unit, drive objects as core objects, registered with AcxObjectModel); each drive object gets the host's DCC part
+// manager, which keeps the DCC parts (one per chart) as core objects below the drive object.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+
+namespace Siemens.MC.Drives.Acx
+{
+    /// <summary>
+    /// The drive host as a DLC: it resolves the services of drive objects (IDriveObjectServiceResolver) and
+    /// serves the host command that adds a drive (a device with its control unit and drive objects):
+    ///     Siemens.MC.Drives.Acx.AddDrive name=Drive_1 [driveObjects=DO_1,DO_2]
+    /// </summary>
+    public class DriveHost : ServiceDlc, ICommandTarget, IDriveObjectServiceResolver
+    {
+        public const string s_AddDriveCommand = "Siemens.MC.Drives.Acx.AddDrive";
+
+        private const int c_DeviceType = 0x7A0001;
+        private const int c_ControlUnitType = 0x7A0002;
+        private const int c_DriveObjectType = 0x7A0003;
+        internal const int c_DccPartType = 0x7A0004;
+
+        private static readonly DriveObjectServiceResolver s_Services = new DriveObjectServiceResolver();
+
+        /// <summary>The host's table of drive-object services (one for every working context).</summary>
+        public static DriveObjectServiceResolver Services => s_Services;
+
+        public T GetDriveObjectAs<T>(ICoreObject driveObject) => s_Services.GetDriveObjectAs<T>(driveObject);
+
+        public bool IsResponsible(ICommand command) => command != null && command.CommandID == s_AddDriveCommand;
+
+        public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => IsResponsible(command);
+
+        public TargetUndoBehavior GetUndoBehavior(ICommand command) => TargetUndoBehavior.NotUndoable;
+
+        public string CreateMacro(ICommand command) => null;
+
+        public void GetDescription(ICommand command, out MultiLanguageString simpleDescription, out MultiLanguageString detailedDescription, out MultiLanguageString tooltipText)
+        {
+            simpleDescription = new MultiLanguageString("Add a SINAMICS drive");
+            detailedDescription = simpleDescription;
+            tooltipText = simpleDescription;
+        }
+
+        public CommandResult Execute(ICommand command)
+        {
+            string name = command.Arguments["name"] as string;
+            if (string.IsNullOrEmpty(name))
+            {
+                return command.CommandResult = new CommandResult(CommandReturnCodes.Failed, "the drive needs a name (name=...)");
+            }
+
+            object driveObjectNames = command.Arguments["driveObjects"];
+            IEnumerable<string> names = driveObjectNames as IEnumerable<string>
+                ?? (driveObjectNames as string)?.Split(',')
+                ?? new[] { "DO_1" };
+            ICoreObject device = AddDrive(command.WorkingContext, name, names.Select(n => n.Trim()).Where(n => n.Length > 0).ToList());
+            return command.CommandResult = new CommandResult(CommandReturnCodes.OKWithModification, device);
+        }
+
+        /// <summary>
+        /// Adds the device under the project's root: the control unit (drive object number 1, also the main
+        /// non-programmable target) and one drive object per name (numbers 2, 3, ...).
+        /// </summary>
+        public static ICoreObject AddDrive(IWorkingContext workingContext, string name, IList<string> driveObjectNames)
+        {
+            var persistence = (CorePersistence)workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence");
+            ICoreContext context = persistence.ProjectContext;
+            ICoreObject root = ((CoreContext)context).EnvironmentRootObject;
+
+            ICoreObject device = Create(persistence, context, c_DeviceType, "Siemens.MC.Drives.Acx.SinamicsDevice", root, name);
+            AcxObjectModel.Register(device, AcxObjectKind.Device, null, 0, "SINAMICS");
+
+            ICoreObject controlUnit = Create(persistence, context, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit", device, "Control_Unit");
+            ((ICoreAttributes)controlUnit.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "AcxSinamics.CU.240E-2";
+            AcxObjectModel.Register(controlUnit, AcxObjectKind.MainNonProgrammableTarget, device, 1, "CU");
+            RegisterDriveObject(controlUnit);
+
+            ushort number = 2;
+            foreach (string driveObjectName in driveObjectNames)
+            {
+                ICoreObject driveObject = Create(persistence, context, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject", device, driveObjectName);
+                AcxObjectModel.Register(driveObject, AcxObjectKind.DriveObject, controlUnit, number++, "SERVO");
+                RegisterDriveObject(driveObject);
+            }
+
+            return device;
+        }
+
+        private static void RegisterDriveObject(ICoreObject driveObject)
+        {
+            s_Services.Register(driveObject, new DccChartDoPartManager(driveObject));
+        }
+
+        /// <summary>The host's object type of that id, registered with the project's meta model on first use.</summary>
+        internal static IObjectTypeInfo TypeOf(CorePersistence persistence, int typeId, string typeName)
+        {
+            IObjectTypeInfo type = persistence.CoreMeta.GetObjectType(new TypeId(typeId));
+            return type != null && type.FullName == typeName ? type : persistence.CoreMeta.RegisterObjectType(new TypeId(typeId), typeName);
+        }
+
+        private static ICoreObject Create(CorePersistence persistence, ICoreContext context, int typeId, string typeName, ICoreObject parent, string name)
+        {
+            IObjectTypeInfo type = TypeOf(persistence, typeId, typeName);
+            ICoreObject coreObject = context.CreateInstance(type, parent);
+            ((ICoreAttributes)coreObject.GetAttributeSet(typeof(ICoreAttributes))).Name = name;
+            return coreObject;
+        }
+    }
+
+    /// <summary>
+    /// The host's DCC part of a drive object: one part per chart, a core object below the drive object named
+    /// after the chart, holding the chart's GUID and id. A part for a name that is taken is refused.
+    /// </summary>
+    public class DccChartDoPartManager : IDccChartDoPartManager
+    {
+        private readonly ICoreObject m_DriveObject;
+
+        public DccChartDoPartManager(ICoreObject driveObject)
+        {
+            m_DriveObject = driveObject;
+        }
+
+        public IEnumerable<DccPart> Parts => PartObjects().Select(p => new DccPart(p));
+
+        public void CreateDccDriveObjectPart(string chartName, Guid chartGuid, byte chartId, NotificationMode notificationMode)
+        {
+            if (string.IsNullOrEmpty(chartName))
+            {
+                throw new ArgumentException("A DCC part needs the chart's name.", nameof(chartName));
+            }
+            if (FindPart(chartName) != null)
+            {
+                throw new InvalidOperationException("The drive object " + NameOf(m_DriveObject) + " already has a DCC part for the chart " + chartName + ".");
+            }
+
+            var persistence = (CorePersistence)m_DriveObject.Context.Persistence;
+            IObjectTypeInfo type = DriveHost.TypeOf(persistence, DriveHost.c_DccPartType, "Siemens.MC.Drives.Acx.DccChartPart");
+            ICoreObject part = m_DriveObject.Context.CreateInstance(type, m_DriveObject);
+            ((ICoreAttributes)part.GetAttributeSet(typeof(ICoreAttributes))).Name = chartName;
+            var data = new DccPart(part) { ChartGuid = chartGuid, ChartId = chartId };
+            AcxObjectModel.Register(part, AcxObjectKind.DriveObjectPart, m_DriveObject, chartId, "DCC");
+        }
+
+        public void DeleteDccDriveObjectPart(string chartName, NotificationMode notificationMode)
+        {
+            ICoreObject part = FindPart(chartName) ?? throw new InvalidOperationException("The drive object " + NameOf(m_DriveObject) + " has no DCC part for the chart " + chartName + ".");
+            part.Delete();
+        }
+
+        public void RenameDccDriveObjectPart(string chartOldName, string chartNewName)
+        {
+            ICoreObject part = FindPart(chartOldName) ?? throw new InvalidOperationException("No DCC part for the chart " + chartOldName + ".");
+            ((ICoreAttributes)part.GetAttributeSet(typeof(ICoreAttributes))).Name = chartNewName;
+        }
+
+        public void RenameDccDriveObjectPart(Guid chartGuid, string chartNewName)
+        {
+            ICoreObject part = PartObjects().FirstOrDefault(p => new DccPart(p).ChartGuid == chartGuid)
+                ?? throw new InvalidOperationException("No DCC part for the chart " + chartGuid + ".");
+            ((ICoreAttributes)part.GetAttributeSet(typeof(ICoreAttributes))).Name = chartNewName;
+        }
+
+        public bool IsDccChartSupportedOnDriveObject() => AcxObjectModel.KindOf(m_DriveObject) == AcxObjectKind.DriveObject || AcxObjectModel.KindOf(m_DriveObject) == AcxObjectKind.MainNonProgrammableTarget;
+
+        public void UpdateChartIdInDccChartPart(Guid chartPartGuid, ushort newChartId)
+        {
+            ICoreObject part = PartObjects().FirstOrDefault(p => new DccPart(p).ChartGuid == chartPartGuid)
+                ?? throw new InvalidOperationException("No DCC part for the chart " + chartPartGuid + ".");
+            new DccPart(part).ChartId = newChartId;
+        }
+
+        /// <summary>The DCC version of the drive's firmware (the stand-in's drives run DCC 5.x).</summary>
+        public DccVersion GetDriveObjectVersion() => new DccVersion(5, 6, 0, 0);
+
+        private IEnumerable<ICoreObject> PartObjects()
+        {
+            return AcxObjectModel.Children(m_DriveObject).Where(c => AcxObjectModel.KindOf(c) == AcxObjectKind.DriveObjectPart && !c.IsDeleted);
+        }
+
+        private ICoreObject FindPart(string chartName) => PartObjects().FirstOrDefault(p => NameOf(p) == chartName);
+
+        private static string NameOf(ICoreObject coreObject) => ((ICoreAttributes)coreObject.GetAttributeSet(typeof(ICoreAttributes))).Name;
+    }
+
+    /// <summary>The chart data a DCC part keeps (in the part's expando attributes).</summary>
+    public class DccPart
+    {
+        private static readonly Dictionary<ICoreObject, Hashtable> s_Data = new Dictionary<ICoreObject, Hashtable>();
+
+        public DccPart(ICoreObject part)
+        {
+            Part = part;
+        }
+
+        public ICoreObject Part { get; }
+
+        public string ChartName => ((ICoreAttributes)Part.GetAttributeSet(typeof(ICoreAttributes))).Name;
+
+        public Guid ChartGuid
+        {
+            get => Data["ChartGuid"] is Guid guid ? guid : Guid.Empty;
+            set => Data["ChartGuid"] = value;
+        }
+
+        public ushort ChartId
+        {
+            get => Data["ChartId"] is ushort id ? id : (ushort)0;
+            set => Data["ChartId"] = value;
+        }
+
+        private Hashtable Data
+        {
+            get
+            {
+                lock (s_Data)
+                {
+                    if (!s_Data.TryGetValue(Part, out Hashtable data))
+                    {
+                        s_Data[Part] = data = new Hashtable();
+                    }
+                    return data;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame;
+using Siemens.MC.Drives.Acx;
+using Siemens.MC.Drives.Dcc.DccLogic.Common;
+using Siemens.MC.Drives.Dcc.DccLogic.Import;
+using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
+using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
+using Xunit;
+
+namespace Dcc.Tests
+{
+    /// <summary>
+    /// The DCC jobs through PlatformHost and the DCC registration file (Dcc.addin.xml), on the example input of
+    /// examples/PlatformHost/Dcc, and the rules and error paths they rest on.
+    /// </summary>
+    public class DccJobTests
+    {
+        private readonly PlatformHost.Host m_Host;
+        private readonly string m_Folder = AppDomain.CurrentDomain.BaseDirectory;
+
+        public DccJobTests()
+        {
+            m_Host = PlatformHost.Host.Start(m_Folder, Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid().ToString()));
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1,Servo_2");
+        }
+
+        private string Example(string name) => Path.Combine(m_Folder, "Dcc", name);
+
+        private ICoreObject Servo1 => m_Host.Find("Drive_1/Servo_1");
+
+        [Fact]
+        public void Job1_DriveObjectDccPart_IsCreatedAndDeleted_ASecondPartForTheChartIsRefused()
+        {
+            string[] lines = File.ReadAllLines(Example("dcc-part.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).Skip(1).ToArray();
+
+            string created = m_Host.Run(lines[0]);
+            Assert.Contains("result: OKWithModification Chart_1", created);
+            Assert.Contains("Chart_1 (DccChartPart)", created);
+            DccPart part = Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts);
+            Assert.Equal(Guid.Parse("6d7f1c1e-2a3b-4c5d-8e9f-0a1b2c3d4e5f"), part.ChartGuid);
+            Assert.Equal(1, part.ChartId);
+
+            Assert.Contains("error: The drive object Servo_1 already has a DCC part for the chart Chart_1.", m_Host.Run(lines[1]));
+
+            string deleted = m_Host.Run(lines[2]);
+            Assert.Contains("result: OKWithModification", deleted);
+            Assert.DoesNotContain("Chart_1", m_Host.Tree());
+        }
+
+        [Fact]
+        public void Licence_TheDccLicenceIsRefused_AndTheUserIsTold()
+        {
+            var messages = new System.Collections.Generic.List<string>();
+            var feedback = (Siemens.Automation.CommonServices.StandardFeedbackService)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            feedback.FeedbackLogged += (sender, e) => messages.Add(e.Cell.Text.ToString());
+            Assert.True(m_Host.WorkingContext.DlcResolver.TryGet(out IDccLicenseManagerFactory factory));
+            IDccLicenseManager licenceManager = factory.GetDccLicenseManager(m_Host.Find("Drive_1"));
+
+            Assert.False(licenceManager.GrantLicense(silent: true));
+            Assert.Empty(messages);
+
+            Assert.False(licenceManager.GrantLicense(silent: false));
+            Assert.Contains(messages, message => message.Contains("No valid licence for SINAMICS DCC"));
+        }
+
+        [Fact]
+        public void Import_AFileThatIsNoExport_IsRefused()
+        {
+            var importer = new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.Silent);
+
+            SinamicsResult missing = importer.Import(Servo1, Path.Combine(m_Folder, "Dcc", "NoSuchFile.dcc"));
+            Assert.Equal(SinamicsResultCode.Import_Error_FileNotExists, missing.SinamicsResultCode);
+
+            SinamicsResult notAZip = importer.Import(Servo1, Example("NotAnExport.dcc"));
+            Assert.Equal(SinamicsResultCode.Import_Error_UnknownFormat, notAZip.SinamicsResultCode);
+
+            string badVersion = Zip("BadFormatVersion");
+            SinamicsResult unparsable = importer.Import(Servo1, badVersion);
+            Assert.Equal(SinamicsResultCode.Import_Error_CouldNotParseFormatVersion, unparsable.SinamicsResultCode);
+        }
+
+        [Fact]
+        public void Import_IncludesThatLeaveTheExport_AreRefused()
+        {
+            var root = new System.Xml.Linq.XElement("DccExportData",
+                new System.Xml.Linq.XElement(System.Xml.Linq.XName.Get("include", "http://www.w3.org/2003/XInclude"), new System.Xml.Linq.XAttribute("href", "../outside.xml")));
+            var error = Assert.Throws<XmlImportException>(() => ChartImporter.ResolveIncludes(root, Path.Combine(m_Folder, "Dcc")));
+            Assert.Equal(SinamicsResultCode.Import_Error_FileContentCompromised, error.SinamicsResultCode);
+        }
+
+        [Fact]
+        public void Library_WithoutTheStudioSignature_IsRefused()
+        {
+            string library = Zip("UnsignedLibrary");
+
+            SinamicsResult result = DcbLibraryImporter.ImportDcbLibrary(m_Host.WorkingContext, library, m_Host.RootObject, LibraryImportConfiguration.Silent);
+
+            Assert.Equal(SinamicsResultCode.LibraryImport_Error_IntegrityCheckFailed, result.SinamicsResultCode);
+        }
+
+        /// <summary>The example folder packed as a zip file (the form the DCC parts read).</summary>
+        private string Zip(string exampleFolder)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            ZipFile.CreateFromDirectory(Example(exampleFolder), file);
+            return file;
+        }
+    }
+}
