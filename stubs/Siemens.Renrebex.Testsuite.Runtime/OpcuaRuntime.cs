@@ -1,91 +1,88 @@
-// Stand-in for the OPC UA / PLC test runtime: an in-memory session in place of the controller's OPC UA server (no server can be reached here).
+// Stand-in for the OPC UA / PLC test runtime: sessions on the in-memory OPC UA servers of OpcuaServer (no real server can be reached here).
 using System;
-using System.Collections.Generic;
 using System.Threading;
 using Siemens.Renrebex.Testsuite.Runtime.DataModel;
 using Siemens.Renrebex.Testsuite.Runtime.Interfaces;
+using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
+using Siemens.Welrator.Testsuite.SystemTest.Common.OpcUaCustomException;
 
 namespace Siemens.Renrebex.Testsuite.Runtime
 {
     /// <summary>
-    /// One session on an in-memory variable table. Written values are read back with the data type
-    /// they were given; the device type and operating state are what the server was given.
+    /// One session on the server whose address the scope names. Written values are converted to the
+    /// variable's data type and read back by every session on that server.
     /// </summary>
     public class OpcuaRuntime : IOpcuaRuntime, IDisposable
     {
-        private static int s_OpenSessions;
+        private OpcuaServer m_Server;
 
-        private readonly Dictionary<string, RuntimeData> m_Variables = new Dictionary<string, RuntimeData>(StringComparer.OrdinalIgnoreCase);
-        private bool m_Connected;
-
-        /// <summary>Device type URI the server reports (none unless set).</summary>
-        public string DeviceType { get; set; } = string.Empty;
-
-        /// <summary>Operating state value the server reports (0 unless set).</summary>
-        public int PlcState { get; set; }
-
+        /// <summary>Opens a session on the server at the scope's address; no server there throws ConnectionException.</summary>
         public void Connect(object scope)
         {
-            if (!m_Connected)
+            if (m_Server != null)
             {
-                Interlocked.Increment(ref s_OpenSessions);
+                return;
             }
 
-            m_Connected = true;
+            string address = (scope as ScopeData)?.OpcuaAddress ?? scope as string;
+            m_Server = OpcuaServer.Find(address) ?? throw new ConnectionException("BadNotConnected");
+            Interlocked.Increment(ref m_Server.Sessions);
         }
 
         public void Disconnect()
         {
-            if (m_Connected)
+            if (m_Server != null)
             {
-                Interlocked.Decrement(ref s_OpenSessions);
+                Interlocked.Decrement(ref m_Server.Sessions);
             }
 
-            m_Connected = false;
+            m_Server = null;
         }
 
         public string GetDeviceType()
         {
-            RequireSession();
-            return DeviceType;
+            return RequireSession().DeviceType;
         }
 
         public int GetPlcState()
         {
-            RequireSession();
-            return PlcState;
+            return RequireSession().PlcState;
         }
 
         public int GetSessionCount()
         {
-            RequireSession();
-            return s_OpenSessions;
+            return RequireSession().Sessions;
         }
 
-        /// <summary>Declares a variable with its data type and initial value.</summary>
-        public void AddVariable(string variableName, object dataType, object value, string typeId = null)
-        {
-            m_Variables[variableName] = new RuntimeData(value, dataType, typeId);
-        }
-
+        /// <summary>Writes a script literal; an unknown variable throws WriteException, a literal of another type ConversionException.</summary>
         public bool WriteData(string variableName, string value)
         {
-            RequireSession();
-            if (!m_Variables.TryGetValue(variableName ?? string.Empty, out RuntimeData current))
+            OpcuaServer server = RequireSession();
+            if (!server.Variables.TryGetValue(OpcuaServer.Key(variableName), out RuntimeData current))
             {
-                return false;
+                throw new WriteException("BadNodeIdUnknown");
             }
 
-            object converted = new Converters.ST_DataValueConverter().GetOpcUaCompatibleValue(value, current.DataType, current.TypeId);
-            m_Variables[variableName] = new RuntimeData(converted, current.DataType, current.TypeId);
+            object converted;
+            try
+            {
+                converted = new Converters.ST_DataValueConverter().GetOpcUaCompatibleValue(value, current.DataType, current.TypeId);
+            }
+            catch (Exception exception) when (exception is FormatException || exception is OverflowException)
+            {
+                throw new ConversionException("BadTypeMismatch");
+            }
+
+            server.Variables[OpcuaServer.Key(variableName)] = new RuntimeData(converted, current.DataType, current.TypeId);
             return true;
         }
 
+        /// <summary>Reads a variable; an unknown one throws ReadException.</summary>
         public RuntimeData ReadData(string variableName)
         {
-            RequireSession();
-            m_Variables.TryGetValue(variableName ?? string.Empty, out RuntimeData data);
-            return data;
+            return RequireSession().Variables.TryGetValue(OpcuaServer.Key(variableName), out RuntimeData data)
+                ? data
+                : throw new ReadException("BadNodeIdUnknown");
         }
 
         public void Dispose()
@@ -93,12 +90,9 @@ namespace Siemens.Renrebex.Testsuite.Runtime
             Disconnect();
         }
 
-        private void RequireSession()
+        private OpcuaServer RequireSession()
         {
-            if (!m_Connected)
-            {
-                throw new SessionException("BadSessionClosed");
-            }
+            return m_Server ?? throw new SessionException("BadSessionClosed");
         }
     }
 }
