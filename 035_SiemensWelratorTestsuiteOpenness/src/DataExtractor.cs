@@ -4,7 +4,6 @@ namespace Siemens.Welrator.Testsuite.Openness
 	using Siemens.Automation.Basics.Browsing;
 	using Siemens.Automation.Basics.Extensions;
 	using Siemens.Automation.Basics.DataBinding;
-	using Siemens.Welrator.Testsuite.Base.UIL.Services;
 	using Siemens.Automation.ObjectFrame;
 
   public class DataExtractor

@@ -5,8 +5,6 @@ namespace Siemens.Welrator.Testsuite.Openness
 	using System.Collections.Generic;
 	using Siemens.Automation.Basics;
 	using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
-	using Siemens.Welrator.Testsuite.Base.UIL.Services;
-	using Siemens.Welrator.Testsuite.Base.UIL.Component.Internal;
 	using Siemens.Automation.Basics.Browsing;
 	using Siemens.Automation.CommonServices;
 	using Siemens.Automation.Basics.Extensions;
