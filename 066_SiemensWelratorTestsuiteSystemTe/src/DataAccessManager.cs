@@ -205,12 +205,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
             // in the dictionary are not applied.
             if (info.ContainsKey("Name"))
             {
-                daoTestcase.UpdateName(info["Name"], EventContext.Normal);
+                daoTestcase.UpdateName(info["Name"], EventContext.UndoAction);
                 info.Remove("Name");
             }
             else
             {
-                daoTestcase.UpdateAttribute(info, EventContext.Normal);
+                daoTestcase.UpdateAttribute(info, EventContext.UndoAction);
             }
         }
 
@@ -248,7 +248,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
             // The previous scope entries are rebuilt as data access objects for that test case
             // before being applied.
             var scopeToUpdate = utility.ConvertStorageDataToScopeDa(currentScope, id);
-            daoTestcase.UpdateScope(scopeToUpdate, EventContext.Normal);
+            daoTestcase.UpdateScope(scopeToUpdate, EventContext.UndoAction);
         }
 
         /// <summary>
@@ -339,7 +339,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
         /// <param name="testcaseDataObject">Object that is created.</param>
         private void OnObjectCreated(IPlatformWrapper parentObject, ISystemTestcaseDA testcaseDataObject)
         {
-            var arg = new DataAccessObjectEventArgs(parentObject, testcaseDataObject, EventContext.Normal);
+            var arg = new DataAccessObjectEventArgs(parentObject, testcaseDataObject, EventContext.UndoAction);
             // Copying the delegate to a local keeps it from becoming null between the check and
             // the call if a handler unsubscribes meanwhile.
             var handler = this.ObjectCreated;
@@ -367,7 +367,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
                 throw new ArgumentNullException("objectId");
             }
 
-            var arg = new DataAccessObjectEventArgs(parentObject, objectId, EventContext.Normal);
+            var arg = new DataAccessObjectEventArgs(parentObject, objectId, EventContext.UndoAction);
             var handler = this.ObjectDeleted;
             if (handler != null)
             {

@@ -136,7 +136,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
         private void ValidateInputParameters(List<TestsuiteInformation> informationList)
         {
             // A pasted item needs only Data. Id and Object may be absent.
-            string sResult = validationUtility.ValidateInformationList(informationList, isIdRequired: false, isObjectRequired: false, isDataRequired: true);
+            string sResult = validationUtility.ValidateInformationList(informationList);
 
             // A non-empty result is the validation message and becomes the exception text.
             if (!string.IsNullOrEmpty(sResult))

@@ -122,7 +122,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.NotificationHa
             }
             // For external changes, the validator's stored name is set before the adapter value is
             // written.
-            if(context == EventContext.ExternalChange)
+            if(context == EventContext.UndoAction)
             {
                 var nameValidator = attributePropertyAdapter.GetService<IPropertyValidateValue>();
                 ((SystemTestcaseNameValidator)nameValidator).TestcaseName = testcaseDo.Name;
@@ -130,7 +130,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.NotificationHa
             attributePropertyAdapter.PropertyValue = testcaseDo.Name;
             // Only external changes re-sort here. UI renames re-sort in OnTestcaseNameChanged once
             // the workflow succeeds.
-            if(context == EventContext.ExternalChange)
+            if(context == EventContext.UndoAction)
             {
                 this.PostRenameFunctionality();
             }

@@ -117,7 +117,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.NotificationHa
                 return;
             }
             // The deletion is flagged as an external change.
-            browsableTestCases.Delete(new List<IBrowsable> { commandObjects }, EventContext.ExternalChange);
+            browsableTestCases.Delete(new List<IBrowsable> { commandObjects }, EventContext.UndoAction);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Interfaces
         /// </value>
         ServerInterface ServerInterfaceType
         {
-            // Starts as User_Defined for testcases created with default values.
+            // Starts as UserDefined for testcases created with default values.
             get;
             set;
         }

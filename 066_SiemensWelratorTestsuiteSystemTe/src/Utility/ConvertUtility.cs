@@ -183,10 +183,10 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Utility
 
             var attributeProcessor = new ProcessTestcaseAttribute();
             // The template starts with empty address and path and ServerInterfaceType
-            // "User_Defined", and all three values are overwritten. Each call reparses the string,
+            // "UserDefined", and all three values are overwritten. Each call reparses the string,
             // and a null OpcuaAddress or TargetLocation throws when assigned to the XML attribute.
             var metaInformationAttributes =
-                attributeProcessor.SetMetaInformation("<ExecutionInfo>\r\n                                            <Attribute key = \"TargetFolderPath\" value=\"\" />\r\n                                            <Attribute key = \"OpcuaAddress\" value=\"\" />\r\n                                            <Attribute key = \"ServerInterfaceType\" value=\"User_Defined\" />\r\n                                            </ExecutionInfo>", "OpcuaAddress", scopeData.OpcuaAddress);
+                attributeProcessor.SetMetaInformation("<ExecutionInfo>\r\n                                            <Attribute key = \"TargetFolderPath\" value=\"\" />\r\n                                            <Attribute key = \"OpcuaAddress\" value=\"\" />\r\n                                            <Attribute key = \"ServerInterfaceType\" value=\"UserDefined\" />\r\n                                            </ExecutionInfo>", "OpcuaAddress", scopeData.OpcuaAddress);
             metaInformationAttributes = attributeProcessor.SetMetaInformation(metaInformationAttributes, "ServerInterfaceType", scopeData.ServerInterfaceType.ToString());
             metaInformationAttributes = attributeProcessor.SetMetaInformation(metaInformationAttributes, "TargetFolderPath", scopeData.TargetLocation);
 

@@ -93,7 +93,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.DomainLogic
                 foreach (var scopeDa in testcaseDataAccess.ExecutionScope)
                 {
                     this.ExecutionScope.Add(new SystemTestScopeDO(this.opcuaDataManager, testcaseDataAccess.Id, scopeDa.OpcuaAddress, scopeDa.TargetFolderPath, scopeDa.ServerInterfaceType));
-                    if (e.Context == EventContext.Gui)
+                    if (e.Context == EventContext.WorkflowExecution)
                     {
                         // prevOpcuaAddress holds the previous TargetFolderPath. Only that path and
                         // the interface type are compared, ignoring case, so a change of

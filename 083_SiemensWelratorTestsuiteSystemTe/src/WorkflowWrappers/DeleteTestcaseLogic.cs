@@ -82,7 +82,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers
             var testcaseCollectionBrowsable = new TestcaseBrowsableUtility().GetTestcaseCollection(session, parent);
             // Returns false when the parent has no testcase collection, even though the workflow
             // has already deleted the testcases.
-            return testcaseCollectionBrowsable != null && testcaseCollectionBrowsable.Delete(testcaseBrowsableList, EventContext.AfterRedo);
+            return testcaseCollectionBrowsable != null && testcaseCollectionBrowsable.Delete(testcaseBrowsableList, EventContext.WorkflowExecution);
         }
     }
 }

@@ -104,7 +104,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoActi
         private void OnScopeChanged(object sender, SystemTestScopeChangedEventArgs e)
         {
             // Only changes raised from the model refresh the display.
-            if (e.Context != EventContext.Model)
+            if (e.Context != EventContext.UndoAction)
             {
                 return;
             }

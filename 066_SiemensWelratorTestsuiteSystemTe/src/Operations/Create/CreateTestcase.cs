@@ -10,6 +10,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Create
     using Siemens.Welrator.Testsuite.Common.Services.Naming;
     using Siemens.Welrator.Testsuite.Common.Services.Utility;
     using Siemens.Welrator.Testsuite.SystemTest.Common;
+    using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
     using Siemens.Welrator.Testsuite.SystemTest.DAL.Interfaces;
     using Siemens.Welrator.Testsuite.SystemTest.DAL.Utility;
     using System;
@@ -89,7 +90,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Create
 
             var storageDataCollection = storageManager.AddNewObjects(m_ParentObject, processedTestsuiteInformation);
 
-            var newTestcases = m_DalConvertUtility.StorageDataToDaObjects<ISystemTestcaseDA>(storageDataCollection);
+            var newTestcases = m_DalConvertUtility.StorageDataToDaObjects(storageDataCollection);
 
             // Cache entries are added only after storage succeeds and live only for the current
             // transaction scope.
@@ -100,7 +101,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Create
 
         /// <summary>
         /// A new dictionary is built on every call. The ExecutionInfo attribute keys match the
-        /// ISystemTestScopeDA property names, and ServerInterfaceType starts as User_Defined.
+        /// ISystemTestScopeDA property names, and ServerInterfaceType starts as UserDefined.
         /// </summary>
         protected Dictionary<string, object> GenerateDefaultParams(string name)
         {
@@ -111,7 +112,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Create
                 { "TestcaseData", "VAR\r\n\r\nEND_VAR\r\n\r\nSTEP: \"Step name\"\r\n\r\nEND_STEP" },
                 { "MetaInfo", "<MetaInfo><Attribute key = \"SchemaVersion\" value=\"16.1.0\" /><Attribute key = \"Author\" value=\"\" /><Attribute key = \"Version\" value=\"0.1\" /><Attribute key = \"Comment\" value=\"\" /></MetaInfo>" },
                 { "ApplicationInternalInfo", "<ApplicationInfo><Attribute key=\"FoldingInformation\" value=\"\"/></ApplicationInfo>" },
-                {"ExecutionInfo", "<ExecutionInfo>\r\n                                            <Attribute key = \"TargetFolderPath\" value=\"\" />\r\n                                            <Attribute key = \"OpcuaAddress\" value=\"\" />\r\n                                            <Attribute key = \"ServerInterfaceType\" value=\"User_Defined\" />\r\n                                            </ExecutionInfo>" }
+                {"ExecutionInfo", "<ExecutionInfo>\r\n                                            <Attribute key = \"TargetFolderPath\" value=\"\" />\r\n                                            <Attribute key = \"OpcuaAddress\" value=\"\" />\r\n                                            <Attribute key = \"ServerInterfaceType\" value=\"UserDefined\" />\r\n                                            </ExecutionInfo>" }
             };
             return result;
         }

@@ -41,7 +41,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 			// The key is always present here because ProcessTestsuiteInformation returns only that
 			// entry. Without it, the default pair would make Value.ToString() throw.
 			var internalInfoAttr = processedInformation.Data.FirstOrDefault(x => x.Key == "ApplicationInternalInfo");
-			((SystemTestcaseDA)testcaseDa).UpdateAttribute(new Dictionary<string, string>() { { internalInfoAttr.Key, internalInfoAttr.Value.ToString() } }, EventContext.OperationModel);
+			((SystemTestcaseDA)testcaseDa).UpdateAttribute(new Dictionary<string, string>() { { internalInfoAttr.Key, internalInfoAttr.Value.ToString() } }, EventContext.WorkflowExecution);
 		}
 	}
 }

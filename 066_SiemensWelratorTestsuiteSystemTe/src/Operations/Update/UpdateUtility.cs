@@ -12,7 +12,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 {
 	/// <summary>
 	/// Shared helpers that build the storage request and mirror successful writes onto the cached
-	/// SystemTestcaseDA, always with EventContext.OperationModel.
+	/// SystemTestcaseDA, always with EventContext.WorkflowExecution.
 	/// </summary>
 	internal class UpdateUtility
 	{
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 
 			// Requires a Name entry holding a string; otherwise this throws.
 			var name = (string) processedInformation.Data["Name"];
-			((SystemTestcaseDA)systemTestcaseDa).UpdateName(name, EventContext.OperationModel);
+			((SystemTestcaseDA)systemTestcaseDa).UpdateName(name, EventContext.WorkflowExecution);
 		}
 
 		internal void UpdateTestcaseData(TestsuiteInformation processedInformation, ISystemTestcaseDA systemTestcaseDa)
@@ -65,7 +65,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 			List<IBaseScopeStorageData> scopeDataList = storageAccess.GenerateScopeStorageData(processedInformation, parentObject);
 			var convertUtility = new ConvertUtility();
 			var scopeTaList = convertUtility.ConvertStorageDataToScopeDa(scopeDataList, processedInformation.Id);
-			((SystemTestcaseDA)systemTestcaseDa).UpdateScope(scopeTaList, EventContext.OperationModel);
+			((SystemTestcaseDA)systemTestcaseDa).UpdateScope(scopeTaList, EventContext.WorkflowExecution);
 		}
 
 		internal void UpdateMetaInfo(TestsuiteInformation processedInformation, ISystemTestcaseDA systemTestcaseDa)
@@ -90,7 +90,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 		#region Private methods
 		private void UpdateAttribute(ISystemTestcaseDA testcaseDa, string attributeName, string attributeValue)
 		{
-			((SystemTestcaseDA)testcaseDa).UpdateAttribute(new Dictionary<string, string>() { { attributeName, attributeValue } }, EventContext.OperationModel);
+			((SystemTestcaseDA)testcaseDa).UpdateAttribute(new Dictionary<string, string>() { { attributeName, attributeValue } }, EventContext.WorkflowExecution);
 		}
 		#endregion Private methods
 	}
