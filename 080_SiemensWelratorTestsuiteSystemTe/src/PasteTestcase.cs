@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL
             List<ISystemTestcaseDO> successfulPastedTestcases = new List<ISystemTestcaseDO>();
             // The data layer result must be exactly a List of ISystemTestcaseDA. Any other type
             // makes the cast throw, and null makes the List constructor throw.
-            List<ISystemTestcaseDA> pastedTestcases = new List<ISystemTestcaseDA>(((List<ISystemTestcaseDA>)m_DalManager.Execute(platformWrapper, TestcaseOperation.Paste, informationList)));
+            List<ISystemTestcaseDA> pastedTestcases = new List<ISystemTestcaseDA>(((List<ISystemTestcaseDA>)m_DalManager.Execute(platformWrapper, TestcaseOperation.PasteTestcase, informationList)));
             foreach (var domainObject in pastedTestcases)
             {
                 successfulPastedTestcases.Add((ISystemTestcaseDO)m_DomainManager.Create(domainObject));

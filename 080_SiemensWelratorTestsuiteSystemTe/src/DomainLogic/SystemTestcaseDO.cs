@@ -7,7 +7,6 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.DomainLogic
     using Siemens.Welrator.Testsuite.Common.Entity;
     using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
     using Siemens.Welrator.Testsuite.Common.OpcuaInjection.Interfaces;
-    using Siemens.Welrator.Testsuite.Common.OpcuaInjection.StructuralLogic.OpcUaData;
     using Siemens.Welrator.Testsuite.Common.Resources.Enums;
     using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
     using Siemens.Welrator.Testsuite.SystemTest.DAL.Interfaces;

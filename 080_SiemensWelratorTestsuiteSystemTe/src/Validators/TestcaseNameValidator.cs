@@ -5,6 +5,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Validators
     using System;
 
     using Siemens.Welrator.Testsuite.Common.Resources;
+    using Resources = Siemens.Welrator.Testsuite.Common.Resources.Resources;
 
     /// <summary>
     /// Checks a test case name and gives back the resource message of the first rule it breaks.

@@ -37,7 +37,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
 
          var result = new List<ISystemTestcaseDO>();
          var dals = (List<ISystemTestcaseDA>) m_DalManager.Execute(platformWrapper,
-            TestcaseOperation.CreateTestsuite, informationList);
+            TestcaseOperation.CreateTestcaseWithDefaultValues, informationList);
 
          foreach (var systemTestcaseDA in dals)
          {
@@ -54,7 +54,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          {
             Result = result,
             // we have same number of args in create testsuite
-            Status = result.Count == informationList.Count ? Status.Success : Status.Error
+            Status = result.Count == informationList.Count ? Status.Success : Status.Failure
          };
       }
    }

@@ -49,14 +49,14 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          // The cast unboxes the manager's answer. A null or non-bool return throws here, before
          // the cache is touched.
          var deleteResult =
-            (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.DeleteTestsuite, informationList);
+            (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.DeleteTestcase, informationList);
          // This runs whether or not the delete succeeded, and only for the first entry's Id. A
          // null or empty list passes a list holding a single null id.
          ClearOpcuaCache(informationList?.FirstOrDefault()?.Id);
          return new WorkflowResult(GetType().Name, string.Empty)
          {
             Result = null,
-            Status = deleteResult ? Status.Success : Status.Error
+            Status = deleteResult ? Status.Success : Status.Failure
          };
       }
 

@@ -43,7 +43,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
 
             // The test cases are read with the Open operation. Results that are not
             // ISystemTestcaseDA objects become null through the as cast.
-            object daobjects = m_DalManager.Execute(platformWrapper, TestcaseOperation.Open, informationList);
+            object daobjects = m_DalManager.Execute(platformWrapper, TestcaseOperation.FindTestcase, informationList);
             ImportExportUtility importExportHelper = new ImportExportUtility();
             var tsList = importExportHelper.ConvertTestcaseDaToTestSuiteInformation(daobjects as IEnumerable<ISystemTestcaseDA>);
             // Only the first information entry supplies the target path. Attributes of any later

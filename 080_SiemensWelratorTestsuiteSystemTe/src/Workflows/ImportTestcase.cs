@@ -184,7 +184,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     return new WorkflowResult(this.GetType().Name, "")
                     {
                         Result = importResult,
-                        Status = Status.Abort
+                        Status = Status.Aborted
                     };
                 }
                 // A file that cannot be read is skipped without changing executionStatus.
@@ -209,7 +209,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                                 return new WorkflowResult(this.GetType().Name, "")
                                 {
                                     Result = importResult,
-                                    Status = Status.Abort
+                                    Status = Status.Aborted
                                 };
                             }
                             if (testcase.Data.ContainsKey("Name"))
@@ -221,7 +221,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                             }
                             if (this.StartImportOperation(platformWrapper, informationList, testcase, fileName, importResult, tcLoadOptions, ref executionStatus, out var execute))
                             {
-                                execute.Status = Status.Abort;
+                                execute.Status = Status.Aborted;
                                 return execute;
                             }
                         }                        
@@ -240,7 +240,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                 Result = importResult,
 
                 // workflow execution should be failed In case whenever testcase import validation status is 'error'
-                Status = executionStatus == true ? Status.Success : Status.Error
+                Status = executionStatus == true ? Status.Success : Status.Failure
             };
         }
 
@@ -296,7 +296,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     FileName = fileName,
                     TestcaseName = testcaseName,
                     TestcaseLineNumber = this.m_ImportUtility.GetTestSuiteInformationAttributeValue(testcase, "LineNumber").Trim(),
-                    TestcaseImportStatus = isSkipped ? TestcaseImportStatus.Failed : this.GetTestcaseImportStatus(true, errorsInFile),
+                    TestcaseImportStatus = isSkipped ? TestcaseImportStatus.TestcaseImportFailed : this.GetTestcaseImportStatus(true, errorsInFile),
                     DataErrorCode = errorsInFile
                 });
                 workflowStatus = true;
@@ -313,7 +313,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             if (!this.m_IsAborted)
             {                               
                 // check if the testcase is exists in any of the core folders
-                var testcaseList = this.m_DalManager.Execute(platformWrapper, TestcaseOperation.GetTestcaseByName, new List<TestsuiteInformation> { testcase }) as
+                var testcaseList = this.m_DalManager.Execute(platformWrapper, TestcaseOperation.FindTestcase, new List<TestsuiteInformation> { testcase }) as
                                        List<ISystemTestcaseDA>;
                 bool isExecutionSuccess;
                 DataValidationErrorCodes corasErrorCodes;
@@ -357,7 +357,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                 execute = new WorkflowResult(this.GetType().Name, "")
                 {
                     Result = importResult,
-                    Status = Status.Abort
+                    Status = Status.Aborted
                 };
                 return true;
             }
@@ -431,7 +431,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             
             var createdTestcaseList = (List<ISystemTestcaseDA>)this.m_DalManager.Execute(
                                               platformWrapper,
-                                              TestcaseOperation.CreateTestcase,
+                                              TestcaseOperation.CreateTestcaseWithImportedValues,
                                               new List<TestsuiteInformation> { testsuiteInformation });
             
             foreach (var testcaseDataObject in createdTestcaseList)
@@ -515,7 +515,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
 
             var testcaseUpdateList = this.m_DalManager.Execute(
                                              platformWrapper,
-                                             TestcaseOperation.UpdateTestcase,
+                                             TestcaseOperation.UpdateTestcaseWithImportedValues,
                                              new List<TestsuiteInformation> { testsuiteInformation });
             // The DAL returns a boxed bool for UpdateTestcase; the cast throws if it returns
             // anything else.
@@ -539,17 +539,17 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             // CompletedWithErrors; 3 cases with 0 failed and 1 warning give CompletedWithWarnings.
             if (m_TestcaseCountInOneFile.Equals(this.m_ImportFailedCount))
             {
-                return FileImportStatus.Failed;
+                return FileImportStatus.FileImportFailed;
             }
             if (this.m_ImportFailedCount > 0)
             {
-                return FileImportStatus.CompletedWithErrors;
+                return FileImportStatus.FileImportCompletedWithError;
             }
             if (this.m_ImportedWithWarningCount > 0)
             {
-                return FileImportStatus.CompletedWithWarnings;
+                return FileImportStatus.FileImportCompletedWithWarnings;
             }
-            return FileImportStatus.Success;
+            return FileImportStatus.FileImportCompletedSuccessfully;
         }
 
         /// <summary>
@@ -563,25 +563,25 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             if (!workflowExecutionStatus)
             {
                 this.m_ImportFailedCount++;
-                return TestcaseImportStatus.Failed;
+                return TestcaseImportStatus.TestcaseImportFailed;
             }
             if (this.m_IncorrectTestcaseDefiniton.Any(dataValidationErrorCodes.Contains))
             {
                 this.m_ImportFailedCount++;
-                return TestcaseImportStatus.Incorrect;
+                return TestcaseImportStatus.TestcaseImportFailedIncorrectDefinition;
             }
             if (this.m_ImportFailed.Any(dataValidationErrorCodes.Contains))
             {
                 this.m_ImportFailedCount++;
-                return TestcaseImportStatus.Failed;
+                return TestcaseImportStatus.TestcaseImportFailed;
             }
             if (this.m_CompletedWithWarnings.Any(dataValidationErrorCodes.Contains))
             {
                 m_ImportedWithWarningCount++;
-                return TestcaseImportStatus.CompletedWithWarnings;
+                return TestcaseImportStatus.TestcaseImportCompletedWithWarnings;
             }
 
-            return TestcaseImportStatus.Success;
+            return TestcaseImportStatus.TestcaseImportCompletedSuccessfully;
         }
 
         private bool HandleImportLoadOptions(List<TestsuiteInformation> informationList, List<TestsuiteInformation> testcases, string fileName)
@@ -636,7 +636,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             {
                 var testcaseList = (List<ISystemTestcaseDA>)m_DalManager.Execute(
                                                new PlatformWrapper(null),
-                                               TestcaseOperation.GetTestcaseByName,
+                                               TestcaseOperation.FindTestcase,
                                                new List<TestsuiteInformation>
                                                {
                                                    new TestsuiteInformation { Data = new Dictionary<string, object> { { "Name", testcaseName } } }

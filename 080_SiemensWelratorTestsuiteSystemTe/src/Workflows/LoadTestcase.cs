@@ -37,7 +37,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          bool isInteractive = false)
       {
          var result = new List<ISystemTestcaseDO>();
-         var dals = (List<ISystemTestcaseDA>) m_DalManager.Execute(platformWrapper, TestcaseOperation.GetTestsuites,
+         var dals = (List<ISystemTestcaseDA>) m_DalManager.Execute(platformWrapper, TestcaseOperation.LoadTestcase,
             informationList);
          // A null answer from the data layer is reported as Error with an empty list, so Result is
          // never null here.
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                Result = new List<ISystemTestcaseDO>(),
-               Status = Status.Error
+               Status = Status.Failure
             };
 
          // Null domain objects are kept. The status stays Success once any list came back, even an

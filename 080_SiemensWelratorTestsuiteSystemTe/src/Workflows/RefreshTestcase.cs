@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                 throw new ArgumentException("Test suite information doesn't have required information");
             }
 
-            var result = new WorkflowResult(GetType().Name, string.Empty) { Status = Status.Error };
+            var result = new WorkflowResult(GetType().Name, string.Empty) { Status = Status.Failure };
 
             // A value not stored as a List<ScopeData> becomes null here. That leaves the status at
             // Error with no Result.

@@ -26,12 +26,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
       {
          // Unboxing throws if the manager returns null or anything other than a bool. Result stays
          // null, so only Status reports the outcome.
-         var renameResult = (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.RenameTestsuite,
+         var renameResult = (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.UpdateTestcaseForName,
             informationList);
          return new WorkflowResult(GetType().Name, string.Empty)
          {
             Result = null,
-            Status = renameResult ? Status.Success : Status.Error
+            Status = renameResult ? Status.Success : Status.Failure
          };
       }
    }

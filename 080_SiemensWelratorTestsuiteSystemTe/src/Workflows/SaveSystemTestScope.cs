@@ -25,12 +25,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          bool isInteractive = false)
       {
          // Unboxing throws on a null or non-bool answer. Only Status carries the outcome.
-         var updateResult = (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.SaveTargetFolderInfo,
+         var updateResult = (bool) m_DalManager.Execute(platformWrapper, TestcaseOperation.UpdateTestcaseScope,
             informationList);
          return new WorkflowResult(GetType().Name, string.Empty)
          {
             Result = null,
-            Status = updateResult ? Status.Success : Status.Error
+            Status = updateResult ? Status.Success : Status.Failure
          };
       }
    }

@@ -27,13 +27,13 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          // Success means the name is unique. Error covers both a taken name and a failed check,
          // and this result cannot tell them apart.
          var retVal = (bool) m_DalManager.Execute(platformWrapper,
-            TestcaseOperation.IsUniqueTestcaseName,
+            TestcaseOperation.FindTestcaseForName,
             informationList);
 
          return new WorkflowResult(GetType().Name, string.Empty)
          {
             Result = null,
-            Status = retVal ? Status.Success : Status.Error
+            Status = retVal ? Status.Success : Status.Failure
          };
       }
    }

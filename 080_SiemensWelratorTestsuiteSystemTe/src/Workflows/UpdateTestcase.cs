@@ -49,15 +49,15 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          // holding several kinds triggers only one update.
          if (testsuiteInformation.Data.ContainsKey("TestcaseData"))
          {
-            update = TestcaseOperation.UpdateTestcaseData;
+            update = TestcaseOperation.UpdateTestcaseForTestcaseData;
          }
          else if (testsuiteInformation.Data.ContainsKey("FoldingInformation"))
          {
-            update = TestcaseOperation.UpdateFoldingInformation;
+            update = TestcaseOperation.UpdateTestcaseForFoldingInfo;
          }
          else if (testsuiteInformation.Data.Any(x => metaAttributes.Contains(x.Key)))
          {
-            update = TestcaseOperation.UpdateMetaInformation;
+            update = TestcaseOperation.UpdateTestcaseForPropertyInfo;
          }
 
          // With no recognised key, this returns Error without calling the data layer.
@@ -66,7 +66,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                Result = null,
-               Status = Status.Error
+               Status = Status.Failure
             };
          }
 
@@ -75,7 +75,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
          return new WorkflowResult(GetType().Name, string.Empty)
          {
             Result = null,
-            Status = updateResult ? Status.Success : Status.Error
+            Status = updateResult ? Status.Success : Status.Failure
          };
       }
    }
