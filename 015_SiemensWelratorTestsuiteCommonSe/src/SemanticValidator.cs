@@ -87,7 +87,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics
                 // The error is anchored to the first child if there is one, otherwise to the root,
                 // so it always has a node to point at.
                 PLINode atfRootNode = (PLINode)(logicalRoot.FirstChild ?? logicalRoot);
-                m_ParserResult.ReportError(ErrorCodes.MissingStepNode.ToString(), atfRootNode, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.MissingStepNode.ToString(), atfRootNode, new[] { string.Empty }, false);
             }
         }
 

@@ -3,6 +3,7 @@ using Siemens.Welrator.Testsuite.Common.Semantics.Interfaces;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces;
 using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Siemens.Welrator.Testsuite.Common.Semantics.Factory
 {
     /// <summary>

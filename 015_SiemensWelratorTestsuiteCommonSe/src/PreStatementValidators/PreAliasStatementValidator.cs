@@ -7,6 +7,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ValueNodes;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces;
 using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
 {
     /// <summary>
@@ -61,7 +62,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                     throw new InvalidOperationException("typeNode");
                 }
 
-                m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_ALIAS_ALREADY_DEFINED.ToString(), identifierNode, new[] { aliasNode.DeepText.Trim() });
+                m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_ALIAS_ALREADY_DEFINED.ToString(), identifierNode, new[] { aliasNode.DeepText.Trim() }, false);
                 return;
             }
 

@@ -10,6 +10,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.ValueNodes;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces;
 using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
 {
     /// <summary>
@@ -78,7 +79,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                 }
 
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_STEP_HAS_BEEN_DECLARED.ToString(), identifierNode,
-                    new[] { identifierNode.DeepText.Trim() });
+                    new[] { identifierNode.DeepText.Trim() }, false);
                 return;
             }
 
@@ -122,7 +123,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                 if (assignNode != null)
                 {
                     m_ParserResult.ReportError(Constants.ErrorCodes.WAIT_STATEMENT_EXPECTED.ToString(),
-                        ((PLINode)assignNode).FirstChild, new[] { ((PLINode)assignNode).DeepText.Trim() });
+                        ((PLINode)assignNode).FirstChild, new[] { ((PLINode)assignNode).DeepText.Trim() }, false);
                 }
 
             }
@@ -157,14 +158,14 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                 if (waitNode != null)
                 {
                     m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_ASSERT_EXPECTED.ToString(),
-                        waitNode.FirstChild, new[] { waitNode.DeepText.Trim() });
+                        waitNode.FirstChild, new[] { waitNode.DeepText.Trim() }, false);
                 }
 
                 var assignNode = siblingNode as StatementAssignNode;
                 if (assignNode != null)
                 {
                     m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_ALIAS_ASSIGN_EXPECTED.ToString(),
-                        assignNode.FirstChild, new[] { assignNode.DeepText.Trim() });
+                        assignNode.FirstChild, new[] { assignNode.DeepText.Trim() }, false);
                 }
 
             }
@@ -207,7 +208,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_WAIT_NOT_FOUND.ToString(), stepNode.FirstChild, new[]
                     {
                         string.Empty,
-                    });
+                    }, false);
             }
 
             //dequeue first node
@@ -226,7 +227,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.PreStatementValidators
                     node.FirstChild, new[]
                     {
                         node.DeepText.Trim()
-                    });
+                    }, false);
             }
         }
 

@@ -11,6 +11,7 @@ using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
 
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
 {
     /// <summary>
@@ -63,7 +64,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             //Check data type predefined
             if (!nodeUtility.IsDataTypeSupportedByST(m_MemberDataType))
             {
-                m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_SYNTAX.ToString(), expressionIdentifier, new[] { m_MemberDataType.ToString().ToUpper() });
+                m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_SYNTAX.ToString(), expressionIdentifier, new[] { m_MemberDataType.ToString().ToUpper() }, false);
                 return;
             }
 

@@ -15,6 +15,7 @@ using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Enums;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.Common.Semantics.Utility.ST_AssertValidators;
 
 namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
@@ -73,7 +74,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             // skips the assert.
             if (nextSibling == null)
             {
-                assertType = AssertTypes.Undefined;
+                assertType = default;
                 return false;
             }
 
@@ -87,7 +88,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_IDENTIFIER_EXPECTED.ToString(), nextSibling, new[]
             {
                 nextSibling.DeepText?.Trim()
-            });
+            }, false);
             return false;
         }
     }

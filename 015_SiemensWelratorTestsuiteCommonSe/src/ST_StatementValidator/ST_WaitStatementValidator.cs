@@ -17,6 +17,7 @@ using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 
 
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
 {
     /// <summary>
@@ -57,7 +58,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             if (timeValue.Contains("-"))
             {
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_WAIT_NEGATIVE.ToString(), timeNode,
-                  new[] { string.Empty });
+                  new[] { string.Empty }, false);
                 return;
             }
 
@@ -80,7 +81,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             }
             else
             {
-                m_ParserResult.ReportError(ErrorCodes.ST_ERR_INVALID_TYPE.ToString(), timeNode, new[] { string.Empty });
+                m_ParserResult.ReportError(ErrorCodes.ST_ERR_INVALID_TYPE.ToString(), timeNode, new[] { string.Empty }, false);
                 return;
             }
 
@@ -92,19 +93,19 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.ST_StatementValidator
             if (totalMilliSeconds == -2)
             {
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_WAIT_SYNTAX.ToString(), timeNode,
-                    new[] { string.Empty });
+                    new[] { string.Empty }, false);
             }
             else if (totalMilliSeconds == 0)
             {
                 // A zero duration is reported under the negative-wait code, so a wait must be
                 // strictly positive.
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_WAIT_NEGATIVE.ToString(), timeNode,
-                    new[] { string.Empty });
+                    new[] { string.Empty }, false);
             }
             else if (totalMilliSeconds < 0 || totalMilliSeconds > m_MaxLimit)
             {
                 m_ParserResult.ReportError(Constants.ErrorCodes.ST_ERR_INVALID_WAIT_SYNTAX.ToString(), timeNode,
-                    new[] { string.Empty });
+                    new[] { string.Empty }, false);
             }
         }
     }

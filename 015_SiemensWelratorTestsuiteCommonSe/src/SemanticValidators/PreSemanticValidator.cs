@@ -60,7 +60,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.SemanticValidators
                 // has no children, so the editor always gets a token to mark.
                 var token = logicalRoot.FirstChild ?? logicalRoot;
                 // reportstop is set because the rest of the checks have no step to work on.
-                m_ParserResult.ReportError(ErrorCodes.ERR0017_TestStepMissing.ToString(), token, new string[] { string.Empty }, reportstop: true);
+                m_ParserResult.ReportError(ErrorCodes.ERR0017_TestStepMissing.ToString(), token, new string[] { string.Empty }, true);
             }
         }
     }

@@ -136,7 +136,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // Read-only members may be aliased, but they cannot be given a value.
             if (m_DataProvider.IsMemberReadOnly)
             {
-                m_ParserResult.ReportError(ErrorCodes.CantAssignValueToReadOnlyVariable.ToString(), expressionIdentifierNode, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.CantAssignValueToReadOnlyVariable.ToString(), expressionIdentifierNode, new[] { string.Empty }, false);
                 return;
             }
 
@@ -144,7 +144,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
 
             if ((valueNode == null) || string.IsNullOrEmpty(valueNode.DeepText))
             {
-                m_ParserResult.ReportError(ErrorCodes.InvalidValueAssigned.ToString(), aliasNode.FirstChild, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.InvalidValueAssigned.ToString(), aliasNode.FirstChild, new[] { string.Empty }, false);
                 return;
             }
 
@@ -161,7 +161,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                 if (errorcode != ErrorCodes.NoError)
                 {
                     NodeUtility localNodeUtility = new NodeUtility();
-                    m_ParserResult.ReportError(errorcode.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(errorcode, valueNode, length, m_MemberDataType));
+                    m_ParserResult.ReportError(errorcode.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(errorcode, valueNode, length, m_MemberDataType), false);
                 }
 
                 return;
@@ -172,7 +172,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // the identifier.
             if (checker == null)
             {
-                m_ParserResult.ReportError(ErrorCodes.TypeError.ToString(), expressionIdentifierNode, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.TypeError.ToString(), expressionIdentifierNode, new[] { string.Empty }, false);
                 return;
             }
 
@@ -180,7 +180,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             if (error != ErrorCodes.NoError)
             {
                 // The extra text is the data type name in upper case.
-                m_ParserResult.ReportError(error.ToString(), valueNode, m_MemberDataType.ToString().ToUpper());
+                m_ParserResult.ReportError(error.ToString(), valueNode, new[] { m_MemberDataType.ToString().ToUpper() }, false);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                 m_ParserResult.ReportError(
                     ErrorCodes.DuplicateNode.ToString(),
                     typeNode,
-                    aliasNode.DeepText.Trim());
+                    new[] { aliasNode.DeepText.Trim() }, false);
                 return;
             }
 

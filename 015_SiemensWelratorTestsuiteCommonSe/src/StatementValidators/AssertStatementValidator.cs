@@ -80,7 +80,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
 
             // Only INRANGE gets its own validator; every other parsed type goes to the default
             // one.
-            if (assertType == AssertTypes.INRANGE)
+            if (assertType == AssertTypes.InRange)
             {
                 validator = new InRangeAssertValidator(assertType, m_TargetDataProvider);
             }
@@ -107,7 +107,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // because the out parameter must be set.
             if (typeNode == null)
             {
-                assertType = AssertTypes.ASSERT_TRUE;
+                assertType = default;
                 return false;
             }
 
@@ -122,7 +122,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             m_ParserResult.ReportError(
                 ErrorCodes.ExpectingAssertCompareType.ToString(),
                 typeNode,
-                typeNode.DeepText?.Trim());
+                new[] { typeNode.DeepText?.Trim() }, false);
             return false;
         }   
     

@@ -104,7 +104,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // assign always writes.
             if (isReadOnlyProperty)
             {
-                m_ParserResult.ReportError(ErrorCodes.CantAssignValueToReadOnlyVariable.ToString(), expressionIdentifierNode, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.CantAssignValueToReadOnlyVariable.ToString(), expressionIdentifierNode, new[] { string.Empty }, false);
                 return;
             }
 
@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // identifier.
             if ((valueNode == null) || string.IsNullOrEmpty(valueNode.DeepText))
             {
-                m_ParserResult.ReportError(ErrorCodes.InvalidValueAssigned.ToString(), node.FirstChild, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.InvalidValueAssigned.ToString(), node.FirstChild, new[] { string.Empty }, false);
                 return;
             }
 
@@ -130,7 +130,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                 if (errorCode2 != ErrorCodes.NoError)
                 {
                     NodeUtility localNodeUtility = new NodeUtility();
-                    m_ParserResult.ReportError(errorCode2.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(errorCode2, valueNode, lenth, derivedDataType));
+                    m_ParserResult.ReportError(errorCode2.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(errorCode2, valueNode, lenth, derivedDataType), false);
                 }
 
                 return;
@@ -140,7 +140,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // A resolved type without a checker is reported as TypeError on the target identifier.
             if (checker == null)
             {
-                m_ParserResult.ReportError(ErrorCodes.TypeError.ToString(), expressionIdentifierNode, string.Empty);
+                m_ParserResult.ReportError(ErrorCodes.TypeError.ToString(), expressionIdentifierNode, new[] { string.Empty }, false);
                 return;
             }
 
@@ -148,7 +148,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             if (error2 != ErrorCodes.NoError)
             {
                 // The extra text is the resolved type name in upper case.
-                m_ParserResult.ReportError(error2.ToString(), valueNode, derivedDataType.ToString().ToUpper());
+                m_ParserResult.ReportError(error2.ToString(), valueNode, new[] { derivedDataType.ToString().ToUpper() }, false);
             }
         }
 

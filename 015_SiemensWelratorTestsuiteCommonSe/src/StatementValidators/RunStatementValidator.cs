@@ -98,7 +98,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // reported as DatePatternMatch and not as out of range.
             if (timeValue.Contains("-"))
             {
-                m_ParserResult.ReportError(nameof(ErrorCodes.DatePatternMatch), timeNode, new [] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.DatePatternMatch), timeNode, new [] { string.Empty }, false);
                 return;
             }
 
@@ -118,7 +118,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             {
                 // A literal with neither prefix is reported as an unknown keyword, and parsing
                 // stops.
-                m_ParserResult.ReportError(nameof(ErrorCodes.UnkownKeyword), timeNode, new [] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.UnkownKeyword), timeNode, new [] { string.Empty }, false);
                 return;
             }
 
@@ -129,14 +129,14 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // uses.
             if (totalMilliSeconds == -2)
             {
-                m_ParserResult.ReportError(nameof(ErrorCodes.InvalidDateValue), timeNode, new [] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.InvalidDateValue), timeNode, new [] { string.Empty }, false);
                 return;
             }
 
             // A zero duration is rejected as a pattern error, not as a range error.
             if (totalMilliSeconds == 0)
             {
-                m_ParserResult.ReportError(nameof(ErrorCodes.DatePatternMatch), timeNode, new [] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.DatePatternMatch), timeNode, new [] { string.Empty }, false);
                 return;
             }
 
@@ -145,7 +145,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // returns, so a literal gets at most one error.
             if (totalMilliSeconds < 0 || totalMilliSeconds > m_MaxLimit)
             {
-                m_ParserResult.ReportError(nameof(ErrorCodes.InvalidDateValue), timeNode, new [] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.InvalidDateValue), timeNode, new [] { string.Empty }, false);
                 return;
             }
         }

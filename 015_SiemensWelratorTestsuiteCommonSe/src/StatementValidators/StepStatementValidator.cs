@@ -67,7 +67,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                 {
                     throw new InvalidOperationException(nameof(identifierNode));
                 }
-                m_ParserResult.ReportError(nameof(ErrorCodes.DuplicateStepName), identifierNode, new string[] { identifierNode.DeepText.Trim() });
+                m_ParserResult.ReportError(nameof(ErrorCodes.DuplicateStepName), identifierNode, new string[] { identifierNode.DeepText.Trim() }, false);
             }
             else
             {
@@ -107,7 +107,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                     if ((curNode as StatementAssignNode) != null)
                     {
                         // Every assign statement after the first run is reported, one error each.
-                        m_ParserResult.ReportError(nameof(ErrorCodes.AssignStatementNotExpected), curNode.FirstChild, new[] { (curNode).DeepText.Trim() });
+                        m_ParserResult.ReportError(nameof(ErrorCodes.AssignStatementNotExpected), curNode.FirstChild, new[] { (curNode).DeepText.Trim() }, false);
                     }
                 }
             }
@@ -132,11 +132,11 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                     }
                     if ((curNode as StatementRunNode) != null)
                     {
-                        m_ParserResult.ReportError(nameof(ErrorCodes.RunStatementAfterAssertStatement), curNode.FirstChild, new[] { (curNode).DeepText.Trim() });
+                        m_ParserResult.ReportError(nameof(ErrorCodes.RunStatementAfterAssertStatement), curNode.FirstChild, new[] { (curNode).DeepText.Trim() }, false);
                     }
                     if ((curNode as StatementAssignNode) != null)
                     {
-                        m_ParserResult.ReportError(nameof(ErrorCodes.AssignStatementAfterAssertStatement), curNode.FirstChild, new[] { (curNode).DeepText.Trim() });
+                        m_ParserResult.ReportError(nameof(ErrorCodes.AssignStatementAfterAssertStatement), curNode.FirstChild, new[] { (curNode).DeepText.Trim() }, false);
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             // child. The error has no argument text.
             if (runStatementQueue.Count == 0)
             {    
-                m_ParserResult.ReportError(nameof(ErrorCodes.RunStatementMissingInStep), ((PLINode)stepNode).FirstChild, new[] { string.Empty });
+                m_ParserResult.ReportError(nameof(ErrorCodes.RunStatementMissingInStep), ((PLINode)stepNode).FirstChild, new[] { string.Empty }, false);
             }
             // The first run statement is allowed and dropped from the queue. Each remaining one is
             // reported as RepeatedRunStatement. For example, three runs give two errors, on the
@@ -179,7 +179,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             while (runStatementQueue.Count > 0)
             {
                 var node = runStatementQueue.Dequeue();
-                m_ParserResult.ReportError(nameof(ErrorCodes.RepeatedRunStatement), node.FirstChild, new[] { node.DeepText.Trim() });
+                m_ParserResult.ReportError(nameof(ErrorCodes.RepeatedRunStatement), node.FirstChild, new[] { node.DeepText.Trim() }, false);
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.Common.Semantics.Interfaces;
-using Siemens.Welrator.Testsuite.Common.Semantics.ST_Types;
 
 namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
 {

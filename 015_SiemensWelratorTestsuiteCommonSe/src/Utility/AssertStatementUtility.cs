@@ -85,11 +85,11 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
         /// <returns>True, if it is valid attribute combination else false</returns>
         internal bool IsValidArgument(DataType dataType, string comparisionType)
         {
-            // The comparison name is parsed ignoring case, so "equals" matches AssertTypes.Equals.
+            // The comparison name is parsed ignoring case, so "equals" matches AssertTypes.Equal.
             Enum.TryParse<AssertTypes>(comparisionType, true, out AssertTypes type);
             // BOOL, STRING and WSTRING values allow only Equals and NotEquals. Every other data
             // type accepts any comparison.
-            if (IsDataTypeValueNonComparable(dataType) && type != AssertTypes.Equals && type != AssertTypes.NotEquals)
+            if (IsDataTypeValueNonComparable(dataType) && type != AssertTypes.Equal && type != AssertTypes.NotEqual)
             {
                 return false;
             }
@@ -130,7 +130,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
             {
                 return true;
             }
-            parserResult.ReportError(nameof(ErrorCodes.MissingValue), node.FirstChild, new[] { string.Empty });
+            parserResult.ReportError(nameof(ErrorCodes.MissingValue), node.FirstChild, new[] { string.Empty }, false);
             return false;
         }
     }

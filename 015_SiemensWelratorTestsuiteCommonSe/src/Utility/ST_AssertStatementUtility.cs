@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
 
             // UINT, STRING and WSTRING are accepted only with IsTrue or IsFalse. Every other type
             // passes with any assert type.
-            if (!IsValidDataType(dataType) && (type != ParserServiceLibrary.Enums.AssertTypes.IsTrue && type != ParserServiceLibrary.Enums.AssertTypes.IsFalse))
+            if (!IsValidDataType(dataType) && (type != ParserServiceLibrary.Enums.AssertTypes.Equal && type != ParserServiceLibrary.Enums.AssertTypes.NotEqual))
             {
                 return false;
             }

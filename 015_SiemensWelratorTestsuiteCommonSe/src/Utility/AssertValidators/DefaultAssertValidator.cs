@@ -1,7 +1,6 @@
 namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.AssertValidators
 {
     using System;
-    using NodeCreator.NodeUtility;
     using NodeCreator.TreeNodes.ExpressionNodes;
     using NodeCreator.TreeNodes.StatementNodes;
     using NodeCreator.TreeNodes.ValueNodes;
@@ -104,10 +103,10 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.AssertValidators
                     // The checker's own error code is replaced by INVALID_ASSERT_PARAMETER, with
                     // the type name as given.
                     parserResult.ReportError(
-                        message: ErrorCodes.INVALID_ASSERT_PARAMETER.ToString(),
-                        node: assertValueNode,
-                        arguments: new string[] { dataType.ToString() },
-                        reportNow: true);
+                        ErrorCodes.INVALID_ASSERT_PARAMETER.ToString(),
+                        assertValueNode,
+                        new string[] { dataType.ToString() },
+                        true);
                 }
             }
         }

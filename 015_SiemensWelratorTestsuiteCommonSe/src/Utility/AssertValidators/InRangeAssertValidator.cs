@@ -1,7 +1,6 @@
 namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.AssertValidators
 {
     using System;
-    using NodeCreator.NodeUtility;
     using NodeCreator.TreeNodes;
     using NodeCreator.TreeNodes.ExpressionNodes;
     using NodeCreator.TreeNodes.StatementNodes;

@@ -4,7 +4,6 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.RunValidators
     using System.Collections.Generic;
     using System.Linq;
     using Entity.Semantic;
-    using NodeCreator.NodeUtility;
     using NodeCreator.TreeNodes.ExpressionNodes;
     using NodeCreator.TreeNodes.ValueNodes;
     using ParserServiceLibrary.Interfaces;
@@ -138,10 +137,10 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.RunValidators
                     // The checker's own error code is the message, with the upper-cased type name
                     // as argument.
                     this.m_ParserResult.ReportError(
-                        message: checkerResult.ToString(),
-                        node: asssignedValueNode,
-                        arguments: new object[] { dataType.ToString().ToUpper() },
-                        reportNow: true);
+                        checkerResult.ToString(),
+                        asssignedValueNode,
+                        new object[] { dataType.ToString().ToUpper() },
+                        true);
                 }
             }
         }

@@ -3,7 +3,6 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.ST_AssertValidator
     using System;
     using System.Linq;
     using Entity.Semantic;
-    using NodeCreator.NodeUtility;
     using NodeCreator.TreeNodes;
     using NodeCreator.TreeNodes.ExpressionNodes;
     using NodeCreator.TreeNodes.StatementNodes;
