@@ -11,6 +11,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.KeywordNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.StatementNodes;
 using Siemens.Welrator.Testsuite.Common.Semantics;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
 using Siemens.Welrator.Testsuite.SystemTest.Common.OpcUaCustomException;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.Enum;

@@ -80,7 +80,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.StatementInterpreter
           
             // Case-insensitive parse of the assert keyword; on failure m_AssertType is left at the
             // enum's default, and that default is what gets recorded as AssertionType.
-            if (!Enum.TryParse(this.m_CompareNode.DeepText?.ToString(), true, out m_AssertType))
+            if (!System.Enum.TryParse(this.m_CompareNode.DeepText?.ToString(), true, out m_AssertType))
             {
 
                 m_StepExecutioResult.StatementResults.Add(new AssertStatementResult()
@@ -169,7 +169,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.StatementInterpreter
             }
 
             // IsInRange takes two bounds; every other assert type takes a single expected value.
-            if (m_AssertType == AssertTypes.IsInRange)
+            if (m_AssertType == AssertTypes.InRange)
             {
                 return AssertInRangeStatements(statementNode, expressionIdentifierNode);                
 
@@ -294,7 +294,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.StatementInterpreter
             {
                 // Both bounds are passed in low, high order.
                 expected = m_AssertComparator.CompareValues(
-                AssertTypes.IsInRange,
+                AssertTypes.InRange,
                 m_ReadData.value,
                 new object[] { convertedLowBoundValue, convertedHighBoundValue },
                 m_ReadData.DataType);
@@ -323,7 +323,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.StatementInterpreter
                 ExpectedValue = new string[] { lowerBoundValue, upperBoundValue },
                 StatementExecutionStatus = expected ? StatementExecutionStatus.Success : StatementExecutionStatus.Failed,
                 Node = expressionIdentifierNode,
-                AssertionType = AssertTypes.IsInRange
+                AssertionType = AssertTypes.InRange
             });
             return true;
         }

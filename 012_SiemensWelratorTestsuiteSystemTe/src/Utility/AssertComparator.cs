@@ -41,19 +41,19 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Utility
             {
                 switch (assertType)
                 {
-                    case AssertTypes.IsEqualTo:
+                    case AssertTypes.Equal:
                         return actualValue == expectedValue[0];
-                    case AssertTypes.IsNotEqualTo:
+                    case AssertTypes.NotEqual:
                         return actualValue != expectedValue[0];
-                    case AssertTypes.IsGreaterThan:
+                    case AssertTypes.GreaterThan:
                         return actualValue > expectedValue[0];
-                    case AssertTypes.IsGreaterThanOrEqualTo:
+                    case AssertTypes.GreaterThanOrEqual:
                         return actualValue >= expectedValue[0];
-                    case AssertTypes.IsLessThan:
+                    case AssertTypes.LessThan:
                         return actualValue < expectedValue[0];
-                    case AssertTypes.IsLessThanOrEqualTo:
+                    case AssertTypes.LessThanOrEqual:
                         return actualValue <= expectedValue[0];
-                    case AssertTypes.IsBetween:
+                    case AssertTypes.InRange:
                         // Inclusive range: 5 is between 5 and 10.
                         return (actualValue >= expectedValue[0] && actualValue <= expectedValue[1]);
                     default:
@@ -77,22 +77,22 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Utility
             {
                 switch (assertType)
                 {
-                    case AssertTypes.IsEqualTo:
+                    case AssertTypes.Equal:
                         return compareValue == 0;
-                    case AssertTypes.IsNotEqualTo:
+                    case AssertTypes.NotEqual:
                         return compareValue != 0;
-                    case AssertTypes.IsGreaterThan:
+                    case AssertTypes.GreaterThan:
                         // Needs the comparer to return exactly 1 when actual is greater. Any other
                         // positive value makes this false while IsGreaterThanOrEqualTo is still
                         // true. IsLessThan likewise needs exactly -1.
                         return compareValue == 1;
-                    case AssertTypes.IsGreaterThanOrEqualTo:
+                    case AssertTypes.GreaterThanOrEqual:
                         return compareValue >= 0;
-                    case AssertTypes.IsLessThan:
+                    case AssertTypes.LessThan:
                         return compareValue == -1;
-                    case AssertTypes.IsLessThanOrEqualTo:
+                    case AssertTypes.LessThanOrEqual:
                         return compareValue <= 0;
-                    case AssertTypes.IsBetween:
+                    case AssertTypes.InRange:
                         return AsserInRangeCheck(actualValue, expectedValue, valueComparator, compareValue);
                     default:
                         throw new InvalidOperationException(assertType.ToString() + " is not Supported");
