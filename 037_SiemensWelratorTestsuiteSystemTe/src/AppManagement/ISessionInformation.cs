@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.TextEditor;
-using Siemens.Welrator.Testsuite.Base.BL.Workspace.Internal;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement

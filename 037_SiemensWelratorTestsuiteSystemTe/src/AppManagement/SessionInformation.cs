@@ -5,6 +5,7 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using Siemens.Welrator.Testsuite.Common.Resources;
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.Common.Services.Notification;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement

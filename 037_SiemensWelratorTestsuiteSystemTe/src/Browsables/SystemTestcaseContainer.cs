@@ -7,6 +7,7 @@ using Siemens.Automation.Basics.Collections.Generic;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity;
 using Siemens.Welrator.Testsuite.Common.Resources;
+using Resources = Siemens.Welrator.Testsuite.Common.Resources.Resources;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.Base.UIL.Component;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.PropertyAdapter;

@@ -143,7 +143,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ClipboardSuppo
                     testcaseCollection = this.m_TestcaseUtility.GetTestcaseCollection(sessionInformation, parentBrowsable);
                 }
 
-                testcaseCollection.Add(pasteResult, parentBrowsable);
+                testcaseCollection.Add(pasteResult, parentBrowsable, false);
             }
 
             return true;

@@ -191,7 +191,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Validator
                 return false;
             }
 
-            return workflowResult.Status == Status.OK;
+            return workflowResult.Status == Status.Success;
         }
 
         private bool SetInvalidErrorInfo(IErrorInfo errorInfo, string resourceValue)
