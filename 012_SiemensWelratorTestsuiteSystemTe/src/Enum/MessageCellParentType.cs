@@ -7,6 +7,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Enum
     {
         None, // Default
         Testcase,
-        SystemTest
+        SystemTest,
+        // the names the result view and the log file read the parents under
+        DoNotPrint = None,
+        TestCase = Testcase,
+        TestcaseMessageCell = Testcase,
+        SystemTestMessageCell = SystemTest
     };
 }

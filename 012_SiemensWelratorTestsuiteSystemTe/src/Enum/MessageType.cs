@@ -9,6 +9,13 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Enum
         Warning,
         Error,
         Success,
-        Exception
+        Exception,
+        // the summary line the publisher sends to the test result view
+        Normal,
+        // the names the result view and the log file read the messages under
+        Message = Information,
+        Text = Normal,
+        ExecutionSummary = Exception,
+        FileReset
     }
 }

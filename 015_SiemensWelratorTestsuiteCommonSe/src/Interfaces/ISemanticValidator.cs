@@ -14,6 +14,6 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Interfaces
         /// </summary>
         /// <param name="logicalRoot"> Logical Root</param>
         /// <param name="selectedScope">Browsable selected in ITEditorUsage or programProvider</param>
-        void ValidateSemantics(PLINode logicalRoot, IBrowsable selectedScope);
+        void ValidateSemantics(PLINode logicalRoot, IBrowsable selectedScope = null);
     }
 }

@@ -19,7 +19,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
             get
             {
                 // Needs the Keyword flag in the scope.
-                if (!this.Context.Scope.HasFlag(SearchKind.Keyword))
+                if (!this.Context.Scope.HasFlag(SearchKind.Keywords))
                 {
                     return false;
                 }

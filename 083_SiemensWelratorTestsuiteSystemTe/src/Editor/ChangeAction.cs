@@ -207,7 +207,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
       m_Logic.NodeInformation.Reset();
       ((RuleManager) m_Logic.RuleManager).TryComment(ChangeContext, commentIn);
       ResetContext();
-      ParseSource source = commentIn ? ParseSource.CommentIn : ParseSource.CommentOut;
+      ParseSource source = commentIn ? ParseSource.CommentAction : ParseSource.UncommentAction;
       if (ChangeContext.ParserCall == ParserCallMode.CallParserInit ||
           ChangeContext.ParserCall == ParserCallMode.CallParser)
       {
@@ -311,7 +311,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
     /// <summary>
     /// Parses the text.
     /// </summary>
-    private void ParseText(string insertedText = "", ChangeRange crTarget = null, ParseSource source = ParseSource.NONE)
+    private void ParseText(string insertedText = "", ChangeRange crTarget = null, ParseSource source = ParseSource.InsertAction)
     {
       bool noEscVar = false;
       // ChangeContext is null only when called from ExecuteParsePending. The pending context is
@@ -559,7 +559,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
     /// Saves the test case data.
     /// </summary>
     /// <param name="testcaseData">The test case data.</param>
-    private void SaveTestcaseData(string testcaseData, ParseSource source = ParseSource.NONE)
+    private void SaveTestcaseData(string testcaseData, ParseSource source = ParseSource.InsertAction)
     {
       var workingCntxt = m_Logic.TestcaseBrowsable.GetService<IWorkingContext>();
       // The update goes through the UpdateTestcase workflow of the session that owns this test

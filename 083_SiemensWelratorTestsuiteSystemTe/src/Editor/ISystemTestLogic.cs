@@ -61,6 +61,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
 		bool IsFinishKeyword(string text);
 
 		/// <summary>
+		/// Whether the text is an operator or the statement-ending semicolon.
+		/// </summary>
+		bool IsDelimiter(string strDelimiter);
+
+		/// <summary>
 		/// Takes the test case content as one string.
 		/// </summary>
 		void PerformValidation(string testcaseData);

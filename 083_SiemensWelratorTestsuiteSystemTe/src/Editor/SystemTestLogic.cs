@@ -11,7 +11,7 @@ using Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 using Siemens.Welrator.Testsuite.Common.NodeCreator;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
-using Siemens.Welrator.Testsuite.Common.Parser.Tree.TreeNodes;
+using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.SymbolNodes;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces;
 using Siemens.Welrator.Testsuite.Common.Resources;
@@ -212,7 +212,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
         public bool IsOperator(string textToBeEvaluated)
         {
             var operators = new[] { ":=", ColonNode.TokenString, CommaNode.TokenString, DotNode.TokenString,
-                LeftBracketNode.TokenString, LeftRoundBracketNode.TokenString, RightBracketNode.TokenString, RightRoundBracketNode.TokenString, RelOpEqNode.TokenString };
+                LeftSquareBracketNode.TokenString, LeftRoundBracketNode.TokenString, RightSquareBracketNode.TokenString, RightRoundBracketNode.TokenString, EqualsNode.TokenString };
             return operators.Contains(textToBeEvaluated);
         }
 

@@ -9,8 +9,6 @@ using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Parser;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Welrator.Testsuite.Base.BL.Constants;
-using Siemens.Welrator.Testsuite.Base.BL.Enums;
 using Siemens.Automation.Basics.Logbook;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;

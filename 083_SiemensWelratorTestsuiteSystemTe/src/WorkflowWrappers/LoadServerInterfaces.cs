@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
-using Siemens.Welrator.Testsuite.Base.UIL.Component.Explorer;
 using Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Utility;

@@ -28,7 +28,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
 
         protected override CompLstCxtCondition InitializeMatchCondition()
         {
-            if (!NodeBelongToParent(NodeLeftOfCaretParserNode, Testsuite.Common.NodeCreator.NodeType.Alias))
+            if (!NodeBelongToParent(NodeLeftOfCaretParserNode, Testsuite.Common.NodeCreator.NodeType.StatementAlias))
             {
                 return CompLstCxtCondition.FalseCondition;
             }

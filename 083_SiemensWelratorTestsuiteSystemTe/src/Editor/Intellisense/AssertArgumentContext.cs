@@ -59,7 +59,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
             var combinedData = new System.Collections.Generic.List<IDataAccess>();
             combinedData.AddRange(DataProvider.GetAliasVariablesCollection());
             
-            return new IntellisenseData(SearchKind.CompositeItems, combinedData);
+            return new IntellisenseData(SearchKind.Keywords | SearchKind.CacheItems, combinedData);
         }
 
         private bool PartOfAssertStatement()

@@ -32,7 +32,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
             // Membership is tested against Assign, while the first-token exclusion is tested
             // against AssignmentStatement. A caret after the semicolon is excluded too.
             if (cNode is SemicolonNode || !NodeBelongToParent(cNode, Testsuite.Common.NodeCreator.NodeType.Assign)
-                    || IsFirstChildOfParent(cNode, Testsuite.Common.NodeCreator.NodeType.AssignmentStatement))
+                    || IsFirstChildOfParent(cNode, Testsuite.Common.NodeCreator.NodeType.StatementAssign))
             {
                 return CompLstCxtCondition.FalseCondition;
             }

@@ -1,6 +1,7 @@
 using Siemens.Welrator.Testsuite.Common.OpcuaInjection.DataModel;
 using Siemens.Welrator.Testsuite.Common.OpcuaInjection.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisense
 {
@@ -33,9 +34,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
       {
         case AccessLevel.Read:
           return c_RD;
-        case AccessLevel.ReadWrite:
+        case AccessLevel.CurrentReadWrite:
           return c_RDWR;
-        case AccessLevel.Write:
+        case AccessLevel.CurrentWrite:
           return c_WR;
         default:
           return string.Empty;
@@ -47,24 +48,24 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
       // nodeType must not be null. Object types without a case give an empty string.
       switch (nodeType.ObjectType)
       {
-        case ObjectType.ServerInterfaceType:
+        case ObjectType.ServerInterface:
           return StringResources.Editor.Intellisense_ServerInterface;
-        case ObjectType.GlobalDbType:
+        case ObjectType.GlobalDb:
           return StringResources.Editor.Intellisense_GlobalDB;
-        case ObjectType.InstanceDbType:
+        case ObjectType.InstanceDb:
           return GetInstanseDBDataType(nodeType);
-        case ObjectType.InstanceDbVariableType:
+        case ObjectType.InstanceDbVariable:
           return GetInstanceDbVariable(nodeType);
-        case ObjectType.CompositeType:
-        case ObjectType.TypeType:
+        case ObjectType.Object:
+        case ObjectType.Folder:
           return StringResources.Editor.Intellisense_Composite;
-        case ObjectType.SectionType:
+        case ObjectType.Section:
           return StringResources.Editor.Intellisense_Section;
         // These four share GetDataType; MapTagType is what tells input, output and memory apart.
-        case ObjectType.OtherType:
-        case ObjectType.InputType:
-        case ObjectType.OutputType:
-        case ObjectType.MemoryType:
+        case ObjectType.BlockVariable:
+        case ObjectType.TagInputs:
+        case ObjectType.TagOutputs:
+        case ObjectType.TagMemory:
           return GetDataType(nodeType);
         default:
           return string.Empty;
@@ -82,11 +83,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
     {
       switch (nodeType.ObjectType)
       {
-        case ObjectType.InputType:
+        case ObjectType.TagInputs:
           return StringResources.Editor.Intellisense_Input;
-        case ObjectType.OutputType:
+        case ObjectType.TagOutputs:
           return StringResources.Editor.Intellisense_Output;
-        case ObjectType.MemoryType:
+        case ObjectType.TagMemory:
           return StringResources.Editor.Intellisense_Memory;
         default:
           return string.Empty;

@@ -10,6 +10,7 @@ using Siemens.Welrator.Testsuite.SystemTest.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 #endregion
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.StatementNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.SymbolNodes;
+using Siemens.Welrator.Testsuite.Common.NodeCreator;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
 using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
@@ -88,7 +89,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisens
       values.AddRange(DataProvider.GetWaitKeywordCollection());
       values.AddRange(DataProvider.GetAliasVariablesCollection());
 
-      return new IntellisenseData(SearchKind.Methods | SearchKind.Variables, values);
+      return new IntellisenseData(SearchKind.Keywords | SearchKind.CacheItems, values);
     }
   }
 }

@@ -25,7 +25,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependen
         /// Returns Prerequisite when execution may proceed, NotPrecondition when the checks failed
         /// and were logged, and NotExecuted on the early break.
         /// </summary>
-        public (ExecutionStatus status, ICollection<IOpcuaFolderReaderResult> OpcuaFolderReaderResult) HandleOfflinePrecondition( ISystemTestLogic systemTestLogic, IProgress executionProgress, ISessionInformation session, IExecutionLogsPublisher publisher, bool breakEarly = false)
+        public (ExecutionStatus PreconditionFlag, ICollection<IOpcuaFolderReaderResult> variablesResult) HandleOfflinePrecondition( ISystemTestLogic systemTestLogic, IProgress executionProgress, ISessionInformation session, IExecutionLogsPublisher publisher, bool breakEarly = false)
         {
             if (systemTestLogic == null)
             {

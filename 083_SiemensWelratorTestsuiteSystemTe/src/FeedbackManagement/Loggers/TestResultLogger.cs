@@ -14,8 +14,7 @@ using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.CustomEventArgs;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.Enum;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.Interfaces;
-using Siemens.Welrator.Testsuite.SystemTest.Interpreter.Logger;
-using Siemens.Welrator.Testsuite.SystemTest.Interpreter.Logger.MsgBuilder;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers
 {
