@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.CommandService;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.ProjectManager;
-using Siemens.Welrator.Testsuite.Base.BL.Services;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;

@@ -11,7 +11,6 @@ using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Automation.FrameApplication;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.EditorRelated;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ProjectNavigator;
 using Siemens.Automation.CommonServices;
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View
 {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.Specialized;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Collections.Generic;

@@ -5,7 +5,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
     /// <summary>
     /// Event argument required for triggering ConfirmIntellisense event
     /// </summary>
-    internal class ConfirmIntellisenseEventArgs : EventArgs
+    internal partial class ConfirmIntellisenseEventArgs : EventArgs
     {
         /// <summary>
         /// This event to signify the intellisense

@@ -10,7 +10,6 @@ using Siemens.Automation.CommonServices.TextEditor.PLLogic;
 using Siemens.Automation.UI.Controls.WindowlessFramework;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.CommandProcessors;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.Intellisense;
 using Siemens.Welrator.Testsuite.Common.Entity;
 

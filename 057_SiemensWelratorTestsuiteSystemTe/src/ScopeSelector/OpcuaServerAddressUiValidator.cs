@@ -4,6 +4,7 @@ using System.Globalization;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Testsuite.Common.Validators;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.ScopeSelector
 {

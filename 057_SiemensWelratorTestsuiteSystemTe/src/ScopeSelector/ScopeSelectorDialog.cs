@@ -14,6 +14,7 @@ using Label = Siemens.Automation.UI.Controls.Label;
 using RadioButton = Siemens.Automation.UI.Controls.RadioButton;
 using TextBox = Siemens.Automation.UI.Controls.TextBox;
 using UserControl = Siemens.Automation.UI.Controls.UserControl;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.ScopeSelector
 {
@@ -174,7 +175,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.ScopeSelector
                                                                 string.Empty,
                                                                 null,
                                                                 null,
-                                                                new OpcuaServerAddressUiValidator())
+                                                                new OpcuaServerAddressUiValidator(), null, null)
             };
 
             Controls.Add(m_OpcuaServerAddressText);
@@ -210,7 +211,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.ScopeSelector
             m_FolderPathTextBox.TypeEditorStyle = TextBoxEditorStyle.FolderSelection;
             m_FolderPathTextBoxFacade = new TextBoxFacade(m_FolderPathTextBox)
             {
-                Adapter = new BasePropertyAdapter<string>("FolderPath", string.Empty, null, null, new FolderPathUiValidator())
+                Adapter = new BasePropertyAdapter<string>("FolderPath", string.Empty, null, null, new FolderPathUiValidator(), null, null)
             };
 
             Controls.Add(m_FolderPathLabel);

@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.CommandService;
 using Siemens.Welrator.Testsuite.SystemTest.Parser;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.EditorRelated;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ProjectNavigator;
 using Siemens.Automation.CommonServices;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Utility

@@ -12,7 +12,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers
     /// <summary>
     /// Adds imported testcases to the tree under the system test folder.
     /// </summary>
-    class ImportTestcasesLogic
+    partial class ImportTestcasesLogic
     {
         internal void UpdateTestcaseCollection(ISessionInformation session, List<ISystemTestcaseDO> testcaseDoCollection, TestcaseBrowsableUtility testcaseUtility, IBrowsable selectedObject, SystemTestcaseCollection testcaseCollection)
         {

@@ -40,3 +40,88 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         public void SetTarget(PLINode node) { SetTarget(node, 0, node, 0); }
     }
 }
+
+namespace Siemens.Automation.CommonServices
+{
+    /// <summary>
+    /// The platform's progress window of a long operation, shown over the feedback service: it keeps its
+    /// texts and counts the steps of a finite progress; nothing here can press its Cancel button.
+    /// </summary>
+    public class ProgressWindow
+    {
+        public ProgressWindow(IFeedbackService feedbackService) { FeedbackService = feedbackService; }
+
+        public IFeedbackService FeedbackService { get; }
+        public bool IsFinite { get; set; }
+        public bool Interruptible { get; set; }
+        public string Caption { get; set; }
+        public string ProgressText { get; set; }
+        public string ProgressCoreText { get; set; }
+        public int MinProgressValue { get; set; }
+        public int MaxProgressValue { get; set; }
+        public bool SuccessMessageDisplayed { get; set; }
+        public bool IsShown { get; private set; }
+        public int ProgressValue { get; private set; }
+
+        public void StartProgress() { IsShown = true; ProgressValue = MinProgressValue; }
+
+        /// <summary>Advances a finite progress by one step; the answer says whether the user cancelled.</summary>
+        public ProgressResult ContinueProgress()
+        {
+            if (IsFinite && ProgressValue < MaxProgressValue)
+            {
+                ProgressValue++;
+            }
+            return ProgressResult.Continue;
+        }
+
+        public void EndProgress() { IsShown = false; }
+
+        public static bool IsCanceled(ProgressResult result) { return result == ProgressResult.Canceled; }
+    }
+
+    /// <summary>What the user did while the progress window was shown.</summary>
+    public enum ProgressResult { Continue, Canceled }
+}
+
+namespace Siemens.Automation.CommonServices.ClipboardService
+{
+    /// <summary>What the clipboard's formatter cache answers for a format it doesn't hold.</summary>
+    public static class Format
+    {
+        public static readonly object NotAvailable = null;
+    }
+}
+
+namespace Siemens.Automation.CommonServices.TextEditor
+{
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Linq;
+    using Siemens.Automation.Basics;
+
+    /// <summary>The overlays a text view draws over its text (folding marks and the like), and the view's borders.</summary>
+    public partial class OverlayManager
+    {
+        public int BorderLeftPX { get; set; }
+
+        public int BorderTopPX { get; set; }
+
+        public List<OverlayBase> Overlays { get; } = new List<OverlayBase>();
+
+        /// <summary>The overlay whose bounds hold the location, or null.</summary>
+        public OverlayBase GetOverlayByLocation(Point location)
+        {
+            return Overlays.FirstOrDefault(overlay => overlay.Bounds.Contains(location));
+        }
+    }
+}
+
+namespace Siemens.Automation.Basics
+{
+    public partial class OverlayBase
+    {
+        /// <summary>Where the overlay is drawn in the view.</summary>
+        public System.Drawing.Rectangle Bounds { get; set; }
+    }
+}

@@ -399,7 +399,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public int LineHeightTotalPX { get; set; } = 16;
         public Point LocationOffset { get; set; }
         public System.Windows.Forms.Control HostSite { get; set; }
-        public object OverlayManager { get; set; }
+        public OverlayManager OverlayManager { get; set; } = new OverlayManager();
         public IPLIDrawSettings DrawSettings { get; set; } = new PLIDrawSettings();
         public bool ReadOnly { get; set; }
         public float ScaleFactor { get; set; } = 1f;

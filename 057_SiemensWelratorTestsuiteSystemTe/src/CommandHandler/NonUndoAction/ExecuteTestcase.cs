@@ -17,6 +17,7 @@ using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependency;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.NonUndoAction
 {
@@ -241,7 +242,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.NonUndoA
                     logic = logicResolver.GetLogicInstancesByCreatingView(testcase, feedbackService.DefaultContext, m_SemanticDataProvider) as ISystemTestLogic;
                     // The ID is recorded even if the created view yields no ISystemTestLogic, so
                     // that view is still disposed after the run.
-                    var id = testcase.GetService<Internal.IDomainObject>().Id;
+                    var id = testcase.GetService<Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject>().Id;
                     m_BrowsableIdsForDisposingView.Add(id);
                 }
                 logics.Add(logic);

@@ -13,6 +13,7 @@ using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Utility;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.NonUndoAction
 {

@@ -215,7 +215,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoActi
 
             // A cancel in the progress window aborts the workflow; the abort notice is logged
             // under the last file cell.
-            if (workflowStatus == Status.Abort)
+            if (workflowStatus == Status.Aborted)
             {
                 m_FeedbackContext.Log("Testsuite.SystemTest.FeedbackMessage", "FileImportAborted",
                     DisplayStrategy.AsynchronousMessageCell, new MessageCellParameters(null, string.Empty, false, string.Empty),
@@ -349,7 +349,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoActi
                 {
                     m_TestcaseCell = m_FileCell;
                 }
-                if (testcaseEventArgs.TestcaseImportStatus == Common.Enum.TestcaseImportStatus.GeneratedWithWarnings)
+                if (testcaseEventArgs.TestcaseImportStatus == Common.Enum.TestcaseImportStatus.TestcaseImportCompletedWithWarnings)
                 {
                     // Warnings carry the test case's line number as the cell parameter.
                     string lineNumber = testcaseEventArgs.TestcaseLineNumber;

@@ -11,8 +11,6 @@ using Siemens.Automation.FrameApplication.Properties;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.View.ControlIds;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.ControllerManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ClipboardSupport;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoAction
@@ -174,7 +172,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoActi
 
                 m_SourceType = CopySourceType.Unknown;
                 SystemTestcaseClipboardHandler clipBoardTestcaseHandler = (SystemTestcaseClipboardHandler)command.WorkingContext.DlcManager.Load("Testsuite.SystemTest.UIL.Clipboard");
-                List<IBrowsable> testcaseClipboardBrowsables = clipBoardTestcaseHandler.GetTestcaseClipboardObjects(utility.FormatterCache, out m_SourceType);
+                List<IBrowsable> testcaseClipboardBrowsables = clipBoardTestcaseHandler.GetTestcaseClipboardObjects(utility.FormatterCache, ref m_SourceType);
                 command.WorkingContext.DlcManager.Unload(clipBoardTestcaseHandler);
                 // An empty list keeps the command disabled.
                 if (testcaseClipboardBrowsables.Count <= 0)

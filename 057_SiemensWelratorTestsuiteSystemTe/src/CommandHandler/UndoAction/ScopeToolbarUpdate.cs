@@ -12,6 +12,7 @@ using Siemens.Welrator.Testsuite.Common.Validators;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
 using Siemens.Automation.Basics.DataBinding;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoAction
 {
@@ -39,7 +40,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.UndoActi
             // change.
             this.m_ScopePropertyAdapter = new BasePropertyAdapter<string>(
                 "ScopeSelector",
-                string.Empty);
+                string.Empty, null, null, null, null, null);
             ((BasePropertyAdapter<string>)this.m_ScopePropertyAdapter).SetReadOnly(true);
         }
 

@@ -5,6 +5,7 @@ using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Common.Services.ImportExport._Helpers;
 using Siemens.Welrator.Testsuite.Common.Services.ImportExport._Helpers._Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.ImportExport
 {

@@ -26,6 +26,14 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.SyntaxTab
             return GetType().FullName;
         }
 
+        /// <summary>
+        /// The view serves the interfaces it implements itself (ISyntaxView, IViewDomainLogic).
+        /// </summary>
+        public object GetService(Type serviceType)
+        {
+            return serviceType != null && serviceType.IsInstanceOfType(this) ? this : null;
+        }
+
         #region ISyntaxView Members
 
         public IFeedbackContext FeedbackContext

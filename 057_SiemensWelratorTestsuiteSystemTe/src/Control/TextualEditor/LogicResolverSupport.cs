@@ -12,7 +12,6 @@ using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.EditorRelated;
-using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.ControlService;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor
 {
