@@ -4,6 +4,7 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.SystemTest.Common;
 using System;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.Browsables
 {

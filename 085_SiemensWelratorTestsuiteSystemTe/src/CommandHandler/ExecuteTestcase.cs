@@ -24,6 +24,7 @@ using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependency;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers;
 using Siemens.Welrator.Testsuite.SystemTest.Openness.CustomExceptions;
+using StringResources = Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
 {

@@ -4,7 +4,6 @@ using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
-using Siemens.Welrator.Testsuite.Base.UIL.Service;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
@@ -295,7 +294,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
 
             // Only a workflow that ends in Status.Finish counts as a successful export.
             return executeExportWorkFlow.Execute(new PlatformWrapper(targetParent),
-                new List<TestsuiteInformation> { orgWorkflowParameter }, false).Status == Status.Finish;
+                new List<TestsuiteInformation> { orgWorkflowParameter }, false).Status == Status.Success;
         }
     }
 }

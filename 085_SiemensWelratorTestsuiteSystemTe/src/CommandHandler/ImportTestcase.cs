@@ -280,18 +280,18 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
 
             switch (fileInfoValidationResult)
             {
-                case FileInfoValidationResult.SUCCESS:
+                case FileInfoValidationResult.Valid:
                     return string.Empty;
 
-                case FileInfoValidationResult.FILE_NO_READ_PERMISSION:
+                case FileInfoValidationResult.AuthorizationError:
                     return $"Cannot read file '{fullName}'.";
 
-                case FileInfoValidationResult.FILE_NAME_REQUIRED:
+                case FileInfoValidationResult.FileNameMissingError:
                     return "Cannot import because file name was not provided.";
 
-                case FileInfoValidationResult.FILE_PATH_TOO_LONG:
+                case FileInfoValidationResult.DirectoryTooLong:
                 // Too long path and too long name share one message.
-                case FileInfoValidationResult.FILE_NAME_TOO_LONG:
+                case FileInfoValidationResult.FilePathTooLong:
                     return "The specified path, file name, or both are too long.";
 
                 // Every other validation result is reported as a file that does not exist.
@@ -348,7 +348,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
             // A non-empty message set by the status handlers fails the command even when the
             // workflow did not fault. That is how rejected or schema-invalid test cases surface to
             // the caller.
-            if (workflowResult.Status == Status.Faulted || !string.IsNullOrEmpty(m_UserExceptionMessage))
+            if (workflowResult.Status == Status.Failure || !string.IsNullOrEmpty(m_UserExceptionMessage))
             {
                 return new CommandResult(CommandReturnCodes.Failure)
                 {
@@ -532,7 +532,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
                 // the property check. When both apply, a property message set later overwrites the
                 // schema message.
                 var isInvalidSchema = SetUserMessageForSchemaErrors(testcaseEventArgs);
-                if (testcaseEventArgs.TestcaseImportStatus == Common.Enum.TestcaseImportStatus.Failure)
+                if (testcaseEventArgs.TestcaseImportStatus == Common.Enum.TestcaseImportStatus.TestcaseImportFailed)
                 {
                     var lineNumberToLog = testcaseEventArgs.TestcaseLineNumber;
                     // For a failure the test case line number is passed into the message cell

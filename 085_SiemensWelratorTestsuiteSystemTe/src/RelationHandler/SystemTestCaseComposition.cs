@@ -3,6 +3,7 @@ using System.Linq;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables;
+using Siemens.Welrator.Testsuite.Openness;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.RelationHandler
 {

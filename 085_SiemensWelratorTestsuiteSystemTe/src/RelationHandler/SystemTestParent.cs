@@ -2,6 +2,7 @@ using System;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables;
+using Siemens.Welrator.Testsuite.Openness;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.RelationHandler
 {

@@ -1,6 +1,7 @@
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.SystemTest.Openness.Browsables;
+using Siemens.Welrator.Testsuite.Openness;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.RelationHandler
 {

@@ -1,6 +1,7 @@
 using System;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
+using Siemens.Welrator.Testsuite.Openness;
 
 namespace Siemens.Welrator.Testsuite.SystemTest.Openness.RelationHandler
 {

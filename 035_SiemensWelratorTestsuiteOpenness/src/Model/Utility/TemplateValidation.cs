@@ -15,7 +15,7 @@ namespace Siemens.Welrator.Testsuite.Openness.Model.Utility
 		/// Throws on the first failed check; returning normally means the command passed every
 		/// check.
 		/// </summary>
-		internal void Validate(ICommand command, string methodName, string[] mandatoryParameters)
+		internal void Validate(ICommand command, string methodName, params string[] mandatoryParameters)
 		{
 			if (command.CommandObjects == null)
 			{
