@@ -51,7 +51,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess
         {
             // Both the styleguide data provider and its configuration input must be available. If
             // either is missing, the constructor throws and no instance is created.
-            ITargetDataProvider dataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.Styleguide);
+            ITargetDataProvider dataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.SPL);
             if (dataProvider == null)
             {
                 throw new InvalidOperationException("Target configuration not available");

@@ -26,7 +26,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess
         private StyleguideConfig()
         {
             var targetProviderRepoInstance = TargetRepository.GetTargetRepoInstance;
-            ITargetDataProvider targetDataInput = targetProviderRepoInstance.GetDataProvider(ProductSupport.ProdSplTwelrator);
+            ITargetDataProvider targetDataInput = targetProviderRepoInstance.GetDataProvider(ProductSupport.SPL);
 
             if (targetDataInput == null)
             {

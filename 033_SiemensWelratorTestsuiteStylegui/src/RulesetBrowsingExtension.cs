@@ -175,7 +175,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View
                 || m_RulesetCollection.IsDisposed)
             {
                 ITargetDataProvider targetDataProvider =
-                    Siemens.Welrator.Testsuite.Common.TargetProvider.TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.TSTarget);
+                    Siemens.Welrator.Testsuite.Common.TargetProvider.TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL);
 
                 if (targetDataProvider == null)
                 {

@@ -41,7 +41,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
         {
             // Construction fails before any sub-handler exists if the target data provider or its
             // UI provider is missing, so SetScope always receives a non-null UI provider.
-            ITargetDataProvider dataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.Framework);
+            ITargetDataProvider dataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL);
             if (null == dataProvider)
             {
                 throw new InvalidOperationException("Target configuration not available");

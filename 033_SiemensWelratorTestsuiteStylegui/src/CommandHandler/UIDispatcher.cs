@@ -34,7 +34,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
         {
             // Construction throws when either the target configuration or its UI provider is
             // missing. That UI provider is passed to RunRuleset.
-            var productTypeProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.ProgrammingTool);
+            var productTypeProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL);
           
             if (productTypeProvider == null)
             {

@@ -37,7 +37,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
         {
             // Without a style guide target provider the dispatcher cannot be built, because
             // SetScope and RunRuleset need its UI provider.
-            ITargetDataProvider targetInformation = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.StyleGuide);
+            ITargetDataProvider targetInformation = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.SPL);
 
             if (targetInformation == null)
             {

@@ -116,7 +116,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.Control.ScopeSelector {
             }
 
             // The provider is looked up again on every call.
-            var targetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.TslApp);
+            var targetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL);
             if(targetDataProvider == null) {
                 // A missing data provider throws InvalidOperationException, but a missing UI
                 // provider throws InvalidCastException. Callers that catch one type do not catch

@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.Control.ScopeSelector {
                 throw new ArgumentNullException("parentBrowsable");
             }
             // Resolved from the target repository on every call. Nothing is cached between calls.
-            var targetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.TslApp);
+            var targetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL);
             if(targetDataProvider == null ) {
                 // A missing data provider gives InvalidOperationException, while a missing UI
                 // provider below gives InvalidCastException.
