@@ -29,6 +29,28 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess
         IsNotUpperCased,
         IsNotCamelCased,
         IsNotPascalCased,
-        InvalidRule
+        InvalidRule,
+
+        // The results under the names the rule executors (028) give them: what was found on the
+        // object that breaks the rule, or Success when nothing does.
+        Success = None,
+        GreaterThanCondition = LengthGreaterThan,
+        LessThanCondition = LengthLessThan,
+        ContainsInternalExternalCategory = Contains,
+        DoesNotContainInternalExternalText = DoesNotContain,
+        Enabled = IsSet,
+        NotEnabled = IsNotSet,
+        PrefixEqualToCondition = StartsWith,
+        NoPrefix = DoesNotStartsWith,
+        SuffixEqualToCondition = EndsWith,
+        NoSuffix = DoesNotEndsWith,
+        UpperCased = IsUpperCased,
+        NotUpperCased = IsNotUpperCased,
+        CamelCased = IsCamelCased,
+        NotCamelCased = IsNotCamelCased,
+        PascalCased = IsPascalCased,
+        NotPascalCased = IsNotPascalCased,
+        RuleCheckerFailedToExecute = InvalidRule,
+        RuleTypeFailedToExecute = InvalidRule
     }
 }

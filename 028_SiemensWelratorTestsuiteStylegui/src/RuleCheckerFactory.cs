@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Siemens.Welrator.Testsuite.Styleguide.Services.Exceptions;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 using Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine;
 using Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine;
-using Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine.AdditionalProperty;
 using Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services

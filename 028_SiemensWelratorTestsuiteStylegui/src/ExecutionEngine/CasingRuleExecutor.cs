@@ -2,6 +2,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 {
@@ -31,15 +32,15 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             // Casing types other than the three below are not checked and report Success.
             switch (ruleAttributes[ConstantsProperty.Casing].ToString())
             {
-                case ConstantsCasingType.UpperCasing:
+                case CasingTypeConstants.UpperCasing:
                     {
                         return IsUpperCasing(ruleAttributes);
                     }
-                case ConstantsCasingType.CamelCasing:
+                case CasingTypeConstants.CamelCasing:
                     {
                         return IsCamelCasing(ruleAttributes);
                     }
-                case ConstantsCasingType.PascalCasing:
+                case CasingTypeConstants.PascalCasing:
                     {
                         return IsPascalCasing(ruleAttributes);
                     }
@@ -65,11 +66,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 
             // With IsSet, an upper-cased name is the reported violation; with IsNotSet, a name
             // that is not upper-cased is. Every other combination gives Success.
-            if (violationCondition == ConstantsRuleExecution.IsSet && isCondition == true)
+            if (violationCondition == RuleConditionConstants.IsSet && isCondition == true)
             {
                 executionErrorCode = ExecutionErrorCode.UpperCased;
             }
-            else if (violationCondition == ConstantsRuleExecution.IsNotSet && isCondition == false)
+            else if (violationCondition == RuleConditionConstants.IsNotSet && isCondition == false)
             {
                 executionErrorCode = ExecutionErrorCode.NotUpperCased;
             }
@@ -94,11 +95,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 
             // Same outcome rule as IsUpperCasing, but the decision comes from CasingAlgorithm
             // instead of a regex.
-            if (violationCondition == ConstantsRuleExecution.IsSet && isCondition == true)
+            if (violationCondition == RuleConditionConstants.IsSet && isCondition == true)
             {
                 executionErrorCode = ExecutionErrorCode.CamelCased;
             }
-            else if (violationCondition == ConstantsRuleExecution.IsNotSet && isCondition == false)
+            else if (violationCondition == RuleConditionConstants.IsNotSet && isCondition == false)
             {
                 executionErrorCode = ExecutionErrorCode.NotCamelCased;
             }
@@ -123,11 +124,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             }
             // IsSet reports a Pascal-cased name and IsNotSet reports one that is not; any other
             // condition gives Success.
-            if (violationCondition == ConstantsRuleExecution.IsSet && isCondition == true)
+            if (violationCondition == RuleConditionConstants.IsSet && isCondition == true)
             {
                 executionErrorCode = ExecutionErrorCode.PascalCased;
             }
-            else if (violationCondition == ConstantsRuleExecution.IsNotSet && isCondition == false)
+            else if (violationCondition == RuleConditionConstants.IsNotSet && isCondition == false)
             {
                 executionErrorCode = ExecutionErrorCode.NotPascalCased;
             }

@@ -2,6 +2,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 {
@@ -24,31 +25,31 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             string targetData = ruleAttributes[ConstantsProperty.TargetData].ToString();
             string conditionValue = ruleAttributes[ConstantsProperty.Value].ToString();
 
-            if (conditionName == ConstantsRuleExecution.Contains && targetData.IndexOf(conditionValue, StringComparison.InvariantCultureIgnoreCase) >= 0)
+            if (conditionName == RuleConditionConstants.Contains && targetData.IndexOf(conditionValue, StringComparison.InvariantCultureIgnoreCase) >= 0)
             {
                 return ExecutionErrorCode.ContainsInternalExternalCategory;
             }
-            if (conditionName == ConstantsRuleExecution.NotContains && targetData.IndexOf(conditionValue, StringComparison.InvariantCultureIgnoreCase) < 0)
+            if (conditionName == RuleConditionConstants.DoesNotContain && targetData.IndexOf(conditionValue, StringComparison.InvariantCultureIgnoreCase) < 0)
             {
                 return ExecutionErrorCode.DoesNotContainInternalExternalText;
             }
             // Short-circuiting means Convert.ToBoolean runs only for IsNotSet and IsSet. For
             // these, TargetData must read "True" or "False" in any casing, or FormatException is
             // thrown.
-            if (conditionName == ConstantsRuleExecution.IsNotSet && !Convert.ToBoolean(targetData))
+            if (conditionName == RuleConditionConstants.IsNotSet && !Convert.ToBoolean(targetData))
             {
                 return ExecutionErrorCode.NotEnabled;
             }
-            if (conditionName == ConstantsRuleExecution.IsSet && Convert.ToBoolean(targetData))
+            if (conditionName == RuleConditionConstants.IsSet && Convert.ToBoolean(targetData))
             {
                 return ExecutionErrorCode.Enabled;
             }
             // Whitespace-only data counts as not existing.
-            if(conditionName == ConstantsRuleExecution.Exist && !(string.IsNullOrWhiteSpace(targetData)))
+            if(conditionName == RuleConditionConstants.Exist && !(string.IsNullOrWhiteSpace(targetData)))
             {
                 return ExecutionErrorCode.Exists;
             }
-            if (conditionName == ConstantsRuleExecution.NotExist && (string.IsNullOrWhiteSpace(targetData)))
+            if (conditionName == RuleConditionConstants.NotExist && (string.IsNullOrWhiteSpace(targetData)))
             {
                 return ExecutionErrorCode.NotExists;
             }

@@ -3,6 +3,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 using System;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 {
@@ -17,11 +18,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             // Match types other than the two below leave the result at Success without any check.
             ExecutionErrorCode result = ExecutionErrorCode.Success;
             string matchType = ruleAttributes[ConstantsProperty.MatchType].ToString();
-            if (matchType == ConstantsMatchType.CaseInsensitive)
+            if (matchType == RuleMatchTypeConstants.CaseInsensitive)
             {
                 result = ExecuteNameContainsRule(ruleAttributes, StringComparison.InvariantCultureIgnoreCase);
             }
-            if (matchType == ConstantsMatchType.CaseSensitive)
+            if (matchType == RuleMatchTypeConstants.CaseSensitive)
             {
                 result = ExecuteNameContainsRule(ruleAttributes, StringComparison.InvariantCulture);
             }
@@ -45,12 +46,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             string targetData = ruleAttributes[ConstantsProperty.TargetData].ToString();
 
             //Validate logic that the prefix value is not contained in the object name
-            if (conditionName == ConstantsRuleExecution.Contains && targetData.IndexOf(conditionValue, stringComparison) >= 0)
+            if (conditionName == RuleConditionConstants.Contains && targetData.IndexOf(conditionValue, stringComparison) >= 0)
             {
                 result = ExecutionErrorCode.ContainsInternalExternalCategory;
             }
             //Validate logic that the prefix value is contained in the object name
-            if (conditionName == ConstantsRuleExecution.NotContains && targetData.IndexOf(conditionValue, stringComparison) < 0)
+            if (conditionName == RuleConditionConstants.DoesNotContain && targetData.IndexOf(conditionValue, stringComparison) < 0)
             {
                 result = ExecutionErrorCode.DoesNotContainInternalExternalText;
             }

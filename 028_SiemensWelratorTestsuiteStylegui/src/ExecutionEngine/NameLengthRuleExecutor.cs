@@ -1,6 +1,7 @@
 using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 {
@@ -31,11 +32,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             // Both comparisons are strict, so a name exactly Value characters long passes. With
             // Value "10", a 12-character name gives GreaterThanCondition and a 10-character name
             // gives Success.
-            if (conditionName == ConstantsRuleExecution.GreaterThan && targetData.Length > maxLength)
+            if (conditionName == RuleConditionConstants.GreaterThan && targetData.Length > maxLength)
             {
                 return ExecutionErrorCode.GreaterThanCondition;
             }
-            if (conditionName == ConstantsRuleExecution.LessThan && targetData.Length < maxLength)
+            if (conditionName == RuleConditionConstants.LessThan && targetData.Length < maxLength)
             {
                 return ExecutionErrorCode.LessThanCondition;
             }

@@ -2,6 +2,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
 {
@@ -26,18 +27,18 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             string context = ruleAttributes[ConstantsProperty.Context].ToString();
             string matchType = ruleAttributes[ConstantsProperty.MatchType].ToString();
 
-            if (matchType == ConstantsMatchType.CaseInsensitive)
+            if (matchType == RuleMatchTypeConstants.CaseInsensitive)
             {
                 // Any Context other than StartsWith is treated as EndsWith.
-                return context == ConstantsContext.StartsWith
+                return context == RuleContextConstants.StartsWith
                     ? ExecuteStartsWithCondition(conditionName, targetData, conditionValue, StringComparison.InvariantCultureIgnoreCase)
                     : ExecuteEndsWithCondition(conditionName, targetData, conditionValue, StringComparison.InvariantCultureIgnoreCase);
             }
             // Both match types compare by invariant-culture rules, not ordinal ones; they differ
             // only in case sensitivity.
-            if (matchType == ConstantsMatchType.CaseSensitive)
+            if (matchType == RuleMatchTypeConstants.CaseSensitive)
             {
-                return context == ConstantsContext.StartsWith
+                return context == RuleContextConstants.StartsWith
                     ? ExecuteStartsWithCondition(conditionName, targetData, conditionValue, StringComparison.InvariantCulture)
                     : ExecuteEndsWithCondition(conditionName, targetData, conditionValue, StringComparison.InvariantCulture);
             }
@@ -50,7 +51,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             // IsEqual reports a name that has the prefix; any other condition reports a name that
             // lacks it. Example: "MotorCtrl" with value "Motor" gives PrefixEqualToCondition under
             // IsEqual and Success under any other condition.
-            if (conditionName == ConstantsRuleExecution.IsEqual)
+            if (conditionName == RuleConditionConstants.IsEqual)
             {
                 if (targetData.ToString().StartsWith(conditionValue, stringComparison))
                 {
@@ -71,7 +72,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
         private ExecutionErrorCode ExecuteEndsWithCondition(string conditionName, string targetData, string conditionValue, StringComparison stringComparison)
         {
             // Same rule as for prefixes, applied to the end of the name.
-            if (conditionName == ConstantsRuleExecution.IsEqual)
+            if (conditionName == RuleConditionConstants.IsEqual)
             {
                 if (targetData.ToString().EndsWith(conditionValue, stringComparison))
                 {

@@ -4,6 +4,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System.Linq;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 
@@ -52,7 +53,7 @@ internal class AdditionalPropertyValidationUtility
         IConfigObject additionalPropertyConfiguration = StyleguideConfig.Instance.ConfigObjects["AdditionalPropertyAttributeConfig"];
         IConfigObject propertyConfiguration = StyleguideConfig.Instance.ConfigObjects[propertyConfigObject];
         List<string> additionalPropertyList = new List<string>();
-        Dictionary<string, List<string>> additionalPropertyEnumDependency = m_SplConfigInstance.GetEnumDependency(StyleguideConfigResource.AdditionalProperties, additionalPropertyConfiguration, propertyConfiguration);
+        Dictionary<string, List<string>> additionalPropertyEnumDependency = m_SplConfigInstance.GetEnumDependency(ConstantsProperty.AdditionalProperties, additionalPropertyConfiguration, propertyConfiguration);
 
         // A type with no entry in the dependency map leaves the allowed list empty, so any value
         // present for that type is reported.

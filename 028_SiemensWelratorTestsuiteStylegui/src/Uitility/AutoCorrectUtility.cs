@@ -1,6 +1,7 @@
 using Siemens.Welrator.Testsuite.Styleguide.Common;
 using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 
@@ -94,15 +95,15 @@ internal class AutoCorrectUtility
                     break;
 
                 case "Target":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.MetaRuleTarget].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleTarget].DefaultItem;
                     break;
 
                 case "Property":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.MetaRuleProperty].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleProperty].DefaultItem;
                     break;
 
                 case "ViolationCondition":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.MetaRuleCondition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleCondition].DefaultItem;
                     break;
 
                 case "Value":
@@ -134,15 +135,15 @@ internal class AutoCorrectUtility
                     break;
 
                 case "Target":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.RuleTargetDefinition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.RuleTargetDefinition].DefaultItem;
                     break;
 
                 case "ViolationCondition":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.CasingCondition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.CasingCondition].DefaultItem;
                     break;
 
                 case "Casing":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.CasingType].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.CasingType].DefaultItem;
                     break;
             }
         }
@@ -168,11 +169,11 @@ internal class AutoCorrectUtility
                     break;
 
                 case "Target":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.RuleTargetDefinition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.RuleTargetDefinition].DefaultItem;
                     break;
 
                 case "ViolationCondition":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.NameLengthRuleCondition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.NameLengthRuleCondition].DefaultItem;
                     break;
 
                 case "Value":
@@ -204,16 +205,16 @@ internal class AutoCorrectUtility
                     break;
 
                 case "Target":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.RuleTargetDefinition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.RuleTargetDefinition].DefaultItem;
                     break;
 
                 case "ViolationCondition":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.NameContainsRuleCondition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.NameContainsRuleCondition].DefaultItem;
                     break;
 
                 // MatchType is a constant, so it can serve as a case label.
-                case StyleguideConfigResource.MatchType:
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.MatchTypeConfig].DefaultItem;
+                case ConstantsProperty.MatchType:
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MatchTypeConfig].DefaultItem;
                     break;
 
                 case "Value":
@@ -243,19 +244,19 @@ internal class AutoCorrectUtility
                     break;
 
                 case "Target":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.RuleTargetDefinition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.RuleTargetDefinition].DefaultItem;
                     break;
 
                 case "Context":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.PrefixSuffixRuleContext].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.PrefixSuffixRuleContext].DefaultItem;
                     break;
 
                 case "ViolationCondition":
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.PrefixSuffixRuleCondition].DefaultItem;
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.PrefixSuffixRuleCondition].DefaultItem;
                     break;
 
-                case StyleguideConfigResource.MatchType:
-                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[StyleguideConfigResource.MatchTypeConfig].DefaultItem;
+                case ConstantsProperty.MatchType:
+                    ruleAttributes[missingKey] = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MatchTypeConfig].DefaultItem;
                     break;
 
                 case "Value":

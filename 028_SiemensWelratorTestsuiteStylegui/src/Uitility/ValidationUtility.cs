@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility
 {
@@ -71,7 +72,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility
             }
             // Arguments are the property name first, then the config object name. Swapping them
             // would look up the wrong config object.
-            if (!CheckPropertyValue(ruleAttributes, ConstantsProperty.Category.ToString(), ConstantsConfig.RuleCategoryDefinition))
+            if (!CheckPropertyValue(ruleAttributes, ConstantsProperty.Category.ToString(), ConfigDefConstants.RuleCategoryDefinition))
             {
                 result.InvalidProperties.Add(ConstantsProperty.Category);
             }
@@ -339,12 +340,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility
         /// <returns></returns>
         internal bool IsValidProperty(IDictionary<string, object> ruleAttributes, IConfigInput configInstance)
         {
-            IConfigObject metaObjectSelector = StyleguideConfig.Instance.ConfigObjects[ConstantsConfig.MetaRuleObjectSelector];
-            IConfigObject metaRuleProperty = StyleguideConfig.Instance.ConfigObjects[ConstantsConfig.MetaRuleProperty];
+            IConfigObject metaObjectSelector = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleObjectSelector];
+            IConfigObject metaRuleProperty = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleProperty];
             bool isValid = false;
             // Maps each object selector to the properties allowed for it. It is read before the
             // key check, so both config objects are looked up even when the rule lacks the keys.
-            var metaModelDependencies = configInstance.GetEnumDependency(ConstantsConfig.MetaDataRule, metaObjectSelector, metaRuleProperty);
+            var metaModelDependencies = configInstance.GetEnumDependency(StyleguideRulesConstants.MetaDataRule, metaObjectSelector, metaRuleProperty);
             if (ruleAttributes.ContainsKey(ConstantsProperty.ObjectSelector) &&
                     ruleAttributes.ContainsKey(ConstantsProperty.Property))
             {
@@ -368,11 +369,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.Uitility
         /// <returns></returns>
         internal bool IsValidCondition(IDictionary<string, object> ruleAttributes, IConfigInput configInstance)
         {
-            IConfigObject metaRuleProperty = StyleguideConfig.Instance.ConfigObjects[ConstantsConfig.MetaRuleProperty];
-            IConfigObject metaRuleCondition = StyleguideConfig.Instance.ConfigObjects[ConstantsConfig.MetaRuleCondition];
+            IConfigObject metaRuleProperty = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleProperty];
+            IConfigObject metaRuleCondition = StyleguideConfig.Instance.ConfigObjects[ConfigDefConstants.MetaRuleCondition];
             bool isValid = false;
             // Maps each property to the violation conditions allowed for it.
-            var conditionDependencies = configInstance.GetEnumDependency(ConstantsConfig.MetaDataRule,
+            var conditionDependencies = configInstance.GetEnumDependency(StyleguideRulesConstants.MetaDataRule,
                  metaRuleProperty, metaRuleCondition);
             if (ruleAttributes.ContainsKey(ConstantsProperty.Property) &&
                     ruleAttributes.ContainsKey(ConstantsProperty.ViolationCondition))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Siemens.Welrator.Testsuite.Styleguide.Services.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 

@@ -19,24 +19,24 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Utility
 		/// </summary>
 		private static Dictionary<ExecutionErrorCode, string> m_ErrorMessageMapping = new Dictionary<ExecutionErrorCode, string>
 		{
-			{ ExecutionErrorCode.MaxValue, "MaximumLength" },
-			{ ExecutionErrorCode.MinValue, "MinimumLength" },
-			{ ExecutionErrorCode.NotExists, "IsNotSet" },
-			{ ExecutionErrorCode.Exists, "IsSet" },
-			{ ExecutionErrorCode.BlockExists, "Exists" },
-			{ ExecutionErrorCode.BlockNotExists, "DoesNotExists" },
-			{ ExecutionErrorCode.NotFound, "ShouldContain" },
-			{ ExecutionErrorCode.Found, "ShouldNotContain" },
-			{ ExecutionErrorCode.MatchStartsWith, "ShouldNotStartWith" },
-			{ ExecutionErrorCode.MatchEndsWith, "ShouldNotEndWith" },
-			{ ExecutionErrorCode.NotMatchStartsWith, "ShouldStartWith" },
-			{ ExecutionErrorCode.NotMatchEndsWith, "ShouldEndWith" },
-			{ ExecutionErrorCode.NotCamelCase, "ShouldBeCamelCased" },
-			{ ExecutionErrorCode.NotUpperCase, "ShouldBeInUpperCased" },
-			{ ExecutionErrorCode.NotPascalCase, "ShouldBePascalCased" },
-			{ ExecutionErrorCode.MatchCamelCase, "ShouldNotBeCamelCased" },
-			{ ExecutionErrorCode.MatchUpperCase, "ShouldNotBeInCapitalLetters" },
-			{ ExecutionErrorCode.MatchPascalCase, "ShouldNotBePascalCased" }
+			{ ExecutionErrorCode.LengthGreaterThan, "MaximumLength" },
+			{ ExecutionErrorCode.LengthLessThan, "MinimumLength" },
+			{ ExecutionErrorCode.IsSet, "IsNotSet" },
+			{ ExecutionErrorCode.IsNotSet, "IsSet" },
+			{ ExecutionErrorCode.NotExists, "Exists" },
+			{ ExecutionErrorCode.Exists, "DoesNotExists" },
+			{ ExecutionErrorCode.DoesNotContain, "ShouldContain" },
+			{ ExecutionErrorCode.Contains, "ShouldNotContain" },
+			{ ExecutionErrorCode.StartsWith, "ShouldNotStartWith" },
+			{ ExecutionErrorCode.EndsWith, "ShouldNotEndWith" },
+			{ ExecutionErrorCode.DoesNotStartsWith, "ShouldStartWith" },
+			{ ExecutionErrorCode.DoesNotEndsWith, "ShouldEndWith" },
+			{ ExecutionErrorCode.IsNotCamelCased, "ShouldBeCamelCased" },
+			{ ExecutionErrorCode.IsNotUpperCased, "ShouldBeInUpperCased" },
+			{ ExecutionErrorCode.IsNotPascalCased, "ShouldBePascalCased" },
+			{ ExecutionErrorCode.IsCamelCased, "ShouldNotBeCamelCased" },
+			{ ExecutionErrorCode.IsUpperCased, "ShouldNotBeInCapitalLetters" },
+			{ ExecutionErrorCode.IsPascalCased, "ShouldNotBePascalCased" }
 		};
 
 		/// <summary>

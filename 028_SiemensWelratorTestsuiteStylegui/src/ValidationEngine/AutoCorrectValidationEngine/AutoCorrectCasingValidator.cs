@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Siemens.Welrator.Testsuite.Styleguide.Services.ConfigAccess.TagsAndAttributes;
+using Siemens.Welrator.Testsuite.Styleguide.Services.ConfigAccess;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using Siemens.Welrator.Testsuite.Styleguide.Services.Uitility;
 
@@ -48,22 +48,22 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCo
             validationUtility.CheckForBasicEntries(ruleAttributes, validationResult);
             // Each check also receives the keys that were missing before defaults were filled.
             // MissingProperties still lists those keys after filling.
-            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.objectSelector, Config.Keys.commonObjectSelector, validationResult.MissingProperties))
+            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.objectSelector, TagsAndAttributes.Config.Keys.commonObjectSelector, validationResult.MissingProperties))
             {
                 validationResult.InvalidProperties.Add(TagsAndAttributes.Rule.Common.Attributes.objectSelector);
             }
 
-            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.violationCondition, Config.Keys.casingCondition, validationResult.MissingProperties))
+            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.violationCondition, TagsAndAttributes.Config.Keys.casingCondition, validationResult.MissingProperties))
             {
                 validationResult.InvalidProperties.Add(TagsAndAttributes.Rule.Common.Attributes.violationCondition);
             }
 
-            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Casing.Attributes.casing, Config.Keys.casingType, validationResult.MissingProperties))
+            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Casing.Attributes.casing, TagsAndAttributes.Config.Keys.casingType, validationResult.MissingProperties))
             {
                 validationResult.InvalidProperties.Add(TagsAndAttributes.Rule.Casing.Attributes.casing);
             }
 
-            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.target, Config.Keys.ruleTargetDefinition, validationResult.MissingProperties))
+            if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, TagsAndAttributes.Rule.Common.Attributes.target, TagsAndAttributes.Config.Keys.ruleTargetDefinition, validationResult.MissingProperties))
             {
                 validationResult.InvalidProperties.Add(TagsAndAttributes.Rule.Common.Attributes.target);
             }

@@ -5,6 +5,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine;
 
@@ -67,7 +68,7 @@ internal class AutoCorrectMetadataValidator : IRuleValidator
             validationUtility.ValidatePropertyValue(ruleAttributes, "ViolationCondition", validationResult, m_splConfigInstance, validationUtility.IsValidCondition);
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", StyleguideConfigResource.MetaRuleTarget, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", ConfigDefConstants.MetaRuleTarget, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("Target");
         }

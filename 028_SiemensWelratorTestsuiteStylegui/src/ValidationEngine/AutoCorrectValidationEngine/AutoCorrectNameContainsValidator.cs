@@ -5,6 +5,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine;
 
@@ -17,7 +18,7 @@ internal class AutoCorrectNameContainsValidator : IRuleValidator
     /// Key template for name-contains rules. MatchType comes from a resource constant; the other
     /// keys are literals.
     /// </summary>
-    private readonly List<string> m_NameContainsRuleAttribute = new List<string>() { "Name", "Type", "Enabled", "ObjectSelector", "Target", "Category", "Comment", "ViolationCondition", "Value", StyleguideConfigResource.MatchType };
+    private readonly List<string> m_NameContainsRuleAttribute = new List<string>() { "Name", "Type", "Enabled", "ObjectSelector", "Target", "Category", "Comment", "ViolationCondition", "Value", ConstantsProperty.MatchType };
 
     /// <summary>
     /// The method checks whether all the keys and basic information is avaiable. Corrects the missing keys.
@@ -50,7 +51,7 @@ internal class AutoCorrectNameContainsValidator : IRuleValidator
             validationResult.InvalidProperties.Add("ObjectSelector");
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", StyleguideConfigResource.NameContainsRuleCondition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", ConfigDefConstants.NameContainsRuleCondition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("ViolationCondition");
         }
@@ -64,12 +65,12 @@ internal class AutoCorrectNameContainsValidator : IRuleValidator
 
         // Each failing check appends one name, so InvalidProperties lists failures in the order
         // they are checked here.
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, StyleguideConfigResource.MatchType, StyleguideConfigResource.MatchTypeConfig, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, ConstantsProperty.MatchType, ConfigDefConstants.MatchTypeConfig, validationResult.MissingProperties))
         {
-            validationResult.InvalidProperties.Add(StyleguideConfigResource.MatchType);
+            validationResult.InvalidProperties.Add(ConstantsProperty.MatchType);
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", StyleguideConfigResource.RuleTargetDefinition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", ConfigDefConstants.RuleTargetDefinition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("Target");
         }

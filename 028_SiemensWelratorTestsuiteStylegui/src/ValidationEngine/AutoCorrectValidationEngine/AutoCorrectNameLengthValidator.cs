@@ -5,6 +5,7 @@ using Siemens.Welrator.Testsuite.Styleguide.Services.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine;
 
@@ -47,7 +48,7 @@ internal class AutoCorrectNameLengthValidator : IRuleValidator
             validationResult.InvalidProperties.Add("ObjectSelector");
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", StyleguideConfigResource.NameLengthRuleCondition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", ConfigDefConstants.NameLengthRuleCondition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("ViolationCondition");
         }
@@ -58,7 +59,7 @@ internal class AutoCorrectNameLengthValidator : IRuleValidator
             validationResult.InvalidProperties.Add("Value");
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", StyleguideConfigResource.RuleTargetDefinition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", ConfigDefConstants.RuleTargetDefinition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("Target");
         }

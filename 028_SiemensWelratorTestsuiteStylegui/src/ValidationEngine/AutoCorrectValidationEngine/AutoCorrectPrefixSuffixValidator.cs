@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Siemens.Welrator.Testsuite.Styleguide.Common;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.Services.ValidationEngine.AutoCorrectValidationEngine;
 
@@ -17,7 +18,7 @@ internal class AutoCorrectPrefixSuffixValidator : IRuleValidator
     /// Key template for prefix/suffix rules. It is the only template here with a Context key, and
     /// it shares MatchType with name-contains rules.
     /// </summary>
-    private readonly List<string> m_PrefixSuffixRuleAttribute = new List<string>() { "Name", "Type", "Enabled", "ObjectSelector", "Target", "Category", "Comment", "Context", "Value", "ViolationCondition", StyleguideConfigResource.MatchType };
+    private readonly List<string> m_PrefixSuffixRuleAttribute = new List<string>() { "Name", "Type", "Enabled", "ObjectSelector", "Target", "Category", "Comment", "Context", "Value", "ViolationCondition", ConstantsProperty.MatchType };
 
     /// <summary>
     /// The method checks whether all the keys and basic information is avaiable. Corrects the missing keys.
@@ -50,21 +51,21 @@ internal class AutoCorrectPrefixSuffixValidator : IRuleValidator
             validationResult.InvalidProperties.Add("ObjectSelector");
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", StyleguideConfigResource.PrefixSuffixRuleCondition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "ViolationCondition", ConfigDefConstants.PrefixSuffixRuleCondition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("ViolationCondition");
         }
 
         // Context is checked against the PrefixSuffixRuleContext config object, the same object
         // its default is taken from.
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Context", StyleguideConfigResource.PrefixSuffixRuleContext, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Context", ConfigDefConstants.PrefixSuffixRuleContext, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("Context");
         }
 
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, StyleguideConfigResource.MatchType, StyleguideConfigResource.MatchTypeConfig, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, ConstantsProperty.MatchType, ConfigDefConstants.MatchTypeConfig, validationResult.MissingProperties))
         {
-            validationResult.InvalidProperties.Add(StyleguideConfigResource.MatchType);
+            validationResult.InvalidProperties.Add(ConstantsProperty.MatchType);
         }
 
         // The short-circuit && skips ValidatePrefixValue when ShouldPropertyBeValidated returns
@@ -75,7 +76,7 @@ internal class AutoCorrectPrefixSuffixValidator : IRuleValidator
         }
 
         // Target is checked last, so when it fails it appears last in InvalidProperties.
-        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", StyleguideConfigResource.RuleTargetDefinition, validationResult.MissingProperties))
+        if (!validationUtility.CheckAutoCorrectedPropertyValue(ruleAttributes, "Target", ConfigDefConstants.RuleTargetDefinition, validationResult.MissingProperties))
         {
             validationResult.InvalidProperties.Add("Target");
         }
