@@ -137,7 +137,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
                                                     AttributeValue = value});
                 }
             }
-            this.UpdateAdditionalPropertyAttribute(additionalPropertyAttribute, EventContext.Internal);
+            this.UpdateAdditionalPropertyAttribute(additionalPropertyAttribute, EventContext.UndoAction);
         }
         #endregion IAdditionalPropertyDA
         
@@ -183,7 +183,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
         protected void OnPropertyChanged(List<string> modifiedAttributes, EventContext context)
         {
             this.PropertyChanged?.
-                Invoke(this, new Common.Entity.PropertyChangedEventArgs(modifiedAttributes, context));
+                Invoke(this, new Testsuite.Common.Entity.PropertyChangedEventArgs(modifiedAttributes, context));
         }
         #endregion IDataAccess
 

@@ -359,11 +359,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
         {
             // Undoing a deletion brings the ruleset back, so this raises ObjectCreated, not
             // ObjectDeleted. The args carry the parent and the restored ruleset. They are tagged
-            // EventContext.Internal, the same context the undo handlers use for ruleset updates.
+            // EventContext.UndoAction, the same context the undo handlers use for ruleset updates.
             DataAccessObjectEventArgs eventArguments = new DataAccessObjectEventArgs(
                 parentObject,
                 rulesetDataObject,
-                EventContext.Internal);
+                EventContext.UndoAction);
             ObjectCreated?.Invoke(this, eventArguments);
         }
 
@@ -379,7 +379,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
                 //// Exception if argument is null.
                 throw new ArgumentNullException("objectId");
             }
-            DataAccessObjectEventArgs eventArguments = new DataAccessObjectEventArgs(null, objectId, EventContext.Internal);
+            DataAccessObjectEventArgs eventArguments = new DataAccessObjectEventArgs(null, objectId, EventContext.UndoAction);
             // Undoing a creation removes the ruleset, so this raises ObjectDeleted. The ruleset is
             // reported by ID only, with no parent object.
             ObjectDeleted?.Invoke(this, eventArguments);
@@ -412,7 +412,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             // handlers that read the cache already see it.
             CacheProvider.Instance.GetCache<IRulesetDA>(this.m_CacheName).AddRange(
                 ConvertUtility.DaObjectsToCacheCollection(rulesetList),
-                Common.Services.Caching.CacheLifetime.ClientSession);
+                Testsuite.Common.Services.Caching.CacheLifetime.ClientSession);
             this.OnObjectDeleted(args.ParentObject, rulesetList[0]);
         }
 
@@ -479,12 +479,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             {
                 Dictionary<string, string> dictionary =
                     attributesToUpdate.ToDictionary(x => x.Key, x => x.Value?.ToString());
-                ruleset.UpdateAttribute(dictionary, EventContext.Internal);
+                ruleset.UpdateAttribute(dictionary, EventContext.UndoAction);
             }
             if(attributesToUpdate.ContainsKey("Name"))
             {
                 // A null Name value throws at ToString.
-                ruleset.UpdateName(attributesToUpdate["Name"].ToString(), EventContext.Internal);
+                ruleset.UpdateName(attributesToUpdate["Name"].ToString(), EventContext.UndoAction);
                 attributesToUpdate.Remove("Name");
             }
             if(attributesToUpdate.ContainsKey("Rules"))
@@ -524,7 +524,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
 
             List<IScopeDA> scopes = ConvertUtility.ConvertStorageDataToScopeDa(scopeDataList, rulesetObjectId);
             // The whole converted list is applied at once, with the internal context.
-            ruleset.UpdateScope(scopes, EventContext.Internal);
+            ruleset.UpdateScope(scopes, EventContext.UndoAction);
         }
         #endregion Public Member
 

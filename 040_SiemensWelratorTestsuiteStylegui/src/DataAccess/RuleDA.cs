@@ -150,7 +150,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
                 ruleAttributes.Add(ruleAttribute);
             }
 
-            this.UpdateRuleAttribute(ruleAttributes, null, EventContext.Undo);
+            this.UpdateRuleAttribute(ruleAttributes, null, EventContext.UndoAction);
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             // Deletions are not applied: null is passed as the delete list, so only the returned
             // attributes are written.
             var attributes = ConvertUtility.UpdateRuleAttribute(ruleset, "Name", ruleDaInCache.Name, updatedRuleInCore.Name, ruleXml, out string[] AttributesToDelete).RuleAttributes;
-            this.UpdateRuleAttribute(attributes, null, EventContext.Undo);
+            this.UpdateRuleAttribute(attributes, null, EventContext.UndoAction);
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             // No PropertyChanged event is raised when no value differs.
             if (ruleAttributes.Any())
             {
-                this.UpdateRuleAttribute(ruleAttributes, ruleAttributesToDelete, EventContext.Undo);
+                this.UpdateRuleAttribute(ruleAttributes, ruleAttributesToDelete, EventContext.UndoAction);
             }            
         }
 
@@ -284,7 +284,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
 
             if (additionalPropertiesToBeAdded.Any())
             {
-                this.UpdateRuleByAddingAdditionalProperties(additionalPropertiesToBeAdded, EventContext.Undo);
+                this.UpdateRuleByAddingAdditionalProperties(additionalPropertiesToBeAdded, EventContext.UndoAction);
             }
 
             // This is evaluated after the additions, but added Ids come only from the core side,
@@ -326,7 +326,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             }
 
             var additionalPropertyIdsToBeRemoved = additionalPropertiesInCacheToBeRemoved.Select(x => x.Id).ToList();
-            this.UpdateRuleByRemovingAdditionalProperty(additionalPropertyIdsToBeRemoved, EventContext.Undo);
+            this.UpdateRuleByRemovingAdditionalProperty(additionalPropertyIdsToBeRemoved, EventContext.UndoAction);
         }
 
         /// <summary>

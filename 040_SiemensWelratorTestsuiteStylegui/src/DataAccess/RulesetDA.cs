@@ -412,7 +412,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
                 ConvertUtility.RemoveRuleElement(rulesetElement, rule.Id);
             }
 
-            UpdateRulesetElementByRemovingRules(rulesetElement, EventContext.Redo, modifiedAttributes);
+            UpdateRulesetElementByRemovingRules(rulesetElement, EventContext.UndoAction, modifiedAttributes);
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             }
 
             // Adds only ids that are not yet in Rules and sets their parent id to this Id.
-            UpdateRulesetElementByAddingRules(rulesetElement, EventContext.Redo, rulesInCore);
+            UpdateRulesetElementByAddingRules(rulesetElement, EventContext.UndoAction, rulesInCore);
         }
         
 

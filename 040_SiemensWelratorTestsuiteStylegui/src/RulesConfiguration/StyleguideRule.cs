@@ -2,7 +2,6 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.RulesConfiguration
 {
     using Siemens.Welrator.Testsuite.Common.Entity;
     using Siemens.Welrator.Testsuite.Common.Services.Naming;
-    using Storage.XmlEntityDAL;
     using System;
     using System.Collections.Generic;
     using System.Xml.Linq;

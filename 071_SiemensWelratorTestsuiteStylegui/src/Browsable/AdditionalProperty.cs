@@ -117,7 +117,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 }
 
                 // Child-row edits are forwarded to the workflow only in this context.
-                m_EventContext = EventContext.ConcreteDataChanged;
+                m_EventContext = EventContext.WorkflowExecution;
                 List<string> operatorEditorItemCollection = GetEnumCollection("Operator", m_StyleguideConfigInput);
                 IConfigObject operatorConfigObject = StyleguideConfig.Instance.ConfigObjects["AdditionalPropertyOperatorConfig"];             
             
@@ -483,7 +483,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         private IEnumerable<IPropertyAdapter> GetInitialAdditionalPropertyAttributeAdapter(IAdditionalPropertyDO additionalPropertyDo)
         {
             // Sets the context before any row exists, so that the first child edits are forwarded.
-            m_EventContext = EventContext.ConcreteDataChanged;
+            m_EventContext = EventContext.WorkflowExecution;
 
             string propertyNameId = "Name";
             // The Name row always shows the fixed Default_AdditionalProperty text, whatever the
@@ -660,12 +660,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             // restored values. Without this, the undo would be sent back through the workflow as a
             // new update. Edits resume forwarding once the context returns to ConcreteDataChanged
             // below.
-            if (e.Context == EventContext.RevertDataChange)
+            if (e.Context == EventContext.UndoAction)
             {
-                m_EventContext = EventContext.RevertDataChange;
+                m_EventContext = EventContext.UndoAction;
                 OnUndoOfAdditionalPropertyUpdate(e.ModifiedAttributes, additionalPropertyPaCollection);
             }
-            m_EventContext = EventContext.ConcreteDataChanged;
+            m_EventContext = EventContext.WorkflowExecution;
         }
 
         private void OnUndoOfAdditionalPropertyUpdate(List<string> modifiedAttributes, List<IPropertyAdapter> additionalPropertyPaCollection)
@@ -711,7 +711,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             // Child-row edits reach the domain object only in the ConcreteDataChanged context.
             // During a revert they are display updates coming from the domain object and must not
             // start another workflow.
-            if (m_EventContext == EventContext.ConcreteDataChanged)
+            if (m_EventContext == EventContext.WorkflowExecution)
             {
                 IPropertyAdapter childPropertyAdapter = (IPropertyAdapter)sender;
                 IAdapterInternalInformation info = childPropertyAdapter.GetService<IAdapterInternalInformation>();

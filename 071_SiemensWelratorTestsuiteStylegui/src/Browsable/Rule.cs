@@ -214,7 +214,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                     // earlier keep the old rows.
                     m_RuleAttributeCollection = new RuleAttributeCollection(m_RuleDo.Attributes["Type"]);
                     //Change the event context to Fetch 
-                    m_RuleBrowsableManager.EventContext = EventContext.Fetch;
+                    m_RuleBrowsableManager.EventContext = EventContext.WorkflowExecution;
 
                     // The manager is switched to Fetch before loading, so the values read here run
                     // under the Fetch context and not as edits.
@@ -256,8 +256,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
             // The context is switched before the adapter values below are written, so those writes
             // happen under Undo.
-            if (e.Context == EventContext.Undo)
-                m_RuleBrowsableManager.EventContext = EventContext.Undo;
+            if (e.Context == EventContext.UndoAction)
+                m_RuleBrowsableManager.EventContext = EventContext.UndoAction;
 
             foreach (var attribute in e.ModifiedAttributes)
             {
@@ -313,15 +313,15 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
             // Post-processing runs only after every adapter holds the undone value, so it sees the
             // complete state.
-            if (e.Context == EventContext.Undo)
+            if (e.Context == EventContext.UndoAction)
             {
-                m_RuleBrowsableManager.EventContext = EventContext.Undo;
+                m_RuleBrowsableManager.EventContext = EventContext.UndoAction;
                 //post processing after undo operation, during rule update.
                 OnUndoOfRuleUpdate(e.ModifiedAttributes, rulePaCollection);
             }
 
             //Reset the context to fetch, so that the properties will not be changed if we do a modeless updation instead of making it dirty.
-            m_RuleBrowsableManager.EventContext = EventContext.Fetch;
+            m_RuleBrowsableManager.EventContext = EventContext.WorkflowExecution;
         }
 
         /// <summary>

@@ -94,19 +94,19 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         }
 
         /// <summary>
-        /// The validator name and the list sorting are updated only for EventContext.Default. In
+        /// The validator name and the list sorting are updated only for EventContext.WorkflowExecution. In
         /// other contexts only the displayed value follows the domain name.
         /// </summary>
         private void OnRulesetDomain_NameChanged(IRulesetDO rulesetDo, string modifiedAttribute, EventContext context)
         {
             IPropertyAdapter propertyAdapter = GetPropertyAdapter(modifiedAttribute) ?? throw new InvalidOperationException("attributePropertyAdapter");
-            if (context == EventContext.Default)
+            if (context == EventContext.WorkflowExecution)
             {
                 ((RulesetNameValidator)propertyAdapter.GetService<IPropertyValidateValue>()).RulesetName = rulesetDo.Name;
             }
 
             propertyAdapter.PropertyValue = rulesetDo.Name;
-            if (context == EventContext.Default)
+            if (context == EventContext.WorkflowExecution)
             {
                 SortRulesetCollection();
             }

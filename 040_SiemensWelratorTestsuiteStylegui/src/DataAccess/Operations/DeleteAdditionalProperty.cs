@@ -131,7 +131,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
                 var additionalPropertyDas = new List<string>() { additionalPropertyDa.Id };
                 // The cached rule loses the property only after the save succeeded, so within this
                 // method the cache does not run ahead of storage.
-                ruleDa.UpdateRuleByRemovingAdditionalProperty(additionalPropertyDas, EventContext.Forward);
+                ruleDa.UpdateRuleByRemovingAdditionalProperty(additionalPropertyDas, EventContext.WorkflowExecution);
 
                 // update the ruleset with the updated element
                 rulesetDa.UpdateRulesetElement(rulesetElement);

@@ -61,7 +61,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 
         private void ValidateInputParameters(List<TestsuiteInformation> informationList)
         {
-            string validationResult = ValidationUtility.ValidateInformationList(informationList, isDataDictionaryRequired: false, isChildInformationRequired: false);
+            string validationResult = ValidationUtility.ValidateInformationList(informationList);
             if (!string.IsNullOrEmpty(validationResult))
             {
                 throw new ArgumentException(validationResult);

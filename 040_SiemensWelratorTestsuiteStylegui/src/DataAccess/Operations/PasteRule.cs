@@ -9,7 +9,6 @@ using Siemens.Welrator.Testsuite.Common.Services.Caching;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.RulesConfiguration;
 using System.Linq;
-using Siemens.Welrator.Testsuite.Styleguide.RulesetCheckEngine;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 {

@@ -58,7 +58,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 					return false;
 				}
 
-				((RulesetDA)ruleset).UpdateScope(scopeDA, EventContext.RemoteAccess);
+				((RulesetDA)ruleset).UpdateScope(scopeDA, EventContext.WorkflowExecution);
 
 				return true;
 			}

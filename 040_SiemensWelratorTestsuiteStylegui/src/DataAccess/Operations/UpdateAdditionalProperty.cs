@@ -187,7 +187,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 
         /// <summary>
         /// The ruleset element is replaced first. Then each cached additional property applies its
-        /// own changed attributes with EventContext.Forward.
+        /// own changed attributes with EventContext.WorkflowExecution.
         /// </summary>
         private void UpdateDaAfterSucessfulExecution(RulesetDA rulesetDa, XElement rulesetElement, Dictionary<AdditionalPropertyDA, Dictionary<string, object>> additionalPropertyList)
         {
@@ -195,7 +195,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
             foreach (var kvp in additionalPropertyList)
             {
                 // Sending the consequence message to the consumers.
-                kvp.Key.UpdateAdditionalPropertyAttribute((ICollection<AdditionalPropertyAttribute>)kvp.Value[UpdatedAttributes], EventContext.Forward);
+                kvp.Key.UpdateAdditionalPropertyAttribute((ICollection<AdditionalPropertyAttribute>)kvp.Value[UpdatedAttributes], EventContext.WorkflowExecution);
             }
         }
 

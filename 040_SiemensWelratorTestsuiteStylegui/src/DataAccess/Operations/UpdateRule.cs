@@ -110,7 +110,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
             ruleset.UpdateRulesetElement(rulesElement);
             foreach (KeyValuePair<RuleDA, Dictionary<string, object>> data in updatedRuleData)
             {
-                data.Key.UpdateRuleAttribute((List<RuleAttribute>)data.Value[s_UpdatedAttributes], (string[])data.Value[s_RemovedAttributes], EventContext.Operation);
+                data.Key.UpdateRuleAttribute((List<RuleAttribute>)data.Value[s_UpdatedAttributes], (string[])data.Value[s_RemovedAttributes], EventContext.WorkflowExecution);
             }
 
             return true;

@@ -88,24 +88,24 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
                 {
                     // Create list of Ids of all the rules in the ruleset
                     var ids = ruleset.Rules.Select(x => x.Id).ToList();
-                    ruleset.UpdateRulesetElementByRemovingRules(new XElement("Ruleset"), EventContext.RemoteAccess, ids);
+                    ruleset.UpdateRulesetElementByRemovingRules(new XElement("Ruleset"), EventContext.WorkflowExecution, ids);
                     ruleset.Rules.Clear();
                 }
 
                 if (rulesToBeAdded.Count > 0)
                 {
-					ruleset.UpdateRulesetElementByAddingRules((XElement) data.Attributes["Rules"],EventContext.RemoteAccess, rulesToBeAdded);
+					ruleset.UpdateRulesetElementByAddingRules((XElement) data.Attributes["Rules"],EventContext.WorkflowExecution, rulesToBeAdded);
                 }
 
                 // Update Scope
-                ruleset.UpdateScope(ConvertUtility.ConvertStorageDataToScopeDa(data.Scope, ruleset.Id), EventContext.RemoteAccess);
+                ruleset.UpdateScope(ConvertUtility.ConvertStorageDataToScopeDa(data.Scope, ruleset.Id), EventContext.WorkflowExecution);
 
                 // Update MetaInfo
                 if (data.Attributes.ContainsKey("MetaInfo"))
                 {
                     var metaInfo = data.Attributes["MetaInfo"].ToString();
                     var attributes = new Dictionary<string, string> {{"MetaInfo", metaInfo}};
-                    ruleset.UpdateAttribute(attributes, EventContext.RemoteAccess);
+                    ruleset.UpdateAttribute(attributes, EventContext.WorkflowExecution);
                 }
 
                 // Update Name
@@ -113,7 +113,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
                 {
                     // This check is case-sensitive, unlike the lookup above. A rename that only
                     // changes case ("Rules" to "RULES") is therefore still applied.
-                    ruleset.UpdateName(information.Data["Name"].ToString(), EventContext.RemoteAccess);
+                    ruleset.UpdateName(information.Data["Name"].ToString(), EventContext.WorkflowExecution);
                 }
            }
 

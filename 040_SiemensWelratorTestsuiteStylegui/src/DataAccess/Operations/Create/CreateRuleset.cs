@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
-using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.StorageData;
 using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;

@@ -142,7 +142,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
 
         private void ValidateInputParameters(List<TestsuiteInformation> informationList)
         {
-            string validationResult = ValidationUtility.ValidateInformationList(informationList, isDataDictionaryRequired: true, isChildInformationRequired: false);
+            string validationResult = ValidationUtility.ValidateInformationList(informationList);
             if (!string.IsNullOrEmpty(validationResult))
             {
                 throw new ArgumentException(validationResult);

@@ -36,7 +36,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
                 return;
             }
 
-            ((RulesetDA)rulesetDa).UpdateName(processedInformation.Data["Name"].ToString(), EventContext.Operation);
+            ((RulesetDA)rulesetDa).UpdateName(processedInformation.Data["Name"].ToString(), EventContext.WorkflowExecution);
         }
     }
 }

@@ -137,7 +137,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
                 var ruleset = (RulesetDA)rulesetDa;
                 // The Name value is converted with ToString, so any non-null object type is
                 // accepted here.
-                ruleset.UpdateName(processedInformation.Data[XmlConstants.Name].ToString(), Siemens.Welrator.Testsuite.Common.Entity.EventContext.Local);
+                ruleset.UpdateName(processedInformation.Data[XmlConstants.Name].ToString(), Siemens.Welrator.Testsuite.Common.Entity.EventContext.WorkflowExecution);
             }
 
             // The Rules key is present only when GetRulesInformation found rules in the expected
@@ -245,7 +245,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
                 // passed, because the final element is supplied by the add step below.
                 var oldRuleIds = new List<string>(((IEnumerable<IRuleDA>)rulesetDa.Rules).Select(x => x.Id));
                 var rulesetElement = new XElement(XmlConstants.Ruleset);
-                ruleset.UpdateRulesetElementByRemovingRules(rulesetElement, Siemens.Welrator.Testsuite.Common.Entity.EventContext.Local, oldRuleIds);
+                ruleset.UpdateRulesetElementByRemovingRules(rulesetElement, Siemens.Welrator.Testsuite.Common.Entity.EventContext.WorkflowExecution, oldRuleIds);
             }
 
             List<IRuleDA> newRules = new List<IRuleDA>();
@@ -259,7 +259,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
 
             // The full element, including rules kept under Append, is passed together with only
             // the new DA objects.
-            ruleset.UpdateRulesetElementByAddingRules((XElement)newData[XmlConstants.Rules], Siemens.Welrator.Testsuite.Common.Entity.EventContext.Local, newRules);
+            ruleset.UpdateRulesetElementByAddingRules((XElement)newData[XmlConstants.Rules], Siemens.Welrator.Testsuite.Common.Entity.EventContext.WorkflowExecution, newRules);
         }
 
         #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.StorageData;
 using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;
@@ -122,7 +121,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
             var ruleset = (RulesetDA)rulesetDa;
             // Only the MetaInfo attribute is written. Other ruleset attributes are left as they
             // are.
-            ruleset.UpdateAttribute(new Dictionary<string, string>{{XmlConstants.MetaInfo, metaInformation}}, Siemens.Welrator.Testsuite.Common.Entity.EventContext.Local);
+            ruleset.UpdateAttribute(new Dictionary<string, string>{{XmlConstants.MetaInfo, metaInformation}}, Siemens.Welrator.Testsuite.Common.Entity.EventContext.WorkflowExecution);
         }  
 
         /// <summary>
@@ -147,7 +146,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations.Update
             var scopeDaList = ConvertUtility.ConvertStorageDataToScopeDa(storageScopeList,
                                                                          processedInformation.Id);
             var ruleset = (RulesetDA)rulesetDa;
-            ruleset.UpdateScope(scopeDaList, Siemens.Welrator.Testsuite.Common.Entity.EventContext.Local);
+            ruleset.UpdateScope(scopeDaList, Siemens.Welrator.Testsuite.Common.Entity.EventContext.WorkflowExecution);
         }
 
         #endregion        
