@@ -25,6 +25,28 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess
         XML_ERROR,
         RulesetXML_SCHEMA_ERROR,
         RulesetNameXML_SCHEMA_ERROR,
-        ADDITIONALPROPERTY_INVALID_CONFIGURATION
+        ADDITIONALPROPERTY_INVALID_CONFIGURATION,
+
+        // the names the import and export workflows set and read
+        Success = None,
+        Valid = None,
+        MultipleEntries = MULTIPLE_ENTRY,
+        AttributeMissing,
+        Directory,
+        FileFormat,
+        InvalidAttributeFilter,
+        InvalidPath,
+        InvalidRuleset,
+        MismatchedAttribute,
+        MissingRuleAttributes,
+        MultipleRule,
+        MutlipleRuleSetsExist,
+        NoImportRuleFound,
+        RuleAttributes,
+        RuleAttributesFilter,
+        RuleSetRulesNotExist,
+        RuleXmlParseFailed,
+        WritingFileFailed,
+        XmlInvalid,
     }
 }

@@ -64,7 +64,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
             var platformWrapper = new PlatformWrapper(parentObject.GetService<ParentBrowsable>().Parent);
             // Only Failed stops here; any other status goes on to the in-memory removal. On
             // failure the Rules list is left untouched.
-            if (workflow.Execute(platformWrapper, testsuiteInformation, false).Status == Status.Failed)
+            if (workflow.Execute(platformWrapper, testsuiteInformation, false).Status == Status.Failure)
             {
                 return false;
             }

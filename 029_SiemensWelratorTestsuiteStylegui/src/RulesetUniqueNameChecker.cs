@@ -89,7 +89,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
 
                 IPlatformWrapper folderTarget = new PlatformWrapper(rootFolder);
                 // Any status other than Succeed counts as a name clash.
-                bool isNameUnique = uniqueCheck.Execute(folderTarget, new List<TestsuiteInformation> { jobDefinition }).Status == Status.Succeed;
+                bool isNameUnique = uniqueCheck.Execute(folderTarget, new List<TestsuiteInformation> { jobDefinition }).Status == Status.Success;
 
                 //checks for duplicate entries of same name
                 isNameUnique = !allRulesetNames.Contains(copiedRulesetName.ToLower(CultureInfo.InvariantCulture)) && isNameUnique;

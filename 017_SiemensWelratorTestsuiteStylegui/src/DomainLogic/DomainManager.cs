@@ -63,7 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic
             }
             // Only the id is sent with the deleted notice, and no domain object is built.
             string deletedObjectId = e.Id;
-            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(deletedObjectId), NotificationType.RuleSetDeleted);
+            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(deletedObjectId), NotificationType.DomainObjectDeleted);
         }
 
         private void DataAccessManager_ObjectDeleted(object sender, DataAccessObjectEventArgs e)
@@ -88,7 +88,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic
             // Always a RulesetDO, because daRuleset is non-null. The notice also carries the
             // parent object.
             IDomainObject rulesetDo = Create(daRuleset);
-            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, rulesetDo), NotificationType.RuleSetCreated);
+            Broker.GetActiveInstance(m_InstanceId).Publish(new NotificationArgs(e.ParentObject, rulesetDo), NotificationType.DomainObjectCreated);
         }
 
         /// <summary>

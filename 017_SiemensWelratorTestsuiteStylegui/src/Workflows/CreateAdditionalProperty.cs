@@ -10,7 +10,6 @@ using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations;
-using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Queries;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 {
@@ -83,10 +82,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // Success needs one domain object per information entry. A dropped conversion or a
             // short DAL result marks failure, yet the surviving objects are still returned.
             // Example: 3 entries and 2 objects give CompletedWithFailure with 2 results.
-            IWorkflowResult result = new WorkflowResult(GetType().Name)
+            IWorkflowResult result = new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = additionalProperties,
-                Status = (additionalProperties.Count == informationList.Count) ? Status.CompletedWithSuccess : Status.CompletedWithFailure
+                Status = (additionalProperties.Count == informationList.Count) ? Status.Success : Status.Failure
             };
 
             return result;

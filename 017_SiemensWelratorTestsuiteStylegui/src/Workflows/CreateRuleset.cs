@@ -34,7 +34,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
                 throw new ArgumentNullException("informationList");
 
             var result = new List<IRulesetDO>();
-            var persistentResult = (List<IRulesetDA>)m_DalManager.Execute(platformWrapper, StyleguideOperation.CreateRuleset, informationList);
+            var persistentResult = (List<IRulesetDA>)m_DalManager.Execute(platformWrapper, StyleguideOperation.CreateRulesetWithDefaultValues, informationList);
             foreach (var item in persistentResult)
                 result.Add((IRulesetDO)m_DomainManager.Create(item));
             // This drops entries the domain manager could not build, so they lower the count
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = result,
-                Status = result.Count == informationList.Count ? Status.OK : Status.NOK
+                Status = result.Count == informationList.Count ? Status.Success : Status.Failure
             };
         }
     }

@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = (bool)persistenceResult ? Status.OK : Status.NOK
+                Status = (bool)persistenceResult ? Status.Success : Status.Failure
             };
         }
     }

@@ -32,7 +32,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             var result = new List<IRulesetDO>();
             // The data layer must return a List<IRulesetDA>. A null list makes the foreach below
             // throw.
-            var data = (List<IRulesetDA>)m_DalManager.Execute(platformWrapper, StyleguideOperation.GetAll, informationList);
+            var data = (List<IRulesetDA>)m_DalManager.Execute(platformWrapper, StyleguideOperation.LoadRuleset, informationList);
             foreach (var item in data)
                 result.Add((IRulesetDO)m_DomainManager.Create(item));
 
@@ -41,7 +41,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = result,
-                Status = result != null ? Status.OK : Status.NOK
+                Status = result != null ? Status.Success : Status.Failure
             };
         }
     }

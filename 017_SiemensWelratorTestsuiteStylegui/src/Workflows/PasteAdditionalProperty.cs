@@ -78,10 +78,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // Status is always success here, even when entries were dropped. Unlike
             // CreateAdditionalProperty and PasteRule, no count is compared against
             // informationList, so callers cannot detect a partial paste from Status.
-            IWorkflowResult result = new WorkflowResult(GetType().Name)
+            IWorkflowResult result = new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = additionalProperties,
-                Status = Status.CompletedWithSuccess
+                Status = Status.Success
             };
 
             return result;

@@ -80,10 +80,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // Success needs one rule per information entry. Fewer rules mark failure, while the
             // pasted rules are still returned. Example: 4 entries and 3 rules give
             // CompletedWithFailure with 3 results.
-            IWorkflowResult result = new WorkflowResult(GetType().Name)
+            IWorkflowResult result = new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = rules,
-                Status = (rules.Count == informationList.Count) ? Status.CompletedWithSuccess : Status.CompletedWithFailure
+                Status = (rules.Count == informationList.Count) ? Status.Success : Status.Failure
             };
 
             return result;

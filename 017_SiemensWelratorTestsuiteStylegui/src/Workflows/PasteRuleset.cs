@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = result,
-                Status = result.Count == informationList.Count ? Status.OK : Status.NOK
+                Status = result.Count == informationList.Count ? Status.Success : Status.Failure
             };
         }
     }

@@ -26,11 +26,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         {
             // The data layer must return a boxed bool. A null or non-bool value makes this cast
             // throw instead of yielding NOK.
-            bool validationResult = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.RefreshDataSource, informationList);
+            bool validationResult = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.RefreshScope, informationList);
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = validationResult ? Status.OK : Status.NOK
+                Status = validationResult ? Status.Success : Status.Failure
             };
         }
     }

@@ -27,11 +27,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         {
             // The return stays an object until it is unboxed below. A null or non-bool value
             // throws at that point.
-            object persistentResult = m_DalManager.Execute(platformWrapper, StyleguideOperation.RenameRuleset, informationList);
+            object persistentResult = m_DalManager.Execute(platformWrapper, StyleguideOperation.UpdateRulesetForName, informationList);
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = (bool)persistentResult ? Status.OK : Status.NOK
+                Status = (bool)persistentResult ? Status.Success : Status.Failure
             };
         }
     }

@@ -27,8 +27,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         {
             // The information list goes to the data layer unchanged. The returned object must be a
             // boxed bool or the cast throws.
-            var result = (bool)this.m_DalManager.Execute(platformWrapper, StyleguideOperation.ValidateRulesetName, information);
-            return new WorkflowResult(this.GetType().Name, string.Empty) { Result = null, Status = result ? Status.OK : Status.NOK };
+            var result = (bool)this.m_DalManager.Execute(platformWrapper, StyleguideOperation.RulesetUniqueName, information);
+            return new WorkflowResult(this.GetType().Name, string.Empty) { Result = null, Status = result ? Status.Success : Status.Failure };
         }
     }
 }

@@ -26,11 +26,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         {
             // The data layer must return a boxed bool. A null or non-bool value makes this cast
             // throw instead of yielding NOK.
-            var persistentResult = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.Save, informationList);
+            var persistentResult = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.UpdateRulesetForScope, informationList);
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = persistentResult ? Status.OK : Status.NOK
+                Status = persistentResult ? Status.Success : Status.Failure
             };
         }
     }

@@ -6,7 +6,6 @@ using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations;
-using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Queries;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 {
@@ -56,10 +55,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // The DAL result is unboxed as bool: a non-bool value throws InvalidCastException and
             // null throws NullReferenceException. informationList is passed to the DAL unchecked.
             // Only the status is reported, and Result stays null.
-            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name)
+            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = ((bool)result) ? Status.CompletedWithSuccess : Status.CompletedWithFailure
+                Status = ((bool)result) ? Status.Success : Status.Failure
             };
 
             return workflowResult;

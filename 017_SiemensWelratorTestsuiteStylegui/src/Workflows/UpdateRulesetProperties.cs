@@ -7,7 +7,6 @@ using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess;
 using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations;
-using Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Queries;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 {
@@ -58,15 +57,15 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         public IWorkflowResult Execute(IPlatformWrapper platformWrapper, List<TestsuiteInformation> informationList, bool isInteractive = false)
         {
             // Skipping the null check of platformWrapper data as this rule does require any specific information from platfrom or outside platform.
-            bool result = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.UpdateRulesetProperties, informationList);
+            bool result = (bool)m_DalManager.Execute(platformWrapper, StyleguideOperation.UpdateRulesetForPropertyInfo, informationList);
 
             // The DAL result was already unboxed to bool, so a non-bool value throws
             // InvalidCastException before this point and null throws NullReferenceException. Only
             // the status is reported, and Result stays null.
-            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name)
+            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = null,
-                Status = (result) ? Status.CompletedWithSuccess : Status.CompletedWithFailure
+                Status = (result) ? Status.Success : Status.Failure
             };
 
             return workflowResult;

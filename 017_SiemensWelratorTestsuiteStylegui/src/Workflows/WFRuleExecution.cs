@@ -111,7 +111,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // This must be set before any SetExecutionResult call, because that method writes it
             // into every result.
             m_TargetPath = GetDisplayPath(scopeData);
-            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name);
+            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name, string.Empty);
             IDictionary<string, object> resultDict = new Dictionary<string, object>();
 
             // Non-executable scopes, and single objects whose property is not changeable, fall
@@ -124,7 +124,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
                 if (scopeData.HasChildren)
                 {
                     ExecuteRuleForMember(scopeData, m_Property, ruleAttributes);
-                    SetExecutionResult(resultDict, ExecutionErrorCode.Success, Status.Completed, workflowResult);
+                    SetExecutionResult(resultDict, ExecutionErrorCode.Success, Status.Success, workflowResult);
                     workflowResult.Result = resultDict;
                     return workflowResult;
                 }
@@ -143,7 +143,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 
                     if (ruleExecutionResult == ExecutionErrorCode.Success)
                     {
-                        SetExecutionResult(resultDict, ruleExecutionResult, Status.CompletedWithSuccess, workflowResult);
+                        SetExecutionResult(resultDict, ruleExecutionResult, Status.Success, workflowResult);
                     }
                     else
                     {
@@ -153,7 +153,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
                             ObjectSelector = this.m_ObjectSelector,
                             Property = this.m_Property
                         };
-                        SetExecutionResult(resultDict, ruleExecutionResult, Status.CompletedWithFailure, workflowResult);
+                        SetExecutionResult(resultDict, ruleExecutionResult, Status.Failure, workflowResult);
                         resultDict.Add("ErrorData", errorData);
                     }
 
@@ -219,7 +219,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         {
             // One result object and dictionary are reused for every member on this level, and each
             // recursion level creates its own.
-            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name);
+            IWorkflowResult workflowResult = new WorkflowResult(GetType().Name, string.Empty);
             IDictionary<string, object> resultDict = new Dictionary<string, object>();
 
             // The walk is depth-first: a changeable child is reported before its own children, and
@@ -237,7 +237,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 
                         if (ruleExecutionResult == ExecutionErrorCode.Success)
                         {
-                            SetExecutionResult(resultDict, ExecutionErrorCode.Success, Status.CompletedWithSuccess, workflowResult);
+                            SetExecutionResult(resultDict, ExecutionErrorCode.Success, Status.Success, workflowResult);
                         }
                         else
                         {
@@ -247,7 +247,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
                                 ObjectSelector = this.m_ObjectSelector,
                                 Property = this.m_Property
                             };
-                            SetExecutionResult(resultDict, ruleExecutionResult, Status.CompletedWithFailure, workflowResult);
+                            SetExecutionResult(resultDict, ruleExecutionResult, Status.Failure, workflowResult);
                             resultDict.Add("ErrorData", errorData);
                         }
 

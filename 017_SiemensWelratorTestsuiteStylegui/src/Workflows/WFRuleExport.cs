@@ -63,7 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             var fileManager = new FileManager();
 
             // Only items that carry a rule set ID are sent. If none do, the list sent is empty.
-            var persitentResult = (List<IRulesetDA>)this.m_DalManager.Execute(platformWrapper, StyleguideOperation.GetRuleSetOnBulk, ruleSetDOIDList);
+            var persitentResult = (List<IRulesetDA>)this.m_DalManager.Execute(platformWrapper, StyleguideOperation.FindRulesetDalObject, ruleSetDOIDList);
             var informationListToWrite = this.GetRuleSetsDetails(persitentResult);
             
             // The FileManager result is returned as is. The path stays empty when no item supplied

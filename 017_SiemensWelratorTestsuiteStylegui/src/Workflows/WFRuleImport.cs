@@ -62,7 +62,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             workflowResult = fileManager.ReadFromFile(path, out xmlResult, out fileExtension);
             // The import runs only after a successful read of an XML file. Otherwise the read
             // result goes back to the caller unchanged.
-            if (!(workflowResult is null) && workflowResult.Status == Status.OK && fileExtension == FileExtension.Xml)
+            if (!(workflowResult is null) && workflowResult.Status == Status.Success && fileExtension == FileExtension.Xml)
             {
                 var xmlImporter = new XmlImporter(this.m_DalManager, this.m_DomainManager, m_RuleEngine);
                 // The as cast yields null when the content is not an XElement. The caller's

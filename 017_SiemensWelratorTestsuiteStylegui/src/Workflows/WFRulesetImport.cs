@@ -45,6 +45,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         /// </summary>
         public event EventHandler<WorkflowEventArgs> PublishStatus;
 
+        public WFRulesetImport(IDataAccessManager dalManager, IDomainObjectManager domainManager, Services.Interface.IValidationEngine ruleEngine)
+        {
+            m_DalManager = dalManager;
+            m_DomainManager = domainManager;
+            m_XRulesetImport = new XRulesetImport(ruleEngine);
+        }
+
         /// <summary>
         /// Executes the workflow based on the information passed,
         /// and returns the result of the execution.
@@ -112,7 +119,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
                 // files. A canceled file never gets FileImportFinished.
                 if (!ProcessRulesetCollection(rulesetCollection, fileName, platformWrapper, ref importResult, coreFolderCreationRequired) || m_IsAborted)
                 {
-                    result.Status = Base.BL.Workflow.Internal.Status.Canceled;
+                    result.Status = Base.BL.Workflow.Internal.Status.Aborted;
                     break;
                 }
 
@@ -121,9 +128,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
 
             // With no selected paths the status keeps its initial value. Files skipped because of
             // XML or schema errors still count towards Finished.
-            if (result.Status != Base.BL.Workflow.Internal.Status.Canceled && inputPath.Length > 0)
+            if (result.Status != Base.BL.Workflow.Internal.Status.Aborted && inputPath.Length > 0)
             {
-                result.Status = Base.BL.Workflow.Internal.Status.Finished;
+                result.Status = Base.BL.Workflow.Internal.Status.Success;
             }
 
             // Returned even when canceled, so rulesets saved before the abort are still reported.

@@ -63,7 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             return new WorkflowResult(GetType().Name, string.Empty)
             {
                 Result = result,
-                Status = result == null ? Base.BL.Workflow.Internal.Status.Draft : Base.BL.Workflow.Internal.Status.Finished
+                Status = result == null ? Base.BL.Workflow.Internal.Status.None : Base.BL.Workflow.Internal.Status.Success
             };
         }
     }

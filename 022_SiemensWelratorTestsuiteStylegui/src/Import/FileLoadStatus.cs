@@ -11,6 +11,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess.Import
         Valid,
         PathError,
         XmlError,
-        ReadError
+        ReadError,
+
+        // the names the import workflows set and read
+        Success = Valid,
+        FileExist = Valid,
+        FileNotExists = PathError,
+        LoadError = ReadError,
+        InvalidFile = XmlError,
     }
 }

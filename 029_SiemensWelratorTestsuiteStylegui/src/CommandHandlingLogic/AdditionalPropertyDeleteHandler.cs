@@ -70,8 +70,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
             IBrowsable recipeRoot = parentRecipeDataBrowsable.GetService<ParentBrowsable>().Parent;
             IWorkflow workFlow = session.WorkflowManager.GetWorkflow("Application.Styleguide.UIDeleteAdditionalProperty");
             IPlatformWrapper platformWrapper = new PlatformWrapper(recipeRoot.GetService<ParentBrowsable>().Parent);
-            // Only Status.Successful counts as success; any other status yields false.
-            return workFlow.Execute(platformWrapper, testSuiteInformationDO, false).Status == Status.Successful;
+            // Only Status.Success counts as success; any other status yields false.
+            return workFlow.Execute(platformWrapper, testSuiteInformationDO, false).Status == Status.Success;
         }
 
         /// <summary>
@@ -116,8 +116,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
                 return false;
             }
 
-            // Returns true only when the workflow reports Status.Successful.
-            if (workflow.Execute(platformWrapper, testSuiteInformationDO, false).Status != Status.Successful)
+            // Returns true only when the workflow reports Status.Success.
+            if (workflow.Execute(platformWrapper, testSuiteInformationDO, false).Status != Status.Success)
             {
                 return false;
             }

@@ -76,8 +76,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
                 CommandId = "Testsuite.Update"
             };
 
-            // Returns true only when the workflow reports Status.Successful.
-            return saveworkflow.Execute(platformWrapper, new List<TestsuiteInformation>() { testSuiteInformationDO }, false).Status == Status.Successful;
+            // Returns true only when the workflow reports Status.Success.
+            return saveworkflow.Execute(platformWrapper, new List<TestsuiteInformation>() { testSuiteInformationDO }, false).Status == Status.Success;
         }
         #endregion
     }

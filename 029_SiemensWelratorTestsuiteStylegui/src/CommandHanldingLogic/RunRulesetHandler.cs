@@ -434,7 +434,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                                 IDictionary<String,object> executionResults = workflowResult.Result.As<IDictionary<string, object>>();
                                 
                                 // Results with any other status are neither counted nor logged.
-                                if (workflowResult.Status == Status.Violation)
+                                if (workflowResult.Status == Status.Failure)
                                 {
                                     NotificationType msgType;
                                     string msgId;
@@ -470,14 +470,14 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                                     this.m_scopeViolationDetails.Add(new ScopeViolationDetails
                                     {
                                         Type = msgType,
-                                        ExecutionState = Status.Violation,
+                                        ExecutionState = Status.Failure,
                                         Message = MultilingualTextFactory.CreateResourceBased("LogFileErrorExecutionResult", "Siemens.Welrator.Testsuite.Styleguide.Common.dll", "Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback", 
                                               executionResults["TargetPath"].ToString(),
                                               executionResults["TargetName"].ToString(), GetLogErrorMessage(executionResults)),
                                         Location = memberLocationNavigator
                                     });
                                 }
-                                else if (workflowResult.Status == Status.NoViolation)
+                                else if (workflowResult.Status == Status.Success)
                                 {
                                     this.m_ValidatedElementsCount++;
 
@@ -493,7 +493,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                                                             this.m_ElementsWithOutViolationCell);
                                     this.m_scopeViolationDetails.Add(new ScopeViolationDetails
                                     {
-                                        ExecutionState = Status.NoViolation,
+                                        ExecutionState = Status.Success,
                                         Type = NotificationType.Info,
                                         Message = MultilingualTextFactory.CreateResourceBased("LogFileSuccessfulExecution", "Siemens.Welrator.Testsuite.Styleguide.Common.dll", "Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback", executionResults["TargetPath"].ToString()),
                                         Location = GetLocationNavigator(member, GetResoureString("RootStyleguide"), "Application.GotoNavigation")
@@ -777,13 +777,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
             // Rows keep their order. A row with any other state is not written.
             foreach (ScopeViolationDetails scopeViolationDetail in scopeViolationDetails)
             {
-                if (scopeViolationDetail.ExecutionState == Status.NoViolation)
+                if (scopeViolationDetail.ExecutionState == Status.Success)
                 {
                     this.m_FileLogger.Log(this.m_ElementsWithOutViolationLogEntry,
                                           scopeViolationDetail.Type,
                                           scopeViolationDetail.Message, null, scopeViolationDetail.Location);
                 }
-                else if (scopeViolationDetail.ExecutionState == Status.Violation)
+                else if (scopeViolationDetail.ExecutionState == Status.Failure)
                 {
                     this.m_FileLogger.Log(this.m_ElementsWithViolationLogEntry,
                                           scopeViolationDetail.Type,
@@ -1112,7 +1112,7 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
             }
 
             // Check whether the execution is sucess or violation
-            if (workflowResult.Status == Status.Violation)
+            if (workflowResult.Status == Status.Failure)
             {
                 // These increments feed the same per-rule counters as the main loop, so the rule
                 // summary includes step-level results along with whole-member results.
@@ -1129,14 +1129,14 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
 
                 this.m_scopeViolationDetails.Add(new ScopeViolationDetails
                 {
-                    ExecutionState = Status.Violation,
+                    ExecutionState = Status.Failure,
                     Type = msgType,
                     Message = MultilingualTextFactory.CreateResourceBased("LogFileErrorExecutionResult", "Siemens.Welrator.Testsuite.Styleguide.Common.dll", "Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback", executionResults["TargetPath"].ToString(),
                                                   executionResults["TargetName"].ToString(), GetLogErrorMessage(executionResults)),
                     Location = memberLocationNavigator
                 });
             }
-            else if (workflowResult.Status == Status.NoViolation)
+            else if (workflowResult.Status == Status.Success)
             {
                 this.m_ValidatedElementsCount++;
 
@@ -1149,7 +1149,7 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
 
                 this.m_scopeViolationDetails.Add(new ScopeViolationDetails
                 {
-                    ExecutionState = Status.NoViolation,
+                    ExecutionState = Status.Success,
                     Type = NotificationType.Info,
                     Message = MultilingualTextFactory.CreateResourceBased("LogFileSuccessfulMemberExecution", "Siemens.Welrator.Testsuite.Styleguide.Common.dll", "Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback", executionResults["TargetPath"].ToString(),
                                                   executionResults["TargetName"].ToString()),

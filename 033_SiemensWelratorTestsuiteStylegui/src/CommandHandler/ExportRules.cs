@@ -115,7 +115,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             var statusInfo = new ExportRulesetHandler().ExecuteExportRulesetWorkflow(rulesetObjectsList, importPayload, sessionInformation.WorkflowManager, false);
             // Feedback is shown only on success. A failed export is reported only through the
             // Failed result.
-            if (statusInfo == Status.Done)
+            if (statusInfo == Status.Success)
             {
                 DisplayExportResult(feedbackContext);
             }
@@ -124,7 +124,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             // The folder is stored before the status check, so it is remembered even when the
             // export failed. For example, "C:\Exports\rules.xml" stores "C:\Exports".
             importExportUtility.UpdatePathInSettings(settingsService, importPayload.InitialDirectory, Path.GetDirectoryName(fileName), "General/Application/DataExportStorageLocation");
-            if (statusInfo != Status.Done)
+            if (statusInfo != Status.Success)
             {
                 return new CommandResult(CommandReturnCodes.Failed);
             }

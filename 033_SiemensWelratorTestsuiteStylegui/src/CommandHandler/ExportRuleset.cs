@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
 
             /// Get import/export statusInfo using RTU workflows
             var statusInfo = new ExportRulesetHandler().ExecuteExportRulesetWorkflow(rulesetObjectsList, importPayload, m_Factory.WorkflowManager, false);
-            if (statusInfo == Status.Done)
+            if (statusInfo == Status.Success)
             {
                 PublishExportResults(feedbackContext, "ExportCompleted");
             }
@@ -125,7 +125,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             // export workflow failed.
             importExportUtility.UpdatePathInSettings(settingsService, importPayload.InitialDirectory, Path.GetDirectoryName(fileName), "General/Application/DataExportStorageLocation");
 
-            if (statusInfo != Status.Done)
+            if (statusInfo != Status.Success)
             {
                 return new CommandResult(CommandReturnCodes.Failed);
             }

@@ -227,7 +227,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
             Base.BL.Workflow.Internal.IWorkflowResult result = handler.Execute(platformWrapper, new List<TestsuiteInformation>() { commandInfo }, false);
             // Any status other than Succeed returns null, which the caller turns into an Error
             // result.
-            if (result.Status == Base.BL.Workflow.Internal.Status.Succeed)
+            if (result.Status == Base.BL.Workflow.Internal.Status.Success)
             {
                 //Refresh Styleguide folder to show ruleset after created successfully
                 IBrowsable StyleguideRootFolder = FolderParentHelper.GetStyleguideFolder(styleguideTargetFolder);

@@ -139,7 +139,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
             {
                 // Succeed maps to Success with true. Every other status maps to Warning with false
                 // and no message.
-                var returnValue = exportRulesetHandler.ExecuteExportRulesetWorkflow(new List<IBrowsable> { rulesetBrowsable }, exportPayload, sessionInformation.WorkflowManager, true) == Status.Succeed
+                var returnValue = exportRulesetHandler.ExecuteExportRulesetWorkflow(new List<IBrowsable> { rulesetBrowsable }, exportPayload, sessionInformation.WorkflowManager, true) == Status.Success
                                   ? new CommandResult(CommandReturnCodes.Success, true)
                                   : new CommandResult(CommandReturnCodes.Warning, false);
                 return returnValue;

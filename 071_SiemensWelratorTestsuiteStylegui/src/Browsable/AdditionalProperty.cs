@@ -785,7 +785,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 UndoDescription = undodescription
             };
 
-            return (m_FactoryInstance.WorkflowManager.GetWorkflow("Ruleset.UpdateAdditionalProperty").Execute(platformWrapper, new List<TestsuiteInformation>() { information }, false).Status == Status.Passed);
+            return (m_FactoryInstance.WorkflowManager.GetWorkflow("Ruleset.UpdateAdditionalProperty").Execute(platformWrapper, new List<TestsuiteInformation>() { information }, false).Status == Status.Success);
         }
 
         #region IDisposable Members

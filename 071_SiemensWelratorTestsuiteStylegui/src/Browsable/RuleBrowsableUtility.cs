@@ -172,7 +172,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             var result = updateCommand.Execute(parentWrapper, new List<TestsuiteInformation> { updatedInformation },
                 false);
 
-            return result.Status == Base.BL.Workflow.Internal.Status.SUCCESS;
+            return result.Status == Base.BL.Workflow.Internal.Status.Success;
         }
     }
 }

@@ -1,5 +1,6 @@
 using Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;
+using System;
 using System.Collections.Generic;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal
@@ -8,7 +9,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal
     /// RulesetDO raises these events only after updating its own lists and attributes, so handlers
     /// read the new state.
     /// </summary>
-    public interface IRulesetDO : IDomainObject
+    public interface IRulesetDO : IDomainObject, IDisposable
     {
         bool IsReadOnly { get; }
         /// <summary>

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
                 // The error code is stored here as a single value, whereas ReadFromFile always
                 // stores a list of codes.
                 output.Add("ErrorCode", ExportImportErrorCode.Directory);
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 result.Result = output;
                 return result;
             }
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             // This failure carries an empty output with no ErrorCode.
             if (fileWriter == null)
             {
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 result.Result = output;
                 return result;
             }
@@ -66,7 +66,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             {
                 output.Add("ErrorCode", new List<ExportImportErrorCode>() { ExportImportErrorCode.Directory });
                 result.Result = output;
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 return result;
             }
 
@@ -74,7 +74,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             if (fileReader == null)
             {
                 output.Add("ErrorCode", new List<ExportImportErrorCode>() { ExportImportErrorCode.FileFormat });
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 result.Result = output;
                 return result;
             }
@@ -87,7 +87,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
                 // fileContent stays null.
                 if (content == null)
                 {
-                    result.Status = Status.Fail;
+                    result.Status = Status.Failure;
                     output.Add("ErrorCode", new List<ExportImportErrorCode>() { errorCode });
                 }
                 else
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             {
                 output.Add("ErrorCode", new List<ExportImportErrorCode>() { ExportImportErrorCode.Directory });
                 output.Add("TargetName", e.Message);
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 result.Result = output;
                 return result;
             }
@@ -108,7 +108,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             {
                 output.Add("ErrorCode", new List<ExportImportErrorCode>() { ExportImportErrorCode.Directory });
                 output.Add("TargetName", nse.Message);
-                result.Status = Status.Fail;
+                result.Status = Status.Failure;
                 result.Result = output;
                 return result;
             }

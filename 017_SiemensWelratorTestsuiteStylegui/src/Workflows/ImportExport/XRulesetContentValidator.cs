@@ -293,7 +293,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
                     // AdditionalProperties.
                     ruleProperties.Add("AdditionalProperties", additionalProperties);
                 }
-                ValidationResult validationResult = m_RuleEngine.ValidateRule(ruleProperties, isImport:true);
+                ValidationResult validationResult = m_RuleEngine.ValidateRule(ruleProperties, true);
                 if (validationResult.InvalidKeys.Any())
                 {
                     foreach (string invalidKey in validationResult.InvalidKeys)

@@ -124,7 +124,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
         /// Properties are read before rules. Rules are only read while the ruleset status is still
         /// Valid, so only the first fault is ever recorded.
         /// </summary>
-        private void ProcessRulesetElement(XElement rulesetElement, XRuleset xRuleset)
+        internal void ProcessRulesetElement(XElement rulesetElement, XRuleset xRuleset)
         {
             ProcessPropertyInformation(rulesetElement, xRuleset);
             if (xRuleset.SchemaInformation.SchemaStatus != SchemaStatus.Valid)

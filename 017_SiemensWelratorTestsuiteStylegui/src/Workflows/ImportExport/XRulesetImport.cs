@@ -255,7 +255,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             var platformWrapper = new PlatformWrapper(null);
             // The cast assumes Execute returns a List<IRulesetDA> for FindRuleset. When several
             // rulesets match, only the first is used.
-            var rulesetDAs = (List<IRulesetDA>)daManager.Execute(platformWrapper, StyleguideOperation.FindRuleset, options);
+            var rulesetDAs = (List<IRulesetDA>)daManager.Execute(platformWrapper, StyleguideOperation.FindRulesetDalObject, options);
             return rulesetDAs.Count > 0 ? rulesetDAs[0] : null;
         }
 
@@ -283,7 +283,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
                     SupportedValues = new object[] { }
                 }
             };
-            var result = (List<IRulesetDA>)daManager.Execute(platformWrapper, StyleguideOperation.CreateRuleset, new List<TestsuiteInformation> { testsuiteInformation });
+            var result = (List<IRulesetDA>)daManager.Execute(platformWrapper, StyleguideOperation.CreateRulesetWithImportedValues, new List<TestsuiteInformation> { testsuiteInformation });
             // Anything but exactly one created ruleset, including a null result, is treated as
             // failure.
             return result?.Count == 1 ? result[0] : null;
@@ -307,7 +307,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             };
 
             // The cast assumes Execute returns a bool for UpdateRuleset.
-            return (bool)daManager.Execute(platformWrapper, StyleguideOperation.UpdateRuleset, new List<TestsuiteInformation> { testsuiteInformation });
+            return (bool)daManager.Execute(platformWrapper, StyleguideOperation.UpdateRulesetWithImportedvalues, new List<TestsuiteInformation> { testsuiteInformation });
         }
 
         private Dictionary<string, object> CreateRulesetInformation(XRuleset xRuleset)
@@ -319,7 +319,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
         {
             var updateRule = RulesetInformation(xRuleset);
             // This option is only set for updates; creates do not carry it.
-            updateRule.Add("RuleImportOption", RuleImportOption.ErrorIfAlreadyExists);
+            updateRule.Add("RuleImportOption", RuleImportOption.Override);
             return updateRule;
         }
 

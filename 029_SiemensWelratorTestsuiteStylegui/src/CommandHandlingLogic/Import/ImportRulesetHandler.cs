@@ -93,7 +93,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
             importedBrowsables = GetImportedBrowsable(workflowResult, parentBrowsable);
             // Only a Finished workflow counts as success. GetImportedBrowsable also returns an
             // empty list for any other status.
-            return workflowResult.Status == Status.Finished;
+            return workflowResult.Status == Status.Success;
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
         private List<IBrowsable> GetImportedBrowsable(IWorkflowResult workflowResult, IBrowsable parentBrowsable)
         {
             List<IBrowsable> importedBrowsable = new List<IBrowsable>();
-            if (workflowResult.Status != Status.Finished)
+            if (workflowResult.Status != Status.Success)
             {
                 return importedBrowsable;
             }

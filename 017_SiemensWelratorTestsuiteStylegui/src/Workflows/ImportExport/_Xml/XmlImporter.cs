@@ -203,7 +203,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport._Xml
                 ruleSetInfo.CommandId = "Testsuite.Update";
 
                 // calling DAL operations to import rulesets
-                DAManager.Execute(m_Parent, StyleguideOperation.ImportRuleSets, new List<TestsuiteInformation> { ruleSetInfo });
+                DAManager.Execute(m_Parent, StyleguideOperation.UpdateRulesetWithImportedvalues, new List<TestsuiteInformation> { ruleSetInfo });
                 result.Add("PropertyStatus", propertyValidationStatus);
             }
             resultDict.Add("ErrorData", ruleErrorList);
