@@ -1,0 +1,97 @@
+// Stand-in for the engineering platform's Siemens.Automation.ObjectFrame (outside host): members the DCC parts (048) use.
+using System.Collections.Generic;
+using System.Globalization;
+using Siemens.Automation.CommonServices.Library;
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The source cultures a library version's texts are kept in.</summary>
+    public partial class SourceCultureManager
+    {
+        public SourceCultureManager(IEnumerable<CultureInfo> cultures)
+        {
+            Cultures = new List<CultureInfo>(cultures);
+        }
+
+        public IList<CultureInfo> Cultures { get; private set; }
+    }
+
+    public abstract partial class ByRefVersionCreator
+    {
+        private static readonly Dictionary<IVersionObject, SourceCultureManager> s_VersionCultures = new Dictionary<IVersionObject, SourceCultureManager>();
+
+        /// <summary>
+        /// The culture manager a new version starts with: the one set on it, else the current UI culture
+        /// (the stand-in's projects keep one editing language).
+        /// </summary>
+        protected static SourceCultureManager GetDefaultSourceCultureManager(IVersionObject versionObject)
+        {
+            lock (s_VersionCultures)
+            {
+                return versionObject != null && s_VersionCultures.TryGetValue(versionObject, out SourceCultureManager manager)
+                    ? manager
+                    : new SourceCultureManager(new[] { CultureInfo.CurrentUICulture });
+            }
+        }
+
+        /// <summary>Sets the cultures of the version.</summary>
+        protected static void SetCultures(IVersionObject versionObject, SourceCultureManager cultureManager)
+        {
+            if (versionObject == null)
+            {
+                return;
+            }
+            lock (s_VersionCultures)
+            {
+                s_VersionCultures[versionObject] = cultureManager;
+            }
+        }
+
+        /// <summary>The cultures set on the version, or null.</summary>
+        public static SourceCultureManager GetSourceCultures(IVersionObject versionObject)
+        {
+            lock (s_VersionCultures)
+            {
+                return versionObject != null && s_VersionCultures.TryGetValue(versionObject, out SourceCultureManager manager) ? manager : null;
+            }
+        }
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame.Meta
+{
+    /// <summary>A type attribute of the meta model: a single value or an array of values.</summary>
+    public partial interface ITypeAttribute
+    {
+        string Name { get; }
+        object Value { get; }
+        /// <summary>The values of an array attribute; a single value as one element.</summary>
+        System.Collections.IList Elements { get; }
+    }
+
+    public partial class TypeAttribute : ITypeAttribute
+    {
+        public TypeAttribute(string name, object value)
+        {
+            Name = name;
+            Value = value;
+            var elements = new List<object>();
+            if (value is System.Collections.IEnumerable items && !(value is string))
+            {
+                foreach (object item in items)
+                {
+                    elements.Add(item);
+                }
+            }
+            else if (value != null)
+            {
+                elements.Add(value);
+            }
+            Elements = elements;
+        }
+
+        public string Name { get; private set; }
+        public object Value { get; private set; }
+        public System.Collections.IList Elements { get; private set; }
+    }
+}
