@@ -43,27 +43,12 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
 
 namespace Siemens.Automation.CommonServices
 {
-    /// <summary>
-    /// The platform's progress window of a long operation, shown over the feedback service: it keeps its
-    /// texts and counts the steps of a finite progress; nothing here can press its Cancel button.
-    /// </summary>
-    public class ProgressWindow
+    /// <summary>The progress window's range and steps, and what the user did while it was shown (nothing here can press Cancel).</summary>
+    public partial class ProgressWindow
     {
-        public ProgressWindow(IFeedbackService feedbackService) { FeedbackService = feedbackService; }
-
-        public IFeedbackService FeedbackService { get; }
-        public bool IsFinite { get; set; }
-        public bool Interruptible { get; set; }
-        public string Caption { get; set; }
-        public string ProgressText { get; set; }
-        public string ProgressCoreText { get; set; }
         public int MinProgressValue { get; set; }
         public int MaxProgressValue { get; set; }
-        public bool SuccessMessageDisplayed { get; set; }
-        public bool IsShown { get; private set; }
         public int ProgressValue { get; private set; }
-
-        public void StartProgress() { IsShown = true; ProgressValue = MinProgressValue; }
 
         /// <summary>Advances a finite progress by one step; the answer says whether the user cancelled.</summary>
         public ProgressResult ContinueProgress()
@@ -74,8 +59,6 @@ namespace Siemens.Automation.CommonServices
             }
             return ProgressResult.Continue;
         }
-
-        public void EndProgress() { IsShown = false; }
 
         public static bool IsCanceled(ProgressResult result) { return result == ProgressResult.Canceled; }
     }
