@@ -1,0 +1,110 @@
+// Stand-in for the engineering platform's text editor framework (outside host): members the system test parts call.
+namespace Siemens.Automation.CommonServices.TextEditor.Tree
+{
+    public partial class PLINode
+    {
+        /// <summary>The nearest ancestor of the given type, or null.</summary>
+        public PLINode GetParentOf(System.Type nodeType)
+        {
+            var node = Parent;
+            while (node != null && !nodeType.IsInstanceOfType(node))
+            {
+                node = node.Parent;
+            }
+
+            return node;
+        }
+    }
+}
+
+namespace Siemens.Automation.CommonServices.TextEditor
+{
+    public partial class ChangeRange
+    {
+        /// <summary>An empty range at a position: the node and the offset in it.</summary>
+        public ChangeRange(IPLINode contextEndNode, int contextEndOffset)
+            : this(contextEndNode, contextEndOffset, ChangeNodeOrientation.Left, contextEndNode, contextEndOffset, ChangeNodeOrientation.Right, ChangeNodeGranularity.Node) { }
+    }
+}
+
+namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
+{
+    using Siemens.Automation.CommonServices.TextEditor.Tree;
+
+    public partial class PLLRuleContext
+    {
+        /// <summary>The last node of the context range.</summary>
+        public PLINode ContextEndNode { get { return ContextRange?.EndNode; } }
+
+        /// <summary>The target becomes an empty range at the start of the node.</summary>
+        public void SetTarget(PLINode node) { SetTarget(node, 0, node, 0); }
+    }
+}
+
+namespace Siemens.Automation.CommonServices
+{
+    /// <summary>The progress window's range and steps, and what the user did while it was shown (nothing here can press Cancel).</summary>
+    public partial class ProgressWindow
+    {
+        public int MinProgressValue { get; set; }
+        public int MaxProgressValue { get; set; }
+        public int ProgressValue { get; private set; }
+
+        /// <summary>Advances a finite progress by one step; the answer says whether the user cancelled.</summary>
+        public ProgressResult ContinueProgress()
+        {
+            if (IsFinite && ProgressValue < MaxProgressValue)
+            {
+                ProgressValue++;
+            }
+            return ProgressResult.Continue;
+        }
+
+        public static bool IsCanceled(ProgressResult result) { return result == ProgressResult.Canceled; }
+    }
+
+    /// <summary>What the user did while the progress window was shown.</summary>
+    public enum ProgressResult { Continue, Canceled }
+}
+
+namespace Siemens.Automation.CommonServices.ClipboardService
+{
+    /// <summary>What the clipboard's formatter cache answers for a format it doesn't hold.</summary>
+    public static class Format
+    {
+        public static readonly object NotAvailable = null;
+    }
+}
+
+namespace Siemens.Automation.CommonServices.TextEditor
+{
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Linq;
+    using Siemens.Automation.Basics;
+
+    /// <summary>The overlays a text view draws over its text (folding marks and the like), and the view's borders.</summary>
+    public partial class OverlayManager
+    {
+        public int BorderLeftPX { get; set; }
+
+        public int BorderTopPX { get; set; }
+
+        public List<OverlayBase> Overlays { get; } = new List<OverlayBase>();
+
+        /// <summary>The overlay whose bounds hold the location, or null.</summary>
+        public OverlayBase GetOverlayByLocation(Point location)
+        {
+            return Overlays.FirstOrDefault(overlay => overlay.Bounds.Contains(location));
+        }
+    }
+}
+
+namespace Siemens.Automation.Basics
+{
+    public partial class OverlayBase
+    {
+        /// <summary>Where the overlay is drawn in the view.</summary>
+        public System.Drawing.Rectangle Bounds { get; set; }
+    }
+}
