@@ -31,6 +31,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
     using PlcSim.BusinessLogic.SequenceEngine.Tracking;
     using PlcSim.BusinessLogic.TypeConverters.SimTable;
     using SequenceRow = BL.ObjectModel.Model.SequenceRow;
+    using Format = BL.ObjectModel.Model.Format;
 
     public abstract class SequenceGridRowBase : IDomainGridObject, IPropertyContainer, IServiceProvider, IDomainGridObjectEvents, IBusinessLogicObject, IDeleteHook, ICoreHook
     {
