@@ -1,6 +1,5 @@
 using System;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
-using Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.Public.Utilities;
 using Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.StepSection;
 using Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.VarSection;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;

@@ -22,7 +22,7 @@ namespace Siemens.Welrator.Simulation.Runtime
 
         void RunToNextSyncPoint();
 
-        void StartProcessing(ulong timeInNanoseconds);
+        void StartProcessing(long timeInNanoseconds);
 
         void RegisterOnSyncPointReachedEvent();
 
@@ -40,11 +40,11 @@ namespace Siemens.Welrator.Simulation.Runtime
 
         string ReadString(string tag);
 
-        void WriteString(string tag, string value);
+        void WriteString(string tag, object value);
 
         string ReadWString(string tag);
 
-        void WriteWString(string tag, string value);
+        void WriteWString(string tag, object value);
 
         void CleanupStoragePath();
 
@@ -112,7 +112,7 @@ namespace Siemens.Welrator.Simulation.Runtime
             ReachSyncPoint();
         }
 
-        public void StartProcessing(ulong timeInNanoseconds)
+        public void StartProcessing(long timeInNanoseconds)
         {
             RequirePoweredOn();
             ReachSyncPoint();
@@ -164,9 +164,9 @@ namespace Siemens.Welrator.Simulation.Runtime
             return ReadText(tag);
         }
 
-        public void WriteString(string tag, string value)
+        public void WriteString(string tag, object value)
         {
-            m_Strings[tag ?? throw new ArgumentNullException(nameof(tag))] = value;
+            m_Strings[tag ?? throw new ArgumentNullException(nameof(tag))] = value?.ToString();
         }
 
         public string ReadWString(string tag)
@@ -174,9 +174,9 @@ namespace Siemens.Welrator.Simulation.Runtime
             return ReadText(tag);
         }
 
-        public void WriteWString(string tag, string value)
+        public void WriteWString(string tag, object value)
         {
-            m_Strings[tag ?? throw new ArgumentNullException(nameof(tag))] = value;
+            m_Strings[tag ?? throw new ArgumentNullException(nameof(tag))] = value?.ToString();
         }
 
         public void CleanupStoragePath()

@@ -1,7 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.TextEditor;
-using Siemens.Welrator.Testsuite.Base.BL.Action.Entity;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using System.Collections.Generic;
 

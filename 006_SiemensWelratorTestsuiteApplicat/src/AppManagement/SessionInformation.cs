@@ -1,3 +1,4 @@
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using System;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
@@ -5,12 +6,9 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows;
-using Siemens.Welrator.Testsuite.Base.BL.Action.Entity;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
-using Siemens.Welrator.Testsuite.Common.Entity.Action;
 using Siemens.Welrator.Testsuite.Common.Resources;
 using Siemens.Welrator.Testsuite.Common.Services.Notification;
-using Siemens.Welrator.Testsuite.Common.Services.PathProvider;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
 using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationTest;

@@ -1,9 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Welrator.Testsuite.Base.BL.Workflow.Entity;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity;
-using Siemens.Welrator.Testsuite.Common.PlatformEntity.Browsing;
-using Siemens.Welrator.Testsuite.Common.Entity.Action.Execution;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
 {

@@ -3,7 +3,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
     using System;
     using Automation.CommonServices.ClipboardService;
     using Common.Resources;
-    using Common.Resources.Resources;
+    using Siemens.Welrator.Testsuite.Common.Resources.Resources;
     using Automation.Basics;
     using Automation.Basics.Browsing;
     using Automation.Basics.DataBinding;

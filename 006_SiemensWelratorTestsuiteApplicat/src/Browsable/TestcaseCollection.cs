@@ -7,8 +7,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
     using System;
     using System.Collections;
     using System.Linq;
-    using Common.Entity;
-    using Common.PlatformEntity;
+    using Siemens.Welrator.Testsuite.Common.Entity;
+    using Siemens.Welrator.Testsuite.Common.PlatformEntity;
     using Base.UIL.Component.Browsable;
 
     /// <summary>

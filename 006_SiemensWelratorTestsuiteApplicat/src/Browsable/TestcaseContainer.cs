@@ -10,7 +10,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
 
     using BL.DomainLogic.Internal;
     using Validator;
-    using Common.Resources.Resources;
+    using Siemens.Welrator.Testsuite.Common.Resources.Resources;
     using Base.UIL.Component.PropertyContainer;
     using Base.UIL.Component.PropertyAdapter;
     using AppManagement;

@@ -1,3 +1,4 @@
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

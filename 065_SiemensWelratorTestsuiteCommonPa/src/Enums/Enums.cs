@@ -17,6 +17,10 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Enums
         GreaterThanOrEqual,
         LessThan,
         LessThanOrEqual,
-        InRange
+        InRange,
+
+        // The names the interpreter and the range validator read the range assert under.
+        Range = InRange,
+        like = InRange
     }
 }

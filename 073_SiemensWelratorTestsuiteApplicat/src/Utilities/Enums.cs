@@ -6,7 +6,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
     public enum RunMode
     {
         SingleStep ,
-        TimespanSynchronized 
+        TimespanSynchronized,
+
+        // The names the execution logic sets: a run over cycles, a run for a time.
+        Set = SingleStep,
+        Cycle = TimespanSynchronized,
+        // The modes a test case starts the simulator in: stepping cycles, or running for a time.
+        Step = SingleStep,
+        CyclicRun = SingleStep,
+        TimeRun = TimespanSynchronized
     }
 
     public enum RuntimeOperation
@@ -19,7 +27,12 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
         Write,
         Stop,
         UnregisterInstance,
-        UpdateTagList
+        UpdateTagList,
+        PowerOff,
+        GetTag,
+        SetTag,
+        GetRuntime,
+        QueueEventNotInitialized
     }
 
     /// <summary>

@@ -14,7 +14,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.Public
     /// Handlers can use it to choose which subclass to cast to.
     /// </summary>
     SingleValueValidation,
-    MultipleValueValidation
+    MultipleValueValidation,
+
+    // The names the execution logic picks its validators under.
+    IgnoreOrder = SingleValueValidation,
+    NotMandatory = MultipleValueValidation
   }
 
   /// <summary>

@@ -11,7 +11,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
     using AppManagement;
     using Utility;
     using Base.UIL.Component.Browsable;
-    using Common.PlatformEntity.Dlc;    
+    using Siemens.Welrator.Testsuite.Common.PlatformEntity.Dlc;    
     using Automation.Basics;
 
     /// <summary>

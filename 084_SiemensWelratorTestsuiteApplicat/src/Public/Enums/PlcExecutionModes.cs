@@ -13,6 +13,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.Public.Enums
     /// <summary>
     /// TimespanSynchronized mode
     /// </summary>
-    TimespanSynchronized
+    TimespanSynchronized,
+
+    // The names the execution logic reads the modes under: a run over cycles (with its condition, if any) sets
+    // the run value, a run for a time executes the runtime profile.
+    SetRunValue = SingleStep,
+    ExecuteRuntimeProfile = TimespanSynchronized
   }
 }

@@ -99,9 +99,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
       if (args.PlcExecutionMode == Welrator.Testsuite.ApplicationTest.Interpreter.Public.Enums.PlcExecutionModes.SetRunValue)
       {
         executionMode.Mode = Runtime.Utilities.RunMode.Set;
-        // The run value is normalized as Bool for Set mode. For Cycle mode it is normalized as
-        // UInt, the cycle count.
-        executionMode.Value = m_ValueConverter.GetStandardValue(args.RunValue, DataType.Bool).ToString();
+        // The run value is the cycle count for Set mode and the run time in milliseconds for Cycle
+        // mode.
+        executionMode.Value = m_ValueConverter.GetStandardValue(args.RunValue, DataType.UInt).ToString();
         // A SetRunValue step without conditional parameters falls through to the plain Execute
         // call in Set mode.
         if (args.RunConditionalParams != null)
@@ -117,7 +117,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
       else if (args.PlcExecutionMode == Welrator.Testsuite.ApplicationTest.Interpreter.Public.Enums.PlcExecutionModes.ExecuteRuntimeProfile)
       {
         executionMode.Mode = Runtime.Utilities.RunMode.Cycle;
-        executionMode.Value = m_ValueConverter.GetStandardValue(args.RunValue, DataType.UInt).ToString();  
+        executionMode.Value = m_ValueConverter.GetStandardValue(args.RunValue, DataType.Time).ToString();  
       }
 
       m_StepExecutionResult = new StepExecutionResult(false, null, ConditionalExecutionStatus.Default);
