@@ -8,3 +8,64 @@ namespace Siemens.Automation.ObjectFrame.ES_ATTRIBUTES
         public const int NameId = 1;
     }
 }
+
+// Stand-in for the platform's model differ: the name of the property that tells whether a compared object is marked.
+namespace Siemens.Automation.ObjectFrame
+{
+    public static class ObjectFrameModelDiffer
+    {
+        public const string PropertyIsMarked = "IsMarked";
+    }
+}
+
+// Stand-in for the platform's core type of a target (the device item that holds a chart resource).
+namespace Siemens.Automation.ObjectFrame
+{
+    public static partial class CoreTarget
+    {
+        public static readonly Meta.TypeId TypeId = new Meta.TypeId(3);
+    }
+}
+
+// Stand-in for the platform's core frame and persistence: the meta model installed with the platform, and whether
+// a project conversion (an upgrade) runs now; in this stand-in none does.
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial interface ICoreFrame
+    {
+        Meta.IMetaInfo InstalledMeta { get; }
+    }
+
+    public partial interface ICorePersistence
+    {
+        bool IsProjectConversionActive { get; }
+    }
+
+    public partial class CorePersistence
+    {
+        public bool IsProjectConversionActive => false;
+    }
+}
+
+// Stand-in for the platform's multilingual text attribute and text data: the text of one culture, read and written
+// by index; the local storage's attributes are an attribute set.
+namespace Siemens.Automation.ObjectFrame
+{
+    public partial interface ICoreTextDataAccess
+    {
+        string this[System.Globalization.CultureInfo culture] { get; }
+    }
+
+    public partial interface ILocalStorageAttributes : IAttributeSet
+    {
+    }
+
+    public partial class CoreTextAttribute
+    {
+        public string this[System.Globalization.CultureInfo culture]
+        {
+            get { return GetText(culture); }
+            set { SetText(culture, value); }
+        }
+    }
+}
