@@ -39,10 +39,5 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Parser.Public
                 }
             }
         }
-
-        public void ReportError(string messageId, IPLINode errorNode, params object[] additionalText)
-        {
-            this.ReportError(messageId, errorNode, additionalText, true);
-        }
     }
 }

@@ -15,10 +15,6 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Interfaces
         PLINode ResultNode { get; }
         List<ErrorMessage> ErrorMessages { get; }
         void ReportError(string messageId, IPLINode errorNode, object[] additionalText, bool isSyntaxError);
-
-        // The form the semantic checks report in: the texts for the message, reported as ErrorMessage's default
-        // (a syntax error).
-        void ReportError(string messageId, IPLINode errorNode, params object[] additionalText);
     }
     /// <summary>
     /// Pairs a test case browsable with its parser result.
