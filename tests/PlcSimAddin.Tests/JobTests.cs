@@ -1,0 +1,31 @@
+using Xunit;
+
+namespace PlcSimAddin.Tests
+{
+    /// <summary>The add-in's jobs from PlatformHost on the example scripts (examples/PlatformHost/PlcSim).</summary>
+    public class JobTests
+    {
+        [Fact]
+        public void ProjectGetsTheDefaultTablesEachInItsFolder()
+        {
+            string output = PlatformHostRun.Script("tables.txt");
+
+            Assert.Contains("> ProjectHandler.CreateSimTable" + System.Environment.NewLine + "result: Success", output);
+            Assert.Contains("    SIM tables (FolderData)" + System.Environment.NewLine + "      SIM table_1 (SimTable)", output);
+            Assert.Contains("    Sequences (FolderData)" + System.Environment.NewLine + "      Sequence_1 (Sequence)", output);
+            Assert.Contains("    Event tables (FolderData)" + System.Environment.NewLine + "      Event table_1 (EventTable)", output);
+        }
+
+        [Fact]
+        public void SimTableOpenedInItsEditorTakesNewRows()
+        {
+            string output = PlatformHostRun.Script("simtable.txt");
+
+            string twoRows = "      SIM table_1 (SimTable)" + System.Environment.NewLine
+                + "        SimTableRow (SimTableRow)" + System.Environment.NewLine
+                + "        SimTableRow (SimTableRow)";
+            Assert.Contains(twoRows, output);
+            Assert.DoesNotContain("error:", output);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace PlcSimAddin.Tests
+{
+    /// <summary>
+    /// Runs PlatformHost (beside the tests, with the PlcSim registration file) as its own process on a script of the
+    /// examples, in a fresh project folder, and returns what it printed. Each run is a new platform: the add-in keeps its
+    /// services in one container per process.
+    /// </summary>
+    internal static class PlatformHostRun
+    {
+        public static string Script(string name)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            string project = Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName());
+            string host = Path.Combine(folder, "PlatformHost.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var start = new ProcessStartInfo(mono ? "mono" : host)
+            {
+                Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\"",
+                WorkingDirectory = folder,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            using (Process process = Process.Start(start))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                string output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(120000), "PlatformHost did not end");
+                return output + error.Result;
+            }
+        }
+    }
+}
