@@ -106,8 +106,9 @@ namespace Siemens.Automation.Basics
             {
                 throw new DlcManagerException("DLC '" + dlcId + "' refused to attach.");
             }
-            dlc.PostAttach();
+            // Loaded once attached, so DLCs that load each other in PostAttach get this instance.
             m_Loaded[dlcId] = dlc;
+            dlc.PostAttach();
             return dlc;
         }
 
