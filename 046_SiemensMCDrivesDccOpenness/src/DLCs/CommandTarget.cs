@@ -77,7 +77,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.DLCs
         {
             Argument.VerifyNotNull(command, "command");
 
-            // The same four command IDs are listed in UpdateCommandUI. Keep both lists in step so
+            // The same command IDs (and role commands) are listed in UpdateCommandUI. Keep both lists in step so
             // that every command this target accepts is also shown enabled.
             if (command.CommandID.Equals("Openness.Import")
                 || command.CommandID.Equals("Openness.ImportDcbLibrary")
@@ -86,7 +86,10 @@ namespace Siemens.MC.Drives.Dcc.Openness.DLCs
             {
                 return true;
             }
-            return false;
+
+            // The commands a role sends on itself (export, run sequence, publish, connect, ...) are its own:
+            // Execute hands them to the role.
+            return command.ContextObject is RoleBase;
         }
 
         /// <inheritdoc />
@@ -97,7 +100,8 @@ namespace Siemens.MC.Drives.Dcc.Openness.DLCs
             if (command.CommandID.Equals("Openness.Import")
                 || command.CommandID.Equals("Openness.ImportDcbLibrary")
                 || command.CommandID.Equals("Common.Delete")
-                || command.CommandID.Equals("Common.SetProperty"))
+                || command.CommandID.Equals("Common.SetProperty")
+                || command.ContextObject is RoleBase)
             {
                 updateUi.Enabled = true;
                 return true;
