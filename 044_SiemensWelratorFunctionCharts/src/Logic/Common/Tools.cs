@@ -34,7 +34,7 @@ using Siemens.Automation.Diagnostics.Client;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Common
 {
-    public static class Tools
+    public static partial class Tools
     {
 
 
@@ -62,7 +62,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // Only a failure inside a running command or multi-command aborts here. The OutOfBand
             // mask decides which return-code bits count as failure. Outside a running command a
             // failed result passes silently, so callers cannot use this as a general result check.
-            if ((command.CommandResult.ReturnCode & ReturnCode.OutOfBand) != ReturnCode.Success && (commandProcessor.IsCommandBeingExecuted || commandProcessor.IsMultiCommandBeingExecuted))
+            if ((command.CommandResult.ReturnCode & CommandReturnCodes.OutOfBand) != CommandReturnCodes.Success && (commandProcessor.IsCommandBeingExecuted || commandProcessor.IsMultiCommandBeingExecuted))
             {
                 throw new Siemens.Welrator.FunctionCharts.Logic.Interfaces.OperationAbortedException("Nested command failed: " + command.CommandID);
             }
@@ -134,7 +134,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return coreObject != null && coreObject.IsTypeOf(coreObject.Context.Meta.GetObjectType(coreTypeId));
         }
 
-        public static ICoreObject FindParent(ICoreObject coreObject, TypeId coreTypeId, bool includeStartObject, bool throwOnError)
+        public static ICoreObject FindParent(ICoreObject coreObject, TypeId coreTypeId, bool includeStartObject = false, bool throwOnError = false)
         {
             if (coreObject == null)
             {
@@ -408,7 +408,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return GetTarget(coreObject, true, null);
         }
 
-        public static ICoreObject GetTarget(object obj, bool throwOnError, string targetSystemName)
+        public static ICoreObject GetTarget(object obj, bool throwOnError = true, string targetSystemName = null)
         {
             if (obj == null)
             {
@@ -557,7 +557,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return (domainObject as Private.DomainObject)?.Factory.ReplacementTracker.GetReplacement(domainObject) as IDomainObject;
         }
 
-        public static IDomainObject GetContextRepresentative(object obj)
+        public static IDomainObject GetContextRepresentative(this object obj)
         {
             IDomainContext context = obj as IDomainContext;
             if (context != null)
@@ -726,7 +726,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             return (obj != null) ? obj.GetService(typeof(T)) as T : null;
         }
 
-        public static T GetService<T>(object obj) where T : class
+        public static T GetService<T>(this object obj) where T : class
         {
             return GetService<T>(obj as IServiceProvider);
         }

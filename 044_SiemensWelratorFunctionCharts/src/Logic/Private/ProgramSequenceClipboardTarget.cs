@@ -1,3 +1,4 @@
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.ES.Interfaces;
 
@@ -23,7 +24,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     {
       if (targetObject is Program program && program.Parent is Declarations declarations)
       {
-        using (var list = declarations.GetLinkedObjects((int)CollectionTypes.CtDeclarationToDeclarationSection))
+        using (var list = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms))
         {
           return (declarations, list.IndexOf(program), null);
         }

@@ -98,7 +98,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				}
 				else
 				{
-					typeIndex = typeOrgUnits.Add(orgUnit);
+					typeIndex = ((IList)typeOrgUnits).Add(orgUnit);
 				}
 			}
 			invocation.SetAttribute(CallData.Attributes.TypeIndex, typeIndex);
@@ -228,7 +228,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			/// <summary>
 			/// Alias of Type, so both relation ids read and write the same index.
 			/// </summary>
-			public override int IsAliasOf => RelationId.Type;
+			public override int IsAliasOf => DomainObjectIds.VariableRoot.Relations.TypeObject;
 		}
 	}
 }
