@@ -908,6 +908,7 @@ namespace Siemens.Automation.Setup.Sia.Gui
             InstallerResult rv = new InstallerResult(InstallerAction.Initialize, InstallerError.Success);
 
             BaseInstallCtrl oInstallCtrl = null;
+            bool bStartEngine = false;
 
             RaiseLogMessage("Form: " + eFormType.ToString());
 
@@ -1086,8 +1087,8 @@ namespace Siemens.Automation.Setup.Sia.Gui
                         oInstallCtrl = new Billboards(MaintenanceMode);
                         m_InstallationCtrls.Add(eFormType, oInstallCtrl);
 
-                        // start action at first access
-                        rv = ExecuteInstallationAsync(rv);
+                        // start action at first access, once the page is in place (below)
+                        bStartEngine = true;
                     }
                     break;
 
@@ -1401,6 +1402,10 @@ namespace Siemens.Automation.Setup.Sia.Gui
                 // set the focus for the main form so TAB-key is possible before clicking the mouse on the UI
                 m_MainForm.SetFocusOnNavigationPanel();
             }
+            // The engine starts once its page is in place: its events, the completion included, can
+            // come at once, and the DoEvents above would handle them before this page is placed.
+            if (bStartEngine)
+                rv = ExecuteInstallationAsync(rv);
             notifier.Dispose();
             formNotifier.Dispose();
 
