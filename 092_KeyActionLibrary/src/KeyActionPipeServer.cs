@@ -25,7 +25,17 @@ namespace KeyActionLibrary
             _pipeName = pipeName;
             _owner = owner;
             _context = SynchronizationContext.Current;
-            _thread = new Thread(ServerLoop) { IsBackground = true, Name = pipeName };
+            // The first instance listens before the constructor returns, so a client that connects
+            // at once is answered; if it can't be made here, the loop makes it.
+            NamedPipeServerStream first = null;
+            try
+            {
+                first = NewInstance();
+            }
+            catch (Exception)
+            {
+            }
+            _thread = new Thread(() => ServerLoop(first)) { IsBackground = true, Name = pipeName };
             _thread.Start();
         }
 
@@ -46,9 +56,8 @@ namespace KeyActionLibrary
             _thread.Join(1000);
         }
 
-        private void ServerLoop()
+        private void ServerLoop(NamedPipeServerStream next)
         {
-            NamedPipeServerStream next = null;
             while (_active)
             {
                 var pipeServer = next;
