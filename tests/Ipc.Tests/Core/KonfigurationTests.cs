@@ -54,7 +54,8 @@ namespace Ipc.Tests.Core
                 // as HidLockCounter, another process, writes it
                 File.WriteAllText(pfad, text.Replace("WaitTime=42", "WaitTime=9"));
                 Assert.True(WaitFor(() => InterlockKonfig.Get.WaitTime == 9));
-                Assert.True(loaded > 0);
+                // KonfigLoaded follows the swap of the values, on the watcher's thread
+                Assert.True(WaitFor(() => loaded > 0));
                 Assert.Equal("Touch 7", new ApiTouchDevice(deviceId).FriendlyName);
             }
             finally
