@@ -33,6 +33,26 @@ namespace Ipc.Tests.Core
             return true;
         }
 
+        /// <summary>
+        /// Writes the file as another program would. Mono refuses a write in this process while the
+        /// watcher of this process reads the file (a sharing violation), so it is tried again.
+        /// </summary>
+        internal static void WriteOutside(string pfad, string text)
+        {
+            Assert.True(WaitFor(() =>
+            {
+                try
+                {
+                    File.WriteAllText(pfad, text);
+                    return true;
+                }
+                catch (IOException)
+                {
+                    return false;
+                }
+            }));
+        }
+
         [Fact]
         public void InterlockIni_DeviceNamesAndWaitTime_AreSavedAndReloadedAfterAnOutsideChange()
         {
@@ -52,7 +72,7 @@ namespace Ipc.Tests.Core
             try
             {
                 // as HidLockCounter, another process, writes it
-                File.WriteAllText(pfad, text.Replace("WaitTime=42", "WaitTime=9"));
+                WriteOutside(pfad, text.Replace("WaitTime=42", "WaitTime=9"));
                 Assert.True(WaitFor(() => InterlockKonfig.Get.WaitTime == 9));
                 // KonfigLoaded follows the swap of the values, on the watcher's thread
                 Assert.True(WaitFor(() => loaded > 0));
@@ -78,11 +98,11 @@ namespace Ipc.Tests.Core
             var text = File.ReadAllText(pfad);
             Assert.Contains("<CloseToTray>true</CloseToTray>", text);
 
-            File.WriteAllText(pfad, text.Replace("<CloseToTray>true</CloseToTray>", "<CloseToTray>false</CloseToTray>"));
+            WriteOutside(pfad, text.Replace("<CloseToTray>true</CloseToTray>", "<CloseToTray>false</CloseToTray>"));
             Assert.True(WaitFor(() => !PCCKonfig.Get.CloseToTray));
             Assert.Equal(new[] { @"ACPI\SIE444D\1;TEST" }, PCCKonfig.Get.debugDevices);
 
-            File.WriteAllText(pfad, "<PCCKonfig><CloseToTray>tr");
+            WriteOutside(pfad, "<PCCKonfig><CloseToTray>tr");
             Thread.Sleep(1500);
             Assert.False(PCCKonfig.Get.CloseToTray);
             Assert.Equal(new[] { @"ACPI\SIE444D\1;TEST" }, PCCKonfig.Get.debugDevices);
