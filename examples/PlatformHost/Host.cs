@@ -45,6 +45,17 @@ namespace PlatformHost
             if (Environment.GetEnvironmentVariable("DISPLAY") != null && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+                // The user's part in a dialog: each modal window is reported by its caption and closed unanswered.
+                var dialogs = new System.Windows.Forms.Timer { Interval = 50 };
+                dialogs.Tick += (sender, e) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                    {
+                        host.m_Feedback.Add("dialog: " + form.Text);
+                        form.Close();
+                    }
+                };
+                dialogs.Start();
             }
             var startDlcs = new List<KeyValuePair<string, string>>();
             var settings = new List<XElement>();

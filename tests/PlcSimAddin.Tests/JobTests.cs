@@ -27,5 +27,18 @@ namespace PlcSimAddin.Tests
             Assert.Contains(twoRows, output);
             Assert.DoesNotContain("error:", output);
         }
+
+        [Fact]
+        public void EventTableTakesEventsAndRefusesToTriggerWithoutASimulation()
+        {
+            string output = PlatformHostRun.Script("events.txt");
+
+            string twoEvents = "      Event table_1 (EventTable)" + System.Environment.NewLine
+                + "        EventData (EventData)" + System.Environment.NewLine
+                + "        EventData (EventData)";
+            Assert.Contains(twoEvents, output);
+            Assert.Contains("> EventTable.TriggerSingleEvent" + System.Environment.NewLine + "result: Handled" + System.Environment.NewLine
+                + "feedback: dialog: Cannot trigger events in the Event Table", output);
+        }
     }
 }

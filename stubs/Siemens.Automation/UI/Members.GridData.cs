@@ -80,8 +80,8 @@ namespace Siemens.Automation.UI.Controls.Grid
 
         public virtual int IndexFromRow(object rowIdentifier) { return m_Rows.IndexOf(rowIdentifier); }
         public virtual bool IsRowCollapsed(object rowIdentifier) { return !m_Expanded.Contains(rowIdentifier); }
-        public virtual void ExpandRow(object rowIdentifier) { m_Expanded.Add(rowIdentifier); }
-        public virtual void CollapseRow(object rowIdentifier) { m_Expanded.Remove(rowIdentifier); }
+        public virtual void ExpandRow(object rowIdentifier) { if (m_Expanded.Add(rowIdentifier)) Expanded?.Invoke(this, new RowHierarchyStateChangeEventArgs(rowIdentifier)); }
+        public virtual void CollapseRow(object rowIdentifier) { if (m_Expanded.Remove(rowIdentifier)) Collapsed?.Invoke(this, new RowHierarchyStateChangeEventArgs(rowIdentifier)); }
 
         public IAreaData RetrieveAreaData(AreaDescription area)
         {
