@@ -16,6 +16,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
         Tag,
 
         // The name the member navigator reads data blocks under.
-        Datablock = DataBlock
+        Datablock = DataBlock,
+        // The names the editor asks for tags under.
+        Variable = Tag,
+        Plc_Tag = Tag
     }
 }

@@ -47,14 +47,14 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
 
             //invoke workflow
             IWorkflowManager workflowManager = session.WorkflowManager;
-            var platformWrapper = new Common.Entity.PlatformWrapper(parentFolder);
+            var platformWrapper = new Welrator.Testsuite.Common.Entity.PlatformWrapper(parentFolder);
             var workflow = workflowManager.GetWorkflow("Testsuite.ApplicationTest.CreateTestcase");
 
             // Dictionary.Add throws if the dictionary already holds "OperationType".
             data.Add("OperationType", "CreateTestcase");
             TestsuiteInformation testsuiteInfo = new TestsuiteInformation()
             {
-                UndoDescription = new Common.Entity.UndoDescription() { ResourceId = "Undo_CreateTestcase", ResourceAssembly = typeof(Pnv).Assembly.ManifestModule.Name, TypeName = typeof(Pnv).FullName, SupportedValues = new object[] { } },
+                UndoDescription = new Welrator.Testsuite.Common.Entity.UndoDescription() { ResourceId = "Undo_CreateTestcase", ResourceAssembly = typeof(Pnv).Assembly.ManifestModule.Name, TypeName = typeof(Pnv).FullName, SupportedValues = new object[] { } },
                 Data = data,
                 CommandId = "Testsuite.Create"
             };

@@ -24,7 +24,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
            if (testcaseBrowsableList == null)
                throw new ArgumentNullException("testcaseBrowsableList");
 
-           var testsuiteInformation = new List<Common.Entity.TestsuiteInformation>();
+           var testsuiteInformation = new List<Welrator.Testsuite.Common.Entity.TestsuiteInformation>();
 
            // Workaround for multiselect: each selected testcase is deleted with its own entry.
            // Undo works correctly only for deleting one selected node, not for multiple.
@@ -33,10 +33,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
            {
                var domainObject = testcaseBrowsable.GetService<Base.BL.DomainLogic.Internal.IDomainObject>();
                // The plural undo text is used when more than one testcase is selected.
-               testsuiteInformation.Add(new Common.Entity.TestsuiteInformation()
+               testsuiteInformation.Add(new Welrator.Testsuite.Common.Entity.TestsuiteInformation()
                {
                    Id = domainObject.Id,
-                   UndoDescription = new Common.Entity.UndoDescription() { ResourceId = (count > 1 ? "Undo_DeleteTestcases" : "Undo_DeleteTestcase"), ResourceAssembly = typeof(Pnv).Assembly.ManifestModule.Name, TypeName = typeof(Pnv).FullName, SupportedValues = new object[] { } },
+                   UndoDescription = new Welrator.Testsuite.Common.Entity.UndoDescription() { ResourceId = (count > 1 ? "Undo_DeleteTestcases" : "Undo_DeleteTestcase"), ResourceAssembly = typeof(Pnv).Assembly.ManifestModule.Name, TypeName = typeof(Pnv).FullName, SupportedValues = new object[] { } },
                    CommandId = "Testsuite.Delete"
                });
            }
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
            IBrowsable parent = testcaseBrowsableList[0].GetService<ParentBrowsable>().Parent;
 
            // The first item's parent is used for every item in the list.
-           var platformWrapper = new Common.Entity.PlatformWrapper(parent);
+           var platformWrapper = new Welrator.Testsuite.Common.Entity.PlatformWrapper(parent);
            var workflow = session.WorkflowManager.GetWorkflow("Common.Delete");
            var result = workflow.Execute(platformWrapper, testsuiteInformation, false);
            // On failure the tree is left as it was.
@@ -57,7 +57,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
            // The tree is updated only after the workflow succeeded. Without a collection the
            // result is false even though the workflow ran.
            TestcaseCollection childTestcaseCollection = new TestcaseBrowsableUtility().GetTestcaseCollection(session, parent);
-           return childTestcaseCollection != null && childTestcaseCollection.Delete(testcaseBrowsableList, Common.Entity.EventContext.External);
+           return childTestcaseCollection != null && childTestcaseCollection.Delete(testcaseBrowsableList, Welrator.Testsuite.Common.Entity.EventContext.External);
        }
     }
 }

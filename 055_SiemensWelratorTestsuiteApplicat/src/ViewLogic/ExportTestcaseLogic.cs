@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
             var workflow = workflowManager.GetWorkflow("Testsuite.ApplicationTest.ExportTestcase");
             // Each browsable becomes a workflow entry built with the payload.
             var testsuiteInfoList = exportUtility.ConvertBrowsableToTestsuiteInformation(testcaseBrowsables, payload);
-            var platformWrapper = new Common.Entity.PlatformWrapper(entityObject);
+            var platformWrapper = new Welrator.Testsuite.Common.Entity.PlatformWrapper(entityObject);
             var result = workflow.Execute(platformWrapper, testsuiteInfoList, false);
             // Only the workflow status is reported. The tree is not changed.
             return result.Status == Base.BL.Workflow.Internal.Status.Success;

@@ -30,5 +30,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources
         {
             get { return ResourceManager.GetString("ExportMessageTitle", Culture); }
         }
+
+        internal static string AllSupportedFileExtionsionsForDialogFilter
+        {
+            get { return ResourceManager.GetString("AllSupportedFileExtionsionsForDialogFilter", Culture); }
+        }
+
+        internal static string SingleFileExtensionsForDialogFilter
+        {
+            get { return ResourceManager.GetString("SingleFileExtensionsForDialogFilter", Culture); }
+        }
     }
 }

@@ -19,6 +19,7 @@ using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationT
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.UndoAction;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.NonUndoAction;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.ElementFramework.EntryActionCommand;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler
 {

@@ -4,6 +4,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources;
+using Resources = Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense
 {

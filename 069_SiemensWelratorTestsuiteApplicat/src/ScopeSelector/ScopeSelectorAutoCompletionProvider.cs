@@ -192,7 +192,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.ScopeSelector
             IEnumerable<IBrowsable> supportedPlcCollection = testcaseScopeLogic.GetSupportedPlcCollection();
             foreach (IBrowsable current in supportedPlcCollection)
             {
-                IPropertyContainer propertyContainerNew = IBrowsableExtender.GetService<IPropertyContainer>(current);
+                IPropertyContainer propertyContainerNew = current.GetService<IPropertyContainer>();
                 string deviceName = propertyContainerNew["Siemens.Automation.ObjectFrame.ICoreAttributes.Name"].PropertyValue.ToString();
                 // Keys are lower-cased with the current culture, so names differing only in case
                 // collapse into one entry. For example, "PLC_1" and "plc_1" give one key "plc_1",

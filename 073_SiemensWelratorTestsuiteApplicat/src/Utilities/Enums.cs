@@ -32,7 +32,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
         GetTag,
         SetTag,
         GetRuntime,
-        QueueEventNotInitialized
+        QueueEventNotInitialized,
+        StartApplication
     }
 
     /// <summary>
@@ -60,6 +61,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
         /// </summary>
         Failure ,
         Success ,
-        None
+        None,
+        OK = Success
     }
 }

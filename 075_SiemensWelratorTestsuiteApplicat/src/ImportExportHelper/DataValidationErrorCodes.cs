@@ -16,6 +16,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
         MissingBeginTestCaseKeyword = 7,
         MissingEndTestCaseKeyword = 8,
         TestcaseNameNotUniqueInFile = 9,
-        TestcaseNameNotUniqueInStorage = 10
+        TestcaseNameNotUniqueInStorage = 10,
+
+        // The names the import dialog reads the property errors under.
+        ScopeErrorCode = InvalidScope,
+        AuthorErrorCode = InvalidAuthorName,
+        VersionErrorCode = InValidVersion
     }
 }

@@ -9,6 +9,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
         FileImportCompletedWithWarnings,
         FileImportCompletedWithError,
         FileImportFailed,
-        FileImportNotStarted
+        FileImportNotStarted,
+
+        // The name the import dialog reads the event that starts a file under.
+        FileInformation = FileImportNotStarted
     }
 }

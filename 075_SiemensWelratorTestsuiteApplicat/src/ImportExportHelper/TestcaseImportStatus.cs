@@ -12,6 +12,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
         TestcaseImportFailedIncorrectDefinition,
         Warning_InvalidAuthor,
         Warning_InvalidVersion,
-        Warning_InvalidScope
+        Warning_InvalidScope,
+
+        // The names the import dialog reads the test case events under.
+        TestcaseInformation = TestcaseImportInProgress,
+        TestcaseInvalid = TestcaseImportFailedIncorrectDefinition
     }
 }

@@ -280,7 +280,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
     public partial class PLLCodeFormattingParams
     {
-        public int LineIndentation { get; set; } = 4;
+        public bool LineIndentation { get; set; }
     }
 
     /// <summary>The caret of a text view: a row/column position and the change node it stands on.</summary>

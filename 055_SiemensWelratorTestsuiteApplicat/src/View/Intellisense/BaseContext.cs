@@ -12,6 +12,7 @@ using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.KeywordNodes;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.WhiteSpaceNodes;
 using Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationTest;
+using ConstTypes = Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor.ConstTypes;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense
 {

@@ -62,7 +62,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.FeedbackManag
         /// <param name="parentMessageCell">Parent message cell.</param>
         /// <param name="feedbackContext">Feedback Context.</param>
         /// <exception cref="System.ArgumentNullException">plLogic is null.</exception>
-        internal static void PushErrorMessages(IPLLogic plLogic, PublishContext pushToTab, IMessageCell parentMessageCell = null, IFeedbackContext feedbackContext = null)
+        internal static void PushErrorMessages(this IPLLogic plLogic, PublishContext pushToTab, IMessageCell parentMessageCell = null, IFeedbackContext feedbackContext = null)
         {
             if (plLogic == null)
             {

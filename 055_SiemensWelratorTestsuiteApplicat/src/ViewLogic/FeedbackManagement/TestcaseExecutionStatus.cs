@@ -19,6 +19,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.FeedbackManag
         PlcSimulationIssue = 64,
         Aborted = 128,
         EmptyTestcase = 256,
-        PlcNotCompatible = 512
+        PlcNotCompatible = 512,
+
+        // The name the Openness execution reads a valid run under.
+        Success = Valid
     }
 }

@@ -16,6 +16,7 @@ using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
 using Siemens.Welrator.Testsuite.Base.UIL.ImportExport._Interfaces;
 using Siemens.Welrator.Testsuite.Common.PlatformEntity.Command;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
+using ImportExportUtility = Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Utility.ImportExportUtility;
 
 namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.NonUndoAction
 {

@@ -110,7 +110,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Control.TextualEdi
         {
             // Fails before any control is built, so a missing target configuration never leaves a
             // half-created view behind.
-            m_TargetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(Common.Services.TargetProvider.ProductSupport.ApplicationTest);
+            m_TargetDataProvider = TargetRepository.GetTargetRepoInstance.GetDataProvider(Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.ApplicationTest);
             if (m_TargetDataProvider == null)
             {
                 throw new InvalidOperationException("Target configuration not available");

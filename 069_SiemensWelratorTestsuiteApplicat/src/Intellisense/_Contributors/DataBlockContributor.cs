@@ -27,6 +27,17 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Cont
 
         #endregion
 
+        #region construction
+
+        public DataBlockContributor(ITargetBlDataProvider bldataProvider)
+        {
+            m_BldataProvider = bldataProvider ?? throw new ArgumentNullException("Target-BL configuration not available");
+            // Every data block kind is offered.
+            m_DefaultTypes = ((DatablockType[])Enum.GetValues(typeof(DatablockType))).Where(type => type != DatablockType.Undef).ToArray();
+        }
+
+        #endregion
+
         #region base overrides
 
         protected override bool IsResponsible

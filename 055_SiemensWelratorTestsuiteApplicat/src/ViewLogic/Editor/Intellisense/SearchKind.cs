@@ -29,6 +29,18 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor.Intell
         /// <summary>
         /// Keywords should be searched
         /// </summary>
-        Keywords = 8
+        Keywords = 8,
+
+        // The names the completion contexts and the contributors use.
+        Tag = Tags,
+        Interface = BlockInterfaceItems,
+        DataBlock = Datablocks,
+        Keyword = Keywords,
+        BlockFrameItems = 16,
+        AliasMembers = 32,
+        Custom = 64,
+        AllowNoScope = 128,
+        AllowNoIndex = 256,
+        AllowUnsorted = 512
     }
 }

@@ -6,6 +6,7 @@ using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
 using Siemens.Welrator.Testsuite.ApplicationTest.Common.DataModel;
 using Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources;
+using Resources = Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.ApplicationTest.Common.Utilities.Enums;
 using Siemens.Welrator.Testsuite.ApplicationTest.Interpreter.Public;
@@ -145,8 +146,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
 
       // The value is rendered with the invariant culture before formatting, so the machine's
       // decimal separator cannot change the text.
-      var actualValue = m_ValueConverter.GetOutputValueFormat(validator.ActualValue.ToString(CultureInfo.InvariantCulture), args.PlcMemberDataType);
-      var expectedValues = validator.ExpectedValues.Select(x => (string)m_ValueConverter.GetOutputValueFormat(x.ToString(CultureInfo.InvariantCulture), args.PlcMemberDataType)).ToArray();
+      var actualValue = m_ValueConverter.GetOutputValueFormat(Convert.ToString(validator.ActualValue, CultureInfo.InvariantCulture), args.PlcMemberDataType);
+      var expectedValues = validator.ExpectedValues.Select(x => (string)m_ValueConverter.GetOutputValueFormat(Convert.ToString(x, CultureInfo.InvariantCulture), args.PlcMemberDataType)).ToArray();
       var assertMsgId = GetFeedBackMessageId(assertStatus, validator.AssertType);
 
       var assertResult = new AssertResult()

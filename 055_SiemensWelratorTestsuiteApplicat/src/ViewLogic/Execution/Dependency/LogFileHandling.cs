@@ -91,7 +91,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
             {
                 MultilingualText assertResultMlText = GetMultilingualTextForAssertResult(assertResult);
                 ILocationNavigator assertResultLocNavigator = assertResult.LocationNavigator;
-                FeedbackService.NotificationType notificationType = assertResult.AssertStatus == OperationalStatus.Pass
+                FeedbackService.NotificationType notificationType = assertResult.AssertStatus == AssertStatus.Success
                     ? FeedbackService.NotificationType.OutcomeSuccessful
                     : FeedbackService.NotificationType.Error;
 

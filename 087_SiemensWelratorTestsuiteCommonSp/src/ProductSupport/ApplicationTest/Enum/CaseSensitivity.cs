@@ -8,6 +8,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
     public enum CaseSensitivity
     {
         Sensitive,
-        Insensitive
+        Insensitive,
+        CaseInsensitive = Insensitive
     }
 }

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
             
             // Invariant culture keeps the text independent of the machine's culture, e.g. 1.5
             // stays "1.5" and not "1,5", before it is converted by data type.
-            var actualValueString = new AssertActualData(m_SingleExpectedOutputArgs, plcRuntime).ActualValue.ToString(CultureInfo.InvariantCulture);
+            var actualValueString = Convert.ToString(new AssertActualData(m_SingleExpectedOutputArgs, plcRuntime).ActualValue, CultureInfo.InvariantCulture);
             var dataValueConverter = new DataValueConverter();
             // Both sides are converted with the same member data type so the dynamic comparison
             // works on matching types.
