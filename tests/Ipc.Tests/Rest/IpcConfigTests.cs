@@ -1,5 +1,6 @@
 using System;
 using System.IO.Pipes;
+using System.Reflection;
 using System.Threading.Tasks;
 using IPCConfig;
 using Xunit;
@@ -14,9 +15,13 @@ namespace Ipc.Tests.Rest
         [Fact]
         public void RegisterForDeviceChange_SendsOneFrameWithTheClientIdentifier()
         {
-            using (var service = new NamedPipeServerStream("IPCConfigPipe", PipeDirection.In))
+            // The service's fixed name is one socket in the shared temp folder on Mono: a second test run at the same
+            // time (another worktree) took it over or failed to bind it ("Address already in use"); a name of its own.
+            var pipe = "IPCConfigPipe_" + Guid.NewGuid().ToString("N");
+            using (var service = new NamedPipeServerStream(pipe, PipeDirection.In))
             {
                 var connection = new IPCConfigConnection();
+                typeof(IPCConfigConnection).GetField("_serverPipeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, pipe);
                 connection.InitConnection();
                 var send = Task.Run(() => connection.RegisterForDeviceChange());
                 Assert.True(service.WaitForConnectionAsync().Wait(10000));
