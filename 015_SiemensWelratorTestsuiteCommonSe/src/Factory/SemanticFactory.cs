@@ -58,6 +58,9 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Factory
                 case Constants.ApplicationContext.ATF:
                     return new AtfSemanticValidatorCreator(semanticData, parserResult, dataProvider, scope);
                 case Constants.ApplicationContext.INTEGRATED:
+                // the system test's editor and views ask under their own names (SystemTestLogic, ViewControl, ChangeAction)
+                case Constants.ApplicationContext.SystemTest:
+                case Constants.ApplicationContext.SystemTestEditor:
                     return new STSemanticValidatorCreator(semanticData, parserResult, dataProvider, scope);
             }
 

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Siemens.Automation.CommonServices.ProgressService;
+using Siemens.Renrebex.Testsuite.Runtime;
+using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
+using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
+using Siemens.Welrator.Testsuite.Common.Resources.Enums;
+using Siemens.Welrator.Testsuite.Common.Semantics;
+using Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper;
+using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
+using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
+using Siemens.Welrator.Testsuite.SystemTest.Interpreter.data;
+using Siemens.Welrator.Testsuite.SystemTest.Parser.Public;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
+using Xunit;
+
+namespace Testsuite.Tests.SystemTest
+{
+    /// <summary>
+    /// Issue 13's system test jobs: the registration through PlatformHost, the parser, the interpreter on the
+    /// OPC UA runtime stand-in (servers of SystemTest/Data/Servers.xml) and the import of a test case file.
+    /// </summary>
+    [Collection("OpcuaServers")]
+    public class SystemTestJobs
+    {
+        private static readonly string s_Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data");
+        private const string c_Server = "opc.tcp://localhost:4840";
+
+        /// <summary>Job 1: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
+        [Fact]
+        public void CreateTestcaseIsRegisteredAndRefusedWithoutLicence()
+        {
+            var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Guid.NewGuid().ToString(), "Project"));
+            string output = host.Run("Testsuite.SystemTest.CreateTestcase @Project");
+            Assert.DoesNotContain("unknown command", output);
+            Assert.True(output.Contains("result: Failed"), output);
+        }
+
+        /// <summary>Job 2: the parser keeps every character and reports a statement it doesn't know.</summary>
+        [Fact]
+        public void ParserRoundTripsTheScriptAndReportsBadStatements()
+        {
+            string text = File.ReadAllText(Path.Combine(s_Data, "Motor.txt"));
+            var result = ParseEngine.GenerateParserResult(text, null);
+            Assert.Empty(result.ErrorMessages);
+            Assert.Equal(text, result.ResultNode.DeepText.ToString());
+
+            var bad = ParseEngine.GenerateParserResult("STEP: \"S\"\n    := 3;\nEND_STEP\n", null);
+            Assert.NotEmpty(bad.ErrorMessages);
+            Assert.Contains(Descendants(bad.ResultNode), n => n is ErrorNode);
+        }
+
+        /// <summary>Job 3: a test case runs on the server; a failing assert fails it; an unknown server is a connection error.</summary>
+        [Fact]
+        public void InterpreterRunsTheTestcaseOnTheServer()
+        {
+            Assert.Equal(ExecutionStatus.Success, Run(File.ReadAllText(Path.Combine(s_Data, "Motor.txt")), c_Server, out _));
+            // a failing assert is the statement's result; the test case still runs to its end
+            Assert.Equal(ExecutionStatus.Passed, Run("STEP: \"Check\"\n    ASSERT.Equal(\"Motor_DB\".Speed, 99);\nEND_STEP\n", c_Server, out var steps));
+            var assert = Assert.IsType<AssertStatementResult>(Assert.Single(Assert.Single(steps).StatementResults));
+            Assert.Equal(StatementExecutionStatus.Failed, assert.StatementExecutionStatus);
+            Assert.Equal("0", assert.ActualValue);
+            // a statement that can't be carried out stops the test case
+            Assert.Equal(ExecutionStatus.StepInconclusive, Run("STEP: \"Write\"\n    \"Motor_DB\".Missing := 1;\nEND_STEP\n", c_Server, out steps));
+            Assert.Equal(StepExecutionStatus.Fail, Assert.Single(steps).StepExecutionStatus);
+            Assert.Equal(ExecutionStatus.ConnectionError, Run("STEP: \"S\"\nEND_STEP\n", "opc.tcp://localhost:9999", out _));
+        }
+
+        /// <summary>Job 4: test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
+        [Fact]
+        public void ImportReadsTestcasesAndFlagsNamesWithoutQuotes()
+        {
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.tst"), true, out var testcases));
+            Assert.Equal(new[] { "Start motor", "Stop" }, testcases.Select(t => (string)t.Data["Name"]));
+            Assert.Contains("ASSERT.Equal", (string)testcases[0].Data["TestcaseData"]);
+            Assert.False(testcases[0].Data.ContainsKey("ErrorMessage"));
+            Assert.Equal(DataValidationErrorCodes.TestcaseNameMissingQuotes, testcases[1].Data["ErrorMessage"]);
+            Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
+        }
+
+        private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
+        {
+            Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(s_Data, "Servers.xml"));
+            OpcuaServer.Reset();
+            var parsed = ParseEngine.GenerateParserResult(text, null);
+            Assert.Empty(parsed.ErrorMessages);
+            var publisher = new ExecutionLogsPublisher();
+            var results = new List<StepExecutionResult>();
+            publisher.PublishStepResult += (s, e) => results.Add(e.StepResult);
+            using (var runtime = new OpcuaRuntime())
+            {
+                var scope = new ScopeData("tc1", server, s_Data, ServerInterface.UserDefined);
+                var status = new TestcaseInterpreter(new ST_SemanticData(), publisher, runtime, scope)
+                    .Interpret(parsed.ResultNode, "Motor", new Progress(null));
+                steps = results;
+                return status;
+            }
+        }
+
+        private static IEnumerable<Siemens.Automation.CommonServices.TextEditor.Tree.PLINode> Descendants(Siemens.Automation.CommonServices.TextEditor.Tree.PLINode node)
+        {
+            for (var child = node.FirstChild; child != null; child = child.NextSib)
+            {
+                yield return child;
+                foreach (var d in Descendants(child))
+                {
+                    yield return d;
+                }
+            }
+        }
+    }
+}
