@@ -130,6 +130,11 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Constants
         LibraryToPc = FROM_LIBRARY,
         MasterCopy = FROM_MASTER_COPY,
         LibraryZoomInToPc = FROM_MASTER_COPY,
+        Projecnavigator = FROM_PROJECT,
+        ReferenceProject = REFERENCEPROJECT,
+        RselaxRemoteProject = REMOTE,
+        Library = FROM_LIBRARY,
+        LibraryElement = FROM_MASTER_COPY,
     }
 
     /// <summary>

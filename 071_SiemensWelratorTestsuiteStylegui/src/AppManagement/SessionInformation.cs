@@ -5,6 +5,7 @@ using Siemens.Welrator.Testsuite.Base.BL.EntityLoader.Internal;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using Siemens.Welrator.Testsuite.Common.IDF;
 using Siemens.Welrator.Testsuite.Common.Resources;
+using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.Common.Resources.Logging;
 using Siemens.Welrator.Testsuite.Common.Services.Notification;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
@@ -55,7 +56,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement
             get {
                 if (m_WorkflowManager == null) {
                     Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.ApplicationTest.ITargetDataProvider targetDataProvider
-                       = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.Web);
+                       = TargetRepository.GetTargetRepoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.SPL);
 
                     if (targetDataProvider == null) {
                         throw new InvalidOperationException("Target configuration not available");

@@ -49,7 +49,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // False only suppresses the event. The rows are added either way.
       if (shouldNewlyAddedRowBeExpanded)
       {
-        AdditionalPropertyAddedEventArgs e = new AdditionalPropertyAddedEventArgs((IList<IBrowsable>) iBrowsableList);
+        AdditionalPropertyAddedEventArgs e = new AdditionalPropertyAddedEventArgs(iBrowsableList);
         this.OnAdditionalPropertyAdded(e);
       }
       return flag;
@@ -63,7 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // The result of the base Add is ignored. The row is returned and the event raised
       // regardless.
       base.Add(browsable);
-      this.OnAdditionalPropertyAdded(new AdditionalPropertyAddedEventArgs((IList<IBrowsable>) new List<IBrowsable>()
+      this.OnAdditionalPropertyAdded(new AdditionalPropertyAddedEventArgs(new List<IBrowsable>()
       {
         browsable
       }));

@@ -97,7 +97,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 rulePa.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(ObjectSelectorAdapter_PropertyChanged);
             }            
 
-            rulePa.ModifyProviders(new TestsuiteSolutionProvider(configObject.ConfigItems, configObject.ResourceType), new ListValidator(isCollectionValue: false, isCommaListValue: false, isItemInList: true), configObject.ConfigItems);
+            rulePa.ModifyProviders(new TestsuiteSolutionProvider(configObject.ConfigItems, configObject.ResourceType), new ListValidator(false, false, true), configObject.ConfigItems);
             rulePa.PropertyValue = MultiLingualStringUtility.ConvertToMultiLanguageString(m_RuleDO.Attributes["ObjectSelector"], configCollection, configObject.ResourceType);
         }
 
@@ -123,7 +123,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 configObject = StyleguideConfig.Instance.ConfigObjects["MetaRuleTarget"];                
             }
             
-            rulePa.ModifyProviders(new TestsuiteSolutionProvider(configObject.ConfigItems, configObject.ResourceType), new ListValidator(isCollectionValue: false, isCommaListValue: false, isItemInList: true), configObject.ConfigItems);
+            rulePa.ModifyProviders(new TestsuiteSolutionProvider(configObject.ConfigItems, configObject.ResourceType), new ListValidator(false, false, true), configObject.ConfigItems);
 
             rulePa.PropertyValue = MultiLingualStringUtility.ConvertToMultiLanguageString(m_RuleDO.Attributes["Target"], rulePa.IdCollection, rulePa.ResourceType);
         }
@@ -145,7 +145,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             var typeDefinitionConfigObject = StyleguideConfig.Instance.ConfigObjects["RuleTypeDefinition"];
             var typeConfigCollection = typeDefinitionConfigObject.ConfigItems;
             // Type is the only list-based adapter built with isItemInList false.
-            MultiLanguagePropertyAdapter rulePaType = new MultiLanguagePropertyAdapter("Type", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["Type"], typeConfigCollection, typeDefinitionConfigObject.ResourceType), new MultiLanguageConverter(), new TestsuiteSolutionProvider(typeConfigCollection, typeDefinitionConfigObject.ResourceType), new ListValidator(isCollectionValue: false, isCommaListValue: false, isItemInList: false), m_Rule, "Type", typeDefinitionConfigObject.ConfigItems, typeDefinitionConfigObject.ResourceType);
+            MultiLanguagePropertyAdapter rulePaType = new MultiLanguagePropertyAdapter("Type", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["Type"], typeConfigCollection, typeDefinitionConfigObject.ResourceType), new MultiLanguageConverter(), new TestsuiteSolutionProvider(typeConfigCollection, typeDefinitionConfigObject.ResourceType), new ListValidator(false, false, false), m_Rule, "Type", typeDefinitionConfigObject.ConfigItems, typeDefinitionConfigObject.ResourceType);
             rulePaType.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(RuleTypeAdapter_PropertyChanged);
 
             var objectSelectorConfigObject = StyleguideConfig.Instance.ConfigObjects["CommonObjectSelector"];
@@ -161,7 +161,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             }
             else
             {
-                rulePaObjectSelector = new MultiLanguagePropertyAdapter("ObjectSelector", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["ObjectSelector"], objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType), null, new TestsuiteSolutionProvider(objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType), new ListValidator(isCollectionValue: false, isCommaListValue: false, isItemInList: true), m_Rule, "ObjectSelector", objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType);
+                rulePaObjectSelector = new MultiLanguagePropertyAdapter("ObjectSelector", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["ObjectSelector"], objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType), null, new TestsuiteSolutionProvider(objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType), new ListValidator(false, false, true), m_Rule, "ObjectSelector", objectSelectorConfigObject.ConfigItems, objectSelectorConfigObject.ResourceType);
                 rulePaObjectSelector.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(ObjectSelectorAdapter_PropertyChanged);
                 var targetConfigObject = StyleguideConfig.Instance.ConfigObjects["RuleTargetDefinition"];
 
@@ -177,7 +177,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             rulePaEnabled.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(RuleAttributeAdapter_PropertyChanged);
 
             var categoryDefinitionConfigObject = StyleguideConfig.Instance.ConfigObjects["RuleCategoryDefinition"];
-            MultiLanguagePropertyAdapter rulePaCategory = new MultiLanguagePropertyAdapter("Category", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["Category"], categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType), null, new TestsuiteSolutionProvider(categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType), new ListValidator(isCollectionValue: false, isCommaListValue: false, isItemInList: true), m_Rule, "Category", categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType);
+            MultiLanguagePropertyAdapter rulePaCategory = new MultiLanguagePropertyAdapter("Category", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["Category"], categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType), null, new TestsuiteSolutionProvider(categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType), new ListValidator(false, false, true), m_Rule, "Category", categoryDefinitionConfigObject.ConfigItems, categoryDefinitionConfigObject.ResourceType);
             rulePaCategory.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(RuleAttributeAdapter_PropertyChanged);
 
             MultiLanguagePropertyAdapter rulePaComment = new MultiLanguagePropertyAdapter("Comment", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Attributes["Comment"], null, null), null, null, null, m_Rule, "Comment", null, null);

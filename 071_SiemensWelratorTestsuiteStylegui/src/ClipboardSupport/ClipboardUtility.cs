@@ -24,7 +24,7 @@ using CopySource = Siemens.Welrator.Testsuite.Common.Resources.Constants.CopySou
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSupport
 {
-    internal class ClipboardUtility
+    internal static partial class ClipboardUtility
     {
         #region FIELDS
 
@@ -210,7 +210,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
                     collection = (RulesetCollection)handler.GetService(typeof(IBrowsableCollection));
                 }
 
-                collection?.Add(returnResultList, parentBrowsable);
+                collection?.Add(returnResultList, parentBrowsable, false);
             }
 
             // This always returns true, even when nothing was pasted.
@@ -317,7 +317,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
         /// </summary>
         /// <param name="formatter">The formatter.</param>
         /// <returns></returns>
-        internal static List<IBrowsable> GetRuleClipboardObjects(IIndependentFormatter formatter)
+        internal static List<IBrowsable> GetRuleClipboardObjects(this IIndependentFormatter formatter)
         {
             if (formatter == null)
             {
@@ -338,7 +338,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
         /// <param name="formatter">Clipboard Formatter</param>
         /// <param name="pasteAtRulesetBrowsable">Target Ruleset Browsable</param>
         /// <returns>True if operation succeeds</returns>
-        internal static bool RulePaste(IIndependentFormatter formatter, IBrowsable pasteAtRulesetBrowsable)
+        internal static bool RulePaste(this IIndependentFormatter formatter, IBrowsable pasteAtRulesetBrowsable)
         {
             var copiedRuleCollection = GetRuleClipboardObjects(formatter);
             // An empty clipboard, or a copied rule whose ruleset or the rule itself no longer
@@ -432,7 +432,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
         /// <param name="ruleBrowsables">Copied list of Rules to be pasted</param>
         /// <param name="viewWorkingContext">Working Context for Business Logic</param>
         /// <returns>Flag to check rule still alive</returns>
-        static internal bool CheckCopiedRuleIsAlive(List<IBrowsable> ruleBrowsables, IWorkingContext viewWorkingContext)
+        static internal bool CheckCopiedRuleIsAlive(this List<IBrowsable> ruleBrowsables, IWorkingContext viewWorkingContext)
         {
             // An empty list returns true, which is why callers check the count first.
             foreach (var ruleBrowsable in ruleBrowsables)

@@ -1,5 +1,6 @@
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSupport
 {
+    using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
     using System;
     using Siemens.Welrator.Testsuite.Common.Entity.Internal;
     using Siemens.Welrator.Testsuite.Common.Resources;

@@ -6,6 +6,7 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.Common.Resources;
 using Siemens.Welrator.Testsuite.Styleguide.Common;
+using Resources = Siemens.Welrator.Testsuite.Common.Resources.Resources;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValidator
 {

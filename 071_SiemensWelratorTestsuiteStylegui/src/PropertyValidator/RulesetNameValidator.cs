@@ -11,6 +11,7 @@ using Siemens.Welrator.Testsuite.Common.Resources;
 using Siemens.Welrator.Testsuite.Common.Validators;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.WorkflowHandler;
+using Resources = Siemens.Welrator.Testsuite.Common.Resources.Resources;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValidator
 {

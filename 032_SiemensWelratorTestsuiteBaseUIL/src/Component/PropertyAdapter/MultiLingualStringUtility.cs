@@ -9,7 +9,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.PropertyAdapter
   /// <summary>
   /// Maps between suggestion resource keys and their texts in the current culture.
   /// </summary>
-  public class MultiLingualStringUtility
+  public static class MultiLingualStringUtility
   {
     #region Methods
 
@@ -39,7 +39,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.PropertyAdapter
     /// Only a value found verbatim in suggestions is resolved through resourceType. Any other value
     /// becomes plain text.
     /// </summary>
-    public static MultiLanguageString ConvertToMultiLanguageString(string selectedValue, List<string> suggestions, Type resourceType)
+    public static MultiLanguageString ConvertToMultiLanguageString(this string selectedValue, List<string> suggestions, Type resourceType)
     {
       if (string.IsNullOrEmpty(selectedValue) || suggestions == null || resourceType == null || !suggestions.Contains(selectedValue))
       {

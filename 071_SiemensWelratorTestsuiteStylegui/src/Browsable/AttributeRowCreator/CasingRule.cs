@@ -1,5 +1,6 @@
 using System;
-
+using System.Collections.Generic;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.Extensions;
@@ -37,7 +38,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable.Attr
             // "Casing" value for display, they feed the choice list, and they are passed on for
             // editing.
             IConfigObject config = StyleguideConfig.Instance.ConfigObjects["CasingType"];
-            PropertyAdapterBag CasingPropertyBag = ruleBrowsableUtility.CreateRuleAttributePropertyAdapters(
+            IEnumerable<IPropertyAdapter> CasingPropertyBag = ruleBrowsableUtility.CreateRuleAttributePropertyAdapters(
                                                         new MultiLanguageString("Casing", typeof(Styleguide.Common.EditorResource)),
                                                         MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDOBrowsable.Attributes["Casing"], config.ConfigItems, config.ResourceType),
                                                         new TestsuiteSolutionProvider(config.ConfigItems, config.ResourceType),
@@ -49,7 +50,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable.Attr
             // The violation row follows the same pattern, using the "CasingCondition" items and
             // the "ViolationCondition" attribute.
             IConfigObject configViolation = StyleguideConfig.Instance.ConfigObjects["CasingCondition"];
-            PropertyAdapterBag violationConditionPropertyBag = ruleBrowsableUtility.CreateRuleAttributePropertyAdapters(
+            IEnumerable<IPropertyAdapter> violationConditionPropertyBag = ruleBrowsableUtility.CreateRuleAttributePropertyAdapters(
                                                                     new MultiLanguageString("ViolationCondition", typeof(Styleguide.Common.EditorResource)),
                                                                     MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDOBrowsable.Attributes["ViolationCondition"], configViolation.ConfigItems, configViolation.ResourceType),
                                                                     new TestsuiteSolutionProvider(configViolation.ConfigItems, configViolation.ResourceType),

@@ -1,0 +1,24 @@
+// Namespaces 071's files import (using directives) and nothing of which they use; each is declared here so the imports resolve.
+namespace Siemens.Welrator.Testsuite.Base.BL.EntityLoader.Internal { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.BL.Model { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsableComponent { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.UIL.Component.DataBinding { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.UIL.Component.Dialog { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.UIL.Component.Editor { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Base.UIL.UserInterfaceControl { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.DomainServices { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.IDF { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.IntellisenseExt { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.PlatformEntity.Internal.Ids { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.PlatformEntity.UIL.BrowsingExtensionMapping { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.Services.Logging { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Common.Validators.PrintableValidators { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.BL.DataManagement { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.External { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.BL.EntityLoader.Internal { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.BL.WorkingContexts { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.Common.EntityLoader { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.Common.ModelBrowsing { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyInspector { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.UIL.Util { internal static class NamespaceMarker { } }
+namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewService.Presentation.Styleguide { internal static class NamespaceMarker { } }
