@@ -113,7 +113,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
 
             IWorkflow paste = workManager.GetWorkflow("Common.Paste");
             // The paste workflow always receives exactly one job definition.
-            WorkflowResult result = paste.Execute(parentWrapper, new List<TestsuiteInformation> { jobDefinition });
+            IWorkflowResult result = paste.Execute(parentWrapper, new List<TestsuiteInformation> { jobDefinition });
 
             // The direct cast throws if the workflow result is any other type. A null result is
             // returned as null.

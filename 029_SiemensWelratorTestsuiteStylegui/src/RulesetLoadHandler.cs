@@ -37,7 +37,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
             // The load workflow runs against the root folder with a single empty job definition.
             IWorkflow loadRulesets = session.WorkflowManager.GetWorkflow("Testsuite.Styleguide.LoadRuleset");
             IPlatformWrapper wrapper = new PlatformWrapper(rootFolder);
-            WorkflowResult result = loadRulesets.Execute(wrapper, new List<TestsuiteInformation>() { new TestsuiteInformation() });
+            IWorkflowResult result = loadRulesets.Execute(wrapper, new List<TestsuiteInformation>() { new TestsuiteInformation() });
 
             // The direct cast throws if the workflow returns another type. A null result is passed
             // on as null.

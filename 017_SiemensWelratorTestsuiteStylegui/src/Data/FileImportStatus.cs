@@ -9,7 +9,14 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Data
         FileImportStarted,
         FileImportFinished,
         ContentNotUniqueInFile,
-        ContentNotUniqueInStorage
+        ContentNotUniqueInStorage,
+
+        // The names the import commands (029) read them under.
+        StartImport = FileImportStarted,
+        Importing = FileImportStarted,
+        Finished = FileImportFinished,
+        RulesetNameNotUniqueInFile = ContentNotUniqueInFile,
+        RulesetNameNotUniqueInComposition = ContentNotUniqueInStorage
     }
 
     public enum RulesetImportStatus
@@ -18,6 +25,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Data
         RulesetImportFailed,
         RulesetImportInProgress,
         RulesetImportFinished,
-        RulesetImportSaving
+        RulesetImportSaving,
+
+        // The names the import commands (029) read them under.
+        Failed = RulesetImportFailed,
+        InProgress = RulesetImportInProgress,
+        Generating = RulesetImportInProgress,
+        Finished = RulesetImportFinished
     }
 }

@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
          // itself.
          IPlatformWrapper targetPlatform = new PlatformWrapper(parentRuleset.GetService<ParentBrowsable>().Parent);
 
-         ExecuteResult<object> outResult = workflow.Execute(targetPlatform, param);
+         IWorkflowResult outResult = workflow.Execute(targetPlatform, param);
          // A null result is returned as null. Any result other than a string-keyed dictionary
          // fails the cast with InvalidCastException.
          return (IDictionary<string, object>)outResult.Result;

@@ -381,7 +381,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                             targetMembers.Clear();
                             // Only children matching the rule's ObjectSelector are checked. The
                             // list is reused, so it is cleared per scope.
-                            targetMembers.AddRange(m_SplUiProvider.GetChildrenObjects(new List<IBrowsable> { scope.TargetLink }, this.m_RuleDo.Attributes["ObjectSelector"]));
+                            targetMembers.AddRange(m_SplUiProvider.GetChildrenObjects(new List<IBrowsable> { (IBrowsable)scope.TargetLink }, this.m_RuleDo.Attributes["ObjectSelector"]));
 
                             foreach (var member in targetMembers)
                             {
@@ -589,7 +589,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
 
             foreach (IScopeDO scope in scopeCollection)
             {
-                scopeBrowsables.Add(scope.TargetLink);
+                scopeBrowsables.Add((IBrowsable)scope.TargetLink);
             }
 
             // True if at least one scope target is online.
@@ -1026,7 +1026,7 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
             // is recreated top-down in the new file. At least three levels (root, ruleset, rule)
             // must exist; Pop on an empty Stack throws InvalidOperationException.
             KeyValuePair<string, ILocationNavigator> item1 = messageStack.Pop();
-            ILogEntry rootStyleguideLogEntry = fileLogger.Log(parent: null, messageType: NotificationType.Info, messageText: item1.Key, navPoint: null, locationNavigator: item1.Value);
+            ILogEntry rootStyleguideLogEntry = fileLogger.Log(null, NotificationType.Info, item1.Key, null, item1.Value);
             item1 = messageStack.Pop();
             // The ruleset and rule entry fields are re-pointed at the recreated entries. Later
             // writes for the current rule then land in the new file rather than under entries of

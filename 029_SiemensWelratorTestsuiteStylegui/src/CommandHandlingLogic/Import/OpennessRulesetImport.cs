@@ -15,6 +15,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
 
     using Common.ConfigAccess;
     using Common.SmartPolicies;
+    using Siemens.Automation.CommonServices;
+    using UIL.BrowsableMgmt.AppManagement;
     
     /// <summary>
     /// Follows rule set import events from an automation workflow. It aborts the workflow with a
@@ -127,6 +129,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
         /// Gets the Exception Message for any abort conditions while importing.
         /// </summary>
         public string ExceptionMessage { get; private set; }
+
+        internal OpennessRulesetImport(ISessionInformation session, ProgressWindow progress, FileLoadOptions fileLoadOptions, RulesetLoadOptions rulesetLoadOptions)
+            : base(session, progress)
+        {
+            m_FileLoadOptions = fileLoadOptions;
+            MapRulesetValidator(rulesetLoadOptions);
+        }
 
         /// <summary>
         /// Creates the workflow extension handler.

@@ -19,6 +19,8 @@ using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.FeedbackManagement;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.BL.Data;
+// the import messages are logged to the "FeedbackStyleguide" source, whose table is RulesetFeedback
+using ExportImportResource = Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback;
 
 namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLogic.Import
 {
@@ -61,6 +63,15 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
         /// cell is logged at most once per ruleset. InProgress clears it.
         /// </summary>
         private bool m_IsRulesetPublished;
+        #endregion
+
+        #region Constructor
+        internal PnvRulesetImport(ISessionInformation session, IFeedbackService feedbackService, ProgressWindow progress)
+            : base(session, progress)
+        {
+            m_FeedbackService = feedbackService;
+            InitializeGeneralTabLogger();
+        }
         #endregion
 
         #region Methods
