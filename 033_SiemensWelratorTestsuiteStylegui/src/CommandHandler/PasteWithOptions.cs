@@ -86,7 +86,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             var rulesetUniqueNameChecker = new RulesetUniqueNameChecker();
             // Both lists start as null and are filled by the checker. existingRulesets must be
             // non-null, because its Count is read next.
-            rulesetUniqueNameChecker.FindBrowsablesWithUniqueName(rootBrowsableList, objectTarget, factoryInstance, ref copiedRulesetsToPaste, ref existingRulesets);
+            rulesetUniqueNameChecker.FindBrowsablesWithUniqueName(rootBrowsableList, objectTarget, factoryInstance, out copiedRulesetsToPaste, out existingRulesets);
 
             // The conflict dialog only appears when existing rulesets are reported. With none, the
             // paste copies without asking.
