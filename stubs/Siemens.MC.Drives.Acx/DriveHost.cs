@@ -1,7 +1,8 @@
 // Stand-in for the drive-configuration host (Siemens.MC.Drives.Acx, outside host): what its hardware catalog and its
 // drive-object services do for the DCC parts. A host command puts a SINAMICS device into the project (device, control
-// unit, drive objects as core objects, registered with AcxObjectModel); each drive object gets the host's DCC part
-// manager, which keeps the DCC parts (one per chart) as core objects below the drive object.
+// unit, drive objects as core objects in the project's hardware context, registered with AcxObjectModel; control unit
+// and drive objects are core targets); each drive object gets the host's DCC part manager, which keeps the DCC parts
+// (one per chart) as core objects below the drive object. The project has no user administration.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace Siemens.MC.Drives.Acx
     /// serves the host command that adds a drive (a device with its control unit and drive objects):
     ///     Siemens.MC.Drives.Acx.AddDrive name=Drive_1 [driveObjects=DO_1,DO_2]
     /// </summary>
-    public class DriveHost : ServiceDlc, ICommandTarget, IDriveObjectServiceResolver
+    public class DriveHost : ServiceDlc, ICommandTarget, IDriveObjectServiceResolver, BusinessLogic.Dcc.Interfaces.Umac.IDccPrivilegeChecker
     {
         public const string s_AddDriveCommand = "Siemens.MC.Drives.Acx.AddDrive";
 
@@ -28,12 +29,28 @@ namespace Siemens.MC.Drives.Acx
         private const int c_DriveObjectType = 0x7A0003;
         internal const int c_DccPartType = 0x7A0004;
 
+        /// <summary>The project's hardware context, which holds the devices (below the project's root object).</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CorePersistence, CoreContext> s_HardwareContexts =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<CorePersistence, CoreContext>();
+
         private static readonly DriveObjectServiceResolver s_Services = new DriveObjectServiceResolver();
 
         /// <summary>The host's table of drive-object services (one for every working context).</summary>
         public static DriveObjectServiceResolver Services => s_Services;
 
         public T GetDriveObjectAs<T>(ICoreObject driveObject) => s_Services.GetDriveObjectAs<T>(driveObject);
+
+        /// <summary>The host's user administration: the project has none, so its user may configure the drives.</summary>
+        public bool? IsCurrentUserInRoleConfigureDrive() => true;
+
+        /// <summary>The host's device items that hold charts (control unit, drive objects) are core targets of the project's meta model.</summary>
+        public override bool Attach(IWorkingContext workingContext)
+        {
+            var persistence = (CorePersistence)workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence");
+            TypeOf(persistence, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit");
+            TypeOf(persistence, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject");
+            return base.Attach(workingContext);
+        }
 
         public bool IsResponsible(ICommand command) => command != null && command.CommandID == s_AddDriveCommand;
 
@@ -73,8 +90,8 @@ namespace Siemens.MC.Drives.Acx
         public static ICoreObject AddDrive(IWorkingContext workingContext, string name, IList<string> driveObjectNames)
         {
             var persistence = (CorePersistence)workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence");
-            ICoreContext context = persistence.ProjectContext;
-            ICoreObject root = ((CoreContext)context).EnvironmentRootObject;
+            ICoreObject root = ((CoreContext)persistence.ProjectContext).EnvironmentRootObject;
+            ICoreContext context = s_HardwareContexts.GetValue(persistence, p => new CoreContext(p, EnvironmentType.Hardware));
 
             ICoreObject device = Create(persistence, context, c_DeviceType, "Siemens.MC.Drives.Acx.SinamicsDevice", root, name);
             AcxObjectModel.Register(device, AcxObjectKind.Device, null, 0, "SINAMICS");
@@ -104,7 +121,9 @@ namespace Siemens.MC.Drives.Acx
         internal static IObjectTypeInfo TypeOf(CorePersistence persistence, int typeId, string typeName)
         {
             IObjectTypeInfo type = persistence.CoreMeta.GetObjectType(new TypeId(typeId));
-            return type != null && type.FullName == typeName ? type : persistence.CoreMeta.RegisterObjectType(new TypeId(typeId), typeName);
+            bool isTarget = typeId == c_ControlUnitType || typeId == c_DriveObjectType;
+            return type != null && type.FullName == typeName ? type : persistence.CoreMeta.RegisterObjectType(new TypeId(typeId), typeName,
+                isTarget ? (ObjectTypeInfo)persistence.CoreMeta.GetObjectType(CoreTarget.TypeId) : null);
         }
 
         private static ICoreObject Create(CorePersistence persistence, ICoreContext context, int typeId, string typeName, ICoreObject parent, string name)
@@ -120,7 +139,7 @@ namespace Siemens.MC.Drives.Acx
     /// The host's DCC part of a drive object: one part per chart, a core object below the drive object named
     /// after the chart, holding the chart's GUID and id. A part for a name that is taken is refused.
     /// </summary>
-    public class DccChartDoPartManager : IDccChartDoPartManager
+    public class DccChartDoPartManager : IDccChartDoPartManager, BusinessLogic.Dcc.Interfaces.Utilities.IDcbLibOaActivator
     {
         private readonly ICoreObject m_DriveObject;
 
@@ -177,6 +196,13 @@ namespace Siemens.MC.Drives.Acx
                 ?? throw new InvalidOperationException("No DCC part for the chart " + chartPartGuid + ".");
             new DccPart(part).ChartId = newChartId;
         }
+
+        /// <summary>The block library package of the drive: none is installed with the stand-in, so activating it is done at once.</summary>
+        public string GetActivatedDcblibPath() => null;
+
+        public void EnsureActivatedDcbLib() { }
+
+        public List<IDccOaPackageId> GetDcbStandardLibsThatCanRunOnTheDevice() => new List<IDccOaPackageId>();
 
         /// <summary>The DCC version of the drive's firmware (the stand-in's drives run DCC 5.x).</summary>
         public DccVersion GetDriveObjectVersion() => new DccVersion(5, 6, 0, 0);

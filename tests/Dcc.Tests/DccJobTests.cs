@@ -9,6 +9,11 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+using Siemens.MC.Drives.Dcc.Common.DataType;
+using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
+using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
 
 namespace Dcc.Tests
@@ -49,6 +54,41 @@ namespace Dcc.Tests
             string deleted = m_Host.Run(lines[2]);
             Assert.Contains("result: OKWithModification", deleted);
             Assert.DoesNotContain("Chart_1", m_Host.Tree());
+        }
+
+        [Fact]
+        public void Job1_Parameters_AreCreatedRenumberedAndDeletedOnTheDriveObject_ANumberInUseIsRefused()
+        {
+            // As the parameter executors (CreateDccParameter, ModifyDccParameter, DeleteDccParameter) and the
+            // ParameterHandler call them: the drive object's ParameterManager, descriptions from the drive's factory.
+            var manager = new ParameterManager(m_Host.WorkingContext, Servo1);
+            var factory = new ParameterDescriptionFactoryWrapper(((ISdrComponentFactory)ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, Servo1)).CreateParameterDescriptionFactory());
+            ParameterDefinition Gain(ushort number) => new ParameterDefinition(factory.CreateDccParameterDescriptionHolder(number, "Gain", DccDataType.Bool, false, true, false, false, true, ""));
+
+            ushort first = manager.GetNextFreeParameterNumber();
+            manager.CreateDccParameter("Chart_1", Gain(first), true);
+            Assert.Equal(21500, first);
+            Assert.False(manager.CanCreateDccParameter(first));
+            IDccParameter created = manager.GetParameter(new DccParameterIdentifier(first));
+            Assert.Equal(true, created.Value);
+            Assert.Equal(acxdatatype.ACX_DATA_UDINT, created.DccParameterDescription.AcxType);
+
+            Assert.True(manager.CanModifyDccParameter(Gain(first), Gain(21501)));
+            manager.ModifyDccParameter("Chart_1", Gain(first), Gain(21501), false);
+            Assert.False(manager.IsParameterAlreadyDefined(first));
+            Assert.Equal(false, manager.GetParameter(new DccParameterIdentifier(21501)).Value);
+
+            manager.DeleteDccParameter("Chart_1", 21501);
+            Assert.False(manager.IsParameterAlreadyDefined(21501));
+        }
+
+        [Fact]
+        public void Charts_TheDccTargetSystemTakesTheDriveObjects_AndItsCreateHookAllowsAChartContainer()
+        {
+            IFunctionChartsFrame frame = Siemens.MC.Drives.Dcc.Common.Tools.Utilities.LoadFunctionChartsFrame(m_Host.WorkingContext);
+
+            Assert.True(frame.CanCreateResource(Servo1, null, null).IsOK);
+            Assert.True(frame.CanCreateResource(Servo1, "SINAMICS", null).IsOK);
         }
 
         [Fact]

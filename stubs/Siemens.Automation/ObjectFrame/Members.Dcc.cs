@@ -95,3 +95,18 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public System.Collections.IList Elements { get; private set; }
     }
 }
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The platform's core frame: the meta model installed with the platform is the project persistence's.</summary>
+    public partial class CoreFrame : CommonServices.ServiceDlc, ICoreFrame
+    {
+        public Meta.IMetaInfo InstalledMeta => ((CorePersistence)WorkingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence")).Meta;
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>A project's persistence (and so each of its objects, as a service) provides the project's working context.</summary>
+    public partial class CorePersistence : Basics.IWorkingContextProvider { }
+}

@@ -39,7 +39,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject[] RootObjects => ProjectContext.RootObjects.ToArray();
 
         public void AddService(Type serviceType, object service) => m_Services[serviceType] = service;
-        public object GetService(Type serviceType) => m_Services.TryGetValue(serviceType, out var service) ? service : null;
+        public object GetService(Type serviceType) => m_Services.TryGetValue(serviceType, out var service) ? service : serviceType.IsInstanceOfType(this) ? this : null;
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;
         public INotificationService GetNotificationService() => NotificationService;
         public IQueryExpression CreateQuery(string query) => CoreQuery.Parse(query);
@@ -228,7 +228,16 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsTypeOf(string fullName) => m_Type.IsTypeOf(fullName);
         public bool IsTypeOf(Type type) => m_Type.IsTypeOf(type);
         public ICoreObject GetParent() => m_Parent;
-        public ICoreObject GetTarget() => GetLinkedObject(Target);
+        /// <summary>The target linked to the object, else the object itself or its nearest parent that is a core target.</summary>
+        public ICoreObject GetTarget()
+        {
+            ICoreObject target = GetLinkedObject(Target);
+            for (ICoreObject o = this; target == null && o != null; o = o.GetParent())
+            {
+                if (o.IsTypeOf(CoreTarget.TypeId)) target = o;
+            }
+            return target;
+        }
 
         public ICoreObject GetRoot(string typeName)
         {
