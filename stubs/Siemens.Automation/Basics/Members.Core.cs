@@ -65,6 +65,7 @@ namespace Siemens.Automation.Basics
     {
         private static readonly List<KeyValuePair<string, Type>> s_Registered = new List<KeyValuePair<string, Type>>();
         private readonly Dictionary<string, IDlc> m_Loaded = new Dictionary<string, IDlc>();
+        private readonly Dictionary<string, object> m_Services = new Dictionary<string, object>();
         private readonly IWorkingContext m_WorkingContext;
 
         public DlcManager(IWorkingContext workingContext)
@@ -74,9 +75,10 @@ namespace Siemens.Automation.Basics
 
         public static void Register(string dlcId, Type dlcType)
         {
-            if (dlcId == null || dlcType == null || !typeof(IDlc).IsAssignableFrom(dlcType))
+            // A class that is no DLC is a service the resolver hands out (one instance per working context).
+            if (dlcId == null || dlcType == null || !dlcType.IsClass)
             {
-                throw new DlcManagerException("DLC '" + dlcId + "' needs a class that implements IDlc.");
+                throw new DlcManagerException("DLC '" + dlcId + "' needs a class.");
             }
             lock (s_Registered)
             {
@@ -92,7 +94,7 @@ namespace Siemens.Automation.Basics
         public IDlc Load(string dlcId, bool useUniqueInstance)
         {
             Type type = Lookup(dlcId);
-            if (type == null)
+            if (type == null || !typeof(IDlc).IsAssignableFrom(type))
             {
                 return null;
             }
@@ -142,6 +144,21 @@ namespace Siemens.Automation.Basics
             {
                 m_Loaded.Remove(key);
             }
+        }
+
+        internal object LoadService(string id)
+        {
+            Type type = Lookup(id);
+            object service;
+            if (type == null || typeof(IDlc).IsAssignableFrom(type))
+            {
+                return Load(id);
+            }
+            if (!m_Services.TryGetValue(id, out service))
+            {
+                m_Services[id] = service = Activator.CreateInstance(type, true);
+            }
+            return service;
         }
 
         internal IEnumerable<string> RegisteredIds(Type serviceType)
@@ -251,7 +268,7 @@ namespace Siemens.Automation.Basics
             }
             public IEnumerable<T> GetAll<T>() where T : class
             {
-                return m_Manager.RegisteredIds(typeof(T)).Select(id => m_Manager.Load(id) as T).Where(s => s != null).ToList();
+                return m_Manager.RegisteredIds(typeof(T)).Select(id => m_Manager.LoadService(id) as T).Where(s => s != null).ToList();
             }
         }
     }

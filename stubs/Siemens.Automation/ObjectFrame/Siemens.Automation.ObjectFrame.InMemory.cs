@@ -437,7 +437,16 @@ namespace Siemens.Automation.ObjectFrame
 
         public IBusinessLogicObject GetBusinessLogic() => m_BusinessLogic.Values.OfType<IBusinessLogicObject>().FirstOrDefault();
         public object GetBusinessLogic(int cookie) => m_BusinessLogic.TryGetValue(cookie, out var logic) ? logic : null;
-        public object GetBusinessLogic(string id) => m_BusinessLogic.TryGetValue(id, out var logic) ? logic : null;
+        /// <summary>The business logic under a factory's DLC id: made by that factory on first request.</summary>
+        public object GetBusinessLogic(string id)
+        {
+            if (!m_BusinessLogic.TryGetValue(id, out var logic) && WorkingContext?.DlcManager.Load(id) is IBusinessLogicObjectFactory factory
+                && (logic = factory.CreateBusinessLogicObject(this, 0)) != null)
+            {
+                m_BusinessLogic[id] = logic;
+            }
+            return logic;
+        }
         public void SetBusinessLogic(int cookie, object businessLogic) => m_BusinessLogic[cookie] = businessLogic;
         public void SetBusinessLogic(string id, object businessLogic) => m_BusinessLogic[id] = businessLogic;
 

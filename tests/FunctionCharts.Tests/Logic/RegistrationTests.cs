@@ -37,5 +37,15 @@ namespace FunctionCharts.Tests.Logic
             Assert.Contains("result:", output);
             Assert.DoesNotContain("unknown command", output);
         }
+
+        [Fact]
+        public void AChartCommandReportsItsResultAsFeedback()
+        {
+            var host = StartHost();
+            // Nothing selected: the chart commands delete nothing and report the result through the feedback service.
+            string output = host.Run("Common.Delete");
+            Assert.Contains("result: Success", output);
+            Assert.Contains("feedback: Information: OK", output);
+        }
     }
 }

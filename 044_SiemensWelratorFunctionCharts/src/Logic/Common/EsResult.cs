@@ -342,9 +342,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         /// </summary>
         public bool IsOK { get { return this.m_Code < (ResultCode)FirstErrorCode; } }
 
+        /// <summary>The message of this result: the code's name in the FunctionCharts messages, with the result's parameters.</summary>
         public FeedbackInfo GetFeedbackInfo(IWorkingContext workingContext)
         {
-            return EsResultHelper.GetFeedbackInfo(workingContext, this);
+            return new FeedbackInfo(ServiceId, m_Code.ToString(), new MessageCellParameters(null, m_Parameters));
         }
 
         /// <summary>
