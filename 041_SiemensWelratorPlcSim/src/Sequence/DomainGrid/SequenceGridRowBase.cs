@@ -31,6 +31,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
     using PlcSim.BusinessLogic.SequenceEngine.Tracking;
     using PlcSim.BusinessLogic.TypeConverters.SimTable;
     using SequenceRow = BL.ObjectModel.Model.SequenceRow;
+    using Format = BL.ObjectModel.Model.Format;
 
     public abstract class SequenceGridRowBase : IDomainGridObject, IPropertyContainer, IServiceProvider, IDomainGridObjectEvents, IBusinessLogicObject, IDeleteHook, ICoreHook
     {
@@ -908,7 +909,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
 
             this.Adapters.PropertyAdaptersDictionary.TryGetValue("Address", out IPropertyAdapter pAddressValue);
 
-            var addressHandler = Ioc.Resolve<SimTable.BusinessLogic.AddressHandler>();
+            var addressHandler = Ioc.Resolve<PlcSim.SimTable.BusinessLogic.AddressHandler>();
             addressHandler.Adapter = pAddressValue;
             addressHandler.SolutionProvider = this.SolutionProvider;
         }
@@ -990,7 +991,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         {
             // Row updates from force status, module address or address changes are dropped unless
             // playback is idle.
-            if (this.PlaybackController.SequenceState != VplcApi.Sequence.SequenceState.Idle)
+            if (this.PlaybackController.SequenceState != VplcApi.Sequence.SequenceState.Stopped)
             {
                 return;
             }
