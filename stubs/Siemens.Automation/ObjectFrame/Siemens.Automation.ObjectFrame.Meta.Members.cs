@@ -162,7 +162,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
             return relation;
         }
 
-        public IAttributeSetInfo GetAttributeSet(string fullName) => m_AttributeSets.TryGetValue(fullName, out var set) ? set : null;
+        public IAttributeSetInfo GetAttributeSet(string fullName) => m_AttributeSets.TryGetValue(fullName, out var set) ? set : RegisterAttributeSet(default(AttributeSetId), fullName);
     }
 
     public partial class ObjectTypeInfo : IObjectTypeInfo

@@ -11,7 +11,8 @@ namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
     /// Job 5, the data-exchange id export: the registration creates the DataExchangeService, which the platform hands
-    /// out for its interface; a program's export id is its core object's Guid and resolves back to the program.
+    /// out for its interface; a program's export id is its core object's Guid and resolves back to the program, whose attributes read
+    /// through its domain type.
     /// </summary>
     public class DataExchangeTests
     {
@@ -26,12 +27,15 @@ namespace FunctionCharts.Tests.Logic
             var service = host.WorkingContext.DlcResolver.Get<IDataExchangeService>();
             var frame = (IFunctionChartsFrame)host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
             ICoreObject core = host.Project.ProjectContext.CreateInstance(host.Project.CoreMeta.GetObjectType(s_ProgramCfc), host.RootObject);
+            ((ICoreAttributes)core.GetAttributeSet(typeof(ICoreAttributes))).Name = "P1";
             IDomainObject program = frame.MapToDomainObject(core);
 
             string exportId = service.GetExportId(program);
 
             Assert.Equal(core.Guid.ToString("N"), exportId);
-            Assert.Same(program, service.ResolveExportId(program, DomainObjectIds.Program.Type, exportId));
+            IDomainObject resolved = service.ResolveExportId(program, DomainObjectIds.Program.Type, exportId);
+            Assert.Same(program, resolved);
+            Assert.Equal("P1", resolved.Name);
             Assert.Null(service.ResolveExportId(program, DomainObjectIds.Program.Type, Guid.NewGuid().ToString("N")));
         }
     }

@@ -30,8 +30,8 @@ namespace Siemens.Welrator.ES.Interfaces
       /// </summary>
       ParentRelation = 4,
       // The names the callers use: other names of the values above, and the further values they need.
-      CascadeRelation = 5,
-      Virtual = 6,
-      LocalReference = 7,
+      CascadeRelation = ChildRelation,
+      Virtual = ParentRelation,
+      LocalReference = Relation,
    }
 }
