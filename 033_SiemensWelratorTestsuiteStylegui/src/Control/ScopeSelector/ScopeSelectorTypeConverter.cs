@@ -4,7 +4,6 @@ using Siemens.Automation.Basics.Browsing;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
 using System.ComponentModel;
-using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Common;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Utilities;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;

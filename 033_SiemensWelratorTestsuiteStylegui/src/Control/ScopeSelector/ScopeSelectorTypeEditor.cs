@@ -1,5 +1,4 @@
 using System;
-using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Common;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Utilities;
 using System.ComponentModel;
 using System.Drawing.Design;
