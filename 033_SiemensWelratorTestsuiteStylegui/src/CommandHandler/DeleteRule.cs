@@ -460,7 +460,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
          // itself.
          IBrowsable emptyRowBrowsable = m_RulesetBrowsable.GetBrowsableType().TypeName != "Siemens.Automation.DomainModel.FolderData.StyleguideFolder" ? m_RulesetBrowsable.GetService<ParentBrowsable>().Parent : m_RulesetBrowsable;
          var sessionInformation = StyleguideManager.GetSessionInstance(m_RulesetBrowsable.GetService<IWorkingContextProvider>().WorkingContext);
-         var cellDeletedSuccessful = ruleDeleteHandler.DeleteRuleData(cellsToDelete, emptyRowBrowsable,sessionInformation, ref readOnlyList);
+         var cellDeletedSuccessful = ruleDeleteHandler.DeleteRuleData(cellsToDelete, emptyRowBrowsable,sessionInformation, out readOnlyList);
          // After success, properties the handler returned are cleared to an empty string, but only
          // those not read-only at this point. A null list means nothing to clear.
          if (cellDeletedSuccessful && readOnlyList != null)
@@ -493,7 +493,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
          IBrowsable emptyRowBrowsable = m_RulesetBrowsable.GetBrowsableType().TypeName != "Siemens.Automation.DomainModel.FolderData.StyleguideFolder"?
                    m_RulesetBrowsable.GetService<ParentBrowsable>().Parent : m_RulesetBrowsable;
          var sessionInformation = StyleguideManager.GetSessionInstance(m_RulesetBrowsable.GetService<IWorkingContextProvider>().WorkingContext);
-         var cellDeletedSuccessful = additionalPropertyDeleteHandler.DeleteAdditionalPropertyData(cellsToDelete, emptyRowBrowsable, sessionInformation, ref readOnlyList);
+         var cellDeletedSuccessful = additionalPropertyDeleteHandler.DeleteAdditionalPropertyData(cellsToDelete, emptyRowBrowsable, sessionInformation, out readOnlyList);
          if (cellDeletedSuccessful && readOnlyList != null)
          {
             foreach (IPropertyAdapter property in readOnlyList)

@@ -5,7 +5,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.FrameApplication.ObjectSelector;
 using Siemens.Automation.ProjectManager.Descriptors;
-using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Common;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Utilities;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.UI;
