@@ -30,8 +30,11 @@ namespace FunctionCharts.Tests.Kernel
             m_Host = PlatformHost.Host.Start(folder, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
             var meta = m_Host.Project.CoreMeta;
             m_SheetType = meta.RegisterObjectType(new TypeId(0x7001), "Test.Core.Sheet", (ObjectTypeInfo)meta.GetObjectType(HostData.TypeId));
+            // The meta folder is the process's: the other tests' hosts read the FunctionCharts model from the default one.
+            string metaDirectory = PlatformEnvironment.MetaDirectory;
             PlatformEnvironment.MetaDirectory = Path.Combine(folder, "Kernel", "Data", "Meta");
-            m_Micro = (IMicroContext)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.MicroFrame.MicroContext");
+            try { m_Micro = (IMicroContext)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.MicroFrame.MicroContext"); }
+            finally { PlatformEnvironment.MetaDirectory = metaDirectory; }
             m_Note = m_Micro.Meta.GetObjectType("Test.Sheets.Note");
             var sheet = m_Micro.Meta.GetObjectType("Test.Sheets.Sheet");
             m_Notes = sheet.GetRelation("Notes").Id;
