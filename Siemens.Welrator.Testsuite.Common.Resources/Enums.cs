@@ -31,6 +31,7 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Enums
         OpenFile = Import,
         EXPORT = Export,
         Save = Export,
+        SaveFileDialog = Export,
     }
 
     /// <summary>

@@ -100,6 +100,10 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
         FileNameMissingError,
         FileNotExist,
         DirectoryTooLong,
-        FilePathTooLong
+        FilePathTooLong,
+
+        // The names 052's import reads them under.
+        NotAccessible = AuthorizationError,
+        NullOrEmpty = FileNameMissingError
     }
 }

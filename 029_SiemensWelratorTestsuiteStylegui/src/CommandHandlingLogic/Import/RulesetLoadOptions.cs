@@ -46,6 +46,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
         /// <summary>
         /// Used to override the existing pnv file
         /// </summary>
-        Override = 1
+        Override = 1,
+
+        // 052's name for it: a ruleset that exists already stops the import.
+        StopProcessing = None
     }
 }
