@@ -28,7 +28,7 @@ namespace Testsuite.Tests.SystemTest
         private static readonly string s_Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data");
         private const string c_Server = "opc.tcp://localhost:4840";
 
-        /// <summary>Job 1: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
+        /// <summary>Jobs 1 and 6: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
         [Fact]
         public void CreateTestcaseIsRegisteredAndRefusedWithoutLicence()
         {
@@ -36,6 +36,9 @@ namespace Testsuite.Tests.SystemTest
             string output = host.Run("Testsuite.SystemTest.CreateTestcase @Project");
             Assert.DoesNotContain("unknown command", output);
             Assert.True(output.Contains("result: Failed"), output);
+            // Job 6: an Openness execution is refused with the licence error
+            output = host.Run("Testsuite.SystemTest.Openness.ExecuteTestcase @Project");
+            Assert.True(output.Contains("exception:"), output);
         }
 
         /// <summary>Job 2: the parser keeps every character and reports a statement it doesn't know.</summary>
