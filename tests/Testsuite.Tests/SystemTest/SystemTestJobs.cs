@@ -83,6 +83,19 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
         }
 
+        /// <summary>Job 4: exported test cases are read back by the import, names with their quotes.</summary>
+        [Fact]
+        public void ExportWritesTestcasesTheImportReadsBack()
+        {
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.tst"), true, out var testcases));
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tst");
+            Assert.True(new ExportTestcaseToFile().ExportTestcase(testcases, path));
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var again));
+            Assert.Equal(new[] { "Start motor", "Stop" }, again.Select(t => (string)t.Data["Name"]));
+            Assert.Contains("ASSERT.Equal", (string)again[0].Data["TestcaseData"]);
+            Assert.All(again, t => Assert.False(t.Data.ContainsKey("ErrorMessage")));
+        }
+
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
         {
             Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(s_Data, "Servers.xml"));
