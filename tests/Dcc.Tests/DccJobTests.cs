@@ -11,6 +11,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.DataType;
+using Siemens.MC.Drives.Dcc.Common.Progress;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
@@ -121,6 +122,20 @@ namespace Dcc.Tests
             string badVersion = Zip("BadFormatVersion");
             SinamicsResult unparsable = importer.Import(Servo1, badVersion);
             Assert.Equal(SinamicsResultCode.Import_Error_CouldNotParseFormatVersion, unparsable.SinamicsResultCode);
+        }
+
+        [Fact]
+        public void Import_AClassicChartFileThatDoesNotParse_IsRefused_AndTheUserIsTold()
+        {
+            var messages = new System.Collections.Generic.List<string>();
+            var feedback = (Siemens.Automation.CommonServices.StandardFeedbackService)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            feedback.FeedbackLogged += (sender, e) => messages.Add(e.Cell.Text.ToString());
+
+            // As ChartImportExecutor imports a classic .xml chart into the drive object.
+            bool imported = ImportDccClassicChart.Import(m_Host.WorkingContext, Servo1, Example("NotAClassicChart.xml"), new DccProgressBoxFactory(silent: true));
+
+            Assert.False(imported);
+            Assert.Equal(new[] { "Import_Info_Started", "Import_Error_DccImportException" }, messages);
         }
 
         [Fact]
