@@ -1,5 +1,5 @@
 // Stand-in for the drive-configuration host's parameter list of a drive object (Siemens.MC.Drives.Acx, outside host):
-// the DCC parameters the charts create on a drive object (numbers 21500..25999, one chart each), their descriptions
+// the drive's DCC time slices (p21000) and the DCC parameters the charts create on a drive object (numbers 21500..25999), their descriptions
 // and values, value-change subscriptions, and the compilation results the host keeps per chart.
 using System;
 using System.Collections.Generic;
@@ -29,6 +29,20 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
         private readonly SortedDictionary<ushort, DriveParameter> m_Parameters = new SortedDictionary<ushort, DriveParameter>();
         private readonly List<Subscription> m_Subscriptions = new List<Subscription>();
         private readonly Dictionary<string, Dictionary<string, CoreBlob>> m_CompilationResults = new Dictionary<string, Dictionary<string, CoreBlob>>();
+
+        /// <summary>The drive's own parameter of the DCC time slices (p21000): the stand-in's drive offers the software time slice.</summary>
+        public const ushort TimeSlicesParameterNumber = 21000;
+        public const short SoftwareTimeSlice = 1001;
+
+        public DccParameterManager()
+        {
+            var timeSlices = new DccParameterDescriptionHolder(TimeSlicesParameterNumber, "DCC time slices", acxdatatype.ACX_INT, acxdisplaytype.ACX_DEC, 0,
+                false, BicoInputType.NotABico, BicoOutputFlags.None, SoftwareTimeSlice, short.MinValue, short.MaxValue, null)
+            {
+                EnumValuesAndTexts = new Dictionary<int, string> { [SoftwareTimeSlice] = "Software time slice" }
+            };
+            m_Parameters[TimeSlicesParameterNumber] = new DriveParameter(null, timeSlices, SoftwareTimeSlice);
+        }
 
         public IEnumerable<IDccParameter> Parameters => m_Parameters.Values;
 

@@ -89,7 +89,7 @@ namespace Dcc.Tests
             IFunctionChartsFrame frame = Siemens.MC.Drives.Dcc.Common.Tools.Utilities.LoadFunctionChartsFrame(m_Host.WorkingContext);
 
             Assert.True(frame.CanCreateResource(Servo1, null, null).IsOK);
-            Assert.True(frame.CanCreateResource(Servo1, "SINAMICS", null).IsOK);
+            Assert.True(frame.CanCreateResource(Servo1, "SinamicsTarget", null).IsOK);
         }
 
         [Fact]

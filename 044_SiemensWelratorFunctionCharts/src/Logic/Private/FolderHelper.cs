@@ -255,7 +255,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             ICoreObject proxy;
 
             // Create browsing proxy.
-            if (proxyOrFolder.IsTypeOf(proxyTypeId))
+            if ((proxyOrFolder != null) && proxyOrFolder.IsTypeOf(proxyTypeId))
             {
                 proxy = proxyOrFolder;
             }
