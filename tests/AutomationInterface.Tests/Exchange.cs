@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -10,7 +11,8 @@ namespace AutomationInterface.Tests
     internal static class Exchange
     {
         public static readonly ServiceProvider Services = new ServiceProvider();
-        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "AutomationInterface.Tests");
+        // one folder a test process: two runs at once (other worktrees) read and rewrote each other's exchange files
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "AutomationInterface.Tests", Process.GetCurrentProcess().Id.ToString());
 
         static Exchange()
         {
