@@ -82,8 +82,10 @@ namespace Siemens.Automation.Basics
             }
             lock (s_Registered)
             {
-                s_Registered.RemoveAll(e => e.Key == dlcId);
-                s_Registered.Add(new KeyValuePair<string, Type>(dlcId, dlcType));
+                // A registered id keeps its place: its temporary id (the index) stays valid for the process.
+                int index = s_Registered.FindIndex(e => e.Key == dlcId);
+                var entry = new KeyValuePair<string, Type>(dlcId, dlcType);
+                if (index < 0) s_Registered.Add(entry); else s_Registered[index] = entry;
             }
         }
 

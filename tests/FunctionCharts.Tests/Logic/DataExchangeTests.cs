@@ -19,24 +19,41 @@ namespace FunctionCharts.Tests.Logic
         // the CFC program's core type (044 CoreModel.ProgramCfcData)
         private static readonly TypeId s_ProgramCfc = new TypeId(5247030);
 
-        [Fact]
-        public void AProgramsExportIdResolvesToTheProgram()
+        private readonly IDataExchangeService m_Service;
+        private readonly ICoreObject m_Core;
+        private readonly IDomainObject m_Program;
+
+        public DataExchangeTests()
         {
             var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory,
                 Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
-            var service = host.WorkingContext.DlcResolver.Get<IDataExchangeService>();
+            m_Service = host.WorkingContext.DlcResolver.Get<IDataExchangeService>();
             var frame = (IFunctionChartsFrame)host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            ICoreObject core = host.Project.ProjectContext.CreateInstance(host.Project.CoreMeta.GetObjectType(s_ProgramCfc), host.RootObject);
-            ((ICoreAttributes)core.GetAttributeSet(typeof(ICoreAttributes))).Name = "P1";
-            IDomainObject program = frame.MapToDomainObject(core);
+            m_Core = host.Project.ProjectContext.CreateInstance(host.Project.CoreMeta.GetObjectType(s_ProgramCfc), host.RootObject);
+            ((ICoreAttributes)m_Core.GetAttributeSet(typeof(ICoreAttributes))).Name = "P1";
+            m_Program = frame.MapToDomainObject(m_Core);
+        }
 
-            string exportId = service.GetExportId(program);
+        [Fact]
+        public void AProgramsExportIdResolvesToTheProgram()
+        {
+            string exportId = m_Service.GetExportId(m_Program);
 
-            Assert.Equal(core.Guid.ToString("N"), exportId);
-            IDomainObject resolved = service.ResolveExportId(program, DomainObjectIds.Program.Type, exportId);
-            Assert.Same(program, resolved);
+            Assert.Equal(m_Core.Guid.ToString("N"), exportId);
+            IDomainObject resolved = m_Service.ResolveExportId(m_Program, DomainObjectIds.Program.Type, exportId);
+            Assert.Same(m_Program, resolved);
             Assert.Equal("P1", resolved.Name);
-            Assert.Null(service.ResolveExportId(program, DomainObjectIds.Program.Type, Guid.NewGuid().ToString("N")));
+            Assert.Null(m_Service.ResolveExportId(m_Program, DomainObjectIds.Program.Type, Guid.NewGuid().ToString("N")));
+        }
+
+        [Fact]
+        public void WhatHasNoExportIdIsNotCreatedAndAParentThatIsNoDomainObjectIsRefused()
+        {
+            // a type without an export-id strategy, and an id in neither the Guid nor the local-id form
+            Assert.Equal((int)ResultCode.OperationNotSupported, m_Service.CreateInstance(m_Program, DomainObjectIds.Environment.Type, m_Core.Guid.ToString("N"), null).Code);
+            Assert.Equal((int)ResultCode.OperationNotSupported, m_Service.CreateInstance(m_Program, DomainObjectIds.Program.Type, "no id", null).Code);
+            Assert.Null(m_Service.ResolveExportId(m_Program, DomainObjectIds.Environment.Type, m_Core.Guid.ToString("N")));
+            Assert.Throws<ArgumentException>(() => m_Service.ResolveExportId(null, DomainObjectIds.Program.Type, m_Core.Guid.ToString("N")));
         }
     }
 }
