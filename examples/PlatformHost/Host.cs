@@ -296,13 +296,15 @@ namespace PlatformHost
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory, project = null, script = null;
             var command = new List<string>();
+            var addIns = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "-s" && i + 1 < args.Length) script = args[++i];
                 else if (args[i] == "-p" && i + 1 < args.Length) project = args[++i];
+                else if (args[i] == "-a" && i + 1 < args.Length) addIns.Add(args[++i]);
                 else command.Add(args[i].Contains(" ") ? "\"" + args[i] + "\"" : args[i]);
             }
-            Host host = Start(folder, project);
+            Host host = Start(folder, project, addIns.ToArray());
             Console.Write("project: " + host.Project.ProjectPath + Environment.NewLine + host.Tree());
             IEnumerable<string> lines = script != null ? File.ReadAllLines(script) : new[] { string.Join(" ", command) };
             foreach (string line in lines)

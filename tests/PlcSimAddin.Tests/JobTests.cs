@@ -17,7 +17,7 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
-        public void SimTableOpenedInItsEditorTakesNewRows()
+        public void SimTableOpenedInItsEditorTakesNewRowsAndDeletesOne()
         {
             string output = PlatformHostRun.Script("simtable.txt");
 
@@ -25,6 +25,9 @@ namespace PlcSimAddin.Tests
                 + "        SimTableRow (SimTableRow)" + System.Environment.NewLine
                 + "        SimTableRow (SimTableRow)";
             Assert.Contains(twoRows, output);
+            string deleted = output.Substring(output.IndexOf("> Common.Delete", System.StringComparison.Ordinal));
+            Assert.Contains("result: Success", deleted);
+            Assert.DoesNotContain(twoRows, deleted);
             Assert.DoesNotContain("error:", output);
         }
 

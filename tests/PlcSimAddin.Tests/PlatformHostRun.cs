@@ -20,7 +20,7 @@ namespace PlcSimAddin.Tests
             bool mono = Type.GetType("Mono.Runtime") != null;
             var start = new ProcessStartInfo(mono ? "mono" : host)
             {
-                Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\"",
+                Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-a PlcSim -p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\"",
                 WorkingDirectory = folder,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

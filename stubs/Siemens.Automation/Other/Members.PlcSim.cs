@@ -10,7 +10,7 @@ namespace Siemens.Automation.OMSPlus.Managed
 
 // Stand-in for the platform's project management (Siemens.Automation.UserProjectManagement, ProjectManager; outside
 // host): the primary project is the project whose persistence the working context holds (a host opens it); saving
-// and closing tell the project's listeners.
+// and closing tell the project's listeners. As the project manager it opens no other project (the host opens one at its start).
 namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
 {
     using System;
@@ -19,8 +19,12 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
     using Siemens.Automation.ProjectManager;
     using Siemens.Automation.ProjectManager.Persistence;
 
-    public class StandardPrimaryProjectManager : IPrimaryProjectManager, IDlc
+    public class StandardPrimaryProjectManager : IPrimaryProjectManager, ITiaProjectManager, IDlc
     {
+        public System.Collections.Generic.IEnumerable<ITiaProject> OpenedProjects => PrimaryProject == null ? new ITiaProject[0] : new[] { PrimaryProject };
+        public event EventHandler<System.ComponentModel.CancelEventArgs> Opening = delegate { };
+        public ITiaProject OpenProject(OpenProjectParams parameters) => throw new NotSupportedException("The host opens its one project at its start: " + parameters.ProjectFile);
+
         public ITiaProject PrimaryProject { get; private set; }
         public event EventHandler<TiaProjectEventArgs> ProjectOpened = delegate { };
         public event EventHandler<TiaProjectEventArgs> ProjectClosed = delegate { };
