@@ -45,6 +45,17 @@ namespace PlatformHost
             if (Environment.GetEnvironmentVariable("DISPLAY") != null && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+                // The user's part in a dialog: each modal window is reported by its caption and closed unanswered.
+                var dialogs = new System.Windows.Forms.Timer { Interval = 50 };
+                dialogs.Tick += (sender, e) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                    {
+                        host.m_Feedback.Add("dialog: " + form.Text);
+                        form.Close();
+                    }
+                };
+                dialogs.Start();
             }
             var startDlcs = new List<KeyValuePair<string, string>>();
             var settings = new List<XElement>();
@@ -285,13 +296,15 @@ namespace PlatformHost
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory, project = null, script = null;
             var command = new List<string>();
+            var addIns = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "-s" && i + 1 < args.Length) script = args[++i];
                 else if (args[i] == "-p" && i + 1 < args.Length) project = args[++i];
+                else if (args[i] == "-a" && i + 1 < args.Length) addIns.Add(args[++i]);
                 else command.Add(args[i].Contains(" ") ? "\"" + args[i] + "\"" : args[i]);
             }
-            Host host = Start(folder, project);
+            Host host = Start(folder, project, addIns.ToArray());
             Console.Write("project: " + host.Project.ProjectPath + Environment.NewLine + host.Tree());
             IEnumerable<string> lines = script != null ? File.ReadAllLines(script) : new[] { string.Join(" ", command) };
             foreach (string line in lines)

@@ -17,7 +17,7 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
-        public void SimTableOpenedInItsEditorTakesNewRows()
+        public void SimTableOpenedInItsEditorTakesNewRowsAndDeletesOne()
         {
             string output = PlatformHostRun.Script("simtable.txt");
 
@@ -25,7 +25,23 @@ namespace PlcSimAddin.Tests
                 + "        SimTableRow (SimTableRow)" + System.Environment.NewLine
                 + "        SimTableRow (SimTableRow)";
             Assert.Contains(twoRows, output);
+            string deleted = output.Substring(output.IndexOf("> Common.Delete", System.StringComparison.Ordinal));
+            Assert.Contains("result: Success", deleted);
+            Assert.DoesNotContain(twoRows, deleted);
             Assert.DoesNotContain("error:", output);
+        }
+
+        [Fact]
+        public void EventTableTakesEventsAndRefusesToTriggerWithoutASimulation()
+        {
+            string output = PlatformHostRun.Script("events.txt");
+
+            string twoEvents = "      Event table_1 (EventTable)" + System.Environment.NewLine
+                + "        EventData (EventData)" + System.Environment.NewLine
+                + "        EventData (EventData)";
+            Assert.Contains(twoEvents, output);
+            Assert.Contains("> EventTable.TriggerSingleEvent" + System.Environment.NewLine + "result: Handled" + System.Environment.NewLine
+                + "feedback: dialog: Cannot trigger events in the Event Table", output);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Common;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.View.Utilities;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ProjectManager.Extensions;
@@ -69,7 +68,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.Control.ScopeSelector
 
          // Only the SVSTC data provider is queried, because the browser must offer only targets
          // that SVSTC supports.
-         ITargetDataProvider prDataProvider = repoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.SVSTC);
+         ITargetDataProvider prDataProvider = repoInstance.GetDataProvider(Siemens.Welrator.Testsuite.Common.Services.TargetProvider.ProductSupport.SPL);
 
          // With no SVSTC provider, browsing throws rather than falling back to the unfiltered
          // children.
