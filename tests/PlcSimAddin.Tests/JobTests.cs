@@ -43,5 +43,15 @@ namespace PlcSimAddin.Tests
             Assert.Contains("> EventTable.TriggerSingleEvent" + System.Environment.NewLine + "result: Handled" + System.Environment.NewLine
                 + "feedback: dialog: Cannot trigger events in the Event Table", output);
         }
+
+        [Fact]
+        public void SequenceTableIsMadeInTheFolderAndPlaybackIsRefusedWithoutASimulation()
+        {
+            string output = PlatformHostRun.Script("sequences.txt");
+
+            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + "      Sequence table (Sequence)", output);
+            Assert.Contains("> PlcSim.StartSequence @Sequence_1" + System.Environment.NewLine + "result: Failed" + System.Environment.NewLine
+                + "feedback: Information: IDS_SIMULATION_NOT_ACTIVE", output);
+        }
     }
 }
