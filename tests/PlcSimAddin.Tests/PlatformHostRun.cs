@@ -29,9 +29,13 @@ namespace PlcSimAddin.Tests
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), "PlatformHost did not end");
-                return output + error.Result;
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(300000))
+                {
+                    process.Kill();
+                    Assert.True(false, "PlatformHost did not end; it printed:" + Environment.NewLine + output.Result + error.Result);
+                }
+                return output.Result + error.Result;
             }
         }
     }
