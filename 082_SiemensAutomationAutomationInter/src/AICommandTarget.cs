@@ -37,6 +37,7 @@ namespace Siemens.Automation.AutomationInterface
                 case @"AutomationInterface.DeleteObject":
                 case @"AutomationInterface.DeleteAssignments":
                 case @"AutomationInterface.SetAsInsertPosition":
+                case @"AutomationInterface.SetInstanceCount":
                 case @"AutomationInterface.SetTask":
                 case @"AutomationInterface.RemoveTask":
                 case @"AutomationInterface.UpdateFolderPath":
