@@ -9,8 +9,10 @@ namespace AutomationInterface.Tests
     /// <summary>The data-exchange core as its clients reach it: the logic's service provider, registered once.</summary>
     internal static class Exchange
     {
-        public static readonly ServiceProvider Services = new ServiceProvider();
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "AutomationInterface.Tests");
+        /// <summary>The platform the core and its adapters run in (its registrations are the adapters' services).</summary>
+        public static readonly PlatformHost.Host Platform = PlatformHost.Host.Start(Path.GetDirectoryName(typeof(Exchange).Assembly.Location), Path.Combine(Folder, "Project"));
+        public static readonly ServiceProvider Services = new ServiceProvider();
 
         static Exchange()
         {
