@@ -7,7 +7,6 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.DomainLogic
     using Siemens.Welrator.Testsuite.Common.Entity;
     using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
     using Siemens.Welrator.Testsuite.Common.OpcuaInjection.Interfaces;
-    using Siemens.Welrator.Testsuite.Common.OpcuaInjection.StructuralLogic.OpcUaData;
     using Siemens.Welrator.Testsuite.Common.Resources.Enums;
     using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
     using Siemens.Welrator.Testsuite.SystemTest.DAL.Interfaces;
@@ -93,7 +92,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.DomainLogic
                 foreach (var scopeDa in testcaseDataAccess.ExecutionScope)
                 {
                     this.ExecutionScope.Add(new SystemTestScopeDO(this.opcuaDataManager, testcaseDataAccess.Id, scopeDa.OpcuaAddress, scopeDa.TargetFolderPath, scopeDa.ServerInterfaceType));
-                    if (e.Context == EventContext.Gui)
+                    if (e.Context == EventContext.WorkflowExecution)
                     {
                         // prevOpcuaAddress holds the previous TargetFolderPath. Only that path and
                         // the interface type are compared, ignoring case, so a change of
