@@ -1,4 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Xunit;
 
 namespace AutomationInterface.Tests
@@ -14,6 +21,25 @@ namespace AutomationInterface.Tests
         {
             string output = Exchange.Platform.Run(@"AutomationInterface.CompleteExport XmlPath=" + Path.Combine(Exchange.Folder, "Charts.zip") + " @Project");
             Assert.Contains("result: NotExecutedError", output);
+        }
+
+        /// <summary>
+        /// Job 5, an Openness export as its caller sends it (the parameters in one list): the target writes its parameter
+        /// log and hands the export, with the filter as "Filer", to the export command, which finds no S7-1500 controller.
+        /// </summary>
+        [Fact]
+        public void OpennessExportWritesItsParameterLog()
+        {
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            string file = Path.Combine(Exchange.Folder, "Openness-" + Guid.NewGuid().ToString("N") + ".zip");
+            var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "xmlFilePath", file }, { "filter", 5L }, { "unattended", true } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.CompleteExport", new ArrayList(),
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.NotExecutedError, processor.Execute(command).CommandResult.ReturnCode);
+            string logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Siemens", "AutomationInterface", "Logs");
+            string log = Directory.GetFiles(logs, "OpsParams_*.txt").Select(File.ReadAllText).Single(text => text.Contains(file));
+            Assert.Contains("Action: CompleteExport", log);
+            Assert.Contains("filter: 5", log);
         }
     }
 }
