@@ -101,13 +101,19 @@ namespace Siemens.Automation.Basics
             {
                 return dlc;
             }
+            // A view context sees the DLCs its business-logic context has loaded.
+            if ((m_WorkingContext.ParentWorkingContext?.DlcManager as DlcManager)?.m_Loaded.TryGetValue(dlcId, out dlc) == true)
+            {
+                return dlc;
+            }
             dlc = (IDlc)Activator.CreateInstance(type, true);
             if (!dlc.Attach(m_WorkingContext))
             {
                 throw new DlcManagerException("DLC '" + dlcId + "' refused to attach.");
             }
-            dlc.PostAttach();
+            // Loaded once attached, so DLCs that load each other in PostAttach get this instance.
             m_Loaded[dlcId] = dlc;
+            dlc.PostAttach();
             return dlc;
         }
 
