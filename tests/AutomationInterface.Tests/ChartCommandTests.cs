@@ -41,5 +41,16 @@ namespace AutomationInterface.Tests
             Assert.Contains("Action: CompleteExport", log);
             Assert.Contains("filter: 5", log);
         }
+
+        /// <summary>Job 5, chart protection asked for a chart that does not exist: the Openness target refuses it.</summary>
+        [Fact]
+        public void ProtectionOfAChartThatDoesNotExistIsRefused()
+        {
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            var parameters = new Dictionary<string, object>() { { "chartName", "NoSuchChart" } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.GetChartProtection", new ArrayList(),
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.NotSupportedExecutionFailed, processor.Execute(command).CommandResult.ReturnCode);
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the engineering platform's Siemens.Automation.Basics (outside host): the members the AutomationInterface
-// add-in (082) calls: a working context made for an application, and the application's id.
+// add-in (082) calls: a working context made for an application, and the application's id; whether a working context
+// holds a DLC instance already (the project's persistence is only there when the platform opened a project in it).
 namespace Siemens.Automation.Basics
 {
     /// <summary>The id of an application that owns a working context.</summary>
@@ -29,5 +30,10 @@ namespace Siemens.Automation.Basics
         public WorkingContext(bool isGlobal, WorkingContextEnvironment environment, ApplicationId applicationId) : this(environment)
         {
         }
+    }
+
+    public partial class DlcManager
+    {
+        public bool IsLoaded(string dlcId) => m_Loaded.ContainsKey(dlcId);
     }
 }

@@ -36,7 +36,9 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         public bool Attach(IWorkingContext workingContext)
         {
             WorkingContext = workingContext;
-            var persistence = workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as CorePersistence;
+            // a working context that holds no project (an application context of its own) has no primary project
+            var persistence = (workingContext.DlcManager as DlcManager)?.IsLoaded("Siemens.Automation.ObjectFrame.CorePersistence") == true
+                ? workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as CorePersistence : null;
             if (persistence != null)
             {
                 var project = new StandardTiaProject(persistence);
