@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Xunit;
+
+namespace AutomationInterface.Tests
+{
+    public class ChartCommandTests
+    {
+        /// <summary>
+        /// Job 5 through the platform's joining: the add-in's registration routes the export command to its command
+        /// target, which takes only objects under an S7-1500 controller.
+        /// </summary>
+        [Fact]
+        public void ExportCommandReachesTheAddInAndNeedsAnS71500Controller()
+        {
+            string output = Exchange.Platform.Run(@"AutomationInterface.CompleteExport XmlPath=" + Path.Combine(Exchange.Folder, "Charts.zip") + " @Project");
+            Assert.Contains("result: NotExecutedError", output);
+        }
+
+        /// <summary>
+        /// Job 5, an Openness export as its caller sends it (the parameters in one list): the target writes its parameter
+        /// log and hands the export, with the filter as "Filer", to the export command, which finds no S7-1500 controller.
+        /// </summary>
+        [Fact]
+        public void OpennessExportWritesItsParameterLog()
+        {
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            string file = Path.Combine(Exchange.Folder, "Openness-" + Guid.NewGuid().ToString("N") + ".zip");
+            var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "xmlFilePath", file }, { "filter", 5L }, { "unattended", true } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.CompleteExport", new ArrayList(),
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.NotExecutedError, processor.Execute(command).CommandResult.ReturnCode);
+            string logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Siemens", "AutomationInterface", "Logs");
+            string log = Directory.GetFiles(logs, "OpsParams_*.txt").Select(File.ReadAllText).Single(text => text.Contains(file));
+            Assert.Contains("Action: CompleteExport", log);
+            Assert.Contains("filter: 5", log);
+        }
+
+        /// <summary>Job 5, chart protection asked for a chart that does not exist: the Openness target refuses it.</summary>
+        [Fact]
+        public void ProtectionOfAChartThatDoesNotExistIsRefused()
+        {
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            var parameters = new Dictionary<string, object>() { { "chartName", "NoSuchChart" } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.GetChartProtection", new ArrayList(),
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.NotSupportedExecutionFailed, processor.Execute(command).CommandResult.ReturnCode);
+        }
+    }
+}
