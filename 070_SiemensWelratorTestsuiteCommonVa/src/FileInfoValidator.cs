@@ -100,6 +100,10 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
         FileNameMissingError,
         FileNotExist,
         DirectoryTooLong,
-        FilePathTooLong
+        FilePathTooLong,
+
+        // The names the Openness import reads these results under.
+        NotReadable = AuthorizationError,
+        Empty = FileNameMissingError
     }
 }

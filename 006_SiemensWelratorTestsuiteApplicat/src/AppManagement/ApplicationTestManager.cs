@@ -74,17 +74,17 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManage
                 throw new ArgumentNullException("workingContext");
             }
 
-            // Only contexts of the business-logic environment are accepted as keys.
-            if (workingContext.WorkingContextEnvironment != WorkingContextEnvironment.Bl)
-            {
-                throw new ArgumentException("Invalid WorkingContext passed");
-            }
-
             // A view context is replaced by its business-logic sibling, so both resolve to the
             // same session.
             if (workingContext.IsViewContext)
             {
                 workingContext = workingContext.SiblingInBusinessLogicContext;
+            }
+
+            // Only contexts of the business-logic environment are accepted as keys.
+            if (workingContext.WorkingContextEnvironment != WorkingContextEnvironment.Bl)
+            {
+                throw new ArgumentException("Invalid WorkingContext passed");
             }
 
             if (ActiveInstance.ContainsKey(workingContext))

@@ -21,6 +21,16 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
         // The names the import dialog reads the property errors under.
         ScopeErrorCode = InvalidScope,
         AuthorErrorCode = InvalidAuthorName,
-        VersionErrorCode = InValidVersion
+        VersionErrorCode = InValidVersion,
+
+        // The names the Openness import reads them under; the last three it checks for are never reported.
+        InvalidAuthor = InvalidAuthorName,
+        InvalidVersion = InValidVersion,
+        InvalidTestcase = InValidTestcaseName,
+        DuplicateObjects = TestcaseNameNotUniqueInFile,
+        TestcaseAlreadyPresent = TestcaseNameNotUniqueInStorage,
+        InvalidXmlSchema = 11,
+        InvalidCommand = 12,
+        InvalidEncoding = 13
     }
 }

@@ -16,6 +16,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
 
         // The names the import dialog reads the test case events under.
         TestcaseInformation = TestcaseImportInProgress,
-        TestcaseInvalid = TestcaseImportFailedIncorrectDefinition
+        TestcaseInvalid = TestcaseImportFailedIncorrectDefinition,
+
+        // The names the Openness import reads the error-free events under.
+        Default = TestcaseImportInProgress,
+        Valid = TestcaseImportCompletedSuccessfully
     }
 }

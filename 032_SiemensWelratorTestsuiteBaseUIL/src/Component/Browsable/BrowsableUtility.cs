@@ -21,7 +21,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable
     /// <returns>A empty collection if provided readonly collection is null</returns>
     public static IBrowsableCollection ConvertTo(
       this IReadOnlyCollection<IBrowsable> browsableCollection,
-      BrowsableCollectionBehavior behavior)
+      BrowsableCollectionBehavior behavior = BrowsableCollectionBehavior.Default)
     {
       // The caller owns the returned collection and must dispose it, including the empty one.
       if (browsableCollection == null)
