@@ -104,6 +104,9 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
 
         // The names the Openness import reads these results under.
         NotReadable = AuthorizationError,
-        Empty = FileNameMissingError
+        Empty = FileNameMissingError,
+        // The names 052's import reads them under.
+        NotAccessible = AuthorizationError,
+        NullOrEmpty = FileNameMissingError
     }
 }
