@@ -102,6 +102,9 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
         DirectoryTooLong,
         FilePathTooLong,
 
+        // The names the Openness import reads these results under.
+        NotReadable = AuthorizationError,
+        Empty = FileNameMissingError,
         // The names 052's import reads them under.
         NotAccessible = AuthorizationError,
         NullOrEmpty = FileNameMissingError
