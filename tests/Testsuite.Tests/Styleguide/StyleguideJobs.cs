@@ -10,6 +10,9 @@ using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 using Siemens.Welrator.Testsuite.Styleguide.Services;
 using Siemens.Welrator.Testsuite.Styleguide.Services.RuleEngine;
 using Siemens.Welrator.Testsuite.Styleguide.Storage.Upgrade;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValidator;
+using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.UI.Controls;
 using Xunit;
 
 namespace Testsuite.Tests.Styleguide
@@ -46,6 +49,17 @@ namespace Testsuite.Tests.Styleguide
             };
             Assert.DoesNotContain(ConstantsProperty.Value, new RuleEngine().ValidateRule(Rule("10")).InvalidProperties);
             Assert.Contains(ConstantsProperty.Value, new RuleEngine().ValidateRule(Rule("ten")).InvalidProperties);
+        }
+
+        /// <summary>Job 7: renaming a rule; an empty or blank name is refused with its message.</summary>
+        [Fact]
+        public void RuleNameValidatorRefusesEmptyNames()
+        {
+            var info = new RolloutInfo();
+            Assert.True(new RuleNameValidator().ValidateValue("Short names", null, System.Globalization.CultureInfo.InvariantCulture, info));
+            Assert.False(new RuleNameValidator().ValidateValue("   ", null, System.Globalization.CultureInfo.InvariantCulture, info));
+            Assert.Equal(ErrorState.UserInputError, info.ErrorState);
+            Assert.False(string.IsNullOrEmpty(info.ErrorDescription));
         }
 
         /// <summary>Job 9: rulesets and their rules are read from an XML file; a file that doesn't parse is reported.</summary>
