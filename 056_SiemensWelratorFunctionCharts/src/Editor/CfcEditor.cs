@@ -994,7 +994,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                // Set up this command to switch the margin style
                updateUI.Enabled = CfcGlobals.CanModifyMarginMode();
                // Checked in Modern and TwoLinesPerPage mode.
-               updateUI.Checked = LogObject.MarginMode != CfcGlobals.MarginMode.FixedPage;
+               updateUI.Checked = LogObject.MarginMode != CfcGlobals.MarginMode.WithoutMargins;
                retVal = true;
                break;
 
@@ -1027,7 +1027,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
             case "FunctionCharts.ShowPage":
                   // This is page visibility
-                  updateUI.Enabled = ( LogObject.MarginMode == CfcGlobals.MarginMode.FixedPage );
+                  updateUI.Enabled = ( LogObject.MarginMode == CfcGlobals.MarginMode.WithoutMargins );
                   updateUI.Checked = Settings.DisplayPageBorder;
                retVal = true;
                break;
@@ -1048,7 +1048,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
             case "FunctionCharts.TwoLineMargin":
                   // This is the margin style flag.
-                  if ( LogObject.MarginMode == CfcGlobals.MarginMode.FixedPage )
+                  if ( LogObject.MarginMode == CfcGlobals.MarginMode.WithoutMargins )
                   {
                      // You cant change the style of the 2 line margin area in Fixed Page style.
                      updateUI.Enabled = false;
@@ -1269,13 +1269,13 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                   {
                      // The margin mode cycles TwoLinesPerPage, Modern, FixedPage, then back to
                      // TwoLinesPerPage.
-                     case CfcGlobals.MarginMode.TwoLinesPerPage:
+                     case CfcGlobals.MarginMode.WithMargins:
                         SetMarginMode( MarginMode.Modern );
                         break;
-                     case CfcGlobals.MarginMode.Modern:
+                     case CfcGlobals.MarginMode.FloatingMargins:
                         SetMarginMode( MarginMode.FixedPage );
                         break;
-                     case CfcGlobals.MarginMode.FixedPage:
+                     case CfcGlobals.MarginMode.WithoutMargins:
                         SetMarginMode( MarginMode.TwoLinesPerPage );
                         break;
                   }
@@ -1348,14 +1348,14 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
                case "FunctionCharts.ZoomSelection":
                {
-                  SetZoom( FitZoomMode.FitToSelection );
+                  SetZoom( FitZoomMode.Selection );
                   retVal.ReturnCode = CommandReturnCodes.Ok;
                   break;
                }
 
                case "Application.ZoomFitToScreen":
                {
-                  SetZoom( FitZoomMode.FitToScreen );
+                  SetZoom( FitZoomMode.Screen );
                   retVal.ReturnCode = CommandReturnCodes.Ok;
                   break;
                }
@@ -1415,11 +1415,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                   Editor.InsertText = !Editor.InsertText;
                   if ( Editor.InsertText == true )
                   {
-                     saveCursor = EsCursors.Text;
+                     saveCursor = EsCursors.InsertText;
                   }
                   else
                   {
-                     saveCursor = EsCursors.Standard;
+                     saveCursor = EsCursors.Arrow;
                   }
                   retVal.ReturnCode = CommandReturnCodes.Ok;
                   break;
@@ -1428,11 +1428,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                   Editor.InsertChart = !Editor.InsertChart;
                   if ( Editor.InsertChart == true )
                   {
-                     saveCursor = EsCursors.Chart;
+                     saveCursor = EsCursors.InsertChart;
                   }
                   else
                   {
-                     saveCursor = EsCursors.Standard;
+                     saveCursor = EsCursors.Arrow;
                   }
                   retVal.ReturnCode = CommandReturnCodes.Ok;
                   break;
@@ -1831,7 +1831,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
          info.Columns = LogObject.Columns;
          info.PageSize = new Size( LogObject.PageWidth, LogObject.PageHeight );
          // In FixedPage mode no margin width is passed to the arrangement.
-         if ( LogObject.MarginMode == CfcGlobals.MarginMode.FixedPage )
+         if ( LogObject.MarginMode == CfcGlobals.MarginMode.WithoutMargins )
          {
             info.MarginWidth = 0;
          }
@@ -1993,7 +1993,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
          if ( pickerContainer.Properties.Count > 0 )
          {
             container = pickerContainer;
-            inputControl = CreateInputControl( ControlType.ObjectPickerCombobox, container, pickerContainer, adapter, editObj, new EsInputControlStyle(), "" );
+            inputControl = CreateInputControl( ControlType.ObjectPicker, container, pickerContainer, adapter, editObj, new EsInputControlStyle(), "" );
          }
          else
          {
@@ -2124,11 +2124,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                {
                   switch ( position )
                   {
-                     case CfcGlobals.DragConnectionPosition.ConnectorLeft:
+                     case CfcGlobals.DragConnectionPosition.Left:
                         connectors.Add( dataConnection.GetLeftConnector() as IELConnector );
                         break;
 
-                     case CfcGlobals.DragConnectionPosition.ConnectorRight:
+                     case CfcGlobals.DragConnectionPosition.Right:
                         connectors.Add( dataConnection.GetRightConnector() as IELConnector );
                         break;
 
@@ -2777,23 +2777,23 @@ namespace Siemens.Welrator.FunctionCharts.Editor
          switch ( marginMode )
          {
             case MarginMode.Modern:
-               if ( LogObject.MarginMode != CfcGlobals.MarginMode.Modern )
+               if ( LogObject.MarginMode != CfcGlobals.MarginMode.FloatingMargins )
                {
-                  LogObject.MarginMode = CfcGlobals.MarginMode.Modern;
+                  LogObject.MarginMode = CfcGlobals.MarginMode.FloatingMargins;
                }
                break;
             
             case MarginMode.TwoLinesPerPage:
-               if ( LogObject.MarginMode != CfcGlobals.MarginMode.TwoLinesPerPage )
+               if ( LogObject.MarginMode != CfcGlobals.MarginMode.WithMargins )
                {
-                  LogObject.MarginMode = CfcGlobals.MarginMode.TwoLinesPerPage;
+                  LogObject.MarginMode = CfcGlobals.MarginMode.WithMargins;
                }
                break;
 
             case MarginMode.FixedPage:
-               if ( LogObject.MarginMode != CfcGlobals.MarginMode.FixedPage )
+               if ( LogObject.MarginMode != CfcGlobals.MarginMode.WithoutMargins )
                {
-                  LogObject.MarginMode = CfcGlobals.MarginMode.FixedPage;
+                  LogObject.MarginMode = CfcGlobals.MarginMode.WithoutMargins;
                }
                break;
          }
@@ -3033,9 +3033,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
       {
          switch ( flag )
          {
-            case ReentranceFlag.Redraw:
+            case ReentranceFlag.UpdateChart:
                return (100);
-            case ReentranceFlag.Animate:
+            case ReentranceFlag.Route:
                return (50);
          }
          return ( base.GetReentranceTimerInterval( flag ) );

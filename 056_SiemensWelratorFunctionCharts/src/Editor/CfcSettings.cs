@@ -267,18 +267,18 @@ namespace Siemens.Welrator.FunctionCharts.Editor
     /// <param name="drawVertLimits">True if the vertical page limits should be drawn.</param>
     /// <param name="drawHorzLimits">True if the horizontal page limits should be drawn.</param>
     /// <remarks>
-    /// The page limits are hidden only if the margin mode is <c>MarginsAfterAcc</c> and
+    /// The page limits are hidden only if the margin mode is <c>WithoutMargins</c> and
     /// the <c>DisplayPageBorder</c> property is not set.
     /// </remarks>
     public void GetPageLimitDrawMode(out bool drawVertLimits, out bool drawHorzLimits)
     {
       // Vertical and horizontal limits are always set together. They are hidden only with
-      // MarginsAfterAcc and DisplayPageBorder off.
+      // WithoutMargins and DisplayPageBorder off.
       drawVertLimits = true;
       drawHorzLimits = true;
 
       // The margin mode now has three stages (since V8): None, Only Body Area and Body and Detaild Voc
-      if ((m_Editor.LogObject.MarginMode == CfcGlobals.MarginMode.MarginsAfterAcc) && (!DisplayPageBorder))
+      if ((m_Editor.LogObject.MarginMode == CfcGlobals.MarginMode.WithoutMargins) && (!DisplayPageBorder))
       {
         drawVertLimits = false;
         drawHorzLimits = false;

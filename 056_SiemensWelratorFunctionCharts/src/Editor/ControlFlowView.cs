@@ -13,7 +13,6 @@ using Siemens.Automation.OnlineHelp;
 using Siemens.Automation.UI.Controls;
 using Siemens.Automation.UI.Controls.Grid;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.Editor.Common;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
@@ -21,7 +20,6 @@ using Siemens.Welrator.FunctionCharts.EditorLogic;
 using Siemens.Welrator.FunctionCharts.Logic;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.PdlKernel;
 
 namespace Siemens.Welrator.FunctionCharts.Editor
 {
@@ -943,7 +941,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             }
 
             // Create a control for the property constrained by the reference cell
-            ControlType controlType = ControlType.ControlEditBox;
+            ControlType controlType = ControlType.EditBox;
             IPropertyAdapter propAdapter = propertyContainer[propertyAdapter.PropertyName];
             ObjectPickerPropertyContainer objPickerContainer = propertyContainer as ObjectPickerPropertyContainer;
             // A suggestion box is used only when the object-picker wrapper replaced the container
@@ -953,7 +951,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 && propAdapter != null
                 && !(propAdapter is ObjectPickerPropertyAdapter))
             {
-                controlType = ControlType.SuggestionEditBox;
+                controlType = ControlType.ObjectPicker;
             }
 
             EsInputControlStyle inputControlStyle = new EsInputControlStyle();
@@ -970,7 +968,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                         , true            // useMinimumSize
                         );
                     break;
-                case ControlType.ControlEditBox:
+                case ControlType.EditBox:
                     inputControl = new EsEditBox(
                         this
                         , propertyContainer
@@ -980,7 +978,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                         , true            // useMinimumSize
                         );
                     break;
-                case ControlType.SuggestionEditBox:
+                case ControlType.ObjectPicker:
                     inputControl = new EsObjectPicker(
                         this
                         , objPickerContainer
@@ -1001,7 +999,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             inputControl.Location = new Point(referenceRect.Location.X, referenceRect.Location.Y);
 
             // If the text box is small compared to the reference cell, make it multiline
-            if (controlType == ControlType.ControlEditBox && (2 * inputControl.Height < referenceRect.Height))
+            if (controlType == ControlType.EditBox && (2 * inputControl.Height < referenceRect.Height))
             {
                 EsEditBox editBox = inputControl as EsEditBox;
                 editBox.Multiline = true;

@@ -2,7 +2,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic;
-using Siemens.Welrator.FunctionCharts.TIAAdapter;
 using System;
 using System.Collections;
 using System.Drawing;

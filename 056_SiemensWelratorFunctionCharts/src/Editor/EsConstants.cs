@@ -5,7 +5,6 @@ using System.Xml;
 
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic;
-using Res = Siemens.Welrator.FunctionCharts.Editor.Properties.Resources2;
 using Siemens.Automation.UI.Theming;
 
 namespace Siemens.Welrator.FunctionCharts.Editor

@@ -14,8 +14,6 @@ using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
-using Siemens.Welrator.FunctionCharts.TIAAdapter;
-using Siemens.Welrator.FunctionCharts.TIAAdapter.Forms;
 
 
 namespace Siemens.Welrator.FunctionCharts.Editor 

@@ -256,7 +256,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
       m_HostElement = null;
 
       m_WorkingContext = context;
-      m_ActCursor = EsCursors.Default;
+      m_ActCursor = EsCursors.Arrow;
 
       m_Timers = new Dictionary<ReentranceFlag, Timer>();
 
@@ -492,23 +492,23 @@ namespace Siemens.Welrator.FunctionCharts.Editor
       m_ActCursor = cursor;
       switch (m_ActCursor)
       {
-        case EsCursors.InsertSequence:
+        case EsCursors.SfcSequence:
           LoadCursor(typeof(SfcEditor), "CursorInsertSequence");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.InsertAlternative:
+        case EsCursors.AlternativeBranch:
           LoadCursor(typeof(SfcEditor), "CursorInsertAlternative");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.InsertSimultaneous:
+        case EsCursors.SimultaneousBranch:
           LoadCursor(typeof(SfcEditor), "CursorInsertSimultaneous");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.InsertJump:
+        case EsCursors.Jump:
           LoadCursor(typeof(SfcEditor), "CursorInsertJump");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.InsertLoop:
+        case EsCursors.Loop:
           LoadCursor(typeof(SfcEditor), "CursorInsertLoop");
           Cursor = m_LoadedCursor;
           break;
@@ -516,18 +516,18 @@ namespace Siemens.Welrator.FunctionCharts.Editor
           LoadCursor(typeof(EsEditorView), "CursorInsertChart");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.CfcConnection:
+        case EsCursors.Connection:
           LoadCursor(typeof(CfcEditor), "CursorConnection");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.CfcActiveConnection:
+        case EsCursors.ActiveConnection:
           LoadCursor(typeof(CfcEditor), "CursorActiveConnection");
           Cursor = m_LoadedCursor;
           break;
-        case EsCursors.EditText:
+        case EsCursors.InsertText:
           Cursor = Cursors.Cross;
           break;
-        case EsCursors.Default:
+        case EsCursors.Arrow:
           Cursor = Cursors.Arrow;
           break;
         case EsCursors.Cross:
@@ -548,7 +548,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         case EsCursors.SizeWE:
           Cursor = Cursors.SizeWE;
           break;
-        case EsCursors.WaitCursor:
+        case EsCursors.Wait:
           Cursor = Cursors.WaitCursor;
           break;
         default:
@@ -1082,7 +1082,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
     {
       switch (flag)
       {
-        case ReentranceFlag.Caret:
+        case ReentranceFlag.Resize:
           return 100;
         default:
           return 0;
@@ -1157,7 +1157,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
       // Unknown levels are logged as hints.
       switch (errorLevel)
       {
-        case EditorErrorIds.ErrorLevel.Info:
+        case EditorErrorIds.ErrorLevel.NoError:
           messageClass = MessageClass.Notification;
           break;
         case EditorErrorIds.ErrorLevel.Warning:
@@ -1469,14 +1469,10 @@ namespace Siemens.Welrator.FunctionCharts.Editor
     {
       switch (m_Editor.GetHelpItem())
       {
-        case HelpItem.Context:
+        case HelpItem.Overview:
           return "oh-hlp:CfcFCP/5000";
-        case HelpItem.DriveText:
-          return "oh-hlp:CfcFCP/5002";
-        case HelpItem.Comment:
+        case HelpItem.Text:
           return "oh-hlp:CfcFCP/5001";
-        case HelpItem.Visualisation:
-          return "oh-hlp:CfcFCP/5003";
         default :
           return "";
       }

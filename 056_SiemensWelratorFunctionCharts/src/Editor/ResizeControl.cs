@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Siemens.Automation.UI.Controls.WindowlessFramework;
 using Siemens.Welrator.FunctionCharts.EditorKernel;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
-using Siemens.Welrator.FunctionCharts.Languages;
 
 namespace Siemens.Welrator.FunctionCharts.Editor
 {
@@ -105,20 +104,20 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             switch (m_Position)
             {
-                case ResizePosition.North:
-                case ResizePosition.South:
+                case ResizePosition.TopCenter:
+                case ResizePosition.BottomCenter:
                     Cursor = Cursors.SizeNS;
                     break;
-                case ResizePosition.East:
-                case ResizePosition.West:
+                case ResizePosition.CenterRight:
+                case ResizePosition.CenterLeft:
                     Cursor = Cursors.SizeWE;
                     break;
-                case ResizePosition.NorthEast:
-                case ResizePosition.SouthWest:
+                case ResizePosition.TopRight:
+                case ResizePosition.BottomLeft:
                     Cursor = Cursors.SizeNESW;
                     break;
-                case ResizePosition.NorthWest:
-                case ResizePosition.SouthEast:
+                case ResizePosition.TopLeft:
+                case ResizePosition.BottomRight:
                     Cursor = Cursors.SizeNWSE;
                     break;
             }

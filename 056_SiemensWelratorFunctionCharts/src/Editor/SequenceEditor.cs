@@ -2,14 +2,10 @@ using Siemens.Automation.ComponentFramework;
 using Siemens.Automation.ComponentFramework.Forms;
 using Siemens.Automation.TrendControl.Data;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Xrefs;
 using System;
 using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
-using Siemens.Welrator.FunctionCharts.EditorKernel.Data.Exceptions;
 using Siemens.Welrator.FunctionCharts.EditorKernel;
-using Siemens.Welrator.FunctionCharts.EditorKernel.FCTypeEditor;
-using InterfData = Siemens.Welrator.FunctionCharts.Editor.Interfaces.Data;
 
 namespace Siemens.Welrator.FunctionCharts.Editor
 {

@@ -172,49 +172,49 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
 				case "FunctionCharts.NoInsert":
 					{
-						Editor.InsertMode = SfcInsertModes.NoInsertMode;
+						Editor.InsertMode = SfcInsertModes.None;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertSequence":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertSequence;
+						Editor.InsertMode = SfcInsertModes.Sequence;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertAlternative":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertAlternative;
+						Editor.InsertMode = SfcInsertModes.Alternative;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertSimultaneous":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertSimultaneous;
+						Editor.InsertMode = SfcInsertModes.Simultaneous;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertJump":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertJump;
+						Editor.InsertMode = SfcInsertModes.Jump;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertLoop":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertLoop;
+						Editor.InsertMode = SfcInsertModes.Loop;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "FunctionCharts.InsertTextBlock":
 					{
-						Editor.InsertMode = SfcInsertModes.InsertTextBlock;
+						Editor.InsertMode = SfcInsertModes.TextBlock;
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
@@ -247,14 +247,14 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
 				case "FunctionCharts.ZoomSelection":
 					{
-						SetZoom(FitZoomMode.ZoomSelectionMode);
+						SetZoom(FitZoomMode.Selection);
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
 
 				case "Application.ZoomFitToScreen":
 					{
-						SetZoom(FitZoomMode.ZoomToScreenMode);
+						SetZoom(FitZoomMode.Screen);
 						result.ReturnCode = CommandReturnCodes.Handled;
 					}
 					break;
@@ -284,7 +284,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.NoInsert":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.NoInsertMode;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.None;
 						result = true;
 					}
 					break;
@@ -292,7 +292,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertSequence":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertSequence;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.Sequence;
 						result = true;
 					}
 					break;
@@ -300,7 +300,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertAlternative":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertAlternative;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.Alternative;
 						result = true;
 					}
 					break;
@@ -308,7 +308,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertSimultaneous":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertSimultaneous;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.Simultaneous;
 						result = true;
 					}
 					break;
@@ -316,7 +316,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertJump":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertJump;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.Jump;
 						result = true;
 					}
 					break;
@@ -324,7 +324,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertLoop":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertLoop;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.Loop;
 						result = true;
 					}
 					break;
@@ -332,7 +332,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.InsertTextBlock":
 					{
 						updateUI.Enabled = true;
-						updateUI.Checked = Editor.InsertMode == SfcInsertModes.InsertTextBlock;
+						updateUI.Checked = Editor.InsertMode == SfcInsertModes.TextBlock;
 						result = true;
 					}
 					break;
@@ -642,9 +642,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			// create the image set.
 			switch (state)
 			{
-				case SfcStateGlobals.State.Running:
-				case SfcStateGlobals.State.Off:
-				case SfcStateGlobals.State.Critical_Stop:
+				case SfcStateGlobals.State.Run:
+				case SfcStateGlobals.State.Stopped:
+				case SfcStateGlobals.State.Error:
 					{
 						//the good ones
 					}

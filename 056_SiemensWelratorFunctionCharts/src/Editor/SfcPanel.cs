@@ -829,7 +829,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 case SfcGlobals.State.Starting:
                     stateText = new MultiLanguageString("StateStarting", typeof(SfcEditor));
                     break;
-                case SfcGlobals.State.Running:
+                case SfcGlobals.State.Run:
                     stateText = new MultiLanguageString("StateRun", typeof(SfcEditor));
                     break;
                 case SfcGlobals.State.Completing:
@@ -900,7 +900,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             TextSequence.Text = text;
             // The icon reuses the Running state image and appears only next to a non-empty text.
             if (TextSequence.Text.Length > 0)
-                IconSequence.BackgroundImage = m_StateImages.GetAt(SfcGlobals.State.Running).Image;
+                IconSequence.BackgroundImage = m_StateImages.GetAt(SfcGlobals.State.Run).Image;
             else
                 IconSequence.BackgroundImage = null;
         }

@@ -5,18 +5,13 @@ using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.Layout;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.Printing;
 using Siemens.Automation.FrameApplication;
 using Siemens.Automation.FrameApplication.Menu;
-using Siemens.Welrator.FunctionCharts.Commands;
-using Siemens.Welrator.FunctionCharts.DataApplication;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Compile;
-using Siemens.Welrator.FunctionCharts.Logic.GraphDataModel;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
 

@@ -9,8 +9,6 @@ using Siemens.Automation.FrameApplication.WindowManager;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.OnlineHelp;
 using Siemens.Automation.UI.Controls;
-using Siemens.Welrator.FunctionCharts.Commands;
-using Siemens.Welrator.FunctionCharts.DataApplication;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;

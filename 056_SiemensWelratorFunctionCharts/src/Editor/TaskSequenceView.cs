@@ -2,23 +2,16 @@ using System.ComponentModel;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
-using Siemens.Welrator.FunctionCharts.Commands;
-using Siemens.Welrator.FunctionCharts.DataApplication;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
-using Siemens.Welrator.FunctionCharts.Targets.DataTypes;
 using Siemens.Automation.FrameApplication;
-using Siemens.Welrator.FunctionCharts.Logic.Actions;
-using Siemens.Welrator.FunctionCharts.Resources;
 using Siemens.Automation.UI.Controls.ContainerView.Commands;
-using Siemens.Welrator.ES.Interfaces.Layout;
 using Siemens.Welrator.Engineering.Interfaces.AutomationData;
 
 using Siemens.Automation.CommonServices.Printing;
 using Siemens.Automation.FrameApplication.Menu;
 
-using Siemens.Welrator.FunctionCharts.Targets.Sequence.Impl;
 using System.Windows.Forms;
 
 

@@ -38,9 +38,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 ResourceManager res = new ResourceManager(typeof(Siemens.Welrator.FunctionCharts.Editor.EsEditorView));
 
                 m_FixValues = new Dictionary< FitZoomMode, string>();
-                m_FixValues.Add(FitZoomMode.FitPage, res.GetString("ZoomFitToScreen"));
-                m_FixValues.Add(FitZoomMode.FitWidth, res.GetString("ZoomFitToWidth"));
-                m_FixValues.Add(FitZoomMode.FitHeight, res.GetString("ZoomFitToHeight"));
+                m_FixValues.Add(FitZoomMode.Screen, res.GetString("ZoomFitToScreen"));
+                m_FixValues.Add(FitZoomMode.Width, res.GetString("ZoomFitToWidth"));
+                m_FixValues.Add(FitZoomMode.Height, res.GetString("ZoomFitToHeight"));
 
             }
 
@@ -55,7 +55,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 // Seven fixed percentages come first, then the three fit labels in FitPage,
                 // FitWidth, FitHeight order. The percentages use the "N %" form that GetIntValue
                 // strips back to N.
-                String[] valArray = new String[10] { "20 %", "50 %", "75 %", "100 %", "125 %", "150 %", "200 %", m_FixValues[FitZoomMode.FitPage], m_FixValues[FitZoomMode.FitWidth], m_FixValues[FitZoomMode.FitHeight] };
+                String[] valArray = new String[10] { "20 %", "50 %", "75 %", "100 %", "125 %", "150 %", "200 %", m_FixValues[FitZoomMode.Screen], m_FixValues[FitZoomMode.Width], m_FixValues[FitZoomMode.Height] };
                 return new TypeConverter.StandardValuesCollection(valArray);
             }
         }
@@ -109,7 +109,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         protected override object GetValue()
         {
             String zoomValue;
-            if (Editor.GetZoomMode() == FitZoomMode.NoFit)
+            if (Editor.GetZoomMode() == FitZoomMode.None)
             {
                 // Rounds the factor to the nearest whole percent. For example, 0.756 gives 75.6 +
                 // 0.5 = 76.1, shown as "76 %", and 1.0 gives "100 %".
@@ -137,7 +137,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             int zoomValue;
             String errorId = null;
-            FitZoomMode zoomMode = FitZoomMode.NoFit;
+            FitZoomMode zoomMode = FitZoomMode.None;
             ZoomTypeConverter converter = ((IPropertyAdapter)this).TypeConverter as ZoomTypeConverter;
 
             // "fixed Values" (z.B. Fit To Screen) sind vordefiniert und direkt repräsentierbar.
@@ -154,7 +154,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
             // Input that does not parse is ignored here and its error id is discarded. SetValue
             // checks no range; that is done only in ValidateValue.
-            if (zoomMode == FitZoomMode.NoFit && GetIntValue(val, out zoomValue, ref errorId))
+            if (zoomMode == FitZoomMode.None && GetIntValue(val, out zoomValue, ref errorId))
             {
                // For example, "150 %" parses to 150 and sets a factor of 1.5.
                Editor.SetZoom((float)zoomValue / 100);  // Ansonsten muss klassischer Prozentwert geändert werden.          

@@ -228,7 +228,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 						validation.State = ValidationState.Warning;
 						break;
 					case ErrorState.Info:
-						validation.State = ValidationState.Comment;
+						validation.State = ValidationState.Info;
 						break;
 				}
 				validation.Description = info.ErrorDescription;
@@ -621,18 +621,18 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 				m_DefaultType = layout.DefaultType;
 				switch (layout.LayoutType)
 				{
-					case EditorLayoutType.View:
-						m_LayoutType = ELObjectLayoutType.View;
+					case EditorLayoutType.BuiltIn:
+						m_LayoutType = ELObjectLayoutType.BuiltIn;
 						break;
-					case EditorLayoutType.Invoke:
-						m_LayoutType = ELObjectLayoutType.Invoke;
+					case EditorLayoutType.FileName:
+						m_LayoutType = ELObjectLayoutType.FileName;
 						break;
-					case EditorLayoutType.Template:
-						m_LayoutType = ELObjectLayoutType.Template;
+					case EditorLayoutType.XmlString:
+						m_LayoutType = ELObjectLayoutType.XmlString;
 						break;
-					// Any other layout type is shown as Simple.
+					// Any other layout type is Invalid.
 					default:
-						m_LayoutType = ELObjectLayoutType.Simple;
+						m_LayoutType = ELObjectLayoutType.Invalid;
 						break;
 				}
 				m_Description = layout.Description;
@@ -849,10 +849,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 						switch (hint.Reason)
 						{
 							case WiringEditorCollectionEventReason.Add:
-								reason = CollectionChangedEventArgs.Reason.Add;
+								reason = CollectionChangedEventArgs.Reason.Added;
 								break;
 							case WiringEditorCollectionEventReason.Remove:
-								reason = CollectionChangedEventArgs.Reason.Remove;
+								reason = CollectionChangedEventArgs.Reason.Removed;
 								break;
 							default:
 								// An unknown reason drops the whole notification, even hints

@@ -43,12 +43,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // Only the two branch types are accepted. Any other ElementTypes value throws, so an
       // ELBranch never has an undefined type.
       switch (type) {
-        case ElementTypes.eSEQ_ALTBRANCH: {
-          m_DomainSequences = DomainObject.GetLinkedObjects(LinkType.eALT_BranchToSequence, DomainCollectionParams.Children);
+        case ElementTypes.ABranch: {
+          m_DomainSequences = DomainObject.GetLinkedObjects(DomainObjectIds.AlternativeBranch.Relations.Sequences, DomainCollectionParams.Children);
           break;
         }
-        case ElementTypes.eSEQ_SIMULBRANCH: {
-          m_DomainSequences = DomainObject.GetLinkedObjects(LinkType.eSIM_BranchToSequence, DomainCollectionParams.Children);
+        case ElementTypes.SBranch: {
+          m_DomainSequences = DomainObject.GetLinkedObjects(DomainObjectIds.ParallelBranch.Relations.Sequences, DomainCollectionParams.Children);
           break;
         }
         default:
@@ -95,7 +95,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
     /// A sequence can always be added to a branch, and repeatedly.
     /// </summary>
     public override bool CanInsertSequence(ClickLocation loc, out InsertRepetition canRepeat) {
-      canRepeat = InsertRepetition.eREPEATABLE;
+      canRepeat = InsertRepetition.Vertical;
       return true;
     }
 

@@ -569,15 +569,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         {
             get
             {
-                // Any value other than Left or Right, including unknown ones, reads as Both.
+                // Any value other than FloatingMargins or WithoutMargins, including unknown ones, reads as WithMargins.
                 switch (GetAttribute<Welrator.FunctionCharts.Logic.Interfaces.MarginMode>("FunctionCharts.MarginMode", false))
                 {
-                    case Welrator.FunctionCharts.Logic.Interfaces.MarginMode.Left:
-                        return CfcGlobals.MarginMode.Left;
-                    case Welrator.FunctionCharts.Logic.Interfaces.MarginMode.Right:
-                        return CfcGlobals.MarginMode.Right;
+                    case Welrator.FunctionCharts.Logic.Interfaces.MarginMode.FloatingMargins:
+                        return CfcGlobals.MarginMode.FloatingMargins;
+                    case Welrator.FunctionCharts.Logic.Interfaces.MarginMode.WithoutMargins:
+                        return CfcGlobals.MarginMode.WithoutMargins;
                     default:
-                        return CfcGlobals.MarginMode.Both;
+                        return CfcGlobals.MarginMode.WithMargins;
                 }
             }
             set
@@ -586,14 +586,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                 // unchanged.
                 switch (value)
                 {
-                    case CfcGlobals.MarginMode.Left:
-                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.Left);
+                    case CfcGlobals.MarginMode.FloatingMargins:
+                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.FloatingMargins);
                         break;
-                    case CfcGlobals.MarginMode.Right:
-                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.Right);
+                    case CfcGlobals.MarginMode.WithoutMargins:
+                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.WithoutMargins);
                         break;
-                    case CfcGlobals.MarginMode.Both:
-                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.Both);
+                    case CfcGlobals.MarginMode.WithMargins:
+                        SetAttribute("FunctionCharts.MarginMode", Welrator.FunctionCharts.Logic.Interfaces.MarginMode.WithMargins);
                         break;
                     default:
                         break;
@@ -736,7 +736,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         {
             AttributeProperties attributeItem = GetAttributeProperties("FunctionCharts.Rows");
             // Rows can be modified unless the Readonly flag is set; other flags do not matter.
-            return ((attributeItem & AttributeProperties.Readonly) == 0 ? true : false);
+            return ((attributeItem & AttributeProperties.ReadOnly) == 0 ? true : false);
         }
 
         /// <summary>
@@ -746,7 +746,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         public bool CanModifyColumns()
         {
             AttributeProperties attributeItem = GetAttributeProperties("FunctionCharts.Columns");
-            return ((attributeItem & AttributeProperties.Readonly) == 0 ? true : false);
+            return ((attributeItem & AttributeProperties.ReadOnly) == 0 ? true : false);
         }
 
         /// <summary>
@@ -1140,12 +1140,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         {
             // Resizing requires both location and size to be writable.
             AttributeProperties attributeItem=GetAttributeProperties("FunctionCharts.Location");
-            if ((attributeItem & AttributeProperties.Readonly) != 0)
+            if ((attributeItem & AttributeProperties.ReadOnly) != 0)
             {
                 return false;
             }
             attributeItem=GetAttributeProperties("FunctionCharts.Size");
-            if ((attributeItem & AttributeProperties.Readonly) != 0)
+            if ((attributeItem & AttributeProperties.ReadOnly) != 0)
             {
                 return false;
             }

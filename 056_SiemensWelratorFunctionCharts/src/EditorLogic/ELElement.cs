@@ -107,7 +107,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
     /// </summary>
     public virtual ElementTypes ElementType {
       get {
-        return ElementTypes.eUNDEFINED;
+        return ElementTypes.None;
       }
     }
 
@@ -116,7 +116,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
     /// </summary>
     public SfcStateGlobals.State State {
       get {
-        return SfcStateGlobals.State.K7SS_STATE_CONSISTENT;
+        return SfcStateGlobals.State.Idle;
       }
     }
 
@@ -153,31 +153,31 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
     }
 
     /// <summary>
-    /// By default nothing may be inserted and canRepeat is eNONE. Subclasses override the cases
+    /// By default nothing may be inserted and canRepeat is None. Subclasses override the cases
     /// they support.
     /// </summary>
     public virtual bool CanInsertSequence( ClickLocation loc, out InsertRepetition canRepeat ) {
-      canRepeat = InsertRepetition.eNONE;
+      canRepeat = InsertRepetition.None;
       return false;
     }
 
     public virtual bool CanInsertAlternative( ClickLocation loc, out InsertRepetition canRepeat ) {
-      canRepeat = InsertRepetition.eNONE;
+      canRepeat = InsertRepetition.None;
       return false;
     }
 
     public virtual bool CanInsertSimultaneous( ClickLocation loc, out InsertRepetition canRepeat ) {
-      canRepeat = InsertRepetition.eNONE;
+      canRepeat = InsertRepetition.None;
       return false;
     }
 
     public virtual bool CanInsertLoop( ClickLocation loc, out InsertRepetition canRepeat ) {
-      canRepeat = InsertRepetition.eNONE;
+      canRepeat = InsertRepetition.None;
       return false;
     }
 
     public virtual bool CanInsertJump( ClickLocation loc, out InsertRepetition canRepeat ) {
-      canRepeat = InsertRepetition.eNONE;
+      canRepeat = InsertRepetition.None;
       return false;
     }
 
@@ -222,14 +222,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
 
       int type, separatorType;
       switch (branch.ElementType) {
-        case ElementTypes.eSEQ_ALTBRANCH: {
-            type = (int)LogicTypeIds.TRANSITION;
-            separatorType = (int)LogicTypeIds.STEP;
+        case ElementTypes.ABranch: {
+            type = (int)DomainObjectIds.Transition.Type;
+            separatorType = (int)DomainObjectIds.Step.Type;
             break;
           }
-        case ElementTypes.eSEQ_SIMULBRANCH: {
-            type = (int)LogicTypeIds.STEP;
-            separatorType = (int)LogicTypeIds.TRANSITION;
+        case ElementTypes.SBranch: {
+            type = (int)DomainObjectIds.Step.Type;
+            separatorType = (int)DomainObjectIds.Transition.Type;
             break;
           }
         default: {
@@ -245,7 +245,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
 
       // The sequence object is created first, because its children can only be created below an
       // existing object.
-      newObj = CreateObject(branch.DomainObject, branch.Sequences.Count, (int)LogicTypeIds.SEQUENCE);
+      newObj = CreateObject(branch.DomainObject, branch.Sequences.Count, type == DomainObjectIds.Transition.Type ? DomainObjectIds.TransitionSequence.Type : DomainObjectIds.StepSequence.Type);
       if (null == newObj) {
         return false;
       }
@@ -274,14 +274,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       objParams = new List<ObjectParams>();
 
       switch (branch.ElementType) {
-        case ElementTypes.eSEQ_ALTBRANCH: {
-            type = (int)LogicTypeIds.TRANSITION;
-            separatorType = (int)LogicTypeIds.STEP;
+        case ElementTypes.ABranch: {
+            type = (int)DomainObjectIds.Transition.Type;
+            separatorType = (int)DomainObjectIds.Step.Type;
             break;
           }
-        case ElementTypes.eSEQ_SIMULBRANCH: {
-            type = (int)LogicTypeIds.STEP;
-            separatorType = (int)LogicTypeIds.TRANSITION;
+        case ElementTypes.SBranch: {
+            type = (int)DomainObjectIds.Step.Type;
+            separatorType = (int)DomainObjectIds.Transition.Type;
             break;
           }
         default: {
@@ -295,7 +295,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
         objParams.Add(new ObjectParams((int)type));
       }
 
-      newObj = CreateObject(branch.DomainObject, 0, (int)LogicTypeIds.SEQUENCE);
+      newObj = CreateObject(branch.DomainObject, 0, type == DomainObjectIds.Transition.Type ? DomainObjectIds.TransitionSequence.Type : DomainObjectIds.StepSequence.Type);
       if (null == newObj) {
         return false;
       }
@@ -343,14 +343,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // Invariant: we need a transition between both steps (steps may only
       // be adjacent because of history steps)
       if (null == prev) {
-        if ( next is ELStep && (next as ELStep).StepType == StepType.eHISTORY_STEP) {
+        if ( next is ELStep && (next as ELStep).StepType == StepType.StartStep) {
           return false; // insertion before a history step -- not allowed 
         }
         parent = next.DomainObject.GetParent();
         // Pre-increment makes the first new child land at index 0.
         insertIndex = -1; // insert next item before the next item 
       } else {
-        if ( prev is ELStep && (prev as ELStep).StepType == StepType.eFINAL_STEP) {
+        if ( prev is ELStep && (prev as ELStep).StepType == StepType.EndStep) {
           return false; // insertion after a final step -- not allowed 
         }
         parent = prev.DomainObject.GetParent();
@@ -364,31 +364,31 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // the steps are not displayed, therefore those positions are missing that would be
       // between steps sequences. In the domain representation steps are placed between 
       // sequences
-      if ( ( null != prev && prev.ElementType == ElementTypes.eSEQ_BRANCH ) ||
-           ( null != next && next.ElementType == ElementTypes.eNST_STATIC ) ) {
+      if ( ( null != prev && prev.ElementType == ElementTypes.Transition ) ||
+           ( null != next && next.ElementType == ElementTypes.Step ) ) {
         // A branch before the gap, or a static element after it, needs a leading step, because
         // steps between sequences are not shown in the view.
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
-      objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       // Each extra repetition adds a step and a transition, so transitions and steps keep
       // alternating.
       for (int k = 1; k < repeat; ++k) {
         // if repeated insert transition and step
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) { Index = ++insertIndex } );
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
       // if prev is not a step or next is not a step we have to add a sequnece element
       // for reprsenting step in the view (steps of sequence lenght 0). In the domain
       // the step is placed between a transition, therefore the missing step has to be inserted
-      if ( ( null != prev && prev.ElementType != ElementTypes.eSEQ_BRANCH) ||
-           ( null != next && next.ElementType != ElementTypes.eNST_STATIC ) ) {
+      if ( ( null != prev && prev.ElementType != ElementTypes.Transition) ||
+           ( null != next && next.ElementType != ElementTypes.Step ) ) {
         // Both this condition and the leading-step condition can hold, giving a step on each side.
-        // Example: prev.Index 4, prev not eSEQ_BRANCH, next not eNST_STATIC, repeat 2 gives T@5,
+        // Example: prev.Index 4, prev not a transition, next not a step, repeat 2 gives T@5,
         // S@6, T@7, S@8.
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // insert domain object hierarchy
@@ -415,8 +415,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // prev is the last step. In this case prev and next will be siblings
       // (due to the invariant prev and next are not siblings when prev is 
       // a step FB).
-      if ( prev.ElementType != ElementTypes.eNST_STATIC ) {
-        // The alternative is only placed after an eNST_STATIC element.
+      if ( prev.ElementType != ElementTypes.Step ) {
+        // The alternative is only placed after a step.
         return false;
       }
 
@@ -427,8 +427,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       IDomainObject altSeqObj;
 
       // insert alternative and the step following it
-      ObjectParams altBlock = new ObjectParams( ( int )LogicTypeIds.ALT ) { Index = ++insertIndex };
-      ObjectParams stepBlock = new ObjectParams( ( int )LogicTypeIds.STEP) { Index = ++insertIndex };
+      ObjectParams altBlock = new ObjectParams( ( int )DomainObjectIds.AlternativeBranch.Type ) { Index = ++insertIndex };
+      ObjectParams stepBlock = new ObjectParams( ( int )DomainObjectIds.Step.Type) { Index = ++insertIndex };
  
       // The ALT and its following step are created in one call. altBlock.CreatedObject is read
       // afterwards to reach the new ALT.
@@ -442,22 +442,22 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // create sequence for elements between transition and join
       objParams = new List<ObjectParams>();
       // Each of the two branches holds T (S T) repeated. Example for repeat 2: T S T.
-      objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) );
+      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
       for ( int k = 1; k < repeat; ++k ) {
         // if repeated insert step and transition
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) );
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
       }
 
       // insert sequence object struct into two (new) alt branches
-      parent = CreateObject(altSeqObj, 0, (int)LogicTypeIds.SEQUENCE);
+      parent = CreateObject(altSeqObj, 0, (int)DomainObjectIds.TransitionSequence.Type);
       if (null == parent) {
         return false;
       }
       if (!parent.CreateChildren(objParams).IsOK) {
         return false;
       }
-      parent = CreateObject(altSeqObj, 1, (int)LogicTypeIds.SEQUENCE);
+      parent = CreateObject(altSeqObj, 1, (int)DomainObjectIds.TransitionSequence.Type);
       if (null == parent) {
         return false;
       }
@@ -483,8 +483,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // prev is the last step. In this case prev and next will be siblings
       // (due to the invariant prev and next are not siblings when prev is 
       // a step FB).
-      if ( prev.ElementType != ElementTypes.eSEQ_BRANCH ) {
-        // The parallel is only placed after an eSEQ_BRANCH element.
+      if ( prev.ElementType != ElementTypes.Transition ) {
+        // The parallel is only placed after a transition.
         return false;
       }
 
@@ -495,8 +495,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       IDomainObject simSeqObj;
 
       // insert parallel and the transition following it
-      ObjectParams simBlock = new ObjectParams( ( int )LogicTypeIds.SIM ) { Index = ++insertIndex };
-      ObjectParams transBlock = new ObjectParams( ( int )LogicTypeIds.TRANSITION) { Index = ++insertIndex };
+      ObjectParams simBlock = new ObjectParams( ( int )DomainObjectIds.ParallelBranch.Type ) { Index = ++insertIndex };
+      ObjectParams transBlock = new ObjectParams( ( int )DomainObjectIds.Transition.Type) { Index = ++insertIndex };
  
       if ( !parent.CreateChildren( new ObjectParams[ ] { simBlock, transBlock } ).IsOK ) {
         return false;
@@ -509,22 +509,22 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       objParams = new List<ObjectParams>();
       // Each simultaneous branch holds S (T S) repeated, the reverse of the alternative layout.
       // Example for repeat 2: S T S.
-      objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) );
+      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
       for ( int k = 1; k < repeat; ++k ) {
         // if repeated insert transition and step
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) );
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
       }
 
       // insert sequence object struct into two (new) simultaneous branches
-      parent = CreateObject(simSeqObj, 0, (int)LogicTypeIds.SEQUENCE);
+      parent = CreateObject(simSeqObj, 0, (int)DomainObjectIds.StepSequence.Type);
       if (null == parent) {
         return false;
       }
       if (!parent.CreateChildren(objParams).IsOK) {
         return false;
       }
-      parent = CreateObject(simSeqObj, 1, (int)LogicTypeIds.SEQUENCE);
+      parent = CreateObject(simSeqObj, 1, (int)DomainObjectIds.StepSequence.Type);
       if (null == parent) {
         return false;
       }
@@ -556,20 +556,20 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // join element will be inserted after transition element 
       // (with index +1)
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
 
       // create "loop" element, place it after transition element
-      ObjectParams loopObj = new ObjectParams( ( int )LogicTypeIds.LOOP ) { Index = ++insertIndex };
+      ObjectParams loopObj = new ObjectParams( ( int )DomainObjectIds.Loop.Type ) { Index = ++insertIndex };
       
       // add objects (transition and loop element) into parent sequence
       objParams.Add( loopObj );
 
       // insert additional transition element -- it is separation part for loop
-      objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // create domain elements on parsent element (all at once)
@@ -578,18 +578,18 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       }
 
       // got loop element
-      if (!((IEsResult)loopObj.CreatedObject.CreateChild(new ObjectParams((int)LogicTypeIds.TRANSITION))).IsOK) {
+      if (!((IEsResult)loopObj.CreatedObject.CreateChild(new ObjectParams((int)DomainObjectIds.Transition.Type))).IsOK) {
         return false;
       }
 
       // get loop sequence and insert additional sequence object
-      IDomainObject loopSeq = loopObj.CreatedObject.GetLinkedObject(LinkType.eLOOP_LoopToSequence);
+      IDomainObject loopSeq = loopObj.CreatedObject.GetLinkedObject(DomainObjectIds.Loop.Relations.Sequence);
       // The list already passed to the parent creation is cleared and reused for the loop
       // sequence.
       objParams.Clear();
-      objParams.Add(new ObjectParams((int)LogicTypeIds.STEP));
-      objParams.Add(new ObjectParams((int)LogicTypeIds.TRANSITION));
-      objParams.Add(new ObjectParams((int)LogicTypeIds.STEP));
+      objParams.Add(new ObjectParams((int)DomainObjectIds.Step.Type));
+      objParams.Add(new ObjectParams((int)DomainObjectIds.Transition.Type));
+      objParams.Add(new ObjectParams((int)DomainObjectIds.Step.Type));
 
       // insert domain object hierarchy
       if (!loopSeq.CreateChildren(objParams).IsOK) {
@@ -619,19 +619,19 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // join element will be inserted after transition element 
       // (with index +1)
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
       // create "jump" element, place it after transition element
-      ObjectParams jumpObj = new ObjectParams( ( int )LogicTypeIds.JUMP ) { Index = ++insertIndex };
+      ObjectParams jumpObj = new ObjectParams( ( int )DomainObjectIds.JumpBranch.Type ) { Index = ++insertIndex };
       
       // add objects (transition and jump element) into parent sequence
       objParams.Add( jumpObj );
       
       // insert additional transition element -- it is separation part for jump
-      objParams.Add( new ObjectParams( ( int )LogicTypeIds.TRANSITION ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )LogicTypeIds.STEP ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // create domain elements on parsent element (all at once)
@@ -646,11 +646,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // joins, each with one transition. A repeat of 0 or less leaves the jump without joins.
       for (int k = 0; k < repeat; ++k) {
         // create join element with its transition
-        ObjectParams objParm = new ObjectParams( ( int )LogicTypeIds.JOIN );
+        ObjectParams objParm = new ObjectParams( ( int )DomainObjectIds.Jump.Type );
         if (!((IEsResult)jumpObjCreated.CreateChild(objParm)).IsOK) {
           return false;
         }
-        if (!((IEsResult)objParm.CreatedObject.CreateChild(new ObjectParams((int)LogicTypeIds.TRANSITION))).IsOK) {
+        if (!((IEsResult)objParm.CreatedObject.CreateChild(new ObjectParams((int)DomainObjectIds.Transition.Type))).IsOK) {
           return false;
         }
       }

@@ -34,7 +34,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
         public override FunctionCharts.EditorKernel.Interfaces.ElementTypes ElementType
         {
-            get { return ElementTypes.JUMP; }
+            get { return ElementTypes.Jump; }
         }
 
         public override string Name
@@ -55,11 +55,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         {
             // The source step is wrapped at index 0 and is not linked into the sequence's
             // Prev/Next chain.
-            m_Step = new ELStep(bl, DomainObject.GetLinkedObject(DomainRefId.Jump_Source), 0, editor);
+            m_Step = new ELStep(bl, DomainObject.GetLinkedObject(DomainObjectIds.JumpBranch.Relations.Step), 0, editor);
 
             // The collection includes deleted jumps, so targets are also built for jumps that are
             // marked deleted.
-            m_Jumps = DomainObject.GetLinkedObjects(DomainRefId.Jump, DomainCollectionKind.IncludingDeleted);
+            m_Jumps = DomainObject.GetLinkedObjects(DomainObjectIds.JumpBranch.Relations.Jumps, DomainCollectionKind.IncludingDeleted);
             m_Jumps.CollectionChangedEvent += new EventHandler<DomainObjectCollectionChangedEventArgs>(Jumps_CollectionChangedEvent);
 
             // The dictionary and the list must exist before the subscription loop and
@@ -138,7 +138,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
         private void AddCollectionChangedEvent(IDomainObject jump)
         {
-            IDomainObjectCollection doc = jump.GetLinkedObjects(DomainRefId.Jump_Target, DomainCollectionKind.IncludingDeleted);
+            IDomainObjectCollection doc = jump.GetLinkedObjects(DomainObjectIds.Jump.Relations.TargetStep, DomainCollectionKind.IncludingDeleted);
             doc.CollectionChangedEvent += new EventHandler<DomainObjectCollectionChangedEventArgs>(Jump_CollectionChangedEvent);
             // Dictionary.Add throws on a duplicate key, so each jump may be subscribed only once.
             m_TargetCollections.Add(jump, doc);
@@ -167,7 +167,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             foreach (IDomainObject jump in m_Jumps)
             {
                 JumpTarget target = new JumpTarget();
-                IDomainObject step = jump.GetLinkedObject(DomainRefId.Jump_Target);
+                IDomainObject step = jump.GetLinkedObject(DomainObjectIds.Jump.Relations.TargetStep);
 
                 if (step == null)
                 {
@@ -178,7 +178,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                     target.Target = new ELStep(m_ParentSequence, step, 0, m_Editor);
                 }
                 target.Transition =
-                    new ELTransition(m_ParentSequence, jump.GetLinkedObject(DomainRefId.Jump_Transition), 0, m_Editor);
+                    new ELTransition(m_ParentSequence, jump.GetLinkedObject(DomainObjectIds.Jump.Relations.Transition), 0, m_Editor);
                 m_Targets.Add(target);
             }
         }
@@ -200,19 +200,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
 
         /// <summary>
-        /// Jumps may be inserted, with every repetition, only in the sequence selector, on either
-        /// side of it, after it, or inside the sequence.
+        /// Jumps may be inserted, with every repetition, only beside the jump targets.
         /// </summary>
         public override bool CanInsertJump(ClickLocation loc, out InsertRepetition canRepeat)
         {
             switch (loc.Area)
             {
-                case ClickArea.InSequenceSelector:
-                case ClickArea.SequenceSelectorLeft:
-                case ClickArea.SequenceSelectorRight:
-                case ClickArea.AfterSelector:
-                case ClickArea.InSequence:
-                    canRepeat = InsertRepetition.All;
+                case ClickArea.JumpTargetLeft:
+                case ClickArea.JumpTargetRight:
+                    canRepeat = InsertRepetition.Horizontal | InsertRepetition.Vertical;
                     return true;
                 default:
                     canRepeat = InsertRepetition.None;

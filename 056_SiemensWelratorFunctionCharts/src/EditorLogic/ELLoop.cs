@@ -4,6 +4,7 @@ using Siemens.Automation.Basics.ErrorHandling;
 using Siemens.Welrator.ES.Interfaces;
 
 using Siemens.Welrator.FunctionCharts.Logic;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.EditorLogic
@@ -35,7 +36,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
         public override EditorKernel.Interfaces.ElementTypes ElementType
         {
-	        get { return ElementTypes.LOOP; }
+	        get { return ElementTypes.Loop; }
         }
 
         public override string Name
@@ -50,11 +51,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             :
             base(bl, domObj, index, editor)
         {
-            IDomainObject sequenceObj = domObj.GetLinkedObject(DomainRefId.Loop_ToSequence);
+            IDomainObject sequenceObj = domObj.GetLinkedObject(DomainObjectIds.Loop.Relations.Sequence);
             // The nested sequence has this loop as its parent, and the loop transition belongs to
             // that nested sequence, not to the outer one.
             m_Sequence = new ELSequence(sfc, this, sequenceObj, editor);
-            IDomainObject transitionObj = domObj.GetLinkedObject(DomainRefId.Loop_ToTransition);
+            IDomainObject transitionObj = domObj.GetLinkedObject(DomainObjectIds.Loop.Relations.Transition);
             m_Transition = new ELTransition(m_Sequence, transitionObj, 0, editor);
         }
 

@@ -6,6 +6,7 @@ using Siemens.Automation.CommonServices.ClipboardService;
 using Siemens.Welrator.ES.Interfaces;
 
 using Siemens.Welrator.FunctionCharts.Logic;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.EditorKernel;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 
@@ -143,7 +144,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             SetPropertyContainer(DomainObject.GetService(typeof(IPropertyContainer)) as IPropertyContainer);
 
             // get collection of all elements contained within the sequence
-            m_Elements = m_DomainObject.GetLinkedObjects(DomainRefId.SequenceContainsElements, DomainCollectionKind.IncludingDeleted);
+            m_Elements = m_DomainObject.GetLinkedObjects(DomainObjectIds.Sequence.Relations.Elements, DomainCollectionKind.IncludingDeleted);
 
             // Without a collection the sequence stays empty: First stays null and nothing is
             // subscribed, which Dispose allows for.
@@ -220,7 +221,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             {
                 switch (obj.GetObjectType().Id)
                 {
-                    case DomainObjectTypeId.Step:
+                    case DomainObjectIds.Step.Type:
                         // Step can be: 
                         //  - normal step
                         //  - start/end step
@@ -238,20 +239,20 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                         }
                         element = new ELStep(this, obj, index, stepType, m_Editor);
                         break;
-                    case DomainObjectTypeId.Transition:
+                    case DomainObjectIds.Transition.Type:
                         element = new ELTransition(this, obj, index, m_Editor);
                         break;
-                    case DomainObjectTypeId.Jump:
+                    case DomainObjectIds.JumpBranch.Type:
                         element = new ELJump(this, obj, index, m_Editor);
                         break;
-                    case DomainObjectTypeId.Loop:
+                    case DomainObjectIds.Loop.Type:
                         element = new ELLoop(m_Sfc, this, obj, index, m_Editor);
                         break;
-                    case DomainObjectTypeId.AlternativeBranch:
-                        element = new ELBranch(this, obj, index, ElementTypes.ALTERNATIVEBRANCH, m_Editor);
+                    case DomainObjectIds.AlternativeBranch.Type:
+                        element = new ELBranch(this, obj, index, ElementTypes.ABranch, m_Editor);
                         break;
-                    case DomainObjectTypeId.SimultaneousBranch:
-                        element = new ELBranch(this, obj, index, ElementTypes.SIMULTANEOUSBRANCH, m_Editor);
+                    case DomainObjectIds.ParallelBranch.Type:
+                        element = new ELBranch(this, obj, index, ElementTypes.SBranch, m_Editor);
                         break;
                     default:
                         break;

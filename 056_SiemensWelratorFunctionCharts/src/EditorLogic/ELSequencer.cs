@@ -92,7 +92,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             m_DomainObject = sequencer;
 
             // The chart body sequence has no parent element.
-            m_Sequence = new ELSequence(sfc, null, m_DomainObject.GetLinkedObject(DomainRefId.SequencerChartBody), editor);
+            m_Sequence = new ELSequence(sfc, null, m_DomainObject.GetLinkedObject(DomainObjectIds.Sequencer.Relations.Sequence), editor);
 
             SetPropertyContainer(DomainObject.GetService(typeof(IPropertyContainer)) as IPropertyContainer);
 
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             m_TextBlocks = new List<IELTextBlock>();
 
             // get collection of all text blocks contained within the sequencer
-            m_TextCollection = m_DomainObject.GetLinkedObjects(DomainRefId.SequencerContainsTextBlocks, DomainCollectionKind.IncludingDeleted);
+            m_TextCollection = m_DomainObject.GetLinkedObjects(DomainObjectIds.Sequencer.Relations.TextBlocks, DomainCollectionKind.IncludingDeleted);
 
             // With a null collection there are no text blocks and no subscription, which Dispose
             // checks for.

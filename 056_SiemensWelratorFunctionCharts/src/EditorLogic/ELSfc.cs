@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Siemens.Automation.CommonServices;
-using Siemens.Welrator.FunctionCharts.Constants;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;

@@ -27,9 +27,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         public ELStep(ELSequence bl, IDomainObject domObj, int index, IELEditor editor) :
             base(bl, domObj, index, editor)
         {
-            // Without an explicit type the step is Branch, which accepts both sides in
+            // Without an explicit type the step is NormalStep, which accepts both sides in
             // CanInsertSequence and CanInsertJump.
-            m_StepType = StepType.Branch;
+            m_StepType = StepType.NormalStep;
         }
 
         public ELStep(ELSequence bl, IDomainObject domObj, int index, StepType stepType, IELEditor editor) :
@@ -47,29 +47,29 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         #region EditorKernel.Interfaces
 
         /// <summary>
-        /// Normal steps reject the left areas and Unconditional steps reject the right areas. Any
+        /// Start steps reject the left areas and End steps reject the right areas. Any
         /// other type accepts both, with repetition at the end.
         /// </summary>
         public override bool CanInsertSequence(ClickLocation loc, out InsertRepetition canRepeat)
         {
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
 
             switch (loc.Area)
             {
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
-                    if (m_StepType == StepType.Normal)
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
+                    if (m_StepType == StepType.StartStep)
                         return false;
-                    canRepeat = InsertRepetition.End;
+                    canRepeat = InsertRepetition.Vertical;
                     return true;
 
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
-                    if (m_StepType == StepType.Unconditional)
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
+                    if (m_StepType == StepType.EndStep)
                         return false;
-                    canRepeat = InsertRepetition.End;
+                    canRepeat = InsertRepetition.Vertical;
                     return true;
 
             }
@@ -86,14 +86,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             {
                 switch (loc.Area)
                 {
-                    case ClickArea.Right:
-                    case ClickArea.RightUpper:
-                    case ClickArea.RightLower:
-                        canRepeat = InsertRepetition.Middle;
+                    case ClickArea.CenterRight:
+                    case ClickArea.TopRight:
+                    case ClickArea.BottomRight:
+                        canRepeat = InsertRepetition.Vertical;
                         return true;
                 }
             }
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
 
             return false;
         }
@@ -107,14 +107,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             {
                 switch (loc.Area)
                 {
-                    case ClickArea.LeftUpper:
-                    case ClickArea.LeftLower:
-                    case ClickArea.Left:
-                        canRepeat = InsertRepetition.Middle;
+                    case ClickArea.TopLeft:
+                    case ClickArea.BottomLeft:
+                    case ClickArea.CenterLeft:
+                        canRepeat = InsertRepetition.Vertical;
                         return true;
                 }
             }
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             return false;
         }
 
@@ -124,20 +124,20 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// </summary>
         public override bool CanInsertLoop(ClickLocation loc, out InsertRepetition canRepeat)
         {
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     if (Next is ELTransition)
                         return true;
                     break;
 
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     if (Prev is ELTransition)
                         return true;
                     break;
@@ -152,23 +152,23 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// </summary>
         public override bool CanInsertJump(ClickLocation loc, out InsertRepetition canRepeat)
         {
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
-                    if (m_StepType == StepType.Unconditional)
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
+                    if (m_StepType == StepType.EndStep)
                         return false;
                     if (Next == null)
                         return false;
                     return true;
 
-                case ClickArea.Left:
-                case ClickArea.LeftLower:
-                case ClickArea.LeftUpper:
-                    if (m_StepType == StepType.Normal)
+                case ClickArea.CenterLeft:
+                case ClickArea.BottomLeft:
+                case ClickArea.TopLeft:
+                    if (m_StepType == StepType.StartStep)
                         return false;
                     if (Prev == null)
                         return false;
@@ -189,16 +189,16 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
 
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
@@ -217,9 +217,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
@@ -238,9 +238,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
@@ -256,15 +256,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
@@ -280,15 +280,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;

@@ -4,7 +4,6 @@ using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using BD = Siemens.Automation.Basics.DataBinding;
 using ES = Siemens.Welrator.ES.Interfaces;
 using Siemens.Automation.CommonServices.ClipboardService;
-using Siemens.Welrator.FunctionCharts.Constants;
 
 namespace Siemens.Welrator.FunctionCharts.EditorLogic
 {

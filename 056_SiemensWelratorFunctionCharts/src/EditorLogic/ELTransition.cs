@@ -43,16 +43,16 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             // remark: every click location has to repeat!
             switch (loc.Area)
             {
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
-                    canRepeat = InsertRepetition.End;
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
+                    canRepeat = InsertRepetition.Vertical;
                     return true;
             }
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             return false;
         }
 
@@ -70,14 +70,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             {
                 switch (loc.Area)
                 {
-                    case ClickArea.Left:
-                    case ClickArea.LeftUpper:
-                    case ClickArea.LeftLower:
-                        canRepeat = InsertRepetition.Middle;
+                    case ClickArea.CenterLeft:
+                    case ClickArea.TopLeft:
+                    case ClickArea.BottomLeft:
+                        canRepeat = InsertRepetition.Vertical;
                         return true;
                 }
             }
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             return false;
         }
 
@@ -94,14 +94,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             {
                 switch (loc.Area)
                 {
-                    case ClickArea.Right:
-                    case ClickArea.RightUpper:
-                    case ClickArea.RightLower:
-                        canRepeat = InsertRepetition.Middle;
+                    case ClickArea.CenterRight:
+                    case ClickArea.TopRight:
+                    case ClickArea.BottomRight:
+                        canRepeat = InsertRepetition.Vertical;
                         return true;
                 }
             }
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             return false;
         }
 
@@ -111,19 +111,19 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// </summary>
         public override bool CanInsertLoop(ClickLocation loc, out InsertRepetition canRepeat)
         {
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     if (Next is ELStep)
                         return true;
                     break;
 
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     if (Prev is ELStep)
                         return true;
                     break;
@@ -131,25 +131,20 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             return false;
         }
         /// <summary>
-        /// Accepts every side area plus AlternativeBottom, SimultaneousLeft and SimultaneousRight,
-        /// without checking neighbours. DoInsertJump has no case for the last three, so they reach
-        /// the base with prev and next null.
+        /// Accepts every side area, without checking neighbours.
         /// </summary>
         public override bool CanInsertJump(ClickLocation loc, out InsertRepetition canRepeat)
         {
-            canRepeat = InsertRepetition.no;
+            canRepeat = InsertRepetition.None;
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.Left:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
 
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
-                case ClickArea.AlternativeBottom:
-                case ClickArea.SimultaneousLeft:
-                case ClickArea.SimultaneousRight:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     return true;
             }
             return false;
@@ -161,31 +156,31 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
                     // Left or LeftUpper with no predecessor inserts a branch sequence. The flag is
                     // true only for Left.
                     if (Prev == null)
-                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.Left);
+                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.CenterLeft);
                     prev = Prev;
                     next = this;
                     break;
                 // LeftLower and RightLower never take the branch path, even at the start or end of
                 // the sequence.
-                case ClickArea.LeftLower:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
                     // With no successor this also inserts a branch sequence. The flag is always
                     // false here, since the area is Right or RightUpper.
                     if (Next == null)
-                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.Left);
+                        return DoInsertBranchSequence(this, repeat, loc.Area == ClickArea.CenterLeft);
                     prev = this;
                     next = Next;
                     break;
-                case ClickArea.RightLower:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
@@ -201,9 +196,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
@@ -220,9 +215,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
@@ -239,15 +234,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;
@@ -263,15 +258,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             switch (loc.Area)
             {
-                case ClickArea.Right:
-                case ClickArea.RightUpper:
-                case ClickArea.RightLower:
+                case ClickArea.CenterRight:
+                case ClickArea.TopRight:
+                case ClickArea.BottomRight:
                     prev = this;
                     next = Next;
                     break;
-                case ClickArea.Left:
-                case ClickArea.LeftUpper:
-                case ClickArea.LeftLower:
+                case ClickArea.CenterLeft:
+                case ClickArea.TopLeft:
+                case ClickArea.BottomLeft:
                     prev = Prev;
                     next = this;
                     break;

@@ -95,7 +95,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
 				}
 				// SFC support is a test on a single feature bit, so the target's other feature
 				// bits do not affect it.
-				m_SupportSfc = (meta.Features & TargetSystemFeature.SFC) != 0;
+				m_SupportSfc = (meta.Features & TargetFeatures.Sfc) != 0;
 			}
 
 			public override string ToString()
@@ -214,11 +214,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
 			// create chart
 			Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParams nameValues = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParams(6)
 							{
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParam.Name] = creationParams.Name,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParam.Comment] = creationParams.Comment,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParam.Version] = creationParams.Version,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParam.Author] = creationParams.Author,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParam.Family] = creationParams.Family,
+								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Name] = creationParams.Name,
+								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Comment] = creationParams.Comment,
+								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Version] = creationParams.Version,
+								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Author] = creationParams.Author,
+								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Family] = creationParams.Family,
 								Body = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.ObjectParams(creationParams.ChartType),
 								FolderParams = m_Context
 							};
@@ -230,7 +230,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
 				inlay.AdjustParams(nameValues);
 			}
 
-			IDomainObject programsFolder = resource.GetLinkedObject((int)StructuredTextLinkId.OrganizationBlocksExternalSources);
+			IDomainObject programsFolder = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
 			m_CreationResult = programsFolder.CreateChild(nameValues);
 			IDomainObject program = m_CreationResult.Object;
 			// A null object means the child was not created, and m_CreationResult keeps that
