@@ -263,8 +263,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         private void OnPropertyPositionChanged(object sender, PropertyAdapterUpdateEventArgs e)
         {
             Positioning position;
-            // Same mapping as in CreateAxis: 0 to 3 map to Left, Right, AtCurve and Individual,
-            // and anything else becomes Left.
+            // Same mapping as in CreateAxis: 0 and 1 map to Left and Right, and anything else
+            // becomes Left.
             switch ((int)m_PropertyAdapterPosition.PropertyValue)
                 {
                     case 0:
@@ -272,12 +272,6 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                         break;
                     case 1:
                         position = Positioning.Right;
-                        break;
-                    case 2:
-                        position = Positioning.AtCurve;
-                        break;
-                    case 3:
-                        position = Positioning.Individual;
                         break;
                     default:
                         position = Positioning.Left;
@@ -308,9 +302,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             if (m_Min != (double)m_PropertyAdapterMin.PropertyValue)
             {
                 m_Min = (double)m_PropertyAdapterMin.PropertyValue;
-                // In Fix mode the lower extreme is lowered first, so it is not above the new
-                // minimum when MinValue is set. In Auto mode the extreme is left as it is.
-                if ((m_Min < m_AxisControl.MinExtreme) && (m_Mode == Mode.Fix))
+                // In Linear mode the lower extreme is lowered first, so it is not above the new
+                // minimum when MinValue is set. In Logarithmic mode the extreme is left as it is.
+                if ((m_Min < m_AxisControl.MinExtreme) && (m_Mode == Mode.Linear))
                 {
                     m_AxisControl.MinExtreme = m_Min;
                 }
@@ -331,18 +325,18 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             switch ((int)m_PropertyAdapterMode.PropertyValue == 0)
             {
                 case true:
-                    newMode = Mode.Fix;
+                    newMode = Mode.Linear;
                     break;
                 default:
-                    newMode = Mode.Auto;
+                    newMode = Mode.Logarithmic;
                     break;
             }
             if (newMode != m_Mode)
             {
                 m_Mode = newMode;
-                // Switching to Auto first gives the control an interim range. The stored Min/Max
+                // Switching to Logarithmic first gives the control an interim range. The stored Min/Max
                 // is applied again only after the new mode is set.
-                if (newMode == Mode.Auto)
+                if (newMode == Mode.Logarithmic)
                 {
                     m_AxisControl.SetMinMaxValue(1.01, 100);
                 }
@@ -467,8 +461,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
             m_PropertyAdapterPosition = propertyContainer["FunctionCharts.Position"];
             int position = (int)m_PropertyAdapterPosition.PropertyValue;
-            // Values 0 to 3 map to Left, Right, AtCurve and Individual. Any other value falls back
-            // to Left.
+            // Values 0 and 1 map to Left and Right. Any other value falls back to Left.
             switch (position)
             {
                 case 0:
@@ -477,17 +470,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 case 1:
                     Position = Positioning.Right;
                     break;
-                case 2:
-                    Position = Positioning.AtCurve;
-                    break;
-                case 3:
-                    Position = Positioning.Individual;
-                    break;
                 default:
                     Position = Positioning.Left;
                     break;
             }
-            m_Extension = Extension.Auto;
+            m_Extension = Extension.Medium;
             m_PropertyAdapterUnit = propertyContainer["FunctionCharts.Unit"];
             m_Unit = (string)m_PropertyAdapterUnit.PropertyValue;
 
@@ -522,8 +509,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
                 // get the axis mode parameter
                 m_PropertyAdapterMode = propertyContainer["FunctionCharts.Mode"];
-                // Mode 0 means Fix, and any other value means Auto.
-                m_Mode = ((int)m_PropertyAdapterMode.PropertyValue == 0) ? Mode.Fix : Mode.Auto;
+                // Mode 0 means Linear, and any other value means Logarithmic.
+                m_Mode = ((int)m_PropertyAdapterMode.PropertyValue == 0) ? Mode.Linear : Mode.Logarithmic;
 
                 // create axis label
                 String axisLabel = AnalogAxisPreamble() + m_AxisName;

@@ -36,7 +36,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
    /// This class combines the eskernel DiagramEditorKernal with an EsEditor to an editor that displays
    /// a ConnectorList hierarchy.
    /// </summary>
-   internal class CfcEditor : EsEditorView, IWiringEditorAdapter, IServiceProvider
+   internal partial class CfcEditor : EsEditorView, IWiringEditorAdapter, IServiceProvider
    {
       private readonly static Size RemovePageMargin = new Size( 50, 50 );
       private readonly static Size CursorDelta = new Size( 25, 25 );

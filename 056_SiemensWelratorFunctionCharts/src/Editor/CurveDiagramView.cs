@@ -829,7 +829,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                                             DateTime.UtcNow.ToLocalTime(),
                                             xAxisTimeSpan,
                                             "",
-                                            Extension.Cross);
+                                            Extension.Medium);
         }
 
         /// <summary>
@@ -847,7 +847,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                                             xAxis_Min,
                                             xAxis_Max,
                                             "",
-                                            Extension.Cross);
+                                            Extension.Medium);
         }
 
 

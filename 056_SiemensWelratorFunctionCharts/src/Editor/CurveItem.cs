@@ -89,7 +89,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 m_PropertyAdapterCycleTime = pcObj["FunctionCharts.CycleTime"];
                 m_PropertyAdapterValueItemType = pcObj["FunctionCharts.ValueItemType"];
                 m_CycleTime = (int)m_PropertyAdapterCycleTime.PropertyValue;
-                m_ValueItemType = (CurveStyle)m_PropertyAdapterValueItemType.PropertyValue;
+                m_ValueItemType = (CurveStyle)m_PropertyAdapterValueItemType.PropertyValue == CurveStyle.Transparent ? ValueItemType.Transparent : ValueItemType.Data;
             }
 
             //Property
@@ -302,7 +302,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             m_CurveId = CalcCurveId();
 
             m_DigitalCurve = new DigitalCurveDiagramItem(m_CurveId, m_CurveLabel, m_CurveColor,
-                                                    ValueItemType.StepQuareWaveform, m_Emphasis, PointStyle, GetVariableHelp());
+                                                    ValueItemType.Data, m_Emphasis, PointStyle, GetVariableHelp());
             m_DigitalCurve.Bit = m_ItemNumber;
         }
 
@@ -407,7 +407,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
         private void OnPropertyValueItemTypeChanged(object sender, PropertyAdapterUpdateEventArgs e)
         {
-            m_ValueItemType = (CurveStyle)m_PropertyAdapterValueItemType.PropertyValue;
+            m_ValueItemType = (CurveStyle)m_PropertyAdapterValueItemType.PropertyValue == CurveStyle.Transparent ? ValueItemType.Transparent : ValueItemType.Data;
             CurveDiagramItem.LineVisible = true;
             CurveDiagramItem.Init(m_CurveId, m_CurveLabel, m_CurveColor,
                                   ValueItemType, m_Emphasis, PointStyle, GetVariableHelp());
@@ -533,12 +533,12 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                                 }
                             }
 
-                            // In Simple and Overlay charts a batch of several results redraws the
+                            // In Strip and Scope charts a batch of several results redraws the
                             // whole curve, and a single result is added as one point unless the
                             // cycle time dropped it. Every other chart type always redraws the
                             // whole curve.
-                            if (m_CurveDiagramControl.ChartType == ChartType.Simple
-                                || m_CurveDiagramControl.ChartType == ChartType.Overlay)
+                            if (m_CurveDiagramControl.ChartType == ChartType.Strip
+                                || m_CurveDiagramControl.ChartType == ChartType.Scope)
                             {
                                 if (onlineValueListener.OnlineValueResults.Count > 1)
                                 {

@@ -122,7 +122,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             m_WorkingContext = workingContext;
             m_CommandProcessor = m_WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor") as ICommandProcessor;
         }
-        public ICommand CreateCommand(string commandId, int commandObjCount, int argumentCount)
+        public ICommand CreateCommand(string commandId, int commandObjCount = 0, int argumentCount = 0)
         {
             ICommand command = m_CommandProcessor.CreateCommand(commandId);
             command.WorkingContext = m_WorkingContext;

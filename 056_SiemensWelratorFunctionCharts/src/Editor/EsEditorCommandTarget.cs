@@ -100,7 +100,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
          tooltipText = null;
 
          if (null != command && null != m_Editor && null != m_Editor.View)
-            m_Editor.View.GetDescription(command, out simpleDescription, out detailedDescription, out tooltipText);
+            m_Editor.View.GetDescription(command, ref simpleDescription, ref detailedDescription, ref tooltipText);
 
          // The base description is used whenever the view left the simple description null,
          // including when there is no view. The base call rewrites all three outs, so any detailed

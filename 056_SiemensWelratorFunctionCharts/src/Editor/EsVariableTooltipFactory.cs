@@ -586,8 +586,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
 					break;
 				}
-				case EsVariableTooltip.Scheme.Default:
-				case EsVariableTooltip.Scheme.DefaultOnline:
+				case EsVariableTooltip.Scheme.Windows:
+				case EsVariableTooltip.Scheme.WindowsOnline:
 				{
 					// fonts and font sizes
 					m_font = new Font(EsConstants.DefaultFont, 9.0f, FontStyle.Regular, GraphicsUnit.Point, 238);

@@ -590,7 +590,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			IDataObject dObject = clipboard.GetClipboardData();
 
 			// where to drop
-			var dropLocation = Control.MousePosition;
+			var dropLocation = System.Windows.Forms.Control.MousePosition;
 			dropLocation = UserControl.PointToClient(dropLocation);
 
 			// The identifier starts with the target name, remove it

@@ -76,7 +76,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         public override bool Attach(IWorkingContext workingContext)
         {
             // Needed by the close timer, which polls until this is non-null.
-            this.m_ThreadSynchronizer = Tools.LoadDlc<ISynchronizeInvoke>(workingContext, Tools.Synchronizer);
+            this.m_ThreadSynchronizer = Tools.LoadDlc<ISynchronizeInvoke>(workingContext, DlcIds.ThreadSynchronizer);
             return base.Attach(workingContext);
         }
 
@@ -165,10 +165,10 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             var domainObject = this.PayloadObject as IDomainObject;
             var targetMeta = Tools.GetService<ITargetMeta>(domainObject);
             // Features is a bit mask. The view is closed when there is no target meta or the
-            // forward engineering bit is clear.
-            if (targetMeta == null || (targetMeta.Features & TargetMetaFeatures.ForwardEngineering) == 0)
+            // symbolic references bit is clear.
+            if (targetMeta == null || (targetMeta.Features & TargetFeatures.SymbolicReferences) == 0)
             {
-                // close the view when the target does not support forward engineering
+                // close the view when the target does not support symbolic references
                 ViewFrame.View.ViewFrame.Close();
             }
         }

@@ -289,57 +289,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// <returns>forwarded</returns>
         public object GetTargetObject(bool remoteOnly)
         {
-            object propertyValue;
-            bool foundSameApplication;
             object target = WiringEditorConnector.GetTargetObject(remoteOnly);
-            // if we are not in the online context return without filtering
-            if (remoteOnly == false)
-            {
-                // Outside the online context the domain target is returned unfiltered.
-                return target;
-            }
-
-            Siemens.Welrator.ES.Interfaces.IDomainObject targetObject =
-                target as Siemens.Welrator.ES.Interfaces.IDomainObject;
-            if (targetObject != null)
-            {
-                propertyValue = targetObject.GetAttribute(Siemens.Welrator.ES.Interfaces.AttributeId.IsSameApplication);
-                if (propertyValue is bool)
-                {
-                    foundSameApplication = (bool)propertyValue;
-                    // Walks up the parents while each one is flagged IsSameApplication. The
-                    // connector check comes before the attribute is read, so a connector's own
-                    // flag is never consulted. The result is the first parent that is a
-                    // CFCConnector, is not flagged, or has no boolean flag. A target without a
-                    // boolean flag is returned unchanged.
-                    while (foundSameApplication)
-                    {
-                        targetObject = targetObject.GetParent();
-                        // if the parent is a connector, break
-                        // because the last same application connection was found
-                        if (targetObject.GetObjectType().Id == (int)UnitTypes.CFCConnector)
-                        {
-                            break;
-                        }
-                        propertyValue = targetObject.GetAttribute(Siemens.Welrator.ES.Interfaces.AttributeId.IsSameApplication);
-                        if (propertyValue is bool)
-                        {
-                            foundSameApplication = (bool)propertyValue;
-                        }
-                        else
-                        {
-                            break;
-                        } // parent object has not the attribute IsSameApplication
-                    } // while foundSameApplication
-                }
-            }
-
-            // A target that is not an IDomainObject is returned as it came.
-            if (targetObject != null)
-            {
-                target = targetObject;
-            }
-     
             return target;
         }
 

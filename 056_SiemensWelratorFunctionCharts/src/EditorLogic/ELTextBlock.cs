@@ -41,8 +41,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
 
         /// <summary>
-        /// "FunctionCharts.Font" is built from three stored attributes into a FontInformation in
-        /// millimetres. These reads always pass true, whatever the caller gave. T must accept a
+        /// "FunctionCharts.Font" is built from three stored attributes into a FontInformation with no
+        /// minimum size. These reads always pass true, whatever the caller gave. T must accept a
         /// FontInformation, or the cast throws.
         /// </summary>
         public override T GetAttribute<T>(string name, bool registerOnlyIfVisible)
@@ -52,7 +52,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                 var fontS = base.GetAttribute<string>("FunctionCharts.Font", true);
                 var fontSizeS = base.GetAttribute<int>("FunctionCharts.FontSize", true);
                 var fontStyleS = base.GetAttribute<FontStyle>("FunctionCharts.FontStyle", true);
-                var font = new CommonGlobals.FontInformation(fontS, fontSizeS, GraphicsUnit.Millimeter, fontStyleS);
+                var font = new CommonGlobals.FontInformation(fontS, fontSizeS, 0, fontStyleS);
 
                 // The cast goes through object because a generic T cannot be cast directly from a
                 // concrete type.

@@ -165,11 +165,6 @@ namespace Siemens.Automation.Basics
         public DefaultActionItem(MultiLanguageString text) { Text = text; }
         public MultiLanguageString Text { get; set; }
         public object CommandID { get; set; }
-        TreeViewContextMenuCommandId IActionItem.CommandID
-        {
-            get { return CommandID is TreeViewContextMenuCommandId ? (TreeViewContextMenuCommandId)CommandID : default(TreeViewContextMenuCommandId); }
-            set { CommandID = value; }
-        }
         public Shortcut ShortcutKeys { get; set; }
         public bool Checked { get; set; }
         public bool Enabled { get; set; } = true;
@@ -183,7 +178,7 @@ namespace Siemens.Automation.Basics
     public partial interface IActionItem
     {
         event Siemens.Automation.CommonServices.CommandEventHandler Click;
-        TreeViewContextMenuCommandId CommandID { get; set; }
+        object CommandID { get; set; }
         Shortcut ShortcutKeys { get; set; }
         bool Checked { get; set; }
         bool Enabled { get; set; }

@@ -458,7 +458,7 @@ namespace Siemens.Automation.Basics.DataBinding
 
     public partial class LeafRow
     {
-        public List<object> Cells { get; } = new List<object>();
+        public List<Cell> Cells { get; set; } = new List<Cell>();
     }
 
     public partial class SimpleText

@@ -21,6 +21,6 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     public enum MouseButton { Left, MouseMove, Property }
     public partial class MouseWheelEventArgs : System.Windows.Forms.MouseEventArgs { }
     public enum PasteBehaviour { After, Before, Copy, Default, None, Original, PasteCommand, TextOnly }
-    public partial class TextCell { }
+    public partial class TextCell : Siemens.Automation.Basics.Cell { }
     public partial class ViewDescription { }
 }

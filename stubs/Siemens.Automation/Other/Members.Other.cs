@@ -476,7 +476,7 @@ namespace Siemens.Automation.Win32
             return IntPtr.Zero;
         }
 
-        public static bool SetLayeredWindowAttributes(IntPtr hWnd, int colorKey, byte alpha, int flags)
+        public static bool SetLayeredWindowAttributes(IntPtr hWnd, uint colorKey, byte alpha, uint flags)
         {
             if (!(Control.FromHandle(hWnd) is Form form))
             {

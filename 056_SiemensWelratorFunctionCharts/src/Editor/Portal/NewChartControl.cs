@@ -307,7 +307,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
         private void Execute_Click(object sender, EventArgs e)
         {
             EsCommandProcessor esCommandProcessor = new EsCommandProcessor(WorkingContext);
-            ICommand command = esCommandProcessor.CreateCommand("FunctionCharts.ExecuteCreate", ReasonForUpdate.No, ViewUpdateOptions.ActiveView);
+            ICommand command = esCommandProcessor.CreateCommand("FunctionCharts.ExecuteCreate");
             // The command receives this control itself as its "Control" argument.
             command.Arguments.Add("Control", this);
             esCommandProcessor.SendCommand(command);
@@ -363,7 +363,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
             {
                 m_AddAndOpenSetting = AddAndOpen.Checked;
             }
-            info.Meta.GetSettingsService(m_WorkingContext).SetValue<bool>("General/CreateAndOpen", m_AddAndOpenSetting);
+            info.Meta.GetSettingsService(m_WorkingContext).SetValue<bool>("General/CreateAndOpen", m_AddAndOpenSetting, null);
             if (notifyDlc)
             {
                 if (AddAndOpen.Checked)
