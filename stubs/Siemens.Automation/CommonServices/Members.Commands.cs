@@ -250,10 +250,13 @@ namespace Siemens.Automation.CommonServices
         public ICommand UpdateUI(ICommandUIUpdate updateUI, ICommand command)
         {
             var target = FindTarget(command);
-            if (target == null || !target.UpdateCommandUI(command, updateUI))
+            bool handled = target != null && target.UpdateCommandUI(command, updateUI);
+            if (!handled)
             {
                 updateUI.Enabled = false;
             }
+            // The query's result says whether a target answered it.
+            command.CommandResult = new CommandResult(handled ? CommandReturnCodes.Success : CommandReturnCodes.NotHandled);
             return command;
         }
 

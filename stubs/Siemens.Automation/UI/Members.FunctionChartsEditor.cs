@@ -4,15 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Siemens.Automation.UI.Controls
-{
-    public partial class ComboBox
-    {
-        /// <summary>Whether the box highlights under the mouse (the stand-in draws no highlight).</summary>
-        public new bool MouseHover { get; set; }
-    }
-}
-
 namespace Siemens.Automation.UI.Controls.WindowlessFramework
 {
     public partial class UIElement

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Siemens.Automation.CommonServices;
+using Xunit;
+
+namespace FunctionCharts.Tests.Editor
+{
+    /// <summary>
+    /// The editor UI's registration (056's FunctionChartsEditor.addin.xml) read by PlatformHost: every DLC and view it
+    /// names loads by its id and attaches to the working context, and every command id it names finds its target.
+    /// </summary>
+    public class RegistrationTests
+    {
+        private static readonly string s_Folder = AppDomain.CurrentDomain.BaseDirectory;
+
+        [Fact]
+        public void EveryRegisteredDlcAndViewAttachesAndEveryCommandFindsItsTarget()
+        {
+            var host = PlatformHost.Host.Start(s_Folder, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+            var registration = XDocument.Load(Path.Combine(s_Folder, "FunctionChartsEditor.addin.xml")).Root;
+            foreach (string id in registration.Elements().Where(e => e.Attribute("type") != null).Select(e => (string)e.Attribute("id")))
+            {
+                Assert.True(host.WorkingContext.DlcManager.Load(id) != null, id);
+            }
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            foreach (string id in registration.Elements("Command").Select(e => (string)e.Attribute("id")).Distinct())
+            {
+                Assert.True(processor.FindTarget(processor.CreateCommand(id)) != null, id);
+            }
+        }
+    }
+}
