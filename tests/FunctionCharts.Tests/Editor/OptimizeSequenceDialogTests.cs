@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.Editor;
 using Xunit;
@@ -12,6 +13,7 @@ namespace FunctionCharts.Tests.Editor
     /// modal dialog (under Xvfb), which offers "selected charts" only where the chart commands enable OptimizeChart for
     /// the selection (here none); cancelling runs nothing and reports success.
     /// </summary>
+    [Collection("WinForms")]
     public class OptimizeSequenceDialogTests
     {
         [Fact]
@@ -21,15 +23,22 @@ namespace FunctionCharts.Tests.Editor
             OptimizeSequenceDialog shown = null;
             bool chartsOffered = true;
             int selection = -1;
+            int testThread = Thread.CurrentThread.ManagedThreadId;
             EventHandler onIdle = (sender, e) =>
             {
-                OptimizeSequenceDialog dialog = Application.OpenForms.OfType<OptimizeSequenceDialog>().FirstOrDefault(d => d.Visible);
-                if (dialog != null && shown == null)
+                // Idle is raised by every thread's message loop (other tests' windows too): the dialog is answered on its
+                // own thread, and the forms list, which those threads change, is read by index.
+                FormCollection forms = Application.OpenForms;
+                for (int i = forms.Count - 1; i >= 0 && shown == null && Thread.CurrentThread.ManagedThreadId == testThread; i--)
                 {
-                    shown = dialog;
-                    chartsOffered = dialog.ChartsEnable;
-                    selection = dialog.RadioSelection;
-                    ((Button)dialog.Controls.Find("CancelButton", true).Single()).PerformClick();
+                    var dialog = i < forms.Count ? forms[i] as OptimizeSequenceDialog : null;
+                    if (dialog != null && dialog.Visible)
+                    {
+                        shown = dialog;
+                        chartsOffered = dialog.ChartsEnable;
+                        selection = dialog.RadioSelection;
+                        ((Button)dialog.Controls.Find("CancelButton", true).Single()).PerformClick();
+                    }
                 }
             };
             Application.Idle += onIdle;

@@ -11,6 +11,7 @@ namespace FunctionCharts.Tests.Editor
     /// The editor UI's registration (056's FunctionChartsEditor.addin.xml) read by PlatformHost: every DLC and view it
     /// names loads by its id and attaches to the working context, and every command id it names finds its target.
     /// </summary>
+    [Collection("WinForms")]
     public class RegistrationTests
     {
         private static readonly string s_Folder = AppDomain.CurrentDomain.BaseDirectory;
