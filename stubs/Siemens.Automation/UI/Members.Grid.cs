@@ -129,7 +129,7 @@ namespace Siemens.Automation.UI.Controls.Grid
 
     public partial interface IBrowsableGridStandardPasteHandler
     {
-        object DoPaste(object command, object pasteTarget);
+        global::Siemens.Automation.CommonServices.CommandResult DoPaste(object command, object pasteTarget);
     }
 
     public partial class RowHierarchyStateChangeEventArgs
