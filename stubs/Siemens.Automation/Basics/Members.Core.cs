@@ -82,8 +82,17 @@ namespace Siemens.Automation.Basics
             }
             lock (s_Registered)
             {
-                s_Registered.RemoveAll(e => e.Key == dlcId);
-                s_Registered.Add(new KeyValuePair<string, Type>(dlcId, dlcType));
+                // A DLC registered again keeps its place: its temporary id (the index) holds for the process.
+                int index = s_Registered.FindIndex(e => e.Key == dlcId);
+                var entry = new KeyValuePair<string, Type>(dlcId, dlcType);
+                if (index >= 0)
+                {
+                    s_Registered[index] = entry;
+                }
+                else
+                {
+                    s_Registered.Add(entry);
+                }
             }
         }
 
