@@ -14,6 +14,9 @@ using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.Common.Progress;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
+using Siemens.MC.Drives.Dcc.Common.Navigation;
+using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
+using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
 
@@ -84,12 +87,14 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Charts_TheDccTargetSystemTakesTheDriveObjects_AndItsCreateHookAllowsAChartContainer()
+        public void Charts_AChartContainerIsCreatedOnADriveObjectThroughTheDccTarget()
         {
-            IFunctionChartsFrame frame = Siemens.MC.Drives.Dcc.Common.Tools.Utilities.LoadFunctionChartsFrame(m_Host.WorkingContext);
+            // As the classic import and the chart generator get it: through the function charts' DCC target system and
+            // its create hook, which stores the drive's time slices (p21000) in the container.
+            IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
 
-            Assert.True(frame.CanCreateResource(Servo1, null, null).IsOK);
-            Assert.True(frame.CanCreateResource(Servo1, "SinamicsTarget", null).IsOK);
+            Assert.NotNull(container);
+            Assert.Equal("Software time slice", new UChartContainer(container).TimeSliceValuesAndTexts[1001]);
         }
 
         [Fact]

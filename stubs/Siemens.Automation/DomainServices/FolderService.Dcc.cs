@@ -1,0 +1,46 @@
+// Stand-in for the engineering platform's folder service (Siemens.Automation.DomainServices.FolderService, outside
+// host): the folder a kind of objects is kept in below a target (one per target and type name, a folder object below the
+// target, made on request) and plain folders below a parent. Folder metas and virtual folders are the platform's own:
+// the stand-in has none.
+using System;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.DomainServices.FolderService.Meta;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Automation.DomainServices.FolderService
+{
+    public partial class FolderService : ServiceDlc, IFolderService
+    {
+        public IFolderServiceMeta FolderServiceMeta => null;
+
+        public ICoreObject CreateFolder(ICoreObject parent) => CreateFolder(parent, null);
+
+        public ICoreObject CreateFolder(ICoreObject parent, ICoreFolderMeta folderMeta)
+        {
+            var meta = (CoreMetaInfo)parent.Context.Meta;
+            IObjectTypeInfo folderType = meta.GetObjectType(DomainModel.FolderData.FullName) ?? meta.RegisterObjectType(DomainModel.FolderData.TypeId, DomainModel.FolderData.FullName);
+            return parent.Context.CreateInstance(folderType, parent);
+        }
+
+        public ICoreObject GetAppropriateFolder(ICoreObject target, string typeName, bool createIfNotExisting, bool createSubFolderIfNotExisting)
+        {
+            foreach (ICoreObject child in target.GetLinkedObjects(CoreObject.Children))
+            {
+                if (child.IsTypeOf(DomainModel.FolderData.TypeId) && ((ICoreAttributes)child.GetAttributeSet(typeof(ICoreAttributes))).Name == typeName)
+                {
+                    return child;
+                }
+            }
+            if (!createIfNotExisting)
+            {
+                return null;
+            }
+            ICoreObject folder = CreateFolder(target);
+            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name = typeName;
+            return folder;
+        }
+
+        public IVirtualFolderFactory CreateGenericVirtualFolderFactory() => throw new NotSupportedException("The platform stand-in has no virtual folders.");
+    }
+}
