@@ -34,6 +34,6 @@ namespace Siemens.Automation.Basics
 
     public partial class DlcManager
     {
-        public bool IsLoaded(string dlcId) => m_Loaded.ContainsKey(dlcId);
+        public bool IsLoaded(string dlcId) => m_Loaded.ContainsKey(dlcId) || (m_WorkingContext.ParentWorkingContext?.DlcManager as DlcManager)?.IsLoaded(dlcId) == true;
     }
 }
