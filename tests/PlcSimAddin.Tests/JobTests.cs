@@ -6,6 +6,15 @@ namespace PlcSimAddin.Tests
     public class JobTests
     {
         [Fact]
+        public void StartedByTheCompactSideTheAddInIsConnectedToIt()
+        {
+            string output = PlatformHostRun.Script("connect.txt", compact: true);
+
+            Assert.Contains("> PlcSim.SwitchToCompactView" + System.Environment.NewLine + "result: Handled", output);
+            Assert.DoesNotContain("error:", output);
+        }
+
+        [Fact]
         public void ProjectGetsTheDefaultTablesEachInItsFolder()
         {
             string output = PlatformHostRun.Script("tables.txt");

@@ -8,11 +8,12 @@ namespace PlcSimAddin.Tests
     /// <summary>
     /// Runs PlatformHost (beside the tests, with the PlcSim registration file) as its own process on a script of the
     /// examples, in a fresh project folder, and returns what it printed. Each run is a new platform: the add-in keeps its
-    /// services in one container per process.
+    /// services in one container per process. With compact, it is started as the compact program starts it: with the
+    /// compact side in process (PlcSimCompact.addin.xml) and that side's address (compactUri=).
     /// </summary>
     internal static class PlatformHostRun
     {
-        public static string Script(string name)
+        public static string Script(string name, bool compact = false)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             string project = Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName());
@@ -20,12 +21,15 @@ namespace PlcSimAddin.Tests
             bool mono = Type.GetType("Mono.Runtime") != null;
             var start = new ProcessStartInfo(mono ? "mono" : host)
             {
-                Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-a PlcSim -p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\"",
+                Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-a PlcSim -p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\""
+                    + (compact ? " -a PlcSimCompact compactUri=net.pipe://localhost/PLCSIM/" + Path.GetFileName(project) + "/Compact" : string.Empty),
                 WorkingDirectory = folder,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
+            // The compact side takes its language from the user's culture, which needs a name.
+            start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

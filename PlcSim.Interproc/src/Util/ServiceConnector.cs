@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ServiceModel;
 
 namespace PlcSim.Interproc.Util
@@ -9,11 +10,27 @@ namespace PlcSim.Interproc.Util
     /// </summary>
     public class ServiceConnector<T> where T : class
     {
+        /// <summary>
+        /// Services of this process by address: a client of the same process joins them without a channel (Mono's
+        /// named pipes carry no calls), and its callback is InProcessCallback.
+        /// </summary>
+        public static readonly Dictionary<string, T> InProcess = new Dictionary<string, T>();
+
+        /// <summary>The callback of the client that joined a service in process (its calls have no operation context).</summary>
+        public static object InProcessCallback { get; private set; }
+
         private DuplexChannelFactory<T> Factory;
         private T Channel;
+        private Action InProcessDisconnect;
 
         public T Connect(object callback, string uri, Action<T> onDisconnect)
         {
+            if (InProcess.TryGetValue(uri, out T service))
+            {
+                InProcessCallback = callback;
+                InProcessDisconnect = () => onDisconnect?.Invoke(service);
+                return service;
+            }
             var factory = new DuplexChannelFactory<T>(new InstanceContext(callback), ServiceHoster.CreateBinding(), new EndpointAddress(uri));
             var channel = factory.CreateChannel();
             var communication = (ICommunicationObject)channel;
@@ -31,6 +48,9 @@ namespace PlcSim.Interproc.Util
 
         public void Disconnect()
         {
+            var inProcess = InProcessDisconnect;
+            InProcessDisconnect = null;
+            inProcess?.Invoke();
             var communication = Channel as ICommunicationObject;
             Channel = null;
             Factory = null;

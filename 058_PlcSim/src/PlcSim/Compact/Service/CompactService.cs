@@ -317,8 +317,8 @@ namespace PlcSim.Compact.Service
         }
 
         /// <summary>
-        /// Must be called as a duplex service operation, since OperationContext.Current and its
-        /// callback channel exist only then.
+        /// Called as a duplex service operation, OperationContext.Current gives the callback channel;
+        /// a full view of this process joins without a channel, and its callback is the connector's.
         /// </summary>
         public void RegisterFullView()
         {
@@ -326,13 +326,17 @@ namespace PlcSim.Compact.Service
             {
                 try
                 {
+                    var context = System.ServiceModel.OperationContext.Current;
                     // Full is set first because InitializeCpuStateInFullView sends through it.
-                    Full = System.ServiceModel.OperationContext.Current.GetCallbackChannel<IFull>();
+                    Full = context != null ? context.GetCallbackChannel<IFull>() : (IFull)PlcSim.Interproc.Util.ServiceConnector<ICompact>.InProcessCallback;
 
                     // Hooking Closed and Faulted clears Full when the full view goes away without
                     // unregistering.
-                    System.ServiceModel.OperationContext.Current.Channel.Closed += OnChannelClosed;
-                    System.ServiceModel.OperationContext.Current.Channel.Faulted += OnChannelFaulted;
+                    if (context != null)
+                    {
+                        context.Channel.Closed += OnChannelClosed;
+                        context.Channel.Faulted += OnChannelFaulted;
+                    }
 
                     // The snapshot is sent before FullViewConnected, so its handlers run with the
                     // full view already initialized.

@@ -1,0 +1,28 @@
+// The compact view's side of the PlcSim add-in, in this process: the platform is started by the compact program, which
+// tells it its service's address (compactUri=). Mono's named pipes carry no calls, so the example hands the project
+// view that program's own service object (058 CompactService from its container) under that address.
+using PlcSim.Interproc;
+using PlcSim.Interproc.Util;
+using Siemens.Automation.Basics;
+
+namespace PlatformHost.PlcSim
+{
+    public class CompactSide : IDlc
+    {
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload { get; }
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            ServiceConnector<ICompact>.InProcess[Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get()] = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.CompactService>();
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+}
