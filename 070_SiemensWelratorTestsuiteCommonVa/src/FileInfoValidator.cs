@@ -100,6 +100,13 @@ namespace Siemens.Welrator.Testsuite.Common.Validators
         FileNameMissingError,
         FileNotExist,
         DirectoryTooLong,
-        FilePathTooLong
+        FilePathTooLong,
+
+        // The names the Openness import reads these results under.
+        NotReadable = AuthorizationError,
+        Empty = FileNameMissingError,
+        // The names 052's import reads them under.
+        NotAccessible = AuthorizationError,
+        NullOrEmpty = FileNameMissingError
     }
 }

@@ -5,18 +5,13 @@ using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
 using Siemens.Welrator.ES.Interfaces;
-using Siemens.Welrator.ES.Interfaces.Layout;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.Printing;
 using Siemens.Automation.FrameApplication;
 using Siemens.Automation.FrameApplication.Menu;
-using Siemens.Welrator.FunctionCharts.Commands;
-using Siemens.Welrator.FunctionCharts.DataApplication;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
-using Siemens.Welrator.FunctionCharts.Logic.Compile;
-using Siemens.Welrator.FunctionCharts.Logic.GraphDataModel;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Siemens.Welrator.FunctionCharts.Targets;
 
@@ -81,7 +76,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         public override bool Attach(IWorkingContext workingContext)
         {
             // Needed by the close timer, which polls until this is non-null.
-            this.m_ThreadSynchronizer = Tools.LoadDlc<ISynchronizeInvoke>(workingContext, Tools.Synchronizer);
+            this.m_ThreadSynchronizer = Tools.LoadDlc<ISynchronizeInvoke>(workingContext, DlcIds.ThreadSynchronizer);
             return base.Attach(workingContext);
         }
 
@@ -170,10 +165,10 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             var domainObject = this.PayloadObject as IDomainObject;
             var targetMeta = Tools.GetService<ITargetMeta>(domainObject);
             // Features is a bit mask. The view is closed when there is no target meta or the
-            // forward engineering bit is clear.
-            if (targetMeta == null || (targetMeta.Features & TargetMetaFeatures.ForwardEngineering) == 0)
+            // symbolic references bit is clear.
+            if (targetMeta == null || (targetMeta.Features & TargetFeatures.SymbolicReferences) == 0)
             {
-                // close the view when the target does not support forward engineering
+                // close the view when the target does not support symbolic references
                 ViewFrame.View.ViewFrame.Close();
             }
         }

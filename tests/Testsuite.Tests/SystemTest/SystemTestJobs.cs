@@ -28,7 +28,7 @@ namespace Testsuite.Tests.SystemTest
         private static readonly string s_Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data");
         private const string c_Server = "opc.tcp://localhost:4840";
 
-        /// <summary>Job 1: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
+        /// <summary>Jobs 1 and 6: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
         [Fact]
         public void CreateTestcaseIsRegisteredAndRefusedWithoutLicence()
         {
@@ -36,6 +36,9 @@ namespace Testsuite.Tests.SystemTest
             string output = host.Run("Testsuite.SystemTest.CreateTestcase @Project");
             Assert.DoesNotContain("unknown command", output);
             Assert.True(output.Contains("result: Failed"), output);
+            // Job 6: an Openness execution is refused with the licence error
+            output = host.Run("Testsuite.SystemTest.Openness.ExecuteTestcase @Project");
+            Assert.True(output.Contains("exception:"), output);
         }
 
         /// <summary>Job 2: the parser keeps every character and reports a statement it doesn't know.</summary>
@@ -78,6 +81,19 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(testcases[0].Data.ContainsKey("ErrorMessage"));
             Assert.Equal(DataValidationErrorCodes.TestcaseNameMissingQuotes, testcases[1].Data["ErrorMessage"]);
             Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
+        }
+
+        /// <summary>Job 4: exported test cases are read back by the import, names with their quotes.</summary>
+        [Fact]
+        public void ExportWritesTestcasesTheImportReadsBack()
+        {
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.tst"), true, out var testcases));
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tst");
+            Assert.True(new ExportTestcaseToFile().ExportTestcase(testcases, path));
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var again));
+            Assert.Equal(new[] { "Start motor", "Stop" }, again.Select(t => (string)t.Data["Name"]));
+            Assert.Contains("ASSERT.Equal", (string)again[0].Data["TestcaseData"]);
+            Assert.All(again, t => Assert.False(t.Data.ContainsKey("ErrorMessage")));
         }
 
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
