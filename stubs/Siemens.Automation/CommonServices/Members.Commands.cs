@@ -234,6 +234,12 @@ namespace Siemens.Automation.CommonServices
                     ? new CommandResult(CommandReturnCodes.NotHandled)
                     : target.Execute(command) ?? command.CommandResult ?? new CommandResult(CommandReturnCodes.Success);
             }
+            catch (Exception e)
+            {
+                // A target that throws has failed: the Executed handlers read the command's result.
+                command.CommandResult = new CommandResult(CommandReturnCodes.Exception, null, e);
+                throw;
+            }
             finally
             {
                 m_Executing.Pop();
