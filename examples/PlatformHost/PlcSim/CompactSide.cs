@@ -12,15 +12,28 @@ namespace PlatformHost.PlcSim
         public IWorkingContext WorkingContext { get; private set; }
         public string ClassName => GetType().FullName;
         public PreDetachResults CanUnload { get; }
+        private static string Uri => Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get();
 
         public bool Attach(IWorkingContext workingContext)
         {
             WorkingContext = workingContext;
-            ServiceConnector<ICompact>.InProcess[Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get()] = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.CompactService>();
+            // Started without the compact program (no compactUri=), there is no compact side.
+            if (Uri != null)
+            {
+                ServiceConnector<ICompact>.InProcess[Uri] = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.CompactService>();
+            }
             return true;
         }
 
-        public void PostAttach() { }
+        /// <summary>Then the add-in's window handler starts, which connects to it.</summary>
+        public void PostAttach()
+        {
+            if (Uri != null)
+            {
+                WorkingContext.DlcManager.Load(Siemens.Welrator.PlcSim.Application.CommandHandlers.WindowHandler.DlcId);
+            }
+        }
+
         public void PreDetach() { }
         public void Detach() { }
         public IDlc Clone(IWorkingContext workingContext) => null;
