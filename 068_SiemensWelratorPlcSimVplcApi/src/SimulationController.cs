@@ -43,6 +43,12 @@ namespace Siemens.Welrator.PlcSim.VplcApi
 
         private ISimulationRuntimeService SimulationRuntimeService { get; set; }
 
+        /// <summary>
+        /// Makes the runtime's service in this process instead of starting a runtime host and joining it over a named
+        /// pipe (Mono's named pipes carry no calls); while null, power-on starts the host.
+        /// </summary>
+        public static Func<SimulationRuntimeService> InProcessRuntime;
+
         [Obsolete("This property has been renamed to \"State\". Use the new name, because this one will be deleted.")]
         public SimulationRuntimeCallback RuntimeStateCallback
         {
@@ -82,6 +88,18 @@ namespace Siemens.Welrator.PlcSim.VplcApi
 
             // A new GUID names both the pipe endpoint and the start-up semaphore, so each power-on
             // gets its own host and names never collide with an earlier one.
+            if (InProcessRuntime != null)
+            {
+                var service = InProcessRuntime();
+                service.InProcessCallback = State;
+                // Its power-off is the end of the session, as the closed channel is for the host.
+                service.PoweredOff += () => OnConnectionClosed(service, EventArgs.Empty);
+                SimulationRuntimeService = service;
+                service.RegisterCallback();
+                service.PowerOn(family, storageDirectory);
+                service.SetCycleTimeSetting((int)CycleTimeSetting, CycleTimeValue);
+                return true;
+            }
             String runtimeName = Guid.NewGuid().ToString();
             String prefix = "net.pipe://" + Environment.MachineName + "/PLCSIM_Runtime/" + runtimeName + "/";
 
@@ -138,7 +156,10 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         /// </summary>
         public void PowerOff()
         {
-            ((ICommunicationObject)SimulationRuntimeService)?.Close();
+            if (SimulationRuntimeService is SimulationRuntimeService inProcess)
+                inProcess.Close();
+            else
+                ((ICommunicationObject)SimulationRuntimeService)?.Close();
         }
 
         public List<SetValueResult> SetValues(ProcessValue[] values)
@@ -179,7 +200,7 @@ namespace Siemens.Welrator.PlcSim.VplcApi
             // The field is read once, so a concurrent OnConnectionClosed cannot null it between
             // the state check and KeepAlive.
             var service = SimulationRuntimeService;
-            if (((ICommunicationObject)service)?.State == CommunicationState.Opened)
+            if ((service as ICommunicationObject)?.State == CommunicationState.Opened)
             {
                 service.KeepAlive();
             }
@@ -196,7 +217,7 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         /// </summary>
         private void OnConnectionClosed(object sender, EventArgs args)
         {
-            ChannelFactory.Close();
+            ChannelFactory?.Close();
             State.ResetState();
             SimulationRuntimeService = null;
         }
@@ -289,7 +310,7 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         {
             return Task.Run(() =>
             {
-                if (!RuntimeProcess.WaitForExit(10 * 1000))
+                if (RuntimeProcess != null && !RuntimeProcess.WaitForExit(10 * 1000))
                 {
                     // Could not exit the process gracefully, so kill it
                     RuntimeProcess.Kill();

@@ -28,6 +28,12 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         private readonly CurrentOperatingMode OperatingMode;
         private readonly ISimulationRuntimeFactory RuntimeFactory;
         private ISimulationRuntimeCallback? Callback;
+
+        /// <summary>
+        ///     The callback of a client in this process, which calls without a channel (Mono's named pipes carry no
+        ///     calls) and ends its session with Close.
+        /// </summary>
+        internal ISimulationRuntimeCallback? InProcessCallback;
         private Sequence.Sequence? CurrentSequence;
         /// <summary>
         /// Runtime and ScanControl stay null until PowerOn, so members that dereference them with !
@@ -55,12 +61,16 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         /// </summary>
         public void RegisterCallback()
         {
-            // Must run inside a WCF operation, because OperationContext.Current is read. A later
-            // registration replaces the callback, so only the latest client receives
-            // notifications.
-            this.Callback = OperationContext.Current.GetCallbackChannel<ISimulationRuntimeCallback>();
-            OperationContext.Current.Channel.Closed += this.OnChannelClosed;
-            OperationContext.Current.Channel.Faulted += this.OnChannelFaulted;
+            // Inside a WCF operation the callback is the caller's channel; a client in this process
+            // has none and gave InProcessCallback. A later registration replaces the callback, so
+            // only the latest client receives notifications.
+            var context = OperationContext.Current;
+            this.Callback = context != null ? context.GetCallbackChannel<ISimulationRuntimeCallback>() : this.InProcessCallback;
+            if (context != null)
+            {
+                context.Channel.Closed += this.OnChannelClosed;
+                context.Channel.Faulted += this.OnChannelFaulted;
+            }
 
             // Each handler reads Callback when the event fires. Events therefore follow the
             // current channel and are dropped once power-off clears it.
@@ -406,6 +416,11 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         }
 
         private void OnChannelClosed(object? sender, EventArgs eventArgs) => this.PowerOffRuntime();
+
+        /// <summary>
+        ///     Ends the session of a client in this process, as a closed channel does.
+        /// </summary>
+        public void Close() => this.PowerOffRuntime();
 
         /// <summary>
         /// Callback is cleared first so events raised during shutdown are not sent to the closed

@@ -51,6 +51,11 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
             ScanThread.Start();
             SetMode(OperatingState.Stop);
             UpdateDiagnosticLeds();
+            // A program loaded into the storage (any file beside the retentive memory) is the CPU's configuration.
+            if (Directory.Exists(storagePath) && Directory.EnumerateFiles(storagePath, "*", SearchOption.AllDirectories).Any(f => Path.GetFileName(f) != RetentiveFileName))
+            {
+                Events.ConfigurationChanged();
+            }
         }
 
         public override void PowerOff()

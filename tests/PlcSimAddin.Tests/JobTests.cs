@@ -8,10 +8,24 @@ namespace PlcSimAddin.Tests
         [Fact]
         public void StartedByTheCompactSideTheAddInIsConnectedToIt()
         {
-            string output = PlatformHostRun.Script("connect.txt", compact: true);
+            string output = PlatformHostRun.Script("connect.txt", "PlcSimCompact");
 
             Assert.Contains("> PlcSim.SwitchToCompactView" + System.Environment.NewLine + "result: Handled", output);
             Assert.DoesNotContain("error:", output);
+        }
+
+        [Fact]
+        public void CpuPowerEndsInTheLicenceMessageAndBehindItRunsAndStopsTheRuntime()
+        {
+            Assert.Contains("> CpuCommand.TogglePower" + System.Environment.NewLine + "result: Success" + System.Environment.NewLine
+                + "feedback: Information: IDS_STEP7PROLICENSENOTFOUND", PlatformHostRun.Script("cpu.txt", "PlcSimCompact"));
+
+            string output = PlatformHostRun.Script("run-stop.txt", "PlcSimPoweredOn");
+            string run = output.Substring(output.IndexOf("full view: CpuOperatingMode = CPU_OPERATING_MODE_RUN", System.StringComparison.Ordinal));
+            Assert.Contains("> Execute.StartCPU", run);
+            Assert.Contains("full view: CpuOperatingMode = CPU_OPERATING_MODE_STOP", run);
+            string reset = output.Substring(output.IndexOf("> Execute.StopCPU", System.StringComparison.Ordinal));
+            Assert.Contains("full view: CpuIsPoweredOn = False", reset.Substring(0, reset.IndexOf("> CpuCommand.Mres", System.StringComparison.Ordinal)));
         }
 
         [Fact]

@@ -8,12 +8,12 @@ namespace PlcSimAddin.Tests
     /// <summary>
     /// Runs PlatformHost (beside the tests, with the PlcSim registration file) as its own process on a script of the
     /// examples, in a fresh project folder, and returns what it printed. Each run is a new platform: the add-in keeps its
-    /// services in one container per process. With compact, it is started as the compact program starts it: with the
-    /// compact side in process (PlcSimCompact.addin.xml) and that side's address (compactUri=).
+    /// services in one container per process. With compact (PlcSimCompact, or PlcSimPoweredOn to begin behind the licence
+    /// check), it is started as the compact program starts it: with the compact side in process and its address (compactUri=).
     /// </summary>
     internal static class PlatformHostRun
     {
-        public static string Script(string name, bool compact = false)
+        public static string Script(string name, string compact = null)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             string project = Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName());
@@ -22,7 +22,7 @@ namespace PlcSimAddin.Tests
             var start = new ProcessStartInfo(mono ? "mono" : host)
             {
                 Arguments = (mono ? "\"" + host + "\" " : string.Empty) + "-a PlcSim -p \"" + project + "\" -s \"" + Path.Combine(folder, "PlcSim", name) + "\""
-                    + (compact ? " -a PlcSimCompact compactUri=net.pipe://localhost/PLCSIM/" + Path.GetFileName(project) + "/Compact" : string.Empty),
+                    + (compact != null ? " -a " + compact + " compactUri=net.pipe://localhost/PLCSIM/" + Path.GetFileName(project) + "/Compact" : string.Empty),
                 WorkingDirectory = folder,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

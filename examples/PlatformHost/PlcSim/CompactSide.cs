@@ -1,9 +1,17 @@
 // The compact view's side of the PlcSim add-in, in this process: the platform is started by the compact program, which
 // tells it its service's address (compactUri=). Mono's named pipes carry no calls, so the example hands the project
-// view that program's own service object (058 CompactService from its container) under that address.
+// view that program's own service object (058 CompactService from its container) under that address, and the
+// compact side its runtime's service in process.
+using System;
+using System.IO;
+using PlcSim.Compact.Cpu;
 using PlcSim.Interproc;
 using PlcSim.Interproc.Util;
 using Siemens.Automation.Basics;
+using Siemens.Welrator.PlcSim.BusinessLogic;
+using Siemens.Welrator.PlcSim.NativeWrapper;
+using Siemens.Welrator.PlcSim.VplcApi;
+using Unity;
 
 namespace PlatformHost.PlcSim
 {
@@ -12,7 +20,7 @@ namespace PlatformHost.PlcSim
         public IWorkingContext WorkingContext { get; private set; }
         public string ClassName => GetType().FullName;
         public PreDetachResults CanUnload { get; }
-        private static string Uri => Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get();
+        protected static string Uri => Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get();
 
         public bool Attach(IWorkingContext workingContext)
         {
@@ -21,15 +29,22 @@ namespace PlatformHost.PlcSim
             if (Uri != null)
             {
                 ServiceConnector<ICompact>.InProcess[Uri] = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.CompactService>();
+                // Its runtime likewise: the runtime host's own service over the vPLC stand-in, as 078 makes it.
+                SimulationController.InProcessRuntime = () => new SimulationRuntimeService(new NativeVplcFactory());
             }
             return true;
         }
 
-        /// <summary>Then the add-in's window handler starts, which connects to it.</summary>
-        public void PostAttach()
+        /// <summary>
+        /// Then the add-in's window handler starts, which connects to it. The state the compact side sends back to the
+        /// full view is printed as it changes (what the platform's toolbar and task card show).
+        /// </summary>
+        public virtual void PostAttach()
         {
             if (Uri != null)
             {
+                var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
+                fullView.PropertyChanged += (sender, e) => Console.WriteLine("full view: " + e.PropertyName + " = " + typeof(FullViewService).GetProperty(e.PropertyName)?.GetValue(fullView));
                 WorkingContext.DlcManager.Load(Siemens.Welrator.PlcSim.Application.CommandHandlers.WindowHandler.DlcId);
             }
         }
@@ -37,5 +52,19 @@ namespace PlatformHost.PlcSim
         public void PreDetach() { }
         public void Detach() { }
         public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+
+    /// <summary>
+    /// A try that begins behind the compact side's licence check (whose stand-in refuses): the CPU powered on with the
+    /// example's program (PlcSim/Program) through 058's Power, as the compact side does once the licence is granted.
+    /// </summary>
+    public class PoweredOn : CompactSide
+    {
+        public override void PostAttach()
+        {
+            base.PostAttach();
+            if (Uri != null)
+                global::PlcSim.Compact.Ioc.Resolve<Power>().PowerOn(global::PlcSim.Compact.Ioc.Resolve<SimulationController>(), true, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlcSim", "Program"));
+        }
     }
 }
