@@ -18,6 +18,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.UserProjectManagement.BL.PrimaryProject;
 
 namespace PlatformHost
 {
@@ -84,7 +85,8 @@ namespace PlatformHost
                     }
                 }
             }
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
+            // the project's working context is a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -129,6 +131,7 @@ namespace PlatformHost
             Project = new CorePersistence(Path.GetFullPath(projectFolder));
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
+            ((DlcManager)WorkingContext.DlcManager).Add(StandardTiaProject.DlcId, new StandardTiaProject(Project));
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;

@@ -9,8 +9,9 @@ namespace Siemens.Automation.OMSPlus.Managed
 }
 
 // Stand-in for the platform's project management (Siemens.Automation.UserProjectManagement, ProjectManager; outside
-// host): the primary project is the project whose persistence the working context holds (a host opens it); saving
-// and closing tell the project's listeners. As the project manager it opens no other project (the host opens one at its start).
+// host): the primary project is the project the working context holds (a host opens it); saving and closing tell the
+// project's listeners. As the project manager it lists the projects open in the process and opens none (the host opens
+// one at its start).
 namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
 {
     using System;
@@ -21,7 +22,7 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
 
     public class StandardPrimaryProjectManager : IPrimaryProjectManager, ITiaProjectManager, IDlc
     {
-        public System.Collections.Generic.IEnumerable<ITiaProject> OpenedProjects => PrimaryProject == null ? new ITiaProject[0] : new[] { PrimaryProject };
+        public System.Collections.Generic.IEnumerable<ITiaProject> OpenedProjects { get { lock (StandardTiaProject.Opened) return StandardTiaProject.Opened.ToArray(); } }
         public event EventHandler<System.ComponentModel.CancelEventArgs> Opening = delegate { };
         public ITiaProject OpenProject(OpenProjectParams parameters) => throw new NotSupportedException("The host opens its one project at its start: " + parameters.ProjectFile);
 
@@ -36,12 +37,11 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         public bool Attach(IWorkingContext workingContext)
         {
             WorkingContext = workingContext;
-            // a working context that holds no project (an application context of its own) has no primary project
-            var persistence = (workingContext.DlcManager as DlcManager)?.IsLoaded("Siemens.Automation.ObjectFrame.CorePersistence") == true
-                ? workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as CorePersistence : null;
-            if (persistence != null)
+            // a working context that holds no project (an application context) has no primary project
+            var project = (workingContext.DlcManager as DlcManager)?.IsLoaded(StandardTiaProject.DlcId) == true
+                ? workingContext.DlcManager.Load(StandardTiaProject.DlcId) as StandardTiaProject : null;
+            if (project != null)
             {
-                var project = new StandardTiaProject(persistence);
                 project.Closed += (sender, e) => { PrimaryProject = null; ProjectClosed(this, new TiaProjectEventArgs(project)); };
                 PrimaryProject = project;
                 ProjectOpened(this, new TiaProjectEventArgs(project));
@@ -55,12 +55,18 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         public IDlc Clone(IWorkingContext workingContext) => null;
     }
 
-    /// <summary>A project as the project manager sees it: name, folder, root object, working context, persistence.</summary>
-    public class StandardTiaProject : ITiaProject, ITiaPersistence, IWorkingContextProvider
+    /// <summary>
+    /// A project as the project manager sees it: name, folder, root object, working context, persistence. The platform
+    /// opens it into the project's working context (as the DLC its ITiaProject is resolved from); the application's
+    /// project manager lists the projects open in the process.
+    /// </summary>
+    public class StandardTiaProject : ITiaProject, ITiaPersistence, IWorkingContextProvider, IDlc
     {
+        public const string DlcId = "Siemens.Automation.ProjectManager.TiaProject";
+        internal static readonly System.Collections.Generic.List<StandardTiaProject> Opened = new System.Collections.Generic.List<StandardTiaProject>();
         private readonly CorePersistence m_Persistence;
 
-        public StandardTiaProject(CorePersistence persistence) { m_Persistence = persistence; }
+        public StandardTiaProject(CorePersistence persistence) { m_Persistence = persistence; lock (Opened) Opened.Add(this); }
 
         public string Name => System.IO.Path.GetFileName(DirectoryPath);
         public string DirectoryPath => m_Persistence.ProjectPath;
@@ -78,9 +84,18 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         {
             Closing(this, EventArgs.Empty);
             m_Persistence.IsOpen = false;
+            lock (Opened) Opened.Remove(this);
             Closed(this, EventArgs.Empty);
         }
 
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : m_Persistence.GetService(serviceType);
+
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) => true;
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
     }
 }
