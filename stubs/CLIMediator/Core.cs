@@ -267,8 +267,6 @@ namespace CLIMediator
             ResultCode result = CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref root, context.Reference.Address);
             if (result != ResultCode.OK)
                 return result;
-            if (root.Handle == 0)
-                return ResultCode.KeyNotFound;
             AutomationObjectSmartPointer added = new AutomationObjectSmartPointer();
             result = CSAdapterMediator.ObjectsAdd(Index, context.Environment, root, new AutomationObjectSmartPointer(), ref added);
             if (result != ResultCode.OK)

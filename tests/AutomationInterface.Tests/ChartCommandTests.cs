@@ -2,9 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
+using Siemens.Automation.DomainModel;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Xunit;
 
@@ -51,6 +55,51 @@ namespace AutomationInterface.Tests
             ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.GetChartProtection", new ArrayList(),
                 new NameObjectCollection() { { "Parameters", parameters } });
             Assert.Equal(CommandReturnCodes.NotSupportedExecutionFailed, processor.Execute(command).CommandResult.ReturnCode);
+        }
+
+        /// <summary>
+        /// Job 5, complete export of an S7-1500 controller's charts as Openness sends it: the target hands the export on
+        /// to the command target, whose exchange runs through the data-exchange core into the function-chart adapter; the
+        /// adapter finds the host's project, reads the S7TIA adapter description and writes the controller ("Charts")
+        /// with its chart folders into the exchange file, packed as a zip; that zip imports back into the controller.
+        /// </summary>
+        [Fact]
+        public void OpennessExportOfAnS71500ControllerWritesItsChartFoldersAndImportsBack()
+        {
+            CorePersistence project = Exchange.Platform.Project;
+            var plcType = project.CoreMeta.RegisterObjectType(new TypeId(9004), "Siemens.Automation.DomainModel.ControllerTargetData", (ObjectTypeInfo)project.CoreMeta.GetObjectType(CoreTarget.TypeId));
+            ICoreObject plc = project.ProjectContext.CreateInstance(plcType, Exchange.Platform.RootObject);
+            ((ICoreAttributes)plc.GetAttributeSet(typeof(ICoreAttributes))).Name = "PLC_1";
+            ((ICoreAttributes)plc.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "S71500.CPU";
+            ICoreObject folder = Folder(project, plc, "FunctionChartsFolder");
+            plc.AddLink(FolderParentData.Folders, folder);
+            folder.AddLink(Elements, Folder(project, folder, "Motors"));
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            string file = Path.Combine(Exchange.Folder, "Controller-" + Guid.NewGuid().ToString("N") + ".zip");
+            var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "xmlFilePath", file }, { "filter", 0L }, { "unattended", true } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.CompleteExport", new ArrayList() { plc },
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
+            using (ZipArchive zip = ZipFile.OpenRead(file))
+            using (var reader = new StreamReader(zip.Entries.Single(e => e.Name == "Data.xml").Open()))
+            {
+                string data = reader.ReadToEnd();
+                Assert.Contains("Charts", data);
+                Assert.Contains("Motors", data);
+            }
+            parameters["deleteAtTarget"] = 0L;
+            command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.Import", new ArrayList() { plc },
+                new NameObjectCollection() { { "Parameters", parameters } });
+            Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
+        }
+
+        private const string Elements = "Siemens.Automation.DomainModel.FolderData.AggregatedElements";
+
+        private static ICoreObject Folder(CorePersistence project, ICoreObject parent, string name)
+        {
+            ICoreObject folder = project.ProjectContext.CreateInstance(project.CoreMeta.GetObjectType(new TypeId(9001)), parent);
+            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name = name;
+            return folder;
         }
     }
 }
