@@ -14,6 +14,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
@@ -73,6 +75,10 @@ namespace PlatformHost
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
+                        if (element.Name == "BrowsingExtension")
+                        {
+                            CoreObject.BrowsingExtensions.Add(new KeyValuePair<string, string>((string)element.Attribute("objectType"), id));
+                        }
                         if ((string)element.Attribute("start") is string start)
                         {
                             startDlcs.Add(new KeyValuePair<string, string>(id, start));
@@ -132,6 +138,7 @@ namespace PlatformHost
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
+            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)
@@ -167,7 +174,7 @@ namespace PlatformHost
                 {
                     if (word.StartsWith("@"))
                     {
-                        objects.Add(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word));
+                        objects.Add(Browsable(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word)));
                         continue;
                     }
                     int equals = word.IndexOf('=');
@@ -261,6 +268,13 @@ namespace PlatformHost
             return level.FirstOrDefault() ?? All(RootObject).FirstOrDefault(o => NameOf(o) == pathOrName);
         }
 
+        /// <summary>What the project tree shows for an object: a browsing extension's browsable of its name below its parent, else the object.</summary>
+        public object Browsable(ICoreObject coreObject)
+        {
+            return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
+                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
         private static IEnumerable<ICoreObject> All(ICoreObject root)
         {
             return new[] { root }.Concat(Children(root).SelectMany(All));
@@ -329,10 +343,11 @@ namespace PlatformHost
 
             private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
 
-            /// <summary>With an object type (its type id or name), only for commands on an object of that type.</summary>
+            /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
                 || command.CommandObjects?.OfType<ICoreObject>().FirstOrDefault()?.GetObjectType() is IObjectTypeInfo type
-                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)) && Target.IsResponsible(command);
+                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)
+                || command.CommandObjects?.OfType<IBrowsable>().FirstOrDefault()?.GetBrowsableType().TypeName == m_ObjectType) && Target.IsResponsible(command);
             public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
             public CommandResult Execute(ICommand command) => Target.Execute(command);
             public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);

@@ -13,7 +13,7 @@ namespace Testsuite.AppTest.Tests
         {
             string output = Script("create.txt");
 
-            Assert.Contains("> Testsuite.ApplicationTest.CreateTestcase @Project" + Environment.NewLine + "result: PartialSuccessful", output);
+            Assert.Contains("> Testsuite.ApplicationTest.CreateTestcase @Tests" + Environment.NewLine + "result: PartialSuccessful", output);
             Assert.Contains("No valid licence for Testsuite", output);
         }
 

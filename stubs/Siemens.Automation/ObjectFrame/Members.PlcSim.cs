@@ -1,7 +1,8 @@
 // Stand-in for the engineering platform's object frame (Siemens.Automation.ObjectFrame, outside host): a core object
 // names the working context of its project; the platform's generic "Common.Create" command makes an object of the
 // type named by the argument "Type" (a full type name of the project's meta) below the command's first object and
-// returns it (DLC "Siemens.Automation.ObjectFrame.ObjectCreation").
+// returns it (DLC "Siemens.Automation.ObjectFrame.ObjectCreation"), with the name and subtype the arguments "Name" and
+// "Subtype" give.
 using System;
 using System.Linq;
 using Siemens.Automation.Basics;
@@ -28,6 +29,8 @@ namespace Siemens.Automation.ObjectFrame
                 return command.CommandResult = new CommandResult(CommandReturnCodes.ParameterLoadFailed);
             }
             var created = Private.GeneratedCodeHelper.CreateInstance(parent.Context, type.Id, parent);
+            var core = (ICoreAttributes)created.GetAttributeSet(typeof(ICoreAttributes));
+            (core.Name, core.Subtype) = (command.Arguments["Name"] as string ?? core.Name, command.Arguments["Subtype"] as string ?? core.Subtype);
             return command.CommandResult = new CommandResult(CommandReturnCodes.Ok, created);
         }
 

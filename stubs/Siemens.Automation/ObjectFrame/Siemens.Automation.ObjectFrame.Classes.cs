@@ -294,12 +294,13 @@ namespace Siemens.Automation.ObjectFrame
 
     public partial class PackageVersion : IComparable<PackageVersion>
     {
-        private readonly Version m_Version;
-        public PackageVersion(string version) { m_Version = new Version(version); }
-        public int CompareTo(PackageVersion other) => other is null ? 1 : m_Version.CompareTo(other.m_Version);
-        public override bool Equals(object obj) => obj is PackageVersion other && m_Version.Equals(other.m_Version);
-        public override int GetHashCode() => m_Version.GetHashCode();
-        public override string ToString() => m_Version.ToString();
+        // A package version has as many numbered parts as it is written with ("2.0.0.0.0").
+        private readonly int[] m_Parts;
+        public PackageVersion(string version) { m_Parts = version.Split('.').Select(int.Parse).ToArray(); }
+        public int CompareTo(PackageVersion other) => other is null ? 1 : m_Parts.Zip(other.m_Parts, (a, b) => a.CompareTo(b)).Concat(new[] { m_Parts.Length.CompareTo(other.m_Parts.Length) }).FirstOrDefault(c => c != 0);
+        public override bool Equals(object obj) => obj is PackageVersion other && CompareTo(other) == 0;
+        public override int GetHashCode() => ToString().GetHashCode();
+        public override string ToString() => string.Join(".", m_Parts);
         public static bool operator >(PackageVersion left, PackageVersion right) => Comparer<PackageVersion>.Default.Compare(left, right) > 0;
         public static bool operator <(PackageVersion left, PackageVersion right) => Comparer<PackageVersion>.Default.Compare(left, right) < 0;
     }

@@ -360,6 +360,8 @@ namespace Siemens.Automation.ObjectFrame
         private IEnumerable<ICoreObject> Linked(object relation)
         {
             if (relation is RelationId id && id == Parent) return m_Parent == null ? Enumerable.Empty<ICoreObject>() : new ICoreObject[] { m_Parent };
+            // By name, the aggregation relation holds what the object aggregates over all its relations.
+            if (relation as string == "AggregatedElements") return AggregatedChildren.Where(o => !o.IsDeleted);
             return (Links(relation, false) ?? Enumerable.Empty<ICoreObject>()).Where(o => !o.IsDeleted);
         }
 

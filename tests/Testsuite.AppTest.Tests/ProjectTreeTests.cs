@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using PlatformHost;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
+using Xunit;
+
+namespace Testsuite.AppTest.Tests
+{
+    /// <summary>
+    /// The application test's jobs behind the licence check, in a PlatformHost started in process with the add-in's
+    /// registration: the classes the check guards, called as the commands call them after a grant.
+    /// </summary>
+    public class ProjectTreeTests
+    {
+        private static Host StartWithFolder()
+        {
+            Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.AppTest.Tests", Path.GetRandomFileName(), "Project"), "ApplicationTest");
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Tests Subtype=ApplicationTestFolder @Project");
+            return host;
+        }
+
+        [Fact]
+        public void CreateRenameAndDeleteATestcaseInTheProjectTree()
+        {
+            Host host = StartWithFolder();
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+
+            Assert.True(new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out _));
+            Assert.True(new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out _));
+            var testcase = (IBrowsable)host.Browsable(host.Find("Testcase_2"));
+            Assert.Equal("ApplicationTest.Browsable.Testcase", testcase.GetBrowsableType().TypeName);
+            testcase.GetService<IPropertyContainer>()["Name"].PropertyValue = "Motor_Start";
+            Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
+
+            string output = host.Run("Common.Delete @Motor_Start");
+
+            Assert.DoesNotContain("Motor_Start", output.Substring(output.IndexOf("tree:")));
+            Assert.Contains("Testcase_1 (TestsuiteData)", output);
+        }
+    }
+}
