@@ -68,7 +68,7 @@ namespace Siemens.Automation.ObjectFrame
         public IMetaInfo Meta => CorePersistence.Meta;
         public EnvironmentType EnvironmentType { get; }
         public ICoreObject EnvironmentRootObject { get; set; }
-        public System.Security.Principal.IIdentity Owner { get; set; }
+        public System.Security.Principal.IIdentity Owner { get; set; } = new System.Security.Principal.GenericIdentity(Environment.UserName);
         public System.Globalization.CultureInfo DefaultLanguage { get; set; } = System.Globalization.CultureInfo.InvariantCulture;
         public bool IsOpen => CorePersistence.IsOpen;
         public bool IsReadOnly { get; set; }

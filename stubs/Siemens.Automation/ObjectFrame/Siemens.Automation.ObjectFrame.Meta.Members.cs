@@ -132,6 +132,15 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             var set = new AttributeSetInfo(id, fullName);
             m_AttributeSets[fullName] = set;
+            // An attribute set that a loaded interface declares has its properties as attributes.
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.GetType(fullName, false) is Type type && type.IsInterface)
+                {
+                    foreach (var property in type.GetProperties()) set.AddAttribute(property.Name);
+                    break;
+                }
+            }
             return set;
         }
 

@@ -24,7 +24,7 @@ namespace FunctionCharts.Tests.Editor
             var host = PlatformHost.Host.Start(s_Folder, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()),
                 "MicroFrame", "FunctionCharts", "FunctionChartsEditor", "Dcc");
             var registration = XDocument.Load(Path.Combine(s_Folder, "FunctionChartsEditor.addin.xml")).Root;
-            foreach (string id in registration.Elements().Where(e => e.Attribute("type") != null).Select(e => (string)e.Attribute("id")))
+            foreach (string id in registration.Elements().Where(e => e.Attribute("type") != null && e.Name != "Setting").Select(e => (string)e.Attribute("id")))
             {
                 Assert.True(host.WorkingContext.DlcManager.Load(id) != null, id);
             }

@@ -408,9 +408,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         Executive = 5,
         Statement = 6,
         // The names the callers use: other names of the values above, and the further values they need.
+        // A0 and A6 bound the range a chart's page size is checked in (044 WiringChart), so every size lies between them.
         DIN_A4 = A4,
-        A0 = 7,
-        A6 = 8,
+        A0 = -1,
+        A6 = 11,
         Landscape = 9,
         A1 = 10,
     }

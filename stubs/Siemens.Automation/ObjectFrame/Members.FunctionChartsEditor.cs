@@ -1,0 +1,73 @@
+// Stand-in for the engineering platform's name service (Siemens.Automation.ObjectFrame.NameService, outside host): the DLC
+// "Siemens.Automation.ObjectFrame.NameService" keeps an attribute's values (names) unique among the objects of a type in a
+// scope, the scope object's subtree (an object's own scope is its parent); a value in use gets the next free "_<n>" suffix.
+// Nothing is reserved, so ReleaseValue has nothing to do.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Automation.ObjectFrame.NameService
+{
+    public class NameServiceDlc : IDlc, INameService
+    {
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.ResultOk;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { WorkingContext = null; }
+        public IDlc Clone(IWorkingContext workingContext) => new NameServiceDlc();
+
+        public NameServiceResult IsUniqueValue(ICoreObject coreObject, IAttributeInfo attribute, object value, bool ignoreCase)
+            => Result(value, !Taken(coreObject.Context, coreObject.GetParent(), coreObject.GetObjectType(), attribute, value, ignoreCase, coreObject));
+
+        public object IsUniqueValue(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object value, bool ignoreCase, object reserved1, object reserved2, TRefBehaviour behaviour)
+            => Result(value, !Taken(context, scope, type, attribute, value, ignoreCase, null));
+
+        public NameServiceResult GetUniqueValue(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object suggestedValue, object reserved1, object reserved2)
+            => Result(Unique(context, scope, type, attribute, suggestedValue, true, null), suggestedValue != null);
+
+        public NameServiceResult SetUniqueValue(ICoreObject coreObject, IAttributeInfo attribute, object value, bool ignoreCase)
+        {
+            var obj = (CoreObject)coreObject;
+            object unique = Unique(coreObject.Context, coreObject.GetParent(), coreObject.GetObjectType(), attribute,
+                value ?? obj.GetAttributeValue(attribute.AttributeSet.FullName, attribute.Name), ignoreCase, coreObject);
+            if (unique != null) obj.SetAttributeValue(attribute.AttributeSet.FullName, attribute.Name, unique);
+            return Result(unique, unique != null);
+        }
+
+        public void ReleaseValue(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object value, object reserved1, object reserved2) { }
+
+        public ICoreObject[] Lookup(ICoreContext context, ICoreObject scope, IAttributeInfo attribute, object value, IObjectTypeInfo[] types)
+            => InScope(context, scope).Where(o => types == null || types.Any(o.IsTypeOf))
+                .Where(o => Same(o.GetAttributeValue(attribute.AttributeSet.FullName, attribute.Name), value, false)).ToArray<ICoreObject>();
+
+        private static NameServiceResult Result(object value, bool ok) => new NameServiceResult(ok ? NameServiceReturn.Ok : value == null ? NameServiceReturn.Invalid : NameServiceReturn.NotUnique, value);
+
+        private static System.Collections.Generic.IEnumerable<CoreObject> InScope(ICoreContext context, ICoreObject scope)
+            => ((CoreContext)context).LiveObjects.Where(o => scope == null || (!Equals(o, scope) && o.IsAggregated(scope, null)));
+
+        private static bool Same(object a, object b, bool ignoreCase)
+            => a is string s && b is string t ? string.Equals(s.Trim(), t.Trim(), ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) : Equals(a, b);
+
+        private static bool Taken(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object value, bool ignoreCase, ICoreObject self)
+            => value == null || InScope(context, scope).Any(o => !Equals(o, self) && (type == null || o.IsTypeOf(type))
+                && Same(o.GetAttributeValue(attribute.AttributeSet.FullName, attribute.Name), value, ignoreCase));
+
+        // "Chart" stays "Chart" while it is free, else becomes "Chart_1", "Chart_2", ...; "Chart_1" goes on with "Chart_2".
+        private static object Unique(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object value, bool ignoreCase, ICoreObject self)
+        {
+            if (!(value is string name) || !Taken(context, scope, type, attribute, value, ignoreCase, self)) return value;
+            Match match = Regex.Match(name, @"^(.*)_(\d+)$");
+            string stem = match.Success ? match.Groups[1].Value : name;
+            for (long n = match.Success ? long.Parse(match.Groups[2].Value) + 1 : 1; ; n++)
+            {
+                string candidate = stem + "_" + n;
+                if (!Taken(context, scope, type, attribute, candidate, ignoreCase, self)) return candidate;
+            }
+        }
+    }
+}
