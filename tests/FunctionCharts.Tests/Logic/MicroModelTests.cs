@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Linq;
+using Siemens.Automation.MicroFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Xunit;
+
+namespace FunctionCharts.Tests.Logic
+{
+    /// <summary>
+    /// Job 2 on 044's side: 044's micro meta model (Meta/MicroModel/FunctionCharts.xml beside PlatformHost), loaded by the
+    /// micro-object store over the core types the registration names.
+    /// </summary>
+    public class MicroModelTests
+    {
+        [Fact]
+        public void ASequencerHoldsItsStepsTransitionsAndJumps()
+        {
+            var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+            var micro = (IMicroContext)host.WorkingContext.DlcManager.Load("Siemens.Automation.MicroFrame.MicroContext");
+            IMicroTypeInfo Type(string name) => micro.Meta.GetObjectType("Siemens.Welrator.FunctionCharts.MicroModel." + name);
+            // A sequencer is a core object (CoreModel.SequencerData, id 5247034); its sequence elements are micro objects inside it.
+            IMicroObject sequencer = micro.GetMicroObject(host.Project.ProjectContext.CreateInstance(host.Project.CoreMeta.GetObjectType(new TypeId(5247034)), host.RootObject));
+            MicroRelationId elements = Type("SequencerData").GetRelation("Elements").Id;
+            IMicroObject step = micro.CreateInstance(sequencer, elements, Type("StepData").Id);
+            micro.CreateInstance(sequencer, elements, Type("TransitionData").Id);
+            IMicroObject branch = micro.CreateInstance(sequencer, elements, Type("JumpBranchData").Id);
+            IMicroObject jump = micro.CreateInstance(branch, Type("JumpBranchData").GetRelation("Jumps").Id, Type("JumpData").Id);
+            jump.AddLink(Type("JumpData").GetRelation("TargetStep").Id, step);
+
+            Assert.Equal(3, sequencer.GetLinkedObjects(elements).Count);
+            Assert.True(step.IsTypeOf(Type("SequenceElementData").Id));
+            Assert.Equal(jump, step.GetLinkedObjects(Type("StepData").GetRelation("TargetingJumps").Id).Single());
+            // A sequencer hosts no interface variables.
+            Assert.Throws<ArgumentException>(() => micro.CreateInstance(sequencer, elements, Type("IOVariableData").Id));
+        }
+    }
+}
