@@ -14,10 +14,13 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.UserProjectManagement.BL.PrimaryProject;
 
 namespace PlatformHost
 {
@@ -73,6 +76,10 @@ namespace PlatformHost
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
+                        if (element.Name == "BrowsingExtension")
+                        {
+                            CoreObject.BrowsingExtensions.Add(new KeyValuePair<string, string>((string)element.Attribute("objectType"), id));
+                        }
                         if ((string)element.Attribute("start") is string start)
                         {
                             startDlcs.Add(new KeyValuePair<string, string>(id, start));
@@ -84,7 +91,8 @@ namespace PlatformHost
                     }
                 }
             }
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
+            // the project's working context is a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -106,7 +114,8 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"));
+                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                    (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
             }
             foreach (var start in startDlcs)
             {
@@ -129,9 +138,11 @@ namespace PlatformHost
             Project = new CorePersistence(Path.GetFullPath(projectFolder));
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
+            ((DlcManager)WorkingContext.DlcManager).Add(StandardTiaProject.DlcId, new StandardTiaProject(Project));
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
+            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)
@@ -167,7 +178,7 @@ namespace PlatformHost
                 {
                     if (word.StartsWith("@"))
                     {
-                        objects.Add(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word));
+                        objects.Add(Browsable(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word)));
                         continue;
                     }
                     int equals = word.IndexOf('=');
@@ -261,6 +272,13 @@ namespace PlatformHost
             return level.FirstOrDefault() ?? All(RootObject).FirstOrDefault(o => NameOf(o) == pathOrName);
         }
 
+        /// <summary>What the project tree shows for an object: a browsing extension's browsable of its name below its parent, else the object.</summary>
+        public object Browsable(ICoreObject coreObject)
+        {
+            return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
+                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
         private static IEnumerable<ICoreObject> All(ICoreObject root)
         {
             return new[] { root }.Concat(Children(root).SelectMany(All));
@@ -329,10 +347,11 @@ namespace PlatformHost
 
             private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
 
-            /// <summary>With an object type (its type id or name), only for commands on an object of that type.</summary>
+            /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
                 || command.CommandObjects?.OfType<ICoreObject>().FirstOrDefault()?.GetObjectType() is IObjectTypeInfo type
-                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)) && Target.IsResponsible(command);
+                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)
+                || command.CommandObjects?.OfType<IBrowsable>().FirstOrDefault()?.GetBrowsableType().TypeName == m_ObjectType) && Target.IsResponsible(command);
             public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
             public CommandResult Execute(ICommand command) => Target.Execute(command);
             public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);

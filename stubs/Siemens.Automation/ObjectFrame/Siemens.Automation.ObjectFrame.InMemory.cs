@@ -68,7 +68,7 @@ namespace Siemens.Automation.ObjectFrame
         public IMetaInfo Meta => CorePersistence.Meta;
         public EnvironmentType EnvironmentType { get; }
         public ICoreObject EnvironmentRootObject { get; set; }
-        public System.Security.Principal.IIdentity Owner { get; set; }
+        public System.Security.Principal.IIdentity Owner { get; set; } = new System.Security.Principal.GenericIdentity(Environment.UserName);
         public System.Globalization.CultureInfo DefaultLanguage { get; set; } = System.Globalization.CultureInfo.InvariantCulture;
         public bool IsOpen => CorePersistence.IsOpen;
         public bool IsReadOnly { get; set; }
@@ -360,6 +360,8 @@ namespace Siemens.Automation.ObjectFrame
         private IEnumerable<ICoreObject> Linked(object relation)
         {
             if (relation is RelationId id && id == Parent) return m_Parent == null ? Enumerable.Empty<ICoreObject>() : new ICoreObject[] { m_Parent };
+            // By name, the aggregation relation holds what the object aggregates over all its relations.
+            if (relation as string == "AggregatedElements") return AggregatedChildren.Where(o => !o.IsDeleted);
             return (Links(relation, false) ?? Enumerable.Empty<ICoreObject>()).Where(o => !o.IsDeleted);
         }
 
