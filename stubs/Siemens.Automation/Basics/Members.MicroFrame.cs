@@ -1,5 +1,5 @@
-// Stand-in for the engineering platform's packaging service (outside host): a package is a folder, its files are
-// named relative to it.
+// Stand-in for the engineering platform's packaging service (outside host): a package is a folder, its files are those
+// directly in it (a subfolder is a package of its own, as the target systems' Targets/<name>/Views are).
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace Siemens.Automation.Basics.PackagingService
             public string[] GetFiles() => GetFiles("*");
 
             public string[] GetFiles(string searchPattern)
-                => Directory.GetFiles(m_Root, searchPattern, SearchOption.AllDirectories)
+                => Directory.GetFiles(m_Root, searchPattern, SearchOption.TopDirectoryOnly)
                     .Select(f => f.Substring(m_Root.Length).TrimStart(Path.DirectorySeparatorChar)).OrderBy(f => f, StringComparer.Ordinal).ToArray();
 
             public PlatformStream OpenStream(string fileName) => new PlatformStream(File.OpenRead(Path.Combine(m_Root, fileName)));

@@ -61,10 +61,9 @@ namespace Siemens.Automation.FrameApplication
         IFrame Show(string viewId, object payload);
     }
 
-    public partial interface IEditorFrameGroup : IFrameCreator
+    // The editor snap-ins initialize a frame group through ISupportInitialize (BeginInit/EndInit).
+    public partial interface IEditorFrameGroup : IFrameCreator, System.ComponentModel.ISupportInitialize
     {
-        void BeginInit();
-        void EndInit();
         void Close();
         IEnumerable<T> GetFrames<T>() where T : class;
         T GetFrameForId<T>(string viewId) where T : class;

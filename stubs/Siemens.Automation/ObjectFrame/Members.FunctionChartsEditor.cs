@@ -1,7 +1,8 @@
 // Stand-in for the engineering platform's name service (Siemens.Automation.ObjectFrame.NameService, outside host): the DLC
 // "Siemens.Automation.ObjectFrame.NameService" keeps an attribute's values (names) unique among the objects of a type in a
 // scope, the scope object's subtree (an object's own scope is its parent); a value in use gets the next free "_<n>" suffix.
-// Nothing is reserved, so ReleaseValue has nothing to do.
+// Nothing is reserved, so ReleaseValue has nothing to do. A core object's properties (its IPropertyContainer service, where
+// no business logic gives one) are its attributes, named "<attribute set>.<attribute>".
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -68,6 +69,53 @@ namespace Siemens.Automation.ObjectFrame.NameService
                 string candidate = stem + "_" + n;
                 if (!Taken(context, scope, type, attribute, candidate, ignoreCase, self)) return candidate;
             }
+        }
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Siemens.Automation.Basics.DataBinding;
+
+    public partial class CoreObject
+    {
+        internal IPropertyContainer AttributeProperties => new AttributePropertyContainer(this);
+
+        private sealed class AttributePropertyContainer : IPropertyContainer
+        {
+            private readonly CoreObject m_Owner;
+            public AttributePropertyContainer(CoreObject owner) { m_Owner = owner; }
+            public event EventHandler ObjectChanged { add { } remove { } }
+            public IList<string> Properties => m_Owner.m_Attributes.SelectMany(set => set.Value.Keys.Select(name => set.Key + "." + name)).ToList();
+            public IPropertyAdapter this[string name]
+            {
+                get
+                {
+                    int dot = name.LastIndexOf('.');
+                    return dot < 0 ? null : new AttributePropertyAdapter(m_Owner, name.Substring(0, dot), name.Substring(dot + 1));
+                }
+            }
+        }
+
+        private sealed class AttributePropertyAdapter : IPropertyAdapter
+        {
+            private readonly CoreObject m_Owner;
+            private readonly string m_Set, m_Name;
+            public AttributePropertyAdapter(CoreObject owner, string set, string name) { m_Owner = owner; m_Set = set; m_Name = name; }
+            public bool Browsable => true;
+            public bool Enable => true;
+            public bool ReadOnly => m_Owner.IsReadOnly;
+            public string PropertyName => m_Set + "." + m_Name;
+            public object PropertyOwner => m_Owner;
+            public Type PropertyType => PropertyValue?.GetType() ?? typeof(object);
+            public object PropertyValue { get => m_Owner.GetAttributeValue(m_Set, m_Name); set => SetValueWithoutCommand(value); }
+            public TypeConverter TypeConverter => null;
+            public object TypeEditor => null;
+            public void SetValueWithoutCommand(object value) { m_Owner.SetAttributeValue(m_Set, m_Name, value); PropertyChanged?.Invoke(this, new PropertyAdapterUpdateEventArgs(true, false)); }
+            public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged;
+            public object GetService(Type serviceType) => null;
         }
     }
 }

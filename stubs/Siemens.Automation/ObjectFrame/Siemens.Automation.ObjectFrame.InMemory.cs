@@ -438,7 +438,8 @@ namespace Siemens.Automation.ObjectFrame
         {
             if (m_Services.TryGetValue(serviceType, out var service)) return service;
             if (serviceType.IsInstanceOfType(this)) return this;
-            return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType) ?? Persistence.GetService(serviceType);
+            return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType)
+                ?? (serviceType == typeof(global::Siemens.Automation.Basics.DataBinding.IPropertyContainer) ? AttributeProperties : Persistence.GetService(serviceType));
         }
 
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;
