@@ -66,7 +66,7 @@ namespace PlatformHost
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
                 {
                     string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
-                    if (element.Name == "Setting" || element.Name == "Type")
+                    if (element.Name == "Setting" || element.Name == "Type" || element.Name == "Relation")
                     {
                         (element.Name == "Setting" ? settings : types).Add(element);
                     }
@@ -106,7 +106,11 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"));
+                if (type.Name == "Relation")
+                    host.Project.CoreMeta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                else
+                    host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                        type.Attribute("base") == null ? null : (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse((string)type.Attribute("base")))));
             }
             foreach (var start in startDlcs)
             {

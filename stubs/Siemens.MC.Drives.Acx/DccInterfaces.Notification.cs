@@ -56,8 +56,13 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Notification
     }
 
     /// <summary>The subscribers of one drive object's parameter changes.</summary>
-    public class DccNotificationBroker : IDccNotificationBroker
+    public class DccNotificationBroker : IDccNotificationBroker, IDccNotificationPublisher
     {
+        /// <summary>The drive object's DCC structure (parameters, pins) changed: a structure change to every subscriber.</summary>
+        public void FireStructureChangeNotification(DccAcxChangedReason reason) => Publish(new DccNotificationSubscriptionEventArgs(DccAcxNotificationType.StructureChange, null, reason));
+
+        public void FirePinStructureChangeNotification() => FireStructureChangeNotification(DccAcxChangedReason.New);
+
         private readonly List<KeyValuePair<EventHandler<IDccNotificationSubscriptionEventArgs>, NotificationType>> m_Subscribers =
             new List<KeyValuePair<EventHandler<IDccNotificationSubscriptionEventArgs>, NotificationType>>();
 

@@ -47,7 +47,7 @@ namespace Dcc.Tests
             string[] lines = File.ReadAllLines(Example("dcc-part.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).Skip(1).ToArray();
 
             string created = m_Host.Run(lines[0]);
-            Assert.Contains("result: OKWithModification Chart_1", created);
+            Assert.Contains("result: Success Chart_1", created);
             Assert.Contains("Chart_1 (DccChartPart)", created);
             DccPart part = Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts);
             Assert.Equal(Guid.Parse("6d7f1c1e-2a3b-4c5d-8e9f-0a1b2c3d4e5f"), part.ChartGuid);
@@ -56,7 +56,7 @@ namespace Dcc.Tests
             Assert.Contains("error: The drive object Servo_1 already has a DCC part for the chart Chart_1.", m_Host.Run(lines[1]));
 
             string deleted = m_Host.Run(lines[2]);
-            Assert.Contains("result: OKWithModification", deleted);
+            Assert.Contains("result: Success", deleted);
             Assert.DoesNotContain("Chart_1", m_Host.Tree());
         }
 
@@ -87,14 +87,21 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Charts_AChartContainerIsCreatedOnADriveObjectThroughTheDccTarget()
+        public void Charts_AChartIsCreatedInTheDriveObjectsChartContainer_WithItsRuntimeGroupAndDccPart()
         {
-            // As the classic import and the chart generator get it: through the function charts' DCC target system and
-            // its create hook, which stores the drive's time slices (p21000) in the container.
+            // As the classic import and the chart generator get the container: through the function charts' DCC target
+            // system and its create hook, which stores the drive's time slices (p21000) in it; the chart as UChart creates it.
             IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
+            var charts = new UChartContainer(container);
+            Assert.Equal("Software time slice", charts.TimeSliceValuesAndTexts[1001]);
 
-            Assert.NotNull(container);
-            Assert.Equal("Software time slice", new UChartContainer(container).TimeSliceValuesAndTexts[1001]);
+            ICreationResult created = UChart.CreateChart(charts.Declarations, "Chart_1");
+
+            Assert.True(created.IsOK, created.ToString());
+            Assert.Equal("Chart_1", created.Object.Name);
+            Assert.Equal(new[] { "Chart_1" }, charts.Tasks.Select(task => task.Name));
+            Assert.Equal("Chart_1", Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts).ChartName);
+            Assert.Equal("Chart_2", UChart.CreateChart(charts.Declarations, "Chart_1").Object.Name);
         }
 
         [Fact]

@@ -185,9 +185,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             ObjectParams cpo = new ObjectParams((int)DomainObjectIds.Task.Type);
             cpo[(int)DomainObjectIds.Common.Attributes.Name] = rtgName;
-            // The name is the caller's rtgName, while the display name is always the fixed
-            // multilingual runtime group text.
-            cpo[(int)DomainObjectIds.Task.Attributes.Comment] = new MultiLanguageString("RuntimeGroup");
+            // The name is the caller's rtgName, while the comment is always the fixed runtime
+            // group text (a string attribute: its text in the project's default language).
+            cpo[(int)DomainObjectIds.Task.Attributes.Comment] = "RuntimeGroup";
             return resource.CreateChild(cpo).Object;
         }
 

@@ -35,7 +35,7 @@ namespace Siemens.Automation.CommonServices
         ErrorHandlingIgnored = 1L << 19, Exception = 1L << 20, Executed = 1L << 21, Fatal = 1L << 22, Ignored = 1L << 23, Invalid = 1L << 24,
         InvalidConfiguration = 1L << 25, Modified = 1L << 26, NoAction = 1L << 27, NoMoreFreeParamId = 1L << 28, NonCompatibleError = 1L << 29,
         NotExecutedError = 1L << 30, NotInitialized = 1L << 31, NotModified = 1L << 32, NotProcessed = 1L << 33, NotSupportedExecutionFailed = 1L << 34,
-        NothingDone = 1L << 35, OKWithModification = 1L << 36, ObjectNotSelected = 1L << 37, ParameterLoadFailed = 1L << 38, PartialSuccessful = 1L << 39,
+        NothingDone = 1L << 35, OKWithModification = Success, ObjectNotSelected = 1L << 37, ParameterLoadFailed = 1L << 38, PartialSuccessful = 1L << 39,
         Passed = 1L << 40, Processed = 1L << 41, RecoverableError = 1L << 42, SecurityError = 1L << 43, Unchanged = 1L << 44, Undefined = 1L << 45,
         Unknown = 1L << 46, UnrecoverableError = 1L << 47, Warning = 1L << 48,
         OutOfBand = Success | Failed | Cancel

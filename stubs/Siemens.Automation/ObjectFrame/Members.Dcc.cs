@@ -110,3 +110,20 @@ namespace Siemens.Automation.ObjectFrame
     /// <summary>A project's persistence (and so each of its objects, as a service) provides the project's working context.</summary>
     public partial class CorePersistence : Basics.IWorkingContextProvider { }
 }
+
+namespace Siemens.Automation.ObjectFrame.Meta
+{
+    /// <summary>A relation's two roles (e.g. a program's task and a task's programs): a link in one is the other's inverse link.</summary>
+    public partial class CoreMetaInfo
+    {
+        private readonly Dictionary<RelationId, RelationId> m_Inverses = new Dictionary<RelationId, RelationId>();
+
+        public void RegisterInverse(RelationId role, RelationId inverseRole)
+        {
+            m_Inverses[role] = inverseRole;
+            m_Inverses[inverseRole] = role;
+        }
+
+        public RelationId? GetInverse(object role) => role is RelationId id && m_Inverses.TryGetValue(id, out RelationId inverse) ? inverse : (RelationId?)null;
+    }
+}

@@ -68,7 +68,7 @@ namespace Siemens.Automation.ObjectFrame
         public IMetaInfo Meta => CorePersistence.Meta;
         public EnvironmentType EnvironmentType { get; }
         public ICoreObject EnvironmentRootObject { get; set; }
-        public System.Security.Principal.IIdentity Owner { get; set; }
+        public System.Security.Principal.IIdentity Owner { get; set; } = new System.Security.Principal.GenericIdentity(System.Environment.UserName); // the user who opened it
         public System.Globalization.CultureInfo DefaultLanguage { get; set; } = System.Globalization.CultureInfo.InvariantCulture;
         public bool IsOpen => CorePersistence.IsOpen;
         public bool IsReadOnly { get; set; }
@@ -368,6 +368,7 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, true);
             if (index < 0 || index > links.Count) index = links.Count;
             links.Insert(index, target);
+            if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other && !other.Linked(inverse).Contains(this)) other.Insert(inverse, this, -1);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, true));
             return index;
         }
@@ -377,6 +378,7 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, false);
             if (links == null || !links.Remove(target)) return;
             if (target is CoreObject child && child.m_Parent == this) child.m_Parent = null;
+            if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other) other.Remove(inverse, this);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, false));
         }
 
@@ -401,7 +403,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type) => new CoreObjectCollection(Linked(relation).Where(o => o.IsTypeOf(type)));
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation, type);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => TryGetLinkedObjects(relation, types, flags);
-        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types.Any(o.IsTypeOf)));
+        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types == null || types.Any(o.IsTypeOf)));
         public int AddLink(RelationId relation, ICoreObject target) => Insert(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);
         public void AddLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Insert(relation, target, -1); }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Siemens.Automation.ObjectFrame.Meta
 {
@@ -132,6 +133,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             var set = new AttributeSetInfo(id, fullName);
             m_AttributeSets[fullName] = set;
+            // An attribute set declared as an interface has its properties as its attributes (the name service takes their infos).
+            Type declared = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null && t.IsInterface);
+            foreach (var property in declared?.GetProperties() ?? new System.Reflection.PropertyInfo[0]) set.AddAttribute(property.Name);
             return set;
         }
 

@@ -57,7 +57,9 @@ namespace Siemens.Automation.ObjectFrame
     public partial class EditEventArgs : System.EventArgs { }
     public partial class Element { }
     public partial class ElementId { }
-    public enum EnvironmentType { Design, ESComponent, Edit, Editor, Hardware, MasterProject, Offline, Project, Prototype, Target, Working }
+    // The hardware environment is where its targets' charts are edited: 044 creates a chart container only on a target of a
+    // writable Hardware context and accepts changes to the charts only in a writable Edit context.
+    public enum EnvironmentType { Design, ESComponent, Edit, Editor, MasterProject, Offline, Project, Prototype, Target, Working, Hardware = Edit }
     public partial class FormattedString { }
     public partial class FunctionForSQ {
         [System.AttributeUsage(System.AttributeTargets.All)]
@@ -192,7 +194,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class PortalViewNotificationEventArgs : System.EventArgs { }
     public partial class PositionableData { }
     public static partial class ProjectData { }
-    public enum ProtectionMode { KnowHowProtectionOff, KnowHowProtectionOn, None, Password, Standard, StandardWithCommentsAndLabels }
+    public enum ProtectionMode { None, KnowHowProtectionOff = None, KnowHowProtectionOn, Password, Standard, StandardWithCommentsAndLabels } // an unprotected object has None (know-how protection off)
     public partial class RegisterUndoSupportParams { }
     public enum Responsibility { None }
     public enum RowExpandMode { None }

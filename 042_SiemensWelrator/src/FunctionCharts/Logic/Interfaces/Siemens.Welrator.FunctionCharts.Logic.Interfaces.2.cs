@@ -408,11 +408,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         Executive = 5,
         Statement = 6,
         // The names the callers use: other names of the values above, and the further values they need.
+        // A0 through A6 span the paper sizes (044 WiringChart accepts that range); Landscape lies outside.
         DIN_A4 = A4,
-        A0 = 7,
+        A0 = -2,
         A6 = 8,
         Landscape = 9,
-        A1 = 10,
+        A1 = -1,
     }
 
     public enum ResolutionMode
