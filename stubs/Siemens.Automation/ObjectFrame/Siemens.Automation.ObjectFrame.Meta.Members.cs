@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Siemens.Automation.ObjectFrame.Meta
 {
@@ -133,9 +132,15 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             var set = new AttributeSetInfo(id, fullName);
             m_AttributeSets[fullName] = set;
-            // An attribute set declared as an interface has its properties as its attributes (the name service takes their infos).
-            Type declared = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null && t.IsInterface);
-            foreach (var property in declared?.GetProperties() ?? new System.Reflection.PropertyInfo[0]) set.AddAttribute(property.Name);
+            // An attribute set that a loaded interface declares has its properties as attributes.
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.GetType(fullName, false) is Type type && type.IsInterface)
+                {
+                    foreach (var property in type.GetProperties()) set.AddAttribute(property.Name);
+                    break;
+                }
+            }
             return set;
         }
 
