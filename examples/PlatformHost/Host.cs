@@ -142,7 +142,6 @@ namespace PlatformHost
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
-            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)

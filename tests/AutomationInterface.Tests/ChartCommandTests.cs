@@ -73,7 +73,7 @@ namespace AutomationInterface.Tests
             ((ICoreAttributes)plc.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "S71500.CPU";
             ICoreObject folder = Folder(project, plc, "FunctionChartsFolder");
             plc.AddLink(FolderParentData.Folders, folder);
-            folder.AddLink(Elements, Folder(project, folder, "Motors"));
+            Folder(project, folder, "Motors");
             ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
             string file = Path.Combine(Exchange.Folder, "Controller-" + Guid.NewGuid().ToString("N") + ".zip");
             var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "xmlFilePath", file }, { "filter", 0L }, { "unattended", true } };
@@ -92,8 +92,6 @@ namespace AutomationInterface.Tests
                 new NameObjectCollection() { { "Parameters", parameters } });
             Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
         }
-
-        private const string Elements = "Siemens.Automation.DomainModel.FolderData.AggregatedElements";
 
         private static ICoreObject Folder(CorePersistence project, ICoreObject parent, string name)
         {
