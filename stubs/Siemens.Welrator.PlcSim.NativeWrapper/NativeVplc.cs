@@ -51,9 +51,11 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
             ScanThread.Start();
             SetMode(OperatingState.Stop);
             UpdateDiagnosticLeds();
-            // A program loaded into the storage (any file beside the retentive memory) is the CPU's configuration.
+            // A program loaded into the storage (any file beside the retentive memory) is the CPU's configuration; the
+            // configured CPU reports its interface's address, which for the simulated one is on this machine.
             if (Directory.Exists(storagePath) && Directory.EnumerateFiles(storagePath, "*", SearchOption.AllDirectories).Any(f => Path.GetFileName(f) != RetentiveFileName))
             {
+                SetIpAddress(1, System.Net.IPAddress.Loopback.GetAddressBytes(), true);
                 Events.ConfigurationChanged();
             }
         }

@@ -29,6 +29,16 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void OnlineWithAConfiguredCpuPlaybackIsValidatedPastTheSimulationCheck()
+        {
+            string output = PlatformHostRun.Script("playback.txt", "PlcSimPoweredOn");
+
+            Assert.Contains("full view: online at 127.0.0.1", output);
+            Assert.Contains("> PlcSim.StartSequence @Sequence_1" + System.Environment.NewLine + "result: Failed" + System.Environment.NewLine
+                + "feedback: Information: NoEnabledActionSteps", output);
+        }
+
+        [Fact]
         public void ProjectGetsTheDefaultTablesEachInItsFolder()
         {
             string output = PlatformHostRun.Script("tables.txt");

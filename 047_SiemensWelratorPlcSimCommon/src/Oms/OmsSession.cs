@@ -10,6 +10,11 @@ namespace Siemens.Welrator.PlcSim.Common.Oms
     /// </summary>
     public class OmsSession
     {
+        public OmsSession()
+        {
+            UnitySingletonExtension.RegisterSingleton(this);
+        }
+
         public ClientSession Current { get; private set; }
 
         public string Address { get; private set; }

@@ -45,6 +45,9 @@ namespace PlatformHost.PlcSim
             {
                 var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
                 fullView.PropertyChanged += (sender, e) => Console.WriteLine("full view: " + e.PropertyName + " = " + typeof(FullViewService).GetProperty(e.PropertyName)?.GetValue(fullView));
+                var online = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<Siemens.Welrator.PlcSim.Common.Oms.OmsSession>();
+                online.Connected += () => Console.WriteLine("full view: online at " + online.Address);
+                online.Disconnected += () => Console.WriteLine("full view: offline");
                 WorkingContext.DlcManager.Load(Siemens.Welrator.PlcSim.Application.CommandHandlers.WindowHandler.DlcId);
             }
         }

@@ -425,6 +425,8 @@ namespace Siemens.Automation.OMSPlus.Managed
         {
             var sessionObject = new Object { RID = ServerSessionRID, Name = "ServerSession" };
             m_Root.Add(sessionObject);
+            // The controller's hardware root (its devices hang below it; the simulated controller reports none).
+            m_Root.Add(new Object { RID = new Rid(2u), Name = "Hardware" });
         }
 
         public ProxyRoot ProxyObjectRoot => ObjectState == ObjectStateType.OmsNonExistent ? null : m_Root;
