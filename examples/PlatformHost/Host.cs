@@ -342,7 +342,9 @@ namespace PlatformHost
                 m_ObjectType = objectType;
             }
 
-            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            // A DLC that is no command target itself hands one out as a service.
+            private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
+                : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
             /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null

@@ -15,7 +15,7 @@ namespace Testsuite.AppTest.Tests
     /// </summary>
     public class ProjectTreeTests
     {
-        private static Host StartWithFolder()
+        internal static Host StartWithFolder()
         {
             Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.AppTest.Tests", Path.GetRandomFileName(), "Project"), "ApplicationTest");
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Tests Subtype=ApplicationTestFolder @Project");

@@ -1089,7 +1089,9 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         public PLLChangeAction ChangeAction { get; protected set; }
         public PLLCodeFormattingParams CodeFormattingParams { get; protected set; } = new PLLCodeFormattingParams();
         public IPLLRuleManager PLLRuleManager { get; protected set; }
-        public PLLConfigurator Configurator { get; protected set; }
+        // Setting the configurator creates the managers through it.
+        public PLLConfigurator Configurator { get => m_Configurator; protected set => Configure(value); }
+        private PLLConfigurator m_Configurator;
         public ICommandProcessor CommandProcessor { get; set; }
         public IPLLRuleManager RuleManager { get { return PLLRuleManager; } }
         public PLLNodeInformation NodeInformation { get; protected set; }
@@ -1119,7 +1121,7 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
         /// <summary>Creates the managers through the configurator.</summary>
         public void Configure(PLLConfigurator configurator)
         {
-            Configurator = configurator;
+            m_Configurator = configurator;
             FoldingManager = configurator.CreateFoldingManager();
             PLLRuleManager = configurator.CreateRuleManager();
             NodeInformation = configurator.CreateNodeInformationManager() as PLLNodeInformation;

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PlatformHost;
+using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
+using Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
+using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
+using Siemens.Welrator.Testsuite.Common.Entity;
+using Siemens.Welrator.Testsuite.Common.Resources.Enums;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
+using Xunit;
+
+namespace Testsuite.AppTest.Tests
+{
+    /// <summary>Export and import of .tat files through the Openness commands (job 3), behind the licence check.</summary>
+    public class ImportExportTests
+    {
+        [Fact]
+        public void TestcaseIsExportedToATatFileAndATatFileImported()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _);
+            var processor = (ICommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            string file = Path.Combine(host.Project.ProjectPath, "Exported", "Testcase_1.tat");
+
+            // From PlatformHost the Openness command ends in the licence check.
+            Assert.Contains("icen", host.Run("Testsuite.ApplicationTest.Openness.ExportTestcase @Testcase_1"));
+
+            var export = processor.CreateCommand("Testsuite.ApplicationTest.Openness.ExportTestcase", new[] { host.Browsable(host.Find("Testcase_1")) },
+                new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("path", file) } } });
+            Assert.Equal(CommandReturnCodes.Okay, new ExportTestcase().Execute(export).ReturnCode);
+            Assert.StartsWith("TEST_CASE \"Testcase_1\"", File.ReadAllText(file));
+
+            // The Openness import checks the file's access control list (File.GetAccessControl), which Mono has not on
+            // Linux; the same import workflow runs through the logic of the project tree's import command.
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            var utility = new TestcaseBrowsableUtility();
+            var folder = (IBrowsable)host.Find("Tests");
+            var import = new ImportTestcasesLogic();
+            Assert.True(import.ExecuteWorkflow(new Dictionary<string, object>(), new ImportExportPayload(ImportExportDialogModes.Import, null) { FilePath = { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat") } },
+                session.WorkflowManager.GetWorkflow("Testsuite.ApplicationTest.ImportTestCase"), new PlatformWrapper(folder), out var imported, out _));
+            import.UpdateTestcaseCollection(session, imported, utility, folder, null);
+            Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
+        }
+    }
+}
