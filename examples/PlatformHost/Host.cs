@@ -20,6 +20,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.UserProjectManagement.BL.PrimaryProject;
 
 namespace PlatformHost
 {
@@ -90,7 +91,8 @@ namespace PlatformHost
                     }
                 }
             }
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
+            // the project's working context is a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -112,8 +114,14 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
                     (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
+                foreach (XElement relation in type.Elements("Relation"))
+                {
+                    var info = host.Project.CoreMeta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
+                    info.IsDeep = (bool?)relation.Attribute("deep") ?? false;
+                    registered.Relations.Add(info.Name, info);
+                }
             }
             foreach (var start in startDlcs)
             {
@@ -136,6 +144,7 @@ namespace PlatformHost
             Project = new CorePersistence(Path.GetFullPath(projectFolder));
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
+            ((DlcManager)WorkingContext.DlcManager).Add(StandardTiaProject.DlcId, new StandardTiaProject(Project));
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
