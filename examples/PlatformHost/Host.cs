@@ -114,8 +114,14 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
                     (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
+                foreach (XElement relation in type.Elements("Relation"))
+                {
+                    var info = host.Project.CoreMeta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
+                    info.IsDeep = (bool?)relation.Attribute("deep") ?? false;
+                    registered.Relations.Add(info.Name, info);
+                }
             }
             foreach (var start in startDlcs)
             {
@@ -344,7 +350,9 @@ namespace PlatformHost
                 m_ObjectType = objectType;
             }
 
-            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            // A DLC that is no command target itself hands one out as a service.
+            private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
+                : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
             /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
