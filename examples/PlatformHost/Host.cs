@@ -153,7 +153,6 @@ namespace PlatformHost
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
-            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)
@@ -356,7 +355,9 @@ namespace PlatformHost
                 m_ObjectType = objectType;
             }
 
-            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            // A DLC that is no command target itself hands one out as a service.
+            private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
+                : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
             /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
