@@ -69,7 +69,7 @@ namespace PlatformHost
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
                 {
                     string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
-                    if (element.Name == "Setting" || element.Name == "Type")
+                    if (element.Name == "Setting" || element.Name == "Type" || element.Name == "Relation")
                     {
                         (element.Name == "Setting" ? settings : types).Add(element);
                     }
@@ -114,8 +114,19 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                if (type.Name == "Relation")
+                {
+                    host.Project.CoreMeta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                    continue;
+                }
+                var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
                     (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
+                foreach (XElement relation in type.Elements("Relation"))
+                {
+                    var info = host.Project.CoreMeta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
+                    info.IsDeep = (bool?)relation.Attribute("deep") ?? false;
+                    registered.Relations.Add(info.Name, info);
+                }
             }
             foreach (var start in startDlcs)
             {
@@ -142,7 +153,6 @@ namespace PlatformHost
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
-            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)
@@ -345,7 +355,9 @@ namespace PlatformHost
                 m_ObjectType = objectType;
             }
 
-            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            // A DLC that is no command target itself hands one out as a service.
+            private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
+                : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
             /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
