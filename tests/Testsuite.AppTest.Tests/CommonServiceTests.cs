@@ -4,6 +4,9 @@ using System.Linq;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices.FeedbackService;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Conversion;
+using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Testsuite.Base.Services;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
@@ -16,7 +19,7 @@ namespace Testsuite.AppTest.Tests
     public class CommonServiceTests
     {
         [Fact]
-        public void ValuesAreConvertedAndATestLogWritten()
+        public void ValuesAreConvertedATestLogWrittenAndConfigurationsUpgraded()
         {
             // 065: PLC literals to values.
             var converter = new DataValueConverter();
@@ -29,6 +32,22 @@ namespace Testsuite.AppTest.Tests
             logger.Log(null, NotificationType.Information, new MultilingualText("Motor started"), null, null);
             logger.Close();
             Assert.Contains("Motor started", File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single()));
+
+            // 067: the upgrade hook takes the test suite's configuration objects over as they are.
+            host.Run("Common.Create Type=Siemens.Welrator.Testsuite.Model.TestsuiteData Name=Config Subtype=TSVSConfig @Project");
+            var hook = (IConvertInstanceHook)host.WorkingContext.DlcManager.Load("Siemens.Welrator.Testsuite.Model.Upgrade.TestSuiteBLFactory");
+            Assert.True(hook.OnConvert(host.Find("Config"), new ConvertInfo()));
+            Assert.False(hook.OnConvert(host.RootObject, new ConvertInfo()));
+        }
+
+        /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>
+        private sealed class ConvertInfo : IConvertInfo
+        {
+            public int GetAlreadyPassedHookCycle(ICoreObject coreObject) => 0;
+            public IConvertStates GetConvertStates() => null;
+            public Version GetOldVersion(IObjectTypeInfo objectType) => null;
+            public Version GetNewVersion(IObjectTypeInfo objectType) => null;
+            public void Output(MessageType messageType, MultiLanguageString message) { }
         }
     }
 }

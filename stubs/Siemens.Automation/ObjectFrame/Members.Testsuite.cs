@@ -35,6 +35,12 @@ namespace Siemens.Automation.ObjectFrame
         T GetAnyAttribute<T>(string name, AttributeAccessCode accessCode, T defaultValue);
     }
 
+    /// <summary>A hook the platform calls for each object when it converts a project of an older version.</summary>
+    public partial interface IConvertInstanceHook
+    {
+        bool OnConvert(ICoreObject objectToConvert, IConvertInfo conversionInfo);
+    }
+
     public partial class CoreObject : IBrowsable, IBrowsableTypeInfo, IPackageContainerSupport
     {
         private readonly List<IPackageContainer> m_PackageContainers = new List<IPackageContainer>();
