@@ -4,7 +4,10 @@ using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
+using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
+using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Xunit;
 
 namespace Testsuite.AppTest.Tests
@@ -39,6 +42,22 @@ namespace Testsuite.AppTest.Tests
 
             Assert.DoesNotContain("Motor_Start", output.Substring(output.IndexOf("tree:")));
             Assert.Contains("Testcase_1 (TestsuiteData)", output);
+        }
+
+        [Fact]
+        public void ScopeIsSetToAPlcAndLostWithIt()
+        {
+            Host host = StartWithFolder();
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out var created);
+            var scope = new TestcaseScopeLogic(created[0], TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE).GetUIDataProvider());
+
+            Assert.True(scope.UpdateScope((IBrowsable)host.Find("PLC_1")));
+            Assert.Same(host.Find("PLC_1"), new TestcaseBrowsableUtility().GetScopeDO(created[0]).TargetLink);
+
+            // A scope that no longer exists: the execution's precondition reads the deleted PLC as an empty scope.
+            host.Find("PLC_1").Delete();
+            Assert.True(((IBrowsable)new TestcaseBrowsableUtility().GetScopeDO(created[0]).TargetLink).IsDeleted);
         }
     }
 }
