@@ -370,6 +370,7 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, true);
             if (index < 0 || index > links.Count) index = links.Count;
             links.Insert(index, target);
+            if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other && !other.Linked(inverse).Contains(this)) other.Insert(inverse, this, -1);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, true));
             return index;
         }
@@ -379,6 +380,7 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, false);
             if (links == null || !links.Remove(target)) return;
             if (target is CoreObject child && child.m_Parent == this) child.m_Parent = null;
+            if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other) other.Remove(inverse, this);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, false));
         }
 
@@ -403,7 +405,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type) => new CoreObjectCollection(Linked(relation).Where(o => o.IsTypeOf(type)));
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation, type);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => TryGetLinkedObjects(relation, types, flags);
-        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types.Any(o.IsTypeOf)));
+        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types == null || types.Any(o.IsTypeOf)));
         public int AddLink(RelationId relation, ICoreObject target) => Insert(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);
         public void AddLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Insert(relation, target, -1); }
