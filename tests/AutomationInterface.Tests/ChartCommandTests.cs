@@ -4,12 +4,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Security;
+using System.Security.Cryptography;
+using System.Text;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
 
 namespace AutomationInterface.Tests
@@ -91,6 +96,49 @@ namespace AutomationInterface.Tests
             command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.Import", new ArrayList() { plc },
                 new NameObjectCollection() { { "Parameters", parameters } });
             Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
+        }
+
+        /// <summary>
+        /// Job 5, chart protection as Openness sends it, on a DCC chart (a drive object's chart, made as DCC makes it):
+        /// added with a password's hash and read back; changed and removed only with the password, a wrong one is refused.
+        /// </summary>
+        [Fact]
+        public void ChartProtectionIsAddedChangedAndRemoved_AWrongPasswordIsRefused()
+        {
+            Exchange.Platform.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_P driveObjects:strings=Servo_P");
+            ICoreObject servo = Exchange.Platform.Find("Drive_P/Servo_P");
+            IDomainObject charts = Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(servo, "SinamicsTarget", null).Object;
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Chart_P";
+            Assert.True(charts.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(chart).IsOK);
+            string secret = Hash("secret"), other = Hash("other");
+            Assert.Equal(true, Protection(servo, "AddChartProtection", null, secret));
+            Assert.Equal(secret, Protection(servo, "GetChartProtection", null, null));
+            Assert.Equal(false, Protection(servo, "ChangeChartProtection", "wrong", other));
+            Assert.Equal(true, Protection(servo, "ChangeChartProtection", "secret", other));
+            Assert.Equal(false, Protection(servo, "RemoveChartProtection", "secret", null));
+            Assert.Equal(true, Protection(servo, "RemoveChartProtection", "other", null));
+            Assert.Null(Protection(servo, "GetChartProtection", null, null));
+        }
+
+        private static string Hash(string password)
+        {
+            using (SHA1 sha1 = SHA1.Create())
+            {
+                return Convert.ToBase64String(sha1.ComputeHash(Encoding.Unicode.GetBytes(password)));
+            }
+        }
+
+        private static object Protection(ICoreObject target, string action, string currentPassword, string newHash)
+        {
+            SecureString current = currentPassword == null ? null : new SecureString();
+            foreach (char c in currentPassword ?? "")
+                current.AppendChar(c);
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            var parameters = new Dictionary<string, object>() { { "chartName", "Chart_P" }, { "currentPassword", current }, { "newHashedPassword", newHash } };
+            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex." + action, new ArrayList() { target },
+                new NameObjectCollection() { { "Parameters", parameters } });
+            return processor.Execute(command).CommandResult.ReturnValue;
         }
 
         private static ICoreObject Folder(CorePersistence project, ICoreObject parent, string name)
