@@ -105,6 +105,6 @@ namespace Siemens.Automation.Basics
     public partial class TreeViewToolTipInfoEventArgs : System.EventArgs { }
     public partial class ViewBlock { }
     public partial class WorkingContext { }
-    public enum WorkingContextEnvironment { Browsing, BusinessLogicContext, Bl = BusinessLogicContext, Client, Online, Persistence, TargetManager, WelratorManager }
+    public enum WorkingContextEnvironment { BusinessLogicContext, Bl = BusinessLogicContext, Browsing = BusinessLogicContext, Client, Online, Persistence, TargetManager, WelratorManager }
     public static partial class XmlSerializableExtensions { }
 }
