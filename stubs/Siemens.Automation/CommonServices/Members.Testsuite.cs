@@ -1,70 +1,53 @@
-// Stand-in for the engineering platform's persistent logging (outside host): the log creator the test suite's loggers
-// load ("Siemens.Automation.CommonServices.PersistentLogging.LogCreator"). A log is a text file in the project's Logs
-// folder, one line per entry ("<notification>: <text>"), indented under its parent entry.
+// Stand-in for the engineering platform's persistent logging (Siemens.Automation.CommonServices.PersistentLogging,
+// outside host): a log is a text file of the project's "Logs" folder (the working folder without a project), one line
+// per entry: its kind and its text, indented below its parent entry.
 using System;
 using System.IO;
-using System.Linq;
 using Siemens.Automation.Basics;
-using Siemens.Automation.CommonServices.FeedbackService;
-using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Automation.CommonServices.PersistentLogging
 {
-    /// <summary>Creates the logs of the project the working context holds.</summary>
-    public partial class LogCreator : ServiceDlc, ILogCreator
+    public class StandardLogCreator : ServiceDlc, ILogCreator
     {
         public IWriteableLog CreateLog(string name)
         {
-            var persistence = WorkingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as ICorePersistence;
-            string folder = Path.Combine(persistence.ProjectPath, "Logs");
+            string folder = Path.Combine((WorkingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") as ObjectFrame.CorePersistence)?.ProjectPath ?? Environment.CurrentDirectory, "Logs");
             Directory.CreateDirectory(folder);
-            return new FileLog(Path.Combine(folder, new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) || c == ':' ? '-' : c).ToArray()) + ".log"));
-        }
-    }
-
-    /// <summary>A log written to a text file as its entries come.</summary>
-    public sealed partial class FileLog : IWriteableLog, IDisposable
-    {
-        private readonly StreamWriter m_Writer;
-
-        public FileLog(string path)
-        {
-            Path = path;
-            m_Writer = new StreamWriter(path, true);
+            return new FileLog(Path.Combine(folder, string.Join("_", name.Split(Path.GetInvalidFileNameChars())) + ".log"));
         }
 
-        public string Path { get; }
-        public bool IsFull => false;
-
-        public ILogEntry Log(LogEntryData data)
+        private sealed class FileLog : IWriteableLog, IDisposable
         {
-            var entry = new LogEntry(data);
-            int depth = 0;
-            for (ILogEntry parent = data.ParentEntry; parent != null; parent = parent.ParentMessage)
+            private readonly string m_Path;
+
+            public FileLog(string path) { m_Path = path; }
+
+            public bool IsFull => false;
+
+            public ILogEntry Log(LogEntryData data)
             {
-                depth++;
+                var entry = new Entry(data);
+                int depth = 0;
+                for (IMessageCell parent = entry.ParentMessage; parent != null; parent = parent.ParentMessage) depth++;
+                File.AppendAllText(m_Path, new string(' ', 2 * depth) + data.NotificationType + ": " + data.CoreText.ToString() + Environment.NewLine);
+                return entry;
             }
-            m_Writer.WriteLine(new string(' ', 2 * depth) + data.NotificationType + ": " + data.CoreText);
-            m_Writer.Flush();
-            return entry;
+
+            public void Dispose() { }
         }
 
-        public void Dispose() => m_Writer.Dispose();
-    }
-
-    /// <summary>An entry of a log: a message cell under its parent entry.</summary>
-    public sealed partial class LogEntry : MessageCell, ILogEntry
-    {
-        public LogEntry(LogEntryData data)
-            : base("PersistentLogging", data.CoreText?.ToString(), data.NotificationType == NotificationType.Error ? MessageClass.Error
-                  : data.NotificationType == NotificationType.Warning ? MessageClass.Warning : MessageClass.Information,
-                  new MessageCellParameters(data.LocationNavigator), data.ParentEntry)
+        /// <summary>A log entry is a message cell below its parent entry.</summary>
+        private sealed class Entry : MessageCell, ILogEntry
         {
-            Data = data;
-        }
+            private readonly MultilingualText m_Text;
 
-        public LogEntryData Data { get; }
-        ILogEntry ILogEntry.ParentMessage => Data.ParentEntry;
-        MultilingualText ILogEntry.Text => Data.CoreText;
+            public Entry(LogEntryData data) : base("PersistentLogging", data.CoreText.ToString(), MessageClass.Information, null, data.ParentEntry)
+            {
+                m_Text = data.CoreText;
+            }
+
+            ILogEntry ILogEntry.ParentMessage => ParentMessage as ILogEntry;
+            MultilingualText ILogEntry.Text => m_Text;
+        }
     }
 }
