@@ -69,7 +69,7 @@ namespace PlatformHost
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
                 {
                     string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
-                    if (element.Name == "Setting" || element.Name == "Type")
+                    if (element.Name == "Setting" || element.Name == "Type" || element.Name == "Relation")
                     {
                         (element.Name == "Setting" ? settings : types).Add(element);
                     }
@@ -114,6 +114,11 @@ namespace PlatformHost
             host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
+                if (type.Name == "Relation")
+                {
+                    host.Project.CoreMeta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                    continue;
+                }
                 var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
                     (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
                 foreach (XElement relation in type.Elements("Relation"))
@@ -148,7 +153,6 @@ namespace PlatformHost
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
-            ((DlcManager)WorkingContext.DlcManager).AddService("Siemens.Automation.ProjectManager.TiaProject", ((Siemens.Automation.UserProjectManagement.BL.PrimaryProject.IPrimaryProjectManager)WorkingContext.DlcManager.Load("Siemens.Automation.UserProjectManagement.BL.PrimaryProject.PrimaryProjectManager")).PrimaryProject);
         }
 
         private Type LoadType(string typeName)
