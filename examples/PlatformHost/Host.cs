@@ -25,14 +25,16 @@ namespace PlatformHost
     {
         private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
+        private readonly Queue<string> m_Answers = new Queue<string>();
         private CommandProcessor m_Processor;
 
         public string Folder { get; private set; }
         public WorkingContext WorkingContext { get; private set; }
         /// <summary>The view working context beside it (a child that sees the platform services loaded in WorkingContext).</summary>
         public WorkingContext ViewContext { get; private set; }
-        public CorePersistence Project { get; private set; }
-        public ICoreObject RootObject { get; private set; }
+        /// <summary>The project open in the working context (the project commands may close it and open another).</summary>
+        public CorePersistence Project => WorkingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence") is CorePersistence project && project.IsOpen ? project : null;
+        public ICoreObject RootObject => Project?.ProjectContext.EnvironmentRootObject;
 
         /// <summary>
         /// Registers every *.addin.xml of the folder (or, given addIns, Platform.addin.xml and the named ones, e.g. "PlcSim"),
@@ -45,14 +47,27 @@ namespace PlatformHost
             if (Environment.GetEnvironmentVariable("DISPLAY") != null && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
-                // The user's part in a dialog: each modal window is reported by its caption and closed unanswered.
+                // The user's part in a dialog: each modal window is reported by its caption and closed unanswered; a file
+                // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the project folder).
                 var dialogs = new System.Windows.Forms.Timer { Interval = 50 };
                 dialogs.Tick += (sender, e) =>
                 {
-                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                    // the topmost first (a file dialog's own message box before the dialog)
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).Reverse().Take(1).ToList())
                     {
                         host.m_Feedback.Add("dialog: " + form.Text);
-                        form.Close();
+                        var fileName = FileNameBox(form);
+                        if (fileName != null && host.m_Answers.Count > 0 && form.AcceptButton != null)
+                        {
+                            fileName.Text = host.m_Answers.Dequeue();
+                            host.m_Feedback.Add("answer: " + fileName.Text);
+                            // clicked from the message loop, so a message box the dialog opens meets this timer again
+                            form.BeginInvoke((System.Action)form.AcceptButton.PerformClick);
+                        }
+                        else
+                        {
+                            form.Close();
+                        }
                     }
                 };
                 dialogs.Start();
@@ -66,13 +81,17 @@ namespace PlatformHost
                 foreach (XElement element in XDocument.Load(file).Root.Elements())
                 {
                     string id = (string)element.Attribute("id"), type = (string)element.Attribute("type"), dlc = (string)element.Attribute("dlc");
-                    if (element.Name == "Setting" || element.Name == "Type")
+                    if (element.Name == "Setting" || element.Name == "Type" || element.Name == "Relation")
                     {
                         (element.Name == "Setting" ? settings : types).Add(element);
                     }
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
+                        if (element.Name == "Hook")
+                        {
+                            types.Add(element);
+                        }
                         if ((string)element.Attribute("start") is string start)
                         {
                             startDlcs.Add(new KeyValuePair<string, string>(id, start));
@@ -103,10 +122,10 @@ namespace PlatformHost
             {
                 host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(host.WorkingContext, command.Dlc, command.ObjectType));
             }
-            host.OpenProject(projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
+            Siemens.Automation.UserProjectManagement.BL.PrimaryProject.StandardPrimaryProjectManager.Open(host.WorkingContext, projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"));
+                host.RegisterMeta(type);
             }
             foreach (var start in startDlcs)
             {
@@ -122,16 +141,22 @@ namespace PlatformHost
             return host;
         }
 
-        /// <summary>Opens a project as the platform does: a persistence whose project context holds a root object.</summary>
-        private void OpenProject(string projectFolder)
+        /// <summary>An object type, a named relation aggregating a child type, or a hook of an object type, into the project's meta.</summary>
+        private void RegisterMeta(XElement element)
         {
-            Directory.CreateDirectory(projectFolder);
-            Project = new CorePersistence(Path.GetFullPath(projectFolder));
-            ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
-            ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
-            RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
-            ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
-            ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;
+            string id = (string)element.Attribute("id");
+            if (element.Name == "Type")
+            {
+                Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse(id)), (string)element.Attribute("name"));
+            }
+            else if (element.Name == "Relation")
+            {
+                Project.CoreMeta.RegisterChildRelation(new RelationId(long.Parse(id)), (string)element.Attribute("name"), new TypeId((long)element.Attribute("childType")));
+            }
+            else
+            {
+                Project.CoreMeta.RegisterHook(new TypeId((long)element.Attribute("objectType")), id);
+            }
         }
 
         private Type LoadType(string typeName)
@@ -156,6 +181,11 @@ namespace PlatformHost
                 return string.Empty;
             }
             output.AppendLine("> " + commandLine.Trim());
+            if (words[0] == "answer" && words.Count == 2)
+            {
+                m_Answers.Enqueue(Path.Combine(Project?.ProjectPath ?? Environment.CurrentDirectory, words[1]));
+                return output.ToString();
+            }
             m_Feedback.Clear();
             string treeBefore = Tree();
             var filesBefore = Files(words);
@@ -212,6 +242,21 @@ namespace PlatformHost
             return output.ToString();
         }
 
+        // The file name box of a file dialog (its editable combo box).
+        private static System.Windows.Forms.ComboBox FileNameBox(System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                var box = child.GetType() == typeof(System.Windows.Forms.ComboBox) && ((System.Windows.Forms.ComboBox)child).DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown
+                    ? (System.Windows.Forms.ComboBox)child : FileNameBox(child);
+                if (box != null)
+                {
+                    return box;
+                }
+            }
+            return null;
+        }
+
         private static string Name(CommandReturnCodes code)
         {
             FieldInfo field = typeof(CommandReturnCodes).GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => Equals(f.GetValue(null), code));
@@ -250,15 +295,25 @@ namespace PlatformHost
             return ((CoreObject)coreObject).AggregatedChildren;
         }
 
-        /// <summary>An object by its path of names from the root ("Folder/Table") or by its name anywhere in the project.</summary>
+        /// <summary>
+        /// An object by its path of names from the root ("Folder/Table") or by its name anywhere in the project;
+        /// "Name[n]" is the n-th object of that name (from 1), e.g. the second row of a table.
+        /// </summary>
         public ICoreObject Find(string pathOrName)
         {
             IEnumerable<ICoreObject> level = new[] { RootObject };
             foreach (string name in pathOrName.Split('/'))
             {
-                level = level.SelectMany(Children).Where(c => NameOf(c) == name).ToList();
+                level = Named(level.SelectMany(Children), name);
             }
-            return level.FirstOrDefault() ?? All(RootObject).FirstOrDefault(o => NameOf(o) == pathOrName);
+            return level.FirstOrDefault() ?? Named(All(RootObject), pathOrName).FirstOrDefault();
+        }
+
+        private static List<ICoreObject> Named(IEnumerable<ICoreObject> objects, string name)
+        {
+            Match indexed = Regex.Match(name, @"^(.*)\[(\d+)\]$");
+            var named = objects.Where(o => NameOf(o) == (indexed.Success ? indexed.Groups[1].Value : name)).ToList();
+            return indexed.Success ? named.Skip(int.Parse(indexed.Groups[2].Value) - 1).Take(1).ToList() : named;
         }
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)
@@ -279,14 +334,17 @@ namespace PlatformHost
                     write(child, depth + 1);
                 }
             };
-            write(RootObject, 0);
+            if (RootObject != null)
+            {
+                write(RootObject, 0);
+            }
             return tree.ToString();
         }
 
         // The files of the working folder, the project folder and the folders the arguments name, with their write times.
         private HashSet<string> Files(IEnumerable<string> words)
         {
-            var folders = new[] { Environment.CurrentDirectory, Project.ProjectPath }.Concat(words.Select(w => w.Substring(w.IndexOf('=') + 1))
+            var folders = new[] { Environment.CurrentDirectory, Project?.ProjectPath ?? Environment.CurrentDirectory }.Concat(words.Select(w => w.Substring(w.IndexOf('=') + 1))
                 .Where(p => p.IndexOfAny(Path.GetInvalidPathChars()) < 0 && (p.Contains("/") || p.Contains("\\"))).Select(p => Path.GetDirectoryName(Path.GetFullPath(p))));
             return new HashSet<string>(folders.Where(Directory.Exists).Distinct().SelectMany(d => Directory.GetFiles(d))
                 .Select(f => f + "|" + File.GetLastWriteTimeUtc(f).Ticks + "|" + new FileInfo(f).Length));

@@ -45,11 +45,55 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void NewProjectGetsTheDefaultTablesAndSaveAsWritesTheOpenEditorsIntoTheOtherFolder()
+        {
+            string copy = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "PlcSimProjectCopy");
+            if (System.IO.Directory.Exists(copy))
+            {
+                System.IO.Directory.Delete(copy, true);
+            }
+
+            string output = PlatformHostRun.Script("project.txt");
+
+            Assert.Contains("  PlcSimProject (Project)" + System.Environment.NewLine + "    SIM tables (FolderData)" + System.Environment.NewLine + "      SIM table_1 (SimTable)", output);
+            Assert.Contains("> Application.SaveProjectAs ProjectPath=PlcSimProjectCopy" + System.Environment.NewLine + "result: Success", output);
+            Assert.Matches("^[0-9a-f-]{36}\\s*$", System.IO.File.ReadAllText(System.IO.Path.Combine(copy, "AdditionalFiles", "sim_editor", "open")));
+            Assert.Contains("> ProjectHandler.CloseProject" + System.Environment.NewLine + "result: Success" + System.Environment.NewLine + "tree:" + System.Environment.NewLine + ">", output);
+        }
+
+        [Fact]
+        public void SequenceGetsItsFirstRowsAndTheSelectedRowTakesANewRowAndIsDisabled()
+        {
+            string output = PlatformHostRun.Script("sequencerows.txt");
+
+            string row = "        SequenceRow (SequenceRow)" + System.Environment.NewLine + "          RowState (RowState)" + System.Environment.NewLine
+                + "          RowState (RowState)" + System.Environment.NewLine;
+            string added = output.Substring(output.IndexOf("> Sequence.AddNewRow", System.StringComparison.Ordinal));
+            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + row + row + row + row + "        Trigger (Trigger)", added);
+            string disabled = added.Substring(added.IndexOf("> UI.PlcSim.Sequence.StateColumnCondition", System.StringComparison.Ordinal));
+            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + row + row + "          RowState (RowState)" + System.Environment.NewLine + row, disabled);
+            Assert.Contains("> ProjectHandler.Sequence.ImportExcel @Sequences" + System.Environment.NewLine + "result: ParameterLoadFailed", output);
+        }
+
+        [Fact]
+        public void UndoBringsTheDeletedSimTableRowBackAndRedoDeletesItAgain()
+        {
+            string output = PlatformHostRun.Script("undo.txt");
+
+            string twoRows = "      SIM table_1 (SimTable)" + System.Environment.NewLine + "        SimTableRow (SimTableRow)" + System.Environment.NewLine
+                + "        SimTableRow (SimTableRow)" + System.Environment.NewLine;
+            string undone = output.Substring(output.IndexOf("> PlcSim.Undo", System.StringComparison.Ordinal));
+            Assert.StartsWith("> PlcSim.Undo" + System.Environment.NewLine + "result: Success" + System.Environment.NewLine + "tree:", undone);
+            Assert.Contains(twoRows, undone.Substring(0, undone.IndexOf("> PlcSim.Redo", System.StringComparison.Ordinal)));
+            Assert.DoesNotContain(twoRows, undone.Substring(undone.IndexOf("> PlcSim.Redo", System.StringComparison.Ordinal)));
+        }
+
+        [Fact]
         public void SequenceTableIsMadeInTheFolderAndPlaybackIsRefusedWithoutASimulation()
         {
             string output = PlatformHostRun.Script("sequences.txt");
 
-            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + "      Sequence table (Sequence)", output);
+            Assert.Contains("        Trigger (Trigger)" + System.Environment.NewLine + "      Sequence table (Sequence)", output);
             Assert.Contains("> PlcSim.StartSequence @Sequence_1" + System.Environment.NewLine + "result: Failed" + System.Environment.NewLine
                 + "feedback: Information: IDS_SIMULATION_NOT_ACTIVE", output);
         }

@@ -102,9 +102,10 @@ namespace Siemens.Automation.ObjectFrame
             if (createParams?.Initializer is IDictionary initializer) coreObject.Initialize(initializer);
             if (parent != null)
             {
-                var relation = createParams == null || createParams.ChildRelationId == default(RelationId) ? CoreObject.Children : createParams.ChildRelationId;
+                var relation = createParams == null || createParams.ChildRelationId == default(RelationId) ? CoreMeta.ChildRelationOf(type) : createParams.ChildRelationId;
                 ((CoreObject)parent).AddChild(relation, coreObject, -1);
             }
+            coreObject.RunInitializeHooks();
             CorePersistence.NotificationService.Publish(new ObjectChanges(coreObject).Created());
             return coreObject;
         }
@@ -350,6 +351,7 @@ namespace Siemens.Automation.ObjectFrame
 
         private List<ICoreObject> Links(object relation, bool create)
         {
+            relation = RelationKey(m_Context, relation);
             if (!m_Links.TryGetValue(relation, out var links) && create) m_Links[relation] = links = new List<ICoreObject>();
             return links;
         }
@@ -418,10 +420,14 @@ namespace Siemens.Automation.ObjectFrame
         {
             if (IsDeleted || IsDeleting) return;
             IsDeleting = true;
-            foreach (var child in ChildLinks) child.Value.Delete();
+            m_DeletedChildren = ChildLinks.Select(child => child.Value).ToList();
+            m_DeletedChildren.ForEach(child => child.Delete());
+            m_DeletedFrom = m_Parent;
+            m_DeletedIndex = m_Parent?.Links(ParentRelation, true).IndexOf(this) ?? -1;
             m_Parent?.Remove(ParentRelation, this);
             IsDeleting = false;
             IsDeleted = true;
+            RecordDeletion();
             ObjectDeletedEvent?.Invoke(this, new CoreObjectEventArgs(this));
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).Deleted());
         }

@@ -153,7 +153,11 @@ namespace Siemens.Automation.ObjectFrame.Notification
         public IEnumerable<ObjectId> GetChangedObjects(NotificationId notificationId)
             => notificationId == m_NotificationId ? new[] { m_Changes.CoreObject.Id } : new ObjectId[0];
 
-        public IObjectChanges GetObjectChanges(ObjectId objectId) => objectId == m_Changes.CoreObject.Id ? m_Changes : null;
+        // A change of an object is a change of its parent's aggregation in the same notice (a created object changes the
+        // parent's links).
+        public IObjectChanges GetObjectChanges(ObjectId objectId) => objectId == m_Changes.CoreObject.Id ? m_Changes
+            : m_Changes.CoreObject.GetParent() is ICoreObject parent && parent.Id == objectId
+                ? m_Changes.IsCreated ? new ObjectChanges(parent).LinkChanged(null, m_Changes.CoreObject, true) : new ObjectChanges(parent) : null;
     }
 
     public partial class ObjectChanges : IObjectChanges

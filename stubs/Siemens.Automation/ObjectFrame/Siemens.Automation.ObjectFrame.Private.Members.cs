@@ -134,7 +134,8 @@ namespace Siemens.Automation.ObjectFrame.Private
         protected int ProtectedGetAttributeInt32(int index) => ProtectedGetAttribute(index) is object value ? Convert.ToInt32(value) : 0;
         protected long ProtectedGetAttributeInt64(int index) => ProtectedGetAttribute(index) is object value ? Convert.ToInt64(value) : 0L;
         protected double ProtectedGetAttributeDouble(int index) => ProtectedGetAttribute(index) is object value ? Convert.ToDouble(value) : 0.0;
-        protected string ProtectedGetAttributeString(int index) => ProtectedGetAttribute(index) as string;
+        // An unset string attribute reads as empty, as an unset number reads as 0.
+        protected string ProtectedGetAttributeString(int index) => ProtectedGetAttribute(index) as string ?? string.Empty;
 
         protected void ProtectedSetAttributeWithStateHandling(int index, object value, bool checkWrite, bool notify, bool undo)
         {
