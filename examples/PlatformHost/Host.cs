@@ -14,10 +14,13 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.UserProjectManagement.BL.PrimaryProject;
 
 namespace PlatformHost
 {
@@ -88,6 +91,10 @@ namespace PlatformHost
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
+                        if (element.Name == "BrowsingExtension")
+                        {
+                            CoreObject.BrowsingExtensions.Add(new KeyValuePair<string, string>((string)element.Attribute("objectType"), id));
+                        }
                         if (element.Name == "Hook")
                         {
                             types.Add(element);
@@ -103,7 +110,8 @@ namespace PlatformHost
                     }
                 }
             }
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext);
+            // the project's working context is a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -125,7 +133,28 @@ namespace PlatformHost
             Siemens.Automation.UserProjectManagement.BL.PrimaryProject.StandardPrimaryProjectManager.Open(host.WorkingContext, projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             foreach (XElement type in types)
             {
-                host.RegisterMeta(type);
+                if (type.Name == "Relation")
+                {
+                    host.Project.CoreMeta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                    continue;
+                }
+                if (type.Name == "Hook")
+                {
+                    host.Project.CoreMeta.RegisterHook(new TypeId((long)type.Attribute("objectType")), (string)type.Attribute("id"));
+                    continue;
+                }
+                var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                    (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
+                foreach (XElement relation in type.Elements("Relation"))
+                {
+                    var info = host.Project.CoreMeta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
+                    info.IsDeep = (bool?)relation.Attribute("deep") ?? false;
+                    registered.Relations.Add(info.Name, info);
+                    if ((long?)relation.Attribute("childType") is long childType)
+                    {
+                        host.Project.CoreMeta.RegisterChildRelation(info.Id, new TypeId(childType));
+                    }
+                }
             }
             foreach (var start in startDlcs)
             {
@@ -139,24 +168,6 @@ namespace PlatformHost
                 }
             }
             return host;
-        }
-
-        /// <summary>An object type, a named relation aggregating a child type, or a hook of an object type, into the project's meta.</summary>
-        private void RegisterMeta(XElement element)
-        {
-            string id = (string)element.Attribute("id");
-            if (element.Name == "Type")
-            {
-                Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse(id)), (string)element.Attribute("name"));
-            }
-            else if (element.Name == "Relation")
-            {
-                Project.CoreMeta.RegisterChildRelation(new RelationId(long.Parse(id)), (string)element.Attribute("name"), new TypeId((long)element.Attribute("childType")));
-            }
-            else
-            {
-                Project.CoreMeta.RegisterHook(new TypeId((long)element.Attribute("objectType")), id);
-            }
         }
 
         private Type LoadType(string typeName)
@@ -197,7 +208,7 @@ namespace PlatformHost
                 {
                     if (word.StartsWith("@"))
                     {
-                        objects.Add(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word));
+                        objects.Add(Browsable(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word)));
                         continue;
                     }
                     int equals = word.IndexOf('=');
@@ -316,6 +327,13 @@ namespace PlatformHost
             return indexed.Success ? named.Skip(int.Parse(indexed.Groups[2].Value) - 1).Take(1).ToList() : named;
         }
 
+        /// <summary>What the project tree shows for an object: a browsing extension's browsable of its name below its parent, else the object.</summary>
+        public object Browsable(ICoreObject coreObject)
+        {
+            return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
+                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
         private static IEnumerable<ICoreObject> All(ICoreObject root)
         {
             return new[] { root }.Concat(Children(root).SelectMany(All));
@@ -385,12 +403,15 @@ namespace PlatformHost
                 m_ObjectType = objectType;
             }
 
-            private ICommandTarget Target => (ICommandTarget)m_WorkingContext.DlcManager.Load(m_DlcId);
+            // A DLC that is no command target itself hands one out as a service.
+            private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
+                : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
-            /// <summary>With an object type (its type id or name), only for commands on an object of that type.</summary>
+            /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
                 || command.CommandObjects?.OfType<ICoreObject>().FirstOrDefault()?.GetObjectType() is IObjectTypeInfo type
-                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)) && Target.IsResponsible(command);
+                    && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)
+                || command.CommandObjects?.OfType<IBrowsable>().FirstOrDefault()?.GetBrowsableType().TypeName == m_ObjectType) && Target.IsResponsible(command);
             public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
             public CommandResult Execute(ICommand command) => Target.Execute(command);
             public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);

@@ -1,9 +1,10 @@
 // Stand-in for the engineering platform's object frame (Siemens.Automation.ObjectFrame, outside host): a core object
 // names the working context of its project; the platform's generic "Common.Create" command makes an object of the
 // type named by the argument "Type" (a full type name of the project's meta) below the command's first object and
-// returns it (DLC "Siemens.Automation.ObjectFrame.ObjectCreation"). As the object model defines them: the aggregation
-// a child of a type goes into (a named relation, e.g. a sequence's "SequenceRows"), and the hooks of a type (business
-// logic made by the factory DLC registered under the hook's id) that initialize a new object.
+// returns it (DLC "Siemens.Automation.ObjectFrame.ObjectCreation"), with the name and subtype the arguments "Name" and
+// "Subtype" give. As the object model defines them: the aggregation a child of a type goes into (a named relation, e.g.
+// a sequence's "SequenceRows"), and the hooks of a type (business logic made by the factory DLC registered under the
+// hook's id) that initialize a new object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,6 +85,8 @@ namespace Siemens.Automation.ObjectFrame
                 return command.CommandResult = new CommandResult(CommandReturnCodes.ParameterLoadFailed);
             }
             var created = Private.GeneratedCodeHelper.CreateInstance(parent.Context, type.Id, parent);
+            var core = (ICoreAttributes)created.GetAttributeSet(typeof(ICoreAttributes));
+            (core.Name, core.Subtype) = (command.Arguments["Name"] as string ?? core.Name, command.Arguments["Subtype"] as string ?? core.Subtype);
             return command.CommandResult = new CommandResult(CommandReturnCodes.Ok, created);
         }
 
@@ -116,12 +119,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         private readonly Dictionary<TypeId, RelationId> m_ChildRelations = new Dictionary<TypeId, RelationId>();
         private readonly Dictionary<TypeId, List<string>> m_Hooks = new Dictionary<TypeId, List<string>>();
 
-        /// <summary>The relation (with its name) in which objects of the child type are aggregated below their parent.</summary>
-        public void RegisterChildRelation(RelationId id, string name, TypeId childType)
-        {
-            RegisterRelation(id, name);
-            m_ChildRelations[childType] = id;
-        }
+        /// <summary>The relation in which objects of the child type are aggregated below their parent.</summary>
+        public void RegisterChildRelation(RelationId id, TypeId childType) => m_ChildRelations[childType] = id;
 
         public RelationId ChildRelationOf(IObjectTypeInfo type) => m_ChildRelations.TryGetValue(type.Id, out var id) ? id : CoreObject.Children;
 

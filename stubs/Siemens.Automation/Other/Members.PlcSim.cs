@@ -9,13 +9,13 @@ namespace Siemens.Automation.OMSPlus.Managed
 }
 
 // Stand-in for the platform's project management (Siemens.Automation.UserProjectManagement, ProjectManager; outside
-// host): the primary project is the project whose persistence the working context holds (a host opens it). The
-// platform's project commands: "Application.NewProject" and "Application.OpenProject" (argument ProjectPath: the
-// project folder) close the primary project and open one in the folder, new or as it stands (the objects are kept in
-// memory only, so an opened project starts empty); "Application.SaveProject", "Application.SaveProjectAs" (ProjectPath)
-// and "Application.CloseProject" save, save in another folder or close it. A project has the persistences the
-// registered persistence factories (ITiaPersistenceFactory DLCs) create or open for it; saving and closing go to them
-// and tell the project's listeners.
+// host): the primary project is the project the working context holds (a host opens it). As the project manager it
+// lists the projects open in the process. The platform's project commands: "Application.NewProject" and
+// "Application.OpenProject" (argument ProjectPath: the project folder) close the primary project and open one in the
+// folder, new or as it stands (the objects are kept in memory only, so an opened project starts empty);
+// "Application.SaveProject", "Application.SaveProjectAs" (ProjectPath) and "Application.CloseProject" save, save in
+// another folder or close it. A project has the persistences the registered persistence factories (ITiaPersistenceFactory
+// DLCs) create or open for it; saving and closing go to them and tell the project's listeners.
 namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
 {
     using System;
@@ -31,9 +31,7 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
 
     public class StandardPrimaryProjectManager : IPrimaryProjectManager, ITiaProjectManager, IDlc, ICommandTarget
     {
-        private const string PersistenceId = "Siemens.Automation.ObjectFrame.CorePersistence";
-
-        public System.Collections.Generic.IEnumerable<ITiaProject> OpenedProjects => PrimaryProject == null ? new ITiaProject[0] : new[] { PrimaryProject };
+        public System.Collections.Generic.IEnumerable<ITiaProject> OpenedProjects { get { lock (StandardTiaProject.Opened) return StandardTiaProject.Opened.ToArray(); } }
         public event EventHandler<System.ComponentModel.CancelEventArgs> Opening = delegate { };
         public ITiaProject OpenProject(OpenProjectParams parameters) => throw new NotSupportedException("The host opens its one project at its start: " + parameters.ProjectFile);
 
@@ -45,29 +43,34 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         public string ClassName => GetType().FullName;
         public PreDetachResults CanUnload => PreDetachResults.CanUnload;
 
-        /// <summary>Opens a project in the folder as the platform does: a persistence whose project context holds a root object.</summary>
-        public static CorePersistence Open(IWorkingContext workingContext, string projectFolder, CoreMetaInfo meta = null)
+        /// <summary>
+        /// Opens a project in the folder as the platform does, into the working context: a persistence whose project
+        /// context holds a root object, and the project (the DLC its ITiaProject is resolved from).
+        /// </summary>
+        public static StandardTiaProject Open(IWorkingContext workingContext, string projectFolder, CoreMetaInfo meta = null)
         {
             Directory.CreateDirectory(projectFolder);
             var persistence = new CorePersistence(Path.GetFullPath(projectFolder), meta);
-            ((DlcManager)workingContext.DlcManager).Add(PersistenceId, persistence);
+            var project = new StandardTiaProject(persistence);
+            ((DlcManager)workingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", persistence);
             ((DlcManager)workingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)persistence.ProjectContext);
+            ((DlcManager)workingContext.DlcManager).Add(StandardTiaProject.DlcId, project);
             var root = persistence.ProjectContext.CreateInstance(persistence.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)root.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(persistence.ProjectPath);
             ((CoreContext)persistence.ProjectContext).EnvironmentRootObject = root;
-            return persistence;
+            return project;
         }
 
         public bool Attach(IWorkingContext workingContext)
         {
             WorkingContext = workingContext;
-            // a working context that holds no project (an application context of its own) has no primary project
-            var persistence = (workingContext.DlcManager as DlcManager)?.IsLoaded(PersistenceId) == true
-                ? workingContext.DlcManager.Load(PersistenceId) as CorePersistence : null;
-            if (persistence != null)
+            // a working context that holds no project (an application context) has no primary project
+            var project = (workingContext.DlcManager as DlcManager)?.IsLoaded(StandardTiaProject.DlcId) == true
+                ? workingContext.DlcManager.Load(StandardTiaProject.DlcId) as StandardTiaProject : null;
+            if (project != null)
             {
                 // opened by the host before any add-in was loaded: without the add-ins' persistences
-                Opened(new StandardTiaProject(persistence), null);
+                Opened(project, null);
             }
             return true;
         }
@@ -111,7 +114,7 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
             IWorkingContext projectContext = project?.WorkingContext ?? WorkingContext;
             CoreMetaInfo meta = project?.Persistence.CoreMeta;
             project?.Close(new CloseProjectParams());
-            Opened(new StandardTiaProject(Open(projectContext, folder, meta)), command.CommandID == "Application.NewProject");
+            Opened(Open(projectContext, folder, meta), command.CommandID == "Application.NewProject");
             return command.CommandResult = new CommandResult(CommandReturnCodes.Success, PrimaryProject);
         }
 
@@ -129,13 +132,19 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
         public IDlc Clone(IWorkingContext workingContext) => null;
     }
 
-    /// <summary>A project as the project manager sees it: name, folder, root object, working context, persistences.</summary>
-    public class StandardTiaProject : ITiaProject, ITiaPersistence, IWorkingContextProvider
+    /// <summary>
+    /// A project as the project manager sees it: name, folder, root object, working context, persistences. The platform
+    /// opens it into the project's working context (as the DLC its ITiaProject is resolved from); the application's
+    /// project manager lists the projects open in the process.
+    /// </summary>
+    public class StandardTiaProject : ITiaProject, ITiaPersistence, IWorkingContextProvider, IDlc
     {
+        public const string DlcId = "Siemens.Automation.ProjectManager.TiaProject";
+        internal static readonly System.Collections.Generic.List<StandardTiaProject> Opened = new System.Collections.Generic.List<StandardTiaProject>();
         private readonly CorePersistence m_Persistence;
         private readonly List<KeyValuePair<ITiaPersistenceFactory, ITiaPersistence>> m_Persistences = new List<KeyValuePair<ITiaPersistenceFactory, ITiaPersistence>>();
 
-        public StandardTiaProject(CorePersistence persistence) { m_Persistence = persistence; }
+        public StandardTiaProject(CorePersistence persistence) { m_Persistence = persistence; lock (Opened) Opened.Add(this); }
 
         public CorePersistence Persistence => m_Persistence;
         public string Name => System.IO.Path.GetFileName(DirectoryPath);
@@ -193,23 +202,34 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
             Closing(this, EventArgs.Empty);
             m_Persistences.ForEach(persistence => persistence.Value.Close());
             m_Persistence.IsOpen = false;
+            lock (Opened) Opened.Remove(this);
             Closed(this, EventArgs.Empty);
         }
 
         void ITiaPersistence.Close() => Close(new CloseProjectParams());
 
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : m_Persistence.GetService(serviceType);
+
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) => true;
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
     }
 }
 
 namespace Siemens.Automation.ProjectManager.Persistence
 {
     public partial interface ITiaPersistence { void Close(); }
+
     public partial interface ITiaPersistenceFactory : System.IServiceProvider
     {
         ITiaPersistence Open(OpenTiaPersistenceParams param);
         System.Collections.Generic.IEnumerable<string> GetRelativePersistencePathsToBeCreated(string projectDirectory);
     }
+
     public partial interface ITiaPersistenceFactoryCreateSupport { ITiaPersistence Create(CreateTiaPersistenceParams param); }
 
     public partial interface ITiaPersistenceSaveAsSupport

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using PlatformHost;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices.FeedbackService;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Conversion;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Testsuite.Base.Services;
+using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses;
+using Siemens.Welrator.Testsuite.Common.Resources.DataType;
+using Xunit;
+
+namespace Testsuite.AppTest.Tests
+{
+    /// <summary>The common services the jobs rest on (job 6; the node-set reader 027 and lookup 039 are the system test's
+    /// ServerInterfaceLoadsAndTheSemanticChecksUseIt).</summary>
+    public class CommonServiceTests
+    {
+        [Fact]
+        public void ValuesAreConvertedATestLogWrittenAndConfigurationsUpgraded()
+        {
+            // 065: PLC literals to values.
+            var converter = new DataValueConverter();
+            Assert.Equal((short)255, converter.GetStandardValue("16#FF", DataType.Int));
+            Assert.Equal(true, converter.GetStandardValue("TRUE", DataType.Bool));
+
+            // 049: a test log in the project's log folder.
+            Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.AppTest.Tests", Path.GetRandomFileName(), "Project"), "ApplicationTest");
+            var logger = new TestsuiteLogger("Testcase_1", host.WorkingContext.DlcManager);
+            logger.Log(null, NotificationType.Information, new MultilingualText("Motor started"), null, null);
+            logger.Close();
+            Assert.Contains("Motor started", File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single()));
+
+            // 067: the upgrade hook takes the test suite's configuration objects over as they are.
+            host.Run("Common.Create Type=Siemens.Welrator.Testsuite.Model.TestsuiteData Name=Config Subtype=TSVSConfig @Project");
+            var hook = (IConvertInstanceHook)host.WorkingContext.DlcManager.Load("Siemens.Welrator.Testsuite.Model.Upgrade.TestSuiteBLFactory");
+            Assert.True(hook.OnConvert(host.Find("Config"), new ConvertInfo()));
+            Assert.False(hook.OnConvert(host.RootObject, new ConvertInfo()));
+        }
+
+        /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>
+        private sealed class ConvertInfo : IConvertInfo
+        {
+            public int GetAlreadyPassedHookCycle(ICoreObject coreObject) => 0;
+            public IConvertStates GetConvertStates() => null;
+            public Version GetOldVersion(IObjectTypeInfo objectType) => null;
+            public Version GetNewVersion(IObjectTypeInfo objectType) => null;
+            public void Output(MessageType messageType, MultiLanguageString message) { }
+        }
+    }
+}
