@@ -51,7 +51,7 @@ namespace PlatformHost
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
                 // The user's part in a dialog: each modal window is reported by its caption and closed unanswered; a file
-                // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the project folder).
+                // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the working folder).
                 var dialogs = new System.Windows.Forms.Timer { Interval = 50 };
                 dialogs.Tick += (sender, e) =>
                 {
@@ -95,7 +95,7 @@ namespace PlatformHost
                         {
                             CoreObject.BrowsingExtensions.Add(new KeyValuePair<string, string>((string)element.Attribute("objectType"), id));
                         }
-                        if (element.Name == "Hook")
+                        if (element.Name == "Hook" && element.Attribute("objectType") != null)
                         {
                             types.Add(element);
                         }
@@ -194,7 +194,7 @@ namespace PlatformHost
             output.AppendLine("> " + commandLine.Trim());
             if (words[0] == "answer" && words.Count == 2)
             {
-                m_Answers.Enqueue(Path.Combine(Project?.ProjectPath ?? Environment.CurrentDirectory, words[1]));
+                m_Answers.Enqueue(Path.GetFullPath(words[1]));
                 return output.ToString();
             }
             m_Feedback.Clear();

@@ -65,6 +65,19 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void SimTableTakesAnInsertedRowAndTheTagsOfAWorkbookWrittenByHand()
+        {
+            string output = PlatformHostRun.Script("simtablerows.txt");
+
+            string row = "        SimTableRow (SimTableRow)" + System.Environment.NewLine;
+            string imported = output.Substring(output.IndexOf("> PlcSim.SimTable.ShowImportDialog", System.StringComparison.Ordinal));
+            Assert.Contains("feedback: Information: SimTableImportExcelSucceed", imported);
+            Assert.Contains("      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row + row + row + "> ", imported);
+            Assert.Contains("      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row + row + row
+                + "      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row, imported);
+        }
+
+        [Fact]
         public void EventTableTakesEventsAndRefusesToTriggerWithoutASimulation()
         {
             string output = PlatformHostRun.Script("events.txt");
