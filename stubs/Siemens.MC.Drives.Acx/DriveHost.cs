@@ -99,22 +99,25 @@ namespace Siemens.MC.Drives.Acx
             ICoreObject controlUnit = Create(persistence, context, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit", device, "Control_Unit");
             ((ICoreAttributes)controlUnit.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "AcxSinamics.CU.240E-2";
             AcxObjectModel.Register(controlUnit, AcxObjectKind.MainNonProgrammableTarget, device, 1, "CU");
-            RegisterDriveObject(controlUnit);
+            RegisterDriveObject(controlUnit, "CU");
 
             ushort number = 2;
             foreach (string driveObjectName in driveObjectNames)
             {
                 ICoreObject driveObject = Create(persistence, context, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject", device, driveObjectName);
                 AcxObjectModel.Register(driveObject, AcxObjectKind.DriveObject, controlUnit, number++, "SERVO");
-                RegisterDriveObject(driveObject);
+                RegisterDriveObject(driveObject, "SERVO");
             }
 
             return device;
         }
 
-        private static void RegisterDriveObject(ICoreObject driveObject)
+        /// <summary>The drive object's services and its type name (in the host's expando attributes).</summary>
+        private static void RegisterDriveObject(ICoreObject driveObject, string typeName)
         {
+            ((CoreObject)driveObject).SetAttributeValue("Siemens.MC.Drives.Acx.Model.IPersistentExpandoAttributeSet", "TypeName", typeName);
             s_Services.Register(driveObject, new DccChartDoPartManager(driveObject));
+            s_Services.Register(driveObject, new BusinessLogic.Dcc.DccParameterManagerFactory().CreateDccParameterManager(driveObject));
         }
 
         /// <summary>The host's object type of that id, registered with the project's meta model on first use.</summary>

@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.DccJob;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
 
 namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
@@ -21,8 +22,14 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
     }
 
     /// <summary>The DCC parameters of one drive object.</summary>
-    public class DccParameterManager : IDccParameterManager
+    public class DccParameterManager : IDccParameterManager, IDccParameterJobProvider
     {
+        /// <summary>The drive object's parameters the filter takes (offline: the values are the project's).</summary>
+        public DccSyncJob<IEnumerable<IDccParameter>> GetParametersSync(DccParameterFilter filter)
+            => new DccSyncJob<IEnumerable<IDccParameter>>(() => Parameters.Where(p => filter.Matches(p.DccParameterDescription)).ToList());
+
+        public DccSyncJob<object> RefreshOnlineParameterValuesSync(DccParameterFilter filter) => new DccSyncJob<object>(() => null);
+
         public const ushort FirstDccParameterNumber = 21500;
         public const ushort LastDccParameterNumber = 25999;
 
