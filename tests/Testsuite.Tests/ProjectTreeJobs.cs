@@ -1,6 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.ProgressService;
+using Siemens.Renrebex.Testsuite.Runtime;
+using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
+using Siemens.Welrator.Testsuite.Common.Resources.Enums;
+using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest;
+using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependency;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.Extensions;
@@ -40,6 +54,47 @@ namespace Testsuite.Tests
             string output = host.Run("Common.Delete @Systemtestcase_1");
             Assert.True(output.Contains("result: Success"), output);
             Assert.Null(host.Find("Systemtestcase_1"));
+        }
+
+        /// <summary>
+        /// Job 5: a test case of the project runs on the servers of the runtime stand-in as the execute command runs it
+        /// after a grant (preconditions, interpreter, result logger and log file): its failing assert is an error in the
+        /// log file, and a server that isn't running stops it with a connection error.
+        /// </summary>
+        [Fact]
+        public void ExecutedTestcaseWritesItsLogFile()
+        {
+            Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data", "Servers.xml"));
+            OpcuaServer.Reset();
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var testcase = created[0];
+
+            string Execute(string address)
+            {
+                Assert.True(new SaveScope().SaveScopeDetails(testcase, new ScopeData(testcase.GetService<ISystemTestcaseDO>().Id, address,
+                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "ServerInterface"), ServerInterface.UserDefined), session));
+                var feedback = (IFeedbackService)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+                var logic = new SystemTestLogic(testcase, feedback.DefaultContext, SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
+                logic.PerformValidation("STEP: \"Check\"\n    WAIT(T#10ms);\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\n    ASSERT.Equal(\"Motor_DB\".Running, TRUE);\nEND_STEP\n");
+                var publisher = new ExecutionLogsPublisher();
+                using (new TestResultLogger(publisher, (WorkingContext)host.WorkingContext))
+                using (new LogfileLogger(publisher, host.WorkingContext.DlcManager))
+                {
+                    new ExecuteTestcaseHelper(host.WorkingContext, new PreconditionCheck()).ExecuteTestcase(new[] { logic }, session, new Progress(null), publisher);
+                }
+                string logs = Path.Combine(host.Project.ProjectPath, "Logs");
+                string log = File.ReadAllText(Directory.GetFiles(logs).Single());
+                Directory.Delete(logs, true);
+                return log;
+            }
+
+            string log = Execute("opc.tcp://localhost:4840");
+            Assert.Contains("Information: Check: Fail", log);
+            Assert.Contains("Information: \"Motor_DB\".Speed:", log);
+            Assert.Contains("Error: \"Motor_DB\".Running:", log);
+            Assert.Contains("Error: Execution_BadConnectionError", Execute("opc.tcp://localhost:9999"));
         }
 
         /// <summary>Job 7: a ruleset is created in the styleguide folder and shown by the ruleset browsing extension.</summary>
