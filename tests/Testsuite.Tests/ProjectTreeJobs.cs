@@ -35,6 +35,8 @@ namespace Testsuite.Tests
     /// </summary>
     public class ProjectTreeJobs
     {
+        private const string c_Script = "STEP: \"Check\"\n    WAIT(T#10ms);\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\n    ASSERT.Equal(\"Motor_DB\".Running, TRUE);\nEND_STEP\n";
+
         private static Host Start(string addIn, string folderSubtype)
         {
             Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Path.GetRandomFileName(), "Project"), addIn);
@@ -73,11 +75,8 @@ namespace Testsuite.Tests
 
             string Execute(string address)
             {
-                Assert.True(new SaveScope().SaveScopeDetails(testcase, new ScopeData(testcase.GetService<ISystemTestcaseDO>().Id, address,
-                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "ServerInterface"), ServerInterface.UserDefined), session));
-                var feedback = (IFeedbackService)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
-                var logic = new SystemTestLogic(testcase, feedback.DefaultContext, SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
-                logic.PerformValidation("STEP: \"Check\"\n    WAIT(T#10ms);\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\n    ASSERT.Equal(\"Motor_DB\".Running, TRUE);\nEND_STEP\n");
+                var logic = EditorLogic(host, session, testcase, address);
+                logic.PerformValidation(c_Script);
                 var publisher = new ExecutionLogsPublisher();
                 using (new TestResultLogger(publisher, (WorkingContext)host.WorkingContext))
                 using (new LogfileLogger(publisher, host.WorkingContext.DlcManager))
@@ -85,9 +84,9 @@ namespace Testsuite.Tests
                     new ExecuteTestcaseHelper(host.WorkingContext, new PreconditionCheck()).ExecuteTestcase(new[] { logic }, session, new Progress(null), publisher);
                 }
                 string logs = Path.Combine(host.Project.ProjectPath, "Logs");
-                string log = File.ReadAllText(Directory.GetFiles(logs).Single());
+                string text = File.ReadAllText(Directory.GetFiles(logs).Single());
                 Directory.Delete(logs, true);
-                return log;
+                return text;
             }
 
             string log = Execute("opc.tcp://localhost:4840");
@@ -95,6 +94,32 @@ namespace Testsuite.Tests
             Assert.Contains("Information: \"Motor_DB\".Speed:", log);
             Assert.Contains("Error: \"Motor_DB\".Running:", log);
             Assert.Contains("Error: Execution_BadConnectionError", Execute("opc.tcp://localhost:9999"));
+        }
+
+        /// <summary>
+        /// Job 2: the editor logic of a test case parses its text and checks it against the server interface of the test
+        /// case's scope: the example's variables pass, a variable the server interface doesn't hold is reported.
+        /// </summary>
+        [Fact]
+        public void EditorLogicChecksTheTextAgainstTheScope()
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var logic = EditorLogic(host, session, created[0], "opc.tcp://localhost:4840");
+            logic.PerformValidation(c_Script);
+            Assert.Empty(logic.ParserResult.ErrorMessages);
+            logic.PerformValidation(c_Script.Replace("Running", "Missing"));
+            Assert.Equal("\"Motor_DB\".Missing", Assert.Single(logic.ParserResult.ErrorMessages).ErrorNode.DeepText.ToString());
+        }
+
+        /// <summary>The editor logic of a test case whose scope is the given server with the example server interface.</summary>
+        private static SystemTestLogic EditorLogic(Host host, Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string address)
+        {
+            Assert.True(new SaveScope().SaveScopeDetails(testcase, new ScopeData(testcase.GetService<ISystemTestcaseDO>().Id, address,
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "ServerInterface"), ServerInterface.UserDefined), session));
+            var feedback = (IFeedbackService)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            return new SystemTestLogic(testcase, feedback.DefaultContext, SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
         }
 
         /// <summary>Job 7: a ruleset is created in the styleguide folder and shown by the ruleset browsing extension.</summary>

@@ -8,11 +8,8 @@ using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
 using Siemens.Welrator.Testsuite.Common.OpcuaInjection;
 using Siemens.Welrator.Testsuite.Common.OpcuaInjection.DataModel;
-using Siemens.Welrator.Testsuite.Common.Resources.Constants;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Common.Semantics;
-using Siemens.Welrator.Testsuite.Common.Semantics.Factory;
-using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest;
 using Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
@@ -77,17 +74,19 @@ namespace Testsuite.Tests.SystemTest
         }
 
         /// <summary>
-        /// Jobs 3 and 2: a scope whose target folder holds the example server interface (a node set): it loads, and the
-        /// editor's semantic checks know its variables and report one it doesn't hold.
+        /// Job 3: a scope whose target folder holds the example server interface (a node set): it loads, is kept for the
+        /// test case and read again on refresh.
         /// </summary>
         [Fact]
-        public void ServerInterfaceLoadsAndTheSemanticChecksUseIt()
+        public void ServerInterfaceLoadsAndRefreshes()
         {
             var scope = new ScopeData("tc-si", c_Server, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "ServerInterface"), ServerInterface.UserDefined);
-            var loaded = Assert.Single(Assert.Single(new OpcuaDataManager().Refresh(scope)).OpcuaFileReaderResultList);
+            var manager = new OpcuaDataManager();
+            var loaded = Assert.Single(Assert.Single(manager.Refresh(scope)).OpcuaFileReaderResultList);
             Assert.Equal(("Motor_DB.xml", FileErrorCode.LoadedSuccessfully), (loaded.FileName, loaded.FileReaderStatus));
-            Assert.Empty(SemanticErrors("STEP: \"S\"\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\nEND_STEP\n", scope));
-            Assert.NotEmpty(SemanticErrors("STEP: \"S\"\n    ASSERT.Equal(\"Motor_DB\".Missing, 0);\nEND_STEP\n", scope));
+            Assert.True(Assert.Single(manager.Read(scope.SystemTestcaseId, scope.TargetLocation, scope.ServerInterfaceType)).IsFileReadFromCache);
+            Assert.Equal(new[] { "Speed", "Running" }, Assert.Single(manager.GetNodes(scope.SystemTestcaseId)).Children.Select(n => n.DisplayName));
+            Assert.False(Assert.Single(manager.Refresh(scope)).IsFileReadFromCache);
         }
 
         /// <summary>Job 4: test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
@@ -132,15 +131,6 @@ namespace Testsuite.Tests.SystemTest
                 steps = results;
                 return status;
             }
-        }
-
-        private static System.Collections.IList SemanticErrors(string text, ScopeData scope)
-        {
-            var parsed = ParseEngine.GenerateParserResult(text, null);
-            Assert.Empty(parsed.ErrorMessages);
-            SemanticFactory.GetInstance.GetSemanticValidatorCreator(ApplicationContext.SystemTest, new ST_SemanticData(), parsed,
-                SystemTestTargetRepo.GetInstance.GetSemanticDataProvider, scope).GetSemanticValidator().ValidateSemantics(parsed.ResultNode);
-            return parsed.ErrorMessages;
         }
 
         private static IEnumerable<Siemens.Automation.CommonServices.TextEditor.Tree.PLINode> Descendants(Siemens.Automation.CommonServices.TextEditor.Tree.PLINode node)
