@@ -1,49 +1,87 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.Extensions;
+using Siemens.Automation.CommonServices.ProgressService;
+using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Lang.API.TypeSystem;
 using Siemens.Welrator.PlcLanguages.BlockLogic;
-using Siemens.Welrator.Testsuite.Common.Entity;
-using Siemens.Welrator.Testsuite.Styleguide.Common.ConfigAccess;
+using Siemens.Welrator.Testsuite.Base.Services;
+using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
+using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
+using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
+using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLogic;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLogic;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.FeedbackManagement;
 using Xunit;
 
 namespace Testsuite.Tests.Styleguide
 {
     /// <summary>
-    /// Job 8 behind the licence: a ruleset's rule runs on the PLC program the platform holds. 017's rule execution reads
-    /// each block through 087's SPL data and 028's executor checks it.
+    /// Job 8 behind the licence: a ruleset runs on the PLC program the platform holds, as the run command runs it after a
+    /// grant (029's RunRulesetHandler, 017's rule execution reading each block through 087's SPL data, 028's executor).
     /// </summary>
     public class RunRulesetJobs
     {
+        /// <summary>A block whose name is short enough passes the ruleset's name length rule, a longer one breaks it.</summary>
         [Fact]
-        public void NameRuleRunsOnTheBlocksOfThePlcProgram()
+        public void RulesetRunLogsTheBlocksThatPassAndBreakTheRule()
         {
             var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Guid.NewGuid().ToString(), "Project"), "Styleguide");
+            // the PLC program: PLC_1 with a block folder of two function blocks
             var meta = host.Project.CoreMeta;
             var plc = Create(host, host.RootObject, meta.RegisterObjectType(new TypeId(0x7301), "Siemens.Automation.DomainModel.ControllerTargetData", (ObjectTypeInfo)meta.GetObjectType(CoreTarget.TypeId)), "PLC_1");
+            var blocks = Create(host, plc, meta.GetObjectType(FolderData.TypeId), "Program blocks");
             var blockType = meta.RegisterObjectType(new TypeId(0x7302), "Siemens.Welrator.Lang.Model.Blocks.CodeBlockData");
-            var workflow = StyleguideManager.GetSessionInstance(host.WorkingContext).WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset");
-
-            IDictionary<string, object> Run(string blockName)
+            foreach (string name in new[] { "Motor_Ctrl", "Motor_Control_Block" })
             {
-                var block = Create(host, plc, blockType, blockName);
+                var block = Create(host, blocks, blockType, name);
                 ((CoreObject)block).SetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic", new BlockLogic(block, BlockClass.FB));
-                var rule = new Dictionary<string, object>
-                {
-                    [ConstantsProperty.Name] = "Short names", [ConstantsProperty.Type] = "NameLengthRule", [ConstantsProperty.Enabled] = "True",
-                    [ConstantsProperty.ObjectSelector] = "CodeBlock_FB_FC_OB", [ConstantsProperty.Target] = "TargetName", [ConstantsProperty.Category] = "Error",
-                    [ConstantsProperty.Comment] = string.Empty, [ConstantsProperty.ViolationCondition] = "GreaterThan", [ConstantsProperty.Value] = "10",
-                };
-                var information = new TestsuiteInformation { Data = new Dictionary<string, object> { ["RuleConfiguration"] = rule, ["TargetElement"] = new PlatformWrapper(block) } };
-                return (IDictionary<string, object>)workflow.Execute(new PlatformWrapper(plc), new List<TestsuiteInformation> { information }).Result;
+                blocks.AddLink(FolderData.AggregatedElements, block);
             }
 
-            var passed = Run("Motor_Ctrl");
-            Assert.Equal((ExecutionErrorCode.Success, "PLC_1 - Motor_Ctrl"), (passed["ErrorCode"], passed["TargetPath"]));
-            Assert.Equal(ExecutionErrorCode.LengthGreaterThan, Run("Motor_Control_Block")["ErrorCode"]);
+            // a ruleset with a name length rule, scoped to the block folder
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
+            var folder = (IBrowsable)host.Find("Styleguide");
+            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
+            var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
+            var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            var ruleset = Assert.Single(collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true));
+            var rule = new RuleCreateHandler().CreateRuleBrowsable("Short names", "NameLengthRule", ruleset, session);
+            rule.Attributes["Value"] = "10";
+            Assert.True(new SaveScopeHandler().UpdateScopeData(new BrowsableCollection(new[] { (IBrowsable)blocks }), ruleset, session));
+
+            var rulesets = new List<IBrowsable> { ruleset };
+            var parent = ruleset.GetService<ParentBrowsable>().Parent;
+            var handler = new RunRulesetHandler(new TestsuiteLogger(), new RulesetFeedbackProvider(host.WorkingContext), TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL).GetUIDataProvider());
+            handler.SetupRootStyleguideMessageCell(parent);
+            Assert.Empty(handler.ValidateRuleSets(rulesets, host.WorkingContext, parent));
+            handler.RefreshRulesetScope(rulesets, host.WorkingContext);
+            int step = 0;
+            var progress = new Progress(null);
+            handler.InitialFeedBackWindowSetup(progress, ref step);
+            Assert.True(handler.ExecuteRuleSet(rulesets, progress, step, session.WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset"), parent, host.WorkingContext));
+            handler.LogExecutionFinishedResults();
+            string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single());
+            // the feedback names the block that breaks the rule; the log file has its violation and the passing block
+            var feedback = Texts(handler.GetExecutionResult()).ToList();
+            Assert.Contains(feedback, text => text.StartsWith("ErrorExecutionResult: Motor_Control_Block"));
+            Assert.Contains("SuccessfulExecution", feedback);
+            Assert.Contains("Error: One or more executions failed!", log);
+            Assert.Contains("Info: Evaluation Success!", log);
+        }
+
+        private static IEnumerable<string> Texts(Siemens.Automation.CommonServices.IMessageCell cell)
+        {
+            return new[] { cell.Text.ToString() }.Concat(cell.ChildrenMessage.Cast<Siemens.Automation.CommonServices.IMessageCell>().SelectMany(Texts));
         }
 
         private static ICoreObject Create(PlatformHost.Host host, ICoreObject parent, IObjectTypeInfo type, string name)
