@@ -197,6 +197,10 @@ namespace PlatformHost
                 m_Answers.Enqueue(Path.GetFullPath(words[1]));
                 return output.ToString();
             }
+            if (words[0] == "property" && words.Count == 3 && words[2].StartsWith("@"))
+            {
+                return output.Append(Property(words[1], words[2].Substring(1))).ToString();
+            }
             m_Feedback.Clear();
             string treeBefore = Tree();
             var filesBefore = Files(words);
@@ -266,6 +270,32 @@ namespace PlatformHost
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// A grid cell's edit: the object's business-logic property adapter of that id takes the text through its type
+        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read.
+        /// </summary>
+        private string Property(string idAndText, string objectName)
+        {
+            int equals = idAndText.IndexOf('=');
+            string id = equals < 0 ? idAndText : idAndText.Substring(0, equals);
+            try
+            {
+                ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
+                var adapter = (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id);
+                var culture = System.Globalization.CultureInfo.InvariantCulture;
+                if (equals >= 0)
+                {
+                    adapter.PropertyValue = adapter.TypeConverter != null ? adapter.TypeConverter.ConvertFrom(null, culture, idAndText.Substring(equals + 1)) : idAndText.Substring(equals + 1);
+                }
+                return "property: " + id + " = " + (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue) + Environment.NewLine;
+            }
+            catch (Exception e)
+            {
+                Exception error = e is TargetInvocationException ? e.InnerException : e;
+                return "error: " + (Environment.GetEnvironmentVariable("PLATFORMHOST_DEBUG") != null ? error.ToString() : error.Message) + Environment.NewLine;
+            }
         }
 
         private static string Name(CommandReturnCodes code)

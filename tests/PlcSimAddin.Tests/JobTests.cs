@@ -39,6 +39,17 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void SimTableRowTakesAnAddressAndAModifyValueThatModifyWrites()
+        {
+            string output = PlatformHostRun.Script("modify.txt", "PlcSimPoweredOn");
+
+            Assert.Contains("property: PlcSim.SimTable.Adapter.AddressRedesign = %IW10:P", output);
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Modify = 16#0042", output);
+            Assert.Contains("> SimTable.Modify" + System.Environment.NewLine + "result: Success", output);
+            Assert.DoesNotContain("error:", output);
+        }
+
+        [Fact]
         public void ProjectGetsTheDefaultTablesEachInItsFolder()
         {
             string output = PlatformHostRun.Script("tables.txt");
