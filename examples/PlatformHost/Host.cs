@@ -91,8 +91,9 @@ namespace PlatformHost
                     }
                 }
             }
-            // the project's working context is a child of the application's
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
+            // the project's working context is a child of its persistence's, a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext,
+                new WorkingContext(WorkingContextEnvironment.Persistence, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -149,7 +150,9 @@ namespace PlatformHost
             Project = new CorePersistence(Path.GetFullPath(projectFolder));
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", Project);
             ((DlcManager)WorkingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)Project.ProjectContext);
-            ((DlcManager)WorkingContext.DlcManager).Add(StandardTiaProject.DlcId, new StandardTiaProject(Project));
+            var tiaProject = new StandardTiaProject(Project);
+            ((DlcManager)WorkingContext.DlcManager).Add(StandardTiaProject.DlcId, tiaProject);
+            ((DlcManager)WorkingContext.ParentWorkingContext.DlcManager).Add(StandardTiaProject.DlcId, tiaProject);
             RootObject = Project.ProjectContext.CreateInstance(Project.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)RootObject.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(Project.ProjectPath);
             ((CoreContext)Project.ProjectContext).EnvironmentRootObject = RootObject;

@@ -6,6 +6,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx;
 using Siemens.MC.Drives.Dcc.DccLogic.Common;
+using Siemens.MC.Drives.Dcc.DccLogic.Export;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
@@ -102,6 +103,25 @@ namespace Dcc.Tests
             Assert.Equal(new[] { "Chart_1" }, charts.Tasks.Select(task => task.Name));
             Assert.Equal("Chart_1", Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts).ChartName);
             Assert.Equal("Chart_2", UChart.CreateChart(charts.Declarations, "Chart_1").Object.Name);
+        }
+
+        [Fact]
+        public void Job3_AChartIsExportedToDcc_AndImportedIntoAnotherDriveObject()
+        {
+            IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
+            IDomainObject chart = UChart.CreateChart(new UChartContainer(container).Declarations, "Chart_1").Object;
+            string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".dcc");
+
+            Assert.Equal(SinamicsResultCode.Ok, DccChartExporter.Export(m_Host.WorkingContext, file, new[] { chart }, ExportOptions.Silent).SinamicsResultCode);
+            using (ZipArchive export = ZipFile.OpenRead(file))
+            {
+                Assert.Contains("Charts/ChartData_Chart_1.xml", export.Entries.Select(entry => entry.FullName));
+            }
+
+            ICoreObject servo2 = m_Host.Find("Drive_1/Servo_2");
+            Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.Silent).Import(servo2, file).SinamicsResultCode);
+            var imported = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, servo2));
+            Assert.Equal(new[] { "Chart_1" }, imported.Charts.Select(c => c.Name));
         }
 
         [Fact]
