@@ -17,6 +17,7 @@ using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
@@ -44,7 +45,7 @@ namespace Testsuite.Tests
             return host;
         }
 
-        /// <summary>Job 1: a system test case is created in the system test folder and deleted from the project tree.</summary>
+        /// <summary>Job 1: a system test case is created in the system test folder, renamed and deleted from the project tree.</summary>
         [Fact]
         public void CreateAndDeleteASystemTestcase()
         {
@@ -52,10 +53,11 @@ namespace Testsuite.Tests
             var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
             Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
             Assert.Equal("SystemTest.Browsable.SystemTestcase", Assert.Single(created).GetBrowsableType().TypeName);
-            Assert.NotNull(host.Find("Systemtestcase_1"));
-            string output = host.Run("Common.Delete @Systemtestcase_1");
-            Assert.True(output.Contains("result: Success"), output);
+            created[0].GetService<IPropertyContainer>()["Name"].PropertyValue = "Motor_Start";
             Assert.Null(host.Find("Systemtestcase_1"));
+            string output = host.Run("Common.Delete @Motor_Start");
+            Assert.True(output.Contains("result: Success"), output);
+            Assert.Null(host.Find("Motor_Start"));
         }
 
         /// <summary>
@@ -122,7 +124,7 @@ namespace Testsuite.Tests
             return new SystemTestLogic(testcase, feedback.DefaultContext, SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
         }
 
-        /// <summary>Job 7: a ruleset is created in the styleguide folder and shown by the ruleset browsing extension.</summary>
+        /// <summary>Job 7: a ruleset is created in the styleguide folder (shown by the ruleset browsing extension), renamed and deleted.</summary>
         [Fact]
         public void CreateARuleset()
         {
@@ -131,8 +133,13 @@ namespace Testsuite.Tests
             var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
             var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
             var rulesets = new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext));
-            Assert.Equal("NewRuleset_1", Assert.Single(collection.Add(rulesets, folder, true)).GetService<IRulesetDO>().Name);
-            Assert.NotNull(host.Find("NewRuleset_1"));
+            var ruleset = Assert.Single(collection.Add(rulesets, folder, true));
+            Assert.Equal("NewRuleset_1", ruleset.GetService<IRulesetDO>().Name);
+            ruleset.GetService<IPropertyContainer>()["Name"].PropertyValue = "Naming";
+            Assert.NotNull(host.Find("Naming"));
+            string output = host.Run("Common.Delete @Naming");
+            Assert.True(output.Contains("result: Success"), output);
+            Assert.Null(host.Find("Naming"));
         }
     }
 }
