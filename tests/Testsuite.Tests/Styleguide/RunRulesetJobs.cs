@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.DomainModel;
@@ -35,30 +38,8 @@ namespace Testsuite.Tests.Styleguide
         [Fact]
         public void RulesetRunLogsTheBlocksThatPassAndBreakTheRule()
         {
-            var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Guid.NewGuid().ToString(), "Project"), "Styleguide");
-            // the PLC program: PLC_1 with a block folder of two function blocks
-            var meta = host.Project.CoreMeta;
-            var plc = Create(host, host.RootObject, meta.RegisterObjectType(new TypeId(0x7301), "Siemens.Automation.DomainModel.ControllerTargetData", (ObjectTypeInfo)meta.GetObjectType(CoreTarget.TypeId)), "PLC_1");
-            var blocks = Create(host, plc, meta.GetObjectType(FolderData.TypeId), "Program blocks");
-            var blockType = meta.RegisterObjectType(new TypeId(0x7302), "Siemens.Welrator.Lang.Model.Blocks.CodeBlockData");
-            foreach (string name in new[] { "Motor_Ctrl", "Motor_Control_Block" })
-            {
-                var block = Create(host, blocks, blockType, name);
-                ((CoreObject)block).SetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic", new BlockLogic(block, BlockClass.FB));
-                blocks.AddLink(FolderData.AggregatedElements, block);
-            }
-
-            // a ruleset with a name length rule, scoped to the block folder
-            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
-            var folder = (IBrowsable)host.Find("Styleguide");
+            var (host, ruleset, _) = RulesetOnTheProgram();
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
-            var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
-            var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
-            var ruleset = Assert.Single(collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true));
-            var rule = new RuleCreateHandler().CreateRuleBrowsable("Short names", "NameLengthRule", ruleset, session);
-            rule.Attributes["Value"] = "10";
-            Assert.True(new SaveScopeHandler().UpdateScopeData(new BrowsableCollection(new[] { (IBrowsable)blocks }), ruleset, session));
-
             var rulesets = new List<IBrowsable> { ruleset };
             var parent = ruleset.GetService<ParentBrowsable>().Parent;
             var handler = new RunRulesetHandler(new TestsuiteLogger(), new RulesetFeedbackProvider(host.WorkingContext), TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL).GetUIDataProvider());
@@ -77,6 +58,48 @@ namespace Testsuite.Tests.Styleguide
             Assert.Contains("SuccessfulExecution", feedback);
             Assert.Contains("Error: One or more executions failed!", log);
             Assert.Contains("Info: Evaluation Success!", log);
+        }
+
+        /// <summary>Job 10: the Openness GetScope (outside the licence check) gives the ruleset's scope.</summary>
+        [Fact]
+        public void OpennessGetScopeGivesTheRulesetsScope()
+        {
+            var (host, ruleset, blocks) = RulesetOnTheProgram();
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var command = processor.CreateCommand("Testsuite.Styleguide.Openness.GetScope", new ArrayList { ruleset }, new NameObjectCollection());
+            var scope = (IBrowsableCollection)processor.Execute(command).CommandResult.ReturnValue;
+            Assert.Same(blocks, Assert.Single(scope.Cast<IBrowsable>()));
+        }
+
+        /// <summary>
+        /// The PLC program (PLC_1 with a block folder of two function blocks) and a ruleset with a name length rule
+        /// (length at most 10) scoped to the block folder.
+        /// </summary>
+        private static (PlatformHost.Host Host, IBrowsable Ruleset, ICoreObject Blocks) RulesetOnTheProgram()
+        {
+            var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Guid.NewGuid().ToString(), "Project"), "Styleguide");
+            var meta = host.Project.CoreMeta;
+            var plc = Create(host, host.RootObject, meta.RegisterObjectType(new TypeId(0x7301), "Siemens.Automation.DomainModel.ControllerTargetData", (ObjectTypeInfo)meta.GetObjectType(CoreTarget.TypeId)), "PLC_1");
+            var blocks = Create(host, plc, meta.GetObjectType(FolderData.TypeId), "Program blocks");
+            var blockType = meta.RegisterObjectType(new TypeId(0x7302), "Siemens.Welrator.Lang.Model.Blocks.CodeBlockData");
+            foreach (string name in new[] { "Motor_Ctrl", "Motor_Control_Block" })
+            {
+                var block = Create(host, blocks, blockType, name);
+                ((CoreObject)block).SetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic", new BlockLogic(block, BlockClass.FB));
+                blocks.AddLink(FolderData.AggregatedElements, block);
+            }
+
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
+            var folder = (IBrowsable)host.Find("Styleguide");
+            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
+            var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
+            var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            var ruleset = Assert.Single(collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true));
+            var rule = new RuleCreateHandler().CreateRuleBrowsable("Short names", "NameLengthRule", ruleset, session);
+            rule.Attributes["Value"] = "10";
+            Assert.True(new SaveScopeHandler().UpdateScopeData(new BrowsableCollection(new[] { (IBrowsable)blocks }), ruleset, session));
+
+            return (host, ruleset, blocks);
         }
 
         private static IEnumerable<string> Texts(Siemens.Automation.CommonServices.IMessageCell cell)
