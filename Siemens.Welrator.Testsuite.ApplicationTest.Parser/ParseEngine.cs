@@ -207,6 +207,20 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Parser.Public
                 get { return m_Position < m_Tokens.Count ? m_Tokens[m_Position] : null; }
             }
 
+            /// <summary>The next token that is not a blank, a line break or a comment.</summary>
+            private Token Significant
+            {
+                get
+                {
+                    int position = m_Position;
+                    while (position < m_Tokens.Count && (m_Tokens[position].Kind == TokenKind.Blank || m_Tokens[position].Kind == TokenKind.NewLine || m_Tokens[position].Kind == TokenKind.Comment))
+                    {
+                        position++;
+                    }
+                    return position < m_Tokens.Count ? m_Tokens[position] : null;
+                }
+            }
+
             public void ReadTestcase()
             {
                 PLINode root = m_Result.ResultNode;
@@ -237,11 +251,13 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Parser.Public
                     Expect(statement, ":", NodeType.Colon, ErrorCodes.ST_ERR_INVALID_SYNTAX);
                     ExpectName(statement);
                 }
-                while (SkipTrivia(statement) != null && !Current.Is(endKeyword)
-                    && !Current.Is(StepNode.Keyword) && !Current.Is(EndStepNode.Keyword) && !Current.Is(EndVarNode.Keyword))
+                // A step's statements take the trivia in front of them (ReadStepStatement).
+                while ((keyword == NodeType.Step ? Significant : SkipTrivia(statement)) != null && !Significant.Is(endKeyword)
+                    && !Significant.Is(StepNode.Keyword) && !Significant.Is(EndStepNode.Keyword) && !Significant.Is(EndVarNode.Keyword))
                 {
                     readStatement(statement);
                 }
+                SkipTrivia(statement);
                 if (Current != null && Current.Is(endKeyword))
                 {
                     Take(statement, endType);
@@ -281,13 +297,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Parser.Public
 
             private void ReadStepStatement(PLINode step)
             {
-                Token token = Current;
+                Token token = Significant;
                 if (token.Is(RunNode.Keyword))
                 {
+                    SkipTrivia(step);
                     ReadRun(step);
                 }
                 else if (token.Is(AssertNode.Keyword))
                 {
+                    SkipTrivia(step);
                     ReadAssert(step);
                 }
                 else if (token.Kind == TokenKind.Name || token.Kind == TokenKind.Word && !IsKeyword(token))
@@ -304,6 +322,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Parser.Public
                 }
                 else
                 {
+                    SkipTrivia(step);
                     Unexpected(step, ErrorCodes.ST_ERR_INVALID_SYNTAX);
                 }
             }

@@ -440,7 +440,8 @@ namespace Siemens.Automation.ObjectFrame
         {
             if (m_Services.TryGetValue(serviceType, out var service)) return service;
             if (serviceType.IsInstanceOfType(this)) return this;
-            return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType) ?? Persistence.GetService(serviceType);
+            return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType) ?? Persistence.GetService(serviceType)
+                ?? (serviceType == typeof(Basics.DataBinding.IPropertyContainer) ? new CorePropertyContainer(this) : null);
         }
 
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;

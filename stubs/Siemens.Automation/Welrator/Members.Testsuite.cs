@@ -52,3 +52,88 @@ namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
     /// <summary>A block interface's members as a tree (top-level members with their children).</summary>
     public partial interface IMemberStructuralView : System.Collections.Generic.IEnumerable<IMember> { }
 }
+
+namespace Siemens.Welrator.Lang.Model.Blocks
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.ObjectFrame;
+    using Siemens.Welrator.Lang.API.TypeSystem;
+
+    /// <summary>
+    /// The PLC program's block lookup: the blocks of a class below a PLC are the objects of its project below it whose
+    /// block business logic (<see cref="PlcLanguages.BlockLogic.BlockLogic"/>) has that class.
+    /// </summary>
+    public class BlockService : IBlockService, IBlockLookupLegacy, IDlc
+    {
+        public IEnumerable<ICoreObject> GetBlocksByTypeAndLanguage(ICoreObject scope, BlockClass blockClass, ProgrammingLanguage language)
+        {
+            return ((CoreContext)scope.Context).LiveObjects.Where(o => o != scope && IsBelow(o, scope)
+                && o.GetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic") is PlcLanguages.BlockLogic.BlockLogic block && block.Blocktype == blockClass
+                && (language == ProgrammingLanguage.Undefined || block.Language == language)).ToList();
+        }
+
+        private static bool IsBelow(ICoreObject item, ICoreObject scope)
+        {
+            for (ICoreObject o = item; o != null; o = o.GetParent())
+            {
+                if (o == scope) return true;
+            }
+            return false;
+        }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Linq;
+    using Siemens.Automation.Basics.DataBinding;
+
+    /// <summary>
+    /// A core object's property container: its attributes as properties named by attribute set and attribute
+    /// ("Siemens.Automation.ObjectFrame.ICoreAttributes.Name").
+    /// </summary>
+    public class CorePropertyContainer : IPropertyContainer
+    {
+        private readonly CoreObject m_Owner;
+
+        public CorePropertyContainer(CoreObject owner) { m_Owner = owner; }
+
+        public event EventHandler ObjectChanged { add { } remove { } }
+        public IList<string> Properties => new List<string>();
+        public IPropertyAdapter this[string name] => new AttributeProperty(m_Owner, name.Substring(0, name.LastIndexOf('.')), name.Substring(name.LastIndexOf('.') + 1));
+
+        private sealed class AttributeProperty : IPropertyAdapter
+        {
+            private readonly CoreObject m_Owner;
+            private readonly string m_Set;
+            private readonly string m_Attribute;
+            public AttributeProperty(CoreObject owner, string set, string attribute) { m_Owner = owner; m_Set = set; m_Attribute = attribute; }
+            public bool Browsable => true;
+            public bool Enable => true;
+            public bool ReadOnly => false;
+            public string PropertyName => m_Set + "." + m_Attribute;
+            public object PropertyOwner => m_Owner;
+            public Type PropertyType => PropertyValue?.GetType() ?? typeof(object);
+            public object PropertyValue { get => m_Owner.GetAttributeValue(m_Set, m_Attribute); set => m_Owner.SetAttributeValue(m_Set, m_Attribute, value); }
+            public TypeConverter TypeConverter => null;
+            public object TypeEditor => null;
+            public void SetValueWithoutCommand(object value) => PropertyValue = value;
+            public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged { add { } remove { } }
+            public object GetService(Type serviceType) => null;
+        }
+    }
+}
