@@ -110,8 +110,9 @@ namespace PlatformHost
                     }
                 }
             }
-            // the project's working context is a child of the application's
-            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null);
+            // the project's working context is a child of its persistence's (DCC's GetProjectDirectory), a child of the application's
+            host.WorkingContext = new WorkingContext(WorkingContextEnvironment.BusinessLogicContext,
+                new WorkingContext(WorkingContextEnvironment.Persistence, new WorkingContext(WorkingContextEnvironment.BusinessLogicContext), null), null);
             WorkingContext.ApplicationWorkingContextInBusinessLogic = host.WorkingContext;
             host.ViewContext = new WorkingContext(WorkingContextEnvironment.Client, host.WorkingContext, host.WorkingContext);
             host.m_Processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");

@@ -55,6 +55,10 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
             ((DlcManager)workingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CorePersistence", persistence);
             ((DlcManager)workingContext.DlcManager).Add("Siemens.Automation.ObjectFrame.CoreContext", (IDlc)persistence.ProjectContext);
             ((DlcManager)workingContext.DlcManager).Add(StandardTiaProject.DlcId, project);
+            if (workingContext.ParentWorkingContext?.WorkingContextEnvironment == WorkingContextEnvironment.Persistence)
+            {
+                ((DlcManager)workingContext.ParentWorkingContext.DlcManager).Add(StandardTiaProject.DlcId, project); // the project's persistence context
+            }
             var root = persistence.ProjectContext.CreateInstance(persistence.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
             ((ICoreAttributes)root.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(persistence.ProjectPath);
             ((CoreContext)persistence.ProjectContext).EnvironmentRootObject = root;

@@ -52,3 +52,44 @@ namespace Siemens.Welrator.PlcLanguages.Public.BlockInterface
     /// <summary>A block interface's members as a tree (top-level members with their children).</summary>
     public partial interface IMemberStructuralView : System.Collections.Generic.IEnumerable<IMember> { }
 }
+
+namespace Siemens.Welrator.Lang.Model.Blocks
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.ObjectFrame;
+    using Siemens.Welrator.Lang.API.TypeSystem;
+
+    /// <summary>
+    /// The PLC program's block lookup: the blocks of a class below a PLC are the objects of its project below it whose
+    /// block business logic (<see cref="PlcLanguages.BlockLogic.BlockLogic"/>) has that class.
+    /// </summary>
+    public class BlockService : IBlockService, IBlockLookupLegacy, IDlc
+    {
+        public IEnumerable<ICoreObject> GetBlocksByTypeAndLanguage(ICoreObject scope, BlockClass blockClass, ProgrammingLanguage language)
+        {
+            return ((CoreContext)scope.Context).LiveObjects.Where(o => o != scope && IsBelow(o, scope)
+                && o.GetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic") is PlcLanguages.BlockLogic.BlockLogic block && block.Blocktype == blockClass
+                && (language == ProgrammingLanguage.Undefined || block.Language == language)).ToList();
+        }
+
+        private static bool IsBelow(ICoreObject item, ICoreObject scope)
+        {
+            for (ICoreObject o = item; o != null; o = o.GetParent())
+            {
+                if (o == scope) return true;
+            }
+            return false;
+        }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName => GetType().FullName;
+        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
+        public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { }
+        public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+}
