@@ -275,7 +275,7 @@ namespace Siemens.Automation.Basics
             }
             public IEnumerable<T> GetAll<T>() where T : class
             {
-                return m_Manager.RegisteredIds(typeof(T)).Select(id => m_Manager.LoadService(id) as T).Where(s => s != null).Concat(m_Manager.Services.OfType<T>()).Distinct().ToList();
+                return m_Manager.RegisteredIds(typeof(T)).Select(id => m_Manager.LoadService(id) as T).Where(s => s != null).ToList();
             }
         }
     }
