@@ -550,10 +550,11 @@ namespace Siemens.Automation.Basics
             return Count > 0 && this[Count - 1] != null && this[Count - 1].ScopeType == scopeType;
         }
 
+        // The scopes the object lies in: an object of a project lies in the project.
         public static ObjectScopePath FromObject(IBrowsable browsable)
         {
             var path = new ObjectScopePath();
-            path.Add(ObjectScope.FromObject(browsable));
+            path.Add(browsable is ObjectFrame.ICoreObject coreObject ? new ObjectScope(coreObject.Context, "Project") : ObjectScope.FromObject(browsable));
             return path;
         }
     }

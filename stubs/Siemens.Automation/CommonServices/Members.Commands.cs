@@ -227,6 +227,8 @@ namespace Siemens.Automation.CommonServices
                 return commandArgs;
             }
             m_Executing.Push(command);
+            var undo = Undo.UndoManager.Current;
+            undo?.BeginGroup();
             try
             {
                 var target = FindTarget(command);
@@ -243,6 +245,7 @@ namespace Siemens.Automation.CommonServices
             finally
             {
                 m_Executing.Pop();
+                undo?.EndGroup();
                 Executed?.Invoke(this, new CommandCancelEventArgs(root, false));
             }
             return commandArgs;

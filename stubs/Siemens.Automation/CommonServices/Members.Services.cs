@@ -690,7 +690,10 @@ namespace Siemens.Automation.CommonServices.Undo
         public bool IsRedo { get; private set; }
     }
 
-    /// <summary>Undo and redo stacks: a unit done by Undo adds its inverse, which goes to the redo stack (and back).</summary>
+    /// <summary>
+    /// Undo and redo stacks: a unit done by Undo adds its inverse, which goes to the redo stack (and back). The units
+    /// added while a group is open (a command runs, Undo or Redo does a unit) are one unit.
+    /// </summary>
     public partial class UndoManager : IUndoManager, IUndoManagerUIBinding
     {
         private readonly Stack<IUndoUnit> m_Undo = new Stack<IUndoUnit>();
@@ -703,9 +706,9 @@ namespace Siemens.Automation.CommonServices.Undo
 
         public void Add(IUndoUnit undoUnit)
         {
-            if (m_Target != null)
+            if (OpenGroup != null)
             {
-                m_Target.Push(undoUnit);
+                OpenGroup.Add(undoUnit);
                 return;
             }
             m_Undo.Push(undoUnit);
@@ -727,7 +730,9 @@ namespace Siemens.Automation.CommonServices.Undo
                 return false;
             }
             var unit = from.Pop();
+            var outer = OpenGroup;
             m_Target = to;
+            OpenGroup = new UnitGroup();
             bool done;
             try
             {
@@ -735,6 +740,11 @@ namespace Siemens.Automation.CommonServices.Undo
             }
             finally
             {
+                if (OpenGroup.Count > 0)
+                {
+                    to.Push(OpenGroup);
+                }
+                OpenGroup = outer;
                 m_Target = null;
             }
             DataChangesExecuted?.Invoke(this, new UndoEventArgs(isRedo));

@@ -99,6 +99,7 @@ namespace Siemens.Automation.ObjectFrame
             var coreObject = new CoreObject(this, type, new ObjectId(++m_NextId), createParams != null && createParams.Guid != Guid.Empty ? createParams.Guid : Guid.NewGuid(),
                 createParams?.Transient ?? false);
             m_Objects.Add(coreObject);
+            coreObject.RecordCreation();
             if (createParams?.Initializer is IDictionary initializer) coreObject.Initialize(initializer);
             if (parent != null)
             {
@@ -277,6 +278,7 @@ namespace Siemens.Automation.ObjectFrame
             set[attribute] = value;
             var setInfo = m_Context.CorePersistence.CoreMeta.GetAttributeSet(attributeSet)
                 ?? m_Context.CorePersistence.CoreMeta.RegisterAttributeSet(default(AttributeSetId), attributeSet);
+            RecordAttributeChange(attributeSet, attribute, oldValue);
             ObjectChangedEvent?.Invoke(this, new ObjectChangedEventArgs(this, setInfo, attribute, oldValue));
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).AttributeChanged(setInfo, attribute, oldValue));
         }
