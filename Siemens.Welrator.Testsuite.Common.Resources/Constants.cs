@@ -91,7 +91,6 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Constants
         System,
         GUI,
         TestcaseEditor,
-        XmlDefaultApplicationName,
         SiclApplicationTest,
         TSVSConfig,
         Testsuite,
@@ -99,9 +98,12 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Constants
         _StyleGuide,
         ATF,
         INTEGRATED,
-        Integrated,
         SapLocal,
-        MultiTestingSystem,
+        // One subtype under several names: an application test case's (written on create and import, read by its
+        // clipboard) and a system test case's.
+        XmlDefaultApplicationName = TestcaseEditor,
+        Integrated = TestcaseEditor,
+        MultiTestingSystem = System,
     }
 
     /// <summary>

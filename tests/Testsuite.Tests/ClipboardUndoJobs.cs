@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PlatformHost;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.Extensions;
+using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers;
+using Xunit;
+
+namespace Testsuite.Tests
+{
+    /// <summary>
+    /// Jobs 1 and 7's copy/paste and undo/redo behind the licence check: objects made as the create commands make them
+    /// after a grant, then the platform's copy, paste, undo and redo commands.
+    /// </summary>
+    public class ClipboardUndoJobs
+    {
+        private static Host Start(string addIn, string folderSubtype)
+        {
+            Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Path.GetRandomFileName(), "Project"), addIn);
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Tests Subtype=" + folderSubtype + " @Project");
+            return host;
+        }
+
+        /// <summary>Job 1: a system test case's creation is undone and redone; copied, it is pasted beside itself, and the paste undone.</summary>
+        [Fact]
+        public void SystemTestcaseIsCopiedPastedAndUndone()
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            Assert.True(new CreateTestcase().ExecuteWorkflow(SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _));
+            Assert.DoesNotContain("Systemtestcase_1", host.Run("Application.Undo"));
+            Assert.Contains("Systemtestcase_1 (TestsuiteData)", host.Run("Application.Redo"));
+
+            Assert.Contains("result: Success", host.Run("Common.Copy @Systemtestcase_1"));
+            Assert.Contains("Systemtestcase_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
+            Assert.Contains("Systemtestcase_3 (TestsuiteData)", host.Run("Common.Paste @Systemtestcase_1"));
+            Assert.DoesNotContain("Systemtestcase_3", host.Run("Application.Undo"));
+        }
+
+        /// <summary>Job 7: a copied ruleset is pasted into its folder under a new name.</summary>
+        [Fact]
+        public void RulesetIsCopiedAndPasted()
+        {
+            Host host = Start("Styleguide", "StyleguideFolder");
+            var folder = (IBrowsable)host.Find("Tests");
+            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>()
+                .GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext)), folder, true);
+
+            Assert.Contains("result: Success", host.Run("Common.Copy @NewRuleset_1"));
+            Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
+        }
+    }
+}
