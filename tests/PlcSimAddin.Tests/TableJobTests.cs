@@ -12,9 +12,12 @@ namespace PlcSimAddin.Tests
         [Fact]
         public void ExportWritesEachSimTableRowWithItsFormatByName()
         {
+            // The workbook is written in the working folder; one left there by an earlier run would ask to be overwritten.
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "simtable.xlsx");
+            File.Delete(file);
             Assert.Contains("feedback: Information: SimTableExportExcelSucceed", PlatformHostRun.Script("export.txt"));
 
-            string workbook = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "simtable.xlsx"));
+            string workbook = File.ReadAllText(file);
             string cells = string.Join("|", Regex.Matches(workbook, "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
             Assert.Contains("%IW10:P|Hexadecimal|", cells);
             Assert.Contains("%MW20|Bool|", cells);
