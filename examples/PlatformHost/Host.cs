@@ -209,7 +209,10 @@ namespace PlatformHost
             {
                 var arguments = new NameObjectCollection();
                 var objects = new ArrayList();
-                foreach (string word in words.Skip(1))
+                // An Openness call, "action <commandId> <ActionName> [parameter=value ...] [@object ...]": the command's
+                // arguments are the action's name and its parameters, name/value pairs in their order.
+                var parameters = words[0] == "action" && words.Count > 2 ? new List<KeyValuePair<string, object>>() : null;
+                foreach (string word in words.Skip(parameters == null ? 1 : 3))
                 {
                     if (word.StartsWith("@"))
                     {
@@ -219,17 +222,29 @@ namespace PlatformHost
                     int equals = word.IndexOf('=');
                     string name = equals < 0 ? word : word.Substring(0, equals), value = equals < 0 ? null : word.Substring(equals + 1);
                     int colon = name.IndexOf(':');
-                    arguments.Add(colon < 0 ? name : name.Substring(0, colon), colon < 0 ? value : Convert(value, name.Substring(colon + 1)));
+                    string type = colon < 0 ? null : name.Substring(colon + 1);
+                    // "@a,@b" are objects: typed "browsables" an array of their browsables, else the one browsable
+                    var named = value != null && value.StartsWith("@") ? value.Split(',').Select(v => Browsable(Find(v.Substring(1)) ?? throw new ArgumentException("No object " + v))).ToArray() : null;
+                    object argument = named == null ? (type == null ? value : Convert(value, type)) : type == "browsables" ? named.Cast<IBrowsable>().ToArray() : named[0];
+                    if (parameters != null)
+                        parameters.Add(new KeyValuePair<string, object>(colon < 0 ? name : name.Substring(0, colon), argument));
+                    else
+                        arguments.Add(colon < 0 ? name : name.Substring(0, colon), argument);
                 }
-                ICommand command = m_Processor.CreateCommand(words[0], objects, arguments);
+                if (parameters != null)
+                {
+                    arguments.Add("ActionName", words[2]);
+                    arguments.Add("Parameters", parameters);
+                }
+                ICommand command = m_Processor.CreateCommand(words[parameters == null ? 0 : 1], objects, arguments);
                 if (m_Processor.FindTarget(command) == null)
                 {
-                    output.AppendLine("unknown command: " + words[0]);
+                    output.AppendLine("unknown command: " + words[parameters == null ? 0 : 1]);
                 }
                 else
                 {
                     CommandResult result = m_Processor.Execute(command).CommandResult;
-                    output.AppendLine("result: " + Name(result.ReturnCode) + (result.ReturnValue != null ? " " + result.ReturnValue : string.Empty));
+                    output.AppendLine("result: " + Name(result.ReturnCode) + (result.ReturnValue != null ? " " + Label(result.ReturnValue) : string.Empty));
                     if (result.Exception != null)
                     {
                         output.AppendLine("exception: " + result.Exception.Message);
@@ -363,6 +378,15 @@ namespace PlatformHost
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
                 && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
+        /// <summary>A value as printed: a browsable by its name, a collection of browsables by theirs.</summary>
+        private static string Label(object value)
+        {
+            var browsable = value as IBrowsable;
+            return value is IBrowsableCollection collection ? "[" + string.Join(", ", collection.Cast<object>().Select(Label)) + "]"
+                : browsable is ICoreObject coreObject ? NameOf(coreObject)
+                : browsable?.GetService<IPropertyContainer>()?[browsable.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string ?? value.ToString();
         }
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)

@@ -112,7 +112,7 @@ namespace PlcSimAddin.Tests
 
             string output = PlatformHostRun.Script("project.txt");
 
-            Assert.Contains("  PlcSimProject (Project)" + System.Environment.NewLine + "    SIM tables (FolderData)" + System.Environment.NewLine + "      SIM table_1 (SimTable)", output);
+            Assert.Contains("  PlcSimProject (ProjectData)" + System.Environment.NewLine + "    SIM tables (FolderData)" + System.Environment.NewLine + "      SIM table_1 (SimTable)", output);
             Assert.Contains("> Application.SaveProjectAs ProjectPath=PlcSimProjectCopy" + System.Environment.NewLine + "result: Success", output);
             Assert.Matches("^[0-9a-f-]{36}\\s*$", System.IO.File.ReadAllText(System.IO.Path.Combine(copy, "AdditionalFiles", "sim_editor", "open")));
             Assert.Contains("> ProjectHandler.CloseProject" + System.Environment.NewLine + "result: Success" + System.Environment.NewLine + "tree:" + System.Environment.NewLine + ">", output);

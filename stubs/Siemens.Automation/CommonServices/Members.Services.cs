@@ -133,7 +133,7 @@ namespace Siemens.Automation.CommonServices
 
     /// <summary>
     /// The generic browser: children are the objects related through the relations of the view scope; a child's parent
-    /// is the object it was browsed from.
+    /// is the object it was browsed from (a core object not browsed yet: its parent).
     /// </summary>
     public partial class StandardGenericBrowser : IGenericBrowser
     {
@@ -176,7 +176,7 @@ namespace Siemens.Automation.CommonServices
         public IBrowsable GetParent(IBrowsable child)
         {
             IBrowsable parent;
-            return child != null && m_Parents.TryGetValue(child, out parent) ? parent : null;
+            return child != null && m_Parents.TryGetValue(child, out parent) ? parent : (child as ObjectFrame.ICoreObject)?.GetParent() as IBrowsable;
         }
 
         public bool IsLeaf(IBrowsable parent)

@@ -20,6 +20,6 @@ namespace Siemens.Automation.ObjectFrame
 
     public partial class CoreObject
     {
-        public IEnumerable<ICoreObject> AggregatedChildren => ChildLinks.Select(link => (ICoreObject)link.Value);
+        public IEnumerable<ICoreObject> AggregatedChildren => ChildLinks.Select(link => (ICoreObject)link.Value).Distinct();
     }
 }

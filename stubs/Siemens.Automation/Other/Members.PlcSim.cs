@@ -59,7 +59,7 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
             {
                 ((DlcManager)workingContext.ParentWorkingContext.DlcManager).Add(StandardTiaProject.DlcId, project); // the project's persistence context
             }
-            var root = persistence.ProjectContext.CreateInstance(persistence.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.ObjectFrame.Project"), null);
+            var root = persistence.ProjectContext.CreateInstance(persistence.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.DomainModel.ProjectData"), null);
             ((ICoreAttributes)root.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(persistence.ProjectPath);
             ((CoreContext)persistence.ProjectContext).EnvironmentRootObject = root;
             return project;

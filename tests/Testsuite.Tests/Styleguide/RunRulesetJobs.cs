@@ -72,6 +72,22 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>
+        /// Job 10: the Openness SetScope (an Openness call with its parameters, outside the licence check) gives a
+        /// ruleset the block folder as its scope, CopyScope gives another ruleset that scope, SetProperty renames it, refusing a
+        /// name taken (Styleguide/openness.txt).
+        /// </summary>
+        [Fact]
+        public void OpennessScopeAndRenameOfARuleset()
+        {
+            var host = RulesetOnTheProgram().Host;
+            NewRuleset(host);
+            NewRuleset(host);
+            string output = string.Concat(File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "openness.txt")).SkipWhile(line => !line.StartsWith("action")).Select(host.Run));
+            Assert.True(output.Contains("GetScope @NewRuleset_3" + Environment.NewLine + "result: Success [Program blocks]"), output);
+            Assert.True(output.Contains("The object with the same name already exists") && host.Find("Naming") != null, output);
+        }
+
+        /// <summary>
         /// The PLC program (PLC_1 with a block folder of two function blocks) and a ruleset with a name length rule
         /// (length at most 10) scoped to the block folder.
         /// </summary>
@@ -90,16 +106,23 @@ namespace Testsuite.Tests.Styleguide
             }
 
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
-            var folder = (IBrowsable)host.Find("Styleguide");
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
-            var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
-            var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
-            var ruleset = Assert.Single(collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true));
+            var ruleset = NewRuleset(host);
             var rule = new RuleCreateHandler().CreateRuleBrowsable("Short names", "NameLengthRule", ruleset, session);
             rule.Attributes["Value"] = "10";
             Assert.True(new SaveScopeHandler().UpdateScopeData(new BrowsableCollection(new[] { (IBrowsable)blocks }), ruleset, session));
 
             return (host, ruleset, blocks);
+        }
+
+        /// <summary>A ruleset created in the styleguide folder as the create command creates it after a grant.</summary>
+        private static IBrowsable NewRuleset(PlatformHost.Host host)
+        {
+            var folder = (IBrowsable)host.Find("Styleguide");
+            var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
+            var collection = (RulesetCollection)extension.GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
+            return Assert.Single(collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true));
         }
 
         private static IEnumerable<string> Texts(Siemens.Automation.CommonServices.IMessageCell cell)
