@@ -29,6 +29,7 @@ namespace PlatformHost
         private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
         private readonly Queue<string> m_Answers = new Queue<string>();
+        private readonly HashSet<IPropertyAdapter> m_Shown = new HashSet<IPropertyAdapter>();
         private CommandProcessor m_Processor;
 
         public string Folder { get; private set; }
@@ -198,9 +199,9 @@ namespace PlatformHost
                 m_Answers.Enqueue(Path.GetFullPath(words[1]));
                 return output.ToString();
             }
-            if (words[0] == "property" && words.Count == 3 && words[2].StartsWith("@"))
+            if ((words[0] == "property" || words[0] == "wait") && words.Count == 3 && words[2].StartsWith("@"))
             {
-                return output.Append(Property(words[1], words[2].Substring(1))).ToString();
+                return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
             }
             m_Feedback.Clear();
             string treeBefore = Tree();
@@ -275,9 +276,10 @@ namespace PlatformHost
 
         /// <summary>
         /// A grid cell's edit: the object's business-logic property adapter of that id takes the text through its type
-        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read.
+        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read, and from then on
+        /// shown, as a cell listens to its adapter. "wait id=text" shows it until it reads that text (at most 30 s).
         /// </summary>
-        private string Property(string idAndText, string objectName)
+        private string Property(string idAndText, string objectName, bool wait = false)
         {
             int equals = idAndText.IndexOf('=');
             string id = equals < 0 ? idAndText : idAndText.Substring(0, equals);
@@ -286,11 +288,20 @@ namespace PlatformHost
                 ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
                 var adapter = (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id);
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
-                if (equals >= 0)
+                if (equals >= 0 && !wait)
                 {
                     adapter.PropertyValue = adapter.TypeConverter != null ? adapter.TypeConverter.ConvertFrom(null, culture, idAndText.Substring(equals + 1)) : idAndText.Substring(equals + 1);
                 }
-                return "property: " + id + " = " + (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue) + Environment.NewLine;
+                else if (m_Shown.Add(adapter))
+                {
+                    adapter.PropertyChanged += (sender, e) => { };
+                }
+                Func<string> text = () => (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue)?.ToString();
+                for (DateTime end = DateTime.Now.AddSeconds(30); wait && text() != idAndText.Substring(equals + 1) && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                return "property: " + id + " = " + text() + Environment.NewLine;
             }
             catch (Exception e)
             {

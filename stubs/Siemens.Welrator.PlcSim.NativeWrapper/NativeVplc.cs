@@ -1,15 +1,17 @@
 // Stand-in for the native vPLC runtime (a device): keeps the operating state, the process image, retentive memory, scan counting and events in memory; it runs no user program.
+// Its object-model server offers the process memory to the session opened while a connection is prepared (TIS jobs).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Siemens.Automation.OMSPlus.Managed;
 using Siemens.Welrator.PlcSim.VplcApi;
 using Siemens.Welrator.PlcSim.VplcApi.Types;
 
 namespace Siemens.Welrator.PlcSim.NativeWrapper
 {
-    public class NativeVplc : SimulationRuntime
+    public class NativeVplc : SimulationRuntime, IProcessMemory
     {
         private const int AreaSize = 32768;
         private const int DefaultCycleTimeMs = 10;
@@ -173,8 +175,11 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
 
         public override int SetInput(ProcessValue value)
         {
-            return WriteBytes(RuntimeArea.Input, 0, value.Address.ByteOffset, value.Value);
+            return WriteBytes(RuntimeArea.Input, 0, value.Address.ByteOffset, ControllerOrder(value.Value));
         }
+
+        // The API takes a value in this machine's byte order (its callers turn it so); the memory holds the controller's.
+        private static byte[] ControllerOrder(byte[] value) => BitConverter.IsLittleEndian ? value.Reverse().ToArray() : value;
 
         /// <summary>
         /// 0 when written, -1 when the address lies outside the area.
@@ -185,7 +190,7 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
             ulong number = a.Area == RuntimeArea.DataBlock ? a.DataBlockNumber : 0;
             return a.IsBool
                 ? WriteBit(a.Area, number, a.ByteOffset, a.BitNumber, value.Value[0] != 0)
-                : WriteBytes(a.Area, number, a.ByteOffset, value.Value);
+                : WriteBytes(a.Area, number, a.ByteOffset, ControllerOrder(value.Value));
         }
 
         public override byte[] ReadOutput(ulong byteOffset, ulong byteCount)
@@ -200,6 +205,38 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
                 }
             }
             return result;
+        }
+
+        public byte[] Read(ProcessArea area, ulong number, long bitOffset, int bitWidth)
+        {
+            var result = new byte[Math.Max(bitWidth / 8, 1)];
+            ulong byteOffset = (ulong)bitOffset / 8;
+            lock (Sync)
+            {
+                var image = GetArea((RuntimeArea)Enum.Parse(typeof(RuntimeArea), area.ToString()), number);
+                for (ulong i = 0; i < (ulong)result.Length && byteOffset + i < AreaSize; i++)
+                {
+                    result[i] = image[byteOffset + i];
+                }
+            }
+            if (bitWidth == 1)
+            {
+                result[0] = (byte)((result[0] >> (int)(bitOffset % 8)) & 1);
+            }
+            return result;
+        }
+
+        public void Write(ProcessArea area, ulong number, long bitOffset, int bitWidth, byte[] value)
+        {
+            var runtimeArea = (RuntimeArea)Enum.Parse(typeof(RuntimeArea), area.ToString());
+            if (bitWidth == 1)
+            {
+                WriteBit(runtimeArea, number, (ulong)bitOffset / 8, (byte)(bitOffset % 8), value[0] != 0);
+            }
+            else
+            {
+                WriteBytes(runtimeArea, number, (ulong)bitOffset / 8, value);
+            }
         }
 
         private int WriteBit(RuntimeArea area, ulong number, ulong byteOffset, byte bit, bool set)
@@ -285,13 +322,15 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
             Events.NetworkAddressChanged(portId + "|ip=" + (address == null ? "" : string.Join(".", address)));
         }
 
-        // The stand-in has no online server, so there is nothing to prepare for a connection.
+        // The object-model server offers this runtime's memory to the session opened in between.
         public override void PrepareForOmsConnection()
         {
+            ClientSession.OfferedController = this;
         }
 
         public override void FinishOmsConnection()
         {
+            ClientSession.OfferedController = null;
         }
 
         /// <summary>

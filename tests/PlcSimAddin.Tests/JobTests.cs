@@ -46,6 +46,7 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: PlcSim.SimTable.Adapter.AddressRedesign = %IW10:P", output);
             Assert.Contains("property: PlcSim.SimTable.Adapter.Modify = 16#0042", output);
             Assert.Contains("> SimTable.Modify" + System.Environment.NewLine + "result: Success", output);
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Monitor = 16#0042", output);
             Assert.DoesNotContain("error:", output);
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the engineering platform's Siemens.Automation.OMSPlus.Managed (outside host): the client side of the
 // controller's object model kept in memory. A session holds the objects downloaded to it by RID; values, variables,
-// subscriptions and their notifications are served from those tables. No controller is contacted.
+// subscriptions and their notifications are served from those tables. The controller's TIS jobs run on the process
+// memory the controller offered while the session was opened (IProcessMemory); no controller is contacted otherwise.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -418,8 +419,16 @@ namespace Siemens.Automation.OMSPlus.Managed
         public delegate void NotificationCBHandler(ServiceCBData callbackData, Object subscriptionObject, int changedElements);
         public delegate void DeleteCBHandler(ServiceCBData callbackData, Rid rid);
 
+        private const uint EnableAid = 2687, RequestAid = 2693, CreditAid = 2711;
         private static uint s_NextTemporaryRid = 0x40000000u;
         private readonly OomClientEngine m_Root = new OomClientEngine();
+        // The controller this session is connected to: the one that offered its memory while the session was opened.
+        private readonly IProcessMemory m_Controller = OfferedController;
+
+        /// <summary>
+        /// Set by the controller between its preparing and finishing of a connection (the stand-in's network).
+        /// </summary>
+        public static IProcessMemory OfferedController { get; set; }
 
         public ClientSession()
         {
@@ -516,15 +525,42 @@ namespace Siemens.Automation.OMSPlus.Managed
             }
             target.Variables[aid.AID] = value.Copy();
             remoteError = 0;
+            Publish(rid.RID, aid.AID, value);
+            // A credit on a subscription reference lets the enabled jobs it is linked to run once and report their result.
+            if (aid.AID == CreditAid)
+            {
+                foreach (var job in target.IncompleteLinks.Where(l => l.AIDLink?.AID == (uint)TisCollOffsetEnum.TIS_SubsRefTargetRIDs).SelectMany(l => l.RIDList))
+                {
+                    RunJob(job.RID);
+                }
+            }
+            return Error.Ok;
+        }
+
+        private void Publish(uint rid, uint aid, Value value)
+        {
             foreach (var subscription in m_Root.Objects.Values.OfType<Subscription>().ToList())
             {
-                int changed = subscription.References.Count(r => r.Update(rid.RID, aid.AID, value));
+                int changed = subscription.References.Count(r => r.Update(rid, aid, value));
                 if (changed > 0)
                 {
                     subscription.Notification?.Invoke(new ServiceCBData(Error.Ok), subscription, changed);
                 }
             }
-            return Error.Ok;
+        }
+
+        private void RunJob(uint rid)
+        {
+            bool enabled = false;
+            byte[] request = null;
+            if (m_Controller == null || !m_Root.Objects.TryGetValue(rid, out var job) || !job.Variables.TryGetValue(EnableAid, out var enable)
+                || enable.GetValue(ref enabled).Failed || !enabled || !job.Variables.TryGetValue(RequestAid, out var requestValue) || requestValue.GetValue(ref request).Failed)
+            {
+                return;
+            }
+            var result = new Value(TisJob.Run(request, m_Controller));
+            job.Variables[(uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid] = result;
+            Publish(rid, (uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid, result);
         }
 
         public Error DeleteObjectRemoteCB(Rid rid, byte transactionNumber, DeleteCBHandler callback) => Delete(rid, callback);
@@ -551,6 +587,110 @@ namespace Siemens.Automation.OMSPlus.Managed
             var error = Error.Of(rid != null && m_Root.Objects.Remove(rid.RID), ErrorCode.OmErrObjectNotFound);
             callback?.Invoke(new ServiceCBData(error), rid);
             return error;
+        }
+    }
+
+    /// <summary>
+    /// The controller's process memory as its TIS jobs read and write it: an area (a data block by its number), a bit
+    /// offset and a width in bits; values in the controller's byte order, a bit as one byte 0 or 1.
+    /// </summary>
+    public interface IProcessMemory
+    {
+        byte[] Read(ProcessArea area, ulong number, long bitOffset, int bitWidth);
+        void Write(ProcessArea area, ulong number, long bitOffset, int bitWidth, byte[] value);
+    }
+
+    public enum ProcessArea { Input, Output, Memory, Timer, Counter, DataBlock }
+
+    /// <summary>
+    /// The controller's TIS subsystem running one job: the request's header gives the result buffer's size and the job
+    /// type; each item gives result offsets (value, validity), a data address and, to modify it, a value. A monitored
+    /// value is put into the result at its offset; a validity stays 0 (valid).
+    /// </summary>
+    internal static class TisJob
+    {
+        private static readonly int[] Widths = { 1, 8, 16, 32, 64 };
+
+        internal static byte[] Run(byte[] request, IProcessMemory memory)
+        {
+            int position = 0;
+            var result = new byte[Number(request, ref position, out _, 2)];
+            long valueOffset = 0;
+            while (position < request.Length)
+            {
+                byte token = request[position];
+                if (token == 0x32)
+                {
+                    // the job type, or the mark before the inputs that are read at the cycle's start
+                    position += 2;
+                }
+                else if (token == 0x04)
+                {
+                    int width = Widths[request[position + 1]];
+                    position += 3;
+                    Address(request, ref position, width, out var area, out ulong number, out long bitOffset);
+                    if (position < request.Length && request[position] == 0x06)
+                    {
+                        position++;
+                        long length = Number(request, ref position, out _, 1);
+                        memory.Write(area, number, bitOffset, width, request.Skip(position).Take((int)length).ToArray());
+                        position += (int)length;
+                    }
+                    else
+                    {
+                        memory.Read(area, number, bitOffset, width).CopyTo(result, valueOffset);
+                    }
+                }
+                else
+                {
+                    long offset = Number(request, ref position, out byte start, 2);
+                    valueOffset = start == 0x80 ? offset : valueOffset;
+                }
+            }
+            return result;
+        }
+
+        private static void Address(byte[] request, ref int position, int width, out ProcessArea area, out ulong number, out long bitOffset)
+        {
+            byte start = request[position];
+            number = 0;
+            if (start == 0x1E || start == 0x1F)
+            {
+                // a timer or counter by its number: 0 and 1 literally, else length-coded
+                position++;
+                area = start == 0x1E ? ProcessArea.Timer : ProcessArea.Counter;
+                bitOffset = (request[position] <= 1 ? request[position++] : Number(request, ref position, out _, 2)) * 8;
+                return;
+            }
+            if ((start & 0xC0) == 0xC0)
+            {
+                // a data block: its number (with the block's range in the low 2 bits), then the offset
+                position++;
+                area = ProcessArea.DataBlock;
+                number = (ulong)Bytes(request, ref position, ((start >> 2) & 3) + 1) >> 2;
+                bitOffset = Bytes(request, ref position, (start & 3) + 1) * ((start & 0x10) != 0 ? 8 : 1);
+                return;
+            }
+            // inputs, outputs, markers (peripheral inputs and outputs in the same images); a bit address counts bits
+            long offset = Number(request, ref position, out byte mode, 2);
+            area = new[] { ProcessArea.Input, ProcessArea.Output, ProcessArea.Memory, ProcessArea.Input, ProcessArea.Output }[((mode & 0x1C) >> 2) - 1];
+            bitOffset = (mode & 0xE0) == 0x60 ? offset : offset * 8;
+        }
+
+        // A start byte whose low bits give the length less one of the big-endian value that follows.
+        private static long Number(byte[] buffer, ref int position, out byte start, int lengthBits)
+        {
+            int mask = (1 << lengthBits) - 1;
+            start = (byte)(buffer[position] & ~mask);
+            int length = (buffer[position++] & mask) + 1;
+            return Bytes(buffer, ref position, length);
+        }
+
+        private static long Bytes(byte[] buffer, ref int position, int length)
+        {
+            long value = buffer.Skip(position).Take(length).Aggregate(0L, (sum, b) => (sum << 8) | b);
+            position += length;
+            return value;
         }
     }
 

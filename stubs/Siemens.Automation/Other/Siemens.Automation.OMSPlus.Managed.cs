@@ -2,7 +2,7 @@
 namespace Siemens.Automation.OMSPlus.Managed
 {
     public partial class AbstractTisJob {
-        public enum Attribute_Ids { Col_MonResult_Aid, Col_Error_Aid, Col_Done_Aid }
+        public enum Attribute_Ids { Col_MonResult_Aid = 2695, Col_Error_Aid, Col_Done_Aid }
     }
     public partial class ActivateResponse { }
     public partial class Aid { }
