@@ -29,6 +29,7 @@ namespace PlatformHost
         private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
         private readonly Queue<string> m_Answers = new Queue<string>();
+        private readonly HashSet<IPropertyAdapter> m_Shown = new HashSet<IPropertyAdapter>();
         private CommandProcessor m_Processor;
 
         public string Folder { get; private set; }
@@ -198,9 +199,9 @@ namespace PlatformHost
                 m_Answers.Enqueue(Path.GetFullPath(words[1]));
                 return output.ToString();
             }
-            if (words[0] == "property" && words.Count == 3 && words[2].StartsWith("@"))
+            if ((words[0] == "property" || words[0] == "wait") && words.Count == 3 && words[2].StartsWith("@"))
             {
-                return output.Append(Property(words[1], words[2].Substring(1))).ToString();
+                return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
             }
             m_Feedback.Clear();
             string treeBefore = Tree();
@@ -209,7 +210,10 @@ namespace PlatformHost
             {
                 var arguments = new NameObjectCollection();
                 var objects = new ArrayList();
-                foreach (string word in words.Skip(1))
+                // An Openness call, "action <commandId> <ActionName> [parameter=value ...] [@object ...]": the command's
+                // arguments are the action's name and its parameters, name/value pairs in their order.
+                var parameters = words[0] == "action" && words.Count > 2 ? new List<KeyValuePair<string, object>>() : null;
+                foreach (string word in words.Skip(parameters == null ? 1 : 3))
                 {
                     if (word.StartsWith("@"))
                     {
@@ -219,17 +223,29 @@ namespace PlatformHost
                     int equals = word.IndexOf('=');
                     string name = equals < 0 ? word : word.Substring(0, equals), value = equals < 0 ? null : word.Substring(equals + 1);
                     int colon = name.IndexOf(':');
-                    arguments.Add(colon < 0 ? name : name.Substring(0, colon), colon < 0 ? value : Convert(value, name.Substring(colon + 1)));
+                    string type = colon < 0 ? null : name.Substring(colon + 1);
+                    // "@a,@b" are objects: typed "browsables" an array of their browsables, else the one browsable
+                    var named = value != null && value.StartsWith("@") ? value.Split(',').Select(v => Browsable(Find(v.Substring(1)) ?? throw new ArgumentException("No object " + v))).ToArray() : null;
+                    object argument = named == null ? (type == null ? value : Convert(value, type)) : type == "browsables" ? named.Cast<IBrowsable>().ToArray() : named[0];
+                    if (parameters != null)
+                        parameters.Add(new KeyValuePair<string, object>(colon < 0 ? name : name.Substring(0, colon), argument));
+                    else
+                        arguments.Add(colon < 0 ? name : name.Substring(0, colon), argument);
                 }
-                ICommand command = m_Processor.CreateCommand(words[0], objects, arguments);
+                if (parameters != null)
+                {
+                    arguments.Add("ActionName", words[2]);
+                    arguments.Add("Parameters", parameters);
+                }
+                ICommand command = m_Processor.CreateCommand(words[parameters == null ? 0 : 1], objects, arguments);
                 if (m_Processor.FindTarget(command) == null)
                 {
-                    output.AppendLine("unknown command: " + words[0]);
+                    output.AppendLine("unknown command: " + words[parameters == null ? 0 : 1]);
                 }
                 else
                 {
                     CommandResult result = m_Processor.Execute(command).CommandResult;
-                    output.AppendLine("result: " + Name(result.ReturnCode) + (result.ReturnValue != null ? " " + result.ReturnValue : string.Empty));
+                    output.AppendLine("result: " + Name(result.ReturnCode) + (result.ReturnValue != null ? " " + Label(result.ReturnValue) : string.Empty));
                     if (result.Exception != null)
                     {
                         output.AppendLine("exception: " + result.Exception.Message);
@@ -275,9 +291,10 @@ namespace PlatformHost
 
         /// <summary>
         /// A grid cell's edit: the object's business-logic property adapter of that id takes the text through its type
-        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read.
+        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read, and from then on
+        /// shown, as a cell listens to its adapter. "wait id=text" shows it until it reads that text (at most 30 s).
         /// </summary>
-        private string Property(string idAndText, string objectName)
+        private string Property(string idAndText, string objectName, bool wait = false)
         {
             int equals = idAndText.IndexOf('=');
             string id = equals < 0 ? idAndText : idAndText.Substring(0, equals);
@@ -286,11 +303,20 @@ namespace PlatformHost
                 ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
                 var adapter = (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id);
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
-                if (equals >= 0)
+                if (equals >= 0 && !wait)
                 {
                     adapter.PropertyValue = adapter.TypeConverter != null ? adapter.TypeConverter.ConvertFrom(null, culture, idAndText.Substring(equals + 1)) : idAndText.Substring(equals + 1);
                 }
-                return "property: " + id + " = " + (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue) + Environment.NewLine;
+                else if (m_Shown.Add(adapter))
+                {
+                    adapter.PropertyChanged += (sender, e) => { };
+                }
+                Func<string> text = () => (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue)?.ToString();
+                for (DateTime end = DateTime.Now.AddSeconds(30); wait && text() != idAndText.Substring(equals + 1) && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                return "property: " + id + " = " + text() + Environment.NewLine;
             }
             catch (Exception e)
             {
@@ -363,6 +389,15 @@ namespace PlatformHost
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
                 && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
+        /// <summary>A value as printed: a browsable by its name, a collection of browsables by theirs.</summary>
+        private static string Label(object value)
+        {
+            var browsable = value as IBrowsable;
+            return value is IBrowsableCollection collection ? "[" + string.Join(", ", collection.Cast<object>().Select(Label)) + "]"
+                : browsable is ICoreObject coreObject ? NameOf(coreObject)
+                : browsable?.GetService<IPropertyContainer>()?[browsable.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string ?? value.ToString();
         }
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)
