@@ -88,6 +88,11 @@ namespace PlatformHost
                     {
                         (element.Name == "Setting" ? settings : types).Add(element);
                     }
+                    else if (element.Name == "Folder" && !Siemens.Automation.DomainServices.FolderService.FolderService.Folders.Any(f => f.Id == id))
+                    {
+                        Siemens.Automation.DomainServices.FolderService.FolderService.Folders.Add(new Siemens.Automation.DomainServices.FolderService.CoreFolderMeta { Id = id,
+                            ObjectType = (string)element.Attribute("objectType"), Subfolder = (string)element.Attribute("subfolder"), SnapIn = (string)element.Attribute("snapIn"), Browsing = (string)element.Attribute("browsing") });
+                    }
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));
@@ -284,7 +289,9 @@ namespace PlatformHost
             try
             {
                 ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
-                var adapter = (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id);
+                // else the property of that name of the object's business logic (a folder's name)
+                var adapter = (IPropertyAdapter)(((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id)
+                    ?? (((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IPropertyContainerExtender)?[id]);
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 if (equals >= 0)
                 {
@@ -358,11 +365,16 @@ namespace PlatformHost
             return indexed.Success ? named.Skip(int.Parse(indexed.Groups[2].Value) - 1).Take(1).ToList() : named;
         }
 
-        /// <summary>What the project tree shows for an object: a browsing extension's browsable of its name below its parent, else the object.</summary>
+        /// <summary>
+        /// What the project tree shows for an object: a browsing extension's browsable of its name below its parent, else a
+        /// folder's browsable business logic (a registered folder kind's), else the object.
+        /// </summary>
         public object Browsable(ICoreObject coreObject)
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
-                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject))
+                ?? (coreObject.IsTypeOf(Siemens.Automation.DomainModel.FolderData.TypeId) ? ((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IBrowsable : null)
+                ?? (object)coreObject;
         }
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)
@@ -438,11 +450,11 @@ namespace PlatformHost
             private ICommandTarget Target => m_WorkingContext.DlcManager.Load(m_DlcId) is ICommandTarget target ? target
                 : (ICommandTarget)((IServiceProvider)m_WorkingContext.DlcManager.Load(m_DlcId)).GetService(typeof(ICommandTarget));
 
-            /// <summary>With an object type (its type id or name, or a browsable type), only for commands on an object of that type.</summary>
+            /// <summary>With an object type (its type id or name, or a browsable type or its base), only for commands on an object of that type.</summary>
             public bool IsResponsible(ICommand command) => (m_ObjectType == null
                 || command.CommandObjects?.OfType<ICoreObject>().FirstOrDefault()?.GetObjectType() is IObjectTypeInfo type
                     && (type.Id.ToString() == m_ObjectType || type.FullName == m_ObjectType)
-                || command.CommandObjects?.OfType<IBrowsable>().FirstOrDefault()?.GetBrowsableType().TypeName == m_ObjectType) && Target.IsResponsible(command);
+                || command.CommandObjects?.OfType<IBrowsable>().FirstOrDefault()?.GetBrowsableType().IsTypeOf(m_ObjectType) == true) && Target.IsResponsible(command);
             public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => Target.UpdateCommandUI(command, updateUi);
             public CommandResult Execute(ICommand command) => Target.Execute(command);
             public TargetUndoBehavior GetUndoBehavior(ICommand command) => Target.GetUndoBehavior(command);

@@ -3,6 +3,7 @@
 // target, made on request) and plain folders below a parent. Folder metas and virtual folders are the platform's own:
 // the stand-in has none.
 using System;
+using System.Linq;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.DomainServices.FolderService.Meta;
@@ -20,14 +21,20 @@ namespace Siemens.Automation.DomainServices.FolderService
         {
             var meta = (CoreMetaInfo)parent.Context.Meta;
             IObjectTypeInfo folderType = meta.GetObjectType(DomainModel.FolderData.FullName) ?? meta.RegisterObjectType(DomainModel.FolderData.TypeId, DomainModel.FolderData.FullName);
-            return parent.Context.CreateInstance(folderType, parent);
+            // a folder below a folder is one of its elements, of the parent's subfolder kind
+            CoreFolderMeta kind = folderMeta as CoreFolderMeta ?? Folders.FirstOrDefault(f => f.Id == KindOf(parent)?.Subfolder);
+            ICoreObject folder = parent.Context.CreateInstance(folderType, parent, parent.IsTypeOf(DomainModel.FolderData.TypeId) ? new CreateParams { ChildRelationId = DomainModel.FolderData.AggregatedElements } : null);
+            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Subtype = kind?.Id;
+            return folder;
         }
 
         public ICoreObject GetAppropriateFolder(ICoreObject target, string typeName, bool createIfNotExisting, bool createSubFolderIfNotExisting)
         {
+            // the folder of the kind that keeps the type is named as its kind
+            CoreFolderMeta kind = Folders.FirstOrDefault(f => f.ObjectType == typeName);
             foreach (ICoreObject child in target.GetLinkedObjects(CoreObject.Children))
             {
-                if (child.IsTypeOf(DomainModel.FolderData.TypeId) && ((ICoreAttributes)child.GetAttributeSet(typeof(ICoreAttributes))).Name == typeName)
+                if (child.IsTypeOf(DomainModel.FolderData.TypeId) && ((ICoreAttributes)child.GetAttributeSet(typeof(ICoreAttributes))).Name == (kind?.Id ?? typeName))
                 {
                     return child;
                 }
@@ -36,8 +43,8 @@ namespace Siemens.Automation.DomainServices.FolderService
             {
                 return null;
             }
-            ICoreObject folder = CreateFolder(target);
-            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name = typeName;
+            ICoreObject folder = CreateFolder(target, kind);
+            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name = kind?.Id ?? typeName;
             return folder;
         }
 

@@ -411,7 +411,12 @@ namespace Siemens.Automation.ObjectFrame
         public int AddLink(RelationId relation, ICoreObject target) => Insert(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);
         public void AddLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Insert(relation, target, -1); }
-        public int InsertLink(RelationId relation, ICoreObject target, int index) => Insert(relation, target, index);
+        // A link into an aggregation (a deep relation) makes the object aggregate a target that has no parent, as creating it there does.
+        public int InsertLink(RelationId relation, ICoreObject target, int index)
+        {
+            if (target is CoreObject child && child.m_Parent == null && (m_Context.Meta.GetRelation(relation)?.IsDeep ?? false)) (child.m_Parent, child.ParentRelation) = (this, relation);
+            return Insert(relation, target, index);
+        }
         public int InsertLink(string relation, ICoreObject target, int index) => Insert(relation, target, index);
         public void RemoveLink(RelationId relation, ICoreObject target) => Remove(relation, target);
         public void RemoveLink(string relation, ICoreObject target) => Remove(relation, target);
@@ -455,7 +460,7 @@ namespace Siemens.Automation.ObjectFrame
         public object GetCoreService(Type serviceType) => GetService(serviceType);
         public T GetLogicObject<T>() where T : class => GetService<T>();
 
-        public IBusinessLogicObject GetBusinessLogic() => m_BusinessLogic.Values.OfType<IBusinessLogicObject>().FirstOrDefault();
+        public IBusinessLogicObject GetBusinessLogic() => m_BusinessLogic.Values.OfType<IBusinessLogicObject>().FirstOrDefault() ?? DomainServices.FolderService.FolderService.CreateBusinessLogic(this);
         public object GetBusinessLogic(int cookie) => m_BusinessLogic.TryGetValue(cookie, out var logic) ? logic : null;
         // As the platform does, the first request makes the business logic with the factory DLC registered under the id.
         public object GetBusinessLogic(string id)

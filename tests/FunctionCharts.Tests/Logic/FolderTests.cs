@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.ObjectFrame.BusinessLogic;
+using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using Xunit;
+
+namespace FunctionCharts.Tests.Logic
+{
+    /// <summary>
+    /// Job 5, chart folders and the project tree on the DCC target (a chart made behind the licence, as DCC's charts are):
+    /// a chart filed under a folder path lands in a subfolder of its target's chart folder; the folders' relations (the
+    /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted.
+    /// </summary>
+    [Collection("WinForms")]
+    public class FolderTests
+    {
+        private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+
+        [Fact]
+        public void ChartFoldersAreMadeBrowsedRenamedAndDeleted()
+        {
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
+                { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type), FolderParams = new[] { "Group" } });
+            Assert.True(created.IsOK, created.ToString());
+
+            Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            Assert.Empty(Related("Drive_1/Servo_1/FunctionChartsFolder", "OrganizationUnits"));
+            Assert.Equal(new[] { "Chart_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "OrganizationUnits"));
+
+            Assert.Contains("result: Success", m_Host.Run("FolderService.CreateFolder @Drive_1/Servo_1/FunctionChartsFolder"));
+            Assert.Contains("property: Name = Plant", m_Host.Run("property Name=Plant @Drive_1/Servo_1/FunctionChartsFolder/Folder_1"));
+            Assert.Equal(new[] { "Group", "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            string deleted = m_Host.Run("Common.Delete @Drive_1/Servo_1/FunctionChartsFolder/Plant");
+            Assert.Contains("result: Success", deleted);
+            Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+        }
+
+        // The names of a folder's related objects in one relation, as the project tree shows them below the folder.
+        private string[] Related(string folder, string relation)
+        {
+            var snapIn = (IBrowsableExtender)((IBusinessLogicConnector)m_Host.Find(folder)).GetBusinessLogic();
+            return snapIn.GetRelatedObjects(relation, null, null, null, BrowsableCollectionBehavior.Default).Cast<IServiceProvider>()
+                .Select(b => b is IPropertyContainerExtender properties ? (string)properties["Name"].PropertyValue : ((IDomainObject)b.GetService(typeof(IDomainObject))).Name).ToArray();
+        }
+    }
+}
