@@ -6,16 +6,16 @@ namespace PlcSimAddin.Tests
     public class VariableServiceTests
     {
         [Fact]
-        public void ValuesTypedIntoMonitorCellsAreWrittenToTheControllerAndMonitoredBack()
+        public void ValuesModifiedOrTypedIntoMonitorCellsAreWrittenToTheControllerAndMonitoredBack()
         {
             string output = PlatformHostRun.Script("variables.txt", "PlcSimPoweredOn");
 
-            Assert.Contains("> wait PlcSim.SimTable.Adapter.Monitor=127 @SimTableRow[1]" + System.Environment.NewLine
-                + "property: PlcSim.SimTable.Adapter.Monitor = 127", output);
-            Assert.Contains("> wait PlcSim.SimTable.Adapter.Monitor=127 @SimTableRow[2]" + System.Environment.NewLine
-                + "property: PlcSim.SimTable.Adapter.Monitor = 127", output);
-            Assert.Contains("> wait PlcSim.SimTable.Adapter.Monitor=TRUE @SimTableRow[3]" + System.Environment.NewLine
-                + "property: PlcSim.SimTable.Adapter.Monitor = TRUE", output);
+            Assert.Contains("> SimTable.Modify" + System.Environment.NewLine + "result: Success", output);
+            foreach (string row in new[] { "4660 @SimTableRow[1]", "127 @SimTableRow[2]", "127 @SimTableRow[3]", "TRUE @SimTableRow[4]" })
+            {
+                Assert.Contains("> wait PlcSim.SimTable.Adapter.Monitor=" + row + System.Environment.NewLine
+                    + "property: PlcSim.SimTable.Adapter.Monitor = " + row.Substring(0, row.IndexOf(' ')), output);
+            }
         }
     }
 }

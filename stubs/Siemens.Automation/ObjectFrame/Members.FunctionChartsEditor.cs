@@ -110,7 +110,13 @@ namespace Siemens.Automation.ObjectFrame
             public string PropertyName => m_Set + "." + m_Name;
             public object PropertyOwner => m_Owner;
             public Type PropertyType => PropertyValue?.GetType() ?? typeof(object);
-            public object PropertyValue { get => m_Owner.GetAttributeValue(m_Set, m_Name); set => SetValueWithoutCommand(value); }
+            public object PropertyValue { get => m_Owner.GetAttributeValue(m_Set, m_Name) ?? Default(); set => SetValueWithoutCommand(value); }
+            // An attribute never set reads as its type's default (as its attribute set reads it).
+            private object Default()
+            {
+                Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(m_Set)).FirstOrDefault(t => t != null)?.GetProperty(m_Name)?.PropertyType;
+                return type != null && type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
             public TypeConverter TypeConverter => null;
             public object TypeEditor => null;
             public void SetValueWithoutCommand(object value) { m_Owner.SetAttributeValue(m_Set, m_Name, value); PropertyChanged?.Invoke(this, new PropertyAdapterUpdateEventArgs(true, false)); }
