@@ -167,7 +167,8 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 
         public void Add(IClipboardFormattable formattable, ClipboardObjectRoles roles = ClipboardObjectRoles.None, object relatedObject = null)
         {
-            string type = formattable.GetType().FullName;
+            // a core object's clipboard type is its object type (with its subtype, as the tree names it)
+            string type = formattable is ObjectFrame.ICoreObject core ? ((Basics.Browsing.IBrowsable)core).GetBrowsableType().TypeName : formattable.GetType().FullName;
             var descriptor = m_Descriptors.FirstOrDefault(d => d.Type == type);
             if (descriptor == null)
             {

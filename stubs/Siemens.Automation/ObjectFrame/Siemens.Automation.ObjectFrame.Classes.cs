@@ -80,7 +80,7 @@ namespace Siemens.Automation.ObjectFrame
         public bool CopyTransientObjects { get; set; }
         public object CustomHandleObject { get; set; }
         public ICopyMoveConflictResolver ConflictResolver { get; set; }
-        public CoreCopyLookupContainer CopyLookupContainer { get; private set; }
+        public CoreCopyLookupContainer CopyLookupContainer { get; private set; } = new CoreCopyLookupContainer();
         public int Count => m_Sources.Count;
         public IList<KeyValuePair<ICoreObject, RelationId>> Sources => m_Sources;
 

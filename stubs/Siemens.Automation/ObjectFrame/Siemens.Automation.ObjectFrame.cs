@@ -59,7 +59,7 @@ namespace Siemens.Automation.ObjectFrame
     public partial class ElementId { }
     // The hardware environment is where its targets' charts are edited: 044 creates a chart container only on a target of a
     // writable Hardware context and accepts changes to the charts only in a writable Edit context.
-    public enum EnvironmentType { Design, ESComponent, Edit, Editor, MasterProject, Offline, Project, Prototype, Target, Hardware = Edit, Working = Edit }
+    public enum EnvironmentType { ESComponent, Edit, Editor, MasterProject, Offline, Project, Prototype, Target, Hardware = Edit, Working = Edit, Design = Edit }
     public partial class FormattedString { }
     public partial class FunctionForSQ {
         [System.AttributeUsage(System.AttributeTargets.All)]

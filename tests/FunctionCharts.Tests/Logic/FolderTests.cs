@@ -13,15 +13,15 @@ namespace FunctionCharts.Tests.Logic
     /// <summary>
     /// Job 5, chart folders and the project tree on the DCC target (a chart made behind the licence, as DCC's charts are):
     /// a chart filed under a folder path lands in a subfolder of its target's chart folder; the folders' relations (the
-    /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted.
+    /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted, and a
+    /// folder is copied and pasted into another (the folder's clipboard source and target, FolderCopyMove).
     /// </summary>
     [Collection("WinForms")]
     public class FolderTests
     {
         private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
 
-        [Fact]
-        public void ChartFoldersAreMadeBrowsedRenamedAndDeleted()
+        public FolderTests()
         {
             m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
             var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
@@ -29,7 +29,11 @@ namespace FunctionCharts.Tests.Logic
             ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
                 { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type), FolderParams = new[] { "Group" } });
             Assert.True(created.IsOK, created.ToString());
+        }
 
+        [Fact]
+        public void ChartFoldersAreMadeBrowsedRenamedAndDeleted()
+        {
             Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
             Assert.Empty(Related("Drive_1/Servo_1/FunctionChartsFolder", "OrganizationUnits"));
             Assert.Equal(new[] { "Chart_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "OrganizationUnits"));
@@ -40,6 +44,16 @@ namespace FunctionCharts.Tests.Logic
             string deleted = m_Host.Run("Common.Delete @Drive_1/Servo_1/FunctionChartsFolder/Plant");
             Assert.Contains("result: Success", deleted);
             Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+        }
+
+        [Fact]
+        public void AFolderIsCopiedAndPastedIntoAnother()
+        {
+            m_Host.Run("FolderService.CreateFolder Name=Plant @Drive_1/Servo_1/FunctionChartsFolder");
+            Assert.Contains("result: Success", m_Host.Run("Common.Copy @Drive_1/Servo_1/FunctionChartsFolder/Plant"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder/Group"));
+            Assert.Equal(new[] { "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "AggregatedFolders"));
+            Assert.Equal(new[] { "Group", "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.

@@ -534,6 +534,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         DccChartServiceExternalParameterNumberOutOfRange = ValueOutOfRange,
         DccChartServiceIsProtected = ElementIsProtected,
         DccChartServiceIllegalInterchartLink = IllegalAssignment,
+        // an existing resource, which CreateResource hands out and the folder copy takes (a success)
+        AlreadyExisting = RemovingElement,
         Success = 100,
         GeneralSuccess = 101,
         GeneralWarning = 102,
@@ -549,7 +551,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         TEXTOUT_IO_ASSIGNMENT_BROKEN_ASSIGABLE_RESET = 112,
         IOAssignmentRestoreLoss = 113,
         AggregatedType = 1059,
-        AlreadyExisting = 1060,
         AnotherArrayIllegalHere = 1061,
         AnotherHierarchyScopeObjects = 1062,
         AssignmentAlreadyExists = 1063,
