@@ -1,7 +1,11 @@
-// Stand-in for the advanced PLC simulator API: one simulated controller held in memory (operating state, tag values, sync point event).
+// Stand-in for the advanced PLC simulator API: one simulated controller held in memory (operating state, the tag list of
+// the program downloaded to its address with the values written, sync point event); it runs no program logic.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 
 namespace Siemens.Welrator.Simulation.Runtime
@@ -134,10 +138,50 @@ namespace Siemens.Welrator.Simulation.Runtime
             return new SOnSyncPointReachedResult(reached ? ERuntimeErrorCode.OK : ERuntimeErrorCode.Timeout);
         }
 
+        /// <summary>
+        /// The tag list of the program downloaded to the instance's address (interface 0): the file
+        /// &lt;temp&gt;/Simulation.Runtime/Downloads/&lt;address&gt;, a tag a line (DB.member, type, start value), the data
+        /// blocks limited to those the filter list names ("DB", ...) when one is given; each tag holds its start value.
+        /// </summary>
         public void UpdateTagList(ETagListDetails details, bool isHmiVisibleOnly, string dataBlockFilterList = "")
         {
             RequirePoweredOn();
+            string program = m_IpSuites.TryGetValue(0, out SIPSuite4 suite) ? Path.Combine(Path.GetTempPath(), "Simulation.Runtime", "Downloads", suite.IPAddress) : null;
+            if (program == null || !File.Exists(program))
+            {
+                throw new SimulationRuntimeException("No program is downloaded to the instance.");
+            }
+
+            var blocks = (dataBlockFilterList ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            m_Values.Clear();
+            foreach (string[] tag in File.ReadAllLines(program).Select(line => line.Split('\t')))
+            {
+                if (details == ETagListDetails.IOMCT || blocks.Length == 0 || blocks.Any(block => tag[0].StartsWith(block.Trim('"') + ".", StringComparison.Ordinal)))
+                {
+                    var value = new SDataValue { Type = s_Types[tag[1]].Key };
+                    object boxed = value;
+                    FieldInfo field = typeof(SDataValue).GetField(s_Types[tag[1]].Value);
+                    field.SetValue(boxed, Convert.ChangeType(string.IsNullOrEmpty(tag[2]) ? "0" : tag[2], field.FieldType, CultureInfo.InvariantCulture));
+                    m_Values[tag[0]] = (SDataValue)boxed;
+                }
+            }
         }
+
+        // The elementary types of a tag: the value's type and the field that holds it.
+        private static readonly Dictionary<string, KeyValuePair<EPrimitiveDataType, string>> s_Types = new Dictionary<string, KeyValuePair<EPrimitiveDataType, string>>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["Bool"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_BOOL, "Bool"),
+            ["SInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_INT8, "Int8"),
+            ["Int"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_INT16, "Int16"),
+            ["DInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_INT32, "Int32"),
+            ["LInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_INT64, "Int64"),
+            ["USInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_UINT8, "UInt8"),
+            ["UInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_UINT16, "UInt16"),
+            ["UDInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_UINT32, "UInt32"),
+            ["ULInt"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_UINT64, "UInt64"),
+            ["Real"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_FLOAT, "Float"),
+            ["LReal"] = new KeyValuePair<EPrimitiveDataType, string>(EPrimitiveDataType.EPDT_DOUBLE, "Double"),
+        };
 
         public void SetIPSuite(uint interfaceId, SIPSuite4 ipSuite, bool isRemanent)
         {
@@ -156,7 +200,8 @@ namespace Siemens.Welrator.Simulation.Runtime
 
         public void Write(string tag, SDataValue value)
         {
-            m_Values[tag ?? throw new ArgumentNullException(nameof(tag))] = value;
+            Read(tag);
+            m_Values[tag] = value;
         }
 
         public string ReadString(string tag)

@@ -6,6 +6,10 @@ using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
 using Siemens.Automation.CommonServices.ProgressService;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.HwConfiguration.Model;
+using Siemens.Welrator.Lang.API.TypeSystem;
+using Siemens.Welrator.PlcLanguages.BlockLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
@@ -22,6 +26,56 @@ namespace Testsuite.AppTest.Tests
     /// <summary>The execution of a test case (job 5) behind the licence check, as 069's ExecuteTestcase hands it on.</summary>
     public class ExecutionTests
     {
+        /// <summary>
+        /// The project's PLC: station Station_1 with the controller PLC_1 (S7-1500), its PROFINET interface whose node has
+        /// this machine's address, and the data block "Motor" (Start, Running: Bool, start value FALSE).
+        /// </summary>
+        internal static void Station(Host host)
+        {
+            host.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_1 @Project");
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Station_1");
+            host.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceItemData \"Name=PROFINET interface_1\" @PLC_1");
+            host.Run("Common.Create Type=Siemens.Welrator.HwConfiguration.Model.NodeData Name=PN @\"PROFINET interface_1\"");
+            host.Run("Common.Create Type=Siemens.Welrator.Lang.Model.Blocks.DataBlockData Name=Motor @PLC_1");
+            ((CoreObject)host.Find("PLC_1")).SetAttributeValue(typeof(IDeviceItemData).FullName, "InvariantTypeName", "CPU 1516-3 PN/DP");
+            var node = (CoreObject)host.Find("PN");
+            node.SetAttributeValue(typeof(IConfigBaseData).FullName, "NodeType", 3);
+            node.SetAttributeValue(typeof(IConfigBaseData).FullName, "IPAddress", System.Net.IPAddress.Loopback.ToString());
+            node.SetAttributeValue(typeof(IConfigBaseData).FullName, "SubnetMask", "255.0.0.0");
+            var db = (CoreObject)host.Find("Motor");
+            var block = new BlockLogic(db, BlockClass.DataBlock);
+            block.Members.Add(new Member(block, "Start", "Bool", "FALSE"));
+            block.Members.Add(new Member(block, "Running", "Bool", "FALSE"));
+            db.SetBusinessLogic("Siemens.Welrator.PlcLanguages.BlockLogic", block);
+        }
+
+        [Fact]
+        public void ExecutionRunsTheTestcaseOnTheSimulatorWithAPassingAndAFailingAssert()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+            // The simulator runs no program: "Motor".Start holds what the step wrote, "Motor".Running its start value.
+            logic.PerformValidation("STEP: \"Start\"\n    \"Motor\".Start := TRUE;\n    RUN(CYCLES := 10);\n    ASSERT.Equal(\"Motor\".Start, TRUE);\n    ASSERT.Equal(\"Motor\".Running, TRUE);\nEND_STEP\n");
+            Assert.Empty(logic.ParserResult.ErrorMessages);
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            Assert.False(execute.IsLicenseAvailable);
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            var status = execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress);
+
+            string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs"), "*Testcase_1.log").Single());
+            Assert.Contains("Motor.Start: Success_AssertPass_MessageCell", log);
+            Assert.Contains("Error: Motor.Running: Error_AssertFailure_MessageCell", log);
+            Assert.Equal(TestcaseExecutionStatus.Valid, status);
+        }
+
         [Fact]
         public void ExecutionStopsAtThePreconditionsWhenTheScopedPlcLacksTheTestcasesMembers()
         {

@@ -45,14 +45,16 @@ namespace Testsuite.AppTest.Tests
         }
 
         [Fact]
-        public void ScopeIsSetToAPlcAndLostWithIt()
+        public void ScopeIsSetToAPlcByNameAndLostWithIt()
         {
             Host host = StartWithFolder();
-            host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            ExecutionTests.Station(host);
             new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out var created);
             var scope = new TestcaseScopeLogic(created[0], TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE).GetUIDataProvider());
 
-            Assert.True(scope.UpdateScope((IBrowsable)host.Find("PLC_1")));
+            // By name, among the project's supported PLCs (the devices' controllers), ignoring case.
+            Assert.False(scope.IsPlcSupported("PLC_2"));
+            Assert.True(scope.UpdateScope("plc_1"));
             Assert.Same(host.Find("PLC_1"), new TestcaseBrowsableUtility().GetScopeDO(created[0]).TargetLink);
 
             // A scope that no longer exists: the execution's precondition reads the deleted PLC as an empty scope.

@@ -354,7 +354,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface ICultureManager { IEnumerable<CultureInfo> GetUsedCultures(); }
     public partial interface ICultureManagerReadEvents { event EventHandler EditingCultureChangedEvent; }
 
-    public partial interface IDeviceItemData { string InvariantTypeName { get; } }
 
     public partial interface IDimension
     {

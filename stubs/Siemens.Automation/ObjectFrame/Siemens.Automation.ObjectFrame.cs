@@ -119,7 +119,6 @@ namespace Siemens.Automation.ObjectFrame
     public partial interface IDeleteHook { }
     public partial interface IDeletingHook { }
     public partial interface IDeletionLogic { }
-    public partial interface IDeviceItemData { }
     public partial interface IDimension { }
     public partial interface IDocObjectBox { }
     public partial interface IDownloadReturnValue { }

@@ -93,3 +93,115 @@ namespace Siemens.Welrator.Lang.Model.Blocks
         public IDlc Clone(IWorkingContext workingContext) => null;
     }
 }
+
+namespace Siemens.Welrator.PlcLanguages.BlockLogic
+{
+    using System.Collections;
+    using System.Collections.Generic;
+    using Siemens.Automation.ObjectFrame;
+    using Siemens.Welrator.Lang.Model.Blocks;
+    using Siemens.Welrator.PlcLanguages.Public.BlockInterface;
+
+    /// <summary>
+    /// A data block's business logic: its interface is the members declared on it (a standard global data block, its
+    /// static members of elementary types), which its member view lists.
+    /// </summary>
+    public partial class BlockLogic : IDataBlock, IMemberDataView, IGeneralDataBlockSourceData
+    {
+        public List<Member> Members { get; } = new List<Member>();
+
+        public bool IsIDB => false;
+        public IGeneralDataBlockSourceData DatablockType => this;
+        DatablockType IGeneralDataBlockSourceData.Type => Lang.Model.Blocks.DatablockType.Standard;
+        BlockType IGeneralDataBlockSourceData.OfType => BlockType.DataBlock;
+
+        object IMemberDataView.BlockBL => this;
+        public void SwitchViewElements(ViewElements elements, bool on) { }
+        public IEnumerator<IMember> GetEnumerator() => Members.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A member of a block interface: its name, its elementary type (e.g. "Bool") and its start value.</summary>
+    public class Member : IMember, ITypeData
+    {
+        public Member(BlockLogic block, string name, string typeName, string startValue)
+        {
+            MemberView = block;
+            Name = name;
+            TypeName = typeName;
+            StartValue = startValue;
+        }
+
+        public string Name { get; }
+        public string TypeName { get; }
+        public string StartValue { get; }
+        public string Comment => string.Empty;
+        public object MemberID => Name;
+        public Lang.Model.Idents.Section Section => Lang.Model.Idents.Section.STATIC;
+        public Accessibility Accessibility => Accessibility.Public;
+        public TypeDataKind InsideExternal => TypeDataKind.None;
+        public IMember InsideExternalMember => null;
+        public ITypeData TypeData => this;
+        public IMemberDataView MemberView { get; }
+        public IList<IMember> Children => new IMember[0];
+        public int ChildrenCount => 0;
+        public bool HasErrors => false;
+        public bool IsHmiAccessible => true;
+        public bool IsHmiReadonly => false;
+        public bool IsHmiVisible => true;
+        public bool IsUserReadOnly => false;
+        public bool IsUserVisible => true;
+        public bool IsChangeable(MemberProperty property) => true;
+        public IEnumerator<IMember> GetEnumerator() => Children.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public Lang.API.TypeSystem.TypeClass OperandType => (Lang.API.TypeSystem.TypeClass)System.Enum.Parse(typeof(Lang.API.TypeSystem.TypeClass), TypeName.ToUpperInvariant());
+        public Lang.API.TypeSystem.TypeClass BaseOperandType => OperandType;
+        public string DisplayName => TypeName;
+        public bool IsArray => false;
+        public bool IsMultiInstance => false;
+        public bool IsReference => false;
+        public int MaxStringLength => 0;
+        public IDimension[] ArrayDimensions => null;
+        public ICoreObject GetExternalType() => null;
+    }
+}
+
+namespace Siemens.Welrator.HwConfiguration.Basics.Basics
+{
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Siemens.Automation.ObjectFrame;
+
+    /// <summary>
+    /// The hardware configuration's facade: a device item's configuration object holds the item's configuration
+    /// attributes (the attribute set IConfigBaseData: NodeType, IPAddress, SubnetMask, DefaultRouterAddress) and links
+    /// what the item links (its nodes, NodeData.InRelations.DeviceItemNodes).
+    /// </summary>
+    public class HwcnBasicsFacade : Siemens.Automation.CommonServices.ServiceDlc, IHwcnBasicsFacade
+    {
+        public IConfigBase GetConfigObject(ICoreObject coreObject) => coreObject == null ? null : new ConfigItem((CoreObject)coreObject);
+
+        private sealed class ConfigItem : IConfigBase, IConfigLinkAccess, IConfigAttributeAccess
+        {
+            private readonly CoreObject m_Item;
+            public ConfigItem(CoreObject item) { m_Item = item; }
+            public IConfigLinkAccess LinkAccess => this;
+            public IConfigAttributeAccess AttributeAccess => this;
+            public IConfigBase ConfigObject => this;
+            public object GetValue(string name) => m_Item.GetAttributeValue(typeof(Model.IConfigBaseData).FullName, name);
+            public T GetAnyAttribute<T>(string name, AttributeAccessCode accessCode, T defaultValue) => GetValue(name) is T value ? value : defaultValue;
+            public IConfigObjectCollection GetObjectCollection(int relationId)
+                => new Collection(m_Item.GetLinkedObjects(new Siemens.Automation.ObjectFrame.Meta.RelationId(relationId)).Cast<CoreObject>().Select(o => (IConfigObject)new ConfigItem(o)).ToList());
+        }
+
+        private sealed class Collection : IConfigObjectCollection
+        {
+            private readonly List<IConfigObject> m_Objects;
+            public Collection(List<IConfigObject> objects) { m_Objects = objects; }
+            public IEnumerator<IConfigObject> GetEnumerator() => m_Objects.GetEnumerator();
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+    }
+}

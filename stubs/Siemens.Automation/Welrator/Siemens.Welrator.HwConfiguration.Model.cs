@@ -2,4 +2,5 @@
 namespace Siemens.Welrator.HwConfiguration.Model
 {
     public partial interface IConfigBaseData { }
+    public partial interface IDeviceItemData { string InvariantTypeName { get; } }
 }
