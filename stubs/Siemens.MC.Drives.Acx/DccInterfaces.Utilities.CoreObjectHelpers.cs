@@ -51,7 +51,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjec
     {
         public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("ControlUnit", withAssembly);
 
-        public static bool IsControlUnit(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.ControlUnit;
+        // a SINAMICS control unit is its device's main non-programmable target
+        public static bool IsControlUnit(ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.ControlUnit || AcxObjectModel.KindOf(coreObject) == AcxObjectKind.MainNonProgrammableTarget;
     }
 
     public static class HwCoreObjHelper

@@ -49,6 +49,9 @@ namespace Siemens.MC.Drives.Acx
             var persistence = (CorePersistence)workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence");
             TypeOf(persistence, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit");
             TypeOf(persistence, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject");
+            // a drive object aggregates its DCC chart container (DriveObject2DccChartContainer; the container's DccChartContainer2DriveObject)
+            persistence.CoreMeta.RegisterChildRelation(new RelationId(10739969), new TypeId(10686465));
+            persistence.CoreMeta.RegisterInverse(new RelationId(10739969), new RelationId(10735873));
             return base.Attach(workingContext);
         }
 
@@ -99,25 +102,32 @@ namespace Siemens.MC.Drives.Acx
             ICoreObject controlUnit = Create(persistence, context, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit", device, "Control_Unit");
             ((ICoreAttributes)controlUnit.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "AcxSinamics.CU.240E-2";
             AcxObjectModel.Register(controlUnit, AcxObjectKind.MainNonProgrammableTarget, device, 1, "CU");
-            RegisterDriveObject(controlUnit, "CU");
+            var bico = new DccBicoServer();
+            RegisterDriveObject(workingContext, controlUnit, "CU", bico);
 
             ushort number = 2;
             foreach (string driveObjectName in driveObjectNames)
             {
                 ICoreObject driveObject = Create(persistence, context, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject", device, driveObjectName);
                 AcxObjectModel.Register(driveObject, AcxObjectKind.DriveObject, controlUnit, number++, "SERVO");
-                RegisterDriveObject(driveObject, "SERVO");
+                RegisterDriveObject(workingContext, driveObject, "SERVO", bico);
             }
 
             return device;
         }
 
-        /// <summary>The drive object's services and its type name (in the host's expando attributes).</summary>
-        private static void RegisterDriveObject(ICoreObject driveObject, string typeName)
+        /// <summary>The drive object's services (the device's BICO server among them) and its type name (in the host's expando attributes).</summary>
+        private static void RegisterDriveObject(IWorkingContext workingContext, ICoreObject driveObject, string typeName, DccBicoServer bico)
         {
             ((CoreObject)driveObject).SetAttributeValue("Siemens.MC.Drives.Acx.Model.IPersistentExpandoAttributeSet", "TypeName", typeName);
-            s_Services.Register(driveObject, new DccChartDoPartManager(driveObject));
-            s_Services.Register(driveObject, new BusinessLogic.Dcc.DccParameterManagerFactory().CreateDccParameterManager(driveObject));
+            // the target's system folder of the function charts (the project tree's chart folder, where a chart import starts),
+            // which the platform's folder service makes with the target
+            ((Siemens.Automation.DomainServices.FolderService.IFolderService)workingContext.DlcManager.Load("Siemens.Automation.DomainServices.FolderService"))
+                .GetAppropriateFolder(driveObject, "Siemens.Welrator.FunctionCharts.PublicCoreModel.BrowsingProxyData", true, false);
+            var parameters = (BusinessLogic.Dcc.DccParameterManager)new BusinessLogic.Dcc.DccParameterManagerFactory().CreateDccParameterManager(driveObject);
+            s_Services.Register(driveObject, new DccChartDoPartManager(driveObject, workingContext, parameters));
+            s_Services.Register(driveObject, parameters);
+            s_Services.Register(driveObject, bico);
         }
 
         /// <summary>The host's object type of that id, registered with the project's meta model on first use.</summary>
@@ -140,15 +150,21 @@ namespace Siemens.MC.Drives.Acx
 
     /// <summary>
     /// The host's DCC part of a drive object: one part per chart, a core object below the drive object named
-    /// after the chart, holding the chart's GUID and id. A part for a name that is taken is refused.
+    /// after the chart, holding the chart's GUID and id. A part for a name that is taken is refused. The part's
+    /// parameters are the drive object's parameters of the chart's descriptions (IDccParameterDescriptionProviderAccessor,
+    /// at their default values): created with the part, deleted with it.
     /// </summary>
     public class DccChartDoPartManager : IDccChartDoPartManager, BusinessLogic.Dcc.Interfaces.Utilities.IDcbLibOaActivator
     {
         private readonly ICoreObject m_DriveObject;
+        private readonly IWorkingContext m_WorkingContext;
+        private readonly BusinessLogic.Dcc.DccParameterManager m_Parameters;
 
-        public DccChartDoPartManager(ICoreObject driveObject)
+        public DccChartDoPartManager(ICoreObject driveObject, IWorkingContext workingContext, BusinessLogic.Dcc.DccParameterManager parameters)
         {
             m_DriveObject = driveObject;
+            m_WorkingContext = workingContext;
+            m_Parameters = parameters;
         }
 
         public IEnumerable<DccPart> Parts => PartObjects().Select(p => new DccPart(p));
@@ -170,12 +186,22 @@ namespace Siemens.MC.Drives.Acx
             ((ICoreAttributes)part.GetAttributeSet(typeof(ICoreAttributes))).Name = chartName;
             var data = new DccPart(part) { ChartGuid = chartGuid, ChartId = chartId };
             AcxObjectModel.Register(part, AcxObjectKind.DriveObjectPart, m_DriveObject, chartId, "DCC");
+
+            m_WorkingContext.DlcResolver.TryGet(out IDccParameterDescriptionProviderAccessor descriptions);
+            foreach (DccParameterDescriptionHolder description in descriptions.GetProvider(m_DriveObject, chartName).GetDescriptions().Values)
+            {
+                m_Parameters.CreateDccParameter(chartName, new DccParameterHolder(description, description.DefaultValue), notificationMode);
+            }
         }
 
         public void DeleteDccDriveObjectPart(string chartName, NotificationMode notificationMode)
         {
             ICoreObject part = FindPart(chartName) ?? throw new InvalidOperationException("The drive object " + NameOf(m_DriveObject) + " has no DCC part for the chart " + chartName + ".");
             part.Delete();
+            foreach (IDccParameter parameter in m_Parameters.ParametersOf(chartName))
+            {
+                m_Parameters.DeleteDccParameter(chartName, parameter.DccParameterIdentifier.ParameterNumber, notificationMode);
+            }
         }
 
         public void RenameDccDriveObjectPart(string chartOldName, string chartNewName)

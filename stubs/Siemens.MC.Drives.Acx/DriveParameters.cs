@@ -1,5 +1,5 @@
 // Stand-in for the drive-configuration host's parameter list of a drive object (Siemens.MC.Drives.Acx, outside host):
-// the drive's DCC time slices (p21000) and the DCC parameters the charts create on a drive object (numbers 21500..25999), their descriptions
+// the drive's DCC time slices (p21000) and the DCC parameters the charts create on a drive object (their runtime groups from 21100, a user's 21500..25999), their descriptions
 // and values, value-change subscriptions, and the compilation results the host keeps per chart.
 using System;
 using System.Collections.Generic;
@@ -53,6 +53,9 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 
         public IEnumerable<IDccParameter> Parameters => m_Parameters.Values;
 
+        /// <summary>The parameters a chart's DCC part holds.</summary>
+        public IList<IDccParameter> ParametersOf(string chartName) => m_Parameters.Values.Where(p => p.ChartName == chartName).ToList<IDccParameter>();
+
         public bool IsParameterAlreadyDefined(ushort parameterNumber) => m_Parameters.ContainsKey(parameterNumber);
 
         public ushort GetNextFreeParameterNumber()
@@ -69,9 +72,9 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 
         public void CreateDccParameter(string chartName, DccParameterHolder parameter, NotificationMode notificationMode)
         {
-            if (!CanCreateDccParameter(parameter.ParameterNumber))
+            if (IsParameterAlreadyDefined(parameter.ParameterNumber))
             {
-                throw new InvalidOperationException("The parameter p" + parameter.ParameterNumber + " can't be created on the drive object.");
+                throw new InvalidOperationException("The parameter p" + parameter.ParameterNumber + " is already defined on the drive object.");
             }
             m_Parameters[parameter.ParameterNumber] = new DriveParameter(chartName, parameter.Description, parameter.Value);
         }

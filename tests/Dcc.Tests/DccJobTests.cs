@@ -10,6 +10,8 @@ using Siemens.MC.Drives.Dcc.DccLogic.Export;
 using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
+using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection;
+using Siemens.Automation.DomainServices;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.Common.Progress;
@@ -103,6 +105,49 @@ namespace Dcc.Tests
             Assert.Equal(new[] { "Chart_1" }, charts.Tasks.Select(task => task.Name));
             Assert.Equal("Chart_1", Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts).ChartName);
             Assert.Equal("Chart_2", UChart.CreateChart(charts.Declarations, "Chart_1").Object.Name);
+        }
+
+        [Fact]
+        public void Job1And8_AChartsDccPartHoldsItsRuntimeGroupParameters_WhichARenameModifiesAndADeleteRemoves()
+        {
+            string[] lines = File.ReadAllLines(Example("chart.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+            var parameters = (Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccParameterManager)DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(Servo1);
+
+            // As ChartImportExecutor imports the file its dialog gives.
+            Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.None).Import(Servo1, Example("Chart_1.dcc")).SinamicsResultCode);
+            Assert.Equal(new ushort[] { 21100, 21101, 21102 }, parameters.ParametersOf("Chart_1").Select(p => p.DccParameterIdentifier.ParameterNumber));
+
+            string renamed = m_Host.Run(lines[3]);
+            Assert.Contains("Speed (DccChartPart)", renamed);
+            Assert.Contains("Speed (5246990)", renamed);
+            Assert.Equal(3, parameters.ParametersOf("Speed").Count);
+
+            Assert.Contains("result: Success", m_Host.Run(lines[4]));
+            Assert.DoesNotContain("Speed", m_Host.Tree());
+            Assert.Equal(new ushort[] { 21000 }, parameters.Parameters.Select(p => p.DccParameterIdentifier.ParameterNumber));
+        }
+
+        [Fact]
+        public void Job7_AChartIsKnowHowProtected_ARenameIsRefused_AndOnlyTheRightPasswordUnprotectsIt()
+        {
+            var messages = new System.Collections.Generic.List<string>();
+            var feedback = (Siemens.Automation.CommonServices.StandardFeedbackService)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            feedback.FeedbackLogged += (sender, e) => messages.Add(e.Cell.Text.ToString());
+            IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
+            var charts = new System.Collections.Generic.List<UChart> { new UChart(UChart.CreateChart(new UChartContainer(container).Declarations, "Chart_1").Object) };
+
+            // As ChartKnowHowProtectionExecutor runs it with the password its dialog gives.
+            Assert.True(new ChartKnowHowProtector(m_Host.WorkingContext, charts, false, true).ChangeProtectionState(SecurePassword.Create("secret")));
+            Assert.True(charts[0].IsChartKnowHowProtected);
+            Assert.Contains("feedback: Information: PasswordProtected", m_Host.Run("FunctionCharts.SetProperty Name=FunctionCharts.Name Value=Speed @Drive_1/Servo_1/ResourceData2/Chart_1"));
+
+            var unprotector = new ChartKnowHowProtector(m_Host.WorkingContext, charts, true, true);
+            Assert.True(unprotector.CheckPrerequisites());
+            Assert.False(unprotector.ChangeProtectionState(SecurePassword.Create("wrong")));
+            Assert.Contains("ChartKhp_Error_DecryptionFailed", messages);
+            Assert.True(charts[0].IsChartKnowHowProtected);
+            Assert.True(unprotector.ChangeProtectionState(SecurePassword.Create("secret")));
+            Assert.False(charts[0].IsChartKnowHowProtected);
         }
 
         [Fact]

@@ -48,16 +48,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         public DeletedType DeletedObjectType { get; set; }
 
         /// <summary>
-        /// Runs the action once the deletion's hook work is done: it is scheduled as the last of
-        /// the hook executions of this deletion.
+        /// Runs the action once the deletion is done (the context's clean-up).
         /// </summary>
         public void RegisterCleanup(Action cleanup)
         {
-            m_CfcContext.Execute(int.MaxValue, context =>
-            {
-                cleanup();
-                return null;
-            });
+            m_CfcContext.RegisterCleanup(cleanup);
         }
 
         public override bool DispatchApprovalCall(IOnlineChangeGatekeeperInternal gatekeeper, IWorkingContext workingContext, out SinamicsResult reasoning)

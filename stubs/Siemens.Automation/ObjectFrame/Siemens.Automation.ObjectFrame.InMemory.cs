@@ -372,6 +372,8 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, true);
             if (index < 0 || index > links.Count) index = links.Count;
             links.Insert(index, target);
+            // a link of an aggregating (deep) relation makes an object that has no parent yet this object's child
+            if (target is CoreObject child && child.m_Parent == null && RelationOf(relation).IsDeep) { child.m_Parent = this; child.ParentRelation = (RelationId)relation; }
             if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other && !other.Linked(inverse).Contains(this)) other.Insert(inverse, this, -1);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, true));
             return index;
@@ -447,6 +449,7 @@ namespace Siemens.Automation.ObjectFrame
             if (m_Services.TryGetValue(serviceType, out var service)) return service;
             if (serviceType.IsInstanceOfType(this)) return this;
             return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType)
+                ?? m_BusinessLogic.Values.OfType<IServiceProvider>().Select(b => b.GetService(serviceType)).FirstOrDefault(service => service != null)
                 ?? (serviceType == typeof(global::Siemens.Automation.Basics.DataBinding.IPropertyContainer) ? AttributeProperties : Persistence.GetService(serviceType));
         }
 

@@ -124,8 +124,9 @@ namespace Siemens.Automation.ObjectFrame.Private
 
         protected object ProtectedGetAttribute(int index)
         {
-            if (CoreObject is CoreObject owner) return owner.GetAttributeValue(m_SetName, AttributeName(index));
-            return m_Values.TryGetValue(index, out var value) ? value : null;
+            object value = CoreObject is CoreObject owner ? owner.GetAttributeValue(m_SetName, AttributeName(index)) : m_Values.TryGetValue(index, out var own) ? own : null;
+            // an unset map attribute reads as an empty map
+            return value ?? (index < m_Properties.Length && m_Properties[index].PropertyType == typeof(CoreMap) ? new CoreMap() : null);
         }
 
         protected bool ProtectedGetAttributeBool(int index) => ProtectedGetAttribute(index) is bool value && value;
