@@ -133,7 +133,7 @@ namespace Siemens.Automation.CommonServices
 
     /// <summary>
     /// The generic browser: children are the objects related through the relations of the view scope; a child's parent
-    /// is the object it was browsed from.
+    /// is the object it was browsed from (a core object not browsed yet: its parent).
     /// </summary>
     public partial class StandardGenericBrowser : IGenericBrowser
     {
@@ -176,7 +176,7 @@ namespace Siemens.Automation.CommonServices
         public IBrowsable GetParent(IBrowsable child)
         {
             IBrowsable parent;
-            return child != null && m_Parents.TryGetValue(child, out parent) ? parent : null;
+            return child != null && m_Parents.TryGetValue(child, out parent) ? parent : (child as ObjectFrame.ICoreObject)?.GetParent() as IBrowsable;
         }
 
         public bool IsLeaf(IBrowsable parent)
@@ -690,7 +690,10 @@ namespace Siemens.Automation.CommonServices.Undo
         public bool IsRedo { get; private set; }
     }
 
-    /// <summary>Undo and redo stacks: a unit done by Undo adds its inverse, which goes to the redo stack (and back).</summary>
+    /// <summary>
+    /// Undo and redo stacks: a unit done by Undo adds its inverse, which goes to the redo stack (and back). The units
+    /// added while a group is open (a command runs, Undo or Redo does a unit) are one unit.
+    /// </summary>
     public partial class UndoManager : IUndoManager, IUndoManagerUIBinding
     {
         private readonly Stack<IUndoUnit> m_Undo = new Stack<IUndoUnit>();
@@ -703,9 +706,9 @@ namespace Siemens.Automation.CommonServices.Undo
 
         public void Add(IUndoUnit undoUnit)
         {
-            if (m_Target != null)
+            if (OpenGroup != null)
             {
-                m_Target.Push(undoUnit);
+                OpenGroup.Add(undoUnit);
                 return;
             }
             m_Undo.Push(undoUnit);
@@ -727,7 +730,9 @@ namespace Siemens.Automation.CommonServices.Undo
                 return false;
             }
             var unit = from.Pop();
+            var outer = OpenGroup;
             m_Target = to;
+            OpenGroup = new UnitGroup();
             bool done;
             try
             {
@@ -735,6 +740,11 @@ namespace Siemens.Automation.CommonServices.Undo
             }
             finally
             {
+                if (OpenGroup.Count > 0)
+                {
+                    to.Push(OpenGroup);
+                }
+                OpenGroup = outer;
                 m_Target = null;
             }
             DataChangesExecuted?.Invoke(this, new UndoEventArgs(isRedo));
