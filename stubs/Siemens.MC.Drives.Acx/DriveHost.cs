@@ -120,10 +120,6 @@ namespace Siemens.MC.Drives.Acx
         private static void RegisterDriveObject(IWorkingContext workingContext, ICoreObject driveObject, string typeName, DccBicoServer bico)
         {
             ((CoreObject)driveObject).SetAttributeValue("Siemens.MC.Drives.Acx.Model.IPersistentExpandoAttributeSet", "TypeName", typeName);
-            // the target's system folder of the function charts (the project tree's chart folder, where a chart import starts),
-            // which the platform's folder service makes with the target
-            ((Siemens.Automation.DomainServices.FolderService.IFolderService)workingContext.DlcManager.Load("Siemens.Automation.DomainServices.FolderService"))
-                .GetAppropriateFolder(driveObject, "Siemens.Welrator.FunctionCharts.PublicCoreModel.BrowsingProxyData", true, false);
             var parameters = (BusinessLogic.Dcc.DccParameterManager)new BusinessLogic.Dcc.DccParameterManagerFactory().CreateDccParameterManager(driveObject);
             s_Services.Register(driveObject, new DccChartDoPartManager(driveObject, workingContext, parameters));
             s_Services.Register(driveObject, parameters);

@@ -112,17 +112,18 @@ namespace Dcc.Tests
         {
             string[] lines = File.ReadAllLines(Example("chart.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
             var parameters = (Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccParameterManager)DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(Servo1);
+            Assert.Contains("No valid licence for SINAMICS DCC", m_Host.Run(lines[1]));
 
             // As ChartImportExecutor imports the file its dialog gives.
             Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.None).Import(Servo1, Example("Chart_1.dcc")).SinamicsResultCode);
             Assert.Equal(new ushort[] { 21100, 21101, 21102 }, parameters.ParametersOf("Chart_1").Select(p => p.DccParameterIdentifier.ParameterNumber));
 
-            string renamed = m_Host.Run(lines[3]);
+            string renamed = m_Host.Run(lines[2]);
             Assert.Contains("Speed (DccChartPart)", renamed);
             Assert.Contains("Speed (5246990)", renamed);
             Assert.Equal(3, parameters.ParametersOf("Speed").Count);
 
-            Assert.Contains("result: Success", m_Host.Run(lines[4]));
+            Assert.Contains("result: Success", m_Host.Run(lines[3]));
             Assert.DoesNotContain("Speed", m_Host.Tree());
             Assert.Equal(new ushort[] { 21000 }, parameters.Parameters.Select(p => p.DccParameterIdentifier.ParameterNumber));
         }

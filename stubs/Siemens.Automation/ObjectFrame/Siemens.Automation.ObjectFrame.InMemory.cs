@@ -374,8 +374,6 @@ namespace Siemens.Automation.ObjectFrame
             var links = Links(relation, true);
             if (index < 0 || index > links.Count) index = links.Count;
             links.Insert(index, target);
-            // a link of an aggregating (deep) relation makes an object that has no parent yet this object's child
-            if (target is CoreObject child && child.m_Parent == null && RelationOf(relation).IsDeep) { child.m_Parent = this; child.ParentRelation = (RelationId)relation; }
             if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other && !other.Linked(inverse).Contains(this)) other.Insert(inverse, this, -1);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, true));
             return index;
@@ -456,8 +454,17 @@ namespace Siemens.Automation.ObjectFrame
             if (m_Services.TryGetValue(serviceType, out var service)) return service;
             if (serviceType.IsInstanceOfType(this)) return this;
             return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType)
-                ?? m_BusinessLogic.Values.OfType<IServiceProvider>().Select(b => b.GetService(serviceType)).FirstOrDefault(service => service != null)
+                ?? ServiceOfBusinessLogic(serviceType)
                 ?? (serviceType == typeof(global::Siemens.Automation.Basics.DataBinding.IPropertyContainer) ? AttributeProperties : Persistence.GetService(serviceType));
+        }
+
+        // The services of the object's business logic; one that asks its core object back while answering is not asked again.
+        [ThreadStatic] private static HashSet<CoreObject> t_Answering;
+        private object ServiceOfBusinessLogic(Type serviceType)
+        {
+            if (!(t_Answering ?? (t_Answering = new HashSet<CoreObject>())).Add(this)) return null;
+            try { return m_BusinessLogic.Values.OfType<IServiceProvider>().Select(b => b.GetService(serviceType)).FirstOrDefault(service => service != null); }
+            finally { t_Answering.Remove(this); }
         }
 
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;
