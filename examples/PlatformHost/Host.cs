@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -213,7 +214,8 @@ namespace PlatformHost
                 {
                     if (word.StartsWith("@"))
                     {
-                        objects.Add(Browsable(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word)));
+                        ICoreObject found = Find(word.Substring(1));
+                        objects.Add((found != null ? Browsable(found) : GridRow(word.Substring(1))) ?? throw new ArgumentException("No object " + word));
                         continue;
                     }
                     int equals = word.IndexOf('=');
@@ -275,7 +277,9 @@ namespace PlatformHost
 
         /// <summary>
         /// A grid cell's edit: the object's business-logic property adapter of that id takes the text through its type
-        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read.
+        /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read. A row of the
+        /// focused view's grid (no object of that name) hands the adapter of its cell in that column, as to the grid.
+        /// A list cell (a converter with standard values that takes no text) is given the value shown as that text.
         /// </summary>
         private string Property(string idAndText, string objectName)
         {
@@ -283,12 +287,17 @@ namespace PlatformHost
             string id = equals < 0 ? idAndText : idAndText.Substring(0, equals);
             try
             {
-                ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
-                var adapter = (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id);
+                ICoreObject coreObject = Find(objectName);
+                var adapter = coreObject != null ? (IPropertyAdapter)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id)
+                    : ((GridRow(objectName) as IServiceProvider)?.GetService(typeof(IPropertyContainer)) as IPropertyContainer ?? throw new ArgumentException("No object @" + objectName))[id];
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 if (equals >= 0)
                 {
-                    adapter.PropertyValue = adapter.TypeConverter != null ? adapter.TypeConverter.ConvertFrom(null, culture, idAndText.Substring(equals + 1)) : idAndText.Substring(equals + 1);
+                    string text = idAndText.Substring(equals + 1);
+                    TypeConverter converter = adapter.TypeConverter;
+                    // A cell of a converter that takes no text is a list: the value picked is the one shown as the text.
+                    adapter.PropertyValue = converter == null ? text : converter.GetStandardValuesSupported(null) && !converter.CanConvertFrom(typeof(string))
+                        ? converter.GetStandardValues(null).Cast<object>().FirstOrDefault(v => converter.ConvertToString(null, culture, v) == text) : converter.ConvertFrom(null, culture, text);
                 }
                 return "property: " + id + " = " + (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue) + Environment.NewLine;
             }
@@ -363,6 +372,21 @@ namespace PlatformHost
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
                 && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject)) ?? (object)coreObject;
+        }
+
+        /// <summary>
+        /// A row of the focused view's grid by its class name ("EventGridRow[2]" is the second), as the grid hands the rows
+        /// the user selected to a command; null without one.
+        /// </summary>
+        private object GridRow(string name)
+        {
+            Match indexed = Regex.Match(name, @"^(.*?)(?:\[(\d+)\])?$");
+            var view = (WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter)?.FocusedComponent as Siemens.Automation.FrameApplication.IView;
+            Func<System.Windows.Forms.Control, IEnumerable<System.Windows.Forms.Control>> controls = null;
+            controls = control => new[] { control }.Concat(control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(controls));
+            var rows = view?.Control == null ? null : controls(view.Control).OfType<Siemens.Automation.UI.Controls.Grid.Grid>().FirstOrDefault()?.GridData;
+            return rows == null ? null : Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Where(row => row?.GetType().Name == indexed.Groups[1].Value)
+                .Skip(indexed.Groups[2].Success ? int.Parse(indexed.Groups[2].Value) - 1 : 0).FirstOrDefault();
         }
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)

@@ -22,5 +22,39 @@ namespace PlcSimAddin.Tests
             Assert.Contains("%IW10:P|Hexadecimal|", cells);
             Assert.Contains("%MW20|Bool|", cells);
         }
+
+        [Fact]
+        public void TriggeredEventReachesTheRuntimeWhichRefusesAnInterruptOfAPulledModule()
+        {
+            string output = PlatformHostRun.Script("trigger.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: EventTable.EventColumn = Hardware interrupt", output);
+            Assert.Contains("> EventTable.TriggerSingleEvent @EventGridRow[2]" + nl + "result: Handled" + nl
+                + "> property EventTable.InfoColumn @EventGridRow[2]" + nl + "property: EventTable.InfoColumn = " + nl, output);
+            Assert.Contains("> property EventTable.InfoColumn @EventGridRow[2]" + nl + "property: EventTable.InfoColumn = Siemens.Automation.Basics.ImageResource" + nl, output);
+        }
+
+        [Fact]
+        public void SequencePlaysPausesResumesAndStopsOnTheRuntime()
+        {
+            string output = PlatformHostRun.Script("play.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("full view: SequenceState = Running" + nl + "> PlcSim.StartSequence @Sequence_1" + nl + "result: Success", output);
+            Assert.Contains("full view: SequenceState = Paused" + nl + "> PlcSim.PauseSequence @Sequence_1" + nl + "result: Success", output);
+            Assert.Contains("full view: SequenceState = Stopped" + nl + "> PlcSim.StopSequence @Sequence_1" + nl + "result: Success", output);
+        }
+
+        [Fact]
+        public void RecordingMakesASequenceOfTheModifiesMadeWhileNotPaused()
+        {
+            string output = PlatformHostRun.Script("record.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Address = %IW10:P" + nl, output);
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Action = Set to value" + nl, output);
+            Assert.Contains("error: No object @SequenceRow[5]", output);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 
 namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
 {
@@ -24,6 +25,7 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
         {
             RowId = rowId;
             Parent = parent;
+            AddService<IPropertyContainer>(new Support.GridRowCells(this));
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.FrameApplication.BrowsableGridSupport;
 using Siemens.Automation.FrameApplication.BrowsableGridSupport.ViewData;
 using Siemens.Automation.UI.Controls.Grid;
@@ -47,6 +48,21 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid.Support
     /// <summary>
     /// Lays the grid out once it is created.
     /// </summary>
+    /// <summary>The adapters of a row's cells by column id: the grid takes a cell's adapter from its row's properties.</summary>
+    internal class GridRowCells : IPropertyContainer
+    {
+        private readonly IGridRow Row;
+
+        public GridRowCells(IGridRow row)
+        {
+            Row = row;
+        }
+
+        public event EventHandler ObjectChanged { add { } remove { } }
+        public IList<string> Properties => new string[0];
+        public IPropertyAdapter this[string name] => Row.GetCell(name)?.PropertyAdapter;
+    }
+
     internal class InitializationSupport : IInitializationSupport
     {
         private readonly Action<Grid> Initialize;
