@@ -17,10 +17,15 @@ namespace PlcSimAddin.Tests
             File.Delete(file);
             Assert.Contains("feedback: Information: SimTableExportExcelSucceed", PlatformHostRun.Script("export.txt"));
 
-            string workbook = File.ReadAllText(file);
-            string cells = string.Join("|", Regex.Matches(workbook, "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            string cells = Cells(file);
             Assert.Contains("%IW10:P|Hexadecimal|", cells);
             Assert.Contains("%MW20|Bool|", cells);
+        }
+
+        // The texts of a workbook's cells (SpreadsheetML), joined by "|".
+        private static string Cells(string workbook)
+        {
+            return string.Join("|", Regex.Matches(File.ReadAllText(workbook), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
         }
 
         [Fact]
@@ -38,12 +43,18 @@ namespace PlcSimAddin.Tests
         [Fact]
         public void SequencePlaysPausesResumesAndStopsOnTheRuntime()
         {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sequence.xlsx");
+            File.Delete(file);
             string output = PlatformHostRun.Script("play.txt", "PlcSimPoweredOn");
 
-            string nl = Environment.NewLine;
-            Assert.Contains("full view: SequenceState = Running" + nl + "> PlcSim.StartSequence @Sequence_1" + nl + "result: Success", output);
-            Assert.Contains("full view: SequenceState = Paused" + nl + "> PlcSim.PauseSequence @Sequence_1" + nl + "result: Success", output);
-            Assert.Contains("full view: SequenceState = Stopped" + nl + "> PlcSim.StopSequence @Sequence_1" + nl + "result: Success", output);
+            int state = 0;
+            foreach (string next in new[] { "Running", "Paused", "Running", "Stopped" })
+            {
+                state = output.IndexOf("full view: SequenceState = " + next, state + 1, StringComparison.Ordinal);
+                Assert.True(state > 0, "no SequenceState " + next + " in order:" + Environment.NewLine + output);
+            }
+            Assert.DoesNotContain("result: Failed", output);
+            Assert.Contains("|%QW4|Decimal Unsigned|Set to value|", Cells(file));
         }
 
         [Fact]

@@ -15,7 +15,7 @@ using Unity;
 
 namespace PlatformHost.PlcSim
 {
-    public class CompactSide : IDlc
+    public class CompactSide : IDlc, Siemens.Automation.CommonServices.ICommandTarget
     {
         public IWorkingContext WorkingContext { get; private set; }
         public string ClassName => GetType().FullName;
@@ -55,6 +55,33 @@ namespace PlatformHost.PlcSim
         public void PreDetach() { }
         public void Detach() { }
         public IDlc Clone(IWorkingContext workingContext) => null;
+
+        /// <summary>
+        /// "PlatformHost.PlcSim.WaitFor Name=value": waits (at most 30 s) until the full view's state of that name reads
+        /// that value; the runtime reports its changes from its own threads, after the command that asked for them.
+        /// </summary>
+        public Siemens.Automation.CommonServices.CommandResult Execute(Siemens.Automation.CommonServices.ICommand command)
+        {
+            var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
+            foreach (string name in command.Arguments.Keys)
+            {
+                for (DateTime end = DateTime.Now.AddSeconds(30); typeof(FullViewService).GetProperty(name)?.GetValue(fullView)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+            }
+            return new Siemens.Automation.CommonServices.CommandResult(Siemens.Automation.CommonServices.CommandReturnCodes.Success);
+        }
+
+        public bool IsResponsible(Siemens.Automation.CommonServices.ICommand command) => command.CommandID == "PlatformHost.PlcSim.WaitFor";
+        public bool UpdateCommandUI(Siemens.Automation.CommonServices.ICommand command, Siemens.Automation.CommonServices.ICommandUIUpdate updateUi) => true;
+        public Siemens.Automation.CommonServices.TargetUndoBehavior GetUndoBehavior(Siemens.Automation.CommonServices.ICommand command) => Siemens.Automation.CommonServices.TargetUndoBehavior.NonUndoable;
+        public string CreateMacro(Siemens.Automation.CommonServices.ICommand command) => null;
+
+        public void GetDescription(Siemens.Automation.CommonServices.ICommand command, out MultiLanguageString simpleDescription, out MultiLanguageString detailedDescription, out MultiLanguageString tooltipText)
+        {
+            simpleDescription = detailedDescription = tooltipText = null;
+        }
     }
 
     /// <summary>
