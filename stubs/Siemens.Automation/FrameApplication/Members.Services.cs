@@ -260,18 +260,49 @@ namespace Siemens.Automation.FrameApplication.ObjectSelector
         }
     }
 
-    // A tree of check boxes over the browsed objects; the selected collection is what is checked.
+    // A tree of check boxes over the browsed objects (the roots and their related objects in the view); the selected
+    // collection is what is checked, a node's children follow it. Checking a node adds it in place of what is selected
+    // below it; unchecking removes it and what is selected below it.
     internal sealed class ObjectSelectorControl : UserControl, IObjectSelectorControl
     {
         private readonly System.Windows.Forms.TreeView m_Tree = new System.Windows.Forms.TreeView { CheckBoxes = true, Dock = DockStyle.Fill };
         private IObjectSelectorSessionState m_SessionState;
+        private bool m_Following;
 
         internal ObjectSelectorControl(object browsingContextData, IBrowsableCollection selectedBrowsables)
         {
             BrowsingContextData = browsingContextData;
             SelectedBrowsables = selectedBrowsables;
             Controls.Add(m_Tree);
+            var data = browsingContextData as BrowsingContextData;
+            Fill(m_Tree.Nodes, data?.RootObjects, data?.ViewNames, false);
+            m_Tree.AfterCheck += (sender, e) =>
+            {
+                if (m_Following) return;
+                var below = Below(e.Node).ToList();
+                m_Following = true;
+                below.ForEach(node => node.Checked = e.Node.Checked);
+                m_Following = false;
+                var node = new[] { (IBrowsable)e.Node.Tag };
+                var selectedBelow = below.Select(n => (IBrowsable)n.Tag).Where(b => SelectedBrowsables.Cast<object>().Contains(b)).ToList();
+                CheckedStateChanged?.Invoke(this, e.Node.Checked ? new CheckedStateChangedEventArgs(CheckedStateChangedReason.Add, node, selectedBelow)
+                    : new CheckedStateChangedEventArgs(CheckedStateChangedReason.Remove, null, node.Concat(selectedBelow)));
+            };
         }
+
+        private void Fill(System.Windows.Forms.TreeNodeCollection nodes, IEnumerable browsables, string[] viewNames, bool isChecked)
+        {
+            foreach (IBrowsable browsable in browsables ?? new IBrowsable[0])
+            {
+                var node = nodes.Add(browsable.GetService<IPropertyContainer>()?[browsable.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string);
+                node.Tag = browsable;
+                node.Checked = isChecked || SelectedBrowsables.Cast<object>().Contains(browsable);
+                Fill(node.Nodes, browsable.GetRelatedObjects(viewNames), viewNames, node.Checked);
+            }
+        }
+
+        private static IEnumerable<System.Windows.Forms.TreeNode> Below(System.Windows.Forms.TreeNode node)
+            => node.Nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(child => new[] { child }.Concat(Below(child)));
 
         public object BrowsingContextData { get; private set; }
         public IBrowsableCollection SelectedBrowsables { get; private set; }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices.ProgressService;
@@ -16,6 +17,7 @@ using Siemens.Welrator.PlcLanguages.BlockLogic;
 using Siemens.Welrator.Testsuite.Base.Services;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
+using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
@@ -85,6 +87,47 @@ namespace Testsuite.Tests.Styleguide
             string output = string.Concat(File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "openness.txt")).SkipWhile(line => !line.StartsWith("action")).Select(host.Run));
             Assert.True(output.Contains("GetScope @NewRuleset_3" + Environment.NewLine + "result: Success [Program blocks]"), output);
             Assert.True(output.Contains("The object with the same name already exists") && host.Find("Naming") != null, output);
+        }
+
+        /// <summary>
+        /// The ruleset editor's scope selector (the drop-down the DisplayScope command gives the editor's toolbar): the
+        /// user checks the project in the object selector, which becomes the ruleset's scope in place of the block folder.
+        /// </summary>
+        [Fact]
+        public void ScopeSelectorSavesTheScopeTheUserChecks()
+        {
+            var host = RulesetOnTheProgram().Host;
+            var browser = host.WorkingContext.DlcResolver.Get<IGenericBrowser>("Siemens.Automation.CommonServices.GenericBrowser");
+            var ruleset = browser.GetChildren((IBrowsable)host.Find("Styleguide"), new[] { "AggregatedElements" }, null, null, BrowsableCollectionBehavior.Default).Cast<IBrowsable>().Single(b => b.GetBrowsableType().TypeName == "Styleguide.Browsable.Ruleset");
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var command = processor.CreateCommand("Testsuite.Ruleset.DisplayScope", new ArrayList { ruleset }, new NameObjectCollection());
+            command.ContextObject = ruleset;
+            var toolbar = new ScopeToolbar();
+            new Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler.SetScope(TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL).GetUIDataProvider()).UpdateCommandUI(command, toolbar);
+            var editor = (System.Drawing.Design.UITypeEditor)toolbar.PropertyContainer[toolbar.PropertyName].TypeEditor;
+            editor.EditValue(null, new DropDown(host.RootObject), null);
+            Assert.Same(host.RootObject, Assert.Single(ruleset.GetService<IRulesetDO>().ExecutionScope).TargetLink);
+        }
+
+        private sealed class ScopeToolbar : CommandUIUpdate, Siemens.Automation.FrameApplication.ICommandUIUpdateData
+        {
+            public IPropertyContainer PropertyContainer { get; set; }
+            public string PropertyName { get; set; }
+        }
+
+        /// <summary>The user's part in the drop-down: the object selector's node of the object checked.</summary>
+        private sealed class DropDown : IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            private readonly object m_Checked;
+            public DropDown(object toCheck) { m_Checked = toCheck; }
+            public object GetService(Type serviceType) => serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+            public void CloseDropDown() { }
+            public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form dialog) => System.Windows.Forms.DialogResult.Cancel;
+            public void DropDownControl(System.Windows.Forms.Control control)
+            {
+                var tree = (System.Windows.Forms.TreeView)control.Controls[0];
+                tree.Nodes.Cast<System.Windows.Forms.TreeNode>().Single(node => node.Tag == m_Checked).Checked = true;
+            }
         }
 
         /// <summary>
