@@ -99,6 +99,34 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
+        /// Job 6 behind the licence: the Openness execution of a test case (085, as its dispatcher runs it after the licence
+        /// check) opens the test case's editor view logic on its saved text and runs it on the runtime stand-in: the failing
+        /// assert is in the log file.
+        /// </summary>
+        [Fact]
+        public void OpennessExecutionOfATestcase()
+        {
+            Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data", "Servers.xml"));
+            OpcuaServer.Reset();
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var testcase = created[0];
+            EditorLogic(host, session, testcase, "opc.tcp://localhost:4840");
+            // the text saved as the editor saves it
+            session.WorkflowManager.GetWorkflow("Testsuite.SystemTest.UpdateTestcase").Execute(new Siemens.Welrator.Testsuite.Common.Entity.PlatformWrapper(testcase.GetService<Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable.ParentBrowsable>().Parent),
+                new List<Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation> { new Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation { CommandId = "Testsuite.Update", Id = testcase.GetService<ISystemTestcaseDO>().Id, Data = new Dictionary<string, object> { { "TestcaseData", c_Script } },
+                    UndoDescription = new Siemens.Welrator.Testsuite.Common.Entity.UndoDescription { ResourceId = "UndoRedo_EditedText", ResourceAssembly = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).Assembly.ManifestModule.Name,
+                        TypeName = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).FullName, SupportedValues = new object[0] } } });
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var command = processor.CreateCommand("Testsuite.SystemTest.Openness.ExecuteTestcase", new System.Collections.ArrayList { testcase },
+                new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("systemtestcase", testcase) } } });
+            var result = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExecuteTestcase(SystemTestTargetRepo.GetInstance.GetSemanticDataProvider).Execute(command);
+            Assert.Equal(CommandReturnCodes.Successful, result.ReturnCode);
+            Assert.Contains("Error: \"Motor_DB\".Running:", File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single()));
+        }
+
+        /// <summary>
         /// Job 2: the editor logic of a test case parses its text and checks it against the server interface of the test
         /// case's scope: the example's variables pass, a variable the server interface doesn't hold is reported.
         /// </summary>

@@ -1081,7 +1081,24 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
             Tree = new Tree.Tree(this);
         }
 
-        public Tree.Tree Tree { get; private set; }
+        // The logical root is the tree root's first child from the start, as the views that fill the tree read it.
+        public Tree.Tree Tree
+        {
+            get
+            {
+                if (m_LogicalRoot == null && !m_CreatingLogicalRoot)
+                {
+                    m_CreatingLogicalRoot = true;
+                    _ = LogicalRoot;
+                    m_CreatingLogicalRoot = false;
+                }
+                return m_Tree;
+            }
+            private set { m_Tree = value; }
+        }
+
+        private Tree.Tree m_Tree;
+        private bool m_CreatingLogicalRoot;
         public bool IntellisenseMode { get; private set; }
         public bool Disposed { get; private set; }
         public virtual IFeedbackContext FeedbackContext { get; set; }

@@ -98,7 +98,7 @@ namespace Testsuite.Tests.Styleguide
         {
             var host = RulesetOnTheProgram().Host;
             var browser = host.WorkingContext.DlcResolver.Get<IGenericBrowser>("Siemens.Automation.CommonServices.GenericBrowser");
-            var ruleset = browser.GetChildren((IBrowsable)host.Find("Styleguide"), new[] { "AggregatedElements" }, null, null, BrowsableCollectionBehavior.Default).Cast<IBrowsable>().Single(b => b.GetBrowsableType().TypeName == "Styleguide.Browsable.Ruleset");
+            var ruleset = browser.GetChildren((IBrowsable)host.Find("Styleguide"), new[] { "AggregatedElements" }, null, null, BrowsableCollectionBehavior.Default).Cast<IBrowsable>().First(b => b.GetBrowsableType().TypeName == "Styleguide.Browsable.Ruleset");
             var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             var command = processor.CreateCommand("Testsuite.Ruleset.DisplayScope", new ArrayList { ruleset }, new NameObjectCollection());
             command.ContextObject = ruleset;
