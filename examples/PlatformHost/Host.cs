@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -222,7 +223,8 @@ namespace PlatformHost
                 {
                     if (word.StartsWith("@"))
                     {
-                        objects.Add(Browsable(Find(word.Substring(1)) ?? throw new ArgumentException("No object " + word)));
+                        ICoreObject found = Find(word.Substring(1));
+                        objects.Add((found != null ? Browsable(found) : GridRow(word.Substring(1))) ?? throw new ArgumentException("No object " + word));
                         continue;
                     }
                     int equals = word.IndexOf('=');
@@ -297,7 +299,9 @@ namespace PlatformHost
         /// <summary>
         /// A grid cell's edit: the object's business-logic property adapter of that id takes the text through its type
         /// converter, as a cell passes what the user typed ("id=text"); without "=text" it is only read, and from then on
-        /// shown, as a cell listens to its adapter. "wait id=text" shows it until it reads that text (at most 30 s).
+        /// shown, as a cell listens to its adapter. "wait id=text" shows it until it reads that text (at most 30 s). A row
+        /// of the focused view's grid (no object of that name) hands the adapter of its cell in that column, as to the grid.
+        /// A list cell (a converter with standard values that takes no text) is given the value shown as that text.
         /// </summary>
         private string Property(string idAndText, string objectName, bool wait = false)
         {
@@ -305,14 +309,19 @@ namespace PlatformHost
             string id = equals < 0 ? idAndText : idAndText.Substring(0, equals);
             try
             {
-                ICoreObject coreObject = Find(objectName) ?? throw new ArgumentException("No object @" + objectName);
+                ICoreObject coreObject = Find(objectName);
+                var connector = (Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject;
                 // else the property of that name of the object's business logic (a folder's name)
-                var adapter = (IPropertyAdapter)(((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic(id)
-                    ?? (((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IPropertyContainerExtender)?[id]);
+                var adapter = connector != null ? (IPropertyAdapter)(connector.GetBusinessLogic(id) ?? (connector.GetBusinessLogic() as IPropertyContainerExtender)?[id])
+                    : ((GridRow(objectName) as IServiceProvider)?.GetService(typeof(IPropertyContainer)) as IPropertyContainer ?? throw new ArgumentException("No object @" + objectName))[id];
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 if (equals >= 0 && !wait)
                 {
-                    adapter.PropertyValue = adapter.TypeConverter != null ? adapter.TypeConverter.ConvertFrom(null, culture, idAndText.Substring(equals + 1)) : idAndText.Substring(equals + 1);
+                    string typed = idAndText.Substring(equals + 1);
+                    TypeConverter converter = adapter.TypeConverter;
+                    // A cell of a converter that takes no text is a list: the value picked is the one shown as the text.
+                    adapter.PropertyValue = converter == null ? typed : converter.GetStandardValuesSupported(null) && !converter.CanConvertFrom(typeof(string))
+                        ? converter.GetStandardValues(null).Cast<object>().FirstOrDefault(v => converter.ConvertToString(null, culture, v) == typed) : converter.ConvertFrom(null, culture, typed);
                 }
                 else if (m_Shown.Add(adapter))
                 {
@@ -401,6 +410,21 @@ namespace PlatformHost
                 && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject))
                 ?? (coreObject.IsTypeOf(Siemens.Automation.DomainModel.FolderData.TypeId) ? ((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IBrowsable : null)
                 ?? (object)coreObject;
+        }
+
+        /// <summary>
+        /// A row of the focused view's grid by its class name ("EventGridRow[2]" is the second), as the grid hands the rows
+        /// the user selected to a command; null without one.
+        /// </summary>
+        private object GridRow(string name)
+        {
+            Match indexed = Regex.Match(name, @"^(.*?)(?:\[(\d+)\])?$");
+            var view = (WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter)?.FocusedComponent as Siemens.Automation.FrameApplication.IView;
+            Func<System.Windows.Forms.Control, IEnumerable<System.Windows.Forms.Control>> controls = null;
+            controls = control => new[] { control }.Concat(control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(controls));
+            var rows = view?.Control == null ? null : controls(view.Control).OfType<Siemens.Automation.UI.Controls.Grid.Grid>().FirstOrDefault()?.GridData;
+            return rows == null ? null : Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Where(row => row?.GetType().Name == indexed.Groups[1].Value)
+                .Skip(indexed.Groups[2].Success ? int.Parse(indexed.Groups[2].Value) - 1 : 0).FirstOrDefault();
         }
 
         /// <summary>A value as printed: a browsable by its name, a collection of browsables by theirs.</summary>
