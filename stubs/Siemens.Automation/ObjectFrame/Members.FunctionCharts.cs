@@ -69,3 +69,23 @@ namespace Siemens.Automation.ObjectFrame
         }
     }
 }
+
+// Stand-in for the platform's copy conflict detection (a persistence's IPossibleConflictsDetectorService): an object
+// pasted below a parent conflicts with another object of the parent that is the same object (its Guid), as one pasted
+// back from another project is; names are the name service's.
+namespace Siemens.Automation.ObjectFrame
+{
+    using System.Linq;
+
+    public partial class CorePersistence : IPossibleConflictsDetectorService, IPossibleConflictsDetector
+    {
+        public IPossibleConflictsDetector CreateNewDetectorForAction(Meta.Action action) => this;
+
+        public ConflictObjectInfoCollection FindConflicts(ICoreObject source, ICoreObject target)
+        {
+            var conflicts = new ConflictObjectInfoCollection();
+            conflicts.AddRange(((CoreObject)target).AggregatedChildren.Where(child => child != source && child.Guid == source.Guid).Select(child => new ConflictObjectInfo(child.Id)));
+            return conflicts;
+        }
+    }
+}

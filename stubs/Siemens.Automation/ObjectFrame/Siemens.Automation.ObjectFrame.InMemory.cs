@@ -25,6 +25,7 @@ namespace Siemens.Automation.ObjectFrame
             NotificationService = new NotificationService();
             ProjectContext = new CoreContext(this, EnvironmentType.Project);
             AddService(typeof(INotificationService), NotificationService);
+            AddService(typeof(IPossibleConflictsDetectorService), this);
         }
 
         public IMetaInfo Meta { get; }

@@ -28,7 +28,7 @@ using Siemens.Welrator.FunctionCharts.TrendWatchModel;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
-    internal sealed partial class Resource : DomainObject, IEnvironmentChangeProvider, Siemens.Welrator.FunctionCharts.Logic.Interfaces.IResource, ILinkableObject, IBrowsingMaster, ICanDeleteHook, IDeletingHook, IDeleteHook
+    internal sealed partial class Resource : DomainObject, IRepresentative, IEnvironmentChangeProvider, Siemens.Welrator.FunctionCharts.Logic.Interfaces.IResource, ILinkableObject, IBrowsingMaster, ICanDeleteHook, IDeletingHook, IDeleteHook
     {
         #region Non-domain members
         #region Dependent objects
