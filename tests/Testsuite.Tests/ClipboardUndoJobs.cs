@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
@@ -27,7 +28,10 @@ namespace Testsuite.Tests
             return host;
         }
 
-        /// <summary>Job 1: a system test case's creation is undone and redone; copied, it is pasted beside itself, and the paste undone.</summary>
+        /// <summary>
+        /// Job 1: a system test case's creation, rename and deletion are undone and redone, its browsable following;
+        /// copied, it is pasted beside itself, and the paste undone.
+        /// </summary>
         [Fact]
         public void SystemTestcaseIsCopiedPastedAndUndone()
         {
@@ -35,6 +39,7 @@ namespace Testsuite.Tests
             Assert.True(new CreateTestcase().ExecuteWorkflow(SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _));
             Assert.DoesNotContain("Systemtestcase_1", host.Run("Application.Undo"));
             Assert.Contains("Systemtestcase_1 (TestsuiteData)", host.Run("Application.Redo"));
+            AssertRenameAndDeleteAreUndone(host, "Systemtestcase_1", "SystemTest.Browsable.SystemTestcase");
 
             Assert.Contains("result: Success", host.Run("Common.Copy @Systemtestcase_1"));
             Assert.Contains("Systemtestcase_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
@@ -42,9 +47,9 @@ namespace Testsuite.Tests
             Assert.DoesNotContain("Systemtestcase_3", host.Run("Application.Undo"));
         }
 
-        /// <summary>Job 7: a copied ruleset is pasted into its folder under a new name.</summary>
+        /// <summary>Job 7: a copied ruleset is pasted into its folder under a new name; its rename and deletion are undone.</summary>
         [Fact]
-        public void RulesetIsCopiedAndPasted()
+        public void RulesetIsCopiedPastedAndUndone()
         {
             Host host = Start("Styleguide", "StyleguideFolder");
             var folder = (IBrowsable)host.Find("Tests");
@@ -54,6 +59,20 @@ namespace Testsuite.Tests
 
             Assert.Contains("result: Success", host.Run("Common.Copy @NewRuleset_1"));
             Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
+            AssertRenameAndDeleteAreUndone(host, "NewRuleset_2", "Styleguide.Browsable.Ruleset");
+        }
+
+        // Renamed through its browsable, undone: the old name is back in the browsable; deleted, undone: its browsable is back.
+        private static void AssertRenameAndDeleteAreUndone(Host host, string name, string browsableType)
+        {
+            var browsable = (IBrowsable)host.Browsable(host.Find(name));
+            browsable.GetService<IPropertyContainer>()["Name"].PropertyValue = "Renamed";
+            host.Run("Application.Undo");
+            Assert.Equal(name, ((IBrowsable)host.Browsable(host.Find(name))).GetService<IPropertyContainer>()["Name"].PropertyValue);
+            host.Run("Common.Delete @" + name);
+            Assert.Null(host.Find(name));
+            host.Run("Application.Undo");
+            Assert.Equal(browsableType, ((IBrowsable)host.Browsable(host.Find(name))).GetBrowsableType().TypeName);
         }
     }
 }

@@ -37,8 +37,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Notification
             // Both handlers listen on the broker of this session's instance. Notifications from
             // other instances do not reach them.
             IBroker broker = Broker.GetActiveInstance(factoryInstance.InstanceId);
-            broker.Subscribe(OnUndoOfDeleteRuleset, NotificationType.DomainObjectDeleted);
-            broker.Subscribe(OnUndoOfCreateRuleset, NotificationType.DomainObjectCreated);
+            broker.Subscribe(OnUndoOfDeleteRuleset, NotificationType.DomainObjectCreated);
+            broker.Subscribe(OnUndoOfCreateRuleset, NotificationType.DomainObjectDeleted);
             m_FactoryInstance = factoryInstance;
         }
         #endregion

@@ -124,17 +124,21 @@ namespace Siemens.Automation.ObjectFrame.Notification
         }
 
         // Hands one change of one object to every subscription that watches it under the given notification
-        // type (or, with null, under every type a plain change is reported under).
+        // type (or, with null, under every type a plain change is reported under; while the undo manager undoes or
+        // redoes, also as a back transaction, and under UndoRedo as the change it reverses).
         public void Publish(ObjectChanges changes, NotificationType? notificationType = null)
         {
+            var undoing = new Lazy<bool>(() => CommonServices.Undo.UndoManager.Current?.ModelChangesAllowed == false);
             foreach (var entry in m_Subscriptions.ToList())
             {
                 var subscription = entry.Value;
                 if (!m_Subscriptions.ContainsKey(entry.Key)) continue;
-                bool typeMatches = notificationType.HasValue ? subscription.NotificationType == notificationType.Value : !s_NotOnChange.Contains(subscription.NotificationType);
-                ModelChangeTypes matching = subscription.ChangeTypes & changes.ChangeTypes;
+                bool typeMatches = notificationType.HasValue ? subscription.NotificationType == notificationType.Value : !s_NotOnChange.Contains(subscription.NotificationType)
+                    || (subscription.NotificationType == NotificationType.Backtransaction || subscription.NotificationType == NotificationType.UndoRedo) && undoing.Value;
+                var notified = notificationType == null && subscription.NotificationType == NotificationType.UndoRedo ? changes.Reversed() : changes;
+                ModelChangeTypes matching = subscription.ChangeTypes & notified.ChangeTypes;
                 if (!typeMatches || matching == ModelChangeTypes.None || !subscription.Watches(changes.CoreObject)) continue;
-                subscription.Handler(subscription.NotificationType, matching, new ModelChanges(entry.Key, changes));
+                subscription.Handler(subscription.NotificationType, matching, new ModelChanges(entry.Key, notified));
             }
         }
     }
@@ -194,6 +198,16 @@ namespace Siemens.Automation.ObjectFrame.Notification
 
         public ObjectChanges Created() { IsCreated = true; ChangeTypes |= CreateTypes; return this; }
         public ObjectChanges Deleted() { IsDeleted = true; ChangeTypes |= DeleteTypes; return this; }
+
+        // The change this one reverses: a creation reverses a deletion and the other way round.
+        internal ObjectChanges Reversed()
+        {
+            if (!IsCreated && !IsDeleted) return this;
+            var reversed = new ObjectChanges(CoreObject) { ChangeTypes = ChangeTypes & ~(IsCreated ? CreateTypes : DeleteTypes) };
+            reversed.m_Attributes.AddRange(m_Attributes);
+            reversed.m_Links.AddRange(m_Links);
+            return IsCreated ? reversed.Deleted() : reversed.Created();
+        }
 
         public ObjectChanges AttributeChanged(IAttributeSetInfo attributeSet, string attributeName, object oldValue)
         {
