@@ -454,7 +454,17 @@ namespace Siemens.Automation.ObjectFrame
             if (m_Services.TryGetValue(serviceType, out var service)) return service;
             if (serviceType.IsInstanceOfType(this)) return this;
             return m_BusinessLogic.Values.FirstOrDefault(serviceType.IsInstanceOfType)
+                ?? ServiceOfBusinessLogic(serviceType)
                 ?? (serviceType == typeof(global::Siemens.Automation.Basics.DataBinding.IPropertyContainer) ? AttributeProperties : Persistence.GetService(serviceType));
+        }
+
+        // The services of the object's business logic; one that asks its core object back while answering is not asked again.
+        [ThreadStatic] private static HashSet<CoreObject> t_Answering;
+        private object ServiceOfBusinessLogic(Type serviceType)
+        {
+            if (!(t_Answering ?? (t_Answering = new HashSet<CoreObject>())).Add(this)) return null;
+            try { return m_BusinessLogic.Values.OfType<IServiceProvider>().Select(b => b.GetService(serviceType)).FirstOrDefault(service => service != null); }
+            finally { t_Answering.Remove(this); }
         }
 
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;
