@@ -61,9 +61,9 @@ namespace Testsuite.AppTest.Tests
             Assert.DoesNotContain("Testcase_4", PasteWithOptions());
         }
 
-        /// <summary>Creating, renaming and deleting a test case are undone and redone, in the project tree and its browsables.</summary>
+        /// <summary>Creating, renaming, editing the Author of and deleting a test case are undone and redone, in the project tree and its browsables.</summary>
         [Fact]
-        public void CreateRenameAndDeleteAreUndoneAndRedone()
+        public void CreateRenameEditAndDeleteAreUndoneAndRedone()
         {
             Host host = StartWithTestcase();
             Assert.DoesNotContain("Testcase_1", host.Run("Application.Undo"));
@@ -74,6 +74,13 @@ namespace Testsuite.AppTest.Tests
             Assert.Contains("Testcase_1 (TestsuiteData)", host.Run("Application.Undo"));
             Assert.Equal("Testcase_1", name.PropertyValue);
             Assert.Contains("Motor_Start (TestsuiteData)", host.Run("Application.Redo"));
+
+            var author = ((IBrowsable)host.Browsable(host.Find("Motor_Start"))).GetService<IPropertyContainer>()["Author"];
+            author.PropertyValue = "Alice";
+            host.Run("Application.Undo");
+            Assert.NotEqual("Alice", author.PropertyValue);
+            host.Run("Application.Redo");
+            Assert.Equal("Alice", author.PropertyValue);
 
             host.Run("Common.Delete @Motor_Start");
             Assert.Null(host.Find("Motor_Start"));
