@@ -156,12 +156,34 @@ namespace Siemens.Automation.ObjectFrame
             var copies = new List<ICoreObject>();
             foreach (var source in copyParams.Sources)
             {
+                // A name the target parent already holds for the type is the conflict resolver's: the copy gets the next
+                // free "<name>_<n>", keeps the name, or is skipped.
+                var resolution = ConflictResolution.AddWithoutNewName;
+                var clash = copyParams.ConflictResolver == null ? null : Named(copyParams.TargetParent, source.Key, NameOf(source.Key));
+                if (clash != null)
+                {
+                    var conflicts = new ConflictObjectInfoCollection { new ConflictObjectInfo(clash.Id) };
+                    copyParams.ConflictResolver.ResolveConflicts(conflicts);
+                    resolution = conflicts[0].ConflictResolution;
+                }
+                if (resolution == ConflictResolution.Skip) continue;
                 var copy = CopyObject((CoreObject)source.Key, copyParams.CopyLookupContainer);
+                if (resolution == ConflictResolution.AddWithNewName)
+                {
+                    string stem = System.Text.RegularExpressions.Regex.Replace(NameOf(source.Key), @"_\d+$", string.Empty);
+                    ((ICoreAttributes)copy.GetAttributeSet(typeof(ICoreAttributes))).Name = Enumerable.Range(1, int.MaxValue).Select(n => stem + "_" + n).First(name => Named(copyParams.TargetParent, copy, name) == null);
+                }
                 ((CoreObject)copyParams.TargetParent).AddChild(source.Value, copy, -1);
                 copies.Add(copy);
             }
             return copies.ToArray();
         }
+
+        private static string NameOf(ICoreObject coreObject) => (coreObject.GetAttributeSet(typeof(ICoreAttributes), false) as ICoreAttributes)?.Name;
+
+        // The child of the parent of the object's type that has the name (none for no name).
+        private static ICoreObject Named(ICoreObject parent, ICoreObject coreObject, string name)
+            => string.IsNullOrEmpty(name) ? null : ((CoreObject)parent).AggregatedChildren.FirstOrDefault(child => child.GetObjectType() == coreObject.GetObjectType() && NameOf(child) == name);
 
         public ICoreObject[] CopyObjectsAggregationOnly(ICopyParams copyParams) => CopyObjects(copyParams);
 

@@ -14,7 +14,8 @@ namespace FunctionCharts.Tests.Logic
     /// Job 5, chart folders and the project tree on the DCC target (a chart made behind the licence, as DCC's charts are):
     /// a chart filed under a folder path lands in a subfolder of its target's chart folder; the folders' relations (the
     /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted, and a
-    /// folder is copied and pasted into another (the folder's clipboard source and target, FolderCopyMove).
+    /// folder is copied and pasted into another and beside itself, as Plant_1 (the folder's clipboard source and target,
+    /// FolderCopyMove, its conflict resolver).
     /// </summary>
     [Collection("WinForms")]
     public class FolderTests
@@ -53,7 +54,8 @@ namespace FunctionCharts.Tests.Logic
             Assert.Contains("result: Success", m_Host.Run("Common.Copy @Drive_1/Servo_1/FunctionChartsFolder/Plant"));
             Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder/Group"));
             Assert.Equal(new[] { "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "AggregatedFolders"));
-            Assert.Equal(new[] { "Group", "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder"));
+            Assert.Equal(new[] { "Group", "Plant", "Plant_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.
