@@ -21,9 +21,10 @@ namespace PlcSimAddin.Tests
                 + "feedback: Information: IDS_STEP7PROLICENSENOTFOUND", PlatformHostRun.Script("cpu.txt", "PlcSimCompact"));
 
             string output = PlatformHostRun.Script("run-stop.txt", "PlcSimPoweredOn");
+            // Each state comes back before the script's wait for it ends (RUN after the start, STOP after the stop).
             string run = output.Substring(output.IndexOf("full view: CpuOperatingMode = CPU_OPERATING_MODE_RUN", System.StringComparison.Ordinal));
-            Assert.Contains("> Execute.StartCPU", run);
-            Assert.Contains("full view: CpuOperatingMode = CPU_OPERATING_MODE_STOP", run);
+            string stop = run.Substring(run.IndexOf("> PlatformHost.PlcSim.WaitFor CpuOperatingMode=CPU_OPERATING_MODE_RUN", System.StringComparison.Ordinal));
+            Assert.Contains("full view: CpuOperatingMode = CPU_OPERATING_MODE_STOP", stop.Substring(0, stop.IndexOf("> PlatformHost.PlcSim.WaitFor CpuOperatingMode=CPU_OPERATING_MODE_STOP", System.StringComparison.Ordinal)));
             string reset = output.Substring(output.IndexOf("> Execute.StopCPU", System.StringComparison.Ordinal));
             Assert.Contains("full view: CpuIsPoweredOn = False", reset.Substring(0, reset.IndexOf("> CpuCommand.Mres", System.StringComparison.Ordinal)));
         }

@@ -10,16 +10,20 @@ namespace PlcSimAddin.Tests
     public class TableJobTests
     {
         [Fact]
-        public void ExportWritesEachSimTableRowWithItsFormatByName()
+        public void ExportWritesEachSimTableRowWithItsFormatByNameAndTheImportReadsItBack()
         {
             // The workbook is written in the working folder; one left there by an earlier run would ask to be overwritten.
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "simtable.xlsx");
             File.Delete(file);
-            Assert.Contains("feedback: Information: SimTableExportExcelSucceed", PlatformHostRun.Script("export.txt"));
+            string output = PlatformHostRun.Script("export.txt");
+            Assert.Contains("feedback: Information: SimTableExportExcelSucceed", output);
 
             string cells = Cells(file);
             Assert.Contains("%IW10:P|Hexadecimal|", cells);
             Assert.Contains("%MW20|Bool|", cells);
+            // Imported again, the rows keep their formats (FormatReader finds each by its name).
+            Assert.Contains("feedback: Information: SimTableImportExcelSucceed", output);
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Bool" + Environment.NewLine, output);
         }
 
         // The texts of a workbook's cells (SpreadsheetML), joined by "|".

@@ -21,7 +21,7 @@ namespace Siemens.Automation.Basics.DataBinding
 // Stand-in for the platform's frame services (Siemens.Automation.FrameApplication, outside host): the window manager
 // (DLC "Siemens.Automation.FrameApplication.WindowManager") with a main window that is never shown and an idle-delay
 // service that runs the work at once; the bulk service (DLC "Siemens.Automation.Basics.BulkService"), no bulk
-// operation ever running.
+// operation ever running; a multi-language text compared by its text (Siemens.Automation.Basics.MultiLanguageString).
 namespace Siemens.Automation.Basics
 {
     using System;
@@ -62,5 +62,12 @@ namespace Siemens.Automation.Basics
         public void PreDetach() { }
         public void Detach() { }
         public IDlc Clone(IWorkingContext workingContext) => null;
+    }
+
+    /// <summary>A text equals another with the same text (in the current UI culture), as the callers' dictionary look-ups expect.</summary>
+    public partial class MultiLanguageString
+    {
+        public override bool Equals(object obj) => obj is MultiLanguageString other && string.Equals(ToString(), other.ToString(), StringComparison.Ordinal);
+        public override int GetHashCode() => ToString().GetHashCode();
     }
 }
