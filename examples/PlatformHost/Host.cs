@@ -350,6 +350,7 @@ namespace PlatformHost
                 case "ushort": return ushort.Parse(value);
                 case "guid": return Guid.Parse(value);
                 case "strings": return value.Split(',');
+                case "color": return System.Drawing.Color.FromName(value);
             }
             Type enumType = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(type, false)).FirstOrDefault(t => t != null);
             return enumType != null && enumType.IsEnum ? Enum.Parse(enumType, value) : throw new ArgumentException("Unknown argument type " + type);

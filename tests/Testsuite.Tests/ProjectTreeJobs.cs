@@ -113,17 +113,47 @@ namespace Testsuite.Tests
             Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
             var testcase = created[0];
             EditorLogic(host, session, testcase, "opc.tcp://localhost:4840");
-            // the text saved as the editor saves it
-            session.WorkflowManager.GetWorkflow("Testsuite.SystemTest.UpdateTestcase").Execute(new Siemens.Welrator.Testsuite.Common.Entity.PlatformWrapper(testcase.GetService<Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable.ParentBrowsable>().Parent),
-                new List<Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation> { new Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation { CommandId = "Testsuite.Update", Id = testcase.GetService<ISystemTestcaseDO>().Id, Data = new Dictionary<string, object> { { "TestcaseData", c_Script } },
-                    UndoDescription = new Siemens.Welrator.Testsuite.Common.Entity.UndoDescription { ResourceId = "UndoRedo_EditedText", ResourceAssembly = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).Assembly.ManifestModule.Name,
-                        TypeName = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).FullName, SupportedValues = new object[0] } } });
+            SaveText(session, testcase, c_Script);
             var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             var command = processor.CreateCommand("Testsuite.SystemTest.Openness.ExecuteTestcase", new System.Collections.ArrayList { testcase },
                 new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("systemtestcase", testcase) } } });
             var result = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExecuteTestcase(SystemTestTargetRepo.GetInstance.GetSemanticDataProvider).Execute(command);
             Assert.Equal(CommandReturnCodes.Successful, result.ReturnCode);
             Assert.Contains("Error: \"Motor_DB\".Running:", File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single()));
+        }
+
+        /// <summary>
+        /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
+        /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
+        /// editor's text, Uncomment takes them away.
+        /// </summary>
+        [Fact]
+        public void EditorCommentsTheSelectedLines()
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var testcase = created[0];
+            SaveText(session, testcase, c_Script);
+            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            group.Show("Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.TextualEditorView", testcase);
+            group.EndInit();
+            var logic = (SystemTestLogic)((Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.EditorRelated.ILogicResolver)host.WorkingContext.DlcManager.Load("Testsuite.SystemTest.LogicResolverSupport")).GetLogicInstancesIfExistsInSession(testcase);
+            var lines = File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "editor.txt")).SkipWhile(line => !line.StartsWith("Application.SelectAll")).ToList();
+            string output = host.Run(lines[0]) + host.Run(lines[1]);
+            Assert.Equal(c_Script.Replace("STEP", "//STEP").Replace("    ", "    //").Replace("END_//STEP", "//END_STEP"), logic.LogicalRoot.DeepText);
+            output += host.Run(lines[2]);
+            Assert.True(c_Script == logic.LogicalRoot.DeepText, output);
+        }
+
+        /// <summary>The test case's text saved as its editor saves it (the update workflow).</summary>
+        private static void SaveText(Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string text)
+        {
+            session.WorkflowManager.GetWorkflow("Testsuite.SystemTest.UpdateTestcase").Execute(new Siemens.Welrator.Testsuite.Common.Entity.PlatformWrapper(testcase.GetService<Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable.ParentBrowsable>().Parent),
+                new List<Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation> { new Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation { CommandId = "Testsuite.Update", Id = testcase.GetService<ISystemTestcaseDO>().Id, Data = new Dictionary<string, object> { { "TestcaseData", text } },
+                    UndoDescription = new Siemens.Welrator.Testsuite.Common.Entity.UndoDescription { ResourceId = "UndoRedo_EditedText", ResourceAssembly = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).Assembly.ManifestModule.Name,
+                        TypeName = typeof(Siemens.Welrator.Testsuite.SystemTest.Common.StringResources.Editor).FullName, SupportedValues = new object[0] } } });
         }
 
         /// <summary>

@@ -271,7 +271,8 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
     public partial class PLIDrawSettings : IPLIDrawSettings
     {
-        private readonly List<PLIDrawStyle> m_DrawStyleList = Enumerable.Range(0, 16).Select(i => new PLIDrawStyle()).ToList();
+        // one style per style slot of the languages (the system test editor colours slots up to 30)
+        private readonly List<PLIDrawStyle> m_DrawStyleList = Enumerable.Range(0, 32).Select(i => new PLIDrawStyle()).ToList();
 
         public FontFamily FontFamily { get; set; } = FontFamily.GenericMonospace;
         public float FontSize { get; set; } = 10;
@@ -1135,7 +1136,7 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
 
         public event EventHandler<PLICommandSentEventArgs> PLIChangeActionCommandSent;
 
-        /// <summary>Creates the managers through the configurator.</summary>
+        /// <summary>Creates the managers and the change action through the configurator.</summary>
         public void Configure(PLLConfigurator configurator)
         {
             m_Configurator = configurator;
@@ -1144,6 +1145,7 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
             NodeInformation = configurator.CreateNodeInformationManager() as PLLNodeInformation;
             ObserveNodesImpl = configurator.CreateObserveNodes() as PLLObserveNodes;
             RestoreNodesManager = configurator.CreateRestoreNodesManager() as PLLRestoreNodes;
+            ChangeAction = configurator.CreateChangeAction(PLLChangeActionType.None, PLLCaretMode.None);
         }
 
         public virtual IPLINode CreateLogicalRoot() { return null; }

@@ -135,7 +135,7 @@ namespace Siemens.Automation.FrameApplication
 
             public MultiLanguageString Caption
             {
-                get { return m_Caption; }
+                get { return m_Caption ?? new MultiLanguageString(m_Window.Text); } // the window's text until a caption is set
                 set { m_Caption = value; m_Window.Text = value == null ? ViewId : value.ToString(); }
             }
 
