@@ -17,10 +17,55 @@ namespace PlcSimAddin.Tests
             File.Delete(file);
             Assert.Contains("feedback: Information: SimTableExportExcelSucceed", PlatformHostRun.Script("export.txt"));
 
-            string workbook = File.ReadAllText(file);
-            string cells = string.Join("|", Regex.Matches(workbook, "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            string cells = Cells(file);
             Assert.Contains("%IW10:P|Hexadecimal|", cells);
             Assert.Contains("%MW20|Bool|", cells);
+        }
+
+        // The texts of a workbook's cells (SpreadsheetML), joined by "|".
+        private static string Cells(string workbook)
+        {
+            return string.Join("|", Regex.Matches(File.ReadAllText(workbook), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
+        [Fact]
+        public void TriggeredEventReachesTheRuntimeWhichRefusesAnInterruptOfAPulledModule()
+        {
+            string output = PlatformHostRun.Script("trigger.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: EventTable.EventColumn = Hardware interrupt", output);
+            Assert.Contains("> EventTable.TriggerSingleEvent @EventGridRow[2]" + nl + "result: Handled" + nl
+                + "> property EventTable.InfoColumn @EventGridRow[2]" + nl + "property: EventTable.InfoColumn = " + nl, output);
+            Assert.Contains("> property EventTable.InfoColumn @EventGridRow[2]" + nl + "property: EventTable.InfoColumn = Siemens.Automation.Basics.ImageResource" + nl, output);
+        }
+
+        [Fact]
+        public void SequencePlaysPausesResumesAndStopsOnTheRuntime()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sequence.xlsx");
+            File.Delete(file);
+            string output = PlatformHostRun.Script("play.txt", "PlcSimPoweredOn");
+
+            int state = 0;
+            foreach (string next in new[] { "Running", "Paused", "Running", "Stopped" })
+            {
+                state = output.IndexOf("full view: SequenceState = " + next, state + 1, StringComparison.Ordinal);
+                Assert.True(state > 0, "no SequenceState " + next + " in order:" + Environment.NewLine + output);
+            }
+            Assert.DoesNotContain("result: Failed", output);
+            Assert.Contains("|%QW4|Decimal Unsigned|Set to value|", Cells(file));
+        }
+
+        [Fact]
+        public void RecordingMakesASequenceOfTheModifiesMadeWhileNotPaused()
+        {
+            string output = PlatformHostRun.Script("record.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Address = %IW10:P" + nl, output);
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Action = Set to value" + nl, output);
+            Assert.Contains("error: No object @SequenceRow[5]", output);
         }
     }
 }
