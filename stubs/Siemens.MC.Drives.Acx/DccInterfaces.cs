@@ -757,7 +757,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         public static AcxObjectKind KindOf(ICoreObject coreObject) => Get(coreObject)?.Kind ?? AcxObjectKind.Unknown;
 
-        public static ICoreObject Parent(ICoreObject coreObject) => Get(coreObject)?.Parent;
+        public static ICoreObject Parent(ICoreObject coreObject) => Get(coreObject) is Entry entry ? entry.Parent : coreObject?.GetParent();
 
         public static ushort NumberOf(ICoreObject coreObject) => Get(coreObject)?.Number ?? 0;
 

@@ -157,10 +157,10 @@ namespace Siemens.Automation.ObjectFrame
             foreach (var source in copyParams.Sources)
             {
                 // A name the target parent already holds for the type is the conflict resolver's: the copy gets the next
-                // free "<name>_<n>", keeps the name, or is skipped.
-                var resolution = ConflictResolution.AddWithoutNewName;
-                var clash = copyParams.ConflictResolver == null ? null : Named(copyParams.TargetParent, source.Key, NameOf(source.Key));
-                if (clash != null)
+                // free "<name>_<n>", keeps the name, or is skipped; without a resolver the copy gets the next free name.
+                var clash = Named(copyParams.TargetParent, source.Key, NameOf(source.Key));
+                var resolution = clash == null ? ConflictResolution.AddWithoutNewName : ConflictResolution.AddWithNewName;
+                if (clash != null && copyParams.ConflictResolver != null)
                 {
                     var conflicts = new ConflictObjectInfoCollection { new ConflictObjectInfo(clash.Id) };
                     copyParams.ConflictResolver.ResolveConflicts(conflicts);

@@ -15,7 +15,8 @@ namespace FunctionCharts.Tests.Logic
     /// a chart filed under a folder path lands in a subfolder of its target's chart folder; the folders' relations (the
     /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted, and a
     /// folder is copied and pasted into another and beside itself, as Plant_1 (the folder's clipboard source and target,
-    /// FolderCopyMove, its conflict resolver).
+    /// FolderCopyMove, its conflict resolver), a chart pasted into a folder is copied as Chart_2 with its DCC part (DCC's
+    /// copy hook), and a folder holding a chart is deleted with it (DCC's delete hook).
     /// </summary>
     [Collection("WinForms")]
     public class FolderTests
@@ -45,6 +46,8 @@ namespace FunctionCharts.Tests.Logic
             string deleted = m_Host.Run("Common.Delete @Drive_1/Servo_1/FunctionChartsFolder/Plant");
             Assert.Contains("result: Success", deleted);
             Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Delete @Drive_1/Servo_1/FunctionChartsFolder/Group"));
+            Assert.DoesNotContain("Chart_1", m_Host.Tree());
         }
 
         [Fact]
@@ -56,6 +59,9 @@ namespace FunctionCharts.Tests.Logic
             Assert.Equal(new[] { "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "AggregatedFolders"));
             Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder"));
             Assert.Equal(new[] { "Group", "Plant", "Plant_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Copy @Drive_1/Servo_1/ResourceData2/Chart_1"));
+            Assert.Contains("Chart_2 (DccChartPart)", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder/Plant"));
+            Assert.Equal(new[] { "Chart_2" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant", "OrganizationUnits"));
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.
