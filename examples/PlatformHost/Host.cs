@@ -95,6 +95,11 @@ namespace PlatformHost
                         Siemens.Automation.DomainServices.FolderService.FolderService.Folders.Add(new Siemens.Automation.DomainServices.FolderService.CoreFolderMeta { Id = id,
                             ObjectType = (string)element.Attribute("objectType"), Subfolder = (string)element.Attribute("subfolder"), SnapIn = (string)element.Attribute("snapIn"), Browsing = (string)element.Attribute("browsing") });
                     }
+                    else if (element.Name == "Browser")
+                    {
+                        Siemens.Automation.FrameApplication.BrowsableGridSupport.StandardColumnSupport.BrowserColumns[id] = element.Elements("Column").Select(column => (string)column.Attribute("name")).ToList();
+                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = element.Elements("Relation").ToDictionary(relation => (string)relation.Attribute("type"), relation => (string)relation.Attribute("name"));
+                    }
                     else if (type != null)
                     {
                         DlcManager.Register(id, host.LoadType(type));

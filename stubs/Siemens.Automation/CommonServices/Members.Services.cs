@@ -132,13 +132,17 @@ namespace Siemens.Automation.CommonServices
     }
 
     /// <summary>
-    /// The generic browser: children are the objects related through the relations of the view scope; a child's parent
+    /// The generic browser: children are the objects related through the relations of the view scope (without one, the
+    /// relation declared for the browser's id and the parent's type); a child's parent
     /// is the object it was browsed from (a core object not browsed yet: its parent).
     /// </summary>
     public partial class StandardGenericBrowser : IGenericBrowser
     {
         private readonly Dictionary<IBrowsable, IBrowsable> m_Parents = new Dictionary<IBrowsable, IBrowsable>();
         private string[] m_ViewScope = new string[0];
+
+        // The relation a browser (by id) follows from a parent of a browsable type (by type name), as an add-in's registration declares it.
+        public static readonly Dictionary<string, IDictionary<string, string>> BrowserRelations = new Dictionary<string, IDictionary<string, string>>();
 
         public string BrowserId { get; private set; }
 
@@ -162,7 +166,13 @@ namespace Siemens.Automation.CommonServices
 
         public IBrowsableCollection GetChildren(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior childCollectionBehavior)
         {
-            var children = parent.GetRelatedObjects(relationNames ?? m_ViewScope, filter, sorter, null, childCollectionBehavior);
+            IDictionary<string, string> relations;
+            string relation = null;
+            if (relationNames == null && m_ViewScope.Length == 0 && BrowserId != null && BrowserRelations.TryGetValue(BrowserId, out relations))
+            {
+                relations.TryGetValue(parent.GetBrowsableType().TypeName, out relation);
+            }
+            var children = parent.GetRelatedObjects(relationNames ?? (relation == null ? m_ViewScope : new[] { relation }), filter, sorter, null, childCollectionBehavior);
             if (children != null)
             {
                 foreach (IBrowsable child in children)

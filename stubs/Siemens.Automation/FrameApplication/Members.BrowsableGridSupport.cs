@@ -78,7 +78,7 @@ namespace Siemens.Automation.FrameApplication.BrowsableGridSupport
         }
     }
 
-    // Columns of a browsable grid: the column infos and, per column, the painter and the editor of its cells.
+    // Columns of a browsable grid: the column infos (those declared for the generic browser's id) and, per column, the painter and the editor of its cells.
     public partial class StandardColumnSupport : IColumnSupport
     {
         public StandardColumnSupport(IBrowsable rootObjectsParent, IGenericBrowser genericBrowser)
@@ -95,9 +95,15 @@ namespace Siemens.Automation.FrameApplication.BrowsableGridSupport
         public CellEditor CreateEditor(BrowsableGridColumnInfo columnInfo) { return OnCreateEditor(columnInfo); }
         public CellPainter CreatePainter(BrowsableGridColumnInfo columnInfo) { return OnCreatePainter(columnInfo); }
 
+        // The column names declared per browser id (an add-in's registration declares the columns of the browsers it inits).
+        public static readonly Dictionary<string, IList<string>> BrowserColumns = new Dictionary<string, IList<string>>();
+
         protected virtual IList<BrowsableGridColumnInfo> OnCreateColumnInfos()
         {
-            return new List<BrowsableGridColumnInfo>();
+            IList<string> names;
+            string browserId = (GenericBrowser as Siemens.Automation.CommonServices.StandardGenericBrowser)?.BrowserId;
+            return browserId != null && BrowserColumns.TryGetValue(browserId, out names)
+                ? names.Select(name => new BrowsableGridColumnInfo { ColumnName = name }).ToList() : new List<BrowsableGridColumnInfo>();
         }
 
         protected virtual CellEditor OnCreateEditor(BrowsableGridColumnInfo columnInfo)

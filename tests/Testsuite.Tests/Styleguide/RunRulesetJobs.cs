@@ -109,6 +109,32 @@ namespace Testsuite.Tests.Styleguide
             Assert.Same(host.RootObject, Assert.Single(ruleset.GetService<IRulesetDO>().ExecutionScope).TargetLink);
         }
 
+        /// <summary>
+        /// Job 7, the ruleset editor as the open command shows it after the grant: its grid has the columns the
+        /// registration declares for the browser RulesetEditor and a row per rule, the rule's name in the Name column; the
+        /// rule's row expanded shows its configuration (condition and value) in rows below it.
+        /// </summary>
+        [Fact]
+        public void RulesetEditorGridShowsTheRulesByColumn()
+        {
+            var (host, ruleset, _) = RulesetOnTheProgram();
+            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            var frame = (Siemens.Automation.FrameApplication.IViewFrame)group.Show("View.RulesetEditorView", ruleset);
+            group.EndInit();
+            var grid = Grids(frame.View.Control).Single();
+            Assert.Equal(new[] { "Name", "Type", "ObjectSelector", "Target", "Enabled", "Category", "Comment" }, grid.Body.Columns.Cast<Siemens.Automation.UI.Controls.Grid.Column>().Select(column => column.Identifier));
+            var rows = (Siemens.Automation.UI.Controls.Grid.ViewData)grid.Body.GridData;
+            Assert.Equal("Short names", rows.GetCellData("Name", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue.ToString());
+            rows.ExpandRow(rows.RowFromIndex(0));
+            Assert.Equal("ViolationCondition=GreaterThan|Value=10", string.Join("|", Enumerable.Range(1, rows.GetRowCount() - 1).Select(i => rows.GetCellData("Name", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue + "=" + rows.GetCellData("Type", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue)));
+        }
+
+        private static IEnumerable<Siemens.Automation.UI.Controls.Grid.Grid> Grids(System.Windows.Forms.Control control)
+        {
+            return control is Siemens.Automation.UI.Controls.Grid.Grid grid ? new[] { grid } : control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(Grids);
+        }
+
         private sealed class ScopeToolbar : CommandUIUpdate, Siemens.Automation.FrameApplication.ICommandUIUpdateData
         {
             public IPropertyContainer PropertyContainer { get; set; }
