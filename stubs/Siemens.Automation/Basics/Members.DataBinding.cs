@@ -407,7 +407,7 @@ namespace Siemens.Automation.Basics.DataBinding
             return new EditableEmptyRow(contextBrowsable, propertyContainer, creator);
         }
 
-        private sealed class EditableEmptyRow : IBrowsable, IServiceProvider
+        internal sealed class EditableEmptyRow : IBrowsable, IServiceProvider
         {
             private readonly IBrowsable m_Context;
             private readonly IPropertyContainer m_Properties;
@@ -417,7 +417,13 @@ namespace Siemens.Automation.Basics.DataBinding
                 m_Context = context;
                 m_Properties = properties;
                 m_Creator = creator;
+                // A value the user enters in one of the row's cells makes the new object (the grid's commit of the row).
+                foreach (string name in properties.Properties)
+                {
+                    properties[name].PropertyChanged += (sender, e) => Created = Create(name, ((IPropertyAdapter)sender).PropertyValue);
+                }
             }
+            public IBrowsable Created { get; private set; }
             public IBrowsable Create(string propertyName, object value)
             {
                 return m_Creator(new CreateNewBrowsableParams { ContextBrowsable = m_Context, EditedPropertyName = propertyName, EditedPropertyValue = value });

@@ -314,6 +314,11 @@ namespace Siemens.Automation.FrameApplication.BrowsableGridSupport.ViewData
                     AddVisible(rows, root);
                 }
             }
+            foreach (var inserted in InsertedRows.Where(row => ((EditableEmptyRowBrowsableFactory.EditableEmptyRow)row.Item3).Created == null))
+            {
+                int index = rows.IndexOf(inserted.Item1);
+                rows.Insert(index < 0 ? rows.Count : index + (inserted.Item2 ? 1 : 0), inserted.Item3);
+            }
             return rows;
         }
 

@@ -365,6 +365,7 @@ namespace Siemens.Automation.UI.Controls.Grid
             IBrowsingSupport browsingSupport = CreateSupport<IBrowsingSupport>(supportProvider);
             ICustomViewDataSupport customViewData = CreateSupport<ICustomViewDataSupport>(supportProvider);
             IInitializationSupport initialization = CreateSupport<IInitializationSupport>(supportProvider);
+            grid.EmptyRowSupport = CreateSupport<Siemens.Automation.FrameApplication.BrowsableGridSupport.EditableEmptyRowSupport.IEditableEmptyRowSupport>(supportProvider);
 
             grid.BeginUpdate();
             if (columnSupport != null && grid.Columns.Count == 0)

@@ -130,6 +130,49 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal("ViolationCondition=GreaterThan|Value=10", string.Join("|", Enumerable.Range(1, rows.GetRowCount() - 1).Select(i => rows.GetCellData("Name", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue + "=" + rows.GetCellData("Type", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue)));
         }
 
+        /// <summary>
+        /// Job 7, the ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
+        /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
+        /// the selected rule deleted, each through the editor's command target.
+        /// </summary>
+        [Fact]
+        public void RulesetEditorGridInsertsRenamesAndDeletesRules()
+        {
+            var (host, ruleset, _) = RulesetOnTheProgram();
+            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            var frame = (Siemens.Automation.FrameApplication.IViewFrame)group.Show("View.RulesetEditorView", ruleset);
+            group.EndInit();
+            // the editor's view context, as 033's UIDispatcher takes it when the platform attaches it in its view context
+            StyleguideManager.GetSessionInstance(host.WorkingContext).ViewWorkingContext = host.WorkingContext;
+            ((IDictionary<IBrowsable, Siemens.Automation.FrameApplication.IViewFrame>)((IServiceProvider)host.WorkingContext.DlcManager.Load("UI.Styleguide.OpenRulesetEditor")).GetService(typeof(IDictionary<IBrowsable, Siemens.Automation.FrameApplication.IViewFrame>)))[ruleset] = frame;
+            var grid = Grids(frame.View.Control).Single();
+            var target = (ICommandTarget)frame.View.GetService(typeof(ICommandTarget));
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            Func<string, string[], object, CommandReturnCodes> run = (id, columns, row) =>
+            {
+                grid.Body.SelectionManager.CreateSelection(columns, new[] { row }, true);
+                var command = processor.CreateCommand(id, new ArrayList { row }, new NameObjectCollection());
+                command.ContextObject = row;
+                Assert.True(target.IsResponsible(command));
+                target.UpdateCommandUI(command, new CommandUIUpdate());
+                return target.Execute(command).ReturnCode;
+            };
+            var rows = grid.Body.GridData;
+            var shortNames = rows.RowFromIndex(0);
+
+            Assert.Equal(CommandReturnCodes.OK, run("Testsuite.Ruleset.InsertBefore", new[] { "Name" }, shortNames));
+            ((IBrowsable)rows.RowFromIndex(0)).GetService<IPropertyContainer>()["Name"].PropertyValue = "Block names";
+            var added = Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Cast<IBrowsable>().Single(row => row.GetService<IRuleDO>()?.Name == "Block names");
+            Assert.Equal(CommandReturnCodes.CommandFinishedSuccessful, run("Application.Rename", new[] { "Name" }, added));
+            grid.Body.ReferenceCell.CellData.Content.PropertyAdapter.PropertyValue = "Long names";
+            Assert.Equal(CommandReturnCodes.OK, run("Testsuite.Ruleset.InsertAfter", new[] { "Name" }, shortNames));
+            ((IBrowsable)rows.RowFromIndex(1)).GetService<IPropertyContainer>()["Name"].PropertyValue = "Tag names";
+            Assert.Equal(CommandReturnCodes.Ok, run("Common.Delete", grid.Body.Columns.Cast<Siemens.Automation.UI.Controls.Grid.Column>().Select(column => column.Identifier).ToArray(), shortNames));
+
+            Assert.Equal(new[] { "Long names", "Tag names" }, Enumerable.Range(0, rows.GetRowCount()).Select(i => ((IBrowsable)rows.RowFromIndex(i)).GetService<IRuleDO>().Name));
+        }
+
         private static IEnumerable<Siemens.Automation.UI.Controls.Grid.Grid> Grids(System.Windows.Forms.Control control)
         {
             return control is Siemens.Automation.UI.Controls.Grid.Grid grid ? new[] { grid } : control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(Grids);
