@@ -40,6 +40,7 @@ namespace Testsuite.AppTest.Tests
 
             string output = host.Run("Common.Delete @Motor_Start");
 
+            Assert.Contains("result: Success" + Environment.NewLine, output);
             Assert.DoesNotContain("Motor_Start", output.Substring(output.IndexOf("tree:")));
             Assert.Contains("Testcase_1 (TestsuiteData)", output);
         }

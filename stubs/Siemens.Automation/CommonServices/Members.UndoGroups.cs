@@ -1,5 +1,7 @@
 // Stand-in for the engineering platform's undo recording (Siemens.Automation.CommonServices.Undo, outside host): the
-// changes of one command (with the commands it runs) are one unit of the application's undo manager, undone in reverse.
+// changes of one command (with the commands it runs) are one unit of the application's undo manager, undone in reverse;
+// what is to happen when the command ends (the model change notifications) waits for its end.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,6 +11,7 @@ namespace Siemens.Automation.CommonServices.Undo
     {
         private const string UndoManagerId = "Siemens.Automation.CommonServices.UndoManager";
         private int m_Depth;
+        private readonly List<Action> m_AtCommandEnd = new List<Action>();
 
         /// <summary>The undo manager of the application, when the platform registers one.</summary>
         public static UndoManager Current
@@ -31,9 +34,22 @@ namespace Siemens.Automation.CommonServices.Undo
             }
         }
 
+        /// <summary>Runs the action when the command running now (with the commands it runs) ends; at once when none runs.</summary>
+        public void AtCommandEnd(Action action)
+        {
+            if (m_Depth > 0) m_AtCommandEnd.Add(action); else action();
+        }
+
         public void EndGroup()
         {
-            if (--m_Depth > 0 || !ModelChangesAllowed)
+            if (--m_Depth > 0)
+            {
+                return;
+            }
+            var atEnd = m_AtCommandEnd.ToList();
+            m_AtCommandEnd.Clear();
+            atEnd.ForEach(action => action());
+            if (!ModelChangesAllowed)
             {
                 return;
             }

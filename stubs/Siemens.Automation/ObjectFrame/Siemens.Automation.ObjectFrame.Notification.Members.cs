@@ -138,7 +138,10 @@ namespace Siemens.Automation.ObjectFrame.Notification
                 var notified = notificationType == null && subscription.NotificationType == NotificationType.UndoRedo ? changes.Reversed() : changes;
                 ModelChangeTypes matching = subscription.ChangeTypes & notified.ChangeTypes;
                 if (!typeMatches || matching == ModelChangeTypes.None || !subscription.Watches(changes.CoreObject)) continue;
-                subscription.Handler(subscription.NotificationType, matching, new ModelChanges(entry.Key, notified));
+                System.Action deliver = () => { if (m_Subscriptions.ContainsKey(entry.Key)) subscription.Handler(subscription.NotificationType, matching, new ModelChanges(entry.Key, notified)); };
+                // A deletion reaches NotifyChanged subscribers when the command that deletes ends, after its own work.
+                if (changes.IsDeleted && subscription.NotificationType == NotificationType.NotifyChanged && CommonServices.Undo.UndoManager.Current is CommonServices.Undo.UndoManager undo) undo.AtCommandEnd(deliver);
+                else deliver();
             }
         }
     }
