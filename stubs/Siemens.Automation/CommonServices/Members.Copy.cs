@@ -1,7 +1,8 @@
-// Stand-in for the engineering platform's copy and paste commands (Siemens.Automation.CommonServices.ClipboardService,
+// Stand-in for the engineering platform's copy, cut and paste commands (Siemens.Automation.CommonServices.ClipboardService,
 // outside host): "Common.Copy" puts the command's objects on the clipboard: the clipboard source of each (the object or
 // its IClipboardSource service) provides its copy data into one formatter cache, whose independent formatter names the
-// scope the first object lies in; that data object becomes the clipboard's. "Common.Paste" on an object that is a
+// scope the first object lies in; that data object becomes the clipboard's. "Common.Cut" does the same with the sources'
+// cut data under the operation Cut, which the paste reads as a move. "Common.Paste" on an object that is a
 // clipboard target (itself or its IClipboardTarget service) is that target's paste, when its UI update enables it.
 using System;
 using System.Linq;
@@ -29,7 +30,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 
         // Objects that are no clipboard sources or targets (a view's rows) leave the command to the focused view.
         public bool IsResponsible(ICommand command)
-            => command.CommandID == "Common.Copy" && command.CommandObjects?.Count > 0 && command.CommandObjects.Cast<object>().All(o => SourceOf(o) != null)
+            => (command.CommandID == "Common.Copy" || command.CommandID == "Common.Cut") && command.CommandObjects?.Count > 0 && command.CommandObjects.Cast<object>().All(o => SourceOf(o) != null)
             || command.CommandID == "Common.Paste" && TargetOf(command) != null;
 
         public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi)
@@ -40,7 +41,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
                 TargetOf(command).DoPasteUpdateUI(command, updateUi);
                 return updateUi.Enabled;
             }
-            return updateUi.Enabled = command.CommandObjects.Cast<object>().All(o => SourceOf(o).CanCopy);
+            return updateUi.Enabled = command.CommandObjects.Cast<object>().All(o => command.CommandID == "Common.Cut" ? SourceOf(o).CanCut : SourceOf(o).CanCopy);
         }
 
         public CommandResult Execute(ICommand command)
@@ -53,12 +54,20 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             {
                 return TargetOf(command).DoPasteExecute(command);
             }
-            var formatterCache = CreateFormatterCache(Operation.Copy);
+            bool cut = command.CommandID == "Common.Cut";
+            var formatterCache = CreateFormatterCache(cut ? Operation.Cut : Operation.Copy);
             var formatter = (IIndependentFormatter)formatterCache.GetWritableFormatter(typeof(IIndependentFormatter));
             formatter.SourceScopePath = (command.CommandObjects[0] as IObjectScopeProvider)?.ScopePath;
             foreach (object commandObject in command.CommandObjects)
             {
-                SourceOf(commandObject).ProvideCopyData(formatterCache, false);
+                if (cut)
+                {
+                    SourceOf(commandObject).ProvideCutData(formatterCache, false);
+                }
+                else
+                {
+                    SourceOf(commandObject).ProvideCopyData(formatterCache, false);
+                }
             }
             SetClipboardData(formatterCache.SharedDataObject);
             formatterCache.Close();

@@ -16,7 +16,8 @@ namespace FunctionCharts.Tests.Logic
     /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted, and a
     /// folder is copied and pasted into another and beside itself, as Plant_1 (the folder's clipboard source and target,
     /// FolderCopyMove, its conflict resolver), a chart pasted into a folder is copied as Chart_2 with its DCC part (DCC's
-    /// copy hook), and a folder holding a chart is deleted with it (DCC's delete hook).
+    /// copy hook), a folder holding a chart is cut and pasted into another (a move: the chart stays Chart_1), and a folder
+    /// holding a chart is deleted with it (DCC's delete hook).
     /// </summary>
     [Collection("WinForms")]
     public class FolderTests
@@ -62,6 +63,18 @@ namespace FunctionCharts.Tests.Logic
             Assert.Contains("result: Success", m_Host.Run("Common.Copy @Drive_1/Servo_1/ResourceData2/Chart_1"));
             Assert.Contains("Chart_2 (DccChartPart)", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder/Plant"));
             Assert.Equal(new[] { "Chart_2" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant", "OrganizationUnits"));
+        }
+
+        [Fact]
+        public void AFolderWithItsChartIsCutAndPastedIntoAnother()
+        {
+            m_Host.Run("FolderService.CreateFolder Name=Plant @Drive_1/Servo_1/FunctionChartsFolder");
+            Assert.Contains("result: Success", m_Host.Run("Common.Cut @Drive_1/Servo_1/FunctionChartsFolder/Group"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_1/Servo_1/FunctionChartsFolder/Plant"));
+            Assert.Equal(new[] { "Plant" }, Related("Drive_1/Servo_1/FunctionChartsFolder", "AggregatedFolders"));
+            Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant", "AggregatedFolders"));
+            Assert.Equal(new[] { "Chart_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant/Group", "OrganizationUnits"));
+            Assert.DoesNotContain("Chart_2", m_Host.Tree());
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.
