@@ -125,7 +125,7 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
         /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
-        /// editor's text, Uncomment takes them away.
+        /// editor's text, Uncomment (after Select All) takes them away; each change is parsed and saved.
         /// </summary>
         [Fact]
         public void EditorCommentsTheSelectedLines()
@@ -143,8 +143,9 @@ namespace Testsuite.Tests
             var lines = File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "editor.txt")).SkipWhile(line => !line.StartsWith("Application.SelectAll")).ToList();
             string output = host.Run(lines[0]) + host.Run(lines[1]);
             Assert.Equal(c_Script.Replace("STEP", "//STEP").Replace("    ", "    //").Replace("END_//STEP", "//END_STEP"), logic.LogicalRoot.DeepText);
-            output += host.Run(lines[2]);
-            Assert.True(c_Script == logic.LogicalRoot.DeepText, output);
+            Assert.Equal(logic.LogicalRoot.DeepText, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
+            output += host.Run(lines[2]) + host.Run(lines[3]);
+            Assert.True(c_Script == logic.LogicalRoot.DeepText && c_Script == testcase.GetService<ISystemTestcaseDO>().TestcaseData, output);
         }
 
         /// <summary>The test case's text saved as its editor saves it (the update workflow).</summary>

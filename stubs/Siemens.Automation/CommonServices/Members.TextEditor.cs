@@ -892,7 +892,8 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
 
         public void SetCaret(ChangeRange caret) { Caret = caret; }
 
-        public void SetContext(ParserCallMode mode) { ParserCall = mode; }
+        /// <summary>Sets the context the parser works on for a call: the range of the target's context node (the rules' parser call stays).</summary>
+        public void SetContext(ParserCallMode mode) { SetContextRange(ContextNode); }
 
         public void SetContextRange(PLINode startNode, PLINode endNode)
         {
@@ -1130,7 +1131,8 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
                         Tree.Root.AddChild(m_LogicalRoot, true, true);
                     }
                 }
-                return m_LogicalRoot;
+                // A parse that exchanges the whole context puts the new logical root in the old one's place.
+                return m_LogicalRoot = m_Tree.Root.FirstChild ?? m_LogicalRoot;
             }
         }
 
@@ -1372,7 +1374,8 @@ namespace Siemens.Automation.CommonServices.TextEditor.Tree
             {
                 if (PrevSib == null)
                 {
-                    return Parent;
+                    // The end-of-text node stands after the content: its previous node is the tree's last leaf.
+                    return IsEndOfText && Parent == null ? PLLogic?.Tree?.Root?.LastLeaf : Parent;
                 }
                 var node = PrevSib;
                 while (node.LastChild != null)
