@@ -121,6 +121,22 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void SaveWritesTheCompactSidesRuntimeAndTheCpuFamilyReadFromIt()
+        {
+            string sim = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "PlcSimRuntimeProject", "AdditionalFiles", "SIM");
+            if (System.IO.Directory.Exists(sim))
+            {
+                System.IO.Directory.Delete(sim, true);
+            }
+
+            string output = PlatformHostRun.Script("save-runtime.txt", "PlcSimPoweredOn");
+
+            Assert.Contains("> Application.SaveProject" + System.Environment.NewLine + "result: Success", output);
+            Assert.Equal("WELRATOR_S7_1200", System.IO.File.ReadAllText(System.IO.Path.Combine(sim, "family")));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(sim, "rt", "OB1.txt")), output);
+        }
+
+        [Fact]
         public void SequenceGetsItsFirstRowsAndTheSelectedRowTakesANewRowAndIsDisabled()
         {
             string output = PlatformHostRun.Script("sequencerows.txt");
