@@ -7,9 +7,11 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Renrebex.Testsuite.Runtime;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
+using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.StatementNodes;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependency;
@@ -172,6 +174,43 @@ namespace Testsuite.Tests
             Assert.Empty(logic.ParserResult.ErrorMessages);
             logic.PerformValidation(c_Script.Replace("Running", "Missing"));
             Assert.Equal("\"Motor_DB\".Missing", Assert.Single(logic.ParserResult.ErrorMessages).ErrorNode.DeepText.ToString());
+        }
+
+        /// <summary>
+        /// Job 2, folding and IntelliSense: a collapsed step is found again after a parse; the editor logic proposes the
+        /// assert methods after "ASSERT.", and after "Motor_DB". the editor's solution provider the server interface's variables.
+        /// </summary>
+        [Fact]
+        public void EditorLogicKeepsAFoldAndProposesAssertMethodsAndMembers()
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var logic = EditorLogic(host, session, created[0], "opc.tcp://localhost:4840");
+            logic.PerformValidation(c_Script);
+            Assert.Contains("GreaterThan", Proposals(logic, logic.LogicalRoot.Descendants().First(n => n.Text == "Equal")));
+            // A collapsed step is kept by its place in the test case (083's folding manager) and found again after a parse.
+            var folding = (Siemens.Automation.CommonServices.TextEditor.PLLFoldingManager)logic.FoldingManager;
+            folding.CollapsedList.Add(logic.LogicalRoot.Descendants().OfType<StatementStepNode>().First().UId);
+            string folds = folding.WriteXml();
+            logic.PerformValidation(c_Script);
+            folding.ReadXml(folds, false);
+            Assert.Equal(new[] { logic.LogicalRoot.Descendants().OfType<StatementStepNode>().First().UId }, folding.CollapsedList);
+
+            // After "Motor_DB". the editor's solution provider lists the server interface's variables (cache items).
+            Proposals(logic, logic.LogicalRoot.Descendants().First(n => n.Text == "Speed"));
+            var provider = new SolutionProvider(logic.SelectedScope) { KindOfSearch = logic.GetIntellisenseData(null).Scope };
+            provider.FreeResources();
+            provider.Search("\"Motor_DB\".R");
+            Assert.Equal("\"Running\"", Assert.Single(Enumerable.Range(0, provider.Count).Select(i => ((ISolution)provider[i]).Value)));
+        }
+
+        private static string[] Proposals(SystemTestLogic logic, Siemens.Automation.CommonServices.TextEditor.Tree.PLINode caret)
+        {
+            var range = new Siemens.Automation.CommonServices.TextEditor.ChangeRange(caret, caret);
+            logic.EndIntellisenseMode(null, range);
+            logic.StartIntellisenseMode(range, true);
+            return logic.GetIntellisenseData(range).Keywords.Select(k => k.Name).ToArray();
         }
 
         /// <summary>The editor logic of a test case whose scope is the given server with the example server interface.</summary>
