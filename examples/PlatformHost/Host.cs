@@ -214,6 +214,14 @@ namespace PlatformHost
             {
                 return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
             }
+            if (words[0] == "setting" && words.Count == 2 && words[1].Contains("="))
+            {
+                // "setting <id>=<value>": a setting changed as the platform's settings page changes it, typed as its value
+                var settings = (ISettingsService)WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.SettingsService");
+                string id = words[1].Substring(0, words[1].IndexOf('=')), value = words[1].Substring(id.Length + 1);
+                settings.SetValue(id, System.Convert.ChangeType(value, settings.GetValue<object>(id).GetType(), System.Globalization.CultureInfo.InvariantCulture));
+                return output.AppendLine("setting: " + id + " = " + settings.GetValue<object>(id)).ToString();
+            }
             m_Feedback.Clear();
             string treeBefore = Tree();
             var filesBefore = Files(words);

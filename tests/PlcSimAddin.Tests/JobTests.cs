@@ -137,6 +137,14 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void ACycleTimeSettingChangeReachesTheCompactSide()
+        {
+            string output = PlatformHostRun.Script("settings.txt", "PlcSimCompact");
+
+            Assert.Contains("compact side: CycleTime = 250", output);
+        }
+
+        [Fact]
         public void SequenceGetsItsFirstRowsAndTheSelectedRowTakesANewRowAndIsDisabled()
         {
             string output = PlatformHostRun.Script("sequencerows.txt");

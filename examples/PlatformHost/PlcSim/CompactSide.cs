@@ -63,12 +63,17 @@ namespace PlatformHost.PlcSim
         public Siemens.Automation.CommonServices.CommandResult Execute(Siemens.Automation.CommonServices.ICommand command)
         {
             var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
+            // else the compact side's setting of that name (AppSettings), printed when read
+            var settings = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.AppSettings>();
+            Func<string, object> read = name => typeof(FullViewService).GetProperty(name)?.GetValue(fullView) ?? typeof(global::PlcSim.Compact.Service.AppSettings).GetField(name)?.GetValue(settings);
             foreach (string name in command.Arguments.Keys)
             {
-                for (DateTime end = DateTime.Now.AddSeconds(30); typeof(FullViewService).GetProperty(name)?.GetValue(fullView)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                for (DateTime end = DateTime.Now.AddSeconds(30); read(name)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))
                 {
                     System.Windows.Forms.Application.DoEvents();
                 }
+                if (typeof(FullViewService).GetProperty(name) == null)
+                    Console.WriteLine("compact side: " + name + " = " + read(name));
             }
             return new Siemens.Automation.CommonServices.CommandResult(Siemens.Automation.CommonServices.CommandReturnCodes.Success);
         }
