@@ -86,8 +86,6 @@ namespace Siemens.Welrator.PlcSim.VplcApi
             CycleTimeSetting = cycleTimeSetting;
             CycleTimeValue = cycleTimeValue;
 
-            // A new GUID names both the pipe endpoint and the start-up semaphore, so each power-on
-            // gets its own host and names never collide with an earlier one.
             if (InProcessRuntime != null)
             {
                 var service = InProcessRuntime();
@@ -100,6 +98,8 @@ namespace Siemens.Welrator.PlcSim.VplcApi
                 service.SetCycleTimeSetting((int)CycleTimeSetting, CycleTimeValue);
                 return true;
             }
+            // A new GUID names both the pipe endpoint and the start-up semaphore, so each power-on
+            // gets its own host and names never collide with an earlier one.
             String runtimeName = Guid.NewGuid().ToString();
             String prefix = "net.pipe://" + Environment.MachineName + "/PLCSIM_Runtime/" + runtimeName + "/";
 

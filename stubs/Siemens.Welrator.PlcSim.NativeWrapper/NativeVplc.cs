@@ -195,10 +195,18 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
 
         public override byte[] ReadOutput(ulong byteOffset, ulong byteCount)
         {
+            return ReadBytes(RuntimeArea.Output, 0, byteOffset, byteCount);
+        }
+
+        /// <summary>
+        /// The bytes from the offset on; those past the area's end read 0.
+        /// </summary>
+        private byte[] ReadBytes(RuntimeArea area, ulong number, ulong byteOffset, ulong byteCount)
+        {
             var result = new byte[byteCount];
             lock (Sync)
             {
-                var image = GetArea(RuntimeArea.Output, 0);
+                var image = GetArea(area, number);
                 for (ulong i = 0; i < byteCount && byteOffset + i < AreaSize; i++)
                 {
                     result[i] = image[byteOffset + i];
@@ -207,18 +215,11 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
             return result;
         }
 
+        private static RuntimeArea ToRuntimeArea(ProcessArea area) => (RuntimeArea)Enum.Parse(typeof(RuntimeArea), area.ToString());
+
         public byte[] Read(ProcessArea area, ulong number, long bitOffset, int bitWidth)
         {
-            var result = new byte[Math.Max(bitWidth / 8, 1)];
-            ulong byteOffset = (ulong)bitOffset / 8;
-            lock (Sync)
-            {
-                var image = GetArea((RuntimeArea)Enum.Parse(typeof(RuntimeArea), area.ToString()), number);
-                for (ulong i = 0; i < (ulong)result.Length && byteOffset + i < AreaSize; i++)
-                {
-                    result[i] = image[byteOffset + i];
-                }
-            }
+            var result = ReadBytes(ToRuntimeArea(area), number, (ulong)bitOffset / 8, (ulong)Math.Max(bitWidth / 8, 1));
             if (bitWidth == 1)
             {
                 result[0] = (byte)((result[0] >> (int)(bitOffset % 8)) & 1);
@@ -228,7 +229,7 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
 
         public void Write(ProcessArea area, ulong number, long bitOffset, int bitWidth, byte[] value)
         {
-            var runtimeArea = (RuntimeArea)Enum.Parse(typeof(RuntimeArea), area.ToString());
+            var runtimeArea = ToRuntimeArea(area);
             if (bitWidth == 1)
             {
                 WriteBit(runtimeArea, number, (ulong)bitOffset / 8, (byte)(bitOffset % 8), value[0] != 0);

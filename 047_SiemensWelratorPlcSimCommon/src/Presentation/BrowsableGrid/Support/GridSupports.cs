@@ -45,9 +45,6 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid.Support
         }
     }
 
-    /// <summary>
-    /// Lays the grid out once it is created.
-    /// </summary>
     /// <summary>The adapters of a row's cells by column id: the grid takes a cell's adapter from its row's properties.</summary>
     internal class GridRowCells : IPropertyContainer
     {
@@ -63,6 +60,9 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid.Support
         public IPropertyAdapter this[string name] => Row.GetCell(name)?.PropertyAdapter;
     }
 
+    /// <summary>
+    /// Lays the grid out once it is created.
+    /// </summary>
     internal class InitializationSupport : IInitializationSupport
     {
         private readonly Action<Grid> Initialize;
