@@ -100,28 +100,24 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             var hookExecutions = m_HookExecution;
 
+            // Signal to the caller that the hook has been already executed.
+
             if (hookExecutions != null)
             {
-                try
-                {
-                    // Execute actions (stop at the first failure); an action may schedule further
-                    // ones (a cleanup, ordered after the others), which run in the same pass.
+                // Clearing the field before running means Execute throws from here on, and a
+                // second ExecuteHook call returns OK without running anything.
+                m_HookExecution = null;
 
-                    for (int i = 0; i < hookExecutions.Count; i++)
+                // Execute actions (stop at the first failure).
+
+                foreach (var hookExecution in hookExecutions)
+                {
+                    var result = ExecuteHook(hookExecution);
+
+                    if (!EsResultHelper.IsNullOrOK(result))
                     {
-                        var result = ExecuteHook(hookExecutions[i]);
-
-                        if (!EsResultHelper.IsNullOrOK(result))
-                        {
-                            return result;
-                        }
+                        return result;
                     }
-                }
-                finally
-                {
-                    // Signal to the caller that the hook has been already executed: from here on
-                    // Execute throws, and a second ExecuteHook call runs nothing.
-                    m_HookExecution = null;
                 }
             }
 
