@@ -144,28 +144,29 @@ namespace PlatformHost
                 host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(host.WorkingContext, command.Dlc, command.ObjectType));
             }
             Siemens.Automation.UserProjectManagement.BL.PrimaryProject.StandardPrimaryProjectManager.Open(host.WorkingContext, projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
+            var meta = host.Project.CoreMeta;
             foreach (XElement type in types)
             {
                 if (type.Name == "Relation")
                 {
-                    host.Project.CoreMeta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                    meta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
                     continue;
                 }
                 if (type.Name == "Hook")
                 {
-                    host.Project.CoreMeta.RegisterHook(new TypeId((long)type.Attribute("objectType")), (string)type.Attribute("id"));
+                    meta.RegisterHook(new TypeId((long)type.Attribute("objectType")), (string)type.Attribute("id"));
                     continue;
                 }
-                var registered = host.Project.CoreMeta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
-                    (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)host.Project.CoreMeta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
+                var registered = meta.RegisterObjectType(new TypeId(long.Parse((string)type.Attribute("id"))), (string)type.Attribute("name"),
+                    (string)type.Attribute("base") is string baseId ? (ObjectTypeInfo)meta.GetObjectType(new TypeId(long.Parse(baseId))) : null);
                 foreach (XElement relation in type.Elements("Relation"))
                 {
-                    var info = host.Project.CoreMeta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
+                    var info = meta.RegisterRelation(new RelationId(long.Parse((string)relation.Attribute("id"))), (string)relation.Attribute("name"));
                     info.IsDeep = (bool?)relation.Attribute("deep") ?? false;
                     registered.Relations.Add(info.Name, info);
                     if ((long?)relation.Attribute("childType") is long childType)
                     {
-                        host.Project.CoreMeta.RegisterChildRelation(info.Id, new TypeId(childType));
+                        meta.RegisterChildRelation(info.Id, new TypeId(childType));
                     }
                 }
             }
@@ -421,7 +422,7 @@ namespace PlatformHost
         public object Browsable(ICoreObject coreObject)
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
-                && b.GetService<IPropertyContainer>()?[b.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string == NameOf(coreObject))
+                && NameOf(b) == NameOf(coreObject))
                 ?? (coreObject.IsTypeOf(Siemens.Automation.DomainModel.FolderData.TypeId) ? ((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IBrowsable : null)
                 ?? (object)coreObject;
         }
@@ -444,11 +445,13 @@ namespace PlatformHost
         /// <summary>A value as printed: a browsable by its name, a collection of browsables by theirs.</summary>
         private static string Label(object value)
         {
-            var browsable = value as IBrowsable;
             return value is IBrowsableCollection collection ? "[" + string.Join(", ", collection.Cast<object>().Select(Label)) + "]"
-                : browsable is ICoreObject coreObject ? NameOf(coreObject)
-                : browsable?.GetService<IPropertyContainer>()?[browsable.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string ?? value.ToString();
+                : value is ICoreObject coreObject ? NameOf(coreObject)
+                : (value is IBrowsable browsable ? NameOf(browsable) : null) ?? value.ToString();
         }
+
+        // A browsable's name: the value of its type's name attribute.
+        private static string NameOf(IBrowsable browsable) => browsable.GetService<IPropertyContainer>()?[browsable.GetBrowsableType().GetNameOfNameAttribute()]?.PropertyValue as string;
 
         private static IEnumerable<ICoreObject> All(ICoreObject root)
         {
