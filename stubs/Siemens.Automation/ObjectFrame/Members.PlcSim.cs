@@ -27,11 +27,9 @@ namespace Siemens.Automation.ObjectFrame
         // object comes back with what it aggregated, at its place below its parent.
         private void RecordDeletion()
         {
-            const string undoManagerId = "Siemens.Automation.CommonServices.UndoManager";
-            var dlcManager = Basics.WorkingContext.ApplicationWorkingContextInBusinessLogic?.DlcManager;
-            if (m_DeletedFrom?.IsDeleting != true && dlcManager != null && Basics.DlcManager.IsRegistered<CommonServices.Undo.IUndoManager>(undoManagerId))
+            if (m_DeletedFrom?.IsDeleting != true)
             {
-                ((CommonServices.Undo.IUndoManager)dlcManager.Load(undoManagerId)).Add(new UndoUnit(manager => { Undelete(); manager.Add(new UndoUnit(again => Delete())); }));
+                CommonServices.Undo.UndoManager.Current?.Add(new UndoUnit(manager => { Undelete(); manager.Add(new UndoUnit(again => Delete())); }));
             }
         }
 
