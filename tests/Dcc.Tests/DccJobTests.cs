@@ -129,6 +129,18 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void Job8_RunSequenceOptimisation_HandsTheChartsSubChartsToTheNativeOptimizer()
+        {
+            // A chart with two sub charts as the chart generator makes them (UChart.CreateChart on the parent chart): their
+            // inclusions are the statements the optimizer orders; with no connection between them their order stays.
+            IDomainObject chart = UChart.CreateChart(new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1)).Declarations, "Chart_1").Object;
+            Assert.True(UChart.CreateChart(chart, "Sub_1").IsOK && UChart.CreateChart(chart, "Sub_2").IsOK);
+
+            Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Dcc.DccLogic.OptimizeChart @Drive_1/Servo_1/ResourceData2/Chart_1"));
+            Assert.Equal(new[] { "Sub_1", "Sub_2" }, new UChart(chart).Statements.Select(s => s.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram).Name));
+        }
+
+        [Fact]
         public void Job7_AChartIsKnowHowProtected_ARenameIsRefused_AndOnlyTheRightPasswordUnprotectsIt()
         {
             var messages = new System.Collections.Generic.List<string>();

@@ -53,7 +53,9 @@ namespace Siemens.Automation.ObjectFrame
     public static partial class DeviceData { }
     public partial class DeviceKnowHowProtectionStateHandler { }
     public partial class DeviceWriteProtectionStateHandler { }
-    public enum DomainClassName { Cfc, CfcInclusion }
+    // A chart (the program, type 6: a program's nested chart is made from a child of this type; a program whose parent is one is
+    // nested) and its inclusion in its parent's CFC body (the statements relation, 503, the builder's aggregation).
+    public enum DomainClassName { Cfc = 6, CfcInclusion = 503 }
     public partial class EditEventArgs : System.EventArgs { }
     public partial class Element { }
     public partial class ElementId { }
