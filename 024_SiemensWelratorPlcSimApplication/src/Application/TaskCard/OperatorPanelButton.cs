@@ -27,6 +27,8 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
             Button.Size = new System.Drawing.Size(90, 21);
             // In switch mode the button shows SwitchState as pressed or released.
             Button.SwitchMode = true;
+            // The button shows the panel's font (Font below): with none of its own it would ask its parent, this panel, for it.
+            Button.Font = base.Font;
             Button.Click += OnClick;
             Controls.Add(Button);
 
