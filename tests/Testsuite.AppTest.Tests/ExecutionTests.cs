@@ -73,8 +73,8 @@ namespace Testsuite.AppTest.Tests
             var status = execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress);
 
             string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs"), "*Testcase_1.log").Single());
-            Assert.Contains("Motor.Start: Success_AssertPass_MessageCell", log);
-            Assert.Contains("Error: Motor.Running: Error_AssertFailure_MessageCell", log);
+            Assert.Contains("Motor.Start: Assert Equal passed: actual value True, expected value True.", log);
+            Assert.Contains("Error: Motor.Running: Assert Equal failed: actual value False, expected value True.", log);
             Assert.Equal(TestcaseExecutionStatus.Valid, status);
         }
 
