@@ -39,12 +39,10 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjec
     {
         public static string FullName(bool withAssembly) => DriveObjectCoreObjHelper.ModelTypeName("Rack", withAssembly);
 
-        public static bool IsRack(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.Rack;
+        // A drive object's rack is the device item that holds it and carries its name; the stand-in's drive object is that item.
+        public static bool IsRack(this ICoreObject coreObject) => coreObject.IsDriveObject();
 
-        public static ICoreObject GetDriveObjectCoreObj(ICoreObject rack)
-        {
-            return AcxObjectModel.Children(rack).FirstOrDefault(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObject);
-        }
+        public static ICoreObject GetDriveObjectCoreObj(ICoreObject rack) => rack;
     }
 
     public static class ControlUnitCoreObjHelper

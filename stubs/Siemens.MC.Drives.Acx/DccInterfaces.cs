@@ -668,17 +668,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
             return AcxObjectModel.FindUp(coreObject, AcxObjectKind.Device);
         }
 
-        public static ICoreObject GetRack(ICoreObject coreObject)
-        {
-            ICoreObject rack = AcxObjectModel.FindUp(coreObject, AcxObjectKind.Rack);
-            if (rack != null)
-            {
-                return rack;
-            }
-
-            // From a drive object the rack is the hardware object it belongs to.
-            return AcxObjectModel.Parent(AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject));
-        }
+        // the drive object's rack: the drive object itself (RackCoreObjHelper)
+        public static ICoreObject GetRack(ICoreObject coreObject) => AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject);
 
         public static ICoreObject GetDriveObject(this ICoreObject coreObject, IWorkingContext workingContext = null)
         {
@@ -708,7 +699,6 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
     {
         Unknown,
         Device,
-        Rack,
         ControlUnit,
         MainNonProgrammableTarget,
         DriveObject,

@@ -1,5 +1,5 @@
 // Stand-in for the drive-configuration host's parameter list of a drive object (Siemens.MC.Drives.Acx, outside host):
-// the drive's DCC time slices (p21000) and the DCC parameters the charts create on a drive object (their runtime groups from 21100, a user's 21500..25999), their descriptions
+// the drive's DCC time slices (p21000), its charts' consistency information (p21047, p21048) and the DCC parameters the charts create on a drive object (their runtime groups from 21100, a user's 21500..25999), their descriptions
 // and values, value-change subscriptions, and the compilation results the host keeps per chart.
 using System;
 using System.Collections.Generic;
@@ -49,6 +49,11 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
                 EnumValuesAndTexts = new Dictionary<int, string> { [SoftwareTimeSlice] = "Software time slice" }
             };
             m_Parameters[TimeSlicesParameterNumber] = new DriveParameter(null, timeSlices, SoftwareTimeSlice);
+            // the drive's consistency information of its compiled charts: the fingerprints' count (p21047) and the fingerprints (p21048)
+            m_Parameters[21047] = new DriveParameter(null, new DccParameterDescriptionHolder(21047, "DCC fingerprints count", acxdatatype.ACX_DATA_UINT, acxdisplaytype.ACX_DEC, 0,
+                false, BicoInputType.NotABico, BicoOutputFlags.None, (ushort)0, ushort.MinValue, ushort.MaxValue, null), (ushort)0);
+            m_Parameters[21048] = new DriveParameter(null, new DccParameterDescriptionHolder(21048, "DCC fingerprints", acxdatatype.ACX_DATA_UDINT, acxdisplaytype.ACX_DEC, 0,
+                false, BicoInputType.NotABico, BicoOutputFlags.None, 0u, uint.MinValue, uint.MaxValue, null), new uint[0]);
         }
 
         public IEnumerable<IDccParameter> Parameters => m_Parameters.Values;

@@ -125,7 +125,7 @@ namespace Dcc.Tests
 
             Assert.Contains("result: Success", m_Host.Run(lines[3]));
             Assert.DoesNotContain("Speed", m_Host.Tree());
-            Assert.Equal(new ushort[] { 21000 }, parameters.Parameters.Select(p => p.DccParameterIdentifier.ParameterNumber));
+            Assert.Equal(new ushort[] { 21000, 21047, 21048 }, parameters.Parameters.Select(p => p.DccParameterIdentifier.ParameterNumber));
         }
 
         [Fact]
@@ -168,6 +168,27 @@ namespace Dcc.Tests
             Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.Silent).Import(servo2, file).SinamicsResultCode);
             var imported = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, servo2));
             Assert.Equal(new[] { "Chart_1" }, imported.Charts.Select(c => c.Name));
+        }
+
+        [Fact]
+        public void Job5_ADevicesChartsAreCompiled_TheirYdbFilesAreStoredWithTheDriveObject_AndReadBack()
+        {
+            // A chart without blocks (block types can't be had), made as the classic import makes it.
+            IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
+            UChart.CreateChart(new UChartContainer(container).Declarations, "Chart_1");
+
+            // The platform's compile of the device hands CompileService the device's hardware; it compiles its racks' drive objects.
+            Assert.Contains("feedback: Information: Compile_Info_Success: Chart_1", m_Host.Run("OnlineService.Compile @Drive_1"));
+
+            DccPart part = Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Servo1).Parts);
+            var results = DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(Servo1).GetCompilationResult(part.Part);
+            byte[] Ydb(string name) => results.Single(r => r.Key == "CFOCON\\" + name || r.Key == "CFOCON\\PL00102\\" + name).Value.ReadToArray();
+
+            // Read back as ChartKhpPersistencyService reads a chart's YDB files to give a copy its new ids.
+            var read = new Siemens.MC.Drives.Dcc.Ydb.YdbHandler(new System.Collections.Generic.List<Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling.DcbLibrary>(),
+                Ydb("ACTIVATE.YDB"), Ydb("INST_STRUCT.YDB"), Ydb("GROUPS.YDB"), Ydb("CREATION.YDB"), Ydb("CONNECT.YDB"));
+            Assert.Equal("chart_1", read.Chart.ChartName);
+            Assert.Equal(part.ChartId, read.Chart.ChartId);
         }
 
         [Fact]

@@ -10,8 +10,7 @@ namespace Dcc.Tests
 {
     /// <summary>
     /// Job 5, the YDB files (051): a chart's header, dependencies and runtime group written the way CompileLogic
-    /// writes them (CompileAll). (The handler's reading constructor, which no code calls, does not read these
-    /// files back: its data-section reader and the writer disagree; see the README.)
+    /// writes them (CompileAll); job 5's test reads a compiled chart's files back.
     /// </summary>
     public class YdbTests
     {

@@ -258,17 +258,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
 			ICoreObject driveCoreObject = DccDeviceNavigation.GetDriveObject(driveCoreObjectRack);
 			UDriveObject driveObject = new UDriveObject(driveCoreObject);
 			ParameterManager paramManager = new ParameterManager(WorkingContext, driveObject.CoreObject);
-			UChartContainer uChartContainer = new UChartContainer(driveObject.GetResourceData(WorkingContext));
-			Guid containerGuid = uChartContainer.InstanceGuid;
 
 			CompileReturnValue status = CompileReturnValue.Successful;
 
 			List<IDomainObject> charts = driveObject.GetCharts(WorkingContext).ToList();
 			if (!charts.Any())
 			{
-				// no codegen when no charts available
+				// no codegen when no charts available (nor a chart container)
 				return CompileReturnValue.Successful;
 			}
+
+			UChartContainer uChartContainer = new UChartContainer(driveObject.GetResourceData(WorkingContext));
+			Guid containerGuid = uChartContainer.InstanceGuid;
 
 			// don't export faulty charts
 			bool hasAnyError = false;

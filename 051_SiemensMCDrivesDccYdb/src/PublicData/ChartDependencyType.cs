@@ -18,7 +18,8 @@ namespace Siemens.MC.Drives.Dcc.Ydb.PublicData
         DependencyInstances, // Chart depends on some instances.
         DependencyRtgroups, // Chart depends On SubRuntimeGroups
         DependencyConnections, // Chart depends on some connections.
+        // CompileLogic's names: the creation file depends on the groups file, the connection file on the creation file
         SectionOrderChangeOrCompileSettingsChange = DependencyRtgroups,
-        ConnectionChangeOrPublicVariableChange = DependencyConnections,
+        ConnectionChangeOrPublicVariableChange = DependencyInstances,
     }
 }

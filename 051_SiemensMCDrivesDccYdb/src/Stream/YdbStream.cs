@@ -51,13 +51,14 @@ namespace Siemens.MC.Drives.Dcc.Ydb.Stream
         #region GetBytes
 
         /// <summary>
-        /// Reads from the start whatever the current position is, and leaves the stream at position
-        /// 0.
+        /// Reads from the start whatever the current position is, and leaves the stream at that
+        /// position.
         /// </summary>
         internal byte[] GetBytes()
         {
             //read the entire stream:
-            long oldPosition = m_Stream.Seek(0, SeekOrigin.Begin);
+            long oldPosition = m_Stream.Position;
+            m_Stream.Seek(0, SeekOrigin.Begin);
 
             var bufferOut = new byte[m_Stream.Length];
 
