@@ -5,6 +5,7 @@ using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
+using Siemens.Welrator.Testsuite.ApplicationTest.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
 using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
@@ -41,10 +42,15 @@ namespace Testsuite.AppTest.Tests
             var utility = new TestcaseBrowsableUtility();
             var folder = (IBrowsable)host.Find("Tests");
             var import = new ImportTestcasesLogic();
-            Assert.True(import.ExecuteWorkflow(new Dictionary<string, object>(), new ImportExportPayload(ImportExportDialogModes.Import, null) { FilePath = { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat") } },
-                session.WorkflowManager.GetWorkflow("Testsuite.ApplicationTest.ImportTestCase"), new PlatformWrapper(folder), out var imported, out _));
+            bool Import(out List<ITestcaseDO> created) => import.ExecuteWorkflow(new Dictionary<string, object>(), new ImportExportPayload(ImportExportDialogModes.Import, null) { FilePath = { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat") } },
+                session.WorkflowManager.GetWorkflow("Testsuite.ApplicationTest.ImportTestCase"), new PlatformWrapper(folder), out created, out _);
+            Assert.True(Import(out var imported));
             import.UpdateTestcaseCollection(session, imported, utility, folder, null);
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
+
+            // The file's test case name is taken now: a second import creates nothing.
+            Assert.False(Import(out var again));
+            Assert.Empty(again);
         }
     }
 }

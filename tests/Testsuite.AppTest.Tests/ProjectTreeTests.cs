@@ -1,11 +1,14 @@
 using System;
+using System.Globalization;
 using System.IO;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
+using Siemens.Welrator.Testsuite.Common.Resources.Resources;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Xunit;
@@ -35,7 +38,15 @@ namespace Testsuite.AppTest.Tests
             Assert.True(new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out _));
             var testcase = (IBrowsable)host.Browsable(host.Find("Testcase_2"));
             Assert.Equal("ApplicationTest.Browsable.Testcase", testcase.GetBrowsableType().TypeName);
-            testcase.GetService<IPropertyContainer>()["Name"].PropertyValue = "Motor_Start";
+            Assert.Equal("0.1", testcase.GetService<IPropertyContainer>()["Version"].PropertyValue);
+            // The rename's validation, as the platform runs it before it sets the name: empty and taken names are refused.
+            var name = testcase.GetService<IPropertyContainer>()["Name"];
+            var error = new RolloutInfo();
+            Assert.False(name.GetService<IPropertyValidateValue>().ValidateValue(" ", null, CultureInfo.CurrentCulture, error));
+            Assert.False(name.GetService<IPropertyValidateValue>().ValidateValue("testcase_1", null, CultureInfo.CurrentCulture, error));
+            Assert.Equal(Validation.Error_UniqueNameValidation, error.ErrorDescription);
+            Assert.True(name.GetService<IPropertyValidateValue>().ValidateValue("Motor_Start", null, CultureInfo.CurrentCulture, error));
+            name.PropertyValue = "Motor_Start";
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
 
             string output = host.Run("Common.Delete @Motor_Start");
