@@ -15,9 +15,27 @@ namespace PlcSimAddin.Tests
             string output = PlatformHostRun.Script("family.txt", "PlcSimCompact -a PlcSimTaskCard");
 
             // With a project open the change asks first; closed unanswered, the list goes back and the family stays.
-            Assert.Contains("task card: CpuFamilyControl = S7-1200" + Environment.NewLine + "compact side: family = WELRATOR_S7_1200" + Environment.NewLine
-                + "> PlcSimAddin.Tests.TaskCard CpuFamilyControl=1" + Environment.NewLine + "result: Success" + Environment.NewLine + "feedback: dialog: ", output);
-            Assert.Contains("task card: CpuFamilyControl = S7-1500" + Environment.NewLine + "compact side: family = WELRATOR_S7_1500", output);
+            Assert.Contains("task card: CpuFamilyControl = S7-1200" + Environment.NewLine + "compact side: family = WELRATOR_S7_1200, ", output);
+            Assert.Contains("> PlcSimAddin.Tests.TaskCard CpuFamilyControl=1" + Environment.NewLine + "result: Success" + Environment.NewLine + "feedback: dialog: ", output);
+            Assert.Contains("task card: CpuFamilyControl = S7-1500" + Environment.NewLine + "compact side: family = WELRATOR_S7_1500, ", output);
+        }
+
+        [Fact]
+        public void CompactSideGetsTheProjectsNameAndItsNewNameAndNoneOnceClosed()
+        {
+            string output = PlatformHostRun.Script("project-name.txt", "PlcSimCompact -a PlcSimTaskCard");
+
+            Assert.Contains("compact side: family = WELRATOR_S7_1200, project = PlcSimNamed, culture = en-US", output);
+            Assert.Contains("compact side: family = WELRATOR_S7_1200, project = PlcSimRenamed, culture = en-US", output);
+            Assert.Contains("compact side: family = WELRATOR_S7_1200, project = , culture = en-US", output);
+        }
+
+        [Fact]
+        public void UiLanguageSettingReachesTheCompactSidesCulture()
+        {
+            string output = PlatformHostRun.Script("ui-language.txt", "PlcSimCompact -a PlcSimTaskCard");
+
+            Assert.Contains("compact side: family = WELRATOR_S7_1200, project = , culture = de-DE", output);
         }
 
         [Fact]

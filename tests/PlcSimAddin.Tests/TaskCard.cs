@@ -16,7 +16,7 @@ namespace PlcSimAddin.Tests
     /// panel is given it (the operator panel's LEDs are WPF brushes, which don't run under Mono: its family list and buttons
     /// are shown alone); "PlcSimAddin.Tests.TaskCard &lt;control&gt;=&lt;value&gt; ... click=&lt;control&gt;"
     /// picks a list's item of that index (committed, as the user's pick), types a box's text or clicks a button, in that
-    /// order; a control is named by its name or its class. Then it prints each control's text and the compact side's family.
+    /// order; a control is named by its name or its class. Then it prints each control's text and the compact side's family, project name and culture.
     /// </summary>
     public class TaskCard : IDlc, ICommandTarget
     {
@@ -66,7 +66,8 @@ namespace PlcSimAddin.Tests
                 Console.WriteLine("task card: " + (name == "click" ? value : name) + " = " + control.Text);
             }
             var compact = Siemens.Welrator.PlcSim.Common.Ioc.Resolve<Siemens.Welrator.PlcSim.Common.Compact>();
-            Console.WriteLine("compact side: family = " + compact.Current.GetCurrentFamily());
+            Console.WriteLine("compact side: family = " + compact.Current.GetCurrentFamily() + ", project = " + global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.ViewModel.ProjectName>().Name
+                + ", culture = " + global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.ViewModel.UserInterfaceCulture>().Culture);
             return new CommandResult(CommandReturnCodes.Success);
         }
 
