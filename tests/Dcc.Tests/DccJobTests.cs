@@ -131,14 +131,24 @@ namespace Dcc.Tests
         [Fact]
         public void Job8_RunSequenceOptimisation_HandsTheChartsSubChartsToTheNativeOptimizer()
         {
-            // A chart with two sub charts as the chart generator makes them (UChart.CreateChart on the parent chart): their
-            // inclusions are the statements the optimizer orders; with no connection between them their order stays.
+            // A chart with two sub charts, their interfaces connected, as the chart generator makes them (UChart.CreateChart on
+            // the parent chart, CreateChartInterface, IExpression.Assign): the sub charts' inclusions are the statements the
+            // optimizer orders; it takes no dependency from an interface variable, so their order comes back unchanged.
             IDomainObject chart = UChart.CreateChart(new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1)).Declarations, "Chart_1").Object;
-            Assert.True(UChart.CreateChart(chart, "Sub_1").IsOK && UChart.CreateChart(chart, "Sub_2").IsOK);
+            var input = (IExpression)new UChart(UChart.CreateChart(chart, "Sub_1").Object).CreateChartInterface(Interface("x", SectionType.INTERFACE_INPUT_SECTION));
+            var output = (IExpression)new UChart(UChart.CreateChart(chart, "Sub_2").Object).CreateChartInterface(Interface("y", SectionType.INTERFACE_OUTPUT_SECTION));
+            Assert.True(output.Assign(input).IsOK);
 
             Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Dcc.DccLogic.OptimizeChart @Drive_1/Servo_1/ResourceData2/Chart_1"));
             Assert.Equal(new[] { "Sub_1", "Sub_2" }, new UChart(chart).Statements.Select(s => s.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram).Name));
         }
+
+        private static ObjectParams Interface(string name, SectionType section) => new ObjectParams(DomainObjectIds.IOVariable.Type)
+        {
+            [DomainObjectIds.IOVariable.Attributes.Name] = name,
+            [DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.Real,
+            [DomainObjectIds.IOVariable.Attributes.SectionType] = section,
+        };
 
         [Fact]
         public void Job7_AChartIsKnowHowProtected_ARenameIsRefused_AndOnlyTheRightPasswordUnprotectsIt()

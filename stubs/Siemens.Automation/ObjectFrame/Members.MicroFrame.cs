@@ -8,8 +8,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         /// attribute and relation data on any core object.</summary>
         public CoreMetaInfo()
         {
-            RegisterAttributeSet(default(AttributeSetId), typeof(IAttributes).FullName);
-            RegisterAttributeSet(default(AttributeSetId), typeof(IRelations).FullName);
+            RegisterAttributeSet((AttributeSetId)(-1), typeof(IAttributes).FullName);
+            RegisterAttributeSet((AttributeSetId)(-2), typeof(IRelations).FullName);
         }
     }
 }
