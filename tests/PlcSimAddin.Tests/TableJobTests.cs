@@ -69,6 +69,7 @@ namespace PlcSimAddin.Tests
             string nl = Environment.NewLine;
             Assert.Contains("property: PlcSim.Sequence.Adapter.Address = %IW10:P" + nl, output);
             Assert.Contains("property: PlcSim.Sequence.Adapter.Action = Set to value" + nl, output);
+            Assert.Contains("compact side: Modifications = 2" + nl, output);
             Assert.Contains("error: No object @SequenceRow[5]", output);
         }
     }

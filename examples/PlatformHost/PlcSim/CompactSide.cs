@@ -21,6 +21,7 @@ namespace PlatformHost.PlcSim
         public string ClassName => GetType().FullName;
         public PreDetachResults CanUnload { get; }
         protected static string Uri => Siemens.Welrator.PlcSim.BusinessLogic.CompactServiceUri.Get();
+        private static int s_Modifications;
 
         public bool Attach(IWorkingContext workingContext)
         {
@@ -48,6 +49,9 @@ namespace PlatformHost.PlcSim
                 var online = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<Siemens.Welrator.PlcSim.Common.Oms.OmsSession>();
                 online.Connected += () => Console.WriteLine("full view: online at " + online.Address);
                 online.Disconnected += () => Console.WriteLine("full view: offline");
+                // A SIM table's modify is written on a pool thread after its command: the values it sent are counted.
+                Siemens.Welrator.PlcSim.Common.ObservableExtension.Subscribe(Siemens.Welrator.PlcSim.Common.Ioc.Resolve<Siemens.Welrator.PlcSim.BL.VariableService.ModificationEventSource>(),
+                    e => System.Threading.Interlocked.Add(ref s_Modifications, e.Changes.Count));
                 WorkingContext.DlcManager.Load(Siemens.Welrator.PlcSim.Application.CommandHandlers.WindowHandler.DlcId);
             }
         }
@@ -63,9 +67,13 @@ namespace PlatformHost.PlcSim
         public Siemens.Automation.CommonServices.CommandResult Execute(Siemens.Automation.CommonServices.ICommand command)
         {
             var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
-            // else the compact side's setting of that name (AppSettings), printed when read
+            // else the compact side's setting of that name (AppSettings), printed when read; or the SIM tables' modified
+            // values sent (Modifications), or those the recording holds (Recorded: its recorder's actions)
             var settings = global::PlcSim.Compact.Ioc.Resolve<global::PlcSim.Compact.Service.AppSettings>();
-            Func<string, object> read = name => typeof(FullViewService).GetProperty(name)?.GetValue(fullView) ?? typeof(global::PlcSim.Compact.Service.AppSettings).GetField(name)?.GetValue(settings);
+            Func<object, string, object> field = (o, name) => o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+            Func<string, object> read = name => name == "Modifications" ? s_Modifications : name == "Recorded"
+                ? ((System.Collections.ICollection)field(field(WorkingContext.DlcManager.Load("Siemens.Welrator.PlcSim.Application.CommandHandlers.RecHandler"), "Recorder"), "UserActions")).Count
+                : typeof(FullViewService).GetProperty(name)?.GetValue(fullView) ?? typeof(global::PlcSim.Compact.Service.AppSettings).GetField(name)?.GetValue(settings);
             foreach (string name in command.Arguments.Keys)
             {
                 for (DateTime end = DateTime.Now.AddSeconds(30); read(name)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))

@@ -2,6 +2,8 @@
 // controller's object model kept in memory. A session holds the objects downloaded to it by RID; values, variables,
 // subscriptions and their notifications are served from those tables. The controller's TIS jobs run on the process
 // memory the controller offered while the session was opened (IProcessMemory); no controller is contacted otherwise.
+// The add-in calls its sessions from several threads at once: the tables are used under one lock (ProxyRoot.Sync), as
+// the controller serves one request at a time; callbacks and notifications run outside it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -138,9 +140,13 @@ namespace Siemens.Automation.OMSPlus.Managed
 
         public Error GetVariable(Aid aid, Value value)
         {
-            if (!Variables.TryGetValue(aid.AID, out var stored))
+            Value stored;
+            lock (ProxyRoot.Sync)
             {
-                return new Error(ErrorCode.OmErrObjectNotFound);
+                if (!Variables.TryGetValue(aid.AID, out stored))
+                {
+                    return new Error(ErrorCode.OmErrObjectNotFound);
+                }
             }
             object data = null;
             stored.GetValue(ref data);
@@ -177,10 +183,10 @@ namespace Siemens.Automation.OMSPlus.Managed
         public Error CreateChildObject(Rid classRid, ref Object child, Rid temporaryRid = null)
         {
             child = child ?? new Object();
-            child.RID = temporaryRid ?? new Rid(s_NextRid++);
+            lock (ProxyRoot.Sync) child.RID = temporaryRid ?? new Rid(s_NextRid++);
             child.ClassObject = new Object { RID = classRid };
             child.Parent = this;
-            Children.Add(child);
+            lock (ProxyRoot.Sync) Children.Add(child);
             return Error.Ok;
         }
 
@@ -292,9 +298,12 @@ namespace Siemens.Automation.OMSPlus.Managed
             {
                 return new Error(ErrorCode.OmErrWrongValueType);
             }
-            CopyFrom(source);
-            References.Clear();
-            References.AddRange(source.References);
+            lock (ProxyRoot.Sync)
+            {
+                CopyFrom(source);
+                References.Clear();
+                References.AddRange(source.References);
+            }
             Notification = source.Notification;
             return Error.Ok;
         }
@@ -379,15 +388,19 @@ namespace Siemens.Automation.OMSPlus.Managed
 
     public partial class ProxyRoot
     {
+        internal static readonly object Sync = new object();
         internal readonly Dictionary<uint, Object> Objects = new Dictionary<uint, Object>();
 
         public Error GetObjectFromID(uint rid, ref Object obj)
         {
-            if (!Objects.TryGetValue(rid, out var found))
+            lock (Sync)
             {
-                return new Error(ErrorCode.OmErrObjectNotFound);
+                if (!Objects.TryGetValue(rid, out var found))
+                {
+                    return new Error(ErrorCode.OmErrObjectNotFound);
+                }
+                obj = found;
             }
-            obj = found;
             return Error.Ok;
         }
 
@@ -401,7 +414,7 @@ namespace Siemens.Automation.OMSPlus.Managed
 
         internal void Add(Object obj)
         {
-            foreach (var o in obj.SelfAndDescendants()) Objects[o.RID.RID] = o;
+            lock (Sync) foreach (var o in obj.SelfAndDescendants()) Objects[o.RID.RID] = o;
         }
     }
 
@@ -442,15 +455,21 @@ namespace Siemens.Automation.OMSPlus.Managed
         public Rid ServerSessionRID { get; } = new Rid(0x100u);
         public ObjectStateType ObjectState { get; private set; }
 
-        public Rid GetNextTemporyRID() => new Rid(s_NextTemporaryRid++);
+        public Rid GetNextTemporyRID()
+        {
+            lock (ProxyRoot.Sync) return new Rid(s_NextTemporaryRid++);
+        }
 
         public Error Explore(Rid rid, bool recursive, Object target, ref int serial)
         {
-            if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+            lock (ProxyRoot.Sync)
             {
-                return new Error(ErrorCode.OmErrObjectNotFound);
+                if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+                {
+                    return new Error(ErrorCode.OmErrObjectNotFound);
+                }
+                target.CopyFrom(found);
             }
-            target.CopyFrom(found);
             return Error.Ok;
         }
 
@@ -463,14 +482,17 @@ namespace Siemens.Automation.OMSPlus.Managed
         public Error Explore(Rid rid, Aid aids, bool recursive, Filter[] filters, Aid[] attributes, ref Object[] objects, ref int count,
             bool withParent, bool withClass, bool withLinks, ref Object parent)
         {
-            if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+            lock (ProxyRoot.Sync)
             {
-                return new Error(ErrorCode.OmErrObjectNotFound);
+                if (!m_Root.Objects.TryGetValue(rid.RID, out var found))
+                {
+                    return new Error(ErrorCode.OmErrObjectNotFound);
+                }
+                IEnumerable<Object> candidates = recursive ? found.SelfAndDescendants().Skip(1) : found.Children;
+                objects = candidates.Where(o => filters == null || filters.All(f => f.Matches(o))).ToArray();
+                count = objects.Length;
+                parent = found;
             }
-            IEnumerable<Object> candidates = recursive ? found.SelfAndDescendants().Skip(1) : found.Children;
-            objects = candidates.Where(o => filters == null || filters.All(f => f.Matches(o))).ToArray();
-            count = objects.Length;
-            parent = found;
             return Error.Ok;
         }
 
@@ -519,11 +541,15 @@ namespace Siemens.Automation.OMSPlus.Managed
 
         public Error SetVariableRemote(Rid rid, Aid aid, Value value, int elements, ref int remoteError)
         {
-            if (!m_Root.Objects.TryGetValue(rid.RID, out var target))
+            Object target;
+            lock (ProxyRoot.Sync)
             {
-                return new Error(ErrorCode.OmErrObjectNotFound);
+                if (!m_Root.Objects.TryGetValue(rid.RID, out target))
+                {
+                    return new Error(ErrorCode.OmErrObjectNotFound);
+                }
+                target.Variables[aid.AID] = value.Copy();
             }
-            target.Variables[aid.AID] = value.Copy();
             remoteError = 0;
             Publish(rid.RID, aid.AID, value);
             // A credit on a subscription reference lets the enabled jobs it is linked to run once and report their result.
@@ -539,13 +565,14 @@ namespace Siemens.Automation.OMSPlus.Managed
 
         private void Publish(uint rid, uint aid, Value value)
         {
-            foreach (var subscription in m_Root.Objects.Values.OfType<Subscription>().ToList())
+            List<KeyValuePair<Subscription, int>> changes;
+            lock (ProxyRoot.Sync)
             {
-                int changed = subscription.References.Count(r => r.Update(rid, aid, value));
-                if (changed > 0)
-                {
-                    subscription.Notification?.Invoke(new ServiceCBData(Error.Ok), subscription, changed);
-                }
+                changes = m_Root.Objects.Values.OfType<Subscription>().Select(s => new KeyValuePair<Subscription, int>(s, s.References.Count(r => r.Update(rid, aid, value)))).ToList();
+            }
+            foreach (var changed in changes.Where(c => c.Value > 0))
+            {
+                changed.Key.Notification?.Invoke(new ServiceCBData(Error.Ok), changed.Key, changed.Value);
             }
         }
 
@@ -553,13 +580,17 @@ namespace Siemens.Automation.OMSPlus.Managed
         {
             bool enabled = false;
             byte[] request = null;
-            if (m_Controller == null || !m_Root.Objects.TryGetValue(rid, out var job) || !job.Variables.TryGetValue(EnableAid, out var enable)
-                || enable.GetValue(ref enabled).Failed || !enabled || !job.Variables.TryGetValue(RequestAid, out var requestValue) || requestValue.GetValue(ref request).Failed)
+            Object job;
+            lock (ProxyRoot.Sync)
             {
-                return;
+                if (m_Controller == null || !m_Root.Objects.TryGetValue(rid, out job) || !job.Variables.TryGetValue(EnableAid, out var enable)
+                    || enable.GetValue(ref enabled).Failed || !enabled || !job.Variables.TryGetValue(RequestAid, out var requestValue) || requestValue.GetValue(ref request).Failed)
+                {
+                    return;
+                }
             }
             var result = new Value(TisJob.Run(request, m_Controller));
-            job.Variables[(uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid] = result;
+            lock (ProxyRoot.Sync) job.Variables[(uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid] = result;
             Publish(rid, (uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid, result);
         }
 
@@ -570,7 +601,7 @@ namespace Siemens.Automation.OMSPlus.Managed
         public void Dispose()
         {
             ObjectState = ObjectStateType.OmsNonExistent;
-            m_Root.Objects.Clear();
+            lock (ProxyRoot.Sync) m_Root.Objects.Clear();
         }
 
         private void Register(Object obj)
@@ -584,7 +615,8 @@ namespace Siemens.Automation.OMSPlus.Managed
 
         private Error Delete(Rid rid, DeleteCBHandler callback)
         {
-            var error = Error.Of(rid != null && m_Root.Objects.Remove(rid.RID), ErrorCode.OmErrObjectNotFound);
+            Error error;
+            lock (ProxyRoot.Sync) error = Error.Of(rid != null && m_Root.Objects.Remove(rid.RID), ErrorCode.OmErrObjectNotFound);
             callback?.Invoke(new ServiceCBData(error), rid);
             return error;
         }
