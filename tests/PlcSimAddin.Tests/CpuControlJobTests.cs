@@ -39,20 +39,22 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
-        public void ScanControlFreezesRunsFiveCyclesRunsTheStartupObsAndUnfreezes()
+        public void ScanControlFreezesRunsFiveCyclesAndATimeRunsTheStartupObsAndUnfreezes()
         {
             string output = PlatformHostRun.Script("scan-control.txt", "PlcSimPoweredOn -a PlcSimTaskCard");
 
-            // The runtime's reports, in order: frozen, five cycles counted down, STOP and RUN again (still frozen), unfrozen.
+            // The runtime's reports, in order: frozen, five cycles counted down, 300 ms, STOP and RUN again (still frozen), unfrozen.
             int at = 0;
             foreach (string report in new[] { "full view: CpuIsPaused = True", "full view: IsBoundedScanRunning = True", "full view: ScanRemainingCount = 4",
-                "full view: ScanRemainingCount = 0", "full view: CpuOperatingMode = CPU_OPERATING_MODE_STOP", "full view: CpuOperatingMode = CPU_OPERATING_MODE_RUN",
+                "full view: ScanRemainingCount = 0", "full view: ScanTimeRemainder = 00:00:00.3000000", "full view: ScanTimeRemainder = 00:00:00" + Environment.NewLine,
+                "full view: CpuOperatingMode = CPU_OPERATING_MODE_STOP", "full view: CpuOperatingMode = CPU_OPERATING_MODE_RUN",
                 "full view: CpuIsPaused = False" })
             {
                 at = output.IndexOf(report, at, StringComparison.Ordinal);
                 Assert.True(at >= 0, report + " is missing or out of order in:" + Environment.NewLine + output);
             }
             Assert.Contains("feedback: Information: ScansNumberComplete: 5, ", output);
+            Assert.Contains("feedback: Information: ScansTimeComplete: 300, ms, ", output);
             Assert.DoesNotContain("error:", output);
         }
     }
