@@ -47,10 +47,10 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Enums
         ReadOutput,
         Editor,
         PartialDocumentRebuild,
-        Syntax,
         Testresult,
 
         None = NONE,
         RuleErrors = SyntaxResults,
+        Syntax = PublishInSyntaxView,
     }
 }

@@ -132,22 +132,65 @@ namespace Testsuite.Tests
         [Fact]
         public void EditorCommentsTheSelectedLines()
         {
-            Host host = Start("SystemTest", "SystemTestFolder");
-            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
-            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
-            var testcase = created[0];
-            SaveText(session, testcase, c_Script);
-            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
-            group.BeginInit();
-            group.Show("Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.TextualEditorView", testcase);
-            group.EndInit();
-            var logic = (SystemTestLogic)((Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.EditorRelated.ILogicResolver)host.WorkingContext.DlcManager.Load("Testsuite.SystemTest.LogicResolverSupport")).GetLogicInstancesIfExistsInSession(testcase);
+            var (host, testcase, view) = OpenEditor(c_Script);
+            var logic = view.TestLogic;
             var lines = File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "editor.txt")).SkipWhile(line => !line.StartsWith("Application.SelectAll")).ToList();
             string output = host.Run(lines[0]) + host.Run(lines[1]);
             Assert.Equal(c_Script.Replace("STEP", "//STEP").Replace("    ", "    //").Replace("END_//STEP", "//END_STEP"), logic.LogicalRoot.DeepText);
             Assert.Equal(logic.LogicalRoot.DeepText, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
             output += host.Run(lines[2]) + host.Run(lines[3]);
             Assert.True(c_Script == logic.LogicalRoot.DeepText && c_Script == testcase.GetService<ISystemTestcaseDO>().TestcaseData, output);
+        }
+
+        /// <summary>
+        /// Job 2, the syntax tab: the editor opened on a test case publishes its parse errors to the syntax service's
+        /// messages (083's PublishResult, as 057's editor asks for the syntax tab), each located at its line.
+        /// </summary>
+        [Fact]
+        public void EditorShowsTheParseErrorsInTheSyntaxTab()
+        {
+            var (host, _, _) = OpenEditor(c_Script.Replace("WAIT(T#10ms);", ":= 3;"));
+            Assert.Equal("'Ln 2'", SyntaxMessage(host).LocationNavigator.LocationText.ToString());
+        }
+
+        /// <summary>
+        /// Job 2, go-to: the go-to command a syntax tab message sends once its test case's editor is open
+        /// (Application.GotoNavigation with the error's line and node) moves the caret to that line and selects the
+        /// erroneous statement (057's GotoHandling through the view's command target).
+        /// </summary>
+        [Fact]
+        public void GotoSelectsTheErrorOfASyntaxMessage()
+        {
+            var (host, testcase, view) = OpenEditor(c_Script.Replace("WAIT(T#10ms);", ":= 3;"));
+            var navigator = (Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.ErrorLocationNavigator)SyntaxMessage(host).LocationNavigator;
+            Assert.True(navigator.CanGoto(host.WorkingContext));
+            var processor = (ICommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var command = processor.CreateCommand("Application.GotoNavigation", new[] { testcase }, new NameObjectCollection { { "UId", navigator.UId }, { "Goto.LineNumber", navigator.LineNumber } });
+            command.ContextObject = testcase;
+            Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
+            Assert.Equal(1, view.CaretPositionRC.Y);
+            Assert.Equal(":= 3;", view.SelectionHandler.SelectionRange.StartNode.DeepText.ToString().Trim());
+        }
+
+        /// <summary>The message of the syntax tab that has a place in the test case.</summary>
+        private static IMessageCell SyntaxMessage(Host host)
+        {
+            var syntax = ((Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.SyntaxTab.ISyntaxView)host.WorkingContext.DlcManager.Load("Testsuite.SystemTest.SyntaxService")).FeedbackContext.ActiveMessageList;
+            return Assert.Single(Enumerable.Range(0, syntax.Count).Select(i => syntax[i]).Where(message => message.LocationNavigator != null));
+        }
+
+        /// <summary>A test case with the text saved, opened in its editor as the open command opens it after the grant.</summary>
+        private static (Host, IBrowsable, Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.ViewControl) OpenEditor(string text)
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            SaveText(session, created[0], text);
+            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            var frame = (Siemens.Automation.FrameApplication.IViewFrame)group.Show("Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.TextualEditorView", created[0]);
+            group.EndInit();
+            return (host, created[0], (Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.ViewControl)frame.View.GetService(typeof(Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.ViewControl)));
         }
 
         /// <summary>The test case's text saved as its editor saves it (the update workflow).</summary>

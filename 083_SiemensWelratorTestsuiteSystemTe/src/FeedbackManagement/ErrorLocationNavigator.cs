@@ -105,7 +105,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement
             {
                 // Line numbers are zero-based internally and shown one-based: LineNumber 9 passes
                 // 10 to the format string.
-                return this.m_LocationText ?? string.Format(StringResourcesForFeedbackWindow.Location_LineNumber, LineNumber + 1);
+                return this.m_LocationText ?? string.Format(StringResourcesForFeedbackWindow.Location_LineNumber1, LineNumber + 1);
             }
         }
 

@@ -25,6 +25,22 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public ChangeRange(IPLINode contextEndNode, int contextEndOffset)
             : this(contextEndNode, contextEndOffset, ChangeNodeOrientation.Left, contextEndNode, contextEndOffset, ChangeNodeOrientation.Right, ChangeNodeGranularity.Node) { }
     }
+
+    public partial class PLITextView
+    {
+        /// <summary>The view's own goto command: the caret to the start of the line the argument names (from 0); no such line fails.</summary>
+        private CommandResult GotoLine(ICommand command)
+        {
+            int line = System.Convert.ToInt32(command.Arguments[(string)command.Arguments["Application.TextEditor.Goto"]]);
+            if (ViewLogic.PLTree?.FirstVisibleNodeOfLine(line) == null)
+            {
+                return new CommandResult(CommandReturnCodes.Failed);
+            }
+
+            CaretPositionRC = new System.Drawing.Point(0, line);
+            return new CommandResult(CommandReturnCodes.Success);
+        }
+    }
 }
 
 namespace Siemens.Automation.CommonServices.TextEditor.PLLogic

@@ -427,6 +427,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public virtual bool Attach(IWorkingContext workingContext)
         {
             WorkingContext = workingContext;
+            CommandProcessor = workingContext?.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor") as ICommandProcessor;
             return true;
         }
 
@@ -462,7 +463,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public virtual CommandResult Execute(ICommand command)
         {
             var handler = CmdDispatcher.GetHandler(command);
-            return handler == null ? new CommandResult(CommandReturnCodes.NotHandled) : handler.Execute(command);
+            return handler != null ? handler.Execute(command) : command.CommandID == "Application.TextEditor.Goto" ? GotoLine(command) : new CommandResult(CommandReturnCodes.NotHandled);
         }
 
         public virtual TargetUndoBehavior GetUndoBehavior(ICommand command)
