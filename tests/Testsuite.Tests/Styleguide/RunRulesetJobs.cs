@@ -112,7 +112,8 @@ namespace Testsuite.Tests.Styleguide
         /// <summary>
         /// Job 7, the ruleset editor as the open command shows it after the grant: its grid has the columns the
         /// registration declares for the browser RulesetEditor and a row per rule, the rule's name in the Name column; the
-        /// rule's row expanded shows its configuration (condition and value) in rows below it.
+        /// rule's row expanded shows its configuration (condition and value) in rows below it. A value, the enabled state,
+        /// category and object selector entered in the cells configure the rule; a type entered gives it that type's configuration.
         /// </summary>
         [Fact]
         public void RulesetEditorGridShowsTheRulesByColumn()
@@ -128,6 +129,17 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal("Short names", rows.GetCellData("Name", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue.ToString());
             rows.ExpandRow(rows.RowFromIndex(0));
             Assert.Equal("ViolationCondition=GreaterThan|Value=10", string.Join("|", Enumerable.Range(1, rows.GetRowCount() - 1).Select(i => rows.GetCellData("Name", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue + "=" + rows.GetCellData("Type", rows.RowFromIndex(i)).Content.PropertyAdapter?.PropertyValue)));
+
+            // The rule configured in its cells and configuration rows (071's property adapters, the UpdateRule workflow).
+            var rule = ((IBrowsable)rows.RowFromIndex(0)).GetService<IRuleDO>();
+            rows.GetCellData("Type", rows.RowFromIndex(2)).Content.PropertyAdapter.PropertyValue = "12";
+            rows.GetCellData("Enabled", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = false;
+            rows.GetCellData("Category", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "Warning";
+            rows.GetCellData("ObjectSelector", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "CodeBlock_FB";
+            Assert.Equal("12|False|Warning|CodeBlock_FB", string.Join("|", new[] { "Value", "Enabled", "Category", "ObjectSelector" }.Select(key => rule.Attributes[key])));
+            rows.GetCellData("Type", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "PrefixSuffixRule";
+            rows.ExpandRow(rows.RowFromIndex(0));
+            Assert.Equal("PrefixSuffixRule: Context|ViolationCondition|Value|MatchType", rule.Attributes["Type"] + ": " + string.Join("|", Enumerable.Range(1, rows.GetRowCount() - 1).Select(i => rows.GetCellData("Name", rows.RowFromIndex(i)).Content.PropertyAdapter.PropertyValue)));
         }
 
         /// <summary>
