@@ -150,6 +150,7 @@ namespace PlatformHost
                 if (type.Name == "Relation")
                 {
                     meta.RegisterInverse(new RelationId(long.Parse((string)type.Attribute("id"))), new RelationId(long.Parse((string)type.Attribute("inverse"))));
+                    if ((bool?)type.Attribute("propagateDelete") == true) meta.RegisterDeletePropagation(new RelationId(long.Parse((string)type.Attribute("id"))));
                     continue;
                 }
                 if (type.Name == "Hook")

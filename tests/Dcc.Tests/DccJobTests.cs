@@ -125,6 +125,7 @@ namespace Dcc.Tests
 
             Assert.Contains("result: Success", m_Host.Run(lines[3]));
             Assert.DoesNotContain("Speed", m_Host.Tree());
+            Assert.DoesNotContain("OrgUnitProxyData", m_Host.Tree()); // the chart folder keeps no proxy of it
             Assert.Equal(new ushort[] { 21000, 21047, 21048 }, parameters.Parameters.Select(p => p.DccParameterIdentifier.ParameterNumber));
         }
 
@@ -231,6 +232,7 @@ namespace Dcc.Tests
             Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Common.SetProperty", "Name", "Name", "Value", "Torque").ReturnCode);
             Assert.Contains("Torque (DccChartPart)", m_Host.Tree());
             Assert.Single(licensed.GetRelatedObjects(new[] { "Charts" }, null, null, null, Siemens.Automation.Basics.Browsing.BrowsableCollectionBehavior.Default).Cast<object>());
+            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Openness.OptimizeRunSequence").ReturnCode);
             Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Common.Delete").ReturnCode);
             Assert.DoesNotContain("Torque", m_Host.Tree());
         }

@@ -89,3 +89,28 @@ namespace Siemens.Automation.ObjectFrame
         }
     }
 }
+
+// Stand-in for the platform's core delete: a relation the object model declares as propagating the delete (a browsing
+// master's proxy in its chart folder, `<Relation ... propagateDelete="true"/>` in a registration file) takes the objects
+// it links with the object deleted.
+namespace Siemens.Automation.ObjectFrame
+{
+    using System.Linq;
+
+    public partial class CoreObject
+    {
+        private void DeletePropagated() => m_Links.Where(links => m_Context.CorePersistence.CoreMeta.PropagatesDelete(links.Key)).SelectMany(links => links.Value).OfType<CoreObject>().ToList().ForEach(target => target.Delete());
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame.Meta
+{
+    public partial class CoreMetaInfo
+    {
+        private readonly System.Collections.Generic.HashSet<RelationId> m_PropagatingDelete = new System.Collections.Generic.HashSet<RelationId>();
+
+        public void RegisterDeletePropagation(RelationId role) => m_PropagatingDelete.Add(role);
+
+        public bool PropagatesDelete(object role) => role is RelationId id && m_PropagatingDelete.Contains(id);
+    }
+}

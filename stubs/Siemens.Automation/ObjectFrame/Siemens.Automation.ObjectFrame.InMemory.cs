@@ -449,13 +449,14 @@ namespace Siemens.Automation.ObjectFrame
         public void RemoveLinks(string relation) { foreach (var target in Linked(relation).ToList()) Remove(relation, target); }
         public void RemoveLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Remove(relation, target); }
 
-        // Deletes the object and the objects it aggregates; the links to them go with them.
+        // Deletes the object, the objects it aggregates and those its delete propagates to; the links to them go with them.
         public void Delete()
         {
             if (IsDeleted || IsDeleting) return;
             IsDeleting = true;
             m_DeletedChildren = ChildLinks.Select(child => child.Value).ToList();
             m_DeletedChildren.ForEach(child => child.Delete());
+            DeletePropagated();
             m_DeletedFrom = m_Parent;
             m_DeletedIndex = m_Parent?.Links(ParentRelation, true).IndexOf(this) ?? -1;
             m_Parent?.Remove(ParentRelation, this);
