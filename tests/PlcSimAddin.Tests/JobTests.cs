@@ -142,6 +142,7 @@ namespace PlcSimAddin.Tests
             string output = PlatformHostRun.Script("settings.txt", "PlcSimCompact");
 
             Assert.Contains("compact side: CycleTime = 250", output);
+            Assert.Contains("compact side: CycleSetting = 2", output);
         }
 
         [Fact]
