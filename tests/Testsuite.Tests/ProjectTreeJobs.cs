@@ -127,10 +127,11 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
         /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
-        /// editor's text, Uncomment (after Select All) takes them away; each change is parsed and saved.
+        /// editor's text, Uncomment (after Select All) takes them away; each change is parsed and saved. Collapse All
+        /// folds the step, and the test case keeps its folds.
         /// </summary>
         [Fact]
-        public void EditorCommentsTheSelectedLines()
+        public void EditorCommentsTheSelectedLinesAndCollapsesTheFolds()
         {
             var (host, testcase, view) = OpenEditor(c_Script);
             var logic = view.TestLogic;
@@ -140,6 +141,8 @@ namespace Testsuite.Tests
             Assert.Equal(logic.LogicalRoot.DeepText, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
             output += host.Run(lines[2]) + host.Run(lines[3]);
             Assert.True(c_Script == logic.LogicalRoot.DeepText && c_Script == testcase.GetService<ISystemTestcaseDO>().TestcaseData, output);
+            output += host.Run(lines[4]);
+            Assert.True(testcase.GetService<ISystemTestcaseDO>().TestcaseFoldingInformation.Contains("<CollapsedFold CollapsedFold="), output);
         }
 
         /// <summary>

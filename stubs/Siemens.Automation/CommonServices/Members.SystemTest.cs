@@ -28,6 +28,24 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
     public partial class PLITextView
     {
+        private static readonly string[] s_OwnCommands = { "Application.TextEditor.Goto", "Texteditor.CollapseAll", "Texteditor.ExpandAll" };
+
+        /// <summary>The view's own commands: goto a line, collapse or expand all folds (the folding manager tells its listeners).</summary>
+        private CommandResult ExecuteOwnCommand(ICommand command)
+        {
+            if (command.CommandID == s_OwnCommands[0])
+            {
+                return GotoLine(command);
+            }
+            var folding = ViewLogic.PLLogic?.FoldingManager as PLLFoldingManager;
+            if (folding == null || System.Array.IndexOf(s_OwnCommands, command.CommandID) < 0)
+            {
+                return new CommandResult(CommandReturnCodes.NotHandled);
+            }
+            folding.SetAllFolds(command.CommandID == s_OwnCommands[1]);
+            return new CommandResult(CommandReturnCodes.Success);
+        }
+
         /// <summary>The view's own goto command: the caret to the start of the line the argument names (from 0); no such line fails.</summary>
         private CommandResult GotoLine(ICommand command)
         {
@@ -39,6 +57,24 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
             CaretPositionRC = new System.Drawing.Point(0, line);
             return new CommandResult(CommandReturnCodes.Success);
+        }
+    }
+
+    public partial class PLLFoldingManager
+    {
+        /// <summary>Collapses every foldable node of the text, or expands them all, and tells the listeners (no fold node: all folds).</summary>
+        public void SetAllFolds(bool collapse)
+        {
+            var folds = new System.Collections.Generic.List<int>();
+            foreach (var node in PLLogic.Tree.Root.Descendants())
+            {
+                if (collapse && node.IsFoldable)
+                {
+                    folds.Add(node.UId);
+                }
+            }
+            RecreateCollapsedListAndFoldNodes(folds, false);
+            OnPersistedFoldingUpdated(null, collapse ? "UndoRedo_AllFoldsCollapsed" : "UndoRedo_AllFoldsExpanded");
         }
     }
 }

@@ -452,7 +452,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
         protected virtual void OnSelectionChanged(object sender, PLISelectionEventArgs eventArguments) { SelectionChanged?.Invoke(sender, eventArguments); }
 
-        public virtual bool IsResponsible(ICommand command) { return CmdDispatcher.GetHandler(command)?.IsResponsible(command) ?? false; }
+        public virtual bool IsResponsible(ICommand command) { return CmdDispatcher.GetHandler(command)?.IsResponsible(command) ?? s_OwnCommands.Contains(command.CommandID); }
 
         public virtual bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi)
         {
@@ -463,7 +463,7 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public virtual CommandResult Execute(ICommand command)
         {
             var handler = CmdDispatcher.GetHandler(command);
-            return handler != null ? handler.Execute(command) : command.CommandID == "Application.TextEditor.Goto" ? GotoLine(command) : new CommandResult(CommandReturnCodes.NotHandled);
+            return handler != null ? handler.Execute(command) : ExecuteOwnCommand(command);
         }
 
         public virtual TargetUndoBehavior GetUndoBehavior(ICommand command)
