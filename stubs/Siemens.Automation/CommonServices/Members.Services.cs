@@ -141,7 +141,7 @@ namespace Siemens.Automation.CommonServices
         private readonly Dictionary<IBrowsable, IBrowsable> m_Parents = new Dictionary<IBrowsable, IBrowsable>();
         private string[] m_ViewScope = new string[0];
 
-        // The relation a browser (by id) follows from a parent of a browsable type (by type name), as an add-in's registration declares it.
+        // The relation(s) a browser (by id) follows from a parent of a browsable type (by type name), as an add-in's registration declares them.
         public static readonly Dictionary<string, IDictionary<string, string>> BrowserRelations = new Dictionary<string, IDictionary<string, string>>();
 
         public string BrowserId { get; private set; }
@@ -171,6 +171,11 @@ namespace Siemens.Automation.CommonServices
             if (relationNames == null && m_ViewScope.Length == 0 && BrowserId != null && BrowserRelations.TryGetValue(BrowserId, out relations))
             {
                 relations.TryGetValue(parent.GetBrowsableType().TypeName, out relation);
+            }
+            if (relation != null && relation.Contains(' '))
+            {
+                // several relations declared for the type (space separated): their children one after the other
+                return new BrowsableCollection(relation.Split(' ').SelectMany(name => GetChildren(parent, new[] { name }, filter, sorter, childCollectionBehavior)?.Cast<IBrowsable>() ?? new IBrowsable[0]).ToList(), childCollectionBehavior);
             }
             var children = parent.GetRelatedObjects(relationNames ?? (relation == null ? m_ViewScope : new[] { relation }), filter, sorter, null, childCollectionBehavior);
             if (children != null)

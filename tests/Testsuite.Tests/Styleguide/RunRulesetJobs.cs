@@ -146,6 +146,7 @@ namespace Testsuite.Tests.Styleguide
         /// Job 7, the ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
         /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
         /// the selected rule deleted, each through the editor's command target.
+        /// An additional property added to a rule is configured in its rows.
         /// </summary>
         [Fact]
         public void RulesetEditorGridInsertsRenamesAndDeletesRules()
@@ -183,6 +184,15 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal(CommandReturnCodes.Ok, run("Common.Delete", grid.Body.Columns.Cast<Siemens.Automation.UI.Controls.Grid.Column>().Select(column => column.Identifier).ToArray(), shortNames));
 
             Assert.Equal(new[] { "Long names", "Tag names" }, Enumerable.Range(0, rows.GetRowCount()).Select(i => ((IBrowsable)rows.RowFromIndex(i)).GetService<IRuleDO>().Name));
+
+            // An additional property added to the rule shows below its configuration rows with its operator and value rows;
+            // entered there, they configure it.
+            Assert.Equal(CommandReturnCodes.OK, run("Testsuite.Ruleset.AddAdditionalProperty", new[] { "Name" }, rows.RowFromIndex(0)));
+            var cells = (Siemens.Automation.UI.Controls.Grid.ViewData)rows;
+            cells.GetCellData("Type", rows.RowFromIndex(4)).Content.PropertyAdapter.PropertyValue = "BlockType";
+            cells.GetCellData("Type", rows.RowFromIndex(5)).Content.PropertyAdapter.PropertyValue = "IsNotEqual";
+            cells.GetCellData("Type", rows.RowFromIndex(6)).Content.PropertyAdapter.PropertyValue = "FB";
+            Assert.Equal("AdditionalProperty=BlockType;Operator=IsNotEqual;Value=FB", string.Join(";", ((IBrowsable)rows.RowFromIndex(4)).GetService<IAdditionalPropertyDO>().Attributes.Select(a => a.Key + "=" + a.Value)));
         }
 
         private static IEnumerable<Siemens.Automation.UI.Controls.Grid.Grid> Grids(System.Windows.Forms.Control control)
