@@ -113,7 +113,8 @@ namespace Testsuite.Tests.Styleguide
         /// Job 7, the ruleset editor as the open command shows it after the grant: its grid has the columns the
         /// registration declares for the browser RulesetEditor and a row per rule, the rule's name in the Name column; the
         /// rule's row expanded shows its configuration (condition and value) in rows below it. A value, the enabled state,
-        /// category and object selector entered in the cells configure the rule; a type entered gives it that type's configuration.
+        /// category and object selector entered in the cells configure the rule; a type entered gives it that type's configuration
+        /// (a meta data rule's property row and object selector too).
         /// </summary>
         [Fact]
         public void RulesetEditorGridShowsTheRulesByColumn()
@@ -140,6 +141,12 @@ namespace Testsuite.Tests.Styleguide
             rows.GetCellData("Type", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "PrefixSuffixRule";
             rows.ExpandRow(rows.RowFromIndex(0));
             Assert.Equal("PrefixSuffixRule: Context|ViolationCondition|Value|MatchType", rule.Attributes["Type"] + ": " + string.Join("|", Enumerable.Range(1, rows.GetRowCount() - 1).Select(i => rows.GetCellData("Name", rows.RowFromIndex(i)).Content.PropertyAdapter.PropertyValue)));
+            // A meta data rule's property row and object selector (071's MetaDataRule handlers).
+            rows.GetCellData("Type", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "MetaDataRule";
+            rows.ExpandRow(rows.RowFromIndex(0));
+            rows.GetCellData("Type", rows.RowFromIndex(1)).Content.PropertyAdapter.PropertyValue = "Author";
+            rows.GetCellData("ObjectSelector", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "CodeBlock_FC";
+            Assert.Equal("Author|CodeBlock_FC", rule.Attributes["Property"] + "|" + rule.Attributes["ObjectSelector"]);
         }
 
         /// <summary>
