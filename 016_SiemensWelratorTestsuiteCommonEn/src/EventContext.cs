@@ -21,7 +21,6 @@ namespace Siemens.Welrator.Testsuite.Common.Entity
         AfterRedo = UndoAction,
         RevertDataChange = UndoAction,
         None = UndoAction,
-        ExternalChange = UndoAction,
 
         // ... a change made by a workflow (an edit, a paste, a copy from another object) ...
         Regular = WorkflowExecution,
@@ -30,6 +29,7 @@ namespace Siemens.Welrator.Testsuite.Common.Entity
         Server = WorkflowExecution,
         Default = WorkflowExecution,
         Normal = WorkflowExecution,
+        ExternalChange = WorkflowExecution,
 
         // ... an editor's own change, and the other sources.
         Gui,

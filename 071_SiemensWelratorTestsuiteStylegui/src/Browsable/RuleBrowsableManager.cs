@@ -137,7 +137,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         {
             // RuleAttributeAdapter_PropertyChanged saves nothing unless EventContext is
             // ExternalChange, so it is set here, before any handler is attached.
-            EventContext = EventContext.WorkflowExecution;
+            EventContext = EventContext.ExternalChange;
             MultiLanguagePropertyAdapter rulePaName = new MultiLanguagePropertyAdapter("Name", MultiLingualStringUtility.ConvertToMultiLanguageString(ruleDo.Name, null, null), null, null, new RuleNameValidator(), m_Rule, "Name", null, null);
 
             rulePaName.PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(OnRuleNameChanged);
@@ -260,7 +260,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         {
             // In any other EventContext the change is ignored completely and nothing is written to
             // the rule.
-            if (EventContext == EventContext.WorkflowExecution)
+            if (EventContext == EventContext.ExternalChange)
             {
                 var rulePa = (IPropertyAdapter)sender;
                 var rulePaInfo = rulePa.GetService<IAdapterInternalInformation>();
