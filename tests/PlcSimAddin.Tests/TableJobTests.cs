@@ -72,5 +72,14 @@ namespace PlcSimAddin.Tests
             Assert.Contains("compact side: Modifications = 2" + nl, output);
             Assert.Contains("error: No object @SequenceRow[5]", output);
         }
+
+        [Fact]
+        public void CopiedSimTableRowPastesAsANewRowWithItsAddress()
+        {
+            string output = PlatformHostRun.Script("copypaste.txt");
+
+            Assert.Contains("> Common.Paste @SimTableRow[1]" + Environment.NewLine + "result: Success", output);
+            Assert.Contains("property: PlcSim.SimTable.Adapter.AddressRedesign = %MW20" + Environment.NewLine, output.Substring(output.IndexOf("@SimTableRow[3]", StringComparison.Ordinal)));
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 
         // Objects that are no clipboard sources or targets (a view's rows) leave the command to the focused view.
         public bool IsResponsible(ICommand command)
-            => (command.CommandID == "Common.Copy" || command.CommandID == "Common.Cut") && command.CommandObjects?.Count > 0 && command.CommandObjects.Cast<object>().All(o => SourceOf(o) != null)
+            => (command.CommandID == "Common.Copy" || command.CommandID == "Common.Cut") && command.CommandObjects?.Count > 0 && command.CommandObjects.Cast<object>().All(o => SourceOf(o) != null) && !FocusedGridTakes(command)
             || command.CommandID == "Common.Paste" && TargetOf(command) != null;
 
         public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi)

@@ -279,9 +279,9 @@ namespace Siemens.Automation.DomainServices.DomainGrid
         public bool ConfigureGrid(string configurationFile) => !string.IsNullOrEmpty(configurationFile);
 
         public void SetWorkingContext(IWorkingContext workingContext) => m_WorkingContext = workingContext;
-        public void SetContextObject(object contextObject) { }
+        public void SetContextObject(object contextObject) => ContextObject = contextObject;
         public void SetViewFrame(IViewFrame viewFrame) => ViewFrame = viewFrame;
-        public void CreateGrid(ResourceManager resourceManager) => m_Grid = m_Grid ?? new global::Siemens.Automation.UI.Controls.Grid.Grid();
+        public void CreateGrid(ResourceManager resourceManager) => m_Grid = m_Grid ?? new CommandGrid(this);
         public Control GetBaseControl() => m_Grid;
         public void DoOperation() { }
         public void RefreshData() => RefreshData(string.Empty);
@@ -309,9 +309,9 @@ namespace Siemens.Automation.DomainServices.DomainGrid
             return serviceType.IsInstanceOfType(this) ? this : null;
         }
 
-        public bool IsResponsible(ICommand command) => false;
+        public bool IsResponsible(ICommand command) => TakesRows(command);
         public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => false;
-        public CommandResult Execute(ICommand command) => new CommandResult(CommandReturnCodes.NotHandled);
+        public CommandResult Execute(ICommand command) => ExecuteRows(command);
         public TargetUndoBehavior GetUndoBehavior(ICommand command) => TargetUndoBehavior.None;
         public string CreateMacro(ICommand command) => null;
 

@@ -21,7 +21,7 @@ namespace Siemens.Automation.FrameApplication.ControlCommandRouting
         {
             Control = control;
             WorkingContext = workingContext;
-            CommandTarget = commandTarget;
+            CommandTarget = commandTarget ?? control?.Controls.OfType<ICommandTarget>().FirstOrDefault();
         }
 
         public Control Control { get; private set; }

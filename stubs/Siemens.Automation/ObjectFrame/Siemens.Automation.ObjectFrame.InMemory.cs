@@ -493,7 +493,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public T GetService<T>() where T : class => GetService(typeof(T)) as T;
         public T AccessService<T>() where T : class => GetService<T>();
-        public object GetCoreService(Type serviceType) => GetService(serviceType);
+        public object GetCoreService(Type serviceType) => GetService(serviceType) ?? CoreService(serviceType);
         public T GetLogicObject<T>() where T : class => GetService<T>();
 
         public IBusinessLogicObject GetBusinessLogic() => m_BusinessLogic.Values.OfType<IBusinessLogicObject>().FirstOrDefault() ?? DomainServices.FolderService.FolderService.CreateBusinessLogic(this);
