@@ -21,7 +21,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 {
     public partial class StandardClipboardService : ICommandTarget
     {
-        private static T Service<T>(object commandObject) where T : class
+        internal static T Service<T>(object commandObject) where T : class
             => commandObject as T ?? (commandObject as IServiceProvider)?.GetService(typeof(T)) as T;
 
         private static IClipboardSource SourceOf(object commandObject) => Service<IClipboardSource>(commandObject);

@@ -13,14 +13,13 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ClipboardService;
 using Siemens.Automation.ObjectFrame;
+using static Siemens.Automation.CommonServices.ClipboardService.StandardClipboardService;
 
 namespace Siemens.Automation.DomainServices.DomainGrid
 {
     public partial class DomainGrid
     {
         public object ContextObject { get; private set; }
-
-        private static T Service<T>(object o) where T : class => o as T ?? (o as IServiceProvider)?.GetService(typeof(T)) as T;
 
         private IClipboardService Clipboard => (IClipboardService)m_WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.ClipboardService.Clipboard");
 
