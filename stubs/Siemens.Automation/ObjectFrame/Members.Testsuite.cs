@@ -60,7 +60,7 @@ namespace Siemens.Automation.ObjectFrame
             string relation = relationNames?.FirstOrDefault();
             if (relation == "Parent" || relation?.EndsWith(".SWObjectsBelongingToMe") == true)
             {
-                var related = relation == "Parent" ? new ICoreObject[] { m_Parent }.Where(p => p != null) : Descendants(this);
+                var related = relation == "Parent" ? new ICoreObject[] { m_Parent }.Where(p => p != null) : Descendants();
                 return new BrowsableCollection(related.Cast<IBrowsable>().Where(b => filter == null || filter.MatchesFilter(b)).ToList(), sorter, filter, collectionBehavior);
             }
             var children = new BrowsableCollection(AggregatedChildren, sorter, filter, collectionBehavior);
@@ -75,7 +75,7 @@ namespace Siemens.Automation.ObjectFrame
             return children;
         }
 
-        private static IEnumerable<ICoreObject> Descendants(CoreObject o) => o.AggregatedChildren.SelectMany(c => new[] { c }.Concat(Descendants((CoreObject)c)));
+        internal IEnumerable<ICoreObject> Descendants() => AggregatedChildren.SelectMany(c => new[] { c }.Concat(((CoreObject)c).Descendants()));
 
         string IBrowsableTypeInfo.TypeName => m_Type.FullName + (GetAttributeSet(typeof(ICoreAttributes), false) is ICoreAttributes core && !string.IsNullOrEmpty(core.Subtype) ? "." + core.Subtype : string.Empty);
         IBrowsableTypeInfo[] IBrowsableTypeInfo.GetBaseTypes() => new IBrowsableTypeInfo[0];
@@ -162,11 +162,6 @@ namespace Siemens.Automation.ObjectFrame
 
         public bool RegisterLoadType4Download(ICoreObject controller, string loadType) => m_LoadTypes.Add(new KeyValuePair<ICoreObject, string>(controller, loadType));
         public bool UnRegisterLoadType4Download(ICoreObject controller, string loadType) => m_LoadTypes.Remove(new KeyValuePair<ICoreObject, string>(controller, loadType));
-    }
-
-    public partial class CoreObject
-    {
-        internal IEnumerable<ICoreObject> Descendants() => Descendants(this);
     }
 }
 
