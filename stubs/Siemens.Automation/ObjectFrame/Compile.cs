@@ -49,7 +49,7 @@ namespace Siemens.Automation.ObjectFrame
             bool successful = true;
             foreach (ICoreObject compileBase in command.CommandObjects.Cast<object>().Select(o => o as ICoreObject ?? (o as System.IServiceProvider)?.GetService(typeof(ICoreObject)) as ICoreObject))
             {
-                var hardware = new ArrayList(new[] { compileBase }.Concat(Below(compileBase)).ToList());
+                var hardware = new ArrayList(new[] { compileBase }.Concat(((CoreObject)compileBase).Descendants()).ToList());
                 var compileCommand = new CommandEventArgs(command.CommandID, hardware, command.Arguments, this) { WorkingContext = WorkingContext };
                 int id = 0;
                 foreach (string dlcId in dlcManager.RegisteredIds(typeof(ICompile)))
@@ -62,9 +62,6 @@ namespace Siemens.Automation.ObjectFrame
             }
             return command.CommandResult = new CommandResult(successful ? CommandReturnCodes.Success : CommandReturnCodes.Failed, null);
         }
-
-        private static System.Collections.Generic.IEnumerable<ICoreObject> Below(ICoreObject coreObject) =>
-            ((CoreObject)coreObject).AggregatedChildren.SelectMany(child => new[] { child }.Concat(Below(child)));
 
         public IFeedbackContext FeedbackContext => (WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as IFeedbackService)?.DefaultContext;
 
