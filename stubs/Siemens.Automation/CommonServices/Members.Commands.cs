@@ -204,13 +204,13 @@ namespace Siemens.Automation.CommonServices
             List<ICommandTarget> targets;
             return (command.CommandID != null && m_Targets.TryGetValue(command.CommandID, out targets)
                 ? targets.FirstOrDefault(t => t.IsResponsible(command))
-                : null) ?? FocusedTarget(command);
+                : null) ?? FocusedTarget(WorkingContext, command);
         }
 
         // A command no registered target takes goes to the focused view's command target.
-        private ICommandTarget FocusedTarget(ICommand command)
+        internal static ICommandTarget FocusedTarget(IWorkingContext workingContext, ICommand command)
         {
-            var router = WorkingContext?.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter;
+            var router = workingContext?.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter;
             var focused = (router?.FocusedComponent as IServiceProvider)?.GetService(typeof(ICommandTarget)) as ICommandTarget;
             return focused != null && focused.IsResponsible(command) ? focused : null;
         }

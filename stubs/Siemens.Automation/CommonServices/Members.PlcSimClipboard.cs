@@ -9,9 +9,8 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     {
         private static bool FocusedGridTakes(ICommand command)
         {
-            var router = command.WorkingContext?.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter;
             return command.CommandObjects.Cast<object>().All(o => Service<DomainServices.IDomainGridObject>(o) != null)
-                && ((router?.FocusedComponent as IServiceProvider)?.GetService(typeof(ICommandTarget)) as ICommandTarget)?.IsResponsible(command) == true;
+                && CommandProcessor.FocusedTarget(command.WorkingContext, command) != null;
         }
     }
 }
