@@ -191,7 +191,10 @@ namespace Siemens.Automation.ObjectFrame
         {
             private readonly CoreBlob m_Owner;
             public BlobStream(CoreBlob owner, byte[] data) { m_Owner = owner; Write(data, 0, data.Length); Position = 0; }
-            protected override void Dispose(bool disposing) { m_Owner.m_Data = ToArray(); base.Dispose(disposing); }
+            // the blob keeps what is written, whether or not the writer disposes the stream
+            public override void Write(byte[] buffer, int offset, int count) { base.Write(buffer, offset, count); m_Owner.m_Data = ToArray(); }
+            public override void WriteByte(byte value) { base.WriteByte(value); m_Owner.m_Data = ToArray(); }
+            public override void SetLength(long value) { base.SetLength(value); m_Owner.m_Data = ToArray(); }
         }
     }
 
