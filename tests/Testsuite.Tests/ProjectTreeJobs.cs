@@ -38,9 +38,9 @@ namespace Testsuite.Tests
     /// </summary>
     public class ProjectTreeJobs
     {
-        private const string c_Script = "STEP: \"Check\"\n    WAIT(T#10ms);\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\n    ASSERT.Equal(\"Motor_DB\".Running, TRUE);\nEND_STEP\n";
+        internal const string c_Script = "STEP: \"Check\"\n    WAIT(T#10ms);\n    ASSERT.Equal(\"Motor_DB\".Speed, 0);\n    ASSERT.Equal(\"Motor_DB\".Running, TRUE);\nEND_STEP\n";
 
-        private static Host Start(string addIn, string folderSubtype)
+        internal static Host Start(string addIn, string folderSubtype)
         {
             Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Path.GetRandomFileName(), "Project"), addIn);
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Tests Subtype=" + folderSubtype + " @Project");
@@ -183,7 +183,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>A test case with the text saved, opened in its editor as the open command opens it after the grant.</summary>
-        private static (Host, IBrowsable, Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.ViewControl) OpenEditor(string text)
+        internal static (Host, IBrowsable, Siemens.Welrator.Testsuite.SystemTest.UIL.View.Control.TextualEditor.ViewControl) OpenEditor(string text)
         {
             Host host = Start("SystemTest", "SystemTestFolder");
             var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
@@ -197,7 +197,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>The test case's text saved as its editor saves it (the update workflow).</summary>
-        private static void SaveText(Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string text)
+        internal static void SaveText(Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string text)
         {
             session.WorkflowManager.GetWorkflow("Testsuite.SystemTest.UpdateTestcase").Execute(new Siemens.Welrator.Testsuite.Common.Entity.PlatformWrapper(testcase.GetService<Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable.ParentBrowsable>().Parent),
                 new List<Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation> { new Siemens.Welrator.Testsuite.Common.Entity.TestsuiteInformation { CommandId = "Testsuite.Update", Id = testcase.GetService<ISystemTestcaseDO>().Id, Data = new Dictionary<string, object> { { "TestcaseData", text } },
@@ -260,7 +260,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>The editor logic of a test case whose scope is the given server with the example server interface.</summary>
-        private static SystemTestLogic EditorLogic(Host host, Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string address)
+        internal static SystemTestLogic EditorLogic(Host host, Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement.ISessionInformation session, IBrowsable testcase, string address)
         {
             Assert.True(new SaveScope().SaveScopeDetails(testcase, new ScopeData(testcase.GetService<ISystemTestcaseDO>().Id, address,
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "ServerInterface"), ServerInterface.UserDefined), session));

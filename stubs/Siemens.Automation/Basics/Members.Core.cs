@@ -196,7 +196,8 @@ namespace Siemens.Automation.Basics
         {
             WorkingContextEnvironment = environment;
             ParentWorkingContext = parentWorkingContext;
-            SiblingInBusinessLogicContext = siblingInBusinessLogicContext;
+            // A business-logic context is its own sibling in the business-logic context.
+            SiblingInBusinessLogicContext = siblingInBusinessLogicContext ?? (environment == WorkingContextEnvironment.BusinessLogicContext ? this : null);
             m_DlcManager = new DlcManager(this);
             DlcResolver = new Resolver(m_DlcManager);
         }
