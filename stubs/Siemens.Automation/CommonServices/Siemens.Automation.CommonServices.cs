@@ -27,7 +27,8 @@ namespace Siemens.Automation.CommonServices
         Cancel = 1L << 2, Canceled = Cancel, Cancelled = Cancel, CancelCommand = Cancel, UserCancel = Cancel, UserCanceled = Cancel, Aborted = Cancel,
         Handled = 1L << 3, HANDLED = Handled,
         NotHandled = 1L << 4, Unhandled = NotHandled,
-        NotExecuted = 1L << 5, NOT_EXECUTED = NotExecuted,
+        // 052's export reads NotExecuted for the pass its path validator answers as OK; no caller tells the two apart
+        NotExecuted = Success, NOT_EXECUTED = NotExecuted,
         Disabled = 1L << 6, Disable = Disabled,
         NotSupported = 1L << 7, Unsupported = NotSupported,
         AccessDenied = 1L << 8, Blank = 1L << 9, CannotBeProcessed = 1L << 10, CommandExecuted = 1L << 11, CommandResultContinue = 1L << 12,

@@ -5,16 +5,22 @@ using System.Linq;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.Extensions;
+using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Conversion;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
+using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
+using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Model;
 using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
+using Siemens.Welrator.Testsuite.Styleguide.Openness.CommonUtilities;
 using Siemens.Welrator.Testsuite.Styleguide.Storage;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic;
+using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLogic.Import;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLogic;
 using Xunit;
 
@@ -52,11 +58,47 @@ namespace Testsuite.Tests.Styleguide
             Assert.Contains("18.1.1", attributes.GetAttribute("MetaInfo").ToString());
         }
 
-        /// <summary>A styleguide folder Rules with a ruleset NewRuleset_1 holding a name rule, made behind the licence.</summary>
-        private static (Host Host, IBrowsable Ruleset) RulesetWithARule(params string[] addIns)
+        /// <summary>
+        /// 052's Openness import and export as they run after the licence check and the access check (File/Directory
+        /// .GetAccessControl, which Mono doesn't support on Linux): a file's ruleset is imported with its rule; the path
+        /// validator's checks before the access check pass a new file in a folder not made yet with the code the export
+        /// goes on with, the export writes the ruleset with its rule, and a second export to that file is refused.
+        /// </summary>
+        [Fact]
+        public void OpennessImportAndExportCarryTheRulesetWithItsRules()
+        {
+            Host host = Start("Styleguide");
+            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
+            var feedback = (IFeedbackService)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            var import = new OpennessRulesetImport(session, new ProgressWindow(feedback), FileLoadOptions.StopProcessing, RulesetLoadOptions.None);
+            Assert.True(import.ImportRuleset(new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Data", "Naming.xml") }, (IBrowsable)host.Find("Rules"), false, out List<IBrowsable> imported), import.ExceptionMessage);
+            var ruleset = Assert.Single(imported);
+            Assert.Equal("Short names", Assert.Single(ruleset.GetService<IRulesetDO>().Rules).Name);
+
+            string path = Path.Combine(host.Project.ProjectPath, "Exports", "Naming rules.xml");
+            var validator = new PathValidator();
+            foreach (var check in new Func<string, CommandResult>[] { validator.DriveValidation, validator.BlankFileNameValidation, validator.CreateMissingDrive, validator.DuplicateFileValidation })
+            {
+                Assert.Equal(CommandReturnCodes.NotExecuted, check(path).ReturnCode);
+            }
+            var payload = new ImportExportPayload(ImportExportDialogModes.SaveFileDialog, string.Empty) { FilePath = new List<string> { path } };
+            Assert.Equal(Status.Success, new ExportRulesetHandler().ExecuteExportRulesetWorkflow(new List<IBrowsable> { ruleset }, payload, session.WorkflowManager, true));
+            Assert.Contains("<Rule Name='Short names' Type='NameLengthRule'", File.ReadAllText(path));
+            Assert.Equal(CommandReturnCodes.CancelCommand, validator.DuplicateFileValidation(path).ReturnCode);
+        }
+
+        /// <summary>PlatformHost with a styleguide folder Rules.</summary>
+        private static Host Start(params string[] addIns)
         {
             Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Path.GetRandomFileName(), "Project"), addIns);
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Rules Subtype=StyleguideFolder @Project");
+            return host;
+        }
+
+        /// <summary>A styleguide folder Rules with a ruleset NewRuleset_1 holding a name rule, made behind the licence.</summary>
+        private static (Host Host, IBrowsable Ruleset) RulesetWithARule(params string[] addIns)
+        {
+            Host host = Start(addIns);
             var folder = (IBrowsable)host.Find("Rules");
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
             var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>().GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
