@@ -127,7 +127,7 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
         /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
-        /// editor's text, Uncomment (after Select All) takes them away; each change is parsed and saved. Collapse All
+        /// editor's text, Uncomment on the same selection (kept by text position) takes them away; each change is parsed and saved. Collapse All
         /// folds the step, and the test case keeps its folds.
         /// </summary>
         [Fact]
@@ -139,9 +139,9 @@ namespace Testsuite.Tests
             string output = host.Run(lines[0]) + host.Run(lines[1]);
             Assert.Equal(c_Script.Replace("STEP", "//STEP").Replace("    ", "    //").Replace("END_//STEP", "//END_STEP"), logic.LogicalRoot.DeepText);
             Assert.Equal(logic.LogicalRoot.DeepText, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
-            output += host.Run(lines[2]) + host.Run(lines[3]);
+            output += host.Run(lines[2]);
             Assert.True(c_Script == logic.LogicalRoot.DeepText && c_Script == testcase.GetService<ISystemTestcaseDO>().TestcaseData, output);
-            output += host.Run(lines[4]);
+            output += host.Run(lines[3]);
             Assert.True(testcase.GetService<ISystemTestcaseDO>().TestcaseFoldingInformation.Contains("<CollapsedFold CollapsedFold="), output);
         }
 

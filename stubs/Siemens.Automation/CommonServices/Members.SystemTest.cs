@@ -26,6 +26,41 @@ namespace Siemens.Automation.CommonServices.TextEditor
             : this(contextEndNode, contextEndOffset, ChangeNodeOrientation.Left, contextEndNode, contextEndOffset, ChangeNodeOrientation.Right, ChangeNodeGranularity.Node) { }
     }
 
+    public partial class PLISelectionHandler
+    {
+        /// <summary>
+        /// An editor keeps its selection by text position: a selection end whose node a parse took out of the tree is
+        /// the edit node at the same position of the text (the end of text past its last character).
+        /// </summary>
+        private static ChangeNode AtPosition(ChangeNode changeNode, int position)
+        {
+            var node = changeNode?.Node as Tree.PLINode;
+            var top = node;
+            while (top?.Parent != null)
+            {
+                top = top.Parent;
+            }
+
+            if (node == null || top.IsRoot || node.IsEoT || node.PLLogic?.Tree == null)
+            {
+                return changeNode;
+            }
+
+            int offset = 0;
+            for (var leaf = node.PLLogic.Tree.Root.EditNext; leaf != null; leaf = leaf.EditNext)
+            {
+                if (position < offset + leaf.TextLength)
+                {
+                    return new ChangeNode(leaf, position - offset, changeNode.Orientation, changeNode.Granularity);
+                }
+
+                offset += leaf.TextLength;
+            }
+
+            return new ChangeNode(node.PLLogic.Tree.EoT, 0, changeNode.Orientation, changeNode.Granularity);
+        }
+    }
+
     public partial class PLITextView
     {
         private static readonly string[] s_OwnCommands = { "Application.TextEditor.Goto", "Texteditor.CollapseAll", "Texteditor.ExpandAll" };

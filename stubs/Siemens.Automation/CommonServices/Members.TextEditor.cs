@@ -311,9 +311,12 @@ namespace Siemens.Automation.CommonServices.TextEditor
 
     public partial class PLISelectionHandler : IPLISelectionHandler
     {
+        private ChangeNode m_Start, m_End;
+        private int m_StartPosition, m_EndPosition;
+
         public bool HasSelection { get; set; }
-        public ChangeNode StartSelectionRangeNode { get; set; }
-        public ChangeNode EndSelectionRangeNode { get; set; }
+        public ChangeNode StartSelectionRangeNode { get { return AtPosition(m_Start, m_StartPosition); } set { m_Start = value; m_StartPosition = value?.Position ?? 0; } }
+        public ChangeNode EndSelectionRangeNode { get { return AtPosition(m_End, m_EndPosition); } set { m_End = value; m_EndPosition = value?.Position ?? 0; } }
         public ChangeNode StartRangeNode { get { return StartSelectionRangeNode; } }
         public ChangeNode EndRangeNode { get { return EndSelectionRangeNode; } }
         public Point EndSelectionPositionRC { get; set; }
