@@ -273,11 +273,12 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
     /// <summary>Node identifications of the control units the charts may run on.</summary>
     public enum NodeIdentification : ushort
     {
-        CU310_2DP = 1,
-        CU310_2PN,
-        CU310_2DP_PN,
-        CU310_2DP_PN2_2,
-        PAC_Chart,
+        CU310_2DP = 73,
+        CU310_2PN = 74,
+        // the code names no number for these three
+        CU310_2DP_PN = 3,
+        CU310_2DP_PN2_2 = 4,
+        PAC_Chart = 5,
     }
 
     public enum TraceablePinProviderErrorLevel

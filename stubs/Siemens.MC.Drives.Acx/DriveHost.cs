@@ -94,7 +94,7 @@ namespace Siemens.MC.Drives.Acx
         {
             var persistence = (CorePersistence)workingContext.DlcManager.Load("Siemens.Automation.ObjectFrame.CorePersistence");
             ICoreObject root = ((CoreContext)persistence.ProjectContext).EnvironmentRootObject;
-            ICoreContext context = s_HardwareContexts.GetValue(persistence, p => new CoreContext(p, EnvironmentType.Hardware));
+            ICoreContext context = s_HardwareContexts.GetValue(persistence, p => new CoreContext(p, EnvironmentType.Hardware) { EnvironmentRootObject = root });
 
             ICoreObject device = Create(persistence, context, c_DeviceType, "Siemens.MC.Drives.Acx.SinamicsDevice", root, name);
             AcxObjectModel.Register(device, AcxObjectKind.Device, null, 0, "SINAMICS");
@@ -102,6 +102,7 @@ namespace Siemens.MC.Drives.Acx
             ICoreObject controlUnit = Create(persistence, context, c_ControlUnitType, "Siemens.MC.Drives.Acx.ControlUnit", device, "Control_Unit");
             ((ICoreAttributes)controlUnit.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "AcxSinamics.CU.240E-2";
             AcxObjectModel.Register(controlUnit, AcxObjectKind.MainNonProgrammableTarget, device, 1, "CU");
+            ((CoreObject)controlUnit).SetAttributeValue("Siemens.MC.Drives.Acx.Model.IMddAttributeSet", BusinessLogic.Dcc.DccSdrServiceAccessor.s_NodeTypeAttribute, (ushort)NodeIdentification.CU310_2PN);
             var bico = new DccBicoServer();
             RegisterDriveObject(workingContext, controlUnit, "CU", bico);
 
@@ -222,12 +223,12 @@ namespace Siemens.MC.Drives.Acx
             new DccPart(part).ChartId = newChartId;
         }
 
-        /// <summary>The block library package of the drive: none is installed with the stand-in, so activating it is done at once.</summary>
+        /// <summary>The block library package of the drive: the installed packages are active at once.</summary>
         public string GetActivatedDcblibPath() => null;
 
         public void EnsureActivatedDcbLib() { }
 
-        public List<IDccOaPackageId> GetDcbStandardLibsThatCanRunOnTheDevice() => new List<IDccOaPackageId>();
+        public List<IDccOaPackageId> GetDcbStandardLibsThatCanRunOnTheDevice() => BusinessLogic.Dcc.DcbLibraryPackage.RunningOn(GetDriveObjectVersion());
 
         /// <summary>The DCC version of the drive's firmware (the stand-in's drives run DCC 5.x).</summary>
         public DccVersion GetDriveObjectVersion() => new DccVersion(5, 6, 0, 0);

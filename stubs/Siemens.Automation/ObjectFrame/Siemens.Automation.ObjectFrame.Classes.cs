@@ -44,6 +44,8 @@ namespace Siemens.Automation.ObjectFrame
         public IAttributeSetInfo AttributeSet { get; }
         public int Index { get; }
         public string Name { get; }
+        // what an unset attribute reads as: its type's default (a value type's zero, else null)
+        public object DefaultValue { get; set; }
     }
 
     public partial class ApplicationBlock

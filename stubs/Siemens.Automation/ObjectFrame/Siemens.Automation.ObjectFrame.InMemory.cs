@@ -26,6 +26,7 @@ namespace Siemens.Automation.ObjectFrame
             ProjectContext = new CoreContext(this, EnvironmentType.Project);
             AddService(typeof(INotificationService), NotificationService);
             AddService(typeof(IPossibleConflictsDetectorService), this);
+            AddService(typeof(ICultureManager), new ProjectCultures(this));
         }
 
         public IMetaInfo Meta { get; }
@@ -73,7 +74,8 @@ namespace Siemens.Automation.ObjectFrame
         public System.Globalization.CultureInfo DefaultLanguage { get; set; } = System.Globalization.CultureInfo.InvariantCulture;
         public bool IsOpen => CorePersistence.IsOpen;
         public bool IsReadOnly { get; set; }
-        public IEnumerable<ICoreObject> RootObjects => m_Objects.Where(o => !o.IsDeleted && o.GetParent() == null);
+        // the project's root objects (its root, its library) are those of every context of its persistence
+        public IEnumerable<ICoreObject> RootObjects => m_Objects.Where(o => !o.IsDeleted && o.GetParent() == null).Concat(this == CorePersistence.ProjectContext ? new ICoreObject[0] : CorePersistence.ProjectContext.RootObjects);
         internal IEnumerable<CoreObject> LiveObjects => m_Objects.Where(o => !o.IsDeleted);
 
         public global::Siemens.Automation.Basics.IWorkingContext WorkingContext => CorePersistence.WorkingContext;
@@ -617,7 +619,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject CoreObject => m_Owner;
         public int AttributeCount => m_Owner.GetAttributeValues(m_SetName).Count();
         public ICollection Names => m_Owner.GetAttributeValues(m_SetName).Select(a => a.Key).ToList();
-        public object GetAttribute(string name) => m_Owner.GetAttributeValue(m_SetName, name);
+        public object GetAttribute(string name) => m_Owner.GetAttributeValue(m_SetName, name) ?? (m_Info?.Attributes[name] as AttributeInfo)?.DefaultValue;
         public object GetAttribute(int index) => GetAttribute(NameAt(index));
         public void SetAttribute(string name, object value) => m_Owner.SetAttributeValue(m_SetName, name, value);
         public void SetAttribute(int index, object value) => SetAttribute(NameAt(index), value);

@@ -137,7 +137,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
             {
                 if (assembly.GetType(fullName, false) is Type type && type.IsInterface)
                 {
-                    foreach (var property in type.GetProperties()) set.AddAttribute(property.Name);
+                    foreach (var property in type.GetProperties()) ((global::Siemens.Automation.ObjectFrame.AttributeInfo)set.AddAttribute(property.Name)).DefaultValue = property.PropertyType.IsValueType ? Activator.CreateInstance(property.PropertyType) : null;
                     break;
                 }
             }

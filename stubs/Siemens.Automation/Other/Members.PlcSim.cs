@@ -62,6 +62,7 @@ namespace Siemens.Automation.UserProjectManagement.BL.PrimaryProject
             var root = persistence.ProjectContext.CreateInstance(persistence.CoreMeta.RegisterObjectType(new TypeId(-1), "Siemens.Automation.DomainModel.ProjectData"), null);
             ((ICoreAttributes)root.GetAttributeSet(typeof(ICoreAttributes))).Name = Path.GetFileName(persistence.ProjectPath);
             ((CoreContext)persistence.ProjectContext).EnvironmentRootObject = root;
+            Siemens.Automation.DomainModel.ProjectLibrary.Create(persistence);
             return project;
         }
 

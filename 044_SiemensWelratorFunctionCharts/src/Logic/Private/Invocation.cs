@@ -251,7 +251,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					return new EsResult(ResultCode.B_CROSS_LOGIC_FORBIDDEN);
 				}
 				
-				var result = InitDomainObject(invocation, hookContext);
+				// no hook registration here: both new objects are registered below, the variable root first
+				var result = InitDomainObject(invocation, null);
 				if (!result.IsOK)
 				{
 					return result;

@@ -130,7 +130,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                 }
             }
 
-            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Comment, m_Comment);
+            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.CommentDictionary, m_Comment);
 
             // Unlocalized stuff!
             attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Name, m_Name);

@@ -317,16 +317,18 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         Disabled = Suppress,
         Unassigned = Suppress,
         UseOtherTask = 3,
-        UseContainingTask = 4,
+        // a new statement's stored mode (0): it runs in its containing task, as an instance of a type made cyclic does
+        UseContainingTask = Default,
         AutoDetectTask = 5,
         ShareToControl = 6,
-        Cyclic = 7,
+        Cyclic = UseContainingTask,
         Task = 8,
         EventTriggered = 9,
         Freewheeling = 10,
         Flexible = 11,
         PRG_MAIN_MODE_FREELY = 12,
-        Direct = 13,
+        // a statement that runs in the task it is given (DCC: a block in its runtime group)
+        Direct = UseOtherTask,
     }
 
     public enum MarginMode
