@@ -7,10 +7,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
     {
         /// <summary>
         /// Distance between the run-time-group setting parameters (time slice, sample time, computing
-        /// load) of consecutive root charts, from 21100 on; with 30 charts they stay below the chart
-        /// parameters at 21500.
+        /// load) of consecutive root charts, from 21100 on: the chart's RuntimeGroupParameterNumber,
+        /// 21100 + 5 * (ChartId - 1).
         /// </summary>
-        public const ushort s_StepSizeForRtgConfigParam = 10;
+        public const ushort s_StepSizeForRtgConfigParam = 5;
 
         /// <summary>
         /// The drive descriptions of the installation, relative to its folder; the library
