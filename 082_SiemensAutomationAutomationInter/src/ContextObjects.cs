@@ -280,7 +280,8 @@ namespace Siemens.Automation.AutomationInterface
                 }
             }
 
-            data.ObjectIndex = 0; // first object -> always 0
+            // the position the id gets (0 for the first object; a later root of the same registration follows the ids before it)
+            data.ObjectIndex = ids.Count;
 
             // save object id
             ids.Add(id);

@@ -306,12 +306,12 @@ namespace CLIMediator
         }
 
         public static ResultCode InitAttributesGet2(AutomationEnvironmentWrapper context, AutomationObjectSmartPointer handle,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] AutomationObjectAttributeName[] attrNames, int inAttrNamesCount, ref int count)
+            IntPtr attrNames, int inAttrNamesCount, ref int count)
         {
             Node node = Core.FileNode(handle);
             if (node == null)
                 return ResultCode.KeyNotFound;
-            Core.Pending["FileAttributes"] = node.Attributes.Where(a => attrNames.Any(n => n.Name == a.Name)).ToList();
+            Core.Pending["FileAttributes"] = node.Attributes.Where(a => ServiceInvocation.Items<AutomationObjectAttributeName>(attrNames, inAttrNamesCount).Any(n => n.Name == a.Name)).ToList();
             count = Core.Pending["FileAttributes"].Count;
             return ResultCode.OK;
         }

@@ -1,11 +1,14 @@
 // Stand-in for ServiceInvocation.dll, the data-exchange core's service entry points (see Core.cs). Each method has the
-// signature of the import that calls it; text buffers the caller hands in to be filled are pointers here.
+// signature of the import that calls it; text buffers the caller hands in to be filled, and arrays of structures, are pointers here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.Logic.Private;
+using Siemens.AutomationInterface.UI.Interfaces;
+using Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer;
 using static Siemens.AutomationInterface.Logic.Common.CppDefinitions;
 
 namespace CLIMediator
@@ -16,6 +19,12 @@ namespace CLIMediator
         {
             char[] chars = ((text ?? "") + "\0").ToCharArray();
             Marshal.Copy(chars, 0, buffer, chars.Length);
+        }
+
+        /// <summary>The items of an array of structures the caller hands in (Mono marshals no such array into managed code).</summary>
+        internal static T[] Items<T>(IntPtr array, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => (T)Marshal.PtrToStructure(array + i * Marshal.SizeOf(typeof(T)), typeof(T))).ToArray();
         }
 
         private static Context ContextOf(AutomationWorkingContextWrapper workingContext)
@@ -82,10 +91,10 @@ namespace CLIMediator
         }
 
         public static ResultCode SelectiveSerializationService(AutomationObjectReferenceWrapper objectReference,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] AutomationObjectIdentifierWrapper[] selectedObjects, int selectedObjectsCount,
+            IntPtr selectedObjects, int selectedObjectsCount,
             DataExchangeModel dataExchangeModel, long filter, [MarshalAs(UnmanagedType.LPWStr)] string fileName, bool unattended)
         {
-            return Serialize(objectReference, selectedObjects.Select(s => s.GetAutomationObjectIdentifier()).ToList(), dataExchangeModel, filter, fileName, unattended);
+            return Serialize(objectReference, Items<AutomationObjectIdentifierWrapper>(selectedObjects, selectedObjectsCount).Select(s => s.GetAutomationObjectIdentifier()).ToList(), dataExchangeModel, filter, fileName, unattended);
         }
 
         /// <summary>Imports the source (B, or A for the other direction) into the target, both opened as contexts.</summary>
@@ -125,11 +134,11 @@ namespace CLIMediator
         }
 
         public static ResultCode SelectiveImportService(AutomationObjectReferenceWrapper objectReferenceA, AutomationObjectReferenceWrapper objectReferenceB,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] AutomationObjectIdentifierWrapper[] selectedObjects, int selectedObjectsCount,
+            IntPtr selectedObjects, int selectedObjectsCount,
             DataExchangeModel dataExchangeModel, ImportDirection direction, long filter, [MarshalAs(UnmanagedType.LPWStr)] string viewerDialogType,
             bool suppressDeletion, bool disableDeletingOfExternalReferences, bool unattended, bool useViewerDialog)
         {
-            return Exchange(objectReferenceA, objectReferenceB, selectedObjects.Select(s => s.GetAutomationObjectIdentifier()).ToList(), dataExchangeModel,
+            return Exchange(objectReferenceA, objectReferenceB, Items<AutomationObjectIdentifierWrapper>(selectedObjects, selectedObjectsCount).Select(s => s.GetAutomationObjectIdentifier()).ToList(), dataExchangeModel,
                 direction, filter, Core.Mode.Merge, suppressDeletion, unattended);
         }
 
@@ -142,11 +151,11 @@ namespace CLIMediator
 
         /// <summary>Updates the instance tree's objects from each template: attributes only, nothing created or deleted.</summary>
         public static ResultCode TemplateUpdateService(AutomationObjectReferenceWrapper instanceTree,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] AutomationObjectOfTemplateWrapper[] templates, int templateCount,
+            IntPtr templates, int templateCount,
             DataExchangeModel dataExchangeModel, long filter, [MarshalAs(UnmanagedType.LPWStr)] string viewerDialogType, bool unattended, bool useViewerDialog)
         {
             ResultCode result = ResultCode.OK;
-            foreach (AutomationObjectOfTemplateWrapper template in templates)
+            foreach (AutomationObjectOfTemplateWrapper template in Items<AutomationObjectOfTemplateWrapper>(templates, templateCount))
             {
                 if (result != ResultCode.OK)
                     break;
@@ -163,7 +172,31 @@ namespace CLIMediator
             if (result == ResultCode.OK)
                 identical = session.Root.Status == DifferenceStatus.Identical;
             session.Close();
+            if (result == ResultCode.OK && useViewerDialog)
+                result = ShowViewer(viewerDialogType, objectReferenceA.GetAutomationObjectReference(), objectReferenceB.GetAutomationObjectReference(), dataExchangeModel, filter);
             return result;
+        }
+
+        /// <summary>
+        /// The core's viewer dialog: the difference viewer of the named viewer type (the first one the viewer list has,
+        /// without a name) in a window of its own, shown until the user closes it.
+        /// </summary>
+        private static ResultCode ShowViewer(string viewerDialogType, AutomationObjectReference referenceA, AutomationObjectReference referenceB, DataExchangeModel model, long filter)
+        {
+            UIServiceProvider provider = new UIServiceProvider();
+            List<ViewerInfo> viewers = ((IViewerInfoCollection)provider.GetService(typeof(IViewerInfoCollection))).ViewerInfos;
+            IDifferenceViewer viewer = (IDifferenceViewer)provider.GetService(typeof(IDifferenceViewer));
+            using (Form dialog = new Form() { Text = "Compare", Size = new System.Drawing.Size(800, 600) })
+            {
+                viewer.Control.Dock = DockStyle.Fill;
+                dialog.Controls.Add(viewer.Control);
+                // the viewer's close button disposes the viewer, which then closes its window
+                viewer.Closing += (sender, e) => { if (dialog.Visible) dialog.Close(); };
+                ResultCode result = viewer.Show(viewers.FirstOrDefault(v => v.Name == viewerDialogType) ?? viewers.First(), referenceA, referenceB, model, (int)filter, false);
+                if (result == ResultCode.OK)
+                    dialog.ShowDialog();
+                return result;
+            }
         }
 
         public static ResultCode GetObjectReferenceFromXMLFileService([MarshalAs(UnmanagedType.LPWStr)] string fileNameWelratorML, bool unattended, ref AutomationObjectReferenceWrapper objectReference)
@@ -288,7 +321,7 @@ namespace CLIMediator
 
         public static ResultCode CreateObjectService(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext,
             AutomationObjectSmartPointer parentObjectHandle, AutomationObjectSmartPointer predecessor, [MarshalAs(UnmanagedType.LPWStr)] string typeName,
-            [MarshalAs(UnmanagedType.LPWStr)] string specializedTypeName, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] AutomationObjectAttribute[] initializers,
+            [MarshalAs(UnmanagedType.LPWStr)] string specializedTypeName, IntPtr initializers,
             int initializerCount, ref AutomationObjectSmartPointer objectHandle, bool unattended)
         {
             Context context = ContextOf(workingContext);
@@ -298,7 +331,7 @@ namespace CLIMediator
             bool supported = false;
             ResultCode result = CSAdapterMediator.AddressComplete(Core.Index, context.WorkingContext, ref created, typeName, specializedTypeName, null, ref supported);
             if (result == ResultCode.OK)
-                result = CSAdapterMediator.ObjectCreate(Core.Index, Environment(transaction, workingContext), parentObjectHandle, predecessor, typeName, specializedTypeName, initializers, ref created);
+                result = CSAdapterMediator.ObjectCreate(Core.Index, Environment(transaction, workingContext), parentObjectHandle, predecessor, typeName, specializedTypeName, Items<AutomationObjectAttribute>(initializers, initializerCount), ref created);
             if (result == ResultCode.OK)
             {
                 objectHandle = created;
@@ -344,12 +377,12 @@ namespace CLIMediator
         /// <summary>Finds the child of a parent with the given type whose attributes have the identifiers' values.</summary>
         public static ResultCode LookUpObjectService(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext,
             AutomationObjectSmartPointer parentHandle, [MarshalAs(UnmanagedType.LPWStr)] string typeName, [MarshalAs(UnmanagedType.LPWStr)] string specializedTypeName,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 6)] AutomationObjectAttribute[] identifiers, int identifierCount, bool unattended, ref AutomationObjectSmartPointer objectHandleOut)
+            IntPtr identifiers, int identifierCount, bool unattended, ref AutomationObjectSmartPointer objectHandleOut)
         {
             Context context = ContextOf(workingContext);
             Node parent = context == null ? null : context.Find(parentHandle) ?? context.Top;
             Node found = parent == null ? null : parent.Children.FirstOrDefault(c => c.Type == typeName && (string.IsNullOrEmpty(specializedTypeName) || c.SpecializedType == specializedTypeName)
-                && identifiers.All(i => (i.Name == "Name" ? c.Name : c.Value(i.Name)) == i.Value));
+                && Items<AutomationObjectAttribute>(identifiers, identifierCount).All(i => (i.Name == "Name" ? c.Name : c.Value(i.Name)) == i.Value));
             if (found == null)
                 return ResultCode.KeyNotFound;
             objectHandleOut = found.Handle;
@@ -396,9 +429,9 @@ namespace CLIMediator
         }
 
         public static ResultCode SetAttributesService(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext, AutomationObjectSmartPointer objectHandle,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)] AutomationObjectAttribute[] inAttributes, int inAttributesCount, bool unattended)
+            IntPtr inAttributes, int inAttributesCount, bool unattended)
         {
-            return CSAdapterMediator.AttributesSet(Core.Index, Environment(transaction, workingContext), objectHandle, inAttributes);
+            return CSAdapterMediator.AttributesSet(Core.Index, Environment(transaction, workingContext), objectHandle, Items<AutomationObjectAttribute>(inAttributes, inAttributesCount));
         }
 
         public static ResultCode InitAttributeObjects(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext, AutomationObjectSmartPointer objectHandle, bool unattended, ref int count)

@@ -109,6 +109,7 @@ namespace Siemens.MC.Drives.Acx
             foreach (string driveObjectName in driveObjectNames)
             {
                 ICoreObject driveObject = Create(persistence, context, c_DriveObjectType, "Siemens.MC.Drives.Acx.DriveObject", device, driveObjectName);
+                ((ICoreAttributes)driveObject.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "AcxSinamics.DO.SERVO";
                 AcxObjectModel.Register(driveObject, AcxObjectKind.DriveObject, controlUnit, number++, "SERVO");
                 RegisterDriveObject(workingContext, driveObject, "SERVO", bico);
             }

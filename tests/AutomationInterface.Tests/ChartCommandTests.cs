@@ -7,11 +7,13 @@ using System.Linq;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
+using System.Windows.Forms;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
@@ -30,6 +32,74 @@ namespace AutomationInterface.Tests
         {
             string output = Exchange.Platform.Run(@"AutomationInterface.CompleteExport XmlPath=" + Path.Combine(Exchange.Folder, "Charts.zip") + " @Project");
             Assert.Contains("result: NotExecutedError", output);
+        }
+
+        /// <summary>
+        /// Job 5 on a DCC drive object (a device item of another kind than a controller): the exchange commands are not
+        /// executed.
+        /// </summary>
+        [Fact]
+        public void ExportCommandIsNotExecutedOnADriveObject()
+        {
+            Exchange.Platform.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_X driveObjects:strings=Servo_X");
+            string output = Exchange.Platform.Run(@"AutomationInterface.CompleteExport XmlPath=" + Path.Combine(Exchange.Folder, "Drive.zip") + " @Drive_X/Servo_X");
+            Assert.Contains("result: NotExecutedError", output);
+        }
+
+        /// <summary>
+        /// Job 5, the export/import wizard (AutomationInterface.AIExportImport on a controller) answered as the user does:
+        /// export of all charts into the file chosen in its file dialog, then import of that file.
+        /// </summary>
+        [Fact]
+        public void WizardExportsAndImportsTheControllersCharts()
+        {
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_W @Project");
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_W Subtype=S71500.CPU @Station_W");
+            string file = Path.Combine(Exchange.Folder, "Wizard-" + Guid.NewGuid().ToString("N") + ".zip"), output = null;
+            foreach (string choice in new[] { "exportAllRadioButton", "importRadioButton" })
+            {
+                Exchange.Answering(() => output = Exchange.Platform.Run("AutomationInterface.AIExportImport @Station_W/PLC_W"), dialog =>
+                {
+                    if (!(dialog is Siemens.Automation.AutomationInterface.ExportImportWizard))
+                    {
+                        Exchange.AnswerFileDialog(dialog, file);
+                        return;
+                    }
+                    Exchange.Control<RadioButton>(dialog, choice).Checked = true;
+                    Exchange.Control<Button>(dialog, "nextButton").PerformClick();
+                    Exchange.Control<Button>(dialog, choice == "importRadioButton" ? "importBrowseButton" : "exportBrowseButton").PerformClick();
+                    Exchange.Control<Button>(dialog, "finishButton").PerformClick();
+                });
+                Assert.Contains("result: Success", output);
+            }
+            using (ZipArchive zip = ZipFile.OpenRead(file))
+            using (var reader = new StreamReader(zip.Entries.Single(e => e.Name == "Data.xml").Open()))
+            {
+                Assert.Contains("Charts", reader.ReadToEnd());
+            }
+        }
+
+        /// <summary>
+        /// Job 5, AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller is
+        /// compared with nothing and the core shows the comparison in the difference viewer's window.
+        /// </summary>
+        [Fact]
+        public void DisplayShowsTheControllerInTheDifferenceViewer()
+        {
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_D @Project");
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_D Subtype=S71500.CPU @Station_D");
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            ICommand command = processor.CreateCommand("AutomationInterface.Display", new ArrayList() { Exchange.Platform.Find("Station_D/PLC_D") }, new NameObjectCollection() {
+                { "DataExchangeModel", new DataExchangeModel() { Name = "S7TIA", Version = "V1.0" } }, { "XmlPath", Path.Combine(Exchange.Folder, "Display.zip") } });
+            string shown = null;
+            CommandReturnCodes result = CommandReturnCodes.UnknownError;
+            Exchange.Answering(() => result = processor.Execute(command).CommandResult.ReturnCode, dialog =>
+            {
+                shown = string.Join(",", Exchange.All(dialog).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>()).Select(n => n.Text));
+                dialog.Close();
+            });
+            Assert.Equal(CommandReturnCodes.Success, result);
+            Assert.Equal("Charts", shown);
         }
 
         /// <summary>

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Siemens.AutomationInterface.Logic.Interfaces;
 
@@ -45,6 +47,54 @@ namespace AutomationInterface.Tests
                     blocks.Select(b => new XElement("Object", new XAttribute("Type", "Block"), new XAttribute("SpecializedType", ""), new XAttribute("Name", b.Split('=')[0]),
                         new XElement("Attribute", new XAttribute("Name", "Value"), new XAttribute("Value", b.Split('=')[1])))))).Save(file);
             return file;
+        }
+
+        /// <summary>
+        /// Runs the job on a UI thread of its own (where the host's closing of dialogs does not run), the user answering
+        /// each modal window it opens: answer gets it once, from that thread's idle event.
+        /// </summary>
+        public static void Answering(System.Action job, System.Action<Form> answer)
+        {
+            Thread thread = null;
+            var answered = new System.Collections.Generic.HashSet<Form>();
+            System.EventHandler idle = (sender, e) =>
+            {
+                Form dialog = Thread.CurrentThread == thread ? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible) : null;
+                if (dialog != null && answered.Add(dialog))
+                    answer(dialog);
+            };
+            System.Exception error = null;
+            thread = new Thread(() => { try { job(); } catch (System.Exception e) { error = e; } }) { IsBackground = true };
+            Application.Idle += idle;
+            try
+            {
+                thread.Start();
+                Xunit.Assert.True(thread.Join(System.TimeSpan.FromMinutes(1)), "the job did not end");
+                if (error != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
+        }
+
+        public static System.Collections.Generic.IEnumerable<Control> All(Control control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
+        }
+
+        /// <summary>The control of that name in a window.</summary>
+        public static T Control<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>A file dialog answered as the user does: the file's name typed into its name box, then its accept button.</summary>
+        public static void AnswerFileDialog(Form dialog, string file)
+        {
+            All(dialog).OfType<ComboBox>().First(b => b.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            ((Button)dialog.AcceptButton).PerformClick();
         }
 
         public static string[] Blocks(string file)
