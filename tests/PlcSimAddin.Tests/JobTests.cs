@@ -87,7 +87,7 @@ namespace PlcSimAddin.Tests
             Assert.Contains("feedback: Information: SimTableImportExcelSucceed", imported);
             Assert.Contains("      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row + row + row + "> ", imported);
             Assert.Contains("      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row + row + row
-                + "      SIM table_1 (SimTable)" + System.Environment.NewLine + row + row, imported);
+                + "      SIM table_2 (SimTable)" + System.Environment.NewLine + row + row, imported);
         }
 
         [Fact]
@@ -132,6 +132,7 @@ namespace PlcSimAddin.Tests
             string output = PlatformHostRun.Script("save-runtime.txt", "PlcSimPoweredOn");
 
             Assert.Contains("> Application.SaveProject" + System.Environment.NewLine + "result: Success", output);
+            Assert.Contains("written: " + System.IO.Path.Combine(sim, "family"), output);
             Assert.Equal("WELRATOR_S7_1200", System.IO.File.ReadAllText(System.IO.Path.Combine(sim, "family")));
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(sim, "rt", "OB1.txt")), output);
         }
@@ -150,12 +151,13 @@ namespace PlcSimAddin.Tests
         {
             string output = PlatformHostRun.Script("sequencerows.txt");
 
-            string row = "        SequenceRow (SequenceRow)" + System.Environment.NewLine + "          RowState (RowState)" + System.Environment.NewLine
-                + "          RowState (RowState)" + System.Environment.NewLine;
+            string row = "        SequenceRow (SequenceRow)" + System.Environment.NewLine + "          RowState (RowState)" + System.Environment.NewLine;
             string added = output.Substring(output.IndexOf("> Sequence.AddNewRow", System.StringComparison.Ordinal));
             Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + row + row + row + row + "        Trigger (Trigger)", added);
-            string disabled = added.Substring(added.IndexOf("> UI.PlcSim.Sequence.StateColumnCondition", System.StringComparison.Ordinal));
-            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + row + row + "          RowState (RowState)" + System.Environment.NewLine + row, disabled);
+            // the row's one state object takes the change; the time format gets its object below the sequence
+            Assert.Contains("> UI.PlcSim.Sequence.StateColumnCondition RowCondition=Disable @SequenceRow[2]" + System.Environment.NewLine + "result: Success"
+                + System.Environment.NewLine + "> ", added);
+            Assert.Contains("        Trigger (Trigger)" + System.Environment.NewLine + "        TimeFormat (TimeFormat)", added);
             Assert.Contains("> ProjectHandler.Sequence.ImportExcel @Sequences" + System.Environment.NewLine + "result: ParameterLoadFailed", output);
         }
 

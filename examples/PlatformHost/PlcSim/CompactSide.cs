@@ -62,7 +62,8 @@ namespace PlatformHost.PlcSim
 
         /// <summary>
         /// "PlatformHost.PlcSim.WaitFor Name=value": waits (at most 30 s) until the full view's state of that name reads
-        /// that value; the runtime reports its changes from its own threads, after the command that asked for them.
+        /// that value; the runtime reports its changes from its own threads, after the command that asked for them. A wait
+        /// that runs out fails.
         /// </summary>
         public Siemens.Automation.CommonServices.CommandResult Execute(Siemens.Automation.CommonServices.ICommand command)
         {
@@ -74,16 +75,18 @@ namespace PlatformHost.PlcSim
             Func<string, object> read = name => name == "Modifications" ? s_Modifications : name == "Recorded"
                 ? ((System.Collections.ICollection)field(field(WorkingContext.DlcManager.Load("Siemens.Welrator.PlcSim.Application.CommandHandlers.RecHandler"), "Recorder"), "UserActions")).Count
                 : typeof(FullViewService).GetProperty(name)?.GetValue(fullView) ?? typeof(global::PlcSim.Compact.Service.AppSettings).GetField(name)?.GetValue(settings);
+            bool reached = true;
             foreach (string name in command.Arguments.Keys)
             {
                 for (DateTime end = DateTime.Now.AddSeconds(30); read(name)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))
                 {
                     System.Windows.Forms.Application.DoEvents();
                 }
+                reached &= read(name)?.ToString() == command.Arguments[name] as string;
                 if (typeof(FullViewService).GetProperty(name) == null)
                     Console.WriteLine("compact side: " + name + " = " + read(name));
             }
-            return new Siemens.Automation.CommonServices.CommandResult(Siemens.Automation.CommonServices.CommandReturnCodes.Success);
+            return new Siemens.Automation.CommonServices.CommandResult(reached ? Siemens.Automation.CommonServices.CommandReturnCodes.Success : Siemens.Automation.CommonServices.CommandReturnCodes.Failed);
         }
 
         public bool IsResponsible(Siemens.Automation.CommonServices.ICommand command) => command.CommandID == "PlatformHost.PlcSim.WaitFor";

@@ -72,7 +72,7 @@ namespace Siemens.Automation.Basics
     public static partial class MultilingualTextFactory { }
     public partial class NameObjectCollection : System.Collections.Specialized.NameObjectCollectionBase { }
     public partial class NotificationUpdateParameters { }
-    public enum NumberFormat { Decimal, Hex, Hexadecimal }
+    public enum NumberFormat { Decimal = 10, Hex = 16, Hexadecimal = 16 }
     public partial class ObjectScope { }
     public partial class ObjectScopePath { }
     public partial class OverlayBase { }

@@ -77,3 +77,33 @@ namespace Siemens.Automation.CommonServices
         }
     }
 }
+
+// Stand-in for the platform's property setting (Siemens.Automation.CommonServices, outside host): "Common.SetProperty"
+// with a property adapter (argument PropertyAdapter) sets the value (Value) through the adapter's SetValueWithoutCommand,
+// as an undoable command.
+namespace Siemens.Automation.CommonServices
+{
+    using Siemens.Automation.Basics;
+    using Siemens.Automation.Basics.DataBinding;
+
+    public class PropertySetter : ServiceDlc, ICommandTarget
+    {
+        public bool IsResponsible(ICommand command) => command.CommandID == "Common.SetProperty" && command.Arguments?["PropertyAdapter"] is IPropertyAdapter;
+
+        public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => updateUi.Enabled = IsResponsible(command);
+
+        public CommandResult Execute(ICommand command)
+        {
+            ((IPropertyAdapter)command.Arguments["PropertyAdapter"]).SetValueWithoutCommand(command.Arguments["Value"]);
+            return command.CommandResult = new CommandResult(CommandReturnCodes.Success);
+        }
+
+        public TargetUndoBehavior GetUndoBehavior(ICommand command) => TargetUndoBehavior.DoUndo;
+        public string CreateMacro(ICommand command) => null;
+
+        public void GetDescription(ICommand command, out MultiLanguageString simpleDescription, out MultiLanguageString detailedDescription, out MultiLanguageString tooltipText)
+        {
+            simpleDescription = detailedDescription = tooltipText = new MultiLanguageString(command.CommandID);
+        }
+    }
+}

@@ -267,8 +267,8 @@ namespace Siemens.Automation.DomainServices.DomainGrid
         ICollection GetFilteredSelection(string column);
     }
 
-    // The grid engine (configuration file, rows from the factory named there, sorting, grid actions) is the platform's;
-    // this stand-in hosts an empty grid control and answers for it, the working context and the view frame.
+    // The grid engine (sorting, grid actions) is the platform's; this stand-in hosts a grid control with the rows of the
+    // configuration's root collection (Members.PlcSim.cs) and answers for it, the working context and the view frame.
     public partial class DomainGrid
     {
         private global::Siemens.Automation.UI.Controls.Grid.Grid m_Grid;
@@ -276,16 +276,16 @@ namespace Siemens.Automation.DomainServices.DomainGrid
 
         public IViewFrame ViewFrame { get; private set; }
 
-        public bool ConfigureGrid(string configurationFile) => !string.IsNullOrEmpty(configurationFile);
+        public bool ConfigureGrid(string configurationFile) => !string.IsNullOrEmpty(configurationFile) && Configure(configurationFile);
 
         public void SetWorkingContext(IWorkingContext workingContext) => m_WorkingContext = workingContext;
         public void SetContextObject(object contextObject) => ContextObject = contextObject;
         public void SetViewFrame(IViewFrame viewFrame) => ViewFrame = viewFrame;
         public void CreateGrid(ResourceManager resourceManager) => m_Grid = m_Grid ?? new CommandGrid(this);
         public Control GetBaseControl() => m_Grid;
-        public void DoOperation() { }
+        public void DoOperation() => LoadRows();
         public void RefreshData() => RefreshData(string.Empty);
-        public void RefreshData(string serviceId) => m_Grid?.Invalidate();
+        public void RefreshData(string serviceId) => ReloadRows();
         public void InvokeGridAction(string action) { }
         public void HideColumn(string columnId) { }
         public void ShowColumn(string columnId) { }

@@ -47,6 +47,12 @@ namespace Siemens.Automation.DomainServices
         event DomainGridObjectEventHandler ObjectChangedEvent;
     }
 
+    public partial interface IDomainGridObjectCollectionEvents
+    {
+        event DomainGridObjectCollectionEventHandler ObjectAddedToCollectionEvent;
+        event DomainGridObjectCollectionEventHandler ObjectRemovedFromCollectionEvent;
+    }
+
     public partial class AddressService : ServiceDlc, IAddressService
     {
         private Mnemonic m_Mnemonic;
@@ -109,5 +115,76 @@ namespace Siemens.Automation.DomainServices.DomainGrid
 
         public global::Siemens.Automation.CommonServices.LocalSelectionProvider LocalSelection
             => m_LocalSelection ?? (m_LocalSelection = new global::Siemens.Automation.CommonServices.LocalSelectionProvider());
+    }
+}
+
+// Stand-in for the domain grid engine's configuration and rows (Siemens.Automation.DomainServices.DomainGrid, outside
+// host): the configuration file (in the platform's meta folder; its path written as on Windows) names the business logic
+// of the context object that is the grid's root collection, and the grid's columns (attribute ids):
+//     <DomainGrid rootCollection="<business-logic id>"> <Column id="<attribute id>" /> ... </DomainGrid>
+// The grid loads the root collection's rows by its ExecuteQuery (again when its data is refreshed) and shows the rows it holds, rebuilt as the collection
+// adds and removes them. A configuration file that isn't there (other add-ins ship none) configures an empty grid.
+namespace Siemens.Automation.DomainServices.DomainGrid
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Linq;
+    using Siemens.Automation.ObjectFrame.BusinessLogic;
+    using Siemens.Automation.UI.Controls.Grid;
+
+    public partial class DomainGrid
+    {
+        private XElement m_Configuration;
+
+        /// <summary>The grid's rows: the collection its configuration names, once loaded.</summary>
+        public IDomainGridObjectCollection RootCollection { get; private set; }
+
+        private bool Configure(string configurationFile)
+        {
+            string file = configurationFile.Replace('\\', Path.DirectorySeparatorChar);
+            m_Configuration = File.Exists(file) ? XDocument.Load(file).Root : null;
+            return m_Configuration == null || m_Configuration.Attribute("rootCollection") != null;
+        }
+
+        private void LoadRows()
+        {
+            if (m_Configuration == null || m_Grid == null || RootCollection != null || !(ContextObject is IBusinessLogicConnector connector))
+            {
+                return;
+            }
+            RootCollection = (IDomainGridObjectCollection)connector.GetBusinessLogic((string)m_Configuration.Attribute("rootCollection"));
+            if (RootCollection is IDomainGridObjectCollectionEvents events)
+            {
+                events.ObjectAddedToCollectionEvent += (sender, e) => m_Grid?.Rebuild();
+                events.ObjectRemovedFromCollectionEvent += (sender, e) => m_Grid?.Rebuild();
+            }
+            RootCollection.ExecuteQuery();
+            var rows = new RootRows(RootCollection);
+            foreach (string column in m_Configuration.Elements("Column").Select(c => (string)c.Attribute("id")))
+            {
+                rows.AddColumn(column, column, null);
+            }
+            m_Grid.GridData = rows;
+        }
+
+        // A refresh of the grid's data loads the root collection's rows again.
+        private void ReloadRows()
+        {
+            RootCollection?.ExecuteQuery();
+            m_Grid?.Rebuild();
+        }
+
+        // The grid's view of the root collection: its rows as they are.
+        private sealed class RootRows : ViewData
+        {
+            private readonly IDomainGridObjectCollection m_Rows;
+
+            public RootRows(IDomainGridObjectCollection rows) { m_Rows = rows; }
+
+            public override int GetRowCount() => m_Rows.Count;
+            public override object RowFromIndex(int index) => index >= 0 && index < m_Rows.Count ? m_Rows[index] : null;
+            public override int IndexFromRow(object rowIdentifier) => rowIdentifier is IDomainGridObject row ? m_Rows.IndexOf(row) : -1;
+        }
     }
 }

@@ -66,6 +66,11 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CoreContext
     {
         internal Meta.CoreMetaInfo CoreMeta => CorePersistence.CoreMeta;
+
+        // A name given at creation that an object of the type below the parent has gets the name service's next free suffix.
+        private static readonly IAttributeInfo s_Name = new Meta.AttributeSetInfo(default(Meta.AttributeSetId), typeof(ICoreAttributes).FullName).AddAttribute("Name");
+
+        private static void MakeNameUnique(ICoreObject coreObject) => new NameService.NameServiceDlc().SetUniqueValue(coreObject, s_Name, null, false);
     }
 
     public class ObjectCreation : ICommandTarget, IDlc

@@ -106,6 +106,7 @@ namespace Siemens.Automation.ObjectFrame
             {
                 var relation = createParams == null || createParams.ChildRelationId == default(RelationId) ? CoreMeta.ChildRelationOf(type) : createParams.ChildRelationId;
                 ((CoreObject)parent).AddChild(relation, coreObject, -1);
+                if (createParams?.Initializer != null) MakeNameUnique(coreObject);
             }
             coreObject.RunInitializeHooks();
             CorePersistence.NotificationService.Publish(new ObjectChanges(coreObject).Created());

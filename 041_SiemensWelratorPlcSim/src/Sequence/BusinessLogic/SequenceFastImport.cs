@@ -44,10 +44,16 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic
 
         /// <summary>
         /// A name that does not parse to a valid address is stored as plain tag text. Otherwise the
-        /// whole parsed address is copied onto the row.
+        /// whole parsed address is copied onto the row. The text the export writes for an address
+        /// without a tag names no tag.
         /// </summary>
         private void AssignTagName(string tagName, ICoreObject row)
         {
+            if (tagName == VariableService.Tags.TagService.DisplayWhenAddressHasNoTag)
+            {
+                return;
+            }
+
             var address = AddressAndTagParser.GetAddress(tagName);
             if (!address.AddressIsValid)
             {

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace PlcSimAddin.Tests
+{
+    /// <summary>Sequence and event jobs on values typed into the editors' cells, from PlatformHost on the example scripts.</summary>
+    public class SequenceJobTests
+    {
+        [Fact]
+        public void PlaybackWritesTheEnabledStepAndSkipsTheDisabledOne()
+        {
+            string output = PlatformHostRun.Script("sequence-steps.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("> wait PlcSim.SimTable.Adapter.Monitor=5678 @SimTableRow[2]" + nl + "property: PlcSim.SimTable.Adapter.Monitor = 5678" + nl
+                + "> property PlcSim.SimTable.Adapter.Monitor @SimTableRow[1]" + nl + "property: PlcSim.SimTable.Adapter.Monitor = 0" + nl, output);
+            // each wait for the sequence's state ended with it
+            Assert.DoesNotContain("result: Failed", output);
+        }
+
+        [Fact]
+        public void AWorkbookWrittenByHandIsImportedEditedAndExportedBeforePlaybackAndImportedAgainWithItsAddresses()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "steps-export.xlsx");
+            File.Delete(file);
+            string output = PlatformHostRun.Script("sequence-excel.txt");
+
+            string cells = string.Join("|", Regex.Matches(File.ReadAllText(file), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("00:00:00.500|- - - -|%QW20|Decimal Unsigned|Set to value|301|fill level|False|00:00:01.000|- - - -|%QB24|Decimal Unsigned|Set to value|7||True|", cells);
+            Assert.EndsWith("|250", cells);
+            string again = output.Substring(output.IndexOf("result: Success Sequence_2", StringComparison.Ordinal));
+            Assert.Contains("property: Address = %QW20" + Environment.NewLine + "> property ActionParameter @SequenceGridRow[2]" + Environment.NewLine
+                + "property: ActionParameter = 301" + Environment.NewLine + "> property Address @SequenceGridRow[3]" + Environment.NewLine + "property: Address = %QB24", again);
+        }
+
+        [Fact]
+        public void AnEventsTypedLogicalAddressReachesTheRuntime()
+        {
+            string output = PlatformHostRun.Script("event-laddr.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine, info = "> property EventTable.InfoColumn @EventGridRow[2]" + nl + "property: EventTable.InfoColumn = ";
+            Assert.Contains("property: EventTable.ParameterColumn = 3" + nl, output);
+            Assert.Contains(info + nl, output);
+            Assert.Contains(info + "Siemens.Automation.Basics.ImageResource" + nl, output.Substring(output.IndexOf("@EventParameterRow[3]", StringComparison.Ordinal)));
+        }
+    }
+}
