@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Dcc.Tests
 {
-    /// <summary>Charts moved between drive objects and drives: import of an export, upload (job 6), and what they rest on.</summary>
+    /// <summary>Charts moved between drive objects and drives: import of an export, download and upload (job 6).</summary>
     public class DriveTransferTests
     {
         private readonly PlatformHost.Host m_Host;
@@ -44,15 +44,38 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void AChartsFolder_IsTheFirstOfItsDriveObjectsFolders_AsTheUploadFindsIt()
+        public void Job6_ChartsDownloadedToTheCard_AreUploadedIntoADriveObjectWithoutThem()
         {
-            ICoreObject servo1 = m_Host.Find("Drive_1/Servo_1");
-            UChart.CreateChart(new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, servo1)).Declarations, "Chart_1");
+            string card = DownloadedCard();
 
-            // As DccUploader.CollectDccObjectsUnderDriveObject takes the drive object's chart folder.
-            ICoreObject folder = servo1.GetLinkedObjects(FolderParentData.Folders, GetLinkedObjectsFlags.SearchForward | GetLinkedObjectsFlags.ConsiderBrowseOrder)[0];
-            Assert.Equal("FunctionChartsFolder", ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name);
-            Assert.NotEmpty(folder.GetLinkedObjects(FolderData.AggregatedElements).Cast<ICoreObject>());
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_2 driveObjects:strings=Axis_1");
+            Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Acx.Upload card=" + card + " @Drive_2"));
+            var uploaded = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, m_Host.Find("Drive_2/Axis_1")));
+            Assert.Equal(new[] { "Speed", "Torque" }, uploaded.Charts.Select(c => c.Name));
+        }
+
+        [Fact]
+        public void Upload_IntoADriveObjectWithCharts_ReplacesThemAndTheirChartFolder()
+        {
+            string card = DownloadedCard();
+
+            // PreUpload takes the drive object's chart folder from its folders (FolderParentData.Folders) and deletes it with the charts.
+            Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Acx.Upload card=" + card + " @Drive_1"));
+            Assert.Equal(new[] { "Speed", "Torque" }, new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, Servo1)).Charts.Select(c => c.Name));
+            Assert.Single(Servo1.GetLinkedObjects(FolderParentData.Folders).Cast<ICoreObject>());
+        }
+
+        /// <summary>Two charts of Servo_1, compiled and downloaded to a new card folder.</summary>
+        private string DownloadedCard()
+        {
+            var charts = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
+            UChart.CreateChart(charts.Declarations, "Speed");
+            UChart.CreateChart(charts.Declarations, "Torque");
+            string card = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(card);
+            m_Host.Run("OnlineService.Compile @Drive_1");
+            Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Acx.Download card=" + card + " @Drive_1"));
+            return card;
         }
     }
 }
