@@ -9,11 +9,12 @@ namespace PlcSimAddin.Tests
     /// Runs PlatformHost (beside the tests, with the PlcSim registration file) as its own process on a script of the
     /// examples, in a fresh project folder, and returns what it printed. Each run is a new platform: the add-in keeps its
     /// services in one container per process. With compact (PlcSimCompact, or PlcSimPoweredOn to begin behind the licence
-    /// check), it is started as the compact program starts it: with the compact side in process and its address (compactUri=).
+    /// check), it is started as the compact program starts it: with the compact side in process and its address (compactUri=);
+    /// another group of the example's leaves that address unused. Environment: "NAME=value" for the process.
     /// </summary>
     internal static class PlatformHostRun
     {
-        public static string Script(string name, string compact = null)
+        public static string Script(string name, string compact = null, params string[] environment)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             string project = Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName());
@@ -30,6 +31,8 @@ namespace PlcSimAddin.Tests
             };
             // The compact side takes its language from the user's culture, which needs a name.
             start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
+            foreach (string variable in environment)
+                start.EnvironmentVariables[variable.Substring(0, variable.IndexOf('='))] = variable.Substring(variable.IndexOf('=') + 1);
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
