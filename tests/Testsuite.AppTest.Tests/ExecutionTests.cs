@@ -54,8 +54,6 @@ namespace Testsuite.AppTest.Tests
         {
             Host host = ProjectTreeTests.StartWithFolder();
             Station(host);
-            // The platform's online service (the other groups' paths behind one are not ready, so Platform.addin.xml has none).
-            Siemens.Automation.Basics.DlcManager.Register("Siemens.Automation.DomainServices.OnlineService", typeof(Siemens.Automation.DomainServices.StandardOnlineService));
             var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
             new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
             var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
