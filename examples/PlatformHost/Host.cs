@@ -30,8 +30,17 @@ namespace PlatformHost
         private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
         private readonly Queue<string> m_Answers = new Queue<string>();
+        private readonly Queue<Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult> m_Confirmations = new Queue<Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult>();
+        // The display strategies of a message that is a message box or dialog (its caller reads the user's answer).
+        private const DisplayStrategy MessageBoxes = DisplayStrategy.AddAndWaitUntilReleased | DisplayStrategy.Dialog | DisplayStrategy.MessageBox | DisplayStrategy.MessageBoxOnly
+            | DisplayStrategy.Messagebox | DisplayStrategy.Modal | DisplayStrategy.MsgBoxIfActive | DisplayStrategy.MsgBoxWithOptionalXf3 | DisplayStrategy.Popup
+            | DisplayStrategy.SynchronousConfirmationDialog | DisplayStrategy.YesNoCancel | DisplayStrategy.Yes_No;
         private readonly HashSet<IPropertyAdapter> m_Shown = new HashSet<IPropertyAdapter>();
         private CommandProcessor m_Processor;
+        // the host started last: its script answers the dialogs (a process may start several, one after another), through
+        // one timer per thread
+        private static Host s_Latest;
+        [ThreadStatic] private static System.Windows.Forms.Timer s_Dialogs;
 
         public string Folder { get; private set; }
         public WorkingContext WorkingContext { get; private set; }
@@ -47,25 +56,28 @@ namespace PlatformHost
         /// </summary>
         public static Host Start(string folder, string projectFolder = null, params string[] addIns)
         {
-            var host = new Host { Folder = Path.GetFullPath(folder) };
+            var host = s_Latest = new Host { Folder = Path.GetFullPath(folder) };
             // The platform's UI thread: with a display, work posted to it runs after each command.
             if (Environment.GetEnvironmentVariable("DISPLAY") != null && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            }
+            if (Environment.GetEnvironmentVariable("DISPLAY") != null && s_Dialogs == null)
+            {
                 // The user's part in a dialog: each modal window is reported by its caption and closed unanswered; a file
                 // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the working folder).
-                var dialogs = new System.Windows.Forms.Timer { Interval = 50 };
+                var dialogs = s_Dialogs = new System.Windows.Forms.Timer { Interval = 50 };
                 dialogs.Tick += (sender, e) =>
                 {
                     // the topmost first (a file dialog's own message box before the dialog)
                     foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).Reverse().Take(1).ToList())
                     {
-                        host.m_Feedback.Add("dialog: " + form.Text);
+                        s_Latest.m_Feedback.Add("dialog: " + form.Text);
                         var fileName = FileNameBox(form);
-                        if (fileName != null && host.m_Answers.Count > 0 && form.AcceptButton != null)
+                        if (fileName != null && s_Latest.m_Answers.Count > 0 && form.AcceptButton != null)
                         {
-                            fileName.Text = host.m_Answers.Dequeue();
-                            host.m_Feedback.Add("answer: " + fileName.Text);
+                            fileName.Text = s_Latest.m_Answers.Dequeue();
+                            s_Latest.m_Feedback.Add("answer: " + fileName.Text);
                             // clicked from the message loop, so a message box the dialog opens meets this timer again
                             form.BeginInvoke((System.Action)form.AcceptButton.PerformClick);
                         }
@@ -137,7 +149,16 @@ namespace PlatformHost
             var feedback = host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService") as StandardFeedbackService;
             if (feedback != null)
             {
-                feedback.FeedbackLogged += (sender, e) => host.m_Feedback.Add(e.Cell.FeedbackMessageClass + ": " + e.Cell.Text);
+                feedback.FeedbackLogged += (sender, e) =>
+                {
+                    host.m_Feedback.Add(e.Cell.FeedbackMessageClass + ": " + e.Cell.Text);
+                    // a message box takes the answer a script's "confirm <answer>" line gave, else it is closed unanswered
+                    if (e.Cell is MessageCell box && (box.DisplayStrategy & MessageBoxes) != 0 && host.m_Confirmations.Count > 0)
+                    {
+                        box.ConfirmationResult = host.m_Confirmations.Dequeue();
+                        host.m_Feedback.Add("answer: " + box.ConfirmationResult);
+                    }
+                };
             }
             foreach (var command in host.m_CommandDlcs)
             {
@@ -210,6 +231,11 @@ namespace PlatformHost
             if (words[0] == "answer" && words.Count == 2)
             {
                 m_Answers.Enqueue(Path.GetFullPath(words[1]));
+                return output.ToString();
+            }
+            if (words[0] == "confirm" && words.Count == 2)
+            {
+                m_Confirmations.Enqueue((Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult)Enum.Parse(typeof(Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult), words[1], true));
                 return output.ToString();
             }
             if ((words[0] == "property" || words[0] == "wait") && words.Count == 3 && words[2].StartsWith("@"))

@@ -52,5 +52,23 @@ namespace Testsuite.AppTest.Tests
             Assert.False(Import(out var again));
             Assert.Empty(again);
         }
+
+        /// <summary>
+        /// The project tree's import (069 ImportTestcases) first asks, in a message box, whether test cases of the same name
+        /// are overwritten: declined, it ends with nothing imported; confirmed, it imports the file its file dialog is given.
+        /// </summary>
+        [Fact]
+        public void TheProjectTreesImportImportsTheChosenFileOnceItsWarningIsConfirmed()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            host.Run("confirm Cancel");
+            string declined = host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests");
+            Assert.Contains("feedback: answer: Cancel", declined);
+            Assert.DoesNotContain("dialog: ", declined);
+
+            host.Run("confirm OK");
+            host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"));
+            Assert.Contains("Motor_Start (TestsuiteData)", host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests"));
+        }
     }
 }
