@@ -12,6 +12,7 @@ using Siemens.Welrator.Lang.API.TypeSystem;
 using Siemens.Welrator.PlcLanguages.BlockLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Editor;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution;
@@ -76,29 +77,48 @@ namespace Testsuite.AppTest.Tests
             Assert.Equal(TestcaseExecutionStatus.Valid, status);
         }
 
+        /// <summary>
+        /// A test case imported from Sample.tat, its logic resolved as 069's execute command resolves it (the logic resolver,
+        /// through the syntax service), scoped to a PLC without the data block "Motor".
+        /// </summary>
         [Fact]
         public void ExecutionStopsAtThePreconditionsWhenTheScopedPlcLacksTheTestcasesMembers()
         {
             Host host = ProjectTreeTests.StartWithFolder();
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            host.Run("confirm OK");
+            host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"));
+            host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests");
+            var testcase = (IBrowsable)host.Browsable(host.Find("Motor_Start"));
             var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
-            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
             var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
-            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope((IBrowsable)host.Find("PLC_1")));
-            string body = (string)new ApplicationTestFileReader().ReadAttFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"))[0].Data["TestcaseData"];
-            var logic = new ApplicationTestLogic(created[0], null, provider);
-
-            // The semantic check looks the members up in the scoped PLC's program, which has no data block "Motor".
-            logic.PerformValidation(body);
-            Assert.Equal(new[] { "\"Motor\".Start", "\"Motor\".Running" }, logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText));
+            Assert.True(new TestcaseScopeLogic(testcase, provider.GetUIDataProvider()).UpdateScope((IBrowsable)host.Find("PLC_1")));
 
             var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
             Assert.False(execute.IsLicenseAvailable);
-            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
-            execute.GetSelectedTestcase(new[] { created[0] }, session, out var selected);
+            var tab = new TestResultTabHandler(host.WorkingContext);
+            execute.ResetTestResultTabData(tab);
+            execute.GetSelectedTestcase(new[] { testcase }, session, out var selected);
             Assert.Equal(TestcaseExecutionStatus.Valid, selected);
+            var resolver = (ILogicResolver)host.WorkingContext.DlcManager.Load("Testsuite.ApplicationTest.LogicResolverSupport");
+            var logic = (ApplicationTestLogic)resolver.GetLogicResolverInstances(testcase, tab.FeedbackContext, provider);
+
+            // The semantic check looks the members up in the scoped PLC's program, which has no data block "Motor".
+            Assert.Equal(new[] { "\"Motor\".Start", "\"Motor\".Running" }, logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText));
             IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
             Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
+        }
+
+        /// <summary>From the platform, the execute command (069) asks the licence first: refused, nothing runs.</summary>
+        [Fact]
+        public void ExecuteCommandEndsInTheLicenceRefusalWithNothingRun()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _);
+
+            string output = host.Run("Testsuite.ApplicationTest.ExecuteTestcase @Testcase_1");
+            Assert.Contains("No valid licence for Testsuite", output);
+            Assert.DoesNotContain("Text_MessageCell", output);
         }
     }
 }

@@ -52,6 +52,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.Non
             ISessionInformation session = ApplicationTestManager.GetSessionInstance(command.WorkingContext);
             IWorkingContext viewContext = session.ViewWorkingContext ?? command.WorkingContext;
             var executeTestcase = new ExecuteTestcaseLogic(command.WorkingContext, m_TargetDataProvider.GetUIDataProvider());
+            // Without a licence nothing runs (the licence checker logs its message) and the result is still Ok.
+            if (!executeTestcase.IsLicenseAvailable)
+            {
+                return new CommandResult(CommandReturnCodes.Ok);
+            }
             var testResultTab = new TestResultTabHandler(viewContext);
             executeTestcase.ResetTestResultTabData(testResultTab);
 
