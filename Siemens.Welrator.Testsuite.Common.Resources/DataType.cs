@@ -3,14 +3,15 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.DataType
     /// <summary>
     /// PLC data types. The parts spell the elementary types in the PLC's upper case (the interpreter, the runtime
     /// and the semantic checks) or in the platform's mixed case (the literal conversion and the PLC program data):
-    /// both spellings name the same value.
+    /// both spellings name the same value. No type (a name that resolves to no member) is one value under the names
+    /// its readers use: Unknown, Void, NONE and Invalid.
     /// </summary>
     public enum DataType
     {
         Unknown,
         Void = Unknown,
-        NONE,
-        Invalid,
+        NONE = Unknown,
+        Invalid = Unknown,
 
         BOOL,
         BYTE,

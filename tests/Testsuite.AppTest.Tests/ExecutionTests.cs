@@ -109,6 +109,32 @@ namespace Testsuite.AppTest.Tests
             Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
         }
 
+        /// <summary>
+        /// A member the data block lacks (assigned or asserted) and a data block the PLC lacks are reported by the semantic
+        /// check (as the interface navigator and the tag lookup name them), and the execution stops at its preconditions.
+        /// </summary>
+        [Fact]
+        public void UnknownMembersAndDataBlocksAreReportedAndTheExecutionStopsAtThePreconditions()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+
+            logic.PerformValidation("STEP: \"Go\"\n    \"Motor\".Torque := TRUE;\n    RUN(CYCLES := 1);\n    ASSERT.Equal(\"Motor\".Speed, TRUE);\n    ASSERT.Equal(\"Motr\".Start, TRUE);\nEND_STEP\n");
+            Assert.Equal(new[] { "\"Motor\".Torque InvalidInterfaceExpression", "\"Motor\".Speed InvalidInterfaceExpression", "\"Motr\".Start UNDECLARED_IDENTIFIER" },
+                logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText + " " + m.MessageId));
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
+        }
+
         /// <summary>From the platform, the execute command (069) asks the licence first: refused, nothing runs.</summary>
         [Fact]
         public void ExecuteCommandEndsInTheLicenceRefusalWithNothingRun()
