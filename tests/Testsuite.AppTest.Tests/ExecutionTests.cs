@@ -110,6 +110,34 @@ namespace Testsuite.AppTest.Tests
         }
 
         /// <summary>
+        /// The PLC's interface has a node that is no PROFINET node: the online access path offers no connection point, the
+        /// download fails, and the log says so in the feedback table's words (062 FeedbackWindow) before the abort.
+        /// </summary>
+        [Fact]
+        public void AFailedDownloadIsLoggedInItsOwnWordsAndAbortsTheExecution()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            ((CoreObject)host.Find("PN")).SetAttributeValue(typeof(IConfigBaseData).FullName, "NodeType", 1);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+            logic.PerformValidation("STEP: \"Go\"\n    \"Motor\".Start := TRUE;\n    RUN(CYCLES := 1);\nEND_STEP\n");
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.PlcSimulationIssue));
+
+            string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs"), "*Testcase_1.log").Single());
+            Assert.Contains("Error: The download to the PLC simulation failed.", log);
+            Assert.Contains("Error: Test case execution aborted.", log);
+        }
+
+        /// <summary>
         /// A member the data block lacks (assigned or asserted) and a data block the PLC lacks are reported by the semantic
         /// check (as the interface navigator and the tag lookup name them), and the execution stops at its preconditions.
         /// </summary>
