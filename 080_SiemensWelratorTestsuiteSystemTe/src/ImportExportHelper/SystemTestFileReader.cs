@@ -160,6 +160,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
         /// <returns>Testcase block type</returns>
         private TestcaseBlockType ReadBeginTestcaseSection(string line, TestsuiteInformation testcaseDetails, ref StringBuilder data)
         {
+            // Each test case's text starts empty, whichever way its name is read below.
+            data = new StringBuilder();
             var lineArray = importExportUtility.GetLineArray(line);
             // This takes the text after the last TEST_CASE, so TEST_CASE "A TEST_CASE B" yields B"
             // and fails the quote check. The fully quoted check must stay ahead of the token count

@@ -98,6 +98,8 @@ namespace Testsuite.Tests.SystemTest
             Assert.Contains("ASSERT.Equal", (string)testcases[0].Data["TestcaseData"]);
             Assert.False(testcases[0].Data.ContainsKey("ErrorMessage"));
             Assert.Equal(DataValidationErrorCodes.TestcaseNameMissingQuotes, testcases[1].Data["ErrorMessage"]);
+            // that test case's text is its own steps only
+            Assert.Equal("STEP: \"Stop\"\n    \"Motor_DB\".Speed := 0;\nEND_STEP\n", ((string)testcases[1].Data["TestcaseData"]).Replace("\r", ""));
             Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
         }
 
