@@ -65,7 +65,8 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 5: a test case of the project runs on the servers of the runtime stand-in as the execute command runs it
         /// after a grant (preconditions, interpreter, result logger and log file): its failing assert is an error in the
-        /// log file, and a server that isn't running stops it with a connection error.
+        /// log file (each assert with its actual value), a server that isn't running stops it with a connection error,
+        /// and a controller in STOP with that reason.
         /// </summary>
         [Fact]
         public void ExecutedTestcaseWritesItsLogFile()
@@ -95,9 +96,10 @@ namespace Testsuite.Tests
 
             string log = Execute("opc.tcp://localhost:4840");
             Assert.Contains("Information: Check: Fail", log);
-            Assert.Contains("Information: \"Motor_DB\".Speed:", log);
-            Assert.Contains("Error: \"Motor_DB\".Running:", log);
+            Assert.Contains("Information: \"Motor_DB\".Speed: Actual value is 0.", log);
+            Assert.Contains("Error: \"Motor_DB\".Running: Actual value is FALSE.", log);
             Assert.Contains("Error: Execution_BadConnectionError", Execute("opc.tcp://localhost:9999"));
+            Assert.Contains("Error: Execution will be aborted. Device is not in run state", Execute("opc.tcp://localhost:4841"));
         }
 
         /// <summary>
