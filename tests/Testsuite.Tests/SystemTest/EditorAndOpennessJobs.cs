@@ -36,8 +36,8 @@ namespace Testsuite.Tests.SystemTest
             var handler = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExecuteTestcase(SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
             Assert.Equal(CommandReturnCodes.Successful, handler.Execute(command).ReturnCode);
             Assert.Equal(CommandReturnCodes.Successful, handler.Execute(command).ReturnCode);
-            // the test case's log file holds both runs
-            string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single());
+            // the test case's log files hold both runs
+            string log = string.Concat(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Select(File.ReadAllText));
             Assert.Equal(2, log.Split(new[] { "Error: \"Motor_DB\".Speed:" }, StringSplitOptions.None).Length - 1);
         }
     }
