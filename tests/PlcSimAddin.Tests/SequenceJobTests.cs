@@ -37,6 +37,18 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void AWorkbookImportedIntoANewSequenceGivesItsSteps()
+        {
+            string output = PlatformHostRun.Script("sequence-import.txt");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("feedback: Information: SequenceImportExcelSucceed" + nl, output);
+            Assert.Contains("property: Address = %QB8" + nl + "> property ActionParameter @SequenceGridRow[2]" + nl + "property: ActionParameter = 12" + nl
+                + "> property Address @SequenceGridRow[3]" + nl + "property: Address = %QW40" + nl + "> property ActionParameter @SequenceGridRow[3]" + nl
+                + "property: ActionParameter = 1000" + nl, output);
+        }
+
+        [Fact]
         public void AnEventsTypedLogicalAddressReachesTheRuntime()
         {
             string output = PlatformHostRun.Script("event-laddr.txt", "PlcSimPoweredOn");

@@ -264,6 +264,10 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
                 return commandResult;
             }
 
+            // The import works on the sequence's loaded rows (its start and end row), which only its editor's grid or
+            // playback loads otherwise; the editor opens after the import.
+            PlcSim.Application.SequenceTable.DomainGrid.SequenceRows.GetBl(sequence).ExecuteQuery();
+
             if (!Ioc.Resolve<SequenceImportExcel>().ImportExcel(fileName, sequence))
             {
                 return commandResult;
