@@ -22,6 +22,7 @@ using Siemens.Welrator.FunctionCharts.Targets;
 using Siemens.Welrator.ProjectionMapping.Interfaces;
 
 using Action = Siemens.Automation.ObjectFrame.Meta.Action;
+using Features = Siemens.Welrator.FunctionCharts.Logic.Interfaces.TargetFeatures;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private {
   internal abstract class OrganizationUnitMain : OrganizationUnit, ILinkableObject, IBrowsingMaster, ITypeUpdate {

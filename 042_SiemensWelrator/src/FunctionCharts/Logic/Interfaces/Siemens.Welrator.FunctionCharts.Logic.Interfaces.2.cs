@@ -990,6 +990,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         SupportsStaOnServer = 68719476736L,
         ChartBasedPartition = 137438953472L,
         NoLanguage = 274877906944L,
+        HasInstanceDb = 549755813888L,
         TargetOnlineState = ApplyTargetOnlineState,
         ForcingAccess = Forcing,
     }

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.AccessControl;
+using Siemens.Automation.ObjectFrame;
+using Siemens.MC.Drives.Acx;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
+using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
+using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
+using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
+using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
+using Siemens.MC.Drives.Dcc.Openness;
+using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
+using Siemens.MC.Drives.Dcc.Openness.Roles;
+using Xunit;
+
+namespace Dcc.Tests
+{
+    /// <summary>
+    /// DCC blocks of the standard block library (installed beside PlatformHost): a drive object's chart gets blocks,
+    /// their pins values, connections and parameters through the chart's API roles, as RoleProviderDlc makes them
+    /// behind the licence check; the device is compiled through PlatformHost.
+    /// </summary>
+    public class BlockTests
+    {
+        private readonly PlatformHost.Host m_Host;
+
+        public BlockTests()
+        {
+            m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid().ToString()));
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_3 driveObjects:strings=Axis_1,Axis_2");
+        }
+
+        private ICoreObject Axis1 => m_Host.Find("Drive_3/Axis_1");
+
+        [Fact]
+        public void Blocks_OfTheStandardLibrary_AreInsertedBehindTheLicence_TheFreeChartRoleRefusesThem()
+        {
+            ChartRole chart = NewChart("Ramp");
+            Assert.IsType<DccLicenseUnavailableException>(Send(new FreeChartRole(chart.DccObject, m_Host.WorkingContext), "Common.Create", "AggregationName", "Blocks", "Initializer", Type("LIM")).Exception);
+
+            var limiter = Assert.IsType<DccBlockRole>(Send(chart, "Common.Create", "AggregationName", "Blocks", "Initializer", Type("LIM")).ReturnValue);
+            Assert.Equal("lim_1", limiter["Name"].PropertyValue);
+            Assert.Equal(new[] { "X", "LU", "LL", "Y", "QU", "QL" }, Pins(limiter).Select(pin => pin["Name"].PropertyValue));
+            Assert.Equal(-1.0f, Pins(limiter)[2]["Value"].PropertyValue);
+            UBlockType type = new UBlock(limiter.DccObject.PeelAs<UBlock>().VariableRoot).UBlockType;
+            Assert.Equal("dcblib_SINAMICS_General", type.LibraryName);
+            Assert.Equal("V 5.6.0", type.VersionString);
+
+            Assert.Contains("DccImportBlockTypeNotFound: PID", Send(chart, "Common.Create", "AggregationName", "Blocks", "Initializer", Type("PID")).Exception.Message);
+        }
+
+        [Fact]
+        public void Pins_TakeValuesOfTheirDataType_AndAreConnected()
+        {
+            ChartRole chart = NewChart("Gain");
+            List<DccPinRole> add = Pins(Block(chart, "ADD"));
+            List<DccPinRole> mul = Pins(Block(chart, "MUL"));
+
+            Assert.Equal(CommandReturnCodes.Success, Send(add[0], "Common.SetProperty", "Name", "Value", "Value", 2.5f).ReturnCode);
+            Assert.Equal(2.5f, add[0]["Value"].PropertyValue);
+            Assert.Contains("Openness_Error_InvalidTypeForPin", Send(add[1], "Common.SetProperty", "Name", "Value", "Value", "2.5").Exception.Message);
+
+            Assert.IsType<DccConnectionRole>(Action(add[2], "Openness.Connect", "partner", mul[0]).ReturnValue);
+            Assert.Single(mul[0].GetRelatedObjects(new[] { "Connections" }, null, null, null, BrowsableCollectionBehavior.Default).Cast<object>());
+            Assert.Null(mul[0]["Value"].PropertyValue); // a connected input shows no value of its own
+        }
+
+        [Fact]
+        public void Publish_MakesAPinADccParameterOfTheDriveObject_AsABicoParameterToo_AndUnpublishRemovesIt()
+        {
+            List<DccPinRole> mul = Pins(Block(NewChart("Torque"), "MUL"));
+            var parameters = new ParameterManager(m_Host.WorkingContext, Axis1);
+
+            Assert.IsType<DccParameterRole>(Action(mul[2], "Openness.Publish", "parameterNumber", 21520, "setAsBico", true).ReturnValue);
+            UBlockPin pin = mul[2].DccObject.PeelAs<UBlockPin>();
+            Assert.True(pin.IsPublished && pin.IsBico);
+            Assert.True(parameters.IsParameterAlreadyDefined(21520));
+
+            Assert.Equal(CommandReturnCodes.Success, Action(mul[2], "Openness.Unpublish").ReturnCode);
+            Assert.False(parameters.IsParameterAlreadyDefined(21520));
+        }
+
+        [Fact]
+        public void Compile_OfChartsWithBlocks_StoresTheirYdbFilesAndTheSharedFiles_AndStopsAtThePlaceholderChart()
+        {
+            ChartRole chart = NewChart("Speed");
+            List<DccPinRole> add = Pins(Block(chart, "ADD"));
+            Action(add[2], "Openness.Connect", "partner", Pins(Block(chart, "MUL"))[0]);
+
+            string compiled = m_Host.Run("OnlineService.Compile @Drive_3");
+
+            Assert.Contains("feedback: Information: Compile_Info_Success: Speed", compiled);
+            Assert.Contains("result: Failed", compiled); // the placeholder chart lies in the installed encrypted package
+            var results = DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(Axis1).GetCompilationResult(Assert.Single(DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(Axis1).Parts).Part)
+                .ToDictionary(result => result.Key, result => result.Value.ReadToArray());
+            byte[] Ydb(string name) => results.Single(result => result.Key.StartsWith("CFOCON\\") && result.Key.EndsWith("\\" + name)).Value;
+
+            // The chart's blocks read back as the know-how protection reads a chart's YDB files, with the library.
+            DcbLibrary library = StandardDcbLibraryProvider.GetStandardLibrary(m_Host.WorkingContext, ((UChart)chart.DccObject).UChartContainer.DomainObject).Library;
+            var read = new Siemens.MC.Drives.Dcc.Ydb.YdbHandler(new List<DcbLibrary> { library }, Ydb("ACTIVATE.YDB"), Ydb("INST_STRUCT.YDB"), Ydb("GROUPS.YDB"), Ydb("CREATION.YDB"), Ydb("CONNECT.YDB"));
+            Assert.Equal(new uint[] { 1, 2 }, read.Chart.Blocks.Select(block => block.InstanceTypeIndex).OrderBy(id => id));
+
+            // The used block types, as the schemas installed with the compile describe them; the charts' export; the compatibility stamp.
+            var used = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(results["CFOCON\\PROJECT.XML"]).TrimStart('\uFEFF'));
+            Assert.Equal(new[] { "ADD", "MUL" }, used.Descendants().Where(e => e.Name.LocalName == "Common").Select(e => (string)e.Attribute("Name")).OrderBy(n => n));
+            using (var export = new ZipArchive(new MemoryStream(results["CFOCON\\TIADCC\\DO_002.DCC"])))
+            {
+                Assert.Contains("Charts/ChartData_Speed.xml", export.Entries.Select(entry => entry.FullName));
+            }
+            Assert.Equal("17.00.00.00;17.00.00.00;\\n", System.Text.Encoding.UTF8.GetString(results["CFOCON\\TIADCC\\DCCESINFO.TXT"]));
+            Assert.DoesNotContain(results.Keys, key => key.Contains("INFO_001"));
+        }
+
+        /// <summary>A new chart of the first drive object, made through its licensed chart container role.</summary>
+        private ChartRole NewChart(string name)
+        {
+            var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, Axis1));
+            var container = new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(Axis1, null)), m_Host.WorkingContext);
+            return Assert.IsAssignableFrom<ChartRole>(Send(container, "Common.Create", "AggregationName", "Charts", "Initializer", new Dictionary<string, object> { ["Name"] = name }).ReturnValue);
+        }
+
+        private DccBlockRole Block(ChartRole chart, string type) => (DccBlockRole)Send(chart, "Common.Create", "AggregationName", "Blocks", "Initializer", Type(type)).ReturnValue;
+
+        private static Dictionary<string, object> Type(string name) => new Dictionary<string, object> { ["BlockType"] = name };
+
+        private static List<DccPinRole> Pins(DccBlockRole block) => block.GetRelatedObjects(new[] { "Pins" }, null, null, null, BrowsableCollectionBehavior.Default).Cast<DccPinRole>().ToList();
+
+        /// <summary>An API action on the role, its parameters as the Openness layer hands them on.</summary>
+        private CommandResult Action(RoleBase role, string commandId, params object[] parameters)
+        {
+            var pairs = new List<KeyValuePair<string, object>>();
+            for (int i = 0; i < parameters.Length; i += 2)
+            {
+                pairs.Add(new KeyValuePair<string, object>((string)parameters[i], parameters[i + 1]));
+            }
+            return Send(role, commandId, "Parameters", pairs);
+        }
+
+        /// <summary>A role's command as the API hands it: to the DCC API command target, with the role as its context object and the user's access.</summary>
+        private CommandResult Send(RoleBase role, string commandId, params object[] arguments)
+        {
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var named = new NameObjectCollection { { "AccessRights", new AccessControlResult(AccessRight.Modify) } };
+            for (int i = 0; i < arguments.Length; i += 2)
+            {
+                named.Add((string)arguments[i], arguments[i + 1]);
+            }
+            var command = processor.CreateCommand(commandId, new System.Collections.ArrayList { role }, named,
+                (ICommandTarget)m_Host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
+            command.ContextObject = role;
+            return processor.Execute(command).CommandResult;
+        }
+    }
+}
