@@ -98,7 +98,10 @@ namespace PlatformHost
                     else if (element.Name == "Browser")
                     {
                         Siemens.Automation.FrameApplication.BrowsableGridSupport.StandardColumnSupport.BrowserColumns[id] = element.Elements("Column").Select(column => (string)column.Attribute("name")).ToList();
-                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = element.Elements("Relation").ToDictionary(relation => (string)relation.Attribute("type"), relation => (string)relation.Attribute("name"));
+                        // a browser several add-ins declare follows the relations of all
+                        var relations = Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations.TryGetValue(id, out var declared) ? declared : new Dictionary<string, string>();
+                        foreach (XElement relation in element.Elements("Relation")) relations[(string)relation.Attribute("type")] = (string)relation.Attribute("name");
+                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = relations;
                     }
                     else if (type != null)
                     {

@@ -269,7 +269,9 @@ namespace Siemens.Automation.CommonServices
 
         public IMessageCell Log(string serviceId, string messageId, DisplayStrategy displayStrategy = DisplayStrategy.Normal, MessageCellParameters parameters = null, string[] attributes = null, IMessageCell parent = null)
         {
-            return Add(new MessageCell(serviceId, messageId, MessageClass.Information, parameters, parent) { DisplayStrategy = displayStrategy });
+            // the class the callers give a message by its id (ErrorExecutionResult, Warning_OverwriteRulesets); else Information
+            var messageClass = messageId?.StartsWith("Error") == true ? MessageClass.Error : messageId?.StartsWith("Warning") == true ? MessageClass.Warning : MessageClass.Information;
+            return Add(new MessageCell(serviceId, messageId, messageClass, parameters, parent) { DisplayStrategy = displayStrategy });
         }
 
         public IMessageCell LogDirect(MessageClass messageClass, int serviceNumber, int messageNumber, MultiLanguageString text, IMessageCell parent, bool displayMessageBox)

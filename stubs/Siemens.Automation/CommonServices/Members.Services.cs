@@ -177,7 +177,10 @@ namespace Siemens.Automation.CommonServices
                 // several relations declared for the type (space separated): their children one after the other
                 return new BrowsableCollection(relation.Split(' ').SelectMany(name => GetChildren(parent, new[] { name }, filter, sorter, childCollectionBehavior)?.Cast<IBrowsable>() ?? new IBrowsable[0]).ToList(), childCollectionBehavior);
             }
-            var children = parent.GetRelatedObjects(relationNames ?? (relation == null ? m_ViewScope : new[] { relation }), filter, sorter, null, childCollectionBehavior);
+            // a declared relation from a core object that browsing extensions serve gives what they make of the objects below it, not those storage objects
+            bool served = relation != null && ObjectFrame.CoreObject.BrowsingExtensions.Any(e => e.Key == parent.GetBrowsableType().TypeName);
+            var children = served ? ((ObjectFrame.CoreObject)parent).AddExtensionChildren(new BrowsableCollection(childCollectionBehavior), new[] { relation }, filter, sorter)
+                : parent.GetRelatedObjects(relationNames ?? (relation == null ? m_ViewScope : new[] { relation }), filter, sorter, null, childCollectionBehavior);
             if (children != null)
             {
                 foreach (IBrowsable child in children)

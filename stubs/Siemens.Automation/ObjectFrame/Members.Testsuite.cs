@@ -63,8 +63,14 @@ namespace Siemens.Automation.ObjectFrame
                 var related = relation == "Parent" ? new ICoreObject[] { m_Parent }.Where(p => p != null) : Descendants();
                 return new BrowsableCollection(related.Cast<IBrowsable>().Where(b => filter == null || filter.MatchesFilter(b)).ToList(), sorter, filter, collectionBehavior);
             }
-            var children = new BrowsableCollection(AggregatedChildren, sorter, filter, collectionBehavior);
-            foreach (var extension in BrowsingExtensions.Where(e => e.Key == ((IBrowsableTypeInfo)this).TypeName).ToList())
+            return AddExtensionChildren(new BrowsableCollection(AggregatedChildren, sorter, filter, collectionBehavior), relationNames, filter, sorter);
+        }
+
+        /// <summary>Adds the children the browsing extensions registered for the object's type give (none: the collection as it is).</summary>
+        internal BrowsableCollection AddExtensionChildren(BrowsableCollection children, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter)
+        {
+            // each host of the process registers its extensions again: each once
+            foreach (var extension in BrowsingExtensions.Where(e => e.Key == ((IBrowsableTypeInfo)this).TypeName).Distinct().ToList())
             {
                 var added = ((IGenericBrowserBrowsingExtension)WorkingContext.DlcManager.Load(extension.Value)).GetAdditionalChildren(this, relationNames ?? new[] { "AggregatedElements" }, filter, sorter, children);
                 foreach (IBrowsable browsable in added?.Cast<IBrowsable>().ToList() ?? new List<IBrowsable>())

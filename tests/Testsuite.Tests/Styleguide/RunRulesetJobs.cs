@@ -36,30 +36,42 @@ namespace Testsuite.Tests.Styleguide
     /// </summary>
     public class RunRulesetJobs
     {
-        /// <summary>A block whose name is short enough passes the ruleset's name length rule, a longer one breaks it.</summary>
+        /// <summary>
+        /// A styleguide folder run as the run command (033) and 052's Openness RunRuleset run it after their licence check:
+        /// the folder's rulesets come through the project navigator's browser, are checked, their scope is offline, and
+        /// they run: a block whose name is short enough passes the ruleset's name length rule, a longer one breaks it and
+        /// is the one error of the result cell (052's result wrapper counts). A rule value that is no length stops the next
+        /// run with the ruleset's name.
+        /// </summary>
         [Fact]
         public void RulesetRunLogsTheBlocksThatPassAndBreakTheRule()
         {
             var (host, ruleset, _) = RulesetOnTheProgram();
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
-            var rulesets = new List<IBrowsable> { ruleset };
-            var parent = ruleset.GetService<ParentBrowsable>().Parent;
+            var folder = (IBrowsable)host.Find("Styleguide");
             var handler = new RunRulesetHandler(new TestsuiteLogger(), new RulesetFeedbackProvider(host.WorkingContext), TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL).GetUIDataProvider());
-            handler.SetupRootStyleguideMessageCell(parent);
-            Assert.Empty(handler.ValidateRuleSets(rulesets, host.WorkingContext, parent));
+            var rulesets = handler.GetRulesetCollection(new ArrayList { folder }, host.WorkingContext);
+            Assert.Same(ruleset, Assert.Single(rulesets));
+            handler.SetupRootStyleguideMessageCell(folder);
+            Assert.Empty(handler.ValidateRuleSets(rulesets, host.WorkingContext, folder));
             handler.RefreshRulesetScope(rulesets, host.WorkingContext);
+            Assert.False(handler.CheckScopeOnlineState(rulesets));
             int step = 0;
             var progress = new Progress(null);
             handler.InitialFeedBackWindowSetup(progress, ref step);
-            Assert.True(handler.ExecuteRuleSet(rulesets, progress, step, session.WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset"), parent, host.WorkingContext));
+            Assert.True(handler.ExecuteRuleSet(rulesets, progress, step, session.WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset"), folder, host.WorkingContext));
             handler.LogExecutionFinishedResults();
             string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single());
             // the feedback names the block that breaks the rule; the log file has its violation and the passing block
             var feedback = Texts(handler.GetExecutionResult()).ToList();
             Assert.Contains(feedback, text => text.StartsWith("ErrorExecutionResult: Motor_Control_Block"));
             Assert.Contains("SuccessfulExecution", feedback);
+            Assert.Equal(1, handler.GetExecutionResult().ErrorCount);
             Assert.Contains("Error: One or more executions failed!", log);
             Assert.Contains("Info: Evaluation Success!", log);
+
+            ruleset.GetService<IRulesetDO>().Rules.Single().Attributes["Value"] = "ten";
+            Assert.Equal(new[] { ruleset.GetService<IRulesetDO>().Name }, handler.ValidateRuleSets(rulesets, host.WorkingContext, folder));
         }
 
         /// <summary>Job 10: the Openness GetScope (outside the licence check) gives the ruleset's scope.</summary>
