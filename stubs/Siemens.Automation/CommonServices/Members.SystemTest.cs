@@ -46,31 +46,50 @@ namespace Siemens.Automation.CommonServices.TextEditor
                 return changeNode;
             }
 
+            return NodeAt(node.PLLogic, position, changeNode.Orientation, changeNode.Granularity);
+        }
+
+        /// <summary>The edit node at a position of the logic's text (the end of text past its last character).</summary>
+        internal static ChangeNode NodeAt(IPLLogic logic, int position, ChangeNodeOrientation orientation, ChangeNodeGranularity granularity)
+        {
             int offset = 0;
-            for (var leaf = node.PLLogic.Tree.Root.EditNext; leaf != null; leaf = leaf.EditNext)
+            for (var leaf = logic.Tree.Root.EditNext; leaf != null; leaf = leaf.EditNext)
             {
                 if (position < offset + leaf.TextLength)
                 {
-                    return new ChangeNode(leaf, position - offset, changeNode.Orientation, changeNode.Granularity);
+                    return new ChangeNode(leaf, position - offset, orientation, granularity);
                 }
 
                 offset += leaf.TextLength;
             }
 
-            return new ChangeNode(node.PLLogic.Tree.EoT, 0, changeNode.Orientation, changeNode.Granularity);
+            return new ChangeNode(logic.Tree.EoT, 0, orientation, granularity);
         }
     }
 
     public partial class PLITextView
     {
-        private static readonly string[] s_OwnCommands = { "Application.TextEditor.Goto", "Texteditor.CollapseAll", "Texteditor.ExpandAll" };
+        private static readonly string[] s_OwnCommands = { "Application.TextEditor.Goto", "Texteditor.CollapseAll", "Texteditor.ExpandAll",
+            "Application.TextEditor.ConfirmIntellisenseResult", "Application.TextEditor.Insert" };
 
-        /// <summary>The view's own commands: goto a line, collapse or expand all folds (the folding manager tells its listeners).</summary>
+        /// <summary>
+        /// The view's own commands: goto a line, collapse or expand all folds (the folding manager tells its listeners),
+        /// confirm a completion list's result (its handler carries it out within the command) and insert text.
+        /// </summary>
         private CommandResult ExecuteOwnCommand(ICommand command)
         {
             if (command.CommandID == s_OwnCommands[0])
             {
                 return GotoLine(command);
+            }
+            if (command.CommandID == s_OwnCommands[3])
+            {
+                ((Basics.DataBinding.IInterfaceConfirmInterfaceResultCommandHandler)command.Arguments[s_OwnCommands[3]]).ConfirmResult();
+                return new CommandResult(CommandReturnCodes.Success);
+            }
+            if (command.CommandID == s_OwnCommands[4])
+            {
+                return Insert(command);
             }
             var folding = ViewLogic.PLLogic?.FoldingManager as PLLFoldingManager;
             if (folding == null || System.Array.IndexOf(s_OwnCommands, command.CommandID) < 0)
@@ -78,6 +97,31 @@ namespace Siemens.Automation.CommonServices.TextEditor
                 return new CommandResult(CommandReturnCodes.NotHandled);
             }
             folding.SetAllFolds(command.CommandID == s_OwnCommands[1]);
+            return new CommandResult(CommandReturnCodes.Success);
+        }
+
+        /// <summary>
+        /// The view's own insert: the text replaces the range the arguments name, else the selection, else goes in at the
+        /// caret; the logic's change action takes the change (and parses it); the caret stands after the inserted text.
+        /// </summary>
+        private CommandResult Insert(ICommand command)
+        {
+            var logic = ViewLogic.PLLogic;
+            bool selection = SelectionHandler.HasSelection;
+            var start = command.Arguments["SelectionHandler.StartRangeNode"] as ChangeNode ?? (selection ? SelectionHandler.StartSelectionRangeNode : CaretHandler.CaretRangeNode ?? SelectionHandler.StartSelectionRangeNode);
+            var end = command.Arguments["SelectionHandler.EndRangeNode"] as ChangeNode ?? (selection ? SelectionHandler.EndSelectionRangeNode : start);
+            string text = command.Arguments[s_OwnCommands[4]] as string;
+            if (logic == null || start == null || end == null || text == null)
+            {
+                return new CommandResult(CommandReturnCodes.Failed);
+            }
+
+            int caret = System.Math.Min(start.Position, end.Position) + text.Length;
+            logic.ChangeAction.ExecuteChange(text, start.CompareTo(end) > 0 ? new ChangeRange(end, start) : new ChangeRange(start, end), start.CompareTo(end) == 0 ? PLLAction.Input : PLLAction.Replace);
+            var caretNode = PLISelectionHandler.NodeAt(logic, caret, ChangeNodeOrientation.Left, ChangeNodeGranularity.Node);
+            SelectionHandler.HasSelection = false;
+            SelectionHandler.StartSelectionRangeNode = SelectionHandler.EndSelectionRangeNode = caretNode;
+            (CaretHandler as PLICaretHandler).CaretRangeNode = caretNode;
             return new CommandResult(CommandReturnCodes.Success);
         }
 

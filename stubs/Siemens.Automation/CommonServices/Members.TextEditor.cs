@@ -402,7 +402,9 @@ namespace Siemens.Automation.CommonServices.TextEditor
         public Size ContentSize { get; set; }
         public int LineHeightTotalPX { get; set; } = 16;
         public Point LocationOffset { get; set; }
-        public System.Windows.Forms.Control HostSite { get; set; }
+        // The control the view is shown in: its host element (else the view itself) unless one is set.
+        public System.Windows.Forms.Control HostSite { get { return m_HostSite ?? (System.Windows.Forms.Control)FindHostElement() ?? this; } set { m_HostSite = value; } }
+        private System.Windows.Forms.Control m_HostSite;
         public OverlayManager OverlayManager { get; set; } = new OverlayManager();
         public IPLIDrawSettings DrawSettings { get; set; } = new PLIDrawSettings();
         public bool ReadOnly { get; set; }
@@ -959,7 +961,8 @@ namespace Siemens.Automation.CommonServices.TextEditor.PLLogic
 
         public virtual PLLRulesBase CreateRule(string rulesType) { return new PLLRulesBase(this); }
 
-        public virtual void TryEdit(PLLRuleContext rContext) { StoreContext(rContext); }
+        /// <summary>The editor's own edit: the inserted text replaces the target's text, and the parser runs over the change.</summary>
+        public virtual void TryEdit(PLLRuleContext rContext) { StoreContext(rContext); new PLLRulesBase(this).DoExchangeText(ParserCallMode.CallParser, ChangeNodeOrientation.Left); }
 
         protected void CreateRules()
         {

@@ -2,12 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Renrebex.Testsuite.Runtime;
 using Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest;
+using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers;
 using Xunit;
 
@@ -39,6 +44,32 @@ namespace Testsuite.Tests.SystemTest
             // the test case's log files hold both runs
             string log = string.Concat(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Select(File.ReadAllText));
             Assert.Equal(2, log.Split(new[] { "Error: \"Motor_DB\".Speed:" }, StringSplitOptions.None).Length - 1);
+        }
+
+        /// <summary>
+        /// IntelliSense in the editor opened on a test case with a scope: the completion list opened after
+        /// "Motor_DB".R (057's IntellisenseProvider) lists the server interface's "Running"; picked, it goes in through
+        /// the view's Application.TextEditor.ConfirmIntellisenseResult and Application.TextEditor.Insert, is parsed
+        /// (its unknown member's error gone) and saved.
+        /// </summary>
+        [Fact]
+        public void PickedProposalIsInsertedAndSaved()
+        {
+            var (host, testcase, view) = ProjectTreeJobs.OpenEditor(ProjectTreeJobs.c_Script.Replace("Running", "R"));
+            ProjectTreeJobs.EditorLogic(host, SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext), testcase, "opc.tcp://localhost:4840");
+            var logic = view.TestLogic;
+            var caret = new ChangeNode(logic.LogicalRoot.Descendants().Single(n => n.IsLeaf && n.Text == "R"), 1, ChangeNodeOrientation.Left, ChangeNodeGranularity.Node);
+            view.SelectionHandler.StartSelectionRangeNode = view.SelectionHandler.EndSelectionRangeNode = caret;
+            var provider = (IntellisenseProvider)view.IntellisenseProvider;
+            provider.Show(new ChangeRange(caret, caret), false);
+            // the completion list hands the user's pick to the selected-solution sink it was opened with (057's wrapper)
+            var list = typeof(IntellisenseProvider).GetField("m_IntellisenseWrapper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider);
+            var solution = Assert.Single(Enumerable.Range(0, ((IAutoCompletionSolutionProvider)list).Count).Select(i => ((IAutoCompletionSolutionProvider)list)[i]));
+            ((IAutoCompletionSelectedSolution)list).SetSolution(solution);
+            string text = ProjectTreeJobs.c_Script.Replace("Running", "\"Running\"");
+            Assert.Equal(text, logic.LogicalRoot.DeepText);
+            Assert.Equal(text, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
+            Assert.Empty(logic.ParserResult.ErrorMessages);
         }
     }
 }
