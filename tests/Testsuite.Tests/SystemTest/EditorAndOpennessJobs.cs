@@ -71,5 +71,36 @@ namespace Testsuite.Tests.SystemTest
             Assert.Equal(text, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
             Assert.Empty(logic.ParserResult.ErrorMessages);
         }
+
+        /// <summary>
+        /// 085's Openness export (as its dispatcher runs it after the licence check; it has no access check) writes a test
+        /// case to a file; 085's Openness import, run from just behind its file access check (070's FileInfoValidator
+        /// reads the access control list, which Mono can't), adds the test case of SystemTest/Conveyor.tst.
+        /// </summary>
+        [Fact]
+        public void OpennessExportsATestcaseAndImportsAFile()
+        {
+            var host = ProjectTreeJobs.Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            ProjectTreeJobs.SaveText(session, created[0], ProjectTreeJobs.c_Script);
+            string path = Path.Combine(host.Project.ProjectPath, "Export", "Check.tst");
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var export = processor.CreateCommand("Testsuite.SystemTest.Openness.ExportTestcase", new System.Collections.ArrayList { created[0] },
+                new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("path", path) } } });
+            var exported = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExportTestcase().Execute(export);
+            Assert.Equal((CommandReturnCodes.Succeeded, (object)true), (exported.ReturnCode, exported.ReturnValue));
+            Assert.Contains("TEST_CASE \"Systemtestcase_1\"", File.ReadAllText(path));
+
+            var import = processor.CreateCommand("Testsuite.SystemTest.Openness.ImportTestcase", new System.Collections.ArrayList { host.Find("Tests") }, new NameObjectCollection());
+            var handler = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ImportTestcase();
+            var imported = (CommandResult)handler.GetType().GetMethod("ExecuteImportWorkflow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(handler, new object[] { import,
+                new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Conveyor.tst")), Siemens.Automation.DataExchange.Import.ImportOptions.Override, Siemens.Welrator.Testsuite.SystemTest.Openness.Constants.TCLoadOptions.None });
+            Assert.True(CommandReturnCodes.Success == imported.ReturnCode, imported.Exception?.ToString());
+            var testcase = Assert.Single(((IBrowsableCollection)imported.ReturnValue).Cast<IBrowsable>()).GetService<ISystemTestcaseDO>();
+            Assert.Equal("Conveyor", testcase.Name);
+            Assert.Contains("WAIT(T#10ms);", testcase.TestcaseData);
+            Assert.NotNull(host.Find("Conveyor"));
+        }
     }
 }
