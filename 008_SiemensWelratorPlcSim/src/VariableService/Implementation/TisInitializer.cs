@@ -28,6 +28,9 @@ namespace Siemens.Welrator.PlcSim.VariableService.Implementation
             {
                 this.Session = null;
             };
+            // Connected only covers later connections, so an already open session is uploaded here.
+            if (this.OmsSession.IsConnected())
+                UploadServerSession();
         }
 
         public ClientSession Session
