@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.PublicCoreModel;
 
 namespace Siemens.Automation.AutomationInterface
 {
     /// <summary>
     /// One object of the tree an adapter object hands to the working context on export. The tree follows the
-    /// adapter description: the linked objects of each child relation whose type the relation includes, those of
-    /// the invisible child relations (their children count as this object's), and the folder children.
+    /// adapter description: the linked objects of each child relation whose type the relation includes (a chart
+    /// folder's browsing proxy as its master's domain object), those of the invisible child relations (their children
+    /// count as this object's), and the folder children.
     /// </summary>
     internal class ObjectTreeElement
     {
@@ -117,7 +120,10 @@ namespace Siemens.Automation.AutomationInterface
                         : child is ICoreObject && ((ICoreObject)child).GetObjectType().FullName == type.TypeName;
                     if (matches)
                     {
-                        yield return new KeyValuePair<object, AdapterInformation.IncludedType>(child, type);
+                        // a browsing proxy (in a chart folder) stands for its master's domain object (a resource or chart)
+                        ICoreObject proxy = child as ICoreObject;
+                        yield return new KeyValuePair<object, AdapterInformation.IncludedType>(proxy != null && proxy.IsTypeOf(BrowsingProxyData.TypeId)
+                            ? proxy.GetLinkedObject(BrowsingProxyData.BrowsingMaster).MapToDomainObject() : child, type);
                         break;
                     }
                 }

@@ -246,17 +246,32 @@ namespace CLIMediator
             if (context.AddressType == 0)
                 return ResultCode.NotSupported;
             context.Transaction = Begin(mode, new[] { context.AddressType });
+            // the root first: an adapter's first handle is its root (the selection's handles follow it)
+            AutomationObjectSmartPointer root = new AutomationObjectSmartPointer() { AddressType = context.AddressType };
+            CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref root, reference.Address);
+            var addresses = new List<byte[]>();
             foreach (AutomationObjectIdentifier identifier in selection ?? new AutomationObjectIdentifier[0])
             {
                 AutomationObjectSmartPointer selected = new AutomationObjectSmartPointer() { AddressType = AddressType(identifier.ObjectReference.AddressType) };
                 if (CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref selected, identifier.ObjectReference.Address) != ResultCode.OK)
                     continue;
-                string name;
-                CSAdapterMediator.ObjectNameGet(Index, context.Environment, selected, out name);
-                context.Selection.Add(new AutomationObjectSmartPointerAndTypeInfo() { ObjectHandle = selected, ObjectName = name ?? "", TypeName = identifier.TypeName, SpecializedTypeName = identifier.SpecializedTypeName });
+                addresses.Add(identifier.ObjectReference.Address);
+                context.Selection.Add(new AutomationObjectSmartPointerAndTypeInfo() { ObjectHandle = selected, ObjectName = "", TypeName = identifier.TypeName, SpecializedTypeName = identifier.SpecializedTypeName });
             }
             context.Scope = context.Selection.Count > 0 ? AutomationObjectScope.SelectedObjects : AutomationObjectScope.WholeWorkingContext;
-            return Load(context);
+            ResultCode result = Load(context);
+            // the selected objects' names, once the adapter knows the model (it reads it when it adds the objects)
+            for (int i = 0; i < context.Selection.Count && result == ResultCode.OK; i++)
+            {
+                AutomationObjectSmartPointerAndTypeInfo entry = context.Selection[i];
+                AutomationObjectSmartPointer selected = new AutomationObjectSmartPointer() { AddressType = entry.ObjectHandle.AddressType };
+                string name;
+                if (CSAdapterMediator.PersistentObjectAddress2ObjectHandle(Index, context.WorkingContext, ref selected, addresses[i]) == ResultCode.OK
+                    && CSAdapterMediator.ObjectNameGet(Index, context.Environment, selected, out name) == ResultCode.OK)
+                    entry.ObjectName = name ?? "";
+                context.Selection[i] = entry;
+            }
+            return result;
         }
 
         /// <summary>Lets the adapter add the context's objects again, and reads them.</summary>
@@ -445,6 +460,9 @@ namespace CLIMediator
                             predecessor == null ? new AutomationObjectSmartPointer() : predecessor.Handle, masterChild.Type, masterChild.SpecializedType, ref created);
                     if (result != ResultCode.OK)
                         return result;
+                    // the adapter imported nothing (e.g. a folder, which it makes when it files a chart there)
+                    if (created.Handle == 0)
+                        continue;
                     child = target.Append(created, node.Handle);
                     child.Parent = node;
                     Read(target, child);
@@ -459,6 +477,9 @@ namespace CLIMediator
             if (result == ResultCode.OK && mode == Mode.Import && !suppressDeletion)
                 foreach (Node extra in node.Children.Where(c => !master.Children.Any(m => m.Key == c.Key)).ToList())
                 {
+                    // only what the adapter can delete (with what lies below it) is deleted; the rest stays
+                    if (CSAdapterMediator.CanDeepDelete(Index, target.Environment, extra.Handle) != ResultCode.OK)
+                        continue;
                     result = CSAdapterMediator.ObjectDelete(Index, target.Environment, (target.Top.Children.FirstOrDefault() ?? extra).Handle, extra.Handle);
                     if (result != ResultCode.OK)
                         return result;

@@ -80,26 +80,30 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5, AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller is
-        /// compared with nothing and the core shows the comparison in the difference viewer's window.
+        /// Job 5, AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller (its
+        /// charts) is compared with nothing and the core shows the comparison in the difference viewer's window.
         /// </summary>
         [Fact]
         public void DisplayShowsTheControllerInTheDifferenceViewer()
         {
-            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_D @Project");
-            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_D Subtype=S71500.CPU @Station_D");
+            ICoreObject plc = ControllerChartTests.Controller("PLC_D");
+            ControllerChartTests.Openness("Import", plc, "xmlFilePath", ControllerChartTests.ChartFile("Display", "Conveyor|Belt|", "Lighting|Lights|"));
             ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
-            ICommand command = processor.CreateCommand("AutomationInterface.Display", new ArrayList() { Exchange.Platform.Find("Station_D/PLC_D") }, new NameObjectCollection() {
+            ICommand command = processor.CreateCommand("AutomationInterface.Display", new ArrayList() { plc }, new NameObjectCollection() {
                 { "DataExchangeModel", new DataExchangeModel() { Name = "S7TIA", Version = "V1.0" } }, { "XmlPath", Path.Combine(Exchange.Folder, "Display.zip") } });
             string shown = null;
             CommandReturnCodes result = CommandReturnCodes.UnknownError;
             Exchange.Answering(() => result = processor.Execute(command).CommandResult.ReturnCode, dialog =>
             {
-                shown = string.Join(",", Exchange.All(dialog).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>()).Select(n => n.Text));
+                Func<TreeNode, IEnumerable<TreeNode>> all = null;
+                all = node => new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(all));
+                TreeView tree = Exchange.All(dialog).OfType<TreeView>().Single();
+                tree.ExpandAll();
+                shown = string.Join(",", tree.Nodes.Cast<TreeNode>().SelectMany(all).Select(n => n.Text));
                 dialog.Close();
             });
             Assert.Equal(CommandReturnCodes.Success, result);
-            Assert.Equal("Charts", shown);
+            Assert.Equal("Charts,Resource,Declarations,Conveyor,Lighting", shown);
         }
 
         /// <summary>
@@ -130,42 +134,6 @@ namespace AutomationInterface.Tests
             ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.GetChartProtection", new ArrayList(),
                 new NameObjectCollection() { { "Parameters", parameters } });
             Assert.Equal(CommandReturnCodes.NotSupportedExecutionFailed, processor.Execute(command).CommandResult.ReturnCode);
-        }
-
-        /// <summary>
-        /// Job 5, complete export of an S7-1500 controller's charts as Openness sends it: the target hands the export on
-        /// to the command target, whose exchange runs through the data-exchange core into the function-chart adapter; the
-        /// adapter finds the host's project, reads the S7TIA adapter description and writes the controller ("Charts")
-        /// with its chart folders into the exchange file, packed as a zip; that zip imports back into the controller.
-        /// </summary>
-        [Fact]
-        public void OpennessExportOfAnS71500ControllerWritesItsChartFoldersAndImportsBack()
-        {
-            CorePersistence project = Exchange.Platform.Project;
-            var plcType = project.CoreMeta.RegisterObjectType(new TypeId(9004), "Siemens.Automation.DomainModel.ControllerTargetData", (ObjectTypeInfo)project.CoreMeta.GetObjectType(CoreTarget.TypeId));
-            ICoreObject plc = project.ProjectContext.CreateInstance(plcType, Exchange.Platform.RootObject);
-            ((ICoreAttributes)plc.GetAttributeSet(typeof(ICoreAttributes))).Name = "PLC_1";
-            ((ICoreAttributes)plc.GetAttributeSet(typeof(ICoreAttributes))).Subtype = "S71500.CPU";
-            ICoreObject folder = Folder(project, plc, "FunctionChartsFolder");
-            plc.AddLink(FolderParentData.Folders, folder);
-            Folder(project, folder, "Motors");
-            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
-            string file = Path.Combine(Exchange.Folder, "Controller-" + Guid.NewGuid().ToString("N") + ".zip");
-            var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "xmlFilePath", file }, { "filter", 0L }, { "unattended", true } };
-            ICommand command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.CompleteExport", new ArrayList() { plc },
-                new NameObjectCollection() { { "Parameters", parameters } });
-            Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
-            using (ZipArchive zip = ZipFile.OpenRead(file))
-            using (var reader = new StreamReader(zip.Entries.Single(e => e.Name == "Data.xml").Open()))
-            {
-                string data = reader.ReadToEnd();
-                Assert.Contains("Charts", data);
-                Assert.Contains("Motors", data);
-            }
-            parameters["deleteAtTarget"] = 0L;
-            command = processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex.Import", new ArrayList() { plc },
-                new NameObjectCollection() { { "Parameters", parameters } });
-            Assert.Equal(CommandReturnCodes.Success, processor.Execute(command).CommandResult.ReturnCode);
         }
 
         /// <summary>
@@ -211,11 +179,5 @@ namespace AutomationInterface.Tests
             return processor.Execute(command).CommandResult.ReturnValue;
         }
 
-        private static ICoreObject Folder(CorePersistence project, ICoreObject parent, string name)
-        {
-            ICoreObject folder = project.ProjectContext.CreateInstance(project.CoreMeta.GetObjectType(new TypeId(9001)), parent);
-            ((ICoreAttributes)folder.GetAttributeSet(typeof(ICoreAttributes))).Name = name;
-            return folder;
-        }
     }
 }

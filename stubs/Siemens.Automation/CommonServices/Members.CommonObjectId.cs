@@ -1,6 +1,7 @@
 // Stand-in for the engineering platform's common object id service (outside host): an object that supports ids writes
 // its segment (and names its parent and its resolver DLC); resolving reads the segments back through the resolver DLC
-// registered for that id. Other objects get an id from an in-memory table.
+// registered for that id (in the working context of the parent's project). Other objects get an id from an in-memory
+// table of the process.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,8 +62,9 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService
     /// <summary>Ids are the segments of the object and its parents: "S:resolver:data" (strong) or "F{format}:resolver:data", joined by '|'.</summary>
     public partial class StandardCommonObjectIdService : ICommonObjectIdService
     {
-        private readonly ConditionalWeakTable<object, string> m_MemoryIds = new ConditionalWeakTable<object, string>();
-        private readonly Dictionary<string, WeakReference> m_MemoryObjects = new Dictionary<string, WeakReference>();
+        // one table for the process: an object's id resolves through the service of any working context (the application's too)
+        private static readonly ConditionalWeakTable<object, string> m_MemoryIds = new ConditionalWeakTable<object, string>();
+        private static readonly Dictionary<string, WeakReference> m_MemoryObjects = new Dictionary<string, WeakReference>();
 
         public CommonObjectId GetCommonObjectId(object commonObject, CommonObjectIdFormat format)
         {
@@ -126,18 +128,20 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService
         private object Resolve(string id)
         {
             WeakReference reference;
-            if (id.StartsWith("M:", StringComparison.Ordinal))
-            {
-                return m_MemoryObjects.TryGetValue(id, out reference) ? reference.Target : null;
-            }
             int split = id.LastIndexOf('|');
+            if (id.Substring(split + 1).StartsWith("M:", StringComparison.Ordinal))
+            {
+                return m_MemoryObjects.TryGetValue(id.Substring(split + 1), out reference) ? reference.Target : null;
+            }
             object parent = split < 0 ? null : Resolve(id.Substring(0, split));
             string[] parts = id.Substring(split + 1).Split(new[] { ':' }, 3);
-            if (parts.Length != 3 || WorkingContext == null)
+            // the segment's resolver of the parent's working context (an object's project), else of the service's
+            var workingContext = (parent as IWorkingContextProvider)?.WorkingContext ?? WorkingContext;
+            if (parts.Length != 3 || workingContext == null)
             {
                 return null;
             }
-            var resolver = WorkingContext.DlcManager.Load(parts[1]);
+            var resolver = workingContext.DlcManager.Load(parts[1]);
             var reader = new CommonObjectIdReader(Convert.FromBase64String(parts[2]));
             if (parts[0] == "S")
             {

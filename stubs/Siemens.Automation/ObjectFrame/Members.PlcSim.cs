@@ -82,7 +82,7 @@ namespace Siemens.Automation.ObjectFrame
             {
                 return command.CommandResult = new CommandResult(CommandReturnCodes.ParameterLoadFailed);
             }
-            var created = Private.GeneratedCodeHelper.CreateInstance(parent.Context, type.Id, parent);
+            var created = Private.GeneratedCodeHelper.CreateInstance(((CoreContext)parent.Context).CorePersistence.ContextFor(type, parent), type.Id, parent);
             var core = (ICoreAttributes)created.GetAttributeSet(typeof(ICoreAttributes));
             (core.Name, core.Subtype) = (command.Arguments["Name"] as string ?? core.Name, command.Arguments["Subtype"] as string ?? core.Subtype);
             return command.CommandResult = new CommandResult(CommandReturnCodes.Ok, created);

@@ -387,6 +387,8 @@ namespace Siemens.Automation.ObjectFrame
         private IEnumerable<ICoreObject> Linked(object relation)
         {
             if (relation is RelationId id && id == Parent) return m_Parent == null ? Enumerable.Empty<ICoreObject>() : new ICoreObject[] { m_Parent };
+            // an object's environment is its project's root object (the hardware context's objects too)
+            if (relation is RelationId environment && environment == Environment) return new[] { m_Context.CorePersistence.ProjectContext.EnvironmentRootObject }.Where(o => o != null);
             // By name, the aggregation relation holds what the object aggregates over all its relations.
             if (relation as string == "AggregatedElements") return AggregatedChildren.Where(o => !o.IsDeleted);
             return (Links(relation, false) ?? Enumerable.Empty<ICoreObject>()).Where(o => !o.IsDeleted);
@@ -433,7 +435,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation, type);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => TryGetLinkedObjects(relation, types, flags);
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types == null || types.Any(o.IsTypeOf)));
-        public int AddLink(RelationId relation, ICoreObject target) => Insert(relation, target, -1);
+        public int AddLink(RelationId relation, ICoreObject target) => InsertLink(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);
         public void AddLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Insert(relation, target, -1); }
         // A link into an aggregation (a deep relation) makes the object aggregate a target that has no parent, as creating it there does.

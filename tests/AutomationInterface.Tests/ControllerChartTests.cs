@@ -1,0 +1,226 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.AutomationInterface.Logic.Interfaces;
+using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using Xunit;
+using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
+
+namespace AutomationInterface.Tests
+{
+    /// <summary>
+    /// Job 5, the exchange of an S7-1500 controller's charts (on the controller's function-chart target system), through
+    /// the Openness commands as the Openness layer sends them and through the data-exchange service.
+    /// </summary>
+    public class ControllerChartTests
+    {
+        static readonly DataExchangeModel Model = new DataExchangeModel() { Name = "S7TIA", Version = "V1.0" };
+
+        /// <summary>
+        /// Export of a controller with two charts, one protected: the import of an exchange file into the empty
+        /// controller creates its charts (resource, charts, the folder path); the export writes both, the protected
+        /// one by its name only.
+        /// </summary>
+        [Fact]
+        public void ImportCreatesTheChartsAndTheExportWritesThem_AProtectedChartByNameOnly()
+        {
+            ICoreObject plc = Controller("PLC_E");
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", ChartFile("Plant", "Conveyor|Belt|Line_1/Drives", "Lighting|Lights|")));
+            Assert.Equal(new[] { "Conveyor|Belt|Line_1/Drives", "Lighting|Lights|" }, Charts(plc));
+            Assert.Equal(true, Openness("AddChartProtection", plc, "chartName", "Lighting", "newHashedPassword", Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.Unicode.GetBytes("secret")))));
+            string file = Path.Combine(Exchange.Folder, "Export-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            XElement[] programs = Programs(file);
+            Assert.Equal(new[] { "Conveyor", "Lighting" }, programs.Select(p => (string)p.Attribute("Name")));
+            Assert.Equal(new[] { "Name=Conveyor", "Comment=Belt", "Author=Plant", "FolderPath=Line_1/Drives" }, Attributes(programs[0]));
+            Assert.Equal(new[] { "Name=Lighting" }, Attributes(programs[1]));
+        }
+
+        /// <summary>
+        /// Import of an edited file with deletion at the target: a changed comment is taken, a chart deleted in the project
+        /// is made again, a new chart is filed in a new folder path, a chart the file lacks is deleted; the folders the
+        /// file lacks stay (the adapter can't delete folders, and the core asks it first).
+        /// </summary>
+        [Fact]
+        public void ImportOfAnEditedFileUpdatesRecreatesAndCreatesCharts_WithDeletionOfChartsButNotFolders()
+        {
+            ICoreObject plc = Controller("PLC_I");
+            Openness("Import", plc, "xmlFilePath", ChartFile("Before", "Conveyor|Belt|Line_1/Drives", "Lighting|Lights|", "Spare|Spare|"));
+            Assert.True(EsResultHelper.IsNullOrOK(Chart(plc, "Lighting").Delete()));
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", ChartFile("Edited", "Conveyor|Belt, 2 m/s|Line_1/Drives", "Lighting|Lights|", "Pump|Feed|Line_2/Pumps"), "deleteAtTarget", 1L));
+            Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|Line_1/Drives", "Lighting|Lights|", "Pump|Feed|Line_2/Pumps" }, Charts(plc));
+        }
+
+        /// <summary>
+        /// Selective export of one chart writes that chart only (and the levels above it); the file's import is selective
+        /// (only that chart is imported, nothing deleted).
+        /// </summary>
+        [Fact]
+        public void SelectiveExportWritesTheSelectedChartOnly_ItsImportTouchesNoOther()
+        {
+            ICoreObject plc = Controller("PLC_S");
+            Openness("Import", plc, "xmlFilePath", ChartFile("Selective", "Conveyor|Belt|Line_1", "Lighting|Lights|"));
+            string file = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", file, "selectedObjects", new[] { "Lighting" }));
+            Assert.Equal(new[] { "Lighting" }, Programs(file).Select(p => (string)p.Attribute("Name")));
+            Chart(plc, "Lighting").SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.Program.Attributes.Comment, "Changed" } });
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            Assert.Equal(new[] { "Conveyor|Belt|Line_1", "Lighting|Lights|" }, Charts(plc));
+        }
+
+        /// <summary>
+        /// Merge into a controller (the data-exchange service, the controller's reference as its export file names it):
+        /// a changed comment is taken, a new chart is added in its folder path, nothing is deleted.
+        /// </summary>
+        [Fact]
+        public void MergeUpdatesAndAddsChartsAndDeletesNothing()
+        {
+            ICoreObject plc = Controller("PLC_M");
+            AutomationObjectReference reference = Reference(plc, "Conveyor|Belt|", "Lighting|Lights|");
+            string merge = Path.Combine(Exchange.Folder, "Merge-" + Guid.NewGuid().ToString("N") + ".xml");
+            ExchangeFile("Conveyor|Belt, 2 m/s|", "Pump|Feed|Pumps").Save(merge);
+            Assert.Equal(ResultCode.OK, Exchange.DataExchange.MergeService(reference, Exchange.FileReference(merge), Model, 0, ImportDirection.ImportFromBToA, "", false, true, true, false));
+            Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|", "Lighting|Lights|", "Pump|Feed|Pumps" }, Charts(plc));
+        }
+
+        /// <summary>
+        /// A merged file's folder the controller lacks: the adapter imports no folder as an object (a chart's folder path
+        /// makes it), and the core goes on without it; no error is shown (the merge runs on a UI thread of its own, where
+        /// the user sees each window it opens).
+        /// </summary>
+        [Fact]
+        public void MergeOfAFolderTheAdapterDoesNotImportShowsNoError()
+        {
+            ICoreObject plc = Controller("PLC_F");
+            AutomationObjectReference reference = Reference(plc, "Conveyor|Belt|");
+            XDocument file = ExchangeFile("Conveyor|Belt|");
+            file.Root.Element("Object").Add(Level("FolderData", "Pumps", ""));
+            string merge = Path.Combine(Exchange.Folder, "MergeFolder-" + Guid.NewGuid().ToString("N") + ".xml");
+            file.Save(merge);
+            ResultCode result = ResultCode.Error;
+            var shown = new List<string>();
+            Exchange.Answering(() => result = Exchange.DataExchange.MergeService(reference, Exchange.FileReference(merge), Model, 0, ImportDirection.ImportFromBToA, "", false, true, true, false),
+                dialog => { shown.Add(dialog.Text); dialog.Close(); });
+            Assert.Equal(ResultCode.OK, result);
+            Assert.Empty(shown);
+        }
+
+        /// <summary>Template update: the charts take the template's attributes; what only the template has is not made.</summary>
+        [Fact]
+        public void TemplateUpdateTakesTheTemplatesAttributesAndCreatesNothing()
+        {
+            ICoreObject plc = Controller("PLC_T");
+            AutomationObjectReference reference = Reference(plc, "Conveyor|Belt|", "Lighting|Lights|");
+            string template = Path.Combine(Exchange.Folder, "Template-" + Guid.NewGuid().ToString("N") + ".xml");
+            ExchangeFile("Conveyor|Standard belt|", "Pump|Feed|").Save(template);
+            Assert.Equal(ResultCode.OK, Exchange.DataExchange.TemplateUpdateService(reference,
+                new List<AutomationObjectOfTemplate>() { new AutomationObjectOfTemplate() { ObjectReference = Exchange.FileReference(template), TemplateName = "Belts" } }, Model, 0, "", true, false));
+            Assert.Equal(new[] { "Conveyor|Standard belt|", "Lighting|Lights|" }, Charts(plc));
+        }
+
+        /// <summary>A controller made as the platform makes one: a station, the controller below it.</summary>
+        public static ICoreObject Controller(string name)
+        {
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_" + name + " @Project");
+            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=" + name + " Subtype=S71500.CPU @Station_" + name);
+            return Exchange.Platform.Find("Station_" + name + "/" + name);
+        }
+
+        /// <summary>An Openness command on the controller, its parameters in one list as the Openness layer hands them.</summary>
+        public static object Openness(string action, ICoreObject plc, params object[] nameValues)
+        {
+            var parameters = new Dictionary<string, object>() { { "modelVersion", "V1.0" }, { "filter", 0L }, { "unattended", true }, { "deleteAtTarget", 0L } };
+            for (int i = 0; i < nameValues.Length; i += 2)
+                parameters[(string)nameValues[i]] = nameValues[i + 1];
+            ICommandProcessor processor = Tools.LoadCommandProcessor(Exchange.Platform.WorkingContext);
+            CommandResult result = processor.Execute(processor.CreateCommand("Siemens.Automation.AutomationInterface.Pribevex." + action, new ArrayList() { plc },
+                new NameObjectCollection() { { "Parameters", parameters } })).CommandResult;
+            return action.EndsWith("ChartProtection") ? result.ReturnValue : result.ReturnCode;
+        }
+
+        /// <summary>An exchange file of a controller's charts, each "name|comment|folder path".</summary>
+        public static XDocument ExchangeFile(params string[] charts)
+        {
+            var programs = charts.Select(c => c.Split('|')).Select(c => Level("Program", c[0], "Cfc", Attribute("Name", c[0]), Attribute("Comment", c[1]), Attribute("Author", "Plant"),
+                c[2].Length > 0 ? Attribute("FolderPath", c[2]) : null));
+            return new XDocument(new XElement("AutomationInterface", new XAttribute("Model", "S7TIA"), new XAttribute("Version", "V1.0"),
+                Level("ControllerTarget", "Charts", "", Level("Resource", "Resource", "", Level("Declarations", "Declarations", "", programs)))));
+        }
+
+        private static XElement Level(string type, string name, string specializedType, params object[] content)
+        {
+            return new XElement("Object", new XAttribute("Type", type), new XAttribute("SpecializedType", specializedType), new XAttribute("Name", name), content);
+        }
+
+        private static XElement Attribute(string name, string value)
+        {
+            return new XElement("Attribute", new XAttribute("Name", name), new XAttribute("Value", value));
+        }
+
+        /// <summary>The exchange file packed as the exchange commands read it (a zip with Data.xml).</summary>
+        public static string ChartFile(string name, params string[] charts)
+        {
+            string folder = Path.Combine(Exchange.Folder, name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            ExchangeFile(charts).Save(Path.Combine(folder, "Data.xml"));
+            ZipFile.CreateFromDirectory(folder, folder + ".zip");
+            return folder + ".zip";
+        }
+
+        /// <summary>
+        /// The controller's reference, as its export file names it, after its charts were imported from a file.
+        /// </summary>
+        private static AutomationObjectReference Reference(ICoreObject plc, params string[] charts)
+        {
+            Openness("Import", plc, "xmlFilePath", ChartFile("Charts", charts));
+            string file = Path.Combine(Exchange.Folder, "Reference-" + Guid.NewGuid().ToString("N"));
+            Openness("CompleteExport", plc, "xmlFilePath", file + ".zip");
+            ZipFile.ExtractToDirectory(file + ".zip", file);
+            AutomationObjectReference reference;
+            Assert.Equal(ResultCode.OK, Exchange.DataExchange.GetObjectReferenceFromXMLFileService(Path.Combine(file, "Data.xml"), true, out reference));
+            return reference;
+        }
+
+        private static IEnumerable<IDomainObject> ChartObjects(ICoreObject plc)
+        {
+            IDomainObject resource = Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).GetResource(plc);
+            return resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms).Cast<IDomainObject>();
+        }
+
+        private static IDomainObject Chart(ICoreObject plc, string name)
+        {
+            return ChartObjects(plc).Single(c => c.Name == name);
+        }
+
+        /// <summary>The controller's charts, each "name|comment|folder path", by name.</summary>
+        public static string[] Charts(ICoreObject plc)
+        {
+            return ChartObjects(plc).Select(c => c.Name + "|" + c.GetAttribute(DomainObjectIds.Program.Attributes.Comment) + "|" + string.Join("/", ((IFolderAssociation)c).GetFolderPath()))
+                .OrderBy(c => c, StringComparer.Ordinal).ToArray();
+        }
+
+        private static XElement[] Programs(string zip)
+        {
+            using (ZipArchive archive = ZipFile.OpenRead(zip))
+            using (Stream data = archive.Entries.Single(e => e.Name == "Data.xml").Open())
+                return XDocument.Load(data).Root.Elements("Object").DescendantsAndSelf("Object").Where(o => (string)o.Attribute("Type") == "Program").ToArray();
+        }
+
+        private static string[] Attributes(XElement program)
+        {
+            return program.Elements("Attribute").Select(a => (string)a.Attribute("Name") + "=" + (string)a.Attribute("Value")).ToArray();
+        }
+    }
+}
