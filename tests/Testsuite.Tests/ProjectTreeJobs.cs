@@ -65,7 +65,8 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 5: a test case of the project runs on the servers of the runtime stand-in as the execute command runs it
         /// after a grant (preconditions, interpreter, result logger and log file): its failing assert is an error in the
-        /// log file, and a server that isn't running stops it with a connection error.
+        /// log file (each assert with its actual value), a server that isn't running stops it with a connection error,
+        /// and a controller in STOP with that reason.
         /// </summary>
         [Fact]
         public void ExecutedTestcaseWritesItsLogFile()
@@ -95,9 +96,10 @@ namespace Testsuite.Tests
 
             string log = Execute("opc.tcp://localhost:4840");
             Assert.Contains("Information: Check: Fail", log);
-            Assert.Contains("Information: \"Motor_DB\".Speed:", log);
-            Assert.Contains("Error: \"Motor_DB\".Running:", log);
+            Assert.Contains("Information: \"Motor_DB\".Speed: Actual value is 0.", log);
+            Assert.Contains("Error: \"Motor_DB\".Running: Actual value is FALSE.", log);
             Assert.Contains("Error: Execution_BadConnectionError", Execute("opc.tcp://localhost:9999"));
+            Assert.Contains("Error: Execution will be aborted. Device is not in run state", Execute("opc.tcp://localhost:4841"));
         }
 
         /// <summary>
@@ -127,7 +129,7 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
         /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
-        /// editor's text, Uncomment (after Select All) takes them away; each change is parsed and saved. Collapse All
+        /// editor's text, Uncomment on the same selection (kept by text position) takes them away; each change is parsed and saved. Collapse All
         /// folds the step, and the test case keeps its folds.
         /// </summary>
         [Fact]
@@ -139,9 +141,9 @@ namespace Testsuite.Tests
             string output = host.Run(lines[0]) + host.Run(lines[1]);
             Assert.Equal(c_Script.Replace("STEP", "//STEP").Replace("    ", "    //").Replace("END_//STEP", "//END_STEP"), logic.LogicalRoot.DeepText);
             Assert.Equal(logic.LogicalRoot.DeepText, testcase.GetService<ISystemTestcaseDO>().TestcaseData);
-            output += host.Run(lines[2]) + host.Run(lines[3]);
+            output += host.Run(lines[2]);
             Assert.True(c_Script == logic.LogicalRoot.DeepText && c_Script == testcase.GetService<ISystemTestcaseDO>().TestcaseData, output);
-            output += host.Run(lines[4]);
+            output += host.Run(lines[3]);
             Assert.True(testcase.GetService<ISystemTestcaseDO>().TestcaseFoldingInformation.Contains("<CollapsedFold CollapsedFold="), output);
         }
 
