@@ -87,6 +87,24 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal(CommandReturnCodes.CancelCommand, validator.DuplicateFileValidation(path).ReturnCode);
         }
 
+        /// <summary>
+        /// The project tree's import (033 ImportRuleset, Styleguide/import.txt) first asks whether rulesets of the same name
+        /// are overwritten: declined, nothing is imported; confirmed, its file dialog takes the rulesets file, whose ruleset is
+        /// imported with its rules.
+        /// </summary>
+        [Fact]
+        public void ProjectTreeImportAnsweredAtItsPromptKeepsTheRules()
+        {
+            Host host = Start("Styleguide");
+            host.Run("confirm Cancel");
+            string declined = host.Run("Application.Styleguide.ImportRuleset @Rules");
+            Assert.True(declined.Contains("feedback: answer: Cancel") && !declined.Contains("dialog: "), declined);
+            host.Run("confirm OK");
+            host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Rulesets.xml"));
+            Assert.Contains("Block names (TestsuiteData)", host.Run("Application.Styleguide.ImportRuleset @Rules"));
+            Assert.Equal(new[] { "At most 24 characters", "No Temp in names" }, ((IBrowsable)host.Browsable(host.Find("Block names"))).GetService<IRulesetDO>().Rules.Select(rule => rule.Name));
+        }
+
         /// <summary>PlatformHost with a styleguide folder Rules.</summary>
         private static Host Start(params string[] addIns)
         {

@@ -55,6 +55,7 @@ namespace Testsuite.Tests.Styleguide
             handler.SetupRootStyleguideMessageCell(folder);
             Assert.Empty(handler.ValidateRuleSets(rulesets, host.WorkingContext, folder));
             handler.RefreshRulesetScope(rulesets, host.WorkingContext);
+            Assert.False(handler.CheckScopeOnlineState(rulesets));
             int step = 0;
             var progress = new Progress(null);
             handler.InitialFeedBackWindowSetup(progress, ref step);
