@@ -216,6 +216,10 @@ namespace PlatformHost
             {
                 return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
             }
+            if (words[0] == "state" && words.Count == 4 && words[3].StartsWith("@"))
+            {
+                return output.Append(State(words[1], words[2], words[3].Substring(1))).ToString();
+            }
             if (words[0] == "setting" && words.Count == 2 && words[1].Contains("="))
             {
                 // "setting <id>=<value>": a setting changed as the platform's settings page changes it, typed as its value
@@ -353,6 +357,29 @@ namespace PlatformHost
             {
                 Exception error = e is TargetInvocationException ? e.InnerException : e;
                 return "error: " + (Environment.GetEnvironmentVariable("PLATFORMHOST_DEBUG") != null ? error.ToString() : error.Message) + Environment.NewLine;
+            }
+        }
+
+        /// <summary>
+        /// A domain grid cell's state (the id of the icon the grid shows in it): "state &lt;id&gt; &lt;attribute&gt; @object" reads it
+        /// from the object's business logic of that id (its row of the grid); "state &lt;id&gt; &lt;attribute&gt;=&lt;state&gt; @object"
+        /// waits until it reads that state (at most 30 s).
+        /// </summary>
+        private string State(string id, string attribute, string objectName)
+        {
+            string[] parts = attribute.Split('=');
+            try
+            {
+                var row = (Siemens.Automation.DomainServices.IDomainGridObject)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)Find(objectName)).GetBusinessLogic(id);
+                for (DateTime end = DateTime.Now.AddSeconds(30); parts.Length > 1 && row.GetAttributeState(parts[0]).ToString() != parts[1] && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                return "state: " + parts[0] + " = " + row.GetAttributeState(parts[0]) + Environment.NewLine;
+            }
+            catch (Exception e)
+            {
+                return "error: " + (e is TargetInvocationException ? e.InnerException : e).Message + Environment.NewLine;
             }
         }
 

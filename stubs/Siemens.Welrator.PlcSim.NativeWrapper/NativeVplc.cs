@@ -1,5 +1,6 @@
 // Stand-in for the native vPLC runtime (a device): keeps the operating state, the process image, retentive memory, scan counting and events in memory; it runs no user program.
-// Its object-model server offers the process memory to the session opened while a connection is prepared (TIS jobs).
+// Its object-model server offers the process memory to the session opened while a connection is prepared (TIS jobs), and
+// the configuration of the program loaded into its storage (its I/O modules and data blocks, the file Hardware.txt).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,11 +12,12 @@ using Siemens.Welrator.PlcSim.VplcApi.Types;
 
 namespace Siemens.Welrator.PlcSim.NativeWrapper
 {
-    public class NativeVplc : SimulationRuntime, IProcessMemory
+    public class NativeVplc : SimulationRuntime, IProcessMemory, IControllerConfiguration
     {
         private const int AreaSize = 32768;
         private const int DefaultCycleTimeMs = 10;
         private const string RetentiveFileName = "Retentive.bin";
+        private const string HardwareFileName = "Hardware.txt";
 
         private readonly SimulationRuntimeEvents Events;
         private readonly object Sync = new object();
@@ -61,6 +63,23 @@ namespace Siemens.Welrator.PlcSim.NativeWrapper
                 Events.ConfigurationChanged();
             }
         }
+
+        /// <summary>
+        /// The loaded program's hardware configuration (Hardware.txt in the storage): a line per I/O module, "module
+        /// &lt;logical address&gt; &lt;first input byte&gt; &lt;input bytes&gt; &lt;first output byte&gt; &lt;output bytes&gt; F|- &lt;name&gt;", and
+        /// per data block "db &lt;number&gt; F|-" (F: fail-safe); other lines are comments.
+        /// </summary>
+        private IEnumerable<string[]> Hardware(string kind)
+        {
+            string file = string.IsNullOrEmpty(StoragePath) ? null : Path.Combine(StoragePath, HardwareFileName);
+            return file == null || !File.Exists(file) ? Enumerable.Empty<string[]>()
+                : File.ReadAllLines(file).Select(line => line.Split(new[] { ' ' }, 8, StringSplitOptions.RemoveEmptyEntries)).Where(fields => fields.Length > 0 && fields[0] == kind);
+        }
+
+        public IEnumerable<(string Name, ushort Laddr, uint InputBase, ushort InputLength, uint OutputBase, ushort OutputLength, bool FailSafe)> Modules =>
+            Hardware("module").Select(f => (f[7], ushort.Parse(f[1]), uint.Parse(f[2]), ushort.Parse(f[3]), uint.Parse(f[4]), ushort.Parse(f[5]), f[6] == "F"));
+
+        public IEnumerable<(ushort Number, bool FailSafe)> DataBlocks => Hardware("db").Select(f => (ushort.Parse(f[1]), f[2] == "F"));
 
         public override void PowerOff()
         {

@@ -5,7 +5,8 @@ using Xunit;
 namespace PlcSimAddin.Tests
 {
     /// <summary>
-    /// The add-in's jobs over the platform's parts (examples/PlatformHost/PlcSim): its tag tables browsed through 019 (job 6).
+    /// The add-in's jobs over the platform's parts (examples/PlatformHost/PlcSim): its tag tables browsed through 019 (job 6);
+    /// behind the licence check, the controller's force jobs and fail-safe configuration in the rows' status (job 11).
     /// </summary>
     public class PlatformSideJobTests
     {
@@ -31,6 +32,31 @@ namespace PlcSimAddin.Tests
                 + "        SimTableRow (SimTableRow)" + nl + ">", output);
             Assert.Contains("property: PlcSim.SimTable.Adapter.Name = Fill_Level" + nl, output);
             Assert.Contains("property: PlcSim.SimTable.Adapter.Name = Valve_Open" + nl, output);
+        }
+
+        [Fact]
+        public void RowsOfForcedAddressesShowThemForcedTheOthersUnforced()
+        {
+            string output = PlatformHostRun.Script("force.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine, state = "> state PlcSim.SimTable.DomainGrid.SimTableGridRow Status";
+            Assert.Contains(state + " @SimTableRow[1]" + nl + "state: Status = 200" + nl, output);
+            Assert.Contains(state + "=204 @SimTableRow[1]" + nl + "state: Status = 204" + nl, output);
+            Assert.Contains(state + " @SimTableRow[2]" + nl + "state: Status = 204" + nl, output);
+            Assert.Contains(state + " @SimTableRow[3]" + nl + "state: Status = 200" + nl, output);
+            Assert.Contains(state + " @SimTableRow[4]" + nl + "state: Status = 200" + nl, output);
+        }
+
+        [Fact]
+        public void RowsOfAFailsafeModuleOrDataBlockShowTheSafetyState()
+        {
+            string output = PlatformHostRun.Script("failsafe.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine, state = "> state PlcSim.SimTable.DomainGrid.SimTableGridRow Status";
+            Assert.Contains(state + "=205 @SimTableRow[1]" + nl + "state: Status = 205" + nl, output);
+            Assert.Contains(state + " @SimTableRow[2]" + nl + "state: Status = 200" + nl, output);
+            Assert.Contains(state + "=205 @SimTableRow[3]" + nl + "state: Status = 205" + nl, output);
+            Assert.Contains(state + " @SimTableRow[4]" + nl + "state: Status = 200" + nl, output);
         }
 
         [Fact]

@@ -4,6 +4,7 @@
 // compact side its runtime's service in process.
 using System;
 using System.IO;
+using System.Linq;
 using PlcSim.Compact.Cpu;
 using PlcSim.Interproc;
 using PlcSim.Interproc.Util;
@@ -66,6 +67,8 @@ namespace PlatformHost.PlcSim
         /// </summary>
         public Siemens.Automation.CommonServices.CommandResult Execute(Siemens.Automation.CommonServices.ICommand command)
         {
+            if (command.CommandID == "PlatformHost.PlcSim.Force")
+                return Force(command);
             var fullView = Siemens.Welrator.PlcSim.Common.Ioc.Container.Resolve<FullViewService>();
             // else the compact side's setting of that name (AppSettings), printed when read; or the SIM tables' modified
             // values sent (Modifications), or those the recording holds (Recorded: its recorder's actions)
@@ -86,7 +89,26 @@ namespace PlatformHost.PlcSim
             return new Siemens.Automation.CommonServices.CommandResult(Siemens.Automation.CommonServices.CommandReturnCodes.Success);
         }
 
-        public bool IsResponsible(Siemens.Automation.CommonServices.ICommand command) => command.CommandID == "PlatformHost.PlcSim.WaitFor";
+        /// <summary>
+        /// "PlatformHost.PlcSim.Force &lt;address&gt;=&lt;value&gt; ...": the platform's force table forces those addresses (an input,
+        /// output or marker as a SIM table's row takes it, its value a number) on the controller the full view is online with.
+        /// </summary>
+        private static Siemens.Automation.CommonServices.CommandResult Force(Siemens.Automation.CommonServices.ICommand command)
+        {
+            var table = new Siemens.Automation.OMSPlus.Managed.ForceTable();
+            var parser = Siemens.Welrator.PlcSim.Common.Ioc.Resolve<Siemens.Welrator.PlcSim.BL.VariableService.AddressAndTagParser>();
+            foreach (string name in command.Arguments.Keys)
+            {
+                var address = parser.GetAddressByStringAddress(name);
+                byte[] value = BitConverter.GetBytes(long.Parse((string)command.Arguments[name])).Take(Math.Max(1, (int)address.BitWidth / 8)).Reverse().ToArray();
+                table.Add((Siemens.Automation.OMSPlus.Managed.ProcessArea)Enum.Parse(typeof(Siemens.Automation.OMSPlus.Managed.ProcessArea), address.Area.ToString()),
+                    address.IsPeripheral, address.BitOffset, (int)address.BitWidth, value);
+            }
+            table.Force(Siemens.Welrator.PlcSim.Common.Ioc.Resolve<Siemens.Welrator.PlcSim.Common.Oms.OmsSession>().Current);
+            return new Siemens.Automation.CommonServices.CommandResult(Siemens.Automation.CommonServices.CommandReturnCodes.Success);
+        }
+
+        public bool IsResponsible(Siemens.Automation.CommonServices.ICommand command) => command.CommandID == "PlatformHost.PlcSim.WaitFor" || command.CommandID == "PlatformHost.PlcSim.Force";
         public bool UpdateCommandUI(Siemens.Automation.CommonServices.ICommand command, Siemens.Automation.CommonServices.ICommandUIUpdate updateUi) => true;
         public Siemens.Automation.CommonServices.TargetUndoBehavior GetUndoBehavior(Siemens.Automation.CommonServices.ICommand command) => Siemens.Automation.CommonServices.TargetUndoBehavior.NonUndoable;
         public string CreateMacro(Siemens.Automation.CommonServices.ICommand command) => null;

@@ -1,7 +1,8 @@
 // Stand-in for the engineering platform's Siemens.Automation.OMSPlus.Managed (outside host): the client side of the
 // controller's object model kept in memory. A session holds the objects downloaded to it by RID; values, variables,
 // subscriptions and their notifications are served from those tables. The controller's TIS jobs run on the process
-// memory the controller offered while the session was opened (IProcessMemory); no controller is contacted otherwise.
+// memory the controller offered while the session was opened (IProcessMemory), which also shows its configuration (I/O
+// modules, data blocks); the platform's force table adds force jobs; no controller is contacted otherwise.
 // The add-in calls its sessions from several threads at once: the tables are used under one lock (ProxyRoot.Sync), as
 // the controller serves one request at a time; callbacks and notifications run outside it.
 using System;
@@ -113,6 +114,12 @@ namespace Siemens.Automation.OMSPlus.Managed
             if (m_Data is Array array && index < array.Length)
             {
                 element = new Value(array.GetValue(index));
+                return Error.Ok;
+            }
+            // a structured value: an element by its id
+            if (m_Data is IDictionary<uint, object> elements && elements.TryGetValue(index, out var found))
+            {
+                element = new Value(found);
                 return Error.Ok;
             }
             return new Error(ErrorCode.OmErrWrongValueType);
@@ -447,8 +454,42 @@ namespace Siemens.Automation.OMSPlus.Managed
         {
             var sessionObject = new Object { RID = ServerSessionRID, Name = "ServerSession" };
             m_Root.Add(sessionObject);
-            // The controller's hardware root (its devices hang below it; the simulated controller reports none).
-            m_Root.Add(new Object { RID = new Rid(2u), Name = "Hardware" });
+            // The controller's hardware root (its devices hang below it, on its local connection) and its blocks' root, as
+            // its configuration gives them.
+            var hardware = new Object { RID = new Rid(2u), Name = "Hardware" };
+            var blocks = new Object { RID = new Rid(3u), Name = "Blocks" };
+            if (m_Controller is IControllerConfiguration configuration)
+            {
+                Object local = null, child = null;
+                hardware.CreateChildObject(new Rid(2131u), ref local);
+                local.Name = "Local";
+                foreach (var module in configuration.Modules)
+                {
+                    local.CreateChildObject(new Rid(2273u), ref child);
+                    child.Name = module.Name;
+                    child.Variables[2266u] = new Value(module.Laddr);
+                    child.Variables[2316u] = new Value(new Dictionary<uint, object> { { 3496u, module.InputBase }, { 3497u, module.InputLength }, { 3498u, module.OutputBase }, { 3499u, module.OutputLength } });
+                    if (module.FailSafe)
+                    {
+                        // a fail-safe module's F-parameters: its type (257) at byte 4
+                        var parameters = new byte[12];
+                        BitConverter.GetBytes((short)257).CopyTo(parameters, 4);
+                        child.Variables[7761u] = new Value(parameters);
+                    }
+                    child = null;
+                }
+                foreach (var block in configuration.DataBlocks)
+                {
+                    blocks.CreateChildObject(new Rid(2574u), ref child);
+                    child.Name = "DB" + block.Number;
+                    child.Variables[2521u] = new Value(block.Number);
+                    // its flags: fail-safe
+                    child.Variables[234u] = new Value(block.FailSafe ? 0x40000000u : 0u);
+                    child = null;
+                }
+            }
+            m_Root.Add(hardware);
+            m_Root.Add(blocks);
         }
 
         public ProxyRoot ProxyObjectRoot => ObjectState == ObjectStateType.OmsNonExistent ? null : m_Root;
@@ -594,6 +635,29 @@ namespace Siemens.Automation.OMSPlus.Managed
             Publish(rid, (uint)AbstractTisJob.Attribute_Ids.Col_MonResult_Aid, result);
         }
 
+        internal void AddForceJob(byte[] request)
+        {
+            const uint TisSubsystemRid = 11, TriggerAid = 2694, JobCounterAid = 3627;
+            Value counter;
+            lock (ProxyRoot.Sync)
+            {
+                if (!m_Root.Objects.TryGetValue(TisSubsystemRid, out var subsystem))
+                {
+                    m_Root.Add(subsystem = new Object { RID = new Rid(TisSubsystemRid), Name = "TIS" });
+                }
+                Object job = null;
+                subsystem.CreateChildObject(new Rid(0), ref job, GetNextTemporyRID());
+                job.Variables[EnableAid] = new Value(true);
+                job.Variables[TriggerAid] = new Value(new byte[] { 0x10, 4 });
+                job.Variables[RequestAid] = new Value(request);
+                m_Root.Add(job);
+                uint count = 0;
+                if (subsystem.Variables.TryGetValue(JobCounterAid, out var old)) old.GetValue(ref count);
+                subsystem.Variables[JobCounterAid] = counter = new Value(count + 1);
+            }
+            Publish(TisSubsystemRid, JobCounterAid, counter);
+        }
+
         public Error DeleteObjectRemoteCB(Rid rid, byte transactionNumber, DeleteCBHandler callback) => Delete(rid, callback);
 
         public Error DeleteSubscriptionCB(Rid rid, DeleteCBHandler callback) => Delete(rid, callback);
@@ -620,6 +684,42 @@ namespace Siemens.Automation.OMSPlus.Managed
             callback?.Invoke(new ServiceCBData(error), rid);
             return error;
         }
+    }
+
+    /// <summary>
+    /// The platform's force table as the controller gets it: its entries (an input, output or marker bit, byte, word,
+    /// double or long word, and the value) make one enabled force job below the controller's TIS subsystem (RID 11: the
+    /// job's enable, trigger (a smart event) and request, the force request's header and an item per entry), and the
+    /// subsystem's job counter is raised, which the controller reports to the subscriptions on it. The controller keeps no
+    /// forced value: no job of the stand-in's runs it.
+    /// </summary>
+    public class ForceTable
+    {
+        private static readonly int[] Widths = { 1, 8, 16, 32, 64 };
+        private readonly List<byte> m_Request = new List<byte> { 0x40, 0, 0x32, 4 };
+
+        public void Add(ProcessArea area, bool peripheral, long bitOffset, int bitWidth, byte[] value)
+        {
+            bool bit = bitWidth == 1;
+            byte[] offset = BitConverter.GetBytes(bit ? bitOffset : bitOffset / 8).Reverse().SkipWhile(b => b == 0).DefaultIfEmpty().ToArray();
+            int areaCode = area == ProcessArea.Input ? (peripheral ? 4 : 1) : area == ProcessArea.Output ? (peripheral ? 5 : 2) : 3;
+            m_Request.AddRange(new byte[] { 0x8C, 0, 0x04, (byte)Array.IndexOf(Widths, bitWidth), 0x05, (byte)((bit ? 0x60 : 0x80) | areaCode << 2 | offset.Length - 1) });
+            m_Request.AddRange(offset);
+            m_Request.AddRange(new byte[] { 0x06, 0x06, (byte)value.Length });
+            m_Request.AddRange(value.Reverse());
+        }
+
+        public void Force(ClientSession session) => session.AddForceJob(m_Request.ToArray());
+    }
+
+    /// <summary>
+    /// The controller's configuration as its download gave it, which its object model shows: its I/O modules (name,
+    /// logical address, first input and output byte and their counts, fail-safe or not) and its data blocks.
+    /// </summary>
+    public interface IControllerConfiguration
+    {
+        IEnumerable<(string Name, ushort Laddr, uint InputBase, ushort InputLength, uint OutputBase, ushort OutputLength, bool FailSafe)> Modules { get; }
+        IEnumerable<(ushort Number, bool FailSafe)> DataBlocks { get; }
     }
 
     /// <summary>
