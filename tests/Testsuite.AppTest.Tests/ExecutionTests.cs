@@ -12,6 +12,7 @@ using Siemens.Welrator.Lang.API.TypeSystem;
 using Siemens.Welrator.PlcLanguages.BlockLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Editor;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution;
@@ -54,8 +55,6 @@ namespace Testsuite.AppTest.Tests
         {
             Host host = ProjectTreeTests.StartWithFolder();
             Station(host);
-            // The platform's online service (the other groups' paths behind one are not ready, so Platform.addin.xml has none).
-            Siemens.Automation.Basics.DlcManager.Register("Siemens.Automation.DomainServices.OnlineService", typeof(Siemens.Automation.DomainServices.StandardOnlineService));
             var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
             new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
             var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
@@ -78,29 +77,102 @@ namespace Testsuite.AppTest.Tests
             Assert.Equal(TestcaseExecutionStatus.Valid, status);
         }
 
+        /// <summary>
+        /// A test case imported from Sample.tat, its logic resolved as 069's execute command resolves it (the logic resolver,
+        /// through the syntax service), scoped to a PLC without the data block "Motor".
+        /// </summary>
         [Fact]
         public void ExecutionStopsAtThePreconditionsWhenTheScopedPlcLacksTheTestcasesMembers()
         {
             Host host = ProjectTreeTests.StartWithFolder();
             host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            host.Run("confirm OK");
+            host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"));
+            host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests");
+            var testcase = (IBrowsable)host.Browsable(host.Find("Motor_Start"));
             var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
-            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
             var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
-            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope((IBrowsable)host.Find("PLC_1")));
-            string body = (string)new ApplicationTestFileReader().ReadAttFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"))[0].Data["TestcaseData"];
-            var logic = new ApplicationTestLogic(created[0], null, provider);
-
-            // The semantic check looks the members up in the scoped PLC's program, which has no data block "Motor".
-            logic.PerformValidation(body);
-            Assert.Equal(new[] { "\"Motor\".Start", "\"Motor\".Running" }, logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText));
+            Assert.True(new TestcaseScopeLogic(testcase, provider.GetUIDataProvider()).UpdateScope((IBrowsable)host.Find("PLC_1")));
 
             var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
             Assert.False(execute.IsLicenseAvailable);
-            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
-            execute.GetSelectedTestcase(new[] { created[0] }, session, out var selected);
+            var tab = new TestResultTabHandler(host.WorkingContext);
+            execute.ResetTestResultTabData(tab);
+            execute.GetSelectedTestcase(new[] { testcase }, session, out var selected);
             Assert.Equal(TestcaseExecutionStatus.Valid, selected);
+            var resolver = (ILogicResolver)host.WorkingContext.DlcManager.Load("Testsuite.ApplicationTest.LogicResolverSupport");
+            var logic = (ApplicationTestLogic)resolver.GetLogicResolverInstances(testcase, tab.FeedbackContext, provider);
+
+            // The semantic check looks the members up in the scoped PLC's program, which has no data block "Motor".
+            Assert.Equal(new[] { "\"Motor\".Start", "\"Motor\".Running" }, logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText));
             IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
             Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
+        }
+
+        /// <summary>
+        /// The PLC's interface has a node that is no PROFINET node: the online access path offers no connection point, the
+        /// download fails, and the log says so in the feedback table's words (062 FeedbackWindow) before the abort.
+        /// </summary>
+        [Fact]
+        public void AFailedDownloadIsLoggedInItsOwnWordsAndAbortsTheExecution()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            ((CoreObject)host.Find("PN")).SetAttributeValue(typeof(IConfigBaseData).FullName, "NodeType", 1);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+            logic.PerformValidation("STEP: \"Go\"\n    \"Motor\".Start := TRUE;\n    RUN(CYCLES := 1);\nEND_STEP\n");
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.PlcSimulationIssue));
+
+            string log = File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs"), "*Testcase_1.log").Single());
+            Assert.Contains("Error: The download to the PLC simulation failed.", log);
+            Assert.Contains("Error: Test case execution aborted.", log);
+        }
+
+        /// <summary>
+        /// A member the data block lacks (assigned or asserted) and a data block the PLC lacks are reported by the semantic
+        /// check (as the interface navigator and the tag lookup name them), and the execution stops at its preconditions.
+        /// </summary>
+        [Fact]
+        public void UnknownMembersAndDataBlocksAreReportedAndTheExecutionStopsAtThePreconditions()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+
+            logic.PerformValidation("STEP: \"Go\"\n    \"Motor\".Torque := TRUE;\n    RUN(CYCLES := 1);\n    ASSERT.Equal(\"Motor\".Speed, TRUE);\n    ASSERT.Equal(\"Motr\".Start, TRUE);\nEND_STEP\n");
+            Assert.Equal(new[] { "\"Motor\".Torque InvalidInterfaceExpression", "\"Motor\".Speed InvalidInterfaceExpression", "\"Motr\".Start UNDECLARED_IDENTIFIER" },
+                logic.ParserResult.ErrorMessages.Select(m => ((PLINode)m.ErrorNode).DeepText + " " + m.MessageId));
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
+        }
+
+        /// <summary>From the platform, the execute command (069) asks the licence first: refused, nothing runs.</summary>
+        [Fact]
+        public void ExecuteCommandEndsInTheLicenceRefusalWithNothingRun()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _);
+
+            string output = host.Run("Testsuite.ApplicationTest.ExecuteTestcase @Testcase_1");
+            Assert.Contains("No valid licence for Testsuite", output);
+            Assert.DoesNotContain("Text_MessageCell", output);
         }
     }
 }
