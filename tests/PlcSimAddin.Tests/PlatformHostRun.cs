@@ -31,6 +31,9 @@ namespace PlcSimAddin.Tests
             };
             // The compact side takes its language from the user's culture, which needs a name.
             start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
+            // Its own home: Mono's file dialog starts in the folder the user's settings there name (~/.mono/mwf_config), which
+            // other programs' runs change and may have deleted since (the dialog then takes no file).
+            start.EnvironmentVariables["HOME"] = project + ".home";
             foreach (string variable in environment)
                 start.EnvironmentVariables[variable.Substring(0, variable.IndexOf('='))] = variable.Substring(variable.IndexOf('=') + 1);
             using (Process process = Process.Start(start))
