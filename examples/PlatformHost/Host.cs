@@ -30,6 +30,7 @@ namespace PlatformHost
         private readonly List<(string Id, string Dlc, string ObjectType)> m_CommandDlcs = new List<(string, string, string)>();
         private readonly List<string> m_Feedback = new List<string>();
         private readonly Queue<string> m_Answers = new Queue<string>();
+        private int m_Accepts;
         private readonly Queue<Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult> m_Confirmations = new Queue<Siemens.Automation.CommonServices.FeedbackService.ConfirmationResult>();
         // The display strategies of a message that is a message box or dialog (its caller reads the user's answer).
         private const DisplayStrategy MessageBoxes = DisplayStrategy.AddAndWaitUntilReleased | DisplayStrategy.Dialog | DisplayStrategy.MessageBox | DisplayStrategy.MessageBoxOnly
@@ -65,7 +66,8 @@ namespace PlatformHost
             if (Environment.GetEnvironmentVariable("DISPLAY") != null && s_Dialogs == null)
             {
                 // The user's part in a dialog: each modal window is reported by its caption and closed unanswered; a file
-                // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the working folder).
+                // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the working folder);
+                // another dialog is left with OK (its accept button) as shown, once for each "accept" line.
                 var dialogs = s_Dialogs = new System.Windows.Forms.Timer { Interval = 50 };
                 dialogs.Tick += (sender, e) =>
                 {
@@ -79,6 +81,13 @@ namespace PlatformHost
                             fileName.Text = s_Latest.m_Answers.Dequeue();
                             s_Latest.m_Feedback.Add("answer: " + fileName.Text);
                             // clicked from the message loop, so a message box the dialog opens meets this timer again
+                            form.BeginInvoke((System.Action)form.AcceptButton.PerformClick);
+                        }
+                        else if (fileName == null && s_Latest.m_Accepts > 0 && form.AcceptButton != null)
+                        {
+                            // a dialog a script's "accept" line leaves with OK, as it is shown
+                            s_Latest.m_Accepts--;
+                            s_Latest.m_Feedback.Add("accept: " + form.Text);
                             form.BeginInvoke((System.Action)form.AcceptButton.PerformClick);
                         }
                         else
@@ -165,7 +174,9 @@ namespace PlatformHost
             }
             foreach (var command in host.m_CommandDlcs)
             {
-                host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(host.WorkingContext, command.Dlc, command.ObjectType));
+                // a DLC started in the view context (the platform's UI) serves its commands there
+                host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(startDlcs.Contains(new KeyValuePair<string, string>(command.Dlc, "view")) ? host.ViewContext : host.WorkingContext,
+                    command.Dlc, command.ObjectType));
             }
             Siemens.Automation.UserProjectManagement.BL.PrimaryProject.StandardPrimaryProjectManager.Open(host.WorkingContext, projectFolder ?? Path.Combine(Path.GetTempPath(), "PlatformHost", "Project"));
             var meta = host.Project.CoreMeta;
@@ -231,6 +242,11 @@ namespace PlatformHost
                 return string.Empty;
             }
             output.AppendLine("> " + commandLine.Trim());
+            if (words[0] == "accept" && words.Count == 1)
+            {
+                m_Accepts++;
+                return output.ToString();
+            }
             if (words[0] == "answer" && words.Count == 2)
             {
                 m_Answers.Enqueue(Path.GetFullPath(words[1]));

@@ -6,7 +6,8 @@ namespace PlcSimAddin.Tests
 {
     /// <summary>
     /// The add-in's jobs over the platform's parts (examples/PlatformHost/PlcSim): its tag tables browsed through 019 (job 6);
-    /// behind the licence check, the controller's force jobs and fail-safe configuration in the rows' status (job 11).
+    /// behind the licence check, the controller's force jobs and fail-safe configuration in the rows' status (job 11); a trace
+    /// recording read by the platform's trace reader into a new sequence (job 8).
     /// </summary>
     public class PlatformSideJobTests
     {
@@ -57,6 +58,31 @@ namespace PlcSimAddin.Tests
             Assert.Contains(state + " @SimTableRow[2]" + nl + "state: Status = 200" + nl, output);
             Assert.Contains(state + "=205 @SimTableRow[3]" + nl + "state: Status = 205" + nl, output);
             Assert.Contains(state + " @SimTableRow[4]" + nl + "state: Status = 200" + nl, output);
+        }
+
+        [Fact]
+        public void TheInputSignalsOfATraceBecomeStepsOfANewSequence()
+        {
+            string output = PlatformHostRun.Script("trace.txt");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("feedback: accept: Import from trace" + nl + "feedback: Information: SequenceImportTraceSucceeded" + nl, output);
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Name = Valve_1" + nl + "> property PlcSim.Sequence.Adapter.Time @Sequences/Sequence_2/SequenceRow[5]" + nl
+                + "property: PlcSim.Sequence.Adapter.Time = 00:00:00.100" + nl, output);
+            Assert.Contains("property: PlcSim.Sequence.Adapter.Address = %IW20" + nl + "> property PlcSim.Sequence.Adapter.Time @Sequences/Sequence_2/SequenceRow[8]" + nl
+                + "property: PlcSim.Sequence.Adapter.Time = 00:00:00.200" + nl, output);
+            // the output Pump (unchecked in the dialog) gives no step
+            Assert.DoesNotContain("Pump", output.Substring(output.IndexOf("> ProjectHandler.ImportTrace", StringComparison.Ordinal)));
+        }
+
+        [Fact]
+        public void ATraceTheReaderCannotReadMakesNoSequence()
+        {
+            string output = PlatformHostRun.Script("trace-unreadable.txt");
+
+            Assert.Contains("> ProjectHandler.ImportTrace @Sequences" + Environment.NewLine + "result: CommandExecuted", output);
+            Assert.DoesNotContain("Sequence_2", output);
+            Assert.DoesNotContain("accept: ", output);
         }
 
         [Fact]

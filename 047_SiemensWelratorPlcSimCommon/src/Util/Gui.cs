@@ -23,15 +23,16 @@ namespace Siemens.Welrator.PlcSim.Common.Util
     public static class FileDialogHelper
     {
         /// <summary>
-        /// Lets the user pick a trace recording (*.ttrecx, *.ttrec) to import; false when the dialog is cancelled.
+        /// Lets the user pick a trace recording (*.ttrecx, *.ttrec) to import: its path and its extension without the dot,
+        /// as the callers read and check them; false when the dialog is cancelled.
         /// </summary>
-        public static bool ShowTraceImportFileDialog(string title, out string directory, out string fileName)
+        public static bool ShowTraceImportFileDialog(string title, out string fileName, out string fileExtension)
         {
             using (var dialog = new OpenFileDialog { Title = title, Filter = "Trace (*.ttrecx;*.ttrec)|*.ttrecx;*.ttrec", CheckFileExists = true })
             {
                 bool selected = dialog.ShowDialog(Gui.PEMainWindow()) == DialogResult.OK;
-                directory = selected ? Path.GetDirectoryName(dialog.FileName) : null;
-                fileName = selected ? Path.GetFileName(dialog.FileName) : null;
+                fileName = selected ? dialog.FileName : null;
+                fileExtension = selected ? Path.GetExtension(dialog.FileName).TrimStart('.') : null;
                 return selected;
             }
         }

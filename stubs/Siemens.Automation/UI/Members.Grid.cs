@@ -230,6 +230,8 @@ namespace Siemens.Automation.UI.Controls.Grid
         public CellPainter Painter { get; set; }
         public CellEditor Editor { get; set; }
         public object Tag { get; set; }
+        private Column m_HeaderCell;
+        internal Column HeaderCell { get { return m_HeaderCell ?? (m_HeaderCell = new Column(Identifier) { Painter = new ColumnHeaderPainter() }); } }
     }
 
     public partial class Row
@@ -395,7 +397,8 @@ namespace Siemens.Automation.UI.Controls.Grid
         }
 
         public IRowAccess Rows { get { return new RowAccess(GridData); } }
-        public IColumnAccess Columns { get { return new ColumnAccess(m_Columns); } }
+        // the column header's columns are its cells over the body's columns, painted by a column-header painter
+        public IColumnAccess Columns { get { return new ColumnAccess(m_Part == GridParts.ColumnHeader ? m_Columns.Select(c => c.HeaderCell) : m_Columns); } }
         public IColumnAccess VisibleColumns { get { return new ColumnAccess(m_Columns.Where(c => c.Width > 0)); } }
         public CellAccess Cells { get; private set; }
         public GridScrollManager ScrollManager { get; private set; }
