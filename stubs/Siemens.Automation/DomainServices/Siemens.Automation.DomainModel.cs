@@ -4,5 +4,5 @@ namespace Siemens.Automation.DomainModel
     public static partial class ControllerTargetData { }
     public static partial class FolderData { }
     public partial class OnlineObjectData { }
-    public enum TargetOnlineState { Connected, Connecting, ConnectionEstablished, Disconnected, NotConnected, Offline, Ok, Online }
+    public enum TargetOnlineState { Connected, Connecting, ConnectionEstablished, Disconnected, NotConnected, Offline = NotConnected, Ok, Online } // a target not connected is offline (087 asks NotConnected, DCC Offline)
 }
