@@ -9,7 +9,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities.CoreObjec
     {
         public static string FullName(bool withAssembly) => ModelTypeName("DriveObject", withAssembly);
 
-        public static bool IsDriveObject(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.DriveObject;
+        // the control unit (the main non-programmable target) is drive object 1
+        public static bool IsDriveObject(this ICoreObject coreObject) => AcxObjectModel.KindOf(coreObject) == AcxObjectKind.DriveObject || AcxObjectModel.KindOf(coreObject) == AcxObjectKind.MainNonProgrammableTarget;
 
         // A drive object whose online state is the one asked for (false: an offline drive object).
         public static bool IsDriveObject(this ICoreObject coreObject, bool online) => coreObject.IsDriveObject() && AcxObjectModel.IsOnline(coreObject) == online;

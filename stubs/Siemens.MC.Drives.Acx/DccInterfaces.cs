@@ -670,11 +670,11 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
         }
 
         // the drive object's rack: the drive object itself (RackCoreObjHelper)
-        public static ICoreObject GetRack(ICoreObject coreObject) => AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject);
+        public static ICoreObject GetRack(ICoreObject coreObject) => AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject) ?? AcxObjectModel.FindUp(coreObject, AcxObjectKind.MainNonProgrammableTarget);
 
         public static ICoreObject GetDriveObject(this ICoreObject coreObject, IWorkingContext workingContext = null)
         {
-            ICoreObject driveObject = AcxObjectModel.FindUp(coreObject, AcxObjectKind.DriveObject);
+            ICoreObject driveObject = GetRack(coreObject);
             return driveObject ?? AcxObjectModel.Children(coreObject).FirstOrDefault(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObject);
         }
 
@@ -691,7 +691,7 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
 
         public static List<ICoreObject> GetAllDriveObjects(ICoreObject coreObject)
         {
-            return AcxObjectModel.Descendants(GetDevice(coreObject) ?? coreObject).Where(child => AcxObjectModel.KindOf(child) == AcxObjectKind.DriveObject).ToList();
+            return AcxObjectModel.Descendants(GetDevice(coreObject) ?? coreObject).Where(Utilities.CoreObjectHelpers.DriveObjectCoreObjHelper.IsDriveObject).ToList();
         }
     }
 

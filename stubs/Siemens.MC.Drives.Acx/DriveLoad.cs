@@ -28,6 +28,11 @@ namespace Siemens.MC.Drives.Acx
         public const string s_UploadCommand = "Siemens.MC.Drives.Acx.Upload";
         private const string c_DccApplicationFolder = @"OA\DCC\0001";
 
+        /// <summary>The card each control unit's drive was last loaded with: the drive it reaches online (DriveChannel).</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ICoreObject, string> s_Cards = new System.Runtime.CompilerServices.ConditionalWeakTable<ICoreObject, string>();
+
+        internal static string CardOf(ICoreObject controlUnit) => controlUnit != null && s_Cards.TryGetValue(controlUnit, out string card) ? card : null;
+
         public bool IsResponsible(ICommand command) => command != null && (command.CommandID == s_DownloadCommand || command.CommandID == s_UploadCommand);
 
         public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => IsResponsible(command);
@@ -52,6 +57,8 @@ namespace Siemens.MC.Drives.Acx
             {
                 return command.CommandResult = new CommandResult(CommandReturnCodes.Failed, "the load needs a drive (@<device>) and its memory card (card=<folder>)");
             }
+            s_Cards.Remove(controlUnit);
+            s_Cards.Add(controlUnit, card);
             if (command.CommandID == s_DownloadCommand)
             {
                 return command.CommandResult = new CommandResult(CommandReturnCodes.Success, string.Join(" ", Download(controlUnit, card)));
@@ -63,7 +70,7 @@ namespace Siemens.MC.Drives.Acx
         public static List<string> Download(ICoreObject controlUnit, string card)
         {
             var written = new List<string>();
-            foreach (ICoreObject driveObject in new[] { controlUnit }.Concat(DccDeviceNavigation.GetAllDriveObjects(controlUnit)))
+            foreach (ICoreObject driveObject in DccDeviceNavigation.GetAllDriveObjects(controlUnit))
             {
                 var parameters = DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(driveObject);
                 foreach (DccPart part in DriveHost.Services.GetDriveObjectAs<DccChartDoPartManager>(driveObject)?.Parts ?? Enumerable.Empty<DccPart>())
@@ -105,10 +112,10 @@ namespace Siemens.MC.Drives.Acx
         }
 
         /// <summary>A path on the card: each of its names matched without regard to case against what the card holds.</summary>
-        private static string OnCard(string card, string relativePath)
+        internal static string OnCard(string card, string relativePath)
         {
             string path = card;
-            foreach (string name in relativePath.Split('\\', '/'))
+            foreach (string name in relativePath.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string existing = Directory.Exists(path) ? Directory.GetFileSystemEntries(path).FirstOrDefault(e => string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase)) : null;
                 path = existing ?? Path.Combine(path, name);

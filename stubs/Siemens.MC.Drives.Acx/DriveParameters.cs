@@ -24,9 +24,16 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
     /// <summary>The DCC parameters of one drive object.</summary>
     public class DccParameterManager : IDccParameterManager, IDccParameterJobProvider
     {
-        /// <summary>The drive object's parameters the filter takes (offline: the values are the project's).</summary>
+        /// <summary>The drive object's parameters the filter takes (offline: the values are the project's); an array parameter asked by index gives those elements.</summary>
         public DccSyncJob<IEnumerable<IDccParameter>> GetParametersSync(DccParameterFilter filter)
-            => new DccSyncJob<IEnumerable<IDccParameter>>(() => Parameters.Where(p => filter.Matches(p.DccParameterDescription)).ToList());
+            => new DccSyncJob<IEnumerable<IDccParameter>>(() => m_Parameters.Values.Where(p => filter.Matches(p.Description)).SelectMany(p => Elements(p, filter)).ToList());
+
+        private static IEnumerable<IDccParameter> Elements(DriveParameter parameter, DccParameterFilter filter)
+        {
+            var indices = filter.ParameterIdentifiers.Where(id => id.ParameterNumber == parameter.Description.ParameterNumber && id.HasIndex).ToList();
+            return !(parameter.Value is Array values) || indices.Count == 0 ? new IDccParameter[] { parameter }
+                : indices.Where(id => id.ParameterIndex < values.Length).Select(id => new DriveParameter(parameter.ChartName, parameter.Description, values.GetValue(id.ParameterIndex)) { Index = id });
+        }
 
         public DccSyncJob<object> RefreshOnlineParameterValuesSync(DccParameterFilter filter) => new DccSyncJob<object>(() => null);
 
@@ -210,7 +217,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 
             public string ChartName { get; }
             public DccParameterDescriptionHolder Description { get; set; }
-            public DccParameterIdentifier DccParameterIdentifier => new DccParameterIdentifier(Description.ParameterNumber);
+            public DccParameterIdentifier? Index { get; set; }
+            public DccParameterIdentifier DccParameterIdentifier => Index ?? new DccParameterIdentifier(Description.ParameterNumber);
             public IDccParameterDescription DccParameterDescription => Description;
             public object Value { get; set; }
             public object DefaultValue => Description.DefaultValue;

@@ -65,6 +65,43 @@ namespace Dcc.Tests
             Assert.Single(Servo1.GetLinkedObjects(FolderParentData.Folders).Cast<ICoreObject>());
         }
 
+        [Fact]
+        public void Job6_AnOnlineChangeReachesTheDrive_AndItsUploadReappliesIt_GoingOnlineWithTheChartIsRefusedForTheLicence()
+        {
+            string card = DownloadedCard();
+            var messages = new System.Collections.Generic.List<string>();
+            var feedback = (Siemens.Automation.CommonServices.StandardFeedbackService)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
+            feedback.FeedbackLogged += (sender, e) => messages.Add(e.Cell.Text.ToString());
+
+            // The chart's online mode: the platform takes the drive online, the chart's connection stops at the licence
+            // (OnlineTargetProxy.Connect -> SinamicsTarget.ValidateSystem(Online)).
+            Assert.Contains("No valid licence for SINAMICS DCC", m_Host.Run("FunctionCharts.ToggleOnline @Drive_1/Servo_1/ResourceData2/Speed"));
+            // Behind the check: the target system's online target, told the connection as the proxy tells it after a grant.
+            new Siemens.MC.Drives.Dcc.DccLogic.SinamicsOnlineTarget(m_Host.WorkingContext, Servo1).OnConnectionStateChanged(Siemens.Welrator.FunctionCharts.Logic.Interfaces.ConnectionState.Connected);
+            UChart speed = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, Servo1)).RootUCharts.First(c => c.Name == "Speed");
+            var consistency = new Siemens.MC.Drives.Dcc.DccLogic.OnlineChange.SinamicsDevice(m_Host.Find("Drive_1/Control_Unit"), m_Host.WorkingContext).GetConsistencyServices().GetOrCreateConsistencyEvaluator(speed);
+            // The drive's fingerprints are read in the background: the change waits for the chart to be consistent.
+            var consistent = new System.Threading.ManualResetEventSlim();
+            EventHandler equal = (sender, e) => { if (consistency.Value() == Siemens.MC.Drives.Dcc.DccLogic.Consistency.ConsistencyState.Equal) consistent.Set(); };
+            consistency.ValueChangedEvent += equal;
+            equal(null, null);
+            Assert.True(consistent.Wait(30000));
+
+            // A block inserted while online (as the chart's block creation makes it) goes to the drive as an online change.
+            var type = new Siemens.MC.Drives.Dcc.DccLogic.Common.ChildResolutionInformation<Siemens.MC.Drives.Dcc.DccLogic.Common.IBlock>(
+                new System.Collections.Generic.Dictionary<Siemens.MC.Drives.Dcc.DccLogic.Common.Interfaces.IChildResolutionAspectEnum<Siemens.MC.Drives.Dcc.DccLogic.Common.IBlock>, object>
+                { [Siemens.MC.Drives.Dcc.Openness.Roles.ChartRoleBase.s_BlockAspectMap["BlockType"]] = "LIM" });
+            Assert.True(((Siemens.Welrator.ES.ErrorHandling.IEsResult)((Siemens.MC.Drives.Dcc.DccLogic.Common.IChildCreator<Siemens.MC.Drives.Dcc.DccLogic.Common.IBlock>)speed).CreateChild(out _, type)).IsOK, string.Join(", ", messages));
+            Assert.True(File.Exists(Path.Combine(card, "OA", "DCC", "0001", "CFOCON", "ACCUMULATED.DCF")));
+            m_Host.Run("Application.GoOffline @Drive_1");
+
+            // The card holds the charts as downloaded (without the block) and the online change, which the upload reapplies.
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_2 driveObjects:strings=Axis_1");
+            Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Acx.Upload card=" + card + " @Drive_2"));
+            UChart uploaded = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, m_Host.Find("Drive_2/Axis_1"))).RootUCharts.First(c => c.Name == "Speed");
+            Assert.Equal(new[] { "lim_1" }, uploaded.Blocks.Select(b => b.Name));
+        }
+
         /// <summary>Two charts of Servo_1, compiled and downloaded to a new card folder.</summary>
         private string DownloadedCard()
         {

@@ -60,8 +60,9 @@ namespace Siemens.Automation.ObjectFrame
     public partial class Element { }
     public partial class ElementId { }
     // The hardware environment is where its targets' charts are edited: 044 creates a chart container only on a target of a
-    // writable Hardware context and accepts changes to the charts only in a writable Edit context.
-    public enum EnvironmentType { ESComponent, Edit, Editor, MasterProject, Offline, Project, Prototype, Target, Hardware = Edit, Working = Edit, Design = Edit }
+    // writable Hardware context and accepts changes to the charts only in a writable Edit context; their targets go online
+    // from it (044's online proxy asks the online service only for a target of a Prototype context).
+    public enum EnvironmentType { ESComponent, Edit, Editor, MasterProject, Offline, Project, Target, Hardware = Edit, Working = Edit, Design = Edit, Prototype = Edit }
     public partial class FormattedString { }
     public partial class FunctionForSQ {
         [System.AttributeUsage(System.AttributeTargets.All)]

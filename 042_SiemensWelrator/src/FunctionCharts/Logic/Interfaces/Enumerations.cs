@@ -51,10 +51,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces {
     // The names the callers use: other names of the values above, and the further values they need.
     Connected = Online,
     IsOnline = Online,
-    Disconnected = Offline,
-    Unconnected = Offline,
+    Disconnected = Unknown, // a new online proxy's state (044 OnlineTargetProxy starts from the default value) and a chart's without one
+    Unconnected = Connecting, // what a client sees of a proxy that isn't connected (OnlineTargetProxy.GetClientState: Connected or Connecting)
     Connecting = 3,
-    Monitoring = 4,
+    Monitoring = Online, // a chart monitored online: its target connected (DCC's MonitoringModeTracker reads the connection state the online target is told)
     Automatic = 5,
     Parameterization = 6,
   }
