@@ -110,7 +110,10 @@ namespace PlatformHost
                     else if (element.Name == "Browser")
                     {
                         Siemens.Automation.FrameApplication.BrowsableGridSupport.StandardColumnSupport.BrowserColumns[id] = element.Elements("Column").Select(column => (string)column.Attribute("name")).ToList();
-                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = element.Elements("Relation").ToDictionary(relation => (string)relation.Attribute("type"), relation => (string)relation.Attribute("name"));
+                        // a browser several add-ins declare follows the relations of all
+                        var relations = Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations.TryGetValue(id, out var declared) ? declared : new Dictionary<string, string>();
+                        foreach (XElement relation in element.Elements("Relation")) relations[(string)relation.Attribute("type")] = (string)relation.Attribute("name");
+                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = relations;
                     }
                     else if (type != null)
                     {
@@ -241,6 +244,10 @@ namespace PlatformHost
             if ((words[0] == "property" || words[0] == "wait") && words.Count == 3 && words[2].StartsWith("@"))
             {
                 return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
+            }
+            if (words[0] == "state" && words.Count == 4 && words[3].StartsWith("@"))
+            {
+                return output.Append(State(words[1], words[2], words[3].Substring(1))).ToString();
             }
             if (words[0] == "setting" && words.Count == 2 && words[1].Contains("="))
             {
@@ -379,6 +386,29 @@ namespace PlatformHost
             {
                 Exception error = e is TargetInvocationException ? e.InnerException : e;
                 return "error: " + (Environment.GetEnvironmentVariable("PLATFORMHOST_DEBUG") != null ? error.ToString() : error.Message) + Environment.NewLine;
+            }
+        }
+
+        /// <summary>
+        /// A domain grid cell's state (the id of the icon the grid shows in it): "state &lt;id&gt; &lt;attribute&gt; @object" reads it
+        /// from the object's business logic of that id (its row of the grid); "state &lt;id&gt; &lt;attribute&gt;=&lt;state&gt; @object"
+        /// waits until it reads that state (at most 30 s).
+        /// </summary>
+        private string State(string id, string attribute, string objectName)
+        {
+            string[] parts = attribute.Split('=');
+            try
+            {
+                var row = (Siemens.Automation.DomainServices.IDomainGridObject)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)Find(objectName)).GetBusinessLogic(id);
+                for (DateTime end = DateTime.Now.AddSeconds(30); parts.Length > 1 && row.GetAttributeState(parts[0]).ToString() != parts[1] && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                return "state: " + parts[0] + " = " + row.GetAttributeState(parts[0]) + Environment.NewLine;
+            }
+            catch (Exception e)
+            {
+                return "error: " + (e is TargetInvocationException ? e.InnerException : e).Message + Environment.NewLine;
             }
         }
 
