@@ -63,10 +63,9 @@ namespace Siemens.Welrator.Testsuite.Model.Upgrade
                 valResult = true;
             }
 
-            // A ruleset's subtype is the one 040 writes (Styleguide).
-            if (destinationObjAttr.Subtype == ApplicationContext.Styleguide.ToString())
+            if (destinationObjAttr.Subtype == ApplicationContext.Testsuite.ToString())
             {
-                // Rulesets count as converted only if the rule set hook registered under the
+                // Test suite objects count as converted only if the rule set registered under the
                 // Styleguide key confirms it, and its answer is returned unchanged. The rule set
                 // is looked up through the DLC manager on every call.
                 valResult = (this.WorkingContext.DlcManager.Load(Styleguide) as IConvertHook).IsConvertedTestsuiteInstance(objectToConvert, conversionInfo);

@@ -43,7 +43,7 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>
-        /// The project upgrade of a ruleset: 067's upgrade hook hands it to 074's hook (registered as Ruleset.ConvertInstance),
+        /// The project upgrade of an older project's ruleset (subtype Testsuite): 067's upgrade hook hands it to 074's hook (registered as Ruleset.ConvertInstance),
         /// which gives its name rule a match type and raises its schema version.
         /// </summary>
         [Fact]
@@ -51,6 +51,8 @@ namespace Testsuite.Tests.Styleguide
         {
             var (host, _) = RulesetWithARule("Styleguide", "ApplicationTest");
             var hook = (IConvertInstanceHook)host.WorkingContext.DlcManager.Load("Siemens.Welrator.Testsuite.Model.Upgrade.TestSuiteBLFactory");
+            // 067 hands on the objects of subtype Testsuite, which an older project's ruleset carries
+            ((ICoreAttributes)host.Find("NewRuleset_1").GetAttributeSet(typeof(ICoreAttributes))).Subtype = "Testsuite";
             Assert.True(hook.OnConvert(host.Find("NewRuleset_1"), new ConvertInfo()));
             var attributes = (IGenericAttributeSet)host.Find("NewRuleset_1").GetAttributeSet(typeof(ITestsuiteExpandoAttributes));
             var rule = Assert.Single(ConvertUtility.GetRuleDetails((CoreBlob)attributes.GetAttribute("Rules")).Elements("Rule"));
