@@ -36,16 +36,23 @@ namespace PlcSimAddin.Tests
             start.EnvironmentVariables["HOME"] = project + ".home";
             foreach (string variable in environment)
                 start.EnvironmentVariables[variable.Substring(0, variable.IndexOf('='))] = variable.Substring(variable.IndexOf('=') + 1);
-            using (Process process = Process.Start(start))
+            // Xvfb now and then refuses a connection while many programs open theirs: a host that could not open the display
+            // (at its start, before any command ran) is started again, twice at most.
+            for (int attempt = 1; ; attempt++)
             {
-                var error = process.StandardError.ReadToEndAsync();
-                var output = process.StandardOutput.ReadToEndAsync();
-                if (!process.WaitForExit(300000))
+                using (Process process = Process.Start(start))
                 {
-                    process.Kill();
-                    Assert.True(false, "PlatformHost did not end; it printed:" + Environment.NewLine + output.Result + error.Result);
+                    var error = process.StandardError.ReadToEndAsync();
+                    var output = process.StandardOutput.ReadToEndAsync();
+                    if (!process.WaitForExit(300000))
+                    {
+                        process.Kill();
+                        Assert.True(false, "PlatformHost did not end; it printed:" + Environment.NewLine + output.Result + error.Result);
+                    }
+                    if (attempt < 3 && (output.Result + error.Result).Contains("Could not open display") && !output.Result.Contains("> "))
+                        continue;
+                    return output.Result + error.Result;
                 }
-                return output.Result + error.Result;
             }
         }
     }
