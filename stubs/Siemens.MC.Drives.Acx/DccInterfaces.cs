@@ -1138,6 +1138,11 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
         /// <summary>The version as text, major.minor.servicepack.hotfix.</summary>
         public string VersionText => $"{MajorVersion}.{MinorVersion}.{ServicePackVersion}.{HotfixVersion}";
 
+        /// <summary>Two descriptors describe the same library when its GUID and version are the same.</summary>
+        public override bool Equals(object obj) => obj is DccOaApplicationDescriptor other && other.Guid == Guid && other.Version == Version;
+
+        public override int GetHashCode() => Guid.GetHashCode() ^ (int)Version;
+
         /// <summary>
         /// Reads the descriptor from a package's SD file. The host's reader of that file format is
         /// not available here, so no descriptor can be read (null, as for a missing file).

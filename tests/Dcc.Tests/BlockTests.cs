@@ -118,6 +118,37 @@ namespace Dcc.Tests
             Assert.DoesNotContain(results.Keys, key => key.Contains("INFO_001"));
         }
 
+        [Fact]
+        public void Library_BehindTheStudioSignatureCheck_IsImportedIntoTheProjectLibrary()
+        {
+            // The example library zipped, parsed as LibraryHelpers.LoadStudioLibrary parses it once its checks have passed,
+            // and imported as DcbLibraryImporter.ImportDcbLibrary then imports it.
+            string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            ZipFile.CreateFromDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary"), file);
+            DcbLibrary library;
+            using (var xml = new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary", "MyBlocks.xml"))))
+            using (var iniStream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary", "MyBlocks.ini")))
+            {
+                var ini = new DcbLibraryIniFile(iniStream);
+                var parser = new DcbLibraryParser(xml, isStandardLibrary: false, ini.MajorVersion, ini.MinorVersion, ini.OaName);
+                Assert.Equal(DcbParserResult.Success, parser.Result);
+                library = parser.DcbLibrary;
+            }
+            ICoreObject libraryData = LibraryHelpers.GetLibraryData(m_Host.RootObject.Context);
+
+            var import = typeof(DcbLibraryImporter).GetMethod("ImportLibrary", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null,
+                new[] { typeof(IWorkingContext), typeof(string), typeof(ICoreObject), typeof(DcbLibrary) }, null);
+            var result = (CommandResult)import.Invoke(null, new object[] { m_Host.WorkingContext, file, libraryData, library });
+
+            Assert.Equal(CommandReturnCodes.Ok, result.ReturnCode);
+            var imported = new ULibrary((ICoreObject)result.ReturnValue);
+            Assert.Equal("MyBlocks", imported.OaDescriptor.LibraryName);
+            Assert.Equal("ADD_MY", Assert.Single(imported.GetDefinedDcbTypeVerObjects()).DcbTypeName);
+            Assert.True(LibraryHelpers.IsLibraryImported(LibraryHelpers.GetLibrarySystemTypeSystemFolder(libraryData), library.OaDescriptor));
+            Assert.Same(library, ExtensionDcbLibraryProvider.Instance.FindDcbExtensionLibraryByGuid(library.OaDescriptor.Guid));
+        }
+
         /// <summary>A new chart of the first drive object, made through its licensed chart container role.</summary>
         private ChartRole NewChart(string name)
         {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
@@ -222,7 +223,8 @@ namespace Siemens.Automation.CommonServices.Library.Support.Type
     /// <summary>The logic object of a library type: its versions and the default one.</summary>
     public partial class ByRefTypeLogicObject : ITypeObject, IByRefTypeObject
     {
-        private readonly List<IVersionObject> m_Versions = new List<IVersionObject>();
+        // its versions: the version objects below it in the type's versions
+        private List<IVersionObject> m_Versions => CoreObject.GetLinkedObjects(LibraryCommands.TypeVersions).Select(version => version.GetLogicObject<IVersionObject>()).Where(version => version != null).ToList();
         private IVersionObject m_DefaultVersion;
 
         public ByRefTypeLogicObject(ICoreObject coreObject) { CoreObject = coreObject; }
@@ -230,8 +232,6 @@ namespace Siemens.Automation.CommonServices.Library.Support.Type
         public ICoreObject CoreObject { get; private set; }
         public bool IsWriteProtected { get; private set; }
         public ITypeSupportProvider SupportProvider { get { return GetTypeSupportProvider(); } }
-
-        public void AddVersion(IVersionObject version) { m_Versions.Add(version); }
 
         public void SetDefaultVersion(IVersionObject version) { m_DefaultVersion = version; }
 

@@ -546,8 +546,6 @@ namespace Siemens.Automation.ObjectFrame
     // object is set as its business logic under the factory's cookie.
     public abstract partial class ByRefTypeLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
     {
-        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
-
         public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
         {
             var logic = CreateTypeLogic(coreObject);
@@ -560,8 +558,6 @@ namespace Siemens.Automation.ObjectFrame
 
     public abstract partial class ByRefVersionLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
     {
-        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
-
         public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
         {
             var logic = CreateVersionLogic(coreObject);
@@ -574,8 +570,6 @@ namespace Siemens.Automation.ObjectFrame
 
     public abstract partial class ByRefInstanceLogicFactory : global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObjectFactory
     {
-        public global::Siemens.Automation.Basics.IWorkingContext WorkingContext { get; set; }
-
         public global::Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie)
         {
             var logic = CreateInstanceLogic(coreObject);

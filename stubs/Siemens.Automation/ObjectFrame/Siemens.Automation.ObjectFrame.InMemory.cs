@@ -273,7 +273,8 @@ namespace Siemens.Automation.ObjectFrame
             {
                 if (o.GetObjectType().Name == typeName || o.IsTypeOf(typeName)) return o;
             }
-            return null;
+            // else the project's root of that kind (a project's root is its ProjectData)
+            return Context.RootObjects.FirstOrDefault(o => o.GetObjectType().Name == typeName + "Data");
         }
 
         internal bool IsAggregated(ICoreObject ancestor, IObjectTypeInfo stopType)
@@ -291,7 +292,8 @@ namespace Siemens.Automation.ObjectFrame
         #region Attributes
 
         public object GetAttributeValue(string attributeSet, string attribute)
-            => m_Attributes.TryGetValue(attributeSet, out var set) && set.TryGetValue(attribute, out var value) ? value : null;
+            => attribute == "Parent" && attributeSet == typeof(ICoreAttributes).FullName ? GetParent()
+            : m_Attributes.TryGetValue(attributeSet, out var set) && set.TryGetValue(attribute, out var value) ? value : null;
 
         public IEnumerable<KeyValuePair<string, object>> GetAttributeValues(string attributeSet)
             => m_Attributes.TryGetValue(attributeSet, out var set) ? set : Enumerable.Empty<KeyValuePair<string, object>>();

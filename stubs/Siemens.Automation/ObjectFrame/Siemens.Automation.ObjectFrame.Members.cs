@@ -59,6 +59,7 @@ namespace Siemens.Automation.ObjectFrame
         DateTime CreationTime { get; set; }
         bool IsConstant { get; }
         bool IsUndeletable { get; }
+        ICoreObject Parent { get; }
     }
 
     public partial interface IGenericAttributeSet
