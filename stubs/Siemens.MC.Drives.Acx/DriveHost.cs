@@ -19,10 +19,13 @@ namespace Siemens.MC.Drives.Acx
     /// The drive host as a DLC: it resolves the services of drive objects (IDriveObjectServiceResolver) and
     /// serves the host command that adds a drive (a device with its control unit and drive objects):
     ///     Siemens.MC.Drives.Acx.AddDrive name=Drive_1 [driveObjects=DO_1,DO_2]
+    /// and the user's choice in the next BICO dialog (UI.Dcc.Interfaces.BicoControl.DccBicoControl), a drive object's parameter:
+    ///     Siemens.MC.Drives.Acx.AnswerBicoDialog parameter=21520 @Drive_1/DO_2
     /// </summary>
     public class DriveHost : ServiceDlc, ICommandTarget, IDriveObjectServiceResolver, BusinessLogic.Dcc.Interfaces.Umac.IDccPrivilegeChecker
     {
         public const string s_AddDriveCommand = "Siemens.MC.Drives.Acx.AddDrive";
+        public const string s_AnswerBicoDialogCommand = "Siemens.MC.Drives.Acx.AnswerBicoDialog";
 
         private const int c_DeviceType = 0x7A0001;
         private const int c_ControlUnitType = 0x7A0002;
@@ -55,7 +58,7 @@ namespace Siemens.MC.Drives.Acx
             return base.Attach(workingContext);
         }
 
-        public bool IsResponsible(ICommand command) => command != null && command.CommandID == s_AddDriveCommand;
+        public bool IsResponsible(ICommand command) => command != null && (command.CommandID == s_AddDriveCommand || command.CommandID == s_AnswerBicoDialogCommand);
 
         public bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUi) => IsResponsible(command);
 
@@ -72,6 +75,14 @@ namespace Siemens.MC.Drives.Acx
 
         public CommandResult Execute(ICommand command)
         {
+            if (command.CommandID == s_AnswerBicoDialogCommand)
+            {
+                object driveObject = command.CommandObjects?.Count > 0 ? command.CommandObjects[0] : null;
+                driveObject = driveObject as ICoreObject ?? (driveObject as IServiceProvider)?.GetService(typeof(ICoreObject));
+                UI.Dcc.Interfaces.BicoControl.DccBicoControl.Answers.Enqueue(new KeyValuePair<ICoreObject, DccParameterIdentifier>((ICoreObject)driveObject,
+                    new DccParameterIdentifier(Convert.ToUInt16(command.Arguments["parameter"]))));
+                return command.CommandResult = new CommandResult(CommandReturnCodes.Success);
+            }
             string name = command.Arguments["name"] as string;
             if (string.IsNullOrEmpty(name))
             {

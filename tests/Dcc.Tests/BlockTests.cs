@@ -10,6 +10,7 @@ using Siemens.Automation.CommonServices.AccessControl;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
+using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Bico;
 using Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
@@ -38,6 +39,8 @@ namespace Dcc.Tests
         }
 
         private ICoreObject Axis1 => m_Host.Find("Drive_3/Axis_1");
+
+        private ICoreObject Axis2 => m_Host.Find("Drive_3/Axis_2");
 
         [Fact]
         public void Blocks_OfTheStandardLibrary_AreInsertedBehindTheLicence_TheFreeChartRoleRefusesThem()
@@ -85,6 +88,27 @@ namespace Dcc.Tests
 
             Assert.Equal(CommandReturnCodes.Success, Action(mul[2], "Openness.Unpublish").ReturnCode);
             Assert.False(parameters.IsParameterAlreadyDefined(21520));
+        }
+
+        [Fact]
+        public void Bico_APinIsInterconnectedWithADriveParameter_TheUsersChoiceInTheHostsDialog()
+        {
+            // the drive parameter: the published output of a chart on the other drive object, a BICO source (r21520 of Axis_2)
+            Action(Pins(Block(NewChart("Setpoint", Axis2), "MUL"))[2], "Openness.Publish", "parameterNumber", 21520, "setAsBico", true);
+            DccPinRole x = Pins(Block(NewChart("Ramp"), "ADD"))[0];
+            UBlockPin pin = x.DccObject.PeelAs<UBlockPin>();
+
+            // the dialog closed without a choice leaves the pin as it was
+            OpenBicoControl(pin);
+            Assert.False(pin.IsPublished);
+
+            m_Host.Run("Siemens.MC.Drives.Acx.AnswerBicoDialog parameter=21520 @Drive_3/Axis_2");
+            OpenBicoControl(pin);
+
+            Assert.True(pin.IsPublished && pin.IsBico);
+            var source = DriveHost.Services.GetDriveObjectAs<IDccBicoServerAdapter>(Axis1).GetSourceParameterConnectedToSync(Axis1, new DccParameterIdentifier(pin.ParameterNumber.Value));
+            Assert.Same(Axis2, source.Item1);
+            Assert.Equal(21520, source.Item2.DccParameterIdentifier.ParameterNumber);
         }
 
         [Fact]
@@ -149,11 +173,20 @@ namespace Dcc.Tests
             Assert.Same(library, ExtensionDcbLibraryProvider.Instance.FindDcbExtensionLibraryByGuid(library.OaDescriptor.Guid));
         }
 
-        /// <summary>A new chart of the first drive object, made through its licensed chart container role.</summary>
-        private ChartRole NewChart(string name)
+        /// <summary>The chart editor's BICO command on a pin (the host's dialog answers it).</summary>
+        private void OpenBicoControl(UBlockPin pin)
         {
-            var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, Axis1));
-            var container = new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(Axis1, null)), m_Host.WorkingContext);
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            processor.Execute(processor.CreateCommand("Siemens.MC.Drives.Dcc.DccLogic.DccOpenBicoControl", new System.Collections.ArrayList { pin.DomainObject },
+                new NameObjectCollection { { "ViewId", "Siemens.MC.Drives.Dcc.DccLogic.SinamicsTarget.CfcEditor.WiringEditor" } }));
+        }
+
+        /// <summary>A new chart of a drive object (the first one unless given), made through its licensed chart container role.</summary>
+        private ChartRole NewChart(string name, ICoreObject driveObject = null)
+        {
+            driveObject = driveObject ?? Axis1;
+            var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, driveObject));
+            var container = new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(driveObject, null)), m_Host.WorkingContext);
             return Assert.IsAssignableFrom<ChartRole>(Send(container, "Common.Create", "AggregationName", "Charts", "Initializer", new Dictionary<string, object> { ["Name"] = name }).ReturnValue);
         }
 
