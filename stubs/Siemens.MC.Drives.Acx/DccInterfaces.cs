@@ -206,12 +206,12 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
         ACX_DATA_REAL,
         ACX_INT,
         ACX_REAL,
-        ACX_DCC_BOOL,
-        ACX_DCC_INT16,
-        ACX_DCC_INT32,
-        ACX_DCC_UINT16,
-        ACX_DCC_UINT32,
-        ACX_DCC_DOUBLE,
+        ACX_DCC_BOOL = ACX_DATA_BOOL,
+        ACX_DCC_INT16 = ACX_DATA_INT,
+        ACX_DCC_INT32 = ACX_DATA_DINT,
+        ACX_DCC_UINT16 = ACX_DATA_UINT,
+        ACX_DCC_UINT32 = ACX_DATA_UDINT,
+        ACX_DCC_DOUBLE = ACX_DATA_REAL,
         ACX_DCC_WORD32A,
         ACX_DCC_CONNECTOR,
         boolean,
@@ -514,12 +514,10 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces
             switch (dataType)
             {
                 case acxdatatype.ACX_DATA_BOOL:
-                case acxdatatype.ACX_DCC_BOOL:
                 case acxdatatype.boolean:
                     return BicoInputType.Bool;
                 case acxdatatype.ACX_DATA_REAL:
                 case acxdatatype.ACX_REAL:
-                case acxdatatype.ACX_DCC_DOUBLE:
                     return BicoInputType.Analog;
                 default:
                     return BicoInputType.Integer;

@@ -112,6 +112,23 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void Connect_OfABicoOutputToAPublishedInputOfAnotherChart_BecomesTheirBicoInterconnection()
+        {
+            DccPinRole y = Pins(Block(NewChart("Setpoint"), "MUL"))[2];
+            DccPinRole x = Pins(Block(NewChart("Ramp"), "ADD"))[0];
+            Action(y, "Openness.Publish", "parameterNumber", 21530, "setAsBico", true);
+            Action(x, "Openness.Publish", "parameterNumber", 21540, "setAsBico", false);
+
+            Assert.IsType<DccConnectionRole>(Action(y, "Openness.Connect", "partner", x).ReturnValue);
+
+            // DCC's connection hook made the input a BICO parameter and interconnected it in the drive's BICO server
+            Assert.True(x.DccObject.PeelAs<UBlockPin>().IsBico);
+            var source = DriveHost.Services.GetDriveObjectAs<IDccBicoServerAdapter>(Axis1).GetSourceParameterConnectedToSync(Axis1, new DccParameterIdentifier(21540));
+            Assert.Same(Axis1, source.Item1);
+            Assert.Equal(21530, source.Item2.DccParameterIdentifier.ParameterNumber);
+        }
+
+        [Fact]
         public void Compile_OfChartsWithBlocks_StoresTheirYdbFilesAndTheSharedFiles_AndStopsAtThePlaceholderChart()
         {
             ChartRole chart = NewChart("Speed");
