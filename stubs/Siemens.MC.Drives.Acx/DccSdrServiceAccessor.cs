@@ -1,10 +1,12 @@
 // Stand-in for the drive-configuration host: its DCC service accessor (DLC Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccSdrServiceAccessor)
 // with the device description (a control unit's node type) and the installed block library packages (folders of the
-// host's data folder, Data/Startdrive/FW/OA/Dcc/V<major>.<minor>/<package>/DCC, one folder above the assemblies).
+// host's data folder, Data/Startdrive/FW/OA/Dcc/V<major>.<minor>/<package>/DCC, one folder above the assemblies) and the
+// reader of a package's description (SD) file, here in its plainest form.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
@@ -12,7 +14,7 @@ using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.Utilities;
 namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 {
     /// <summary>The host's DCC services, each asked for by its interface.</summary>
-    public partial class DccSdrServiceAccessor : Siemens.Automation.CommonServices.ServiceDlc, IDccSdrServiceAccessor, IDccDeviceDescription, IOaInstallationInfoProvider
+    public partial class DccSdrServiceAccessor : Siemens.Automation.CommonServices.ServiceDlc, IDccSdrServiceAccessor, IDccDeviceDescription, IOaInstallationInfoProvider, IDccOaSdReader
     {
         /// <summary>The device description attribute that holds a control unit's node type.</summary>
         public const string s_NodeTypeAttribute = "MC_NodeIdType";
@@ -33,6 +35,29 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc
 
         /// <summary>The package's DCC folder, relative to the installation folder.</summary>
         public string GetOemOaInstallationPath(IDccOaPackageId packageId) => ((DcbLibraryPackage)packageId).RelativePath;
+
+        /// <summary>
+        /// A package's description file in its plainest form: the root's ApplSymbol and Authentication, and a
+        /// SupportedDevice element with the NodeTypeId of each SINAMICS control unit type the package runs on (none: all).
+        /// </summary>
+        public IDccOaSdInfo ReadSdInfo(string sdFileName) => new DccOaSdInfo(XDocument.Load(sdFileName).Root);
+    }
+
+    /// <summary>What a package's description file says.</summary>
+    public class DccOaSdInfo : IDccOaSdInfo
+    {
+        public DccOaSdInfo(XElement sd)
+        {
+            ApplSymbol = (string)sd.Attribute("ApplSymbol");
+            Authentication = (uint?)sd.Attribute("Authentication") ?? 0;
+            SupportedSinamicsTypeIdsList = sd.Elements("SupportedDevice").Select(device => (ushort)(uint)device.Attribute("NodeTypeId")).ToList();
+        }
+
+        public string ApplSymbol { get; }
+
+        public uint Authentication { get; }
+
+        public IList<ushort> SupportedSinamicsTypeIdsList { get; }
     }
 
     /// <summary>An installed block library package: a folder V&lt;major&gt;.&lt;minor&gt;\&lt;package&gt;\DCC of the host's data folder.</summary>

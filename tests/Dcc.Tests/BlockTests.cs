@@ -162,32 +162,60 @@ namespace Dcc.Tests
         [Fact]
         public void Library_BehindTheStudioSignatureCheck_IsImportedIntoTheProjectLibrary()
         {
-            // The example library zipped, parsed as LibraryHelpers.LoadStudioLibrary parses it once its checks have passed,
-            // and imported as DcbLibraryImporter.ImportDcbLibrary then imports it.
+            CommandResult result = ImportLibrary("UnsignedLibrary", out DcbLibrary library);
+
+            Assert.Equal(CommandReturnCodes.Ok, result.ReturnCode);
+            var imported = new ULibrary((ICoreObject)result.ReturnValue);
+            Assert.Equal("MyBlocks", imported.OaDescriptor.LibraryName);
+            Assert.Equal("ADD_MY", Assert.Single(imported.GetDefinedDcbTypeVerObjects()).DcbTypeName);
+            Assert.True(LibraryHelpers.IsLibraryImported(LibraryHelpers.GetLibrarySystemTypeSystemFolder(LibraryHelpers.GetLibraryData(m_Host.RootObject.Context)), library.OaDescriptor));
+            Assert.True(ExtensionDcbLibraryProvider.Instance.Contains(library));
+        }
+
+        [Fact]
+        public void Blocks_OfAnImportedLibrary_AreInserted_AndTheLibraryUpdateMovesThemToItsOtherVersion()
+        {
+            var version1 = (ICoreObject)ImportLibrary("UnsignedLibrary", out DcbLibrary library).ReturnValue;
+            Assert.Equal(new ushort[] { 73, 74 }, library.SdOaInfo.SupportedSinamicsTypeIdsList); // the devices the package's description names
+            var add = (DccBlockRole)Send(NewChart("Sum"), "Common.Create", "AggregationName", "Blocks", "Initializer",
+                new Dictionary<string, object> { ["BlockType"] = "ADD_MY", ["LibraryName"] = "MyBlocks" }).ReturnValue;
+            UBlockType Type() => new UBlock(add.DccObject.PeelAs<UBlock>().VariableRoot).UBlockType;
+            Assert.Equal("MyBlocks V 1.0.0", Type().LibraryName + " " + Type().VersionString);
+
+            var version11 = (ICoreObject)ImportLibrary("UnsignedLibrary_V1.1", out _).ReturnValue;
+            var updater = new LibraryUpdater(m_Host.WorkingContext);
+            ICoreObject controlUnit = DccDeviceNavigation.GetMainNonProgrammableTargetData(Axis1);
+            // the user declines the update (the message box left unanswered), then confirms it
+            Assert.False(updater.UpdateLibrary(new ULibrary(version1), new ULibrary(version11), controlUnit).IsOK);
+            Assert.Equal("V 1.0.0", Type().VersionString);
+            m_Host.Run("confirm OK");
+            Assert.True(updater.UpdateLibrary(new ULibrary(version1), new ULibrary(version11), controlUnit).IsOK);
+
+            Assert.Equal("V 1.1.0", Type().VersionString);
+            Assert.Equal(new[] { "X1", "X2", "X3", "Y" }, Pins(add).Select(pin => pin["Name"].PropertyValue));
+        }
+
+        /// <summary>
+        /// A library folder of the examples zipped, parsed as LibraryHelpers.LoadStudioLibrary parses it once its checks have
+        /// passed, and imported as DcbLibraryImporter.ImportDcbLibrary then imports it.
+        /// </summary>
+        private CommandResult ImportLibrary(string folder, out DcbLibrary library)
+        {
+            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", folder);
             string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".zip");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            ZipFile.CreateFromDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary"), file);
-            DcbLibrary library;
-            using (var xml = new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary", "MyBlocks.xml"))))
-            using (var iniStream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary", "MyBlocks.ini")))
+            ZipFile.CreateFromDirectory(source, file);
+            using (var xml = new MemoryStream(File.ReadAllBytes(Path.Combine(source, "MyBlocks.xml"))))
+            using (var iniStream = File.OpenRead(Path.Combine(source, "MyBlocks.ini")))
             {
                 var ini = new DcbLibraryIniFile(iniStream);
                 var parser = new DcbLibraryParser(xml, isStandardLibrary: false, ini.MajorVersion, ini.MinorVersion, ini.OaName);
                 Assert.Equal(DcbParserResult.Success, parser.Result);
                 library = parser.DcbLibrary;
             }
-            ICoreObject libraryData = LibraryHelpers.GetLibraryData(m_Host.RootObject.Context);
-
             var import = typeof(DcbLibraryImporter).GetMethod("ImportLibrary", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null,
                 new[] { typeof(IWorkingContext), typeof(string), typeof(ICoreObject), typeof(DcbLibrary) }, null);
-            var result = (CommandResult)import.Invoke(null, new object[] { m_Host.WorkingContext, file, libraryData, library });
-
-            Assert.Equal(CommandReturnCodes.Ok, result.ReturnCode);
-            var imported = new ULibrary((ICoreObject)result.ReturnValue);
-            Assert.Equal("MyBlocks", imported.OaDescriptor.LibraryName);
-            Assert.Equal("ADD_MY", Assert.Single(imported.GetDefinedDcbTypeVerObjects()).DcbTypeName);
-            Assert.True(LibraryHelpers.IsLibraryImported(LibraryHelpers.GetLibrarySystemTypeSystemFolder(libraryData), library.OaDescriptor));
-            Assert.Same(library, ExtensionDcbLibraryProvider.Instance.FindDcbExtensionLibraryByGuid(library.OaDescriptor.Guid));
+            return (CommandResult)import.Invoke(null, new object[] { m_Host.WorkingContext, file, LibraryHelpers.GetLibraryData(m_Host.RootObject.Context), library });
         }
 
         /// <summary>The chart editor's BICO command on a pin (the host's dialog answers it).</summary>

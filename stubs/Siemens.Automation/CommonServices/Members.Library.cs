@@ -173,10 +173,11 @@ namespace Siemens.Automation.CommonServices.Library.Support.Instance
         public virtual object GetService(System.Type serviceType) { return null; }
     }
 
-    /// <summary>The logic object of a library instance: its core object and the version it is connected to.</summary>
+    /// <summary>The logic object of a library instance: its core object and the version it is connected to (linked in IsInstanceOf).</summary>
     public partial class ByRefInstance : IInstanceObject, IByRefInstanceObject
     {
-        private IVersionObject m_Version;
+        /// <summary>An instance's version (the platform's library model).</summary>
+        public static readonly Siemens.Automation.ObjectFrame.Meta.RelationId IsInstanceOf = new Siemens.Automation.ObjectFrame.Meta.RelationId(0x12008);
 
         public ByRefInstance(ICoreObject coreObject) { CoreObject = coreObject; }
 
@@ -186,13 +187,17 @@ namespace Siemens.Automation.CommonServices.Library.Support.Instance
 
         public bool TryGetVersion(out IVersionObject version)
         {
-            version = m_Version;
+            version = CoreObject.GetLinkedObject(IsInstanceOf)?.GetLogicObject<IVersionObject>();
             return version != null;
         }
 
-        public void ChangeVersionConnection(IVersionObject version) { m_Version = version; }
+        public void ChangeVersionConnection(IVersionObject version)
+        {
+            Disconnect();
+            CoreObject.AddLink(IsInstanceOf, version.CoreObject);
+        }
 
-        public void Disconnect() { m_Version = null; }
+        public void Disconnect() { CoreObject.RemoveLinks(IsInstanceOf); }
 
         protected virtual IInstanceSupportProvider GetInstanceServiceProvider() { return null; }
     }
@@ -220,7 +225,7 @@ namespace Siemens.Automation.CommonServices.Library.Support.Type
         public virtual IVersionCreator GetVersionCreator() { return null; }
     }
 
-    /// <summary>The logic object of a library type: its versions and the default one.</summary>
+    /// <summary>The logic object of a library type: its versions and the default one (the one set as default, else the highest).</summary>
     public partial class ByRefTypeLogicObject : ITypeObject, IByRefTypeObject
     {
         // its versions: the version objects below it in the type's versions
@@ -252,9 +257,10 @@ namespace Siemens.Automation.CommonServices.Library.Support.Type
             return max;
         }
 
+        // the version set as default, else the highest
         public bool TryGetDefaultVersion(out IVersionObject version)
         {
-            version = m_DefaultVersion;
+            version = m_DefaultVersion ?? GetMaxVersion();
             return version != null;
         }
 

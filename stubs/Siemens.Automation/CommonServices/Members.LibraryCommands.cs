@@ -15,7 +15,7 @@ namespace Siemens.Automation.CommonServices.Library
         ICoreObject CreateVersion(ICoreObject typeCoreObject, ICoreContext context, ICreateParams createParams);
     }
 
-    /// <summary>The library commands: a new type with its first version, its default version.</summary>
+    /// <summary>The library commands: a new type with its first version (its default, being its highest).</summary>
     public class LibraryCommands : ServiceDlc, ICommandTarget
     {
         /// <summary>A type's versions (the platform's library model; the version's type is its inverse).</summary>
@@ -49,8 +49,6 @@ namespace Siemens.Automation.CommonServices.Library
                 ChildRelationId = TypeVersions,
                 Initializer = new Hashtable { { typeof(IVersionInfo), new Hashtable { { "Version", new VersionData(version.Major, version.Minor, version.Build, 0) } } } },
             });
-            // a new type's first version is its default
-            (type.GetLogicObject<ITypeObject>() as Support.Type.ByRefTypeLogicObject)?.SetDefaultVersion(versionObject.GetLogicObject<IVersionObject>());
             return command.CommandResult = new CommandResult(CommandReturnCodes.Ok, versionObject);
         }
     }

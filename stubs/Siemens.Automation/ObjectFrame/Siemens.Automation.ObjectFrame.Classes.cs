@@ -509,16 +509,16 @@ namespace Siemens.Automation.ObjectFrame
 
         public bool HasInstancesInProject() => GetInstancesInside(null).Any();
 
-        // The instances connected to this version, below the container when one is given.
+        // The instances connected to this version, below the container (in whatever context it lies) when one is given.
         public IEnumerable<global::Siemens.Automation.CommonServices.Library.IInstanceObject> GetInstancesInside(global::Siemens.Automation.Basics.Browsing.IBrowsable container)
         {
             var scope = container as ICoreObject;
             var context = CoreObject.Persistence?.ProjectContext as CoreContext;
             if (context == null) yield break;
-            foreach (var coreObject in context.LiveObjects)
+            foreach (ICoreObject coreObject in scope != null ? ((CoreObject)scope).Descendants() : context.LiveObjects)
             {
                 var instance = coreObject.GetService<global::Siemens.Automation.CommonServices.Library.IInstanceObject>();
-                if (instance != null && instance.TryGetVersion(out var version) && Equals(version, this) && (scope == null || coreObject.IsAggregated(scope, null)))
+                if (instance != null && instance.TryGetVersion(out var version) && Equals(version, this))
                 {
                     yield return instance;
                 }
@@ -529,8 +529,10 @@ namespace Siemens.Automation.ObjectFrame
             IList<global::Siemens.Automation.CommonServices.Library.IInstanceObject> instances)
             => CreateUpdateBatch(targetVersion, instances, null);
 
+        // the type's default version already: nothing to do
         public void SetAsDefaultVersion()
         {
+            if (GetTypeObject() is global::Siemens.Automation.CommonServices.Library.ITypeObject type && type.TryGetDefaultVersion(out var current) && current.CoreObject == CoreObject) return;
             (GetTypeObject() as global::Siemens.Automation.CommonServices.Library.Support.Type.ByRefTypeLogicObject)?.SetDefaultVersion(this);
             PerformPostSetAsDefaultOperation();
         }

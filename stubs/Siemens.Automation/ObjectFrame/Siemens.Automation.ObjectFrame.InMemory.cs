@@ -259,7 +259,7 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>The target linked to the object, else the object itself or its nearest parent that is a core target.</summary>
         public ICoreObject GetTarget()
         {
-            ICoreObject target = GetLinkedObject(Target);
+            ICoreObject target = Links(Target, false)?.FirstOrDefault(o => !o.IsDeleted);
             for (ICoreObject o = this; target == null && o != null; o = o.GetParent())
             {
                 if (o.IsTypeOf(CoreTarget.TypeId)) target = o;
@@ -394,6 +394,8 @@ namespace Siemens.Automation.ObjectFrame
             if (relation is RelationId id && id == Parent) return m_Parent == null ? Enumerable.Empty<ICoreObject>() : new ICoreObject[] { m_Parent };
             // an object's environment is its project's root object (the hardware context's objects too)
             if (relation is RelationId environment && environment == Environment) return new[] { m_Context.CorePersistence.ProjectContext.EnvironmentRootObject }.Where(o => o != null);
+            // an object's target, unless one is linked: itself or its nearest parent that is a core target
+            if (relation is RelationId target && target == Target && Links(Target, false) == null) return new ICoreObject[] { GetTarget() }.Where(o => o != null);
             // By name, the aggregation relation holds what the object aggregates over all its relations.
             if (relation as string == "AggregatedElements") return AggregatedChildren.Where(o => !o.IsDeleted);
             return (Links(relation, false) ?? Enumerable.Empty<ICoreObject>()).Where(o => !o.IsDeleted);
