@@ -74,33 +74,10 @@ namespace Siemens.Automation.ObjectFrame
 {
     public partial class ByRefVersionLogicObject : ILogicObject { }
 
-    public abstract partial class ByRefTypeLogicFactory : LibraryLogicFactoryDlc { }
+    // the library business-logic factories are DLCs: attached, they know their working context
+    public abstract partial class ByRefTypeLogicFactory : CommonServices.ServiceDlc { }
 
-    public abstract partial class ByRefVersionLogicFactory : LibraryLogicFactoryDlc { }
+    public abstract partial class ByRefVersionLogicFactory : CommonServices.ServiceDlc { }
 
-    public abstract partial class ByRefInstanceLogicFactory : LibraryLogicFactoryDlc { }
-
-    /// <summary>A library business-logic factory as a DLC: attached, it knows its working context.</summary>
-    public abstract class LibraryLogicFactoryDlc : IDlc
-    {
-        public IWorkingContext WorkingContext { get; set; }
-
-        public string ClassName => GetType().FullName;
-
-        public PreDetachResults CanUnload => PreDetachResults.CanUnload;
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-
-        public void PreDetach() { }
-
-        public void Detach() { }
-
-        public IDlc Clone(IWorkingContext workingContext) => throw new System.NotSupportedException("A library logic factory is not cloned.");
-    }
+    public abstract partial class ByRefInstanceLogicFactory : CommonServices.ServiceDlc { }
 }
