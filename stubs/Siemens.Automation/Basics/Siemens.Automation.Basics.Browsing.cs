@@ -25,7 +25,7 @@ namespace Siemens.Automation.Basics.Browsing
     public partial class DebugCollectionsException : System.Exception { }
     public partial class EqualsFilter { }
     public partial class ExecuteResult<T> { }
-    public enum Features { HasInstanceDb, Styleguide }
+    public enum Features { Styleguide }
     public partial class GenericFilter { }
     public partial class HasLinksFilter { }
     public partial interface IAttribute { }
