@@ -6,7 +6,6 @@ using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
-using Siemens.Automation.CommonServices.AccessControl;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
@@ -252,19 +251,6 @@ namespace Dcc.Tests
             return Send(role, commandId, "Parameters", pairs);
         }
 
-        /// <summary>A role's command as the API hands it: to the DCC API command target, with the role as its context object and the user's access.</summary>
-        private CommandResult Send(RoleBase role, string commandId, params object[] arguments)
-        {
-            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
-            var named = new NameObjectCollection { { "AccessRights", new AccessControlResult(AccessRight.Modify) } };
-            for (int i = 0; i < arguments.Length; i += 2)
-            {
-                named.Add((string)arguments[i], arguments[i + 1]);
-            }
-            var command = processor.CreateCommand(commandId, new System.Collections.ArrayList { role }, named,
-                (ICommandTarget)m_Host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
-            command.ContextObject = role;
-            return processor.Execute(command).CommandResult;
-        }
+        private CommandResult Send(RoleBase role, string commandId, params object[] arguments) => DccJobTests.Send(m_Host, role, commandId, arguments);
     }
 }

@@ -223,31 +223,31 @@ namespace Dcc.Tests
             var licensed = new Siemens.MC.Drives.Dcc.Openness.Roles.ChartContainerRole(new Siemens.MC.Drives.Dcc.Openness.ChartContainerAvailabilityProxy(factory.CreateDriveObject(Servo1, null)), m_Host.WorkingContext);
             var initializer = new System.Collections.Generic.Dictionary<string, object> { ["Name"] = "Speed" };
 
-            var refused = Send(free, "Common.Create", "AggregationName", "Charts", "Initializer", initializer);
+            var refused = Send(m_Host, free, "Common.Create", "AggregationName", "Charts", "Initializer", initializer);
             Assert.IsType<Siemens.MC.Drives.Dcc.Openness.DccExceptions.DccLicenseUnavailableException>(refused.Exception);
 
-            var created = Send(licensed, "Common.Create", "AggregationName", "Charts", "Initializer", initializer);
+            var created = Send(m_Host, licensed, "Common.Create", "AggregationName", "Charts", "Initializer", initializer);
             var chart = Assert.IsAssignableFrom<Siemens.MC.Drives.Dcc.Openness.Roles.RoleBase>(created.ReturnValue);
             Assert.Contains("Speed (DccChartPart)", m_Host.Tree());
-            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Common.SetProperty", "Name", "Name", "Value", "Torque").ReturnCode);
+            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(m_Host, chart, "Common.SetProperty", "Name", "Name", "Value", "Torque").ReturnCode);
             Assert.Contains("Torque (DccChartPart)", m_Host.Tree());
             Assert.Single(licensed.GetRelatedObjects(new[] { "Charts" }, null, null, null, Siemens.Automation.Basics.Browsing.BrowsableCollectionBehavior.Default).Cast<object>());
-            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Openness.OptimizeRunSequence").ReturnCode);
-            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(chart, "Common.Delete").ReturnCode);
+            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(m_Host, chart, "Openness.OptimizeRunSequence").ReturnCode);
+            Assert.Equal(Siemens.Automation.CommonServices.CommandReturnCodes.Success, Send(m_Host, chart, "Common.Delete").ReturnCode);
             Assert.DoesNotContain("Torque", m_Host.Tree());
         }
 
         /// <summary>A role's command as the API hands it: to the DCC API command target, with the role as its context object and the user's access.</summary>
-        private Siemens.Automation.CommonServices.CommandResult Send(Siemens.MC.Drives.Dcc.Openness.Roles.RoleBase role, string commandId, params object[] arguments)
+        internal static Siemens.Automation.CommonServices.CommandResult Send(PlatformHost.Host host, Siemens.MC.Drives.Dcc.Openness.Roles.RoleBase role, string commandId, params object[] arguments)
         {
-            var processor = (Siemens.Automation.CommonServices.CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var processor = (Siemens.Automation.CommonServices.CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             var named = new Siemens.Automation.Basics.NameObjectCollection { { "AccessRights", new Siemens.Automation.CommonServices.AccessControl.AccessControlResult(Siemens.Automation.CommonServices.AccessControl.AccessRight.Modify) } };
             for (int i = 0; i < arguments.Length; i += 2)
             {
                 named.Add((string)arguments[i], arguments[i + 1]);
             }
             var command = processor.CreateCommand(commandId, new System.Collections.ArrayList { role }, named,
-                (Siemens.Automation.CommonServices.ICommandTarget)m_Host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
+                (Siemens.Automation.CommonServices.ICommandTarget)host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
             command.ContextObject = role;
             return processor.Execute(command).CommandResult;
         }

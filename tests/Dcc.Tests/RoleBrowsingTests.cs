@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.CommonServices;
-using Siemens.Automation.CommonServices.AccessControl;
 using Siemens.MC.Drives.Acx.Openness;
 using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
 using Siemens.MC.Drives.Dcc.Openness.Roles;
@@ -31,17 +28,8 @@ namespace Dcc.Tests
             IBrowsable container = driveObject.GetRelatedObjects(new[] { "Siemens.MC.Drives.Dcc.Openness.DccChartContainer" }).Cast<IBrowsable>().Single();
             var role = Assert.IsType<FreeChartContainerRole>(container);
 
-            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
-            var arguments = new NameObjectCollection
-            {
-                { "AccessRights", new AccessControlResult(AccessRight.Modify) },
-                { "AggregationName", "Charts" },
-                { "Initializer", new System.Collections.Generic.Dictionary<string, object> { ["Name"] = "Speed" } },
-            };
-            var command = processor.CreateCommand("Common.Create", new System.Collections.ArrayList { role }, arguments,
-                (ICommandTarget)m_Host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
-            command.ContextObject = role;
-            Assert.IsType<DccLicenseUnavailableException>(processor.Execute(command).CommandResult.Exception);
+            var refused = DccJobTests.Send(m_Host, role, "Common.Create", "AggregationName", "Charts", "Initializer", new System.Collections.Generic.Dictionary<string, object> { ["Name"] = "Speed" });
+            Assert.IsType<DccLicenseUnavailableException>(refused.Exception);
             Assert.DoesNotContain("Speed", m_Host.Tree());
         }
     }
