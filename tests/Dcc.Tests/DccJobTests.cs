@@ -177,11 +177,11 @@ namespace Dcc.Tests
         [Fact]
         public void Job3_AChartIsExportedToDcc_AndImportedIntoAnotherDriveObject()
         {
-            IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
-            IDomainObject chart = UChart.CreateChart(new UChartContainer(container).Declarations, "Chart_1").Object;
+            var charts = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
+            IDomainObject[] made = { UChart.CreateChart(charts.Declarations, "Chart_1").Object, UChart.CreateChart(charts.Declarations, "Chart_2").Object };
             string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".dcc");
 
-            Assert.Equal(SinamicsResultCode.Ok, DccChartExporter.Export(m_Host.WorkingContext, file, new[] { chart }, ExportOptions.Silent).SinamicsResultCode);
+            Assert.Equal(SinamicsResultCode.Ok, DccChartExporter.Export(m_Host.WorkingContext, file, made, ExportOptions.Silent).SinamicsResultCode);
             using (ZipArchive export = ZipFile.OpenRead(file))
             {
                 Assert.Contains("Charts/ChartData_Chart_1.xml", export.Entries.Select(entry => entry.FullName));
@@ -190,7 +190,10 @@ namespace Dcc.Tests
             ICoreObject servo2 = m_Host.Find("Drive_1/Servo_2");
             Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.Silent).Import(servo2, file).SinamicsResultCode);
             var imported = new UChartContainer(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, servo2));
-            Assert.Equal(new[] { "Chart_1" }, imported.Charts.Select(c => c.Name));
+            Assert.Equal(new[] { "Chart_1", "Chart_2" }, imported.Charts.Select(c => c.Name));
+            // each chart with its run-time-group parameters, the second chart's at 21105..21107
+            var parameters = (Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccParameterManager)DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(servo2);
+            Assert.Equal(new ushort[] { 21105, 21106, 21107 }, parameters.ParametersOf("Chart_2").Select(p => p.DccParameterIdentifier.ParameterNumber));
         }
 
         [Fact]

@@ -5,17 +5,11 @@ using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Dcc.Common.Navigation;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
-using Siemens.MC.Drives.Acx;
-using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
-using Siemens.MC.Drives.Dcc.DccLogic.Common;
-using Siemens.MC.Drives.Dcc.DccLogic.Export;
-using Siemens.MC.Drives.Dcc.DccLogic.Import;
-using Siemens.Welrator.ES.Interfaces;
 using Xunit;
 
 namespace Dcc.Tests
 {
-    /// <summary>Charts moved between drive objects and drives: import of an export, download and upload (job 6).</summary>
+    /// <summary>Charts moved between drives: download and upload (job 6).</summary>
     public class DriveTransferTests
     {
         private readonly PlatformHost.Host m_Host;
@@ -28,20 +22,6 @@ namespace Dcc.Tests
         }
 
         private ICoreObject Servo1 => m_Host.Find("Drive_1/Servo_1");
-
-        [Fact]
-        public void Import_AnExportOfTwoChartsOfADriveObject_IsImportedIntoAnother()
-        {
-            var charts = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
-            IDomainObject[] made = { UChart.CreateChart(charts.Declarations, "Speed").Object, UChart.CreateChart(charts.Declarations, "Torque").Object };
-            string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".dcc");
-            Assert.Equal(SinamicsResultCode.Ok, DccChartExporter.Export(m_Host.WorkingContext, file, made, ExportOptions.Silent).SinamicsResultCode);
-
-            ICoreObject servo2 = m_Host.Find("Drive_1/Servo_2");
-            Assert.Equal(SinamicsResultCode.Ok, new ChartImporter(m_Host.WorkingContext, ImportProcess.PlusImport, ImportConfiguration.Silent).Import(servo2, file).SinamicsResultCode);
-            var parameters = (Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccParameterManager)DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(servo2);
-            Assert.Equal(new ushort[] { 21105, 21106, 21107 }, parameters.ParametersOf("Torque").Select(p => p.DccParameterIdentifier.ParameterNumber));
-        }
 
         [Fact]
         public void Job6_ChartsDownloadedToTheCard_AreUploadedIntoADriveObjectWithoutThem()
