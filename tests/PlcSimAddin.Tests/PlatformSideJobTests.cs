@@ -56,7 +56,7 @@ namespace PlcSimAddin.Tests
             string nl = Environment.NewLine, state = "> state PlcSim.SimTable.DomainGrid.SimTableGridRow Status";
             Assert.Contains(state + "=205 @SimTableRow[1]" + nl + "state: Status = 205" + nl, output);
             Assert.Contains(state + " @SimTableRow[2]" + nl + "state: Status = 200" + nl, output);
-            Assert.Contains(state + "=205 @SimTableRow[3]" + nl + "state: Status = 205" + nl, output);
+            Assert.Contains(state + " @SimTableRow[3]" + nl + "state: Status = 205" + nl, output);
             Assert.Contains(state + " @SimTableRow[4]" + nl + "state: Status = 200" + nl, output);
         }
 

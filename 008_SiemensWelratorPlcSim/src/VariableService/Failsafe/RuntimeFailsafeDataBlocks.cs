@@ -32,6 +32,9 @@ namespace Siemens.Welrator.PlcSim.VariableService.Failsafe
             // The set is rebuilt on every connect, so it always reflects the program of the latest
             // session. Before the first connect it is empty and every lookup answers false.
             Oms.Connected += Upload;
+            // Connected only covers later connections, so an already open session is uploaded here.
+            if (Oms.IsConnected())
+                Upload();
         }
 
         private void Upload()
