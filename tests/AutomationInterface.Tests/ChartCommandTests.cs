@@ -53,12 +53,11 @@ namespace AutomationInterface.Tests
         [Fact]
         public void WizardExportsAndImportsTheControllersCharts()
         {
-            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.ObjectFrame.DeviceData Name=Station_W @Project");
-            Exchange.Platform.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_W Subtype=S71500.CPU @Station_W");
+            ControllerChartTests.Openness("Import", ControllerChartTests.Controller("PLC_W"), "xmlFilePath", ControllerChartTests.ChartFile("Wizard", "Conveyor|Belt|"));
             string file = Path.Combine(Exchange.Folder, "Wizard-" + Guid.NewGuid().ToString("N") + ".zip"), output = null;
             foreach (string choice in new[] { "exportAllRadioButton", "importRadioButton" })
             {
-                Exchange.Answering(() => output = Exchange.Platform.Run("AutomationInterface.AIExportImport @Station_W/PLC_W"), dialog =>
+                Exchange.Answering(() => output = Exchange.Platform.Run("AutomationInterface.AIExportImport @Station_PLC_W/PLC_W"), dialog =>
                 {
                     if (!(dialog is Siemens.Automation.AutomationInterface.ExportImportWizard))
                     {
@@ -75,7 +74,7 @@ namespace AutomationInterface.Tests
             using (ZipArchive zip = ZipFile.OpenRead(file))
             using (var reader = new StreamReader(zip.Entries.Single(e => e.Name == "Data.xml").Open()))
             {
-                Assert.Contains("Charts", reader.ReadToEnd());
+                Assert.Contains("Name=\"Conveyor\"", reader.ReadToEnd());
             }
         }
 
