@@ -10,7 +10,6 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Conversion;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
-using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Model;
@@ -18,7 +17,6 @@ using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.Openness.CommonUtilities;
 using Siemens.Welrator.Testsuite.Styleguide.Storage;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
-using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLogic.Import;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLogic;
@@ -38,7 +36,7 @@ namespace Testsuite.Tests.Styleguide
         {
             var (host, _) = RulesetWithARule("Styleguide");
             Assert.Contains("result: Success", host.Run("Common.Copy @NewRuleset_1"));
-            Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Rules"));
+            Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Styleguide"));
             Assert.Equal("Tag names", Assert.Single(((IBrowsable)host.Browsable(host.Find("NewRuleset_2"))).GetService<IRulesetDO>().Rules).Name);
         }
 
@@ -73,7 +71,7 @@ namespace Testsuite.Tests.Styleguide
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
             var feedback = (IFeedbackService)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
             var import = new OpennessRulesetImport(session, new ProgressWindow(feedback), FileLoadOptions.StopProcessing, RulesetLoadOptions.None);
-            Assert.True(import.ImportRuleset(new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Data", "Naming.xml") }, (IBrowsable)host.Find("Rules"), false, out List<IBrowsable> imported), import.ExceptionMessage);
+            Assert.True(import.ImportRuleset(new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Data", "Naming.xml") }, (IBrowsable)host.Find("Styleguide"), false, out List<IBrowsable> imported), import.ExceptionMessage);
             var ruleset = Assert.Single(imported);
             Assert.Equal("Short names", Assert.Single(ruleset.GetService<IRulesetDO>().Rules).Name);
 
@@ -99,31 +97,28 @@ namespace Testsuite.Tests.Styleguide
         {
             Host host = Start("Styleguide");
             host.Run("confirm Cancel");
-            string declined = host.Run("Application.Styleguide.ImportRuleset @Rules");
+            string declined = host.Run("Application.Styleguide.ImportRuleset @Styleguide");
             Assert.True(declined.Contains("feedback: answer: Cancel") && !declined.Contains("dialog: "), declined);
             host.Run("confirm OK");
             host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Rulesets.xml"));
-            Assert.Contains("Block names (TestsuiteData)", host.Run("Application.Styleguide.ImportRuleset @Rules"));
+            Assert.Contains("Block names (TestsuiteData)", host.Run("Application.Styleguide.ImportRuleset @Styleguide"));
             Assert.Equal(new[] { "At most 24 characters", "No Temp in names" }, ((IBrowsable)host.Browsable(host.Find("Block names"))).GetService<IRulesetDO>().Rules.Select(rule => rule.Name));
         }
 
-        /// <summary>PlatformHost with a styleguide folder Rules.</summary>
+        /// <summary>PlatformHost with a styleguide folder Styleguide.</summary>
         private static Host Start(params string[] addIns)
         {
             Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Path.GetRandomFileName(), "Project"), addIns);
-            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Rules Subtype=StyleguideFolder @Project");
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
             return host;
         }
 
-        /// <summary>A styleguide folder Rules with a ruleset NewRuleset_1 holding a name rule, made behind the licence.</summary>
+        /// <summary>A styleguide folder Styleguide with a ruleset NewRuleset_1 holding a name rule, made behind the licence.</summary>
         private static (Host Host, IBrowsable Ruleset) RulesetWithARule(params string[] addIns)
         {
             Host host = Start(addIns);
-            var folder = (IBrowsable)host.Find("Rules");
-            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
-            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>().GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
-            var ruleset = collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, session), folder, true).Single();
-            new RuleCreateHandler().CreateRuleBrowsable("Tag names", "NameContainsRule", ruleset, session);
+            IBrowsable ruleset = RunRulesetJobs.NewRuleset(host);
+            new RuleCreateHandler().CreateRuleBrowsable("Tag names", "NameContainsRule", ruleset, StyleguideManager.GetSessionInstance(host.WorkingContext));
             return (host, ruleset);
         }
 

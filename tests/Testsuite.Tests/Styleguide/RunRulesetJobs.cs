@@ -269,7 +269,7 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>A ruleset created in the styleguide folder as the create command creates it after a grant.</summary>
-        private static IBrowsable NewRuleset(PlatformHost.Host host)
+        internal static IBrowsable NewRuleset(PlatformHost.Host host)
         {
             var folder = (IBrowsable)host.Find("Styleguide");
             var extension = host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
