@@ -159,7 +159,7 @@ namespace AutomationInterface.Tests
             Assert.Null(Protection(servo, "GetChartProtection", null, null));
         }
 
-        private static string Hash(string password)
+        internal static string Hash(string password)
         {
             using (SHA1 sha1 = SHA1.Create())
             {

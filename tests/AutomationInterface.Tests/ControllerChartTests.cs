@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Siemens.Automation.Basics;
@@ -39,7 +37,7 @@ namespace AutomationInterface.Tests
             ICoreObject plc = Controller("PLC_E");
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", ChartFile("Plant", "Conveyor|Belt|Line_1/Drives", "Lighting|Lights|")));
             Assert.Equal(new[] { "Conveyor|Belt|Line_1/Drives", "Lighting|Lights|" }, Charts(plc));
-            Assert.Equal(true, Openness("AddChartProtection", plc, "chartName", "Lighting", "newHashedPassword", Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.Unicode.GetBytes("secret")))));
+            Assert.Equal(true, Openness("AddChartProtection", plc, "chartName", "Lighting", "newHashedPassword", ChartCommandTests.Hash("secret")));
             string file = Path.Combine(Exchange.Folder, "Export-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             XElement[] programs = Programs(file);
