@@ -23,9 +23,9 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Enums
     {
         Import,
         Export,
-        RuleSetImport,
-        RuleSetExport,
 
+        RuleSetImport = Import,
+        RuleSetExport = Export,
         IMPORT = Import,
         Open = Import,
         OpenFile = Import,

@@ -4,6 +4,7 @@ using System.IO;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler;
@@ -47,15 +48,12 @@ namespace Testsuite.AppTest.Tests
             Assert.True(Import(out var imported));
             import.UpdateTestcaseCollection(session, imported, utility, folder, null);
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
-
-            // The file's test case name is taken now: a second import creates nothing.
-            Assert.False(Import(out var again));
-            Assert.Empty(again);
         }
 
         /// <summary>
         /// The project tree's import (069 ImportTestcases) first asks, in a message box, whether test cases of the same name
-        /// are overwritten: declined, it ends with nothing imported; confirmed, it imports the file its file dialog is given.
+        /// are overwritten: declined, it ends with nothing imported; confirmed, it imports the file its file dialog is given,
+        /// and a second time, from another file, overwrites the test case of that name.
         /// </summary>
         [Fact]
         public void TheProjectTreesImportImportsTheChosenFileOnceItsWarningIsConfirmed()
@@ -69,6 +67,13 @@ namespace Testsuite.AppTest.Tests
             host.Run("confirm OK");
             host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"));
             Assert.Contains("Motor_Start (TestsuiteData)", host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests"));
+
+            string file = Path.Combine(host.Project.ProjectPath, "Sample.tat");
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat")).Replace("Tester", "Verifier"));
+            host.Run("confirm OK");
+            host.Run("answer " + file);
+            Assert.Contains("TestcaseImportCompletedSuccessfully", host.Run("Testsuite.ApplicationTest.ImportTestCase @Tests"));
+            Assert.Equal("Verifier", ((IBrowsable)host.Browsable(host.Find("Motor_Start"))).GetService<IPropertyContainer>()["Author"].PropertyValue);
         }
     }
 }

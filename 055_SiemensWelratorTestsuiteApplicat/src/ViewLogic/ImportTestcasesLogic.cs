@@ -1,6 +1,7 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.DomainLogic.Internal;
+using Siemens.Welrator.Testsuite.ApplicationTest.Common.Constants;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
@@ -18,14 +19,14 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic
     {
         /// <summary>
         /// Runs the import workflow on the files chosen in the dialog, beneath the folder the
-        /// arguments name; existing test cases are not overwritten. Gives the created test cases.
+        /// arguments name; test cases of the same name are overwritten, as the user confirmed. Gives the created test cases.
         /// </summary>
         internal bool ExecuteWorkflow(Dictionary<string, object> importArguments, IImportExportPayload payload, IWorkflow workflow,
             IPlatformWrapper platformWrapper, out List<ITestcaseDO> testcaseDoCollection, out Status status)
         {
             var information = new TestsuiteInformation { Data = new Dictionary<string, object>(importArguments) };
             information.Data["FilePath"] = payload.FilePath;
-            information.Data["FileImportOptions"] = "None";
+            information.Data[CommandArgumentConstants.FileImportOptions] = CommandArgumentConstants.LoadOptionOverride;
             IWorkflowResult result = workflow.Execute(platformWrapper, new List<TestsuiteInformation> { information }, true);
             status = result.Status;
             testcaseDoCollection = result.Result is ImportResult importResult && importResult.CreatedTestcases != null

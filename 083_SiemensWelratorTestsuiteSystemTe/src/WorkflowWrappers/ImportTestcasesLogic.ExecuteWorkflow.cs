@@ -12,11 +12,13 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers
     {
         /// <summary>
         /// Runs the import workflow on the files the dialog chose, with the target folder's
-        /// attributes; hands out the test cases it created and the workflow's status.
+        /// attributes, test cases of the same name overwritten (the user confirmed it); hands out the test cases it
+        /// created and the workflow's status.
         /// </summary>
         internal bool ExecuteWorkflow(Dictionary<string, object> testcaseAttributes, IImportExportPayload payload, IWorkflow workflow, IPlatformWrapper platformWrapper, out List<ISystemTestcaseDO> importedTestcases, out Status workflowStatus)
         {
             testcaseAttributes["FilePath"] = payload.FilePath;
+            testcaseAttributes["FileImportOptions"] = "Override";
             var result = workflow.Execute(platformWrapper, new List<TestsuiteInformation> { new TestsuiteInformation { Data = testcaseAttributes } }, true);
             workflowStatus = result.Status;
             importedTestcases = (result.Result as ImportResult?)?.CreatedTestcases ?? new List<ISystemTestcaseDO>();

@@ -92,7 +92,7 @@ namespace Testsuite.Tests.Styleguide
         /// <summary>
         /// The project tree's import (033 ImportRuleset, Styleguide/import.txt) first asks whether rulesets of the same name
         /// are overwritten: declined, nothing is imported; confirmed, its file dialog takes the rulesets file, whose ruleset is
-        /// imported with its rules.
+        /// imported with its rules; the project tree's export (033 ExportRuleset) writes it to the file its dialog takes.
         /// </summary>
         [Fact]
         public void ProjectTreeImportAnsweredAtItsPromptKeepsTheRules()
@@ -105,6 +105,10 @@ namespace Testsuite.Tests.Styleguide
             host.Run("answer " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Rulesets.xml"));
             Assert.Contains("Block names (TestsuiteData)", host.Run("Application.Styleguide.ImportRuleset @Rules"));
             Assert.Equal(new[] { "At most 24 characters", "No Temp in names" }, ((IBrowsable)host.Browsable(host.Find("Block names"))).GetService<IRulesetDO>().Rules.Select(rule => rule.Name));
+            string file = Path.Combine(host.Project.ProjectPath, "Exported.xml");
+            host.Run("answer " + file);
+            Assert.Contains("ExportCompleted", host.Run("Testsuite.Styleguide.ExportRuleset \"@Block names\""));
+            Assert.Contains("<Rule Name='No Temp in names' Type='NameContainsRule'", File.ReadAllText(file));
         }
 
         /// <summary>PlatformHost with a styleguide folder Rules.</summary>

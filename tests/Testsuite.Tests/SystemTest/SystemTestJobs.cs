@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Renrebex.Testsuite.Runtime;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
@@ -11,6 +12,7 @@ using Siemens.Welrator.Testsuite.Common.OpcuaInjection.DataModel;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
 using Siemens.Welrator.Testsuite.Common.Semantics;
 using Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper;
+using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.data;
@@ -114,6 +116,26 @@ namespace Testsuite.Tests.SystemTest
             Assert.Equal(new[] { "Start motor", "Stop" }, again.Select(t => (string)t.Data["Name"]));
             Assert.Contains("ASSERT.Equal", (string)again[0].Data["TestcaseData"]);
             Assert.All(again, t => Assert.False(t.Data.ContainsKey("ErrorMessage")));
+        }
+
+        /// <summary>
+        /// The project tree's import (057, Yes at its overwrite prompt) imports SystemTest/Conveyor.tst, and again from
+        /// another file overwrites the test case of that name.
+        /// </summary>
+        [Fact]
+        public void ProjectTreeImportAnsweredAtItsPromptImportsAndOverwrites()
+        {
+            var host = ProjectTreeJobs.Start("SystemTest", "SystemTestFolder");
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Conveyor.tst");
+            host.Run("confirm Yes");
+            host.Run("answer " + file);
+            Assert.Contains("Conveyor (TestsuiteData)", host.Run("Testsuite.SystemTest.ImportTestcase @Tests"));
+            string changed = Path.Combine(host.Project.ProjectPath, "Conveyor.tst");
+            File.WriteAllText(changed, File.ReadAllText(file).Replace("T#10ms", "T#20ms"));
+            host.Run("confirm Yes");
+            host.Run("answer " + changed);
+            Assert.Contains("TestcaseImportCompletedSuccessfully", host.Run("Testsuite.SystemTest.ImportTestcase @Tests"));
+            Assert.Contains("WAIT(T#20ms);", ((IBrowsable)host.Browsable(host.Find("Conveyor"))).GetService<ISystemTestcaseDO>().TestcaseData);
         }
 
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
