@@ -13,7 +13,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         CfcInLibrary = DomainObjectIds.Cfc.Type,
         Invocation = DomainObjectIds.Invocation.Type,
         IOVariable = DomainObjectIds.IOVariable.Type,
-        Variable = DomainObjectIds.Variable.Type,
+        Variable = DomainObjectIds.VariableRoot.Type,
         ExternalVariable = DomainObjectIds.ExternalVariable.Type,
         ExternalVariableReference = DomainObjectIds.SymbolicReference.Type,
     }

@@ -301,7 +301,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         Default = 0,
         Suppress = 2,
         Special = 1,
-        // The names the callers use: other names of the values above, and the further values they need.
+        // The names the callers use: other names of the three modes Statement.SetMainTask takes (the containing task,
+        // a task given, no main task of its own), as each caller sets or reads it.
         Set = Special,
         SpecificTask = Special,
         Explicit = Special,
@@ -312,20 +313,23 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Interfaces
         Undefined = Default,
         Automatic = Default,
         Inherited = Default,
-        NoSpecification = Default,
+        // additional tasks: the first associated task is left out, the main task a task given keeps there
+        NoSpecification = Special,
         SUPPRESSED = Suppress,
-        Disabled = Suppress,
+        // a statement that runs in its program's task (TaskWatcher: implicit use)
+        Disabled = Default,
         Unassigned = Suppress,
-        UseOtherTask = 3,
+        UseOtherTask = Special,
         // a new statement's stored mode (0): it runs in its containing task, as an instance of a type made cyclic does
         UseContainingTask = Default,
-        AutoDetectTask = 5,
-        ShareToControl = 6,
+        AutoDetectTask = Suppress,
+        // an instance's main task is the first of the tasks given (ShareToControl, Freewheeling, Flexible, Task)
+        ShareToControl = UseOtherTask,
         Cyclic = UseContainingTask,
-        Task = 8,
-        EventTriggered = 9,
-        Freewheeling = 10,
-        Flexible = 11,
+        Task = UseOtherTask,
+        EventTriggered = AutoDetectTask,
+        Freewheeling = UseOtherTask,
+        Flexible = UseOtherTask,
         PRG_MAIN_MODE_FREELY = 12,
         // a statement that runs in the task it is given (DCC: a block in its runtime group)
         Direct = UseOtherTask,
