@@ -551,13 +551,15 @@ namespace PlatformHost
             return tree.ToString();
         }
 
-        // The files in the working folder, the project folder and the folders the arguments name (their subfolders included),
+        // The files in the working folder, the project folder (its subfolders included) and the folders the arguments name,
         // with their write times.
         private HashSet<string> Files(IEnumerable<string> words)
         {
-            var folders = new[] { Environment.CurrentDirectory, Project?.ProjectPath ?? Environment.CurrentDirectory }.Concat(words.Select(w => w.Substring(w.IndexOf('=') + 1))
+            var folders = new[] { Environment.CurrentDirectory }.Concat(words.Select(w => w.Substring(w.IndexOf('=') + 1))
                 .Where(p => p.IndexOfAny(Path.GetInvalidPathChars()) < 0 && (p.Contains("/") || p.Contains("\\"))).Select(p => Path.GetDirectoryName(Path.GetFullPath(p))));
-            return new HashSet<string>(folders.Where(Directory.Exists).Distinct().SelectMany(d => Directory.GetFiles(d, "*", SearchOption.AllDirectories))
+            string project = Project?.ProjectPath;
+            return new HashSet<string>(folders.Where(Directory.Exists).Distinct().SelectMany(d => Directory.GetFiles(d))
+                .Concat(Directory.Exists(project) ? Directory.GetFiles(project, "*", SearchOption.AllDirectories) : new string[0])
                 .Select(f => f + "|" + File.GetLastWriteTimeUtc(f).Ticks + "|" + new FileInfo(f).Length));
         }
 
