@@ -89,7 +89,6 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Constants
         SystemTestEditor,
         VCAutoTests,
         System,
-        GUI,
         TestcaseEditor,
         SiclApplicationTest,
         TSVSConfig,
@@ -100,10 +99,11 @@ namespace Siemens.Welrator.Testsuite.Common.Resources.Constants
         INTEGRATED,
         SapLocal,
         // One subtype under several names: an application test case's (written on create and import, read by its
-        // clipboard) and a system test case's.
+        // clipboard) and a system test case's (written on create and import, read by its clipboard).
         XmlDefaultApplicationName = TestcaseEditor,
         Integrated = TestcaseEditor,
         MultiTestingSystem = System,
+        GUI = System,
     }
 
     /// <summary>

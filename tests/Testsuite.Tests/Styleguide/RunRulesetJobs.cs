@@ -47,6 +47,9 @@ namespace Testsuite.Tests.Styleguide
         public void RulesetRunLogsTheBlocksThatPassAndBreakTheRule()
         {
             var (host, ruleset, _) = RulesetOnTheProgram();
+            // from the platform the run command asks the licence first: refused, nothing runs
+            Assert.Contains("result: Failed", host.Run("Application.Styleguide.RunRuleset @Styleguide"));
+            Assert.False(Directory.Exists(Path.Combine(host.Project.ProjectPath, "Logs")));
             var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
             var folder = (IBrowsable)host.Find("Styleguide");
             var handler = new RunRulesetHandler(new TestsuiteLogger(), new RulesetFeedbackProvider(host.WorkingContext), TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.SPL).GetUIDataProvider());

@@ -120,7 +120,7 @@ namespace Testsuite.Tests.SystemTest
 
         /// <summary>
         /// The project tree's import (057, Yes at its overwrite prompt) imports SystemTest/Conveyor.tst, and again from
-        /// another file overwrites the test case of that name.
+        /// another file overwrites the test case of that name; the imported test case is copied and pasted.
         /// </summary>
         [Fact]
         public void ProjectTreeImportAnsweredAtItsPromptImportsAndOverwrites()
@@ -136,6 +136,9 @@ namespace Testsuite.Tests.SystemTest
             host.Run("answer " + changed);
             Assert.Contains("TestcaseImportCompletedSuccessfully", host.Run("Testsuite.SystemTest.ImportTestcase @Tests"));
             Assert.Contains("WAIT(T#20ms);", ((IBrowsable)host.Browsable(host.Find("Conveyor"))).GetService<ISystemTestcaseDO>().TestcaseData);
+            // an imported test case is copied and pasted as a created one (its subtype, written GUI, is the one its clipboard reads)
+            host.Run("Common.Copy @Conveyor");
+            Assert.Contains("Conveyor_1 (TestsuiteData)", host.Run("Common.Paste @Tests"));
         }
 
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
