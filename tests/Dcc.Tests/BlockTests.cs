@@ -7,6 +7,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.AccessControl;
+using Siemens.Automation.CommonServices.ClipboardService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.MC.Drives.Acx;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
@@ -19,6 +20,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
 using Siemens.MC.Drives.Dcc.Openness;
 using Siemens.MC.Drives.Dcc.Openness.DccExceptions;
 using Siemens.MC.Drives.Dcc.Openness.Roles;
+using Siemens.Welrator.ES.Interfaces;
 using Xunit;
 
 namespace Dcc.Tests
@@ -78,15 +80,15 @@ namespace Dcc.Tests
         [Fact]
         public void Publish_MakesAPinADccParameterOfTheDriveObject_AsABicoParameterToo_AndUnpublishRemovesIt()
         {
-            List<DccPinRole> mul = Pins(Block(NewChart("Torque"), "MUL"));
+            DccPinRole q = Pins(Block(NewChart("Torque"), "AND"))[2]; // a BOOL output: the parameter's values are uint
             var parameters = new ParameterManager(m_Host.WorkingContext, Axis1);
 
-            Assert.IsType<DccParameterRole>(Action(mul[2], "Openness.Publish", "parameterNumber", 21520, "setAsBico", true).ReturnValue);
-            UBlockPin pin = mul[2].DccObject.PeelAs<UBlockPin>();
+            Assert.IsType<DccParameterRole>(Action(q, "Openness.Publish", "parameterNumber", 21520, "setAsBico", true).ReturnValue);
+            UBlockPin pin = q.DccObject.PeelAs<UBlockPin>();
             Assert.True(pin.IsPublished && pin.IsBico);
             Assert.True(parameters.IsParameterAlreadyDefined(21520));
 
-            Assert.Equal(CommandReturnCodes.Success, Action(mul[2], "Openness.Unpublish").ReturnCode);
+            Assert.Equal(CommandReturnCodes.Success, Action(q, "Openness.Unpublish").ReturnCode);
             Assert.False(parameters.IsParameterAlreadyDefined(21520));
         }
 
@@ -173,26 +175,37 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Blocks_OfAnImportedLibrary_AreInserted_AndTheLibraryUpdateMovesThemToItsOtherVersion()
+        public void Blocks_OfAnImportedLibrary_AreInserted_AndPlacingABlockOfItsOtherVersionUpdatesThemToIt()
         {
-            var version1 = (ICoreObject)ImportLibrary("UnsignedLibrary", out DcbLibrary library).ReturnValue;
+            ImportLibrary("UnsignedLibrary", out DcbLibrary library);
             Assert.Equal(new ushort[] { 73, 74 }, library.SdOaInfo.SupportedSinamicsTypeIdsList); // the devices the package's description names
-            var add = (DccBlockRole)Send(NewChart("Sum"), "Common.Create", "AggregationName", "Blocks", "Initializer",
+            ChartRole chart = NewChart("Sum");
+            var add = (DccBlockRole)Send(chart, "Common.Create", "AggregationName", "Blocks", "Initializer",
                 new Dictionary<string, object> { ["BlockType"] = "ADD_MY", ["LibraryName"] = "MyBlocks" }).ReturnValue;
             UBlockType Type() => new UBlock(add.DccObject.PeelAs<UBlock>().VariableRoot).UBlockType;
             Assert.Equal("MyBlocks V 1.0.0", Type().LibraryName + " " + Type().VersionString);
 
-            var version11 = (ICoreObject)ImportLibrary("UnsignedLibrary_V1.1", out _).ReturnValue;
-            var updater = new LibraryUpdater(m_Host.WorkingContext);
-            ICoreObject controlUnit = DccDeviceNavigation.GetMainNonProgrammableTargetData(Axis1);
-            // the user declines the update (the message box left unanswered), then confirms it
-            Assert.False(updater.UpdateLibrary(new ULibrary(version1), new ULibrary(version11), controlUnit).IsOK);
+            // version 1.1's ADD_MY copied in the library and pasted into the chart, as the chart editor pastes into its partition
+            ICoreObject version11 = new ULibrary((ICoreObject)ImportLibrary("UnsignedLibrary_V1.1", out _).ReturnValue).GetDefinedDcbTypeVerObjects().Single().CoreObject;
+            var clipboard = (IClipboardService)m_Host.WorkingContext.DlcManager.Load(ClipboardUtility.ClipboardDlcId);
+            IFormatterCache copy = clipboard.CreateFormatterCache();
+            ((IClipboardSource)version11.GetCoreService(typeof(IClipboardSource))).ProvideCopyData(copy, false);
+            clipboard.SetClipboardData(copy.SharedDataObject);
+            UChart sum = (UChart)chart.DccObject;
+            var partition = (Siemens.Welrator.FunctionCharts.Editor.Interfaces.IWiringEditorDiagram)sum.CfcBody.EnumerateLinkedObjects(Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Cfc.Relations.Partitions).First();
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            CommandResult Paste() => partition.GetClipboardTarget().DoPasteExecute(processor.CreateCommand("Common.Paste", new System.Collections.ArrayList { partition }, new NameObjectCollection()));
+
+            // the library update asks the user: declined (the message box left unanswered), nothing changes; confirmed, the
+            // chart's block moves to version 1.1 and the placed block is its second one
+            Assert.NotEqual(CommandReturnCodes.Success, Paste().ReturnCode);
             Assert.Equal("V 1.0.0", Type().VersionString);
             m_Host.Run("confirm OK");
-            Assert.True(updater.UpdateLibrary(new ULibrary(version1), new ULibrary(version11), controlUnit).IsOK);
+            Assert.Equal(CommandReturnCodes.Success, Paste().ReturnCode);
 
             Assert.Equal("V 1.1.0", Type().VersionString);
             Assert.Equal(new[] { "X1", "X2", "X3", "Y" }, Pins(add).Select(pin => pin["Name"].PropertyValue));
+            Assert.Equal(new[] { "add_my_1", "add_my_2" }, sum.Blocks.Select(block => block.Name));
         }
 
         /// <summary>

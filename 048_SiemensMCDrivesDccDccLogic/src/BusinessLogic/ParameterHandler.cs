@@ -475,12 +475,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             object maxValue;
 
             // Outputs of a known data type get the full range of their parameter data type, not
-            // the pin's own min and max.
+            // the pin's own min and max, in the form the parameter's values take (bool as uint).
             if (uPin.IsOutput && uPin.DataType != DccDataType.TYPE_UNKNOWN)
             {
                 var dataType = uPin.ParameterDataType;
-                minValue = DataTypeHelper.GetMinValue(dataType);
-                maxValue = DataTypeHelper.GetMaxValue(dataType);
+                minValue = UParameter.PinValueToParameterValue(DataTypeHelper.GetMinValue(dataType));
+                maxValue = UParameter.PinValueToParameterValue(DataTypeHelper.GetMaxValue(dataType));
             }
             else
             {
