@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace PlcSimAddin.Tests
@@ -73,6 +74,10 @@ namespace PlcSimAddin.Tests
                 + "property: PlcSim.Sequence.Adapter.Time = 00:00:00.200" + nl, output);
             // the output Pump (unchecked in the dialog) gives no step
             Assert.DoesNotContain("Pump", output.Substring(output.IndexOf("> ProjectHandler.ImportTrace", StringComparison.Ordinal)));
+            // the editor's import asks too (its context is a view context): Sequence_2's 9 rows and 6 steps, Sequence_1's 3 rows
+            string editor = output.Substring(output.IndexOf("> UI.PlcSim.Sequence.ImportTrace", StringComparison.Ordinal));
+            Assert.Contains("feedback: accept: Import from trace" + nl + "feedback: Information: SequenceImportTraceSucceeded" + nl, editor);
+            Assert.Equal(18, Regex.Matches(editor, "SequenceRow \\(SequenceRow\\)").Count);
         }
 
         [Fact]

@@ -17,6 +17,10 @@ namespace Siemens.Automation.FrameApplication
         public const string DlcId = "Siemens.Automation.FrameApplication.ViewManager";
 
         public IWorkingContext WorkingContext { get; private set; }
+        // Views live in a view context: the manager's own, else one below it.
+        private IWorkingContext ViewContext => WorkingContext == null || WorkingContext.IsViewContext ? WorkingContext
+            : m_ViewContext ?? (m_ViewContext = new Basics.WorkingContext(WorkingContextEnvironment.Client, WorkingContext, WorkingContext));
+        private IWorkingContext m_ViewContext;
         public string ClassName { get { return GetType().FullName; } }
         public PreDetachResults CanUnload { get { return PreDetachResults.ResultOk; } }
         public bool Attach(IWorkingContext workingContext) { WorkingContext = workingContext; return true; }
@@ -57,7 +61,7 @@ namespace Siemens.Automation.FrameApplication
 
             public IFrame Show(string viewId, object payload)
             {
-                IWorkingContext workingContext = m_Manager.WorkingContext;
+                IWorkingContext workingContext = m_Manager.ViewContext;
                 var view = workingContext == null ? null : workingContext.DlcManager.Load(viewId) as IView;
                 if (view == null)
                 {
@@ -68,7 +72,7 @@ namespace Siemens.Automation.FrameApplication
                 view.ViewFrame = frame;
                 view.SetPayload(payload);
                 // The view shown last has the focus: commands no registered target takes go to it.
-                var router = workingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as global::Siemens.Automation.CommonServices.CommandRouter;
+                var router = m_Manager.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as global::Siemens.Automation.CommonServices.CommandRouter;
                 if (router != null) router.FocusedComponent = view;
                 if (!m_Initializing)
                 {
