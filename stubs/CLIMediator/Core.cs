@@ -23,7 +23,7 @@ namespace CLIMediator
         /// <summary>The adapter's icon of the object (a blank one for objects of exchange files).</summary>
         public IntPtr Icon = Core.BlankIcon;
         public List<AutomationObjectAttribute> Attributes = new List<AutomationObjectAttribute>();
-        public List<AutomationObjectRelation> Relations = new List<AutomationObjectRelation>();
+        public List<Link> Relations = new List<Link>();
 
         /// <summary>Objects of two trees are counterparts when type, specialized type and name agree.</summary>
         public string Key
@@ -35,6 +35,13 @@ namespace CLIMediator
         {
             return Attributes.Where(a => a.Name == attribute).Select(a => a.Value).FirstOrDefault();
         }
+    }
+
+    /// <summary>A relation of an object (e.g. a block's TypeObject, a statement's MainTask): the related object of the same tree.</summary>
+    internal sealed class Link
+    {
+        public string Name;
+        public Node Node;
     }
 
     /// <summary>A working context: the objects of one exchange, with its settings and its system transaction.</summary>
@@ -291,7 +298,10 @@ namespace CLIMediator
             return ResultCode.OK;
         }
 
-        /// <summary>Reads type, name, attributes and relations of an adapter's object through its adapter.</summary>
+        /// <summary>
+        /// Reads type, name, attributes and relations of an adapter's object through its adapter. A relation's value is
+        /// the related object's id (its handle); a relation to an object outside the context is left out.
+        /// </summary>
         public static void Read(Context context, Node node)
         {
             IAutomationEnvironment environment = context.Environment;
@@ -310,11 +320,12 @@ namespace CLIMediator
                 node.Icon = icon.IntPtr;
             IList<ObjectAttribute> attributes;
             IList<MultilingualObjectAttribute> multilingual;
-            if (CSAdapterMediator.AttributesGet(Index, environment, handle, false, false, false, false, out attributes, out multilingual) == ResultCode.OK && attributes != null)
+            if (CSAdapterMediator.AttributesGet(Index, environment, handle, false, false, false, true, out attributes, out multilingual) == ResultCode.OK && attributes != null)
+            {
                 node.Attributes = attributes.Where(a => !a.isRelation).Select(a => new AutomationObjectAttribute() { Name = a.name, Value = a.value ?? "" }).ToList();
-            IList<AutomationObjectRelation> relations;
-            if (CSAdapterMediator.RelationsGet(Index, environment, handle, out relations) == ResultCode.OK && relations != null)
-                node.Relations = relations.ToList();
+                node.Relations = attributes.Where(a => a.isRelation).Select(a => new Link() { Name = a.name, Node = context.Nodes.FirstOrDefault(n => n.Handle.Handle.ToString() == a.value) })
+                    .Where(l => l.Node != null).ToList();
+            }
         }
 
         public static void Close(Context context)
@@ -365,7 +376,7 @@ namespace CLIMediator
         {
             return new XElement("Object", new XAttribute("Type", node.Type), new XAttribute("SpecializedType", node.SpecializedType), new XAttribute("Name", node.Name),
                 node.Attributes.Select(a => new XElement("Attribute", new XAttribute("Name", a.Name), new XAttribute("Value", a.Value ?? ""))),
-                node.Relations.Select(r => new XElement("Relation", new XAttribute("Name", r.Name), new XAttribute("Object", r.RelatedObject ?? ""))),
+                node.Relations.Select(r => new XElement("Relation", new XAttribute("Name", r.Name), new XAttribute("Object", r.Node.Name), new XAttribute("Type", r.Node.Type))),
                 node.Children.Select(Element));
         }
 
@@ -389,6 +400,10 @@ namespace CLIMediator
                 context.Selection.Add(new AutomationObjectSmartPointerAndTypeInfo() { TypeName = (string)selected.Attribute("Type"), SpecializedTypeName = (string)selected.Attribute("SpecializedType"), ObjectName = (string)selected.Attribute("Name") });
             foreach (XElement element in root.Elements("Object"))
                 ReadObject(element, context.Top);
+            // a relation names an object of the file by its type and name (the objects are in the elements' order)
+            foreach (var read in root.Elements("Object").DescendantsAndSelf("Object").Zip(context.Nodes, (element, node) => new { element, node }))
+                read.node.Relations = read.element.Elements("Relation").Select(r => new Link() { Name = (string)r.Attribute("Name"),
+                    Node = context.Nodes.FirstOrDefault(n => n.Type == (string)r.Attribute("Type") && n.Name == (string)r.Attribute("Object")) }).Where(l => l.Node != null).ToList();
             return ResultCode.OK;
         }
 
@@ -401,8 +416,7 @@ namespace CLIMediator
                 Type = (string)element.Attribute("Type") ?? "",
                 SpecializedType = (string)element.Attribute("SpecializedType") ?? "",
                 Name = (string)element.Attribute("Name") ?? "",
-                Attributes = element.Elements("Attribute").Select(a => new AutomationObjectAttribute() { Name = (string)a.Attribute("Name"), Value = (string)a.Attribute("Value") }).ToList(),
-                Relations = element.Elements("Relation").Select(r => new AutomationObjectRelation() { Name = (string)r.Attribute("Name"), RelatedObject = (string)r.Attribute("Object") }).ToList()
+                Attributes = element.Elements("Attribute").Select(a => new AutomationObjectAttribute() { Name = (string)a.Attribute("Name"), Value = (string)a.Attribute("Value") }).ToList()
             };
             s_FileObjects[node.Handle.Handle] = node;
             parent.Children.Add(node);
@@ -431,9 +445,10 @@ namespace CLIMediator
         {
             if (target.AddressType == 0 || target.AddressType == FileAddressType)
                 return ResultCode.NotSupported;
-            Node sourceRoot = source.Top.Children.Count == 1 ? source.Top.Children[0] : source.Top;
-            Node targetRoot = target.Top.Children.Count == 1 ? target.Top.Children[0] : target.Top;
+            Node sourceRoot = Root(source.Top), targetRoot = Root(target.Top);
             ResultCode result = ImportNode(source, sourceRoot, target, targetRoot, mode, suppressDeletion);
+            if (result == ResultCode.OK)
+                result = ImportRelations(sourceRoot, target, targetRoot);
             if (result == ResultCode.OK)
                 result = CSAdapterMediator.ImportTermination(Index, target.AddressType, target.Environment);
             return result;
@@ -486,6 +501,48 @@ namespace CLIMediator
                     node.Children.Remove(extra);
                 }
             return result;
+        }
+
+        /// <summary>
+        /// Hands the adapter the master's relations its counterpart lacks, once all objects are imported (the related
+        /// object's name is the path the adapter takes), and so on below.
+        /// </summary>
+        private static ResultCode ImportRelations(Node master, Context target, Node node)
+        {
+            ResultCode result = ResultCode.OK;
+            foreach (Link link in master.Relations.Where(l => !node.Relations.Any(r => r.Name == l.Name && r.Node.Name == l.Node.Name)))
+                if ((result = CSAdapterMediator.RelationUpdate(Index, target.Environment, node.Handle, master.Handle, link.Name, link.Node.Name)) != ResultCode.OK)
+                    return result;
+            foreach (Node masterChild in master.Children)
+            {
+                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key);
+                if (child != null && (result = ImportRelations(masterChild, target, child)) != ResultCode.OK)
+                    return result;
+            }
+            return result;
+        }
+
+        /// <summary>The root object of a tree that holds one, else the tree.</summary>
+        private static Node Root(Node top)
+        {
+            return top.Children.Count == 1 ? top.Children[0] : top;
+        }
+
+        /// <summary>
+        /// The object of a context that pairs with an object of another tree, as Import pairs them: the same keys from
+        /// the roots down; null when the context has none.
+        /// </summary>
+        public static Node Counterpart(Node node, Context context)
+        {
+            var keys = new List<string>();
+            Node top = node;
+            for (; top.Parent != null; top = top.Parent)
+                keys.Insert(0, top.Key);
+            Node counterpart = Root(context.Top);
+            foreach (string key in keys.Skip(Root(top) == top ? 0 : 1))
+                if ((counterpart = counterpart.Children.FirstOrDefault(c => c.Key == key)) == null)
+                    break;
+            return counterpart;
         }
 
         /// <summary>

@@ -146,11 +146,18 @@ namespace CLIMediator
             return ResultCode.OK;
         }
 
-        /// <summary>An object has no counterpart in another working context here: found stays false.</summary>
+        /// <summary>The counterpart in this working context of an object of another (an exchange file's, an import's source).</summary>
         public static ResultCode GetCounterpartObject(AutomationWorkingContextWrapper workingContext, AutomationObjectSmartPointer objectHandle, ref AutomationObjectSmartPointer counterpartHandle, ref bool found)
         {
-            found = false;
-            return Core.Context(workingContext.WorkingContextID) == null ? ResultCode.KeyNotFound : ResultCode.OK;
+            Context context = Core.Context(workingContext.WorkingContextID);
+            if (context == null)
+                return ResultCode.KeyNotFound;
+            Node node = Core.FileNode(objectHandle) ?? Core.Contexts.Values.Where(c => c != context).Select(c => c.Find(objectHandle)).FirstOrDefault(n => n != null);
+            Node counterpart = node == null ? null : Core.Counterpart(node, context);
+            found = counterpart != null;
+            if (found)
+                counterpartHandle = counterpart.Handle;
+            return ResultCode.OK;
         }
 
         public static ResultCode GetCurrentSystemTransaction(AutomationWorkingContextWrapper workingContext, ref AutomationTransactionWrapper currentSystemTransaction, ref TransactionMode currentSystemTransactionMode)
@@ -331,7 +338,7 @@ namespace CLIMediator
 
         public static ResultCode RelationGet(AutomationEnvironmentWrapper context, AutomationObjectSmartPointer handle, [MarshalAs(UnmanagedType.LPWStr)] string relName, ref bool isWellKnown, IntPtr relatedObject)
         {
-            return Text(handle, relatedObject, n => n.Relations.Where(r => r.Name == relName).Select(r => r.RelatedObject).FirstOrDefault());
+            return Text(handle, relatedObject, n => n.Relations.Where(r => r.Name == relName).Select(r => r.Node.Name).FirstOrDefault());
         }
 
         public static ResultCode InitRelationsGet(AutomationEnvironmentWrapper context, AutomationObjectSmartPointer handle, ref int count)
@@ -346,9 +353,9 @@ namespace CLIMediator
 
         public static ResultCode OneRelationGet(int index, ref ObjectRelationWrapper relation)
         {
-            AutomationObjectRelation one = (AutomationObjectRelation)Core.Pending["FileRelations"][index];
+            Link one = (Link)Core.Pending["FileRelations"][index];
             relation.name = one.Name;
-            relation.relatedObject = one.RelatedObject;
+            relation.relatedObject = one.Node.Name;
             return ResultCode.OK;
         }
 

@@ -55,6 +55,7 @@ EXPORT(GetAttributeService) EXPORT(SetAttributeService) EXPORT(SetAttributesServ
 EXPORT(InitAttributeObjects) EXPORT(GetAttribute) EXPORT(RemoveAttributeObjects)
 EXPORT(InitChildObjects) EXPORT(GetChildObject) EXPORT(RemoveChildObjects)
 EXPORT(InitRelations) EXPORT(GetRelation) EXPORT(RemoveRelations) EXPORT(AddRelationService) EXPORT(RemoveRelationService)
+EXPORT(InitRelationObjects) EXPORT(GetRelationObject) EXPORT(RemoveRelationObjects)
 #elif defined(DATAEXCHANGEFRAMEWORK)
 EXPORT(AddressTypeFromString) EXPORT(GetDataExchangeModel) EXPORT(GetObjectScope) EXPORT(GetUnattendedMode)
 EXPORT(GetDeletionAtTargetSettings) EXPORT(GetContextObjects) EXPORT(SetContextObjects)

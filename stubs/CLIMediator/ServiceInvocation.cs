@@ -501,6 +501,30 @@ namespace CLIMediator
             Core.Pending.Remove("Relations");
         }
 
+        /// <summary>The objects an object's relation of that name names (in the object's own tree).</summary>
+        public static ResultCode InitRelationObjects(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext, AutomationObjectSmartPointer objectHandle,
+            [MarshalAs(UnmanagedType.LPWStr)] string relationName, bool unattended, ref int count)
+        {
+            Context context = ContextOf(workingContext);
+            Node node = context == null ? Core.FileNode(objectHandle) : context.Find(objectHandle);
+            if (node == null)
+                return ResultCode.KeyNotFound;
+            Core.Pending["RelationObjects"] = node.Relations.Where(r => r.Name == relationName).Select(r => r.Node.Handle).ToList();
+            count = Core.Pending["RelationObjects"].Count;
+            return ResultCode.OK;
+        }
+
+        public static ResultCode GetRelationObject(int index, ref AutomationObjectSmartPointer objectHandle)
+        {
+            objectHandle = (AutomationObjectSmartPointer)Core.Pending["RelationObjects"][index];
+            return ResultCode.OK;
+        }
+
+        public static void RemoveRelationObjects()
+        {
+            Core.Pending.Remove("RelationObjects");
+        }
+
         public static ResultCode AddRelationService(AutomationTransactionWrapper transaction, AutomationWorkingContextWrapper workingContext, AutomationObjectSmartPointer objectHandle,
             [MarshalAs(UnmanagedType.LPWStr)] string relationName, AutomationObjectSmartPointer relatedObject, bool unattended)
         {

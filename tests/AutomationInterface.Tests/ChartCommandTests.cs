@@ -102,7 +102,7 @@ namespace AutomationInterface.Tests
                 dialog.Close();
             });
             Assert.Equal(CommandReturnCodes.Success, result);
-            Assert.Equal("Charts,Resource,Declarations,Conveyor,Lighting", shown);
+            Assert.Equal("Charts,Resource,Declarations,Conveyor,ExternalVarDeclaration,VarDeclaration,Cfc,Lighting,ExternalVarDeclaration,VarDeclaration,Cfc", shown);
         }
 
         /// <summary>

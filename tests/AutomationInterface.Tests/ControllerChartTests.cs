@@ -130,6 +130,75 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "Conveyor|Standard belt|", "Lighting|Lights|" }, Charts(plc));
         }
 
+        /// <summary>
+        /// A chart's content: a block of a type the controller has (as a user's project has its block types), its pins'
+        /// value and operand (a tag: the chart's external variable) and its main task (a task of the controller) are
+        /// exported, and imported into a controller with that type and task as they were; an empty controller refuses the
+        /// file (082 makes no block type).
+        /// </summary>
+        [Fact]
+        public void ABlocksPinValueOperandAndTaskAreExportedAndImported_ItsTypeMustBeInTheController()
+        {
+            ICoreObject plc = Controller("PLC_B"), copy = Controller("PLC_C");
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Drive";
+            IDomainObject drive = TypeAndTask(plc).CreateChild(chart).Object;
+            var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = Declarations(plc).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
+            block[DomainObjectIds.VariableRoot.Attributes.Name] = "M1";
+            Assert.True(drive.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration).CreateChild(block).IsOK);
+            IDomainObject m1 = drive.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration).GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Single();
+            IDomainObject[] pins = m1.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().ToArray();
+            Assert.True(((IExpression)pins[0]).Assign("Start").IsOK);
+            Assert.True(EsResultHelper.IsNullOrOK(pins[1].SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.VariableMember.Attributes.Value, "5" } })));
+            Assert.True(((IStatement)m1.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, "Main").IsOK);
+            string file = Path.Combine(Exchange.Folder, "Blocks-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            TypeAndTask(copy);
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
+            Assert.Equal("Drive/M1:Motor IN1=0<Start IN2=5 task Main", Blocks(copy));
+            Assert.Equal(Blocks(plc), Blocks(copy));
+            ICoreObject empty = Controller("PLC_0");
+            Assert.NotEqual(CommandReturnCodes.Success, Openness("Import", empty, "xmlFilePath", file));
+            Assert.Empty(Charts(empty));
+        }
+
+        /// <summary>The controller's block type Motor (inputs IN1 BOOL, IN2 INT) and its task Main; its charts' declarations.</summary>
+        private static IDomainObject TypeAndTask(ICoreObject plc)
+        {
+            IDomainObject resource = Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null).Object;
+            var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
+            type[DomainObjectIds.FunctionBlock.Attributes.Name] = "Motor";
+            foreach (var pin in new[] { Tuple.Create("IN1", IecDataType.BOOL), Tuple.Create("IN2", IecDataType.INT) })
+            {
+                var input = new IOVariableParams();
+                input[DomainObjectIds.IOVariable.Attributes.Name] = pin.Item1;
+                input[DomainObjectIds.IOVariable.Attributes.SectionType] = SectionType.VarInput;
+                input[DomainObjectIds.IOVariable.Attributes.DataType] = pin.Item2;
+                type.IOVariables.Add(input);
+            }
+            var task = new ObjectParams(DomainObjectIds.Task.Type);
+            task[DomainObjectIds.Task.Attributes.Name] = "Main";
+            Assert.True(resource.CreateChild(task).IsOK);
+            Assert.True(Declarations(plc).CreateChild(type).IsOK);
+            return Declarations(plc);
+        }
+
+        private static IDomainObject Declarations(ICoreObject plc)
+        {
+            return Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).GetResource(plc).GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
+        }
+
+        /// <summary>The controller's blocks, each "chart/block:type", its pins "name=value&lt;operand" and its main task.</summary>
+        private static string Blocks(ICoreObject plc)
+        {
+            return string.Join(";", ChartObjects(plc).SelectMany(chart => chart.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration)
+                .GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Select(block => chart.Name + "/" + block.Name + ":"
+                    + block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeObject).Name
+                    + string.Concat(block.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().Select(pin => " " + pin.Name + "=" + pin.GetAttribute(DomainObjectIds.VariableMember.Attributes.Value)
+                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSink).Cast<IDomainObject>().Select(a => "<" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression).Name))))
+                    + " task " + string.Join(",", block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement).GetLinkedObjects(DomainObjectIds.Statement.Relations.AssociatedTasks).Cast<IDomainObject>().Select(t => t.Name)))));
+        }
+
         /// <summary>A controller made as the platform makes one: a station, the controller below it.</summary>
         public static ICoreObject Controller(string name)
         {
