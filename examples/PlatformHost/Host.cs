@@ -261,6 +261,13 @@ namespace PlatformHost
             {
                 return output.Append(Property(words[1], words[2].Substring(1), words[0] == "wait")).ToString();
             }
+            if (words[0] == "expand" && words.Count == 2 && words[1].StartsWith("@"))
+            {
+                // the expand arrow of a row of the focused view's grid clicked
+                object row = GridRow(words[1].Substring(1));
+                if (row != null) FocusedGrid().ExpandRow(row);
+                return output.Append(row == null ? "error: No object " + words[1] + Environment.NewLine : string.Empty).ToString();
+            }
             if (words[0] == "state" && words.Count == 4 && words[3].StartsWith("@"))
             {
                 return output.Append(State(words[1], words[2], words[3].Substring(1))).ToString();
@@ -507,12 +514,17 @@ namespace PlatformHost
         private object GridRow(string name)
         {
             Match indexed = Regex.Match(name, @"^(.*?)(?:\[(\d+)\])?$");
+            var rows = FocusedGrid()?.GridData;
+            return rows == null ? null : Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Where(row => row?.GetType().Name == indexed.Groups[1].Value)
+                .Skip(indexed.Groups[2].Success ? int.Parse(indexed.Groups[2].Value) - 1 : 0).FirstOrDefault();
+        }
+
+        private Siemens.Automation.UI.Controls.Grid.Grid FocusedGrid()
+        {
             var view = (WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandRouter") as CommandRouter)?.FocusedComponent as Siemens.Automation.FrameApplication.IView;
             Func<System.Windows.Forms.Control, IEnumerable<System.Windows.Forms.Control>> controls = null;
             controls = control => new[] { control }.Concat(control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(controls));
-            var rows = view?.Control == null ? null : controls(view.Control).OfType<Siemens.Automation.UI.Controls.Grid.Grid>().FirstOrDefault()?.GridData;
-            return rows == null ? null : Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Where(row => row?.GetType().Name == indexed.Groups[1].Value)
-                .Skip(indexed.Groups[2].Success ? int.Parse(indexed.Groups[2].Value) - 1 : 0).FirstOrDefault();
+            return view?.Control == null ? null : controls(view.Control).OfType<Siemens.Automation.UI.Controls.Grid.Grid>().FirstOrDefault();
         }
 
         /// <summary>A value as printed: a browsable by its name, a collection of browsables by theirs.</summary>

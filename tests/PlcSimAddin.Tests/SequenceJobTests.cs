@@ -57,6 +57,7 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: EventTable.ParameterColumn = 3" + nl, output);
             Assert.Contains(info + nl, output);
             Assert.Contains(info + "Siemens.Automation.Basics.ImageResource" + nl, output.Substring(output.IndexOf("@EventParameterRow[3]", StringComparison.Ordinal)));
+            Assert.Contains("> property EventTable.ParameterColumn=16#1A @EventParameterRow[7]" + nl + "property: EventTable.ParameterColumn = 16#001A" + nl, output);
         }
     }
 }
