@@ -4,6 +4,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
+using IChartAccessControl = Siemens.Welrator.FunctionCharts.Logic.Interfaces.IChartAccessControl;
 using Siemens.Welrator.FunctionCharts.PublicCoreModel;
 
 namespace Siemens.Automation.AutomationInterface
@@ -12,7 +13,8 @@ namespace Siemens.Automation.AutomationInterface
     /// One object of the tree an adapter object hands to the working context on export. The tree follows the
     /// adapter description: the linked objects of each child relation whose type the relation includes (a chart
     /// folder's browsing proxy as its master's domain object), those of the invisible child relations (their children
-    /// count as this object's), and the folder children.
+    /// count as this object's), and the folder children; nothing below a protected object whose adapter checks
+    /// protection (a protected chart).
     /// </summary>
     internal class ObjectTreeElement
     {
@@ -58,7 +60,9 @@ namespace Siemens.Automation.AutomationInterface
             ContextObjects contextObjects = projectManager.ContextObjects;
             element.m_Object = obj;
             element.m_Adapter = contextObjects.GetAdapter(adapterName, specializedType, false);
-            if (element.m_Adapter == null)
+            IChartAccessControl access = element.m_Adapter == null || !element.m_Adapter.CheckProtection ? null
+                : (obj as System.IServiceProvider)?.GetService(typeof(IChartAccessControl)) as IChartAccessControl;
+            if (element.m_Adapter == null || access != null && access.GetProtection() != null)
                 return ResultCode.OK;
             foreach (AdapterInformation.ChildRelation relation in element.m_Adapter.ChildRelations)
                 foreach (KeyValuePair<object, AdapterInformation.IncludedType> child in Linked(obj, relation))

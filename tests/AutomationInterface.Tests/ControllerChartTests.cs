@@ -29,7 +29,7 @@ namespace AutomationInterface.Tests
         /// <summary>
         /// Export of a controller with two charts, one protected: the import of an exchange file into the empty
         /// controller creates its charts (resource, charts, the folder path); the export writes both, the protected
-        /// one by its name only.
+        /// one by its name only (none of its parts).
         /// </summary>
         [Fact]
         public void ImportCreatesTheChartsAndTheExportWritesThem_AProtectedChartByNameOnly()
@@ -44,6 +44,7 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "Conveyor", "Lighting" }, programs.Select(p => (string)p.Attribute("Name")));
             Assert.Equal(new[] { "Name=Conveyor", "Comment=Belt", "Author=Plant", "FolderPath=Line_1/Drives" }, Attributes(programs[0]));
             Assert.Equal(new[] { "Name=Lighting" }, Attributes(programs[1]));
+            Assert.Equal(new[] { 3, 0 }, programs.Select(p => p.Elements("Object").Count()));
         }
 
         /// <summary>
