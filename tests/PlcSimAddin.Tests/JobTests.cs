@@ -158,6 +158,8 @@ namespace PlcSimAddin.Tests
             Assert.Contains("> UI.PlcSim.Sequence.StateColumnCondition RowCondition=Disable @SequenceRow[2]" + System.Environment.NewLine + "result: Success"
                 + System.Environment.NewLine + "> ", added);
             Assert.Contains("        Trigger (Trigger)" + System.Environment.NewLine + "        TimeFormat (TimeFormat)", added);
+            string deleted = output.Substring(output.IndexOf("> Common.Delete @SequenceRow[2]" + System.Environment.NewLine + "result: Success", System.StringComparison.Ordinal));
+            Assert.Contains("      Sequence_1 (Sequence)" + System.Environment.NewLine + row + row + row + "        Trigger (Trigger)", deleted);
             Assert.Contains("> ProjectHandler.Sequence.ImportExcel @Sequences" + System.Environment.NewLine + "result: ParameterLoadFailed", output);
         }
 

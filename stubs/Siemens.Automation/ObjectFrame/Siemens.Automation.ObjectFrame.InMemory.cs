@@ -468,9 +468,9 @@ namespace Siemens.Automation.ObjectFrame
             DeletePropagated();
             m_DeletedFrom = m_Parent;
             m_DeletedIndex = m_Parent?.Links(ParentRelation, true).IndexOf(this) ?? -1;
-            m_Parent?.Remove(ParentRelation, this);
             IsDeleting = false;
             IsDeleted = true;
+            m_Parent?.Remove(ParentRelation, this);
             RecordDeletion();
             ObjectDeletedEvent?.Invoke(this, new CoreObjectEventArgs(this));
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).Deleted());
