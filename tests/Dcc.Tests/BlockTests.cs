@@ -161,6 +161,20 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void Copy_OfAChartWithBlocks_IsPastedWithTheBlocksAndTheirConnection()
+        {
+            ChartRole chart = NewChart("Speed");
+            Action(Pins(Block(chart, "ADD"))[2], "Openness.Connect", "partner", Pins(Block(chart, "MUL"))[0]);
+
+            Assert.Contains("result: Success", m_Host.Run("Common.Copy @Drive_3/Axis_1/ResourceData2/Speed"));
+            Assert.Contains("result: Success", m_Host.Run("Common.Paste @Drive_3/Axis_1/FunctionChartsFolder"));
+            RoleBase copy = Related(Container(Axis1), "Charts").Single(role => (string)role["Name"].PropertyValue == "Speed_1");
+            List<DccBlockRole> blocks = Related(copy, "Blocks").Cast<DccBlockRole>().ToList();
+            Assert.Equal(new[] { "add_1", "mul_1" }, blocks.Select(block => block["Name"].PropertyValue));
+            Assert.Single(Related(Pins(blocks[1])[0], "Connections"));
+        }
+
+        [Fact]
         public void Library_BehindTheStudioSignatureCheck_IsImportedIntoTheProjectLibrary()
         {
             CommandResult result = ImportLibrary("UnsignedLibrary", out DcbLibrary library);
@@ -241,17 +255,22 @@ namespace Dcc.Tests
         /// <summary>A new chart of a drive object (the first one unless given), made through its licensed chart container role.</summary>
         private ChartRole NewChart(string name, ICoreObject driveObject = null)
         {
-            driveObject = driveObject ?? Axis1;
+            return Assert.IsAssignableFrom<ChartRole>(Send(Container(driveObject ?? Axis1), "Common.Create", "AggregationName", "Charts", "Initializer", new Dictionary<string, object> { ["Name"] = name }).ReturnValue);
+        }
+
+        private ChartContainerRole Container(ICoreObject driveObject)
+        {
             var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, driveObject));
-            var container = new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(driveObject, null)), m_Host.WorkingContext);
-            return Assert.IsAssignableFrom<ChartRole>(Send(container, "Common.Create", "AggregationName", "Charts", "Initializer", new Dictionary<string, object> { ["Name"] = name }).ReturnValue);
+            return new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(driveObject, null)), m_Host.WorkingContext);
         }
 
         private DccBlockRole Block(ChartRole chart, string type) => (DccBlockRole)Send(chart, "Common.Create", "AggregationName", "Blocks", "Initializer", Type(type)).ReturnValue;
 
         private static Dictionary<string, object> Type(string name) => new Dictionary<string, object> { ["BlockType"] = name };
 
-        private static List<DccPinRole> Pins(DccBlockRole block) => block.GetRelatedObjects(new[] { "Pins" }, null, null, null, BrowsableCollectionBehavior.Default).Cast<DccPinRole>().ToList();
+        private static List<DccPinRole> Pins(DccBlockRole block) => Related(block, "Pins").Cast<DccPinRole>().ToList();
+
+        private static IEnumerable<RoleBase> Related(RoleBase role, string relation) => role.GetRelatedObjects(new[] { relation }, null, null, null, BrowsableCollectionBehavior.Default).Cast<RoleBase>();
 
         /// <summary>An API action on the role, its parameters as the Openness layer hands them on.</summary>
         private CommandResult Action(RoleBase role, string commandId, params object[] parameters)

@@ -127,3 +127,29 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public RelationId? GetInverse(object role) => role is RelationId id && m_Inverses.TryGetValue(id, out RelationId inverse) ? inverse : (RelationId?)null;
     }
 }
+
+namespace Siemens.Automation.ObjectFrame
+{
+    using System.Linq;
+
+    /// <summary>
+    /// A core copy's links beside the aggregation (a block's type, a task substitute's task) go to the copy of an object the
+    /// call copied, else to the object itself; left out are the link to a source's own parent and the links between an
+    /// object and what its delete takes along (a chart's proxy, the proxy's chart).
+    /// </summary>
+    public partial class CoreObject
+    {
+        internal void CopyLinksFrom(CoreObject source, Dictionary<CoreObject, CoreObject> copies)
+        {
+            var meta = m_Context.CorePersistence.CoreMeta;
+            foreach (var links in source.m_Links.Where(links => links.Key is Meta.RelationId && !meta.PropagatesDelete(links.Key) && !meta.PropagatesDelete(meta.GetInverse(links.Key))).ToList())
+            {
+                foreach (var target in links.Value.OfType<CoreObject>().Where(target => (target != source.m_Parent || copies.ContainsKey(target)) && !target.IsDeleted).ToList())
+                {
+                    var linked = copies.TryGetValue(target, out CoreObject copy) ? copy : target;
+                    if (!Linked(links.Key).Contains(linked)) Insert(links.Key, linked, -1);
+                }
+            }
+        }
+    }
+}

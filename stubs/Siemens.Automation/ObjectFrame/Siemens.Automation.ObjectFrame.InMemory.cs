@@ -152,11 +152,12 @@ namespace Siemens.Automation.ObjectFrame
             return new CoreObjectCollection(candidates.Where(coreQuery.Matches));
         }
 
-        // Copies every source with its attributes and aggregated children below the target parent.
+        // Copies every source with its attributes and aggregated children below the target parent, and their other links.
         public ICoreObject[] CopyObjects(ICopyParams parameters)
         {
             var copyParams = (CopyParams)parameters;
             var copies = new List<ICoreObject>();
+            var tree = new Dictionary<CoreObject, CoreObject>();
             foreach (var source in copyParams.Sources)
             {
                 // A name the target parent already holds for the type is the conflict resolver's: the copy gets the next
@@ -170,7 +171,7 @@ namespace Siemens.Automation.ObjectFrame
                     resolution = conflicts[0].ConflictResolution;
                 }
                 if (resolution == ConflictResolution.Skip) continue;
-                var copy = CopyObject((CoreObject)source.Key, copyParams.CopyLookupContainer);
+                var copy = CopyObject((CoreObject)source.Key, copyParams.CopyLookupContainer, tree);
                 if (resolution == ConflictResolution.AddWithNewName)
                 {
                     string stem = System.Text.RegularExpressions.Regex.Replace(NameOf(source.Key), @"_\d+$", string.Empty);
@@ -179,6 +180,7 @@ namespace Siemens.Automation.ObjectFrame
                 ((CoreObject)copyParams.TargetParent).AddChild(source.Value, copy, -1);
                 copies.Add(copy);
             }
+            foreach (var copied in tree) copied.Value.CopyLinksFrom(copied.Key, tree);
             return copies.ToArray();
         }
 
@@ -197,13 +199,14 @@ namespace Siemens.Automation.ObjectFrame
             return CopyObjects(copyParams);
         }
 
-        private CoreObject CopyObject(CoreObject source, CoreCopyLookupContainer lookup)
+        private CoreObject CopyObject(CoreObject source, CoreCopyLookupContainer lookup, Dictionary<CoreObject, CoreObject> tree)
         {
             var copy = (CoreObject)CreateInstance(source.GetObjectType(), null, new CreateParams { Transient = source.IsTransient });
             copy.CopyAttributesFrom(source);
-            foreach (var child in source.ChildLinks)
+            tree.Add(source, copy);
+            foreach (var child in source.ChildLinks.Where(child => child.Key == child.Value.ParentRelation))
             {
-                copy.AddChild(child.Key, CopyObject(child.Value, lookup), -1);
+                copy.AddChild(child.Key, CopyObject(child.Value, lookup, tree), -1);
             }
             if (lookup != null && lookup.IsRegistered(source)) lookup.SetCopy(source, copy);
             return copy;
