@@ -129,7 +129,9 @@ namespace PlatformHost
                         DlcManager.Register(id, host.LoadType(type));
                         if (element.Name == "BrowsingExtension")
                         {
-                            CoreObject.BrowsingExtensions.Add(new KeyValuePair<string, string>((string)element.Attribute("objectType"), id));
+                            // each host of the process reads the registrations again: an extension is registered once
+                            var extension = new KeyValuePair<string, string>((string)element.Attribute("objectType"), id);
+                            if (!CoreObject.BrowsingExtensions.Contains(extension)) CoreObject.BrowsingExtensions.Add(extension);
                         }
                         if (element.Name == "Hook" && element.Attribute("objectType") != null)
                         {

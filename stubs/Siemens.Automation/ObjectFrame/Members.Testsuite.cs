@@ -69,8 +69,7 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>Adds the children the browsing extensions registered for the object's type give (none: the collection as it is).</summary>
         internal BrowsableCollection AddExtensionChildren(BrowsableCollection children, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter)
         {
-            // each host of the process registers its extensions again: each once
-            foreach (var extension in BrowsingExtensions.Where(e => e.Key == ((IBrowsableTypeInfo)this).TypeName).Distinct().ToList())
+            foreach (var extension in BrowsingExtensions.Where(e => e.Key == ((IBrowsableTypeInfo)this).TypeName).ToList())
             {
                 var added = ((IGenericBrowserBrowsingExtension)WorkingContext.DlcManager.Load(extension.Value)).GetAdditionalChildren(this, relationNames ?? new[] { "AggregatedElements" }, filter, sorter, children);
                 foreach (IBrowsable browsable in added?.Cast<IBrowsable>().ToList() ?? new List<IBrowsable>())
