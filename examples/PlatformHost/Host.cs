@@ -401,10 +401,7 @@ namespace PlatformHost
                     adapter.PropertyChanged += (sender, e) => { };
                 }
                 Func<string> text = () => (adapter.TypeConverter != null ? adapter.TypeConverter.ConvertTo(null, culture, adapter.PropertyValue, typeof(string)) : adapter.PropertyValue)?.ToString();
-                for (DateTime end = DateTime.Now.AddSeconds(30); wait && text() != idAndText.Substring(equals + 1) && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                }
+                if (wait) Until(() => text() == idAndText.Substring(equals + 1));
                 return "property: " + id + " = " + text() + Environment.NewLine;
             }
             catch (Exception e)
@@ -425,15 +422,21 @@ namespace PlatformHost
             try
             {
                 var row = (Siemens.Automation.DomainServices.IDomainGridObject)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)Find(objectName)).GetBusinessLogic(id);
-                for (DateTime end = DateTime.Now.AddSeconds(30); parts.Length > 1 && row.GetAttributeState(parts[0]).ToString() != parts[1] && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                }
+                if (parts.Length > 1) Until(() => row.GetAttributeState(parts[0]).ToString() == parts[1]);
                 return "state: " + parts[0] + " = " + row.GetAttributeState(parts[0]) + Environment.NewLine;
             }
             catch (Exception e)
             {
                 return "error: " + (e is TargetInvocationException ? e.InnerException : e).Message + Environment.NewLine;
+            }
+        }
+
+        /// <summary>Runs the UI thread's messages until the condition holds, at most 30 s.</summary>
+        internal static void Until(Func<bool> reached)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(30); !reached() && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+            {
+                System.Windows.Forms.Application.DoEvents();
             }
         }
 

@@ -81,10 +81,7 @@ namespace PlatformHost.PlcSim
             bool reached = true;
             foreach (string name in command.Arguments.Keys)
             {
-                for (DateTime end = DateTime.Now.AddSeconds(30); read(name)?.ToString() != command.Arguments[name] as string && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                }
+                Host.Until(() => read(name)?.ToString() == command.Arguments[name] as string);
                 reached &= read(name)?.ToString() == command.Arguments[name] as string;
                 if (typeof(FullViewService).GetProperty(name) == null)
                     Console.WriteLine("compact side: " + name + " = " + read(name));
