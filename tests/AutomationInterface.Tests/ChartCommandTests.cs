@@ -96,7 +96,7 @@ namespace AutomationInterface.Tests
             {
                 Func<TreeNode, IEnumerable<TreeNode>> all = null;
                 all = node => new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(all));
-                TreeView tree = Exchange.All(dialog).OfType<TreeView>().Single();
+                TreeView tree = DifferenceViewerTests.All(dialog).OfType<TreeView>().Single();
                 tree.ExpandAll();
                 shown = string.Join(",", tree.Nodes.Cast<TreeNode>().SelectMany(all).Select(n => n.Text));
                 dialog.Close();

@@ -11,7 +11,7 @@ namespace AutomationInterface.Tests
 {
     public class DifferenceViewerTests
     {
-        private static IEnumerable<Control> All(Control control)
+        internal static IEnumerable<Control> All(Control control)
         {
             return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
         }

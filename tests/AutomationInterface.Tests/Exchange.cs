@@ -79,11 +79,6 @@ namespace AutomationInterface.Tests
             }
         }
 
-        public static System.Collections.Generic.IEnumerable<Control> All(Control control)
-        {
-            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
-        }
-
         /// <summary>The control of that name in a window.</summary>
         public static T Control<T>(Form form, string name) where T : Control
         {
@@ -93,7 +88,7 @@ namespace AutomationInterface.Tests
         /// <summary>A file dialog answered as the user does: the file's name typed into its name box, then its accept button.</summary>
         public static void AnswerFileDialog(Form dialog, string file)
         {
-            All(dialog).OfType<ComboBox>().First(b => b.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            DifferenceViewerTests.All(dialog).OfType<ComboBox>().First(b => b.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
             ((Button)dialog.AcceptButton).PerformClick();
         }
 
