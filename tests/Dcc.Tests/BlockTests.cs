@@ -228,9 +228,7 @@ namespace Dcc.Tests
         private CommandResult ImportLibrary(string folder, out DcbLibrary library)
         {
             string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", folder);
-            string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".zip");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            ZipFile.CreateFromDirectory(source, file);
+            string file = DccJobTests.Zip(folder);
             using (var xml = new MemoryStream(File.ReadAllBytes(Path.Combine(source, "MyBlocks.xml"))))
             using (var iniStream = File.OpenRead(Path.Combine(source, "MyBlocks.ini")))
             {

@@ -321,11 +321,11 @@ namespace Dcc.Tests
         }
 
         /// <summary>The example folder packed as a zip file (the form the DCC parts read).</summary>
-        private string Zip(string exampleFolder)
+        internal static string Zip(string exampleFolder)
         {
             string file = Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid() + ".zip");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            ZipFile.CreateFromDirectory(Example(exampleFolder), file);
+            ZipFile.CreateFromDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", exampleFolder), file);
             return file;
         }
     }
