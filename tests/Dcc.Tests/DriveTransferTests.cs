@@ -13,11 +13,10 @@ namespace Dcc.Tests
     public class DriveTransferTests
     {
         private readonly PlatformHost.Host m_Host;
-        private readonly string m_Folder = AppDomain.CurrentDomain.BaseDirectory;
 
         public DriveTransferTests()
         {
-            m_Host = PlatformHost.Host.Start(m_Folder, Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid().ToString()));
+            m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Dcc.Tests", Guid.NewGuid().ToString()));
             m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1,Servo_2");
         }
 
