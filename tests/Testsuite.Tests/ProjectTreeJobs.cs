@@ -105,7 +105,8 @@ namespace Testsuite.Tests
         /// <summary>
         /// Job 6 behind the licence: the Openness execution of a test case (085, as its dispatcher runs it after the licence
         /// check) opens the test case's editor view logic on its saved text and runs it on the runtime stand-in: the failing
-        /// assert is in the log file.
+        /// assert is in the log file. Run a second time in the session (the hidden editor view of the first run leaves the
+        /// session with its logic), it opens the test case again: the log files hold both runs.
         /// </summary>
         [Fact]
         public void OpennessExecutionOfATestcase()
@@ -117,13 +118,16 @@ namespace Testsuite.Tests
             Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
             var testcase = created[0];
             EditorLogic(host, session, testcase, "opc.tcp://localhost:4840");
-            SaveText(session, testcase, c_Script);
+            SaveText(session, testcase, c_Script.Replace("Speed, 0", "Speed, 7"));
             var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             var command = processor.CreateCommand("Testsuite.SystemTest.Openness.ExecuteTestcase", new System.Collections.ArrayList { testcase },
                 new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("systemtestcase", testcase) } } });
-            var result = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExecuteTestcase(SystemTestTargetRepo.GetInstance.GetSemanticDataProvider).Execute(command);
-            Assert.Equal(CommandReturnCodes.Successful, result.ReturnCode);
+            var handler = new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExecuteTestcase(SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
+            Assert.Equal(CommandReturnCodes.Successful, handler.Execute(command).ReturnCode);
             Assert.Contains("Error: \"Motor_DB\".Running:", File.ReadAllText(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Single()));
+            Assert.Equal(CommandReturnCodes.Successful, handler.Execute(command).ReturnCode);
+            string log = string.Concat(Directory.GetFiles(Path.Combine(host.Project.ProjectPath, "Logs")).Select(File.ReadAllText));
+            Assert.Equal(2, log.Split(new[] { "Error: \"Motor_DB\".Speed:" }, StringSplitOptions.None).Length - 1);
         }
 
         /// <summary>
