@@ -318,7 +318,8 @@ namespace CLIMediator
             Node node = Core.FileNode(handle);
             if (node == null)
                 return ResultCode.KeyNotFound;
-            Core.Pending["FileAttributes"] = node.Attributes.Where(a => ServiceInvocation.Items<AutomationObjectAttributeName>(attrNames, inAttrNamesCount).Any(n => n.Name == a.Name)).ToList();
+            AutomationObjectAttributeName[] names = ServiceInvocation.Items<AutomationObjectAttributeName>(attrNames, inAttrNamesCount);
+            Core.Pending["FileAttributes"] = node.Attributes.Where(a => names.Any(n => n.Name == a.Name)).ToList();
             count = Core.Pending["FileAttributes"].Count;
             return ResultCode.OK;
         }

@@ -381,8 +381,9 @@ namespace CLIMediator
         {
             Context context = ContextOf(workingContext);
             Node parent = context == null ? null : context.Find(parentHandle) ?? context.Top;
+            AutomationObjectAttribute[] wanted = Items<AutomationObjectAttribute>(identifiers, identifierCount);
             Node found = parent == null ? null : parent.Children.FirstOrDefault(c => c.Type == typeName && (string.IsNullOrEmpty(specializedTypeName) || c.SpecializedType == specializedTypeName)
-                && Items<AutomationObjectAttribute>(identifiers, identifierCount).All(i => (i.Name == "Name" ? c.Name : c.Value(i.Name)) == i.Value));
+                && wanted.All(i => (i.Name == "Name" ? c.Name : c.Value(i.Name)) == i.Value));
             if (found == null)
                 return ResultCode.KeyNotFound;
             objectHandleOut = found.Handle;
