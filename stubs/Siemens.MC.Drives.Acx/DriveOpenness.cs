@@ -59,7 +59,7 @@ namespace Siemens.MC.Drives.Acx.Openness
             }
             var related = new BrowsableCollection(new IBrowsable[0], sorter, filter, collectionBehavior);
             IWorkingContext workingContext = ((CoreObject)m_CoreObject).WorkingContext;
-            foreach (string extension in CoreObject.BrowsingExtensions.Where(e => e.Key == TypeName).Select(e => e.Value).Distinct().ToList())
+            foreach (string extension in CoreObject.BrowsingExtensions.Where(e => e.Key == TypeName).Select(e => e.Value).ToList())
             {
                 var children = ((IGenericBrowserBrowsingExtension)workingContext.DlcManager.Load(extension)).GetChildren(this, relationNames ?? new string[0], filter, sorter, collectionBehavior);
                 foreach (IBrowsable child in children.Cast<IBrowsable>().ToList())
