@@ -198,7 +198,8 @@ namespace Dcc.Tests
             UBlockType Type() => new UBlock(add.DccObject.PeelAs<UBlock>().VariableRoot).UBlockType;
             Assert.Equal("MyBlocks V 1.0.0", Type().LibraryName + " " + Type().VersionString);
 
-            // version 1.1's ADD_MY copied in the library and pasted into the chart, as the chart editor pastes into its partition
+            // version 1.1's ADD_MY (its new input X3 listed after its two outputs) copied in the library and pasted into the
+            // chart, as the chart editor pastes into its partition
             ICoreObject version11 = new ULibrary((ICoreObject)ImportLibrary("UnsignedLibrary_V1.1", out _).ReturnValue).GetDefinedDcbTypeVerObjects().Single().CoreObject;
             var clipboard = (IClipboardService)m_Host.WorkingContext.DlcManager.Load(ClipboardUtility.ClipboardDlcId);
             IFormatterCache copy = clipboard.CreateFormatterCache();
@@ -217,7 +218,7 @@ namespace Dcc.Tests
             Assert.Equal(CommandReturnCodes.Success, Paste().ReturnCode);
 
             Assert.Equal("V 1.1.0", Type().VersionString);
-            Assert.Equal(new[] { "X1", "X2", "X3", "Y" }, Pins(add).Select(pin => pin["Name"].PropertyValue));
+            Assert.Equal(new[] { "X1", "X2", "X3", "Y", "Q" }, Pins(add).Select(pin => pin["Name"].PropertyValue));
             Assert.Equal(new[] { "add_my_1", "add_my_2" }, sum.Blocks.Select(block => block.Name));
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Siemens.Automation.Basics;
 using Siemens.Automation.DomainServices;
@@ -208,7 +209,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                 FinalizeGenericPinInfo(lastGenericMultiPort, genericMultiPortBundleSize);
             }
 
-            m_Params.IOVariables = iosExceptGenericMultiPorts;
+            // A block type's pins are its inputs, then its outputs (044 refuses an input behind an output), where a
+            // library may list an input after its outputs: the inputs go first, each section in declared order.
+            m_Params.IOVariables = iosExceptGenericMultiPorts.OrderBy(io => !SectionType.spInput.Equals(io[DomainObjectIds.IOVariable.Attributes.SectionType])).ToList();
         }
         #endregion
 
