@@ -48,12 +48,14 @@ namespace AutomationInterface.Tests
 
         /// <summary>
         /// Job 5, the export/import wizard (AutomationInterface.AIExportImport on a controller) answered as the user does:
-        /// export of all charts into the file chosen in its file dialog, then import of that file.
+        /// export of all charts into the file chosen in its file dialog, a chart's comment edited in the file, then import
+        /// of that file: the chart takes the comment.
         /// </summary>
         [Fact]
         public void WizardExportsAndImportsTheControllersCharts()
         {
-            ControllerChartTests.Openness("Import", ControllerChartTests.Controller("PLC_W"), "xmlFilePath", ControllerChartTests.ChartFile("Wizard", "Conveyor|Belt|"));
+            ICoreObject plc = ControllerChartTests.Controller("PLC_W");
+            ControllerChartTests.Openness("Import", plc, "xmlFilePath", ControllerChartTests.ChartFile("Wizard", "Conveyor|Belt|"));
             string file = Path.Combine(Exchange.Folder, "Wizard-" + Guid.NewGuid().ToString("N") + ".zip"), output = null;
             foreach (string choice in new[] { "exportAllRadioButton", "importRadioButton" })
             {
@@ -69,13 +71,21 @@ namespace AutomationInterface.Tests
                     Exchange.Control<Button>(dialog, choice == "importRadioButton" ? "importBrowseButton" : "exportBrowseButton").PerformClick();
                     Exchange.Control<Button>(dialog, "finishButton").PerformClick();
                 });
-                Assert.Contains("result: Success", output);
+                Assert.True(output.Contains("result: Success"), output);
+                if (choice != "exportAllRadioButton")
+                    continue;
+                using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Update))
+                using (Stream data = zip.Entries.Single(e => e.Name == "Data.xml").Open())
+                {
+                    string text = new StreamReader(data).ReadToEnd();
+                    Assert.Contains("Name=\"Conveyor\"", text);
+                    data.SetLength(0);
+                    var writer = new StreamWriter(data);
+                    writer.Write(text.Replace("Value=\"Belt\"", "Value=\"Belt, 2 m/s\""));
+                    writer.Flush();
+                }
             }
-            using (ZipArchive zip = ZipFile.OpenRead(file))
-            using (var reader = new StreamReader(zip.Entries.Single(e => e.Name == "Data.xml").Open()))
-            {
-                Assert.Contains("Name=\"Conveyor\"", reader.ReadToEnd());
-            }
+            Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|" }, ControllerChartTests.Charts(plc));
         }
 
         /// <summary>

@@ -95,17 +95,17 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// A merged file's folder the controller lacks: the adapter imports no folder as an object (a chart's folder path
-        /// makes it), and the core goes on without it; no error is shown (the merge runs on a UI thread of its own, where
-        /// the user sees each window it opens).
+        /// A merged file's folder the controller lacks, before its charts: the adapter imports no folder as an object (a
+        /// chart's folder path makes it), and the core goes on without it to the charts; no error is shown (the user sees
+        /// each window the merge opens).
         /// </summary>
         [Fact]
         public void MergeOfAFolderTheAdapterDoesNotImportShowsNoError()
         {
             ICoreObject plc = Controller("PLC_F");
             AutomationObjectReference reference = Reference(plc, "Conveyor|Belt|");
-            XDocument file = ExchangeFile("Conveyor|Belt|");
-            file.Root.Element("Object").Add(Level("FolderData", "Pumps", ""));
+            XDocument file = ExchangeFile("Conveyor|Belt, 2 m/s|");
+            file.Root.Element("Object").AddFirst(Level("FolderData", "Pumps", ""));
             string merge = Path.Combine(Exchange.Folder, "MergeFolder-" + Guid.NewGuid().ToString("N") + ".xml");
             file.Save(merge);
             ResultCode result = ResultCode.Error;
@@ -114,6 +114,7 @@ namespace AutomationInterface.Tests
                 dialog => { shown.Add(dialog.Text); dialog.Close(); });
             Assert.Equal(ResultCode.OK, result);
             Assert.Empty(shown);
+            Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|" }, Charts(plc));
         }
 
         /// <summary>Template update: the charts take the template's attributes; what only the template has is not made.</summary>

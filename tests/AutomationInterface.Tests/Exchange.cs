@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -50,32 +51,31 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Runs the job on a UI thread of its own (where the host's closing of dialogs does not run), the user answering
-        /// each modal window it opens: answer gets it once, from that thread's idle event.
+        /// Runs the job on the platform's main thread (this one: the host started here, and 044 writes only here), the
+        /// user answering each modal window it opens: answer gets it once, from the thread's idle event. Meanwhile the
+        /// host's own answering there (its timer, which closes a window no script line answers) pauses.
         /// </summary>
         public static void Answering(System.Action job, System.Action<Form> answer)
         {
-            Thread thread = null;
+            Thread main = Thread.CurrentThread;
             var answered = new System.Collections.Generic.HashSet<Form>();
             System.EventHandler idle = (sender, e) =>
             {
-                Form dialog = Thread.CurrentThread == thread ? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible) : null;
+                Form dialog = Thread.CurrentThread == main ? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible) : null;
                 if (dialog != null && answered.Add(dialog))
                     answer(dialog);
             };
-            System.Exception error = null;
-            thread = new Thread(() => { try { job(); } catch (System.Exception e) { error = e; } }) { IsBackground = true };
+            var hostDialogs = (System.Windows.Forms.Timer)typeof(PlatformHost.Host).GetField("s_Dialogs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            hostDialogs.Stop();
             Application.Idle += idle;
             try
             {
-                thread.Start();
-                Xunit.Assert.True(thread.Join(System.TimeSpan.FromMinutes(1)), "the job did not end");
-                if (error != null)
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+                job();
             }
             finally
             {
                 Application.Idle -= idle;
+                hostDialogs.Start();
             }
         }
 
