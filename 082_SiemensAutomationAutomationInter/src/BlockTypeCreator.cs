@@ -24,10 +24,7 @@ namespace Siemens.Automation.AutomationInterface
             {
                 if (blockType == null)
                 {
-                    if (!CreateBlockType(parent, environment, adapter, master, targetPredecessor, specializedTypeName, projectManager, project, out createdObject))
-                    {
-                        return false;
-                    }
+                    return CreateBlockType(parent, environment, adapter, master, targetPredecessor, specializedTypeName, projectManager, project, out createdObject);
                 }
                 createdObject = projectManager.ContextObjects.CreateSmartPointer(blockType, adapter.Name, adapter.SpecializedType, parent.Handle, project);
                 return true;
@@ -78,10 +75,10 @@ namespace Siemens.Automation.AutomationInterface
             {
                 // Any other adapter name leaves TypeId at its default.
                 case "FunctionBlock":
-                    orgUnitParams.TypeId = 3;
+                    orgUnitParams.TypeId = DomainObjectIds.FunctionBlock.Type;
                     break;
                 case "Function":
-                    orgUnitParams.TypeId = 2;
+                    orgUnitParams.TypeId = DomainObjectIds.Function.Type;
                     break;
             }
 

@@ -109,7 +109,7 @@ namespace Siemens.Automation.AutomationInterface
                 // "C:\bin\Base.dll" with "X.dll" gives "C:\bin\X.dll". Without a backslash, the
                 // name is appended to the whole location.
                 string location = executingAssembly.Location;
-                int length = location.LastIndexOf('\\');
+                int length = location.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 if (length > 0)
                 {
                     location = location.Substring(0, length + 1);

@@ -133,11 +133,11 @@ namespace AutomationInterface.Tests
         /// <summary>
         /// A chart's content: a block of a type the controller has (as a user's project has its block types), its pins'
         /// value and operand (a tag: the chart's external variable) and its main task (a task of the controller) are
-        /// exported, and imported into a controller with that type and task as they were; an empty controller refuses the
-        /// file (082 makes no block type).
+        /// exported, and imported into a controller with that type and task as they were: the controller's type is taken
+        /// (none is made).
         /// </summary>
         [Fact]
-        public void ABlocksPinValueOperandAndTaskAreExportedAndImported_ItsTypeMustBeInTheController()
+        public void ABlocksPinValueOperandAndTaskAreExportedAndImported_TheControllersTypeIsTaken()
         {
             ICoreObject plc = Controller("PLC_B"), copy = Controller("PLC_C");
             var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
@@ -157,9 +157,66 @@ namespace AutomationInterface.Tests
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal("Drive/M1:Motor IN1=0<Start IN2=5 task Main", Blocks(copy));
             Assert.Equal(Blocks(plc), Blocks(copy));
-            ICoreObject empty = Controller("PLC_0");
-            Assert.NotEqual(CommandReturnCodes.Success, Openness("Import", empty, "xmlFilePath", file));
-            Assert.Empty(Charts(empty));
+            Assert.Equal("Motor:IN1 Input " + IecDataType.BOOL + ",IN2 Input " + IecDataType.INT, Types(copy));
+        }
+
+        /// <summary>
+        /// A chart's blocks of a type, an output's operand and a text block in a partition are exported and imported into a
+        /// controller that lacks the type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's
+        /// BlockTypeCreator), the blocks take it, the output's operand, the partition and the text block come back.
+        /// </summary>
+        [Fact]
+        public void ABlockTypeAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
+        {
+            ICoreObject plc = Controller("PLC_N"), copy = Controller("PLC_O");
+            Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null);
+            var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
+            type[DomainObjectIds.FunctionBlock.Attributes.Name] = "Scale";
+            foreach (var pin in new[] { Tuple.Create("IN", SectionType.VarInput), Tuple.Create("OUT", SectionType.VarOutput) })
+            {
+                var variable = new IOVariableParams();
+                variable[DomainObjectIds.IOVariable.Attributes.Name] = pin.Item1;
+                variable[DomainObjectIds.IOVariable.Attributes.SectionType] = pin.Item2;
+                variable[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.REAL;
+                type.IOVariables.Add(variable);
+            }
+            IDomainObject scale = Declarations(plc).CreateChild(type).Object;
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Feed";
+            IDomainObject feed = Declarations(plc).CreateChild(chart).Object, blocks = feed.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
+            foreach (string name in new[] { "S1", "S2" })
+            {
+                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = scale };
+                block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
+                Assert.True(blocks.CreateChild(block).IsOK);
+            }
+            IDomainObject s2 = blocks.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Last();
+            Assert.True(((IExpression)s2.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().Single(p => p.Name == "OUT")).Assign("Level").IsOK);
+            IDomainObject cfc = feed.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+            IDomainObject partition = cfc.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single();
+            Assert.True(EsResultHelper.IsNullOrOK(partition.SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.CfcPartition.Attributes.Name, "Line" } })));
+            var text = new ObjectParams(DomainObjectIds.TextBlock.Type);
+            text[DomainObjectIds.TextBlock.Attributes.Comment] = "Feed line";
+            text[DomainObjectIds.TextBlock.Attributes.Location] = new System.Drawing.Point(40, 20);
+            text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
+            Assert.True(cfc.CreateChild(text).IsOK);
+            string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
+            Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL, Types(copy));
+            Assert.Equal("Feed/S1:Scale IN=0.0 OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>Level task ", Blocks(copy));
+            IDomainObject copied = Chart(copy, "Feed").GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+            Assert.Equal(new[] { "Feed line at {X=40,Y=20} in Line" }, copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.TextBlocks).Cast<IDomainObject>()
+                .Select(t => t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Comment) + " at " + t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Location) + " in "
+                    + copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single(p => p.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id).Equals(t.GetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId))).Name));
+        }
+
+        /// <summary>The controller's block types, each "name:" and its pins "name section data type".</summary>
+        private static string Types(ICoreObject plc)
+        {
+            return string.Join(";", Declarations(plc).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>()
+                .Where(t => t.GetObjectType().Id == DomainObjectIds.FunctionBlock.Type).Select(t => t.Name + ":" + string.Join(",", t.GetLinkedObject(DomainObjectIds.FunctionBlock.Relations.IOVarDeclaration)
+                    .GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members).Cast<IDomainObject>().Select(v => v.Name + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType) + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType)))));
         }
 
         /// <summary>The controller's block type Motor (inputs IN1 BOOL, IN2 INT) and its task Main; its charts' declarations.</summary>
@@ -188,14 +245,15 @@ namespace AutomationInterface.Tests
             return Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).GetResource(plc).GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
         }
 
-        /// <summary>The controller's blocks, each "chart/block:type", its pins "name=value&lt;operand" and its main task.</summary>
+        /// <summary>The controller's blocks, each "chart/block:type", its pins "name=value&lt;operand" (an output's "&gt;operand") and its main task.</summary>
         private static string Blocks(ICoreObject plc)
         {
             return string.Join(";", ChartObjects(plc).SelectMany(chart => chart.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration)
                 .GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Select(block => chart.Name + "/" + block.Name + ":"
                     + block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeObject).Name
                     + string.Concat(block.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().Select(pin => " " + pin.Name + "=" + pin.GetAttribute(DomainObjectIds.VariableMember.Attributes.Value)
-                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSink).Cast<IDomainObject>().Select(a => "<" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression).Name))))
+                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSink).Cast<IDomainObject>().Select(a => "<" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression).Name))
+                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSource).Cast<IDomainObject>().Select(a => ">" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression).Name))))
                     + " task " + string.Join(",", block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement).GetLinkedObjects(DomainObjectIds.Statement.Relations.AssociatedTasks).Cast<IDomainObject>().Select(t => t.Name)))));
         }
 
