@@ -202,6 +202,7 @@ namespace Siemens.Automation.AutomationInterface
 
             // After this point, handles that point to internal adapters no longer resolve. Their
             // project entry in m_InternalAdapters is gone, so GetAutomationObject throws.
+            m_OpenInternalAdapters.Clear();
             m_InternalAssignments.Clear();
             m_InternalAdapters.Clear();
         }

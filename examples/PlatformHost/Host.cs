@@ -121,8 +121,13 @@ namespace PlatformHost
                         Siemens.Automation.FrameApplication.BrowsableGridSupport.StandardColumnSupport.BrowserColumns[id] = element.Elements("Column").Select(column => (string)column.Attribute("name")).ToList();
                         // a browser several add-ins declare follows the relations of all
                         var relations = Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations.TryGetValue(id, out var declared) ? declared : new Dictionary<string, string>();
-                        foreach (XElement relation in element.Elements("Relation")) relations[(string)relation.Attribute("type")] = (string)relation.Attribute("name");
+                        foreach (XElement relation in element.Elements("Relation")) relations[(relation.Attribute("scope") != null ? (string)relation.Attribute("scope") + ":" : "") + (string)relation.Attribute("type")] = (string)relation.Attribute("name");
                         Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserRelations[id] = relations;
+                        // the relation a child's parent is found through, and the sub-tree styles of the view's types
+                        if (element.Attribute("parent") != null) Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserParents[id] = (string)element.Attribute("parent");
+                        var styles = Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserStyles.TryGetValue(id, out var declaredStyles) ? declaredStyles : new Dictionary<string, string>();
+                        foreach (XElement style in element.Elements("Style")) styles[(string)style.Attribute("type")] = (string)style.Attribute("name");
+                        Siemens.Automation.CommonServices.StandardGenericBrowser.BrowserStyles[id] = styles;
                     }
                     else if (type != null)
                     {

@@ -161,12 +161,14 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// A chart's blocks of a type, an output's operand and a text block in a partition are exported and imported into a
-        /// controller that lacks the type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's
-        /// BlockTypeCreator), the blocks take it, the output's operand, the partition and the text block come back.
+        /// A chart's blocks of a type, connected (an output to the other block's input), an output's operand and a text block
+        /// in a partition are exported and imported into a controller that lacks the type: the type is made with its pins
+        /// (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the blocks take it, the connection (each side names
+        /// its partner pin's logical path), the output's operand, the partition and the text block come back; imported
+        /// again, the connection stays one.
         /// </summary>
         [Fact]
-        public void ABlockTypeAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
+        public void ABlockTypeAConnectionAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
         {
             ICoreObject plc = Controller("PLC_N"), copy = Controller("PLC_O");
             Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null);
@@ -190,8 +192,10 @@ namespace AutomationInterface.Tests
                 block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
                 Assert.True(blocks.CreateChild(block).IsOK);
             }
-            IDomainObject s2 = blocks.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Last();
-            Assert.True(((IExpression)s2.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().Single(p => p.Name == "OUT")).Assign("Level").IsOK);
+            IDomainObject[] pins = blocks.GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>()
+                .SelectMany(b => b.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>()).ToArray();
+            Assert.True(((IExpression)pins[3]).Assign("Level").IsOK);
+            Assert.True(((IExpression)pins[2]).Assign(pins[1]).IsOK);
             IDomainObject cfc = feed.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             IDomainObject partition = cfc.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single();
             Assert.True(EsResultHelper.IsNullOrOK(partition.SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.CfcPartition.Attributes.Name, "Line" } })));
@@ -201,10 +205,13 @@ namespace AutomationInterface.Tests
             text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
             Assert.True(cfc.CreateChild(text).IsOK);
             string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal("Feed/S1:Scale IN=0.0 OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL, Types(copy));
-            Assert.Equal("Feed/S1:Scale IN=0.0 OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>Level task ", Blocks(copy));
+            Assert.Equal(Blocks(plc), Blocks(copy));
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
+            Assert.Equal(Blocks(plc), Blocks(copy));
             IDomainObject copied = Chart(copy, "Feed").GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             Assert.Equal(new[] { "Feed line at {X=40,Y=20} in Line" }, copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.TextBlocks).Cast<IDomainObject>()
                 .Select(t => t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Comment) + " at " + t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Location) + " in "
@@ -217,6 +224,12 @@ namespace AutomationInterface.Tests
             return string.Join(";", Declarations(plc).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>()
                 .Where(t => t.GetObjectType().Id == DomainObjectIds.FunctionBlock.Type).Select(t => t.Name + ":" + string.Join(",", t.GetLinkedObject(DomainObjectIds.FunctionBlock.Relations.IOVarDeclaration)
                     .GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members).Cast<IDomainObject>().Select(v => v.Name + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType) + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType)))));
+        }
+
+        /// <summary>An assignment's partner: an operand by its name, a pin by its block's and its own ("block.pin").</summary>
+        private static string Partner(IDomainObject partner)
+        {
+            return (partner.GetObjectType().Id == DomainObjectIds.VariableMember.Type ? partner.GetParent().Name + "." : "") + partner.Name;
         }
 
         /// <summary>The controller's block type Motor (inputs IN1 BOOL, IN2 INT) and its task Main; its charts' declarations.</summary>
@@ -245,15 +258,15 @@ namespace AutomationInterface.Tests
             return Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).GetResource(plc).GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
         }
 
-        /// <summary>The controller's blocks, each "chart/block:type", its pins "name=value&lt;operand" (an output's "&gt;operand") and its main task.</summary>
+        /// <summary>The controller's blocks, each "chart/block:type", its pins "name=value&lt;partner" (an output's "&gt;partner"; an operand, or a pin "block.pin") and its main task.</summary>
         private static string Blocks(ICoreObject plc)
         {
             return string.Join(";", ChartObjects(plc).SelectMany(chart => chart.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration)
                 .GetLinkedObjects(DomainObjectIds.VarDeclaration.Relations.Members).Cast<IDomainObject>().Select(block => chart.Name + "/" + block.Name + ":"
                     + block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeObject).Name
                     + string.Concat(block.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>().Select(pin => " " + pin.Name + "=" + pin.GetAttribute(DomainObjectIds.VariableMember.Attributes.Value)
-                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSink).Cast<IDomainObject>().Select(a => "<" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression).Name))
-                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSource).Cast<IDomainObject>().Select(a => ">" + a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression).Name))))
+                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSink).Cast<IDomainObject>().Select(a => "<" + Partner(a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression))))
+                        + string.Concat(pin.GetLinkedObjects(DomainObjectIds.VariableMember.Relations.IOAssignmentsAsSource).Cast<IDomainObject>().Select(a => ">" + Partner(a.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression))))))
                     + " task " + string.Join(",", block.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement).GetLinkedObjects(DomainObjectIds.Statement.Relations.AssociatedTasks).Cast<IDomainObject>().Select(t => t.Name)))));
         }
 

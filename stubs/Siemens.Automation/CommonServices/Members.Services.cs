@@ -133,16 +133,23 @@ namespace Siemens.Automation.CommonServices
 
     /// <summary>
     /// The generic browser: children are the objects related through the relations of the view scope (without one, the
-    /// relation declared for the browser's id and the parent's type); a child's parent
-    /// is the object it was browsed from (a core object not browsed yet: its parent).
+    /// relation declared for the browser's id and the parent's type; in a declared browser's scope, the relation declared
+    /// for that scope and type, else the scope's name); a type's declaration holds for its subtypes. A child's parent
+    /// is the object it was browsed from, else the one its browser's declared parent relation gives (a core object not
+    /// browsed yet: its parent); a node's sub-tree style is the one declared for its type.
     /// </summary>
     public partial class StandardGenericBrowser : IGenericBrowser
     {
         private readonly Dictionary<IBrowsable, IBrowsable> m_Parents = new Dictionary<IBrowsable, IBrowsable>();
         private string[] m_ViewScope = new string[0];
 
-        // The relation(s) a browser (by id) follows from a parent of a browsable type (by type name), as an add-in's registration declares them.
+        // The relation(s) a browser (by id) follows from a parent of a browsable type (by type name; in a view scope by
+        // "<scope>:<type name>"), as an add-in's registration declares them.
         public static readonly Dictionary<string, IDictionary<string, string>> BrowserRelations = new Dictionary<string, IDictionary<string, string>>();
+        // The relation through which a browser (by id) finds a child's parent, as the registration declares it.
+        public static readonly Dictionary<string, string> BrowserParents = new Dictionary<string, string>();
+        // The sub-tree style of a browser's (by id) nodes of a browsable type (by type name), as the registration declares it.
+        public static readonly Dictionary<string, IDictionary<string, string>> BrowserStyles = new Dictionary<string, IDictionary<string, string>>();
 
         public string BrowserId { get; private set; }
 
@@ -168,9 +175,10 @@ namespace Siemens.Automation.CommonServices
         {
             IDictionary<string, string> relations;
             string relation = null;
-            if (relationNames == null && m_ViewScope.Length == 0 && BrowserId != null && BrowserRelations.TryGetValue(BrowserId, out relations))
+            if (relationNames == null && BrowserId != null && BrowserRelations.TryGetValue(BrowserId, out relations))
             {
-                relations.TryGetValue(parent.GetBrowsableType().TypeName, out relation);
+                relation = m_ViewScope.Length == 0 ? Declared(relations, "", parent.GetBrowsableType())
+                    : string.Join(" ", m_ViewScope.Select(scope => Declared(relations, scope + ":", parent.GetBrowsableType()) ?? scope));
             }
             if (relation != null && relation.Contains(' '))
             {
@@ -193,8 +201,21 @@ namespace Siemens.Automation.CommonServices
 
         public IBrowsable GetParent(IBrowsable child)
         {
-            IBrowsable parent;
-            return child != null && m_Parents.TryGetValue(child, out parent) ? parent : (child as ObjectFrame.ICoreObject)?.GetParent() as IBrowsable;
+            IBrowsable parent = null;
+            string relation;
+            if (child != null && !m_Parents.TryGetValue(child, out parent) && BrowserId != null && BrowserParents.TryGetValue(BrowserId, out relation))
+            {
+                parent = child.GetRelatedObjects(new[] { relation })?.Cast<IBrowsable>().FirstOrDefault();
+            }
+            return child == null ? null : parent ?? (child as ObjectFrame.ICoreObject)?.GetParent() as IBrowsable;
+        }
+
+        // What is declared for a browsable type (by the key's prefix and its name), else for the nearest of its base types.
+        private static string Declared(IDictionary<string, string> declarations, string prefix, IBrowsableTypeInfo type)
+        {
+            string declared;
+            return type == null ? null : declarations.TryGetValue(prefix + type.TypeName, out declared) ? declared
+                : (type.GetBaseTypes() ?? new IBrowsableTypeInfo[0]).Select(baseType => Declared(declarations, prefix, baseType)).FirstOrDefault(d => d != null);
         }
 
         public bool IsLeaf(IBrowsable parent)
@@ -207,7 +228,12 @@ namespace Siemens.Automation.CommonServices
 
         public IList<string> GetRelationNames(IBrowsable browsable) { return m_ViewScope.ToList(); }
 
-        public IReadOnlyList<SubTreeStyle> GetSubTreeVisualStyles(IBrowsable browsable) { return new SubTreeStyle[0]; }
+        public IReadOnlyList<SubTreeStyle> GetSubTreeVisualStyles(IBrowsable browsable)
+        {
+            IDictionary<string, string> styles;
+            string style = BrowserId != null && BrowserStyles.TryGetValue(BrowserId, out styles) ? Declared(styles, "", browsable.GetBrowsableType()) : null;
+            return style == null ? new SubTreeStyle[0] : new[] { new SubTreeStyle(style) };
+        }
     }
 
     public static partial class BrowsablePathExtensions
