@@ -112,7 +112,7 @@ namespace AutomationInterface.Tests
                 dialog.Close();
             });
             Assert.Equal(CommandReturnCodes.Success, result);
-            Assert.Equal("Charts,Resource,Declarations,Conveyor,ExternalVarDeclaration,VarDeclaration,Cfc,Fh451MYy9JcnAYk,Lighting,ExternalVarDeclaration,VarDeclaration,Cfc,Fh451MYy9JcnAYk", shown);
+            Assert.Equal("Charts,Resource,Declarations,Conveyor,IOVarDeclaration,ExternalVarDeclaration,VarDeclaration,Cfc,Fh451MYy9JcnAYk,Lighting,IOVarDeclaration,ExternalVarDeclaration,VarDeclaration,Cfc,Fh451MYy9JcnAYk", shown);
         }
 
         /// <summary>

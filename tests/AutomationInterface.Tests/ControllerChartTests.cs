@@ -44,7 +44,7 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "Conveyor", "Lighting" }, programs.Select(p => (string)p.Attribute("Name")));
             Assert.Equal(new[] { "Name=Conveyor", "Comment=Belt", "Author=Plant", "FolderPath=Line_1/Drives" }, Attributes(programs[0]));
             Assert.Equal(new[] { "Name=Lighting" }, Attributes(programs[1]));
-            Assert.Equal(new[] { 3, 0 }, programs.Select(p => p.Elements("Object").Count()));
+            Assert.Equal(new[] { 4, 0 }, programs.Select(p => p.Elements("Object").Count()));
         }
 
         /// <summary>
@@ -157,15 +157,15 @@ namespace AutomationInterface.Tests
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal("Drive/M1:Motor IN1=0<Start IN2=5 task Main", Blocks(copy));
             Assert.Equal(Blocks(plc), Blocks(copy));
-            Assert.Equal("Motor:IN1 Input " + IecDataType.BOOL + ",IN2 Input " + IecDataType.INT, Types(copy));
+            Assert.Equal("Motor:IN1 Input " + IecDataType.BOOL + ",IN2 Input " + IecDataType.INT + ";Drive:", Types(copy));
         }
 
         /// <summary>
-        /// A chart's blocks of a type, connected (an output to the other block's input), an output's operand and a text block
-        /// in a partition are exported and imported into a controller that lacks the type: the type is made with its pins
-        /// (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the blocks take it, the connection (each side names
-        /// its partner pin's logical path), the output's operand, the partition and the text block come back; imported
-        /// again, the connection stays one.
+        /// A chart's blocks of a type, connected (an output to the other block's input), an output's operand, a text block
+        /// in a partition and the chart's interface variable are exported and imported into a controller that lacks the
+        /// type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the blocks take
+        /// it, the connection (each side names its partner pin's logical path), the output's operand, the partition, the
+        /// text block and the interface variable (ProgramVariableCreator) come back; imported again, the connection stays one.
         /// </summary>
         [Fact]
         public void ABlockTypeAConnectionAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
@@ -174,16 +174,16 @@ namespace AutomationInterface.Tests
             Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null);
             var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
             type[DomainObjectIds.FunctionBlock.Attributes.Name] = "Scale";
-            foreach (var pin in new[] { Tuple.Create("IN", SectionType.VarInput), Tuple.Create("OUT", SectionType.VarOutput) })
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type), IOVariables = new List<ObjectParams>() };
+            foreach (var pin in new[] { Tuple.Create(type, "IN", SectionType.VarInput), Tuple.Create(type, "OUT", SectionType.VarOutput), Tuple.Create(chart, "Setpoint", SectionType.VarInput) })
             {
                 var variable = new IOVariableParams();
-                variable[DomainObjectIds.IOVariable.Attributes.Name] = pin.Item1;
-                variable[DomainObjectIds.IOVariable.Attributes.SectionType] = pin.Item2;
+                variable[DomainObjectIds.IOVariable.Attributes.Name] = pin.Item2;
+                variable[DomainObjectIds.IOVariable.Attributes.SectionType] = pin.Item3;
                 variable[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.REAL;
-                type.IOVariables.Add(variable);
+                pin.Item1.IOVariables.Add(variable);
             }
             IDomainObject scale = Declarations(plc).CreateChild(type).Object;
-            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
             chart[DomainObjectIds.Program.Attributes.Name] = "Feed";
             IDomainObject feed = Declarations(plc).CreateChild(chart).Object, blocks = feed.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
             foreach (string name in new[] { "S1", "S2" })
@@ -208,7 +208,7 @@ namespace AutomationInterface.Tests
             Assert.Equal("Feed/S1:Scale IN=0.0 OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
-            Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL, Types(copy));
+            Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL + ";Feed:Setpoint Input " + IecDataType.REAL, Types(copy));
             Assert.Equal(Blocks(plc), Blocks(copy));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal(Blocks(plc), Blocks(copy));
@@ -218,11 +218,11 @@ namespace AutomationInterface.Tests
                     + copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single(p => p.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id).Equals(t.GetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId))).Name));
         }
 
-        /// <summary>The controller's block types, each "name:" and its pins "name section data type".</summary>
+        /// <summary>The controller's block types and charts, each "name:" and its interface's variables "name section data type".</summary>
         private static string Types(ICoreObject plc)
         {
             return string.Join(";", Declarations(plc).GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>()
-                .Where(t => t.GetObjectType().Id == DomainObjectIds.FunctionBlock.Type).Select(t => t.Name + ":" + string.Join(",", t.GetLinkedObject(DomainObjectIds.FunctionBlock.Relations.IOVarDeclaration)
+                .Select(t => t.Name + ":" + string.Join(",", t.GetLinkedObject(DomainObjectIds.FunctionBlock.Relations.IOVarDeclaration)
                     .GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members).Cast<IDomainObject>().Select(v => v.Name + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType) + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType)))));
         }
 
