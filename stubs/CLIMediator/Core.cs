@@ -318,9 +318,15 @@ namespace CLIMediator
             AIIcon icon;
             if (CSAdapterMediator.IconGet(Index, environment, handle, out icon) == ResultCode.OK && icon != null && icon.IntPtr != IntPtr.Zero)
                 node.Icon = icon.IntPtr;
+            ReadAttributes(context, node);
+        }
+
+        /// <summary>Reads the attributes and relations of an adapter's object (what an import compares), as Read says.</summary>
+        private static void ReadAttributes(Context context, Node node)
+        {
             IList<ObjectAttribute> attributes;
             IList<MultilingualObjectAttribute> multilingual;
-            if (CSAdapterMediator.AttributesGet(Index, environment, handle, false, false, false, true, out attributes, out multilingual) == ResultCode.OK && attributes != null)
+            if (CSAdapterMediator.AttributesGet(Index, context.Environment, node.Handle, false, false, false, true, out attributes, out multilingual) == ResultCode.OK && attributes != null)
             {
                 node.Attributes = attributes.Where(a => !a.isRelation).Select(a => new AutomationObjectAttribute() { Name = a.name, Value = a.value ?? "" }).ToList();
                 node.Relations = attributes.Where(a => a.isRelation).Select(a => new Link() { Name = a.name, Node = context.Nodes.FirstOrDefault(n => n.Handle.Handle.ToString() == a.value) })
@@ -460,11 +466,13 @@ namespace CLIMediator
             if (node != target.Top && mode != Mode.OnlyNew)
                 result = UpdateAttributes(master, target, node);
             Node predecessor = null;
+            var paired = new List<Node>();
             foreach (Node masterChild in master.Children)
             {
                 if (result != ResultCode.OK)
                     return result;
-                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key);
+                // objects of one key (a pin's connections) pair in their order, each with one master object
+                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key && !paired.Contains(c));
                 if (child == null && mode != Mode.Update)
                 {
                     AutomationObjectSmartPointer created = new AutomationObjectSmartPointer() { AddressType = target.AddressType };
@@ -480,7 +488,13 @@ namespace CLIMediator
                         continue;
                     child = target.Append(created, node.Handle);
                     child.Parent = node;
-                    Read(target, child);
+                    // the object made of the master is its counterpart: it keeps the master's type and name, and only
+                    // its attributes are read (the side of a connection imported first is the adapter's placeholder,
+                    // which has none of its own: no name or icon)
+                    child.Type = masterChild.Type;
+                    child.SpecializedType = masterChild.SpecializedType;
+                    child.Name = masterChild.Name;
+                    ReadAttributes(target, child);
                     result = ImportNode(source, masterChild, target, child, mode == Mode.OnlyNew ? Mode.Merge : mode, suppressDeletion);
                 }
                 else if (child != null)
@@ -488,6 +502,7 @@ namespace CLIMediator
                     result = ImportNode(source, masterChild, target, child, mode, suppressDeletion);
                 }
                 predecessor = child ?? predecessor;
+                paired.Add(child);
             }
             if (result == ResultCode.OK && mode == Mode.Import && !suppressDeletion)
                 foreach (Node extra in node.Children.Where(c => !master.Children.Any(m => m.Key == c.Key)).ToList())
@@ -587,7 +602,7 @@ namespace CLIMediator
                 return ResultCode.OK;
             ResultCode result = CSAdapterMediator.AttributesUpdate(Index, target.Environment, node.Handle, master.Handle, changed);
             if (result == ResultCode.OK)
-                Read(target, node);
+                ReadAttributes(target, node);
             return result;
         }
 

@@ -161,11 +161,12 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// A chart's blocks of a type, connected (an output to the other block's input), an output's operand, a text block
-        /// in a partition and the chart's interface variable are exported and imported into a controller that lacks the
-        /// type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the blocks take
-        /// it, the connection (each side names its partner pin's logical path), the output's operand, the partition, the
-        /// text block and the interface variable (ProgramVariableCreator) come back; imported again, the connection stays one.
+        /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand),
+        /// a text block in a partition and the chart's interface variable are exported and imported into a controller that
+        /// lacks the type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the
+        /// blocks take it, the connections (each side names its partner pin's logical path; the side imported first waits
+        /// as the adapter's placeholder), the operand, the partition, the text block and the interface variable
+        /// (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one.
         /// </summary>
         [Fact]
         public void ABlockTypeAConnectionAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
@@ -196,6 +197,7 @@ namespace AutomationInterface.Tests
                 .SelectMany(b => b.GetLinkedObjects(DomainObjectIds.VariableRoot.Relations.Members).Cast<IDomainObject>()).ToArray();
             Assert.True(((IExpression)pins[3]).Assign("Level").IsOK);
             Assert.True(((IExpression)pins[2]).Assign(pins[1]).IsOK);
+            Assert.True(((IExpression)pins[0]).Assign(pins[3]).IsOK);
             IDomainObject cfc = feed.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             IDomainObject partition = cfc.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single();
             Assert.True(EsResultHelper.IsNullOrOK(partition.SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.CfcPartition.Attributes.Name, "Line" } })));
@@ -205,9 +207,13 @@ namespace AutomationInterface.Tests
             text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
             Assert.True(cfc.CreateChild(text).IsOK);
             string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal("Feed/S1:Scale IN=0.0 OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level task ", Blocks(plc));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
-            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
+            object imported = null;
+            var shown = new List<string>();
+            Exchange.Answering(() => imported = Openness("Import", copy, "xmlFilePath", file), dialog => { shown.Add(dialog.Text); dialog.Close(); });
+            Assert.Equal(CommandReturnCodes.Success, imported);
+            Assert.Empty(shown);
             Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL + ";Feed:Setpoint Input " + IecDataType.REAL, Types(copy));
             Assert.Equal(Blocks(plc), Blocks(copy));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
