@@ -167,6 +167,7 @@ namespace AutomationInterface.Tests
         /// blocks take it, the connections (each side names its partner pin's logical path; the side imported first waits
         /// as the adapter's placeholder), the operand, the partition, the text block and the interface variable
         /// (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one.
+        /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
         /// </summary>
         [Fact]
         public void ABlockTypeAConnectionAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
@@ -218,10 +219,19 @@ namespace AutomationInterface.Tests
             Assert.Equal(Blocks(plc), Blocks(copy));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal(Blocks(plc), Blocks(copy));
-            IDomainObject copied = Chart(copy, "Feed").GetLinkedObject(DomainObjectIds.Program.Relations.Body);
-            Assert.Equal(new[] { "Feed line at {X=40,Y=20} in Line" }, copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.TextBlocks).Cast<IDomainObject>()
-                .Select(t => t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Comment) + " at " + t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Location) + " in "
-                    + copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single(p => p.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id).Equals(t.GetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId))).Name));
+            ICoreObject selected = Controller("PLC_P");
+            string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", selected, "xmlFilePath", selection));
+            Assert.Equal(Types(copy), Types(selected));
+            Assert.Equal(Blocks(plc), Blocks(selected));
+            foreach (ICoreObject target in new[] { copy, selected })
+            {
+                IDomainObject copied = Chart(target, "Feed").GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+                Assert.Equal(new[] { "Feed line at {X=40,Y=20} in Line" }, copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.TextBlocks).Cast<IDomainObject>()
+                    .Select(t => t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Comment) + " at " + t.GetAttribute(DomainObjectIds.TextBlock.Attributes.Location) + " in "
+                        + copied.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single(p => p.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id).Equals(t.GetAttribute(DomainObjectIds.TextBlock.Attributes.PartitionId))).Name));
+            }
         }
 
         /// <summary>The controller's block types and charts, each "name:" and its interface's variables "name section data type".</summary>
