@@ -471,8 +471,10 @@ namespace CLIMediator
             {
                 if (result != ResultCode.OK)
                     return result;
-                // objects of one key (a pin's connections) pair in their order, each with one master object
-                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key && !paired.Contains(c));
+                // objects of one key (a pin's connections) pair in their order, each with one master object, one with the
+                // master's attributes (the same partner) first
+                Node child = node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c))
+                    .OrderBy(c => masterChild.Attributes.All(a => c.Value(a.Name) == a.Value) ? 0 : 1).FirstOrDefault();
                 if (child == null && mode != Mode.Update)
                 {
                     AutomationObjectSmartPointer created = new AutomationObjectSmartPointer() { AddressType = target.AddressType };
@@ -505,7 +507,7 @@ namespace CLIMediator
                 paired.Add(child);
             }
             if (result == ResultCode.OK && mode == Mode.Import && !suppressDeletion)
-                foreach (Node extra in node.Children.Where(c => !master.Children.Any(m => m.Key == c.Key)).ToList())
+                foreach (Node extra in node.Children.Where(c => !paired.Contains(c)).ToList())
                 {
                     // only what the adapter can delete (with what lies below it) is deleted; the rest stays
                     if (CSAdapterMediator.CanDeepDelete(Index, target.Environment, extra.Handle) != ResultCode.OK)

@@ -166,7 +166,8 @@ namespace AutomationInterface.Tests
         /// lacks the type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the
         /// blocks take it, the connections (each side names its partner pin's logical path; the side imported first waits
         /// as the adapter's placeholder), the operand, the partition, the text block and the interface variable
-        /// (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one.
+        /// (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one;
+        /// imported with deletion at the target from a file without one connection (both its sides) and the operand, they go.
         /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
         /// </summary>
         [Fact]
@@ -219,6 +220,23 @@ namespace AutomationInterface.Tests
             Assert.Equal(Blocks(plc), Blocks(copy));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal(Blocks(plc), Blocks(copy));
+            string unwired = Path.Combine(Exchange.Folder, "Unwired-" + Guid.NewGuid().ToString("N") + ".zip");
+            File.Copy(file, unwired);
+            using (ZipArchive zip = ZipFile.Open(unwired, ZipArchiveMode.Update))
+            {
+                ZipArchiveEntry entry = zip.Entries.Single(e => e.Name == "Data.xml");
+                XDocument data;
+                using (Stream stream = entry.Open())
+                    data = XDocument.Load(stream);
+                data.Descendants("Object").Where(o => ((string)o.Attribute("Type")).EndsWith("Assignment") && o.Elements("Attribute").Any(a => new[] { "/Feed.S1.OUT", "/Feed.S2.IN", "Level" }.Contains((string)a.Attribute("Value")))).Remove();
+                using (Stream stream = entry.Open())
+                {
+                    stream.SetLength(0);
+                    data.Save(stream);
+                }
+            }
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
             string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));

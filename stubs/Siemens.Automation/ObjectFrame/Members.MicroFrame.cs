@@ -10,7 +10,15 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             RegisterAttributeSet((AttributeSetId)(-1), typeof(IAttributes).FullName);
             RegisterAttributeSet((AttributeSetId)(-2), typeof(IRelations).FullName);
+            // A host's links to the hosts its micro objects link to (the store's relation 'Hosts') are kept by slot: a
+            // link's handle is its slot, so a removed link leaves its slot empty.
+            RegisterRelation(Private.GeneratedCodeHelper.CreateRelationId(5382145), "Hosts").IsFixedIndex = true;
         }
+    }
+
+    public partial class RelationInfo
+    {
+        public bool IsFixedIndex { get; set; }
     }
 }
 
@@ -18,9 +26,12 @@ namespace Siemens.Automation.ObjectFrame
 {
     public partial class CoreObjectCollection : System.Collections.ICollection, IFixedIndexCollectionMergeSupport
     {
+        private readonly bool m_FixedIndex;
+
         /// <summary>A live collection: it is the object's own list of links in one relation, so what is written through
-        /// it (by index, or an empty slot that keeps the indexes after it) is the relation's content.</summary>
-        internal CoreObjectCollection(System.Collections.Generic.List<ICoreObject> links, bool live) { m_Items = links; }
+        /// it (by index, or an empty slot that keeps the indexes after it) is the relation's content. In a fixed-index
+        /// relation a removed link leaves its slot empty.</summary>
+        internal CoreObjectCollection(System.Collections.Generic.List<ICoreObject> links, bool fixedIndex) { m_Items = links; m_FixedIndex = fixedIndex; }
 
         public int AddNull()
         {

@@ -435,7 +435,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject GetLinkedObject(string relation) => Linked(relation).FirstOrDefault();
         public ICoreObject GetLinkedObject(string relation, GetLinkedObjectsFlags flags) => GetLinkedObject(relation);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation) => new CoreObjectCollection(Linked(relation));
-        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Links(relation, true), true);
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Links(relation, true), ((RelationInfo)m_Context.Meta.GetRelation(relation)).IsFixedIndex);
         public ICoreObjectCollection GetLinkedObjects(string relation) => new CoreObjectCollection(Linked(relation));
         public ICoreObjectCollection GetLinkedObjects(string relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
@@ -558,7 +558,7 @@ namespace Siemens.Automation.ObjectFrame
         public void RemoveAt(int index)
         {
             var item = m_Items[index];
-            m_Items.RemoveAt(index);
+            if (m_FixedIndex) m_Items[index] = null; else m_Items.RemoveAt(index);
             Raise(new CoreObjectCollectionEventArgs(CollectionEventReason.Removed, item, index, -1));
         }
 

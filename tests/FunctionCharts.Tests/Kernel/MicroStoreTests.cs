@@ -101,11 +101,14 @@ namespace FunctionCharts.Tests.Kernel
         public void LinksReachIntoOtherSheets()
         {
             IMicroObject a = NewNote(NewSheet(), "A");
-            IMicroObject far = NewNote(NewSheet(), "Far");
+            IMicroObject far = NewNote(NewSheet(), "Far"), farther = NewNote(NewSheet(), "Farther");
             a.AddLink(m_Refers, far);
+            a.AddLink(m_Refers, farther);
             Assert.Equal(far.Id, a.GetLinkedObject(m_Refers, 0).Id);
             Assert.Equal(a.Id, far.GetLinkedObject(m_ReferredBy, 0).Id);
             far.Delete();
+            Assert.Equal(farther.Id, a.GetLinkedObject(m_Refers, 0).Id);
+            farther.Delete();
             Assert.Null(a.GetLinkedObject(m_Refers, 0));
         }
     
