@@ -5,6 +5,9 @@ using Xunit;
 
 namespace Ipc.Tests.Core
 {
+    // the configuration tests write the same machine-wide error log (a broken file is logged): one at a time, as a
+    // write that finds the file open elsewhere is dropped
+    [Collection("Konfiguration")]
     public class ErrorlogTests
     {
         [Fact]
