@@ -2,12 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.DomainModel;
@@ -74,16 +74,12 @@ namespace AutomationInterface.Tests
                 Assert.True(output.Contains("result: Success"), output);
                 if (choice != "exportAllRadioButton")
                     continue;
-                using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Update))
-                using (Stream data = zip.Entries.Single(e => e.Name == "Data.xml").Open())
+                ControllerChartTests.EditData(file, data =>
                 {
-                    string text = new StreamReader(data).ReadToEnd();
-                    Assert.Contains("Name=\"Conveyor\"", text);
-                    data.SetLength(0);
-                    var writer = new StreamWriter(data);
-                    writer.Write(text.Replace("Value=\"Belt\"", "Value=\"Belt, 2 m/s\""));
-                    writer.Flush();
-                }
+                    Assert.Contains(data.Descendants("Object"), o => (string)o.Attribute("Name") == "Conveyor");
+                    foreach (XAttribute value in data.Descendants("Attribute").Attributes("Value").Where(v => v.Value == "Belt"))
+                        value.Value = "Belt, 2 m/s";
+                });
             }
             Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|" }, ControllerChartTests.Charts(plc));
         }

@@ -222,19 +222,8 @@ namespace AutomationInterface.Tests
             Assert.Equal(Blocks(plc), Blocks(copy));
             string unwired = Path.Combine(Exchange.Folder, "Unwired-" + Guid.NewGuid().ToString("N") + ".zip");
             File.Copy(file, unwired);
-            using (ZipArchive zip = ZipFile.Open(unwired, ZipArchiveMode.Update))
-            {
-                ZipArchiveEntry entry = zip.Entries.Single(e => e.Name == "Data.xml");
-                XDocument data;
-                using (Stream stream = entry.Open())
-                    data = XDocument.Load(stream);
-                data.Descendants("Object").Where(o => ((string)o.Attribute("Type")).EndsWith("Assignment") && o.Elements("Attribute").Any(a => new[] { "/Feed.S1.OUT", "/Feed.S2.IN", "Level" }.Contains((string)a.Attribute("Value")))).Remove();
-                using (Stream stream = entry.Open())
-                {
-                    stream.SetLength(0);
-                    data.Save(stream);
-                }
-            }
+            EditData(unwired, data => data.Descendants("Object").Where(o => ((string)o.Attribute("Type")).EndsWith("Assignment")
+                && o.Elements("Attribute").Any(a => new[] { "/Feed.S1.OUT", "/Feed.S2.IN", "Level" }.Contains((string)a.Attribute("Value")))).Remove());
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
             Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
@@ -383,6 +372,24 @@ namespace AutomationInterface.Tests
         {
             return ChartObjects(plc).Select(c => c.Name + "|" + c.GetAttribute(DomainObjectIds.Program.Attributes.Comment) + "|" + string.Join("/", ((IFolderAssociation)c).GetFolderPath()))
                 .OrderBy(c => c, StringComparer.Ordinal).ToArray();
+        }
+
+        /// <summary>Edits an exchange zip's Data.xml in place.</summary>
+        public static void EditData(string zip, Action<XDocument> edit)
+        {
+            using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Update))
+            {
+                ZipArchiveEntry entry = archive.Entries.Single(e => e.Name == "Data.xml");
+                XDocument data;
+                using (Stream stream = entry.Open())
+                    data = XDocument.Load(stream);
+                edit(data);
+                using (Stream stream = entry.Open())
+                {
+                    stream.SetLength(0);
+                    data.Save(stream);
+                }
+            }
         }
 
         private static XElement[] Programs(string zip)
