@@ -471,10 +471,7 @@ namespace CLIMediator
             {
                 if (result != ResultCode.OK)
                     return result;
-                // objects of one key (a pin's connections) pair in their order, each with one master object, one with the
-                // master's attributes (the same partner) first
-                Node child = node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c))
-                    .OrderBy(c => masterChild.Attributes.All(a => c.Value(a.Name) == a.Value) ? 0 : 1).FirstOrDefault();
+                Node child = Pair(masterChild, node, paired);
                 if (child == null && mode != Mode.Update)
                 {
                     AutomationObjectSmartPointer created = new AutomationObjectSmartPointer() { AddressType = target.AddressType };
@@ -530,13 +527,26 @@ namespace CLIMediator
             foreach (Link link in master.Relations.Where(l => !node.Relations.Any(r => r.Name == l.Name && r.Node.Name == l.Node.Name)))
                 if ((result = CSAdapterMediator.RelationUpdate(Index, target.Environment, node.Handle, master.Handle, link.Name, link.Node.Name)) != ResultCode.OK)
                     return result;
+            var paired = new List<Node>();
             foreach (Node masterChild in master.Children)
             {
-                Node child = node.Children.FirstOrDefault(c => c.Key == masterChild.Key);
+                Node child = Pair(masterChild, node, paired);
+                paired.Add(child);
                 if (child != null && (result = ImportRelations(masterChild, target, child)) != ResultCode.OK)
                     return result;
             }
             return result;
+        }
+
+        /// <summary>
+        /// The child of node that pairs with a master's child: objects of one key (a pin's connections) pair in their
+        /// order, each with one master object (paired: those taken so far), one with the master's attributes (the same
+        /// partner) first.
+        /// </summary>
+        private static Node Pair(Node masterChild, Node node, List<Node> paired)
+        {
+            return node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c))
+                .OrderBy(c => masterChild.Attributes.All(a => c.Value(a.Name) == a.Value) ? 0 : 1).FirstOrDefault();
         }
 
         /// <summary>The root object of a tree that holds one, else the tree.</summary>
