@@ -161,12 +161,13 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand),
-        /// a text block in a partition and the chart's interface variable are exported and imported into a controller that
+        /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand;
+        /// S3's input is linked to a global symbol by its path, a symbolic reference: a feature of the target), a text
+        /// block in a partition and the chart's interface variable are exported and imported into a controller that
         /// lacks the type: the type is made with its pins (the target's PlcBlockTypeCreator, 082's BlockTypeCreator), the
         /// blocks take it, the connections (each side names its partner pin's logical path; the side imported first waits
-        /// as the adapter's placeholder), the operand, the partition, the text block and the interface variable
-        /// (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one;
+        /// as the adapter's placeholder), the operand, the symbolic reference (its path), the partition, the text block and
+        /// the interface variable (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one;
         /// imported with deletion at the target from a file without one connection (both its sides) and the operand, they go.
         /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
         /// </summary>
@@ -189,7 +190,7 @@ namespace AutomationInterface.Tests
             IDomainObject scale = Declarations(plc).CreateChild(type).Object;
             chart[DomainObjectIds.Program.Attributes.Name] = "Feed";
             IDomainObject feed = Declarations(plc).CreateChild(chart).Object, blocks = feed.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
-            foreach (string name in new[] { "S1", "S2" })
+            foreach (string name in new[] { "S1", "S2", "S3" })
             {
                 var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = scale };
                 block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
@@ -200,6 +201,7 @@ namespace AutomationInterface.Tests
             Assert.True(((IExpression)pins[3]).Assign("Level").IsOK);
             Assert.True(((IExpression)pins[2]).Assign(pins[1]).IsOK);
             Assert.True(((IExpression)pins[0]).Assign(pins[3]).IsOK);
+            Assert.True(((IExpression)pins[4]).Assign(new LogicalPath("Tank.Level")).IsOK);
             IDomainObject cfc = feed.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             IDomainObject partition = cfc.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single();
             Assert.True(EsResultHelper.IsNullOrOK(partition.SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.CfcPartition.Attributes.Name, "Line" } })));
@@ -209,7 +211,7 @@ namespace AutomationInterface.Tests
             text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
             Assert.True(cfc.CreateChild(text).IsOK);
             string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ", Blocks(plc));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             object imported = null;
             var shown = new List<string>();
@@ -225,7 +227,7 @@ namespace AutomationInterface.Tests
             EditData(unwired, data => data.Descendants("Object").Where(o => ((string)o.Attribute("Type")).EndsWith("Assignment")
                 && o.Elements("Attribute").Any(a => new[] { "/Feed.S1.OUT", "/Feed.S2.IN", "Level" }.Contains((string)a.Attribute("Value")))).Remove());
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ", Blocks(copy));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
             string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));
@@ -249,9 +251,11 @@ namespace AutomationInterface.Tests
                     .GetLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.Members).Cast<IDomainObject>().Select(v => v.Name + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.SectionType) + " " + v.GetAttribute(DomainObjectIds.IOVariable.Attributes.DataType)))));
         }
 
-        /// <summary>An assignment's partner: an operand by its name, a pin by its block's and its own ("block.pin").</summary>
+        /// <summary>An assignment's partner: an operand by its name, a pin by its block's and its own ("block.pin"), a symbolic reference by its path ("symbol path").</summary>
         private static string Partner(IDomainObject partner)
         {
+            if (partner.GetObjectType().Id == DomainObjectIds.SymbolicReference.Type)
+                return "symbol " + partner.GetAttribute(DomainObjectIds.SymbolicReference.Attributes.Path);
             return (partner.GetObjectType().Id == DomainObjectIds.VariableMember.Type ? partner.GetParent().Name + "." : "") + partner.Name;
         }
 
