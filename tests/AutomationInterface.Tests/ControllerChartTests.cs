@@ -168,7 +168,8 @@ namespace AutomationInterface.Tests
         /// blocks take it, the connections (each side names its partner pin's logical path; the side imported first waits
         /// as the adapter's placeholder), the operand, the symbolic reference (its path), the partition, the text block and
         /// the interface variable (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one;
-        /// imported with deletion at the target from a file without one connection (both its sides) and the operand, they go.
+        /// imported with deletion at the target from a file that writes S2 first, moves S1's connection from S2's input to S4's
+        /// (both sides) and lacks the operand, the connection moves and the operand goes.
         /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
         /// </summary>
         [Fact]
@@ -190,7 +191,7 @@ namespace AutomationInterface.Tests
             IDomainObject scale = Declarations(plc).CreateChild(type).Object;
             chart[DomainObjectIds.Program.Attributes.Name] = "Feed";
             IDomainObject feed = Declarations(plc).CreateChild(chart).Object, blocks = feed.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
-            foreach (string name in new[] { "S1", "S2", "S3" })
+            foreach (string name in new[] { "S1", "S2", "S3", "S4" })
             {
                 var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = scale };
                 block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
@@ -211,7 +212,7 @@ namespace AutomationInterface.Tests
             text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
             Assert.True(cfc.CreateChild(text).IsOK);
             string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ", Blocks(plc));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0 OUT=0.0 task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             object imported = null;
             var shown = new List<string>();
@@ -224,10 +225,20 @@ namespace AutomationInterface.Tests
             Assert.Equal(Blocks(plc), Blocks(copy));
             string unwired = Path.Combine(Exchange.Folder, "Unwired-" + Guid.NewGuid().ToString("N") + ".zip");
             File.Copy(file, unwired);
-            EditData(unwired, data => data.Descendants("Object").Where(o => ((string)o.Attribute("Type")).EndsWith("Assignment")
-                && o.Elements("Attribute").Any(a => new[] { "/Feed.S1.OUT", "/Feed.S2.IN", "Level" }.Contains((string)a.Attribute("Value")))).Remove());
+            // S2 written first; S1's connection moved from S2's input to S4's (both sides); the operand dropped
+            EditData(unwired, data =>
+            {
+                XElement[] written = data.Descendants("Object").Where(o => (string)o.Attribute("Type") == "Block").ToArray();
+                XElement moved = written[1].Descendants("Object").Single(o => (string)o.Attribute("Type") == "InputAssignment");
+                moved.Remove();
+                written[3].Element("Object").Add(moved);
+                written[0].Descendants("Attribute").Single(a => (string)a.Attribute("Value") == "/Feed.S2.IN").SetAttributeValue("Value", "/Feed.S4.IN");
+                written[1].Descendants("Object").Where(o => o.Elements("Attribute").Any(a => (string)a.Attribute("Value") == "Level")).Remove();
+                written[1].Remove();
+                written[0].AddBeforeSelf(written[1]);
+            });
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=0.0 task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ", Blocks(copy));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S4.IN task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0<S1.OUT OUT=0.0 task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
             string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));
