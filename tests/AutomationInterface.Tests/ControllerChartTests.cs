@@ -171,6 +171,8 @@ namespace AutomationInterface.Tests
         /// imported with deletion at the target from a file that writes S2 first, moves S1's connection from S2's input to S4's
         /// (both sides) and lacks the operand, the connection moves and the operand goes.
         /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
+        /// A call of a function (its input connected to S2's output) goes the same way: the function is made with its pins
+        /// by the same creators, the call comes back, and the selective export carries the function.
         /// </summary>
         [Fact]
         public void ABlockTypeAConnectionAnOutputsOperandAndATextBlockAreExportedAndImported_TheTypeIsMadeWhereMissing()
@@ -179,8 +181,10 @@ namespace AutomationInterface.Tests
             Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null);
             var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
             type[DomainObjectIds.FunctionBlock.Attributes.Name] = "Scale";
+            var function = new OrganizationUnitParams(DomainObjectIds.Function.Type) { IOVariables = new List<ObjectParams>() };
+            function[DomainObjectIds.Function.Attributes.Name] = "Limit";
             var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type), IOVariables = new List<ObjectParams>() };
-            foreach (var pin in new[] { Tuple.Create(type, "IN", SectionType.VarInput), Tuple.Create(type, "OUT", SectionType.VarOutput), Tuple.Create(chart, "Setpoint", SectionType.VarInput) })
+            foreach (var pin in new[] { Tuple.Create(type, "IN", SectionType.VarInput), Tuple.Create(type, "OUT", SectionType.VarOutput), Tuple.Create(function, "X", SectionType.VarInput), Tuple.Create(function, "Y", SectionType.VarOutput), Tuple.Create(chart, "Setpoint", SectionType.VarInput) })
             {
                 var variable = new IOVariableParams();
                 variable[DomainObjectIds.IOVariable.Attributes.Name] = pin.Item2;
@@ -188,12 +192,12 @@ namespace AutomationInterface.Tests
                 variable[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.REAL;
                 pin.Item1.IOVariables.Add(variable);
             }
-            IDomainObject scale = Declarations(plc).CreateChild(type).Object;
+            IDomainObject scale = Declarations(plc).CreateChild(type).Object, limit = Declarations(plc).CreateChild(function).Object;
             chart[DomainObjectIds.Program.Attributes.Name] = "Feed";
             IDomainObject feed = Declarations(plc).CreateChild(chart).Object, blocks = feed.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
-            foreach (string name in new[] { "S1", "S2", "S3", "S4" })
+            foreach (string name in new[] { "S1", "S2", "S3", "S4", "L1" })
             {
-                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = scale };
+                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = name == "L1" ? limit : scale };
                 block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
                 Assert.True(blocks.CreateChild(block).IsOK);
             }
@@ -203,6 +207,7 @@ namespace AutomationInterface.Tests
             Assert.True(((IExpression)pins[2]).Assign(pins[1]).IsOK);
             Assert.True(((IExpression)pins[0]).Assign(pins[3]).IsOK);
             Assert.True(((IExpression)pins[4]).Assign(new LogicalPath("Tank.Level")).IsOK);
+            Assert.True(((IExpression)pins[8]).Assign(pins[3]).IsOK);
             IDomainObject cfc = feed.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             IDomainObject partition = cfc.GetLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions).Cast<IDomainObject>().Single();
             Assert.True(EsResultHelper.IsNullOrOK(partition.SetAttributes(new Dictionary<int, object>() { { DomainObjectIds.CfcPartition.Attributes.Name, "Line" } })));
@@ -212,14 +217,14 @@ namespace AutomationInterface.Tests
             text[DomainObjectIds.TextBlock.Attributes.PartitionId] = partition.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id);
             Assert.True(cfc.CreateChild(text).IsOK);
             string file = Path.Combine(Exchange.Folder, "Types-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0 OUT=0.0 task ", Blocks(plc));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S2.IN task ;Feed/S2:Scale IN=0.0<S1.OUT OUT=>Level>S1.IN>L1.X task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0 OUT=0.0 task ;Feed/L1:Limit X=0.0<S2.OUT Y=0.0 task ", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             object imported = null;
             var shown = new List<string>();
             Exchange.Answering(() => imported = Openness("Import", copy, "xmlFilePath", file), dialog => { shown.Add(dialog.Text); dialog.Close(); });
             Assert.Equal(CommandReturnCodes.Success, imported);
             Assert.Empty(shown);
-            Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL + ";Feed:Setpoint Input " + IecDataType.REAL, Types(copy));
+            Assert.Equal("Scale:IN Input " + IecDataType.REAL + ",OUT Output " + IecDataType.REAL + ";Limit:X Input " + IecDataType.REAL + ",Y Output " + IecDataType.REAL + ";Feed:Setpoint Input " + IecDataType.REAL, Types(copy));
             Assert.Equal(Blocks(plc), Blocks(copy));
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
             Assert.Equal(Blocks(plc), Blocks(copy));
@@ -238,7 +243,7 @@ namespace AutomationInterface.Tests
                 written[0].AddBeforeSelf(written[1]);
             });
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S4.IN task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0<S1.OUT OUT=0.0 task ", Blocks(copy));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S4.IN task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN>L1.X task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0<S1.OUT OUT=0.0 task ;Feed/L1:Limit X=0.0<S2.OUT Y=0.0 task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
             string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));
