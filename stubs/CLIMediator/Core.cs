@@ -546,12 +546,13 @@ namespace CLIMediator
 
         /// <summary>
         /// The child of node that pairs with a master's child: objects of one key (a pin's connections) pair in their
-        /// order, each with one master object (paired: those taken so far), one with the master's attributes (the same
-        /// partner) first.
+        /// order, each with one master object (paired: those taken so far), one with the master's attributes first; an
+        /// assignment only with one of its ConnectionType and partner (Source, Sink): an operand, a symbolic reference or
+        /// a connection to another pin is another object, which the import makes.
         /// </summary>
         private static Node Pair(Node masterChild, Node node, List<Node> paired)
         {
-            return node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c))
+            return node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c) && new[] { "ConnectionType", "Source", "Sink" }.All(a => c.Value(a) == masterChild.Value(a)))
                 .OrderBy(c => masterChild.Attributes.All(a => c.Value(a.Name) == a.Value) ? 0 : 1).FirstOrDefault();
         }
 

@@ -169,7 +169,8 @@ namespace AutomationInterface.Tests
         /// as the adapter's placeholder), the operand, the symbolic reference (its path), the partition, the text block and
         /// the interface variable (ProgramVariableCreator) come back, and the import shows no window; imported again, each connection stays one;
         /// imported with deletion at the target from a file that writes S2 first, moves S1's connection from S2's input to S4's
-        /// (both sides) and lacks the operand, the connection moves and the operand goes.
+        /// (both sides) and gives S2's output, for its operand, a connection to S2's own input, the connection moves, the
+        /// operand goes and the new connection is made.
         /// A selective export of the chart carries the type with its pins: imported into a third controller, the same.
         /// A call of a function (its input connected to S2's output) goes the same way: the function is made with its pins
         /// by the same creators, the call comes back, and the selective export carries the function.
@@ -230,7 +231,7 @@ namespace AutomationInterface.Tests
             Assert.Equal(Blocks(plc), Blocks(copy));
             string unwired = Path.Combine(Exchange.Folder, "Unwired-" + Guid.NewGuid().ToString("N") + ".zip");
             File.Copy(file, unwired);
-            // S2 written first; S1's connection moved from S2's input to S4's (both sides); the operand dropped
+            // S2 written first; S1's connection moved from S2's input to S4's (both sides); S2's operand made a connection to S2's input
             EditData(unwired, data =>
             {
                 XElement[] written = data.Descendants("Object").Where(o => (string)o.Attribute("Type") == "Block").ToArray();
@@ -238,12 +239,13 @@ namespace AutomationInterface.Tests
                 moved.Remove();
                 written[3].Element("Object").Add(moved);
                 written[0].Descendants("Attribute").Single(a => (string)a.Attribute("Value") == "/Feed.S2.IN").SetAttributeValue("Value", "/Feed.S4.IN");
-                written[1].Descendants("Object").Where(o => o.Elements("Attribute").Any(a => (string)a.Attribute("Value") == "Level")).Remove();
+                written[1].Element("Object").Add(new XElement(moved.Name, moved.Attributes(), Attribute("Source", "/Feed.S2.OUT")));
+                written[1].Descendants("Object").Single(o => o.Elements("Attribute").Any(a => (string)a.Attribute("Value") == "Level")).ReplaceNodes(Attribute("Sink", "/Feed.S2.IN"));
                 written[1].Remove();
                 written[0].AddBeforeSelf(written[1]);
             });
             Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", unwired, "deleteAtTarget", 1L));
-            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S4.IN task ;Feed/S2:Scale IN=0.0 OUT=>S1.IN>L1.X task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0<S1.OUT OUT=0.0 task ;Feed/L1:Limit X=0.0<S2.OUT Y=0.0 task ", Blocks(copy));
+            Assert.Equal("Feed/S1:Scale IN=0.0<S2.OUT OUT=>S4.IN task ;Feed/S2:Scale IN=0.0<S2.OUT OUT=>S1.IN>L1.X>S2.IN task ;Feed/S3:Scale IN=0.0<symbol Tank.Level OUT=0.0 task ;Feed/S4:Scale IN=0.0<S1.OUT OUT=0.0 task ;Feed/L1:Limit X=0.0<S2.OUT Y=0.0 task ", Blocks(copy));
             ICoreObject selected = Controller("PLC_P");
             string selection = Path.Combine(Exchange.Folder, "Selected-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("SelectiveExport", plc, "xmlFilePath", selection, "selectedObjects", new[] { "Feed" }));
