@@ -503,8 +503,6 @@ namespace CLIMediator
                 predecessor = child ?? predecessor;
                 paired.Add(child);
             }
-            IList<ObjectAttribute> attributes;
-            IList<MultilingualObjectAttribute> multilingual;
             if (result == ResultCode.OK && mode == Mode.Import && !suppressDeletion)
                 foreach (Node extra in node.Children.Where(c => !paired.Contains(c)).ToList())
                 {
@@ -515,10 +513,6 @@ namespace CLIMediator
                     if (result != ResultCode.OK)
                         return result;
                     node.Children.Remove(extra);
-                    // what went with it (a connection deleted through its input is gone from its output too) no longer
-                    // resolves in its adapter: it leaves the tree, so no file object pairs with it and it takes no update
-                    foreach (Node gone in target.Nodes.Where(n => CSAdapterMediator.AttributesGet(Index, target.Environment, n.Handle, false, false, false, true, out attributes, out multilingual) == ResultCode.GeneralError).ToList())
-                        gone.Parent.Children.Remove(gone);
                 }
             return result;
         }
