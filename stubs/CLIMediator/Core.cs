@@ -455,8 +455,9 @@ namespace CLIMediator
             ResultCode result = ImportNode(source, sourceRoot, target, targetRoot, mode, suppressDeletion);
             if (result == ResultCode.OK)
                 result = ImportRelations(sourceRoot, target, targetRoot);
-            if (result == ResultCode.OK)
-                result = CSAdapterMediator.ImportTermination(Index, target.AddressType, target.Environment);
+            ResultCode end;
+            if ((result == ResultCode.OK || result == ResultCode.WARNING) && (end = CSAdapterMediator.ImportTermination(Index, target.AddressType, target.Environment)) != ResultCode.OK)
+                result = end;
             return result;
         }
 
@@ -519,20 +520,21 @@ namespace CLIMediator
 
         /// <summary>
         /// Hands the adapter the master's relations its counterpart lacks, once all objects are imported (the related
-        /// object's name is the path the adapter takes), and so on below.
+        /// object's name is the path the adapter takes), and so on below; a warning (a main task the controller lacks)
+        /// ends none of them and is the answer when nothing worse comes.
         /// </summary>
         private static ResultCode ImportRelations(Node master, Context target, Node node)
         {
-            ResultCode result = ResultCode.OK;
+            ResultCode result = ResultCode.OK, one;
             foreach (Link link in master.Relations.Where(l => !node.Relations.Any(r => r.Name == l.Name && r.Node.Name == l.Node.Name)))
-                if ((result = CSAdapterMediator.RelationUpdate(Index, target.Environment, node.Handle, master.Handle, link.Name, link.Node.Name)) != ResultCode.OK)
+                if ((one = CSAdapterMediator.RelationUpdate(Index, target.Environment, node.Handle, master.Handle, link.Name, link.Node.Name)) != ResultCode.OK && (result = one) != ResultCode.WARNING)
                     return result;
             var paired = new List<Node>();
             foreach (Node masterChild in master.Children)
             {
                 Node child = Pair(masterChild, node, paired);
                 paired.Add(child);
-                if (child != null && (result = ImportRelations(masterChild, target, child)) != ResultCode.OK)
+                if (child != null && (one = ImportRelations(masterChild, target, child)) != ResultCode.OK && (result = one) != ResultCode.WARNING)
                     return result;
             }
             return result;

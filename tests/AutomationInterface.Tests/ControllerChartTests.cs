@@ -161,6 +161,31 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
+        /// A block on a task the controller lacks (logged, the block keeps no main task) and a block on a task it has: the
+        /// import goes on past the task it can't set, and the other block keeps its own.
+        /// </summary>
+        [Fact]
+        public void ABlockOnATaskTheControllerLacks_TheOtherBlocksKeepTheirs()
+        {
+            ICoreObject plc = Controller("PLC_K"), copy = Controller("PLC_L");
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Pack";
+            IDomainObject declarations = TypeAndTask(plc, "Main", "Slow"), blocks = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
+            foreach (string name in new[] { "K1", "K2" })
+            {
+                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
+                block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
+                IDomainObject made = blocks.CreateChild(block).Object;
+                Assert.True(((IStatement)made.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, name == "K1" ? "Slow" : "Main").IsOK);
+            }
+            string file = Path.Combine(Exchange.Folder, "Tasks-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            TypeAndTask(copy);
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", copy, "xmlFilePath", file));
+            Assert.Equal("Pack/K1:Motor IN1=0 IN2=0 task ;Pack/K2:Motor IN1=0 IN2=0 task Main", Blocks(copy));
+        }
+
+        /// <summary>
         /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand;
         /// S3's input is linked to a global symbol by its path, a symbolic reference: a feature of the target), a text
         /// block in a partition and the chart's interface variable are exported and imported into a controller that
@@ -277,8 +302,8 @@ namespace AutomationInterface.Tests
             return (partner.GetObjectType().Id == DomainObjectIds.VariableMember.Type ? partner.GetParent().Name + "." : "") + partner.Name;
         }
 
-        /// <summary>The controller's block type Motor (inputs IN1 BOOL, IN2 INT) and its task Main; its charts' declarations.</summary>
-        private static IDomainObject TypeAndTask(ICoreObject plc)
+        /// <summary>The controller's block type Motor (inputs IN1 BOOL, IN2 INT) and its tasks (Main unless named); its charts' declarations.</summary>
+        private static IDomainObject TypeAndTask(ICoreObject plc, params string[] tasks)
         {
             IDomainObject resource = Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null).Object;
             var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
@@ -291,9 +316,12 @@ namespace AutomationInterface.Tests
                 input[DomainObjectIds.IOVariable.Attributes.DataType] = pin.Item2;
                 type.IOVariables.Add(input);
             }
-            var task = new ObjectParams(DomainObjectIds.Task.Type);
-            task[DomainObjectIds.Task.Attributes.Name] = "Main";
-            Assert.True(resource.CreateChild(task).IsOK);
+            foreach (string name in tasks.DefaultIfEmpty("Main"))
+            {
+                var task = new ObjectParams(DomainObjectIds.Task.Type);
+                task[DomainObjectIds.Task.Attributes.Name] = name;
+                Assert.True(resource.CreateChild(task).IsOK);
+            }
             Assert.True(Declarations(plc).CreateChild(type).IsOK);
             return Declarations(plc);
         }
