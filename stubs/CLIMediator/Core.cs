@@ -546,7 +546,7 @@ namespace CLIMediator
         /// assignment only with one of its ConnectionType and partner (Source, Sink): an operand, a symbolic reference or
         /// a connection to another pin is another object, which the import makes.
         /// </summary>
-        private static Node Pair(Node masterChild, Node node, List<Node> paired)
+        internal static Node Pair(Node masterChild, Node node, List<Node> paired)
         {
             return node.Children.Where(c => c.Key == masterChild.Key && !paired.Contains(c) && new[] { "ConnectionType", "Source", "Sink" }.All(a => c.Value(a) == masterChild.Value(a)))
                 .OrderBy(c => masterChild.Attributes.All(a => c.Value(a.Name) == a.Value) ? 0 : 1).FirstOrDefault();

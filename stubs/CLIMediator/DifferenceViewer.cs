@@ -88,9 +88,13 @@ namespace CLIMediator
             Nodes.Add(pair);
             IEnumerable<Node> childrenA = a == null ? new Node[0] : a.Children;
             IEnumerable<Node> childrenB = b == null ? new Node[0] : b.Children;
+            var paired = new List<Node>();
             foreach (Node child in childrenA)
-                pair.Children.Add(Pair(child, childrenB.FirstOrDefault(c => c.Key == child.Key), pair));
-            foreach (Node child in childrenB.Where(c => !childrenA.Any(o => o.Key == c.Key)))
+            {
+                paired.Add(b == null ? null : Core.Pair(child, b, paired));
+                pair.Children.Add(Pair(child, paired.Last(), pair));
+            }
+            foreach (Node child in childrenB.Where(c => !paired.Contains(c)))
                 pair.Children.Add(Pair(null, child, pair));
             bool below = pair.Children.Any(c => c.Status != DifferenceStatus.Identical);
             if (a == null)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.UI.Interfaces;
 using Siemens.AutomationInterface.UI.Interfaces.DifferenceViewer;
@@ -64,6 +65,53 @@ namespace AutomationInterface.Tests
                 Click(viewer.Control, "closeButton");
             }
             Assert.True(File.Exists(Path.Combine(Exchange.Folder, "AppData", "Siemens", "AutomationInterface", "DiffViewSettings.xml")));
+        }
+
+        /// <summary>
+        /// A pin's connections (an output to two inputs) pair in their order, each once: a file compared with its copy shows
+        /// no difference; with a copy that has one more branch on that output, only that branch, additional in B.
+        /// </summary>
+        [Fact]
+        public void AFanOutComparesIdentical_ABranchOnlyInBIsAdditionalInB()
+        {
+            string a = FanOut("FanOutA.xml", "S2", "S3");
+            Assert.Empty(Differences(a, FanOut("FanOutCopy.xml", "S2", "S3")));
+            Assert.Equal(new[] { "OutputAssignment AdditionalInB Sink||/Plant.S4.IN" }, Differences(a, FanOut("FanOutMore.xml", "S2", "S3", "S4")));
+        }
+
+        /// <summary>An exchange file of one program whose block S1's output is connected to the inputs of the blocks named.</summary>
+        private static string FanOut(string name, params string[] blocks)
+        {
+            string file = Path.Combine(Exchange.Folder, name);
+            System.Func<string, string, object, XElement> level = (type, objectName, content) => new XElement("Object", new XAttribute("Type", type), new XAttribute("SpecializedType", ""), new XAttribute("Name", objectName), content);
+            new XElement("AutomationInterface", new XAttribute("Model", "FunctionCharts"), new XAttribute("Version", "1.0"), level("Program", "Plant", level("Block", "S1", level("Pin", "OUT",
+                blocks.Select(b => level("OutputAssignment", "OutputAssignment", new XElement("Attribute", new XAttribute("Name", "Sink"), new XAttribute("Value", "/Plant." + b + ".IN")))))))).Save(file);
+            return file;
+        }
+
+        /// <summary>The differences the viewer steps through, each "node status attribute|A|B".</summary>
+        private static List<string> Differences(string a, string b)
+        {
+            UIServiceProvider provider = new UIServiceProvider();
+            IDifferenceViewer viewer = (IDifferenceViewer)provider.GetService(typeof(IDifferenceViewer));
+            var differences = new List<string>();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(viewer.Control);
+                form.Show();
+                Assert.Equal(ResultCode.OK, viewer.Show(((IViewerInfoCollection)provider.GetService(typeof(IViewerInfoCollection))).ViewerInfos.First(), Exchange.FileReference(a), Exchange.FileReference(b), new DataExchangeModel(), 0, true));
+                Application.DoEvents();
+                ToolStripItem[] items = All(viewer.Control).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
+                for (string step = "firstDiff"; items.Single(i => i.Name == step).Enabled; step = "nextDiff")
+                {
+                    Click(viewer.Control, step);
+                    // 076 draws each status with the status image of its number
+                    var node = (Siemens.AutomationInterface.UI.Private.DifferenceViewer.DiffTreeNode)All(viewer.Control).OfType<TreeView>().Single().SelectedNode;
+                    differences.Add(node.Text + " " + (DifferenceStatus)node.StatusImageIndex + " " + string.Join("|", All(viewer.Control).OfType<ListView>().First(l => l.Columns.Count == 4).Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Take(3).Select(i => i.Text)));
+                }
+                Click(viewer.Control, "closeButton");
+            }
+            return differences;
         }
     }
 }
