@@ -372,12 +372,12 @@ namespace AutomationInterface.Tests
                 Level("ControllerTarget", "Charts", "", Level("Resource", "Resource", "", Level("Declarations", "Declarations", "", programs)))));
         }
 
-        private static XElement Level(string type, string name, string specializedType, params object[] content)
+        internal static XElement Level(string type, string name, string specializedType, params object[] content)
         {
             return new XElement("Object", new XAttribute("Type", type), new XAttribute("SpecializedType", specializedType), new XAttribute("Name", name), content);
         }
 
-        private static XElement Attribute(string name, string value)
+        internal static XElement Attribute(string name, string value)
         {
             return new XElement("Attribute", new XAttribute("Name", name), new XAttribute("Value", value));
         }

@@ -83,9 +83,9 @@ namespace AutomationInterface.Tests
         private static string FanOut(string name, params string[] blocks)
         {
             string file = Path.Combine(Exchange.Folder, name);
-            System.Func<string, string, object, XElement> level = (type, objectName, content) => new XElement("Object", new XAttribute("Type", type), new XAttribute("SpecializedType", ""), new XAttribute("Name", objectName), content);
-            new XElement("AutomationInterface", new XAttribute("Model", "FunctionCharts"), new XAttribute("Version", "1.0"), level("Program", "Plant", level("Block", "S1", level("Pin", "OUT",
-                blocks.Select(b => level("OutputAssignment", "OutputAssignment", new XElement("Attribute", new XAttribute("Name", "Sink"), new XAttribute("Value", "/Plant." + b + ".IN")))))))).Save(file);
+            new XElement("AutomationInterface", new XAttribute("Model", "FunctionCharts"), new XAttribute("Version", "1.0"),
+                ControllerChartTests.Level("Program", "Plant", "", ControllerChartTests.Level("Block", "S1", "", ControllerChartTests.Level("Pin", "OUT", "",
+                    blocks.Select(b => ControllerChartTests.Level("OutputAssignment", "OutputAssignment", "", ControllerChartTests.Attribute("Sink", "/Plant." + b + ".IN"))))))).Save(file);
             return file;
         }
 
