@@ -416,8 +416,15 @@ namespace Siemens.MC.Drives.Dcc.Common.BlockLibraryHandling
                         value = value.Trim('U', 'L');
                     }
                     break;
-                case DccDataType.REAL:
                 case DccDataType.LREAL:
+                    double parsedDoubleValue;
+                    if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedDoubleValue))
+                    {
+                        // ensure value is converted to invariant culture
+                        value = parsedDoubleValue.ToString("R", CultureInfo.InvariantCulture);
+                    }
+                    break;
+                case DccDataType.REAL:
                     float parsedValue;
                     // Parsed with the invariant culture, so "1.5" is normalized while "1,5" fails
                     // to parse and is kept unchanged.
