@@ -45,9 +45,10 @@ namespace PlcSim.UI.Common
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var steps = GetSteps(targetType, parameter, culture);
-            // Only the order is reversed. Each step still calls its converter's Convert, never
-            // ConvertBack.
-            return Convert(value, steps.Reverse());
+            // The order is reversed and each step calls its converter's ConvertBack.
+            return steps.Reverse().Aggregate(
+                value,
+                (val, step) => step.ConvertBack(val));
         }
 
         /// <summary>
@@ -111,6 +112,11 @@ namespace PlcSim.UI.Common
             public object Convert(object value)
             {
                 return Converter.Convert(value, TargetType, Parameter, Culture);
+            }
+
+            public object ConvertBack(object value)
+            {
+                return Converter.ConvertBack(value, TargetType, Parameter, Culture);
             }
         }
     }
