@@ -704,7 +704,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
                 }
             }
 
-            if (!disconectChangesSucceded)
+            if (disconectChangesSucceded)
             {
                 return true;
             }
