@@ -268,18 +268,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
                     }
                     else if (domainCollectionEvent.Reason == DomainObjectCollectionEventReason.Removed)
                     {
-                        // A Removed hint is ignored when no browsable matches the object.
-                        // Otherwise the entry is removed by Position, not by identity, so Position
-                        // must equal its list index.
-                        if (browsable != null)
-                        {
-                            // The event is built before RemoveAt so that it still holds the entry
-                            // and its old index.
-                            browsableCollectionEvents.Add(new BrowsableCollectionEventArgs(this[domainCollectionEvent.Position],
-                                domainCollectionEvent.Position,
-                                -1));
-                            m_BrowsableList.RemoveAt(domainCollectionEvent.Position);
-                        }
+                        // When no browsable matches the object, its null placeholder is reported
+                        // and removed alike. The entry is removed by Position, not by identity, so
+                        // Position must equal its list index.
+                        // The event is built before RemoveAt so that it still holds the entry
+                        // and its old index.
+                        browsableCollectionEvents.Add(new BrowsableCollectionEventArgs(this[domainCollectionEvent.Position],
+                            domainCollectionEvent.Position,
+                            -1));
+                        m_BrowsableList.RemoveAt(domainCollectionEvent.Position);
                     }
                 }
             }
