@@ -340,9 +340,9 @@ namespace Siemens.Automation.AutomationInterface
     #region class PETransaction
 
     /// <summary>
-    /// ID layout: 100 bytes where byte i equals i for i ≥ 1, and byte 0 is the index into
-    /// s_Transactions. The third transaction, for example, gets {2, 1, 2, …, 99}. The list only
-    /// grows.
+    /// ID layout: 100 bytes where byte i equals i for i ≥ 4, and bytes 0–3 hold the index into
+    /// s_Transactions, low byte first. The third transaction, for example, gets {2, 0, 0, 0, 4, …, 99}.
+    /// The list only grows.
     /// </summary>
     private class PETransaction : AIapi.Transaction
     {
@@ -360,14 +360,14 @@ namespace Siemens.Automation.AutomationInterface
         if (id.Length < IdLength)
           return null;
 
-        // Starts at 1 because byte 0 holds the index. IDs that are null, shorter than 100 bytes or
+        // Starts at 4 because bytes 0–3 hold the index. IDs that are null, shorter than 100 bytes or
         // off-pattern return null, as for read-only transactions.
-        for (int i = 1; i < IdLength; i++)
+        for (int i = 4; i < IdLength; i++)
         {
           if (id[i] != (byte)i)
             return null;
         }
-        return s_Transactions[id[0]];
+        return s_Transactions[id[0] | (id[1] << 8) | (id[2] << 16) | (id[3] << 24)];
       }
 
       public ICommand Command
@@ -389,9 +389,12 @@ namespace Siemens.Automation.AutomationInterface
         for (int i = 0; i < IdLength; i++)
           TransactionID[i] = (byte)i;
 
-        // The byte cast keeps only the low 8 bits, so from the 257th transaction on, the stored
-        // index repeats earlier values.
-        TransactionID[0] = (byte)s_Transactions.Count;
+        // The index is stored across bytes 0–3, low byte first.
+        int index = s_Transactions.Count;
+        TransactionID[0] = (byte)index;
+        TransactionID[1] = (byte)(index >> 8);
+        TransactionID[2] = (byte)(index >> 16);
+        TransactionID[3] = (byte)(index >> 24);
         s_Transactions.Add(this);
       }
     }
