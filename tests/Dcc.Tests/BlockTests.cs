@@ -113,6 +113,16 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void Bico_AnInterconnectionMadeFromTheUsersChoice_EndsTheCommandAsASuccess()
+        {
+            Action(Pins(Block(NewChart("Setpoint", Axis2), "MUL"))[2], "Openness.Publish", "parameterNumber", 21520, "setAsBico", true);
+            UBlockPin pin = Pins(Block(NewChart("Ramp"), "ADD"))[0].DccObject.PeelAs<UBlockPin>();
+
+            m_Host.Run("Siemens.MC.Drives.Acx.AnswerBicoDialog parameter=21520 @Drive_3/Axis_2");
+            Assert.Equal(CommandReturnCodes.Success, OpenBicoControl(pin).ReturnCode);
+        }
+
+        [Fact]
         public void Connect_OfABicoOutputToAPublishedInputOfAnotherChart_BecomesTheirBicoInterconnection()
         {
             DccPinRole y = Pins(Block(NewChart("Setpoint"), "MUL"))[2];
@@ -244,11 +254,11 @@ namespace Dcc.Tests
         }
 
         /// <summary>The chart editor's BICO command on a pin (the host's dialog answers it).</summary>
-        private void OpenBicoControl(UBlockPin pin)
+        private CommandResult OpenBicoControl(UBlockPin pin)
         {
             var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
-            processor.Execute(processor.CreateCommand("Siemens.MC.Drives.Dcc.DccLogic.DccOpenBicoControl", new System.Collections.ArrayList { pin.DomainObject },
-                new NameObjectCollection { { "ViewId", "Siemens.MC.Drives.Dcc.DccLogic.SinamicsTarget.CfcEditor.WiringEditor" } }));
+            return processor.Execute(processor.CreateCommand("Siemens.MC.Drives.Dcc.DccLogic.DccOpenBicoControl", new System.Collections.ArrayList { pin.DomainObject },
+                new NameObjectCollection { { "ViewId", "Siemens.MC.Drives.Dcc.DccLogic.SinamicsTarget.CfcEditor.WiringEditor" } })).CommandResult;
         }
 
         /// <summary>A new chart of a drive object (the first one unless given), made through its licensed chart container role.</summary>
