@@ -19,6 +19,8 @@ using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
 using Siemens.MC.Drives.Dcc.Common.Navigation;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
+using Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing;
+using Siemens.Automation.Basics.Browsing;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
@@ -142,6 +144,41 @@ namespace Dcc.Tests
 
             Assert.Contains("result: Success", m_Host.Run("Siemens.MC.Drives.Dcc.DccLogic.OptimizeChart @Drive_1/Servo_1/ResourceData2/Chart_1"));
             Assert.Equal(new[] { "Sub_1", "Sub_2" }, new UChart(chart).Statements.Select(s => s.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram).Name));
+        }
+
+        [Fact]
+        public void RunSequence_AChartRemovedFromTheContainer_TakesItsRowWithIt()
+        {
+            // The run sequence's rows over the chart container's charts, as SequenceBrowsableProvider makes them: a chart is
+            // no runtime group, so its row is a null placeholder at its position. A deleted chart comes as the charts'
+            // collection reports it, a Removed hint at its position before the removal.
+            var container = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
+            UChart.CreateChart(container.Declarations, "Chart_1");
+            UChart.CreateChart(container.Declarations, "Chart_2");
+            var charts = new Charts(container.GetCharts(new DomainCollectionParams(DomainCollectionKind.Dynamic)));
+            var rows = new SequenceDynamicBrowsableCollection(null, charts);
+            BrowsableCollectionChangedEventArgs reported = null;
+            rows.CollectionChangedEvent += (sender, e) => reported = e;
+
+            charts.RemoveAtWithHint(0);
+
+            Assert.Equal(1, rows.Count);
+            Assert.Equal(0, Assert.Single(reported.Hints).OldIndex);
+        }
+
+        private sealed class Charts : System.Collections.Generic.List<IDomainObject>, IDomainObjectCollection
+        {
+            public Charts(System.Collections.Generic.IEnumerable<IDomainObject> items) : base(items) { }
+            public DomainCollectionKind Kind => DomainCollectionKind.Dynamic;
+            public event EventHandler<DomainObjectCollectionChangedEventArgs> CollectionChangedEvent;
+            public void Dispose() { }
+
+            public void RemoveAtWithHint(int index)
+            {
+                IDomainObject removed = this[index];
+                RemoveAt(index);
+                CollectionChangedEvent?.Invoke(this, new DomainObjectCollectionChangedEventArgs(new[] { new DomainObjectCollectionEventArgs(removed, DomainObjectCollectionEventReason.Removed, index) }));
+            }
         }
 
         private static ObjectParams Interface(string name, SectionType section) => new ObjectParams(DomainObjectIds.IOVariable.Type)
