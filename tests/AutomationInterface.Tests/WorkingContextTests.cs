@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Siemens.AutomationInterface.Logic.Interfaces;
 using Siemens.AutomationInterface.Logic.Private;
@@ -34,6 +36,31 @@ namespace AutomationInterface.Tests
 
             Assert.Equal(ResultCode.OK, context.Close(true));
             Assert.Equal(ResultCode.KeyNotFound, context.Close(true));
+        }
+
+        /// <summary>
+        /// Read-write transactions begun past the 256th in one session: the function-chart adapter's transaction in each
+        /// (as the core hands it back) has an id of its own, so its commit or abort reaches that transaction, not an
+        /// earlier one.
+        /// </summary>
+        [Fact]
+        public void ReadWriteTransactionsPastThe256thKeepAdapterIdsOfTheirOwn()
+        {
+            var objects = (IAutomationObjectService)Exchange.Services.GetService(typeof(IAutomationObjectService));
+            var transactions = new List<ITransaction>();
+            var ids = new List<string>();
+            for (int i = 0; i < 300; i++)
+            {
+                ITransaction transaction = new AutomationTransaction();
+                Assert.Equal(ResultCode.OK, transaction.Begin(TransactionMode.ReadWrite));
+                Transaction adapterTransaction = null;
+                Assert.Equal(ResultCode.OK, objects.GetCurrentTransaction(transaction, AutomationObjectAddressType.Internal, ref adapterTransaction));
+                ids.Add(Convert.ToBase64String(adapterTransaction.TransactionID));
+                transactions.Add(transaction);
+            }
+            for (int i = 0; i < transactions.Count; i++)
+                Assert.Equal(ResultCode.OK, i % 2 == 0 ? transactions[i].Commit() : transactions[i].Abort());
+            Assert.Equal(transactions.Count, ids.Distinct().Count());
         }
     }
 }
