@@ -81,23 +81,20 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             SessionInformation sessionInstance = StyleguideManager.GetSessionInstance(command.WorkingContext);
             if (browsable == null)
             {
-                CommandResult result = new CommandResult(CommandReturnCodes.Failed);
-                return result;
+                return new CommandResult(CommandReturnCodes.Failed);
             }
 
             IBrowsable rulesetBrowsable = RulesetBrowsableUtility.GetRulesetBrowsable(browsable);
             if (rulesetBrowsable == null)
             {
-                CommandResult result2 = new CommandResult(CommandReturnCodes.Failed);
-                return result2;
+                return new CommandResult(CommandReturnCodes.Failed);
             }
 
             // Fails when the ruleset is not open in a grid editor.
             BrowsableGridUtility.GetGridControl(rulesetBrowsable, sessionInstance, out IViewFrame viewFrame);
             if (viewFrame == null)
             {
-                CommandResult result3 = new CommandResult(CommandReturnCodes.Failed);
-                return result3;
+                return new CommandResult(CommandReturnCodes.Failed);
             }
 
             ((IGridViewOperation)viewFrame.View).CollapseAllRows();
