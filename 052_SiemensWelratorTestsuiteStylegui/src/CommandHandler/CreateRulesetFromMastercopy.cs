@@ -144,8 +144,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
                     // passes are not removed here.
                     if (ruleset == null)
                     {
-                        CommandResult commandresult6 = new CommandResult(CommandReturnCodes.Error,null);
-                        return commandresult6;
+                        return new CommandResult(CommandReturnCodes.Error,null);
                     }
                     list.Add(ruleset);
                 }
@@ -153,8 +152,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
                 return new CommandResult(CommandReturnCodes.Success, list.FirstOrDefault());
             }
             // A first key without "sourceMastercopy" ends in a warning that has no message.
-            CommandResult commandResult3 = new CommandResult(CommandReturnCodes.Warning);
-            return commandResult3;
+            return new CommandResult(CommandReturnCodes.Warning);
         }
 
 
