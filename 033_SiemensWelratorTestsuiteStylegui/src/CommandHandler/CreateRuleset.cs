@@ -92,8 +92,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             }
 
             // The result is OK only when at least one created ruleset was added to the collection.
-            bool flag = rulesetCollection.Add(rulesets, browsable2, true).Count > 0;
-            commandResult.ReturnCode = (flag ? CommandReturnCodes.OK : CommandReturnCodes.Failed);
+            bool added = rulesetCollection.Add(rulesets, browsable2, true).Count > 0;
+            commandResult.ReturnCode = (added ? CommandReturnCodes.OK : CommandReturnCodes.Failed);
             return commandResult;
         }
     }

@@ -123,17 +123,17 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
                 IBrowsableCollection coreObjectCollection = ((IBrowsable)firstItem.Value)?.GetRelatedObjects(new string[] { m_VisibleParts },null,null,null,0);
                 if (coreObjectCollection == null)
                 {
-                    CommandResult commandResult4 = new CommandResult(CommandReturnCodes.Warning);
-                    commandResult4.Exception = new UserException("FeedbackStyleguide", "Text_MessageCell", new MultilingualText("Master copy cannot be null"));
-                    return commandResult4;
+                    CommandResult warning = new CommandResult(CommandReturnCodes.Warning);
+                    warning.Exception = new UserException("FeedbackStyleguide", "Text_MessageCell", new MultilingualText("Master copy cannot be null"));
+                    return warning;
                 }
                 // All objects are checked before any is created, so one incompatible object
                 // rejects the whole master copy.
                 if (!this.CheckIfObjectsAreCompatible(coreObjectCollection))
                 {
-                    CommandResult commandResult5 = new CommandResult(CommandReturnCodes.Error);
-                    commandResult5.Exception = new UserException("FeedbackStyleguide", "Text_MessageCell", new MultilingualText("Copying from the library failed. The copy cannot be created in the target location."));
-                    return commandResult5;
+                    CommandResult error = new CommandResult(CommandReturnCodes.Error);
+                    error.Exception = new UserException("FeedbackStyleguide", "Text_MessageCell", new MultilingualText("Copying from the library failed. The copy cannot be created in the target location."));
+                    return error;
                 }
                 List<IBrowsable> list = new List<IBrowsable>();
                 // An empty collection creates nothing and ends in Success with a null result.

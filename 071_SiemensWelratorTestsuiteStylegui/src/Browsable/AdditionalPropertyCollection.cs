@@ -39,11 +39,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       List<IBrowsable> iBrowsableList = new List<IBrowsable>();
       // Starts true, so an empty input returns true. With expansion on, it still raises the event
       // with an empty list.
-      bool flag = true;
+      bool allAdded = true;
       foreach (IAdditionalPropertyDO additionalProperty in (IEnumerable<IAdditionalPropertyDO>) additionalPropertyCollection)
       {
         IBrowsable browsable = (IBrowsable) new AdditionalProperty(additionalProperty, ruleBrowsable, this.m_StyleguideConfigInput);
-        flag &= base.Add(browsable);
+        allAdded &= base.Add(browsable);
         iBrowsableList.Add(browsable);
       }
       // False only suppresses the event. The rows are added either way.
@@ -52,7 +52,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         AdditionalPropertyAddedEventArgs e = new AdditionalPropertyAddedEventArgs(iBrowsableList);
         this.OnAdditionalPropertyAdded(e);
       }
-      return flag;
+      return allAdded;
     }
 
     internal IBrowsable Add(
@@ -76,18 +76,18 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       if (additionalPropertyToDelete == null || !additionalPropertyToDelete.Any<IBrowsable>())
         throw new ArgumentNullException(nameof (additionalPropertyToDelete));
       IBrowsable rule = (IBrowsable) null;
-      bool flag = true;
+      bool allRemoved = true;
       foreach (IBrowsable browsable in additionalPropertyToDelete)
       {
         // Overwritten on each pass, so the event carries the parent of the last deleted row.
         rule = browsable.GetService<ParentBrowsable>().Parent;
         // Each row is removed before it is disposed.
-        flag &= this.Remove(browsable);
+        allRemoved &= this.Remove(browsable);
         ((AdditionalProperty) browsable).Dispose();
       }
       AdditionalPropertyDeletedEventArgs e = new AdditionalPropertyDeletedEventArgs(rule, (IList<IBrowsable>) additionalPropertyToDelete);
       this.OnAdditionalPropertyDeleted(e);
-      return flag;
+      return allRemoved;
     }
 
     internal event EventHandler<AdditionalPropertyAddedEventArgs> AdditionalPropertyAdded;
