@@ -24,7 +24,7 @@ namespace AutomationInterface.Tests
     public class ChartCommandTests
     {
         /// <summary>
-        /// Job 5 through the platform's joining: the add-in's registration routes the export command to its command
+        /// Through the platform's joining: the add-in's registration routes the export command to its command
         /// target, which takes only objects under an S7-1500 controller.
         /// </summary>
         [Fact]
@@ -35,7 +35,7 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5 on a DCC drive object (a device item of another kind than a controller): the exchange commands are not
+        /// On a DCC drive object (a device item of another kind than a controller): the exchange commands are not
         /// executed.
         /// </summary>
         [Fact]
@@ -47,7 +47,7 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5, the export/import wizard (AutomationInterface.AIExportImport on a controller) answered as the user does:
+        /// The export/import wizard (AutomationInterface.AIExportImport on a controller) answered as the user does:
         /// export of all charts into the file chosen in its file dialog, a chart's comment edited in the file, then import
         /// of that file: the chart takes the comment.
         /// </summary>
@@ -85,7 +85,7 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5, AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller (its
+        /// AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller (its
         /// charts) is compared with nothing and the core shows the comparison in the difference viewer's window.
         /// </summary>
         [Fact]
@@ -112,7 +112,7 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5, an Openness export as its caller sends it (the parameters in one list): the target writes its parameter
+        /// An Openness export as its caller sends it (the parameters in one list): the target writes its parameter
         /// log and hands the export, with the filter as "Filer", to the export command, which finds no S7-1500 controller.
         /// </summary>
         [Fact]
@@ -130,7 +130,7 @@ namespace AutomationInterface.Tests
             Assert.Contains("filter: 5", log);
         }
 
-        /// <summary>Job 5, chart protection asked for a chart that does not exist: the Openness target refuses it.</summary>
+        /// <summary>Chart protection asked for a chart that does not exist: the Openness target refuses it.</summary>
         [Fact]
         public void ProtectionOfAChartThatDoesNotExistIsRefused()
         {
@@ -142,7 +142,7 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
-        /// Job 5, chart protection as Openness sends it, on a DCC chart (a drive object's chart, made as DCC makes it):
+        /// Chart protection as Openness sends it, on a DCC chart (a drive object's chart, made as DCC makes it):
         /// added with a password's hash and read back; changed and removed only with the password, a wrong one is refused.
         /// </summary>
         [Fact]

@@ -19,7 +19,7 @@ using ResultCode = Siemens.AutomationInterface.Logic.Interfaces.ResultCode;
 namespace AutomationInterface.Tests
 {
     /// <summary>
-    /// Job 5, the exchange of an S7-1500 controller's charts (on the controller's function-chart target system), through
+    /// The exchange of an S7-1500 controller's charts (on the controller's function-chart target system), through
     /// the Openness commands as the Openness layer sends them and through the data-exchange service.
     /// </summary>
     public class ControllerChartTests

@@ -29,7 +29,7 @@ namespace AutomationInterface.Tests
             return node == null ? null : node.Text;
         }
 
-        /// <summary>Job 3: two objects compared in the viewer, stepping through the differences, importing A into B.</summary>
+        /// <summary>Two objects compared in the viewer, stepping through the differences, importing A into B.</summary>
         [Fact]
         public void ViewerComparesStepsThroughDifferencesAndImports()
         {

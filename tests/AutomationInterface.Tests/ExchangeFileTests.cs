@@ -9,7 +9,7 @@ namespace AutomationInterface.Tests
         static readonly DataExchangeModel Model = new DataExchangeModel() { Name = "FunctionCharts", Version = "1.0" };
 
         /// <summary>
-        /// Job 1 on exchange files: the objects a file holds exported into another file; the copy holds them, reads back
+        /// Exchange files: the objects a file holds exported into another file; the copy holds them, reads back
         /// as an import file, compares identical with its source and differs from a changed file.
         /// </summary>
         [Fact]

@@ -10,7 +10,7 @@ namespace AutomationInterface.Tests
     public class ObjectBrowserTests
     {
         /// <summary>
-        /// Job 4: the browsers registered in the browser files (here the function-chart adapter's) are found by the
+        /// The browsers registered in the browser files (here the function-chart adapter's) are found by the
         /// collection the UI service provider makes, and answer through it.
         /// </summary>
         [Fact]

@@ -10,7 +10,7 @@ namespace AutomationInterface.Tests
     public class WorkingContextTests
     {
         /// <summary>
-        /// Job 2: a working context on an exchange file, its objects read through the adapter mediator as the core
+        /// A working context on an exchange file, its objects read through the adapter mediator as the core
         /// calls it (the file's objects have no adapter of their own), and a transaction begun and committed with the
         /// adapters.
         /// </summary>

@@ -14,7 +14,7 @@ using Constants = Siemens.Welrator.Testsuite.Common.Resources.Constants;
 namespace Testsuite.AppTest.Tests
 {
     /// <summary>
-    /// Job 1's copy/paste and undo/redo behind the licence check: test cases made as the create command makes them after
+    /// Copy/paste and undo/redo behind the licence check: test cases made as the create command makes them after
     /// a grant, then the platform's copy, paste, undo and redo commands.
     /// </summary>
     public class ClipboardUndoTests

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Testsuite.AppTest.Tests
 {
-    /// <summary>The common services the jobs rest on (job 6; the node-set reader 027 and lookup 039 are the system test's
+    /// <summary>The common services the jobs rest on (the node-set reader 027 and lookup 039 are the system test's
     /// ServerInterfaceLoadsAndTheSemanticChecksUseIt).</summary>
     public class CommonServiceTests
     {

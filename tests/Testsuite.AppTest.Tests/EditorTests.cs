@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Testsuite.AppTest.Tests
 {
-    /// <summary>The test case editor's logic (job 4) on a test case of the project tree, behind the licence check.</summary>
+    /// <summary>The test case editor's logic on a test case of the project tree, behind the licence check.</summary>
     public class EditorTests
     {
         [Fact]

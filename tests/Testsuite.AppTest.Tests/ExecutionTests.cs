@@ -24,7 +24,7 @@ using Xunit;
 
 namespace Testsuite.AppTest.Tests
 {
-    /// <summary>The execution of a test case (job 5) behind the licence check, as 069's ExecuteTestcase hands it on.</summary>
+    /// <summary>The execution of a test case behind the licence check, as 069's ExecuteTestcase hands it on.</summary>
     public class ExecutionTests
     {
         /// <summary>

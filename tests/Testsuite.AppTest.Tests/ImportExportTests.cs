@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Testsuite.AppTest.Tests
 {
-    /// <summary>Export and import of .tat files through the Openness commands (job 3), behind the licence check.</summary>
+    /// <summary>Export and import of .tat files through the Openness commands, behind the licence check.</summary>
     public class ImportExportTests
     {
         [Fact]

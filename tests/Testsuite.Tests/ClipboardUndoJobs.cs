@@ -16,7 +16,7 @@ using Xunit;
 namespace Testsuite.Tests
 {
     /// <summary>
-    /// Jobs 1 and 7's copy/paste and undo/redo behind the licence check: objects made as the create commands make them
+    /// Copy/paste and undo/redo behind the licence check: objects made as the create commands make them
     /// after a grant, then the platform's copy, paste, undo and redo commands.
     /// </summary>
     public class ClipboardUndoJobs
@@ -29,7 +29,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 1: a system test case's creation, rename and deletion are undone and redone, its browsable following;
+        /// A system test case's creation, rename and deletion are undone and redone, its browsable following;
         /// copied, it is pasted beside itself, and the paste undone.
         /// </summary>
         [Fact]
@@ -47,7 +47,7 @@ namespace Testsuite.Tests
             Assert.DoesNotContain("Systemtestcase_3", host.Run("Application.Undo"));
         }
 
-        /// <summary>Job 7: a copied ruleset is pasted into its folder under a new name; its rename and deletion are undone.</summary>
+        /// <summary>A copied ruleset is pasted into its folder under a new name; its rename and deletion are undone.</summary>
         [Fact]
         public void RulesetIsCopiedPastedAndUndone()
         {

@@ -33,7 +33,7 @@ using Xunit;
 namespace Testsuite.Tests
 {
     /// <summary>
-    /// Jobs 1 and 7 behind the licence check, in a PlatformHost with the add-in's registration: the classes the check
+    /// Behind the licence check, in a PlatformHost with the add-in's registration: the classes the check
     /// guards, called as the project tree's commands call them after a grant.
     /// </summary>
     public class ProjectTreeJobs
@@ -47,7 +47,7 @@ namespace Testsuite.Tests
             return host;
         }
 
-        /// <summary>Job 1: a system test case is created in the system test folder, renamed and deleted from the project tree.</summary>
+        /// <summary>A system test case is created in the system test folder, renamed and deleted from the project tree.</summary>
         [Fact]
         public void CreateAndDeleteASystemTestcase()
         {
@@ -63,7 +63,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 5: a test case of the project runs on the servers of the runtime stand-in as the execute command runs it
+        /// A test case of the project runs on the servers of the runtime stand-in as the execute command runs it
         /// after a grant (preconditions, interpreter, result logger and log file): its failing assert is an error in the
         /// log file (each assert with its actual value), a server that isn't running stops it with a connection error,
         /// and a controller in STOP with that reason.
@@ -103,7 +103,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 6 behind the licence: the Openness execution of a test case (085, as its dispatcher runs it after the licence
+        /// Behind the licence: the Openness execution of a test case (085, as its dispatcher runs it after the licence
         /// check) opens the test case's editor view logic on its saved text and runs it on the runtime stand-in: the failing
         /// assert is in the log file. Run a second time in the session (the hidden editor view of the first run leaves the
         /// session with its logic), it opens the test case again: the log files hold both runs.
@@ -131,7 +131,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 2, the editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
+        /// The editor's commands behind the licence (SystemTest/editor.txt): the saved test case opened in its
         /// editor as the open command opens it after the grant; Select All and Comment put "//" before each line of the
         /// editor's text, Uncomment on the same selection (kept by text position) takes them away; each change is parsed and saved. Collapse All
         /// folds the step, and the test case keeps its folds.
@@ -152,7 +152,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 2, the syntax tab: the editor opened on a test case publishes its parse errors to the syntax service's
+        /// The syntax tab: the editor opened on a test case publishes its parse errors to the syntax service's
         /// messages (083's PublishResult, as 057's editor asks for the syntax tab), each located at its line.
         /// </summary>
         [Fact]
@@ -163,7 +163,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 2, go-to: the go-to command a syntax tab message sends once its test case's editor is open
+        /// Go-to: the go-to command a syntax tab message sends once its test case's editor is open
         /// (Application.GotoNavigation with the error's line and node) moves the caret to that line and selects the
         /// erroneous statement (057's GotoHandling through the view's command target).
         /// </summary>
@@ -212,7 +212,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 2: the editor logic of a test case parses its text and checks it against the server interface of the test
+        /// The editor logic of a test case parses its text and checks it against the server interface of the test
         /// case's scope: the example's variables pass, a variable the server interface doesn't hold is reported.
         /// </summary>
         [Fact]
@@ -229,7 +229,7 @@ namespace Testsuite.Tests
         }
 
         /// <summary>
-        /// Job 2, folding and IntelliSense: a collapsed step is found again after a parse; the editor logic proposes the
+        /// Folding and IntelliSense: a collapsed step is found again after a parse; the editor logic proposes the
         /// assert methods after "ASSERT.", and after "Motor_DB". the editor's solution provider the server interface's variables.
         /// </summary>
         [Fact]
@@ -274,7 +274,7 @@ namespace Testsuite.Tests
             return new SystemTestLogic(testcase, feedback.DefaultContext, SystemTestTargetRepo.GetInstance.GetSemanticDataProvider);
         }
 
-        /// <summary>Job 7: a ruleset is created in the styleguide folder (shown by the ruleset browsing extension), renamed and deleted.</summary>
+        /// <summary>A ruleset is created in the styleguide folder (shown by the ruleset browsing extension), renamed and deleted.</summary>
         [Fact]
         public void CreateARuleset()
         {

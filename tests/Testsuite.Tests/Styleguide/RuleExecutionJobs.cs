@@ -7,7 +7,7 @@ using Xunit;
 namespace Testsuite.Tests.Styleguide
 {
     /// <summary>
-    /// Issue 13's styleguide rule execution (028): a rule's attributes, joined through 022's property names and
+    /// The styleguide's rule execution (028): a rule's attributes, joined through 022's property names and
     /// 013's condition names, decide the rule's result on an object's name.
     /// </summary>
     public class RuleExecutionJobs

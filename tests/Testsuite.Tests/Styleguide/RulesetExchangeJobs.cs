@@ -25,7 +25,7 @@ using Xunit;
 namespace Testsuite.Tests.Styleguide
 {
     /// <summary>
-    /// Issue 23's styleguide jobs: rulesets pasted, imported, exported and upgraded keep their rules (074 writes them into
+    /// Styleguide jobs: rulesets pasted, imported, exported and upgraded keep their rules (074 writes them into
     /// the ruleset's Rules blob).
     /// </summary>
     public class RulesetExchangeJobs

@@ -31,7 +31,7 @@ using Xunit;
 namespace Testsuite.Tests.Styleguide
 {
     /// <summary>
-    /// Job 8 behind the licence: a ruleset runs on the PLC program the platform holds, as the run command runs it after a
+    /// Behind the licence: a ruleset runs on the PLC program the platform holds, as the run command runs it after a
     /// grant (029's RunRulesetHandler, 017's rule execution reading each block through 087's SPL data, 028's executor).
     /// </summary>
     public class RunRulesetJobs
@@ -77,7 +77,7 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal(new[] { ruleset.GetService<IRulesetDO>().Name }, handler.ValidateRuleSets(rulesets, host.WorkingContext, folder));
         }
 
-        /// <summary>Job 10: the Openness GetScope (outside the licence check) gives the ruleset's scope.</summary>
+        /// <summary>The Openness GetScope (outside the licence check) gives the ruleset's scope.</summary>
         [Fact]
         public void OpennessGetScopeGivesTheRulesetsScope()
         {
@@ -89,7 +89,7 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>
-        /// Job 10: the Openness SetScope (an Openness call with its parameters, outside the licence check) gives a
+        /// The Openness SetScope (an Openness call with its parameters, outside the licence check) gives a
         /// ruleset the block folder as its scope, CopyScope gives another ruleset that scope, SetProperty renames it, refusing a
         /// name taken (Styleguide/openness.txt).
         /// </summary>
@@ -125,7 +125,7 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>
-        /// Job 7, the ruleset editor as the open command shows it after the grant: its grid has the columns the
+        /// The ruleset editor as the open command shows it after the grant: its grid has the columns the
         /// registration declares for the browser RulesetEditor and a row per rule, the rule's name in the Name column; the
         /// rule's row expanded shows its configuration (condition and value) in rows below it. A value, the enabled state,
         /// category and object selector entered in the cells configure the rule; a type entered gives it that type's configuration
@@ -165,7 +165,7 @@ namespace Testsuite.Tests.Styleguide
         }
 
         /// <summary>
-        /// Job 7, the ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
+        /// The ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
         /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
         /// the selected rule deleted, each through the editor's command target.
         /// An additional property added to a rule is configured in its rows.

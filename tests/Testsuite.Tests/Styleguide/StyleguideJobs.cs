@@ -18,14 +18,14 @@ using Xunit;
 namespace Testsuite.Tests.Styleguide
 {
     /// <summary>
-    /// Issue 13's styleguide jobs: the registration through PlatformHost (behind the licence), a rule's configuration
+    /// Styleguide jobs: the registration through PlatformHost (behind the licence), a rule's configuration
     /// checked by the rule engine, the import of rulesets from XML and the project upgrade of rulesets (074).
     /// </summary>
     public class StyleguideJobs
     {
         private static readonly string s_Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Styleguide", "Data");
 
-        /// <summary>Jobs 7 and 10: the add-in's commands are registered; creating a ruleset is refused without a licence.</summary>
+        /// <summary>The add-in's commands are registered; creating a ruleset is refused without a licence.</summary>
         [Fact]
         public void CreateRulesetIsRegisteredAndRefusedWithoutLicence()
         {
@@ -33,12 +33,12 @@ namespace Testsuite.Tests.Styleguide
             string output = host.Run("Application.Styleguide.CreateRuleset @Project");
             Assert.DoesNotContain("unknown command", output);
             Assert.True(output.Contains("result: Failed"), output);
-            // Job 10: an Openness run is refused with the licence error
+            // An Openness run is refused with the licence error
             output = host.Run("Testsuite.Styleguide.Openness.RunRuleset @Project");
             Assert.True(output.Contains("exception:"), output);
         }
 
-        /// <summary>Job 7: configuring a rule; a value that is no length is reported as an invalid property.</summary>
+        /// <summary>Configuring a rule; a value that is no length is reported as an invalid property.</summary>
         [Fact]
         public void ValidateRuleReportsAnInvalidRuleValue()
         {
@@ -51,7 +51,7 @@ namespace Testsuite.Tests.Styleguide
             Assert.Contains(ConstantsProperty.Value, new RuleEngine().ValidateRule(Rule("ten")).InvalidProperties);
         }
 
-        /// <summary>Job 7: renaming a rule; an empty or blank name is refused with its message.</summary>
+        /// <summary>Renaming a rule; an empty or blank name is refused with its message.</summary>
         [Fact]
         public void RuleNameValidatorRefusesEmptyNames()
         {
@@ -62,7 +62,7 @@ namespace Testsuite.Tests.Styleguide
             Assert.False(string.IsNullOrEmpty(info.ErrorDescription));
         }
 
-        /// <summary>Job 9: rulesets and their rules are read from an XML file; a file that doesn't parse is reported.</summary>
+        /// <summary>Rulesets and their rules are read from an XML file; a file that doesn't parse is reported.</summary>
         [Fact]
         public void ImportReadsRulesetsAndReportsAFileThatDoesNotParse()
         {
@@ -76,7 +76,7 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal(SchemaStatus.Invalid, broken.ElementInformation.SchemaInformation.SchemaStatus);
         }
 
-        /// <summary>Job 9: the project upgrade gives name rules a match type and raises the schema version.</summary>
+        /// <summary>The project upgrade gives name rules a match type and raises the schema version.</summary>
         [Fact]
         public void UpgradeAddsMatchTypeToNameRules()
         {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Testsuite.Tests.SystemTest
 {
-    /// <summary>Issue 23's system test jobs behind the licence: the editor and the Openness commands of a test case.</summary>
+    /// <summary>System test jobs behind the licence: the editor and the Openness commands of a test case.</summary>
     public class EditorAndOpennessJobs
     {
         /// <summary>

@@ -23,7 +23,7 @@ using Xunit;
 namespace Testsuite.Tests.SystemTest
 {
     /// <summary>
-    /// Issue 13's system test jobs: the registration through PlatformHost, the parser, the interpreter on the
+    /// System test jobs: the registration through PlatformHost, the parser, the interpreter on the
     /// OPC UA runtime stand-in (servers of SystemTest/Data/Servers.xml) and the import of a test case file.
     /// </summary>
     [Collection("OpcuaServers")]
@@ -32,7 +32,7 @@ namespace Testsuite.Tests.SystemTest
         private static readonly string s_Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTest", "Data");
         private const string c_Server = "opc.tcp://localhost:4840";
 
-        /// <summary>Jobs 1 and 6: the add-in's commands are registered; creating a test case is refused without a licence.</summary>
+        /// <summary>The add-in's commands are registered; creating a test case is refused without a licence.</summary>
         [Fact]
         public void CreateTestcaseIsRegisteredAndRefusedWithoutLicence()
         {
@@ -40,12 +40,12 @@ namespace Testsuite.Tests.SystemTest
             string output = host.Run("Testsuite.SystemTest.CreateTestcase @Project");
             Assert.DoesNotContain("unknown command", output);
             Assert.True(output.Contains("result: Failed"), output);
-            // Job 6: an Openness execution is refused with the licence error
+            // An Openness execution is refused with the licence error
             output = host.Run("Testsuite.SystemTest.Openness.ExecuteTestcase @Project");
             Assert.True(output.Contains("exception:"), output);
         }
 
-        /// <summary>Job 2: the parser keeps every character and reports a statement it doesn't know.</summary>
+        /// <summary>The parser keeps every character and reports a statement it doesn't know.</summary>
         [Fact]
         public void ParserRoundTripsTheScriptAndReportsBadStatements()
         {
@@ -59,7 +59,7 @@ namespace Testsuite.Tests.SystemTest
             Assert.Contains(Descendants(bad.ResultNode), n => n is ErrorNode);
         }
 
-        /// <summary>Job 3: a test case runs on the server; a failing assert fails it; an unknown server is a connection error.</summary>
+        /// <summary>A test case runs on the server; a failing assert fails it; an unknown server is a connection error.</summary>
         [Fact]
         public void InterpreterRunsTheTestcaseOnTheServer()
         {
@@ -76,7 +76,7 @@ namespace Testsuite.Tests.SystemTest
         }
 
         /// <summary>
-        /// Job 3: a scope whose target folder holds the example server interface (a node set): it loads, is kept for the
+        /// A scope whose target folder holds the example server interface (a node set): it loads, is kept for the
         /// test case and read again on refresh.
         /// </summary>
         [Fact]
@@ -91,7 +91,7 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(Assert.Single(manager.Refresh(scope)).IsFileReadFromCache);
         }
 
-        /// <summary>Job 4: test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
+        /// <summary>Test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
         [Fact]
         public void ImportReadsTestcasesAndFlagsNamesWithoutQuotes()
         {
@@ -105,7 +105,7 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
         }
 
-        /// <summary>Job 4: exported test cases are read back by the import, names with their quotes.</summary>
+        /// <summary>Exported test cases are read back by the import, names with their quotes.</summary>
         [Fact]
         public void ExportWritesTestcasesTheImportReadsBack()
         {
