@@ -122,16 +122,14 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 IBrowsable rulesetBrowsable = RulesetBrowsableUtility.GetRulesetBrowsable(browsable);
                 if (rulesetBrowsable == null)
                 {
-                    CommandResult result = new CommandResult(CommandReturnCodes.Failed);
-                    return result;
+                    return new CommandResult(CommandReturnCodes.Failed);
                 }
                 // The ruleset must be open in a grid editor. Without one, the command fails before
                 // anything is created. The frame is kept in a field for the selection step below.
                 BrowsableGridUtility.GetGridControl(rulesetBrowsable, information, out viewframe);
                 if (viewframe == null)
                 {
-                    CommandResult result2 = new CommandResult(CommandReturnCodes.Failed);
-                    return result2;
+                    return new CommandResult(CommandReturnCodes.Failed);
                 }
                 // The property is created first. It is then added to the rule's collection with
                 // the rule as owner.

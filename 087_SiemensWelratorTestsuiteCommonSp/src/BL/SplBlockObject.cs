@@ -421,8 +421,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
             {
                return splBlockInstanceAttribute;
             }
-            bool? flag = (bool?)propertyAdapter.PropertyValue;
-            splBlockInstanceAttribute.Value = flag;
+            splBlockInstanceAttribute.Value = (bool?)propertyAdapter.PropertyValue;
             splBlockInstanceAttribute.IsChangable = m_IsValidBlock && !propertyAdapter.ReadOnly && (propertyAdapter.Enable || IsBlockUserKnowHowProtected);
             return splBlockInstanceAttribute;
          }
