@@ -249,14 +249,14 @@ namespace Siemens.Automation.AutomationInterface
             ProjectManager.ProjectHandle project = (ProjectManager.ProjectHandle)command.Arguments["Project"];
             int folderIndex = (int)command.Arguments["FolderIndex"];
 
-            AutomationObjectSmartPointer result2;
+            AutomationObjectSmartPointer createdObject;
 
             // Creation is delegated to the Creator callback from the arguments. Its out value
             // becomes ReturnValue only on success.
-            if (createAction(parent, environment, adapter, master, targetPredecessor, specialzedTypeName, projectManager, project, folderIndex, out result2))
+            if (createAction(parent, environment, adapter, master, targetPredecessor, specialzedTypeName, projectManager, project, folderIndex, out createdObject))
             {
                 result = new CommandResult(CommandReturnCodes.OK);
-                result.ReturnValue = result2;
+                result.ReturnValue = createdObject;
             }
             else
             {

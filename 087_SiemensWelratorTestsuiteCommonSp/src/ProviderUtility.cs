@@ -136,7 +136,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
                                plcObjectTypeInfo,
                                GetLinkedObjectsFlags.EverySuperType | GetLinkedObjectsFlags.EveryVersion))
                     {
-                        availableDevices.AddRange(from ICoreObject item1 in deviceitems select item1);
+                        availableDevices.AddRange(from ICoreObject deviceItem in deviceitems select deviceItem);
                     }
                 }
                 // This is to handle grouped devices in the hierarchy.

@@ -110,13 +110,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
             IWorkflow checkConsistency = workflowManager.GetWorkflow("Testsuite.Styleguide.ValidateConfiguration");
             // Set again for every ruleset, so that ruleset's feedback cell is logged only once, on
             // its first invalid rule.
-            bool flag = false;
+            bool logRulesetCell = false;
             IMessageCell validateParentMessage = null;
 
             // Perform the addend attribute validation for the rules in the selected ruleset instances.
             foreach (IBrowsable ruleSetBrowsable in ruleSetBrowsables)
             {
-                flag = true;
+                logRulesetCell = true;
                 IRulesetDO rulesetDO = ruleSetBrowsable.GetService<IRulesetDO>();
                 DataConverters dataConverters = new DataConverters();
 
@@ -161,7 +161,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                             invalidProperties = GetValueFromKey(invalidProperties);
 
                             // Log the "Ruleset" root message cell once.
-                            if (flag)
+                            if (logRulesetCell)
                             {
                                 // The ruleset cell is nested under the root cell from
                                 // SetupRootStyleguideMessageCell.
@@ -171,7 +171,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                                                       new MessageCellParameters(GetLocationNavigator(ruleSetBrowsable, rulesetDO.Name, "Application.EditObject")),
                                                       null,
                                                       this.m_StyleguideRootCell);
-                                flag = false;
+                                logRulesetCell = false;
                             }
 
                             // Every rule needs a child browsable with the same Id, or First throws
@@ -1025,16 +1025,16 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
             // A stack pushed from the last entry upward pops the root first, so the header chain
             // is recreated top-down in the new file. At least three levels (root, ruleset, rule)
             // must exist; Pop on an empty Stack throws InvalidOperationException.
-            KeyValuePair<string, ILocationNavigator> item1 = messageStack.Pop();
-            ILogEntry rootStyleguideLogEntry = fileLogger.Log(null, NotificationType.Info, item1.Key, null, item1.Value);
-            item1 = messageStack.Pop();
+            KeyValuePair<string, ILocationNavigator> header = messageStack.Pop();
+            ILogEntry rootStyleguideLogEntry = fileLogger.Log(null, NotificationType.Info, header.Key, null, header.Value);
+            header = messageStack.Pop();
             // The ruleset and rule entry fields are re-pointed at the recreated entries. Later
             // writes for the current rule then land in the new file rather than under entries of
             // the full one.
-            this.m_RuleSetLogEntry = fileLogger.Log(rootStyleguideLogEntry, NotificationType.Info, item1.Key, null, item1.Value);
+            this.m_RuleSetLogEntry = fileLogger.Log(rootStyleguideLogEntry, NotificationType.Info, header.Key, null, header.Value);
 
-            item1 = messageStack.Pop();
-            this.m_RuleLogEntry = fileLogger.Log(this.m_RuleSetLogEntry, NotificationType.Info, item1.Key, null, item1.Value);
+            header = messageStack.Pop();
+            this.m_RuleLogEntry = fileLogger.Log(this.m_RuleSetLogEntry, NotificationType.Info, header.Key, null, header.Value);
 
             // return if the no scope message is still under rule.
             if (messageStack.Count < 1)
@@ -1042,11 +1042,11 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
                 return;
             }
 
-            item1 = messageStack.Pop();
+            header = messageStack.Pop();
             MultilingualText message;
 
             // Avoid logging the Execution Finished message cell.
-            if (item1.Key.EndsWith(FeedbackStyleguide.ExecutionFinished))
+            if (header.Key.EndsWith(FeedbackStyleguide.ExecutionFinished))
             {
                 return;
             }
@@ -1057,12 +1057,12 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
             // LogRuleExecutionResults reads these group fields on every row it writes. Re-pointing
             // them here sends the remaining buffered rows under the recreated groups. Both groups
             // take the navigator of the fourth chain level.
-            this.m_ElementsWithViolationLogEntry = fileLogger.Log(this.m_RuleLogEntry, NotificationType.Info, message, null, item1.Value);
+            this.m_ElementsWithViolationLogEntry = fileLogger.Log(this.m_RuleLogEntry, NotificationType.Info, message, null, header.Value);
 
             // Log "ElementsWithoutViolation" message cell.
             message = MultilingualTextFactory.CreateResourceBased("ElementsWithoutViolation", "Siemens.Welrator.Testsuite.Styleguide.Common.dll",
                     "Siemens.Welrator.Testsuite.Styleguide.Common.RulesetFeedback");
-            this.m_ElementsWithOutViolationLogEntry = fileLogger.Log(this.m_RuleLogEntry, NotificationType.Info, message, null, item1.Value);
+            this.m_ElementsWithOutViolationLogEntry = fileLogger.Log(this.m_RuleLogEntry, NotificationType.Info, message, null, header.Value);
         }
 
      
