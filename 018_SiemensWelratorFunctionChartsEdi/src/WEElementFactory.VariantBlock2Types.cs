@@ -18,14 +18,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             public static WEElementFactory.WEElementData GetVariantBlock2Types(IList<string> options)
             {
                 WEElementFactory.WEElementData data = new WEElementFactory.WEElementData();
-                bool flag = options.Contains("ShowDataTypes");
-                bool flag2 = options.Contains("ShowRunSequence");
-                bool flag3 = options.Contains("ShowTasks");
-                bool flag4 = options.Contains("ShowTaskNames");
+                bool showDataTypes = options.Contains("ShowDataTypes");
+                bool showRunSequence = options.Contains("ShowRunSequence");
+                bool showTasks = options.Contains("ShowTasks");
+                bool showTaskNames = options.Contains("ShowTaskNames");
                 data.ServiceName = "";
                 // ShowDataTypes widens the default size from 16 (0x10) to 20. The height of 5
                 // always matches the header height and ChildArea.Start.
-                if (flag)
+                if (showDataTypes)
                 {
                     data.Size = new Size(20, 5);
                 }
@@ -59,7 +59,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 data.TooltipAdapters.Add(new TooltipAdapterData("FunctionCharts.Type"));
                 // ShowTasks only adds this tooltip entry. The header task label depends on
                 // ShowTaskNames instead, so either option can be set without the other.
-                if (flag3)
+                if (showTasks)
                 {
                     data.TooltipAdapters.Add(new TooltipAdapterData("ControlFlow.Task"));
                 }
@@ -76,7 +76,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 // Capacity 7 is only a starting size: 11 items are always added and 2 more are
                 // optional, so up to 13, and the list grows as needed.
                 data.Header.InternalObjects = new List<WEElementFactory.WEElementInternalData>(7);
-                if (flag4)
+                if (showTaskNames)
                 {
                     WEElementFactory.WEElementInternalData item = new WEElementFactory.WEElementInternalData(WEElementFactory.InternalType.StaticText);
                     item.Attribute = "ControlFlow.Task";
@@ -99,10 +99,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 }
                 // The run-sequence box and the task label both use AddTopRight. When the task
                 // label was added first, the box's x becomes -1 instead of 0.
-                if (flag2)
+                if (showRunSequence)
                 {
                     int num = 0;
-                    if (flag4)
+                    if (showTaskNames)
                     {
                         num = -1;
                     }
