@@ -152,9 +152,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           statementParams.SetAttribute(24, sourceProperties);
           statementParams.SetAttribute(18, vPoint);
           IEsResult esResult3 = Invocation.Create(checkOnly, domainObject2, utility, statementParams, tryCreateWithUndefinedType: false, out var createdObject);
-          // A null result or one carrying code 1006 falls through to the write check and paste
+          // A null result or one carrying OperationNotSupported falls through to the write check and paste
           // extension instead of being returned.
-          if (esResult3 != null && !EsResult.HasCode(esResult3, (ResultCode)1006))
+          if (esResult3 != null && !EsResult.HasCode(esResult3, ResultCode.OperationNotSupported))
           {
             operation = DragDropEffects.Copy;
             if (!checkOnly)
@@ -166,7 +166,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             return esResult3;
           }
         }
-        IEsResult esResult4 = domainObject.WriteCheck((Siemens.Welrator.FunctionCharts.Targets.AccessArea)4);
+        IEsResult esResult4 = domainObject.WriteCheck(Siemens.Welrator.FunctionCharts.Targets.AccessArea.Private);
         if (!esResult4.IsOK)
         {
           return esResult4;
@@ -310,9 +310,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         if (source != null)
         {
           IEsResult esResult = (checkOnly ? expression.CanAssign(source) : expression.Assign(source));
-          // A result with code 1006 means "not assignable here", so null is returned and the paste
+          // A result with OperationNotSupported means "not assignable here", so null is returned and the paste
           // continues as copy/move.
-          if (!EsResult.HasCode(esResult, (ResultCode)1006))
+          if (!EsResult.HasCode(esResult, ResultCode.OperationNotSupported))
           {
             if (operation != DragDropEffects.Copy)
             {
