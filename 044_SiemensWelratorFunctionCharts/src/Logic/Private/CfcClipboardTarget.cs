@@ -97,12 +97,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       {
         return esResult;
       }
-      var (domainObject2, index, sourceProperties) = GetInsertPosition(domainObject);
+      var (insertContainer, index, sourceProperties) = GetInsertPosition(domainObject);
       var (vPoint, locationType) = GetInputLocation(utility, command);
-      int num = connectors.Count + sourceObjects.Count;
+      int sourceCount = connectors.Count + sourceObjects.Count;
       // Copy/move needs an insert container and at least one source; otherwise the code below
       // tries to create a new object or falls back to the target system's paste extension.
-      if (domainObject2 != null && num > 0)
+      if (insertContainer != null && sourceCount > 0)
       {
         if (sourceObjects.Count > 0)
         {
@@ -120,7 +120,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         }
         IEnumerable<IServiceProvider> sources = sourceObjects.Concat<IServiceProvider>((IEnumerable<IServiceProvider>)connectors);
         List<Point> newGraphicalLocations = GetNewGraphicalLocations(operation, sources, vPoint, locationType);
-        CopyMoveCommand copyMoveCommand = new CopyMoveCommand(domainObject2, sources, (operation == DragDropEffects.Move) ? HookCallContext.Move : HookCallContext.Paste, index, sourceProperties, newGraphicalLocations);
+        CopyMoveCommand copyMoveCommand = new CopyMoveCommand(insertContainer, sources, (operation == DragDropEffects.Move) ? HookCallContext.Move : HookCallContext.Paste, index, sourceProperties, newGraphicalLocations);
         if (checkOnly)
         {
           return copyMoveCommand.UpdateUI();
@@ -135,7 +135,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         }
         return esResult2;
       }
-      if (num == 0)
+      if (sourceCount == 0)
       {
         if (locationType != LocationType.Absolute)
         {
@@ -143,7 +143,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           // GetNewGraphicalLocations also writes for positions it leaves unplaced.
           vPoint = new Point(-1, -1);
         }
-        if (domainObject2 != null)
+        if (insertContainer != null)
         {
           Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementParams statementParams = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.StatementParams
           {
@@ -151,7 +151,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           };
           statementParams.SetAttribute(24, sourceProperties);
           statementParams.SetAttribute(18, vPoint);
-          IEsResult esResult3 = Invocation.Create(checkOnly, domainObject2, utility, statementParams, tryCreateWithUndefinedType: false, out var createdObject);
+          IEsResult esResult3 = Invocation.Create(checkOnly, insertContainer, utility, statementParams, tryCreateWithUndefinedType: false, out var createdObject);
           // A null result or one carrying OperationNotSupported falls through to the write check and paste
           // extension instead of being returned.
           if (esResult3 != null && !EsResult.HasCode(esResult3, ResultCode.OperationNotSupported))
