@@ -207,8 +207,7 @@ internal abstract class DomainImplementation
         int[] array = attribute.DependsOn();
         if (array != null)
         {
-            int[] array2 = array;
-            foreach (int id in array2)
+            foreach (int id in array)
             {
                 DomainAttribute domainAttribute = m_Attributes[id];
                 ResolveDependencies(ref lastAttribute, domainAttribute);
@@ -266,8 +265,7 @@ internal abstract class DomainImplementation
             // of them. A later registration for the same id wins.
             if (type.GetCustomAttributes(typeof(ImplementsAttribute), inherit: false) is ImplementsAttribute[] array)
             {
-                ImplementsAttribute[] array2 = array;
-                foreach (ImplementsAttribute implementsAttribute in array2)
+                foreach (ImplementsAttribute implementsAttribute in array)
                 {
                     elementImplementationTypes[implementsAttribute.Id] = type;
                 }
