@@ -375,7 +375,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     IDomainObject programObject = ContextDomainObject.GetLinkedObject(LinkResourceProgram);
                     // Lists only the program sequence entries whose purpose attribute equals
                     // OrgUnitKind.Test__.
-                    Condition condition = new ValueCondition((int)AttributeIdPurpose, Comparison.Equal, (OrgUnitKind)OrgUnitKind.Test__);
+                    Condition condition = new ValueCondition((int)AttributeIdPurpose, Comparison.Equal, OrgUnitKind.Test__);
                     m_DynamicDomainObjectCollection = programObject.GetLinkedObjects(LinkProgramSequence, new DomainCollectionParams(DomainCollectionKind.Sorted, condition));
                     for (int i = 0; i < m_DynamicDomainObjectCollection.Count; i++)
                     {
