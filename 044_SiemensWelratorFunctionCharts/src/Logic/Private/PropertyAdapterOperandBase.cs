@@ -317,10 +317,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
           return new EsResult(ResultCode.E_INVALID_SYMBOL_NAME);
         }
 
-        string text2 = GetEffectiveOperandType();
-        if (text2 != null)
+        string operandType = GetEffectiveOperandType();
+        if (operandType != null)
         {
-          inputValue = new OperandDescriptor(text, text2);
+          inputValue = new OperandDescriptor(text, operandType);
         }
         else
         {
