@@ -20,24 +20,24 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		public static List<uint> SerializeDriveObjectsDccFingerprints(List<string> chartsInSequenceOrder, List<Guid> chartFingerprintsInSequenceOrder)
 		{
-			List<uint> list = new List<uint>();
-			list.Add(512u);
-			uint num = 0u;
-			list.Add(num);
-			list.Add((uint)chartsInSequenceOrder.Count);
+			List<uint> fingerprintParamValues = new List<uint>();
+			fingerprintParamValues.Add(512u);
+			uint summaryFingerprint = 0u;
+			fingerprintParamValues.Add(summaryFingerprint);
+			fingerprintParamValues.Add((uint)chartsInSequenceOrder.Count);
 			foreach (Guid item in chartFingerprintsInSequenceOrder)
 			{
 				List<uint> guidAsUintList = ConsistencyInfo.GetGuidAsUintList(item);
-				list.AddRange(guidAsUintList);
+				fingerprintParamValues.AddRange(guidAsUintList);
 			}
-			string s = SerializeChartNames(chartsInSequenceOrder);
-			List<uint> collection = ArrayConverterHelper.TransformToU32(Encoding.UTF8.GetBytes(s));
-			list.AddRange(collection);
+			string chartNamesText = SerializeChartNames(chartsInSequenceOrder);
+			List<uint> nameWords = ArrayConverterHelper.TransformToU32(Encoding.UTF8.GetBytes(chartNamesText));
+			fingerprintParamValues.AddRange(nameWords);
 			// Skipping two values leaves out the version and the summary slot itself. The slot
 			// therefore holds 0 until this point.
-			num = ConsistencyInfo.CreateSummaryFingerprint(list.Skip(2));
-			list[1] = num;
-			return list;
+			summaryFingerprint = ConsistencyInfo.CreateSummaryFingerprint(fingerprintParamValues.Skip(2));
+			fingerprintParamValues[1] = summaryFingerprint;
+			return fingerprintParamValues;
 		}
 
 		public static string SerializeChartNames(IEnumerable<string> allNamesInChartSequence)
@@ -54,47 +54,47 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			{
 				return false;
 			}
-			uint num = fingerprintParamValues[0];
+			uint formatVersion = fingerprintParamValues[0];
 			// Accepts exactly 512 or any value whose bits 8–15 equal 2, for example 0x0205. Other
 			// bits are ignored.
-			if (num != 512 && (num & 0xFF00) != 512)
+			if (formatVersion != 512 && (formatVersion & 0xFF00) != 512)
 			{
 				return false;
 			}
-			uint num2 = fingerprintParamValues[2];
+			uint chartCount = fingerprintParamValues[2];
 			// Blocks declaring more than 30 charts are rejected.
-			if (num2 > 30)
+			if (chartCount > 30)
 			{
 				return false;
 			}
-			int num3 = 3;
-			List<Guid> list = new List<Guid>();
-			for (int i = 0; i < num2; i++)
+			int position = 3;
+			List<Guid> chartGuids = new List<Guid>();
+			for (int i = 0; i < chartCount; i++)
 			{
-				List<uint> list2 = new List<uint>(4);
+				List<uint> guidWords = new List<uint>(4);
 				for (int j = 0; j < 4; j++)
 				{
-					if (num3 < fingerprintParamValues.Count)
+					if (position < fingerprintParamValues.Count)
 					{
-						list2.Add(fingerprintParamValues[num3++]);
+						guidWords.Add(fingerprintParamValues[position++]);
 						continue;
 					}
 					return false;
 				}
-				list.Add(RealOnlineDeviceProxy.CreateGuid(list2).Value);
+				chartGuids.Add(RealOnlineDeviceProxy.CreateGuid(guidWords).Value);
 			}
 			// At least one name word must follow the fingerprints.
-			if (num3 >= fingerprintParamValues.Count)
+			if (position >= fingerprintParamValues.Count)
 			{
 				return false;
 			}
-			List<byte> list3 = ArrayConverterHelper.TransformToByte(fingerprintParamValues.Skip(num3));
-			if (list3 == null)
+			List<byte> nameBytes = ArrayConverterHelper.TransformToByte(fingerprintParamValues.Skip(position));
+			if (nameBytes == null)
 			{
 				return false;
 			}
-			List<string> list4 = new List<string>(DeserializeChartNames(Encoding.UTF8.GetString(list3.ToArray())));
-			foreach (string item in list4)
+			List<string> chartNames = new List<string>(DeserializeChartNames(Encoding.UTF8.GetString(nameBytes.ToArray())));
+			foreach (string item in chartNames)
 			{
 				// A single name longer than 128 characters rejects the whole block.
 				if (item.Length > 128)
@@ -102,15 +102,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 					return false;
 				}
 			}
-			onlineChartNamesInSequence = list4;
-			Dictionary<string, Guid> dictionary = new Dictionary<string, Guid>();
+			onlineChartNamesInSequence = chartNames;
+			Dictionary<string, Guid> guidByChartName = new Dictionary<string, Guid>();
 			// Needs at least as many fingerprints as names. Duplicate names keep the fingerprint
 			// of the last occurrence.
-			for (int k = 0; k < list4.Count; k++)
+			for (int k = 0; k < chartNames.Count; k++)
 			{
-				dictionary[list4[k]] = list[k];
+				guidByChartName[chartNames[k]] = chartGuids[k];
 			}
-			doId2ChartName2ChartGuid = dictionary;
+			doId2ChartName2ChartGuid = guidByChartName;
 			return true;
 		}
 
