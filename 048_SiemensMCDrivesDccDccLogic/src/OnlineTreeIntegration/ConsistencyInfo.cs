@@ -38,9 +38,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		{
 			lock (m_LockObject)
 			{
-				if (m_OnlineChartNamesInSequence.TryGetValue(driveObjectId, out var value))
+				if (m_OnlineChartNamesInSequence.TryGetValue(driveObjectId, out var chartNames))
 				{
-					return value;
+					return chartNames;
 				}
 			}
 			return null;
@@ -53,12 +53,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		internal static uint CreateSummaryFingerprint(IEnumerable<uint> allDccFingerprintsOfADriveObj)
 		{
-			uint num = 0u;
+			uint summaryFingerprint = 0u;
 			foreach (uint item in allDccFingerprintsOfADriveObj)
 			{
-				num = num * 397 ^ item;
+				summaryFingerprint = summaryFingerprint * 397 ^ item;
 			}
-			return num;
+			return summaryFingerprint;
 		}
 
 		[CanBeNull]
@@ -66,13 +66,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		{
 			lock (m_LockObject)
 			{
-				if (!m_DoId2ChartName2ChartGuid.TryGetValue(driveObjectId, out var value))
+				if (!m_DoId2ChartName2ChartGuid.TryGetValue(driveObjectId, out var fingerprintByChartName))
 				{
 					return null;
 				}
-				if (value.TryGetValue(chartName, out var value2))
+				if (fingerprintByChartName.TryGetValue(chartName, out var fingerprint))
 				{
-					return value2;
+					return fingerprint;
 				}
 				return null;
 			}
@@ -95,12 +95,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		internal static Guid? CalculateChartSequenceGuid(IEnumerable<string> chartNames)
 		{
-			string text = ConsistencyInfoSerializer.SerializeChartNames(chartNames);
-			if (text.Length == 0)
+			string chartNamesText = ConsistencyInfoSerializer.SerializeChartNames(chartNames);
+			if (chartNamesText.Length == 0)
 			{
 				return null;
 			}
-			return FingerprintGenerator.CalcFingerprint(text);
+			return FingerprintGenerator.CalcFingerprint(chartNamesText);
 		}
 
 		internal static void CalculateAndStoreConsistencyInformation(UDriveObject driveObject, List<IDomainObject> charts)
@@ -117,12 +117,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		internal bool ReadFingerprintsFromP21048(ICoreObject driveObject, int driveObjectId)
 		{
 			IsCompatible = true;
-			List<uint> list = ReadDcbLibFingerprintParams(driveObject);
-			if (list == null)
+			List<uint> fingerprintParamValues = ReadDcbLibFingerprintParams(driveObject);
+			if (fingerprintParamValues == null)
 			{
 				return true;
 			}
-			if (!ConsistencyInfoSerializer.DeserializeDriveObjectDccFingerprints(list, out var onlineChartNamesInSequence, out var doId2ChartName2ChartGuid))
+			if (!ConsistencyInfoSerializer.DeserializeDriveObjectDccFingerprints(fingerprintParamValues, out var onlineChartNamesInSequence, out var doId2ChartName2ChartGuid))
 			{
 				IsCompatible = false;
 				return false;
@@ -140,10 +140,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		internal static List<uint> GetGuidAsUintList(Guid g)
 		{
-			byte[] array = g.ToByteArray();
-			uint[] array2 = new uint[array.Length / 4];
-			Buffer.BlockCopy(array, 0, array2, 0, array.Length);
-			return new List<uint>(array2);
+			byte[] guidBytes = g.ToByteArray();
+			uint[] words = new uint[guidBytes.Length / 4];
+			Buffer.BlockCopy(guidBytes, 0, words, 0, guidBytes.Length);
+			return new List<uint>(words);
 		}
 
 		internal void RecalculateAndStoreConsistencyInformation(UDriveObject driveObjectToWriteTo, List<IDomainObject> chartsToRecalculate)
@@ -159,23 +159,23 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		internal List<uint> RecalculateConsistencyInformation(int driveObjectId, List<IDomainObject> chartsToRecalculate)
 		{
-			Dictionary<string, Guid> source = m_DoId2ChartName2ChartGuid[driveObjectId];
+			Dictionary<string, Guid> fingerprintByChartName = m_DoId2ChartName2ChartGuid[driveObjectId];
 			foreach (IDomainObject item in chartsToRecalculate)
 			{
-				Guid value = CalculateChartFingerprint(new UChart(item));
-				source[item.Name] = value;
+				Guid fingerprint = CalculateChartFingerprint(new UChart(item));
+				fingerprintByChartName[item.Name] = fingerprint;
 			}
-			return ConsistencyInfoSerializer.SerializeDriveObjectsDccFingerprints(m_OnlineChartNamesInSequence[driveObjectId], source.Values.ToList());
+			return ConsistencyInfoSerializer.SerializeDriveObjectsDccFingerprints(m_OnlineChartNamesInSequence[driveObjectId], fingerprintByChartName.Values.ToList());
 		}
 
 		private static List<string> GetChartNameListInChartSequence(UChartContainer chartContainer)
 		{
-			List<string> list = new List<string>();
+			List<string> chartNames = new List<string>();
 			foreach (IDomainObject item in chartContainer.GetCharts(new DomainCollectionParams(DomainCollectionKind.CHARTS_BY_GROUP)))
 			{
-				list.Add(new UChart(item).Name);
+				chartNames.Add(new UChart(item).Name);
 			}
-			return list;
+			return chartNames;
 		}
 
 		/// <summary>
@@ -185,13 +185,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		private static void CalculateAndStoreConsistencyInformationNew(UDriveObject driveObject, List<IDomainObject> chartsInSequenceOrder)
 		{
 			List<string> chartNamesInSequenceOrder = chartsInSequenceOrder.Select((IDomainObject chart) => new UChart(chart).Name).ToList();
-			List<Guid> list = new List<Guid>();
+			List<Guid> chartFingerprints = new List<Guid>();
 			foreach (IDomainObject item in chartsInSequenceOrder)
 			{
-				Guid item2 = CalculateChartFingerprint(new UChart(item));
-				list.Add(item2);
+				Guid fingerprint = CalculateChartFingerprint(new UChart(item));
+				chartFingerprints.Add(fingerprint);
 			}
-			List<uint> fingerprintParamValuesToStore = ConsistencyInfoSerializer.SerializeDriveObjectsDccFingerprints(chartNamesInSequenceOrder, list);
+			List<uint> fingerprintParamValuesToStore = ConsistencyInfoSerializer.SerializeDriveObjectsDccFingerprints(chartNamesInSequenceOrder, chartFingerprints);
 			StoreConsistencyInformation(driveObject, fingerprintParamValuesToStore);
 		}
 
@@ -215,30 +215,30 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		{
 			// The count from 21047 decides how many indices of 21048 are requested. Null means
 			// "nothing stored": no response, count 0, or fewer values returned than requested.
-			Dictionary<DccParameterIdentifier, object> dictionary = OnlineParameterValueFetcher.ReadParamsSync(driveObject, new List<DccParameterIdentifier>
+			Dictionary<DccParameterIdentifier, object> countValues = OnlineParameterValueFetcher.ReadParamsSync(driveObject, new List<DccParameterIdentifier>
 			{
 				new DccParameterIdentifier(21047, DccParameterIdentifier.HeaderType.DCC)
 			}, 200000);
-			if (dictionary == null || !dictionary.Any())
+			if (countValues == null || !countValues.Any())
 			{
 				return null;
 			}
-			ushort num = Convert.ToUInt16(dictionary.First().Value);
-			if (num == 0)
+			ushort valueCount = Convert.ToUInt16(countValues.First().Value);
+			if (valueCount == 0)
 			{
 				return null;
 			}
-			List<DccParameterIdentifier> list = new List<DccParameterIdentifier>(num);
-			for (int i = 0; i < num; i++)
+			List<DccParameterIdentifier> indexIds = new List<DccParameterIdentifier>(valueCount);
+			for (int i = 0; i < valueCount; i++)
 			{
-				list.Add(new DccParameterIdentifier(21048, (ushort)i, DccParameterIdentifier.HeaderType.DCC));
+				indexIds.Add(new DccParameterIdentifier(21048, (ushort)i, DccParameterIdentifier.HeaderType.DCC));
 			}
-			Dictionary<DccParameterIdentifier, object> dictionary2 = OnlineParameterValueFetcher.ReadParamsSync(driveObject, list, 200000);
-			if (dictionary2 == null || dictionary2.Count != num)
+			Dictionary<DccParameterIdentifier, object> indexValues = OnlineParameterValueFetcher.ReadParamsSync(driveObject, indexIds, 200000);
+			if (indexValues == null || indexValues.Count != valueCount)
 			{
 				return null;
 			}
-			return ToList(dictionary2);
+			return ToList(indexValues);
 		}
 
 		/// <summary>
@@ -248,12 +248,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// </summary>
 		private static List<uint> ToList(Dictionary<DccParameterIdentifier, object> readP21048IndexValues)
 		{
-			List<uint> list = new List<uint>(readP21048IndexValues.Count);
+			List<uint> fingerprintParamValues = new List<uint>(readP21048IndexValues.Count);
 			foreach (KeyValuePair<DccParameterIdentifier, object> readP21048IndexValue in readP21048IndexValues)
 			{
-				list.Insert(readP21048IndexValue.Key.ParameterIndex, (uint)readP21048IndexValue.Value);
+				fingerprintParamValues.Insert(readP21048IndexValue.Key.ParameterIndex, (uint)readP21048IndexValue.Value);
 			}
-			return list;
+			return fingerprintParamValues;
 		}
 	}
 }
