@@ -48,7 +48,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
             string chartName = (string)command.Arguments["ChartName"];
             UBlockPin uBlockPin = (UBlockPin)command.Arguments["UBlockPin"];
             ParameterDefinition? parameter = (ParameterDefinition?)command.Arguments["Parameter"];
-            bool silencSyncToSdr = (bool)command.Arguments["SilentSyncToSdr"];
+            bool silentSyncToSdr = (bool)command.Arguments["SilentSyncToSdr"];
 
             ParameterManager parameterManager = new ParameterManager(command.WorkingContext, driveObject);
             // Without a parameter definition nothing is created, and the incoming command result
@@ -56,7 +56,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
             if (parameter.HasValue)
             {
                 object actualValue = ParameterHandler.GetSinamicsValue(uBlockPin);
-                command.CommandResult = CreateParameter(parameterManager, chartName, parameter.Value, actualValue, silencSyncToSdr);
+                command.CommandResult = CreateParameter(parameterManager, chartName, parameter.Value, actualValue, silentSyncToSdr);
             }
 
             if (command.CommandResult.ReturnCode == CommandReturnCodes.OKWithModification)

@@ -45,21 +45,21 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 
 			// The argument keys and types must match those added in DeleteParameter, or the casts
 			// fail.
-			string text = (string)command.Arguments["ChartName"];
+			string chartName = (string)command.Arguments["ChartName"];
 			UBlockPin uBlockPin = (UBlockPin)command.Arguments["UBlockPin"];
 			ParameterDefinition? parameterDefinition = (ParameterDefinition?)command.Arguments["Parameter"];
-			bool flag = (bool)command.Arguments["SilentSyncToSdr"];
+			bool silentSyncToSdr = (bool)command.Arguments["SilentSyncToSdr"];
 			var parameterManager = new ParameterManager(command.WorkingContext, driveObject);
 			if (parameterDefinition != null)
 			{
 				// SilentSyncToSdr selects silent notification for the deletion.
 				NotificationMode notificationMode = NotificationMode.Default;
-				if (flag)
+				if (silentSyncToSdr)
 				{
 					notificationMode = NotificationMode.Silent;
 				}
 
-				parameterManager.DeleteDccParameter(text, parameterDefinition.Value.ParameterNumber, notificationMode);
+				parameterManager.DeleteDccParameter(chartName, parameterDefinition.Value.ParameterNumber, notificationMode);
 				command.CommandResult = new CommandResult(CommandReturnCodes.Handled);
 			}
 

@@ -41,13 +41,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 				driveObject = (serviceProvider.GetService(typeof(ICoreObject)) as ICoreObject);
 			}
 
-			string text = (string)command.Arguments["ChartName"];
+			string chartName = (string)command.Arguments["ChartName"];
 			UBlockPin uBlockPin = (UBlockPin)command.Arguments["UBlockPin"];
 			ParameterDefinition? parameterDefinition = (ParameterDefinition?)command.Arguments["Parameter"];
 			// Both the new and the previous definition are required. If either is null, nothing is
 			// changed.
 			ParameterDefinition? previousParameterDef = (ParameterDefinition?)command.Arguments["PreviousParameter"];
-			bool flag = (bool)command.Arguments["SilentSyncToSdr"];
+			bool silentSyncToSdr = (bool)command.Arguments["SilentSyncToSdr"];
 			var parameterManager = new ParameterManager(command.WorkingContext, driveObject);
 			if (parameterDefinition != null && previousParameterDef != null)
 			{
@@ -63,12 +63,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 				else
 				{
 					NotificationMode notificationMode = NotificationMode.Default;
-					if (flag)
+					if (silentSyncToSdr)
 					{
 						notificationMode = NotificationMode.Silent;
 					}
 
-					parameterManager.ModifyDccParameter(text, previousParameterDef.Value, parameterDefinition.Value,
+					parameterManager.ModifyDccParameter(chartName, previousParameterDef.Value, parameterDefinition.Value,
 						sinamicsValue, notificationMode);
 					command.CommandResult = new CommandResult(CommandReturnCodes.Handled);
 				}
