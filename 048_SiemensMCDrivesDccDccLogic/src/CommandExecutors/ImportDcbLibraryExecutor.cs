@@ -67,15 +67,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 				return command.CommandResult;
 			}
 
-			string text = this.OpenStudioLibraryZip();
+			string libraryZipPath = this.OpenStudioLibraryZip();
 			// A cancelled dialog gives null and ends as NotHandled.
-			if (text == null)
+			if (libraryZipPath == null)
 			{
 				command.CommandResult = new CommandResult(CommandReturnCodes.NotHandled);
 				return command.CommandResult;
 			}
 
-			SinamicsResult sinamicsResult = DcbLibraryImporter.ImportDcbLibrary(command.WorkingContext, text, coreObject,
+			SinamicsResult sinamicsResult = DcbLibraryImporter.ImportDcbLibrary(command.WorkingContext, libraryZipPath, coreObject,
 				LibraryImportConfiguration.None);
 			// A failed import shows its feedback as one message and ends as Failed.
 			if (!sinamicsResult.IsOK)
@@ -109,14 +109,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			// Appends the zip pattern to the localized label, e.g. "Label|*.zip", so only zip
 			// files are listed.
 			platformOpenFileDialog.Filter = Resources.Library_WindowFilter + "|*.zip";
-			string text = null;
+			string libraryZipPath = null;
 			if (platformOpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				text = platformOpenFileDialog.FileName;
-				this.m_LastImportLocation = Path.GetDirectoryName(text);
+				libraryZipPath = platformOpenFileDialog.FileName;
+				this.m_LastImportLocation = Path.GetDirectoryName(libraryZipPath);
 			}
 
-			return text;
+			return libraryZipPath;
 		}
 
 		private bool IsCoreContextReadOnly(ICoreObject libraryFolderCoreObject)

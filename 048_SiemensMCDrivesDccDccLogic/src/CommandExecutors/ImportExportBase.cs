@@ -30,9 +30,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			// Enabled only when the chart folder's parent drive object is offline and supports
 			// DCC.
 			ICoreObject chartFolderParent = GetChartFolderParent(command);
-			bool flag = UDriveObject.IsDriveObjectOfflineAndSupportsDcc(chartFolderParent);
-			updateUI.Enabled = flag;
-			return flag;
+			bool enabled = UDriveObject.IsDriveObjectOfflineAndSupportsDcc(chartFolderParent);
+			updateUI.Enabled = enabled;
+			return enabled;
 		}
 
 		public override bool TryGetDescription(ICommand command, out MultiLanguageString simpleDescription,

@@ -65,32 +65,32 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		{
 			add
 			{
-				bool flag = false;
+				bool firstHandler = false;
 				lock (m_ObjectLock)
 				{
 					if (this.ComparisionStateChangedEvent == null)
 					{
-						flag = true;
+						firstHandler = true;
 					}
 					this.ComparisionStateChangedEvent += value;
 				}
-				if (flag)
+				if (firstHandler)
 				{
 					m_ConsistencyState.ValueChangedEvent += OnConsistencyComparatorValueChanged;
 				}
 			}
 			remove
 			{
-				bool flag = false;
+				bool lastHandlerRemoved = false;
 				lock (m_ObjectLock)
 				{
 					this.ComparisionStateChangedEvent -= value;
 					if (this.ComparisionStateChangedEvent == null)
 					{
-						flag = true;
+						lastHandlerRemoved = true;
 					}
 				}
-				if (flag)
+				if (lastHandlerRemoved)
 				{
 					m_ConsistencyState.ValueChangedEvent -= OnConsistencyComparatorValueChanged;
 				}
