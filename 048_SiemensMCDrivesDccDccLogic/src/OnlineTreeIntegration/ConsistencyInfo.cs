@@ -206,8 +206,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			{
 				driveObject.CoreObject
 			}), driveObject.CoreObject);
-			parameterManager.ChangeParameterValue(new DccParameterIdentifier(21047, DccParameterIdentifier.HeaderType.DCC), (ushort)count);
-			parameterManager.ChangeArrayParameterValues(21048, fingerprintParamValuesToStore);
+			parameterManager.ChangeParameterValue(new DccParameterIdentifier(s_SummaryFingerprintParameterSizeParam, DccParameterIdentifier.HeaderType.DCC), (ushort)count);
+			parameterManager.ChangeArrayParameterValues(s_SummaryFingerprintParameter, fingerprintParamValuesToStore);
 		}
 
 		[CanBeNull]
@@ -217,7 +217,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			// "nothing stored": no response, count 0, or fewer values returned than requested.
 			Dictionary<DccParameterIdentifier, object> countValues = OnlineParameterValueFetcher.ReadParamsSync(driveObject, new List<DccParameterIdentifier>
 			{
-				new DccParameterIdentifier(21047, DccParameterIdentifier.HeaderType.DCC)
+				new DccParameterIdentifier(s_SummaryFingerprintParameterSizeParam, DccParameterIdentifier.HeaderType.DCC)
 			}, 200000);
 			if (countValues == null || !countValues.Any())
 			{
@@ -231,7 +231,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			List<DccParameterIdentifier> indexIds = new List<DccParameterIdentifier>(valueCount);
 			for (int i = 0; i < valueCount; i++)
 			{
-				indexIds.Add(new DccParameterIdentifier(21048, (ushort)i, DccParameterIdentifier.HeaderType.DCC));
+				indexIds.Add(new DccParameterIdentifier(s_SummaryFingerprintParameter, (ushort)i, DccParameterIdentifier.HeaderType.DCC));
 			}
 			Dictionary<DccParameterIdentifier, object> indexValues = OnlineParameterValueFetcher.ReadParamsSync(driveObject, indexIds, 200000);
 			if (indexValues == null || indexValues.Count != valueCount)

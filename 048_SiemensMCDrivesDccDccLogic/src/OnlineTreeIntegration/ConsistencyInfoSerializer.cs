@@ -21,7 +21,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		public static List<uint> SerializeDriveObjectsDccFingerprints(List<string> chartsInSequenceOrder, List<Guid> chartFingerprintsInSequenceOrder)
 		{
 			List<uint> fingerprintParamValues = new List<uint>();
-			fingerprintParamValues.Add(512u);
+			fingerprintParamValues.Add(s_ConsistencyInfoFormatVersion);
 			uint summaryFingerprint = 0u;
 			fingerprintParamValues.Add(summaryFingerprint);
 			fingerprintParamValues.Add((uint)chartsInSequenceOrder.Count);
@@ -43,7 +43,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		public static string SerializeChartNames(IEnumerable<string> allNamesInChartSequence)
 		{
 			// A name containing a space splits into extra names when read back.
-			return string.Join(string.Format("{0}", ' '), allNamesInChartSequence);
+			return string.Join(string.Format("{0}", s_NotInValidChartNameChar), allNamesInChartSequence);
 		}
 
 		public static bool DeserializeDriveObjectDccFingerprints([CanBeNull] List<uint> fingerprintParamValues, out List<string> onlineChartNamesInSequence, out Dictionary<string, Guid> doId2ChartName2ChartGuid)
@@ -57,7 +57,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			uint formatVersion = fingerprintParamValues[0];
 			// Accepts exactly 512 or any value whose bits 8–15 equal 2, for example 0x0205. Other
 			// bits are ignored.
-			if (formatVersion != 512 && (formatVersion & 0xFF00) != 512)
+			if (formatVersion != s_ConsistencyInfoFormatVersion && (formatVersion & 0xFF00) != s_ConsistencyInfoFormatVersion)
 			{
 				return false;
 			}
@@ -116,7 +116,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 
 		private static string[] DeserializeChartNames(string allNamesInChartSequence)
 		{
-			return allNamesInChartSequence.Split(' ');
+			return allNamesInChartSequence.Split(s_NotInValidChartNameChar);
 		}
 	}
 }

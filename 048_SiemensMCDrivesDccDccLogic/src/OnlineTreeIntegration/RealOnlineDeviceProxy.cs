@@ -348,8 +348,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
                 var parameterIdentifiers=
                     new List<DccParameterIdentifier>
                     {
-                        new DccParameterIdentifier(21047, DccParameterIdentifier.HeaderType.Local),
-                        new DccParameterIdentifier(21048, 1, DccParameterIdentifier.HeaderType.Local)
+                        new DccParameterIdentifier(ConsistencyInfo.s_SummaryFingerprintParameterSizeParam, DccParameterIdentifier.HeaderType.Local),
+                        new DccParameterIdentifier(ConsistencyInfo.s_SummaryFingerprintParameter, ConsistencyInfo.s_SummaryFingerprintIndexNew, DccParameterIdentifier.HeaderType.Local)
                     };
                 reader.ModifyTracedParameters(parameterIdentifiers, null);
                 // The callback ignores the results passed in and always rereads every drive
