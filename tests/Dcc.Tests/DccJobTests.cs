@@ -47,7 +47,7 @@ namespace Dcc.Tests
         private ICoreObject Servo1 => m_Host.Find("Drive_1/Servo_1");
 
         [Fact]
-        public void Job1_DriveObjectDccPart_IsCreatedAndDeleted_ASecondPartForTheChartIsRefused()
+        public void DriveObjectDccPart_IsCreatedAndDeleted_ASecondPartForTheChartIsRefused()
         {
             string[] lines = File.ReadAllLines(Example("dcc-part.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).Skip(1).ToArray();
 
@@ -66,7 +66,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job1_Parameters_AreCreatedRenumberedAndDeletedOnTheDriveObject_ANumberInUseIsRefused()
+        public void Parameters_AreCreatedRenumberedAndDeletedOnTheDriveObject_ANumberInUseIsRefused()
         {
             // As the parameter executors (CreateDccParameter, ModifyDccParameter, DeleteDccParameter) and the
             // ParameterHandler call them: the drive object's ParameterManager, descriptions from the drive's factory.
@@ -110,7 +110,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job1And8_AChartsDccPartHoldsItsRuntimeGroupParameters_WhichARenameModifiesAndADeleteRemoves()
+        public void AChartsDccPartHoldsItsRuntimeGroupParameters_WhichARenameModifiesAndADeleteRemoves()
         {
             string[] lines = File.ReadAllLines(Example("chart.txt")).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
             var parameters = (Siemens.MC.Drives.Acx.BusinessLogic.Dcc.DccParameterManager)DriveHost.Services.GetDriveObjectAs<IDccParameterManager>(Servo1);
@@ -132,7 +132,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job8_RunSequenceOptimisation_HandsTheChartsSubChartsToTheNativeOptimizer()
+        public void RunSequenceOptimisation_HandsTheChartsSubChartsToTheNativeOptimizer()
         {
             // A chart with two sub charts, their interfaces connected, as the chart generator makes them (UChart.CreateChart on
             // the parent chart, CreateChartInterface, IExpression.Assign): the sub charts' inclusions are the statements the
@@ -189,7 +189,7 @@ namespace Dcc.Tests
         };
 
         [Fact]
-        public void Job7_AChartIsKnowHowProtected_ARenameIsRefused_AndOnlyTheRightPasswordUnprotectsIt()
+        public void AChartIsKnowHowProtected_ARenameIsRefused_AndOnlyTheRightPasswordUnprotectsIt()
         {
             var messages = new System.Collections.Generic.List<string>();
             var feedback = (Siemens.Automation.CommonServices.StandardFeedbackService)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
@@ -212,7 +212,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job3_AChartIsExportedToDcc_AndImportedIntoAnotherDriveObject()
+        public void AChartIsExportedToDcc_AndImportedIntoAnotherDriveObject()
         {
             var charts = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
             IDomainObject[] made = { UChart.CreateChart(charts.Declarations, "Chart_1").Object, UChart.CreateChart(charts.Declarations, "Chart_2").Object };
@@ -234,7 +234,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job5_ADevicesChartsAreCompiled_TheirYdbFilesAreStoredWithTheDriveObject_AndReadBack()
+        public void ADevicesChartsAreCompiled_TheirYdbFilesAreStoredWithTheDriveObject_AndReadBack()
         {
             // A chart without blocks (block types can't be had), made as the classic import makes it.
             IDomainObject container = NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1);
@@ -255,7 +255,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job9_OpennessRoles_WithoutLicenceAChartIsRefused_BehindTheCheckAChartIsCreatedRenamedAndDeleted()
+        public void OpennessRoles_WithoutLicenceAChartIsRefused_BehindTheCheckAChartIsCreatedRenamedAndDeleted()
         {
             // The drive object's container roles as RoleProviderDlc makes them: free (the licence refused), licensed (behind the check).
             var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, Servo1));

@@ -23,7 +23,7 @@ namespace Dcc.Tests
         private ICoreObject Servo1 => m_Host.Find("Drive_1/Servo_1");
 
         [Fact]
-        public void Job6_ChartsDownloadedToTheCard_AreUploadedIntoADriveObjectWithoutThem()
+        public void ChartsDownloadedToTheCard_AreUploadedIntoADriveObjectWithoutThem()
         {
             string card = DownloadedCard();
 
@@ -45,7 +45,7 @@ namespace Dcc.Tests
         }
 
         [Fact]
-        public void Job6_AnOnlineChangeReachesTheDrive_AndItsUploadReappliesIt_GoingOnlineWithTheChartIsRefusedForTheLicence()
+        public void AnOnlineChangeReachesTheDrive_AndItsUploadReappliesIt_GoingOnlineWithTheChartIsRefusedForTheLicence()
         {
             string card = DownloadedCard();
             var messages = new System.Collections.Generic.List<string>();
