@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Dcc.Tests
 {
-    /// <summary>Charts moved between drives: download and upload (job 6).</summary>
+    /// <summary>Charts moved between drives: download and upload.</summary>
     public class DriveTransferTests
     {
         private readonly PlatformHost.Host m_Host;

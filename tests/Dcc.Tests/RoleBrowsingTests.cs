@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Dcc.Tests
 {
-    /// <summary>Job 9 from the API's own browsing: the drive object's DCC chart container as the role provider serves it.</summary>
+    /// <summary>The Openness roles from the API's own browsing: the drive object's DCC chart container as the role provider serves it.</summary>
     public class RoleBrowsingTests
     {
         private readonly PlatformHost.Host m_Host;

@@ -9,8 +9,8 @@ using Xunit;
 namespace Dcc.Tests
 {
     /// <summary>
-    /// Job 5, the YDB files (051): a chart's header, dependencies and runtime group written the way CompileLogic
-    /// writes them (CompileAll); job 5's test reads a compiled chart's files back.
+    /// The YDB files (051): a chart's header, dependencies and runtime group written the way CompileLogic
+    /// writes them (CompileAll); the compile test reads a compiled chart's files back.
     /// </summary>
     public class YdbTests
     {
