@@ -83,8 +83,8 @@ namespace PlcSim.Compact
 			{
 			}
 			list.Add("#END_WCF_DATA#");
-			string obj = WriteToFile(list);
-			DisplayMessageBox(obj);
+			string crashReportPath = WriteToFile(list);
+			DisplayMessageBox(crashReportPath);
 		}
 
 		/// <summary>
@@ -96,20 +96,20 @@ namespace PlcSim.Compact
 		{
 			string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 			string path = Path.Combine("Siemens", "Automation", "PLCSIM V17", "Diagnostics");
-			string text = Path.Combine(folderPath, path, Version);
-			Directory.CreateDirectory(text);
-			string path2 = "PLCSIM_Compact_Crash_" + GetTimeString() + ".log";
-			string text2 = Path.Combine(text, path2);
+			string reportFolder = Path.Combine(folderPath, path, Version);
+			Directory.CreateDirectory(reportFolder);
+			string fileName = "PLCSIM_Compact_Crash_" + GetTimeString() + ".log";
+			string reportPath = Path.Combine(reportFolder, fileName);
 			string contents = string.Join("\r\n", lines);
 			// A write failure is swallowed, and the path is returned and shown anyway.
 			try
 			{
-				File.WriteAllText(text2, contents);
+				File.WriteAllText(reportPath, contents);
 			}
 			catch (Exception)
 			{
 			}
-			return text2;
+			return reportPath;
 		}
 
 		private void DisplayMessageBox(string crashReportPath)
