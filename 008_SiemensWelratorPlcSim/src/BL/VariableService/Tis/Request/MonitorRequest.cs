@@ -66,17 +66,17 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Request
                     // Addresses added after the request was built have no offset and are skipped.
                     if (ValueOffsets.Offsets.ContainsKey(item))
                     {
-                        int num = (int)ValueOffsets.Offsets[item];
+                        int valueOffset = (int)ValueOffsets.Offsets[item];
                         // A 1-bit value still takes one byte. Example: a width of 32 gives 4
                         // bytes.
-                        int num2 = (int)item.BitWidth >> 3;
-                        if (num2 == 0)
+                        int byteCount = (int)item.BitWidth >> 3;
+                        if (byteCount == 0)
                         {
-                            num2 = 1;
+                            byteCount = 1;
                         }
-                        byte[] value = resultBytes.Skip(num).Take(num2).ToArray();
-                        int num3 = (int)ValidityOffsets.Offsets[item];
-                        byte validity = resultBytes[num3];
+                        byte[] value = resultBytes.Skip(valueOffset).Take(byteCount).ToArray();
+                        int validityOffset = (int)ValidityOffsets.Offsets[item];
+                        byte validity = resultBytes[validityOffset];
                         Listeners.SendResult(item, new MonitorResult(value, validity));
                     }
                 }
