@@ -483,8 +483,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
                                    where this.ShouldIncludeInModify(value)
                                    select value).ToArray();
             Dictionary<Address, byte[]> dictionary = new Dictionary<Address, byte[]>();
-            ICoreObject[] array2 = array;
-            foreach (ICoreObject row in array2)
+            foreach (ICoreObject row in array)
             {
                 IAddress attributes = row.GetAttributes<IAddress>();
                 Address address = new Address(attributes);
