@@ -479,23 +479,23 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
         /// </summary>
         private Dictionary<Address, byte[]> GetModifyRequestsFrom(ICoreObject table)
         {
-            ICoreObject[] array = (from value in GetAllRows(table)
-                                   where this.ShouldIncludeInModify(value)
-                                   select value).ToArray();
-            Dictionary<Address, byte[]> dictionary = new Dictionary<Address, byte[]>();
-            foreach (ICoreObject row in array)
+            ICoreObject[] rows = (from value in GetAllRows(table)
+                                  where this.ShouldIncludeInModify(value)
+                                  select value).ToArray();
+            Dictionary<Address, byte[]> requests = new Dictionary<Address, byte[]>();
+            foreach (ICoreObject row in rows)
             {
                 IAddress attributes = row.GetAttributes<IAddress>();
                 Address address = new Address(attributes);
-                byte[] array3 = row.GetAttributes<IModify>().Value.ReadToArray();
+                byte[] modifyBytes = row.GetAttributes<IModify>().Value.ReadToArray();
                 // An empty modify value is written as zeros, one byte per full byte of width and
                 // never less than one. For example, BitWidth 16 gives 2 bytes, 32 gives 4, and 1
                 // gives 1.
-                if (array3.Length == 0)
+                if (modifyBytes.Length == 0)
                 {
-                    array3 = new byte[Math.Max(1, address.BitWidth / 8)];
+                    modifyBytes = new byte[Math.Max(1, address.BitWidth / 8)];
                 }
-                dictionary[address] = array3;
+                requests[address] = modifyBytes;
                 // A row with Area.None is also written to the peripheral form of the same address
                 // with the same bytes. A row already marked peripheral gets only its own entry.
                 if (address.Area == Area.Input && !address.IsPeripheral)
@@ -504,10 +504,10 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
                     {
                         IsPeripheral = true
                     };
-                    dictionary[key] = array3;
+                    requests[key] = modifyBytes;
                 }
             }
-            return dictionary;
+            return requests;
         }
 
         private CommandResult FillTagValues(ICommand command)
@@ -563,9 +563,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             catch (Exception)
             {
                 InfoDisplayer.DisplayInfoMessage(SimMessageCodes.ExportExcelFailed);
-                CommandResult result2 = new CommandResult(CommandReturnCodes.NotOK);
-                command.CommandResult = result2;
-                return result2;
+                CommandResult failed = new CommandResult(CommandReturnCodes.NotOK);
+                command.CommandResult = failed;
+                return failed;
             }
             bool success = false;
             // The progress window stays open exactly as long as the write and closes when it is
@@ -578,9 +578,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             InfoDisplayer.DisplayInfoMessage(simMessageCodes);
             // Ok is returned whether or not the write succeeded. Failure is reported only through
             // the message.
-            CommandResult result3 = new CommandResult(CommandReturnCodes.Ok);
-            command.CommandResult = result3;
-            return result3;
+            CommandResult done = new CommandResult(CommandReturnCodes.Ok);
+            command.CommandResult = done;
+            return done;
         }
 
         /// <summary>
