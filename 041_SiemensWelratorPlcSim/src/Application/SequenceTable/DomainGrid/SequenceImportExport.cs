@@ -113,10 +113,10 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                 return string.Empty;
             if (attrib == "Action")
                 return ReadActionAttribute(gridObject, attrib);
-            var str1 = gridObject.GetStringAttribute(attrib);
-            if (string.IsNullOrEmpty(str1))
+            var value = gridObject.GetStringAttribute(attrib);
+            if (string.IsNullOrEmpty(value))
                 return string.Empty;
-            return str1;
+            return value;
         }
 
         /// <summary>
@@ -129,10 +129,10 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                 return string.Empty;
             if (string.IsNullOrEmpty(attrib))
                 return string.Empty;
-            var str1 = StandardTimeConverter.UserToDateTime(gridObject.GetStringAttribute(attrib), coreObject);
-            if (string.IsNullOrEmpty(str1))
+            var value = StandardTimeConverter.UserToDateTime(gridObject.GetStringAttribute(attrib), coreObject);
+            if (string.IsNullOrEmpty(value))
                 return string.Empty;
-            return str1;
+            return value;
         }
 
         /// <summary>
@@ -228,10 +228,10 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                 return false;
             if (gridObject.IsEndRow)
                 return false;
-            var str1 = ReadStringAttribSave(gridObject, attribs[2]);
-            var str2 = ReadStringAttribSave(gridObject, attribs[1]);
-            var str3 = ReadStringAttribSave(gridObject, attribs[0]);
-            return string.IsNullOrEmpty(str1) && string.IsNullOrEmpty(str2) && str3 == "00:00:00.00";
+            var address = ReadStringAttribSave(gridObject, attribs[2]);
+            var name = ReadStringAttribSave(gridObject, attribs[1]);
+            var time = ReadStringAttribSave(gridObject, attribs[0]);
+            return string.IsNullOrEmpty(address) && string.IsNullOrEmpty(name) && time == "00:00:00.00";
         }
 
         public static bool ExportToExcel(ExcelExportData exportData, string fileName,
