@@ -25,12 +25,12 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 
       public void DisplayTimedScanCompletion(int duration, string timeUnits)
       {
-         this.Display("ScansTimeComplete", (object) duration.ToString(), (object) timeUnits);
+         this.Display("ScansTimeComplete", duration.ToString(), timeUnits);
       }
 
       public void DisplayCountedScanCompletion(int scanCount)
       {
-         this.Display("ScansNumberComplete", (object) scanCount.ToString());
+         this.Display("ScansNumberComplete", scanCount.ToString());
       }
 
       public void ClearMessageText()
@@ -40,25 +40,25 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 
       private void Display(string messageId, params object[] parameters)
       {
-         List<object> objectList = new List<object>((IEnumerable<object>) parameters);
+         List<object> objectList = new List<object>(parameters);
          // The time is taken at the call, not when the UI thread runs the log, and always goes
          // last; for example DisplayTimedScanCompletion(5, "s") logs the arguments "5", "s",
          // "14:03".
          string str = DateTime.Now.ToString("HH:mm");
-         objectList.Add((object) str);
-         Action action = (Action) (() =>
+         objectList.Add(str);
+         Action action = () =>
          {
             Siemens.Automation.CommonServices.IFeedbackContext defaultContext = this.Feedback.DefaultContext;
             string messageGroup = "Siemens.Welrator.PlcSim.Application.Feedback.Main";
             string messageID = messageId;
             Siemens.Automation.CommonServices.MessageCellParameters messageParams = new Siemens.Automation.CommonServices.MessageCellParameters((Siemens.Automation.CommonServices.ILocationNavigator) null, objectList.ToArray());
             defaultContext.Log(messageGroup, messageID, Siemens.Automation.CommonServices.DisplayStrategy.DisplayOnStatusBar, messageParams);
-         });
+         };
          try
          {
             // Posts without waiting, so the caller does not block; the message appears only once
             // the UI thread processes it.
-            this.UiThread.BeginInvoke((Delegate) action, (object[]) null);
+            this.UiThread.BeginInvoke(action, null);
          }
          catch (Exception)
          {
