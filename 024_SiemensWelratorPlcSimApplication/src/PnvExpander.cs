@@ -63,10 +63,10 @@ namespace Siemens.Welrator.PlcSim.Application
 
                 ICoreObject no1 = null;
                 ICoreObject obj2 = null;
-                NameObjectCollection colPars1 = new NameObjectCollection();
-                colPars1["GenericBrowser.ID"] = "ProjectNavigator";
-                colPars1["Expand"] = "true";
-                ICommand command = cp.CreateCommand("Application.GotoNavigation", new List<object> { no1, obj2 }, colPars1);
+                NameObjectCollection parameters = new NameObjectCollection();
+                parameters["GenericBrowser.ID"] = "ProjectNavigator";
+                parameters["Expand"] = "true";
+                ICommand command = cp.CreateCommand("Application.GotoNavigation", new List<object> { no1, obj2 }, parameters);
                 cp.Execute(command);
             };
 
