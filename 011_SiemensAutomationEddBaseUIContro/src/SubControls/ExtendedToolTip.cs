@@ -420,21 +420,21 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 			bool flag = false;
 			while (text.Length > 0)
 			{
-				int num = text.IndexOf('<', 0);
-				if (num < 0)
+				int tagStart = text.IndexOf('<', 0);
+				if (tagStart < 0)
 				{
 					stringBuilder.Append(text);
 					text = string.Empty;
 				}
 				else
 				{
-					if (num > 0)
+					if (tagStart > 0)
 					{
-						string value2 = text.Substring(0, num);
+						string value2 = text.Substring(0, tagStart);
 						value2 = value2.Replace("\r\n", "\\par ");
 						value2 = value2.Replace("\n", "\\par ");
 						stringBuilder.Append(value2);
-						text = text.Substring(num);
+						text = text.Substring(tagStart);
 						// Text outside any tag that is followed by a tag gets a paragraph break.
 						// For example, "a<b>x</b>" becomes "{\rtf1 a\par {\b x}}".
 						if (stack.Count == 0 && text.Length > 0)
@@ -444,28 +444,28 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 					}
 					else
 					{
-						int num2 = text.IndexOf('>');
-						if (num2 <= 0)
+						int tagEnd = text.IndexOf('>');
+						if (tagEnd <= 0)
 						{
 							new FormatException("Tag is not closed");
 						}
-						if (text[num + 1] != '/')
+						if (text[tagStart + 1] != '/')
 						{
 							// Tag names are lower-cased, so <B> acts like <b>. Attributes are not
 							// parsed, so "<b class=x>" falls to the default case.
-							string text2 = text.Substring(1, num2 - 1).ToLower(CultureInfo.CurrentUICulture);
-							text = text.Substring(num2 + 1);
+							string tagName = text.Substring(1, tagEnd - 1).ToLower(CultureInfo.CurrentUICulture);
+							text = text.Substring(tagEnd + 1);
 							// A br tag is never pushed on the stack, so it needs no closing tag.
-							if (text2 == "\\br" || text2 == "br")
+							if (tagName == "\\br" || tagName == "br")
 							{
 								stringBuilder.Append("\\par ");
 							}
 							else
 							{
-								stack.Push(text2);
+								stack.Push(tagName);
 								if (!text.StartsWith("</"))
 								{
-									switch (text2)
+									switch (tagName)
 									{
 									case "p":
 										continue;
@@ -493,19 +493,19 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 						}
 						else
 						{
-							string text2 = text.Substring(2, num2 - 2).ToLower(CultureInfo.CurrentUICulture);
+							string tagName = text.Substring(2, tagEnd - 2).ToLower(CultureInfo.CurrentUICulture);
 							if (stack.Count == 0)
 							{
 								new FormatException("No Tag opened");
 							}
-							string text5 = stack.Pop();
-							if (text5 != text2)
+							string openTag = stack.Pop();
+							if (openTag != tagName)
 							{
 								new FormatException("StringFormat not valid, endtag unequal starttag");
 							}
 							if (!flag)
 							{
-								switch (text2)
+								switch (tagName)
 								{
 								case "p":
 									stringBuilder.Append("\\par ");
@@ -527,7 +527,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 							{
 								flag = false;
 							}
-							text = text.Substring(num2 + 1);
+							text = text.Substring(tagEnd + 1);
 						}
 					}
 				}
