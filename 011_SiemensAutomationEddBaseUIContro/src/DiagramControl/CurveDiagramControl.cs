@@ -3535,27 +3535,27 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         /// </summary>
         private void CurveDiagramControl_DragOver(object sender, DragEventArgs e)
         {
-            bool flag = e.Data.GetDataPresent(typeof(AxisControl));
+            bool isAxis = e.Data.GetDataPresent(typeof(AxisControl));
             AxisControl axis = e.Data.GetData(typeof(AxisControl)) as AxisControl;
-            if (!flag)
+            if (!isAxis)
             {
-                flag = e.Data.GetDataPresent(typeof(DateTimeAxisControl));
+                isAxis = e.Data.GetDataPresent(typeof(DateTimeAxisControl));
                 axis = e.Data.GetData(typeof(DateTimeAxisControl)) as DateTimeAxisControl;
             }
-            if (!flag)
+            if (!isAxis)
             {
-                flag = e.Data.GetDataPresent(typeof(DigitalAxisControl));
+                isAxis = e.Data.GetDataPresent(typeof(DigitalAxisControl));
                 axis = e.Data.GetData(typeof(DigitalAxisControl)) as DigitalAxisControl;
             }
-            if (!flag)
+            if (!isAxis)
             {
-                flag = e.Data.GetDataPresent(typeof(TimeSpanAxisControl));
+                isAxis = e.Data.GetDataPresent(typeof(TimeSpanAxisControl));
                 axis = e.Data.GetData(typeof(TimeSpanAxisControl)) as TimeSpanAxisControl;
             }
 
 
 
-            if (!flag)
+            if (!isAxis)
             {
                 e.Effect = DragDropEffects.None;
                 return;
