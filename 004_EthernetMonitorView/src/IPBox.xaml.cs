@@ -169,16 +169,16 @@ namespace EthernetMonitorView
           digits = digit.ToString();
         else
           digits = oct1.Text + digit.ToString();
-        int num = Convert.ToInt32(digits);
+        int octet = Convert.ToInt32(digits);
         // A digit that would push the part above 255 is dropped.
-        if (num > 255)
+        if (octet > 255)
           return;
         oct1.Text = digits;
         // Setting Text resets the caret, so it is put back after the last digit.
         oct1.SelectionStart = digits.Length;
         // From 26 up, any further digit gives at least 260, so focus moves on. 25 stays because
         // 250–255 are still possible.
-        if (digits.Length==3 || num >= 26)
+        if (digits.Length==3 || octet >= 26)
           oct2.Focus();
       }
     }
@@ -200,12 +200,12 @@ namespace EthernetMonitorView
         else
           digits = oct2.Text + digit.ToString();
         
-        int num = Convert.ToInt32(digits);
-        if (num > 255)
+        int octet = Convert.ToInt32(digits);
+        if (octet > 255)
           return;
         oct2.Text = digits;
         oct2.SelectionStart = digits.Length;
-        if (digits.Length == 3 || num >= 26)
+        if (digits.Length == 3 || octet >= 26)
           oct3.Focus();
       }
 
@@ -229,13 +229,13 @@ namespace EthernetMonitorView
         else
           digits = oct3.Text + digit.ToString();
         
-        int num = Convert.ToInt32(digits);
+        int octet = Convert.ToInt32(digits);
 
-        if (num > 255)
+        if (octet > 255)
           return;
         oct3.Text = digits;
         oct3.SelectionStart = digits.Length;
-        if (digits.Length == 3 || num >= 26)
+        if (digits.Length == 3 || octet >= 26)
           oct4.Focus();
 
 
@@ -263,9 +263,9 @@ namespace EthernetMonitorView
         else
           digits = oct4.Text + digit.ToString();
         
-        int num = Convert.ToInt32(digits);
+        int octet = Convert.ToInt32(digits);
 
-        if (num > 255)
+        if (octet > 255)
           return;
         oct4.Text = digits;
         oct4.SelectionStart = digits.Length;
