@@ -6,9 +6,9 @@ using Xunit;
 namespace PlcSimAddin.Tests
 {
     /// <summary>
-    /// The add-in's jobs over the platform's parts (examples/PlatformHost/PlcSim): its tag tables browsed through 019 (job 6);
-    /// behind the licence check, the controller's force jobs and fail-safe configuration in the rows' status (job 11); a trace
-    /// recording read by the platform's trace reader into a new sequence (job 8).
+    /// The add-in's jobs over the platform's parts (examples/PlatformHost/PlcSim): its tag tables browsed through 019;
+    /// behind the licence check, the controller's force jobs and fail-safe configuration in the rows' status; a trace
+    /// recording read by the platform's trace reader into a new sequence.
     /// </summary>
     public class PlatformSideJobTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PlcSimAddin.Tests
 {
-    /// <summary>Job 4's upgrade: the tests play the platform converting a project of an older version.</summary>
+    /// <summary>The project upgrade: the tests play the platform converting a project of an older version.</summary>
     public class ProjectUpgradeTests
     {
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace PlcSimAddin.Tests
 {
-    /// <summary>The variable service online (job 11) from PlatformHost on its example script (examples/PlatformHost/PlcSim).</summary>
+    /// <summary>The variable service online from PlatformHost on its example script (examples/PlatformHost/PlcSim).</summary>
     public class VariableServiceTests
     {
         [Fact]
