@@ -14,7 +14,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Editor
 {
     /// <summary>
-    /// Job 10, a chart editor on a chart of the DCC target system. Through PlatformHost a new chart on a drive object
+    /// A chart editor on a chart of the DCC target system. Through PlatformHost a new chart on a drive object
     /// (FunctionCharts.AddNewChart, the portal's NewChartDlc) is offered only where the target system accepts it, and
     /// SinamicsTarget.ValidateSystem asks the licence, which the licence stand-in refuses; opening a chart asks the same.
     /// Behind the check, the chart is created and opened as NewChartDlc.CreateChart and EsEditorSnapIns.OpenEditor do it

@@ -12,7 +12,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Kernel
 {
     /// <summary>
-    /// Job 2: the micro-object store (034) loaded as its DLC through PlatformHost, with the meta model of
+    /// The micro-object store (034) loaded as its DLC through PlatformHost, with the meta model of
     /// Kernel/Data/Meta/MicroModel/Sheets.xml (notes inside sheets).
     /// </summary>
     public class MicroStoreTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FunctionCharts.Tests.Kernel
 {
-    /// <summary>Job 3: the SFC editor kernel (018) on its own, in a WinForms window, as 056 uses it.</summary>
+    /// <summary>The SFC editor kernel (018) on its own, in a WinForms window, as 056 uses it.</summary>
     [Collection("WinForms")]
     public class SfcEditorTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Kernel
 {
     /// <summary>
-    /// Jobs 3 and 4: the CFC editor kernel (018) on its own, in a WinForms window, as 056 uses it; its parameters
+    /// The CFC editor kernel (018) on its own, in a WinForms window, as 056 uses it; its parameters
     /// take their layouts from Kernel/Data/Layouts, the blocks the built-in ones.
     /// </summary>
     [Collection("WinForms")]

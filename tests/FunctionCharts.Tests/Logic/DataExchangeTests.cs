@@ -10,7 +10,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
-    /// Job 5, the data-exchange id export: the registration creates the DataExchangeService, which the platform hands
+    /// The data-exchange id export: the registration creates the DataExchangeService, which the platform hands
     /// out for its interface; a program's export id is its core object's Guid and resolves back to the program, whose attributes read
     /// through its domain type.
     /// </summary>

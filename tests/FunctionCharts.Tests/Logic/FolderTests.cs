@@ -11,7 +11,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
-    /// Job 5, chart folders and the project tree on the DCC target (a chart made behind the licence, as DCC's charts are):
+    /// Chart folders and the project tree on the DCC target (a chart made behind the licence, as DCC's charts are):
     /// a chart filed under a folder path lands in a subfolder of its target's chart folder; the folders' relations (the
     /// tree) list the subfolders and the charts; through PlatformHost a new folder is made, renamed and deleted, and a
     /// folder is copied and pasted into another and beside itself, as Plant_1 (the folder's clipboard source and target,

@@ -8,7 +8,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
-    /// Job 2 on 044's side: 044's micro meta model (Meta/MicroModel/FunctionCharts.xml beside PlatformHost), loaded by the
+    /// 044's micro meta model (Meta/MicroModel/FunctionCharts.xml beside PlatformHost), loaded by the
     /// micro-object store over the core types the registration names.
     /// </summary>
     public class MicroModelTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
-    /// Job 1: the FunctionCharts registration (044's FunctionCharts.addin.xml) read by PlatformHost; every DLC it names
+    /// The FunctionCharts registration (044's FunctionCharts.addin.xml) read by PlatformHost; every DLC it names
     /// loads by its id and attaches to the working context, and every command id it names reaches its command target.
     /// </summary>
     public class RegistrationTests
