@@ -75,13 +75,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Gen2.ESAdapter.Bico
         {
             UBlockPin ublockPin = pin.PeelAs<UBlockPin>() ?? throw new NotImplementedException("The separation is not complete yet, and a legacy type had to be assumed, which " + pin.GetType().Name + " does not satisfy!");
             var workingContext = ublockPin.DomainObject.GetWorkingContext();
-            object value2 = SetBicoValue(ublockPin, value);
+            object bicoValue = SetBicoValue(ublockPin, value);
             // This SetBicoValue always returns a boxed UInt32, so the check holds for input bico
             // pins.
-            ArgumentForSQ.VerifyTrue(!ublockPin.IsInput || !ublockPin.IsBico || value2 is uint, "Gen2 input bico pin value has to be u32");
+            ArgumentForSQ.VerifyTrue(!ublockPin.IsInput || !ublockPin.IsBico || bicoValue is uint, "Gen2 input bico pin value has to be u32");
             // With syncToSdr false the method returns true without changing the parameter.
             // Otherwise it returns the result of the parameter change.
-            return !syncToSdr || ParameterHandler.ChangeParameterValue(workingContext, ublockPin, value2);
+            return !syncToSdr || ParameterHandler.ChangeParameterValue(workingContext, ublockPin, bicoValue);
         }
 
     }
