@@ -85,20 +85,20 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // null.
       SessionInformation sessionInstance = StyleguideManager.GetSessionInstance(this.m_ParentBrowsable.Parent.GetService<IWorkingContextProvider>().WorkingContext);
       if (typeof (IWorkingContextProvider) == serviceType)
-        return (object) sessionInstance.WorkingContextProvider;
+        return sessionInstance.WorkingContextProvider;
       if (typeof (IWorkingContext) == serviceType)
-        return (object) sessionInstance.ViewWorkingContext;
+        return sessionInstance.ViewWorkingContext;
       if (typeof (IPropertyContainer) == serviceType)
-        return (object) this.m_Container;
+        return this.m_Container;
       if (typeof (IBrowsable) == serviceType)
-        return (object) this;
+        return this;
       if (typeof (ParentBrowsable) == serviceType)
-        return (object) this.m_ParentBrowsable;
+        return this.m_ParentBrowsable;
       // Both domain-object types resolve to the parent's additional-property object. This row
       // therefore reports the same Id as its parent.
       if (serviceType == typeof (IDomainObject) || serviceType == typeof (IAdditionalPropertyDO))
-        return (object) this.m_ParentBrowsable.Parent.GetService<IAdditionalPropertyDO>();
-      return (object) null;
+        return this.m_ParentBrowsable.Parent.GetService<IAdditionalPropertyDO>();
+      return null;
     }
   }
 }

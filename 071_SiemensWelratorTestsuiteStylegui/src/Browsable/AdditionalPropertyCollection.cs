@@ -42,7 +42,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       bool allAdded = true;
       foreach (IAdditionalPropertyDO additionalProperty in (IEnumerable<IAdditionalPropertyDO>) additionalPropertyCollection)
       {
-        IBrowsable browsable = (IBrowsable) new AdditionalProperty(additionalProperty, ruleBrowsable, this.m_StyleguideConfigInput);
+        IBrowsable browsable = new AdditionalProperty(additionalProperty, ruleBrowsable, this.m_StyleguideConfigInput);
         allAdded &= base.Add(browsable);
         iBrowsableList.Add(browsable);
       }
@@ -59,7 +59,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       IAdditionalPropertyDO additionalPropertyDo,
       IBrowsable ruleBrowsable)
     {
-      IBrowsable browsable = (IBrowsable) new AdditionalProperty(additionalPropertyDo, ruleBrowsable, this.m_StyleguideConfigInput);
+      IBrowsable browsable = new AdditionalProperty(additionalPropertyDo, ruleBrowsable, this.m_StyleguideConfigInput);
       // The result of the base Add is ignored. The row is returned and the event raised
       // regardless.
       base.Add(browsable);
@@ -75,7 +75,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // Null and empty input both throw ArgumentNullException.
       if (additionalPropertyToDelete == null || !additionalPropertyToDelete.Any<IBrowsable>())
         throw new ArgumentNullException(nameof (additionalPropertyToDelete));
-      IBrowsable rule = (IBrowsable) null;
+      IBrowsable rule = null;
       bool allRemoved = true;
       foreach (IBrowsable browsable in additionalPropertyToDelete)
       {
@@ -96,12 +96,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
     private void OnAdditionalPropertyDeleted(AdditionalPropertyDeletedEventArgs additionalPropertyDeletedEventArgs)
     {
-      this.AdditionalPropertyDeleted?.Invoke((object) this, additionalPropertyDeletedEventArgs);
+      this.AdditionalPropertyDeleted?.Invoke(this, additionalPropertyDeletedEventArgs);
     }
 
     protected virtual void OnAdditionalPropertyAdded(AdditionalPropertyAddedEventArgs e)
     {
-      this.AdditionalPropertyAdded?.Invoke((object) this, e);
+      this.AdditionalPropertyAdded?.Invoke(this, e);
     }
 
     private void RuleDO_AdditionalPropertyAdded(
@@ -142,7 +142,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         return;
       this.m_RuleDO.AdditionalPropertyAddedEventHandler -= new Siemens.Welrator.Testsuite.Common.Entity.ChildrenAddedEventHandler(this.RuleDO_AdditionalPropertyAdded);
       this.m_RuleDO.AdditionalPropertyDeletedEventHandler -= new Siemens.Welrator.Testsuite.Common.Entity.ChildrenRemovedEventHandler(this.RuleDo_AdditionalPropertyDeleted);
-      this.m_RuleBrowsable = (IBrowsable) null;
+      this.m_RuleBrowsable = null;
       this.m_RuleDO = (IRuleDO) null;
       // Base disposal happens only here, because the Dispose(bool) override does nothing.
       base.Dispose(true);
