@@ -775,7 +775,7 @@ namespace PlcSim.Compact
       // In the designer, each writable public property shows its own name (OK shows "OK"), so
       // bound elements display the name instead of empty text.
       foreach (PropertyInfo property in ((IEnumerable<PropertyInfo>) this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)).Where<PropertyInfo>((Func<PropertyInfo, bool>) (p => p.CanWrite)))
-        property.SetValue((object) this, (object) property.Name);
+        property.SetValue(this, property.Name);
     }
 
     /// <summary>
