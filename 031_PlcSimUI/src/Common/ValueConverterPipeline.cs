@@ -14,10 +14,8 @@ namespace PlcSim.UI.Common
     ///     beginning with the highest-indexed converter.
     /// </summary>
     /// <remarks>
-    /// Child converters can implement BOTH or ONE of the IValueConverter functions. If a converter
-    /// does not implement Convert() or ConvertBack(), then when its nonimplemented function is called, the
-    /// conversion from Pipeline input to output will simply merge into the logic of converters before and
-    /// after in the Pipeline.
+    /// Child converters can implement BOTH or ONE of the IValueConverter functions. A converter's
+    /// nonimplemented function is still called when the Pipeline runs in that direction.
     /// For example, let's say the Pipeline contained the two converters:
     /// Pipeline = {ConverterA, ConverterB}
     ///
@@ -25,10 +23,8 @@ namespace PlcSim.UI.Common
     /// is called on the Pipeline, it would in turn convert ConverterA.Convert() and ConverterB.Convert()
     /// and the output of ConverterB would be the output of the Pipeline converter.
     /// 
-    /// However, if ConvertBack() were called on the Pipeline, the resulting behavior would be DIFFERENT
-    /// than making two consecutive calls of ConverterB.ConvertBack() and ConverterA.ConvertBack(). This is
-    /// because A doesn't implement ConvertBack(). When Pipeline.ConvertBack() is called, A has its Convert()
-    /// method called and B has its ConvertBack() method called in consecutive order.
+    /// However, if ConvertBack() were called on the Pipeline, it would call ConverterB.ConvertBack() and then
+    /// ConverterA.ConvertBack(), which A doesn't implement.
     ///
     /// If this behavior is undesired, the converters with unimplemented methods should be filtered out of 
     /// Pipeline by the caller explicitly before adding them to the Pipeline Collection.
