@@ -68,6 +68,9 @@ namespace PlatformHost
                 // The user's part in a dialog: each modal window is reported by its caption and closed unanswered; a file
                 // dialog takes the file name a script's "answer <file>" line gave it (a relative name is in the working folder);
                 // another dialog is left with OK (its accept button) as shown, once for each "accept" line.
+                // Mono's file dialog opens in the folder it was last left in, or on the desktop once that folder is gone, and
+                // takes no file name while the folder it shows doesn't exist: a machine without a desktop folder gets one.
+                Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
                 var dialogs = s_Dialogs = new System.Windows.Forms.Timer { Interval = 50 };
                 dialogs.Tick += (sender, e) =>
                 {
