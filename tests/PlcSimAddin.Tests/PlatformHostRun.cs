@@ -36,7 +36,7 @@ namespace PlcSimAddin.Tests
             start.EnvironmentVariables["HOME"] = project + ".home";
             foreach (string variable in environment)
                 start.EnvironmentVariables[variable.Substring(0, variable.IndexOf('='))] = variable.Substring(variable.IndexOf('=') + 1);
-            // Xvfb now and then refuses a connection while many programs open theirs: a host that could not open the display
+            // Xvfb without -noreset refuses a connection while it resets after its last client left: a host that could not open the display
             // (at its start, before any command ran) is started again, twice at most.
             for (int attempt = 1; ; attempt++)
             {
