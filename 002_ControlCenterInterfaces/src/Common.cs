@@ -99,9 +99,9 @@ namespace ControlCenterInterfaces
         /// </summary>
         public static string GetWorkingDir(string subkey)
         {
-            // The directory is taken from the entry assembly's FullName, and a null entry assembly
+            // The directory is taken from the entry assembly's Location, and a null entry assembly
             // throws here.
-            var fi = new FileInfo(Assembly.GetEntryAssembly().FullName);
+            var fi = new FileInfo(Assembly.GetEntryAssembly().Location);
             var path = fi.Directory.FullName;
             if (!path.EndsWith(@"\"))
                 path += @"\";
