@@ -31,8 +31,6 @@ namespace ControlCenterInterfaces
             {
                 while (true)
                 {
-                    requested.Reset();
-                    released.Reset();
                     // The one-second timeout wakes the loop regularly even when no event arrives.
                     WaitHandle.WaitAny(new[]
                                        {
@@ -42,16 +40,30 @@ namespace ControlCenterInterfaces
                     // Acquisition never blocks; a mutex held by another process gives an immediate
                     // rejection.
                     if (requested.WaitOne(0))
-                        if (mutex.WaitOne(0))
+                    {
+                        requested.Reset();
+                        try
                         {
+                            if (mutex.WaitOne(0))
+                            {
+                                granted.Set();
+                            }
+                            else
+                            {
+                                rejected.Set();
+                            }
+                        }
+                        catch (AbandonedMutexException abandoned)
+                        {
+                            // The abandoned mutex is now owned by this thread.
+                            Errorlog.WriteException(abandoned);
                             granted.Set();
                         }
-                        else
-                        {
-                            rejected.Set();
-                        }
+                    }
 
                     if (released.WaitOne(0))
+                    {
+                        released.Reset();
                         try
                         {
                             // Releasing without ownership throws; that exception is logged and the
@@ -62,6 +74,7 @@ namespace ControlCenterInterfaces
                         {
                             Errorlog.WriteException(exception);
                         }
+                    }
                 }
             };
         }
