@@ -41,9 +41,8 @@ namespace ControlCenterInterfaces
                 {
                     if ("this".Equals(currentVariable))
                     {
-                        // A line with more than one "=" has more than two parts and is skipped, so
-                        // values cannot contain "=".
-                        string[] parts = line.Split('=');
+                        // The line is split at the first "=" only, so values may contain "=".
+                        string[] parts = line.Split(new[] { '=' }, 2);
                         if (2 == parts.Length)
                         {
                             var prop = properties.SingleOrDefault(x => x.Name.Equals(parts[0]));
@@ -69,9 +68,9 @@ namespace ControlCenterInterfaces
                     }
                     else
                     {
-                        // An unknown section name gives null here, and the next line then throws.
+                        // An unknown section name gives null here, and its lines are ignored.
                         var prop = properties.SingleOrDefault(x => x.Name.Equals(currentVariable));
-                        if (typeof(IEnumerable).IsAssignableFrom(prop.PropertyType) && typeof(string) != prop.PropertyType)
+                        if (null != prop && typeof(IEnumerable).IsAssignableFrom(prop.PropertyType) && typeof(string) != prop.PropertyType)
                         {
                             if (prop.GetValue(result, null) == null)
                                 prop.SetValue(result, Activator.CreateInstance(prop.PropertyType), null);

@@ -34,6 +34,16 @@ namespace Ipc.Tests.Core
         }
 
         [Fact]
+        public void StringValueWithEqualsSign_IsReadBack()
+        {
+            var probe = new Probe { Zahl = 1, Text = "Ziel=Touch", Namen = new Dictionary<string, string>(), Werte = new List<int>() };
+
+            var back = (Probe)IniTools.Deserialisiere(typeof(Probe), IniTools.Serialisiere(probe));
+
+            Assert.Equal("Ziel=Touch", back.Text);
+        }
+
+        [Fact]
         public void MissingCollectionSection_GivesNull()
         {
             var text = IniTools.Serialisiere(new Probe { Zahl = 1, Text = "x", Namen = new Dictionary<string, string>(), Werte = new List<int>() });
