@@ -196,7 +196,7 @@ namespace DeviceInformation
         {
             // An existing entry is matched by Name, so a reading is merged into the battery
             // already shown instead of being added twice.
-            var observedBattery = Batteries.FirstOrDefault(b => b.Name.Equals(battery.Name));
+            var observedBattery = Batteries.FirstOrDefault(b => string.Equals(b.Name, battery.Name));
 
             // Runs synchronously on the calling thread's dispatcher.
             Dispatcher.CurrentDispatcher.Invoke(() =>
