@@ -166,6 +166,8 @@ namespace EthernetMonitorView
 			// actions wait here until the running call sets the event again.
 			_syncEvent.WaitOne();
 			_syncEvent.Reset();
+			try
+			{
 
 			// The list is emptied first, so the no-NIC hint shows until the query finishes. Only
 			// collection changes go through the dispatcher; the NIC query itself runs on the
@@ -189,7 +191,11 @@ namespace EthernetMonitorView
 				OnPropertyChanged("AllNics");
 			});
 
-			_syncEvent.Set();
+			}
+			finally
+			{
+				_syncEvent.Set();
+			}
 		}
 
 		//###############################################################################################
@@ -731,6 +737,9 @@ namespace EthernetMonitorView
 						newConfig["IPAddress"] = new[] {nicInfo.IpAdress};
 						newConfig["SubnetMask"] = new[] {nicInfo.Subnet};
 						var ret = configuration.InvokeMethod("EnableStatic", newConfig, null);
+						// 0 and 1 (reboot required) are success codes; anything else is a failure.
+						if (ret != null && Convert.ToUInt32(ret["ReturnValue"]) > 1)
+							return false;
 
 						// Also change the saved configuration
 						var path = @"SYSTEM\CurrentControlSet\services\Tcpip\Parameters\Interfaces\" + nicInfo.GUID;
@@ -1075,7 +1084,7 @@ namespace EthernetMonitorView
 			// state.
 			if(!GetAdmin())
 			{
-				ReadNics();
+				Task.Factory.StartNew(ReadNics);
 				return;
 			}
 
@@ -1106,7 +1115,7 @@ namespace EthernetMonitorView
 		{
 			if(!GetAdmin())
 			{
-				ReadNics();
+				Task.Factory.StartNew(ReadNics);
 				return;
 			}
 
