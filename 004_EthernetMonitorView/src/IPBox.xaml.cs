@@ -21,10 +21,10 @@ namespace EthernetMonitorView
     {
       get
       {
-        int o1 = Convert.ToInt32(oct1.Text);
-        int o2 = Convert.ToInt32(oct2.Text);
-        int o3 = Convert.ToInt32(oct3.Text);
-        int o4 = Convert.ToInt32(oct4.Text);
+        int o1 = oct1.Text.Length == 0 ? 0 : Convert.ToInt32(oct1.Text);
+        int o2 = oct2.Text.Length == 0 ? 0 : Convert.ToInt32(oct2.Text);
+        int o3 = oct3.Text.Length == 0 ? 0 : Convert.ToInt32(oct3.Text);
+        int o4 = oct4.Text.Length == 0 ? 0 : Convert.ToInt32(oct4.Text);
         // When the first part is above 127 the int sum passes int.MaxValue. In an unchecked
         // context it wraps, and the uint cast recovers the intended bits.
         return (uint)(o1 * 256 * 256 * 256 + o2 * 256 * 256 + o3 * 256 + o4);
@@ -43,10 +43,10 @@ namespace EthernetMonitorView
     {
       get
       {
-        int o1 = Convert.ToInt32(oct1.Text);
-        int o2 = Convert.ToInt32(oct2.Text);
-        int o3 = Convert.ToInt32(oct3.Text);
-        int o4 = Convert.ToInt32(oct4.Text);
+        int o1 = oct1.Text.Length == 0 ? 0 : Convert.ToInt32(oct1.Text);
+        int o2 = oct2.Text.Length == 0 ? 0 : Convert.ToInt32(oct2.Text);
+        int o3 = oct3.Text.Length == 0 ? 0 : Convert.ToInt32(oct3.Text);
+        int o4 = oct4.Text.Length == 0 ? 0 : Convert.ToInt32(oct4.Text);
         return (uint)(o4 * 256 * 256 * 256 + o3 * 256 * 256 + o2 * 256 + o1);
       }
       set
