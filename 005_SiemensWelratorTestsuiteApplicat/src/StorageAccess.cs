@@ -453,8 +453,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.CoreStorage
 
             var retValue = commandProcessor.Execute(command).CommandResult;
 
-            // The converted object is the source from CoreObjectData, not the updated target.
-            return retValue.ReturnCode == CommandReturnCodes.Ok ? ConvertUtility.ConvertCoreObjectToStorageData(testcaseCoreObject) : null;
+            // The converted object is the updated target.
+            return retValue.ReturnCode == CommandReturnCodes.Ok ? ConvertUtility.ConvertCoreObjectToStorageData(targetCoreObject) : null;
         }
 
         /// <summary>

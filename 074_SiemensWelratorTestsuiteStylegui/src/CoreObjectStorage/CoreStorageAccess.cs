@@ -277,7 +277,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 				return null;
 			}
 
-			return ConvertUtility.ConvertCoreObjectToStorageData(updatedCoreObject);
+			return ConvertUtility.ConvertCoreObjectToStorageData(coreObject);
 		}
 
 		/// <summary>
