@@ -196,7 +196,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
             }
 
             // Set property changed event has to be disabled and re enabled as updating the testcase name on failure opetation will trigger the property changed event infinitively.
-            this.UpdatePropertyValue(propertyAdapter, m_TestcaseDO.MetaInfoAttributes[propertyAdapter.PropertyName]);
+            propertyAdapter.PropertyChanged -= this.OnMetaAttribute_PropertyChanged;
+            propertyAdapter.PropertyValue = m_TestcaseDO.MetaInfoAttributes[propertyAdapter.PropertyName];
+            propertyAdapter.PropertyChanged += this.OnMetaAttribute_PropertyChanged;
         }
 
         /// <summary> Based on adapter name register the propertyChanged event for the adapter.</summary>
