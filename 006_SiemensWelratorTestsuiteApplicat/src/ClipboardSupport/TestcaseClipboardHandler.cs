@@ -153,8 +153,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Clipboard
 
             var sourceType = Constants.CopySourceType.NONE;
             var pastedObjects = GetTestcaseClipboardObjects(formatterCache, ref sourceType);
+            var targetWorkingContext = parentBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
+            sourceType = Constants.CopySourceType.NONE;
+            SetSourceType(ref sourceType, formatterCache, pastedObjects, targetWorkingContext);
             // The session is the target's, resolved from the parent's working context.
-            var session = ApplicationTestManager.GetSessionInstance(parentBrowsable.GetService<IWorkingContextProvider>().WorkingContext);
+            var session = ApplicationTestManager.GetSessionInstance(targetWorkingContext);
             // Always false here; both Add calls use it.
             var sameNamePastedStrategy = false;
             var folderTarget = parentBrowsable is IVirtualFolder;
