@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using PlatformHost;
@@ -7,6 +8,7 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Validator;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.Common.Resources.Resources;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
@@ -72,6 +74,15 @@ namespace Testsuite.AppTest.Tests
             // A scope that no longer exists: the execution's precondition reads the deleted PLC as an empty scope.
             host.Find("PLC_1").Delete();
             Assert.True(((IBrowsable)new TestcaseBrowsableUtility().GetScopeDO(created[0]).TargetLink).IsDeleted);
+        }
+
+        [Fact]
+        public void ScopeThatIsNotAPlcOfTheProjectIsRefused()
+        {
+            var validator = new ScopeValidator(false, new List<string> { "plc_1" });
+
+            Assert.True(validator.ValidateValue("PLC_1", null, CultureInfo.CurrentCulture, new RolloutInfo()));
+            Assert.False(validator.ValidateValue("PLC_2", null, CultureInfo.CurrentCulture, new RolloutInfo()));
         }
     }
 }

@@ -19,9 +19,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Validator
         public ScopeValidator(bool isNullValueAllowed, List<string> collection = null)
         {
             m_IsNullValueAllowed = isNullValueAllowed;
-            // The list is kept as given. Lookups lower the input first and Contains is
+            // The list is kept as given; a missing list counts as empty. Lookups lower the input first and Contains is
             // case-sensitive, so only lower-case entries can match.
-            m_PossibleSolution = collection;
+            m_PossibleSolution = collection ?? new List<string>();
         }
 
         public bool ValidateValue(object inputValue, ITypeDescriptorContext typeContext, CultureInfo cultureInfo, IErrorInfo errorInfo)
@@ -82,7 +82,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Validator
         private static bool SetErrorInfo(IErrorInfo errorInfo)
         {
             errorInfo.ErrorState = ErrorState.Error;
-            return true;
+            return false;
         }
     }
 }
