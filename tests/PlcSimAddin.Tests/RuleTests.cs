@@ -25,5 +25,12 @@ namespace PlcSimAddin.Tests
             Assert.Contains("> Execute.StartCPU" + System.Environment.NewLine + "result: Handled" + System.Environment.NewLine
                 + "feedback: Information: IDS_SIMULATION_NOT_ACTIVE", Output);
         }
+
+        [Fact]
+        public void DataBlockNumberTooLongForAnyBlockIsTakenAsAnInvalidAddress()
+        {
+            Assert.Contains("property: PlcSim.SimTable.Adapter.AddressRedesign = %DB99999999999999999999.DBW0" + System.Environment.NewLine,
+                PlatformHostRun.Script("db-number.txt"));
+        }
     }
 }

@@ -317,8 +317,11 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService
 
             address = address.Remove(0, aggregatedDigits.Length);
 
-            // A digit run too large for long makes Convert.ToInt64 throw OverflowException.
-            dbNumber = Convert.ToInt64(aggregatedDigits, 10);
+            // A digit run too large for long is rejected as an invalid address.
+            if (!long.TryParse(aggregatedDigits, NumberStyles.None, CultureInfo.InvariantCulture, out dbNumber))
+            {
+                return false;
+            }
 
             // no . in string
             if (!address.StartsWith(".", StringComparison.OrdinalIgnoreCase))
