@@ -55,6 +55,10 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 					ForcedBits[val.Key] = new HashSet<long>();
 				// Only the bits recorded for this job are subtracted from the area's set.
 				ForcedBits[val.Key].ExceptWith(val.Value);
+				// Bits that other jobs still force in this area are put back.
+				foreach(KeyValuePair<uint, Dictionary<Area, HashSet<long>>> job in ForceJobs)
+					if(job.Key != jobId && job.Value.ContainsKey(val.Key))
+						ForcedBits[val.Key].UnionWith(job.Value[val.Key]);
 			}
 
 			ForceJobs.Remove(jobId);
