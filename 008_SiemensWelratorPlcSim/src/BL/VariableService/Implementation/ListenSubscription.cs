@@ -26,7 +26,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 
 		internal void UpdateValue(MonitorResult result) {
 			// A value with the same bytes as the previous one is not passed on.
-			if(LastResult != null && result.Value.SequenceEqual(LastResult.Value))
+			if(LastResult != null && (result.Value == LastResult.Value || (result.Value != null && LastResult.Value != null && result.Value.SequenceEqual(LastResult.Value))))
 				return;
 			LastResult = result;
 			Handlers(result);
