@@ -60,12 +60,16 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 		}
 
 		/// <summary>
-		/// Lazy. Position / groupSize forms the groups, so five addresses with a size of 2 give
+		/// Lazy over a snapshot taken when called. Position / groupSize forms the groups, so five addresses with a size of 2 give
 		/// groups of 2, 2 and 1. The groups share the same ListenSubscription objects, and a size
 		/// of 0 throws when they are enumerated.
 		/// </summary>
 		public IEnumerable<Listeners> SplitIntoGroupsOf(int groupSize) {
-			return Subscriptions.Select((kvp, idx) => {
+			KeyValuePair<Address, ListenSubscription>[] snapshot;
+			lock(Subscriptions) {
+				snapshot = Subscriptions.ToArray();
+			}
+			return snapshot.Select((kvp, idx) => {
 				return new { kvp, groupNum = idx / groupSize };
 			}).GroupBy(val => {
 				return val.groupNum;
