@@ -83,10 +83,10 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
             if (OmsMember is IMultiInstanceMember multi)
             {
                 var offset = multi.Offset;
-                // The classic offset takes precedence over getRetain. Multi-instance offsets are
-                // returned as stored, without the byte-to-bit scaling used by the other kinds.
-                if (getClassic) return offset.Classic;
-                return getRetain ? offset.Retain : offset.Volatile;
+                // The classic offset takes precedence over getRetain. Multi-instance byte offsets
+                // are scaled to bit offsets like the other kinds.
+                if (getClassic) return offset.Classic * 8;
+                return (getRetain ? offset.Retain : offset.Volatile) * 8;
             }
             if (OmsMember is IStructMember structOffset)
             {
