@@ -89,12 +89,12 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Caching
         /// </summary>
         /// <param name="operation">Operatin on performed</param>
         /// <param name="exception">Current process in exception</param>
-        public CacheException(Operation operation, string exception) : this(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Cache Item cannot be " + operation.ToString().ToLower(System.Globalization.CultureInfo.InvariantCulture) + ": " + exception))
+        public CacheException(Operation operation, string exception) : this(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Cache Item cannot be {0}: {1}", operation.ToString().ToLower(System.Globalization.CultureInfo.InvariantCulture), exception))
         {
             // The operation is stored for serialization and lowercased into the message. Added
             // with "Duplicate key found!" gives "Cache Item cannot be added: Duplicate key
-            // found!". The text passes through string.Format with no arguments, so the detail text
-            // must not contain '{' or '}'.
+            // found!". The detail text is passed to string.Format as an argument, so it may
+            // contain '{' or '}'.
             m_Operation = operation;
         }
 
