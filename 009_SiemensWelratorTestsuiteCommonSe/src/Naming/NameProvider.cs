@@ -208,19 +208,19 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Naming
         {
             // Rebuilt on every call so numbers from an earlier call never carry over.
             _inputList = new List<int>();
-            // The pattern is unanchored and uses defaultName as regex text, so any name that
+            // The pattern is unanchored and matches defaultName literally, so any name that
             // contains defaultName, the delimiter and a digit matches.
-            Regex regex = new Regex(defaultName + delimiter.ToString() + "\\d+");
+            Regex regex = new Regex(Regex.Escape(defaultName) + Regex.Escape(delimiter.ToString()) + "(\\d+)");
             foreach (string value in namList)
             {
                 if (regex.IsMatch(value))
                 {
                     int count = 0;
 
-                    // The number comes from the second delimiter-separated part, and a part that
-                    // fails to parse contributes 0. Duplicates are skipped, and sorting makes the
-                    // last element the highest.
-                    int.TryParse(value.Split(delimiter)[1], out count);
+                    // The number comes from the digits following defaultName and the delimiter, and
+                    // digits that fail to parse contribute 0. Duplicates are skipped, and sorting
+                    // makes the last element the highest.
+                    int.TryParse(regex.Match(value).Groups[1].Value, out count);
                     if (!_inputList.Contains(count))
                     {
                         _inputList.Add(count);
