@@ -325,6 +325,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     }
                 }
 
+                EqualAxisSizes();
+
                 // The comparers sort in descending order, so left axes end up rightmost first.
                 // Reversing puts right axes leftmost first and bottom axes topmost first. In each
                 // case the axis nearest the plot comes first.
