@@ -1862,7 +1862,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
                 foreach (AxisControl axis in m_contAxis.ListVerticalAxis)
                 {
-                    axis.SetMinMaxValue(axis.GetValueAtPosition((float)maxVal) + axis.LegendBuffer, axis.GetValueAtPosition((float)minVal) - axis.LegendBuffer);
+                    axis.SetMinMaxValue(axis.GetValueAtPosition((float)maxVal + axis.LegendBuffer), axis.GetValueAtPosition((float)minVal + axis.LegendBuffer));
                 }
             }
             else
@@ -2592,7 +2592,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
             // In Sweep a green area at alpha 30 covers the curve area from the pixel of the timer
             // axis MinValue to the right edge, with a line at its start.
-            if (m_chartType == ChartType.Sweep)
+            if (m_chartType == ChartType.Sweep && m_timerAxis != null)
             {
                 int pos = (int)m_timerAxis.GetPositionAtValue(m_timerAxis.MinValue) - m_timerAxis.LegendBuffer;
                 Point point = new Point(pos, m_curveAreaControl.Top);
