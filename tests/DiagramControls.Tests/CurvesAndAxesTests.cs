@@ -49,6 +49,19 @@ namespace DiagramControls.Tests
         }
 
         [Fact]
+        public void DoubleCurveUpdateWithoutUpperBoundKeepsTheNewData()
+        {
+            CurveDiagramItem curve = new CurveDiagramItem("c", "C", Color.Red);
+            using (CurveDiagramControl chart = new CurveDiagramControl("Chart", new Font(FontFamily.GenericSansSerif, 8), ChartType.Static))
+            {
+                chart.AddCurve(curve, new AxisControl("x", Positioning.Bottom, "X", 0, 10), new AxisControl("y", Positioning.Left, "Y", 0, 100));
+                chart.UpdateCurveData("c", new[] { 1.0, 2.0 }, new[] { 10.0, 20.0 }, null, 0);
+                Assert.Equal(2.0, curve.GetXValue(1));
+                Assert.Equal(20.0, curve.GetYValue(1));
+            }
+        }
+
+        [Fact]
         public void ValueAxisZoomsByATenthAndRefusesEmptyOrInvertedRanges()
         {
             AxisControl axis = new AxisControl("y", Positioning.Left, "Value", 0, 10);

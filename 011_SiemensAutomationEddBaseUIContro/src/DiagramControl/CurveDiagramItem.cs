@@ -266,7 +266,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     internal bool m_needsUpdate = false;
 
     /// <summary>
-    /// 0 draws the plain line from each sample. Any other value draws the reduced min/max band. 3
+    /// 0 draws the plain line from each sample. Any other value draws the reduced min/max band on a
+    /// DateTime x axis. 3
     /// also makes every ruler lookup return false. UpdateCurveData sets it.
     /// </summary>
     internal int m_flag = 0;
@@ -367,8 +368,14 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
       {
         m_lineWidth = value;
         // Both pens are recreated with the current color so that the next draw uses the new width.
+        if ( m_linePen != null )
+          m_linePen.Dispose();
         m_linePen = new Pen( m_color, m_lineWidth );
+        if ( m_nanPen != null )
+          m_nanPen.Dispose();
         m_nanPen = new Pen( m_color, m_lineWidth );
+        m_nanPen.DashStyle = DashStyle.Custom;
+        m_nanPen.DashPattern = new float[] { 1.0f, 2.0f, 1.0f, 2.0f };
       }
     }
 
@@ -1321,7 +1328,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
           tempIntersectionPoints.Add( ( new CurveValue( String.Format( "{0:0.###}", values2[ i - 1 ] ), String.Format( "{0:0.###}", values1[ i - 1 ] ), new PointF( pixelOfInterest, axis2.GetPositionAtValue( values2[ i - 1 ] ) - axis2.LegendBuffer ), true, i - 1 ) ) );
           // After a hit the index moves on, so the next pass starts further along the list.
           if ( i < values2.Count - 1 )
+          {
             i++;
+            positionX1 = axis1.GetPositionAtValue( values1[ i - 1 ] ) - axis1.LegendBuffer;
+            positionX2 = axis1.GetPositionAtValue( values1[ i ] ) - axis1.LegendBuffer;
+          }
         }
         if ( Math.Abs( positionX2 - pixelOfInterest ) < 5f )
         {
@@ -1421,7 +1432,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
           intersectionPoints.Add( ( new CurveValue( String.Format( "{0:0.###}", values2[ i - 1 ] ), String.Format( "{0:G}", values1[ i - 1 ] ), new PointF( pixelOfInterest, axis2.GetPositionAtValue( values2[ i - 1 ] ) - axis2.LegendBuffer ), true, i - 1 ) ) );
           if ( i < values1.Count - 1 )
+          {
             i++;
+            positionX1 = axis1.GetPositionAtValue( values1[ i - 1 ] ) - axis1.LegendBuffer;
+            positionX2 = axis1.GetPositionAtValue( values1[ i ] ) - axis1.LegendBuffer;
+          }
         }
         if ( Math.Abs( positionX2 - pixelOfInterest ) < 5f )
         {
@@ -1631,14 +1646,18 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     #region Calculation of the Curve
 
     /// <summary>
-    /// m_flag 0 draws a line through each sample. Any other value draws the reduced min/max band.
+    /// m_flag 0 draws a line through each sample. Any other value draws the reduced min/max band
+    /// on a DateTime x axis.
     /// </summary>
     internal virtual void CalculateCurve()
     {
-      if ( m_flag == 0 )
-        CalculateCurveLine();
-      else
-        calculateReducedCurveLine();
+      lock ( m_curveOutline )
+      {
+        if ( m_flag == 0 )
+          CalculateCurveLine();
+        else
+          calculateReducedCurveLine();
+      }
     }
 
     internal virtual void CalculateCurveLine()
@@ -1682,9 +1701,13 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
       List<PointF> curveLine = new List<PointF>();
       PointF tempPoint;
       // Works on copies of the value lists.
-      double[] xValuesCopy = new double[ m_x_DoubleValues.Count ];
+      double[] xValuesCopy;
 
-      m_x_DoubleValues.CopyTo( xValuesCopy );
+      lock ( m_x_DoubleValues )
+      {
+        xValuesCopy = new double[ m_x_DoubleValues.Count ];
+        m_x_DoubleValues.CopyTo( xValuesCopy );
+      }
 
       #endregion get X-Values
 
@@ -2883,14 +2906,19 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     }
 
     /// <summary>
-    /// Reduced drawing for strip display. The x axis is cast to DateTimeAxisControl without a
-    /// check. Lower values run forward and upper values are walked back, so each run between gaps
+    /// Reduced drawing for strip display. Without a DateTimeAxisControl as x axis the plain line
+    /// is drawn instead. Lower values run forward and upper values are walked back, so each run between gaps
     /// becomes one closed Area polygon. Example: lower points at x 10, 20, 30 give 10L, 20L, 30L,
     /// 30U, 20U, 10U, 10L.
     /// </summary>
     internal virtual void calculateReducedCurveLine()
     {
       #region spezielle Anfaragen
+      if ( !( m_xAxis is DateTimeAxisControl ) )
+      {
+        CalculateCurveLine();
+        return;
+      }
       // A non-zero split time goes to the sweep version instead.
       if ( ( m_xAxis as DateTimeAxisControl ).SplitTime.Ticks != 0 )
       {
@@ -3159,10 +3187,13 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             }
 
 
-            // The lists are replaced by new objects built from the arrays.
-            m_x_DoubleValues = new List<double>( valueX );
-            m_y_DateTimeValues = new List<DateTime>( valueY1 );
-            m_y_DateTimeMaxValues = new List<DateTime>( valueY2 );
+            // The lists are refilled from the arrays, so the locked objects stay in use.
+            m_x_DoubleValues.Clear();
+            m_x_DoubleValues.AddRange( valueX );
+            m_y_DateTimeValues.Clear();
+            m_y_DateTimeValues.AddRange( valueY1 );
+            m_y_DateTimeMaxValues.Clear();
+            m_y_DateTimeMaxValues.AddRange( valueY2 );
 
             if ( memory )
             {
@@ -3224,9 +3255,12 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
               originalList--;
             }
 
-            m_x_DateTimeValues = new List<DateTime>( valueX );
-            m_y_DateTimeValues = new List<DateTime>( valueY1 );
-            m_y_DateTimeMaxValues = new List<DateTime>( valueY2 );
+            m_x_DateTimeValues.Clear();
+            m_x_DateTimeValues.AddRange( valueX );
+            m_y_DateTimeValues.Clear();
+            m_y_DateTimeValues.AddRange( valueY1 );
+            m_y_DateTimeMaxValues.Clear();
+            m_y_DateTimeMaxValues.AddRange( valueY2 );
 
             m_x_DateTimeValues.AddRange( memoryX );
             m_y_DateTimeValues.AddRange( memoryY );
@@ -3283,9 +3317,12 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
               memoryY.Insert( 0, m_y_DoubleValues[ originalList ] );
               originalList--;
             }
-            m_x_DateTimeValues = new List<DateTime>( valueX );
-            m_y_DoubleValues = new List<double>( valueY1 );
-            m_y_DoubleMaxValues = new List<double>( valueY2 );
+            m_x_DateTimeValues.Clear();
+            m_x_DateTimeValues.AddRange( valueX );
+            m_y_DoubleValues.Clear();
+            m_y_DoubleValues.AddRange( valueY1 );
+            m_y_DoubleMaxValues.Clear();
+            m_y_DoubleMaxValues.AddRange( valueY2 );
 
             m_x_DateTimeValues.AddRange( memoryX );
             m_y_DoubleValues.AddRange( memoryY );
@@ -3338,6 +3375,12 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
       m_flag = flag;
 
+      if ( valueY2 == null )
+        valueY2 = valueY1;
+
+      if ( m_flag > 0 && valueY1.Length != valueY2.Length )
+        m_flag = 0;
+
       lock ( m_x_DoubleValues )
         lock ( m_y_DoubleValues )
           lock ( m_y_DoubleMaxValues )
@@ -3363,9 +3406,12 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 memory = true;
               }
             }
-            m_x_DoubleValues = new List<double>( valueX );
-            m_y_DoubleValues = new List<double>( valueY1 );
-            m_y_DoubleMaxValues = new List<double>( valueY2 );
+            m_x_DoubleValues.Clear();
+            m_x_DoubleValues.AddRange( valueX );
+            m_y_DoubleValues.Clear();
+            m_y_DoubleValues.AddRange( valueY1 );
+            m_y_DoubleMaxValues.Clear();
+            m_y_DoubleMaxValues.AddRange( valueY2 );
 
             if ( memory )
             {
@@ -3388,7 +3434,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     {
       // Stores x values that CalculateGraphLine draws as vertical lines while the y list is empty.
       lock ( m_x_DoubleValues )
-        m_x_DoubleValues = new List<double>( ValueX );
+      {
+        m_x_DoubleValues.Clear();
+        m_x_DoubleValues.AddRange( ValueX );
+      }
       m_flag = 0;
       m_hasValues = true;
       m_isConstantXValue = true;
@@ -3449,7 +3498,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
       // Stores y values that CalculateGraphLine draws as horizontal lines while the x list is
       // empty.
       lock ( m_y_DoubleValues )
-        m_y_DoubleValues = new List<double>( ValueY );
+      {
+        m_y_DoubleValues.Clear();
+        m_y_DoubleValues.AddRange( ValueY );
+      }
       m_flag = 0;
       m_hasValues = true;
       m_isConstantYValue = true;
@@ -3676,10 +3728,14 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         return;
 
       // Iterating over a copy keeps a recalculation that changes the list from breaking this loop.
-      CurveGraphicsPath[] tempCurve = new CurveGraphicsPath[ m_curveOutline.Count ];
+      CurveGraphicsPath[] tempCurve;
 
       // make a separate copy of the curve so we can release it quickly
-      m_curveOutline.CopyTo( tempCurve );
+      lock ( m_curveOutline )
+      {
+        tempCurve = new CurveGraphicsPath[ m_curveOutline.Count ];
+        m_curveOutline.CopyTo( tempCurve );
+      }
 
       foreach ( CurveGraphicsPath path in tempCurve )
       {
