@@ -415,7 +415,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
                     // Nothing drawn on the left yet: the level comes from the last value before
                     // the visible start, shifted back by one AxisRange.
-                    if (smallBatchOfValues.Count == 0)
+                    if (smallBatchOfValues.Count == 0 && (lastIndex < 0 || Double.IsNaN(doubleValues[lastIndex])))
+                    {
+                        lastPoint = point;
+                    }
+                    else if (smallBatchOfValues.Count == 0)
                     {
                         xPos = (float)xAxis.GetPositionAtValue(datetimeValues[lastIndex].Subtract(xAxis.AxisRange)) - (float)m_xAxis.LegendBuffer;
                         yPos = (float)((m_yAxis as DigitalAxisControl).GetPositionAtValue(doubleValues[lastIndex], m_bit) - m_yOffset);
@@ -437,7 +441,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         float xPos2 = (float)xAxis.GetPositionAtValue(datetimeValues[i].Add(xAxis.AxisRange)) - (float)m_xAxis.LegendBuffer;
                         PointF savePoint2 = new PointF((float)xAxis.GetPositionAtValue(xAxis.SplitTime.AddMilliseconds(-1)) - (float)m_xAxis.LegendBuffer, lastPoint.Y);
 
-                        if (naNMode)
+                        if (naNMode && smallBatchOfValues.Count > 0)
                         {
                             PointF[] pfArray = new PointF[2];
                             pfArray[0] = smallBatchOfValues[smallBatchOfValues.Count - 1];
@@ -488,7 +492,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         {
                             naNMode = false;
                             int temp = i - 1;
-                            while (Double.IsNaN(doubleValues[temp])) { temp--; }
+                            while (temp > 0 && Double.IsNaN(doubleValues[temp])) { temp--; }
                             PointF savePoint1 = new PointF((float)xAxis.GetPositionAtValue(xAxis.SplitTime.AddMilliseconds(1)) - (float)m_xAxis.LegendBuffer, lastPoint.Y);
                             smallBatchOfValues.Add(savePoint1);
                             if (savePoint1.Y != point.Y)
@@ -514,7 +518,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                             smallBatchOfValues.Add(savePoint1);
                             if (savePoint1.Y != point.Y)
                             {
-                                addPoint = new PointF(point.X, addPoint.Y);
+                                addPoint = new PointF(point.X, savePoint1.Y);
                                 smallBatchOfValues.Add(addPoint);
                             }
 
