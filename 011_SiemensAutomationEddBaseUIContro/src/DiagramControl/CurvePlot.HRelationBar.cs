@@ -44,12 +44,12 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 this.setGrabPoints();
                 return;
             }
-            // Example: range 0..100 and visible 20..70 give percentage 0.5 and width max(10, 0.5 *
-            // 50 - 5) = 20.
+            // Example: range 0..100, visible 20..70 and Width 103 give percentage 0.5 and width
+            // max(10, 0.5 * 100 - 5) = 45.
             float percentage = (m_MaxVisible - m_MinVisible) / diff;
             float maxWidth = this.Width - 3;
 
-            float width = Math.Max(10, percentage * (m_MaxVisible - m_MinVisible) - 5);
+            float width = Math.Max(10, percentage * maxWidth - 5);
             // Only a negative minimum moves the thumb. Example: minValue -50, diff 100, span 50
             // give 0.5 * 50 + 2 = 27.
             float minVal = Math.Min((float)m_minValue, 0) * -1;
