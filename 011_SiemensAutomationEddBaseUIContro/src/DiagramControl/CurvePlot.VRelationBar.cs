@@ -46,7 +46,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             {
                 // Example: Height 106 gives max 100; range 0..200 with visible 50..150 puts the
                 // top at 50 / 200 * 100 + 3 = 28 and the bottom at 78.
-                startbegin = Math.Min((float)(MinVisible - MinValue) / delta * max + 3, MaxVisible - minSize - 2);
+                startbegin = Math.Min((float)(MinVisible - MinValue) / delta * max + 3, max + 3 - minSize);
                 end = Math.Max((float)(MaxVisible - MinValue) / delta * max + 3, startbegin + minSize);
             }
             else
