@@ -953,6 +953,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 							beginDate = GetDateTimeValueAtPosition(m_zoomStart.Y);
 							endDate = GetDateTimeValueAtPosition(mPoint.Y);
 							TimeSpan scrollSpan = beginDate - endDate;
+							SetMinMaxValue(m_min + scrollSpan, m_max + scrollSpan);
+							zoom_setLabelAxisRange();
 							m_needsUpdate = false;
 						}
 						m_zoomStart = PointF.Empty;
@@ -1207,7 +1209,14 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 			}
 			m_axisUpToDate = false;
 			CalculateBeginEndValue(m_min, m_max, m_increaseValue, out m_beginValue, out m_endValue);
-			CalculateAxisLabels();
+			if (m_position == Positioning.Left || m_position == Positioning.Right)
+			{
+				CalculateAxisLabelsVertical();
+			}
+			else
+			{
+				CalculateAxisLabels();
+			}
 			if (m_zoomingMode == Zooming.Empty)
 			{
 				// The last argument is the shift in pixels: 400 px for 10 minutes and a 3 s shift
