@@ -56,6 +56,9 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         internal ExtendedToolTip m_toolTip;
         internal MenuStrip m_toolBar;
 
+        //tooltip shown when the mouse hovers over the diagram
+        private ToolTip m_hoverToolTip;
+
         //label showing the title
         internal Label TitelLabel;
         
@@ -283,8 +286,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
         private void DiagramControl_MouseHover(object sender, EventArgs e)
         {
-            ToolTip toolTip = new ToolTip();
-            toolTip.SetToolTip(this, m_help);
+            if (m_hoverToolTip == null)
+            {
+                m_hoverToolTip = new ToolTip();
+            }
+            m_hoverToolTip.SetToolTip(this, m_help);
         }
 
         #endregion Updates
@@ -328,6 +334,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             if (m_toolBar != null)
             {
                 m_toolBar.Font = Font;
+            }
+
+            if (TitelLabel == null)
+            {
+                return;
             }
 
             TitelLabel.Font = Font;
@@ -488,6 +499,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             {
                 _minimum_font.Dispose();
                 _minimum_font = null;
+            }
+            if (disposing && m_hoverToolTip != null)
+            {
+                m_hoverToolTip.Dispose();
+                m_hoverToolTip = null;
             }
             base.Dispose(disposing);
         }
