@@ -1185,7 +1185,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             // axis instead of a zoom.
             short key_shift_pressed = GetAsyncKeyState(Keys.Space);
 
-            if (key_shift_pressed == -32767)
+            if ((key_shift_pressed & 0x8000) != 0)
             {
                 m_startDragPoint = PointToClient(Control.MousePosition);
                 BringToFront();

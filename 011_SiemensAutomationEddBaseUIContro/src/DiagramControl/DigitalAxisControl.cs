@@ -56,7 +56,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             // Design runs first because the label pass reads the tick positions it sets.
             this.CalculateDesign();
-            this.CalculateAxisLabelsVertical();
+            if (m_position == Positioning.Left || m_position == Positioning.Right)
+                this.CalculateAxisLabelsVertical();
+            else
+                this.CalculateAxisLabels();
             this.Invalidate();
         }
 
@@ -99,10 +102,9 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             short state = GetAsyncKeyState(Keys.Space);
             int x = state;
-            int y = -32767;
-            // Dragging starts only when the space key state equals -32767 exactly; any other state
+            // Dragging starts only when the space key state has its down bit set; any other state
             // returns without dragging.
-            if (x != y)
+            if ((x & 0x8000) == 0)
             {
                 return;
             }
@@ -376,9 +378,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             if(m_labelList == null)
                 m_labelList = new List<string>();
-            // Insert shifts later labels up one bit and throws if bitPosition is greater than the
-            // label count.
-            m_labelList.Insert(bitPosition, label);
+            // The list grows with empty labels up to bitPosition, and the label at that bit is replaced.
+            while (m_labelList.Count <= bitPosition)
+                m_labelList.Add("");
+            m_labelList[bitPosition] = label;
             this.Size = CalculateSize(this.Font);
         }
     }
