@@ -125,9 +125,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         }
 
         /// <summary>
-        /// Height is the base height plus every readout plus three paddings. Width is the larger of
-        /// the base width and the widest readout plus two paddings. Example: two 65 x 32 readouts
-        /// at padding 10 add 94 px of height and need 85 px of width.
+        /// Height is the base height plus every readout plus three paddings and two more paddings
+        /// for each readout after the first. Width is the larger of the base width and the widest
+        /// readout plus two paddings. Example: two 65 x 32 readouts at padding 10 add 114 px of
+        /// height and need 85 px of width.
         /// </summary>
         public override Size CalculateSize(Font font)
         {
@@ -142,7 +143,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     displaysSize.Height = displaysSize.Height + displaySize.Height;
                 }
                 return new Size(Math.Max(baseSize.Width, displaysSize.Width + 2 * this.Padding.All),
-                    baseSize.Height + displaysSize.Height + 3 * this.Padding.All);
+                    baseSize.Height + displaysSize.Height + 3 * this.Padding.All
+                    + 2 * this.Padding.All * Math.Max(0, m_dictionaryOfDisplay.Count - 1));
             }
             return new Size(150, 150);
         }
