@@ -167,7 +167,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         protected void DrawString(string str, float x, float y)
         {
             int index = 0;
-            while (str[index] == '0')
+            while (index < str.Length - 1 && str[index] == '0')
             {
                 index++;
                 x += 42f * m_displayDimension.Width;
