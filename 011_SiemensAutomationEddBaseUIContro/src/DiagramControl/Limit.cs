@@ -150,7 +150,13 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             
             g.FillEllipse(pg, 2, 2, width, height);
             // Draw border
-            g.DrawEllipse(new Pen(Color.Black, 1.0F), 2, 2, width, height);
+            using (Pen pen = new Pen(Color.Black, 1.0F))
+            {
+                g.DrawEllipse(pen, 2, 2, width, height);
+            }
+            pg.Dispose();
+            gp.Dispose();
+            g.Dispose();
         }
 
         /// <summary>
