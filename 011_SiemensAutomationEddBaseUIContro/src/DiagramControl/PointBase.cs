@@ -112,6 +112,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             {
                 // Changes only the style. Size and colours stay as SetPoint left them.
                 m_pointStyle = value;
+                m_path = null;
             }
         }
 
@@ -144,6 +145,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             m_color = color;
             m_pointStyle = pointStyle;
             m_pointSize = size;
+            m_path = null;
             
             m_pen = new Pen(m_color, m_lineWidth);
             m_brush = new SolidBrush(m_color);
@@ -163,9 +165,9 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 // A point beyond 10000 on either axis gets no path, so callers must handle null.
                 return null;
             }
-            // A call with the same location as the previous one returns the stored path object
+            // A call with the same location and settings as the previous one returns the stored path object
             // instead of building a new one. Callers share that instance.
-            if (point.Equals(m_location))
+            if (m_path != null && point.Equals(m_location))
             {
                 return m_path;
             }
