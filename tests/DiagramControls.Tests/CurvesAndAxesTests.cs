@@ -100,6 +100,16 @@ namespace DiagramControls.Tests
         }
 
         [Fact]
+        public void TimeSpanAxisMapsAPositionMoreThan25DaysIn()
+        {
+            TimeSpanAxisControl axis = new TimeSpanAxisControl("t", Positioning.Bottom, "T", true, TimeSpan.Zero, TimeSpan.FromDays(60), "", "", Extension.Medium, Mode.Linear);
+            axis.Size = new Size(600, 60);
+            axis.setMinMaxValue(TimeSpan.Zero, TimeSpan.FromDays(60));
+            TimeSpan value = axis.GetValueAtPosition(axis.GetPositionAtValue(TimeSpan.FromDays(40)));
+            Assert.InRange(value.TotalDays, 39.9, 40.1);
+        }
+
+        [Fact]
         public void DateTimeAxisZoomInTrimsATenthOfTheRangeAtEachEnd()
         {
             DateTimeAxisControl axis = new DateTimeAxisControl("t", Positioning.Bottom, "Time", true, Start, TimeSpan.FromMinutes(10), "", Extension.Medium);

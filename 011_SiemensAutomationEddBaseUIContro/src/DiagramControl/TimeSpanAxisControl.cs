@@ -391,13 +391,13 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             TimeSpan result;
             if (m_position == Positioning.Top || m_position == Positioning.Bottom)
             {
-                // The offset passes through int milliseconds and is truncated toward zero.
-                result = _min.Add(new TimeSpan(0, 0, 0, 0, (int)(pixel * m_valuePerPixel)));
+                // The offset passes through whole milliseconds and is truncated toward zero.
+                result = _min.Add(TimeSpan.FromTicks((long)(pixel * m_valuePerPixel) * TimeSpan.TicksPerMillisecond));
             }
             else
             {
                 // Vertical pixels count down from _max at the top, matching GetPositionAtValue.
-                result = _max.Add(new TimeSpan(0, 0, 0, 0, (int)(-pixel * m_valuePerPixel)));
+                result = _max.Add(TimeSpan.FromTicks((long)(-pixel * m_valuePerPixel) * TimeSpan.TicksPerMillisecond));
             }
             return result;
         }
@@ -780,7 +780,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     // s, and 60 s then sits at 100 px.
                     double y = temp_double.TotalMilliseconds / width_end;
                     double y1 = y * width_beg;
-                    temp_min = old.Add(new TimeSpan(0, 0, 0, 0, (int)(-y1)));
+                    temp_min = old.Add(TimeSpan.FromTicks((long)(-y1) * TimeSpan.TicksPerMillisecond));
                     temp_max = _max;
                     zoom_CalculateAxisParameters(this.Width, temp_min, temp_max);
                     zoom_Paint();
@@ -797,7 +797,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     TimeSpan temp_double = _max.Subtract(old);
                     double y = temp_double.TotalMilliseconds / width_end;
                     double y1 = y * width_beg;
-                    temp_min = old.Add(new TimeSpan(0, 0, 0, 0, (int)(-y1)));
+                    temp_min = old.Add(TimeSpan.FromTicks((long)(-y1) * TimeSpan.TicksPerMillisecond));
                     temp_max = _max;
                     zoom_CalculateAxisParameters(this.Height, temp_min, temp_max);
                     zoom_PaintVertical();
@@ -818,7 +818,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     // 200 ms per px, and 300 px to the right edge gives temp_max = 100 s.
                     double y = temp_double.TotalMilliseconds / width_beg;
                     double y1 = y * width_end;
-                    temp_max = old.Add(new TimeSpan(0, 0, 0, 0, (int)(y1)));
+                    temp_max = old.Add(TimeSpan.FromTicks((long)(y1) * TimeSpan.TicksPerMillisecond));
                     temp_min = _min;
                     zoom_CalculateAxisParameters(this.Width, temp_min, temp_max);
                     zoom_Paint();
@@ -833,7 +833,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     TimeSpan temp_double = old - _min;
                     double y = temp_double.TotalMilliseconds / width_beg;
                     double y1 = y * width_end;
-                    temp_max = old.Add(new TimeSpan(0, 0, 0, 0, (int)(y1)));
+                    temp_max = old.Add(TimeSpan.FromTicks((long)(y1) * TimeSpan.TicksPerMillisecond));
                     temp_min = _min;
                     zoom_CalculateAxisParameters(this.Height, temp_min, temp_max);
                     zoom_PaintVertical();
@@ -870,7 +870,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         TimeSpan temp_double = _max - old;
                         double y = temp_double.TotalMilliseconds / width_end;
                         double y1 = y * width_beg;
-                        _min = old.Add(new TimeSpan(0, 0, 0, 0, (int)(-y1)));
+                        _min = old.Add(TimeSpan.FromTicks((long)(-y1) * TimeSpan.TicksPerMillisecond));
                         CalculateAxisParameters(this.Width, _min, _max);
                         m_zoomStart = PointF.Empty;
                         m_zoomingMode = Zooming.Empty;
@@ -886,7 +886,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         TimeSpan temp_double = _max - old;
                         double y = temp_double.TotalMilliseconds / width_end;
                         double y1 = y * width_beg;
-                        _min = old.Add(new TimeSpan(0, 0, 0, 0, (int)(-y1)));
+                        _min = old.Add(TimeSpan.FromTicks((long)(-y1) * TimeSpan.TicksPerMillisecond));
                         CalculateAxisParameters(this.Height, _min, _max);
                         m_zoomStart = PointF.Empty;
                         m_zoomingMode = Zooming.Empty;
@@ -908,7 +908,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                             TimeSpan temp_double = old - _min;
                             double y = temp_double.TotalMilliseconds / width_beg;
                             double y1 = y * width_end;
-                            _max = old.Add(new TimeSpan(0, 0, 0, 0, (int)(y1)));
+                            _max = old.Add(TimeSpan.FromTicks((long)(y1) * TimeSpan.TicksPerMillisecond));
                             CalculateAxisParameters(this.Width, _min, _max);
                         }
                         else
@@ -921,7 +921,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                             TimeSpan temp_double = old - _min;
                             double y = temp_double.TotalMilliseconds / width_beg;
                             double y1 = y * width_end;
-                            _max = old.Add(new TimeSpan(0, 0, 0, 0, (int)(y1)));
+                            _max = old.Add(TimeSpan.FromTicks((long)(y1) * TimeSpan.TicksPerMillisecond));
                             CalculateAxisParameters(this.Height, _min, _max);
                         }
                     }
