@@ -391,6 +391,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 
 		protected override void OnVisibleChanged(EventArgs e)
 		{
+			base.OnVisibleChanged(e);
 			// Each showing restarts the close timer, and entering the tip button stops it.
 			if (this.Visible)
 			{
@@ -423,6 +424,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				int tagStart = text.IndexOf('<', 0);
 				if (tagStart < 0)
 				{
+					text = text.Replace("\r\n", "\\par ");
+					text = text.Replace("\n", "\\par ");
 					stringBuilder.Append(text);
 					text = string.Empty;
 				}
