@@ -30,6 +30,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 
 		private IContainer components;
 
+		private Image m_PathImage;
+
 		public Image ImageOFF
 		{
 			get
@@ -185,7 +187,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				// A null path or a missing file adds a size of 0x0.
 				if (File.Exists(this.PathON))
 				{
-					array[0] = Image.FromFile(this.PathON).Size;
+					using (Image image = Image.FromFile(this.PathON))
+					{
+						array[0] = image.Size;
+					}
 				}
 			}
 			if (this.m_ImageOff != null)
@@ -196,7 +201,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 			{
 				if (File.Exists(this.PathOFF))
 				{
-					array[1] = Image.FromFile(this.PathOFF).Size;
+					using (Image image = Image.FromFile(this.PathOFF))
+					{
+						array[1] = image.Size;
+					}
 				}
 			}
 			b2.Width = Math.Max(array[0].Width, array[1].Width);
@@ -241,6 +249,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				this.Text = this.m_LabelOff;
 				this.Image = ((this.m_ImageOff != null) ? this.m_ImageOff : this.GetImageFromPath(this.m_PathOff));
 			}
+			if (this.m_PathImage != null && this.m_PathImage != this.Image)
+			{
+				this.m_PathImage.Dispose();
+			}
+			this.m_PathImage = ((this.Image != this.m_ImageOn && this.Image != this.m_ImageOff) ? this.Image : null);
 			// AutoSize is turned off again so the computed size is kept.
 			this.AutoSize = false;
 			base.Size = this.CalculateControlSize();
@@ -259,6 +272,11 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				this.Text = this.m_LabelOff;
 				this.Image = ((this.m_ImageOff != null) ? this.m_ImageOff : this.GetImageFromPath(this.m_PathOff));
 			}
+			if (this.m_PathImage != null && this.m_PathImage != this.Image)
+			{
+				this.m_PathImage.Dispose();
+			}
+			this.m_PathImage = ((this.Image != this.m_ImageOn && this.Image != this.m_ImageOff) ? this.Image : null);
 			base.OnCheckedChanged(e);
 		}
 	}
