@@ -108,12 +108,18 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter
                 return ExecutionStatus.TargetNotInRunState;
             }
 
-            // Disconnect is reached only when InterpretStatements returns. A cancel request leaves
+            // Disconnect runs however InterpretStatements ends. A cancel request leaves
             // as OperationCanceledException, and any exception other than the three caught types
             // also propagates.
-            var executionResult = InterpretStatements(logicalRoot, testcaseName, executionProgress);
-            DisconnectFromSever(m_ExecutionRuntime, m_ExecutionPublisher);
-            return executionResult;
+            try
+            {
+                var executionResult = InterpretStatements(logicalRoot, testcaseName, executionProgress);
+                return executionResult;
+            }
+            finally
+            {
+                DisconnectFromSever(m_ExecutionRuntime, m_ExecutionPublisher);
+            }
         }
         #endregion
 

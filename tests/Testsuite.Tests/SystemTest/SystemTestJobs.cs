@@ -75,6 +75,26 @@ namespace Testsuite.Tests.SystemTest
             Assert.Equal(ExecutionStatus.ConnectionError, Run("STEP: \"S\"\nEND_STEP\n", "opc.tcp://localhost:9999", out _));
         }
 
+        /// <summary>A run the user cancels closes its session on the server.</summary>
+        [Fact]
+        public void CancelledRunClosesItsSession()
+        {
+            Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(s_Data, "Servers.xml"));
+            OpcuaServer.Reset();
+            var parsed = ParseEngine.GenerateParserResult(File.ReadAllText(Path.Combine(s_Data, "Motor.txt")), null);
+            var progress = new Progress(null);
+            progress.Cancel();
+            var scope = new ScopeData("tc1", c_Server, s_Data, ServerInterface.UserDefined);
+            using (var runtime = new OpcuaRuntime())
+            using (var other = new OpcuaRuntime())
+            {
+                Assert.Throws<OperationCanceledException>(() => new TestcaseInterpreter(new ST_SemanticData(), new ExecutionLogsPublisher(), runtime, scope)
+                    .Interpret(parsed.ResultNode, "Motor", progress));
+                other.Connect(scope);
+                Assert.Equal(1, other.GetSessionCount());
+            }
+        }
+
         /// <summary>
         /// A scope whose target folder holds the example server interface (a node set): it loads, is kept for the
         /// test case and read again on refresh.
