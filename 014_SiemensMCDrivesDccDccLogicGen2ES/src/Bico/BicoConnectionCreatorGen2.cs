@@ -25,14 +25,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Gen2.ESAdapter.Bico
         /// <param name="value">OPTIONAL. If value is present it's used, else the pins current value is used.</param>
         protected override object SetBicoValue(UBlockPin pin, object value = null)
         {
-            // On or off is decided against the zero of pin.VariableDataType, while a given value
-            // is converted using pin.DataType.
+            // On or off is decided against the zero of pin.VariableDataType, and a given value
+            // is converted using pin.VariableDataType as well.
             IComparable zeroValue = DataTypeHelper.GetZeroValue(pin.VariableDataType);
 
             //Get and convert value.
             if (value != null)
             {   //value parameter is present
-                value = DataTypeHelper.GetComparableValue(pin.DataType, value);
+                value = DataTypeHelper.GetComparableValue(pin.VariableDataType, value);
             }
             else //No value is given, get the current value from the pin.
                 value = pin.GetValue();
