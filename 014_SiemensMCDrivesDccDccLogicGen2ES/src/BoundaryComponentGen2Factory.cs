@@ -153,9 +153,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Gen2.ESAdapter
         /// <inheritdoc/>
         public IPinDataTypeProvider CreatePinDataTypeProvider(IPin pin)
         {
-            // This is a plain cast, not PeelAs, so only an object that is itself a UBlockPin
+            // PeelAs unwraps wrapped pins, so a pin that is or wraps a UBlockPin
             // passes. Anything else throws NotImplementedException.
-            var ubPin = pin as UBlockPin;
+            var ubPin = pin.PeelAs<UBlockPin>();
             if (ubPin == null)
                 throw new NotImplementedException("The separation is not complete yet, and a legacy type had to be assumed, which " + pin.GetType().Name + " does not satisfy!");
             return new PinDataTypeProviderGen2(ubPin);
