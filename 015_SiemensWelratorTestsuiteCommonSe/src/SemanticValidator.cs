@@ -24,6 +24,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics
         private SemanticData m_SemanticData;
         private IParserResult m_ParserResult;
         private ITargetDataProvider m_TargetDataProvider;
+        private IBrowsable m_Scope;
 
         #endregion Fields
 
@@ -35,11 +36,13 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics
         /// <param name="semanticData">Semantic Data information</param>
         /// <param name="parserResult">parserResult object</param>
         /// <param name="targetDataProvider"> Containg target identificaiton info</param>
-        public SemanticValidator(SemanticData semanticData, IParserResult parserResult, ITargetDataProvider targetDataProvider)
+        /// <param name="scope">Scope used when ValidateSemantics gets none</param>
+        public SemanticValidator(SemanticData semanticData, IParserResult parserResult, ITargetDataProvider targetDataProvider, IBrowsable scope = null)
         {
             m_SemanticData = semanticData;
             m_ParserResult = parserResult;
             m_TargetDataProvider = targetDataProvider ?? throw new ArgumentNullException("Target configuration not available");
+            m_Scope = scope;
         }
 
         #endregion Constructor
@@ -56,6 +59,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics
             // Set when any top-level node is a StepNode; a script without one gets a single
             // MissingStepNode error after the walk.
             bool stepNodeFound = false;
+            selectedScope = selectedScope ?? m_Scope;
 
             // With any of these missing the method returns without reporting anything, not even
             // the missing-step error.

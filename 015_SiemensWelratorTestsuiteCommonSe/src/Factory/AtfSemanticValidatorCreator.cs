@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Factory
 
         public ISemanticValidator GetSemanticValidator()
         {
-            return new SemanticValidator(m_SemanticData, m_ParserResult, m_TargetDataProvider);
+            return new SemanticValidator(m_SemanticData, m_ParserResult, m_TargetDataProvider, m_Scope);
         }
 
         #endregion Public.Methods
