@@ -149,9 +149,9 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
         private void ValidateRunStatementCount(StatementStepNode stepNode)
         {
             Queue<PLINode> runStatementQueue = new Queue<PLINode>();
-            // This walk starts at the step node itself and follows Next until EndStepNode. The run
+            // This walk starts at the step node's first child and follows Next until EndStepNode. The run
             // statements are kept in document order.
-            for (var node = (PLINode)stepNode; node != null; node = node.Next)
+            for (var node = ((PLINode)stepNode).FirstChild; node != null; node = node.Next)
             {
                 if (node is EndStepNode)
                 {
