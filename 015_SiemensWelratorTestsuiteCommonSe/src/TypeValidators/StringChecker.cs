@@ -47,7 +47,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
             }
 
             //Check whether the dataType value begins with ' quote and ends with ' quote
-            if (data.StartsWith("'") && value.EndsWith("'"))
+            if (data.Length >= 2 && data.StartsWith("'") && value.EndsWith("'"))
             {
                 //ignore ' quote from startIndex = 1 and last index = Length-2 to check the length of the value
                 data = data.Substring(1, data.Length - 2);

@@ -95,6 +95,14 @@ namespace Testsuite.Tests.SystemTest
             }
         }
 
+        /// <summary>A STRING value of a lone quote is refused, not a crash of the check.</summary>
+        [Fact]
+        public void LoneQuoteStringValueIsRefused()
+        {
+            var checker = new Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators.TypeValidator().GetCheckerBasedOnType(Siemens.Welrator.Testsuite.Common.Resources.DataType.DataType.STRING);
+            Assert.Equal(Siemens.Welrator.Testsuite.Common.Resources.Constants.ErrorCodes.SEMANTIC_UNKNOWN_ERROR, checker.ValidateType("'"));
+        }
+
         /// <summary>
         /// A scope whose target folder holds the example server interface (a node set): it loads, is kept for the
         /// test case and read again on refresh.
