@@ -42,7 +42,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
 
             // The opening quote is checked on the text after the prefix and the closing quote on
             // the full value. Both strings share the same last character.
-            if (CheckStartAndEndChar(value, wcharValue))
+            if (wcharValue.Length >= 2 && CheckStartAndEndChar(value, wcharValue))
             {
                 // The outer quotes are removed: "'a'" leaves "a" and "'$N'" leaves "$N".
                 wcharValue = wcharValue.Substring(1, wcharValue.Length - 2);
