@@ -41,7 +41,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
 
 
             //Check whether the dataType value begins with ' quote and ends with ' quote
-            if (wStringValue.StartsWith("'") && value.EndsWith("'"))
+            if (wStringValue.Length >= 2 && wStringValue.StartsWith("'") && value.EndsWith("'"))
             {
                 //ignore ' quote from startIndex = 1 and last index = Length-2 to check the length of the value
                 wStringValue = wStringValue.Substring(1, wStringValue.Length - 2);
