@@ -54,7 +54,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
                 throw new ArgumentNullException(nameof(targetDataProvider));
             }
 
-            // errorCode starts as NONE. The invalid-symbol and missing-tag paths overwrite it, and
+            // errorCode starts as NONE. The invalid-symbol path overwrites it, and
             // the navigator path replaces it with the navigator's result.
             errorCode = ErrorCodes.NONE;
             MemberNameDeepText = variableName ?? throw new ArgumentNullException(nameof(variableName));
@@ -89,13 +89,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
             if (symbol.Level == 1 && symbol.Parts[0].IsArrayAccess == false)
             {
                 var symbolBrowsable = dataProvider.GetTagBrowsable(symbol.Parts[0].Identifier);
-                if (symbolBrowsable == null)
-                {
-                    errorCode = ErrorCodes.INVALID_VARIABLE;
-                    return DataType.Invalid;
-                }
-
-                m_MemberObject = blProvider.GetObject(symbolBrowsable, ObjectType.Tag);
+                m_MemberObject = symbolBrowsable != null ? blProvider.GetObject(symbolBrowsable, ObjectType.Tag) : null;
 
                 if (m_MemberObject != null)
                 {
