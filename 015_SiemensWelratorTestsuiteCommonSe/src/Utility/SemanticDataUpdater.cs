@@ -80,7 +80,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility
 
             // Existing keys have quotes turned into spaces and are trimmed before comparing, but
             // the alias is not. So the key "\"Motor\"" blocks the alias "motor".
-            if (!semanticData.AliasNameCollection.Keys.Any(s => s.Replace('"', ' ').Trim().ToLower().Equals(aliasName.ToLower())))
+            if (!semanticData.AliasNameCollection.ContainsKey(aliasName) && !semanticData.AliasNameCollection.Keys.Any(s => s.Replace('"', ' ').Trim().ToLower().Equals(aliasName.ToLower())))
             {
                 semanticData.AliasNameCollection.Add(aliasName, variable);
             }
