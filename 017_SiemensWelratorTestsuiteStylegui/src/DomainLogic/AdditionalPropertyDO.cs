@@ -27,6 +27,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic
             AdditionalPropertyDa = additionalPropertyDa;
             Id = additionalPropertyDa.Id;
             ParentId = additionalPropertyDa.ParentId;
+            Name = additionalPropertyDa.Name;
             // The attributes are copied rather than shared, so this copy changes only through
             // PropertyChanged or UpdateAttributeInformation.
             Attributes = additionalPropertyDa.Attributes.ToDictionary(x => x.Key, x => x.Value);
