@@ -203,6 +203,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic
             }
             Id = null;
             MetaInfoAttributes.Clear();
+            RulesetDa.RulesetPropertiesChanged -= RulesetDataAccess_RulesetProperties_PropertyChanged;
+            RulesetDa.RuleAddedInRulesetPropertyChanged -= RulesetDataAccess_RuleAdded_PropertyChanged;
+            RulesetDa.RuleDeletedInRulesetPropertyChanged -= RulesetDataAccess_RuleDeleted_PropertyChanged;
+            RulesetDa.ScopeChanged -= RulesetDataAccess_ScopeChanged;
             RulesetDa = null;
             Rules.Clear();
             m_Disposed = true;
