@@ -98,6 +98,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
             return true;
         }
 
+        internal void SetMissingAttributes(List<string> missingAttributes) => MissingAttributes = missingAttributes;
+
         internal void SetInvalidValueAttributes(List<string> invalidValueAttributes)
         {
             if (invalidValueAttributes == null)

@@ -343,7 +343,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
 
             if (validationResult.MissingAttributeProperties.Any())
             {
-                xAdditionalProperty.SetInvalidValueAttributes(validationResult.MissingAttributeProperties.ToList());
+                xAdditionalProperty.SetMissingAttributes(validationResult.MissingAttributeProperties.ToList());
             }
         }
         #endregion // ValidateRuleConfiguration

@@ -344,9 +344,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
                     // Only the first valid additional property is serialized (Take(1)). The XML
                     // string is added to the rule's own attribute dictionary, so calling this
                     // twice on the same XRuleset throws ArgumentException from Dictionary.Add.
-                    if (xRule.AdditionalProperties.Any(xAdditionalProperty => xAdditionalProperty.IsSchemaHasValidValue && !xAdditionalProperty.HasInvalidValueAttributes))
+                    if (xRule.AdditionalProperties.Any(xAdditionalProperty => xAdditionalProperty.IsSchemaHasValidValue && !xAdditionalProperty.HasInvalidValueAttributes && xAdditionalProperty.MissingAttributes.Count == 0))
                     {
-                        xRule.RuleAttributes.Add("AdditionalProperties", CreateAdditionalPropertyXMLString(xRule.AdditionalProperties.Where(xAdditionalProperty => xAdditionalProperty.IsSchemaHasValidValue && !xAdditionalProperty.HasInvalidValueAttributes).Take(1).Select(xAdditionalProperty => xAdditionalProperty.AdditionalPropertyAttributes)));
+                        xRule.RuleAttributes.Add("AdditionalProperties", CreateAdditionalPropertyXMLString(xRule.AdditionalProperties.Where(xAdditionalProperty => xAdditionalProperty.IsSchemaHasValidValue && !xAdditionalProperty.HasInvalidValueAttributes && xAdditionalProperty.MissingAttributes.Count == 0).Take(1).Select(xAdditionalProperty => xAdditionalProperty.AdditionalPropertyAttributes)));
                     }
                     rulesetlist.Add(xRule.RuleAttributes);
                 }
