@@ -191,7 +191,15 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport
 
             // Only the first Rules element with Valid status is used. Its Rule children are all
             // validated before any rule is built.
-            var rulesElement = elementInformations.FirstOrDefault(x => x.SchemaInformation.SchemaStatus == SchemaStatus.Valid).Element;
+            var rulesElement = elementInformations.Where(x => x.SchemaInformation.SchemaStatus == SchemaStatus.Valid).Select(x => x.Element).FirstOrDefault();
+            if (rulesElement == null)
+            {
+                xRuleset.SchemaInformation.SchemaStatus = SchemaStatus.ErrorInRules;
+                var faultyRulesLineInfo = elementInformations.Where(x => x.SchemaInformation.SchemaStatus != SchemaStatus.Valid).Select(x => x.SchemaInformation.LineInfo).FirstOrDefault();
+                if (faultyRulesLineInfo != null)
+                    xRuleset.SchemaInformation.LineInfo.AddRange(faultyRulesLineInfo);
+                return;
+            }
             elementInformations.Clear();
             m_XRulesetContentValidator.GetElement(rulesElement, "Rule", ref elementInformations, SchemaStatus.InvalidRule);
             if (elementInformations.Any(x => x.SchemaInformation.SchemaStatus != SchemaStatus.Valid))
