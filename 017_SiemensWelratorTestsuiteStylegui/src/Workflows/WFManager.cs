@@ -18,12 +18,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
     internal class WFManager : IWorkflowManager
     {
         /// <summary>
-        /// This field must be static because the lambda in the m_InteractiveWorkflowMapping field
-        /// initializer cannot reach instance fields. As a result, every WFManager shares one value,
-        /// and the most recently constructed manager's provider is what every RunRuleset workflow
-        /// receives.
+        /// Target provider of this manager's instance, which every RunRuleset workflow created by
+        /// this manager receives.
         /// </summary>
-        private static ITargetBlDataProvider m_BlDataProvider = null;
+        private ITargetBlDataProvider m_BlDataProvider = null;
         private IDataAccessManager m_DalManager;
         private IDomainObjectManager m_DomainManager;
         private Dictionary<string, Func<IDataAccessManager, IDomainObjectManager, IWorkflow>> m_WorkflowMapping;
@@ -33,10 +31,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
         /// This map is built per instance, like m_WorkflowMapping. Its entry ignores both managers
         /// and creates a fresh RuleEngine on each lookup.
         /// </summary>
-        private Dictionary<string, Func<IDataAccessManager, IDomainObjectManager, IInteractiveWorkflow>> m_InteractiveWorkflowMapping = new Dictionary<string, Func<IDataAccessManager, IDomainObjectManager, IInteractiveWorkflow>>
-        {
-            { "Application.Styleguide.RunRuleset", (daManager, doManager) => new WFRuleExecution(new RuleEngine(), m_BlDataProvider) }
-        };
+        private Dictionary<string, Func<IDataAccessManager, IDomainObjectManager, IInteractiveWorkflow>> m_InteractiveWorkflowMapping;
 
         /// <summary>
         /// Constructor of Styleguide <see cref="WFManager"/>
@@ -84,8 +79,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // The DAL manager is created first because DomainManager is built on top of it.
             m_DalManager = new DAManager(instanceId);
             m_DomainManager = new DomainManager(m_DalManager);
-            // Assigning here overwrites the static provider for all existing instances.
+            // The provider belongs to this instance only.
             m_BlDataProvider = blDataProvider;
+            m_InteractiveWorkflowMapping = new Dictionary<string, Func<IDataAccessManager, IDomainObjectManager, IInteractiveWorkflow>>
+            {
+                { "Application.Styleguide.RunRuleset", (daManager, doManager) => new WFRuleExecution(new RuleEngine(), m_BlDataProvider) }
+            };
         }
 
         /// <summary>
