@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             var information = new TestsuiteInformation();
             foreach (var informationItem in informationList)
             {
-                information.Data.Add("Ruleset.DomainObjectID", informationItem.Id);
+                information.Data["Ruleset.DomainObjectID"] = informationItem.Id;
                 if (informationItem.Data.ContainsKey("FileName"))
                 {
                     // When several items carry FileName, the last one decides which file is read.
