@@ -2521,13 +2521,19 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                             }
                         }
                     }
-                    else
+                    else if (Line.Length > 1)
                     {
                         // use interconnect reachable area for selection
                         topLeft = Line[0];
                         topLeft.X = topLeft.X + 1;
                         bottomRight = Line[1];
                         bottomRight.Y = bottomRight.Y + 1;
+                    }
+                    else
+                    {
+                        // A line without points gives an empty rectangle at the origin.
+                        topLeft = new Point(0, 0);
+                        bottomRight = new Point(0, 0);
                     }
                     break;
                 case DrawType.MarginOverflow:
