@@ -175,8 +175,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
             }
 
             // Change ONLY width or height to keep the image aspects!
-            float changeRateWidth = (float)m_Image.Width / (float)size.Width;
-            float changeRateHeight = (float)m_Image.Height / (float)size.Height;
+            float changeRateWidth = (float)m_OrgImage.Width / (float)size.Width;
+            float changeRateHeight = (float)m_OrgImage.Height / (float)size.Height;
 
             // Only one side is changed, so the aspect ratio is kept. Example: 200x100 to 100x100
             // gives ratios 2 and 1, so the height becomes 100/2+1 = 51 and the result is 100x51.
@@ -185,12 +185,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
             if (changeRateWidth > changeRateHeight)
             {
                 // Chagen (downscale) picture width to max
-                size.Height = (int)((float)m_Image.Height / changeRateWidth) + 1;
+                size.Height = (int)((float)m_OrgImage.Height / changeRateWidth) + 1;
             }
             else
             {
                 // Chagen (upscale) picture height to max
-                size.Width = (int)((float)m_Image.Width / changeRateHeight) + 1;
+                size.Width = (int)((float)m_OrgImage.Width / changeRateHeight) + 1;
             }
 
             // use orginal one to avoid corrption while re-sizing.
