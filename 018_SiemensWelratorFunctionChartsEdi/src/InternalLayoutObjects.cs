@@ -653,10 +653,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                             break;
 
                         case DockStyle.AddBottomRightCorner:
-                            rect.Y = yBottomLeft;
-                            rect.X = xRightTop;
-                            yBottomLeft += rect.Height;
-                            xRightTop += rect.Width;
+                            rect.Y = yBottomRight;
+                            rect.X = xRightBottom;
+                            yBottomRight += rect.Height;
+                            xRightBottom += rect.Width;
                             break;
                     }
 
@@ -1073,8 +1073,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             int top = refRect.Top;
             int bottom = refRect.Bottom;
 
-            midX = right / 2;
-            midY = bottom / 2;
+            midX = (left + right) / 2;
+            midY = (top + bottom) / 2;
 
      
             for (int i = midX; i >= refRect.Left; i--)
