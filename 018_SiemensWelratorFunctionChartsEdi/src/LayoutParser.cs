@@ -477,7 +477,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                             continue;
                         }
 
+                        data.SetValues = new WEElementFactory.WEElementSetValues(xSet, ySet, widthSet, heightSet);
                         ok = this.ParseGeneralNode(child, ref data);
+                        xSet = data.SetValues.XSet;
+                        ySet = data.SetValues.YSet;
+                        widthSet = data.SetValues.WidthSet;
+                        heightSet = data.SetValues.HeightSet;
                         break;
 
                     case NODE_IFNOT:
@@ -486,7 +491,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                             continue;
                         }
 
+                        data.SetValues = new WEElementFactory.WEElementSetValues(xSet, ySet, widthSet, heightSet);
                         ok = this.ParseGeneralNode(child, ref data);
+                        xSet = data.SetValues.XSet;
+                        ySet = data.SetValues.YSet;
+                        widthSet = data.SetValues.WidthSet;
+                        heightSet = data.SetValues.HeightSet;
                         break;
 
                     case NODE_DLC:
@@ -719,6 +729,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                         ok = this.ParseInternalObjects(child, ref data.Header.InternalObjects);
                         break;
                 }
+
+                if (!ok)
+                {
+                    break;
+                }
             }
 
             // read must equal ReadNodes.Header exactly. It is built from Bounds and the normal and
@@ -880,10 +895,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             int pos = 0;
 
             // The first pass counts non-comment children to size the array. Condition blocks are
-            // counted too, although their contents are added by the recursive call.
+            // not counted, because their contents are added by the recursive call.
             foreach (XmlNode child in node.ChildNodes)
             {
-                if (child is XmlComment)
+                if (child is XmlComment || child.Name == NODE_IF || child.Name == NODE_IFNOT)
                 {
                     continue;
                 }
@@ -2751,7 +2766,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         {
             WEElementFactory.WEElementData data = null;
 
-            if (File.Exists(fileName))
+            if (this.m_Reader != null && File.Exists(fileName))
             {
                 // The stream is disposed once the reader has finished with it.
                 StreamReader stream = new StreamReader(fileName);

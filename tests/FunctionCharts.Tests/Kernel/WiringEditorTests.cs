@@ -86,6 +86,20 @@ namespace FunctionCharts.Tests.Kernel
         }
 
         [Fact]
+        public void ARouterSectionWithAConditionBlockAddsNoEmptyEntry()
+        {
+            // the parameters' layouts with a router section whose only child is a condition block
+            string file = Path.Combine(Path.GetTempPath(), "RouterIf.xml");
+            File.WriteAllText(file, File.ReadAllText(LayoutFile("Parameters.xml")).Replace("    </Header>\n",
+                "    </Header>\n    <Router><If Condition=\"ShowUnits\"><RoutingElement Type=\"Parameter\"><Items><Item>Pin</Item></Items></RoutingElement></If></Router>\n"));
+            using (var window = new ChartWindow(TwoBlocks(file)))
+            {
+                Assert.Equal(new Rectangle(200, 140, 120, 70), window.Shown("ADD").Bounds);
+                Assert.Equal(window.Pin("MUL", "IN1").Bounds.Right, window.Shown("Wire_ADD.OUT1-MUL.IN1").Bounds.Right);
+            }
+        }
+
+        [Fact]
         public void LayoutsComeFromTheirFileOrFallBackToTheBuiltInOnes()
         {
             using (var window = new ChartWindow(TwoBlocks("Rejected.xml")))
