@@ -82,7 +82,19 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			points	= new Point[m_Data.Line.Length];
 			for (int i = 0; i < points.Length; i++)
 			{					
-				p = Raster.RasterToScreen(m_Data.Line[i]);
+				p = m_Data.Line[i];
+				if (m_Data.Rect.Width > 0 && m_Data.Rect.Height > 0)
+				{
+					p = this.RasterRectangle.Location;
+					p.X += m_Data.Line[i].X * RasterRectangle.Width/100;
+					p.Y += m_Data.Line[i].Y * RasterRectangle.Height/100;
+				}
+				else
+				{
+					p.X += RasterRectangle.X;
+					p.Y += RasterRectangle.Y;
+				}
+				p = Raster.RasterToScreen(p);
 				points[i] = Point.Round(p);
 			}
 			return HelperFunctions.PointInPolygon(position, points);
