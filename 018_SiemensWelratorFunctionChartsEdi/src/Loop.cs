@@ -14,7 +14,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 	{
         /// <summary>
         /// The highlight brushes in OnPaint apply only when this is 1. Select sets it on
-        /// deselection, and nothing in this class resets it to 0.
+        /// selection, and nothing in this class resets it to 0.
         /// </summary>
         private int m_SelectionEnd; //default 0
 
@@ -74,9 +74,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         public override void Select(bool selected, Point mouseDown, Keys keys)
         {
             base.Select(selected, mouseDown, keys);
-            // While unselected, the selection brushes hold the normal colours, so setting this
-            // changes nothing visible until the element is selected again.
-            if (!Selected)
+            // Once set, this stays 1. While unselected, the selection brushes hold the normal
+            // colours, so nothing is highlighted until the element is selected again.
+            if (Selected)
             {
                 m_SelectionEnd = 1;
             }
