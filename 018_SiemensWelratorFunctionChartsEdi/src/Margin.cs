@@ -712,7 +712,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 					// Maps an overflow entry to its 1-based overflow page. Example: PageHeight 26
 					// in two-line mode gives 13 per page, so index 15 is on page 2. Main entries
 					// map to page 0.
-					newPage = (entry.Index / (ParentEditor.LogObject.PageHeight / 2)) + 1;
+					newPage = (entry.Index / (int)(ParentEditor.LogObject.PageHeight / 2.0 + 0.5)) + 1;
 				}
 				else
 				{
