@@ -174,6 +174,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
       // "3 of 5".
       if (m_Params != null)
       {
+        if (retValue == null)
+        {
+          return "Resource not found: " + m_Creator.FullName + " - " + m_ResourceId;
+        }
         return string.Format(retValue, m_Params);
       }
       else
