@@ -423,7 +423,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                         bool first = true;
                         foreach (LinkConnection conn in links)
                         {
-                            linkIndex = conn.Index;
+                            if (first)
+                            {
+                                linkIndex = conn.Index;
+                            }
                             // Index comes from HitTest, which reports at least 1 on a hit.
                             if( linkIndex < 0 )
                             {
