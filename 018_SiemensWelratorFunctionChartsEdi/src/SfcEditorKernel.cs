@@ -117,7 +117,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             {
                 m_LogObject = sequencer;
                 // add event handler
-                LogObject.Sequence.ObjectChanged += new EventHandler<ELModificationsEventArgs>(EL_ObjectChanged);
+                LogObject.ObjectChanged += new EventHandler<ELModificationsEventArgs>(EL_ObjectChanged);
                 LogObject.Sequence.CollectionChangedEvent += new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
                 // Text block changes use the same handler, so they also rebuild all controls.
                 LogObject.TextBlockChangedEvent += new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
@@ -158,9 +158,12 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         /// </summary>
         public override void Dispose()
         {
-            LogObject.ObjectChanged -= new EventHandler<ELModificationsEventArgs>(EL_ObjectChanged);
-            LogObject.Sequence.CollectionChangedEvent -= new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
-            LogObject.TextBlockChangedEvent -= new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
+            if (LogObject != null)
+            {
+                LogObject.ObjectChanged -= new EventHandler<ELModificationsEventArgs>(EL_ObjectChanged);
+                LogObject.Sequence.CollectionChangedEvent -= new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
+                LogObject.TextBlockChangedEvent -= new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
+            }
 
             // An edit control that is still open is closed together with the editor.
             if (m_EditControl != null)
@@ -177,9 +180,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         /// <param name="sequence">The logical side of the sequence.</param>
         public void SetSequencer(IELSequencer sequence)
         {
-            // Handlers of the current sequencer are detached only once its controls have been
-            // created.
-            if (m_Sequence != null)
+            // Handlers of the current sequencer are detached whenever one is set.
+            if (LogObject != null)
             {
                 LogObject.ObjectChanged -= new EventHandler<ELModificationsEventArgs>(EL_ObjectChanged);
                 LogObject.Sequence.CollectionChangedEvent -= new EventHandler<CollectionChangedEventArgs>(CollectionChangedEvent);
