@@ -391,6 +391,15 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 // Same count formula as OnMouseMove, measured from the stored press.
                 yRepeat = ((e.Location.Y - m_MouseDown.Y) / SfcGlobals.VerticalRepeat) + 1;
                 xRepeat = ((e.Location.X - m_MouseDown.X) / SfcGlobals.HorizontalRepeat) + 1;
+                InsertRepetition insert = SetInsertCursor(e.Location);
+                if ((yRepeat < 1) || ((insert & InsertRepetition.Vertical) == 0))
+                {
+                    yRepeat = 1;
+                }
+                if ((xRepeat < 1) || ((insert & InsertRepetition.Horizontal) == 0))
+                {
+                    xRepeat = 1;
+                }
 
                 //take the position where the mouse button was pressed to 
                 //get the insertion position on this place (ok where someone has 
@@ -420,8 +429,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             switch (ParentEditor.InsertMode)
             {
                 // Jumps take their count from the horizontal drag, every other kind from the
-                // vertical drag. The counts are passed as computed, so a drag up or left can give
-                // 0 or less.
+                // vertical drag. Counts below 1, or in a direction the mode does not allow, are
+                // reduced to 1.
                 case SfcInsertModes.Sequence:
                     ELObject.InsertSequence(clickLoc, yRepeat);
                     break;
