@@ -78,6 +78,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 		{
 			get
 			{
+				if ( !CheckObject() )
+					return "" ;
 				return this.m_Connection.LogObject.TestId;
 			}
 		}
