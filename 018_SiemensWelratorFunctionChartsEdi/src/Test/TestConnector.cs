@@ -68,6 +68,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 		{
 			get
 			{
+                if ( !CheckObject() )
+                    return "" ;
+
                 // All ends of one wire share the wire's TestId, while Name still adds the index.
                 return this.m_Connection.LogObject.TestId;
 			}
@@ -168,6 +171,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 		public override ITestObject Navigate( AccessibleNavigation navdir)
 		{
             ITestObject ta = null;
+
+            if ( !this.CheckObject() )
+                return null ;
 
             // This wrapper is built fresh on each call. Up returns it, and its GetChildCount
             // bounds Next.
