@@ -113,7 +113,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 			if(!CheckObject())
 				return null;
 
-			return m_Control.GetAccessibleObject(); 
+			Margin xMargin = ((BaseControl)m_Control).Parent as Margin;
+			return xMargin == null ? null : xMargin.GetAccessibleObject(); 
 		}
 
 		public override int GetChildCount()
