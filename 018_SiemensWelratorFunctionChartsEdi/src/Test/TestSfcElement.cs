@@ -142,7 +142,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 			if(!CheckObject())
 				return 0;
 
-			return m_Element.ForegroundControls.Count + m_Element.BackgroundControls.Count + 1; 
+			return m_Element.ForegroundControls.Count + m_Element.BackgroundControls.Count; 
 		}
 		public override ITestObject GetChild(int index)
 		{
