@@ -109,7 +109,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 
 				// Focused means the element's selection object equals the first entry in the
 				// editor's selection handler.
-				if(object.Equals(m_Element.ParentEditor.SelectionHandler[0], m_Element.ELObject.GetSelectionObject()))
+				if(m_Element.ParentEditor.SelectionHandler.Count > 0 && object.Equals(m_Element.ParentEditor.SelectionHandler[0], m_Element.ELObject.GetSelectionObject()))
 					xState |= AccessibleStates.Focused;
 
 				if(m_Element.Selected)

@@ -107,7 +107,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 
 				// Focused means the sequence's selection object equals the first entry in the
 				// editor's selection handler.
-				if(object.Equals(m_Sequence.ParentEditor.SelectionHandler[0], m_Sequence.ELSequence.GetSelectionObject()))
+				if(m_Sequence.ParentEditor.SelectionHandler.Count > 0 && object.Equals(m_Sequence.ParentEditor.SelectionHandler[0], m_Sequence.ELSequence.GetSelectionObject()))
 					xState |= AccessibleStates.Focused;
 
 				if(m_Sequence.Selected)
