@@ -83,7 +83,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Test
 
 		public override string TopLevelControlName
 		{
-			get { return m_Editor.GetTestEditorName(); }
+			get { return m_Editor == null ? "" : m_Editor.GetTestEditorName(); }
 		}
 
 		#endregion
