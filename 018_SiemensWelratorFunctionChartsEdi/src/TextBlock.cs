@@ -226,6 +226,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
             m_Gamma = m_LogObject.GetAttribute<int>("FunctionCharts.WallpaperGamma", true) / 100f;
 
             int frameWidth = m_LogObject.GetAttribute<int>("FunctionCharts.LineWidth", true);
+            m_HasFrame = false;
+            m_FrameWidth = 0;
 
             // A frame is drawn only if the width is positive and the colour's name differs from
             // Transparent.
