@@ -285,6 +285,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         {
           m_EditorRasterLocation = control.m_EditorRasterLocation;
         }
+        else
+        {
+          m_EditorRasterLocation = new Point(0, 0);
+        }
       }
       // Offset changes the field in place because Point is a value type.
       m_EditorRasterLocation.Offset(m_RasterLocation);
