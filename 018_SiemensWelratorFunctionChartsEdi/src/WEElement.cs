@@ -519,6 +519,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 					{
 						UpdateParentLocationAndSize(false, true, Parent.Controls.IndexOf(this));
 					}
+					else
+					{
+						UpdateLocationAndSize(false, true, -1);
+					}
 
 					WEElement parent = this;
 
