@@ -87,7 +87,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 // Header rows as laid out below: Name at row 0, Type at row 1 and Comment at row
                 // 2, each from column 3. Type1 is at row 3, Type2 at row 4 and Operation at row 5,
                 // each from column 0. The separator sits at 6, where the child area starts.
-                weElementData.Header.Bounds = new Rectangle(0, 0, -1, 5);
+                weElementData.Header.Bounds = new Rectangle(0, 0, -1, 6);
                 weElementData.Header.NormalColor = CfcGlobals.BlockHeaderColor;
                 weElementData.Header.SelColor = CfcGlobals.BlockHeaderColor;
                 // Seven is only the initial capacity. With both options set, 14 objects are added
