@@ -157,7 +157,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 
                     control.PostCreate();
                     if (control.Init(this, data, logObject, displayMode, initLocation, pc) == false)
-                        control = null;
+                        return null;
 
                     // With no parent, the index is passed on unchanged, so -1 from CreateControls
                     // also reaches the editor list.
