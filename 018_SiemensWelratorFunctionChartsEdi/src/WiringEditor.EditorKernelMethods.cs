@@ -3942,10 +3942,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 if (m_InUse == true && m_Mutex.WaitOne(500, false) == true)
                 {
                     m_Active = true;
+                    return true;
                 }
 
-                m_Active = false;
-                return true;
+                return false;
             }
 
             internal void Release()
