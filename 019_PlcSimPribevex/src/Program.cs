@@ -19,7 +19,13 @@ namespace PlcSim.Pribevex {
                 var req = Model.Table.Parser.ParseDelimitedFrom(streamIn);
 
                 // Always return something, even if it's ignored by the caller.
-                tiaApi.GetContent(req).WriteDelimitedTo(streamOut);
+                IMessage reply;
+                try {
+                    reply = tiaApi.GetContent(req);
+                } catch (Exception) {
+                    reply = new Google.Protobuf.WellKnownTypes.Empty();
+                }
+                reply.WriteDelimitedTo(streamOut);
                 streamOut.Flush();
             }
         }

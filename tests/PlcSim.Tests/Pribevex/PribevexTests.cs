@@ -92,6 +92,29 @@ namespace PlcSim.Tests.Pribevex
         }
 
         [Fact]
+        public void An_unknown_table_id_gets_an_empty_reply_and_the_next_request_is_answered()
+        {
+            using (var proc = Start(Example, Registry))
+            {
+                try
+                {
+                    Model.TiaTagTableInfo.Parser.ParseDelimitedFrom(proc.StandardOutput.BaseStream);
+                    var input = proc.StandardInput.BaseStream;
+                    new Model.Table { Id = 99 }.WriteDelimitedTo(input);
+                    new Model.Table { Id = 2 }.WriteDelimitedTo(input);
+                    input.Flush();
+
+                    Assert.Empty(Model.TableContent.Parser.ParseDelimitedFrom(proc.StandardOutput.BaseStream).Rows);
+                    Assert.Equal(3, Model.TableContent.Parser.ParseDelimitedFrom(proc.StandardOutput.BaseStream).Rows.Count);
+                }
+                finally
+                {
+                    if (!proc.HasExited) proc.Kill();
+                }
+            }
+        }
+
+        [Fact]
         public void A_project_that_cannot_be_opened_is_skipped_and_the_others_are_read()
         {
             var projects = Path.Combine(StandIn, "example", "missing.xml") + Path.PathSeparator + Example;
