@@ -75,9 +75,9 @@ namespace PlcSim.Pribevex
             try
             {
                 var tia = tiaProc?.Attach();
-                // Select is deferred, so Enumerate runs per project when the caller iterates, not
-                // inside this try.
-                return tia?.Projects?.Select(Enumerate);
+                // The projects are read into a list here, so Enumerate runs per project inside this
+                // try.
+                return tia?.Projects?.Select(Enumerate).ToList();
             }
             catch
             {
