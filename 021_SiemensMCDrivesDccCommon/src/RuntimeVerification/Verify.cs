@@ -181,9 +181,9 @@ namespace Siemens.MC.Drives.Dcc.Common.RuntimeVerification
                 return false;
             }
 
-            // With T constrained only to class, == compares references. Two distinct instances
-            // that are equal by their Equals override still count as unequal here.
-            return object1 == object2;
+            // With T constrained only to class, == would compare references, so the Equals
+            // override decides instead. Two distinct instances that are equal by value count as equal.
+            return object1.Equals(object2);
         }
 
         private static bool IsEqualValue<T>(T object1, T object2) where T : struct
