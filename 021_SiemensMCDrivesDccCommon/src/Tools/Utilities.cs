@@ -619,7 +619,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
                 int remainingBytes = (int)(sensitivedata.Length % 128);
 
                 //Overwrite the file with random bytes.
-                BinaryWriter bw = new BinaryWriter(File.Open(sensitiveFilePath, FileMode.Truncate));
+                BinaryWriter bw = new BinaryWriter(File.Open(sensitiveFilePath, FileMode.Open, FileAccess.Write));
                 try
                 {
                     for (long index = 0; index < count; ++index)
