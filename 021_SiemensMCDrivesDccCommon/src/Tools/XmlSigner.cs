@@ -122,7 +122,7 @@ namespace Siemens.MC.Drives.Dcc.Common.Tools
 
                 if(first.Groups.Count >= 1)
                 {
-                    m_OrigFileContent = first.Groups[0].ToString(); // Groups[0] -> Match
+                    m_OrigFileContent = first.Groups[0].ToString().TrimEnd('\r', '\n'); // Groups[0] -> Match
                 }
 
                 if(first.Groups.Count >= 2)
