@@ -27,7 +27,10 @@ namespace Siemens.MC.Drives.Dcc.Common.Upload
 
             foreach (DirectoryInfo dirInfo in uploadedChartDirList)
             {
-                result.Add(new DccChartDirNameOnSinamics(dirInfo));
+                if (IsValidDirectoryName(dirInfo.Name))
+                {
+                    result.Add(new DccChartDirNameOnSinamics(dirInfo));
+                }
             }
 
             return result;
@@ -118,6 +121,11 @@ namespace Siemens.MC.Drives.Dcc.Common.Upload
                 Trace.Error(ex.ToString(), null);
             }
             catch (System.Security.SecurityException exp)
+            {
+                // Do not have permission
+                Trace.Error(exp.ToString(), null);
+            }
+            catch (UnauthorizedAccessException exp)
             {
                 // Do not have permission
                 Trace.Error(exp.ToString(), null);
