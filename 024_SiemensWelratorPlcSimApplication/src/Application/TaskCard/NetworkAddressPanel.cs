@@ -20,6 +20,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
         {
             Address = address;
             Address.PropertyChanged += OnAddressChanged;
+            GenerateNetworkLabels();
         }
 
         private void OnAddressChanged(object sender, PropertyChangedEventArgs e)
