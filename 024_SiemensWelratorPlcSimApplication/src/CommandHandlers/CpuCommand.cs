@@ -284,8 +284,15 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
 			{
 				// Power-on needs at least one subdirectory under the runtime folder; an empty
 				// folder does not count.
-				if (Directory.Exists(plcProgramPath) && Directory.GetDirectories(plcProgramPath).Length > 0)
-					res = PowerOn(plcProgramPath, CurrentFam.Current);
+				try
+				{
+					if (Directory.Exists(plcProgramPath) && Directory.GetDirectories(plcProgramPath).Length > 0)
+						res = PowerOn(plcProgramPath, CurrentFam.Current);
+				}
+				catch (Exception ex)
+				{
+					Log.Exception(ex, "InitializeProjectState");
+				}
 
 				cpuIsReady.Set();
 			});
