@@ -377,7 +377,7 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
 
             if (State == RecordingState.Recording)
             {
-                SequencePlaybackBlocker = this.PlaybackController.DisablePlayback(this);
+                SequencePlaybackBlocker = this.PlaybackController?.DisablePlayback(this);
             }
             // Iterates over a copy, so an observer may dispose its subscription inside OnNext
             // without changing the list while it is enumerated.
