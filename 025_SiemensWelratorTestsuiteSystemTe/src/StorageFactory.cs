@@ -85,7 +85,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.CoreStorage
             // object.
             m_StorageAccessCollection.Value.Remove(instanceId);
 
-            ((SystemTestStorageAccess)storageAccess)?.Dispose();
+            (storageAccess as SystemTestStorageAccess)?.Dispose();
         }
 
         private IStorageAccess CreateDataAccess(string instanceId)

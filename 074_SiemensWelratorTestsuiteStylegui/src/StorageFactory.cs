@@ -70,15 +70,14 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage
                 throw new ArgumentNullException("instanceId");
             }
 
-            // An unknown id returns quietly. A registered source is cast to CoreStorageAccess
-            // before disposal, so an injected source of another type throws InvalidCastException
-            // here.
+            // An unknown id returns quietly. Only a CoreStorageAccess is disposed; an injected
+            // source of another type is left as it is.
             if (!DataSources.ContainsKey(instanceId))
             {
                 return;
             }
 
-            ((CoreStorageAccess)DataSources[instanceId])?.Dispose();
+            (DataSources[instanceId] as CoreStorageAccess)?.Dispose();
         }
 
         private static IStorageAccess CreateDataAccess(string instanceId)
