@@ -263,8 +263,8 @@ namespace Siemens.AutomationInterface.Logic.Common
             [ MarshalAs(UnmanagedType.LPWStr) ]
             public string length;
             /// <summary>
-            /// Raw icon handle. The constructor reads attr.attrIcon.IntPtr, so attr.attrIcon must
-            /// not be null there.
+            /// Raw icon handle. The constructor reads attr.attrIcon.IntPtr, or uses IntPtr.Zero
+            /// when attr.attrIcon is null.
             /// </summary>
             public IntPtr attrIcon;
             public AutomationObjectSmartPointer addressTarget;
@@ -279,7 +279,7 @@ namespace Siemens.AutomationInterface.Logic.Common
                 unit = CppDefinitions.CutString(unit);
                 length = attr.length;
                 length = CppDefinitions.CutString(length);
-                attrIcon = attr.attrIcon.IntPtr;
+                attrIcon = attr.attrIcon != null ? attr.attrIcon.IntPtr : IntPtr.Zero;
                 addressTarget = attr.addressTarget;
             }
 
