@@ -117,10 +117,11 @@ namespace Siemens.AutomationInterface.Logic.Private
             s_Count--;
             if (s_Count == 0)
             {
-                // Only the instance and its factory are let go here. s_DelegateData is static and
-                // is not cleared, so delegate handles registered earlier are still recognized by
-                // IsDelegate after a later CreateInstance.
+                // The instance, its factory and the delegate table are let go here. Delegate
+                // handles belong to the factory's managers, so they are registered again through
+                // AddressComplete after a later CreateInstance.
                 s_Instance = null;
+                s_DelegateData.Clear();
             }
         }
 
