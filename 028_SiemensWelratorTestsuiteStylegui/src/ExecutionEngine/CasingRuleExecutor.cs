@@ -18,7 +18,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
         /// punctuation and other non-ASCII characters may follow. "MOTOR_1" matches, "Motor_1" does
         /// not.
         /// </summary>
-        private const string regxUpperCasing = @"(^[A-ZÄÖÜß]+((?:(?![äöü])[^\x00-\x7F])*[A-ZÄÖÜß_\d\s\x21-\x2F\x3A-\x40\x5B-\x60\x7B-\x7E]*)*$)";
+        private const string regxUpperCasing = @"(^[A-ZÄÖÜß]+(?:(?![äöüÄÖÜß\d\s])[^\x00-\x7F]|[A-ZÄÖÜß_\d\s\x21-\x2F\x3A-\x40\x5B-\x60\x7B-\x7E])*$)";
         #endregion
 
         #region Methods
@@ -62,7 +62,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine
             ExecutionErrorCode executionErrorCode = ExecutionErrorCode.Success;
             string violationCondition = ruleAttributes[ConstantsProperty.ViolationCondition].ToString();
 
-            isCondition = System.Text.RegularExpressions.Regex.IsMatch(ruleAttributes[ConstantsProperty.TargetData].ToString(), regxUpperCasing);
+            isCondition = System.Text.RegularExpressions.Regex.IsMatch(ruleAttributes[ConstantsProperty.TargetData]?.ToString() ?? string.Empty, regxUpperCasing);
 
             // With IsSet, an upper-cased name is the reported violation; with IsNotSet, a name
             // that is not upper-cased is. Every other combination gives Success.
