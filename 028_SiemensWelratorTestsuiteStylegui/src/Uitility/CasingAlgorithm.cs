@@ -25,7 +25,7 @@ internal class CasingAlgorithm
     /// Any character outside ASCII, umlauts included.
     /// </summary>
     static string regexSpcNonAscii = "[^\\x00-\\x7F]";
-    static string regexSpc = @"[[^\x00-\x7F]\d\s\x21-\x2F\x3A-\x40\x5B-\x60\x7B-\x7E\x30-\x39]";
+    static string regexSpc = @"(?![äöüÄÖÜß])[^\x00-\x7F]|[\d\s\x21-\x2F\x3A-\x40\x5B-\x60\x7B-\x7E\x30-\x39]";
     #region CamelCase
     /// <summary>
     /// The method checks whether the input string matches with regex for camelCasing.
@@ -166,7 +166,7 @@ internal class CasingAlgorithm
                 {
                     // A separator that is not last must be followed by an uppercase letter or
                     // another separator, so "My_Name" passes and "My_name" fails at '_'.
-                    if (Regex.IsMatch(Convert.ToString(inputString[index]), regexSpcAscii) || Regex.IsMatch(Convert.ToString(inputString[index]), regexSpcNonAscii))
+                    if (!Regex.IsMatch(Convert.ToString(inputString[index]), regexLowerCase) && (Regex.IsMatch(Convert.ToString(inputString[index]), regexSpcAscii) || Regex.IsMatch(Convert.ToString(inputString[index]), regexSpcNonAscii)))
                     {
                         if (inputString.Length - 1 > index)
                         {

@@ -34,5 +34,18 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal(ExecutionErrorCode.RuleCheckerFailedToExecute, Execute("NameLengthRule", "ten", RuleConditionConstants.GreaterThan, "Motor"));
             Assert.IsNotType<Siemens.Welrator.Testsuite.Styleguide.Services.ExecutionEngine.NameLengthRuleExecutor>(RuleCheckerFactory.GetInstance.GetRuleExecutor("NoSuchRule"));
         }
+
+        [Fact]
+        public void CasingRuleTakesNamesWithUmlautsAsCased()
+        {
+            ExecutionErrorCode Casing(string casing, string target) => RuleCheckerFactory.GetInstance.GetRuleExecutor("CasingRule").ExecuteRule(new Dictionary<string, object>
+            {
+                [ConstantsProperty.Casing] = casing,
+                [ConstantsProperty.ViolationCondition] = RuleConditionConstants.IsNotSet,
+                [ConstantsProperty.TargetData] = target,
+            });
+            Assert.Equal(ExecutionErrorCode.Success, Casing(CasingTypeConstants.PascalCasing, "Förderband"));
+            Assert.Equal(ExecutionErrorCode.Success, Casing(CasingTypeConstants.CamelCasing, "türStatus"));
+        }
     }
 }
