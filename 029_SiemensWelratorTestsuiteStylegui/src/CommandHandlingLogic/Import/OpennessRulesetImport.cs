@@ -101,8 +101,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
             SchemaStatus.UnitAttributeValueMissing,
             SchemaStatus.InvalidErrorLevel,
             SchemaStatus.NonNumericInput,
-            SchemaStatus.MinMaxInvalid,
-            SchemaStatus.AdditionalPropertyAttributeValueIsInvalid
+            SchemaStatus.MinMaxInvalid
         };
 
         /// <summary>
@@ -291,8 +290,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
                 return;
             }
 
-            // AdditionalPropertyAttributeValueIsInvalid is also listed among the secondary
-            // statuses, so it aborts here before any load option is consulted. The message carries
+            // AdditionalPropertyAttributeValueIsInvalid is not listed among the secondary
+            // statuses, so it is left to the load-option checks. The message carries
             // both the rule set name and the line information.
             if (SecondaySchemaValidationScenario.Contains(rulesetEventArgs.SchemaStatus))
             {
@@ -327,9 +326,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
                 switch (ruleValidator)
                 {
                     case RulesetValidateOption.PropertyErrors:
-                        // Only PropertyValidationFailure leads into ValidatePropertyError from
-                        // here.
-                        if (new[] { SchemaStatus.PropertyValidationFailure }
+                        // Only PropertyTypeNotFound and PropertyValidationFailure lead into
+                        // ValidatePropertyError from here.
+                        if (new[] { SchemaStatus.PropertyTypeNotFound, SchemaStatus.PropertyValidationFailure }
                            .Contains(rulesetEventArgs.SchemaStatus))
                         {
                             isRulesetLoadable = isRulesetLoadable && ValidatePropertyError(rulesetEventArgs);
