@@ -103,7 +103,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
 
             m_GeneralTabLogger.LogAbortInformation();
 
-            return true;
+            return false;
         }
 
         /// <summary>
