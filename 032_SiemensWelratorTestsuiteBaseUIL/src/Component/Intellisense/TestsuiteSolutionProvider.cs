@@ -178,7 +178,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.Intellisense
       }
       if (serviceType == typeof(IPropertyValidateValue))
       {
-        return (IPropertyValidateValue)this;
+        return this as IPropertyValidateValue;
       }
       return null;
     }
