@@ -134,6 +134,8 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.ToolTip
          else
          {
             HandleToolTipInfoRequest(e);
+            EventHandler<ToolTipInfoEventArgs> local = ToolTipInfoRequestEventHandlers;
+            local?.Invoke(this, e);
          }
       }
 
