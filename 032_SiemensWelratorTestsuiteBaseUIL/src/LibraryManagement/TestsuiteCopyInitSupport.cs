@@ -165,7 +165,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.LibraryManagement
 
                 initializer.SetBitmapImage(multipleCopyIcon.Bitmap(new Size(m_IconWidth, m_IconHeight)));
             }
-            return (false);
+            return (subtypeAdapter != null);
         }
 
         /// <summary>
