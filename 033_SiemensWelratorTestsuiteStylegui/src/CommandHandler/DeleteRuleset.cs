@@ -37,7 +37,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
          }
 
          // The empty-row browsable comes from the first object's parent, and all objects are taken
-         // to share it. No command objects throws ArgumentOutOfRangeException here.
+         // to share it. No command objects cancels the command here.
+         if (browsables.Count == 0)
+         {
+            return new CommandResult(CommandReturnCodes.Cancel);
+         }
          IBrowsable emptyRow = browsables[0].GetService<ParentBrowsable>().Parent;
          if (!new RulesetDeleteHandler().DeleteRuleset(browsables, emptyRow, 
                                                        StyleguideManager.GetSessionInstance(command.WorkingContext)))
