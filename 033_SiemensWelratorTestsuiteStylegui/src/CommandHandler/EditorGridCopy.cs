@@ -98,7 +98,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             }
 
             // When nothing can be copied, Enabled is left as it is and true is returned.
-            if (!m_CopyHandler.CanCopy())
+            if (m_CopyHandler == null || !m_CopyHandler.CanCopy())
             {
                 return true;
             }
