@@ -417,7 +417,7 @@ namespace Siemens.Automation.MicroFrame
                                         lookupRef = new GlobalRef(lookupHost, sourceRef.LocalId);
                                         LinkHelper.AddNewInverseLink(
                                             targetContext.Host,
-                                            sourceId,
+                                            targetId,
                                             relationInfo,
                                             targetContext.Host.Context.GetHost(lookupRef.Host, true),
                                             lookupRef.LocalId);
