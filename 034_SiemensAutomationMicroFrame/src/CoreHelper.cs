@@ -37,7 +37,7 @@ namespace Siemens.Automation.MicroFrame
         public static void SetAttribute(Host host, IAttributeSetInfo attributeSet, int attributeIndex, string attributeName, object value)
         {
             IGenericAttributeSet coreAttributeSet = host.CoreObject.GetAttributeSet(attributeSet,
-                GenericInterfaceMode.AttributeSet, GenericAccessMode.Read) as IGenericAttributeSet;
+                GenericInterfaceMode.AttributeSet, GenericAccessMode.ReadWrite) as IGenericAttributeSet;
 
             if (attributeIndex >= 0)
             {
@@ -56,7 +56,7 @@ namespace Siemens.Automation.MicroFrame
         public static IMicroAttributeSet GetAttributeSet(Host host, IAttributeSetInfo attributeSet)
         {
             IGenericAttributeSet coreAttributeSet = host.CoreObject.GetAttributeSet(attributeSet,
-                GenericInterfaceMode.AttributeSet, GenericAccessMode.Read) as IGenericAttributeSet;
+                GenericInterfaceMode.AttributeSet, GenericAccessMode.ReadWrite) as IGenericAttributeSet;
 
             return new CoreAttributeSetAdapter(host, coreAttributeSet);
         }
