@@ -123,7 +123,10 @@ namespace Siemens.Automation.MicroFrame
             // Read key.
             description.ElementKey = null;
             if ( Skip( expando, ref elementPos, '+' ) )
+            {
                 description.ElementKey = expando.Substring( elementPos );
+                elementPos = expando.Length;
+            }
 
             // All characters must be consumed.
             if ( elementPos  !=  expando.Length )
