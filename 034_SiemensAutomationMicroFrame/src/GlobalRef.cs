@@ -41,7 +41,7 @@ namespace Siemens.Automation.MicroFrame
 
         public override int GetHashCode()
         {
-            return (m_Host.GetHashCode() ^ m_Id.GetHashCode());
+            return ((m_Host?.GetHashCode() ?? 0) ^ m_Id.GetHashCode());
         }
 
         public static bool operator ==(GlobalRef left, GlobalRef right)
