@@ -104,10 +104,11 @@ namespace Siemens.Automation.MicroFrame
             Tools.CheckNonNull( item, "item" );
             T element = ObjectToElement( item );
             // An element already present is left at its current position.
-            if ( !m_Elements.Contains( element ) )
+            if ( m_Elements.Contains( element ) )
             {
-                m_Elements.Insert( index, element );
+                return;
             }
+            m_Elements.Insert( index, element );
             ++m_Version;
             // Event args are built only when a handler is attached. Events go through the
             // LivePool, so they are held back while an operation records.
