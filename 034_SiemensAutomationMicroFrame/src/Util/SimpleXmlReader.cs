@@ -270,6 +270,10 @@ namespace Siemens.Automation.MicroFrame.Util
                 return result;
             }
 
+            // A Text node here means a previous call filled its buffer before the content ended.
+            if (m_Reader.NodeType == XmlNodeType.Text)
+                return m_Reader.ReadContentAsBase64(buffer, index, count);
+
             return 0;
         }
 
