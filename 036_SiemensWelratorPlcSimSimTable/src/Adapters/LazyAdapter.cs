@@ -30,7 +30,18 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
             UndoHelper = undoHelper;
         }
 
-        private IPropertyAdapter RealAdapter => LazyAdapterFactory.TryGetAdapter();
+        private IPropertyAdapter RealAdapter => AttachForwarding(LazyAdapterFactory.TryGetAdapter());
+
+        private IPropertyAdapter AttachForwarding(IPropertyAdapter adapter)
+        {
+            // An adapter created elsewhere must forward to listeners that are already waiting.
+            if (adapter != null && OnActualValueChanged.GetInvocationList().Length > 1) {
+                adapter.PropertyChanged -= ForwardSignal;
+                adapter.PropertyChanged += ForwardSignal;
+            }
+
+            return adapter;
+        }
 
         public void Dispose()
         {
