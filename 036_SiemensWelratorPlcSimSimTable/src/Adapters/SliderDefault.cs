@@ -109,8 +109,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
                             signed: true);
                     case 32:
                         return converter.GetBytes(int.MaxValue, 4, signed: true);
-                    // Width 64 and unlisted widths return the 32-bit maximum in 4 bytes.
                     case 64:
+                        return converter.GetBytes(long.MaxValue, 8, signed: true);
+                    // Unlisted widths return the 32-bit maximum in 4 bytes.
                     default:
                         return converter.GetBytes(int.MaxValue, 4, signed: true);
                 }
@@ -124,7 +125,8 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters
                 case 32:
                     return converter.GetBytes(uint.MaxValue, 4);
                 case 64:
-                // Width 64 and unlisted widths return the 32-bit unsigned maximum in 4 bytes.
+                    return converter.GetBytes(ulong.MaxValue, 8);
+                // Unlisted widths return the 32-bit unsigned maximum in 4 bytes.
                 default:
                     return converter.GetBytes(uint.MaxValue, 4);
             }
