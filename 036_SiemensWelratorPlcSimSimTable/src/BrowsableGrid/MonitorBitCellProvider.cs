@@ -77,8 +77,10 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
                     {
                         this.CreateWordCells();
                     }
-
-                    this.CreateByteCells();
+                    else
+                    {
+                        this.CreateByteCells();
+                    }
                     break;
                 // Wider values, such as 16 or 32 bits, get eight read-only cells and no check
                 // boxes.
