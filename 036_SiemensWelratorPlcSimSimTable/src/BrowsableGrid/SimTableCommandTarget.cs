@@ -353,7 +353,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
         {
             updateui.Enabled = false;
             // Checked is the inverse of the stored property value.
-            updateui.Checked = !(bool)EnableMemoryOperationsProperty.PropertyValue;
+            updateui.Checked = EnableMemoryOperationsProperty != null && !(bool)EnableMemoryOperationsProperty.PropertyValue;
             return updateui.Enabled = true;
         }
 
@@ -497,7 +497,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
 
             // Rows outside the input area are included only while the property value is false.
             // That is the state in which the toolbar entry shows as checked.
-            return !(bool)EnableMemoryOperationsProperty.PropertyValue;
+            return EnableMemoryOperationsProperty != null && !(bool)EnableMemoryOperationsProperty.PropertyValue;
         }
 
         /// <summary>
