@@ -102,7 +102,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
             }
             else if ((modelChangeTypes & ModelChangeTypes.ObjectDeleted) == ModelChangeTypes.ObjectDeleted)
             {
-                RemoveBitRows();
+                PopulateBitRows();
             }
             Refresher.Refresh(this);
         }
@@ -119,12 +119,6 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
                     ChildRows.Add(new BitRow(bitRowCo, this));
                 }
             }
-        }
-
-        private void RemoveBitRows()
-        {
-            // A deletion drops every bit row, not only the deleted one.
-            ChildRows.Clear();
         }
 
         /// <summary>
