@@ -30,6 +30,10 @@ namespace Siemens.Welrator.PlcSim.SimTable.BusinessLogic
             var allBits = AttributeManager.BitAttributNames();
             ValueConcrete[] bits =
                 allBits.Select(attribName => AttributeManager.AttributeValue(coreObject, attribName)).ToArray();
+            if (bits.Any(bit => bit == null))
+            {
+                return null;
+            }
 
             byte[] bytes = new byte[8];
             int i = 0;
@@ -91,7 +95,13 @@ namespace Siemens.Welrator.PlcSim.SimTable.BusinessLogic
                 return null;
             }
 
-            var byteAddress = ByteReader(ReadByteValue(coreObject), userInput, bitNumber);
+            var currentBits = ReadByteValue(coreObject);
+            if (currentBits == null)
+            {
+                return null;
+            }
+
+            var byteAddress = ByteReader(currentBits, userInput, bitNumber);
 
             var byteValue = DecConverter(byteAddress);
             // DecConverter returns -1 when fewer than eight bits were read, so the -1 ends here as
