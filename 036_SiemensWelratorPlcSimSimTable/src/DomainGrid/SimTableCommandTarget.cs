@@ -342,7 +342,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             updateui.Enabled = false;
             // The check mark shows the inverse of MemoryOperationsEnabled: it is checked while the
             // property is false.
-            updateui.Checked = !(bool)EnableMemoryOperationsProperty.PropertyValue;
+            updateui.Checked = EnableMemoryOperationsProperty != null && !(bool)EnableMemoryOperationsProperty.PropertyValue;
             return updateui.Enabled = true;
         }
 
@@ -434,7 +434,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             {
                 return true;
             }
-            if (!(bool)EnableMemoryOperationsProperty.PropertyValue)
+            if (EnableMemoryOperationsProperty != null && !(bool)EnableMemoryOperationsProperty.PropertyValue)
             {
                 return true;
             }
