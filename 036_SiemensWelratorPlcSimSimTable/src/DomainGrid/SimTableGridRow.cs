@@ -120,7 +120,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 		{
 			if (attributeId == "Status")
 			{
-				return false;
+				return true;
 			}
 			return !this.PropertyAdapters.ContainsKey(attributeId) || this.PropertyAdapters[attributeId].ReadOnly;
 		}
