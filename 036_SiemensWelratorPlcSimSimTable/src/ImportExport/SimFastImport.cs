@@ -136,7 +136,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
         {
             var result = AddressParser.GetAddress(address, expectedInputType);
             // Input-area addresses are always marked as peripheral on import.
-            if (result.Area == Area.Input) result.IsPeripheral = true;
+            if (result != null && result.Area == Area.Input) result.IsPeripheral = true;
 
             return result;
         }
