@@ -93,9 +93,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
         {
             string year, month, day, hour, minute, second, subsecond;
             ParseDateTime(input, out year, out month, out day, out hour, out minute, out second, out subsecond);
-            // The fraction is padded to three digits and read as milliseconds, so ".5" becomes 500
+            // The fraction is padded or cut to three digits and read as milliseconds, so ".5" becomes 500
             // ms.
-            subsecond = subsecond.PadRight(3, '0');
+            subsecond = subsecond.PadRight(3, '0').Substring(0, 3);
 
             var date = this.CreateDateTime(year, month, day, hour, minute, second);
             var msec = ulong.Parse(subsecond);

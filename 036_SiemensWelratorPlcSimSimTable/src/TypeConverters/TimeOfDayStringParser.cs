@@ -62,7 +62,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
         }
 
         /// <summary>
-        /// Same layout, in milliseconds. The fraction is padded to three digits, so 14:33:21.123
+        /// Same layout, in milliseconds. The fraction is padded or cut to three digits, so 14:33:21.123
         /// gives 52,401,123 and "21.5" adds 500 ms.
         /// </summary>
         public uint GetMilliseconds(string normalizedInput) //must be e.g. 14:33:21.123
@@ -80,7 +80,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
                 fractionalSecondsString = secondsSplit[1];
             }
 
-            fractionalSecondsString = fractionalSecondsString.PadRight(3, '0');
+            fractionalSecondsString = fractionalSecondsString.PadRight(3, '0').Substring(0, 3);
 
             var hours = uint.Parse(hourString);
             var minutes = uint.Parse(minuteString);
