@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -67,7 +68,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
                 // Single throws for a unit text it does not know. Matching happens after
                 // upper-casing, so "ms" works. A number without a unit takes the base unit.
                 TimeUnit unit = TimeUnit.Units.Single(u => u.UnitText == unitString);
-                var value = decimal.Parse(valueString);
+                var value = decimal.Parse(valueString, CultureInfo.InvariantCulture);
                 yield return new KeyValuePair<TimeUnit, decimal>(unit, value);
             }
         }
