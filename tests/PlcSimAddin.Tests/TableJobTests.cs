@@ -81,5 +81,14 @@ namespace PlcSimAddin.Tests
             Assert.Contains("> Common.Paste @SimTableRow[1]" + Environment.NewLine + "result: Success", output);
             Assert.Contains("property: PlcSim.SimTable.Adapter.AddressRedesign = %MW20" + Environment.NewLine, output.Substring(output.IndexOf("@SimTableRow[3]", StringComparison.Ordinal)));
         }
+
+        [Fact]
+        public void DateBefore1990IsKeptAsInvalidInputNotWrittenAsAFarFutureDate()
+        {
+            string output = PlatformHostRun.Script("date-before-1990.txt");
+
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Modify = TRUE" + Environment.NewLine, output);
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Modify = D#1989-12-31" + Environment.NewLine, output);
+        }
     }
 }

@@ -28,6 +28,8 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
         public override byte[] ConvertFromString(long bitCount, string inputString)
         {
             var timeSpan = GetDate(inputString) - BeginningDate;
+            if (timeSpan.Days < 0)
+                throw new FormatException("Date is earlier than 1990-1-1.");
             var bytes = BitConverter.GetBytes((ushort) timeSpan.Days);
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(bytes);
