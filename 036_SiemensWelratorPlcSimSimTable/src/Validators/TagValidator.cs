@@ -52,6 +52,10 @@ namespace Siemens.Welrator.PlcSim.SimTable.Validators
                 errorInfo.ErrorDescription = StructText.ToString();
                 errorInfo.ErrorState = ErrorState.Error;
             }
+            else
+            {
+                errorInfo.ErrorState = ErrorState.Valid;
+            }
 
             return true;
         }
