@@ -37,7 +37,8 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
         {
             if (disposing)
             {
-                Selection.SelectionChanged -= UpdateSelectedRow;
+                if (Selection != null)
+                    Selection.SelectionChanged -= UpdateSelectedRow;
 
                 if (AddressAdapter != null)
                     AddressAdapter.PropertyChanged -= AddressChanged;
