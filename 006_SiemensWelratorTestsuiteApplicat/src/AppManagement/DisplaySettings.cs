@@ -65,12 +65,12 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManage
         {
             #region Check for static members
 
-            // Only "AutoCompletionDialog" is served, and it comes from the shared static object,
-            // not this instance's dictionary. Any other name or a type mismatch returns
-            // defaultValue.
-            if (name == "AutoCompletionDialog" && s_AutoCompletionWindowSettings is T)
+            // Only "AutoCompletionDialog" is served, and it comes from this instance's stored
+            // value. Any other name or a type mismatch returns defaultValue.
+            object value = this[name];
+            if (name == "AutoCompletionDialog" && value is T)
             {
-                return (T)(object)s_AutoCompletionWindowSettings;
+                return (T)value;
             }
 
             return defaultValue;

@@ -51,8 +51,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement
             AutoCompletionWindowSettings autoComplitionWindowSettings = new AutoCompletionWindowSettings();
             m_Settings.Add(c_Key_AcWindow, autoComplitionWindowSettings);
 
-            // Later instances keep their own entry in m_Settings, but GetSetting still returns
-            // this first shared object.
+            // Later instances keep their own entry in m_Settings, which GetSetting returns.
             if (s_AutoCompletionWindowSettings == null)
             {
                 s_AutoCompletionWindowSettings = autoComplitionWindowSettings;
@@ -61,11 +60,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement
 
         public T GetSetting<T>(string name, T defaultValue = default(T))
         {
-            // Only the auto-completion key is known here, and it reads the static object, not this
-            // instance's dictionary. Any other name or type gives defaultValue.
-            if (name == c_Key_AcWindow && s_AutoCompletionWindowSettings is T)
+            // Only the auto-completion key is known here, and it reads this instance's stored
+            // value. Any other name or type gives defaultValue.
+            object value = this[name];
+            if (name == c_Key_AcWindow && value is T)
             {
-                return (T)(object)s_AutoCompletionWindowSettings;
+                return (T)value;
             }
 
             return defaultValue;
