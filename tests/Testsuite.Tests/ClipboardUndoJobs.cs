@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
+using Siemens.Automation.CommonServices.ClipboardService;
 using Siemens.Welrator.Testsuite.Base.UIL.Component.BrowsingExtension.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable;
@@ -60,6 +62,21 @@ namespace Testsuite.Tests
             Assert.Contains("result: Success", host.Run("Common.Copy @NewRuleset_1"));
             Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
             AssertRenameAndDeleteAreUndone(host, "NewRuleset_2", "Styleguide.Browsable.Ruleset");
+        }
+
+        /// <summary>A drag over a ruleset by an external sender, which gives no view description, is refused, not thrown.</summary>
+        [Fact]
+        public void DragOverARulesetByAnExternalSenderIsRefused()
+        {
+            Host host = Start("Styleguide", "StyleguideFolder");
+            var folder = (IBrowsable)host.Find("Tests");
+            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>()
+                .GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext)), folder, true);
+            var ruleset = (IBrowsable)host.Browsable(host.Find("NewRuleset_1"));
+            var drag = new DragEventArgs(null, 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
+            ruleset.GetService<IClipboardTarget>().DoDragOver(ruleset, null, drag, new StandardClipboardService().CreateFormatterCache(), PasteBehaviour.Original, MouseButton.Left, null);
+            Assert.Equal(DragDropEffects.None, drag.Effect);
         }
 
         // Renamed through its browsable, undone: the old name is back in the browsable; deleted, undone: its browsable is back.

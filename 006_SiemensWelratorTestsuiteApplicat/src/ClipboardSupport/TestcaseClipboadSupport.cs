@@ -265,19 +265,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Clipboard
                 throw new ArgumentNullException(nameof(formatterCache));
             }
 
-            if (viewDescription == null)
-            {
-                throw new ArgumentNullException(nameof(viewDescription));
-            }
-
-            // A whitespace-only view id is rejected like a null or empty one.
-            if (string.IsNullOrEmpty(viewDescription.ViewId?.Trim()))
+            // A whitespace-only view id is rejected like a null or empty one. An external sender
+            // may pass no view description.
+            if (viewDescription != null && string.IsNullOrEmpty(viewDescription.ViewId?.Trim()))
             {
                 throw new ArgumentException("View ID is either NULL or Empty!");
             }
 
             // disable dragover effect in testcase editor view and project navigator
-            if (viewDescription.ViewId == TestcaseEditorViewId || viewDescription.ViewId == ProjectNavigatorViewId)
+            if (viewDescription != null && (viewDescription.ViewId == TestcaseEditorViewId || viewDescription.ViewId == ProjectNavigatorViewId))
             {
                 dragEventArgs.Effect = DragDropEffects.None;
                 return;

@@ -337,21 +337,17 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ClipboardSuppo
                 throw new ArgumentNullException(nameof(formatterCache));
             }
 
-            if (viewDescription == null)
-            {
-                throw new ArgumentNullException(nameof(viewDescription));
-            }
-
-            // A whitespace-only view id counts as empty.
-            if (string.IsNullOrEmpty(viewDescription.ViewId?.Trim()))
+            // A whitespace-only view id counts as empty. An external sender may pass no view description.
+            if (viewDescription != null && string.IsNullOrEmpty(viewDescription.ViewId?.Trim()))
             {
                 throw new ArgumentException("View ID is either NULL or Empty!");
             }
 
             // Drops onto the testcase editor or the device tree are always refused, whatever the
             // clipboard holds.
-            if (viewDescription.ViewId.Equals("TestSuite.SystemTest.UIL.SystemTestcaseEditor")
-                || viewDescription.ViewId.Equals("Siemens.Automation.FrameApplication.Navigation.Device.Tree"))
+            if (viewDescription != null
+                && (viewDescription.ViewId.Equals("TestSuite.SystemTest.UIL.SystemTestcaseEditor")
+                    || viewDescription.ViewId.Equals("Siemens.Automation.FrameApplication.Navigation.Device.Tree")))
             {
                 dragEventArgs.Effect = DragDropEffects.None;
                 return;

@@ -495,11 +495,6 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 throw new ArgumentNullException("formatterCache");
             }
 
-            if (viewDescription == null)
-            {
-                throw new ArgumentNullException("viewDescription");
-            }
-
             using (var clipboardUtility = Siemens.Automation.CommonServices.ClipboardService.ClipboardUtility.CreateDestinationSiteUtility(formatterCache))
             {
                 List<IBrowsable> copiedRules = clipboardUtility.Formatter.GetRuleClipboardObjects();

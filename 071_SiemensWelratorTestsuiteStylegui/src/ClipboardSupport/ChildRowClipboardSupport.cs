@@ -171,11 +171,6 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             {
                 throw new ArgumentNullException("formatterCache");
             }
-            if(null == viewDescription)
-            {
-                throw new ArgumentNullException("viewDescription");
-            }
-
             using (IClipboardUtility cp = Siemens.Automation.CommonServices.ClipboardService.ClipboardUtility.CreateDestinationSiteUtility(formatterCache))
             {
                 // The effect is set only when rule objects are present; otherwise the effect

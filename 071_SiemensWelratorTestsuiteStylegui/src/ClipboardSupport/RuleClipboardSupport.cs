@@ -146,10 +146,6 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             {
                 throw new ArgumentNullException(nameof(formatterCache));
             }
-            if (viewDescription == null)
-            {
-                throw new ArgumentNullException(nameof(viewDescription));
-            }
             using (var clipboardUtility = Automation.CommonServices.ClipboardService.ClipboardUtility.CreateDestinationSiteUtility(formatterCache))
             {
                 var copiedRules = ClipboardUtility.GetRuleClipboardObjects(clipboardUtility.Formatter);

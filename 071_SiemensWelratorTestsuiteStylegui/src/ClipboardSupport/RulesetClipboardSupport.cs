@@ -214,10 +214,6 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             {
                 throw new ArgumentNullException(nameof(formatterCache));
             }
-            if (viewDescription == null)
-            {
-                throw new ArgumentNullException(nameof(viewDescription));
-            }
             // Ruleset drags are always refused over any view.
             dragEventArgs.Effect = DragDropEffects.None;
         }
