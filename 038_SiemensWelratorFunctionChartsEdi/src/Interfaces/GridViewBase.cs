@@ -337,7 +337,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
                 // Goes through DomainGridTryReload so the layout can be captured even when the
                 // view was never shown.
                 IDomainGrid domainGrid = DomainGridTryReload;
-                IGrid grid = domainGrid.GetBaseControl() as IGrid;
+                IGrid grid = domainGrid?.GetBaseControl() as IGrid;
                 if (grid != null)
                 {
                     return SessionMemoryHelper.CreateLayoutSessionState(grid);
@@ -482,9 +482,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
                 return;
             }
 
-            // Requires the grid to be built and to supply an IPrintSupporter through its service
-            // provider.
-            IPrintSupporter printSupporter = ((IServiceProvider)m_DomainGrid).GetService(typeof(IPrintSupporter)) as IPrintSupporter;
+            // Grid content needs the grid to be built and to supply an IPrintSupporter through its
+            // service provider.
+            IPrintSupporter printSupporter = (m_DomainGrid as IServiceProvider)?.GetService(typeof(IPrintSupporter)) as IPrintSupporter;
 
             //Title
             MultiLanguageString mlTitle = this.EditorCaption;
@@ -492,7 +492,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
             // The editor caption subsection is added first so it heads the grid content.
             contentDocument.AddClientContentItem(clientSubsection);
 
-            printSupporter.DomainGridPrintContentExtractor.GetContent(contentProvidingObject, contentDocument, eventLogger);
+            printSupporter?.DomainGridPrintContentExtractor.GetContent(contentProvidingObject, contentDocument, eventLogger);
         }
 
 
@@ -507,9 +507,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
         public object[] GetSubstructure(object contentProvidingObject,
                                         IDocumentationAttributes documentationAttributes)
         {
-            IPrintSupporter printSupporter = ((IServiceProvider)m_DomainGrid).GetService(typeof(IPrintSupporter)) as IPrintSupporter;
+            IPrintSupporter printSupporter = (m_DomainGrid as IServiceProvider)?.GetService(typeof(IPrintSupporter)) as IPrintSupporter;
 
-            object[] objs = printSupporter.DomainGridPrintContentExtractor.GetSubstructure(contentProvidingObject, documentationAttributes);
+            object[] objs = printSupporter?.DomainGridPrintContentExtractor.GetSubstructure(contentProvidingObject, documentationAttributes);
 
             if ((objs != null) && (objs.Length > 0))
             {
