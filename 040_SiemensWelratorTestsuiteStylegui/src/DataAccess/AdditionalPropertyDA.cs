@@ -123,13 +123,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
         {
             // Only attributes whose value differs from the core object are collected, yet
             // PropertyChanged is raised even if none differ. Example: here A=1, B=2, and in core
-            // A=1, B=3, so only B is set and the event lists B. Every key of the core object must
-            // already exist here with a non-null value, or the lookup or Equals throws. Keys
-            // present only here are left as they are.
+            // A=1, B=3, so only B is set and the event lists B. A key of the core object that is
+            // missing here is added. Keys present only here are left as they are.
             List<AdditionalPropertyAttribute> additionalPropertyAttribute = new List<AdditionalPropertyAttribute>();
             foreach(KeyValuePair<string, string> keyValuePair in modifiedAdditionalPropertyFromCore.Attributes)
             {
-                if (!this.Attributes[keyValuePair.Key].Equals(keyValuePair.Value))
+                if (!this.Attributes.TryGetValue(keyValuePair.Key, out string currentValue) || !string.Equals(currentValue, keyValuePair.Value))
                 {
                     string key = keyValuePair.Key;
                     string value = keyValuePair.Value;
