@@ -45,6 +45,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
             // The whole list is deleted from storage in one call, before any cache entry is
             // removed.
             var operationStatus = storageManager.Delete(m_ParentObject, informationList);
+            if (Equals(operationStatus, false))
+            {
+                return operationStatus;
+            }
+
             foreach (var information in informationList)
             {
                 // The first Id that is missing from the cache returns false at once. Later Ids
