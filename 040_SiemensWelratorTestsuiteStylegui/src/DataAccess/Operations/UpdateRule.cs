@@ -75,15 +75,18 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 
                 XElement ruleElement = ConvertUtility.GetRuleXElementFromRulesetXElement(rulesElement, rule.Id);
                 var ruleAttributes = new List<RuleAttribute>();
-                var removedRuleAttributes = new string[0];
+                var removedRuleAttributes = new List<string>();
+                string[] removedForKey;
                 foreach (var info in information.Data)
                 {
                     // For the "Name" key the old value is rule.Name. Any other key is looked up in
                     // rule.Attributes to get its old value.
-                    foreach (RuleAttribute ruleAttribute in ConvertUtility.UpdateRuleAttribute(ruleset, info.Key, info.Key == "Name" ? rule.Name : rule.Attributes[info.Key] , info.Value?.ToString(), ruleElement, out removedRuleAttributes).RuleAttributes)
+                    foreach (RuleAttribute ruleAttribute in ConvertUtility.UpdateRuleAttribute(ruleset, info.Key, info.Key == "Name" ? rule.Name : rule.Attributes[info.Key] , info.Value?.ToString(), ruleElement, out removedForKey).RuleAttributes)
                     {
                         ruleAttributes.Add(ruleAttribute);
                     }
+
+                    removedRuleAttributes.AddRange(removedForKey);
                 }
 
                 // Clear the Dictionary and update the RulesXml.
@@ -91,7 +94,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
                 ConvertUtility.ReplaceRuleElement(rulesElement, ruleElement, rule.Id);
                 // The same rule Id appearing twice in the list makes Add throw, because both
                 // entries find the same RuleDA.
-                updatedRuleData.Add(rule, new Dictionary<string, object> { { s_RuleElement, ruleElement}, { s_UpdatedAttributes, ruleAttributes }, { s_RemovedAttributes, removedRuleAttributes } });
+                updatedRuleData.Add(rule, new Dictionary<string, object> { { s_RuleElement, ruleElement}, { s_UpdatedAttributes, ruleAttributes }, { s_RemovedAttributes, removedRuleAttributes.ToArray() } });
             }
 
             // The combined write is made under the ruleset's Id, and the undo description comes
