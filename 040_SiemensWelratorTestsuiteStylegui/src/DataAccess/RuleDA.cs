@@ -135,9 +135,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
         /// <param name="updatedRuleInCore">The updated rule in core</param>
         internal void UpdateAttributeOnRuleTypeChange(RuleDA ruleDaInCache, RuleDA updatedRuleInCore)
         {
-            // This is a reference assignment, so the cached rule and the core rule then share one
-            // dictionary, and later changes through either rule show in both.
-            ruleDaInCache.Attributes = updatedRuleInCore.Attributes;
+            // This is a copy, so the cached rule and the core rule each keep their own
+            // dictionary.
+            ruleDaInCache.Attributes = new Dictionary<string, string>(updatedRuleInCore.Attributes);
             List<RuleAttribute> ruleAttributes = new List<RuleAttribute>();
 
             // Each pair is applied again through SetAttribute, so a "Name" key updates the Name
@@ -177,12 +177,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess
             string[] ruleAttributesToDelete = Array.Empty<string>();
             List<RuleAttribute> ruleAttributes = new List<RuleAttribute>();
             
-            // Every key in the core rule must also exist in the cached rule, because the indexer
-            // throws KeyNotFoundException for a missing key.
+            // A key in the core rule that is missing from the cached rule counts as a changed
+            // value.
             foreach (var key in updatedRuleInCore.Attributes)
             {
-                // A null cached value throws NullReferenceException here.
-                if (!ruleDaInCache.Attributes[key.Key].Equals(key.Value))
+                // Null values are compared without throwing.
+                if (!ruleDaInCache.Attributes.TryGetValue(key.Key, out string cachedValue) || !string.Equals(cachedValue, key.Value))
                 {
                     string attributeName = key.Key;
                     string attributeValue = key.Value;
