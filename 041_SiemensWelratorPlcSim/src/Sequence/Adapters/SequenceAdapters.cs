@@ -36,13 +36,14 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
     {
         private readonly PlaybackController Playback;
         private readonly SequenceTimeFormatBl TimeFormat;
+        private readonly PropertyChangedEventHandler OnPlaybackPropertyChanged;
 
         public SequenceClockAdapter(string propertyName, PlaybackController playback, SequenceTimeFormatBl timeFormat, ISynchronizeInvoke uiThread)
         {
             PropertyName = propertyName;
             Playback = playback;
             TimeFormat = timeFormat;
-            Playback.PropertyChanged += (sender, args) =>
+            OnPlaybackPropertyChanged = (sender, args) =>
             {
                 if (args.PropertyName != nameof(PlaybackController.ExecutionTime))
                 {
@@ -58,6 +59,15 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
                     changed();
                 }
             };
+            Playback.PropertyChanged += OnPlaybackPropertyChanged;
+        }
+
+        /// <summary>
+        /// Detaches from playback when the sequence view closes.
+        /// </summary>
+        public void Detach()
+        {
+            Playback.PropertyChanged -= OnPlaybackPropertyChanged;
         }
 
         public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged = (sender, args) => { };

@@ -1157,6 +1157,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
             textbox.TextAlign = HorizontalAlignment.Right;
             // 10 = 3(timeformat) + 6(time value) + 1(for decimal separator)
             textbox.MaxLength = 10;
+            textbox.KeyDown -= intervalTextBoxEnterKeyDown;
             textbox.KeyDown += intervalTextBoxEnterKeyDown;
         }
 
@@ -1320,7 +1321,9 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.CommandTargets
         [SuppressMessage("Microsoft.Usage", "CA1816:CallGCSuppressFinalizeCorrectly", Justification = "Not finalizable.")]
         public void Dispose()
         {
-            // Disposal covers only the clipboard helper.
+            // Disposal detaches from playback and covers the clipboard helper.
+            Playback.PropertyChanged -= OnPlaybackPropertyChanged;
+            SequenceRunningTime.Detach();
             SequenceClipboard?.Dispose();
         }
 
