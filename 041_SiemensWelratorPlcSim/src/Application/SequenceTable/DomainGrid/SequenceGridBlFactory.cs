@@ -163,6 +163,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
         public void OnAutoFillEnd(ICoreObject table)
         {
             var sequenceRows = SequenceRows.GetBl(table);
+            sequenceRows.SuppressObjectAddedEvent = false;
             sequenceRows.ResetRepetitionCredentials();
             sequenceRows.Refresh();
         }
