@@ -43,6 +43,10 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable
 		private void UpdateStepArrow(ICoreObject table, ref List<SequenceGridRow> gridRows)
 		{
 			IList<SequenceGridRow> rows = GetSequenceGridRows(table, ref gridRows);
+			if (rows == null)
+			{
+				return;
+			}
 			GetArrowRows(rows, out var newArrowRow, out var oldArrowRow);
 			MoveArrow(oldArrowRow, newArrowRow);
 		}
