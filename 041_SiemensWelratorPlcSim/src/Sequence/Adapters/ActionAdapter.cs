@@ -216,7 +216,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
 
         private void OnRead(Notice notice)
         {
-            if (notice.ChangeType != Siemens.Automation.ObjectFrame.Notification.ModelChangeTypes.AttributesChanged)
+            if (!notice.ChangeType.HasFlag(Siemens.Automation.ObjectFrame.Notification.ModelChangeTypes.AttributesChanged))
             {
                 return;
             }

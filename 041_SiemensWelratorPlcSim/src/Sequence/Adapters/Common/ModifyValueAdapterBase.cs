@@ -65,7 +65,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters.Common
 
         private void OnRead(ModelChange.Notice notice)
         {
-            if (notice.ChangeType != ModelChangeTypes.Deleted)
+            if (notice.ChangeType == ModelChangeTypes.Deleted)
             {
                 return;
             }
