@@ -40,7 +40,9 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
                 return AutomaticTimeIncrement.DefaultMs;
             }
 
-            if (!double.TryParse(s, out double parsedValue))
+            // The shown text uses the invariant point; text typed in the user's culture is still read.
+            if (!double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsedValue)
+                && !double.TryParse(s, out parsedValue))
             {
                 return AutomaticTimeIncrement.DefaultMs;
             }
