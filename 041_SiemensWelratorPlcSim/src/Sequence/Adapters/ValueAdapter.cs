@@ -175,6 +175,10 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
       protected override void AddressChanged()
       {
          var typeConverter = GetTypeConverter();
+         if (typeConverter == null)
+         {
+            return;
+         }
          var value         = typeConverter.ConvertToString(PropertyValue);
          var convertedValue = typeConverter.ConvertFromString(value);
          SetValueWithoutCommand(convertedValue);
