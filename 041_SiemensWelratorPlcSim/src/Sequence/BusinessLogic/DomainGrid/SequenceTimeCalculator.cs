@@ -151,7 +151,8 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.DomainGrid
         }
         #region Convert Time in MliSeconds
         /// <summary>
-        /// Text that fails the format check gives 0. Convert.ToInt32 rounds half to even and throws
+        /// Clock text is read as clock time. Other text is read as a number for the Seconds, Minutes
+        /// and Milliseconds formats, and gives 0 otherwise. Convert.ToInt32 rounds half to even and throws
         /// on overflow.
         /// </summary>
         public static int ConvertTimeInMilliSeconds(string currentTime,SequenceTimeFormats format)
@@ -159,6 +160,11 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.DomainGrid
             int convertedTimeInMs = 0;
 
             if (CheckTimeFormat(currentTime))
+            {
+                convertedTimeInMs = Convert.ToInt32(ConvertFromDateTimeFormat(currentTime));
+            }
+            else if (format == SequenceTimeFormats.Seconds || format == SequenceTimeFormats.Minutes ||
+                     format == SequenceTimeFormats.Milliseconds)
             {
                 convertedTimeInMs = Convert.ToInt32(TimeFormat(currentTime,format));
             }
