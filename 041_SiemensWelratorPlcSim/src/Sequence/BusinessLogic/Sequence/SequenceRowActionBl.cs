@@ -146,7 +146,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
             // Binds to the property named by the full name of IRowActionType plus ".Action" in the
             // row action's property container.
             Adapter = new AdapterWrapper(typeof (IRowActionType).FullName + ".Action", container, cp)
-                          {TypeConverter = new TimeFormatTypeConverter()};
+                          {TypeConverter = new EnumConverter(typeof (ActionType))};
             return Adapter;
         }
     }
