@@ -226,12 +226,16 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat
                 return Adapter;
             }
 
+            var timeFormatExisted = CoreObject.GetLinkedObject("TimeFormat") != null;
             var timeFormatCoreObject = GetTimeFormatCoreObject(cp);
             var propertyContainer    = (IPropertyContainer)timeFormatCoreObject.GetCoreService(typeof(IPropertyContainer));
             var timeFormatCoreObjectAttributes = timeFormatCoreObject.GetAttributes<ITimeFormat>();
-            // Building the adapter writes DateTime to the stored format, replacing any value set
-            // before.
-            timeFormatCoreObjectAttributes.Format = SequenceTimeFormats.DateTime;
+            // Building the adapter writes DateTime to the stored format only when the format
+            // object was just created.
+            if (!timeFormatExisted)
+            {
+                timeFormatCoreObjectAttributes.Format = SequenceTimeFormats.DateTime;
+            }
 
 
             // The property path is the interface's full type name plus ".Format", so it must match
