@@ -152,7 +152,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat
                                          {
                                              {
                                                  "TimeFormat",
-                                                 TimeFormatService.GetFormatByIndex(0)
+                                                 TimeFormatService.GetFormatByIndex(index)
                                              }
                                          };
                     // The command gets an empty container list; the format travels only in the
