@@ -95,7 +95,7 @@ internal class SequenceTriggerBl : IBusinessLogicObject
             return;
         }
 
-        var addressAttributes = TriggerCoreObject.GetAttributes<IAddress>();
+        var addressAttributes = TriggerCoreObject?.GetAttributes<IAddress>();
         if (addressAttributes == null)
         {
             return;
