@@ -10,6 +10,8 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.GridSupport
     {
         private CheckBox Check;
 
+        private KeyEventHandler AttachedKeyHandler;
+
         protected override Control CreateEditorControl()
         {
             // One CheckBox is created lazily and reused for every edit.
@@ -30,7 +32,13 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.GridSupport
 
             // The key handler is attached before the context check, so it is already wired when a
             // null context makes initialization fail.
-            Check.KeyDown += initializationArgs.KeyHandler;
+            if (AttachedKeyHandler != null)
+            {
+                Check.KeyDown -= AttachedKeyHandler;
+            }
+
+            AttachedKeyHandler = initializationArgs.KeyHandler;
+            Check.KeyDown += AttachedKeyHandler;
 
             if (null == context)
             {
