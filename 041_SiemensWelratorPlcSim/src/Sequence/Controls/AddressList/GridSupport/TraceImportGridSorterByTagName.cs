@@ -48,7 +48,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.AddressList.GridSupport
             var direction = SortDirection == SortDirection.Ascending ? 1 : -1;
             // The comparison is ordinal and case-sensitive by code unit, so "Motor" sorts before
             // "motor" because 'M' is 77 and 'm' is 109. Descending negates the result.
-            var comparingResult = string.CompareOrdinal(itemOne.Name, itemTwo.Name);
+            var comparingResult = string.CompareOrdinal(itemOne == null ? null : itemOne.Name, itemTwo == null ? null : itemTwo.Name);
             return comparingResult * direction;
         }
     }
