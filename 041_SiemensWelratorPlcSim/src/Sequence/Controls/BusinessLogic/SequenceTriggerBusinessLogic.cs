@@ -464,10 +464,15 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
 
             var address = ConvertAddress(tempAddr);
 
-            if (!address.AddressIsValid)
+            if (address == null || !address.AddressIsValid)
             {
                 tempAddr = tagAddress;
                 address = ConvertAddress(tempAddr);
+            }
+
+            if (address == null)
+            {
+                return null;
             }
 
             var tagName = string.Empty;
