@@ -121,7 +121,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.InputTriggerControl
                 {
                     return string.Empty;
                 }
-                return this.ComparisonOperationComboBox.SelectedText;
+                return this.ComparisonOperationComboBox.SelectedItem as string ?? string.Empty;
             }
         }
 
@@ -388,9 +388,9 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.InputTriggerControl
             {
                 return;
             }
-            // A null TagName takes this branch, not the address fallback; when both are empty
+            // A null or empty TagName falls back to the address; when both are empty
             // TagName keeps its previous value.
-            if (trigger.TagName != string.Empty)
+            if (!string.IsNullOrEmpty(trigger.TagName))
             {
                 this.TagName = trigger.TagName;
                 this.tbTagName.Text = this.TagName;
