@@ -43,10 +43,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Clipboard
         }
 
         /// <summary>
-        /// Returns the pasteable browsables and sets sourceType from the copy origin. Throws when
-        /// the clipboard has no independent formatter or no object list.
+        /// Returns the pasteable browsables and sets sourceType from the copy origin, judged against
+        /// targetWorkingContext, else this handler's context. Throws when the clipboard has no
+        /// independent formatter or no object list.
         /// </summary>
-        internal List<IBrowsable> GetTestcaseClipboardObjects(IFormatterCache formatterCache, ref Constants.CopySourceType sourceType)
+        internal List<IBrowsable> GetTestcaseClipboardObjects(IFormatterCache formatterCache, ref Constants.CopySourceType sourceType, IWorkingContext targetWorkingContext = null)
         {
             if (formatterCache == null)
             {
@@ -74,7 +75,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Clipboard
                 RetrieveBrowsablesFromClipboard(copiedBrowsable, validClipboardObject, storageObjectProvider);
             }
 
-            SetSourceType(ref sourceType, formatterCache, validClipboardObject, WorkingContext);
+            SetSourceType(ref sourceType, formatterCache, validClipboardObject, targetWorkingContext ?? WorkingContext);
             return validClipboardObject;
         }
 
@@ -152,10 +153,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Clipboard
             }
 
             var sourceType = Constants.CopySourceType.NONE;
-            var pastedObjects = GetTestcaseClipboardObjects(formatterCache, ref sourceType);
             var targetWorkingContext = parentBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
-            sourceType = Constants.CopySourceType.NONE;
-            SetSourceType(ref sourceType, formatterCache, pastedObjects, targetWorkingContext);
+            var pastedObjects = GetTestcaseClipboardObjects(formatterCache, ref sourceType, targetWorkingContext);
             // The session is the target's, resolved from the parent's working context.
             var session = ApplicationTestManager.GetSessionInstance(targetWorkingContext);
             // Always false here; both Add calls use it.
