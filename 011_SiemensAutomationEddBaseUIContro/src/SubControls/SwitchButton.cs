@@ -235,6 +235,16 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 			return minimumSize;
 		}
 
+		// An image loaded from a path is disposed once the button shows another one.
+		private void TrackPathImage()
+		{
+			if (this.m_PathImage != null && this.m_PathImage != this.Image)
+			{
+				this.m_PathImage.Dispose();
+			}
+			this.m_PathImage = ((this.Image != this.m_ImageOn && this.Image != this.m_ImageOff) ? this.Image : null);
+		}
+
 		protected override void OnHandleCreated(EventArgs e)
 		{
 			// The label and image for the current state are applied before sizing, so the first
@@ -249,11 +259,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				this.Text = this.m_LabelOff;
 				this.Image = ((this.m_ImageOff != null) ? this.m_ImageOff : this.GetImageFromPath(this.m_PathOff));
 			}
-			if (this.m_PathImage != null && this.m_PathImage != this.Image)
-			{
-				this.m_PathImage.Dispose();
-			}
-			this.m_PathImage = ((this.Image != this.m_ImageOn && this.Image != this.m_ImageOff) ? this.Image : null);
+			this.TrackPathImage();
 			// AutoSize is turned off again so the computed size is kept.
 			this.AutoSize = false;
 			base.Size = this.CalculateControlSize();
@@ -272,11 +278,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				this.Text = this.m_LabelOff;
 				this.Image = ((this.m_ImageOff != null) ? this.m_ImageOff : this.GetImageFromPath(this.m_PathOff));
 			}
-			if (this.m_PathImage != null && this.m_PathImage != this.Image)
-			{
-				this.m_PathImage.Dispose();
-			}
-			this.m_PathImage = ((this.Image != this.m_ImageOn && this.Image != this.m_ImageOff) ? this.Image : null);
+			this.TrackPathImage();
 			base.OnCheckedChanged(e);
 		}
 	}
