@@ -20,14 +20,6 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManage
 
         private IDisplaySettings m_Parent;
 
-        #region Static members
-        /// <summary>
-        /// Shared by all instances. It holds the AutoCompletionWindowSettings of the first instance
-        /// created and is never replaced.
-        /// </summary>
-        private static AutoCompletionWindowSettings s_AutoCompletionWindowSettings;
-        #endregion
-
         /// <summary> Initializes a new instance of the Display Settings</summary>
         public DisplaySettings()
         {
@@ -47,11 +39,6 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManage
 
             var autocompletionDialogSettings = new AutoCompletionWindowSettings();
             this.m_Settings.Add("AutoCompletionDialog", autocompletionDialogSettings);
-
-            if (s_AutoCompletionWindowSettings == null)
-            {
-                s_AutoCompletionWindowSettings = autocompletionDialogSettings;
-            }
         }
 
         /// <summary>Occurs when a Setting value is changed.</summary>

@@ -15,11 +15,6 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement
         private IDictionary<string, object> m_Settings;
         private const string c_Key_AcWindow = "AutoCompletionDialog";
         private IDisplaySettings m_Parent;
-        /// <summary>
-        /// Static, so it is shared by every instance: the first instance ever initialized supplies
-        /// it.
-        /// </summary>
-        private static AutoCompletionWindowSettings s_AutoCompletionWindowSettings;
 
         #endregion Private Fields
         #region Constructors
@@ -50,12 +45,6 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement
 
             AutoCompletionWindowSettings autoComplitionWindowSettings = new AutoCompletionWindowSettings();
             m_Settings.Add(c_Key_AcWindow, autoComplitionWindowSettings);
-
-            // Later instances keep their own entry in m_Settings, which GetSetting returns.
-            if (s_AutoCompletionWindowSettings == null)
-            {
-                s_AutoCompletionWindowSettings = autoComplitionWindowSettings;
-            }
         }
 
         public T GetSetting<T>(string name, T defaultValue = default(T))
