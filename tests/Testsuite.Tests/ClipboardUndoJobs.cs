@@ -30,6 +30,17 @@ namespace Testsuite.Tests
             return host;
         }
 
+        // A styleguide folder with one ruleset, NewRuleset_1, made as the create command makes it.
+        private static Host StartWithANewRuleset()
+        {
+            Host host = Start("Styleguide", "StyleguideFolder");
+            var folder = (IBrowsable)host.Find("Tests");
+            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>()
+                .GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
+            collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext)), folder, true);
+            return host;
+        }
+
         /// <summary>
         /// A system test case's creation, rename and deletion are undone and redone, its browsable following;
         /// copied, it is pasted beside itself, and the paste undone.
@@ -53,11 +64,7 @@ namespace Testsuite.Tests
         [Fact]
         public void RulesetIsCopiedPastedAndUndone()
         {
-            Host host = Start("Styleguide", "StyleguideFolder");
-            var folder = (IBrowsable)host.Find("Tests");
-            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>()
-                .GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
-            collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext)), folder, true);
+            Host host = StartWithANewRuleset();
 
             Assert.Contains("result: Success", host.Run("Common.Copy @NewRuleset_1"));
             Assert.Contains("NewRuleset_2 (TestsuiteData)", host.Run("Common.Paste @Tests"));
@@ -68,11 +75,7 @@ namespace Testsuite.Tests
         [Fact]
         public void DragOverARulesetByAnExternalSenderIsRefused()
         {
-            Host host = Start("Styleguide", "StyleguideFolder");
-            var folder = (IBrowsable)host.Find("Tests");
-            var collection = (RulesetCollection)host.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>()
-                .GetAdditionalChildren(folder, new[] { "AggregatedElements" }, null, null, null);
-            collection.Add(new RulesetCreateHandler().CreateRuleset(new Dictionary<string, object> { ["CreateCoreFolder"] = string.Empty }, folder, StyleguideManager.GetSessionInstance(host.WorkingContext)), folder, true);
+            Host host = StartWithANewRuleset();
             var ruleset = (IBrowsable)host.Browsable(host.Find("NewRuleset_1"));
             var drag = new DragEventArgs(null, 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
             ruleset.GetService<IClipboardTarget>().DoDragOver(ruleset, null, drag, new StandardClipboardService().CreateFormatterCache(), PasteBehaviour.Original, MouseButton.Left, null);
