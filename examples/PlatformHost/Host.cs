@@ -182,7 +182,7 @@ namespace PlatformHost
                     }
                 };
             }
-            foreach (var command in host.m_CommandDlcs)
+            foreach (var command in host.m_CommandDlcs.OrderBy(c => c.ObjectType == null))
             {
                 // a DLC started in the view context (the platform's UI) serves its commands there
                 host.m_Processor.RegisterTarget(command.Id, new OnDemandTarget(startDlcs.Contains(new KeyValuePair<string, string>(command.Dlc, "view")) ? host.ViewContext : host.WorkingContext,

@@ -38,6 +38,20 @@ namespace Testsuite.Tests.Styleguide
             Assert.True(output.Contains("exception:"), output);
         }
 
+        /// <summary>
+        /// In the normal start (every registration read) a ruleset is deleted by the styleguide's target, registered for
+        /// rulesets, not by the function charts' chart commands, registered for every type in a file read before.
+        /// </summary>
+        [Fact]
+        public void RulesetIsDeletedWithEveryRegistrationRead()
+        {
+            var host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.Tests", Guid.NewGuid().ToString(), "Project"));
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.FolderData Name=Styleguide Subtype=StyleguideFolder @Project");
+            RunRulesetJobs.NewRuleset(host);
+            string output = host.Run("Common.Delete @NewRuleset_1");
+            Assert.True(output.Contains("result: Success") && host.Find("NewRuleset_1") == null, output);
+        }
+
         /// <summary>Configuring a rule; a value that is no length is reported as an invalid property.</summary>
         [Fact]
         public void ValidateRuleReportsAnInvalidRuleValue()
