@@ -15,7 +15,7 @@ using Xunit;
 namespace Testsuite.AppTest.Tests
 {
     /// <summary>The common services the jobs rest on (the node-set reader 027 and lookup 039 are the system test's
-    /// ServerInterfaceLoadsAndTheSemanticChecksUseIt).</summary>
+    /// ProjectTreeJobs.EditorLogicChecksTheTextAgainstTheScope).</summary>
     public class CommonServiceTests
     {
         [Fact]
