@@ -186,6 +186,33 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
+        /// Blocks of two charts on one task: an import with deletion at the target that drops one chart's block leaves the
+        /// task to the other chart's block, and the export names it as that block's main task.
+        /// </summary>
+        [Fact]
+        public void BlocksOfTwoChartsOnOneTask_OneDroppedByAnImport_TheOtherKeepsTheTask()
+        {
+            ICoreObject plc = Controller("PLC_Q");
+            IDomainObject declarations = TypeAndTask(plc, "Fast");
+            foreach (string name in new[] { "Kiln", "Belt" })
+            {
+                var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+                chart[DomainObjectIds.Program.Attributes.Name] = name;
+                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
+                block[DomainObjectIds.VariableRoot.Attributes.Name] = name.Substring(0, 1) + "1";
+                IDomainObject made = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration).CreateChild(block).Object;
+                Assert.True(((IStatement)made.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, "Fast").IsOK);
+            }
+            string file = Path.Combine(Exchange.Folder, "Fast-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            EditData(file, data => data.Descendants("Object").Where(o => (string)o.Attribute("Name") == "B1").Remove());
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            Assert.Equal("Kiln/K1:Motor IN1=0 IN2=0 task Fast", Blocks(plc));
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            Assert.Equal(new[] { "Fast" }, Programs(file).Descendants("Relation").Where(r => (string)r.Attribute("Name") == "MainTask").Select(r => (string)r.Attribute("Object")));
+        }
+
+        /// <summary>
         /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand;
         /// S3's input is linked to a global symbol by its path, a symbolic reference: a feature of the target), a text
         /// block in a partition and the chart's interface variable are exported and imported into a controller that
