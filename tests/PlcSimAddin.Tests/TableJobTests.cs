@@ -26,6 +26,18 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Bool" + Environment.NewLine, output);
         }
 
+        [Fact]
+        public void AFormatChangedInItsCellGivesTheRowTheFormatsSliderRange()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slider-range.xlsx");
+            File.Delete(file);
+            string output = PlatformHostRun.Script("slider-range.txt");
+
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Decimal Unsigned" + Environment.NewLine, output);
+            Assert.Contains("%QB6|Decimal Unsigned||||||||||0|False|||0|255|", Cells(file));
+            Assert.EndsWith("%MD16|Decimal Signed||||||||||0|False|||-2147483648|2147483647", Cells(file));
+        }
+
         // The texts of a workbook's cells (SpreadsheetML), joined by "|".
         private static string Cells(string workbook)
         {

@@ -16,6 +16,9 @@ namespace Siemens.Welrator.PlcSim.Common.Util
             return BitConverter.IsLittleEndian ? bytes.Reverse().ToArray() : bytes;
         }
 
+        // An unsigned integer (byte to ulong) binds here rather than to the double overload.
+        public byte[] GetBytes(ulong value, int byteCount) => GetBytes((BigInteger)value, byteCount);
+
         public byte[] GetBytes(BigInteger value, int byteCount, bool signed = false)
         {
             // BigInteger gives the shortest little-endian two's complement; it is extended with its sign to the width.
