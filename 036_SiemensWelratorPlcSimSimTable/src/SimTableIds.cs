@@ -52,7 +52,7 @@ namespace Siemens.Welrator.PlcSim.SimTable
          MonitorBitColumn + "4",
          MonitorBitColumn + "5", MonitorBitColumn + "6", MonitorBitColumn + "7",
          ModifyValueColumn, ModifyEnabledColumn, ModifyWarningColumn,
-         CommentColumn
+         CommentColumn, SliderMin, SliderMax
       };
    }
 }

@@ -38,6 +38,19 @@ namespace PlcSimAddin.Tests
             Assert.EndsWith("%MD16|Decimal Signed||||||||||0|False|||-2147483648|2147483647", Cells(file));
         }
 
+        [Fact]
+        public void ASimTableExportedAndImportedBackKeepsItsModifyValueAndSliderRange()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            File.Delete(Path.Combine(folder, "roundtrip.xlsx"));
+            File.Delete(Path.Combine(folder, "roundtrip-again.xlsx"));
+            string output = PlatformHostRun.Script("workbook-roundtrip.txt");
+
+            Assert.Contains("> property PlcSim.SimTable.Adapter.Modify @SimTableRow[2]" + Environment.NewLine + "property: PlcSim.SimTable.Adapter.Modify = -777" + Environment.NewLine, output);
+            // exported again: the imported row (the last) as the first
+            Assert.EndsWith("%QW8|Decimal Signed||||||||||-777|True|||-32768|32767", Cells(Path.Combine(folder, "roundtrip-again.xlsx")));
+        }
+
         // The texts of a workbook's cells (SpreadsheetML), joined by "|".
         private static string Cells(string workbook)
         {

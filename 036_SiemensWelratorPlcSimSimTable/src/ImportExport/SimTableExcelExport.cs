@@ -86,8 +86,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
         }
 
         /// <summary>
-        /// Column layout: 0 name, 1 address, 2 format, 3 blank, 4 modify, 5-12 blank, 13 modify
-        /// enabled, 14 blank, 15 comment, 16 slider min, 17 slider max.
+        /// Column layout (the import's SimTableIds.Columns): 0 name, 1 address, 2 format, 3 blank (value),
+        /// 4-11 blank (bits 0-7), 12 modify, 13 modify enabled, 14 blank, 15 comment, 16 slider min,
+        /// 17 slider max.
         /// </summary>
         List<string> GetRowValues(ICoreObject row)
         {
@@ -107,10 +108,10 @@ namespace Siemens.Welrator.PlcSim.SimTable.ImportExport
 
             columns.Add("");
 
+            columns.AddRange(Enumerable.Repeat("", 8));
+
             string modify = GetAdapterValue(ModifyAdapter.GetBl(row));
             columns.Add(modify);
-
-            columns.AddRange(Enumerable.Repeat("", 8));
 
             string modifyEnabled = GetAdapterValue(ModifyEnabledAdapter.GetBl(row));
             columns.Add(modifyEnabled);
