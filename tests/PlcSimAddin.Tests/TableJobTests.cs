@@ -99,6 +99,15 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void AnInputWordModifiedWhileRecordingIsRecordedWithItsValue()
+        {
+            string output = PlatformHostRun.Script("record-input.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: Address = %IW52:P" + nl + "> property ActionParameter @SequenceGridRow[2]" + nl + "property: ActionParameter = 2565" + nl, output);
+        }
+
+        [Fact]
         public void CopiedSimTableRowPastesAsANewRowWithItsAddress()
         {
             string output = PlatformHostRun.Script("copypaste.txt");
