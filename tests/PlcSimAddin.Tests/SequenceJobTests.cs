@@ -59,5 +59,18 @@ namespace PlcSimAddin.Tests
             Assert.Contains(info + "Siemens.Automation.Basics.ImageResource" + nl, output.Substring(output.IndexOf("@EventParameterRow[3]", StringComparison.Ordinal)));
             Assert.Contains("> property EventTable.ParameterColumn=16#1A @EventParameterRow[7]" + nl + "property: EventTable.ParameterColumn = 16#001A" + nl, output);
         }
+
+        [Fact]
+        public void ARecordingEndsAtItsStopTimeAndATraceImportedIntoANewSequenceAfterItsLastStep()
+        {
+            string output = PlatformHostRun.Script("end-rows.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine, end = "SequenceRow[3]" + nl + "property: PlcSim.Sequence.Adapter.Time = ";
+            Assert.DoesNotContain("result: Failed", output);
+            // the recording was stopped after the sequence of 1 s had played
+            string recording = Regex.Match(output, "Sequence_2/" + Regex.Escape(end) + "(\\S+)").Groups[1].Value;
+            Assert.True(TimeSpan.Parse(recording) > TimeSpan.FromSeconds(1), recording);
+            Assert.Contains("Sequence_3/" + end + "00:00:00.955" + nl, output);
+        }
     }
 }

@@ -327,6 +327,10 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
                 return commandResult;
             }
 
+            // The import sets its end row's time on the sequence's loaded rows (start and end row), as the workbook import
+            // above does its rows; the editor opens after the import.
+            PlcSim.Application.SequenceTable.DomainGrid.SequenceRows.GetBl(sequence).ExecuteQuery();
+
             var cmdProc = WorkingContext.GetDlc<ICommandProcessor>();
             var subCommand = cmdProc.CreateCommand("PlcSim.Sequence.ImportTrace");
             subCommand.Arguments = new NameObjectCollection {

@@ -263,6 +263,9 @@ namespace Siemens.Welrator.PlcSim.Application.CommandHandlers
             // dropped.
             var objFrame = NewTable();
             if (objFrame == null) return;
+            // The creation command works on the sequence's loaded rows (its end row follows the last step), as the
+            // workbook import into a new sequence does.
+            PlcSim.Application.SequenceTable.DomainGrid.SequenceRows.GetBl(objFrame).ExecuteQuery();
 
             var commandProcessor = WorkingContext.GetDlc<ICommandProcessor>();
             var createTestCommand = commandProcessor.CreateCommand("PlcSim.RecordPlayback.CreateSequence");
