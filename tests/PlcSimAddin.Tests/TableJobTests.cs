@@ -26,6 +26,31 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Bool" + Environment.NewLine, output);
         }
 
+        [Fact]
+        public void AFormatChangedInItsCellGivesTheRowTheFormatsSliderRange()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slider-range.xlsx");
+            File.Delete(file);
+            string output = PlatformHostRun.Script("slider-range.txt");
+
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Decimal Unsigned" + Environment.NewLine, output);
+            Assert.Contains("%QB6|Decimal Unsigned||||||||||0|False|||0|255|", Cells(file));
+            Assert.EndsWith("%MD16|Decimal Signed||||||||||0|False|||-2147483648|2147483647", Cells(file));
+        }
+
+        [Fact]
+        public void ASimTableExportedAndImportedBackKeepsItsModifyValueAndSliderRange()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            File.Delete(Path.Combine(folder, "roundtrip.xlsx"));
+            File.Delete(Path.Combine(folder, "roundtrip-again.xlsx"));
+            string output = PlatformHostRun.Script("workbook-roundtrip.txt");
+
+            Assert.Contains("> property PlcSim.SimTable.Adapter.Modify @SimTableRow[2]" + Environment.NewLine + "property: PlcSim.SimTable.Adapter.Modify = -777" + Environment.NewLine, output);
+            // exported again: the imported row (the last) as the first
+            Assert.EndsWith("%QW8|Decimal Signed||||||||||-777|True|||-32768|32767", Cells(Path.Combine(folder, "roundtrip-again.xlsx")));
+        }
+
         // The texts of a workbook's cells (SpreadsheetML), joined by "|".
         private static string Cells(string workbook)
         {
@@ -71,6 +96,15 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: PlcSim.Sequence.Adapter.Action = Set to value" + nl, output);
             Assert.Contains("compact side: Modifications = 2" + nl, output);
             Assert.Contains("error: No object @SequenceRow[5]", output);
+        }
+
+        [Fact]
+        public void AnInputWordModifiedWhileRecordingIsRecordedWithItsValue()
+        {
+            string output = PlatformHostRun.Script("record-input.txt", "PlcSimPoweredOn");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("property: Address = %IW52:P" + nl + "> property ActionParameter @SequenceGridRow[2]" + nl + "property: ActionParameter = 2565" + nl, output);
         }
 
         [Fact]
