@@ -213,6 +213,32 @@ namespace AutomationInterface.Tests
         }
 
         /// <summary>
+        /// Two blocks of one chart on a task no other chart uses: an import with deletion at the target that drops one of them
+        /// leaves the task to the other, and the export names it as that block's main task.
+        /// </summary>
+        [Fact]
+        public void BlocksOfOneChartOnOneTask_OneDroppedByAnImport_TheOtherKeepsTheTask()
+        {
+            ICoreObject plc = Controller("PLC_R");
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Press";
+            IDomainObject declarations = TypeAndTask(plc, "Slow"), blocks = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
+            foreach (string name in new[] { "P1", "P2" })
+            {
+                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
+                block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
+                Assert.True(((IStatement)blocks.CreateChild(block).Object.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, "Slow").IsOK);
+            }
+            string file = Path.Combine(Exchange.Folder, "Slow-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            EditData(file, data => data.Descendants("Object").Where(o => (string)o.Attribute("Name") == "P2").Remove());
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            Assert.Equal("Press/P1:Motor IN1=0 IN2=0 task Slow", Blocks(plc));
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            Assert.Equal(new[] { "Slow" }, Programs(file).Descendants("Relation").Where(r => (string)r.Attribute("Name") == "MainTask").Select(r => (string)r.Attribute("Object")));
+        }
+
+        /// <summary>
         /// A chart's blocks of a type, connected (each one's output to the other's input; S2's output also has an operand;
         /// S3's input is linked to a global symbol by its path, a symbolic reference: a feature of the target), a text
         /// block in a partition and the chart's interface variable are exported and imported into a controller that

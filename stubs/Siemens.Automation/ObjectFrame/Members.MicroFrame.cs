@@ -27,11 +27,14 @@ namespace Siemens.Automation.ObjectFrame
     public partial class CoreObjectCollection : System.Collections.ICollection, IFixedIndexCollectionMergeSupport
     {
         private readonly bool m_FixedIndex;
+        private readonly CoreObject m_Owner;
+        private readonly object m_Relation;
 
         /// <summary>A live collection: it is the object's own list of links in one relation, so what is written through
-        /// it (by index, or an empty slot that keeps the indexes after it) is the relation's content. In a fixed-index
-        /// relation a removed link leaves its slot empty.</summary>
-        internal CoreObjectCollection(System.Collections.Generic.List<ICoreObject> links, bool fixedIndex) { m_Items = links; m_FixedIndex = fixedIndex; }
+        /// it (by index, or an empty slot that keeps the indexes after it) is the relation's content; a link inserted or
+        /// removed through it is linked or unlinked as the object's own AddLink/RemoveLink do (the inverse link too). In a
+        /// fixed-index relation a removed link leaves its slot empty.</summary>
+        internal CoreObjectCollection(CoreObject owner, object relation, System.Collections.Generic.List<ICoreObject> links, bool fixedIndex) { m_Owner = owner; m_Relation = relation; m_Items = links; m_FixedIndex = fixedIndex; }
 
         public int AddNull()
         {

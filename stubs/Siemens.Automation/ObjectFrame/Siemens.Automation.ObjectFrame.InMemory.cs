@@ -404,7 +404,7 @@ namespace Siemens.Automation.ObjectFrame
             return (Links(relation, false) ?? Enumerable.Empty<ICoreObject>()).Where(o => !o.IsDeleted);
         }
 
-        private int Insert(object relation, ICoreObject target, int index)
+        internal int Insert(object relation, ICoreObject target, int index)
         {
             var links = Links(relation, true);
             if (index < 0 || index > links.Count) index = links.Count;
@@ -414,7 +414,7 @@ namespace Siemens.Automation.ObjectFrame
             return index;
         }
 
-        private void Remove(object relation, ICoreObject target)
+        internal void Remove(object relation, ICoreObject target)
         {
             var links = Links(relation, false);
             if (links == null || !links.Remove(target)) return;
@@ -435,7 +435,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject GetLinkedObject(string relation) => Linked(relation).FirstOrDefault();
         public ICoreObject GetLinkedObject(string relation, GetLinkedObjectsFlags flags) => GetLinkedObject(relation);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation) => new CoreObjectCollection(Linked(relation));
-        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Links(relation, true), ((RelationInfo)m_Context.Meta.GetRelation(relation)).IsFixedIndex);
+        public ICoreObjectCollection GetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => new CoreObjectCollection(this, relation, Links(relation, true), ((RelationInfo)m_Context.Meta.GetRelation(relation)).IsFixedIndex);
         public ICoreObjectCollection GetLinkedObjects(string relation) => new CoreObjectCollection(Linked(relation));
         public ICoreObjectCollection GetLinkedObjects(string relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation);
@@ -551,14 +551,14 @@ namespace Siemens.Automation.ObjectFrame
 
         public void Insert(int index, ICoreObject item)
         {
-            m_Items.Insert(index, item);
+            if (m_Owner != null) m_Owner.Insert(m_Relation, item, index); else m_Items.Insert(index, item);
             Raise(new CoreObjectCollectionEventArgs(CollectionEventReason.Added, item, -1, index));
         }
 
         public void RemoveAt(int index)
         {
             var item = m_Items[index];
-            if (m_FixedIndex) m_Items[index] = null; else m_Items.RemoveAt(index);
+            if (m_FixedIndex) m_Items[index] = null; else if (m_Owner != null) m_Owner.Remove(m_Relation, item); else m_Items.RemoveAt(index);
             Raise(new CoreObjectCollectionEventArgs(CollectionEventReason.Removed, item, index, -1));
         }
 
