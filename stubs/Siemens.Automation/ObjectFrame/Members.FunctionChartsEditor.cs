@@ -3,6 +3,7 @@
 // scope, the scope object's subtree (an object's own scope is its parent); a value in use gets the next free "_<n>" suffix.
 // Nothing is reserved, so ReleaseValue has nothing to do. A core object's properties (its IPropertyContainer service, where
 // no business logic gives one) are its attributes, named "<attribute set>.<attribute>".
+// A core object's links in one relation, asked for with a type filter, are a collection that follows the relation.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -83,6 +84,27 @@ namespace Siemens.Automation.ObjectFrame
     {
         internal IPropertyContainer AttributeProperties => new AttributePropertyContainer(this);
 
+        // The collections handed out for a relation with a type filter follow it (044's dynamic collections, the chart
+        // editor's, are built on them): a link added or removed changes them and they tell their listeners.
+        private readonly List<KeyValuePair<object, WeakReference<CoreObjectCollection>>> m_Following = new List<KeyValuePair<object, WeakReference<CoreObjectCollection>>>();
+
+        private CoreObjectCollection Following(object relation, Func<ICoreObject, bool> match)
+        {
+            var collection = new CoreObjectCollection(() => Linked(relation).Where(match));
+            m_Following.Add(new KeyValuePair<object, WeakReference<CoreObjectCollection>>(RelationKey(m_Context, relation), new WeakReference<CoreObjectCollection>(collection)));
+            return collection;
+        }
+
+        private void Follow(object relation)
+        {
+            object key = RelationKey(m_Context, relation);
+            m_Following.RemoveAll(f => !f.Value.TryGetTarget(out CoreObjectCollection c) || !c.Follows);
+            foreach (var f in m_Following.Where(f => Equals(f.Key, key)).ToList())
+            {
+                if (f.Value.TryGetTarget(out CoreObjectCollection collection)) collection.Refresh();
+            }
+        }
+
         private sealed class AttributePropertyContainer : IPropertyContainer
         {
             private readonly CoreObject m_Owner;
@@ -122,6 +144,25 @@ namespace Siemens.Automation.ObjectFrame
             public void SetValueWithoutCommand(object value) { m_Owner.SetAttributeValue(m_Set, m_Name, value); PropertyChanged?.Invoke(this, new PropertyAdapterUpdateEventArgs(true, false)); }
             public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged;
             public object GetService(Type serviceType) => null;
+        }
+    }
+
+    public partial class CoreObjectCollection
+    {
+        private Func<IEnumerable<ICoreObject>> m_Source;
+
+        internal CoreObjectCollection(Func<IEnumerable<ICoreObject>> source) : this(source()) { m_Source = source; }
+
+        internal bool Follows => m_Source != null;
+
+        // Reads the relation again (a new list: enumerations under way go on over the old one) and tells what changed.
+        internal void Refresh()
+        {
+            List<ICoreObject> old = m_Items;
+            m_Items = new List<ICoreObject>(m_Source());
+            var hints = old.Where(o => !m_Items.Contains(o)).Select(o => new CoreObjectCollectionEventArgs(CollectionEventReason.Removed, o, old.IndexOf(o), -1))
+                .Concat(m_Items.Where(o => !old.Contains(o)).Select(o => new CoreObjectCollectionEventArgs(CollectionEventReason.Added, o, -1, m_Items.IndexOf(o)))).ToList();
+            if (hints.Count > 0) CollectionChangedEvent?.Invoke(this, new Events.CoreObjectCollectionChangedEventArgs(hints));
         }
     }
 }

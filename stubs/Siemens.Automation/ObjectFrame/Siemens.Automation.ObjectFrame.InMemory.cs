@@ -411,6 +411,7 @@ namespace Siemens.Automation.ObjectFrame
             links.Insert(index, target);
             if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other && !other.Linked(inverse).Contains(this)) other.Insert(inverse, this, -1);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, true));
+            Follow(relation);
             return index;
         }
 
@@ -421,6 +422,7 @@ namespace Siemens.Automation.ObjectFrame
             if (target is CoreObject child && child.m_Parent == this) child.m_Parent = null;
             if (m_Context.CorePersistence.CoreMeta.GetInverse(relation) is RelationId inverse && target is CoreObject other) other.Remove(inverse, this);
             m_Context.CorePersistence.NotificationService.Publish(new ObjectChanges(this).LinkChanged(RelationOf(relation), target, false));
+            Follow(relation);
         }
 
         internal void AddChild(RelationId relation, CoreObject child, int index)
@@ -444,7 +446,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type) => new CoreObjectCollection(Linked(relation).Where(o => o.IsTypeOf(type)));
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo type, GetLinkedObjectsFlags flags) => GetLinkedObjects(relation, type);
         public ICoreObjectCollection GetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => TryGetLinkedObjects(relation, types, flags);
-        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => new CoreObjectCollection(Linked(relation).Where(o => types == null || types.Any(o.IsTypeOf)));
+        public ICoreObjectCollection TryGetLinkedObjects(RelationId relation, IObjectTypeInfo[] types, GetLinkedObjectsFlags flags) => Following(relation, o => types == null || types.Any(o.IsTypeOf));
         public int AddLink(RelationId relation, ICoreObject target) => InsertLink(relation, target, -1);
         public int AddLink(string relation, ICoreObject target) => Insert(relation, target, -1);
         public void AddLinks(RelationId relation, ICoreObject[] targets) { foreach (var target in targets) Insert(relation, target, -1); }
@@ -526,7 +528,7 @@ namespace Siemens.Automation.ObjectFrame
 
     public partial class CoreObjectCollection : ICoreObjectCollection
     {
-        private readonly List<ICoreObject> m_Items;
+        private List<ICoreObject> m_Items;
 
         public CoreObjectCollection() { m_Items = new List<ICoreObject>(); }
         public CoreObjectCollection(IEnumerable<ICoreObject> items) { m_Items = new List<ICoreObject>(items); }
@@ -547,7 +549,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject[] ToArray() => m_Items.ToArray();
         public IEnumerator<ICoreObject> GetEnumerator() => m_Items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public void Dispose() { }
+        public void Dispose() => m_Source = null;
 
         public void Insert(int index, ICoreObject item)
         {

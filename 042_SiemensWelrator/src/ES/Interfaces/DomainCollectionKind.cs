@@ -29,7 +29,7 @@ namespace Siemens.Welrator.ES.Interfaces
       Effective = Temporary,
       Default = Snapshot,
       All = Snapshot,
-      Cursor = Snapshot,
+      Cursor = Dynamic,
       Valid = Snapshot,
       Result = Snapshot,
       FastReadOnly = Snapshot,
