@@ -10,8 +10,9 @@ namespace Siemens.Automation.MicroFrame
 		/// </summary>
 		None	= 0x0000,
 		Dynamic	= 0x0001,
-		// The names the 044 callers use for a snapshot: it holds the live links only, with no groups.
-		NoGroups = None,
+		// The names the 044 callers use: NoGroups for its exact (dynamic) collections; Filter and SkipDeleted for a
+		// snapshot, which holds the live links only.
+		NoGroups = Dynamic,
 		Filter = None,
 		SkipDeleted = None,
 	}

@@ -238,6 +238,7 @@ namespace Siemens.Automation.Basics
         }
         public string Type { get; private set; }
         public string Data { get; private set; }
+        public string ObjectResolver => null;
     }
 
     public partial interface IActiveView

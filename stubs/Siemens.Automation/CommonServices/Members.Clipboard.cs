@@ -32,6 +32,11 @@ namespace Siemens.Automation.CommonServices.ClipboardService
         void Close();
     }
 
+    public partial interface IClipboardFormattable
+    {
+        string ObjectResolver { get; }
+    }
+
     public partial interface IIndependentFormatter
     {
         IList<IClipboardTypeDescriptor> ClipboardTypeDescriptors { get; }
@@ -174,8 +179,14 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             {
                 m_Descriptors.Add(descriptor = new ClipboardTypeDescriptor(type, ClipboardTypeDescriptorDisposition.ClipboardData | ClipboardTypeDescriptorDisposition.ObjectType));
             }
-            m_Objects.Add(new TargetClipboardObject(formattable, roles, descriptor));
+            m_Objects.Add(new TargetClipboardObject(Resolve(formattable, descriptor) ?? formattable, roles, descriptor));
         }
+
+        internal IWorkingContext WorkingContext { get; set; }
+
+        // The object a formattable stands for is the one its object resolver (a DLC) gives; where it gives none, the formattable.
+        private object Resolve(IClipboardFormattable formattable, IClipboardTypeDescriptor descriptor)
+            => formattable.ObjectResolver != null && WorkingContext?.DlcManager.Load(formattable.ObjectResolver) is IObjectResolver resolver ? resolver.ResolveObject(WorkingContext, formattable, descriptor) : null;
 
         public ITargetClipboardObjectList GetClipboardObjects(ClipboardObjectRoleFilter filter = ClipboardObjectRoleFilter.MatchAll)
         {
@@ -256,7 +267,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             var formatter = SharedDataObject.GetData(IndependentFormat) as IIndependentFormatter;
             if (formatter == null)
             {
-                SharedDataObject.SetData(IndependentFormat, formatter = new IndependentFormatter());
+                SharedDataObject.SetData(IndependentFormat, formatter = new IndependentFormatter { WorkingContext = (ClipboardService as IDlc)?.WorkingContext });
             }
             return formatter;
         }

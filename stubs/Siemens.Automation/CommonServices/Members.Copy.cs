@@ -88,5 +88,5 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 namespace Siemens.Automation.ObjectFrame
 {
     // A core object goes on the clipboard as itself.
-    public partial class CoreObject : CommonServices.ClipboardService.IClipboardFormattable { }
+    public partial class CoreObject : CommonServices.ClipboardService.IClipboardFormattable { public string ObjectResolver => null; }
 }

@@ -139,11 +139,17 @@ namespace Siemens.Automation.ObjectFrame.Notification
                 ModelChangeTypes matching = subscription.ChangeTypes & notified.ChangeTypes;
                 if (!typeMatches || matching == ModelChangeTypes.None || !subscription.Watches(changes.CoreObject)) continue;
                 System.Action deliver = () => { if (m_Subscriptions.ContainsKey(entry.Key)) subscription.Handler(subscription.NotificationType, matching, new ModelChanges(entry.Key, notified)); };
-                // A deletion reaches NotifyChanged subscribers when the command that deletes ends, after its own work.
-                if (changes.IsDeleted && subscription.NotificationType == NotificationType.NotifyChanged && CommonServices.Undo.UndoManager.Current is CommonServices.Undo.UndoManager undo) undo.AtCommandEnd(deliver);
+                // A deletion reaches NotifyChanged subscribers when the command that deletes ends, after its own work; so does
+                // a change of the micro-object store's data (its expando attribute sets) its Read subscribers: the store
+                // ignores notifications that come in the middle of its write.
+                if ((changes.IsDeleted && subscription.NotificationType == NotificationType.NotifyChanged || subscription.NotificationType == NotificationType.Read && IsMicroData(changes))
+                    && CommonServices.Undo.UndoManager.Current is CommonServices.Undo.UndoManager undo) undo.AtCommandEnd(deliver);
                 else deliver();
             }
         }
+
+        private static bool IsMicroData(ObjectChanges changes)
+            => changes.GetChangedAttributes().Any(a => a.AttributeSetInfo?.FullName == typeof(IAttributes).FullName || a.AttributeSetInfo?.FullName == typeof(IRelations).FullName);
     }
 
     public partial class ModelChanges : IModelChanges
