@@ -311,12 +311,14 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     public partial class ClipboardSiteUtility : IClipboardUtility
     {
         private readonly bool m_IsSource;
+        private readonly string m_SourceOperation;
 
-        public ClipboardSiteUtility(IWorkingContext workingContext, IFormatterCache formatterCache, bool isSource)
+        public ClipboardSiteUtility(IWorkingContext workingContext, IFormatterCache formatterCache, bool isSource, string sourceOperation = null)
         {
             WorkingContext = workingContext;
             FormatterCache = formatterCache;
             m_IsSource = isSource;
+            m_SourceOperation = sourceOperation;
         }
 
         public IWorkingContext WorkingContext { get; private set; }
@@ -338,9 +340,10 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             }
         }
 
+        // A drop's operation is the one its paste command names (SourceOperation, from the drop's effect); else the data's.
         public Operation TargetOperation
         {
-            get { return FormatterCache?.SharedDataObject?.GetData(global::Siemens.Automation.CommonServices.ClipboardService.FormatterCache.OperationFormat) is Operation operation ? operation : Operation.Copy; }
+            get { return Enum.TryParse(m_SourceOperation, out Operation dropped) ? dropped : FormatterCache?.SharedDataObject?.GetData(global::Siemens.Automation.CommonServices.ClipboardService.FormatterCache.OperationFormat) is Operation operation ? operation : Operation.Copy; }
         }
 
         public T GetService<T>() where T : class
@@ -386,7 +389,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
         {
             var formatterCache = command.Arguments == null ? null : command.Arguments["FormatterCache"] as IFormatterCache;
             return formatterCache != null
-                ? new ClipboardSiteUtility(command.WorkingContext, formatterCache, false)
+                ? new ClipboardSiteUtility(command.WorkingContext, formatterCache, false, command.Arguments["SourceOperation"] as string)
                 : CreateDestinationSiteUtility(command.WorkingContext);
         }
 
