@@ -102,7 +102,7 @@ namespace Siemens.Automation.Basics.Browsing
         object Evaluate(IBrowsable browsable);
     }
 
-    public partial interface IDomainContext
+    public partial interface IDomainContext : IServiceProvider
     {
         IBrowsableCollection AdditionalModelContent { get; }
         NameObjectCollection Arguments { get; }
