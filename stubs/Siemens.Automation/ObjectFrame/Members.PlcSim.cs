@@ -41,7 +41,7 @@ namespace Siemens.Automation.ObjectFrame
             m_Context.CorePersistence.NotificationService.Publish(new Notification.ObjectChanges(this).Created());
         }
 
-        private sealed class UndoUnit : CommonServices.Undo.IUndoUnit
+        internal sealed class UndoUnit : CommonServices.Undo.IUndoUnit
         {
             private readonly Action<CommonServices.Undo.IUndoManager> m_Do;
 

@@ -537,7 +537,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public int Count => m_Items.Count;
         public bool IsReadOnly => false;
-        public ICoreObject this[int index] { get => m_Items[index]; set => m_Items[index] = value; }
+        public ICoreObject this[int index] { get => m_Items[index]; set { RecordSlot(index, m_Items[index]); m_Items[index] = value; } }
         public ICoreObject GetAt(int index) => m_Items[index];
         public ObjectId GetIdAt(int index) => m_Items[index]?.Id ?? ObjectId.Null;
         public int IndexOf(ICoreObject item) => m_Items.IndexOf(item);
@@ -560,6 +560,7 @@ namespace Siemens.Automation.ObjectFrame
         public void RemoveAt(int index)
         {
             var item = m_Items[index];
+            RecordSlot(index, item);
             if (m_FixedIndex) m_Items[index] = null; else if (m_Owner != null) m_Owner.Remove(m_Relation, item); else m_Items.RemoveAt(index);
             Raise(new CoreObjectCollectionEventArgs(CollectionEventReason.Removed, item, index, -1));
         }
