@@ -78,6 +78,14 @@ namespace Siemens.Automation.FrameApplication
                 {
                     frame.ShowWindow();
                 }
+                else
+                {
+                    // The frame's window opens with the frame; its view goes into it once the group is initialised. (Mapped
+                    // only then, after the views' initialisation, the window took long enough for the timers a view armed
+                    // there to come due together: Mono's timer loop skips the timer after one that stops itself, and the
+                    // chart editor's first route could run before its blocks were placed.)
+                    frame.FrameControl.Show();
+                }
                 return frame;
             }
 
@@ -151,7 +159,7 @@ namespace Siemens.Automation.FrameApplication
 
             internal void ShowWindow()
             {
-                if (IsClosed || m_Window.Visible)
+                if (IsClosed || m_Window.Visible && View.Control?.Parent == m_Window)
                 {
                     return;
                 }
