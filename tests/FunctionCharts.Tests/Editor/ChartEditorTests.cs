@@ -1,12 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.ClipboardService;
 using Siemens.Automation.FrameApplication;
+using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
+using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
+using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
+using Siemens.MC.Drives.Dcc.Openness;
+using Siemens.MC.Drives.Dcc.Openness.Roles;
 using Siemens.Welrator.ES.Interfaces;
 using Siemens.Welrator.FunctionCharts.Editor;
 using Siemens.Welrator.FunctionCharts.Editor.Interfaces;
+using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
@@ -66,6 +76,128 @@ namespace FunctionCharts.Tests.Editor
             Assert.Equal(new[] { "Margin-0-L", "Margin-0-R" }, Enumerable.Range(0, shown.GetChildCount()).Select(i => shown.GetChild(i).Name));
             group.Close();
         }
+
+        /// <summary>
+        /// Job 11: a DCC chart with blocks and a wire (made through DCC's chart role behind the licence) opens in the chart
+        /// editor and is edited there: blocks inserted from the used-instructions palette and from DCC's instruction
+        /// library, an output connected to an input in the kernel's connect mode, a block moved by a drag, deleted with
+        /// Common.Delete and the delete undone.
+        /// </summary>
+        [Fact]
+        public void BehindTheLicence_ADccChartWithBlocksIsEditedInTheChartEditor()
+        {
+            var factory = Siemens.Automation.Basics.Extensions.BasicsExtensions.GetService<CompoundFactory>(ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, m_Host.Find("Drive_1/Servo_1")));
+            var chart = (ChartRole)Dcc(new ChartContainerRole(new ChartContainerAvailabilityProxy(factory.CreateDriveObject(m_Host.Find("Drive_1/Servo_1"), null)), m_Host.WorkingContext),
+                "Common.Create", "AggregationName", "Charts", "Initializer", new Dictionary<string, object> { ["Name"] = "Ramp" }).ReturnValue;
+            RoleBase Block(string type) => (RoleBase)Dcc(chart, "Common.Create", "AggregationName", "Blocks", "Initializer", new Dictionary<string, object> { ["BlockType"] = type }).ReturnValue;
+            RoleBase PinRole(RoleBase block, int index) => block.GetRelatedObjects(new[] { "Pins" }, null, null, null, BrowsableCollectionBehavior.Default).Cast<RoleBase>().ElementAt(index);
+            RoleBase add = Block("ADD"), limiter = Block("LIM");
+            Dcc(PinRole(add, 2), "Openness.Connect", "Parameters", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("partner", PinRole(limiter, 0)) });
+            var ramp = (UChart)chart.DccObject;
+
+            CfcEditor cfc = Open(ramp.CfcBody, out IChartLogic chartLogic, out IEditorFrameGroup group);
+            IEditorKernelBase kernel = cfc.Editor;
+            ITestObject Shown(string name) => Children(kernel.GetAccessibilityObject()).FirstOrDefault(b => Children(b).Select(c => c.Name + "=" + c.Value).ToList().Contains("FunctionCharts.Name=" + name));
+            Rectangle Pin(string block, string pin) => Children(Shown(block)).First(c => c.Name == pin).Bounds;
+            Point Row(string block, string pin) => new Point(Pin(block, pin).X + Pin(block, pin).Width / 2, Pin(block, pin).Y + Pin(block, pin).Height / 2);
+            IEL El(string name) => cfc.LogObject.GetChildren().First(e => e.GetAttribute<string>("FunctionCharts.Name", false) == name);
+            int Wired(string block, string pin) => ((UBlockPin)ramp.Blocks.Single(b => b.Name == block).Pins.Single(p => p.Name == pin)).Connections.Count();
+            Assert.NotNull(Shown("add_1"));
+            Assert.NotNull(Shown("lim_1"));
+            // placed and routed on opening: the wire runs from ADD's output row down to LIM's input row
+            Rectangle wire = Children(kernel.GetAccessibilityObject()).Single(w => w.Name.StartsWith("Wire_")).Bounds;
+            Assert.Equal((Pin("add_1", "Y").Top, Pin("lim_1", "X").Bottom), (wire.Top, wire.Bottom));
+
+            // Insert: the used ADD from the used-instructions palette (as its double click does), MUL from DCC's instruction
+            // library (as its palette's Enter key does: the type's copy data dropped on the chart through the editor)
+            Assert.True(cfc.CreateControlFromClipboardSource(chartLogic.GetUsedElements().Single(e => e.Id == "ADD")));
+            var clipboard = (IClipboardService)m_Host.WorkingContext.DlcManager.Load(ClipboardUtility.ClipboardDlcId);
+            IFormatterCache cache = clipboard.CreateFormatterCache(Operation.Copy);
+            ramp.UChartContainer.DcbTypeCatalog.LibBlockGridCollection.OfType<DcbLibFamily>().SelectMany(f => f.DcbTypes).First(t => t.Name == "MUL").ProvideCopyData(cache, false);
+            var chartObject = (IDomainObject)chartLogic.GetService(typeof(IDomainObject));
+            ((IClipboardTarget)((IServiceProvider)cfc.ParentEditor).GetService(typeof(IClipboardTarget))).DoDragDrop(chartObject, chartObject,
+                new DragEventArgs(cache.SharedDataObject, 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy), cache, PasteBehaviour.Copy, MouseButton.Property, null);
+            Pump(300);
+            Assert.NotNull(Shown("add_2"));
+            Assert.NotNull(Shown("mul_1"));
+
+            // Connect: C on the output's row, then the input
+            Mouse(kernel, Row("add_2", "Y"));
+            kernel.DoKeyUp(new KeyEventArgs(Keys.C));
+            Mouse(kernel, Row("mul_1", "X1"));
+            Assert.Equal(1, Wired("mul_1", "X1"));
+            Assert.Equal(2, Children(kernel.GetAccessibilityObject()).Count(w => w.Name.StartsWith("Wire_")));
+
+            // Move: the drag's data, as the system's drag and drop carries it, dropped at another place of the chart
+            cfc.GetClipboardObject(new List<IEL> { El("add_1") }, out IDataObject dragged, out DragDropEffects effects, Keys.None);
+            var drop = new ExtendedDragEventArgs(900, 600, effects, dragged, effects, 1, Keys.None);
+            kernel.DoDragEnter(drop);
+            kernel.DoDragOver(drop);
+            kernel.DoDragDrop(drop);
+            Pump(300);
+            Assert.Equal(new[] { "add_1", "lim_1", "add_2", "mul_1" }, ramp.Blocks.Select(b => b.Name));
+            Assert.Equal(new Point(900, 602), Shown("add_1").Bounds.Location);
+
+            // Delete (Common.Delete, as the kernel's delete sends it), then undo: the block comes back with its wire
+            cfc.DeleteObjects(new List<IEL> { El("add_2") });
+            Pump(300);
+            Assert.Null(Shown("add_2"));
+            Assert.Equal(0, Wired("mul_1", "X1"));
+            Assert.Contains("result: Success", m_Host.Run("Application.Undo"));
+            Pump(300);
+            Assert.NotNull(Shown("add_2"));
+            Assert.Equal(1, Wired("mul_1", "X1"));
+            group.Close();
+        }
+
+        /// <summary>The chart opened as EsEditorSnapIns.OpenEditor opens it once the target system has accepted it.</summary>
+        private CfcEditor Open(IDomainObject body, out IChartLogic chartLogic, out IEditorFrameGroup group)
+        {
+            chartLogic = Tools.GetService<IChartLogic>(body);
+            ((IChartAccessControl)chartLogic).GrantAccess();
+            group = ((IViewManager)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            var editor = (IEsEditorInit)((IViewFrame)group.Show("Siemens.Welrator.FunctionCharts.Editor.EsEditor", body)).View;
+            editor.Init(chartLogic, null, group);
+            group.EndInit();
+            editor.Initialized();
+            Pump(500);
+            return Controls((Control)editor).OfType<CfcEditor>().Single();
+        }
+
+        private CommandResult Dcc(RoleBase role, string commandId, params object[] arguments)
+        {
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var named = new Siemens.Automation.Basics.NameObjectCollection { { "AccessRights", new Siemens.Automation.CommonServices.AccessControl.AccessControlResult(Siemens.Automation.CommonServices.AccessControl.AccessRight.Modify) } };
+            for (int i = 0; i < arguments.Length; i += 2)
+            {
+                named.Add((string)arguments[i], arguments[i + 1]);
+            }
+            ICommand command = processor.CreateCommand(commandId, new System.Collections.ArrayList { role }, named, (ICommandTarget)m_Host.WorkingContext.DlcManager.Load("Siemens.MC.Drives.Dcc.Openness.DLCs.CommandTarget"));
+            command.ContextObject = role;
+            return processor.Execute(command).CommandResult;
+        }
+
+        private static void Mouse(IEditorKernelBase kernel, Point at)
+        {
+            var e = new ExtendedMouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0, Keys.None);
+            kernel.DoMouseMove(e);
+            kernel.DoMouseDown(e);
+            kernel.DoMouseUp(e);
+            Pump(100);
+        }
+
+        private static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        private static IEnumerable<ITestObject> Children(ITestObject parent) => Enumerable.Range(0, Math.Max(0, parent.GetChildCount())).Select(parent.GetChild).Where(c => c != null);
 
         private static IEnumerable<Control> Controls(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
     }
