@@ -177,9 +177,10 @@ namespace Siemens.Automation.ObjectFrame.Notification
     {
         public static readonly ModelChangeTypes CreateTypes = ModelChangeTypes.Create | ModelChangeTypes.ObjectCreated | ModelChangeTypes.ObjectCreation
             | ModelChangeTypes.CoreObject | ModelChangeTypes.AttributeSetInstanciated | ModelChangeTypes.StructureChanged;
+        // A deletion changes the object's composition too (CompositionType: the micro-object store's Write notifications ask for it).
         public static readonly ModelChangeTypes DeleteTypes = ModelChangeTypes.Delete | ModelChangeTypes.Deleted | ModelChangeTypes.ObjectDeleted
             | ModelChangeTypes.ObjectsDeleted | ModelChangeTypes.EndDelete | ModelChangeTypes.AttributeSetDeleted | ModelChangeTypes.AttributeSetUninstanciated
-            | ModelChangeTypes.AttributeSetUninstanciating | ModelChangeTypes.CoreObject | ModelChangeTypes.StructureChanged;
+            | ModelChangeTypes.AttributeSetUninstanciating | ModelChangeTypes.CoreObject | ModelChangeTypes.StructureChanged | ModelChangeTypes.CompositionType;
         public static readonly ModelChangeTypes AttributeTypes = ModelChangeTypes.Attribute | ModelChangeTypes.AttributeChanged | ModelChangeTypes.AttributesChanged
             | ModelChangeTypes.AttributeUpdated | ModelChangeTypes.AttributeSetValue | ModelChangeTypes.AttributeSetValueChanged | ModelChangeTypes.ObjectAttributeChanged
             | ModelChangeTypes.Properties | ModelChangeTypes.Value | ModelChangeTypes.Data | ModelChangeTypes.ObjectsChanged | ModelChangeTypes.ModificationToExistingObject

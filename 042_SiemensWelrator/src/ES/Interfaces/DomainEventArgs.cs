@@ -69,13 +69,13 @@ namespace Siemens.Welrator.ES.Interfaces
       }
 
       /// <summary>
-      /// Whether the attribute may have changed: without hints every attribute may have.
+      /// Whether the attribute may have changed: without hints every attribute may have; a deleted object's none.
       /// </summary>
       public bool Contains(int attributeId)
       {
          if (m_Hints == null)
          {
-            return true;
+            return !IsDeleted;
          }
          foreach (DomainAttributeEventArgs hint in m_Hints)
          {
