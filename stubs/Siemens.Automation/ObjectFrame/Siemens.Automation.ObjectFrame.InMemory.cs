@@ -296,7 +296,17 @@ namespace Siemens.Automation.ObjectFrame
 
         public object GetAttributeValue(string attributeSet, string attribute)
             => attribute == "Parent" && attributeSet == typeof(ICoreAttributes).FullName ? GetParent()
-            : m_Attributes.TryGetValue(attributeSet, out var set) && set.TryGetValue(attribute, out var value) ? value : null;
+            : m_Attributes.TryGetValue(attributeSet, out var set) && set.TryGetValue(attribute, out var value) ? Copied(value) : null;
+
+        // A core array read is the reader's own copy, as the persistence hands out values: changed in place (the micro-object
+        // store edits its link lists so), it changes nothing stored, nor the old value a command's undo gives back.
+        private static object Copied(object value)
+        {
+            if (!(value is IList list) || !value.GetType().Name.StartsWith(nameof(CoreArray), StringComparison.Ordinal)) return value;
+            var copy = (IList)Activator.CreateInstance(value.GetType(), list.Count);
+            foreach (object item in list) copy.Add(item);
+            return copy;
+        }
 
         public IEnumerable<KeyValuePair<string, object>> GetAttributeValues(string attributeSet)
             => m_Attributes.TryGetValue(attributeSet, out var set) ? set : Enumerable.Empty<KeyValuePair<string, object>>();
