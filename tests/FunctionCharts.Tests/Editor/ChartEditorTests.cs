@@ -138,15 +138,17 @@ namespace FunctionCharts.Tests.Editor
             Assert.Equal(new[] { "add_1", "lim_1", "add_2", "mul_1" }, ramp.Blocks.Select(b => b.Name));
             Assert.Equal(new Point(900, 602), Shown("add_1").Bounds.Location);
 
-            // Delete (Common.Delete, as the kernel's delete sends it), then undo: the block comes back with its wire
-            cfc.DeleteObjects(new List<IEL> { El("add_2") });
+            // Delete of a block whose input is wired (Common.Delete, as the kernel's delete sends it), then undo: the block
+            // comes back with its wire, in the chart's logic and in the editor (the restored block is selected: its grips have no name)
+            cfc.DeleteObjects(new List<IEL> { El("mul_1") });
             Pump(300);
-            Assert.Null(Shown("add_2"));
-            Assert.Equal(0, Wired("mul_1", "X1"));
+            Assert.Null(Shown("mul_1"));
+            Assert.Single(Children(kernel.GetAccessibilityObject()), w => w.Name.StartsWith("Wire_"));
             Assert.Contains("result: Success", m_Host.Run("Application.Undo"));
             Pump(300);
-            Assert.NotNull(Shown("add_2"));
+            Assert.NotNull(Shown("mul_1"));
             Assert.Equal(1, Wired("mul_1", "X1"));
+            Assert.Equal(2, Children(kernel.GetAccessibilityObject()).Count(w => w.Name?.StartsWith("Wire_") == true));
             group.Close();
         }
 
