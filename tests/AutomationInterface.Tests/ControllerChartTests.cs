@@ -168,16 +168,9 @@ namespace AutomationInterface.Tests
         public void ABlockOnATaskTheControllerLacks_TheOtherBlocksKeepTheirs()
         {
             ICoreObject plc = Controller("PLC_K"), copy = Controller("PLC_L");
-            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
-            chart[DomainObjectIds.Program.Attributes.Name] = "Pack";
-            IDomainObject declarations = TypeAndTask(plc, "Main", "Slow"), blocks = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
-            foreach (string name in new[] { "K1", "K2" })
-            {
-                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
-                block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
-                IDomainObject made = blocks.CreateChild(block).Object;
-                Assert.True(((IStatement)made.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, name == "K1" ? "Slow" : "Main").IsOK);
-            }
+            IDomainObject declarations = TypeAndTask(plc, "Main", "Slow"), blocks = NewChart(declarations, "Pack");
+            MotorOnTask(declarations, blocks, "K1", "Slow");
+            MotorOnTask(declarations, blocks, "K2", "Main");
             string file = Path.Combine(Exchange.Folder, "Tasks-" + Guid.NewGuid().ToString("N") + ".zip");
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             TypeAndTask(copy);
@@ -194,19 +187,9 @@ namespace AutomationInterface.Tests
         {
             ICoreObject plc = Controller("PLC_Q");
             IDomainObject declarations = TypeAndTask(plc, "Fast");
-            foreach (string name in new[] { "Kiln", "Belt" })
-            {
-                var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
-                chart[DomainObjectIds.Program.Attributes.Name] = name;
-                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
-                block[DomainObjectIds.VariableRoot.Attributes.Name] = name.Substring(0, 1) + "1";
-                IDomainObject made = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration).CreateChild(block).Object;
-                Assert.True(((IStatement)made.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, "Fast").IsOK);
-            }
-            string file = Path.Combine(Exchange.Folder, "Fast-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
-            EditData(file, data => data.Descendants("Object").Where(o => (string)o.Attribute("Name") == "B1").Remove());
-            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            MotorOnTask(declarations, NewChart(declarations, "Kiln"), "K1", "Fast");
+            MotorOnTask(declarations, NewChart(declarations, "Belt"), "B1", "Fast");
+            string file = DroppedByAnImport(plc, "B1");
             Assert.Equal("Kiln/K1:Motor IN1=0 IN2=0 task Fast", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             Assert.Equal(new[] { "Fast" }, Programs(file).Descendants("Relation").Where(r => (string)r.Attribute("Name") == "MainTask").Select(r => (string)r.Attribute("Object")));
@@ -220,19 +203,10 @@ namespace AutomationInterface.Tests
         public void BlocksOfOneChartOnOneTask_OneDroppedByAnImport_TheOtherKeepsTheTask()
         {
             ICoreObject plc = Controller("PLC_R");
-            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
-            chart[DomainObjectIds.Program.Attributes.Name] = "Press";
-            IDomainObject declarations = TypeAndTask(plc, "Slow"), blocks = declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
-            foreach (string name in new[] { "P1", "P2" })
-            {
-                var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
-                block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
-                Assert.True(((IStatement)blocks.CreateChild(block).Object.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, "Slow").IsOK);
-            }
-            string file = Path.Combine(Exchange.Folder, "Slow-" + Guid.NewGuid().ToString("N") + ".zip");
-            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
-            EditData(file, data => data.Descendants("Object").Where(o => (string)o.Attribute("Name") == "P2").Remove());
-            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            IDomainObject declarations = TypeAndTask(plc, "Slow"), blocks = NewChart(declarations, "Press");
+            MotorOnTask(declarations, blocks, "P1", "Slow");
+            MotorOnTask(declarations, blocks, "P2", "Slow");
+            string file = DroppedByAnImport(plc, "P2");
             Assert.Equal("Press/P1:Motor IN1=0 IN2=0 task Slow", Blocks(plc));
             Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
             Assert.Equal(new[] { "Slow" }, Programs(file).Descendants("Relation").Where(r => (string)r.Attribute("Name") == "MainTask").Select(r => (string)r.Attribute("Object")));
@@ -377,6 +351,32 @@ namespace AutomationInterface.Tests
             }
             Assert.True(Declarations(plc).CreateChild(type).IsOK);
             return Declarations(plc);
+        }
+
+        /// <summary>A CFC chart of that name in the declarations; its blocks' declaration.</summary>
+        private static IDomainObject NewChart(IDomainObject declarations, string name)
+        {
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = name;
+            return declarations.CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration);
+        }
+
+        /// <summary>A Motor block of that name among the chart's blocks, that task its main task.</summary>
+        private static void MotorOnTask(IDomainObject declarations, IDomainObject blocks, string name, string task)
+        {
+            var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = declarations.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits).Cast<IDomainObject>().Single(t => t.Name == "Motor") };
+            block[DomainObjectIds.VariableRoot.Attributes.Name] = name;
+            Assert.True(((IStatement)blocks.CreateChild(block).Object.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.AssociatedStatement)).SetMainTask(MainTaskMode.UseOtherTask, task).IsOK);
+        }
+
+        /// <summary>The controller exported, the block dropped from the file, and the file imported with deletion at the target; the file.</summary>
+        private static string DroppedByAnImport(ICoreObject plc, string block)
+        {
+            string file = Path.Combine(Exchange.Folder, block + "-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            EditData(file, data => data.Descendants("Object").Where(o => (string)o.Attribute("Name") == block).Remove());
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file, "deleteAtTarget", 1L));
+            return file;
         }
 
         private static IDomainObject Declarations(ICoreObject plc)
