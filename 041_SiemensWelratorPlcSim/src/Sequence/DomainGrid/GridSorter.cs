@@ -79,7 +79,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
                 case "address":
                         // The address comparer receives the address object and its display text as
                         // a pair.
-                        return rows.OrderBy(r => new object[]
+                        return rows.ThenBy(r => new object[]
                                                         {
                                                             r.GetAttributes<IAddress>(),
                                                             addressTypeConverter.ConvertToString(
