@@ -177,6 +177,18 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void ASequenceRowTakenAwayByUndoLeavesTheEditorsGrid()
+        {
+            string output = PlatformHostRun.Script("sequence-row-undo.txt");
+
+            string nl = System.Environment.NewLine, row = "        SequenceRow (SequenceRow)" + nl + "          RowState (RowState)" + nl;
+            string undone = output.Substring(output.IndexOf("> PlcSim.Undo", System.StringComparison.Ordinal));
+            Assert.Contains("      Sequence_1 (Sequence)" + nl + row + row + row + "        Trigger (Trigger)", undone);
+            Assert.Contains("> property Action @SequenceGridRow[3]" + nl + "property: Action = Stop sequence" + nl
+                + "> property Action @SequenceGridRow[4]" + nl + "error: No object @SequenceGridRow[4]" + nl, undone);
+        }
+
+        [Fact]
         public void SequenceTableIsMadeInTheFolderAndPlaybackIsRefusedWithoutASimulation()
         {
             string output = PlatformHostRun.Script("sequences.txt");

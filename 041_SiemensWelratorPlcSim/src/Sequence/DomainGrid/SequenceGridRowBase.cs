@@ -968,6 +968,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
             IModelChanges modelchanges)
         {
             this.FireObjectChangedGridEvent();
+            this.FireObjectDeletedGridEvent();
             this.NotificationService.UnsubscribeNotification(this.DeletedNotificationId);
         }
 

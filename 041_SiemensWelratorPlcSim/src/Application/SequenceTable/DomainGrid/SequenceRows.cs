@@ -718,7 +718,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
 
         private void SequenceRowOnObjectDeletedEvent(object sender, DomainGridObjectEventArgs domainGridObjectEventArgs)
         {
-            var sourceDataGridRow = sender as ISequenceGridRow;
+            var sourceDataGridRow = sender as SequenceGridRowBase;
             if (sourceDataGridRow == null)
                 return;
 
