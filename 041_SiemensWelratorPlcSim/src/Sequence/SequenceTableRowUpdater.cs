@@ -91,7 +91,7 @@ namespace Siemens.Welrator.PlcSim.Sequence
         {
             var sequenceGridRow = Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid.SequenceGridRow.GetBl(row);
             // Only Read and Write rows carry an address to refresh; all others are skipped.
-            if (!IsJobRow(sequenceGridRow)) return;
+            if (sequenceGridRow == null || !IsJobRow(sequenceGridRow)) return;
             var address = row.GetAttributes<BL.ObjectModel.Model.IAddress>();
             // The new address is validated first, then handed to the grid row as its tag.
             var updated = RowUpdateUtility.GetNewAddressWithValidation(address);
