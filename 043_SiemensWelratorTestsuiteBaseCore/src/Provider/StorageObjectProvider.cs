@@ -58,7 +58,7 @@ namespace Siemens.Welrator.Testsuite.Base.CoreStorage.Provider
       return ((object[])((ICoreObject)libraryBrowsable).GetLinkedObjects(LibraryMasterCopyData.VisibleParts)
         .Cast<IBrowsable>()
         .Where(data => data.GetBrowsableType().TypeName.IndexOf(
-          m_ObjectTypeIdentifier, StringComparison.CurrentCultureIgnoreCase) > 0).ToObjectArray()).ToList();
+          m_ObjectTypeIdentifier, StringComparison.CurrentCultureIgnoreCase) >= 0).ToObjectArray()).ToList();
     }
 
     #region Implementation of IDlc
