@@ -60,8 +60,6 @@ namespace EsLog
 		public void enterLogEventString(string entry)
 		{
 
-			m_isStillActive = false;
-
 			if (m_isStillActive == true)
 			{
 				// truncate string after 1000 characters
