@@ -65,7 +65,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
       MultiLanguageString undoText = null;
       if (command != null)
       {
-        object dummy = command.Arguments["UndoText"];
+        object dummy = command.Arguments != null ? command.Arguments["UndoText"] : null;
         if (dummy != null)
         {
           // A value that is not a MultiLanguageString is converted through its string form.
