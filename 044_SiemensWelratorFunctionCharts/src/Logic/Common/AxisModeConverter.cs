@@ -141,8 +141,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         {
             if (value == null)
                 return null;
-            // Only MultiLanguageString input is handled here; any other type makes the cast throw.
+            // An AxisMode is returned as is; input other than MultiLanguageString goes to the base converter.
             // A name matching neither mode returns null.
+            if (value is AxisMode)
+                return value;
+            if (!(value is MultiLanguageString))
+                return base.ConvertFrom(context, culture, value);
             MultiLanguageString name = (MultiLanguageString)value;
             if (name == multiLinear)
                 return AxisMode.Linear;
