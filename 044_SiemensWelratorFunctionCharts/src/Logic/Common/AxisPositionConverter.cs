@@ -116,6 +116,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 
             // Only the two entries created in the constructor are recognized. A value matching
             // neither of them yields null rather than an enum value.
+            if (value is FC.AxisPosition)
+            {
+                return value;
+            }
+            if (!(value is MultiLanguageString))
+            {
+                return base.ConvertFrom(context, culture, value);
+            }
             var multiString = (MultiLanguageString)value;
             if (multiString == multiLeft)
             {
