@@ -172,6 +172,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
                 return value;
             }
 
+            if (!(value is MultiLanguageString))
+            {
+                return base.ConvertFrom(context, culture, value);
+            }
+
             var multiString = (MultiLanguageString)value;
             if (multiString == multiData)
             {
