@@ -200,9 +200,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
 
                 // The stored value is the tab id that was visible when the session was saved, or
-                // 0. Only a stored 2 activates this frame.
+                // 0. Only a stored value equal to this tab's id activates this frame.
                 int activeTabNumber = GetSettingActiveTab(m_PropertyPageInfo.Control.Name);
-                if (activeTabNumber == 2)
+                if (activeTabNumber == m_TabId)
                 {
                     ViewFrame.Activate(true);
                 }
