@@ -156,6 +156,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     }
                     Tracer.Online.Log("End Modify CyclicReader");
                 }
+                else
+                {
+                    // keep the pending modifications for the next batch
+                    m_ScheduledAdds = adds;
+                    m_ScheduledRemoves = removes;
+                }
             }
         }
     }
