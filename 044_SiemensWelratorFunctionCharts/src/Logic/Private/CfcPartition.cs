@@ -450,9 +450,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		private static ObjectParams GetWiringObjectParams( WiringEditorObjectType objectType ) {
 			switch( objectType ) {
-				// A sink connector is created as a variable root and a partition diagram as a call
+				// A source connector is created as a variable root and a partition diagram as a call
 				// line statement. Any other type asserts in debug builds and yields null.
-				case WiringEditorObjectType.SinkConnector: {
+				case WiringEditorObjectType.SourceConnector: {
 						return new ObjectParams( VariableRootClassId );
 				}
 				case WiringEditorObjectType.PartitionDiagram: {
