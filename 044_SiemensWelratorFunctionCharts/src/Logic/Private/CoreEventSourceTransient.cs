@@ -39,7 +39,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
           m_NotificationId = service.SubscribeNotification(
             NotificationType.MergeStart | NotificationType.MergeEnd,
-            ModelChangeTypes.ObjectsChanged,
+            ModelChangeTypes.ObjectsChanged | ModelChangeTypes.LinksChanged,
             m_Parent,
             OnParentChanged);
         }
