@@ -199,6 +199,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public static object ReadFromLocalStorage(ICoreObject/*!*/ owner, string/*!*/ entry)
         {
             var localStorage = owner.GetLinkedObject(LocalStorageData.InRelations.LocalStorage);
+            if (localStorage == null)
+                return null;
+
             var attributeSet = localStorage.GetGenericAttributeSet<ILocalStorageAttributes>(false);
             return attributeSet == null ? null : attributeSet.GetAttribute(entry);
         }
