@@ -30,6 +30,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         bool m_registered_DynamicCoreObjectCollection;
 
         /// <summary>
+        /// The core objects of the rows, in the same order as ItemList.
+        /// </summary>
+        private List<ICoreObject> m_RowCoreObjects = new List<ICoreObject>();
+
+        /// <summary>
         /// Gets the current context core object.
         /// </summary>
         /// <returns>The current context core object.</returns>
@@ -175,6 +180,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             TrendViewGridObjectAxis item = new TrendViewGridObjectAxis(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
                             ItemList.Add(item);
+                            m_RowCoreObjects.Add(coreObject);
                         }
                     }
                     // The subscription is made after the rows are built, so live changes are
@@ -210,6 +216,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             {
                                 TrendViewGridObjectCurve item = new TrendViewGridObjectCurve(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
                                 ItemList.Add(item);
+                                m_RowCoreObjects.Add(coreObject);
                             }
                             else
                             {
@@ -235,6 +242,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             TrendViewGridObjectCurve item = new TrendViewGridObjectCurve(kvp.Value, Policy, null, this, DomainGridContext, DomainGridFactory);
                             ItemList.Add(item);
+                            m_RowCoreObjects.Add(kvp.Value);
                         }
                     }
 
@@ -279,6 +287,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             {
                                 WatchTableGridObjectWatchEntry item = new WatchTableGridObjectWatchEntry(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
                                 ItemList.Add(item);
+                                m_RowCoreObjects.Add(coreObject);
                             }
                             else
                             {
@@ -300,6 +309,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             WatchTableGridObjectWatchEntry item = new WatchTableGridObjectWatchEntry(kvp.Value, Policy, null, this, DomainGridContext, DomainGridFactory);
                             ItemList.Add(item);
+                            m_RowCoreObjects.Add(kvp.Value);
                         }
                     }
 
@@ -391,10 +401,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
                 if(o != null)
                 {
-                    // The object's position in the linked collection is used directly as the row
-                    // index; the bounds check returns null instead of throwing when ItemList is
-                    // shorter than that position.
-                    int index = m_DynamicCoreObjectCollection.IndexOf(o);
+                    // The row is found by its core object; the bounds check returns null instead
+                    // of throwing when ItemList is shorter than that position.
+                    int index = m_RowCoreObjects.IndexOf(o);
                     if (index >= 0)
                     {
                         if(index < ItemList.Count)
@@ -433,6 +442,72 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
             }
             ItemList.Clear();
+            m_RowCoreObjects.Clear();
+        }
+
+        /// <summary>
+        /// Returns the sort key of a core object for the given attribute.
+        /// </summary>
+        private static string GetSortKey(ICoreObject coreObject, string attributeName)
+        {
+            string v = string.Empty;
+            IPropertyAdapter ia = Tools.GetPropertyContainer(coreObject)[attributeName];
+            if (ia != null && ia.PropertyValue != null)
+            {
+                v = ia.PropertyValue.ToString();
+            }
+            return v;
+        }
+
+        /// <summary>
+        /// Returns the row index for a core object added at the given collection position.
+        /// </summary>
+        private int GetRowInsertIndex(ICoreObject coreObject, int position, bool sortable)
+        {
+            SortOrder sortOrder = new SortOrder();
+            if (sortable && GetSortOrders() != null)
+            {
+                foreach (SortOrder so in GetSortOrders())
+                {
+                    if (so.AttributeName != null)
+                    {
+                        sortOrder = so;
+                    }
+                }
+            }
+            for (int i = 0; i < m_RowCoreObjects.Count; i++)
+            {
+                if (sortOrder.AttributeName != null)
+                {
+                    IComparer<KeyValuePair<string, ICoreObject>> sorter = new NaturalOrderStringSorterCoreObjects(sortOrder.Direction);
+                    KeyValuePair<string, ICoreObject> added = new KeyValuePair<string, ICoreObject>(GetSortKey(coreObject, sortOrder.AttributeName), coreObject);
+                    KeyValuePair<string, ICoreObject> row = new KeyValuePair<string, ICoreObject>(GetSortKey(m_RowCoreObjects[i], sortOrder.AttributeName), m_RowCoreObjects[i]);
+                    if (sorter.Compare(added, row) < 0)
+                    {
+                        return i;
+                    }
+                }
+                else if (m_DynamicCoreObjectCollection.IndexOf(m_RowCoreObjects[i]) > position)
+                {
+                    return i;
+                }
+            }
+            return m_RowCoreObjects.Count;
+        }
+
+        /// <summary>
+        /// Returns the index of the first row whose core object is no longer in the collection, or -1.
+        /// </summary>
+        private int FindRemovedRowIndex()
+        {
+            for (int i = 0; i < m_RowCoreObjects.Count; i++)
+            {
+                if (m_DynamicCoreObjectCollection.IndexOf(m_RowCoreObjects[i]) < 0)
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         /// <summary>
@@ -519,10 +594,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             // the hints are still processed.
                             if (coreObject == null) continue;
                             TrendViewGridObjectAxis gridObject = new TrendViewGridObjectAxis(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
-                            // The new row goes in at the same position the core object took in the
-                            // linked collection, so ItemList positions track the collection's
-                            // order.
-                            ItemList.Insert(index, gridObject);
+                            // The new row goes in after the rows of objects that precede it in the
+                            // linked collection.
+                            int row = GetRowInsertIndex(coreObject, index, false);
+                            ItemList.Insert(row, gridObject);
+                            m_RowCoreObjects.Insert(row, coreObject);
                             // When one event adds several objects, only the last added row is kept
                             // for selection and scrolling.
                             m_AddedSelectedObject = gridObject;
@@ -532,7 +608,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             ICoreObject coreObject = m_DynamicCoreObjectCollection[index] as ICoreObject;
                             if(coreObject == null) continue;
                             TrendViewGridObjectCurve gridObject = new TrendViewGridObjectCurve(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
-                            ItemList.Insert(index, gridObject);
+                            int row = GetRowInsertIndex(coreObject, index, true);
+                            ItemList.Insert(row, gridObject);
+                            m_RowCoreObjects.Insert(row, coreObject);
                             m_AddedSelectedObject = gridObject;
                         }
                         else if (Tools.IsTypeOf(ContextCoreObject, WatchTableData.TypeId))
@@ -540,7 +618,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             ICoreObject coreObject = m_DynamicCoreObjectCollection[index] as ICoreObject;
                             if (coreObject == null) continue;
                             WatchTableGridObjectWatchEntry gridObject = new WatchTableGridObjectWatchEntry(coreObject, Policy, null, this, DomainGridContext, DomainGridFactory);
-                            ItemList.Insert(index, gridObject);
+                            int row = GetRowInsertIndex(coreObject, index, true);
+                            ItemList.Insert(row, gridObject);
+                            m_RowCoreObjects.Insert(row, coreObject);
                             m_AddedSelectedObject = gridObject;
                         }
 
@@ -556,15 +636,16 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                     if (e1.Reason == CollectionEventReason.Removed)
                     {
-                        int index = e1.OldPosition;
+                        int index = FindRemovedRowIndex();
+                        if (index < 0) continue;
                         if (Tools.IsTypeOf(ContextCoreObject, TrendViewData.TypeId))
                         {
                             // The row is cast before removal so it can still be disposed after it
                             // has left the list.
                             TrendViewGridObjectAxis item = ItemList[index] as TrendViewGridObjectAxis;
-                            // Removal uses the old position, which assumes ItemList still lines up
-                            // with the collection before this hint.
+                            // The row is found by its core object, which has left the collection.
                             ItemList.RemoveAt(index); 
+                            m_RowCoreObjects.RemoveAt(index);
                             if (item != null)
                             {
                                 item.Dispose();
@@ -574,6 +655,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             TrendViewGridObjectCurve item = ItemList[index] as TrendViewGridObjectCurve;
                             ItemList.RemoveAt(index);
+                            m_RowCoreObjects.RemoveAt(index);
                             if (item != null)
                             {
                                 item.Dispose();
@@ -583,6 +665,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         {
                             WatchTableGridObjectWatchEntry item = ItemList[index] as WatchTableGridObjectWatchEntry;
                             ItemList.RemoveAt(index); 
+                            m_RowCoreObjects.RemoveAt(index);
                             if (item != null)
                             {
                                 item.Dispose();
