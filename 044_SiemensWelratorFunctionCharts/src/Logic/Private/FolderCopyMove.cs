@@ -328,6 +328,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 copyparams.ConflictResolver = conflictResolver;
 
                 m_ProxyCopyLookup = copyparams.CopyLookupContainer;
+                // The sources are registered, so a source left without a copy shows a failed copy.
+                foreach (ICoreObject browsingSource in m_BrowsingSources)
+                {
+                    m_ProxyCopyLookup.RegisterSource(browsingSource);
+                }
                 // Programs' proxies inside copied user folders are registered too, so their copies
                 // can be looked up in LinkBrowsingProxies.
                 foreach (ICoreObject proxy in m_ProxyMapping.Values)
@@ -335,13 +340,21 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     m_ProxyCopyLookup.RegisterSource(proxy);
                 }
 
-                // The copy result is ignored. A user cancel is detected through the resolver
-                // instead.
+                // The copy result is not used. A user cancel is detected through the resolver
+                // instead, and other failures through sources that have no copy in the lookup.
                 _ = destination.Context.CopyObjects(copyparams);
 
                 if (conflictResolver.Resolution == CopyMoveConflictBehavior.Cancel)
                 {
                     return new EsResult(ResultCode.Cancelled);
+                }
+
+                foreach (ICoreObject browsingSource in m_BrowsingSources)
+                {
+                    if (m_ProxyCopyLookup.GetCopy(browsingSource) is null)
+                    {
+                        return EsResult.OperationNotSupported;
+                    }
                 }
 
                 if (move)
