@@ -76,7 +76,18 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         protected override int GetSourceCount()
         {
-            return m_OrgUnitCollection.Count;
+            int count = 0;
+            foreach (var expressionCollection in m_ExpressionCollections)
+            {
+                if (expressionCollection != null)
+                {
+                    foreach (IMicroObject expression in expressionCollection)
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
         }
 
         protected override IEnumerator<IDomainObject> GetSourceEnumerator(DomainCollectionFilter filter)
