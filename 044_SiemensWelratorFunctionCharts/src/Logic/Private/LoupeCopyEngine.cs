@@ -116,7 +116,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 {
                     // The copy may be null. Both the variable root pair and the invocation pair
                     // are still registered, but only a real copy is marked as new.
-                    Invocation newInvocation = DomainFactory.Map<Invocation>(m_CopyLookup.GetCopy(source.MicroObject), false);
+                    Invocation newInvocation = DomainFactory.Map<Invocation>(m_CopyLookup?.GetCopy(source.MicroObject), false);
                     m_Context.AddCopy(source.VariableRoot, newInvocation?.VariableRoot, ((Loupe)m_Context.DestinationRoot).VarDeclaration);
                     m_Context.AddCopy(source, newInvocation, loupeParent);
 
