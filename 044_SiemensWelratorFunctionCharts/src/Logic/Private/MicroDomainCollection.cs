@@ -96,7 +96,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // Objects not of the target type cannot be in the collection and get -1.
                 if (m_TargetTypeId == 0 || domainElement.DomainType.IsTypeOf(m_TargetTypeId))
                 {
-                    return m_MicroCollection.IndexOf(domainElement.MicroObject);
+                    return m_MicroCollection?.IndexOf(domainElement.MicroObject) ?? -1;
                 }
             }
 
