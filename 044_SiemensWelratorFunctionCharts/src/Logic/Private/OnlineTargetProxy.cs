@@ -92,7 +92,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
         m_Disposed = true;
         StopDisconnectTimer();
         m_WatchDispatcher?.Dispose();
+        m_WatchDispatcher = null;
         m_ProbeDispatcher?.Dispose();
+        m_ProbeDispatcher = null;
         m_OnlineTarget?.Dispose();
       }
     }
