@@ -756,9 +756,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                 m_CommandFinished?.Invoke(this, new CommandCancelEventArgs(rootCommand, failed));
 
-                // AllCommandsFinished is posted through the synchronizer, once per batch. The flag
-                // is cleared just before invoking, so a later command can post it again.
-                if (!m_AllCommandsFinishedScheduled && m_AllCommandsFinished != null)
+                // AllCommandsFinished is posted through the synchronizer, once per batch, or raised
+                // at once without one. The flag is cleared just before invoking, so a later command
+                // can post it again.
+                if (m_Synchronizer == null)
+                {
+                    m_AllCommandsFinished?.Invoke(this, EventArgs.Empty);
+                }
+                else if (!m_AllCommandsFinishedScheduled && m_AllCommandsFinished != null)
                 {
                     m_AllCommandsFinishedScheduled = true;
 
