@@ -566,6 +566,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                             {
                                 ulong major;
 
+                                // Comments carry no data flow.
+                                if (DomainObjectTools.IsTypeOf(root, DomainObjectIds.TextBlock.Type))
+                                {
+                                    continue;
+                                }
+
 
                                 IDomainObject sourceObj = root.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
                                 IDomainObject sinkObj = root.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
@@ -578,8 +584,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                 // Each endpoint's representative is lifted to the outermost
                                 // enclosing statement, the level at which the static variables are
                                 // keyed.
-                                sourceVader = GetRootChart(sourceObj.GetRepresentative());
-                                sinkVader = GetRootChart(sinkObj.GetRepresentative());
+                                sourceVader = (sourceObj != null) ? GetRootChart(sourceObj.GetRepresentative()) : null;
+                                sinkVader = (sinkObj != null) ? GetRootChart(sinkObj.GetRepresentative()) : null;
 
                                 // GetRootChart returns null only for a null input, so this check
                                 // catches an endpoint without a representative.
@@ -597,7 +603,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                                 // Connections whose root is not a variable of the static section
                                 // are skipped without error. Optimize_Chart, by contrast, fails on
                                 // an unresolved endpoint.
-                                if (chartVarIndexMap.TryGetValue(sourceVader, out souceIdx) && (chartVarIndexMap.TryGetValue(sinkVader, out sinkIdx)))
+                                if (chartVarIndexMap.TryGetValue(sourceVader, out souceIdx) && (chartVarIndexMap.TryGetValue(sinkVader, out sinkIdx)) && (souceIdx != sinkIdx))
                                 {
                                     {
                                         ulong shiftedSourceIdx = ((ulong)souceIdx) << 32;
