@@ -581,7 +581,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// Access is checked on this program and then on every enclosing program, because the
         /// features of a program are its own plus those of all its ancestors. Once the lock state
         /// is Unlocked, protection is not checked again further up, but IsConstant is still checked
-        /// at every level. The lock state always comes from this instance's chart logic, and it
+        /// at every level. The lock state of each level comes from that program's chart logic, and it
         /// reads as Unknown until GetBodyService has created that chart logic.
         /// </summary>
         public override IEsResult OnAccess(AccessArea area, bool forWrite)
@@ -604,7 +604,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                     if (!unlocked)
                     {
-                        LockState lockState = (m_ChartLogic != null) ? m_ChartLogic.LockState : LockState.Unknown;
+                        LockState lockState = (program.m_ChartLogic != null) ? program.m_ChartLogic.LockState : LockState.Unknown;
                         if (lockState == LockState.Unlocked)
                             unlocked = true;
                         else if (lockState == LockState.Locked || attr.Protection != ProtectionMode.None)
