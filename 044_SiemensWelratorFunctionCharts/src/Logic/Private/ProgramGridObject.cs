@@ -112,6 +112,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 // running in the task without an association (default), or neither (deviant). This
                 // needs a task watcher.
                 case "ControlFlow.OutsideTask":
+                if (m_TaskWatcher == null)
+                {
+                    return string.Empty;
+                }
                 if (m_TaskWatcher.HasTaskAssociation(DomainObject))
                 {
                     return GridResource.GetString("ToolTipMainTask").ToString();
@@ -323,6 +327,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     }
                     break;
                 case "ControlFlow.OutsideTask":
+                    if (m_TaskWatcher == null)
+                    {
+                        break;
+                    }
                     if (m_TaskWatcher.HasTaskAssociation(DomainObject))
                     {
                         value = GridResource.GetString("CellTextMainTask").ToString();
