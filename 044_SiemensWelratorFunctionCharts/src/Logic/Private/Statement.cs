@@ -300,7 +300,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             }
 
             // Ensure that all task substitutes that are associated with the prepared statement will be deleted as well.
-            var taskSubstitutes = CoreObject?.TryGetLinkedObjects(StatementData.TaskSubstitutes, GetLinkedObjectsFlags.Inverse);
+            var taskSubstitutes = CoreObject?.TryGetLinkedObjects(StatementData.TaskSubstitutes, GetLinkedObjectsFlags.None);
             // A statement without a core object schedules no substitute deletion.
             if (taskSubstitutes != null)
             {
