@@ -73,6 +73,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 			if (serviceType == typeof (IDomainContext))
 			{
+				if (m_VariableRoot == null)
+					return null;
 				var context = new DomainContext(m_VariableRoot, m_VariableRoot.GetRepresentative(), ViewName, null);
 				return context.IfValid();
 			}
@@ -140,7 +142,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 						if (commentPropertyAdapter != null)
 						{
 							var comment = (string) commentPropertyAdapter.PropertyValue;
-							if (comment.Length > 0)
+							if (!string.IsNullOrEmpty(comment))
 							{
 								// Only CR-LF pairs become spaces, which keeps the tooltip on one
 								// line. A lone "\n" is left as it is.
@@ -461,6 +463,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			switch(attributeId)
 			{
 				case "FunctionCharts.Name":
+					if (m_VariableRoot == null)
+						return val.GetType();
 					return m_VariableRoot.Name.GetType();
 
 				case "FunctionCharts.Type":
