@@ -142,7 +142,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 return;
             foreach (ArrangeObject sink in act.Sources)
             {
-                if (sink.Index <= act.Index)
+                if (sink.Index < act.Index)
                 {
                     // Places the source first so its column is known.
                     if (sink.XPosition < 0)
