@@ -126,7 +126,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public override bool IsAttributeReadOnly(string attributeId)
         {
-            return false;
+            return true;
         }
 
         public override void SetStringAttribute(string attributeId, string value)
