@@ -22,13 +22,14 @@ namespace FunctionCharts.Tests.Logic
     [Collection("WinForms")]
     public class FolderTests
     {
+        private readonly IDomainObject m_Resource;
         private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
 
         public FolderTests()
         {
             m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
             var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject resource = m_Resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
             ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
                 { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type), FolderParams = new[] { "Group" } });
             Assert.True(created.IsOK, created.ToString());
@@ -75,6 +76,13 @@ namespace FunctionCharts.Tests.Logic
             Assert.Equal(new[] { "Group" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant", "AggregatedFolders"));
             Assert.Equal(new[] { "Chart_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Plant/Group", "OrganizationUnits"));
             Assert.DoesNotContain("Chart_2", m_Host.Tree());
+        }
+
+        [Fact]
+        public void ATrendViewFiledUnderAFolderPathIsCreated()
+        {
+            ICreationResult created = m_Resource.CreateChild(new ObjectParams(DomainObjectIds.TrendView.Type) { FolderParams = new[] { "Group" } });
+            Assert.True(created.IsOK, created.ToString());
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.

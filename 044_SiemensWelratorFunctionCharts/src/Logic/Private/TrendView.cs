@@ -65,7 +65,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				ICoreObject folder = ObjectParams.FolderParams as ICoreObject;
 				// FolderParams is either a folder object or a path of folder names. Anything that
 				// is not a folder is treated as a path resolved below the system folder.
-				if (folder.IsTypeOf( FolderData.TypeId ) == false)
+				if (folder == null || folder.IsTypeOf( FolderData.TypeId ) == false)
 				{
 					folder = Parent.CoreObject.GetSystemFolder( true );
 					folder = FolderHelper.GetFolder( folder, FolderHelper.ValidatePath( ObjectParams.FolderParams as IEnumerable<string> ), true );
