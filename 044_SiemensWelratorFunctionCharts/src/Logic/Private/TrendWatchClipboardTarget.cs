@@ -133,12 +133,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		}
 
 		/// <summary>
-		/// CommandObjects must hold at least one entry because index 0 is read first. A grid object
+		/// The first entry of CommandObjects is used when there is one. A grid object
 		/// argument, when present, takes precedence over it.
 		/// </summary>
 		private static ICoreObject GetTargetFromCommand(ICommand pasteCommand)
 		{
-			ICoreObject coreObject = pasteCommand.CommandObjects[0] as ICoreObject;
+			ICoreObject coreObject = pasteCommand.CommandObjects.Count > 0 ? pasteCommand.CommandObjects[0] as ICoreObject : null;
 			var arg = pasteCommand.Arguments["IDomainGridObject"] as TrendViewGridObjectBase;
 			if (arg != null)
 			{
