@@ -55,7 +55,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				var microObject = DataHelper.ToMicroObject(sourceObject);
 				var linkedObject = microObject.GetLinkedObject(MicroModel.WatchValueData.Relations.Expression);
 				// When the variable is copied along with the entry, no link is set here.
-				if (!copyContext.IsSourceObject(linkedObject.Host))
+				if (linkedObject != null && !copyContext.IsSourceObject(linkedObject.Host))
 				{
 					if (copyContext.Action == Action.Cut)
 					{
