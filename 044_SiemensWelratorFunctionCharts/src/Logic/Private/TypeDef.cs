@@ -278,7 +278,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                 // Shown only when exactly two limits exist, e.g. "Int (0..100)".
                 if (subrange != null && subrange.Count == 2)
-                    s = String.Concat(s, " (", subrange[0].ToString(CultureInfo.InvariantCulture), "..", subrange[1].ToString(CultureInfo.InvariantCulture), ")");
+                    s = String.Concat(s, " (", subrange[0]?.ToString(CultureInfo.InvariantCulture), "..", subrange[1]?.ToString(CultureInfo.InvariantCulture), ")");
             }
 
             return s;
