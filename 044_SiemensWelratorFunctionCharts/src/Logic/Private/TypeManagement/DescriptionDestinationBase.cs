@@ -301,10 +301,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 								// default attribute treatment
 								object oldValue = oldModel.GetAttribute(info.Id);
 								object newValue = newModel.GetAttribute(info.Id);
-								// A value that appears or disappears (null on one side) is not
+								// A value that appears or disappears (null on one side) is
 								// reported. Attributes not listed in this switch are never
 								// compared.
-								if ((oldValue != null) && (newValue != null) && !oldValue.Equals(newValue))
+								if (!object.Equals(oldValue, newValue))
 								{
 									AddAttributeDifference(info, oldValue, newValue);
 								}
