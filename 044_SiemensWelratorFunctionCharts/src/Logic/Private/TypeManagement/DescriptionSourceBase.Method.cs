@@ -145,9 +145,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
         {
           // Each variable instance is found by index in every parent instance's IO list: the new
           // position under the new core model, the old one otherwise. Example: a variable moved
-          // from old index 2 to new index 0 is read at ioVariables[0]. This branch requires a
-          // mapped DestinationObject under the new core model.
-          int position = this.Context.NewCoreModel
+          // from old index 2 to new index 0 is read at ioVariables[0]. A removed variable has no
+          // DestinationObject, so its old position is used.
+          int position = this.Context.NewCoreModel && !this.IsRemoved
             ? this.DestinationObject.NewPosition
             : this.OldPosition;
 
