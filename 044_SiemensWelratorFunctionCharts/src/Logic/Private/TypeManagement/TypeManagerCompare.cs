@@ -103,7 +103,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
 
 
       // Call hook         
-      if ( callHook )
+      if ( callHook && this.TargetSystem != null )
       {
         // The hook's result replaces OK as the starting result handed to the status calculation.
         result = this.TargetSystem.OnTypeUpdate ( HookMode.TypeGroupCompare,
