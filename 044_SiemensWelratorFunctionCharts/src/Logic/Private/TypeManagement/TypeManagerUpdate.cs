@@ -142,10 +142,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
                     //
                     // Call the HookFunctions of all variables, that were effected by the type update.
                     //
-                    if (result.IsNullOrOK())
+                    if (result.IsNullOrOK() && TargetSystem != null)
                     {
-                        // Target hooks run only when every earlier step succeeded; a null result
-                        // counts as success.
+                        // Target hooks run only when every earlier step succeeded and a target
+                        // system is registered; a null result counts as success.
                         result = TargetSystem.OnTypeUpdate(HookMode.Update, DestinationOrganizationUnit);
                     }
                 }
