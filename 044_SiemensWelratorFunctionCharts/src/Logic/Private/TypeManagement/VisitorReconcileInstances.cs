@@ -119,7 +119,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
                 {
                     int index = newInfo.CalcParameterIndex(ix, 0);
                     IMicroObject[] newParameter = parameterParent.Context.CreateVirtualInstances(parameterParent, ParameterParentData.Relations.Parameters, ParameterData.TypeId, index, 1);
-                    Variable.CreateParameters(newParameter[0], ((DomainObject)myDescription.MyMembers[index].NewObject).MicroObject);
+                    Variable.CreateParameters(newParameter[0], ((DomainObject)myDescription.MyMembers[ix].NewObject).MicroObject);
                 }
             }
         }
