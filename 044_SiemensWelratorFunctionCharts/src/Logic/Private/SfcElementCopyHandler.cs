@@ -275,7 +275,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 for (int i = 0; i < typeOrgUnits.Count; i++)
                 {
                     ICoreObject typeOrgUnit = typeOrgUnits[i];
-                    if (renameMapping.TryGetValue(typeOrgUnit, out var newTypeOrgUnit))
+                    if (typeOrgUnit != null && renameMapping.TryGetValue(typeOrgUnit, out var newTypeOrgUnit))
                     {
                         typeOrgUnits[i] = newTypeOrgUnit;
                     }

@@ -52,7 +52,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 					if (!FilterInvocations(loupe, typeIndex).Any())
 					{
 						using var typeOrgUnits = loupe.GetLinkedObjects(CoreLoupeData.TypeOrganizationUnits);
-						((IList)typeOrgUnits).RemoveAt(typeIndex);
+						typeOrgUnits[typeIndex] = null;
 					}
 				});
 			return base.PrepareDelete(deleteSet);
