@@ -136,8 +136,8 @@ int entryIndex=(info .FindEntry (ioIndex));
 if(entryIndex>=(0)){
 int oldCount=(info .GetInstanceCount (entryIndex));
 info .SetInstanceCount (entryIndex,(oldCount-(1)));
-info .Write (parentData);}
-base.ExecuteDelete ();}}
+info .Write (parentData);}}
+base.ExecuteDelete ();}
 public override Siemens.Welrator.FunctionCharts.Logic.Interfaces.IIecTypeInfo GetTypeInfo () {
 return this;}
 public override void OnReferenceAdding (RefTypes type,Expression partner) {
