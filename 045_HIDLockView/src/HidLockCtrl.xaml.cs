@@ -145,7 +145,7 @@ namespace HIDLockView
                 {
                     Process.Start(processPath);
                 }
-                catch(FileNotFoundException)
+                catch(Exception ex) when (ex is FileNotFoundException || ex is Win32Exception)
                 {
                     _instance.SetzeFehler("File not found. Please check installation.", MessageType.Error);
                     _instance.DisplayLockActive = false;
@@ -330,6 +330,8 @@ namespace HIDLockView
             WritePipe(2, active ? 63 : 0);
         }
 
+        private Task _waitTimeWrite = Task.FromResult(0);
+
         private void SetWaittime(int time)
         {
             WritePipe(1, time * 1000);
@@ -431,7 +433,8 @@ namespace HIDLockView
                 time = 300;
             }
 
-            SetWaittime(time);
+            // One write after the other, so the helper program ends with the last value typed.
+            _waitTimeWrite = _waitTimeWrite.ContinueWith(t => SetWaittime(time), TaskScheduler.Default);
 
             InterlockKonfig.Get.WaitTime = time;
             InterlockKonfig.Save();
