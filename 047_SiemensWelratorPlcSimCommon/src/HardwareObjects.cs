@@ -107,6 +107,7 @@ namespace Siemens.Welrator.PlcSim.Common
             {
                 var flDevsParentRid = new Rid(2u);
                 using var conns = GetChildObjectsOfType(flDevsParentRid, 2131u);
+                if (conns != null)
                 foreach (var conn in conns)
                 {
                     // Devices under these objects get the "Local~" prefix.
@@ -114,6 +115,7 @@ namespace Siemens.Welrator.PlcSim.Common
                 }
 
                 using var subnets = GetChildObjectsOfType(flDevsParentRid, 2395u);
+                if (subnets != null)
                 foreach (var subnet in subnets)
                 {
                     // Devices under a subnet are prefixed with its name, e.g. "Net1~Dev1".
@@ -128,6 +130,7 @@ namespace Siemens.Welrator.PlcSim.Common
         private void LoadHardware(Object root, string namePrefix)
         {
             using var devices = GetChildObjectsOfType(root.RID, 2273u);
+            if (devices == null) return;
             Hardware_.AddRange(devices.Select(o => ReadHwObject(o, namePrefix)));
         }
 
