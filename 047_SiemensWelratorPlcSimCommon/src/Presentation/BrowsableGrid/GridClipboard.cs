@@ -74,6 +74,10 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.BrowsableGrid
             using (var destUtility = ClipboardUtility.CreateDestinationSiteUtility(WorkingContext))
             {
                 var objectsOnClipboard = GetObjectsOnClipboard(destUtility.FormatterCache);
+                if (objectsOnClipboard == null)
+                {
+                    return false;
+                }
 
                 // The target falls back from the command object to the first selected row, then to
                 // the first grid row.
