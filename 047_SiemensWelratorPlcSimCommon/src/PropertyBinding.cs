@@ -28,6 +28,19 @@ namespace Siemens.Welrator.PlcSim.Common
 
         private void TriggerHandlers(object sender, PropertyChangedEventArgs e)
         {
+            // A null or empty property name means all properties changed, so every binding runs.
+            if (string.IsNullOrEmpty(e.PropertyName))
+            {
+                foreach (var bound in Bindings.Values)
+                {
+                    foreach (var boundAction in bound)
+                    {
+                        boundAction();
+                    }
+                }
+                return;
+            }
+
             // Changes to property names that have no bindings are ignored.
             if (!Bindings.TryGetValue(e.PropertyName, out List<Action> actions))
             {
