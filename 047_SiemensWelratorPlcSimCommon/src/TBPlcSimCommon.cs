@@ -123,11 +123,20 @@ namespace Siemens.Welrator.PlcSim.Common
 
             try
             {
-                // The file is opened and closed again at once; only an IOException counts as in
-                // use, while other exceptions such as UnauthorizedAccessException propagate.
+                // The file is opened and closed again at once; only an IOException other than a
+                // missing file or directory counts as in use, while other exceptions such as
+                // UnauthorizedAccessException propagate.
                 using (new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
                 }
+            }
+            catch (FileNotFoundException)
+            {
+                return false;
+            }
+            catch (DirectoryNotFoundException)
+            {
+                return false;
             }
             catch (IOException)
             {
