@@ -136,7 +136,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico
             // The sink parameter id is taken from the connection reported by the bico server.
             var sinkParameterId = actualConnectionOnSink.SinkReference.DccParameterIdentifier;
             ICoreObject sourceDriveObject = DetermineSourceDriveObject(actualConnectionOnSink, sinkDriveObject);
-            DccBicoSourceReference sourceReference = actualConnectionOnSink.SourceReference;
+            DccBicoSourceReference sourceReference = PreprocessSourceReferenceAsWorkaround(sinkDriveObject,
+                bicoReferenceFactory, sinkParameterId, actualConnectionOnSink.SourceReference);
             BicoHandler.ConnectionChanged(sinkDriveObject, sinkParameterId, sourceDriveObject, sourceReference);
 
         }
