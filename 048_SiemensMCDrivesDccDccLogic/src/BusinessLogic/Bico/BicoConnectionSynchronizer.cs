@@ -129,6 +129,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic.Bico
         {
             // Only parameters whose description marks them as bico sinks reach the refresher.
             var sinkParams = this.GetChangedBicoSinks(filterParameters);
+            if (sinkParams == null)
+            {
+                return;
+            }
+
             this.BicoConnectionRefresher.RefreshConnectionsForGivenSinks(DriveObject.CoreObject, sinkParams.Select(parameter => parameter.DccParameterIdentifier));
         }
 
