@@ -582,6 +582,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             gose.Delete();
           }
 
+          goseInvalidated.Clear();
+
           // The display is refreshed at most once per chart, and only when something changed. The
           // flag is reset so the next chart refreshes only for its own changes.
           if (hasChanged == true)
