@@ -206,6 +206,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // Hashes the parameter identifier, drive object id and global flag. ConnectionType is
             // left out, so references differing only in it collide but stay unequal.
+            if(IsFixed)
+            {
+                // Fixed references compare only by parameter number and global flag.
+                return HashCodeHelper.CombineHashCode(
+                           HashCodeHelper.CombineHashCode(0, ParameterIdentifier.ParameterNumber.GetHashCode()),
+                           IsGlobalConnection);
+            }
             return HashCodeHelper.CombineHashCode(
                        HashCodeHelper.CombineHashCode(
                            HashCodeHelper.CombineHashCode(0, ParameterIdentifier.GetHashCode()),
