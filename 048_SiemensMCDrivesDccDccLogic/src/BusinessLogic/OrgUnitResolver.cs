@@ -530,6 +530,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 dcbBlockInstanceObject.AddLink(DcbLibraryVersionObjectData.IsInstanceOf, targetBlockVersionObject);
                 usedLibraryVersionObject = LibraryHelpers.GetUsedLibraryVersionObject(targetBlockVersionObject, driveObject.UDevice);
+                if (usedLibraryVersionObject == null)
+                {
+                    return SinamicsResult.Ok;
+                }
             }
             else
             {
