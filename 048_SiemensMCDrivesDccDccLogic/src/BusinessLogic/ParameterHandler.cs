@@ -710,6 +710,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (newParameterId.IsArrayHeader || newParameterId.HasBitNumber && newParameterId.HasIndex)
             {
                 //We don't support linking anything to signals being array header or bit-array-elements. (hasError == true for those binary sources)
+                ExecuteModifyParameter(workingContext, pin, oldParameter, silentSyncToSdr);
                 return;
             }
             var device = DccDeviceNavigation.GetDevice(m_DriveObject);
@@ -731,6 +732,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (oldSignal is null)
             {
                 //New parameter doesn't exist yet, no need to reassign bico connections
+                ExecuteModifyParameter(workingContext, pin, oldParameter, silentSyncToSdr);
                 return;
             }
 
