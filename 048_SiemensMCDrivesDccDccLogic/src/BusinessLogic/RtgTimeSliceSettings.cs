@@ -313,6 +313,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         // the value, drive object, chart and default time slice.
         if (!SetExecutionTimeSliceOfRuntimeGroup(chart.Program, timeSlice)) // for respective group
         {
+          SetExecutionTimeSliceOfRuntimeGroup(chart.Program, RtgTimeSliceSettings.s_DefaultTimeSliceId);
           FeedbackMessageHandler.ShowSingleMessage(
                   m_WorkingContext,
                   SinamicsResultCode.Error_RtgSettingsRestoredFromSwTimeslice,
