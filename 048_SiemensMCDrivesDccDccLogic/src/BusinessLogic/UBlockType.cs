@@ -392,7 +392,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 {
                     return new SinamicsResult(SinamicsResultCode.Error_BlockTypeCreation, blockTypeName);
                 }
-                CreateFromLibraryType(libraryBlockType, chartContainer, out resolvedBlockType);
+                return CreateFromLibraryType(libraryBlockType, chartContainer, out resolvedBlockType);
             }
 
             return SinamicsResult.Ok;
