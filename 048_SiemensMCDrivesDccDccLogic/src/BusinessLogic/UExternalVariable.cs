@@ -1179,7 +1179,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 [(int)ObjectAttributes.Name] = externalAddress
             };
-            ICreationResult creationResult = connectableObject.UChart.ExternalVarDeclaration.CreateChild(objectParams);
+            UChart targetChart = connectableObject is UChartInterface
+                                    ? connectableObject.UChart.ParentChart
+                                    : connectableObject.UChart;
+            ICreationResult creationResult = targetChart.ExternalVarDeclaration.CreateChild(objectParams);
             if (!creationResult.IsOK)
             {
                 // A failed creation returns null to GetOrCreateExternalVariable's caller, with no
