@@ -182,8 +182,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public override int GetHashCode()
         {
             int hashCode = 1283015043;
-            // A null core object hashes to 0 through the default comparer.
-            hashCode += EqualityComparer<ICoreObject>.Default.GetHashCode(m_LibraryVersionObject);
+            // A null descriptor hashes to 0 through the default comparer.
+            hashCode += EqualityComparer<DccOaApplicationDescriptor>.Default.GetHashCode(m_DccOaApplicationDescriptor);
             return hashCode;
         }
 
