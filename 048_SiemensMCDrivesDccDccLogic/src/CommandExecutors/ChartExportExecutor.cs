@@ -85,6 +85,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
                 return result;
             }
             var path = PromptUserForPath(objectsToExport);
+            if (path == null)
+            {
+                result.ReturnCode = CommandReturnCodes.Success;
+                return result;
+            }
             var chartExportResult = DccChartExporter.Export(command.WorkingContext, path, objectsToExport, ExportOptions.None);
             // Only a failed export changes the code; otherwise the result built from the command's
             // own result is returned as is.
