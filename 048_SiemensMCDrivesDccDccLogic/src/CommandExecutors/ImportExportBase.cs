@@ -22,7 +22,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 		public override bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUI)
 		{
 			Argument.VerifyNotNull(updateUI, "updateUI");
-			if (DccPrivilegeChecker.MayRequestChange(command.WorkingContext))
+			if (!DccPrivilegeChecker.MayRequestChange(command.WorkingContext))
 			{
 				return false;
 			}
