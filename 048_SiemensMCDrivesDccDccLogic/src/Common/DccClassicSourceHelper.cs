@@ -70,18 +70,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
                 using (var deflateStream = new ZlibDeflateStream(fileStream, CompressionMode.Decompress, true))
                 {
                     int bytesDecompressed;
-                    int totalBytesRead = decompressedDataBuffer.Length;
+                    int totalBytesRead = 0;
 
-                    bytesDecompressed = deflateStream.Read(decompressedDataBuffer, 0, decompressedDataBuffer.Length);
-
-                    // A read that fills exactly the requested span is taken to mean more data
-                    // remains: the buffer doubles and the next read fills the new half, e.g.
+                    // Reads continue until the stream ends; once the buffer is full it
+                    // doubles and the next read fills the new half, e.g.
                     // 20,000 grows to 40,000 with the read starting at offset 20,000.
-                    while (bytesDecompressed == totalBytesRead)
+                    while ((bytesDecompressed = deflateStream.Read(decompressedDataBuffer, totalBytesRead, decompressedDataBuffer.Length - totalBytesRead)) > 0)
                     {
-                        totalBytesRead = decompressedDataBuffer.Length;
-                        Array.Resize(ref decompressedDataBuffer, totalBytesRead * 2);
-                        bytesDecompressed = deflateStream.Read(decompressedDataBuffer, totalBytesRead, totalBytesRead);
+                        totalBytesRead += bytesDecompressed;
+                        if (totalBytesRead == decompressedDataBuffer.Length)
+                        {
+                            Array.Resize(ref decompressedDataBuffer, totalBytesRead * 2);
+                        }
                     }
                 }
 
