@@ -20,12 +20,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
             // re-enabling restarts the timer. Removing the handler before adding it keeps exactly
             // one subscription. For example, calls at 0 ms and 1500 ms fire once at 3500 ms for
             // the drive object of the second call.
-            s_Publisher.Value = GetNotificationPublisher(workingContext, driveObject);
-            s_FirePinTimer.Enabled = false;
-            s_FirePinTimer.Interval = s_TimeInterval;
-            s_FirePinTimer.Elapsed -= new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
-            s_FirePinTimer.Elapsed += new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
-            s_FirePinTimer.Enabled = true;
+            lock (s_FirePinTimerLock)
+            {
+                s_Publisher.Value = GetNotificationPublisher(workingContext, driveObject);
+                s_FirePinTimer.Enabled = false;
+                s_FirePinTimer.Interval = s_TimeInterval;
+                s_FirePinTimer.Elapsed -= new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
+                s_FirePinTimer.Elapsed += new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
+                s_FirePinTimer.Enabled = true;
+            }
         }
 
         internal static void FireParameterStructureChangeNotification(IWorkingContext workingContext, ICoreObject driveObject)
@@ -49,10 +52,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common
             // With AutoReset false this runs once per start. Elapsed is raised on a thread-pool
             // thread, not the caller's thread. The handler detaches itself, and the next call
             // attaches it again.
-            s_FirePinTimer.Elapsed -= new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
+            lock (s_FirePinTimerLock)
+            {
+                if (s_FirePinTimer.Enabled)
+                {
+                    // Restarted by a newer call; that run fires instead.
+                    return;
+                }
+                s_FirePinTimer.Elapsed -= new System.Timers.ElapsedEventHandler(FirePinStructureChangeNotificationOnTimedEvent);
+                s_FirePinTimer.Enabled = false;
+            }
             Publisher.FirePinStructureChangeNotification();
-            s_FirePinTimer.Enabled = false;
         }
+
+        private static readonly object s_FirePinTimerLock = new object();
 
         private static readonly DccConditionalWeakTableHelper<ICoreObject, IDccNotificationPublisher> s_NotificationPublishers = new DccConditionalWeakTableHelper<ICoreObject, IDccNotificationPublisher>();
         private static System.Timers.Timer s_FirePinTimer = new System.Timers.Timer { AutoReset = false, Enabled = false };
