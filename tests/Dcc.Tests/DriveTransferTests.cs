@@ -81,6 +81,17 @@ namespace Dcc.Tests
             Assert.Equal(new[] { "lim_1" }, uploaded.Blocks.Select(b => b.Name));
         }
 
+        [Fact]
+        public void Upload_OfChartsOfANewerDcc_IsBlocked_AlsoWhenTheirVersionFileHasABlankLine()
+        {
+            string card = DownloadedCard();
+            File.WriteAllText(Path.Combine(card, "OA", "DCC", "0001", "CFOCON", "TIADCC", "DCCESINFO.TXT"), "18.00.00.00;18.00.00.00;\r\n\r\n");
+
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_2 driveObjects:strings=Axis_1");
+            m_Host.Run("Siemens.MC.Drives.Acx.Upload card=" + card + " @Drive_2");
+            Assert.Null(NavigationChartContainer.GetChartContainer(m_Host.WorkingContext, m_Host.Find("Drive_2/Axis_1")));
+        }
+
         /// <summary>Two charts of Servo_1, compiled and downloaded to a new card folder.</summary>
         private string DownloadedCard()
         {

@@ -83,6 +83,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compatibility
 			internal static FileRecord FromString(string line)
 			{
 				string[] tokens = line.Split(';');
+				if (tokens.Length < 2)
+				{
+					return null;
+				}
 				DccVersion? minVersion = ReadVersion(tokens[0]);
 				DccVersion? maxVersion = ReadVersion(tokens[1]);
 				return (!minVersion.HasValue || !maxVersion.HasValue) ? null : new FileRecord(minVersion.Value, maxVersion.Value);
