@@ -307,7 +307,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             ICoreObject targetDriveObject = destinationChart.DriveObject.CoreObject;
             //KHP Chart copy between two source and  destination of same drive object not supported
             if (sourceDriveObject.Equals(targetDriveObject))
+            {
+              destinationChart.IsCopying = false;
               return new SinamicsResult(SinamicsResultCode.ChartKhp_Error_ChartCopyToSameDriveObject);
+            }
 
             ChartKhpCopyHandler = new ChartKhpCopyHandler(WorkingContext, sourceDriveObject, targetDriveObject, updateProgressDelegate);
           }
