@@ -82,7 +82,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
             // The group is keyed by the root chart's name. CopySubchart uses the same key through
             // URootChart.Name, so subcharts join this group.
             URuntimeGroup runtimeGroup = URuntimeGroup.GetOrCreateRuntimeGroup(destinationRootChart, destinationRootChart.Name);
-            runtimeGroup.AddTask();
+            IEsResult addTaskResult = runtimeGroup.AddTask();
+            if (!addTaskResult.IsOK)
+            {
+                return addTaskResult;
+            }
 
             // Time-slice settings belong to the drive object. The notifier is passed so that
             // parameter changes made here are gathered with the rest of the copy.
