@@ -110,9 +110,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.DcbExtensionVersions.Logic
                 } 
             }
 
-            // Unlike the online side, two distinct descriptors that reduce to the same library
-            // name make ToDictionary throw an ArgumentException.
-            return dccOaApplicationDescriptors.ToDictionary(x => DcbExtensionVersionHelper.GetLibraryNameFromDisplayName(x.DisplayName), x => x);
+            // As on the online side, when several descriptors reduce to the same library
+            // name, the first one wins and later ones are dropped.
+            return dccOaApplicationDescriptors.GroupBy(x => DcbExtensionVersionHelper.GetLibraryNameFromDisplayName(x.DisplayName)).ToDictionary(g => g.Key, g => g.First());
         }
     }
 }
