@@ -102,12 +102,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                 return;
             }
 
-            // Only this exact cycle triggers the conversion. Any other value, lower or higher,
-            // keeps the hook interested without converting.
+            // This cycle or any later one triggers the conversion. A lower value keeps the hook
+            // interested without converting.
             const int ConversionHookCycleMaximum = 3;
             // The cycle of the first register object stands for all of them.
             var cycle = convertInfo.GetAlreadyPassedHookCycle (dccUndoRedoRegisterObjectsCollection[0]);
-            if (cycle != ConversionHookCycleMaximum)
+            if (cycle < ConversionHookCycleMaximum)
             {
                 // Check again in a later hook cycle.
                 shouldPerformConversionNow = false;

@@ -72,7 +72,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.ConversionHooks
             // Only the first object's passed hook cycle is checked, and it stands for the whole
             // collection. Until structure conversion has passed, the hook reports failure and
             // changes nothing.
-            if (conversionInfo.GetAlreadyPassedHookCycle(dcbLibraryVersionObjectsCollection[0]) !=
+            if (conversionInfo.GetAlreadyPassedHookCycle(dcbLibraryVersionObjectsCollection[0]) <
                 LifeCycle.StructureConversion)
             {
                 return false;
