@@ -91,7 +91,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
             private void Dispose(bool isDisposing)
             {
-                if (m_Disposed == false || isDisposing)
+                if (m_Disposed == false)
                 {
                     // The subscriber is the semaphore's RemoveToken, which lowers the category
                     // count by one.
