@@ -90,8 +90,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
             {
                 exception = e;
             }
-
-            importReady = true;
+            finally
+            {
+                importReady = true;
+            }
 
 
             if (exception != null)
