@@ -57,7 +57,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
         /// </summary>
         public string[] GetArguments()
         {
-            return (string[])m_Arguments.Clone();
+            return (string[])m_Arguments?.Clone() ?? new string[0];
         }
     }
 }
