@@ -923,7 +923,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			}
 			UBlockPin sourceUPin, uSinkPin;
 			BicoHandler bicoHandler;
-			if (uBlockPin.IsOutput)
+			if (!uBlockPin.IsOutput)
 			{
 				sourceUPin = new UBlockPin(localConnectionPartner);
 				bicoHandler = BicoHandler.GetHandler(m_WorkingContext, localDriveObject.Device);
