@@ -561,7 +561,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             {
                 var curPinType = blockType.MapOfPinType[pinTypeName];
                 curPinType.IsGeneric = false;
-                if (curPinType.Name.StartsWith(blockType.GenericPinName))
+                if (!string.IsNullOrEmpty(blockType.GenericPinName) && curPinType.Name.StartsWith(blockType.GenericPinName))
                 {
                     curPinType.IsGeneric = true;
                 }
