@@ -214,6 +214,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
                 return false;
             }
 
+            if (!Equals(Value, otherChartInterface.Value))
+            {
+                return false;
+            }
+
             if (!Equals(ForTest, otherChartInterface.ForTest))
             {
                 return false;
