@@ -120,24 +120,24 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         }
 
         /// <summary>
-        /// Every outcome is cached under importedDoId, including misses. The key ignores
-        /// actualDoId, so for id 63 later calls get the name resolved on the first call.
+        /// Every outcome is cached under importedDoId, including misses. For id 63 the name is
+        /// resolved from actualDoId on every call, because the key ignores actualDoId.
         /// </summary>
         internal KeyValuePair<ushort, string> FindDoInfoInProjectBasedOnName(ushort actualDoId, ushort importedDoId)
         {
             KeyValuePair<ushort, string> doInformationInProject = new KeyValuePair<ushort, string>(0, null);
             // check in import map
-            if (m_ImportedAndActualDriveObjectIdMap.TryGetValue(importedDoId, out doInformationInProject))
+            if (63 != importedDoId && m_ImportedAndActualDriveObjectIdMap.TryGetValue(importedDoId, out doInformationInProject))
             {
                 return doInformationInProject;
             }
             // for local drive object reference we only have to refresh the drive object name. with ADT-220025 we allow now alternatively to have the actual drive object
             if (63 == importedDoId) //<! local drive object
             {
-                // Keeps 63 as the id and takes only the name from the project. The Add calls below
-                // cannot hit a duplicate, because the cache lookup above missed.
+                // Keeps 63 as the id and takes only the name from the project. Id 63 skips the cache
+                // lookup above, so its entry is overwritten here; the other Add calls cannot hit a duplicate.
                 doInformationInProject = new KeyValuePair<ushort, string>(63, this.GetActualProjectDriveObjectNameById(actualDoId));
-                m_ImportedAndActualDriveObjectIdMap.Add(importedDoId, doInformationInProject);
+                m_ImportedAndActualDriveObjectIdMap[importedDoId] = doInformationInProject;
                 return doInformationInProject;
             }
             // for CU reference we are done. Because a CU always have id = 1
