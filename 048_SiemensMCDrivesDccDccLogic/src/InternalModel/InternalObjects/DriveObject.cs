@@ -89,12 +89,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         public object Clone()
         {
             // The clone holds the same Device and ChartContainer references, so charts are shared
-            // with the original. IsControlUnit and TypeName start at their defaults on the clone.
+            // with the original. IsControlUnit and TypeName are copied to the clone.
             var newObject = new DriveObject(DriveObjectId, Device)
             {
                 Name = Name,
                 Guid = Guid,
-                ChartContainer = ChartContainer
+                ChartContainer = ChartContainer,
+                IsControlUnit = IsControlUnit,
+                TypeName = TypeName
             };
 
             return newObject;
