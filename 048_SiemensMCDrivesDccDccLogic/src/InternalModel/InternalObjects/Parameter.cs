@@ -203,8 +203,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             return HashCodeHelper.GetXor(new List<object>
             {
                 ParameterNumber,
-                Name,
-                Guid,
                 DefaultValue,
                 ParameterText,
                 DisplayType,
