@@ -107,25 +107,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return HashCodeHelper.GetXor(new List<object>
-            {
-                Name,
-                DataType,
-                Min,
-                Max,
-                Comment,
-                IsForTest.ToString()
-            });
+            return ConnectionString.GetHashCode();
         }
 
         /// <inheritdoc />
         public override bool Equals(object obj)
         {
-            // A Pin argument goes through the private field-by-field comparison. Any other partner
-            // is compared by connection string only.
+            // Any partner, a Pin included, is compared by connection string only.
             if (obj is Pin pin)
             {
-                return Equals(pin);
+                return Equals((ConnectablePartner)pin);
             }
             if (obj is ConnectablePartner partner)
             {
@@ -254,7 +245,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         }
 
         /// <summary>
-        /// Used only when Equals(object) receives a Pin. Block, value and Unit are not compared.
+        /// Field-by-field comparison of two pins. Block, value and Unit are not compared.
         /// </summary>
         private bool Equals(Pin? other)
         {
