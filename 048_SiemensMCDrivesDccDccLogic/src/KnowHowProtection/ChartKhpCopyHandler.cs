@@ -292,7 +292,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
 			PopulateSinksWithCopiedValues(sinksToCopyOver);
 
 			// resolve connections on pins
-			ResolveDccBicoConnectionsOnKhpSinks(m_SourceUDriveObject.Device);
+			ResolveDccBicoConnectionsOnKhpSinks(m_DestinationUDriveObject.Device);
 		}
 
 		/// <summary>
