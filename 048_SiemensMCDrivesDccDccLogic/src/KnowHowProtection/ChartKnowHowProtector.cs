@@ -102,8 +102,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
                 protectionException = e;
                 success = false;
             }
+            finally
+            {
+                protectionReady = true;
+            }
 
-            protectionReady = true;
             if (protectionException != null)
             {
                 // Waits until the delayed progress box has closed, so the error messages come
@@ -251,8 +254,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
                 m_SelectedUChartToPersistencyServiceMap.Values);
             paramManager.PrepareKhpChartGroupForDeactivation();
 
-            CleanupPersistencyForKhpCharts();
-
             // The protection flag is cleared before the charts are re-imported.
             FlipCfcChartProtectionStates(m_SelectedUChartToPersistencyServiceMap.Keys, false);
 
@@ -261,10 +262,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
             var importResult = exportImportUtility.ImportCharts(chartData);
             if (!importResult.IsOK)
             {
+                FlipCfcChartProtectionStates(m_SelectedUChartToPersistencyServiceMap.Keys, true);
                 throw new ChartKnowHowProtectionException(SinamicsResultCode.ChartKhp_Error_ImportSelectedCharts,
                     ((int)importResult.SinamicsResultCode).ToString());
             }
 
+            CleanupPersistencyForKhpCharts();
             paramManager.RestoreParameterAndBico();
             BreakUndo();
             NotifyTrace();
