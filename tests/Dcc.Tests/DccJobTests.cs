@@ -11,6 +11,7 @@ using Siemens.MC.Drives.Dcc.DccLogic.Import;
 using Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic;
 using Siemens.MC.Drives.Dcc.DccLogic.LicenseManagement;
 using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection;
+using Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection.DialogPropertyAdapter;
 using Siemens.Automation.DomainServices;
 using Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces;
 using Siemens.MC.Drives.Dcc.Common.DataType;
@@ -209,6 +210,16 @@ namespace Dcc.Tests
             Assert.True(charts[0].IsChartKnowHowProtected);
             Assert.True(unprotector.ChangeProtectionState(SecurePassword.Create("secret")));
             Assert.False(charts[0].IsChartKnowHowProtected);
+        }
+
+        [Fact]
+        public void KnowHowProtection_ANewPasswordWithNonAsciiLetters_IsRefused_AnOldOneStillUnprotects()
+        {
+            // As the password dialogs of ChartKhpDialogService check each entry.
+            var error = new Siemens.Welrator.FunctionCharts.Logic.Common.ErrorInfo();
+            Assert.False(new ChartKhpDialogPropertyAdapterValidator(isNewPassword: true).ValidateValue("Kennw\u00f6rt1", null, null, error));
+            Assert.Equal(ChartKhpResources.PasswordDialog_Error_PasswordHasNonAsciiChars, error.ErrorDescription);
+            Assert.True(new ChartKhpDialogPropertyAdapterValidator(isNewPassword: false).ValidateValue("Kennw\u00f6rt1", null, null, error));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
 {
     /// <summary>
     /// Shows the know-how protection password dialogs and turns the clicked button into a
-    /// ChartKhpDialogResult. Every property adapter created here shares the same validator
+    /// ChartKhpDialogResult. The define dialog's property adapters share one validator
     /// instance.
     /// </summary>
     internal class ChartKhpDialogService : IChartKhpDialogService
@@ -24,7 +24,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
         {
             m_WorkingContext = workingContext;
             m_KnowHowProtectionDialogs = ProtectionDialogsFactory.CreateProtectionDialogs(m_WorkingContext);
-            m_Validator = new ChartKhpDialogPropertyAdapterValidator();
+            m_Validator = new ChartKhpDialogPropertyAdapterValidator(isNewPassword: true);
         }
 
         public ChartKhpDialogResponse ShowRemovePasswordDialog()
@@ -32,7 +32,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection
             // Starts as Okay. Only a button other than OK changes it.
             var response = new ChartKhpDialogResponse() {Result = ChartKhpDialogResult.Okay};
 
-            var propertyAdapter = new ChartKhpDialogPropertyAdapter(m_Validator);
+            var propertyAdapter = new ChartKhpDialogPropertyAdapter(new ChartKhpDialogPropertyAdapterValidator(isNewPassword: false));
 
             var showDialogParams = new ShowAccessPasswordDialogParams()
             {

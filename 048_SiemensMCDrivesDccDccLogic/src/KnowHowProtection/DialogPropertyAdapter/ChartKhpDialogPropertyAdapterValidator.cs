@@ -12,6 +12,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection.DialogPropertyAdapter
     /// </summary>
     internal class ChartKhpDialogPropertyAdapterValidator : IPropertyValidateValue
     {
+        private readonly bool m_IsNewPassword;
+
+        /// <summary>
+        /// Non-ASCII letters are refused only in a new password, so a chart protected with such a
+        /// password before can still be unprotected with it.
+        /// </summary>
+        internal ChartKhpDialogPropertyAdapterValidator(bool isNewPassword)
+        {
+            m_IsNewPassword = isNewPassword;
+        }
+
         public bool ValidateValue(object inputValue, ITypeDescriptorContext typeContext, CultureInfo cultureInfo,
             IErrorInfo errorInfo)
         {
@@ -80,7 +91,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.KnowHowProtection.DialogPropertyAdapter
         /// </summary>
         private bool HasNonAsciiCharacters(string input)
         {
-            var bytes = Encoding.ASCII.GetBytes(input);
+            var bytes = (m_IsNewPassword ? Encoding.UTF8 : Encoding.ASCII).GetBytes(input);
 
             for (var i = 0; i < bytes.Length; i++)
             {
