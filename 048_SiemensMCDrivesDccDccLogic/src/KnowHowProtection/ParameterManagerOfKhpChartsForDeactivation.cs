@@ -239,7 +239,8 @@ var parameterIdentifiers = DccParameterIdentifierHelper.BuildParameterIdentifier
 foreach (var parameterIdentifier in parameterIdentifiers)
 {
 // Array headers carry no value of their own; only the element identifiers are saved.
-if (parameterIdentifier.IsArrayHeader)
+// Identifiers saved by an earlier call keep their first value.
+if (parameterIdentifier.IsArrayHeader || m_KhpChartParameterIdsAndValuesForRestoration.ContainsKey(parameterIdentifier))
 {
 continue;
 }
