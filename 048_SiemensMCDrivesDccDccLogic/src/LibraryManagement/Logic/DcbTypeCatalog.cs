@@ -206,7 +206,7 @@ internal sealed class DcbTypeCatalog
         //foreach library find folders
         foreach (DcbFolder folder in library.DcbFolders)
         {
-            if (folder.BlockTypes != null)
+            if (folder.BlockTypes != null && folder.BlockTypes.Count > 0)
             {
                 // Wraps each folder in a new family on every call, so the returned type belongs to
                 // that new family rather than to a family in this catalog.
@@ -239,7 +239,7 @@ internal sealed class DcbTypeCatalog
             foreach (DcbFolder folder in m_StandardLibrary.Library.DcbFolders)
             {
                 var newFamily = new DcbLibFamily(folder);
-                foreach (var dcbType in newFamily.DcbTypes)
+                foreach (var dcbType in newFamily.DcbTypes ?? new List<DcbLibType>())
                 {
                     dcbLibFamily.AddDcbType(dcbType);
                     if (m_StandardLibrary.ToolTipFileName != null)

@@ -51,7 +51,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         {
             foreach (DcbFolder df in StandardLibrary.Library.DcbFolders)
             {
-                if (df.BlockTypes != null)
+                if (df.BlockTypes != null && df.BlockTypes.Count > 0)
 
                 {
                     DcbLibFamily dcbLibFamily = new DcbLibFamily(df);

@@ -345,11 +345,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         /// <returns>The library type relating to the DCB type.</returns>
         private DcbLibType GetDcbLibType(DcbLibrary library, string name)
         {
-            // Folders whose BlockTypes is null are skipped. Names are compared ordinally, and the
-            // first match across folders wins.
+            // Folders whose BlockTypes is null or empty are skipped. Names are compared ordinally,
+            // and the first match across folders wins.
             foreach (var dcbFolder in library.DcbFolders)
             {
-                if (dcbFolder.BlockTypes != null)
+                if (dcbFolder.BlockTypes != null && dcbFolder.BlockTypes.Count > 0)
                 {
                     // Create LibFamily to get DcbLibType that the CfcElementProvider requires.
                     var family = new DcbLibFamily(dcbFolder);

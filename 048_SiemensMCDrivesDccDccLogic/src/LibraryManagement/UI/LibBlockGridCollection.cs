@@ -112,7 +112,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.UI
                 // The foreach cast requires every root row to be a DcbLibFamily.
                 foreach (DcbLibFamily dcbLibFamily in this)
                 {
-                    if (dcbLibFamily.DcbTypes.Contains(item))
+                    if (dcbLibFamily.DcbTypes?.Contains(item) == true)
                     {
                         return index;
                     }
@@ -160,9 +160,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.UI
             }
             foreach (var item in this)
             {
-                // Root rows that are not families are skipped here.
+                // Root rows that are not families, and families without block types, are skipped.
                 var dcbLibFamily = item as DcbLibFamily;
-                if (dcbLibFamily != null)
+                if (dcbLibFamily?.DcbTypes != null)
                 {
                     foreach (var lib in dcbLibFamily.DcbTypes)
                     {
