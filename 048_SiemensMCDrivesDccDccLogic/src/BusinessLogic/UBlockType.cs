@@ -452,16 +452,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 // currently the only reason to inspect the library version object is to find a version where the type is supported but not the one that is used by all block types
                 if (libraryVersionObject != null)
                 {
-                    // If that version defines a type with exactly this name, its library type
-                    // replaces the first match and the failed check is overridden to Ok. Otherwise
+                    // If that version defines a type with exactly this name and its library loads, its
+                    // library type replaces the first match and the failed check is overridden to Ok. Otherwise
                     // the original check result stands.
                     var dcbTypeVersionObject =
                         libraryVersionObject.GetDefinedDcbTypeVerObjects()?.FirstOrDefault(dcb => dcb.DcbTypeName.Equals(blockTypeName));
 
-                    if (dcbTypeVersionObject != null)
-                    {
-                        libraryBlockType =
+                    var versionLibraryBlockType = dcbTypeVersionObject == null ? null :
                             ExtensionDcbLibraryProvider.Instance.GetDcbLibType(dcbTypeVersionObject);
+
+                    if (versionLibraryBlockType != null)
+                    {
+                        libraryBlockType = versionLibraryBlockType;
 
                         checkResult = SinamicsResult.Ok;
                     }

@@ -139,7 +139,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             {
                 var library = new ULibrary(LibraryHelpers.GetDcbLibraryVersionObject(versionObject));
                 var dcbLibrary = this.FindOrLoadDcbExtensionLibraryByOaDescriptor(versionObject, library.OaDescriptor);
-                var result = this.GetDcbLibType(dcbLibrary, name);
+                var result = dcbLibrary != null ? this.GetDcbLibType(dcbLibrary, name) : null;
                 // A miss here falls through to null; the other cached libraries are not searched
                 // as a fallback.
                 if (result != null)
@@ -211,6 +211,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             var library = (ULibrary)blockVersionObject.ULibraryVersionObject;
             // The library is loaded and cached on first use, then reused on later calls.
             var dcbLibrary = this.FindOrLoadDcbExtensionLibrary(library);
+            if (dcbLibrary == null)
+            {
+                return null;
+            }
             return LibraryBlockType.ConstructExtensionLibraryBlockType(this.GetDcbLibType(dcbLibrary, blockVersionObject.DcbTypeName), blockVersionObject);
         }
 
