@@ -207,9 +207,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         private static ExtLibUsageInfo SelectUsedExtLibInProtectedChartsOnDevice(
             List<Siemens.Automation.ObjectFrame.ICoreObject> importedExtLibVersions, DccOaApplicationDescriptor dccOaApplicationDescriptor, UDevice uDevice, out DccOaApplicationDescriptor usedDccOaApplicationDescriptor)
         {
-            // The out value is overwritten on every library/chart check, so it ends up holding the
-            // result of the last check made. On an early return it equals the requested
-            // descriptor.
+            // The out value is overwritten by every library/chart check that finds the library, so
+            // it ends up holding the last version found. On an early return it equals the
+            // requested descriptor.
             usedDccOaApplicationDescriptor = null;
             var retVal = new ExtLibUsageInfo();
             var workingContext = Siemens.MC.Drives.Dcc.Common.Tools.Utilities.GetWorkingContextOfCoreObject(uDevice.Device);
@@ -226,10 +226,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                     foreach (var importedExtLibVersion in importedExtLibVersions)
                     {
                         var library = new ULibrary(importedExtLibVersion);
-                        usedDccOaApplicationDescriptor = CheckIfLibraryIsUsedInProtectedCharts(library.OaDescriptor, chart);
+                        var foundOaDescriptor = CheckIfLibraryIsUsedInProtectedCharts(library.OaDescriptor, chart);
 
-                        if (usedDccOaApplicationDescriptor != null)
+                        if (foundOaDescriptor != null)
                         {
+                            usedDccOaApplicationDescriptor = foundOaDescriptor;
                             // The first protected chart that uses exactly the requested descriptor
                             // ends the scan.
                             if (usedDccOaApplicationDescriptor.Equals(dccOaApplicationDescriptor))
@@ -245,7 +246,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             // The used extension lib is missing
             if (usedDccOaApplicationDescriptor != null)
             {
-                // Set only when the last check found a same-named library other than the requested
+                // Set only when a check found a same-named library other than the requested
                 // one.
                 retVal.MissingVersionIsUsed = true;
             }
@@ -353,9 +354,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         ///  and <paramref name="verB"/>.</returns>
         private static ExtLibCompatibility DetermineExtLibCompatibility(DccOaApplicationDescriptor verA, DccOaApplicationDescriptor verB)
         {
-            // Identity is decided by the version number comparison alone, checked before the GUID.
-            // Equal versions therefore count as Identical even with different GUIDs.
-            if (LibraryHelpers.CompareDcbExtLibVersionNumbers(verA, verB) == 0)
+            // Identity requires both equal GUIDs and equal version numbers.
+            if (AreExtLibsCompatible(verA, verB) && (LibraryHelpers.CompareDcbExtLibVersionNumbers(verA, verB) == 0))
             {
                 return ExtLibCompatibility.Identical;
             }
