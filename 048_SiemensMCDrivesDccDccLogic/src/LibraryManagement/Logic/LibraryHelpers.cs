@@ -1243,9 +1243,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
                 {
                     using (ICoreObjectCollection blockVersions = coreObject.GetLinkedObjects(ExternalObjectData.LinkableObjects))
                     {
-                        // Only block types with exactly one linkable object add their library
-                        // version. Unplaced types and types with several links are skipped.
-                        if (blockVersions is not null && blockVersions.Count == 1)
+                        // Only block types with at least one linkable object add their library
+                        // version. Unplaced types are skipped.
+                        if (blockVersions is not null && blockVersions.Count > 0)
                         {
                             ICoreObject dcbLibVersion = GetDcbLibraryVersionObject(coreObject);
 
