@@ -127,6 +127,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
         internal static StandardLibraryHolder LoadStandardLibrary(DirectoryInfo extrasFolderPath)
         {
+            // Null when no matching library is installed or it has no Extras folder.
+            if (extrasFolderPath == null)
+            {
+                return null;
+            }
+
             // create temp folder to use the preproduced stuff without touching original files
             string tempDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             // The description XML is searched in the decrypted temporary copy, not in the
