@@ -243,6 +243,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Tools
                 try
                 {
                     extractedRootDirInfo.Delete(true);
+                    Directory.CreateDirectory(extractedRootDirInfo.FullName);
                 }
                 catch (Exception e) when (e is IOException || e is DirectoryNotFoundException
                                           || e is UnauthorizedAccessException || e is SecurityException)
