@@ -51,12 +51,17 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Tools
         private static string[] GetHelpDirectories(string libDirectory)
         {
             // Exactly one "*help*" match is treated as an enclosing folder (for example one whose
-            // name gained a trailing "_") and is searched again. Zero or several matches end the
-            // descent and are returned as they are.
+            // name gained a trailing "_") and is searched again; if that search finds nothing, the
+            // single match itself is returned. Zero or several matches end the descent and are
+            // returned as they are.
             string[] helpDirectories = Directory.GetDirectories(libDirectory, "*help*");
 
             if (helpDirectories.Length == 1)
-                helpDirectories = GetHelpDirectories(helpDirectories[0]);
+            {
+                string[] innerHelpDirectories = GetHelpDirectories(helpDirectories[0]);
+                if (innerHelpDirectories.Length > 0)
+                    helpDirectories = innerHelpDirectories;
+            }
 
             return helpDirectories;
         }
