@@ -140,10 +140,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
                 {
                     DccOnlineError result = uploadTask.Result;
                     var yUno = result.Succeeded;
+                    if (!yUno)
+                    {
+                        return new SinamicsResult(SinamicsResultCode.OnlineEngineering_Error_ESIssue);
+                    }
+                }
+                else
+                {
+                    return new SinamicsResult(SinamicsResultCode.OnlineEngineering_Error_ESIssue);
                 }
 
-                // The outcome depends on whether the uploaded file exists locally. If the wait
-                // times out and nothing arrived, the result is an ES issue error.
+                // Reached only after a successful upload. If the uploaded file does not exist
+                // locally, the result is an ES issue error.
                 if (File.Exists(harddiskResponseFilePath))
                 {
                     responseBytes = File.ReadAllBytes(harddiskResponseFilePath);
