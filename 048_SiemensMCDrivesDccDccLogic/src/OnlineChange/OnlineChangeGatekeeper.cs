@@ -354,6 +354,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
                     reasoning = new SinamicsResult(SinamicsResultCode.OnlineEngineering_Error_UnmovableBlock);
                     return false;
                 }
+
+                if (SequenceChangeViolatesRelativeOrderRestriction(statementToNewId))
+                {
+                    reasoning = SinamicsResult.ErrorOnlineEditingIsNotSupported;
+                    return false;
+                }
             }
 
             reasoning = SinamicsResult.Ok;
