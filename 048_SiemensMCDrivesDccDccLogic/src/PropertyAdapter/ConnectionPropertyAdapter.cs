@@ -42,8 +42,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                         UBlockPin blockPin = new UBlockPin(m_ExpressionDomainObject);
                         IDccSettingsService dccSettingsService = Utilities.LoadService<IDccSettingsService>(Utilities.GetWorkingContext(m_ExpressionDomainObject));
                         // The extended adapter's value is the base text. The pin name below is
-                        // used only when that adapter is missing.
-                        string result = m_PropertyAdapterToExtend?.PropertyValue.ToString();
+                        // used only when that adapter or its value is missing.
+                        string result = m_PropertyAdapterToExtend?.PropertyValue?.ToString();
 
 	                    // fallback for the case that PropertyAdapterToExtend is null, should actually never be the case
 						result ??= blockPin.Name;
