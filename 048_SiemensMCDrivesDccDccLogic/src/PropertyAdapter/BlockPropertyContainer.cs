@@ -56,6 +56,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                     if (ret != null)
                     {
                         m_Adapters[name] = ret;
+                        if (m_Event != null)
+                        {
+                            ret.PropertyChanged += OnPropertyChanged;
+                        }
                     }
 
                 }
@@ -78,8 +82,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
         {
             add
             {
-                // The handler goes only onto adapters that are non-null in the cache at this
-                // moment, and only when the listener was actually added.
+                // The handler goes onto adapters that are non-null in the cache, and only when the
+                // listener was actually added; the indexer hooks adapters built later.
                 if (EventHelper.AddListener(ref m_Event, value))
                 {
                     foreach (IPropertyAdapter adapter in m_Adapters.Values)

@@ -203,6 +203,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                                 result = this.CreatePinPropertyAdapter(name, null, typeof(string), true, pinNameFormatter);
                                 break;
                         }
+
+                        if (result != null && m_Event != null)
+                        {
+                            result.PropertyChanged += this.OnPropertyChanged;
+                        }
                     }
                 }
 
@@ -231,8 +236,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
         {
             add
             {
-                // Adapters are hooked only when EventHelper.AddListener reports true, and only
-                // those already built at that moment are hooked; null entries are skipped.
+                // Adapters are hooked only when EventHelper.AddListener reports true; null entries
+                // are skipped. Adapters built later are hooked by the indexer.
                 if (EventHelper.AddListener(ref m_Event, value))
                 {
                     foreach (var adapter in m_Adapters.Values)

@@ -46,6 +46,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.StudioLibraryObjects
                 // whatever its name, and repeated lookups of one name return the same cached
                 // adapter.
                 DcbBlockNamePropertyAdapter adapter = new DcbBlockNamePropertyAdapter(m_WorkingContext, this, CoreObject, name);
+                if (m_Event != null)
+                    adapter.PropertyChanged += OnPropertyChanged;
 
                 m_Adapters.Add(name, adapter);
 
@@ -72,8 +74,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.StudioLibraryObjects
             return m_SupportProvider;
         }
         /// <summary>
-        /// Subscribing or unsubscribing forwards the PropertyChanged events of the adapters cached
-        /// at that moment to this event.
+        /// Subscribing or unsubscribing forwards the PropertyChanged events of the cached adapters
+        /// to this event; adapters cached later are hooked by the indexer while listeners exist.
         /// </summary>
         public event EventHandler ObjectChanged
         {
