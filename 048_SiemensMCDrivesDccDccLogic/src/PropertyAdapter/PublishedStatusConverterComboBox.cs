@@ -41,6 +41,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                 return null;
             }
 
+            // A standard value offered by GetStandardValues is shown through its own text.
+            if (value is MultiLanguageString && destinationType == typeof(string))
+            {
+                return value.ToString();
+            }
+
             // Only a boxed PublishedStatus gets through this cast; unlike the radio button
             // converter, codes such as "2" are not understood here.
             PublishedStatus? status = value as PublishedStatus?;
@@ -75,7 +81,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.PropertyAdapter
                 }
             }
 
-            // Undefined enum values, non-enum input, and every other destination type,
+            // Undefined enum values, other non-enum input, and every other destination type,
             // PublishedStatus included, return null; the base ConvertTo is never consulted.
             return null;
         }
