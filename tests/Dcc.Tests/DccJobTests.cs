@@ -167,6 +167,20 @@ namespace Dcc.Tests
             Assert.Equal(0, Assert.Single(reported.Hints).OldIndex);
         }
 
+        [Fact]
+        public void RunSequence_ARuntimeGroupsRow_ReadsTheTimeSliceParameterOfItsOwnGroup()
+        {
+            // The rows of the run sequence are runtime groups (tasks), as SequenceDynamicBrowsableCollection makes them.
+            var container = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
+            UChart.CreateChart(container.Declarations, "Chart_1");
+            UChart.CreateChart(container.Declarations, "Chart_2");
+
+            var numbers = container.Tasks.Select(task => new RuntimeGroupBrowsable(null, task).GetAssignedTimeSliceConfigParameterId().ParameterNumber).ToArray();
+
+            Assert.Equal(container.Tasks.Select(task => (ushort)new URuntimeGroup(task).AssignedSinamicsTsgCfgParamNum.Item1), numbers);
+            Assert.Equal(2, numbers.Distinct().Count());
+        }
+
         private sealed class Charts : System.Collections.Generic.List<IDomainObject>, IDomainObjectCollection
         {
             public Charts(System.Collections.Generic.IEnumerable<IDomainObject> items) : base(items) { }

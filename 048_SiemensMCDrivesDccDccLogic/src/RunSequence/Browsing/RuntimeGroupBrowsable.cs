@@ -177,9 +177,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing
         /// <returns> parameter number for time slice range</returns>
         private Tuple<int, int> ActualAssignedSinamicsTsgCfgParamNum()
         {
-            // The number is always taken from the chart's default runtime group.
-            var chart = new UChart(DomainObject);
-            var runtimeGroup = new URuntimeGroup(chart.DefaultRuntimeGroup);
+            // The number is taken from the runtime group this browsable represents.
+            var runtimeGroup = new URuntimeGroup(DomainObject);
             return runtimeGroup.AssignedSinamicsTsgCfgParamNum;
         }
 
