@@ -52,6 +52,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Logic
             }
 
             var viewHandler = new RunSequenceViewHandler(command, firstCommandObject, viewRootObject);
+            if (viewHandler.ViewFrame == null)
+                return new CommandResult(CommandReturnCodes.NotHandled);
             // Both subscriptions are removed together in ViewClosedEventHandler, so the folder's
             // change event never outlives its view.
             viewHandler.ViewFrame.Closed += ViewClosedEventHandler;
