@@ -40,6 +40,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
 				if (!m_Adapters.ContainsKey(name))
 				{
 					m_Adapters[name] = new RunSequencePropertyAdapter(m_WorkingContext, m_Browsable, name);
+					if (m_Event != null)
+					{
+						m_Adapters[name].PropertyChanged += OnPropertyChanged;
+					}
 				}
 
 				return m_Adapters[name];
@@ -75,7 +79,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.PropertyAdapter
 			add
 			{
 				// Adapters are hooked only when EventHelper.AddListener returns true. Adapters
-				// created after that are not subscribed.
+				// created after that are subscribed by the indexer while listeners exist.
 				if (Siemens.MC.Drives.Dcc.DccLogic.Common.EventHelper.AddListener(ref m_Event, value))
 				{
 					foreach (IPropertyAdapter adapter in m_Adapters.Values)
