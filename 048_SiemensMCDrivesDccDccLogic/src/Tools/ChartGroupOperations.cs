@@ -87,6 +87,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Tools
             }
 
             // in second step check if EncryptionID is available outside selected charts as well
+            if (foundEncryptionIds.Count == 0)
+            {
+                offendingCharts = Enumerable.Empty<UChart>();
+                return false;
+            }
+
             Guid selectedChartEncryptionId = foundEncryptionIds.First();
 
             offendingCharts = IdenticalEncryptionIDsFoundOutsideGroup(selectedChartEncryptionId);   
