@@ -74,6 +74,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Tools
                 // is not re-added.
                 if (this.m_Collection.Remove(oldKey))
                 {
+                    // An item already held under the new key is replaced, so it stops being observed.
+                    TValue displacedValue;
+                    if (this.m_Collection.TryGetValue(senderValue.KeyProperty, out displacedValue))
+                    {
+                        this.StopObservingKeyProvider(displacedValue);
+                    }
+
                     // The indexer writes the item under its new key, replacing any entry already
                     // held there instead of throwing.
                     this.m_Collection[senderValue.KeyProperty] = senderValue;
