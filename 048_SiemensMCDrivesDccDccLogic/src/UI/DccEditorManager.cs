@@ -61,6 +61,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.UI
                     // Removal from the owning table happens before the banner is released, so
                     // CloseEditor no longer finds this manager.
                     m_DisposeDelegate(this);
+                    var settingsService = Utilities.LoadService<IDccSettingsService>(m_WorkingContext);
+                    settingsService.SettingsChanged -= SettingsOnSettingsChanged;
                     OnlineContextBannerManager.Dispose();
                     OnlineContextBannerManager = null;
                 }
