@@ -256,11 +256,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.UI.PropertyEditor
             {
                 foreach (Control control in controlCollection)
                 {
-                    if (control.AccessibleName.Equals(s_GeneralTab))
+                    if (string.Equals(control.AccessibleName, s_GeneralTab))
                     {
-                        foreach (Control tabPageControl in control.Controls)
+                        foreach (Control tabPageControl in new System.Collections.ArrayList(control.Controls))
                         {
-                            if (!tabPageControl.AccessibleName.Equals(s_DccConnectionTab))
+                            if (!string.Equals(tabPageControl.AccessibleName, s_DccConnectionTab))
                             {
                                 control.Controls.Remove(tabPageControl);
                             }
