@@ -106,7 +106,7 @@ public class TestsuiteLogger : ITestsuiteLogger
     }
     public void Close()
     {
-        ((IDisposable)m_WritableLog).Dispose();
+        ((IDisposable)m_WritableLog)?.Dispose();
         // Clearing the field makes the next write open a new log.
         m_WritableLog = null;
     }

@@ -40,6 +40,13 @@ namespace Testsuite.AppTest.Tests
             Assert.False(hook.OnConvert(host.RootObject, new ConvertInfo()));
         }
 
+        [Fact]
+        public void ATestLogClosedBeforeAnyEntryIsClosedWithoutAnError()
+        {
+            // 049: the log file is opened by the first entry, so there is none to close yet.
+            Assert.Null(Record.Exception(() => new TestsuiteLogger().Close()));
+        }
+
         /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>
         private sealed class ConvertInfo : IConvertInfo
         {
