@@ -123,6 +123,9 @@ namespace Siemens.MC.Drives.Dcc.Ydb.Tools
 
                 zlibCompressionStream.Write(inputToCompress, 0, inputToCompress.Length);
 
+                zlibCompressionStream.Dispose();
+                zlibCompressionStream = null;
+
                 return ms.ToArray();
             }
             finally
@@ -136,11 +139,19 @@ namespace Siemens.MC.Drives.Dcc.Ydb.Tools
             using (var zlibDecompressionStream = new ZlibDeflateStream(new MemoryStream(inputToDecompress),
                                                                        CompressionMode.Decompress, false))
             {
-                // There is room for 100 times the compressed length: 20 input bytes allow up to
-                // 2000 result bytes.
+                // The buffer starts at 100 times the compressed length and grows when it is full.
                 var buffer = new byte[inputToDecompress.Length*100];
 
-                int bytesUncompressed = zlibDecompressionStream.Read(buffer, 0, buffer.Length);
+                int bytesUncompressed = 0;
+                int bytesRead;
+                while ((bytesRead = zlibDecompressionStream.Read(buffer, bytesUncompressed, buffer.Length - bytesUncompressed)) > 0)
+                {
+                    bytesUncompressed += bytesRead;
+                    if (bytesUncompressed == buffer.Length)
+                    {
+                        Array.Resize(ref buffer, buffer.Length*2);
+                    }
+                }
 
                 // The result is trimmed to the bytes actually read.
                 var result = new byte[bytesUncompressed];
