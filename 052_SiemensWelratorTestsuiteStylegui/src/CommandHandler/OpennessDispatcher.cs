@@ -213,10 +213,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
                 throw new ArgumentNullException("workingContext");
             }
 
-            // Clone returns this same instance rebound to the new context, so every context shares
-            // one set of handlers.
-            this.WorkingContext = workingContext;
-            return this;
+            // Clone returns a new instance bound to the new context, with its own set of handlers.
+            OpennessDispatcher clone = new OpennessDispatcher();
+            clone.WorkingContext = workingContext;
+            return clone;
         }
 
         /// <inheritdoc/>

@@ -196,10 +196,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler
                 throw new ArgumentNullException("workingContext");
             }
 
-            // Returns the same instance with its working context replaced; no new handler table is
-            // built.
-            WorkingContext = workingContext;
-            return this;
+            // Returns a new instance bound to the new context, with its own handler table.
+            OpennessDispatcher clone = new OpennessDispatcher();
+            clone.WorkingContext = workingContext;
+            return clone;
         }
 
         public PreDetachResults CanUnload
