@@ -281,7 +281,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
             validBrowsables = new List<IBrowsable>();
       
             // In order to handle incremental update we need to fetch existing scope content by calling ScopeAPI- GetScope()
-            if (updateOption == Constants.UpdateOptions.Override)
+            if (updateOption != Constants.UpdateOptions.Override)
             {
                 object getScopeContent = new GetScope().Execute(command).ReturnValue;
                 // If GetScope does not return a collection, the input is used unchanged.
