@@ -115,7 +115,7 @@ namespace Siemens.Welrator.Testsuite.Common.NodeCreator
 					else
 					{
 						int j = i;
-						while (variableNameInPlc[j] != sourceSubString[i])
+						while (i < sourceSubString.Length && variableNameInPlc[j] != sourceSubString[i])
 						{
 							i++;
 						}
