@@ -224,6 +224,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
       HandleCancelling(string.Format(Resources.Editor.Progress_StepExecution_Finishing, stepInformation), false);
       PublishPendingAssertResultInTestResult();
       PublishPendingAssertResultInLogs();
+      m_StepExecutionResult = null;
     }
 
     private void PublishPendingAssertResultInTestResult(bool publishCheckRequired = false)
