@@ -61,7 +61,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
         internal static bool IsPlcCompatibleWithSimulator()
         {
             // Requires both a version starting with "5." and a loadable API assembly.
-            return InstalledSimVersion().StartsWith(PlcSimVersion5_0) && LoadPlcSimulation() != null;
+            return (InstalledSimVersion() ?? string.Empty).StartsWith(PlcSimVersion5_0) && LoadPlcSimulation() != null;
         }
 
         /// <summary>
