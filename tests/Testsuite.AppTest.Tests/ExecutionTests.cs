@@ -163,6 +163,40 @@ namespace Testsuite.AppTest.Tests
             Assert.True(execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress).HasFlag(TestcaseExecutionStatus.CompileTimeError));
         }
 
+        /// <summary>
+        /// The user cancels while the PLC simulation is being initialized for the first test case: the execution ends as
+        /// aborted (no runtime was started, so none is closed).
+        /// </summary>
+        [Fact]
+        public void ACancelWhileThePlcSimulationStartsAbortsTheExecution()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+            logic.PerformValidation("STEP: \"Go\"\n    \"Motor\".Start := TRUE;\n    RUN(CYCLES := 1);\nEND_STEP\n");
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new CancelledAtSimulationStart();
+            Assert.Equal(TestcaseExecutionStatus.Aborted, execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress));
+        }
+
+        private sealed class CancelledAtSimulationStart : IProgress
+        {
+            public bool IsCancelRequested { get; private set; }
+
+            public void Update(UpdateParameters parameters) => IsCancelRequested |= parameters.DetailedText?.ToString() == "Initializing the PLC simulation";
+
+            public void Dispose()
+            {
+            }
+        }
+
         /// <summary>From the platform, the execute command (069) asks the licence first: refused, nothing runs.</summary>
         [Fact]
         public void ExecuteCommandEndsInTheLicenceRefusalWithNothingRun()

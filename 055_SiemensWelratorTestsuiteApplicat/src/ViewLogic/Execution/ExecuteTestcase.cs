@@ -407,7 +407,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution
             {
                 // Closes the runtime on every exit from the try, including the early returns after
                 // a failed initialization and a cancellation.
-                m_PlcRuntime.Close();
+                m_PlcRuntime?.Close();
+                m_PlcRuntime = null;
             }
         }
 
