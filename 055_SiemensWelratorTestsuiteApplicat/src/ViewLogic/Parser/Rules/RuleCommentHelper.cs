@@ -378,7 +378,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Parser.Rules
         // All Texts are blank after start offset, remove the start offset text after comment start,
         // by parsing contents after start offset.
         // Start offset may be inside leading blanks(for eg: '/  '{start offset} "// comment text").
-        PLINode firstChild = StartNode.FirstChild?.Cut(true, true);
+        PLINode firstChild = StartNode.FirstChild;
         if (firstChild is not null)
         {
           DoExchangeNodeAndText(ParserCallMode.RegExFull, StartNode, firstChild, () =>
@@ -545,9 +545,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Parser.Rules
         currNode = currNode.NextSib;
       }
 
-      // The result depends only on how the range ends: at a line end, just before end of text, or
-      // in blanks that follow a line end.
-      return (endNode.IsLineEnd || endNode.VisibleNext.IsEoT || (endNode.IsBlank && endNode.EditPrevious.IsLineEnd));
+      // The range must end at the line comment or a following sibling of it; the result then depends
+      // on how the range ends: at a line end, just before end of text, or in blanks that follow a line end.
+      return currNode != null && (endNode.IsLineEnd || endNode.VisibleNext.IsEoT || (endNode.IsBlank && endNode.EditPrevious.IsLineEnd));
     }
 
     private bool DeleteInLineComment()
