@@ -102,6 +102,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.EditorRules
 			// the end-of-text level is never reached.
 			while (endNodeNxt != currentNode)
 			{
+				BaseNode previousNode = currentNode;
+				BaseNode previousEndNode = endNodeNxt;
 				if (iCurrentParentLevel < iEndNodeParentLevel)
 				{
 					endContextBaseNode = endNodeNxt.Parent as BaseNode;
@@ -134,6 +136,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.EditorRules
 						endNodeNxt = endContextBaseNode.Context;
 						iEndNodeParentLevel = endNodeNxt.GetLevelOfNode();
 					}
+				}
+
+				// Neither side can climb any further, so there is no common context.
+				if (previousNode == currentNode && previousEndNode == endNodeNxt)
+				{
+					return null;
 				}
 			}
 

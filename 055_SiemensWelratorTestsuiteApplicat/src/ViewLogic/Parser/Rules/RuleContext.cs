@@ -121,6 +121,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Parser.Rules
       // If a parent is not a BaseNode, that side does not move on that pass.
       while (EndNodeContext != NodeContext)
       {
+        BaseNode previousNodeContext = NodeContext;
+        BaseNode previousEndNodeContext = EndNodeContext;
         if (startNodeLevel < endNodeLevel)
         {
           endBaseNode = (((PLINode)EndNodeContext).Parent as BaseNode);
@@ -154,6 +156,12 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Parser.Rules
             EndNodeContext = endBaseNode.Context;
             endNodeLevel = ((PLINode)EndNodeContext).GetLevelOfNode();
           }
+        }
+
+        // Neither side can climb any further, so there is no common context.
+        if (previousNodeContext == NodeContext && previousEndNodeContext == EndNodeContext)
+        {
+          return null;
         }
       }
 
