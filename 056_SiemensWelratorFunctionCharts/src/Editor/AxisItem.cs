@@ -256,7 +256,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             if (m_AxisName != (string)m_PropertyAdapterAxisName.PropertyValue)
             {
                 m_AxisName = (string)m_PropertyAdapterAxisName.PropertyValue;
-                m_AxisControl.Label = AnalogAxisPreamble() + m_AxisName;
+                m_AxisControl.Label = (m_IsDigital ? string.Empty : AnalogAxisPreamble()) + m_AxisName;
                 m_AxisControl.MaxValue = m_Max;
             }
         }
