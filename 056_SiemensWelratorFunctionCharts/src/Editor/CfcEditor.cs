@@ -1880,21 +1880,37 @@ namespace Siemens.Welrator.FunctionCharts.Editor
          private IList<IWiringEditorArrangeObject> m_Sinks;
 
          public ArrangeObjectImplementation( IELArrangeObject obj )
+            : this( obj, new Dictionary<IELArrangeObject, ArrangeObjectImplementation>() )
+         {
+         }
+
+         private ArrangeObjectImplementation( IELArrangeObject obj, Dictionary<IELArrangeObject, ArrangeObjectImplementation> wrappers )
          {
             m_Object = obj;
-            // Wrappers for sources and sinks are built at once and recursively, one new wrapper
-            // per reference. An object reached twice therefore gets two distinct wrappers.
+            wrappers[ obj ] = this;
+            // Wrappers for sources and sinks are built at once and recursively, one wrapper per
+            // object. An object reached again reuses its existing wrapper.
             m_Sources = new List<IWiringEditorArrangeObject>( m_Object.Sources.Count );
             m_Sinks = new List<IWiringEditorArrangeObject>( m_Object.Sinks.Count );
 
             foreach ( IELArrangeObject source in obj.Sources )
             {
-               m_Sources.Add( new ArrangeObjectImplementation( source ) );
+               m_Sources.Add( GetWrapper( source, wrappers ) );
             }
             foreach ( IELArrangeObject sink in obj.Sinks )
             {
-               m_Sinks.Add( new ArrangeObjectImplementation( sink ) );
+               m_Sinks.Add( GetWrapper( sink, wrappers ) );
             }
+         }
+
+         private static ArrangeObjectImplementation GetWrapper( IELArrangeObject obj, Dictionary<IELArrangeObject, ArrangeObjectImplementation> wrappers )
+         {
+            ArrangeObjectImplementation wrapper;
+            if ( !wrappers.TryGetValue( obj, out wrapper ) )
+            {
+               wrapper = new ArrangeObjectImplementation( obj, wrappers );
+            }
+            return ( wrapper );
          }
 
          public Rectangle Bounds
