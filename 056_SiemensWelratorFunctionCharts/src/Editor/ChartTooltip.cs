@@ -192,9 +192,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 {
                     // Do not show trailing "x" separators.
                     newDefaultLine = true;
-                    // This terminates: the first entry is never "x", because markers are only
-                    // added after a real part.
-                    while (cascadeStrings[cascadeStrings.Count - 1] == "x")
+                    // The first entry is always a real part, because markers are only added
+                    // after a real part, so it is never removed.
+                    while (cascadeStrings.Count > 1 && cascadeStrings[cascadeStrings.Count - 1] == "x")
                     {
                         cascadeStrings.RemoveAt(cascadeStrings.Count - 1);
                     }
@@ -202,7 +202,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                     {
                         // "x" becomes "\r", and the next part starts its line without a separator.
                         // Example: "a", "b", "x", "c" gives "a - b\rc".
-                        if (item == "x")
+                        if (item == "x" && cascade.Length > 0)
                         {
                             cascade += "\r";
                             newDefaultLine = true;
