@@ -741,7 +741,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 // The old bar is removed by key first so that repeated calls never stack bars. A
                 // new bar is added only while the chart logic is not unlocked.
                 Control.Controls.RemoveByKey("IndicatorBar");
-                if (!ChartLogic.IsUnlocked())
+                if (ChartLogic != null && !ChartLogic.IsUnlocked())
                 {
                     Control.Controls.Add(new IndicatorBar());
                 }
