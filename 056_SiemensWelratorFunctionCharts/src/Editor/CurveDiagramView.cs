@@ -742,8 +742,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                         // axis, the list is searched by identity, so a position out of step with
                         // m_AxisList still removes the right item. If nothing matches, nothing is
                         // removed but the diagram is still rebuilt.
-                        AxisItem axisItem = m_AxisList[index];
-                        if (axisItem.CoreObjectAxis == coObject)
+                        AxisItem axisItem = (index >= 0 && index < m_AxisList.Count) ? m_AxisList[index] : null;
+                        if (axisItem != null && axisItem.CoreObjectAxis == coObject)
                         {
                             axisItem.Dispose();
                             m_AxisList.RemoveAt(index);
@@ -1004,7 +1004,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             m_DynamicCollectionAxis = (domainElement != null) ? domainElement.GetLinkedObjects(73501, DomainCollectionKind.Deduplicate) : null;
             // Items are created in collection order, so index i in m_AxisList matches index i of
             // the collection.
-            for (int i=0; i < m_DynamicCollectionAxis.Count; ++i)
+            for (int i=0; m_DynamicCollectionAxis != null && i < m_DynamicCollectionAxis.Count; ++i)
             {
                 ICoreObject coAxis = Tools.MapToCoreObject(m_DynamicCollectionAxis[i]);
                 CreateAxisItem(coAxis, i, TrendWatchHelper.IsDigitalAxis(coAxis));
