@@ -377,7 +377,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
       protected override void OnHelpRequested(HelpEventArgs hevent)
       {
-         m_View.OnHelpRequested(hevent);
+         if (m_View != null)
+            m_View.OnHelpRequested(hevent);
          if (!hevent.Handled)
          {
             base.OnHelpRequested(hevent);
