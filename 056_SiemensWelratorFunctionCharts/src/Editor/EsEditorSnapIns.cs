@@ -108,7 +108,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 case "FunctionCharts.GotoDataFlow":
                     updateUi.Enabled = false;
                     IDomainContext context = command.ContextObject as IDomainContext;
-                    if (context != null && context.Equals(command.CommandObjects[0]))
+                    if (context != null && command.CommandObjects != null && command.CommandObjects.Count > 0 && context.Equals(command.CommandObjects[0]))
                     {
                         updateUi.Visible = isVisible;
                         return false;
