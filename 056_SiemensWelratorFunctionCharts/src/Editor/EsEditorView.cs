@@ -1537,7 +1537,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
           editorFrame.ShortCaption = m_Caption;
         }
       }
-      Siemens.Automation.FrameApplication.IFrame mainFrame = ParentEditor?.ViewFrame.ParentFrame;
+      Siemens.Automation.FrameApplication.IFrame mainFrame = ParentEditor?.ViewFrame?.ParentFrame;
       if (mainFrame != null)
       {
         mainFrame.ShortCaption = m_Caption;
@@ -1789,6 +1789,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
       {
         Point origin = GetScrollPosition();
         origin.X = Math.Abs(origin.X) - eventData.Delta;
+        origin.Y = Math.Abs(origin.Y);
         SetScrollPosition(origin);
         eventData.Handled = true;
       }
