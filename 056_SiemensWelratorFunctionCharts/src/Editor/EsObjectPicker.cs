@@ -166,7 +166,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			base.OnDropDown();
 			m_PickerDropDown = new ObjectPickerDialog(m_Container.PickerAdapter.ObjectPickerContext,
 				m_Container.PickerAdapter.PropertyValue as IBrowsable, m_Container.WorkingContext);
-			m_PickerDropDown.Location = PointToScreen(new Point(Location.X, Location.Y));
+			m_PickerDropDown.Location = PointToScreen(new Point(0, 0));
 			m_PickerDropDown.FormClosing += new FormClosingEventHandler(PickerDropDown_FormClosing);
 			if (m_DropDownHeader == null)
 			{
