@@ -179,7 +179,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             DoubleBuffered = true;
 
             // Lost Focus handler
-            if (this == m_factory.FirstTooltip)
+            if (!(m_owner is EsVariableTooltip))
             {
                 m_owner.LostFocus += new EventHandler(TopOwnerLostFocus);
             }
