@@ -368,6 +368,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			// factory is being torn down.
 			if(m_TooltipPopupDelayTimer != null)
 			{
+				if(m_owner != null)
+					m_owner.MouseWheel -= new MouseEventHandler(m_owner_MouseWheel);
 				m_TooltipPopupDelayTimer.Dispose();
 				m_TooltipPopupDelayTimer = null;
 			}
@@ -442,6 +444,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			// disable the variable tooltip in case the user wants to scroll
 			// (the variable tooltip would not be closed since the mouse didn't
 			// leave the FC object, we would show an outdated variable tooltip)
+			m_owner.MouseWheel -= new MouseEventHandler(m_owner_MouseWheel);
 			m_owner.MouseWheel += new MouseEventHandler(m_owner_MouseWheel);
 
 			m_TooltipPopupDelayTimer.Enabled = true;
