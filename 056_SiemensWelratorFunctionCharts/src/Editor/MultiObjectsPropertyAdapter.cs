@@ -77,13 +77,21 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
                 // Every per-object change made before EndMultiCommand is grouped into one undo
                 // step. The step's text shows the first object's old value and the new value.
-                ICommand cmd = m_Editor.CommandProcessor.StartMultiCommand("FunctionCharts.MultiCommandSetPropertyValue", m_Editor.GetType(),
-                    new object[] { m_PropertyAdapters[0].PropertyValue.ToString(), value.ToString() });
-                foreach (IPropertyAdapter propAdapter in m_PropertyAdapters)
-                    propAdapter.PropertyValue = value;
-                m_Editor.CommandProcessor.EndMultiCommand(cmd, false);
+                ICommand cmd = null;
+                try
+                {
+                    cmd = m_Editor.CommandProcessor.StartMultiCommand("FunctionCharts.MultiCommandSetPropertyValue", m_Editor.GetType(),
+                        new object[] { Convert.ToString(m_PropertyAdapters[0].PropertyValue), Convert.ToString(value) });
+                    foreach (IPropertyAdapter propAdapter in m_PropertyAdapters)
+                        propAdapter.PropertyValue = value;
+                }
+                finally
+                {
+                    if (cmd != null)
+                        m_Editor.CommandProcessor.EndMultiCommand(cmd, false);
 
-                m_IsSettingValue = false;
+                    m_IsSettingValue = false;
+                }
             }
         }
 
