@@ -86,7 +86,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
 			// m_Value holds the last non-string picker value. Without one, the current picker
 			// value is used.
-			if (m_Value == null)
+			if (m_Value == null && m_PickerAdapter != null)
 			{
 				m_Value = m_PickerAdapter.PropertyValue;
 			}
