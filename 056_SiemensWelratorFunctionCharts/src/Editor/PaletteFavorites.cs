@@ -265,6 +265,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				imageList.MouseDown -= new MouseEventHandler(ImageList_MouseDown);
 				imageList.Dispose();
 			}
+			PaletteFavorites.StaticObject.RemoveFavoritesPalette(this);
 			base.ChartDeleted();
 		}
 
@@ -1324,6 +1325,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			{
 				e.Cancel = true;
 				m_ToolTip.ToolTipStandardText = "";
+				m_ToolTip.CascadedTipInfo = null;
 				e.ToolTipText = "";
 
 				// Only the first request for a position shows a tip; other reasons keep it
