@@ -228,6 +228,17 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
             NewChartDlc.TargetInfo info = Target.SelectedItem as NewChartDlc.TargetInfo;
             if (info != null)
             {
+                m_SelectedTarget = info;
+                System.Resources.ResourceManager rm = new System.Resources.ResourceManager(typeof(EsEditor));
+                ChartType.Items.Clear();
+                ChartType.Items.Add(rm.GetString("CfcChartType"));
+                if (m_SelectedTarget.SupportSfc)
+                {
+                    ChartType.Items.Add(rm.GetString("SfcChartType"));
+                }
+                ChartType.SelectedIndex = 0; // CFC
+                ChartType.Visible = m_SelectedTarget.SupportSfc;
+                ChartTypeLabel.Visible = m_SelectedTarget.SupportSfc;
                 ChartName.Text = EditorHelper.SuggestNewChartName(m_ControllerTarget, info.Meta, ChartTypeCfc);
                 Version.Text = EditorHelper.SuggestNewChartVersion(info.Meta);
                 if (info.Control != null)
