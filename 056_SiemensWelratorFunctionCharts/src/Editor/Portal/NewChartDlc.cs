@@ -315,6 +315,16 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
                 m_TargetInfos[targetIndex++] = new TargetInfo(targetMeta, targetSystem, control);
 			}
 
+			if (targetIndex < m_TargetInfos.Length)
+			{
+				Array.Resize(ref m_TargetInfos, targetIndex);
+			}
+
+			if (targetIndex == 0)
+			{
+				return false;
+			}
+
 			// select first available target/controller
 			NewChartControl.CreationParams ccp = new NewChartControl.CreationParams
 			{
@@ -443,6 +453,16 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
                             System.Windows.Forms.UserControl control = CallDialogExtension(targetSystem, resource, false, out showDialog);
 
                             m_TargetInfos[i++] = new TargetInfo(targetMeta, targetSystem, control);
+                        }
+
+                        if (i < m_TargetInfos.Length)
+                        {
+                            Array.Resize(ref m_TargetInfos, i);
+                        }
+
+                        if (i == 0)
+                        {
+                            return null;
                         }
 				
                         // Index 0 preselects the first target, and no dialog owns this control.
