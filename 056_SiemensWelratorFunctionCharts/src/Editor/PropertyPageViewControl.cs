@@ -208,8 +208,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             get 
             {
                 // The child controls are built here, on first access, and not in the constructor.
-                // Every read of Control runs InitializeComponent again.
-                InitializeComponent();
+                // Later reads of Control return the controls built on the first read.
+                if (null == components)
+                {
+                    InitializeComponent();
+                }
                 return this;
             }
         }

@@ -152,6 +152,17 @@ namespace FunctionCharts.Tests.Editor
             group.Close();
         }
 
+        /// <summary>The host reads a property page view's Control more than once: it keeps its one property view.</summary>
+        [Fact]
+        public void APropertyPageViewKeepsItsControlsWhenItsControlIsReadAgain()
+        {
+            IView view = new PropertyPageViewControl(false);
+            Control control = view.Control;
+            Assert.Same(control, view.Control);
+            Assert.Single(control.Controls.OfType<Siemens.Automation.Basics.DataBinding.PropertyView>());
+            control.Dispose();
+        }
+
         /// <summary>The chart opened as EsEditorSnapIns.OpenEditor opens it once the target system has accepted it.</summary>
         private CfcEditor Open(IDomainObject body, out IChartLogic chartLogic, out IEditorFrameGroup group)
         {
