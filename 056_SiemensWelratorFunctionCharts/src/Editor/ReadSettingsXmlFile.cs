@@ -79,24 +79,29 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                                         settingsEntry.Key = SettingsEntryId.PropertyPage;
                                         ReadPropertyPage(reader, settingsEntry);
                                         settingViews.Add(settingsEntry);
+                                        settingsEntry = new SettingsEntry();
                                         result = true;
                                         break;
                                     case TAG_PROPERTYVIEWCONTROL:
                                         settingsEntry.Key = SettingsEntryId.PropertyViewControl;
                                         ReadPropertyPage(reader, settingsEntry);
                                         settingViews.Add(settingsEntry);
+                                        settingsEntry = new SettingsEntry();
                                         result = true;
                                         break;
                                     case TAG_USERCONTROL:
                                         settingsEntry.Key = SettingsEntryId.ViewId;
                                         ReadUserControl(reader, settingsEntry);
                                         settingViews.Add(settingsEntry);
+                                        settingsEntry = new SettingsEntry();
                                         result = true;
                                         break;
-                                    // HelpId adds no entry of its own; it only sets HelpId on the
-                                    // entry object.
+                                    // HelpId adds no entry of its own; it sets HelpId on the entries
+                                    // read so far and on the next one.
                                     case TAG_HELPID:
                                         ReadHelpId(reader, settingsEntry);
+                                        foreach (SettingsEntry entry in settingViews)
+                                            entry.HelpId = settingsEntry.HelpId;
                                         break;
                                     default:
                                         break;

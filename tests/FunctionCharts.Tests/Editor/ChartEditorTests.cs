@@ -152,6 +152,20 @@ namespace FunctionCharts.Tests.Editor
             group.Close();
         }
 
+        /// <summary>A program tab's settings file with two property pages gives two pages, each with its own header and layout.</summary>
+        [Fact]
+        public void ProgramTabSettingsWithTwoPropertyPagesGiveTwoPages()
+        {
+            const string xml = "<SettingViews>"
+                + "<PropertyPage><HeaderName>General</HeaderName><PropertyPageLayout>General.xml</PropertyPageLayout></PropertyPage>"
+                + "<PropertyPage><HeaderName>Attributes</HeaderName><PropertyPageLayout>Attributes.xml</PropertyPageLayout></PropertyPage>"
+                + "</SettingViews>";
+            var pages = new List<SettingsEntry>();
+            Assert.True(new ReadSettingsXmlFile(new OneFileSet(xml), "Tab.xml").ReadFromConfigSection(pages));
+            Assert.Equal(new[] { "General", "Attributes" }, pages.Select(p => p.HeaderName));
+            Assert.Equal(new[] { "General.xml" }, pages[0].PropertyPageLayout);
+        }
+
         /// <summary>The host reads a property page view's Control more than once: it keeps its one property view.</summary>
         [Fact]
         public void APropertyPageViewKeepsItsControlsWhenItsControlIsReadAgain()
@@ -211,6 +225,20 @@ namespace FunctionCharts.Tests.Editor
         }
 
         private static IEnumerable<ITestObject> Children(ITestObject parent) => Enumerable.Range(0, Math.Max(0, parent.GetChildCount())).Select(parent.GetChild).Where(c => c != null);
+
+        /// <summary>A target's file set holding one settings file.</summary>
+        private sealed class OneFileSet : ITargetFileSet
+        {
+            private readonly string m_Text;
+            public OneFileSet(string text) => m_Text = text;
+            public int Count => 1;
+            public bool Contains(string file) => true;
+            public int GetPriority(string file) => 0;
+            public Stream Open(string file) => new MemoryStream(System.Text.Encoding.UTF8.GetBytes(m_Text));
+            public IEnumerator<string> GetEnumerator() => new List<string> { "Tab.xml" }.GetEnumerator();
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+            public void Dispose() { }
+        }
 
         private static IEnumerable<Control> Controls(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
     }
