@@ -485,8 +485,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             SetState(m_Provider.GetState());
             SetSequence(m_Provider.GetSequenceText());
             SetStoppedSequence(m_Provider.GetStoppedSequenceText());
-            // SetHandMode has no null guard on the buttons, so this relies on InitializeComponent
-            // having run.
+            // SetHandMode returns without effect when the buttons were never created.
             SetHandMode(m_Provider.HandModeActive());
             EnableAcknowledge(m_Provider.EnableAcknowledge());
             EnableLock(m_Provider.EnableLock());
@@ -932,6 +931,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             // Only the button for the mode that is not active is enabled, so a click always
             // requests a switch.
+            if (ButtonHand == null || ButtonAuto == null)
+                return;
             if (handMode)
             {
                 ButtonHand.Enabled = false;
@@ -1009,7 +1010,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         /// <param name="error">True=there is an interconnection error, false=there is no interconnection error</param>
         public void SetInterconnectionError(bool error)
         {
-            if (m_Provider.HasInterconnectionError())
+            if (InterconnectionError == null)
+                return;
+            if (error)
                 InterconnectionError.BackgroundImage = m_BmpInterconnectionError;
             else
                 InterconnectionError.BackgroundImage = null;
@@ -1021,7 +1024,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         /// <param name="error">True=there is an operator error, false=there is no operator error</param>
         public void SetOperatorError(bool error)
         {
-            if (m_Provider.HasOperatorError())
+            if (OperatorError == null)
+                return;
+            if (error)
                 OperatorError.BackgroundImage = m_BmpOperatorError;
             else
                 OperatorError.BackgroundImage = null;
@@ -1033,7 +1038,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         /// <param name="error">True=there is a step error, false=there is no step error</param>
         public void SetStepError(bool error)
         {
-            if (m_Provider.HasStepError())
+            if (StepError == null)
+                return;
+            if (error)
                 StepError.BackgroundImage = m_BmpStepError;
             else
                 StepError.BackgroundImage = null;
@@ -1045,7 +1052,9 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         /// <param name="prompt">True=there is an operator prompt, false=no operator prompt</param>
         public void SetOperatorPrompt(bool prompt)
         {
-            if (m_Provider.HasOperatorPrompt())
+            if (OperatorPrompt == null)
+                return;
+            if (prompt)
                 OperatorPrompt.BackgroundImage = m_BmpOperatorPrompt;
             else
                 OperatorPrompt.BackgroundImage = null;
@@ -1181,6 +1190,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             // IconicButton takes a full set of normal, over, down and disabled images, so locking
             // swaps all four at once. InitBitmaps must have loaded them.
+            if (LockMode == null)
+                return;
             if(locked)
                 LockMode.Images(m_BmpLock, m_BmpLockOver, m_BmpLockDown, m_BmpLockDisabled);
             else
