@@ -453,6 +453,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             bool retValue = false;
 
+            if (this.TargetMeta == null)
+            {
+                return retValue;
+            }
+
             using (ITargetFileSet fileSet = this.TargetMeta.GetFileSet(this.TabFolderName, "*.xml"))
             {
                 m_ControlsDirectoryPath = this.TabFolderName + @"\Controls";
