@@ -41,6 +41,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
           m_Image.Dispose();
         }
         m_Image = null;
+        m_IsValid = false;
       }
 
       internal void SetImage(EsEditorView view, Rectangle rectangle)
