@@ -314,15 +314,14 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
 		/// <summary>
 		/// Updates only the text fields and child list; the tree stays as built by FillTree for the
-		/// start object. The current object must have a parent, because its name is read without a
-		/// null check.
+		/// start object. An object without a parent shows an empty parent name.
 		/// </summary>
 		private void Init()
 		{
 			if (m_ActObject != null)
 			{
 				m_Name.Text = m_ActObject.Name;
-				m_Parent.Text = m_ActObject.Parent.Name;
+				m_Parent.Text = m_ActObject.Parent != null ? m_ActObject.Parent.Name : "";
 				int count =  m_ActObject.GetChildCount();
 				m_ChildCount.Text = count.ToString();
 				m_Children.Items.Clear();
