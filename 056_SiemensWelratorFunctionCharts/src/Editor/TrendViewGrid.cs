@@ -69,6 +69,8 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 				case "FunctionCharts.NewDigitalAxis":
 					return ExecuteSubCommmand("FunctionCharts.AddDigitalAxis");
 				case "FunctionCharts.AxisMoveCurve":
+					if (PartnerCurveDiagramView == null)
+						return new CommandResult(CommandReturnCodes.NotProcessed);
 					return PartnerCurveDiagramView.AxisMoveCurve(command);
 				default:
 					return new CommandResult(CommandReturnCodes.NotProcessed);
