@@ -33,7 +33,7 @@ namespace Siemens.Welrator.PlcSim.Common
         /// </summary>
         public void IgnoreUndo(Action act, string id = " ", List<IPropertyContainer> obj = null, NameObjectCollection arg = null)
         {
-            Execute(TargetUndoBehavior.None, id, act, obj, arg, null);
+            Execute(TargetUndoBehavior.Ignore, id, act, obj, arg, null);
         }
 
         /// <summary>
