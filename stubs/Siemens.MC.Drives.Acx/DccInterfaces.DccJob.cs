@@ -183,6 +183,8 @@ namespace Siemens.MC.Drives.Acx.BusinessLogic.Dcc.Interfaces.DccJob
     {
         void Start(Action<OnlineDccPinValueCollection> callback);
 
+        void Stop();
+
         void ModifyTracedPins(IEnumerable<DccTypedPinAddress> addedPins, IEnumerable<DccTypedPinAddress> removedPins);
     }
 

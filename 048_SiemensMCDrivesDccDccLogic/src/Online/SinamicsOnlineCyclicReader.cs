@@ -199,6 +199,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Online
 			{
 				m_ParameterReader.Stop();
 			}
+			if (m_PinReader != null)
+			{
+				m_PinReader.Stop();
+			}
 		}
 
 		#endregion IOnlineCyclicReader Members
