@@ -475,12 +475,17 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     }
                 }
             }
+            IComparer<KeyValuePair<string, ICoreObject>> sorter = null;
+            KeyValuePair<string, ICoreObject> added = default(KeyValuePair<string, ICoreObject>);
+            if (sortOrder.AttributeName != null)
+            {
+                sorter = new NaturalOrderStringSorterCoreObjects(sortOrder.Direction);
+                added = new KeyValuePair<string, ICoreObject>(GetSortKey(coreObject, sortOrder.AttributeName), coreObject);
+            }
             for (int i = 0; i < m_RowCoreObjects.Count; i++)
             {
-                if (sortOrder.AttributeName != null)
+                if (sorter != null)
                 {
-                    IComparer<KeyValuePair<string, ICoreObject>> sorter = new NaturalOrderStringSorterCoreObjects(sortOrder.Direction);
-                    KeyValuePair<string, ICoreObject> added = new KeyValuePair<string, ICoreObject>(GetSortKey(coreObject, sortOrder.AttributeName), coreObject);
                     KeyValuePair<string, ICoreObject> row = new KeyValuePair<string, ICoreObject>(GetSortKey(m_RowCoreObjects[i], sortOrder.AttributeName), m_RowCoreObjects[i]);
                     if (sorter.Compare(added, row) < 0)
                     {

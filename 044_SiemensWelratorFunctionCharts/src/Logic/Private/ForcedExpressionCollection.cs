@@ -81,10 +81,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 if (expressionCollection != null)
                 {
-                    foreach (IMicroObject expression in expressionCollection)
-                    {
-                        count++;
-                    }
+                    count += expressionCollection.Count;
                 }
             }
             return count;

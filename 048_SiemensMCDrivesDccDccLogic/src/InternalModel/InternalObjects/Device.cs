@@ -120,8 +120,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         }
 
         /// <summary>
-        /// Every outcome is cached under importedDoId, including misses. For id 63 the name is
-        /// resolved from actualDoId on every call, because the key ignores actualDoId.
+        /// Every outcome but id 63's is cached under importedDoId, including misses. For id 63 the
+        /// name is resolved from actualDoId on every call, because the key ignores actualDoId.
         /// </summary>
         internal KeyValuePair<ushort, string> FindDoInfoInProjectBasedOnName(ushort actualDoId, ushort importedDoId)
         {
@@ -134,11 +134,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             // for local drive object reference we only have to refresh the drive object name. with ADT-220025 we allow now alternatively to have the actual drive object
             if (63 == importedDoId) //<! local drive object
             {
-                // Keeps 63 as the id and takes only the name from the project. Id 63 skips the cache
-                // lookup above, so its entry is overwritten here; the other Add calls cannot hit a duplicate.
-                doInformationInProject = new KeyValuePair<ushort, string>(63, this.GetActualProjectDriveObjectNameById(actualDoId));
-                m_ImportedAndActualDriveObjectIdMap[importedDoId] = doInformationInProject;
-                return doInformationInProject;
+                // Keeps 63 as the id and takes only the name from the project; it is not cached. The
+                // Add calls below cannot hit a duplicate, because the cache lookup above missed.
+                return new KeyValuePair<ushort, string>(63, this.GetActualProjectDriveObjectNameById(actualDoId));
             }
             // for CU reference we are done. Because a CU always have id = 1
             if (1 == importedDoId)

@@ -114,10 +114,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         public override bool Equals(object obj)
         {
             // Any partner, a Pin included, is compared by connection string only.
-            if (obj is Pin pin)
-            {
-                return Equals((ConnectablePartner)pin);
-            }
             if (obj is ConnectablePartner partner)
             {
                 return Equals(partner);
@@ -242,52 +238,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             // Neither lookup found a pin type, so the pin cannot be resolved against its block
             // type.
             throw new XmlImportException(SinamicsResultCode.Import_Error_DccImportException);
-        }
-
-        /// <summary>
-        /// Field-by-field comparison of two pins. Block, value and Unit are not compared.
-        /// </summary>
-        private bool Equals(Pin? other)
-        {
-            if (other == null)
-            {
-                return false;
-            }
-
-            if (ReferenceEquals(this, other))
-            {
-                return true;
-            }
-
-            if (!Equals(Name, other.Name))
-            {
-                return false;
-            }
-            if (!Equals(DataType, other.DataType))
-            {
-                return false;
-            }
-            if (!Equals(IsForTest, other.IsForTest))
-            {
-                return false;
-            }
-            if (!Equals(Min, other.Min))
-            {
-                return false;
-            }
-            if (!Equals(Max, other.Max))
-            {
-                return false;
-            }
-            if (!Equals(IsInvisible, other.IsInvisible))
-            {
-                return false;
-            }
-            if (!Equals(Comment, other.Comment))
-            {
-                return false;
-            }
-            return true;
         }
 
     }

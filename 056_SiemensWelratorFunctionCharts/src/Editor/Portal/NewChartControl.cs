@@ -125,14 +125,13 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
             base.Dispose(disposing);
         }
 
-        private void InitControl(NewChartDlc.TargetInfo[] targetInfos, int selectedTarget)
+        /// <summary>
+        /// Offers the chart types of the selected target and selects CFC.
+        /// </summary>
+        private void FillChartTypes()
         {
-            InitializeComponent();
-
-            // This must be assigned before ChartType.SelectedIndex is set, because the designer
-            // already wired ChartType_SelectedIndexChanged, which reads m_SelectedTarget.
-            m_SelectedTarget = targetInfos[selectedTarget];
             System.Resources.ResourceManager rm = new System.Resources.ResourceManager(typeof(EsEditor));
+            ChartType.Items.Clear();
             string desc = rm.GetString("CfcChartType");
             ChartType.Items.Add(desc);
             if (m_SelectedTarget.SupportSfc)
@@ -145,6 +144,16 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
             // CFC. With one entry the chooser stays hidden.
             ChartType.Visible = m_SelectedTarget.SupportSfc;
             ChartTypeLabel.Visible = m_SelectedTarget.SupportSfc;
+        }
+
+        private void InitControl(NewChartDlc.TargetInfo[] targetInfos, int selectedTarget)
+        {
+            InitializeComponent();
+
+            // This must be assigned before ChartType.SelectedIndex is set, because the designer
+            // already wired ChartType_SelectedIndexChanged, which reads m_SelectedTarget.
+            m_SelectedTarget = targetInfos[selectedTarget];
+            FillChartTypes();
 
             m_UpdateSize = false;
             // Both sizes capture the designer size before InitUserControls enlarges it. m_OrgSize
@@ -229,16 +238,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
             if (info != null)
             {
                 m_SelectedTarget = info;
-                System.Resources.ResourceManager rm = new System.Resources.ResourceManager(typeof(EsEditor));
-                ChartType.Items.Clear();
-                ChartType.Items.Add(rm.GetString("CfcChartType"));
-                if (m_SelectedTarget.SupportSfc)
-                {
-                    ChartType.Items.Add(rm.GetString("SfcChartType"));
-                }
-                ChartType.SelectedIndex = 0; // CFC
-                ChartType.Visible = m_SelectedTarget.SupportSfc;
-                ChartTypeLabel.Visible = m_SelectedTarget.SupportSfc;
+                FillChartTypes();
                 ChartName.Text = EditorHelper.SuggestNewChartName(m_ControllerTarget, info.Meta, ChartTypeCfc);
                 Version.Text = EditorHelper.SuggestNewChartVersion(info.Meta);
                 if (info.Control != null)
