@@ -735,7 +735,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 					// not yet known - get from editor
 					m_Name = "";
 					IPropertyContainer container = ((IServiceProvider)WiringEditorBase).GetService(typeof(IPropertyContainer)) as IPropertyContainer;
-					IPropertyAdapter nameAdapter = container["FunctionCharts.ConnectorName"];
+					IPropertyAdapter nameAdapter = container != null ? container["FunctionCharts.ConnectorName"] : null;
 					if (nameAdapter != null)
 					{
 						// A value that is not a string leaves m_Name null, so the next read
