@@ -41,6 +41,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                 // delegate to this wrapper.
                 if (m_ConnectionChanged == null && value != null)
                 {
+                    m_LeftConnector = null;
+                    m_RightConnector = null;
                     WiringEditorConnection.ConnectionChangedEvent += new EventHandler<EventArgs>(WiringEditorConnection_ConnectionChangedEvent);
                 }
 
@@ -122,10 +124,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         public IELConnector GetLeftConnector()
         {
             // The connector is cached until the domain raises ConnectionChangedEvent. That handler
-            // is attached only while this wrapper has subscribers, so without subscribers a cached
-            // connector is kept. A null result, meaning no wrapper or not an ELConnector, is not
-            // cached and is looked up again on the next call.
-            if (m_LeftConnector == null)
+            // is attached only while this wrapper has subscribers, so without subscribers the
+            // connector is looked up again on every call. A null result, meaning no wrapper or not
+            // an ELConnector, is not cached and is looked up again on the next call.
+            if (m_LeftConnector == null || m_ConnectionChanged == null)
             {
                 m_LeftConnector = m_Editor.GetEditorObject(WiringEditorConnection.GetSourceConnector()) as ELConnector;
             }
@@ -139,7 +141,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// <returns>a new connector</returns>
         public IELConnector GetRightConnector()
         {
-            if (m_RightConnector == null)
+            if (m_RightConnector == null || m_ConnectionChanged == null)
             {
                 m_RightConnector = m_Editor.GetEditorObject(WiringEditorConnection.GetSinkConnector()) as ELConnector;
             }
