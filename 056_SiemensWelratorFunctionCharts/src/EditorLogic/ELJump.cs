@@ -79,8 +79,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
         public override void Dispose()
         {
-            // Transition wrappers are disposed before the collections they were built from are
-            // released.
+            // Transition and target step wrappers are disposed before the collections they were
+            // built from are released.
             ClearTargets();
 
             m_Jumps.CollectionChangedEvent -= Jumps_CollectionChangedEvent;
@@ -188,6 +188,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
             foreach (JumpTarget jt in m_Targets)
             {
                 jt.Transition.Dispose();
+                IDisposable targetStep = jt.Target as IDisposable;
+                if (targetStep != null)
+                {
+                    targetStep.Dispose();
+                }
             }
             m_Targets.Clear();
         }
