@@ -255,7 +255,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                         element = new ELBranch(this, obj, index, ElementTypes.SBranch, m_Editor);
                         break;
                     default:
-                        break;
+                        index++;
+                        continue;
                 }
 
                 // The first element becomes the head. Each later one is linked both ways to its
