@@ -156,16 +156,21 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
                 // All model changes made by one insertion run inside this compound operation, so
                 // they undo as a single step.
                 frame.BeginCompoundOperation("ELSfc");
+                try
+                {
+                    var loc = command.Arguments["ClickLocation"] as ClickLocation;
+                    // The value is unboxed directly, so it must be stored as an int.
+                    var repeat = (int)command.Arguments["Repeat"];
 
-                var loc = command.Arguments["ClickLocation"] as ClickLocation;
-                // The value is unboxed directly, so it must be stored as an int.
-                var repeat = (int)command.Arguments["Repeat"];
-
-                // The commit is reached only when the insert reports success.
-                if (dii(loc, repeat))
+                    // The compound operation is closed whether or not the insert reports success.
+                    if (dii(loc, repeat))
+                    {
+                        return new CommandResult(CommandReturnCodes.Success);
+                    }
+                }
+                finally
                 {
                     frame.CommitCompoundOperation("ELSfc");
-                    return new CommandResult(CommandReturnCodes.Success);
                 }
             }
             return new CommandResult(CommandReturnCodes.Failed);

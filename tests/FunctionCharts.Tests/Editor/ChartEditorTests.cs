@@ -77,6 +77,34 @@ namespace FunctionCharts.Tests.Editor
             group.Close();
         }
 
+        /// <summary>An SFC insert command whose insert fails (a jump right of a step with no next element) leaves no compound operation open on the frame.</summary>
+        [Fact]
+        public void AFailedSfcInsertClosesItsCompoundOperation()
+        {
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
+                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            IDomainObject body = program.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+            var sfc = new Siemens.Welrator.FunctionCharts.EditorLogic.ELSfc(body, m_Host.WorkingContext, null);
+            var step = new Siemens.Welrator.FunctionCharts.EditorLogic.ELStep(null, body, 0, null);
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            ICommand command = processor.CreateCommand("FunctionCharts.CmdInsertJump", new System.Collections.ArrayList { step },
+                new Siemens.Automation.Basics.NameObjectCollection { { "ClickLocation", new ClickLocation(ClickArea.CenterRight) }, { "Repeat", 1 } }, sfc);
+
+            // The product's test mode: a compound operation without the persistence's notifications (the stand-in has none).
+            Siemens.Welrator.FunctionCharts.Logic.AdvancedServices.Configuration.TestEnvironmentMode = true;
+            try
+            {
+                Assert.Equal(CommandReturnCodes.Failed, sfc.Execute(command).ReturnCode);
+                Assert.Throws<InvalidOperationException>(() => frame.CommitCompoundOperation("ELSfc"));
+            }
+            finally
+            {
+                Siemens.Welrator.FunctionCharts.Logic.AdvancedServices.Configuration.TestEnvironmentMode = false;
+            }
+        }
+
         /// <summary>
         /// Job 11: a DCC chart with blocks and a wire (made through DCC's chart role behind the licence) opens in the chart
         /// editor and is edited there: blocks inserted from the used-instructions palette and from DCC's instruction
