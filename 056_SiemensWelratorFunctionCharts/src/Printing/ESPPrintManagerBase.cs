@@ -122,8 +122,8 @@ namespace Siemens.Welrator.FunctionCharts.Printing
                 return;
             }
             // The wrapper selects the data-flow-only path. Its inner object and online flag
-            // replace the defaults. m_PrintWiringEditor is never reset, so it stays set for later
-            // calls on this instance.
+            // replace the defaults. m_PrintWiringEditor is set anew on every call.
+            m_PrintWiringEditor = false;
             if (contentProvidingObject is WiringEditorPrintObject)
             {
                 contentObject = ((WiringEditorPrintObject)contentProvidingObject).PrintObject;
