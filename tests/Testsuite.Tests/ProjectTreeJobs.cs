@@ -62,6 +62,18 @@ namespace Testsuite.Tests
             Assert.Null(host.Find("Motor_Start"));
         }
 
+        /// <summary>057's project tree dispatcher cloned for a second working context: detaching the clone leaves the first one's commands.</summary>
+        [Fact]
+        public void DetachedCloneLeavesTheDispatchersCommands()
+        {
+            Host host = Start("SystemTest", "SystemTestFolder");
+            var dispatcher = new Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler.CommandDispatcher();
+            dispatcher.Attach(host.WorkingContext);
+            dispatcher.Clone(host.WorkingContext).PreDetach();
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            Assert.True(dispatcher.IsResponsible(processor.CreateCommand("Testsuite.SystemTest.CreateTestcase", new System.Collections.ArrayList { host.Find("Tests") }, new NameObjectCollection())));
+        }
+
         /// <summary>
         /// A test case of the project runs on the servers of the runtime stand-in as the execute command runs it
         /// after a grant (preconditions, interpreter, result logger and log file): its failing assert is an error in the

@@ -241,10 +241,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 throw new ArgumentNullException("workingContext");
             }
 
-            WorkingContext = workingContext;
-            // Returns this same instance, so all clones share the handler table and hold the most
-            // recently given WorkingContext.
-            return this;
+            // Returns a new instance with its own handler table, bound to the given working context.
+            return new UIDispatcher { WorkingContext = workingContext };
         }
 
         /// <summary>

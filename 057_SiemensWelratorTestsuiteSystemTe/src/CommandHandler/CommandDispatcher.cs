@@ -249,11 +249,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.CommandHandler
 		/// <returns>The new IDlc object for the new working context.</returns>
 		public IDlc Clone(IWorkingContext workingContext)
 		{
-			// Returns this same instance with a new WorkingContext, so all clones share one
-			// handler table and the last context set is the one used.
-			WorkingContext = workingContext ?? throw new ArgumentNullException(nameof(workingContext));
+			// Returns a new instance with its own handler table, bound to the given working
+			// context.
+			var context = workingContext ?? throw new ArgumentNullException(nameof(workingContext));
 
-			return this;
+			return new CommandDispatcher { WorkingContext = context };
 		}
 
 		/// <summary>

@@ -131,10 +131,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
 
     public IDlc Clone(IWorkingContext workingContext)
     {
-      WorkingContext = workingContext ?? throw new ArgumentNullException(nameof(workingContext));
-      // This returns this same instance, not a copy, so WorkingContext holds whichever context was
-      // passed last.
-      return this;
+      // Returns a new instance with its own handler table, bound to the given working context.
+      var context = workingContext ?? throw new ArgumentNullException(nameof(workingContext));
+      return new OpennessCommandDispatcher { WorkingContext = context };
     }
 
     public PreDetachResults CanUnload => PreDetachResults.OK;
