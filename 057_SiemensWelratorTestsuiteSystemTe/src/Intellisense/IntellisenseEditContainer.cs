@@ -336,6 +336,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
                     Update(AutoCompletionFilterReason.None);
                 }
             }
+            // An update that empties the list closes the popup and cleans this container up.
+            if (m_View != null)
+            {
+                SubscribeEditorEvents();
+            }
         }
 
         private void FinishInStoppingMode(string finishingText)
