@@ -223,7 +223,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
 
         /// <summary>
         /// Returns null, with selectedRange null, when there is no selection range. When End
-        /// compares greater than Start, the handler's start and end nodes are swapped. The range is
+        /// compares less than Start, the handler's start and end nodes are swapped. The range is
         /// then rebuilt from the reordered selection.
         /// </summary>
         private IntellisenseRange GetItellisenseRange(bool startedByShortCut, out ChangeRange selectedRange)
@@ -237,7 +237,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
             selectedRange = new ChangeRange(interactRange,true,false, ChangeNodeOrientation.CnoDontKnow, ChangeNodeOrientation.CnoDontKnow,ChangeNodeGranularity.CngGranularityText);
             if (m_View.SelectionHandler.HasSelection)
             {
-                if (selectedRange.End.CompareTo(selectedRange.Start) > 0)
+                if (selectedRange.End.CompareTo(selectedRange.Start) < 0)
                 {
                     m_View.SelectionHandler.StartSelectionRangeNode = selectedRange.End;
                     m_View.SelectionHandler.EndSelectionRangeNode = selectedRange.Start;

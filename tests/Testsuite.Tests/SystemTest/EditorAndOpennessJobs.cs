@@ -45,6 +45,21 @@ namespace Testsuite.Tests.SystemTest
             Assert.Empty(logic.ParserResult.ErrorMessages);
         }
 
+        /// <summary>The completion list opened on a forward selection (057's IntellisenseProvider) keeps the selection in its order.</summary>
+        [Fact]
+        public void ForwardSelectionKeepsItsOrderWhenTheListOpens()
+        {
+            var (_, _, view) = ProjectTreeJobs.OpenEditor(ProjectTreeJobs.c_Script.Replace("Running", "Ru"));
+            var leaf = view.TestLogic.LogicalRoot.Descendants().Single(n => n.IsLeaf && n.Text == "Ru");
+            var start = new ChangeNode(leaf, 0, ChangeNodeOrientation.Left, ChangeNodeGranularity.Node);
+            var end = new ChangeNode(leaf, 2, ChangeNodeOrientation.Left, ChangeNodeGranularity.Node);
+            view.SelectionHandler.HasSelection = true;
+            view.SelectionHandler.StartSelectionRangeNode = start;
+            view.SelectionHandler.EndSelectionRangeNode = end;
+            ((IntellisenseProvider)view.IntellisenseProvider).Show(new ChangeRange(start, end), false);
+            Assert.True(view.SelectionHandler.StartSelectionRangeNode.CompareTo(view.SelectionHandler.EndSelectionRangeNode) < 0);
+        }
+
         /// <summary>
         /// 085's Openness export (as its dispatcher runs it after the licence check; it has no access check) writes a test
         /// case to a file; 085's Openness import, run from just behind its file access check (070's FileInfoValidator
