@@ -265,6 +265,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
             m_SolutionProvider = m_NullSolutionProvider;
             m_InitIntellisenseSupport = initIntellisenseSupport;
             m_UiElement = uiElement;
+            Initialize = Init;
         }
 
         #region IIntellisenseWrapper Members
