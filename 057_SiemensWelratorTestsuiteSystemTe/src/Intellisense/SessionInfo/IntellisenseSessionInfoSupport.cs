@@ -79,11 +79,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense.SessionInf
                 return;
             }
 
-            if (m_Settings == null)
-                return;
-
             // Stored settings are loaded into the info before it is handed to the window.
-            m_Settings.LoadSettings(m_SessionInfo);
+            if (m_Settings != null)
+                m_Settings.LoadSettings(m_SessionInfo);
 
             m_Support.LoadSessionInfo(sender, ref m_SessionInfo);
         }
