@@ -23,6 +23,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
 
         private string m_LastPath;
 
+        private ISolutionCollection m_LastSolutions = SolutionCollection.Empty;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="SolutionProvider"/> class.
         /// </summary>
@@ -137,15 +139,16 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
         {
             AutoCompletionInput input = AutoCompletionInput.Parse(text);
 
-            var path = new StringBuilder().ToString();
+            var path = new StringBuilder(text ?? string.Empty).ToString();
 
             bool searchDone = path != m_LastPath;
             m_LastPath = path;
 
-            ISolutionCollection solutions = SolutionCollection.Empty;
+            ISolutionCollection solutions = m_LastSolutions;
             if (searchDone)
             {
                 solutions = this.InvokeSearch(text);
+                m_LastSolutions = solutions;
                 // An empty result sets the index to -1, raises SolutionsAvailable and returns
                 // without IndexChanged.
                 if (solutions.Count == 0)
@@ -186,6 +189,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
             // Cleared before the base frees the solutions, so the next full-list call searches
             // anew.
             m_LastPath = null;
+            m_LastSolutions = SolutionCollection.Empty;
             base.FreeResources();
         }
         #endregion
