@@ -40,13 +40,13 @@ namespace Siemens.Welrator.Testsuite.Base.UIL
         public IBrowsableCollection GetChildren(IBrowsable parentBrowsable, string[] relationNames,
             IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
         {
-            // The project is resolved and subscribed to only on the first child query, and never
-            // again because the field stays set. Closing then disposes this extension and its
-            // caches.
+            // The project is resolved and subscribed to on the first child query after creation or
+            // after a close. Closing then disposes this extension and its caches.
             if (m_ProjectManager == null)
             {
                 m_ProjectManager = WorkingContext.DlcResolver.Get<ITiaProject>();
                 m_ProjectManager.Closing += ProjectManager_Closing;
+                m_Disposed = false;
             }
 
             // No children are ever added; the call's only lasting effect is the one-time Closing
@@ -74,8 +74,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL
         /// <param name="disposing">Disposed Flag</param>
         protected virtual void Dispose(bool disposing)
         {
-            // m_Disposed is never reset, so the caches are disposed at most once per instance even
-            // if Closing and Dispose both run.
+            // The flag makes a second call after Closing do nothing; the next child query resets it.
             if (m_Disposed)
                 return;
             // Disposes every cache held by the single CacheProvider instance, not only those
@@ -83,6 +82,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL
             CacheProvider.Instance.DisposeAll();
             if (m_ProjectManager != null)
                 m_ProjectManager.Closing -= ProjectManager_Closing;
+            m_ProjectManager = null;
             m_Disposed = true;
         }
 

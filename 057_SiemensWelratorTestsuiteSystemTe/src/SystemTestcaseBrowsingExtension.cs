@@ -74,6 +74,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View
             {
                 m_Session = SessionManager.GetSessionMangerInstance.GetSessionInstance(WorkingContext);
                 m_Session.WorkingContextProvider = parentBrowsable.GetService<IWorkingContextProvider>();
+                m_Disposed = false;
             }
             if (m_ProjectManager == null)
             {
@@ -171,11 +172,13 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View
                 m_TestcaseCollection = null;
             }
             m_Session?.Dispose();
+            m_Session = null;
             // The session is keyed by working context; removing it lets the next GetChildren
             // create a new one.
             SessionManager.GetSessionMangerInstance.RemoveInstance(WorkingContext);
             if (m_ProjectManager != null)
                 m_ProjectManager.Closing -= ProjectManager_Closing;
+            m_ProjectManager = null;
             m_Disposed = true;
         }
 
