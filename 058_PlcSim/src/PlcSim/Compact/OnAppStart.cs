@@ -74,11 +74,13 @@ namespace PlcSim.Compact
             }
             catch (Exception ex)
             {
-                // Any startup failure, including a bad option or a hosting error, is swallowed
-                // here, and only its message goes to a timestamped temp file.
+                // Any startup failure, including a bad option or a hosting error, has its message
+                // written to a timestamped temp file, shown to the user, and ends the application.
                 string tempPath = System.IO.Path.GetTempPath();
                 string filename = Log.GetTimeString() + "_PLCSIM_Startup_Crash.log";
                 System.IO.File.WriteAllText(System.IO.Path.Combine(tempPath, filename), ex.Message);
+                MessageBox.Show(ex.Message, "PLCSIM", MessageBoxButton.OK, MessageBoxImage.Error);
+                Application.Current.Shutdown();
 			}
 		}
 
