@@ -21,6 +21,7 @@ namespace PlcSim.Compact.ViewModel
                 {
                     return;
                 }
+                Show(value);
                 RaisePropertyChanged(nameof(IsVisible));
             }
         }
