@@ -91,6 +91,7 @@ namespace PlcSim.Compact.ViewModel
         private bool _Visible;
         private bool _ShouldCloseAfterAcknowledgesError;
         private bool _WindowIsFocused;
+        private static Mutex InstanceMutex;
 
         [DllImport("shell32.dll", SetLastError = true)]
         private static extern void SetCurrentProcessExplicitAppUserModelID(
@@ -717,13 +718,18 @@ namespace PlcSim.Compact.ViewModel
                 var mutex = new Mutex(true, mutexName);
                 try
                 {
-                    if (!mutex.WaitOne(0)) continue;
+                    if (!mutex.WaitOne(0))
+                    {
+                        mutex.Dispose();
+                        continue;
+                    }
                 }
                 catch (AbandonedMutexException)
                 {
                     // so here we know for sure that mutex already isnt locked by any other instance.
                 }
 
+                InstanceMutex = mutex;
                 return mutexName;
             }
 
