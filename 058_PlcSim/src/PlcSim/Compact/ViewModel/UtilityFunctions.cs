@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -17,15 +18,20 @@ namespace PlcSim.Compact.ViewModel
         /// </summary>
         public static ImageSource CreateBitmapSource(Bitmap bitmap)
         {
+            var hBitmap = bitmap.GetHbitmap();
             var imageSource = Imaging.CreateBitmapSourceFromHBitmap(
-                bitmap.GetHbitmap(),
+                hBitmap,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
 
             // Freezing makes the image immutable and usable from any thread.
             imageSource.Freeze();
             return imageSource;
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
 }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -15,11 +16,20 @@ namespace Siemens.Welrator.PlcSim.Compact.MessageBox {
 
   public static System.Windows.Media.ImageSource ToImageSource(this Bitmap bmp) {
    // GetHbitmap makes a new GDI bitmap on each call, and the result keeps the bitmap's pixel size.
-   return Imaging.CreateBitmapSourceFromHBitmap(
-    bmp.GetHbitmap(),
-    System.IntPtr.Zero,
-    Int32Rect.Empty,
-    BitmapSizeOptions.FromWidthAndHeight(bmp.Width, bmp.Height));
+   System.IntPtr hBitmap = bmp.GetHbitmap();
+   try {
+    return Imaging.CreateBitmapSourceFromHBitmap(
+     hBitmap,
+     System.IntPtr.Zero,
+     Int32Rect.Empty,
+     BitmapSizeOptions.FromWidthAndHeight(bmp.Width, bmp.Height));
+   } finally {
+    DeleteObject(hBitmap);
+   }
   }
+
+  [DllImport("gdi32.dll")]
+  [return: MarshalAs(UnmanagedType.Bool)]
+  private static extern bool DeleteObject(System.IntPtr hObject);
  }
 }
