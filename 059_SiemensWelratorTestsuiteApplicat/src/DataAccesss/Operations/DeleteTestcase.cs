@@ -46,8 +46,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations
         /// <returns>true/false based on the deletion execution state</returns>
         public object Execute(IStorageAccess storageManager, List<TestsuiteInformation> informationList)
         {
-            // Returns a boxed bool, which is true only when the storage delete and every cache
-            // removal succeed.
+            // Returns a boxed bool, which is true when the storage delete succeeds.
             if (storageManager == null)
             {
                 throw new ArgumentNullException(nameof(storageManager));
@@ -68,14 +67,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations
                 return false;
             }
 
-            // Storage deletion has already succeeded at this point. Removal stops at the first id
-            // the cache does not hold and returns false, and ids after it remain cached.
+            // Storage deletion has already succeeded at this point. Every id is removed from the
+            // cache; ids the cache does not hold are skipped.
             foreach (TestsuiteInformation information in informationList)
             {
-                if (!m_Cache.Remove(information.Id))
-                {
-                    return false;
-                }
+                m_Cache.Remove(information.Id);
             }
 
             return true;
