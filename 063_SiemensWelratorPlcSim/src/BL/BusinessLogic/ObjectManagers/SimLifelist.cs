@@ -46,7 +46,7 @@ namespace Siemens.Welrator.PlcSim.BL.BusinessLogic.ObjectManagers
             var timeout = TimeSpan.FromMinutes(1);
             // WaitOne runs on a pool thread so the caller is not blocked; it returns false on
             // timeout, giving the empty list.
-            return await Task.Run(() => done.WaitOne(timeout)) ? lifelistResults : new List<ICoreObject>();
+            return await Task.Run(() => done.WaitOne(timeout)) ? lifelistResults.Where(HasMatchingIp(ipAddress)).ToList() : new List<ICoreObject>();
         }
 
         private ICoreObject GetTcpIpBoardConfiguration(ICoreObject simCard)
