@@ -52,7 +52,20 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Persistence
             IsModified=false;
         }
 
-        public bool IsModified { get; private set; }
+        private bool isModified;
+
+        public bool IsModified
+        {
+            get { return isModified; }
+            private set
+            {
+                if (isModified!=value)
+                {
+                    isModified=value;
+                    ModifiedChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
 
         public event EventHandler ModifiedChanged;
 
