@@ -73,6 +73,8 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Persistence
 
         private void SaveFamily()
         {
+            if (Compact.Current == null)
+                return;
             using (var writer = File.CreateText(Path.Combine(Persistence.RelativeDirectoryPath, Constants.FamilyFileName)))
             {
                 // The "G" format writes the enum name, which Enum.TryParse reads back in
