@@ -13,8 +13,8 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
         /// <summary>
         /// Returns the later of the last row's end time and the last job time, and reports whether
-        /// 50 ms should still be added. A null job time makes the comparison false, so the result
-        /// is null and the addition stays requested.
+        /// 50 ms should still be added. A null job time counts as 0 in the comparison; if the row
+        /// end time is not later, the result is null and the addition stays requested.
         /// </summary>
         private int? GetRightTime(ICoreObject sequenceTable, out bool addAdditionalTime)
         {
@@ -23,12 +23,12 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine
 
             int? jobtime = SequenceUtil.GetLastJobTime(sequenceTable);
 
-            if (timeOfLastRow > jobtime)
+            if (timeOfLastRow > (jobtime ?? 0))
             {
                 addAdditionalTime = false;
             }
 
-            return timeOfLastRow > jobtime ? timeOfLastRow : jobtime;
+            return timeOfLastRow > (jobtime ?? 0) ? timeOfLastRow : jobtime;
         }
 
         private int GetDefaultTimeWhenActionTypeHasBeenChanged(ICoreObject sequenceTable)
