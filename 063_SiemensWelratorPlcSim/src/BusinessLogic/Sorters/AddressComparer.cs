@@ -120,6 +120,10 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Sorters
             // Empty and invalid rows therefore end up last in both directions.
             if (String.IsNullOrEmpty(x.OriginalAddress) && String.IsNullOrEmpty(x.OriginalTag))
             {
+                if (String.IsNullOrEmpty(y.OriginalAddress) && String.IsNullOrEmpty(y.OriginalTag))
+                {
+                    return 0;
+                }
                 if (SortDirection != SortDirection.Ascending)
                 {
                     return -1;
@@ -140,6 +144,10 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Sorters
 
             if (!x.AddressIsValid)
             {
+                if (!y.AddressIsValid)
+                {
+                    return 0;
+                }
                 if (SortDirection != SortDirection.Ascending)
                 {
                     return -1;
