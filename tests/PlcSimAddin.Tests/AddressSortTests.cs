@@ -14,5 +14,11 @@ namespace PlcSimAddin.Tests
 
             Assert.Equal(-Math.Sign(comparer.Compare("Motor", "Valve")), Math.Sign(comparer.Compare("Valve", "Motor")));
         }
+
+        [Fact]
+        public void BitsOfADataBlockByteSortByTheirBitIndex()
+        {
+            Assert.True(new AddressComparer().Compare("%DB5.DBX4.1", "%DB5.DBX4.3") < 0);
+        }
     }
 }

@@ -161,9 +161,9 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.Sorters
 
         private void StandardDataBlockRow(string addr)
         {
-            // Only the first two dot-separated parts are read. Example: "%DB5.DBW4" gives block 5,
-            // member "W4", width 16 and BitOffset 32.
-            var e = addr.Split('.');
+            // The address is split at the first dot only, so a bit index stays with the member.
+            // Example: "%DB5.DBW4" gives block 5, member "W4", width 16 and BitOffset 32.
+            var e = addr.Split(new[] { '.' }, 2);
             var dbn = e[0].Replace("%DB", "");
             var s = "";
             if (e.Length > 1)
