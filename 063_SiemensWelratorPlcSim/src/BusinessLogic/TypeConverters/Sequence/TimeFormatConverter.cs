@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
 using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine;
 using Siemens.Welrator.PlcSim.Sequence.Model;
@@ -62,7 +63,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence
 
             // A plain number is tried first so "90" means 90 seconds; TimeSpan.TryParse would read
             // it as 90 days.
-            if (Double.TryParse(timeString, out var seconds))
+            if (Double.TryParse(timeString, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
             {
                 time = TimeSpan.FromSeconds(seconds);
             }
@@ -123,7 +124,13 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence
             }
 
             // AwayFromZero makes 2.5 give 3, where the default banker's rounding gives 2.
-            return Convert.ToInt32(Math.Round(doubleTime, 0, MidpointRounding.AwayFromZero));
+            var rounded = Math.Round(doubleTime, 0, MidpointRounding.AwayFromZero);
+            if (!(rounded >= Int32.MinValue && rounded <= Int32.MaxValue))
+            {
+                return -1;
+            }
+
+            return Convert.ToInt32(rounded);
         }
 
         [SuppressMessage("ReSharper", "StringStartsWithIsCultureSpecific")]
@@ -149,7 +156,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence
 
         public static ISequenceRow FromMinutesToSequenceTime(String timeString)
         {
-            if (!Double.TryParse(timeString, out var value))
+            if (!Double.TryParse(timeString.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
             {
                 return ParseDateTime(timeString);
             }
@@ -162,7 +169,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.TypeConverters.Sequence
 
         public static ISequenceRow FromSecondsToSequenceTime(String timeString)
         {
-            if (!Double.TryParse(timeString, out var value))
+            if (!Double.TryParse(timeString.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
             {
                 return ParseDateTime(timeString);
             }
