@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Numerics;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices.FeedbackService;
@@ -45,6 +46,16 @@ namespace Testsuite.AppTest.Tests
         {
             // 049: the log file is opened by the first entry, so there is none to close yet.
             Assert.Null(Record.Exception(() => new TestsuiteLogger().Close()));
+        }
+
+        [Fact]
+        public void DurationsInTheDocumentedUnderscoreFormGiveTheirTotal()
+        {
+            // 065: units separated by underscores, as the extractor's own examples write them.
+            var extractor = new DataExtractor();
+            Assert.Equal(98745012d, extractor.GetTotalMilliSeconds("1d_3h_25m_45s_12ms"));
+            Assert.Equal(new BigInteger(1000005000), extractor.GetTotalNanoSeconds("1s_5us"));
+            Assert.Equal("1000005000", extractor.GetTotalNanoSecondsInLtimeFormat("1s_5us"));
         }
 
         /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>

@@ -99,7 +99,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove ms from the string and convert the value to integer
-                string value = match.Groups[5].Value;
+                string value = match.Groups[5].Value.Replace("_", string.Empty);
 
                 // The two-character suffix "ms" is cut, so "12ms" parses as 12.
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove s from the string and convert the value to integer
-                string value = match.Groups[4].Value;
+                string value = match.Groups[4].Value.Replace("_", string.Empty);
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
@@ -128,7 +128,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value;
+                string value = match.Groups[3].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
                     return -1;
@@ -141,7 +141,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value;
+                string value = match.Groups[2].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
                     return -1;
@@ -215,11 +215,17 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             // group(7) - GetNanoSeconds
             // group(6) - GetMicroSeconds
-            ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanoseconds, out microseconds);
+            if (ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanoseconds, out microseconds) != 0)
+            {
+                return -1;
+            }
 
             // group(5) - GetMillisec
             // group(4) - GetSec
-            ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out milliseconds, out seconds);
+            if (ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out milliseconds, out seconds) != 0)
+            {
+                return -1;
+            }
 
             // group(3) - GetMin
             if (DoesGroupHaveValue(match, 3))
@@ -227,7 +233,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value;
+                string value = match.Groups[3].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
                     return -1;
@@ -240,7 +246,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value;
+                string value = match.Groups[2].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
                     return -1;
@@ -294,7 +300,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove ms from the string and convert the value to integer
-                string value = match.Groups[5].Value;
+                string value = match.Groups[5].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
                 {
                     return -1;
@@ -307,7 +313,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove s from the string and convert the value to integer
-                string value = match.Groups[4].Value;
+                string value = match.Groups[4].Value.Replace("_", string.Empty);
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
@@ -339,7 +345,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove ns from the string and convert the value to integer
-                string value = match.Groups[7].Value;
+                string value = match.Groups[7].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out nanoseconds))
                 {
                     return -1;
@@ -352,7 +358,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove us from the string and convert the value to integer
-                string value = match.Groups[6].Value;
+                string value = match.Groups[6].Value.Replace("_", string.Empty);
 
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out microseconds))
                 {
@@ -604,11 +610,17 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             // group(7) - GetNanoSeconds
             // group(6) - GetMicroSeconds
-            ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanosecond, out microsecond);
+            if (ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanosecond, out microsecond) != 0)
+            {
+                return (-1).ToString();
+            }
 
             // group(5) - GetMillisec
             // group(4) - GetSec
-            ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out millisecond, out second);
+            if (ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out millisecond, out second) != 0)
+            {
+                return (-1).ToString();
+            }
 
             // group(3) - GetMin
             if (DoesGroupHaveValue(match, 3))
@@ -616,7 +628,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value;
+                string value = match.Groups[3].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minute))
                 {
                     return (-1).ToString();
@@ -629,7 +641,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value;
+                string value = match.Groups[2].Value.Replace("_", string.Empty);
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hour))
                 {
                     return (-1).ToString();
