@@ -69,7 +69,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // 1000 * 1000 * 1000 is the int constant 1,000,000,000, widened to ulong for the
             // remainder.
             ulong truncatedNs = valueInNs % (1000 * 1000 * 1000);
-            string resTod = truncatedNs.ToString();
+            string resTod = truncatedNs.ToString("D9");
             valueInNs = valueInNs / (1000 * 1000 * 1000);
             //Truncating seconds from to TOD
             truncatedNs = valueInNs % 60;
