@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Numerics;
+using System.Threading;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices.FeedbackService;
@@ -56,6 +58,24 @@ namespace Testsuite.AppTest.Tests
             Assert.Equal(98745012d, extractor.GetTotalMilliSeconds("1d_3h_25m_45s_12ms"));
             Assert.Equal(new BigInteger(1000005000), extractor.GetTotalNanoSeconds("1s_5us"));
             Assert.Equal("1000005000", extractor.GetTotalNanoSecondsInLtimeFormat("1s_5us"));
+        }
+
+        [Fact]
+        public void ANegativeRealIsRoundedUnderACultureWithAnotherMinusSign()
+        {
+            // 065: a user's regional settings may use U+2212 as the minus sign.
+            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            culture.NumberFormat.NegativeSign = "\u2212";
+            CultureInfo saved = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = culture;
+            try
+            {
+                Assert.Equal(-1.234568f, new RealValueConverter().ProcessRealValue("-1.2345675"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = saved;
+            }
         }
 
         /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>

@@ -124,7 +124,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string finalString;
                 if (Convert.ToUInt16(valueAfterDot[roundingPrecision].ToString()) >= 5)
                 {
-                    var valueBefore = Convert.ToDouble(valueBeforeDot.ToString());
+                    var valueBefore = Convert.ToDouble(valueBeforeDot.ToString(), CultureInfo.InvariantCulture);
                     var valueAfter = Convert.ToUInt64(valueAfterDot.ToString().Substring(0, roundingPrecision));
                     valueAfter++;
                     // An incremented fraction equal to 10^precision has carried into the integer
@@ -147,7 +147,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     // Re-pads the incremented fraction so leading zeros stay: "000123" plus one
                     // gives "000124", not "124".
                     string roundofRealitem2 = valueAfter.ToString(outputPrecisionRequired);
-                    return Tuple.Create(valueBefore.ToString(), roundofRealitem2);
+                    return Tuple.Create(valueBefore.ToString(CultureInfo.InvariantCulture), roundofRealitem2);
                 }
                 else
                 {
