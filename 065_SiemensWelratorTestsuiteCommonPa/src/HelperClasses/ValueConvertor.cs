@@ -137,6 +137,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             {
                 var binaryValue = dataExtractor.ExtractValueFromBinaryInput(value);
                 convertedValue = BinaryToBigInteger(binaryValue);
+                if (convertedValue == ConversionConstants.InValidInput || convertedValue == ConversionConstants.ConversionError)
+                {
+                    convertedValue = ConversionConstants.Zero;
+                    return false;
+                }
+
                 return true;
             }
 
@@ -144,6 +150,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             {
                 var hexValue = dataExtractor.ExtractValueFromHexInput(value);
                 convertedValue = HexToDecimal(hexValue);
+                if (convertedValue == ConversionConstants.InValidInput || convertedValue == ConversionConstants.ConversionError)
+                {
+                    convertedValue = ConversionConstants.Zero;
+                    return false;
+                }
+
                 return true;
             }
 
