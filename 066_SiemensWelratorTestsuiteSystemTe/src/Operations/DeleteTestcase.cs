@@ -96,16 +96,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations
 
             foreach (var result in informationList)
             {
-                // This stops at the first id the cache does not remove. Storage is already deleted
-                // by then, earlier ids are gone from the cache and later ones remain, yet false is
-                // returned.
-                if (m_Cache.Remove(result.Id) != true)
-                {
-                    return false;
-                }
+                // Every id is removed from the cache; an id that is not currently cached is skipped.
+                m_Cache.Remove(result.Id);
             }
 
-            // True means storage deletion succeeded and every id was removed from the cache.
+            // True means storage deletion succeeded and no deleted id remains in the cache.
             return true;
         }
 

@@ -52,15 +52,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL.DataAccess.Operations
 
             foreach (var information in informationList)
             {
-                // The first Id that is missing from the cache returns false at once. Later Ids
-                // stay cached even though the storage delete has already run.
-                if (!m_Cache.Remove(information.Id))
-                {
-                    return false;
-                }
+                // Every Id is removed from the cache; an Id that is not currently cached is skipped.
+                m_Cache.Remove(information.Id);
             }
 
-            // The storage status is returned only when every Id was removed from the cache.
+            // The storage status is returned once no deleted Id remains in the cache.
             return operationStatus;
         }
 
