@@ -80,9 +80,9 @@ namespace Siemens.Welrator.PlcSim.VplcApi.S7DOS
         private static bool ChangeSimSwitch(bool on)
         {
             var nextSwitch = (uint)(on ? 1 : 0);
-            // True only when the native result equals the requested state: 1 when switching on, 0
-            // when switching off. The int and uint are compared as long, so -1 never matches.
-            return OnlDll_SimulationOnOff(nextSwitch) == nextSwitch;
+            // True when the requested state holds afterwards: a positive result means it was switched,
+            // 0 means it already existed. An error return of -1 yields false.
+            return OnlDll_SimulationOnOff(nextSwitch) >= 0;
         }
     }
 }
