@@ -132,7 +132,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler
             if (browsable == null)
             {
                 // Falls back to the test case carried by a selection element.
-                browsable = (command.CommandObjects[0] as SelectionElement).TestcaseBrowsable;
+                var selectionElement = command.CommandObjects[0] as SelectionElement;
+                browsable = selectionElement != null ? selectionElement.TestcaseBrowsable : null;
             }
             
             // The read-only block runs before the registered target is asked, so it overrides the
@@ -286,10 +287,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler
                 throw new ArgumentNullException("workingContext");
             }
 
-            // Returns this same instance rebound to the new context, so all contexts share one
-            // command map and the last context set wins.
-            WorkingContext = workingContext;
-            return this;
+            // Returns a new instance bound to the new context, so each context has its own
+            // command map.
+            var clone = new UiDispatcher();
+            clone.WorkingContext = workingContext;
+            return clone;
         }
 
         public PreDetachResults CanUnload
