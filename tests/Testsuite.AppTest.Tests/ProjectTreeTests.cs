@@ -9,6 +9,7 @@ using Siemens.Automation.UI.Controls;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Validator;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.UndoAction;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.Common.Resources.Resources;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
@@ -74,6 +75,19 @@ namespace Testsuite.AppTest.Tests
             // A scope that no longer exists: the execution's precondition reads the deleted PLC as an empty scope.
             host.Find("PLC_1").Delete();
             Assert.True(((IBrowsable)new TestcaseBrowsableUtility().GetScopeDO(created[0]).TargetLink).IsDeleted);
+        }
+
+        /// <summary>An open editor's scope selector (069 SetScope), not yet shown, meets a scope set from the project tree.</summary>
+        [Fact]
+        public void ScopeIsSetWhileAnEditorsScopeSelectorWasNeverShown()
+        {
+            Host host = StartWithFolder();
+            ExecutionTests.Station(host);
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out var created);
+            var ui = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE).GetUIDataProvider();
+            new SetScope(created[0], ui);
+
+            Assert.True(new TestcaseScopeLogic(created[0], ui).UpdateScope("PLC_1"));
         }
 
         [Fact]

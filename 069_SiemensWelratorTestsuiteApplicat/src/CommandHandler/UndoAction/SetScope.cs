@@ -186,12 +186,15 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.Und
         private void TestcaseDO_ScopeChanged(object sender, ScopeChangedEventArgs e)
         {
             // Changes raised from the GUI context are skipped; only changes from other contexts
-            // are written back into the adapter. This relies on OnUpdateCommandUi having created
-            // m_ScopePropertyAdapter first.
+            // are written back into the adapter, once OnUpdateCommandUi has created
+            // m_ScopePropertyAdapter.
             if (e.Context != EventContext.Gui)
             {
                 m_TestcaseDO = (ITestcaseDO)sender;
-                m_ScopePropertyAdapter.PropertyValue = GetDomainScopedPlcName();
+                if (m_ScopePropertyAdapter != null)
+                {
+                    m_ScopePropertyAdapter.PropertyValue = GetDomainScopedPlcName();
+                }
             }
         }
 
