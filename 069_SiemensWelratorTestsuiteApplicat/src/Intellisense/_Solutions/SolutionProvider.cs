@@ -24,6 +24,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Solu
 		private string m_LastPath;
 
 		/// <summary>
+		/// Solutions found by the last full-list search
+		/// </summary>
+		private ISolutionCollection m_LastSolutions = SolutionCollection.Empty;
+
+		/// <summary>
 		/// Gets and sets the working context
 		/// </summary>
 		public IWorkingContext WorkingContext {
@@ -134,9 +139,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Solu
 			bool needsSearch = actualPath != m_LastPath;
 			m_LastPath = actualPath;
 
-			ISolutionCollection solutions = SolutionCollection.Empty;
+			ISolutionCollection solutions = m_LastSolutions;
 			if (needsSearch) {
-				solutions = InvokeSearch(text);
+				solutions = m_LastSolutions = InvokeSearch(text);
 				if (solutions.Count == 0) {
 					// With no result, SolutionsAvailable is raised and Index is -1. IndexChanged
 					// is not raised on this path.
