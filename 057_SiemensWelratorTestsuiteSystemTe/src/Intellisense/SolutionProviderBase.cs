@@ -293,8 +293,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
                 contributor.Filter(Options, text);
             }
 
-            // When none succeed, Empty is returned but m_SelectedSolution keeps the previous
-            // merge, so Count and the indexer still show it.
+            // When none succeed, Empty is returned and m_SelectedSolution, and so Count and the
+            // indexer, become empty as well.
             if (m_Contributors.Any(contributor => contributor.Success))
             {
                 var collections = m_Contributors.Where(contributor => contributor.Success).Select(contributor => contributor.Solutions);
@@ -302,6 +302,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
                 return m_SelectedSolution;
             }
 
+            m_SelectedSolution = SolutionCollection.Empty;
             return SolutionCollection.Empty;
         }
 

@@ -248,17 +248,18 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Solu
 			}
 
 			// Only successful contributors feed the merge. If none succeeds, Empty is returned
-			// while m_SelectedSolution, and so Count and the indexer, keep the previous result.
+			// and m_SelectedSolution, and so Count and the indexer, become empty as well.
 			if (m_Contributors.Any(contributor => contributor.Success)) {
 				IEnumerable<ISolutionCollection> collections =
 					m_Contributors.Where(contributor => contributor.Success).Select(contributor => contributor.Solutions);
 
 				// This merged collection is what Count and the indexer serve until the next
-				// successful search.
+				// search.
 				m_SelectedSolution = SolutionCollection.Merge(collections);
 				return m_SelectedSolution;
 			}
 
+			m_SelectedSolution = SolutionCollection.Empty;
 			return SolutionCollection.Empty;
 		}
 
