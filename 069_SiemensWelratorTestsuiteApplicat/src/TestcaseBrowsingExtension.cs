@@ -161,6 +161,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View
             // A failed workflow surfaces as an ArgumentException to the browsing framework.
             if (!wfLoadTestcase.Load(m_Session, parentBrowsable, out var testcaseDOList))
             {
+                m_TestcaseCollection.OnAdded -= TestcaseCollection_OnAdded;
+                m_TestcaseCollection.PerformCleanUp();
+                m_TestcaseCollection = null;
                 throw new ArgumentException("Workflow result is incorrect");
             }
             // The collection is fetched by DLC name and IBrowsableCollection service rather than
@@ -218,13 +221,19 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View
                 m_TestcaseCollection.PerformCleanUp();
                 m_TestcaseCollection = null;
             }
-            // Precondition: GetChildren has run at least once, because that is the only place
-            // m_Session and m_ProjectManager are set.
-            m_Session.Dispose();
+            // m_Session and m_ProjectManager are set only in GetChildren, so either may still be
+            // null here.
+            if (m_Session != null)
+            {
+                m_Session.Dispose();
+            }
             // This drops the session instance registered for this working context, so the next
             // GetSessionInstance call starts from a new one.
             ApplicationTestManager.RemoveInstance(this.WorkingContext);
-            m_ProjectManager.Closing -= ProjectManager_Closing;
+            if (m_ProjectManager != null)
+            {
+                m_ProjectManager.Closing -= ProjectManager_Closing;
+            }
             // The flag is set only after every step above has completed.
             m_Disposed = true;
         }

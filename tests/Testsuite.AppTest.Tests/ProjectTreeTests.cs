@@ -90,6 +90,15 @@ namespace Testsuite.AppTest.Tests
             Assert.True(new TestcaseScopeLogic(created[0], ui).UpdateScope("PLC_1"));
         }
 
+        /// <summary>The project closes before its test cases were ever browsed: the browsing extension (069) is disposed.</summary>
+        [Fact]
+        public void BrowsingExtensionIsDisposedBeforeAnyBrowse()
+        {
+            Host host = Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "Testsuite.AppTest.Tests", Path.GetRandomFileName(), "Project"), "ApplicationTest");
+
+            ((IDisposable)host.WorkingContext.DlcManager.Load("TestcaseBrowsingExtension")).Dispose();
+        }
+
         [Fact]
         public void ScopeThatIsNotAPlcOfTheProjectIsRefused()
         {
