@@ -119,9 +119,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 ruleProperties.Add("Value", value);
             }
 
-            // If attributeName is "Value" while the id is a meta condition, Add throws on the
-            // duplicate key.
-            ruleProperties.Add(attributeName, attributeValueId);
+            // If attributeName is "Value" while the id is a meta condition, the given value
+            // replaces the cleared one.
+            ruleProperties[attributeName] = attributeValueId;
 
             // Undo text arguments: rule name, localized attribute name, old value and the
             // adapter's new value. The old value is read here, before the workflow runs.

@@ -164,6 +164,24 @@ namespace Testsuite.Tests.Styleguide
             Assert.Equal("Author|CodeBlock_FC", rule.Attributes["Property"] + "|" + rule.Attributes["ObjectSelector"]);
         }
 
+        /// <summary>A meta data rule's value that reads like a condition name (an author named "Exist") is saved as entered.</summary>
+        [Fact]
+        public void MetaDataRuleValueThatReadsLikeAConditionIsSaved()
+        {
+            var (host, ruleset, _) = RulesetOnTheProgram();
+            var group = ((Siemens.Automation.FrameApplication.IViewManager)host.WorkingContext.DlcManager.Load("Siemens.Automation.FrameApplication.ViewManager")).CreateEditorFrameGroup();
+            group.BeginInit();
+            var frame = (Siemens.Automation.FrameApplication.IViewFrame)group.Show("View.RulesetEditorView", ruleset);
+            group.EndInit();
+            var rows = (Siemens.Automation.UI.Controls.Grid.ViewData)Grids(frame.View.Control).Single().Body.GridData;
+            var rule = ((IBrowsable)rows.RowFromIndex(0)).GetService<IRuleDO>();
+            rows.GetCellData("Type", rows.RowFromIndex(0)).Content.PropertyAdapter.PropertyValue = "MetaDataRule";
+            rows.ExpandRow(rows.RowFromIndex(0));
+            rows.GetCellData("Type", rows.RowFromIndex(1)).Content.PropertyAdapter.PropertyValue = "Author";
+            rows.GetCellData("Type", rows.RowFromIndex(3)).Content.PropertyAdapter.PropertyValue = "Exist";
+            Assert.Equal("Author|Exist", rule.Attributes["Property"] + "|" + rule.Attributes["Value"]);
+        }
+
         /// <summary>
         /// The ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
         /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
