@@ -202,7 +202,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
             // On a workflow that does not succeed, the adapter shows the stored attribute value
             // again.
-            UpdatePropertyValue(propertyAdapter, this.m_RulesetDO.MetaInfoAttributes[propertyAdapter.PropertyName]);
+            propertyAdapter.PropertyChanged -= OnMetaAttribute_PropertyChanged;
+            propertyAdapter.PropertyValue = this.m_RulesetDO.MetaInfoAttributes[propertyAdapter.PropertyName];
+            propertyAdapter.PropertyChanged += OnMetaAttribute_PropertyChanged;
         }
         #endregion
 
@@ -239,7 +241,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             // Used to determine the childbrowsables.
             if (relationNames[0] == "LoadRulesBrowsable")
             {
-                return this.m_RuleCollection;
+                return this.Rules;
             }
 
             return new BrowsableCollection(BrowsableCollectionBehavior.KeepFiltered);
