@@ -94,9 +94,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             }
 
             // Every selected object must be a Rule or EmptyRow browsable; a single object of any
-            // other type disables paste. With no selected objects Any yields false, so the check
-            // falls through to the clipboard test.
-            var hasInvalidTarget = command.CommandObjects.Cast<IBrowsable>().Select(selectedBrowsable => selectedBrowsable.GetBrowsableType().TypeName).
+            // other type disables paste. With no selected objects there is no target row, so paste
+            // is disabled as well.
+            var hasInvalidTarget = !command.CommandObjects.Cast<IBrowsable>().Any() || command.CommandObjects.Cast<IBrowsable>().Select(selectedBrowsable => selectedBrowsable.GetBrowsableType().TypeName).
                 Select(browsableTypeName => (browsableTypeName == "Styleguide.Browsable.Rule") || (browsableTypeName == "Styleguide.Browsable.EmptyRow")).
                 Any(isValidTarget => !isValidTarget);
 
