@@ -258,6 +258,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
                 });
             }
 
+            if (informationList.Count == 0)
+            {
+                return new List<IRulesetDO>();
+            }
+
             var platform = GetPlatformWrapper(parentBrowsable, informationList);
 
             // The workflow result must be a List<IRulesetDO>, or this cast throws.
