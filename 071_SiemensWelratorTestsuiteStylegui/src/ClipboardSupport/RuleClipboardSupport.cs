@@ -71,7 +71,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             {
                 throw new ArgumentNullException(nameof(formatterCache));
             }
-            // All effects are allowed, but nothing is written to the formatter cache here.
+            // All effects are allowed, and the rule is written to the formatter cache first.
+            ProvideClipboardData(formatterCache);
             return DragDropEffects.All;
         }
 
@@ -124,6 +125,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.ClipboardSuppo
             if (command == null)
             {
                 throw new ArgumentNullException(nameof(command));
+            }
+
+            if (command.CommandObjects.Count == 0)
+            {
+                return new CommandResult(CommandReturnCodes.ERROR);
             }
 
             // Only the first command object picks the target. It is mapped to its owning ruleset,
