@@ -59,8 +59,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime
 
             // Later checks override earlier ones. The default is CPU_1500. Subtype ET200SP.CPU
             // gives CPU_Simulated, and a type name containing "pro" in any case gives
-            // CPU_1500_PRO. An upper-case R or H anywhere in the type name gives CPU_S7_1500R_H
-            // over all of these.
+            // CPU_1500_PRO. Otherwise an upper-case R or H anywhere in the type name gives
+            // CPU_S7_1500R_H over the earlier ones.
             var cpu = ECPUType.CPU_1500;
             if (pc["Siemens.Automation.ObjectFrame.ICoreAttributes.Subtype"].PropertyValue.ToString() == "ET200SP.CPU")
             {
@@ -73,9 +73,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime
             {
                 cpu = ECPUType.CPU_1500_PRO;
             }
-
             // Case-sensitive, so lower-case "r" or "h" does not match.
-            if (deviceTypeName.Contains("R") || deviceTypeName.Contains("H"))
+            else if (deviceTypeName.Contains("R") || deviceTypeName.Contains("H"))
             {
                 cpu = ECPUType.CPU_S7_1500R_H;
             }
