@@ -162,8 +162,13 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Utilities
                     // range throw OverflowException.
                     result.Int32  = Convert.ToInt32(value);
                     break;
-                // LTIME and DATE get an INT64 or UINT16 Type from the table, but no value field is
-                // assigned for them; STRING, WSTRING and Void are likewise left unassigned.
+                case DataType.LTIME:
+                    result.Int64  = Convert.ToInt64(value);
+                    break;
+                case DataType.DATE:
+                    result.UInt16 = Convert.ToUInt16(value);
+                    break;
+                // STRING, WSTRING and Void are left unassigned.
                 default:
                     break;
             }
