@@ -12,6 +12,13 @@ namespace Testsuite.AppTest.Tests
     {
         private static string Example(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", name);
 
+        private static string Write(string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tat");
+            File.WriteAllText(file, text);
+            return file;
+        }
+
         [Fact]
         public void TatFileGivesTheTestcaseWithItsPropertiesAndBody()
         {
@@ -30,6 +37,15 @@ namespace Testsuite.AppTest.Tests
             var testcase = Assert.Single(new ApplicationTestFileReader().ReadAttFile(Example("NoEnd.tat")));
 
             Assert.Equal(DataValidationErrorCodes.MissingEndTestCaseKeyword, testcase.Data["ErrorMessage"]);
+        }
+
+        /// <summary>A case whose property block opens a second PROPERTY is not stored; the case after it is.</summary>
+        [Fact]
+        public void CaseAfterACaseWithANestedPropertyIsRead()
+        {
+            string file = Write("TEST_CASE \"Broken\"\nPROPERTY\nPROPERTY\nEND_PROPERTY\nEND_TEST_CASE\nTEST_CASE \"Motor_Stop\"\nEND_TEST_CASE\n");
+
+            Assert.Equal("Motor_Stop", Assert.Single(new ApplicationTestFileReader().ReadAttFile(file)).Data["Name"]);
         }
 
         [Fact]

@@ -152,8 +152,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
             string[] words = m_ImportExportUtility.GetLineArray(line);
            
             // A case is stored only if it has not fallen into Body state. Either way the state
-            // returns to Error, so a case that is not stored keeps the same details object for the
-            // lines that follow.
+            // returns to Error, and a case that is not stored is dropped so the lines that follow
+            // start with a fresh details object.
             if (blockType != TestcaseBlockType.Body && words.Length == 1)
             {
                 // If the blockstate is still Error, then it means that "TEST_CASE" is missing
@@ -175,6 +175,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
                 // so the first error set wins.
                 testcaseDetails.Data.Add("TestcaseData", data.ToString());
                 testcaseCollection.Add(testcaseDetails);
+                testcaseDetails = new TestsuiteInformation();
+            }
+            else
+            {
                 testcaseDetails = new TestsuiteInformation();
             }
 
