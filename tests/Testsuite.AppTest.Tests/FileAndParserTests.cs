@@ -48,6 +48,17 @@ namespace Testsuite.AppTest.Tests
             Assert.Equal("Motor_Stop", Assert.Single(new ApplicationTestFileReader().ReadAttFile(file)).Data["Name"]);
         }
 
+        /// <summary>Two spaces after the colon, and a comment that names a property among its words.</summary>
+        [Fact]
+        public void PropertiesAreReadWithTwoSpacesAfterTheColonAndAPropertyNameInAComment()
+        {
+            string file = Write("TEST_CASE \"Motor_Stop\"\nPROPERTY\nAUTHOR :  \"Tester\"\nCOMMENT : \"Checks the version of the author\"\nEND_PROPERTY\nEND_TEST_CASE\n");
+
+            var testcase = Assert.Single(new ApplicationTestFileReader().ReadAttFile(file));
+            Assert.Equal("Tester", testcase.Data["Author"]);
+            Assert.Equal("Checks the version of the author", testcase.Data["Comment"]);
+        }
+
         [Fact]
         public void ParserReadsTheBodyAndReportsAStatementItRejects()
         {

@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
                 // A value is stored only when the next allowed name arrives. That is why
                 // END_PROPERTY counts as a name: it flushes the last property. The pending value
                 // must be fully quoted and the state must not be Invalid, otherwise it is dropped.
-                if (IsPropertyValid(value))
+                if (IsPropertyValid(value) && !(currentState == PropertyState.ColonRead && propertyValue.ToString().StartsWith("\"")))
                 {
                     if (IsPropertyValueValid(propertyValue.ToString()) && currentState != PropertyState.Invalid)
                     {
@@ -110,7 +110,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
             }
 
             //if(value, next state) as abcd, ColonRead, then it is valid property block with whitespace between name and value
-            else if (nextState == PropertyState.ColonRead && !Regex.IsMatch(value, @"^(Version|Author|Comment|Scope)(:)(.*)$", RegexOptions.IgnoreCase))
+            else if (nextState == PropertyState.ColonRead && (value.Length > 0 || propertyValue.Length > 0) && !Regex.IsMatch(value, @"^(Version|Author|Comment|Scope)(:)(.*)$", RegexOptions.IgnoreCase))
             {
                 // Tokens are appended until the text both starts and ends with a quote. Example:
                 // tokens `"two` and `words"` rebuild `"two words"`.
