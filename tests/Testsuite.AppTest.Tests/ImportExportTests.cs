@@ -6,9 +6,12 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
+using Siemens.Welrator.Testsuite.ApplicationTest.BL.Data;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.DomainLogic.Internal;
+using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
+using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
 using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
@@ -48,6 +51,23 @@ namespace Testsuite.AppTest.Tests
             Assert.True(Import(out var imported));
             import.UpdateTestcaseCollection(session, imported, utility, folder, null);
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
+        }
+
+        /// <summary>Two files imported at once, the second without a test case: each file gets its own status.</summary>
+        [Fact]
+        public void AFileWithoutTestcasesAfterAnImportedFileIsReportedFailed()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            string empty = Path.Combine(host.Project.ProjectPath, "Empty.tat");
+            File.WriteAllText(empty, Environment.NewLine);
+            var workflow = ApplicationTestManager.GetSessionInstance(host.WorkingContext).WorkflowManager.GetWorkflow("Testsuite.ApplicationTest.ImportTestCase");
+            var status = new Dictionary<string, FileImportStatus>();
+            ((IWorkflowExtension)workflow).PublishStatus += (sender, e) => { if (e is FileImportEventArgs file) status[file.FileName] = file.TestcaseImportStatus; };
+
+            new ImportTestcasesLogic().ExecuteWorkflow(new Dictionary<string, object>(), new ImportExportPayload(ImportExportDialogModes.Import, null) { FilePath = { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationTest", "Sample.tat"), empty } },
+                workflow, new PlatformWrapper((IBrowsable)host.Find("Tests")), out _, out _);
+            Assert.Equal(FileImportStatus.FileImportCompletedSuccessfully, status["Sample.tat"]);
+            Assert.Equal(FileImportStatus.FileImportFailed, status["Empty.tat"]);
         }
 
         /// <summary>

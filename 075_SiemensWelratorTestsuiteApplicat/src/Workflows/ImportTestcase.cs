@@ -209,6 +209,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                     };
                 }
 
+                m_TestcaseCountInOneFile = 0;
+                m_ImportFailedCount = 0;
+                m_ImportedWithWarningCount = 0;
                 if (m_Importtestcase.ImportTestcases(filePath, isExtension, out readTestcases))
                 {
                     // The counters must be reset before the load option checks, because those
@@ -318,7 +321,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                         FileName = fileName,
                         TestcaseName = testcaseName,
                         TestcaseLineNumber = m_ImportUtility.GetTestSuiteInformationAttributeValue(testcase, "LineNumber").Trim(),
-                        TestcaseImportStatus = isNoneLoadOption ? TestcaseImportStatus.TestcaseImportFailed
+                        TestcaseImportStatus = isNoneLoadOption ? GetTestcaseImportStatus(false, errorsInFile)
                             : GetTestcaseImportStatus(true, errorsInFile),
                         DataErrorCode = errorsInFile
                     });
@@ -668,7 +671,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                     .ToLower(CultureInfo.InvariantCulture));
             }
             // The names were lower-cased invariantly above, so "Login" and "login" count as
-            // duplicates. Only one failure is counted and published for the whole file.
+            // duplicates. Only one failure is published, and every testcase of the file counts as failed.
             if (!(names.Distinct().Count() == names.Count))
             {
                 PublishStatus?.Invoke(this, new TestcaseImportEventArgs()
@@ -683,6 +686,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                                 DataValidationErrorCodes.TestcaseNameNotUniqueInFile
                             }
                 });
+                m_ImportFailedCount = m_TestcaseCountInOneFile;
                 return false;
             }
 
@@ -718,6 +722,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                                 DataValidationErrorCodes.TestcaseNameNotUniqueInStorage
                             }
                     });
+                    m_ImportFailedCount = m_TestcaseCountInOneFile;
                     return false;
                 }
             }

@@ -188,6 +188,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     };
                 }
                 // A file that cannot be read is skipped without changing executionStatus.
+                this.m_TestcaseCountInOneFile = 0;
+                this.m_ImportFailedCount = 0;
+                this.m_ImportedWithWarningCount = 0;
                 if (this.m_Importtestcase.ImportTestcases(filePath, commonScopeFlag, out var readTestcases))
                 {
                     this.ResetCounters(readTestcases);
@@ -296,7 +299,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     FileName = fileName,
                     TestcaseName = testcaseName,
                     TestcaseLineNumber = this.m_ImportUtility.GetTestSuiteInformationAttributeValue(testcase, "LineNumber").Trim(),
-                    TestcaseImportStatus = isSkipped ? TestcaseImportStatus.TestcaseImportFailed : this.GetTestcaseImportStatus(true, errorsInFile),
+                    TestcaseImportStatus = isSkipped ? this.GetTestcaseImportStatus(false, errorsInFile) : this.GetTestcaseImportStatus(true, errorsInFile),
                     DataErrorCode = errorsInFile
                 });
                 workflowStatus = true;
@@ -616,8 +619,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             }
 
             // Names were lower-cased with the invariant culture, so "Login" and "LOGIN" count as
-            // duplicates. One duplicate rejects the whole file and is reported as a single failure
-            // without a testcase name.
+            // duplicates. One duplicate rejects the whole file and is reported once without a
+            // testcase name; every testcase of the file counts as failed.
             if (testcaseNameList.Distinct().Count() != testcaseNameList.Count)
             {
                 this.PublishStatus?.Invoke(this, new TestcaseImportEventArgs
@@ -626,6 +629,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     TestcaseImportStatus = this.GetTestcaseImportStatus(false, new List<DataValidationErrorCodes> { DataValidationErrorCodes.DuplicateTestcaseNameInSameFile }),
                     DataErrorCode = new List<DataValidationErrorCodes> { DataValidationErrorCodes.DuplicateTestcaseNameInSameFile }
                 });
+                this.m_ImportFailedCount = this.m_TestcaseCountInOneFile;
                 return false;
             }
 
@@ -652,6 +656,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                         TestcaseImportStatus = this.GetTestcaseImportStatus(false, new List<DataValidationErrorCodes> { DataValidationErrorCodes.TestcaseAlreadyPresenet }),
                         DataErrorCode = new List<DataValidationErrorCodes> { DataValidationErrorCodes.TestcaseAlreadyPresenet }
                     });
+                    this.m_ImportFailedCount = this.m_TestcaseCountInOneFile;
                     return false;
                 }
             }
