@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
             // throws InvalidCastException here.
             var testcaseListDA = (List<ITestcaseDA>)m_DalManager.Execute(platformWrapper, TestcaseOperation.LoadTestcase, informationList);
 
-			foreach (var testcaseItemDA in testcaseListDA)
+			foreach (var testcaseItemDA in testcaseListDA ?? new List<ITestcaseDA>())
             {
                 // Each data object becomes a domain object through the shared domain manager.
                 testcaseCollection.Add((ITestcaseDO)m_DomainManager.Create(testcaseItemDA));
