@@ -79,6 +79,13 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "OutputAssignment AdditionalInB Sink||/Plant.S4.IN" }, Differences(a, FanOut("FanOutMore.xml", "S2", "S3", "S4")));
         }
 
+        /// <summary>A difference on a node that has children (a program's comment): the step selects that node, not its first child.</summary>
+        [Fact]
+        public void AStepToADifferenceOnANodeWithChildrenSelectsThatNode()
+        {
+            Assert.Equal(new[] { "Plant Different Comment|plant|line" }, Differences(Exchange.WriteFile("CommentA.xml", "plant", "Motor=1"), Exchange.WriteFile("CommentB.xml", "line", "Motor=1")));
+        }
+
         /// <summary>An exchange file of one program whose block S1's output is connected to the inputs of the blocks named.</summary>
         private static string FanOut(string name, params string[] blocks)
         {

@@ -132,8 +132,10 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
                 // This needs a root node from InsertRootNode, because index 0 does not exist in an
                 // empty tree.
                 System.Windows.Forms.TreeNode node = m_Tree.Nodes[0];
+                System.Windows.Forms.TreeNode match = node;
                 foreach (DifferenceTreeItem item in path)
                 {
+                    match = null;
                     // Each path item is searched among the siblings starting at node. If no
                     // sibling matches, node ends as null, later items find nothing, and the
                     // selection is left unchanged.
@@ -144,6 +146,7 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
                         {
                             // The match is expanded first so that its children exist before node
                             // moves to the first of them for the next path item.
+                            match = node;
                             ExpandNode(new AITreeNode(node));
                             if (node.FirstNode != null)
                             {
@@ -155,9 +158,9 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
                     }
                 }
 
-                if (node != null)
+                if (match != null)
                 {
-                    m_Tree.SelectedNode = node;
+                    m_Tree.SelectedNode = match;
                 }
             }
         }
