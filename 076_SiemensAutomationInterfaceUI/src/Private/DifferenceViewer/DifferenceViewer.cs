@@ -403,8 +403,10 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
             fileBrowserDlg.DefaultExt = "xml";
 
 			// Cancelling the dialog keeps ERROR_CANCELLED, so the method returns false.
-			if (fileBrowserDlg.ShowDialog() == DialogResult.OK)
-				resultCode = m_Service.Export(m_WorkingContext, fileBrowserDlg.FileName, true);
+			if (!String.IsNullOrEmpty(fileName))
+				resultCode = m_Service.Export(m_WorkingContext, fileName, exportFirstObj);
+			else if (fileBrowserDlg.ShowDialog() == DialogResult.OK)
+				resultCode = m_Service.Export(m_WorkingContext, fileBrowserDlg.FileName, exportFirstObj);
 
 			return (resultCode == ResultCode.SUCCESS);
 		}
@@ -414,7 +416,7 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
 		}
 
 		public bool Import(bool saveTarget, string saveDir, ImportMode mode, bool suppressDeletion, bool importFirstToSecond) {
-            return m_Service.Import(m_WorkingContext, false, "", ImportMode.OnlyNew, true, importFirstToSecond) == ResultCode.SUCCESS;
+            return m_Service.Import(m_WorkingContext, saveTarget, saveDir, mode, suppressDeletion, importFirstToSecond) == ResultCode.SUCCESS;
 		}
 
 		public bool CanGoto() {
