@@ -108,7 +108,7 @@ namespace Siemens.AutomationInterface.UI.Private
                             obj = Convert.ToDouble(node.FirstChild.Value);
                             break;
                         case "String":
-                            obj = node.FirstChild.Value;
+                            obj = node.InnerText;
                             break;
                         case "Color":
                             obj = Color.FromArgb(Convert.ToInt32(node.FirstChild.Value));
