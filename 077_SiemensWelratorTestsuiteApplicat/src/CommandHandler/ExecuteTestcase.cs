@@ -97,7 +97,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler
             {
                 // Selection problems are reported through the result-tab data with return code OK,
                 // not as ExecutionError.
-                return new CommandResult(CommandReturnCodes.OK, new TestResultWrapper(testResultTabUIHndler.FeedbackContext, testResultTabUIHndler.WarningCount, testResultTabUIHndler.ErrorCount, (status != TestcaseExecutionStatus.Success)));
+                return new CommandResult(CommandReturnCodes.OK, new TestResultWrapper(testResultTabUIHndler.FeedbackContext, testResultTabUIHndler.WarningCount, testResultTabUIHndler.ErrorCount, (status == TestcaseExecutionStatus.Success)));
             }
 
             var refreshScopeHandler = new ScopeRefreshHandler();
