@@ -53,6 +53,19 @@ namespace Testsuite.AppTest.Tests
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
         }
 
+        /// <summary>The Openness export (077) is sent without parameters: it reports the missing file name.</summary>
+        [Fact]
+        public void OpennessExportWithoutParametersReportsTheMissingFileName()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            new CreateTestcaseLogic().ExecuteWorkflow(ApplicationTestManager.GetSessionInstance(host.WorkingContext), (IBrowsable)host.Find("Tests"), out _);
+            var processor = (ICommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+
+            var export = processor.CreateCommand("Testsuite.ApplicationTest.Openness.ExportTestcase", new[] { host.Browsable(host.Find("Testcase_1")) },
+                new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>>() } });
+            Assert.Equal(CommandReturnCodes.Cancel, new ExportTestcase().Execute(export).ReturnCode);
+        }
+
         /// <summary>Two files imported at once, the second without a test case: each file gets its own status.</summary>
         [Fact]
         public void AFileWithoutTestcasesAfterAnImportedFileIsReportedFailed()

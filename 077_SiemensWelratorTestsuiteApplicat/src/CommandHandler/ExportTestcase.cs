@@ -83,7 +83,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler
 
                 // This is a case-sensitive substring match, so "filepath" qualifies and "FilePath"
                 // does not.
-                if (pathParameter.Key.Contains("path"))
+                if (pathParameter.Key != null && pathParameter.Key.Contains("path"))
                 {
                     pathParameter = parameters.FirstOrDefault();
                     path = pathParameter.Value?.ToString();
