@@ -158,6 +158,7 @@ namespace Siemens.Welrator.Testsuite.Common.PlatformEntity.Dlc
         /// </summary>
         protected virtual void OnDetach()
         {
+            WorkingContext = null;
         }
         /// <summary>
         /// Called when [user requests unload].
