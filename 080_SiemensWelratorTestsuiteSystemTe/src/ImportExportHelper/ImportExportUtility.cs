@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
                 return string.Empty;
             }
 
-            return testsuiteInformation.Data[attribute].ToString();
+            return testsuiteInformation.Data[attribute]?.ToString() ?? string.Empty;
         }
 
         /// <summary>
