@@ -59,7 +59,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
 
             foreach (var line in lines)
             {
-                if (this.IsPropertyValid(line))
+                // A property name inside an unfinished quoted value is taken as value text.
+                if (this.IsPropertyValid(line)
+                    && !(nextState == PropertyState.FindingEndOfValue && propertyValue.ToString().StartsWith("\"")))
                 {
                     // The previous property is flushed before the new one starts. An unquoted or
                     // unfinished value, or an Invalid state, is discarded.

@@ -119,6 +119,16 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(Assert.Single(manager.Refresh(scope)).IsFileReadFromCache);
         }
 
+        /// <summary>A quoted comment that holds a property name (version) is read whole.</summary>
+        [Fact]
+        public void ImportReadsAQuotedCommentHoldingAPropertyName()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tst");
+            File.WriteAllText(path, "TEST_CASE \"C\"\nPROPERTY\n    COMMENT : \"raises the version number\"\nEND_PROPERTY\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n");
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var testcases));
+            Assert.Equal("raises the version number", Assert.Single(testcases).Data["Comment"]);
+        }
+
         /// <summary>Test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
         [Fact]
         public void ImportReadsTestcasesAndFlagsNamesWithoutQuotes()
