@@ -170,7 +170,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
             var testcaseNameString = GetTestcaseName(line);
             if (IsTestcaseNameComplete(testcaseNameString.Trim()))
             {
-                testcaseDetails.Data.Add("Name", importExportUtility.RemoveQuotes(testcaseNameString.Trim()));
+                testcaseDetails.Data["Name"] = importExportUtility.RemoveQuotes(testcaseNameString.Trim());
                 data = new StringBuilder();
                 return TestcaseBlockType.TestcaseData;
             }
@@ -189,12 +189,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
             {
                 if (IsTestcaseNameComplete(lineArray[1]))
                 {
-                    testcaseDetails.Data.Add("Name", importExportUtility.RemoveQuotes(lineArray[1]));
+                    testcaseDetails.Data["Name"] = importExportUtility.RemoveQuotes(lineArray[1]);
                     data = new StringBuilder();
                     return TestcaseBlockType.TestcaseData;
                 }
 
-                testcaseDetails.Data.Add("Name", importExportUtility.RemoveQuotes(lineArray[1]));
+                testcaseDetails.Data["Name"] = importExportUtility.RemoveQuotes(lineArray[1]);
                 // Only the first error of a test case is kept. Every later check is skipped once
                 // ErrorMessage exists.
                 if (!testcaseDetails.Data.ContainsKey("ErrorMessage"))
@@ -215,7 +215,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
                 sb.Append(" ");
             }
 
-            testcaseDetails.Data.Add("Name", sb.ToString());
+            testcaseDetails.Data["Name"] = sb.ToString();
             if (!testcaseDetails.Data.ContainsKey("ErrorMessage"))
             {
                 testcaseDetails.Data.Add(
@@ -486,7 +486,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
                         var fileLine = importExportUtility.RemoveQuotes(line);
                         if (IsTestcaseNameValid(fileLine) && IsTestcaseNameComplete(line))
                         {
-                            testcaseDetails.Data.Add("Name", fileLine);
+                            testcaseDetails.Data["Name"] = fileLine;
                             blockType = TestcaseBlockType.TestcaseData;
                             data = new StringBuilder();
                         }

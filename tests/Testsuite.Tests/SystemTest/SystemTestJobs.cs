@@ -143,6 +143,16 @@ namespace Testsuite.Tests.SystemTest
             Assert.False(new ImportTestcaseFromFile().ImportTestcases(Path.Combine(s_Data, "Motor.txt"), true, out _));
         }
 
+        /// <summary>A test case made invalid by a nested PROPERTY is left out, and the import goes on with the next one.</summary>
+        [Fact]
+        public void ImportGoesOnAfterAnInvalidTestcase()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tst");
+            File.WriteAllText(path, "TEST_CASE \"A\"\nPROPERTY\nPROPERTY\nEND_TEST_CASE\nTEST_CASE \"B\"\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n");
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var testcases));
+            Assert.Equal("B", Assert.Single(testcases).Data["Name"]);
+        }
+
         /// <summary>Exported test cases are read back by the import, names with their quotes.</summary>
         [Fact]
         public void ExportWritesTestcasesTheImportReadsBack()
