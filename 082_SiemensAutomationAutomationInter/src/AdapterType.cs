@@ -69,16 +69,16 @@ namespace Siemens.Automation.AutomationInterface
         }
 
         /// <summary>
-        /// Both branches look up by ResourceIndex. The flag only chooses whether the target
-        /// resource table or the normal resource table supplies the assembly and class used to
-        /// resolve resourceName.
+        /// The target branch looks up by TargetResourceIndex, the normal branch by ResourceIndex.
+        /// The flag chooses whether the target resource table or the normal resource table
+        /// supplies the assembly and class used to resolve resourceName.
         /// </summary>
         public string GetDisplayText(string resourceName, bool isTargetAttribute)
         {
             AdapterInformation.ClassInfo classInfo;
             if (isTargetAttribute)
             {
-                classInfo = AdapterInformation.GetTargetResourceInfo(this.ResourceIndex);
+                classInfo = AdapterInformation.GetTargetResourceInfo(this.TargetResourceIndex);
             }
             else
             {
