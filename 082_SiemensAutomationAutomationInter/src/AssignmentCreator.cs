@@ -147,6 +147,10 @@ namespace Siemens.Automation.AutomationInterface
 
                             return true;
                         }
+
+                        // The partner is not resolved yet, so the existing adapter keeps waiting.
+                        if (partnerDomainObject == null)
+                            return true;
                     }
 
                     // Reuse an assignment the partner already holds back to this object, so a
