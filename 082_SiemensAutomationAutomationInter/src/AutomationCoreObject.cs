@@ -167,6 +167,12 @@ namespace Siemens.Automation.AutomationInterface
 
         protected bool GetNameSubstitute(IAutomationEnvironment environment, ICoreObject coreObject, AdapterType adapter, out string nameSubstitute)
         {
+            if (coreObject != CoreObject)
+            {
+                ICoreAttributes coreAttrs = coreObject.GetAttributeSet(typeof(ICoreAttributes)) as ICoreAttributes;
+                nameSubstitute = coreAttrs.Name;
+                return true;
+            }
             return (GetObjectName(environment, out nameSubstitute) == ResultCode.SUCCEEDED);
         }
 
@@ -343,7 +349,7 @@ namespace Siemens.Automation.AutomationInterface
 
                 string childAdapterName;
                 string childSpecializedType;
-                if (CheckChild(childDesc.IncludedTypes, childObj, out childAdapterName, out childSpecializedType))
+                if (childObj != null && CheckChild(childDesc.IncludedTypes, childObj, out childAdapterName, out childSpecializedType))
                 {
                     AdapterType childAdapter = m_ProjectManager.ContextObjects.GetAdapter(childAdapterName, childSpecializedType, false);
                     if (FindFolder(childAdapter, childObj, name, ref index, ref result))
