@@ -1029,6 +1029,10 @@ namespace Siemens.Automation.AutomationInterface
             foreach (AdapterInformation.ChildRelation relinfo in parentAdapter.InvisibleChildRelation)
             {
                 childObj = parent.GetLinkedObject(relinfo.RelationId);
+                if (childObj == null)
+                {
+                    continue;
+                }
                 // The child is matched to an adapter by type id. The relation name is searched
                 // depth-first, and the first match on the way down wins.
                 foreach (AdapterInformation.IncludedType childType in relinfo.IncludedTypes)
@@ -1077,7 +1081,7 @@ namespace Siemens.Automation.AutomationInterface
             {
                 return ret;
             }
-            ret = SetTargetAttributes(domObj, m_AdapterType, attributes, null, ref attrsSet, ref mlAttrsSet, ref targetAttributes);
+            ret = SetTargetAttributes(domObj, adapter, attributes, null, ref attrsSet, ref mlAttrsSet, ref targetAttributes);
             if (ret != ResultCode.NoError)
             {
                 return ret;
@@ -1395,7 +1399,7 @@ namespace Siemens.Automation.AutomationInterface
                                 // Using the example input, removing the braces and labels leaves
                                 // "10, 11". Splitting on the comma gives "10" and " 11". int.Parse
                                 // accepts the leading blank, so the result is Size(10,11). Input
-                                // with fewer than two parts throws IndexOutOfRangeException.
+                                // with fewer than two parts gives null, as any malformed value.
                                 ret = new System.Drawing.Size(int.Parse(parts[0]), int.Parse(parts[1]));
                                 break;
                             }
@@ -1426,6 +1430,21 @@ namespace Siemens.Automation.AutomationInterface
                     }
                 }
                 catch (ArgumentException)
+                {
+                    // wanted handling if value cannot be converted
+                    ret = null;
+                }
+                catch (FormatException)
+                {
+                    // wanted handling if value cannot be converted
+                    ret = null;
+                }
+                catch (OverflowException)
+                {
+                    // wanted handling if value cannot be converted
+                    ret = null;
+                }
+                catch (IndexOutOfRangeException)
                 {
                     // wanted handling if value cannot be converted
                     ret = null;
@@ -1734,10 +1753,10 @@ namespace Siemens.Automation.AutomationInterface
             {
                 foreach (AutomationObjectAttribute attr in attributeValues)
                 {
-                    if (attrInfo.ReadOnly)
+                    if (attrInfo.ReadOnly && attrInfo.Name == attr.Name)
                     {
                         attrsSet++;
-                        continue;
+                        break;
                     }
                     if (attrInfo.Name == attr.Name)
                     {
