@@ -213,6 +213,8 @@ namespace Siemens.Automation.AutomationInterface
             // now evaluate each IdentificationItem of the AdapterType
             int id;
             string strArg1;
+            if (m_AdapterType == null)
+                return ResultCode.ERROR;
             foreach (AdapterInformation.IdentificationItem item in m_AdapterType.Identification.Identifiers)
             {
                 switch (item.Type)
@@ -356,6 +358,7 @@ namespace Siemens.Automation.AutomationInterface
             isWellKnown = true;
 
             string nameOfParent;
+            if (m_AdapterType != null)
             foreach (AdapterInformation.RelatedObject relatedObject in m_AdapterType.RelatedObjects)
             {
                 if (relatedObject.Name == relationName)
