@@ -151,10 +151,9 @@ namespace Siemens.Automation.AutomationInterface
 			{
 				using (IDomainObjectCollection col = parent.GetLinkedObjects(childRelation.RelationId))
 				{
-					// A null collection ends the search for all remaining relations, unlike
-					// FindChild, which skips to the next relation.
+					// A null collection skips to the next relation, as in FindChild.
 					if (col == null)
-						return null;
+						continue;
 
 					foreach (IDomainObject o in col)
 					{
