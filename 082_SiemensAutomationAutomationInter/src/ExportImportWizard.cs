@@ -71,8 +71,8 @@ namespace Siemens.Automation.AutomationInterface
         };
 
         /// <summary>
-        /// Set only by the browse handlers. Export and import share it, so it holds the path from
-        /// whichever dialog was confirmed last.
+        /// Set by the browse handlers and, on Finish, from the path box of the current file page.
+        /// Export and import share it, so it holds the path chosen last.
         /// </summary>
         public string FileName { get; internal set; }
 
@@ -395,6 +395,15 @@ namespace Siemens.Automation.AutomationInterface
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void FinishButton_Click(object sender, EventArgs e)
         {
+            if (m_WizardPage == WizardPage.ExportFileSelection)
+            {
+                FileName = exportFilePath.Text;
+            }
+            else if (m_WizardPage == WizardPage.ImportFileSelection)
+            {
+                FileName = importFilePath.Text;
+            }
+
             DialogResult = DialogResult.OK;
             Close();
         }

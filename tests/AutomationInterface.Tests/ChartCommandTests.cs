@@ -84,6 +84,24 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "Conveyor|Belt, 2 m/s|" }, ControllerChartTests.Charts(plc));
         }
 
+        /// <summary>The wizard's complete export with the file's path typed into its path box (not browsed): the file is written.</summary>
+        [Fact]
+        public void WizardExportsToATypedPath()
+        {
+            ICoreObject plc = ControllerChartTests.Controller("PLC_Y");
+            ControllerChartTests.Openness("Import", plc, "xmlFilePath", ControllerChartTests.ChartFile("Typed", "Conveyor|Belt|"));
+            string file = Path.Combine(Exchange.Folder, "Typed-" + Guid.NewGuid().ToString("N") + ".zip"), output = null;
+            Exchange.Answering(() => output = Exchange.Platform.Run("AutomationInterface.AIExportImport @Station_PLC_Y/PLC_Y"), dialog =>
+            {
+                Exchange.Control<RadioButton>(dialog, "exportAllRadioButton").Checked = true;
+                Exchange.Control<Button>(dialog, "nextButton").PerformClick();
+                Exchange.Control<ComboBox>(dialog, "exportFilePath").Text = file;
+                Exchange.Control<Button>(dialog, "finishButton").PerformClick();
+            });
+            Assert.True(output.Contains("result: Success"), output);
+            Assert.True(File.Exists(file));
+        }
+
         /// <summary>
         /// AutomationInterface.Display as the platform sends it (with its data-exchange model): the controller (its
         /// charts) is compared with nothing and the core shows the comparison in the difference viewer's window.
