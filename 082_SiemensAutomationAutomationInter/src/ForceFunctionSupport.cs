@@ -194,6 +194,8 @@ namespace Siemens.Automation.AutomationInterface
 					attributeValues.Remove(attr);
 
 					IEsResult<IIecTypeInfo> parseResult = DataTypeInfo.ParseName(attr.Value);
+					if (parseResult == null || !EsResultHelper.IsNullOrOK(parseResult) || parseResult.ReturnValue == null)
+						return false;
 					// The parsed name is split into data type (9), bounds (10) and subrange (21),
 					// the same keys AddMemberDataType writes.
 					domainAttributes.Add(9, parseResult.ReturnValue.DataType);
@@ -202,7 +204,7 @@ namespace Siemens.Automation.AutomationInterface
 
 					domainAttributes.Add(21, parseResult.ReturnValue.GetSubrange());
 
-					// The parse outcome decides success, and a null result counts as success.
+					// The parse outcome decides success; a missing or failed result has already returned false.
 					return EsResultHelper.IsNullOrOK(parseResult);
 				}
 			}
