@@ -69,6 +69,10 @@ namespace Siemens.Automation.AutomationInterface
 			}
 
 			lResult = SetTargetAttributes(domObj, m_AdapterType, m_Attributes, null, ref iAttrIdx, ref iMultiAttrIdx, ref targetAttributes);
+			if (lResult != ResultCode.OK)
+			{
+				return lResult;
+			}
 
 			return SetAttributeValues(domObj, domainAttributes, targetAttributes);
 		}
