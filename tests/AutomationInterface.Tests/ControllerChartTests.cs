@@ -47,6 +47,15 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { 4, 0 }, programs.Select(p => p.Elements("Object").Count()));
         }
 
+        /// <summary>An Openness import whose caller leaves out deleteAtTarget imports as with 0 (the parameter log included).</summary>
+        [Fact]
+        public void ImportWithoutDeleteAtTargetCreatesTheCharts()
+        {
+            ICoreObject plc = Controller("PLC_U");
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", ChartFile("NoDelete", "Conveyor|Belt|"), "deleteAtTarget", null));
+            Assert.Equal(new[] { "Conveyor|Belt|" }, Charts(plc));
+        }
+
         /// <summary>
         /// Import of an edited file with deletion at the target: a changed comment is taken, a chart deleted in the project
         /// is made again, a new chart is filed in a new folder path, a chart the file lacks is deleted; the folders the

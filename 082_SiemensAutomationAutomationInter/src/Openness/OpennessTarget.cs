@@ -174,7 +174,7 @@ namespace Siemens.Automation.AutomationInterface.Openness
                         c.Arguments.Add("DeleteAtTarget", Convert.ToInt64(GetParameter(command, "deleteAtTarget")));
                         txt.WriteLine("Action: Import");
                         txt.WriteLine("Parameters:");
-                        txt.Write($"    deleteAtTarget: {GetParameter(command, "deleteAtTarget").ToString()}");
+                        txt.Write($"    deleteAtTarget: {GetParameter(command, "deleteAtTarget")?.ToString()}");
 
                         break;
                     default:
