@@ -354,23 +354,19 @@ namespace Siemens.Automation.AutomationInterface
                         for (int count = inc; count < statements.Count; count++)
                         {
                             // Example: model order A, B and declaration order B, A. For A at index
-                            // 0, B at 0 is checked as a chart and A at 1 is moved to 0. For B at
-                            // index 1, B already sits at 1; a name match at its own index falls
-                            // through to the chart check and the scan continues.
-                            if(statements[count].Name == childName && count != childIndex)
+                            // 0, A at 1 is moved to 0 and its chart is checked. For B at index 1,
+                            // B already sits at 1, so only its chart is checked.
+                            IDomainObject statement = statements[count];
+                            if(statement.Name == childName)
                             {
-                                // Only the first match at a different index is moved, then
-                                // scanning for this child stops.
-                                if (!SetRunSequencePosition(parent, statements[count], childIndex))
+                                // Only the first match is moved if needed and gets its chart
+                                // ordered against this child's own children, then scanning for
+                                // this child stops.
+                                if (count != childIndex && !SetRunSequencePosition(parent, statement, childIndex))
+                                    return false;
+                                if (!CheckRunSequenceOfChart(statement, environment, child, des, aof))
                                     return false;
                                 break;
-                            }
-                            else
-                            {
-                                // Every statement passed over, and a match already in place, gets
-                                // its chart ordered against this child's own children.
-                                if (!CheckRunSequenceOfChart(statements[count], environment, child, des, aof))
-                                    return false;
                             }
                         }
                     }
@@ -448,7 +444,7 @@ namespace Siemens.Automation.AutomationInterface
                                 // A symbol already at childIndex is left where it is.
                                 if (count != childIndex)
                                 {
-                                    if (!SetRunSequencePosition(parent, statementSymbols[count], childIndex))
+                                    if (!SetRunSequencePosition(parentChart, statementSymbols[count], childIndex))
                                         return false;
                                 }
                                 // An action call has its own chart. Its statements are ordered
