@@ -82,14 +82,13 @@ namespace Siemens.Automation.AutomationInterface
                                                         ref IDictionary<int, object> domainAttributes,
                                                         ref IDictionary<string, object> targetAttributes)
         {
-            // Every path leaves the loop after the first attribute. Cardinality is therefore acted
-            // on only when it is first in attributeValues, and otherwise all values go straight to
-            // the base.
+            // Attributes other than Cardinality are skipped here, and all values then go to the
+            // base.
             foreach (AutomationObjectAttribute attribute in attributeValues)
             {
                 if (attribute.Name != "Cardinality")
                 {
-                    break;
+                    continue;
                 }
                 FC.Interfaces.IVariable variable = DomainObject as FC.Interfaces.IVariable;
                 int instanceCount = variable.GetInstanceCount(null);
@@ -113,9 +112,10 @@ namespace Siemens.Automation.AutomationInterface
                 command.Arguments = new NameObjectCollection();
                 command.Arguments.Add("InstanceCount", cardinality);
                 command = processor.Execute(command);
-                // A cancelled command is not an error, and the rest of the update proceeds in the
-                // base.
-                if (command.CommandResult.ReturnCode == Automation.CommonServices.CommandReturnCodes.UserCanceled)
+                // A done or cancelled command is not an error, and the rest of the update proceeds
+                // in the base.
+                if (command.CommandResult.ReturnCode == Automation.CommonServices.CommandReturnCodes.Success ||
+                    command.CommandResult.ReturnCode == Automation.CommonServices.CommandReturnCodes.UserCanceled)
                 {
                     break;
                 }

@@ -322,6 +322,37 @@ namespace AutomationInterface.Tests
             }
         }
 
+        /// <summary>Import of an exported block with another comment and instance count (Cardinality, written after the comment): the block takes both.</summary>
+        [Fact]
+        public void ImportTakesABlocksInstanceCount()
+        {
+            ICoreObject plc = Controller("PLC_V");
+            Tools.LoadFunctionChartsFrame(Exchange.Platform.WorkingContext).CreateResource(plc, "PlcTarget", null);
+            var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
+            type[DomainObjectIds.FunctionBlock.Attributes.Name] = "Add";
+            var input = new IOVariableParams();
+            input[DomainObjectIds.IOVariable.Attributes.Name] = "IN";
+            input[DomainObjectIds.IOVariable.Attributes.SectionType] = SectionType.VarInput;
+            input[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.REAL;
+            input[DomainObjectIds.IOVariable.Attributes.MinInstanceCount] = 2;
+            input[DomainObjectIds.IOVariable.Attributes.MaxInstanceCount] = 5;
+            type.IOVariables.Add(input);
+            var chart = new OrganizationUnitParams(DomainObjectIds.Program.Type) { Body = new ObjectParams(DomainObjectIds.Cfc.Type) };
+            chart[DomainObjectIds.Program.Attributes.Name] = "Sum";
+            var block = new VariableParams(DomainObjectIds.VariableRoot.Type) { TypeObject = Declarations(plc).CreateChild(type).Object };
+            block[DomainObjectIds.VariableRoot.Attributes.Name] = "A1";
+            var a1 = (IVariable)Declarations(plc).CreateChild(chart).Object.GetLinkedObject(DomainObjectIds.Program.Relations.VarDeclaration).CreateChild(block).Object;
+            string file = Path.Combine(Exchange.Folder, "Count-" + Guid.NewGuid().ToString("N") + ".zip");
+            Assert.Equal(CommandReturnCodes.Success, Openness("CompleteExport", plc, "xmlFilePath", file));
+            EditData(file, data =>
+            {
+                foreach (XElement a in data.Descendants("Object").Single(o => (string)o.Attribute("Type") == "Block").Elements("Attribute").Where(a => (string)a.Attribute("Name") != "Name"))
+                    a.SetAttributeValue("Value", (string)a.Attribute("Name") == "Comment" ? "Sum" : "3");
+            });
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", file));
+            Assert.Equal("3 Sum", a1.GetInstanceCount(null) + " " + ((IDomainObject)a1).GetAttribute(DomainObjectIds.VariableRoot.Attributes.Comment));
+        }
+
         /// <summary>The controller's block types and charts, each "name:" and its interface's variables "name section data type".</summary>
         private static string Types(ICoreObject plc)
         {
