@@ -87,15 +87,6 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
       m_Logic.NodeInformation.Reset();
       m_Logic.RuleManager.TryEdit(ChangeContext);
 
-      // This is the same mode set that ResetContext clears after a comment action.
-      if (ChangeContext.ParserCall == ParserCallMode.AOParserPending ||
-          ChangeContext.ParserCall == ParserCallMode.AOHighlightingA ||
-          ChangeContext.ParserCall == ParserCallMode.CallParserInit ||
-          ChangeContext.ParserCall == ParserCallMode.CallParser)
-      {
-        ChangeContext.SetContext(ParserCallMode.NoCall);
-      }
-
       if (ChangeContext.ParserCall == ParserCallMode.CallParser ||
           ChangeContext.ParserCall == ParserCallMode.CallParserInit)
       {
@@ -369,8 +360,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
       m_Logic.NodeInformation.Restore(ChangeContext.ContextRange);
       ChangeContext.ParserCall = ParserCallMode.Parsed;
       m_Logic.PendingContext = null;
-      // The context string, not the full tree text, is stored as the test case data.
-      SaveTestcaseData(contextString, source);
+      // The full logical tree text is stored as the test case data.
+      SaveTestcaseData(m_Logic.LogicalRoot.DeepText, source);
     }
 
     /// <summary>
