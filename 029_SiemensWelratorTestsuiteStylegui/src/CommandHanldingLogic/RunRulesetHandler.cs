@@ -1023,10 +1023,16 @@ this.m_InspectorWindowLogger.ErrorCount, this.m_InspectorWindowLogger.WarningCou
             }
 
             // A stack pushed from the last entry upward pops the root first, so the header chain
-            // is recreated top-down in the new file. At least three levels (root, ruleset, rule)
-            // must exist; Pop on an empty Stack throws InvalidOperationException.
+            // is recreated top-down in the new file. Below a root-level entry, the ruleset and rule
+            // levels must exist; Pop on an empty Stack throws InvalidOperationException.
             KeyValuePair<string, ILocationNavigator> header = messageStack.Pop();
             ILogEntry rootStyleguideLogEntry = fileLogger.Log(null, NotificationType.Info, header.Key, null, header.Value);
+            // A root-level entry, such as the execution finished message, stands alone.
+            if (messageStack.Count < 1)
+            {
+                return;
+            }
+
             header = messageStack.Pop();
             // The ruleset and rule entry fields are re-pointed at the recreated entries. Later
             // writes for the current rule then land in the new file rather than under entries of

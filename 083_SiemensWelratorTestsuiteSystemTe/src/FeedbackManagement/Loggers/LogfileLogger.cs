@@ -244,10 +244,16 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement
                 currentLogEntry = currentLogEntry.ParentMessage;
             }
 
-            // The chain must hold at least two entries (system test and testcase); Pop on an empty
-            // Stack throws InvalidOperationException.
+            // The chain may hold a single root entry; Pop on an empty Stack throws
+            // InvalidOperationException, so the count is checked before each further Pop.
             var item = entriesToRelog.Pop();
             var newSystemTestEntry = logger.Log(null, NotificationType.FileReset, item.Key, null, item.Value);
+            this.m_SystemTestEntry = newSystemTestEntry;
+
+            if (entriesToRelog.Count < 1)
+            {
+                return;
+            }
 
             item = entriesToRelog.Pop();
             // Later step and message entries attach to m_TestcaseEntry, so it must point at the

@@ -232,6 +232,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
             // there.
             ILogEntry dependentMessageLE = testsuiteLogger.Log(null, FeedbackService.NotificationType.OutcomeSuccessful, applicationTestEntry.Key, null, applicationTestEntry.Value);
 
+            // A root-level entry, such as the execution finished message, stands alone.
+            if (NavigableMessages.Count < 1)
+                return;
+
             KeyValuePair<string, ILocationNavigator> testcaseEntry = NavigableMessages.Pop();
             // Replacing m_TestcaseEntry makes later messages and steps attach under the new log
             // instead of the closed one.
