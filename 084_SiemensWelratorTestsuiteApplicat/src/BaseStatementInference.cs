@@ -91,11 +91,12 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter
                     return false;
                 }
 
+                isNodeInferred = true;
                 node = node.NextNonWhitespaceSib;
             }
 
-            // The result comes from the last node visited, so a trailing uninferred line comment
-            // yields false. With no step statements, it is the var section result.
+            // Line comments that are passed over count as inferred, so a trailing line comment
+            // does not change the result. With no step statements, it is the var section result.
             return isNodeInferred;
         }
 
