@@ -280,8 +280,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter
         internal VariableDetails GetVariableDetails(string deepText)
         {
             // Returns the first member in PlcMemberInformation whose parts all match the script
-            // path in order, or null. Identifiers are compared ignoring case, and extra trailing
-            // parts of the path are not checked. For example, tank.level[2] matches a member
+            // path in order, or null. Identifiers are compared ignoring case, and the path must
+            // have as many parts as the member. For example, tank.level[2] matches a member
             // Tank.Level[2].
             var variableParts = SymbolicParser.Parse(deepText);
             // isValid is false at the start of each member because a match returns at once; a
@@ -326,6 +326,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter
                         break;
                     }
                 }
+                isValid = isValid && plcMemberParts.Parts.Count == variableParts.Parts.Count;
                 if (isValid)
                 {
                     return plcMemberDetail;
