@@ -173,7 +173,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
 
             // Only the first entry is checked, by substring. For example, both "path" and
             // "exportpath" match.
-            if (msActionContext.FirstOrDefault().Key.Contains(m_Path))
+            if (msActionContext.FirstOrDefault().Key?.Contains(m_Path) == true)
             {
                 // A null value yields a null path instead of an empty one.
                 path = msActionContext.FirstOrDefault().Value?.ToString();

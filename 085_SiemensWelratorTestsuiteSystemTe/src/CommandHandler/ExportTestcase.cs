@@ -157,7 +157,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
             // Only the first parameter is examined, and its key only has to contain "path". If the
             // key does not match, the path stays empty and ValidateExportFile rejects it as a
             // missing file name.
-            if (parameter.Key.Contains(PathParameter))
+            if (parameter.Key != null && parameter.Key.Contains(PathParameter))
             {
                 path = parameter.Value?.ToString();
                 if (path != null)

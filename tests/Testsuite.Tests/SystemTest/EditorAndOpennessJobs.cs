@@ -90,5 +90,16 @@ namespace Testsuite.Tests.SystemTest
             Assert.Contains("WAIT(T#10ms);", testcase.TestcaseData);
             Assert.NotNull(host.Find("Conveyor"));
         }
+
+        /// <summary>085's Openness export sent with an empty parameter list fails for the missing file name.</summary>
+        [Fact]
+        public void OpennessExportWithoutParametersFails()
+        {
+            var host = ProjectTreeJobs.Start("SystemTest", "SystemTestFolder");
+            var processor = (CommandProcessor)host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            var export = processor.CreateCommand("Testsuite.SystemTest.Openness.ExportTestcase", new System.Collections.ArrayList { host.Find("Tests") },
+                new NameObjectCollection { { "Parameters", new List<KeyValuePair<string, object>>() } });
+            Assert.Equal(CommandReturnCodes.Failed, new Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler.ExportTestcase().Execute(export).ReturnCode);
+        }
     }
 }
