@@ -417,8 +417,8 @@ namespace Siemens.Welrator.PlcSim.BL.ObjectModel.Proto
             var existingChannel = Channels.FirstOrDefault(c => c.Id == channel.Id);
             if(existingChannel != null)
             {
-                // The lookup matches on Id, but the removal is done by the passed instance.
-                Channels.Remove(channel);
+                // The lookup matches on Id, and the stored instance found by that lookup is removed.
+                Channels.Remove(existingChannel);
                 ChannelRemoved?.Invoke(channel);
             }
         }
