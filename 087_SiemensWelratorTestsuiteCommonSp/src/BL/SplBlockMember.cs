@@ -96,11 +96,12 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
         /// <param name="member">member member of SPL block</param>
         internal SplBlockMember(IMember member)
         {
-            // This overload leaves Children and ParentObject unset and m_IsTextualView and
+            // This overload leaves ParentObject unset, Children empty, and m_IsTextualView and
             // m_IsBlockValid false. Attribute getters therefore take the property-container path,
-            // and HasChildren depends on Children being non-null.
+            // and HasChildren reports false.
             IsExecutable = true;
             m_Member = member;
+            Children = new List<ITiaObject>();
             if (m_attributeFunctions.Count == 0)
             {
                 LoadAttributeMethods();
