@@ -13,6 +13,9 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Testsuite.Base.Services;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
+using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
+using Siemens.Welrator.Testsuite.Common.SplInjection;
+using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Xunit;
 
 namespace Testsuite.AppTest.Tests
@@ -76,6 +79,20 @@ namespace Testsuite.AppTest.Tests
             {
                 Thread.CurrentThread.CurrentCulture = saved;
             }
+        }
+
+        [Fact]
+        public void ADataBlockObjectTellsItsSoftwareUnit()
+        {
+            // 087: the data block as the member lookup gets it (069's DataBlockContributor).
+            Host host = ProjectTreeTests.StartWithFolder();
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            host.Run("Common.Create Type=Siemens.Welrator.Lang.Model.Blocks.DataBlockData Name=Motor Subtype=DB @PLC_1");
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            var db = provider.GetBlDataProvider().GetObject(host.Find("Motor"), ObjectType.DataBlock);
+
+            // The block lies in no software unit.
+            Assert.Null(db.GetAttribute("Unit").Value);
         }
 
         /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>

@@ -92,7 +92,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
       }
 
       /// <summary>
-      /// Lighter constructor. It loads no children and sets no controller, services or block type.
+      /// Lighter constructor. It loads no children and sets no controller or block type.
       /// m_IsValidBlock stays false, so every IsChangable that requires it comes out false.
       /// </summary>
       internal SplBlockObject(IBrowsable blockBrowsable)
@@ -100,6 +100,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
          m_BlockCoreObject = (ICoreObject)blockBrowsable;
          m_IecplObject = m_BlockCoreObject.GetIECPLObject();
          m_PropertyContainer = m_BlockCoreObject.AccessService<IPropertyContainer>();
+         m_Services = CoreExtensionFacade.Instance;
          InitIsExecutable();
          if (m_AttributeFunctions.Count == 0)
          {
@@ -532,7 +533,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
          }
          else
          {
-            splBlockInstanceAttribute.Value = ((IBlock)m_BlockCoreObject)?.Subtype;
+            splBlockInstanceAttribute.Value = (m_BlockCoreObject.GetAttributeSet(typeof(ICoreAttributes)) as ICoreAttributes)?.Subtype;
          }
 
          return splBlockInstanceAttribute;
