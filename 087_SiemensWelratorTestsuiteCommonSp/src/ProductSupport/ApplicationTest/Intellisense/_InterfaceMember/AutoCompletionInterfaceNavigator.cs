@@ -80,6 +80,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
 			if (result != NavigatorScope.Invalid)
 			{
 				S.IMember member = Lookup(container.Children, Parts.Last);
+				Member = null;
 
 				if (member != null)
 				{

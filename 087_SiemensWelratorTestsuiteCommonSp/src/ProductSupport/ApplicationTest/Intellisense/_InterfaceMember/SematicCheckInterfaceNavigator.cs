@@ -221,6 +221,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
                 // The last part may be a partial name. Member is set only on a match, while
                 // Children always lists the whole current level for completion.
                 var member = Lookup(container.Children, Parts.Last, out errorCode);
+                Member = null;
                 if (member != null)
                 {
                     IndexHelper.AppendIndices(container.Indices, GetIndices(Parts.Last));
