@@ -439,18 +439,22 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
             }
 
             // Array Range Validation
-            if (arrayIndexList.First() < arrayDimensionInDb.First().LowerBound || arrayIndexList.First() > arrayDimensionInDb.First().UpperBound)
+            var offset = 0;
+            for (var i = 0; i < arrayIndexList.Length; i++)
             {
-                // The first index is checked against the bounds of the first dimension.
-                errorCode = ErrorCodes.IndexOutOfRange;
-                selectedMember = null;
+                // Each index is checked against the bounds of its own dimension.
+                if (arrayIndexList[i] < arrayDimensionInDb[i].LowerBound || arrayIndexList[i] > arrayDimensionInDb[i].UpperBound)
+                {
+                    errorCode = ErrorCodes.IndexOutOfRange;
+                    return null;
+                }
+
+                offset = offset * (arrayDimensionInDb[i].UpperBound - arrayDimensionInDb[i].LowerBound + 1) + (arrayIndexList[i] - arrayDimensionInDb[i].LowerBound);
             }
-            else
-            {
-                // Children are counted from the lower bound: with bounds 1..10, index 3 selects
-                // child 3 - 1 = 2.
-                selectedMember = selectedMember.Children?[arrayIndexList.First() - arrayDimensionInDb.First().LowerBound];
-            }
+
+            // Children are counted from the lower bound, row by row: with bounds 1..10, index 3
+            // selects child 3 - 1 = 2.
+            selectedMember = selectedMember.Children?[offset];
 
             return selectedMember;
         }
