@@ -335,9 +335,9 @@ namespace HidLockCounter
                 CurrentWaitTime = ms;
 
                 var deviceName = (interlockKey.GetValue("CurrentlyActiveDevice") ?? "").ToString();
-                // The device name is matched against custom names. SingleOrDefault throws if two
-                // keys carry that same name.
-                var kv = InterlockKonfig.Get.CustomNames.SingleOrDefault(x => x.Value.Equals(deviceName));
+                // The device name is matched against custom names. If two keys carry that same
+                // name, the first one is used.
+                var kv = InterlockKonfig.Get.CustomNames.FirstOrDefault(x => x.Value.Equals(deviceName));
                 var key = kv.Key;
                 // A device without a custom name shows no notice.
                 if (key == null)
