@@ -51,7 +51,7 @@ namespace HidLockCounter
         /// </summary>
         private void Bgw_DoWork(object sender, DoWorkEventArgs e)
         {
-            sw.Start();
+            sw.Restart();
 
             while (sw.ElapsedMilliseconds < 1000) System.Threading.Thread.Sleep(1000);
 
