@@ -169,7 +169,8 @@ namespace IPC_Control_Center
             {
                 while (_fehlertexte.Count > 0)
                 {
-                    Fehlertext ft = _fehlertexte.First();
+                    Fehlertext ft;
+                    lock (_fehlertexte) ft = _fehlertexte.First();
                     Dispatcher.Invoke(
                         new Action(
                             () =>
@@ -180,7 +181,7 @@ namespace IPC_Control_Center
                     // The entry is removed only after its display time, so it stays the last item
                     // while it is the only one queued. A repeat of the same text arriving in that
                     // window is dropped.
-                    _fehlertexte.RemoveAt(0);
+                    lock (_fehlertexte) _fehlertexte.RemoveAt(0);
                     
                 }
                 Dispatcher.Invoke(() => FehlerTransition.Content = null);
@@ -468,6 +469,7 @@ namespace IPC_Control_Center
                 {
                     // Empty text, as RefreshDialog passes, queues no message but still runs the
                     // action with the progress indicator.
+                    lock (_fehlertexte)
                     if (!String.IsNullOrEmpty(ft.text))
                     {
                         // Only consecutive duplicates are dropped. "A", "A", "B", "A" queues A, B,
@@ -495,9 +497,12 @@ namespace IPC_Control_Center
                 return;
             }
             // Same duplicate rule as above, for messages that come without an action.
-            if ((0 < _fehlertexte.Count) && _fehlertexte.Last().text.Equals(text)) return;
-            _fehlertexte.Add(ft);
-            if (!_fehlertextAktualisierer.IsBusy) _fehlertextAktualisierer.RunWorkerAsync();
+            lock (_fehlertexte)
+            {
+                if ((0 < _fehlertexte.Count) && _fehlertexte.Last().text.Equals(text)) return;
+                _fehlertexte.Add(ft);
+                if (!_fehlertextAktualisierer.IsBusy) _fehlertextAktualisierer.RunWorkerAsync();
+            }
         }
         #endregion
 
@@ -558,7 +563,7 @@ namespace IPC_Control_Center
                 {
                     // Stores the type name of the current tab, so LoadWindow can select the same
                     // plugin again after reloading.
-                    ToBeSelected = AnimatedSingleRowTabControl.SelectedItem.GetType().ToString();
+                    ToBeSelected = AnimatedSingleRowTabControl.SelectedItem != null ? AnimatedSingleRowTabControl.SelectedItem.GetType().ToString() : string.Empty;
 
                     foreach (IControlCenterUserControl ctrl in LoadedControls)
                     {
