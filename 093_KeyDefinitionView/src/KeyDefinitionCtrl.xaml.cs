@@ -124,10 +124,12 @@ namespace KeyDefinitionView
             // KeyDefinitions is a dependency property bound to the grid, so reading and filling it
             // must happen on the dispatcher thread.
             Dispatcher.Invoke(() => { refreshKeyDefinitions(); });
-            // The setter saves the configuration, so loading this value also writes it back. No
-            // change notification is raised here.
+            // The setter saves the configuration, so loading this value also writes it back. The
+            // change notification is raised by hand after the values are assigned.
             DimDisplay = KeyDefinitionKonfig.Get.DimDisplay;
+            OnPropertyChanged("DimDisplay");
             isITP = KeyDefinitionKonfig.Get.DeviceType == DeviceType.Transformer;
+            OnPropertyChanged("isITP");
             Session.Instance.KeyDefinitionLoaded = true;
             _keyActionCommandPipeClient = new KeyActionPipeClient("KeyActionCommandPipe_{9CCADFCD-F1DB-4E79-9C58-A90AA693B7CA}");
             int result = 0;
