@@ -742,7 +742,8 @@ namespace ScreenSaverSettings
 
         /// <summary>
         /// This runs on the UI thread for every real change of SSActive, whether set by the UI or
-        /// by the Desktop watcher, and rewrites the Desktop key to match.
+        /// by the Desktop watcher, and rewrites the Desktop key to match; another screensaver
+        /// that is already selected is left in place.
         /// </summary>
         private static void SSActiveChanged(DependencyObject dp, DependencyPropertyChangedEventArgs args)
         {
@@ -752,7 +753,9 @@ namespace ScreenSaverSettings
             }
             else
             {
-                SetNoScreenSaver();
+                string current = ReadCurrentScreenSaver();
+                if (string.IsNullOrEmpty(current) || scrPfad.Equals(current, StringComparison.InvariantCultureIgnoreCase) || scrPfadAlt.Equals(current, StringComparison.InvariantCultureIgnoreCase))
+                    SetNoScreenSaver();
             }
         }
 
