@@ -116,6 +116,8 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             m_lstUninstallLanguages = new List<TextWithOneIcon>();
 
  			// Bundle init warning level
+            foreach (Label oldLabel in m_lstBundlePoductsInitWarning.Values)
+                m_panContent.Controls.Remove(oldLabel);
             m_lstBundlePoductsInitWarning = new Dictionary<TextWithOneIcon, Label>();
 
             // Upgrade warning: old language packages will be uninstalled
