@@ -12,8 +12,8 @@ namespace SetupGui.Tests
     /// Runs the setup program (its Main, with this process's command line) and works its pages as
     /// the steps in SIA_DRIVER_SCRIPT say: "Page:action[:argument]" separated by ";", done in order.
     /// Actions: next, prev, cancel, quit, save (navigation buttons, once enabled); check:NAME,
-    /// radio:NAME, text:NAME:VALUE, click:NAME (controls of the page); wait:MS; state (prints
-    /// whether Next is enabled).
+    /// radio:NAME, text:NAME:VALUE, click:NAME, select:NAME:INDEX (controls of the page); wait:MS;
+    /// state (prints whether Next is enabled).
     /// Prints "PAGE name" for each page shown and "EXIT=code" at the end.
     /// </summary>
     public static class SetupDriver
@@ -101,6 +101,10 @@ namespace SetupGui.Tests
                     return true;
                 case "radio":
                     ((RadioButton)Find(main.m_InstallCtrl, step[2])).Checked = true;
+                    return true;
+                case "select":
+                    string[] nameIndex = step[2].Split(new[] { ':' }, 2);
+                    ((ListView)Find(main.m_InstallCtrl, nameIndex[0])).Items[int.Parse(nameIndex[1])].Selected = true;
                     return true;
                 case "text":
                     string[] nameValue = step[2].Split(new[] { ':' }, 2);

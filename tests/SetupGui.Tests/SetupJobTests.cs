@@ -176,5 +176,17 @@ namespace SetupGui.Tests
             Assert.Equal(1602, run.ExitCode);
             Assert.DoesNotContain("Install setup unit", run.Log);
         }
+
+        [Fact]
+        public void Eula_CollectiveThenSingleLicenseCanBothBeAccepted()
+        {
+            string ini = Path.Combine(Path.GetDirectoryName(s_Example), "TwoLicenses.ini");
+            File.WriteAllText(ini, File.ReadAllText(s_Example).Replace("terms;1;0\n", "terms;1;0\n1033_Single=License.rtf;Single terms;2;0\n"));
+
+            Run run = Setup(ToProductSelection + "ProductSelection:next;DisplayEula:check:m_cbAccepted;DisplayEula:select:m_lvEulaList:1;"
+                + "DisplayEula:check:m_cbAccepted;DisplayEula:state;DisplayEula:next;Overview:cancel;Finish:quit", ini);
+
+            Assert.Contains("STATE DisplayEula Next=True", run.Output);
+        }
     }
 }

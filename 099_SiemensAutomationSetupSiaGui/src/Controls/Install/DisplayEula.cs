@@ -374,7 +374,9 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             case EulaAcceptMode.SingleAcceptReq:
               m_cbSecurityAccepted.Visible = m_CollectiveAcceptMode.IsSet(EulaAcceptMode.SecurityDisclaimer);
               m_cbAccepted.Visible = true;
+              m_cbAccepted.CheckedChanged -= new System.EventHandler(CheckBox_CheckedChanged);
               m_cbAccepted.Checked = oEula.Accepted();
+              m_cbAccepted.CheckedChanged += new System.EventHandler(CheckBox_CheckedChanged);
               break;
             case EulaAcceptMode.SecurityDisclaimer:
               m_cbSecurityAccepted.Visible = true;
