@@ -609,7 +609,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             // Warning
             else if ((m_eFinish & FinishType.Warning) == FinishType.Warning)
             {
-                m_picLeftUpperIcon.BackgroundImage = new Bitmap(Resources.ICO_PE_InfoSuccess, new Size(48, 48));
+                m_picLeftUpperIcon.BackgroundImage = new Bitmap(Resources.ICO_PE_InfoWarning, new Size(48, 48));
             }
             // Reboot needed
             else if ((m_eFinish & FinishType.RebootRequested) == FinishType.RebootRequested)
