@@ -163,7 +163,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             }
 
             bool diskCostIsSufficient = true;
-            if (!isThereAnyChange)
+            if (isThereAnyChange)
             {
                 // only check it, if we really go to the page installation
                 diskCostIsSufficient = Installer.IsDiskCostSufficient(true);
@@ -260,9 +260,9 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
                 m_picWarning1.Visible = true;
                 m_lblWarning1.Visible = true;
                 // Any group already printed above makes the locked-features warning start at the
-                // fixed Y of 216, whether posY was smaller or larger. An empty page keeps it at 0,
-                // so the warning becomes the first row.
-                if (posY > 0) posY = 216;
+                // fixed Y of 216 when posY was smaller; a larger posY is kept. An empty page keeps
+                // it at 0, so the warning becomes the first row.
+                if (posY > 0 && posY < 216) posY = 216;
                 posY = printWarning(m_picWarning1, m_lblWarning1, 36, posY);
                 // 12 px gap between the warning and the list of locked products.
                 posY = posY + 12;
