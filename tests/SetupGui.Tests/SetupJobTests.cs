@@ -78,6 +78,22 @@ namespace SetupGui.Tests
         }
 
         [Fact]
+        public void FullUi_DescriptionWithoutLanguageOrderStillInstalls()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "SiaNoOrder_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(s_Example)))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            string ini = Path.Combine(dir, "Setup.ini");
+            File.WriteAllLines(ini, File.ReadAllLines(ini).Where(l => !l.StartsWith("OrderSetupLanguage=")));
+
+            Run run = Setup(ToProductSelection + "ProductSelection:next;" + EulaAccepted + "Overview:next;Finish:quit", ini);
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("Product 'EXAMPLE_ENG' Install", run.Log);
+        }
+
+        [Fact]
         public void Maintenance_ModifyAddsTheChosenFeature()
         {
             Run run = Setup("SetupLanguage:next;Maintenance:next;ProductLanguage:next;ProductSelection:click:m_btnTypical;ProductSelection:wait:1500;ProductSelection:next;"

@@ -39,14 +39,14 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             // fill language list according to the configured order
             if(Installer.Parameterization.SiaIniInstance != null)
             {
-                string[] orderdLanguages = Installer.Parameterization.SiaIniInstance.ReadSectionValue(Siemens.Automation.Setup.Sia.Engine.Param.SiaIni.Definition.DialogSetupLanguage.OrderSetupLanguage, String.Empty).Split(';');
+                string[] orderdLanguages = Installer.Parameterization.SiaIniInstance.ReadSectionValue(Siemens.Automation.Setup.Sia.Engine.Param.SiaIni.Definition.DialogSetupLanguage.OrderSetupLanguage, String.Empty).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach(string codeNumber in orderdLanguages)
                 {
                     foreach(Siemens.Automation.Setup.Sia.Engine.Prod.ProductLanguage prodLang in Installer.ProductLanguages)
                     {
                         // Every ';'-separated entry must parse as an integer. Convert.ToInt32
-                        // throws FormatException on an empty or non-numeric entry, such as one
-                        // left by a trailing ';'.
+                        // throws FormatException on a non-numeric entry; empty entries, such as
+                        // one left by a trailing ';', are skipped by the split.
                         if(Convert.ToInt32(codeNumber) == prodLang.Id)
                         {
                             bool bEnabled = !(prodLang.IsLocked);
