@@ -109,6 +109,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             // Lets pending window messages, such as repaints of the freshly applied texts, be
             // handled before the report is built.
             Application.DoEvents();
+            bRTFCreated = false;
             if (SecurityEnvironment.NeedSecurityChanges())
             {
                 m_rtfFile = SecurityEnvironment.CreateSeconRtfFile();
