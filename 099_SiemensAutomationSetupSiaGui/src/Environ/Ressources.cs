@@ -1002,8 +1002,8 @@ namespace Siemens.Automation.Setup.Sia.Gui.Environ
                 }
             }
 
-            // still no hit? then use first language in list
-            return m_RessourceList[0].LanguageID;
+            // still no hit? then use first language in list, or the default language if none is loaded
+            return (m_RessourceList.Count > 0) ? m_RessourceList[0].LanguageID : n_DefaultLanguage;
         }
 
         #endregion
@@ -1151,7 +1151,8 @@ namespace Siemens.Automation.Setup.Sia.Gui.Environ
             if (m_RessourceList == null || m_RessourceList.Count == 0)
             {
                 RaiseLogMessage(LogMessageSeverity.Critical, "There could no ressource be found!");
-
+                RestoreContext();
+                return false;
             }
 
             // The loop stops at the requested language. When it is found, safeRessource is never
