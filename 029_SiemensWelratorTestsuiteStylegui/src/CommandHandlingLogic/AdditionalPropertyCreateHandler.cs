@@ -51,9 +51,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHandlingLog
                 CommandId = "Testsuite.Update",
             };
             List<TestsuiteInformation> testSuiteInformationList = new List<TestsuiteInformation>() { testSuiteInformationDO };
-            // The result must be a List<IAdditionalPropertyDO> with at least one item. The rule is
-            // updated only after the workflow returns, and the first item is handed back.
+            // If the result is not a List<IAdditionalPropertyDO> with at least one item, nothing is added
+            // and null is returned. The rule is updated only after the workflow returns, and the first item is handed back.
             List<IAdditionalPropertyDO> additionalPropertyDO = workFlow.Execute(platformWrapper, testSuiteInformationList, false).Result as List<IAdditionalPropertyDO>;
+            if (additionalPropertyDO == null || additionalPropertyDO.Count == 0)
+            {
+                return null;
+            }
             currentRule.AdditionalProperties.AddRange(additionalPropertyDO);
             return additionalPropertyDO[0];
         }
