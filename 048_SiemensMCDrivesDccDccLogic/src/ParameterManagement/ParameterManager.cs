@@ -156,7 +156,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement
         public void ResetParameterValue (DccBicoAddress bicoAddress)
         {
             // A reset is a value change with null. The service decides what null restores.
-            ChangeParameterValue(bicoAddress, null);
+            ((IParameterManager)this).ChangeParameterValue(bicoAddress, null);
         }
 
         public IDccParameterDescription GetParameterDescription (DccParameterIdentifier parameterIdentifier)
