@@ -78,6 +78,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage
             }
 
             (DataSources[instanceId] as CoreStorageAccess)?.Dispose();
+            DataSources.Remove(instanceId);
         }
 
         private static IStorageAccess CreateDataAccess(string instanceId)
