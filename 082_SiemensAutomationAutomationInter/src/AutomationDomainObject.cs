@@ -1429,22 +1429,8 @@ namespace Siemens.Automation.AutomationInterface
                             break;
                     }
                 }
-                catch (ArgumentException)
-                {
-                    // wanted handling if value cannot be converted
-                    ret = null;
-                }
-                catch (FormatException)
-                {
-                    // wanted handling if value cannot be converted
-                    ret = null;
-                }
-                catch (OverflowException)
-                {
-                    // wanted handling if value cannot be converted
-                    ret = null;
-                }
-                catch (IndexOutOfRangeException)
+                catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is OverflowException ||
+                    ex is IndexOutOfRangeException)
                 {
                     // wanted handling if value cannot be converted
                     ret = null;

@@ -87,7 +87,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // large for int ends in -1.
             System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(
                 timeValue,
-                "^[+]?[-]?[_]?([0-9]+d)?(_?[0-9]+h)?(_?[0-9]+m)?(_?[0-9]+s)?(_?[0-9]+ms)?$",
+                "^[+]?[-]?[_]?([0-9]+d)?(?:_?([0-9]+h))?(?:_?([0-9]+m))?(?:_?([0-9]+s))?(?:_?([0-9]+ms))?$",
                 RegexOptions.Singleline);
 
             int days, hours, minutes, seconds, milliseconds;
@@ -99,7 +99,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove ms from the string and convert the value to integer
-                string value = match.Groups[5].Value.Replace("_", string.Empty);
+                string value = match.Groups[5].Value;
 
                 // The two-character suffix "ms" is cut, so "12ms" parses as 12.
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove s from the string and convert the value to integer
-                string value = match.Groups[4].Value.Replace("_", string.Empty);
+                string value = match.Groups[4].Value;
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
@@ -128,7 +128,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value.Replace("_", string.Empty);
+                string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
                     return -1;
@@ -141,7 +141,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value.Replace("_", string.Empty);
+                string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
                     return -1;
@@ -207,7 +207,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(
                 timeValue,
-                "^[+]?[-]?[_]?([0-9]+d)?(_?[0-9]+h)?(_?[0-9]+m)?(_?[0-9]+s)?(_?[0-9]+ms)?(_?[0-9]+us)?(_?[0-9]+ns)?$",
+                "^[+]?[-]?[_]?([0-9]+d)?(?:_?([0-9]+h))?(?:_?([0-9]+m))?(?:_?([0-9]+s))?(?:_?([0-9]+ms))?(?:_?([0-9]+us))?(?:_?([0-9]+ns))?$",
                 RegexOptions.Singleline);
 
             int days, hours, minutes, seconds, milliseconds, microseconds, nanoseconds;
@@ -233,7 +233,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value.Replace("_", string.Empty);
+                string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
                     return -1;
@@ -246,7 +246,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value.Replace("_", string.Empty);
+                string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
                     return -1;
@@ -300,7 +300,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove ms from the string and convert the value to integer
-                string value = match.Groups[5].Value.Replace("_", string.Empty);
+                string value = match.Groups[5].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
                 {
                     return -1;
@@ -313,7 +313,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove s from the string and convert the value to integer
-                string value = match.Groups[4].Value.Replace("_", string.Empty);
+                string value = match.Groups[4].Value;
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
@@ -345,7 +345,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove ns from the string and convert the value to integer
-                string value = match.Groups[7].Value.Replace("_", string.Empty);
+                string value = match.Groups[7].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out nanoseconds))
                 {
                     return -1;
@@ -358,7 +358,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasmatched = true;
 
                 // Remove us from the string and convert the value to integer
-                string value = match.Groups[6].Value.Replace("_", string.Empty);
+                string value = match.Groups[6].Value;
 
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out microseconds))
                 {
@@ -602,7 +602,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(
                 timeValue,
-                "^[+]?[-]?[_]?([0-9]+d)?(_?[0-9]+h)?(_?[0-9]+m)?(_?[0-9]+s)?(_?[0-9]+ms)?(_?[0-9]+us)?(_?[0-9]+ns)?$",
+                "^[+]?[-]?[_]?([0-9]+d)?(?:_?([0-9]+h))?(?:_?([0-9]+m))?(?:_?([0-9]+s))?(?:_?([0-9]+ms))?(?:_?([0-9]+us))?(?:_?([0-9]+ns))?$",
                 System.Text.RegularExpressions.RegexOptions.Singleline);
 
             int day, hour, minute, second, millisecond, microsecond, nanosecond;
@@ -628,7 +628,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove m from the string and convert the value to integer
-                string value = match.Groups[3].Value.Replace("_", string.Empty);
+                string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minute))
                 {
                     return (-1).ToString();
@@ -641,7 +641,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 hasAnyGroupValue = true;
 
                 // Remove h from the string and convert the value to integer
-                string value = match.Groups[2].Value.Replace("_", string.Empty);
+                string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hour))
                 {
                     return (-1).ToString();

@@ -209,15 +209,13 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.Workflows
                     };
                 }
 
-                m_TestcaseCountInOneFile = 0;
-                m_ImportFailedCount = 0;
-                m_ImportedWithWarningCount = 0;
-                if (m_Importtestcase.ImportTestcases(filePath, isExtension, out readTestcases))
+                // The counters must be reset before the load option checks, because those checks
+                // can already count a failure for this file; a file that cannot be read (its list
+                // is empty) resets them too.
+                bool fileRead = m_Importtestcase.ImportTestcases(filePath, isExtension, out readTestcases);
+                ResetCounters(readTestcases);
+                if (fileRead)
                 {
-                    // The counters must be reset before the load option checks, because those
-                    // checks can already count a failure for this file.
-                    ResetCounters(readTestcases);
-
                     status = HandleImportLoadOptions(informationList, readTestcases, fileName);
                     if (status)
                     {

@@ -188,12 +188,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
                     };
                 }
                 // A file that cannot be read is skipped without changing executionStatus.
-                this.m_TestcaseCountInOneFile = 0;
-                this.m_ImportFailedCount = 0;
-                this.m_ImportedWithWarningCount = 0;
-                if (this.m_Importtestcase.ImportTestcases(filePath, commonScopeFlag, out var readTestcases))
+                // The counters are reset for every file, also one that cannot be read (its list
+                // is empty).
+                bool fileRead = this.m_Importtestcase.ImportTestcases(filePath, commonScopeFlag, out var readTestcases);
+                this.ResetCounters(readTestcases);
+                if (fileRead)
                 {
-                    this.ResetCounters(readTestcases);
                     // Load options can reject the whole file. Its testcases are then neither
                     // validated nor stored, but the file's final status is still published below.
                     executionStatus = this.HandleImportLoadOptions(informationList, readTestcases, fileName);
