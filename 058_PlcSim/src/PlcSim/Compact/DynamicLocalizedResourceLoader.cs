@@ -23,41 +23,41 @@ namespace PlcSim.Compact
   {
     private readonly AppSettings AppSettings;
     private readonly UserInterfaceCulture Culture;
-    private string ba;
-    private string bb;
-    private string bc;
-    private string bd;
-    private string be;
-    private string bf;
-    private string bg;
-    private string bh;
-    private string bi;
-    private string bj;
-    private string bk;
-    private string bl;
-    private string bm;
-    private string bn;
-    private string bo;
-    private string bp;
-    private string bq;
-    private string br;
-    private string bs;
-    private string bt;
-    private string bu;
-    private string bv;
-    private string bw;
-    private string bx;
-    private string bz;
-    private string ca;
-    private string cb;
-    private string cc;
-    private string cd;
-    private string ce;
-    private string cf;
-    private string cg;
-    private string ch;
-    private string ci;
-    private string cj;
+    private string crashReportPathLabel;
+    private string applicationCrashError;
+    private string powerOnErrorBootFailure;
+    private string cpuNameMissingConfiguration;
+    private string projectNameDefault;
+    private string close;
+    private string topmostTooltip;
+    private string minimize;
+    private string powerTooltip;
+    private string powerOnErrorMissingLicense;
+    private string powerOnErrorMissingProLicense;
+    private string powerOnErrorMissingProHasBasicLicense;
+    private string projectViewTooltip;
+    private string powerOnErrorLimitExceeded;
+    private string plcCrashedError;
+    private string skippedRestartError;
+    private string changeFamilyDialogTitle;
+    private string changeFamilyDialogPrompt;
+    private string changeFamilyDialogDetail;
+    private string powerOnErrorMessageTitle;
+    private string closeConfirmationDialogDetail;
+    private string closeConfirmationDialogPrompt;
+    private string exit;
+    private string yes;
+    private string no;
+    private string ok;
+    private string cancel;
+    private string plcSimAdvancedIsActive;
+    private string step7NotInstalledError;
+    private string pmsErrorCheckBoxText;
+    private string pmsErrorLine1;
+    private string pmsErrorLine2;
+    private string pmsErrorTitle;
+    private string powerOnErrorTooManyUnconfigured;
+    private string powerOnErrorTooManyUnconfiguredLine2;
 
     /// <summary>
     /// Subscribes to change events on both the settings and the culture objects; nothing in this
@@ -93,19 +93,19 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.ba;
+        return this.crashReportPathLabel;
       }
       private set
       {
         // The ordinal comparison stops a reload that produces identical text from raising a
         // notification, so only texts that differ refresh in bound views. Every property below
         // follows the same pattern.
-        if (string.Equals(this.ba, value, StringComparison.Ordinal))
+        if (string.Equals(this.crashReportPathLabel, value, StringComparison.Ordinal))
           return;
         // The old and new values are read through the getter and handed to the interceptor with
         // the property name.
         object before = this.CrashReportPathLabel;
-        this.ba = value;
+        this.crashReportPathLabel = value;
         object after = this.CrashReportPathLabel;
         this.OnPropertyChanged(nameof (CrashReportPathLabel), before, after);
       }
@@ -115,14 +115,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bb;
+        return this.applicationCrashError;
       }
       private set
       {
-        if (string.Equals(this.bb, value, StringComparison.Ordinal))
+        if (string.Equals(this.applicationCrashError, value, StringComparison.Ordinal))
           return;
         object before = this.ApplicationCrashError;
-        this.bb = value;
+        this.applicationCrashError = value;
         object after = this.ApplicationCrashError;
         this.OnPropertyChanged(nameof (ApplicationCrashError), before, after);
       }
@@ -132,14 +132,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bc;
+        return this.powerOnErrorBootFailure;
       }
       private set
       {
-        if (string.Equals(this.bc, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorBootFailure, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorBootFailure;
-        this.bc = value;
+        this.powerOnErrorBootFailure = value;
         object after = this.PowerOnErrorBootFailure;
         this.OnPropertyChanged(nameof (PowerOnErrorBootFailure), before, after);
       }
@@ -149,14 +149,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bd;
+        return this.cpuNameMissingConfiguration;
       }
       private set
       {
-        if (string.Equals(this.bd, value, StringComparison.Ordinal))
+        if (string.Equals(this.cpuNameMissingConfiguration, value, StringComparison.Ordinal))
           return;
         object before = this.CpuNameMissingConfiguration;
-        this.bd = value;
+        this.cpuNameMissingConfiguration = value;
         object after = this.CpuNameMissingConfiguration;
         this.OnPropertyChanged(nameof (CpuNameMissingConfiguration), before, after);
       }
@@ -166,14 +166,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.be;
+        return this.projectNameDefault;
       }
       private set
       {
-        if (string.Equals(this.be, value, StringComparison.Ordinal))
+        if (string.Equals(this.projectNameDefault, value, StringComparison.Ordinal))
           return;
         object before = this.ProjectNameDefault;
-        this.be = value;
+        this.projectNameDefault = value;
         object after = this.ProjectNameDefault;
         this.OnPropertyChanged(nameof (ProjectNameDefault), before, after);
       }
@@ -183,14 +183,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bf;
+        return this.close;
       }
       private set
       {
-        if (string.Equals(this.bf, value, StringComparison.Ordinal))
+        if (string.Equals(this.close, value, StringComparison.Ordinal))
           return;
         object before = this.Close;
-        this.bf = value;
+        this.close = value;
         object after = this.Close;
         this.OnPropertyChanged(nameof (Close), before, after);
       }
@@ -200,14 +200,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bg;
+        return this.topmostTooltip;
       }
       private set
       {
-        if (string.Equals(this.bg, value, StringComparison.Ordinal))
+        if (string.Equals(this.topmostTooltip, value, StringComparison.Ordinal))
           return;
         object before = this.TopmostTooltip;
-        this.bg = value;
+        this.topmostTooltip = value;
         object after = this.TopmostTooltip;
         this.OnPropertyChanged(nameof (TopmostTooltip), before, after);
       }
@@ -217,14 +217,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bh;
+        return this.minimize;
       }
       private set
       {
-        if (string.Equals(this.bh, value, StringComparison.Ordinal))
+        if (string.Equals(this.minimize, value, StringComparison.Ordinal))
           return;
         object before = this.Minimize;
-        this.bh = value;
+        this.minimize = value;
         object after = this.Minimize;
         this.OnPropertyChanged(nameof (Minimize), before, after);
       }
@@ -234,14 +234,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bi;
+        return this.powerTooltip;
       }
       private set
       {
-        if (string.Equals(this.bi, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerTooltip, value, StringComparison.Ordinal))
           return;
         object before = this.PowerTooltip;
-        this.bi = value;
+        this.powerTooltip = value;
         object after = this.PowerTooltip;
         this.OnPropertyChanged(nameof (PowerTooltip), before, after);
       }
@@ -251,14 +251,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bj;
+        return this.powerOnErrorMissingLicense;
       }
       private set
       {
-        if (string.Equals(this.bj, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorMissingLicense, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorMissingLicense;
-        this.bj = value;
+        this.powerOnErrorMissingLicense = value;
         object after = this.PowerOnErrorMissingLicense;
         this.OnPropertyChanged(nameof (PowerOnErrorMissingLicense), before, after);
       }
@@ -268,14 +268,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bk;
+        return this.powerOnErrorMissingProLicense;
       }
       private set
       {
-        if (string.Equals(this.bk, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorMissingProLicense, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorMissingProLicense;
-        this.bk = value;
+        this.powerOnErrorMissingProLicense = value;
         object after = this.PowerOnErrorMissingProLicense;
         this.OnPropertyChanged(nameof (PowerOnErrorMissingProLicense), before, after);
       }
@@ -285,14 +285,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bl;
+        return this.powerOnErrorMissingProHasBasicLicense;
       }
       private set
       {
-        if (string.Equals(this.bl, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorMissingProHasBasicLicense, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorMissingProHasBasicLicense;
-        this.bl = value;
+        this.powerOnErrorMissingProHasBasicLicense = value;
         object after = this.PowerOnErrorMissingProHasBasicLicense;
         this.OnPropertyChanged(nameof (PowerOnErrorMissingProHasBasicLicense), before, after);
       }
@@ -302,14 +302,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bm;
+        return this.projectViewTooltip;
       }
       private set
       {
-        if (string.Equals(this.bm, value, StringComparison.Ordinal))
+        if (string.Equals(this.projectViewTooltip, value, StringComparison.Ordinal))
           return;
         object before = this.ProjectViewTooltip;
-        this.bm = value;
+        this.projectViewTooltip = value;
         object after = this.ProjectViewTooltip;
         this.OnPropertyChanged(nameof (ProjectViewTooltip), before, after);
       }
@@ -319,14 +319,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bn;
+        return this.powerOnErrorLimitExceeded;
       }
       private set
       {
-        if (string.Equals(this.bn, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorLimitExceeded, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorLimitExceeded;
-        this.bn = value;
+        this.powerOnErrorLimitExceeded = value;
         object after = this.PowerOnErrorLimitExceeded;
         this.OnPropertyChanged(nameof (PowerOnErrorLimitExceeded), before, after);
       }
@@ -336,14 +336,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bo;
+        return this.plcCrashedError;
       }
       private set
       {
-        if (string.Equals(this.bo, value, StringComparison.Ordinal))
+        if (string.Equals(this.plcCrashedError, value, StringComparison.Ordinal))
           return;
         object before = this.PlcCrashedError;
-        this.bo = value;
+        this.plcCrashedError = value;
         object after = this.PlcCrashedError;
         this.OnPropertyChanged(nameof (PlcCrashedError), before, after);
       }
@@ -353,14 +353,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bp;
+        return this.skippedRestartError;
       }
       private set
       {
-        if (string.Equals(this.bp, value, StringComparison.Ordinal))
+        if (string.Equals(this.skippedRestartError, value, StringComparison.Ordinal))
           return;
         object before = this.SkippedRestartError;
-        this.bp = value;
+        this.skippedRestartError = value;
         object after = this.SkippedRestartError;
         this.OnPropertyChanged(nameof (SkippedRestartError), before, after);
       }
@@ -370,14 +370,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bq;
+        return this.changeFamilyDialogTitle;
       }
       private set
       {
-        if (string.Equals(this.bq, value, StringComparison.Ordinal))
+        if (string.Equals(this.changeFamilyDialogTitle, value, StringComparison.Ordinal))
           return;
         object before = this.ChangeFamilyDialogTitle;
-        this.bq = value;
+        this.changeFamilyDialogTitle = value;
         object after = this.ChangeFamilyDialogTitle;
         this.OnPropertyChanged(nameof (ChangeFamilyDialogTitle), before, after);
       }
@@ -387,14 +387,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.br;
+        return this.changeFamilyDialogPrompt;
       }
       private set
       {
-        if (string.Equals(this.br, value, StringComparison.Ordinal))
+        if (string.Equals(this.changeFamilyDialogPrompt, value, StringComparison.Ordinal))
           return;
         object before = this.ChangeFamilyDialogPrompt;
-        this.br = value;
+        this.changeFamilyDialogPrompt = value;
         object after = this.ChangeFamilyDialogPrompt;
         this.OnPropertyChanged(nameof (ChangeFamilyDialogPrompt), before, after);
       }
@@ -404,14 +404,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bs;
+        return this.changeFamilyDialogDetail;
       }
       private set
       {
-        if (string.Equals(this.bs, value, StringComparison.Ordinal))
+        if (string.Equals(this.changeFamilyDialogDetail, value, StringComparison.Ordinal))
           return;
         object before = this.ChangeFamilyDialogDetail;
-        this.bs = value;
+        this.changeFamilyDialogDetail = value;
         object after = this.ChangeFamilyDialogDetail;
         this.OnPropertyChanged(nameof (ChangeFamilyDialogDetail), before, after);
       }
@@ -421,14 +421,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bt;
+        return this.powerOnErrorMessageTitle;
       }
       private set
       {
-        if (string.Equals(this.bt, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorMessageTitle, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorMessageTitle;
-        this.bt = value;
+        this.powerOnErrorMessageTitle = value;
         object after = this.PowerOnErrorMessageTitle;
         this.OnPropertyChanged(nameof (PowerOnErrorMessageTitle), before, after);
       }
@@ -438,14 +438,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bu;
+        return this.closeConfirmationDialogDetail;
       }
       private set
       {
-        if (string.Equals(this.bu, value, StringComparison.Ordinal))
+        if (string.Equals(this.closeConfirmationDialogDetail, value, StringComparison.Ordinal))
           return;
         object before = this.CloseConfirmationDialogDetail;
-        this.bu = value;
+        this.closeConfirmationDialogDetail = value;
         object after = this.CloseConfirmationDialogDetail;
         this.OnPropertyChanged(nameof (CloseConfirmationDialogDetail), before, after);
       }
@@ -455,14 +455,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bv;
+        return this.closeConfirmationDialogPrompt;
       }
       private set
       {
-        if (string.Equals(this.bv, value, StringComparison.Ordinal))
+        if (string.Equals(this.closeConfirmationDialogPrompt, value, StringComparison.Ordinal))
           return;
         object before = this.CloseConfirmationDialogPrompt;
-        this.bv = value;
+        this.closeConfirmationDialogPrompt = value;
         object after = this.CloseConfirmationDialogPrompt;
         this.OnPropertyChanged(nameof (CloseConfirmationDialogPrompt), before, after);
       }
@@ -472,14 +472,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bw;
+        return this.exit;
       }
       private set
       {
-        if (string.Equals(this.bw, value, StringComparison.Ordinal))
+        if (string.Equals(this.exit, value, StringComparison.Ordinal))
           return;
         object before = this.Exit;
-        this.bw = value;
+        this.exit = value;
         object after = this.Exit;
         this.OnPropertyChanged(nameof (Exit), before, after);
       }
@@ -489,14 +489,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bx;
+        return this.yes;
       }
       private set
       {
-        if (string.Equals(this.bx, value, StringComparison.Ordinal))
+        if (string.Equals(this.yes, value, StringComparison.Ordinal))
           return;
         object before = this.Yes;
-        this.bx = value;
+        this.yes = value;
         object after = this.Yes;
         this.OnPropertyChanged(nameof (Yes), before, after);
       }
@@ -506,14 +506,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.bz;
+        return this.no;
       }
       private set
       {
-        if (string.Equals(this.bz, value, StringComparison.Ordinal))
+        if (string.Equals(this.no, value, StringComparison.Ordinal))
           return;
         object before = this.No;
-        this.bz = value;
+        this.no = value;
         object after = this.No;
         this.OnPropertyChanged(nameof (No), before, after);
       }
@@ -523,14 +523,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.ca;
+        return this.ok;
       }
       private set
       {
-        if (string.Equals(this.ca, value, StringComparison.Ordinal))
+        if (string.Equals(this.ok, value, StringComparison.Ordinal))
           return;
         object before = this.OK;
-        this.ca = value;
+        this.ok = value;
         object after = this.OK;
         this.OnPropertyChanged(nameof (OK), before, after);
       }
@@ -540,14 +540,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cb;
+        return this.cancel;
       }
       private set
       {
-        if (string.Equals(this.cb, value, StringComparison.Ordinal))
+        if (string.Equals(this.cancel, value, StringComparison.Ordinal))
           return;
         object before = this.Cancel;
-        this.cb = value;
+        this.cancel = value;
         object after = this.Cancel;
         this.OnPropertyChanged(nameof (Cancel), before, after);
       }
@@ -557,14 +557,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cc;
+        return this.plcSimAdvancedIsActive;
       }
       private set
       {
-        if (string.Equals(this.cc, value, StringComparison.Ordinal))
+        if (string.Equals(this.plcSimAdvancedIsActive, value, StringComparison.Ordinal))
           return;
         object before = this.PlcSimAdvancedIsActive;
-        this.cc = value;
+        this.plcSimAdvancedIsActive = value;
         object after = this.PlcSimAdvancedIsActive;
         this.OnPropertyChanged(nameof (PlcSimAdvancedIsActive), before, after);
       }
@@ -574,14 +574,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cd;
+        return this.step7NotInstalledError;
       }
       private set
       {
-        if (string.Equals(this.cd, value, StringComparison.Ordinal))
+        if (string.Equals(this.step7NotInstalledError, value, StringComparison.Ordinal))
           return;
         object before = this.Step7NotInstalledError;
-        this.cd = value;
+        this.step7NotInstalledError = value;
         object after = this.Step7NotInstalledError;
         this.OnPropertyChanged(nameof (Step7NotInstalledError), before, after);
       }
@@ -591,14 +591,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.ce;
+        return this.pmsErrorCheckBoxText;
       }
       private set
       {
-        if (string.Equals(this.ce, value, StringComparison.Ordinal))
+        if (string.Equals(this.pmsErrorCheckBoxText, value, StringComparison.Ordinal))
           return;
         object before = this.PMSErrorCheckBoxText;
-        this.ce = value;
+        this.pmsErrorCheckBoxText = value;
         object after = this.PMSErrorCheckBoxText;
         this.OnPropertyChanged(nameof (PMSErrorCheckBoxText), before, after);
       }
@@ -608,14 +608,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cf;
+        return this.pmsErrorLine1;
       }
       private set
       {
-        if (string.Equals(this.cf, value, StringComparison.Ordinal))
+        if (string.Equals(this.pmsErrorLine1, value, StringComparison.Ordinal))
           return;
         object before = this.PMSErrorLine1;
-        this.cf = value;
+        this.pmsErrorLine1 = value;
         object after = this.PMSErrorLine1;
         this.OnPropertyChanged(nameof (PMSErrorLine1), before, after);
       }
@@ -625,14 +625,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cg;
+        return this.pmsErrorLine2;
       }
       private set
       {
-        if (string.Equals(this.cg, value, StringComparison.Ordinal))
+        if (string.Equals(this.pmsErrorLine2, value, StringComparison.Ordinal))
           return;
         object before = this.PMSErrorLine2;
-        this.cg = value;
+        this.pmsErrorLine2 = value;
         object after = this.PMSErrorLine2;
         this.OnPropertyChanged(nameof (PMSErrorLine2), before, after);
       }
@@ -642,14 +642,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.ch;
+        return this.pmsErrorTitle;
       }
       private set
       {
-        if (string.Equals(this.ch, value, StringComparison.Ordinal))
+        if (string.Equals(this.pmsErrorTitle, value, StringComparison.Ordinal))
           return;
         object before = this.PMSErrorTitle;
-        this.ch = value;
+        this.pmsErrorTitle = value;
         object after = this.PMSErrorTitle;
         this.OnPropertyChanged(nameof (PMSErrorTitle), before, after);
       }
@@ -659,14 +659,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.ci;
+        return this.powerOnErrorTooManyUnconfigured;
       }
       private set
       {
-        if (string.Equals(this.ci, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorTooManyUnconfigured, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorTooManyUnconfigured;
-        this.ci = value;
+        this.powerOnErrorTooManyUnconfigured = value;
         object after = this.PowerOnErrorTooManyUnconfigured;
         this.OnPropertyChanged(nameof (PowerOnErrorTooManyUnconfigured), before, after);
       }
@@ -676,14 +676,14 @@ namespace PlcSim.Compact
     {
       get
       {
-        return this.cj;
+        return this.powerOnErrorTooManyUnconfiguredLine2;
       }
       private set
       {
-        if (string.Equals(this.cj, value, StringComparison.Ordinal))
+        if (string.Equals(this.powerOnErrorTooManyUnconfiguredLine2, value, StringComparison.Ordinal))
           return;
         object before = this.PowerOnErrorTooManyUnconfiguredLine2;
-        this.cj = value;
+        this.powerOnErrorTooManyUnconfiguredLine2 = value;
         object after = this.PowerOnErrorTooManyUnconfiguredLine2;
         this.OnPropertyChanged(nameof (PowerOnErrorTooManyUnconfiguredLine2), before, after);
       }
