@@ -755,8 +755,8 @@ namespace PlcSim.Compact
       string resourceAssemblyPath)
     {
       Assembly assembly = Assembly.LoadFrom(resourceAssemblyPath);
-      string str = language == "en" ? "" : "." + language;
-      return new ResourceManager(typeof (T).FullName + str, assembly);
+      string cultureSuffix = language == "en" ? "" : "." + language;
+      return new ResourceManager(typeof (T).FullName + cultureSuffix, assembly);
     }
 
     /// <summary>
@@ -789,21 +789,21 @@ namespace PlcSim.Compact
       if (language == "zh")
         language = "zh-Hans";
       string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-      string path1_1 = language;
-      string path1_2 = "Siemens.Welrator.PlcSim.Compact";
-      string str = ".resources.dll";
+      string languageFolder = language;
+      string assemblyName = "Siemens.Welrator.PlcSim.Compact";
+      string extension = ".resources.dll";
       // English texts are in the main executable itself, not in a language subfolder.
       if (language == "en")
       {
-        path1_1 = "";
-        str = ".exe";
+        languageFolder = "";
+        extension = ".exe";
       }
       string secondaryResourcePath = Path.Combine(directoryName, "Siemens.Welrator.PlcSim.Compact" + ".exe");
-      string path2 = path1_2 + str;
+      string fileName = assemblyName + extension;
       // For example, "de" gives <dir>\de\Siemens.Welrator.PlcSim.Compact.resources.dll. "en" gives
       // <dir>\Siemens.Welrator.PlcSim.Compact.exe, because Path.Combine skips the empty folder
       // segment.
-      string resourceAssemblyPath = Path.Combine(directoryName, path1_1, path2);
+      string resourceAssemblyPath = Path.Combine(directoryName, languageFolder, fileName);
       // A missing language assembly restarts the load with "en". The recursion ends only if the
       // English executable exists at the combined path.
       if (!File.Exists(resourceAssemblyPath))
