@@ -79,7 +79,7 @@ namespace PlcSim.Compact
       // initialization runs now. Initialize never reads its null sender or arguments.
       if (!this.AppSettings.Initialized)
         return;
-      this.Initialize((object) null, (PropertyChangedEventArgs) null);
+      this.Initialize(null, null);
     }
 
     private void OnCultureChanged(object sender, PropertyChangedEventArgs e)
@@ -774,7 +774,7 @@ namespace PlcSim.Compact
         return;
       // In the designer, each writable public property shows its own name (OK shows "OK"), so
       // bound elements display the name instead of empty text.
-      foreach (PropertyInfo property in ((IEnumerable<PropertyInfo>) this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)).Where<PropertyInfo>((Func<PropertyInfo, bool>) (p => p.CanWrite)))
+      foreach (PropertyInfo property in this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanWrite))
         property.SetValue(this, property.Name);
     }
 
