@@ -56,7 +56,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 			var ns = BitConverter.ToUInt64(bytes, 0);
 			// Splits the value into whole seconds, leaving the remainder in ns: 1,500,000,000
 			// gives 1 s with ns = 500,000,000.
-			var epoch = DivideAndStoreRemainder(ref ns, 1000000000UL);
+			var epoch = DivideAndStoreRemainder(ref ns, DateAndTimeStringParser.NanosecondsPerSecond);
 			var ldt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			ldt = ldt.AddSeconds(epoch);
 			var result = ldt.ToString(LdtFormat);

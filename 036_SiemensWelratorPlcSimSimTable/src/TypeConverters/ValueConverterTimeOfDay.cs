@@ -118,13 +118,13 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             var curSeconds = BitConverter.ToUInt64(bytes, 0);
             // 86399999999999 is 86400 s × 10^9 − 1, which is 23:59:59.999999999. Larger values are
             // shown as hex.
-            if (curSeconds > 86399999999999)
+            if (curSeconds > TimeOfDayStringParser.MaxLtod)
                 return GetHexString(bytes, 64);
 
             // Each step takes out one unit and leaves the remainder for the next one.
-            var hours = DivideAndStoreRemainder(ref curSeconds, 3600000000000);
-            var minutes = DivideAndStoreRemainder(ref curSeconds, 60000000000);
-            var seconds = DivideAndStoreRemainder(ref curSeconds, 1000000000);
+            var hours = DivideAndStoreRemainder(ref curSeconds, TimeOfDayStringParser.NanosecondsPerHour);
+            var minutes = DivideAndStoreRemainder(ref curSeconds, TimeOfDayStringParser.NanosecondsPerMinute);
+            var seconds = DivideAndStoreRemainder(ref curSeconds, TimeOfDayStringParser.NanosecondsPerSecond);
 
             var nanoseconds = curSeconds;
 
@@ -176,12 +176,12 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             var curMilliSeconds = BitConverter.ToUInt32(bytes, 0);
             // 86399999 is one day in milliseconds minus one. For example, 43200250 ms gives
             // "TOD#12:00:00.250".
-            if (curMilliSeconds > 86399999)
+            if (curMilliSeconds > TimeOfDayStringParser.MaxTod)
                 return GetHexString(bytes, 32);
 
-            var hours = DivideAndStoreRemainder(ref curMilliSeconds, 3600000);
-            var minutes = DivideAndStoreRemainder(ref curMilliSeconds, 60000);
-            var seconds = DivideAndStoreRemainder(ref curMilliSeconds, 1000);
+            var hours = DivideAndStoreRemainder(ref curMilliSeconds, TimeOfDayStringParser.MillisecondsPerHour);
+            var minutes = DivideAndStoreRemainder(ref curMilliSeconds, TimeOfDayStringParser.MillisecondsPerMinute);
+            var seconds = DivideAndStoreRemainder(ref curMilliSeconds, TimeOfDayStringParser.MillisecondsPerSecond);
 
             var milliseconds = curMilliSeconds;
 
