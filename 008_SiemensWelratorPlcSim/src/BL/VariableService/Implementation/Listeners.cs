@@ -73,8 +73,8 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 				return new { kvp, groupNum = idx / groupSize };
 			}).GroupBy(val => {
 				return val.groupNum;
-			}, val2 => {
-				return val2.kvp;
+			}, val => {
+				return val.kvp;
 			}).Select((System.Linq.IGrouping<int, System.Collections.Generic.KeyValuePair<Siemens.Welrator.PlcSim.BL.VariableService.Address, Siemens.Welrator.PlcSim.BL.VariableService.Implementation.ListenSubscription>> g) => {
 				return g.ToDictionary((System.Collections.Generic.KeyValuePair<Siemens.Welrator.PlcSim.BL.VariableService.Address, Siemens.Welrator.PlcSim.BL.VariableService.Implementation.ListenSubscription> kvp) => {
 					return kvp.Key;

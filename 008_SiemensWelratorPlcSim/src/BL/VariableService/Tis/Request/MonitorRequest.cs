@@ -93,9 +93,9 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Tis.Request
             ValueOffsets = ValueOffsetFactory.Create(array, TisResultOverheadByteCount);
             ValidityOffsets = ValidityOffsetFactory.Create(array, ValueOffsets.NextBlock);
             uint resultBufferSize = ValidityOffsets.NextBlock;
-            IEnumerable<byte> enumerable = RequestHeaderEncoder.Encode(resultBufferSize);
-            IEnumerable<byte> enumerable2 = EncodeRequestAddresses().SelectMany((IEnumerable<byte> b) => b);
-            return enumerable.Concat(enumerable2);
+            IEnumerable<byte> headerBytes = RequestHeaderEncoder.Encode(resultBufferSize);
+            IEnumerable<byte> addressBytes = EncodeRequestAddresses().SelectMany((IEnumerable<byte> b) => b);
+            return headerBytes.Concat(addressBytes);
         }
 
         private IEnumerable<IEnumerable<byte>> EncodeRequestAddresses()
