@@ -154,16 +154,16 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 
 				Rid forceValueBuffer = new Rid(7);
 				uint ser = 0;
-				error = jobEnabledSubscription.AddAttributeReference(ref ser, new Rid(jobRid), new Aid(2688), forceValueBuffer, (byte)5);
+				error = jobEnabledSubscription.AddAttributeReference(ref ser, new Rid(jobRid), new Aid(2688), forceValueBuffer, 5);
 				if(error.Failed)
 					return;
 
 				ser = 0;
-				error = jobEnabledSubscription.AddAttributeReference(ref ser, new Rid(jobRid), new Aid(2703), forceValueBuffer, (byte)5);
+				error = jobEnabledSubscription.AddAttributeReference(ref ser, new Rid(jobRid), new Aid(2703), forceValueBuffer, 5);
 				if(error.Failed)
 					return;
 
-				error = Oms.Current.DownloadSubscriptionCB(jobEnabledSubscription, (byte)1, OnJobEnabledSubscriptionDownloadFinished);
+				error = Oms.Current.DownloadSubscriptionCB(jobEnabledSubscription, 1, OnJobEnabledSubscriptionDownloadFinished);
 			} finally {
 				// Disposed on every path, including after a successful download.
 				jobEnabledSubscription?.Dispose();
@@ -244,7 +244,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 
 			uint ser = 0;
 			Error ms = modifyJobCounterChanged.AddAttributeReference(ref ser, new Rid(11),
-				new Aid(3627), new Rid(1), (byte)5);
+				new Aid(3627), new Rid(1), 5);
 			if(ms.Failed)
 				return false;
 
@@ -253,7 +253,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 					m_TisSubsystemSubscriptionRid = objectPtr.RID.RID;
 			};
 
-			ms = omsClientSession.DownloadSubscriptionCB(modifyJobCounterChanged, (byte)1, dlCb);
+			ms = omsClientSession.DownloadSubscriptionCB(modifyJobCounterChanged, 1, dlCb);
 			if(ms.Failed)
 				return false;
 			return true;
@@ -265,7 +265,7 @@ namespace Siemens.Welrator.PlcSim.BL.VariableService.Implementation {
 			if(omsClientSession.CreateSubscription(ref jobEnabledSubscription, SubscriptionRouteMode.TargetSide, 1, OnTisJobEnabledChanged).Failed)
 				return true;
 			jobEnabledSubscription.Name = "JobEnabledChanged";
-			return !omsClientSession.DownloadSubscriptionCB(jobEnabledSubscription, (byte)1, OnJobEnabledSubscriptionDownloadFinished).Failed;
+			return !omsClientSession.DownloadSubscriptionCB(jobEnabledSubscription, 1, OnJobEnabledSubscriptionDownloadFinished).Failed;
 		}
 
 		void OnJobEnabledSubscriptionDownloadFinished(ServiceCBData callbackData, Siemens.Automation.OMSPlus.Managed.Object objectPtr, ActivateResponse[] responseList) {

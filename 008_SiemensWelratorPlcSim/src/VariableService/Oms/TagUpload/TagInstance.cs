@@ -87,7 +87,7 @@ public class TagInstance
         }
     }
 
-    public TagAddress Address => new TagAddress((AreaRoot.MemberField as AreaRootMember)?.Root?.Area, (long) Offset,
+    public TagAddress Address => new TagAddress((AreaRoot.MemberField as AreaRootMember)?.Root?.Area, Offset,
         Format.Size.Value, DataBlockArea);
 
     public TagInstance Parent { get; }

@@ -94,7 +94,7 @@ namespace Siemens.Welrator.PlcSim.VariableService.Oms.TagUpload
 
             foreach (var configTypeObject in configTypeObjects)
             {
-                var typeInfo = new CompoundType { TypeRefId = (uint)configTypeObject.RID.RID };
+                var typeInfo = new CompoundType { TypeRefId = configTypeObject.RID.RID };
                 using (var type = new TypeInfo())
                 {
                     type.SetObject(configTypeObject);
