@@ -51,8 +51,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Presentation
             // nothing is cached.
             if (!Cells.ContainsKey(columnId))
             {
-                var result = StandardGridCellFactory.ReadOnlyCell(RowId, columnId, string.Empty).Build();
-                return result;
+                return StandardGridCellFactory.ReadOnlyCell(RowId, columnId, string.Empty).Build();
             }
 
             return Cells[columnId];
