@@ -51,7 +51,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
             Siemens.Automation.CommonServices.IFeedbackContext defaultContext = this.Feedback.DefaultContext;
             string messageGroup = "Siemens.Welrator.PlcSim.Application.Feedback.Main";
             string messageID = messageId;
-            Siemens.Automation.CommonServices.MessageCellParameters messageParams = new Siemens.Automation.CommonServices.MessageCellParameters((Siemens.Automation.CommonServices.ILocationNavigator) null, objectList.ToArray());
+            Siemens.Automation.CommonServices.MessageCellParameters messageParams = new Siemens.Automation.CommonServices.MessageCellParameters(null, objectList.ToArray());
             defaultContext.Log(messageGroup, messageID, Siemens.Automation.CommonServices.DisplayStrategy.DisplayOnStatusBar, messageParams);
          };
          try

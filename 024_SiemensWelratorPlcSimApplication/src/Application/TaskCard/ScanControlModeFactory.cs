@@ -22,21 +22,21 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 		/// <summary>
 		/// Each mode is told apart by its subclass type rather than by any value it holds.
 		/// </summary>
-		public ScanControlModeContinuous() : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_modeOption_Continuous)), null)
+		public ScanControlModeContinuous() : base(MultiLanguage.Load(() => Resources.Scan_modeOption_Continuous), null)
 		{
 		}
 	}
 
 	public class ScanControlModeStartup : ScanControlMode
 	{
-		public ScanControlModeStartup() : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_modeOption_PauseAfterStartup)), null)
+		public ScanControlModeStartup() : base(MultiLanguage.Load(() => Resources.Scan_modeOption_PauseAfterStartup), null)
 		{
 		}
 	}
 
 	public class ScanControlModeDuration : ScanControlMode
 	{
-		public ScanControlModeDuration() : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_modeOption_SpecifyDuration)), null)
+		public ScanControlModeDuration() : base(MultiLanguage.Load(() => Resources.Scan_modeOption_SpecifyDuration), null)
 		{
 		}
 	}

@@ -45,7 +45,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 		/// <summary>
 		/// The same resource serves as both label and unit text.
 		/// </summary>
-		public ScanUnitsCount(Compact compact, ScanCompletionFeedback completion) : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_IntervalScans)), MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_IntervalScans)))
+		public ScanUnitsCount(Compact compact, ScanCompletionFeedback completion) : base(MultiLanguage.Load(() => Resources.Scan_IntervalScans), MultiLanguage.Load(() => Resources.Scan_IntervalScans))
 		{
 			Compact = compact;
 			Completion = completion;
@@ -63,7 +63,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 	public class ScanUnitsMilliseconds : TemporalScanUnits
 	{
 		private readonly Compact Compact;
-		public ScanUnitsMilliseconds(Compact compact) : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_Interval_MillisecondsText)), MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_IntervalMilliseconds)))
+		public ScanUnitsMilliseconds(Compact compact) : base(MultiLanguage.Load(() => Resources.Scan_Interval_MillisecondsText), MultiLanguage.Load(() => Resources.Scan_IntervalMilliseconds))
 		{
 			Compact = compact;
 		}
@@ -88,7 +88,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 	public class ScanUnitsSeconds : TemporalScanUnits
 	{
 		private readonly Compact Compact;
-		public ScanUnitsSeconds(Compact compact) : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_Interval_SecondsText)), MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_IntervalSeconds)))
+		public ScanUnitsSeconds(Compact compact) : base(MultiLanguage.Load(() => Resources.Scan_Interval_SecondsText), MultiLanguage.Load(() => Resources.Scan_IntervalSeconds))
 		{
 			Compact = compact;
 		}
@@ -110,7 +110,7 @@ namespace Siemens.Welrator.PlcSim.Application.Application.TaskCard
 	public class ScanUnitsMinutes : TemporalScanUnits
 	{
 		private readonly Compact Compact;
-		public ScanUnitsMinutes(Compact compact) : base(MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_Interval_MinutesText)), MultiLanguage.Load((Expression<Func<string>>)(() => Resources.Scan_IntervalMinutes)))
+		public ScanUnitsMinutes(Compact compact) : base(MultiLanguage.Load(() => Resources.Scan_Interval_MinutesText), MultiLanguage.Load(() => Resources.Scan_IntervalMinutes))
 		{
 			Compact = compact;
 		}

@@ -40,7 +40,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
         {
             // The model field is uint, but only 0 to 255 passes validation, so the channel fits
             // one byte; 256 is rejected.
-            AddService<IPropertyValidateValue>(new RangeValidator<uint>(0u, 255u, (MultiLanguageString)null));
+            AddService<IPropertyValidateValue>(new RangeValidator<uint>(0u, 255u, null));
         }
     }
 }

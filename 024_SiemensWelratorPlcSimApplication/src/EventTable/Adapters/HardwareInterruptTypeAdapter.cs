@@ -40,7 +40,7 @@ namespace Siemens.Welrator.PlcSim.Application.EventTable.Adapters
         {
             // Only 0 to 255 is accepted even though the field is uint; 300, for example, fails
             // validation.
-            AddService<IPropertyValidateValue>(new RangeValidator<uint>(0u, 255u, (MultiLanguageString)null));
+            AddService<IPropertyValidateValue>(new RangeValidator<uint>(0u, 255u, null));
         }
     }
 }
