@@ -220,19 +220,19 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 
         private CommandResult DeleteRow(ICommand command)
         {
-            IEnumerable<IDomainGridObject> enumerable = GetSelectedRows(command);
+            IEnumerable<IDomainGridObject> selectedRows = GetSelectedRows(command);
             // This count enumerates the selection once, and the deletion loop enumerates it a
             // second time.
-            int num = enumerable.Count();
+            int selectedCount = selectedRows.Count();
             // From 25 rows upward, deletion shows a percent progress window that cannot be
             // cancelled and refreshes the grid afterwards. Smaller deletions do neither.
-            if (num >= 25)
+            if (selectedCount >= 25)
             {
                 using (ProgressWindow progressWindow = new ProgressWindow())
                 {
-                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressType.Percent, num, doCancel: false);
+                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressType.Percent, selectedCount, doCancel: false);
                     progressWindow.Begin();
-                    foreach (IDomainGridObject item in enumerable)
+                    foreach (IDomainGridObject item in selectedRows)
                     {
                         item.Delete();
                         progressWindow.Update();
@@ -245,9 +245,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             }
             else
             {
-                foreach (IDomainGridObject item2 in enumerable)
+                foreach (IDomainGridObject item in selectedRows)
                 {
-                    item2.Delete();
+                    item.Delete();
                 }
             }
             CommandResult result = new CommandResult(CommandReturnCodes.Ok);
