@@ -261,8 +261,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 		{
 			get
 			{
-				long attributeState = 0L;
-				return attributeState;
+				return 0L;
 			}
 		}
 

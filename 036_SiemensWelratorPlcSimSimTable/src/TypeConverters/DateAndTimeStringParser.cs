@@ -83,8 +83,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             var s = int.Parse(second);
 
             // Out-of-range fields, such as month 13, make the DateTime constructor throw.
-            var date = new DateTime(y, mon, d, h, min, s, DateTimeKind.Utc);
-            return date;
+            return new DateTime(y, mon, d, h, min, s, DateTimeKind.Utc);
         }
 
 

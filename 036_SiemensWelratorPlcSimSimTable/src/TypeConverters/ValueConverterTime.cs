@@ -27,8 +27,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
 
 		public override byte[] ConvertFromString(long bitCount, string inputString)
 		{
-			var unsignedInteger = GetResizedValue(inputString, bitCount);
-			return unsignedInteger;
+			return GetResizedValue(inputString, bitCount);
 		}
 
 		protected override string GetStringFromPaddedBytes(long bitCount, byte[] bytes)
