@@ -58,7 +58,7 @@ namespace Siemens.Welrator.PlcSim.SimTable
 
       public object GetService(Type serviceType)
       {
-         return ((IServiceProvider)View).GetService(serviceType);
+         return View.GetService(serviceType);
       }
 
       public void SetDomainLogic(IViewDomainLogic domainLogic)

@@ -20,7 +20,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
         private readonly ICommandProcessor CommandProcessor;
         private readonly IGridCell[] Cells;
 
-        public LastEmptyGridRow(IAutoCompletionSolutionProvider tagAutoComplete, TagTypeConverter tagConverter, AddressTypeConverter addressConverter, ICommandProcessor commandProcessor) : base((string)null, (IGridRow)null)
+        public LastEmptyGridRow(IAutoCompletionSolutionProvider tagAutoComplete, TagTypeConverter tagConverter, AddressTypeConverter addressConverter, ICommandProcessor commandProcessor) : base(null, null)
         {
             this.TagAutoComplete = tagAutoComplete;
             this.TagConverter = tagConverter;
@@ -88,7 +88,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
 
             return new IGridCell[]
             {
-                StandardGridCellFactory.ReadOnlyCell(RowId, "SimTable.StatusColumn", null).WithPainterCreator(() => new ReadOnlyCellPainter((Icon)null)).Build(),
+                StandardGridCellFactory.ReadOnlyCell(RowId, "SimTable.StatusColumn", null).WithPainterCreator(() => new ReadOnlyCellPainter(null)).Build(),
                 StandardGridCellFactory.StringCell(RowId, "SimTable.NameColumn", address1).Build(),
                 StandardGridCellFactory.StringCell(RowId, "SimTable.AddressColumn", address2).Build(),
                 StandardGridCellFactory.ComboBoxCell(RowId, "SimTable.FormatColumn", format).Build(),

@@ -44,7 +44,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.BusinessLogic
 
         private IAddress GetTagAtAddress(IAddress oldAddress)
         {
-            var addressStr = ((TypeConverter)AddressConverter).ConvertToString(oldAddress);
+            var addressStr = AddressConverter.ConvertToString(oldAddress);
             // If the old address cannot be turned into text, it is returned unchanged.
             if (!addressStr.Exists())
             {

@@ -27,7 +27,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Controls
         {
             InitializeComponent();
 
-            Background = new SolidColorBrush(Color.FromRgb((byte)195, (byte)195, (byte)195));
+            Background = new SolidColorBrush(Color.FromRgb(195, 195, 195));
 
             // While dragging, the value is reported at most every 100 ms rather than on every
             // mouse move.

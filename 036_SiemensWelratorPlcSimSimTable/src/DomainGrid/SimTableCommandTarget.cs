@@ -290,7 +290,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
         private CommandResult SubPaste(ICommand command)
         {
             // Pasted rows go to the view's current local selection. A failed paste returns NotOK.
-            if (SimTableClipboard.Paste(command, ((IServiceProvider)View).GetService<ILocalSelectionProvider>()))
+            if (SimTableClipboard.Paste(command, View.GetService<ILocalSelectionProvider>()))
             {
                 return new CommandResult(CommandReturnCodes.Ok);
             }

@@ -450,7 +450,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 				adapters[bitAdapter.PropertyName] = bitAdapter;
 			}
 
-			((PropertyAdapterBase)addressAdapter).PropertyChanged += AddressChanged;
+			addressAdapter.PropertyChanged += AddressChanged;
 			return adapters;
 		}
 

@@ -249,7 +249,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 
             grid.SetWorkingContext(workingContext);
             grid.SetContextObject(table);
-            grid.CreateGrid((ResourceManager)null);
+            grid.CreateGrid(null);
 
             SimTableGridControls.Dictionary.Add(table, grid);
 

@@ -16,7 +16,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             if (missing < 1)
                 missing = 0;
 
-            return Enumerable.Repeat<byte>(0, (int)missing).Concat(
+            return Enumerable.Repeat<byte>(0, missing).Concat(
                     bytes
                 ).ToArray();
         }
@@ -32,7 +32,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.TypeConverters
             if (missing < 1)
                 missing = 0;
 
-            return Enumerable.Repeat<byte>(bytes[0] >> 7 == 0 ? (byte)0 : (byte)255, (int)missing).Concat(
+            return Enumerable.Repeat<byte>(bytes[0] >> 7 == 0 ? (byte)0 : (byte)255, missing).Concat(
                     bytes
                 ).ToArray();
         }

@@ -23,7 +23,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
             tag = "- - - -";
          }
 
-         string address = ((System.ComponentModel.TypeConverter)AddressConverter).ConvertToInvariantString(addr);
+         string address = AddressConverter.ConvertToInvariantString(addr);
          switch (address)
          {
             case "":
@@ -46,7 +46,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Views
             return addr.Tag;
          }
 
-         return ((System.ComponentModel.TypeConverter)AddressConverter).ConvertToInvariantString(addr);
+         return AddressConverter.ConvertToInvariantString(addr);
       }
    }
 }

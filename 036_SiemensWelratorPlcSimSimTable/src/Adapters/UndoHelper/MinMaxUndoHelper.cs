@@ -28,7 +28,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.Adapters.UndoHelper
         public MultiLanguageString GetUndoHelp(string newValue)
         {
             return Ioc.Resolve<UndoDescription>()
-                .Get(RowIdent.String, PropertyName, newValue, (TypeConverter)null);
+                .Get(RowIdent.String, PropertyName, newValue, null);
         }
     }
 }
