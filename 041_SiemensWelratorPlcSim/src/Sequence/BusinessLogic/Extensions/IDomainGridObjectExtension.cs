@@ -63,10 +63,10 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Extensions
             {
                 tracker.AddOrUpdate(resultObj.CoreObject, resultObj.UpdateOverlap);
             }
-            var resultObj1 = domainGridObject as SequenceGridRowProxy;
-            if (null != resultObj1)
+            var rowProxy = domainGridObject as SequenceGridRowProxy;
+            if (null != rowProxy)
             {
-                tracker.AddOrUpdate(resultObj1.CoreObject, resultObj1.UpdateOverlap);
+                tracker.AddOrUpdate(rowProxy.CoreObject, rowProxy.UpdateOverlap);
             }
         }
 

@@ -43,21 +43,19 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.Sequence
             CoreBlob blob = null;
             string invalidInput = "error";
 
-            IImmediateModify modify1 = value as IImmediateModify;
-            if (modify1 != null)
+            IImmediateModify immediateModify = value as IImmediateModify;
+            if (immediateModify != null)
             {
-                IImmediateModify modify = modify1;
                 blob =
-                    modify.Value;
-                invalidInput = modify.InvalidInput;
+                    immediateModify.Value;
+                invalidInput = immediateModify.InvalidInput;
             }
 
             // A value implementing both interfaces ends up with the IModify values, because this
             // check runs second.
-            IModify modify2 = value as IModify;
-            if (modify2 != null) 
+            IModify modify = value as IModify;
+            if (modify != null) 
             {
-                IModify modify = modify2;
                 blob =
                     modify.Value;
                 invalidInput = modify.InvalidInput;
