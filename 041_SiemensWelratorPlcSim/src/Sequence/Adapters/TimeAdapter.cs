@@ -170,8 +170,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Adapters
          {
             // The replacement row carries only the clamped time. Its validity fields are then
             // copied into the stored row.
-            ISequenceRow zeroRow = new SequenceRowNonCoreObject(previousTime);
-            return zeroRow;
+            return new SequenceRowNonCoreObject(previousTime);
          }
 
          return inputRow;

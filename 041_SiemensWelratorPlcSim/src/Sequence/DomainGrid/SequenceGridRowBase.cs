@@ -605,8 +605,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         private long GetStatusUpdate()
         {
             var rowState = this.StateChecker.CheckRowState();
-            var updatedStatusId = StatusIdsByRowState[rowState];
-            return updatedStatusId;
+            return StatusIdsByRowState[rowState];
         }
 
         public bool IsRowStartRow => ((ActionType)this.ActionAdapter.PropertyValue).IsStartRow();

@@ -195,8 +195,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.BusinessLogic.TimeFormat
                 return SequenceTimeFormats.DateTime;
             }
 
-            var format = timeFormat.GetAttributes<ITimeFormat>().Format;
-            return format;
+            return timeFormat.GetAttributes<ITimeFormat>().Format;
         }
 
         /// <summary>
