@@ -76,7 +76,7 @@ namespace Siemens.Welrator.PlcSim.Sequence
 	        var coreContext = Project.GetDlcFromProjectContext<ICoreContext>("Siemens.Automation.ObjectFrame.CoreContext");
             // Selects every SequenceRow in the project context, across all sequence tables.
             var expression = "USING Siemens.Welrator.PlcSim.BL.ObjectModel.Model SELECT row.OBJECTS FROM SequenceRow row";
-            var query = (IQueryExpression) coreContext.CreateQuery(expression);
+            var query = coreContext.CreateQuery(expression);
             // The collection is disposed once all rows have been visited.
             using (var rows = coreContext.GetCoreObjectCollection(query))
             {

@@ -919,7 +919,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         /// </summary>
         private void SubscribeToPropertyChanges()
         {
-            ((PropertyAdapterBase)this.ActionAdapter).PropertyChanged += this.ActionChanged;
+            this.ActionAdapter.PropertyChanged += this.ActionChanged;
 
             if (this.Adapters.PropertyAdaptersDictionary.ContainsKey("Address"))
             {

@@ -144,9 +144,9 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
             {
                 foreach (var row in rows)
                 {
-                    if (SequenceGridRow.GetBl(row as ICoreObject).IsStartRow)
+                    if (SequenceGridRow.GetBl(row).IsStartRow)
                     {
-                        return row as ICoreObject;
+                        return row;
                     }
                 }
             }
@@ -163,7 +163,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.Controls.BusinessLogic
             {
                 if (rows.Count > 0)
                 {
-                    return rows[0] as ICoreObject;
+                    return rows[0];
                 }
             }
 
