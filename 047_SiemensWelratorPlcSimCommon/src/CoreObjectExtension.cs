@@ -13,14 +13,14 @@ namespace Siemens.Welrator.PlcSim.Common
         /// Throws InvalidCastException when the object is not a business logic connector or the
         /// stored logic is not a T.
         /// </summary>
-        public static T GetBl<T>(this ICoreObject coreObject, string serviceId)=> (T) ((IBusinessLogicConnector) coreObject).GetBusinessLogic( serviceId);
+        public static T GetBl<T>(this ICoreObject coreObject, string serviceId)=> (T) coreObject.GetBusinessLogic( serviceId);
         
         /// <summary>
         /// Returns bl unchanged so the call can be chained.
         /// </summary>
         public static IBusinessLogicObject Connect(this ICoreObject coreObject, int cookie, IBusinessLogicObject bl)
         {
-            ((IBusinessLogicConnector) coreObject).SetBusinessLogic(cookie, bl);
+            coreObject.SetBusinessLogic(cookie, bl);
             return bl;
         }
     }

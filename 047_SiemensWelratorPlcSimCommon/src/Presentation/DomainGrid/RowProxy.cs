@@ -339,7 +339,7 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.DomainGrid
                 attributesWithMandatories = attributeIds.Concat(GetMandatoryFillAttributes()).Distinct().ToList();
             }
 
-            ((IServiceProvider)RealRow).GetService<IDomainGridObjectAutoFill>()?.FillAttributes(source, repetitionCount, attributesWithMandatories);
+            RealRow.GetService<IDomainGridObjectAutoFill>()?.FillAttributes(source, repetitionCount, attributesWithMandatories);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace Siemens.Welrator.PlcSim.Common.Presentation.DomainGrid
             // UndoRedo of Replicate/AutoFill depends on the reference object; this reference object has to be one of the existing objects
             if (IsEmptyRow)
                 return false;
-            IDomainGridObjectAutoFill autoFillAdapter = ((IServiceProvider)RealRow).GetService<IDomainGridObjectAutoFill>();
+            IDomainGridObjectAutoFill autoFillAdapter = RealRow.GetService<IDomainGridObjectAutoFill>();
             // A real row without an autofill service refuses autofill.
             if (autoFillAdapter == null)
                 return false;
