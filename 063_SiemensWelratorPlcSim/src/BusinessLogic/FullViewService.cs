@@ -280,8 +280,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
 		{
 			Process process = Process.GetCurrentProcess();
 			// Null when the main window is not a Windows Forms form or there is no main window.
-			Form control = Control.FromHandle(process.MainWindowHandle) as Form;
-			return control;
+			return Control.FromHandle(process.MainWindowHandle) as Form;
 		}
 
 		private IDisposable TemporarilyDisableUi()
