@@ -53,11 +53,11 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
                 // A negative base or zero length means the module has no input range. Example:
                 // IBase 4 with ILength 2 marks bytes 4 and 5.
                 if (module.IBase >= 0 && module.ILength >= 1) {
-                    foreach (var offset in Enumerable.Range((Int32)module.IBase, (Int32)module.ILength))
+                    foreach (var offset in Enumerable.Range((Int32)module.IBase, module.ILength))
                         Offsets[Area.Input].Add(offset);
                 }
                 if (module.QBase >= 0 && module.QLength >= 1) {
-                    foreach (var offset in Enumerable.Range((Int32)module.QBase, (Int32)module.QLength))
+                    foreach (var offset in Enumerable.Range((Int32)module.QBase, module.QLength))
                         Offsets[Area.Output].Add(offset);
                 }
             }

@@ -76,7 +76,7 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic
             // New tables take the transient flag of their parent folder.
             return new Automation.ObjectFrame.CreateParams
             {
-                Initializer = (IDictionary)attributes,
+                Initializer = attributes,
                 Transient = folder.IsTransient
             };
         }

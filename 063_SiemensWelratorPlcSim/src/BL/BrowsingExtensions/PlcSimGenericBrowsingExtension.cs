@@ -30,7 +30,7 @@ namespace Siemens.Welrator.PlcSim.BL.BrowsingExtensions
                 throw new NotSupportedException("PlcSim extension does not support multiple relations");
             }
             // The returned collection is built with no source collection behind it.
-            return new BrowsableCollection((System.Collections.ICollection)null, sorter, filter, collectionBehavior);
+            return new BrowsableCollection(null, sorter, filter, collectionBehavior);
         }
         public bool SupportsMultiRelationQuery => false;
 
