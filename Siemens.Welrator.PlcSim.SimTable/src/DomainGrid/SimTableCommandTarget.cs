@@ -69,42 +69,20 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             WorkingContext = workingContext;
             CommandTargetAggregator commandTargetAggregator = new CommandTargetAggregator();
             commandTargetAggregator.Add(new CommandTarget("SimTable.Modify", BatchModify));
-            CommandTargetAggregator commandTargetAggregator2 = commandTargetAggregator;
-            CommandTarget item = new CommandTarget("SimTable.OnlineStatus", OnlineStatus, OnlineStatusUpdateUi);
-            commandTargetAggregator2.Add(item);
-            CommandTargetAggregator commandTargetAggregator4 = commandTargetAggregator;
-            CommandTarget item2 = new CommandTarget("SimTable.EnableMemoryOperations", EnableMemoryOperations, EnableMemoryOperationsUpdateUi);
-            commandTargetAggregator4.Add(item2);
-            CommandTargetAggregator commandTargetAggregator6 = commandTargetAggregator;
-            CommandTarget item3 = new CommandTarget("SimTable.InsertNewRow", InsertRow, InsertRowUi);
-            commandTargetAggregator6.Add(item3);
-            CommandTargetAggregator commandTargetAggregator8 = commandTargetAggregator;
-            CommandTarget item4 = new CommandTarget("SimTable.AddNewRow", AddRow);
-            commandTargetAggregator8.Add(item4);
-            CommandTargetAggregator commandTargetAggregator10 = commandTargetAggregator;
-            CommandTarget item5 = new CommandTarget("Common.Delete", DeleteRow, DeleteRowUi);
-            commandTargetAggregator10.Add(item5);
-            CommandTargetAggregator commandTargetAggregator12 = commandTargetAggregator;
-            CommandTarget item6 = new CommandTarget("Common.SubPaste", SubPaste, SubPasteUi);
-            commandTargetAggregator12.Add(item6);
-            CommandTargetAggregator commandTargetAggregator14 = commandTargetAggregator;
-            CommandTarget item7 = new CommandTarget("Common.Paste", PasteRow, PasteRowUi);
-            commandTargetAggregator14.Add(item7);
-            CommandTargetAggregator commandTargetAggregator16 = commandTargetAggregator;
+            commandTargetAggregator.Add(new CommandTarget("SimTable.OnlineStatus", OnlineStatus, OnlineStatusUpdateUi));
+            commandTargetAggregator.Add(new CommandTarget("SimTable.EnableMemoryOperations", EnableMemoryOperations, EnableMemoryOperationsUpdateUi));
+            commandTargetAggregator.Add(new CommandTarget("SimTable.InsertNewRow", InsertRow, InsertRowUi));
+            commandTargetAggregator.Add(new CommandTarget("SimTable.AddNewRow", AddRow));
+            commandTargetAggregator.Add(new CommandTarget("Common.Delete", DeleteRow, DeleteRowUi));
+            commandTargetAggregator.Add(new CommandTarget("Common.SubPaste", SubPaste, SubPasteUi));
+            commandTargetAggregator.Add(new CommandTarget("Common.Paste", PasteRow, PasteRowUi));
             // Application.NewLine runs the same handler as SimTable.InsertNewRow. AddNewRow then
             // passes null as the new item for it, because it is neither of the two row command
             // IDs.
-            CommandTarget item8 = new CommandTarget("Application.NewLine", InsertRow, InsertRowUi);
-            commandTargetAggregator16.Add(item8);
-            CommandTargetAggregator commandTargetAggregator18 = commandTargetAggregator;
-            CommandTarget item9 = new CommandTarget("PlcSim.SimTable.ShowExportDialog", ExportExcel, ExportExcelUi);
-            commandTargetAggregator18.Add(item9);
-            CommandTargetAggregator commandTargetAggregator20 = commandTargetAggregator;
-            CommandTarget item10 = new CommandTarget("PlcSim.SimTable.ShowImportDialog", ImportExcelCommandTarget, ImportExcelUi);
-            commandTargetAggregator20.Add(item10);
-            CommandTargetAggregator commandTargetAggregator22 = commandTargetAggregator;
-            CommandTarget item11 = new CommandTarget("UI.PlcSim.SimTable.FillValues", FillTagValues);
-            commandTargetAggregator22.Add(item11);
+            commandTargetAggregator.Add(new CommandTarget("Application.NewLine", InsertRow, InsertRowUi));
+            commandTargetAggregator.Add(new CommandTarget("PlcSim.SimTable.ShowExportDialog", ExportExcel, ExportExcelUi));
+            commandTargetAggregator.Add(new CommandTarget("PlcSim.SimTable.ShowImportDialog", ImportExcelCommandTarget, ImportExcelUi));
+            commandTargetAggregator.Add(new CommandTarget("UI.PlcSim.SimTable.FillValues", FillTagValues));
             Handler = commandTargetAggregator;
             SimTableClipboard = new SimTableClipboard(WorkingContext);
             InfoDisplayer = new SimTableInfoDisplayer(WorkingContext.GetDlc<IFeedbackService>());
@@ -242,19 +220,19 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 
         private CommandResult DeleteRow(ICommand command)
         {
-            IEnumerable<IDomainGridObject> enumerable = GetSelectedRows(command);
+            IEnumerable<IDomainGridObject> selectedRows = GetSelectedRows(command);
             // This count enumerates the selection once, and the deletion loop enumerates it a
             // second time.
-            int num = enumerable.Count();
+            int selectedCount = selectedRows.Count();
             // From 25 rows upward, deletion shows a percent progress window that cannot be
             // cancelled and refreshes the grid afterwards. Smaller deletions do neither.
-            if (num >= 25)
+            if (selectedCount >= 25)
             {
                 using (ProgressWindow progressWindow = new ProgressWindow())
                 {
-                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressType.Percent, num, doCancel: false);
+                    progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.DeletingCaption), MultiLingual.Load(() => ProgressWindowResources.DeletingCoreText), MultiLingual.Load(() => ProgressWindowResources.DeletingProgressText), ProgressType.Percent, selectedCount, doCancel: false);
                     progressWindow.Begin();
-                    foreach (IDomainGridObject item in enumerable)
+                    foreach (IDomainGridObject item in selectedRows)
                     {
                         item.Delete();
                         progressWindow.Update();
@@ -267,9 +245,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
             }
             else
             {
-                foreach (IDomainGridObject item2 in enumerable)
+                foreach (IDomainGridObject item in selectedRows)
                 {
-                    item2.Delete();
+                    item.Delete();
                 }
             }
             CommandResult result = new CommandResult(CommandReturnCodes.Ok);
@@ -312,7 +290,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
         private CommandResult SubPaste(ICommand command)
         {
             // Pasted rows go to the view's current local selection. A failed paste returns NotOK.
-            if (SimTableClipboard.Paste(command, ((IServiceProvider)View).GetService<ILocalSelectionProvider>()))
+            if (SimTableClipboard.Paste(command, View.GetService<ILocalSelectionProvider>()))
             {
                 return new CommandResult(CommandReturnCodes.Ok);
             }

@@ -261,8 +261,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 		{
 			get
 			{
-				long attributeState = 0L;
-				return attributeState;
+				return 0L;
 			}
 		}
 
@@ -451,7 +450,7 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 				adapters[bitAdapter.PropertyName] = bitAdapter;
 			}
 
-			((PropertyAdapterBase)addressAdapter).PropertyChanged += AddressChanged;
+			addressAdapter.PropertyChanged += AddressChanged;
 			return adapters;
 		}
 

@@ -605,8 +605,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         private long GetStatusUpdate()
         {
             var rowState = this.StateChecker.CheckRowState();
-            var updatedStatusId = StatusIdsByRowState[rowState];
-            return updatedStatusId;
+            return StatusIdsByRowState[rowState];
         }
 
         public bool IsRowStartRow => ((ActionType)this.ActionAdapter.PropertyValue).IsStartRow();
@@ -920,7 +919,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.DomainGrid
         /// </summary>
         private void SubscribeToPropertyChanges()
         {
-            ((PropertyAdapterBase)this.ActionAdapter).PropertyChanged += this.ActionChanged;
+            this.ActionAdapter.PropertyChanged += this.ActionChanged;
 
             if (this.Adapters.PropertyAdaptersDictionary.ContainsKey("Address"))
             {
