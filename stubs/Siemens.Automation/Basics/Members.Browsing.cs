@@ -429,8 +429,7 @@ namespace Siemens.Automation.Basics.Browsing
         protected abstract bool MatchesFilter(IBrowsable browsable);
         protected virtual IBrowsingFilter Clone()
         {
-            var clone = (GenericFilter)MemberwiseClone();
-            return clone;
+            return (GenericFilter)MemberwiseClone();
         }
         protected virtual object GetExpressionTree(IExpressionTreeGenerator treeGenerator)
         {
