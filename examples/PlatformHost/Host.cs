@@ -429,7 +429,7 @@ namespace PlatformHost
             string[] parts = attribute.Split('=');
             try
             {
-                var row = (Siemens.Automation.DomainServices.IDomainGridObject)((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)Find(objectName)).GetBusinessLogic(id);
+                var row = (Siemens.Automation.DomainServices.IDomainGridObject)Find(objectName).GetBusinessLogic(id);
                 if (parts.Length > 1) Until(() => row.GetAttributeState(parts[0]).ToString() == parts[1]);
                 return "state: " + parts[0] + " = " + row.GetAttributeState(parts[0]) + Environment.NewLine;
             }
@@ -516,7 +516,7 @@ namespace PlatformHost
         {
             return ((IBrowsable)coreObject.GetParent())?.GetRelatedObjects(null).Cast<IBrowsable>().FirstOrDefault(b => !(b is ICoreObject)
                 && NameOf(b) == NameOf(coreObject))
-                ?? (coreObject.IsTypeOf(Siemens.Automation.DomainModel.FolderData.TypeId) ? ((Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicConnector)coreObject).GetBusinessLogic() as IBrowsable : null)
+                ?? (coreObject.IsTypeOf(Siemens.Automation.DomainModel.FolderData.TypeId) ? coreObject.GetBusinessLogic() as IBrowsable : null)
                 ?? (object)coreObject;
         }
 
