@@ -4,6 +4,6 @@ namespace Siemens.Automation.ObjectFrame.Notification
     public partial interface IAttributeChange { }
     public partial interface IModelChanges { }
     public partial interface INotificationService { }
-    public delegate void ModelChangedNotificationHandler(global::Siemens.Automation.ObjectFrame.Notification.NotificationType arg1, global::Siemens.Automation.ObjectFrame.Notification.ModelChangeTypes arg2, global::Siemens.Automation.ObjectFrame.Notification.IModelChanges arg3);
+    public delegate void ModelChangedNotificationHandler(global::Siemens.Automation.ObjectFrame.Notification.NotificationType notificationType, global::Siemens.Automation.ObjectFrame.Notification.ModelChangeTypes changeTypes, global::Siemens.Automation.ObjectFrame.Notification.IModelChanges modelChanges);
     public partial class NotificationSuppressor { }
 }
