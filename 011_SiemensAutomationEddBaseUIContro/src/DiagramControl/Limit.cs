@@ -132,7 +132,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
             // The bitmap is width+4 by height+4 and the ellipse starts at 2,2, so the antialiased
             // border keeps 2 px of room.
-            Graphics g = Graphics.FromImage((Image)m_LED);
+            Graphics g = Graphics.FromImage(m_LED);
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
             GraphicsPath gp = new GraphicsPath();

@@ -178,7 +178,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             if (m_position == Positioning.Left || m_position == Positioning.Right)
             {
                 // Seven font heights in total.
-                tempSize.Width = font.Height + (int)font.Height * 6;
+                tempSize.Width = font.Height + font.Height * 6;
                 tempSize.Height = Math.Max(TextRenderer.MeasureText(m_label + "  " + m_constantUnit, font).Width, extension);
             }
             // Uses the control's own Font, not the font passed in.
