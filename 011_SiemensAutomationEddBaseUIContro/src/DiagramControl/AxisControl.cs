@@ -2156,8 +2156,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             {
                 if (value <= 0)
                     return -1;
-                double temp = Math.Pow(10, value);
-                return temp;
+                return Math.Pow(10, value);
             }
             return value;
         }

@@ -1188,8 +1188,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
         private int CalculateMaxData()
         {
-            int max = m_curveAreaControl.Width / 4;
-            return max;
+            return m_curveAreaControl.Width / 4;
         }
 
         /// <summary>

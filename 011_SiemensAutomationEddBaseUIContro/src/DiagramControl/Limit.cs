@@ -250,8 +250,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                 double temp = this.getValue();
                 double temp2 = (obj as Limit).getValue();
 
-                int res = temp.CompareTo(temp2);
-                return res;
+                return temp.CompareTo(temp2);
             }
             else
                 throw new ArgumentException("object is not a Temperature");
