@@ -657,7 +657,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
             List<ProductFeature> features = node != null ? (List<ProductFeature>)node.Tag : null;
             if (features != null && features.Count > 0)
             {
-                feat = (ProductFeature)features[0];
+                feat = features[0];
             }
             return feat;
         }

@@ -287,7 +287,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
             // accObject must not be null. Initialize binds it to this node and tree, so each node
             // needs its own instance.
             m_AccObject = accObject;
-            m_Iface = m_AccObject as Accessibility.IAccessible;
+            m_Iface = m_AccObject;
             m_AccObject.Initialize(this, parentTree);
             m_AccObject.Name = accessibleName;
         }
@@ -300,67 +300,67 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
         public string AccessibleName { get { return m_AccObject.Name; } set { set_accName(0, value); } }
         public AccessibleRole AccessibleRole { get { return m_AccObject.Role; } }
 
-        public int accChildCount { get { return ((Accessibility.IAccessible)m_Iface).accChildCount; } }
+        public int accChildCount { get { return m_Iface.accChildCount; } }
 
         public void accDoDefaultAction(object varChild)
-        { ((Accessibility.IAccessible)m_Iface).accDoDefaultAction(varChild); }
+        { m_Iface.accDoDefaultAction(varChild); }
 
-        public object accFocus { get { return ((Accessibility.IAccessible)m_Iface).accFocus; } }
+        public object accFocus { get { return m_Iface.accFocus; } }
 
         public object accHitTest(int xLeft, int yTop)
-        { return ((Accessibility.IAccessible)m_Iface).accHitTest(xLeft, yTop); }
+        { return m_Iface.accHitTest(xLeft, yTop); }
 
         public void accLocation(out int pxLeft, out int pyTop, out int pcxWidth, out int pcyHeight, object varChild)
-        { ((Accessibility.IAccessible)m_Iface).accLocation(out pxLeft, out pyTop, out pcxWidth, out pcyHeight, varChild); }
+        { m_Iface.accLocation(out pxLeft, out pyTop, out pcxWidth, out pcyHeight, varChild); }
 
         public object accNavigate(int navDir, object varStart)
-        { return ((Accessibility.IAccessible)m_Iface).accNavigate(navDir, varStart); }
+        { return m_Iface.accNavigate(navDir, varStart); }
 
-        public object accParent { get { return ((Accessibility.IAccessible)m_Iface).accParent; } }
+        public object accParent { get { return m_Iface.accParent; } }
 
         public void accSelect(int flagsSelect, object varChild)
-        { ((Accessibility.IAccessible)m_Iface).accSelect(flagsSelect, varChild); }
+        { m_Iface.accSelect(flagsSelect, varChild); }
 
-        public object accSelection { get { return ((Accessibility.IAccessible)m_Iface).accSelection; } }
+        public object accSelection { get { return m_Iface.accSelection; } }
 
         public object get_accChild(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accChild(varChild); }
+        { return m_Iface.get_accChild(varChild); }
 
         public string get_accDefaultAction(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accDefaultAction(varChild); }
+        { return m_Iface.get_accDefaultAction(varChild); }
 
         public string get_accDescription(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accDescription(varChild); }
+        { return m_Iface.get_accDescription(varChild); }
 
         public string get_accHelp(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accHelp(varChild); }
+        { return m_Iface.get_accHelp(varChild); }
 
         public int get_accHelpTopic(out string pszHelpFile, object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accHelpTopic(out pszHelpFile, varChild); }
+        { return m_Iface.get_accHelpTopic(out pszHelpFile, varChild); }
 
         public string get_accKeyboardShortcut(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accKeyboardShortcut(varChild); }
+        { return m_Iface.get_accKeyboardShortcut(varChild); }
 
         public string get_accName(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accName(varChild); }
+        { return m_Iface.get_accName(varChild); }
 
         public object get_accRole(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accRole(varChild); }
+        { return m_Iface.get_accRole(varChild); }
 
         public object get_accState(object varChild)
-        { return ((Accessibility.IAccessible)m_Iface).get_accState(varChild); }
+        { return m_Iface.get_accState(varChild); }
 
         public string get_accValue(object varChild)
         {
-            return ((Accessibility.IAccessible)m_Iface).get_accValue(varChild); 
+            return m_Iface.get_accValue(varChild); 
         }
 
         public void set_accName(object varChild, string pszName)
-        { ((Accessibility.IAccessible)m_Iface).set_accName(varChild, pszName); }
+        { m_Iface.set_accName(varChild, pszName); }
 
         public void set_accValue(object varChild, string pszValue)
             {
-                ((Accessibility.IAccessible)m_Iface).set_accValue(varChild, pszValue);
+                m_Iface.set_accValue(varChild, pszValue);
             }
 
         #endregion

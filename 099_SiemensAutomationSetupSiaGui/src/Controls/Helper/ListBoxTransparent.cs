@@ -107,7 +107,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Helper
 			int maxIndex = m_items.Count - 1;			
 			System.Drawing.Font TextFont = m_ItemFont;
 
-			ListItem item = (ListItem)m_items[e.Index];
+			ListItem item = m_items[e.Index];
 
 			e.DrawBackground();
 
@@ -221,7 +221,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Helper
 		{
 			System.Drawing.Font TextFont = m_ItemFont;
 
-			ListItem item = (ListItem)m_items[e.Index];
+			ListItem item = m_items[e.Index];
 			int itemWidth = ClientRectangle.Width;
 			switch (item.type)
 			{

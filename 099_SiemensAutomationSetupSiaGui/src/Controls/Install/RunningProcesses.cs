@@ -39,7 +39,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
         {
             set
             {
-                m_RunningProcesses = (string)value;
+                m_RunningProcesses = value;
                 m_RunningProcesses = m_RunningProcesses.Replace(Environment.NewLine + "MSIMutex" + Environment.NewLine,
                                                                 Environment.NewLine + Ressources.GetInstance().GetRessource(
                                                                     Ressources.RessourceID.RunningProcessMSIMutex) + Environment.NewLine);

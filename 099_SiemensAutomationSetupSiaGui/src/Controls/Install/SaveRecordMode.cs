@@ -409,7 +409,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
             //if the focus is in one of the checkboxes, the Enter key is damned.
             m_TimerTbxLocationSavePath.Stop();
             //use the location textbox (sharing the change handling)
-            m_TimerTbxLocationSavePath.Tag = (TextBox)m_tbxLocation;
+            m_TimerTbxLocationSavePath.Tag = m_tbxLocation;
             // An option change re-raises SaveRecordButton through the same timer path, using the
             // current location text.
             m_TimerTbxLocationSavePath.Start();
@@ -422,9 +422,9 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
         private void oCurrenChkBx_TabStopChanged(object sender, EventArgs e)
         {
             RadioButton oCurrenChkBx = (RadioButton)sender;
-            if (!((RadioButton)oCurrenChkBx).TabStop)
+            if (!oCurrenChkBx.TabStop)
             {
-                ((RadioButton)oCurrenChkBx).TabStop = true;
+                oCurrenChkBx.TabStop = true;
             }
 
         }
