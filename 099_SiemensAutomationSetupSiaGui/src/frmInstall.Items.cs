@@ -58,14 +58,12 @@ namespace Siemens.Automation.Setup.Sia.Gui
 
         public Item GetPreviousItem()
         {
-            Item oPrev = null;
-            return oPrev;
+            return null;
         }
 
         public Item GetNextItem()
         {
-            Item oNext = null;
-            return oNext;
+            return null;
         }
     }
 
