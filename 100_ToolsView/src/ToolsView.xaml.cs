@@ -105,9 +105,7 @@ namespace ToolsView
             // do not stop the split at a space in the path, but the last token is still the
             // number.
             var args = (ret as string).Split(' ');
-            var back = Convert.ToInt32(args.Last());
-
-            return back;
+            return Convert.ToInt32(args.Last());
         }
 
         public RelayCommand RightClickCommand { get; set; }
