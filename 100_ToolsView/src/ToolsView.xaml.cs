@@ -46,45 +46,45 @@ namespace ToolsView
 
             RightClickCommand = new RelayCommand(o =>
             {
-                var tmp = GetAutostart();
+                var mask = GetAutostart();
                 var val = Convert.ToBoolean(o);
 
                 // Bit 2 is the right-click feature and bit 1 is WinMove. Clearing keeps only bit
                 // 1, so with both enabled (3), unchecking gives 3 & 1 = 1.
                 if (val)
-                    SetAutostart(tmp | 2);
+                    SetAutostart(mask | 2);
                 else
-                    SetAutostart(tmp & 1);
+                    SetAutostart(mask & 1);
             });
 
             WinMoveCommand = new RelayCommand(o =>
             {
-                var tmp = GetAutostart();
+                var mask = GetAutostart();
                 var val = Convert.ToBoolean(o);
 
                 // Mirror of the right-click command: bit 1 is set here, and clearing keeps only
                 // bit 2 (3 & 2 = 2).
                 if (val)
-                    SetAutostart(tmp | 1);
+                    SetAutostart(mask | 1);
                 else
-                    SetAutostart(tmp & 2);
+                    SetAutostart(mask & 2);
             });
             ApplyCommand=new RelayCommand(o =>
             {
                 // Uses the same bit layout as the logon entry. Both features checked gives 2 + 1 =
                 // 3.
-                var tmp = (RightClickOnce?2:0) + (WinMoveOnce? 1:0 );
+                var mask = (RightClickOnce?2:0) + (WinMoveOnce? 1:0 );
                 // Existing instances are killed first so that only the newly started one, with
                 // these arguments, keeps running.
                 foreach (var process in Process.GetProcessesByName("EventSelector"))
                     process.Kill();
-                Process.Start(Common.GetWorkingDir() + @"Plugins\Tools\EventSelector.exe", tmp.ToString());
+                Process.Start(Common.GetWorkingDir() + @"Plugins\Tools\EventSelector.exe", mask.ToString());
             });
             // The initial checkbox state comes from the stored logon entry, using the same bits as
             // the commands.
-            var tmp2 = GetAutostart();
-            RightClickActive = (tmp2 & 2) > 0;
-            WinMoveActive = (tmp2 & 1) > 0;
+            var storedMask = GetAutostart();
+            RightClickActive = (storedMask & 2) > 0;
+            WinMoveActive = (storedMask & 1) > 0;
             
 
             InitializeComponent();
