@@ -351,31 +351,31 @@ namespace DeviceInformation
                 var connectionStatus = 0;
                 var macId = String.Empty;
 
-                foreach (var aIo in adapterInstances)
+                foreach (var adapterInstance in adapterInstances)
                 {
-                    if (!indexObj.Equals(aIo.GetPropertyValue("Index")))
+                    if (!indexObj.Equals(adapterInstance.GetPropertyValue("Index")))
                     {
                         continue;
                     }
 
                     // AdapterTypeID 9 == WIFI adapter, mac does not change - should be removed from adapter list
 
-                    if ((ushort)aIo.GetPropertyValue("AdapterTypeID") == 9)
+                    if ((ushort)adapterInstance.GetPropertyValue("AdapterTypeID") == 9)
                     {
                         skipNic = true;
                         break;
                     }
 
-                    connectionName = (string) aIo.GetPropertyValue("NetConnectionID");
+                    connectionName = (string) adapterInstance.GetPropertyValue("NetConnectionID");
                     // Adapters without a connection name are left out.
                     if (String.IsNullOrEmpty(connectionName))
                     {
                         skipNic = true;
                         break;
                     }
-                    connectionStatus = (ushort) aIo.GetPropertyValue("NetConnectionStatus");
+                    connectionStatus = (ushort) adapterInstance.GetPropertyValue("NetConnectionStatus");
                     // The adapter GUID is what matches NetworkInterface.Id below.
-                    macId = aIo.GetPropertyValue("GUID").ToString();
+                    macId = adapterInstance.GetPropertyValue("GUID").ToString();
 
                     break;
                 }
