@@ -370,8 +370,8 @@ namespace HIDLockView
                 }
                 if(Process.GetProcessesByName("HidLock").Length == 0)
                 {
-                    var heber = new FileInfo(Common.GetWorkingDir("InterLock") + @"HidLock.exe");
-                    if(!heber.Exists)
+                    var hidLockExe = new FileInfo(Common.GetWorkingDir("InterLock") + @"HidLock.exe");
+                    if(!hidLockExe.Exists)
                     {
                         if(FehlertextHandlerFunktion != null)
                         {
@@ -381,7 +381,7 @@ namespace HIDLockView
                     }
                     try
                     {
-                        Process.Start(heber.FullName);
+                        Process.Start(hidLockExe.FullName);
                     }
                     catch(Exception e)
                     {
