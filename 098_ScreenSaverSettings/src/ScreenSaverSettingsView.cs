@@ -245,7 +245,7 @@ namespace ScreenSaverSettings
                 // 0x80000001 is the predefined HKEY_CURRENT_USER handle. The unchecked int cast is
                 // needed because the constant exceeds int.MaxValue, and IntPtr(int) sign-extends
                 // it on 64-bit the way Windows defines that handle.
-                RegOpenKey(new IntPtr(unchecked((int)0x80000001)), activeScreensaverKey, out hKey);
+                RegOpenKey(new IntPtr(unchecked((int)HKEY_CURRENT_USER)), activeScreensaverKey, out hKey);
 
                 // With async true, RegNotifyChangeKeyValue signals regEvent only once, on the next
                 // value change under the key or its subkeys, so it is re-armed on every pass. The
@@ -275,7 +275,7 @@ namespace ScreenSaverSettings
 
                 regEvent = CreateEvent(IntPtr.Zero, false, false, null);
 
-                RegOpenKey(new IntPtr(unchecked((int)0x80000001)), screensaverValuesKey, out hKey);
+                RegOpenKey(new IntPtr(unchecked((int)HKEY_CURRENT_USER)), screensaverValuesKey, out hKey);
 
                 // This is the same one-shot watch as for the Desktop key. It is re-armed each pass
                 // and woken either by a change under BrightnessCtrl or by cancelValuesEvent from
