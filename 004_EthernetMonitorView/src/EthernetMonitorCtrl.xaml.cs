@@ -367,7 +367,7 @@ namespace EthernetMonitorView
 
                         // Each device record takes 57 + 1972 = 2029 bytes, so record i starts at i
                         // * 2029 (the third at 4058); len must cover count * 2029 bytes.
-                        currentIndex += 57 + 1972;
+                        currentIndex += MemoryConversion.RecordSize;
                     }
                     catch (Exception ex)
                     {
