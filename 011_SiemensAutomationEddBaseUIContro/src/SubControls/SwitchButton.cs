@@ -173,14 +173,14 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 		/// </summary>
 		public Size CalculateControlSize()
 		{
-			Size[] array = new Size[2];
-			Size b = new Size(0, 0);
-			Size b2 = new Size(0, 0);
-			Size b3 = new Size(0, 0);
+			Size[] imageSizes = new Size[2];
+			Size contentSize = new Size(0, 0);
+			Size imageSize = new Size(0, 0);
+			Size labelSize = new Size(0, 0);
 			Size minimumSize = base.MinimumSize;
 			if (this.m_ImageOn != null)
 			{
-				array[0] = this.m_ImageOn.Size;
+				imageSizes[0] = this.m_ImageOn.Size;
 			}
 			else
 			{
@@ -189,13 +189,13 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				{
 					using (Image image = Image.FromFile(this.PathON))
 					{
-						array[0] = image.Size;
+						imageSizes[0] = image.Size;
 					}
 				}
 			}
 			if (this.m_ImageOff != null)
 			{
-				array[1] = this.m_ImageOff.Size;
+				imageSizes[1] = this.m_ImageOff.Size;
 			}
 			else
 			{
@@ -203,32 +203,32 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				{
 					using (Image image = Image.FromFile(this.PathOFF))
 					{
-						array[1] = image.Size;
+						imageSizes[1] = image.Size;
 					}
 				}
 			}
-			b2.Width = Math.Max(array[0].Width, array[1].Width);
-			b2.Height = Math.Max(array[0].Height, array[1].Height);
-			Size size = TextRenderer.MeasureText(this.LabelON, this.Font);
-			Size size2 = TextRenderer.MeasureText(this.LabelOFF, this.Font);
-			b3.Width = Math.Max(size.Width, size2.Width);
-			b3.Height = Math.Max(size.Height, size2.Height);
-			b.Width = Math.Max(b3.Width, b2.Width);
-			b.Height = Math.Max(b3.Height, b2.Height);
+			imageSize.Width = Math.Max(imageSizes[0].Width, imageSizes[1].Width);
+			imageSize.Height = Math.Max(imageSizes[0].Height, imageSizes[1].Height);
+			Size labelOnSize = TextRenderer.MeasureText(this.LabelON, this.Font);
+			Size labelOffSize = TextRenderer.MeasureText(this.LabelOFF, this.Font);
+			labelSize.Width = Math.Max(labelOnSize.Width, labelOffSize.Width);
+			labelSize.Height = Math.Max(labelOnSize.Height, labelOffSize.Height);
+			contentSize.Width = Math.Max(labelSize.Width, imageSize.Width);
+			contentSize.Height = Math.Max(labelSize.Height, imageSize.Height);
 			if (base.TextImageRelation == TextImageRelation.ImageBeforeText || base.TextImageRelation == TextImageRelation.TextBeforeImage)
 			{
-				minimumSize.Width = b3.Width + b2.Width;
-				minimumSize.Height = b.Height;
+				minimumSize.Width = labelSize.Width + imageSize.Width;
+				minimumSize.Height = contentSize.Height;
 			}
 			if (base.TextImageRelation == TextImageRelation.ImageAboveText || base.TextImageRelation == TextImageRelation.TextAboveImage)
 			{
-				minimumSize.Width = b.Width;
-				minimumSize.Height = b3.Height + b2.Height;
+				minimumSize.Width = contentSize.Width;
+				minimumSize.Height = labelSize.Height + imageSize.Height;
 			}
 			if (base.TextImageRelation == TextImageRelation.Overlay)
 			{
-				minimumSize.Width = b.Width;
-				minimumSize.Height = b.Height;
+				minimumSize.Width = contentSize.Width;
+				minimumSize.Height = contentSize.Height;
 			}
 			minimumSize.Width = Math.Max(minimumSize.Width, base.MinimumSize.Width) + base.Margin.Horizontal + 8;
 			minimumSize.Height = Math.Max(minimumSize.Height, base.MinimumSize.Height) + base.Margin.Vertical + 8;
