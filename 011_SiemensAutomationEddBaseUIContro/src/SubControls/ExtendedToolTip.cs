@@ -418,7 +418,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 			string text = value;
 			// Set when a tag is followed directly by its closing tag, so the closing tag emits
 			// nothing. For example, "<b></b>" produces no output.
-			bool flag = false;
+			bool emptyTag = false;
 			while (text.Length > 0)
 			{
 				int tagStart = text.IndexOf('<', 0);
@@ -433,10 +433,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				{
 					if (tagStart > 0)
 					{
-						string value2 = text.Substring(0, tagStart);
-						value2 = value2.Replace("\r\n", "\\par ");
-						value2 = value2.Replace("\n", "\\par ");
-						stringBuilder.Append(value2);
+						string leadingText = text.Substring(0, tagStart);
+						leadingText = leadingText.Replace("\r\n", "\\par ");
+						leadingText = leadingText.Replace("\n", "\\par ");
+						stringBuilder.Append(leadingText);
 						text = text.Substring(tagStart);
 						// Text outside any tag that is followed by a tag gets a paragraph break.
 						// For example, "a<b>x</b>" becomes "{\rtf1 a\par {\b x}}".
@@ -491,7 +491,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 										continue;
 									}
 								}
-								flag = true;
+								emptyTag = true;
 							}
 						}
 						else
@@ -506,7 +506,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 							{
 								new FormatException("StringFormat not valid, endtag unequal starttag");
 							}
-							if (!flag)
+							if (!emptyTag)
 							{
 								switch (tagName)
 								{
@@ -528,7 +528,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 							}
 							else
 							{
-								flag = false;
+								emptyTag = false;
 							}
 							text = text.Substring(tagEnd + 1);
 						}

@@ -102,15 +102,15 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 		/// </summary>
 		internal bool HasJustCheckedSiblings()
 		{
-			bool flag = true;
+			bool allChecked = true;
 			if (base.Parent != null)
 			{
 				foreach (TriStateTreeNode triStateTreeNode in base.Parent.Nodes)
 				{
-					flag &= (triStateTreeNode.Checked && triStateTreeNode.CheckState == CheckState.Checked);
+					allChecked &= (triStateTreeNode.Checked && triStateTreeNode.CheckState == CheckState.Checked);
 				}
 			}
-			return flag;
+			return allChecked;
 		}
 
 		/// <summary>
@@ -118,15 +118,15 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 		/// </summary>
 		internal bool HasJustUncheckedSiblings()
 		{
-			bool flag = false;
+			bool anyChecked = false;
 			if (base.Parent != null)
 			{
 				foreach (TriStateTreeNode triStateTreeNode in base.Parent.Nodes)
 				{
-					flag |= triStateTreeNode.Checked;
+					anyChecked |= triStateTreeNode.Checked;
 				}
 			}
-			return !flag;
+			return !anyChecked;
 		}
 
 		/// <summary>
