@@ -230,8 +230,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.SubControls
 				minimumSize.Width = contentSize.Width;
 				minimumSize.Height = contentSize.Height;
 			}
-			minimumSize.Width = Math.Max(minimumSize.Width, base.MinimumSize.Width) + base.Margin.Horizontal + 8;
-			minimumSize.Height = Math.Max(minimumSize.Height, base.MinimumSize.Height) + base.Margin.Vertical + 8;
+			minimumSize.Width = Math.Max(minimumSize.Width, base.MinimumSize.Width) + base.Margin.Horizontal + WIDTH_OFFSET;
+			minimumSize.Height = Math.Max(minimumSize.Height, base.MinimumSize.Height) + base.Margin.Vertical + HEIGHT_OFFSET;
 			return minimumSize;
 		}
 
