@@ -3646,7 +3646,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         curve = m_contCurve.GetCurve(temp);
 
                     // Flag 0 selects the full line, and any other flag the reduced one.
-                    if (curve.Flag == 0)
+                    if (curve.Flag == drawFlags.normal)
                         curve.CalculateCurveLine();
                     else
                         curve.calculateReducedCurveLine();
@@ -3669,7 +3669,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             foreach (string temp in (sender as AxisControl).CurveIds)
             {
                 CurveDiagramItem curve = m_contCurve.GetCurve(temp);
-                if (curve.Flag == 0)
+                if (curve.Flag == drawFlags.normal)
                     curve.CalculateCurveLine();
                 else
                     curve.calculateReducedCurveLine();

@@ -1186,7 +1186,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     internal virtual bool CurveValueAt_X( float pixelOfInterest, ref List<CurveValue> intersectionPoints )
     {
       // m_flag 3 turns ruler lookup off for this curve.
-      if ( m_flag == 3 )
+      if ( m_flag == drawFlags.reduced )
         return false;
 
       // A constant y line crosses every ruler position, so its single value is reported wherever
@@ -1271,7 +1271,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     /// </summary>
     internal bool CurveValueAt_double_double( float pixelOfInterest, AxisControl axis1, List<double> values1, AxisControl axis2, List<double> values2, ref List<CurveValue> intersectionPoints )
     {
-      if ( m_flag == 3 )
+      if ( m_flag == drawFlags.reduced )
         return false;
       if ( values1.Count == 0 )
         return false;
@@ -1388,7 +1388,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     /// </summary>
     internal bool CurveValueAt_datetime_double( float pixelOfInterest, DateTimeAxisControl axis1, List<DateTime> values1, AxisControl axis2, List<double> values2, ref List<CurveValue> intersectionPoints )
     {
-      if ( m_flag == 3 )
+      if ( m_flag == drawFlags.reduced )
         return false;
       if ( values1.Count == 0 )
         return false;
@@ -1479,7 +1479,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     {
       // Same lookup for double x and DateTime y; the interpolated pixel is turned back into a
       // DateTime.
-      if ( m_flag == 3 )
+      if ( m_flag == drawFlags.reduced )
         return false;
       if ( values1.Count == 0 )
         return false;
@@ -1563,7 +1563,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     internal bool CurveValueAt_datetime_datetime( float pixelOfInterest, DateTimeAxisControl axis1, List<DateTime> values1, DateTimeAxisControl axis2, List<DateTime> values2, ref List<CurveValue> intersectionPoints )
     {
       // Same lookup with DateTime on both axes.
-      if ( m_flag == 3 )
+      if ( m_flag == drawFlags.reduced )
         return false;
       if ( values1.Count == 0 )
         return false;
@@ -1653,7 +1653,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
     {
       lock ( m_curveOutline )
       {
-        if ( m_flag == 0 )
+        if ( m_flag == drawFlags.normal )
           CalculateCurveLine();
         else
           calculateReducedCurveLine();
