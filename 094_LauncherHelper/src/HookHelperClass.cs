@@ -12,9 +12,9 @@ namespace LauncherHelper
         public static IntPtr HookFunction(int code, IntPtr wParam, IntPtr lParam)
         {
             KeyEventWrapper wrap;
-            KBDLLHOOKSTRUCT code_ = (KBDLLHOOKSTRUCT)Marshal.PtrToStructure(lParam, typeof(KBDLLHOOKSTRUCT));
+            KBDLLHOOKSTRUCT keyInfo = (KBDLLHOOKSTRUCT)Marshal.PtrToStructure(lParam, typeof(KBDLLHOOKSTRUCT));
 
-            if (KeyEventWrapper.KeyEvents.TryGetValue(code_.vkCode, out wrap))
+            if (KeyEventWrapper.KeyEvents.TryGetValue(keyInfo.vkCode, out wrap))
             {
                 // SingleOrDefault throws if two actions share this key code; null means no action,
                 // so the key passes on.
