@@ -108,11 +108,11 @@ namespace HidLockCounter
         /// </summary>
         public static string GetWorkingDir()
         {
-            var di = new FileInfo(Assembly.GetAssembly(typeof(CounterData)).Location);
-            if (!di.Directory.Exists) return String.Empty;
-            if (!di.Directory.Parent.Exists) return String.Empty;
-            if (!di.Directory.Parent.Parent.Exists) return String.Empty;
-            string wdir = di.Directory.Parent.Parent.FullName;
+            var assemblyFile = new FileInfo(Assembly.GetAssembly(typeof(CounterData)).Location);
+            if (!assemblyFile.Directory.Exists) return String.Empty;
+            if (!assemblyFile.Directory.Parent.Exists) return String.Empty;
+            if (!assemblyFile.Directory.Parent.Parent.Exists) return String.Empty;
+            string wdir = assemblyFile.Directory.Parent.Parent.FullName;
             if (!wdir.EndsWith("\\")) wdir += "\\";
             return wdir;
         }
