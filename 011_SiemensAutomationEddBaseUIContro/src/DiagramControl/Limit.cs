@@ -247,10 +247,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             if (obj is Limit)
             {
-                double temp = this.getValue();
-                double temp2 = (obj as Limit).getValue();
+                double value = this.getValue();
+                double otherValue = (obj as Limit).getValue();
 
-                return temp.CompareTo(temp2);
+                return value.CompareTo(otherValue);
             }
             else
                 throw new ArgumentException("object is not a Temperature");
