@@ -1188,8 +1188,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
         private int CalculateMaxData()
         {
-            int max = m_curveAreaControl.Width / 4;
-            return max;
+            return m_curveAreaControl.Width / 4;
         }
 
         /// <summary>
@@ -3647,7 +3646,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                         curve = m_contCurve.GetCurve(temp);
 
                     // Flag 0 selects the full line, and any other flag the reduced one.
-                    if (curve.Flag == 0)
+                    if (curve.Flag == drawFlags.normal)
                         curve.CalculateCurveLine();
                     else
                         curve.calculateReducedCurveLine();
@@ -3670,7 +3669,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             foreach (string temp in (sender as AxisControl).CurveIds)
             {
                 CurveDiagramItem curve = m_contCurve.GetCurve(temp);
-                if (curve.Flag == 0)
+                if (curve.Flag == drawFlags.normal)
                     curve.CalculateCurveLine();
                 else
                     curve.calculateReducedCurveLine();

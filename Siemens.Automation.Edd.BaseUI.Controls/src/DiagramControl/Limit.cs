@@ -132,7 +132,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
 
             // The bitmap is width+4 by height+4 and the ellipse starts at 2,2, so the antialiased
             // border keeps 2 px of room.
-            Graphics g = Graphics.FromImage((Image)m_LED);
+            Graphics g = Graphics.FromImage(m_LED);
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
             GraphicsPath gp = new GraphicsPath();
@@ -247,11 +247,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             if (obj is Limit)
             {
-                double temp = this.getValue();
-                double temp2 = (obj as Limit).getValue();
+                double value = this.getValue();
+                double otherValue = (obj as Limit).getValue();
 
-                int res = temp.CompareTo(temp2);
-                return res;
+                return value.CompareTo(otherValue);
             }
             else
                 throw new ArgumentException("object is not a Temperature");
