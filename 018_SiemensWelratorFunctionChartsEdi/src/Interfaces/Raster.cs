@@ -135,8 +135,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces
     /// <summary> Conversion of screen values to raster values: point </summary>
     public static Point ScreenToRaster(Point point)
     {
-      Point retPoint = new Point(GetRasterX(point.X), GetRasterY(point.Y));
-      return retPoint;
+      return new Point(GetRasterX(point.X), GetRasterY(point.Y));
     }
 
     /// <summary> Conversion of screen values to raster values: point </summary>
