@@ -327,8 +327,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Interfaces
                     {
                         // On an editor switch, only the primary selection is remembered, as an id.
                         // With no selection, null is returned.
-                        CommonObjectId commonObjectId = CommonObjectIdService.GetCommonObjectId(selectedobject, CommonObjectIdFormat.All);
-                        return commonObjectId;
+                        return CommonObjectIdService.GetCommonObjectId(selectedobject, CommonObjectIdFormat.All);
                     }
                 }
             }
