@@ -32,8 +32,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
         {
             if (destinationType == typeof(string) && value == null)
                 return String.Empty;
-            object result = base.ConvertTo(context, culture, value, destinationType);
-            return result;
+            return base.ConvertTo(context, culture, value, destinationType);
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)

@@ -167,8 +167,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // the cost of a lookup. It requires m_ParentCollection, which Dispose sets to null.
             get
             {
-                int index = m_ParentCollection.IndexOf(this);
-                return index;
+                return m_ParentCollection.IndexOf(this);
             }
         }
 
@@ -700,8 +699,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             }
             // The ordinal comparison is case-sensitive and not natural: "Item10" sorts before
             // "Item2" because '1' < '2'. Null names come first.
-            int compareName = string.CompareOrdinal(DomainObject.Name, domainGridObject.DomainObject.Name);
-            return compareName;
+            return string.CompareOrdinal(DomainObject.Name, domainGridObject.DomainObject.Name);
         }
         #endregion // IComparable Members
 

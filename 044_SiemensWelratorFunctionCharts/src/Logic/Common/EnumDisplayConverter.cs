@@ -69,8 +69,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             // Key is the enum type name, an underscore and the value's text. For example, member
             // Left of an enum named AxisPosition gives "AxisPosition_Left", and an undefined value
             // 5 gives "AxisPosition_5".
-            var result = new MultiLanguageString(EnumType.Name + "_" + value, m_ResourceType);
-            return result;
+            return new MultiLanguageString(EnumType.Name + "_" + value, m_ResourceType);
         }
     }
 }

@@ -64,8 +64,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             if (destinationType == typeof(int))
             {
                 // This cast throws InvalidCastException if value is not a boxed int.
-                int iValue = (int)value;
-                return iValue;
+                return (int)value;
             }
             if (destinationType == typeof(Automation.Basics.MultiLanguageString))
             {

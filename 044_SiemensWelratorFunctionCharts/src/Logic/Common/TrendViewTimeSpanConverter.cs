@@ -60,8 +60,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             }
             if (destinationType == typeof(int))
             {
-                int iValue = (int)value;
-                return iValue;
+                return (int)value;
             }
             if (destinationType == typeof(Automation.Basics.MultiLanguageString))
             {

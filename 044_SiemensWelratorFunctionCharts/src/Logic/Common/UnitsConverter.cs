@@ -78,8 +78,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
             var units = ts?.GetStandardUnits(m_ContextObject);
             // A null unit list falls back to the built-in units, while an empty list is shown as
             // empty.
-            var standardValues = units != null ? new StandardValuesCollection(units.ToArray()) : new StandardValuesCollection(s_DefaultUnits);
-            return standardValues;
+            return units != null ? new StandardValuesCollection(units.ToArray()) : new StandardValuesCollection(s_DefaultUnits);
         }
 
         /// <summary>

@@ -51,8 +51,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         public override string GetCascadedTooltip(string attributeId)
         {
-            var cascadedTooltip = string.Empty;
-            return cascadedTooltip;
+            return string.Empty;
         }
 
         public override bool IsAttributeSupported(string attributeId)

@@ -1464,13 +1464,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 			else if( m_DomainObject.GetObjectType().Id == FCObjectType.AssignInInterconnection )
 			{
-				IDomainObject varTable = m_DomainObject.GetLinkedObject(FCRelationshipType.InputVariableTableValue);
-				return varTable;
+				return m_DomainObject.GetLinkedObject(FCRelationshipType.InputVariableTableValue);
 			}
 			else if( m_DomainObject.GetObjectType().Id == FCObjectType.AssignExternal )
 			{
-				IDomainObject varTable = m_DomainObject.GetLinkedObject(FCRelationshipType.InputVariableTableValue);
-				return varTable;
+				return m_DomainObject.GetLinkedObject(FCRelationshipType.InputVariableTableValue);
 			}
 			
 			return m_DomainObject;

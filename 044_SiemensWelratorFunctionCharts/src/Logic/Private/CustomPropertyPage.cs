@@ -816,8 +816,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				return null;
 			} 
 
-			IPropertyAdapter propertyAdapter = propertyContainer[adapterName];
-			return propertyAdapter;
+			return propertyContainer[adapterName];
 		}
 
 		// Opens a file dialog for chart wallpaper selection

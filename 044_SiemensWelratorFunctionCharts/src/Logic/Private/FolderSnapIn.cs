@@ -61,8 +61,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				//Only consider the effective download object. A resource specific to a download host is disregarded.
 				ICoreObject target = Tools.GetTarget(m_GenericSnapIn.CoreObject, false);
-				ICoreObject resource = Resource.FindInTarget(target,false);
-				return resource;
+				return Resource.FindInTarget(target,false);
 			}
 		}
 		/// <summary>

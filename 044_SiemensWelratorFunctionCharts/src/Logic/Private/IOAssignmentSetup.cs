@@ -169,8 +169,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         if (targetSystem == null || sourceMeta == null ||
                             !((targetSystem.Meta.Features & TargetFeatures.CrossTargetAssignment) != 0L))
                         {
-                            IEsResult oresult = new EsResult(ResultCode.ExternalLinkageNotSupported);
-                            return oresult;
+                            return new EsResult(ResultCode.ExternalLinkageNotSupported);
                         }
 
                         // Identical target metadata counts as compatible without asking the target

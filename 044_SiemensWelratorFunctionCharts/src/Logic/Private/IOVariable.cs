@@ -121,8 +121,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			// Variables inside a Loupe are shown as free connectors.
 			if (rep is Loupe)
 			{
-				ChartIOConnector ioConnector = new ChartIOConnector(this, true);
-				return ioConnector;
+				return new ChartIOConnector(this, true);
 			}
 
 			// no free connector for local variables and function block parameterizable inputs
@@ -268,8 +267,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				{ // hide position
 					return null;
 				}
-				ChartIOConnector ioConnector = new ChartIOConnector(this, true);
-				return ioConnector;
+				return new ChartIOConnector(this, true);
 
 			}
 			else if (serviceType == typeof(IEsVariableTooltipItem))
@@ -308,8 +306,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			get
 			{
-				string displayName = (string)this.ReadValue(AttributeId.DataTypeDisplayName); // local variable
-				return displayName;
+				return (string)this.ReadValue(AttributeId.DataTypeDisplayName);
 			}
 		}
 
@@ -322,8 +319,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </returns>
 		public IList<string> GetSubrange()
 		{
-			IList<string> subrange = (IList<string>)this.ReadValue(AttributeId.DataTypeSubrange); // local variable
-			return subrange;
+			return (IList<string>)this.ReadValue(AttributeId.DataTypeSubrange);
 		}
 
 		/// <summary>
@@ -335,8 +331,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		/// </returns>
 		public IList<int> GetBounds()
 		{
-			IList<int> bounds = (IList<int>)this.ReadValue(AttributeId.DataTypeBounds); // local variable
-			return bounds;
+			return (IList<int>)this.ReadValue(AttributeId.DataTypeBounds);
 		}
 
 		// IIecTypeInfo

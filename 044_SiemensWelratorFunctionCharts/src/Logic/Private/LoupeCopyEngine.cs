@@ -31,8 +31,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public override DomainObject GetDestinationRoot(IDomainObject destination)
         {
             // Copies go to the representative of the destination, not to the destination itself.
-            DomainObject representative = ((DomainObject)destination).GetRepresentative();
-            return representative;
+            return ((DomainObject)destination).GetRepresentative();
         }
 
         public override IEsResult AddSource(IDomainObject source)

@@ -569,8 +569,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     StatementParams sp = new StatementParams();
                     sp.AssociatedObject = objectParams;
 
-                    var program = new ProgramInclusion.Builder(sp, cfc, (int)DomainClassName.CfcInclusion);
-                    return program;
+                    return new ProgramInclusion.Builder(sp, cfc, (int)DomainClassName.CfcInclusion);
             }
             return base.GetChildBuilder(objectParams);
         }

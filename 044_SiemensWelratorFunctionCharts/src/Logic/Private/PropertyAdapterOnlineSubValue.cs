@@ -33,8 +33,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // semantic value for this identifier.
             get
             {
-                object value = OnlineProxy.ConvertToSemanticValue(base.PropertyValue.ToString(), OnlineValueIdentifier);
-                return value;
+                return OnlineProxy.ConvertToSemanticValue(base.PropertyValue.ToString(), OnlineValueIdentifier);
             }
             // Writes go straight to the target through SetValueWithoutCommand, with no command or
             // undo.

@@ -46,8 +46,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
       if (!m_ChartLogic.IsUnlocked())
       {
         // The wrapped adapter's owner must implement IServiceProvider for this cast to succeed.
-        IPropertyAdapter propertyAdapter = new PropertyAdapterConstant(m_Adapter.PropertyName, (IServiceProvider)m_Adapter.PropertyOwner, m_Adapter.PropertyType, m_FallbackValue);
-        return propertyAdapter;
+        return new PropertyAdapterConstant(m_Adapter.PropertyName, (IServiceProvider)m_Adapter.PropertyOwner, m_Adapter.PropertyType, m_FallbackValue);
       }
 
       return m_Adapter;

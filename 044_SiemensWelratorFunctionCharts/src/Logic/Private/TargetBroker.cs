@@ -88,8 +88,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
       }
       // Project-scope systems are created fresh on every call and are not stored in
       // m_Implementations.
-      var targetSys = CreateTargetSystem(meta, null);
-      return targetSys;
+      return CreateTargetSystem(meta, null);
     }
 
     /*******************************/

@@ -257,8 +257,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		object IStrongCommonObjectIdSupport.WriteId(object commonObject, ICommonObjectIdWriter writer)
 		{
-			var result = ((IStrongCommonObjectIdSupport)m_GenericVirtualFolder).WriteId(commonObject, writer);
-			return result;
+			return ((IStrongCommonObjectIdSupport)m_GenericVirtualFolder).WriteId(commonObject, writer);
 		}
 
 		object IStrongCommonObjectIdSupport.WriteRelativeId(object commonObject, ICommonObjectIdWriter writer, object baseObject)

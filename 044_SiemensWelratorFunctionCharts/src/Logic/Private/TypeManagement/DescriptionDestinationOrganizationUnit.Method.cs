@@ -132,8 +132,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.TypeManagement
     {
       object val = orgUnit.GetAttribute ( TimeStampLastModifiedAttributeId );
       // Unboxing cast: it throws if the attribute value is null or not a boxed DateTime.
-      DateTime time = (DateTime) val;
-      return time;
+      return (DateTime) val;
     }
 
     /// <summary>
