@@ -46,8 +46,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             {
                 // Reports only the first object's value, even when the other objects hold
                 // different values.
-                object value = m_FirstPropertyAdapter.PropertyValue;
-                return value;
+                return m_FirstPropertyAdapter.PropertyValue;
             }
             set
             {
@@ -161,8 +160,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
         public object GetService(Type serviceType)
         {
-            object service = m_FirstPropertyAdapter.GetService(serviceType);
-            return service;
+            return m_FirstPropertyAdapter.GetService(serviceType);
         }
 
         public void SetValueWithoutCommand(object value)

@@ -443,8 +443,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                                 ["View"] = command.Arguments?["View"]
                             });
 
-                        var cmdResult = this.CommandProcessor.Execute(command2).CommandResult;
-                        return cmdResult;
+                        return this.CommandProcessor.Execute(command2).CommandResult;
                     }
 
                 default:

@@ -221,8 +221,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         public Siemens.Automation.CommonServices.ICommandTarget GetCommandTarget()
         {
             // GetService answers ICommandTarget with this view, so this returns the view itself.
-            ICommandTarget command = (ICommandTarget)this.GetService(typeof(ICommandTarget));
-            return command;
+            return (ICommandTarget)this.GetService(typeof(ICommandTarget));
         }
 
         public void ClearSelection()
@@ -525,8 +524,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                 }
             }
 
-            CommandResult commandResultAxisMoveCurve = TrendWatchHelper.AxisMoveCurve(variable, coCurve, coAxis);
-            return commandResultAxisMoveCurve;
+            return TrendWatchHelper.AxisMoveCurve(variable, coCurve, coAxis);
         }
 
         /// <summary>

@@ -718,8 +718,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
     public Point GetMousePosition()
     {
-      Point cursorPosition = PointToClient(Cursor.Position);
-      return cursorPosition;
+      return PointToClient(Cursor.Position);
     }
 
     public Point GetScrollPosition()

@@ -208,8 +208,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
     /// <returns>The help information.</returns>
     protected override string GetHelpInfo()
     {
-      string result = "oh-hlp:CfcFCP/5007"; // GridView Help-ID for ForceTable
-      return result;
+      return "oh-hlp:CfcFCP/5007"; // GridView Help-ID for ForceTable
     }
 
     /// <summary>

@@ -526,8 +526,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             }
             // The context object's name fills the printing template. A task suffix is appended
             // only when the object exposes a ControlFlow.Task property.
-            string caption = string.Format(printTemplate.ToString(), m_ContextObject.Name) + copySuffix;
-            return caption;
+            return string.Format(printTemplate.ToString(), m_ContextObject.Name) + copySuffix;
         }
     }
 }

@@ -131,8 +131,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         protected override object GetValue()
         {
             // Die aktuelle Sequence des Editors holen.
-            string propval = Editor.GetSequence();
-            return propval;
+            return Editor.GetSequence();
         }
 
         protected override void SetValue(object val)

@@ -225,8 +225,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
     /// <returns>The help information.</returns>
     protected override string GetHelpInfo()
     {
-      string result = "oh-hlp:CfcFCP/5009"; // GridView Help-ID for WatchTable
-      return result;
+      return "oh-hlp:CfcFCP/5009"; // GridView Help-ID for WatchTable
     }
 
     /// <summary>

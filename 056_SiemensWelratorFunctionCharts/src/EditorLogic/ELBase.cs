@@ -266,8 +266,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 				// Images that fail to load are treated as absent and return null.
 				try
 				{
-					DotNetImage img = new DotNetImage(imgRes.Bitmap());
-					return img;
+					return new DotNetImage(imgRes.Bitmap());
 				}
 				catch (Siemens.Automation.Basics.RecoverableException)
 				{

@@ -291,8 +291,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
         /// <returns>forwarded</returns>
         public object GetTargetObject(bool remoteOnly)
         {
-            object target = WiringEditorConnector.GetTargetObject(remoteOnly);
-            return target;
+            return WiringEditorConnector.GetTargetObject(remoteOnly);
         }
 
         internal void ExecuteToggleTestMode()
