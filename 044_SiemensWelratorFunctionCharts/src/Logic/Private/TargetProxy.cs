@@ -280,10 +280,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         }
                     }
                 }
-                IPropertyContainer result2 = compositePropertyContainer;
                 // The composite, when present, already contains the first container, so it takes
                 // precedence.
-                result = (result2 ?? propertyContainer);
+                result = (compositePropertyContainer ?? propertyContainer);
             }
             return result;
         }
