@@ -34,7 +34,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		{
 			m_Context = context;
 			// The flag is true only when the argument is exactly true.
-			m_ExcludeReferencesOnRootLevel = ((bool)true).Equals((bool)context.Params.GetArgument<bool>("ExcludeReferencesOnRootLevel"));
+			m_ExcludeReferencesOnRootLevel = true.Equals(context.Params.GetArgument<bool>("ExcludeReferencesOnRootLevel"));
 			m_ConnectorSources = new List<IMicroObject>();
 		}
 
