@@ -223,13 +223,13 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       int type, separatorType;
       switch (branch.ElementType) {
         case ElementTypes.ABranch: {
-            type = (int)DomainObjectIds.Transition.Type;
-            separatorType = (int)DomainObjectIds.Step.Type;
+            type = DomainObjectIds.Transition.Type;
+            separatorType = DomainObjectIds.Step.Type;
             break;
           }
         case ElementTypes.SBranch: {
-            type = (int)DomainObjectIds.Step.Type;
-            separatorType = (int)DomainObjectIds.Transition.Type;
+            type = DomainObjectIds.Step.Type;
+            separatorType = DomainObjectIds.Transition.Type;
             break;
           }
         default: {
@@ -237,10 +237,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
           }
       }
 
-      objParams.Add(new ObjectParams((int)type));
+      objParams.Add(new ObjectParams(type));
       for (int i = 1; i < repeat; ++i) {
         objParams.Add(new ObjectParams(separatorType));
-        objParams.Add(new ObjectParams((int)type));
+        objParams.Add(new ObjectParams(type));
       }
 
       // The sequence object is created first, because its children can only be created below an
@@ -275,13 +275,13 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
 
       switch (branch.ElementType) {
         case ElementTypes.ABranch: {
-            type = (int)DomainObjectIds.Transition.Type;
-            separatorType = (int)DomainObjectIds.Step.Type;
+            type = DomainObjectIds.Transition.Type;
+            separatorType = DomainObjectIds.Step.Type;
             break;
           }
         case ElementTypes.SBranch: {
-            type = (int)DomainObjectIds.Step.Type;
-            separatorType = (int)DomainObjectIds.Transition.Type;
+            type = DomainObjectIds.Step.Type;
+            separatorType = DomainObjectIds.Transition.Type;
             break;
           }
         default: {
@@ -289,10 +289,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
           }
       }
 
-      objParams.Add(new ObjectParams((int)type));
+      objParams.Add(new ObjectParams(type));
       for (int i = 1; i < repeat; ++i) {
-        objParams.Add(new ObjectParams((int)separatorType));
-        objParams.Add(new ObjectParams((int)type));
+        objParams.Add(new ObjectParams(separatorType));
+        objParams.Add(new ObjectParams(type));
       }
 
       newObj = CreateObject(branch.DomainObject, 0, type == DomainObjectIds.Transition.Type ? DomainObjectIds.TransitionSequence.Type : DomainObjectIds.StepSequence.Type);
@@ -368,16 +368,16 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
            ( null != next && next.ElementType == ElementTypes.Step ) ) {
         // A branch before the gap, or a static element after it, needs a leading step, because
         // steps between sequences are not shown in the view.
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
-      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       // Each extra repetition adds a step and a transition, so transitions and steps keep
       // alternating.
       for (int k = 1; k < repeat; ++k) {
         // if repeated insert transition and step
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
       // if prev is not a step or next is not a step we have to add a sequnece element
@@ -388,7 +388,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
         // Both this condition and the leading-step condition can hold, giving a step on each side.
         // Example: prev.Index 4, prev not a transition, next not a step, repeat 2 gives T@5,
         // S@6, T@7, S@8.
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // insert domain object hierarchy
@@ -427,8 +427,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       IDomainObject altSeqObj;
 
       // insert alternative and the step following it
-      ObjectParams altBlock = new ObjectParams( ( int )DomainObjectIds.AlternativeBranch.Type ) { Index = ++insertIndex };
-      ObjectParams stepBlock = new ObjectParams( ( int )DomainObjectIds.Step.Type) { Index = ++insertIndex };
+      ObjectParams altBlock = new ObjectParams( DomainObjectIds.AlternativeBranch.Type ) { Index = ++insertIndex };
+      ObjectParams stepBlock = new ObjectParams( DomainObjectIds.Step.Type) { Index = ++insertIndex };
  
       // The ALT and its following step are created in one call. altBlock.CreatedObject is read
       // afterwards to reach the new ALT.
@@ -442,22 +442,22 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // create sequence for elements between transition and join
       objParams = new List<ObjectParams>();
       // Each of the two branches holds T (S T) repeated. Example for repeat 2: T S T.
-      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
+      objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) );
       for ( int k = 1; k < repeat; ++k ) {
         // if repeated insert step and transition
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) );
+        objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) );
       }
 
       // insert sequence object struct into two (new) alt branches
-      parent = CreateObject(altSeqObj, 0, (int)DomainObjectIds.TransitionSequence.Type);
+      parent = CreateObject(altSeqObj, 0, DomainObjectIds.TransitionSequence.Type);
       if (null == parent) {
         return false;
       }
       if (!parent.CreateChildren(objParams).IsOK) {
         return false;
       }
-      parent = CreateObject(altSeqObj, 1, (int)DomainObjectIds.TransitionSequence.Type);
+      parent = CreateObject(altSeqObj, 1, DomainObjectIds.TransitionSequence.Type);
       if (null == parent) {
         return false;
       }
@@ -495,8 +495,8 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       IDomainObject simSeqObj;
 
       // insert parallel and the transition following it
-      ObjectParams simBlock = new ObjectParams( ( int )DomainObjectIds.ParallelBranch.Type ) { Index = ++insertIndex };
-      ObjectParams transBlock = new ObjectParams( ( int )DomainObjectIds.Transition.Type) { Index = ++insertIndex };
+      ObjectParams simBlock = new ObjectParams( DomainObjectIds.ParallelBranch.Type ) { Index = ++insertIndex };
+      ObjectParams transBlock = new ObjectParams( DomainObjectIds.Transition.Type) { Index = ++insertIndex };
  
       if ( !parent.CreateChildren( new ObjectParams[ ] { simBlock, transBlock } ).IsOK ) {
         return false;
@@ -509,22 +509,22 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       objParams = new List<ObjectParams>();
       // Each simultaneous branch holds S (T S) repeated, the reverse of the alternative layout.
       // Example for repeat 2: S T S.
-      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
+      objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) );
       for ( int k = 1; k < repeat; ++k ) {
         // if repeated insert transition and step
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) );
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) );
+        objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) );
       }
 
       // insert sequence object struct into two (new) simultaneous branches
-      parent = CreateObject(simSeqObj, 0, (int)DomainObjectIds.StepSequence.Type);
+      parent = CreateObject(simSeqObj, 0, DomainObjectIds.StepSequence.Type);
       if (null == parent) {
         return false;
       }
       if (!parent.CreateChildren(objParams).IsOK) {
         return false;
       }
-      parent = CreateObject(simSeqObj, 1, (int)DomainObjectIds.StepSequence.Type);
+      parent = CreateObject(simSeqObj, 1, DomainObjectIds.StepSequence.Type);
       if (null == parent) {
         return false;
       }
@@ -556,20 +556,20 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // join element will be inserted after transition element 
       // (with index +1)
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
 
       // create "loop" element, place it after transition element
-      ObjectParams loopObj = new ObjectParams( ( int )DomainObjectIds.Loop.Type ) { Index = ++insertIndex };
+      ObjectParams loopObj = new ObjectParams( DomainObjectIds.Loop.Type ) { Index = ++insertIndex };
       
       // add objects (transition and loop element) into parent sequence
       objParams.Add( loopObj );
 
       // insert additional transition element -- it is separation part for loop
-      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // create domain elements on parsent element (all at once)
@@ -578,7 +578,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       }
 
       // got loop element
-      if (!((IEsResult)loopObj.CreatedObject.CreateChild(new ObjectParams((int)DomainObjectIds.Transition.Type))).IsOK) {
+      if (!((IEsResult)loopObj.CreatedObject.CreateChild(new ObjectParams(DomainObjectIds.Transition.Type))).IsOK) {
         return false;
       }
 
@@ -587,9 +587,9 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // The list already passed to the parent creation is cleared and reused for the loop
       // sequence.
       objParams.Clear();
-      objParams.Add(new ObjectParams((int)DomainObjectIds.Step.Type));
-      objParams.Add(new ObjectParams((int)DomainObjectIds.Transition.Type));
-      objParams.Add(new ObjectParams((int)DomainObjectIds.Step.Type));
+      objParams.Add(new ObjectParams(DomainObjectIds.Step.Type));
+      objParams.Add(new ObjectParams(DomainObjectIds.Transition.Type));
+      objParams.Add(new ObjectParams(DomainObjectIds.Step.Type));
 
       // insert domain object hierarchy
       if (!loopSeq.CreateChildren(objParams).IsOK) {
@@ -619,19 +619,19 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // join element will be inserted after transition element 
       // (with index +1)
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       }
 
       // create "jump" element, place it after transition element
-      ObjectParams jumpObj = new ObjectParams( ( int )DomainObjectIds.JumpBranch.Type ) { Index = ++insertIndex };
+      ObjectParams jumpObj = new ObjectParams( DomainObjectIds.JumpBranch.Type ) { Index = ++insertIndex };
       
       // add objects (transition and jump element) into parent sequence
       objParams.Add( jumpObj );
       
       // insert additional transition element -- it is separation part for jump
-      objParams.Add( new ObjectParams( ( int )DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
+      objParams.Add( new ObjectParams( DomainObjectIds.Transition.Type ) { Index = ++insertIndex } );
       if ( null == trans ) {
-        objParams.Add( new ObjectParams( ( int )DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
+        objParams.Add( new ObjectParams( DomainObjectIds.Step.Type ) { Index = ++insertIndex } );
       }
 
       // create domain elements on parsent element (all at once)
@@ -646,11 +646,11 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic {
       // joins, each with one transition. A repeat of 0 or less leaves the jump without joins.
       for (int k = 0; k < repeat; ++k) {
         // create join element with its transition
-        ObjectParams objParm = new ObjectParams( ( int )DomainObjectIds.Jump.Type );
+        ObjectParams objParm = new ObjectParams( DomainObjectIds.Jump.Type );
         if (!((IEsResult)jumpObjCreated.CreateChild(objParm)).IsOK) {
           return false;
         }
-        if (!((IEsResult)objParm.CreatedObject.CreateChild(new ObjectParams((int)DomainObjectIds.Transition.Type))).IsOK) {
+        if (!((IEsResult)objParm.CreatedObject.CreateChild(new ObjectParams(DomainObjectIds.Transition.Type))).IsOK) {
           return false;
         }
       }

@@ -214,11 +214,11 @@ namespace Siemens.Welrator.FunctionCharts.Editor.Portal
 			// create chart
 			Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParams nameValues = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.OrganizationUnitParams(6)
 							{
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Name] = creationParams.Name,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Comment] = creationParams.Comment,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Version] = creationParams.Version,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Author] = creationParams.Author,
-								[(int)Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Family] = creationParams.Family,
+								[Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Name] = creationParams.Name,
+								[Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Comment] = creationParams.Comment,
+								[Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Version] = creationParams.Version,
+								[Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Author] = creationParams.Author,
+								[Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.Program.Attributes.Family] = creationParams.Family,
 								Body = new Siemens.Welrator.FunctionCharts.Logic.Interfaces.ObjectParams(creationParams.ChartType),
 								FolderParams = m_Context
 							};
