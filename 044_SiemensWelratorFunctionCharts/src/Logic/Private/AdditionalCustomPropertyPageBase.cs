@@ -421,7 +421,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         private PropertyPageInfo GetTargetSystemControl(ISelectionProvider selectionProvider)
         {
-            IDomainObject domainObjectOrg = (IDomainObject)selectionProvider.PrimarySelection.MapToDomainObject();
+            IDomainObject domainObjectOrg = selectionProvider.PrimarySelection.MapToDomainObject();
             if (domainObjectOrg != null)
             {
                 TargetBroker targetBroker = TargetBroker.Load(CurrentPropertyViewData.WorkingContext);

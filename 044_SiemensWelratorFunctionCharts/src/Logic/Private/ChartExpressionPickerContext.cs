@@ -47,7 +47,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             TreeBrowsingContext = new BrowsingContext(BrowserId, new string[] { TreeViewName, ListViewName });
 
             //Establish the root collection
-            InitRootCollection(((ICoreObject)(Welrator.FunctionCharts.Logic.Common.Tools.GetTarget(expression, false))));
+            InitRootCollection(Welrator.FunctionCharts.Logic.Common.Tools.GetTarget(expression, false));
             // The tree and the list get separate filter instances. They differ only for sections:
             // the tree pairs sections by type, while the list checks assignability.
             Filter = new BrowsingFilter(expression, assignment, false);

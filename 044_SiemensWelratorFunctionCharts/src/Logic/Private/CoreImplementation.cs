@@ -23,14 +23,14 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     public override void DeleteInstance(DomainObject obj)
     {
-      ICoreObject coreObject = ((ICoreObject)obj.CoreObject);
+      ICoreObject coreObject = obj.CoreObject;
       coreObject.Delete();
     }
 
 
     public override bool IsDeleted(DomainObject obj)
     {
-      ICoreObject coreObject = ((ICoreObject)obj.CoreObject);
+      ICoreObject coreObject = obj.CoreObject;
 
       // An object without a core object reports not deleted instead of throwing.
       if (coreObject == null)
@@ -85,7 +85,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     public override DomainObject GetParent(DomainObject obj)
     {
-      ICoreObject coreObject = ((ICoreObject)obj.CoreObject);
+      ICoreObject coreObject = obj.CoreObject;
 
       if (coreObject == null)
         return null;
@@ -96,7 +96,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     public override ICoreObject GetContextCoreObject(DomainObject obj)
     {
-      return (ICoreObject)obj.CoreObject;
+      return obj.CoreObject;
     }
 
 
@@ -115,7 +115,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     public override DomainMergeId GetMergeId(DomainObject obj)
     {
-      ICoreObject coreObject = ((ICoreObject)obj.CoreObject);
+      ICoreObject coreObject = obj.CoreObject;
 
       if (coreObject == null)
         return null;
@@ -127,7 +127,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
     public override CoreArrayInt32 ReadModifiedElements(DomainObject obj)
     {
-      ICoreObject coreObject = ((ICoreObject)obj.CoreObject);
+      ICoreObject coreObject = obj.CoreObject;
 
       if (coreObject == null)
         return null;

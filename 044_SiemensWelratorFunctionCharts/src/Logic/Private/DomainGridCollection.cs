@@ -375,7 +375,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     IDomainObject programObject = ContextDomainObject.GetLinkedObject(LinkResourceProgram);
                     // Lists only the program sequence entries whose purpose attribute equals
                     // OrgUnitKind.Test__.
-                    Condition condition = new ValueCondition((int)AttributeIdPurpose, Comparison.Equal, OrgUnitKind.Test__);
+                    Condition condition = new ValueCondition(AttributeIdPurpose, Comparison.Equal, OrgUnitKind.Test__);
                     m_DynamicDomainObjectCollection = programObject.GetLinkedObjects(LinkProgramSequence, new DomainCollectionParams(DomainCollectionKind.Sorted, condition));
                     for (int i = 0; i < m_DynamicDomainObjectCollection.Count; i++)
                     {
@@ -390,7 +390,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                 case ObjectTypeBlockInstance:
                     // Lists only non-local members.
-                    Condition conditionVariable = new ValueCondition((int)AttributeIdLocal, Comparison.Equal, false);
+                    Condition conditionVariable = new ValueCondition(AttributeIdLocal, Comparison.Equal, false);
                     m_DynamicDomainObjectCollection = ConnectorHelper.GetEnabledMembers(ContextDomainObject, DomainCollectionKind.Sorted, conditionVariable);
                     foreach (IDomainObject member in m_DynamicDomainObjectCollection)
                     {
@@ -407,7 +407,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     {
                         IDomainObject expression = ContextDomainObject.GetLinkedObject(LinkOriginalSource);
                         IDomainObject block = expression.GetLinkedObject(LinkBlockInterface);
-                        Condition condition_nonlocal = new ValueCondition((int)AttributeIdLocal, Comparison.Equal, false);
+                        Condition condition_nonlocal = new ValueCondition(AttributeIdLocal, Comparison.Equal, false);
                         m_DynamicDomainObjectCollection = block.GetLinkedObjects(LinkInterfaceMembers, new DomainCollectionParams(DomainCollectionKind.Sorted, condition_nonlocal));
 
                         for (int i = 0; i < m_DynamicDomainObjectCollection.Count; i++)
@@ -559,7 +559,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         /// </summary>
         private void QueryVariableInterconnection()
         {
-            IDomainObject connector = DomainObjectTools.GetFirstLinkedObject(ContextDomainObject, (int)LinkIncomingInterconnection);
+            IDomainObject connector = DomainObjectTools.GetFirstLinkedObject(ContextDomainObject, LinkIncomingInterconnection);
             if (connector != null)
             {
                 IDomainObject member = connector.GetLinkedObject(LinkInterconnectionSource);
@@ -1406,11 +1406,11 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             VariableFlags flags = (VariableFlags)expression.GetAttribute(AttributeIdFlags);
             if ((flags & VariableFlags.Lvalue) != 0)
             {
-                return DomainObjectTools.GetLinkedObjectCount(expression, (int)LinkIncomingInterconnection, null) > 0;
+                return DomainObjectTools.GetLinkedObjectCount(expression, LinkIncomingInterconnection, null) > 0;
             }
             else
             {
-                return DomainObjectTools.GetLinkedObjectCount(expression, (int)LinkOutgoingInterconnections, null) > 0;
+                return DomainObjectTools.GetLinkedObjectCount(expression, LinkOutgoingInterconnections, null) > 0;
             }
         }
     }

@@ -98,7 +98,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                         foreach (Siemens.Automation.MicroFrame.IMicroObject microObject in microObjectCollection)
                         {
                             if (targetExpression.Equals(microObject.GetLinkedObject(MicroModel.HardReferenceData.Relations.TargetExpression)))
-                                return (HardReference)DomainFactory.Map<HardReference>(microObject, true);
+                                return DomainFactory.Map<HardReference>(microObject, true);
                         }
                     }
                 }

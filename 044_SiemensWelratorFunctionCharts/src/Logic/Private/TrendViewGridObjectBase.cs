@@ -64,7 +64,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			m_CoreObject = coreObject;
 
-			PropertyContainer = (IPropertyContainer)Tools.GetPropertyContainer(coreObject);
+			PropertyContainer = Tools.GetPropertyContainer(coreObject);
 
 			if (PropertyContainer == null)
 			{
@@ -93,7 +93,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if (serviceType == typeof(IDomainContext))
 			{
 				IDomainObject domainObject = Tools.MapToDomainObject(CoreObject);
-				IDomainObject target = (domainObject != null) ? (IDomainObject)domainObject.GetLinkedObject(70501) : null;
+				IDomainObject target = (domainObject != null) ? domainObject.GetLinkedObject(70501) : null;
 				return new DomainContext(CoreObject, null, null, target);
 			}
 
