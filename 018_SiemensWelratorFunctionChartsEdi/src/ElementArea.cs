@@ -181,7 +181,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel {
                 return false;
             }
             for (int i = 0; i < m_Data.Elements.Count; i++) {
-                elementName = (String) m_Data.Elements[i];
+                elementName = m_Data.Elements[i];
                 if (m_Control.GetArea(elementName, out xd, out yd, out xi, out yi)) {
                     if (first) {
                         if (left > xd) {

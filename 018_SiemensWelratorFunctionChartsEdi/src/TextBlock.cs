@@ -414,7 +414,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
         {
             // The control's own Location and Size are not changed here. Only the logic object gets
             // the new bounds, which Init reads back.
-            IELTextBlock baseElement = (IELTextBlock)m_LogObject;
+            IELTextBlock baseElement = m_LogObject;
 
             baseElement.SetAttribute("FunctionCharts.Location", rect.Location);
             baseElement.SetAttribute("FunctionCharts.Size", rect.Size);

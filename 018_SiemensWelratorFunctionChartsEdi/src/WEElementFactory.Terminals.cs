@@ -521,7 +521,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel {
                 bool remove = true;
                 int i = 0;
                 while(remove && (i < def.Header.InternalObjects.Count)) {
-                    WEElementFactory.WEElementInternalData statText = (WEElementFactory.WEElementInternalData)def.Header.InternalObjects[i];
+                    WEElementFactory.WEElementInternalData statText = def.Header.InternalObjects[i];
                     if(statText.Name == "Type") {
                         // Removing and inserting at the same index keeps the order of the other
                         // header objects.
