@@ -1,4 +1,5 @@
 using System;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 
 namespace Siemens.Welrator.FunctionCharts.Logic.Private
 {
@@ -181,7 +182,7 @@ public override Siemens.Automation.Basics.Browsing.IDomainContext GetNavigatorDe
     DomainObject domainObject = DomainFactory.Map<DomainObject>(contextObject);
     if (domainObject != null)
     {
-        DomainObject linkedObject = GetLinkedObject(30501);
+        DomainObject linkedObject = GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceCfc);
         if (linkedObject != null)
         {
             DomainObject representative = linkedObject.GetRepresentative();
@@ -200,12 +201,12 @@ protected override Siemens.Automation.Basics.DataBinding.IPropertyContainer Crea
 
 public DomainObject GetSource()
 {
-    return GetLinkedObject(30503);
+    return GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
 }
 
 public DomainObject GetSink()
 {
-    return GetLinkedObject(30504);
+    return GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 }
 
 public DomainObject GetExpression(bool source)
@@ -220,7 +221,7 @@ public DomainObject GetExpression(bool source)
 
 public object GetPartitionId(bool source)
 {
-    return GetAttribute(source ? 30006 : 30007);
+    return GetAttribute(source ? DomainObjectIds.IOAssignment.Attributes.SourcePartitionId : DomainObjectIds.IOAssignment.Attributes.SinkPartitionId);
 }
 
 /// <summary>
@@ -231,10 +232,10 @@ public DomainObject GetWiringChart(bool source)
 {
     if (source)
     {
-        return GetLinkedObject(30501) ?? GetLinkedObject(30502);
+        return GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceCfc) ?? GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkCfc);
     }
 
-    return GetLinkedObject(30502);
+    return GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkCfc);
 }
 
 /// <summary>
@@ -243,7 +244,7 @@ public DomainObject GetWiringChart(bool source)
 /// </summary>
 public bool HasConnector(bool source)
 {
-    object attribute = GetAttribute(source ? 30002 : 30004);
+    object attribute = GetAttribute(source ? DomainObjectIds.IOAssignment.Attributes.SourceLocation : DomainObjectIds.IOAssignment.Attributes.SinkLocation);
     return attribute != null;
 }
 
@@ -521,7 +522,7 @@ private static Siemens.Welrator.ES.Interfaces.IDomainObject FindValueSource(Siem
             return source;
         }
 
-        source = firstLinkedObject.GetLinkedObject(30503);
+        source = firstLinkedObject.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
     }
 
     if (!linked)
@@ -539,7 +540,7 @@ private static Siemens.Welrator.ES.Interfaces.IDomainObject FindValueSource(Siem
 /// </summary>
 private static Siemens.Welrator.ES.ErrorHandling.IEsResult Touch(DomainObject assignment, bool sourceEnvironment, object targetSystemData)
 {
-    DomainObject domainObject = assignment.GetLinkedObject(sourceEnvironment ? 30501 : 30502) ?? assignment.GetLinkedObject(sourceEnvironment ? 30503 : 30504);
+    DomainObject domainObject = assignment.GetLinkedObject(sourceEnvironment ? DomainObjectIds.IOAssignment.Relations.SourceCfc : DomainObjectIds.IOAssignment.Relations.SinkCfc) ?? assignment.GetLinkedObject(sourceEnvironment ? DomainObjectIds.IOAssignment.Relations.SourceExpression : DomainObjectIds.IOAssignment.Relations.SinkExpression);
     DomainObject representative = domainObject?.GetRepresentative();
     if (representative != null && !representative.Equals(assignment.Parent.GetRepresentative()))
     {
@@ -556,8 +557,8 @@ private static Siemens.Welrator.ES.ErrorHandling.IEsResult Touch(DomainObject as
 /// </summary>
 private static bool CollectDataFromOldAssignment(bool checkOnly, IOAssignment oldAssignment, Expression source, Expression sink, Siemens.Welrator.FunctionCharts.Logic.Interfaces.IOAssignmentParams assignmentParams, ref Func<Siemens.Welrator.ES.Interfaces.IDomainObject, Siemens.Welrator.ES.ErrorHandling.IEsResult> restoreSourceState, ref Func<Siemens.Welrator.ES.Interfaces.IDomainObject, Siemens.Welrator.ES.ErrorHandling.IEsResult> restoreSinkState)
 {
-    assignmentParams.CopyAttribute(30001, oldAssignment);
-    assignmentParams.CopyAttribute(30008, oldAssignment);
+    assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.Negation, oldAssignment);
+    assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.SubstituteValue, oldAssignment);
     if (source != null && sink != null)
     {
         DomainObject oldSource = oldAssignment.GetSource();
@@ -584,14 +585,14 @@ private static bool CollectDataFromOldAssignment(bool checkOnly, IOAssignment ol
 
             if (object.Equals(source.GetRepresentative(), oldSource.GetRepresentative()))
             {
-                assignmentParams.CopyAttribute(30002, oldAssignment);
-                assignmentParams.CopyAttribute(30003, oldAssignment);
+                assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.SourceLocation, oldAssignment);
+                assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.SourceSize, oldAssignment);
             }
 
             if (object.Equals(sink.GetRepresentative(), oldSink.GetRepresentative()))
             {
-                assignmentParams.CopyAttribute(30004, oldAssignment);
-                assignmentParams.CopyAttribute(30005, oldAssignment);
+                assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.SinkLocation, oldAssignment);
+                assignmentParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.SinkSize, oldAssignment);
             }
         }
     }
