@@ -51,7 +51,7 @@ internal abstract partial class IOAssignment
         {
             if (context.ViolatesNoValue<bool>(value, false))
             {
-                DomainObject linkedObject = context.Object.GetLinkedObject(30504);
+                DomainObject linkedObject = context.Object.GetLinkedObject(Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.IOAssignment.Relations.SinkExpression);
                 if (!CanNegate(linkedObject))
                 {
                     return Siemens.Welrator.FunctionCharts.Logic.Common.EsResult.ElementHasNoValue;
@@ -252,7 +252,7 @@ internal abstract partial class IOAssignment
                 return SetValue(context, null);
             }
 
-            DomainObject linkedObject = context.Object.GetLinkedObject(30503);
+            DomainObject linkedObject = context.Object.GetLinkedObject(Siemens.Welrator.FunctionCharts.Logic.Interfaces.DomainObjectIds.IOAssignment.Relations.SourceExpression);
             Siemens.Welrator.ES.ErrorHandling.IEsResult esResult = NormalizeValue(linkedObject, ref stringValue);
             if (esResult.IsOK)
             {
