@@ -357,8 +357,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			}
 			// Attribute 6001 must be true, at least one 503 link must exist and the sequence
 			// change must be allowed.
-			bool isRoot = (bool) program.GetAttribute(6001);
-			if (!isRoot ||
+			bool isChartBased = (bool) program.GetAttribute(6001);
+			if (!isChartBased ||
 			    sequenceControl.GetLinkedObjectCount(503,
 			                                         /* declaration */ null) == 0 ||
 			    !sequenceControl.CanChangeSequence(503).IsOK)
