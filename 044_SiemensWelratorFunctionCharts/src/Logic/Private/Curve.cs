@@ -31,7 +31,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Shows the variable linked through relation 70501, the id WatchedExpressionRelation
             // implements, so traces can tell curves apart.
-            var linked = GetLinkedObject(70501);
+            var linked = GetLinkedObject(DomainObjectIds.Curve.Relations.WatchedExpression);
             return string.Format(@"{0}{1}(-> {2})", DomainType.Name, Implementation.GetDebugTag(), linked);
         }
 
@@ -54,7 +54,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         public override IDomainContext GetNavigatorDestination(object contextObject)
         {
             // Navigating from a curve opens the watched variable, not the curve.
-            var expression = GetLinkedObject(70501);
+            var expression = GetLinkedObject(DomainObjectIds.Curve.Relations.WatchedExpression);
             return new DomainContext(expression, null, null, null);
         }
 
@@ -68,7 +68,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             // Callers pass the curve's parent, so the preset name, style and sample time rules
             // depend on the kind of axis the curve sits under. The unboxing cast throws if
             // attribute 74001 does not hold an AxisKind.
-            return (AxisKind)axis.GetAttribute(74001) == AxisKind.Digital;
+            return (AxisKind)axis.GetAttribute(DomainObjectIds.Axis.Attributes.Kind) == AxisKind.Digital;
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			if(expression is HardReference)
 			{
 				IsHardReference = true;
-				expression = expression.GetLinkedObject(47501);
+				expression = expression.GetLinkedObject(DomainObjectIds.HardReference.Relations.TargetExpression);
 			}
 			// Throws InvalidCastException when the resolved object is neither null nor an
 			// Expression.

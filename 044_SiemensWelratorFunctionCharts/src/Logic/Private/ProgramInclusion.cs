@@ -77,7 +77,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 		public Program GetProgram()
 		{
-			return GetLinkedObject(40501) as Program;
+			return GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram) as Program;
 		}
 
 		#endregion Program access
@@ -191,7 +191,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				var res = m_ProgramBuilder.Persist(m_ProgramInstanceId);
 				if (false == res.IsNullOrOK())
 					return res;
-				this.DomainObject.InsertLink(40501, m_ProgramBuilder.DomainObject, -1);
+				this.DomainObject.InsertLink(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram, m_ProgramBuilder.DomainObject, -1);
 
 				if (false == m_KeepInsertPosition)
 				{
@@ -208,7 +208,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			{
 				// Until PostPersist inserts the link, relation 40501 is answered from the program
 				// being built.
-				if (relationId == 40501)
+				if (relationId == DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram)
 					return m_ProgramBuilder.DomainObject;
 
 				return base.GetLinkedObject(obj, relationId);

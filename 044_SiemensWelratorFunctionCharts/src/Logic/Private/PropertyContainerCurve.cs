@@ -132,12 +132,12 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
     private bool IsDigital()
     {
       IDomainObject parent = Owner.GetParent();
-      return Equals( AxisKind.DigitalAxis, parent == null ? null : parent.GetAttribute( 74001 ) );
+      return Equals( AxisKind.DigitalAxis, parent == null ? null : parent.GetAttribute( DomainObjectIds.Axis.Attributes.Kind ) );
     }
 
     private IDomainObject GetVariable()
     {
-      return Owner.GetLinkedObject( 70501 );
+      return Owner.GetLinkedObject( DomainObjectIds.Curve.Relations.WatchedExpression );
     }
 
     private IPropertyAdapter GetVariableAdapter( string name )

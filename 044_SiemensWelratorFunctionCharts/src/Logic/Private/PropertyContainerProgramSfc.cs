@@ -26,7 +26,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 			},
 			{
 				"FunctionCharts.OperatingMode",
-				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, 11001, typeof(SfcOperatingMode), "UndoValue", new EnumDisplayConverter(typeof(SfcOperatingMode), typeof(PropertyResource)), listenForEnvEvents: true)
+				(string name, PropertyContainerProgramSfc ctr) => new PropertyAdapterDomainConv(name, ctr.m_Sfc, DomainObjectIds.Sfc.Attributes.OperatingMode, typeof(SfcOperatingMode), "UndoValue", new EnumDisplayConverter(typeof(SfcOperatingMode), typeof(PropertyResource)), listenForEnvEvents: true)
 			},
 			{
 				"FunctionCharts.RestartMode",
@@ -99,7 +99,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				// 11001 is the OperatingMode attribute bound above. It is read on every call, so
 				// the choices follow the current mode. Only the offered list is narrowed; a stored
 				// value outside it is left unchanged.
-				if (SfcOperatingMode.Hardware.Equals(m_Sfc.GetAttribute(11001)))
+				if (SfcOperatingMode.Hardware.Equals(m_Sfc.GetAttribute(DomainObjectIds.Sfc.Attributes.OperatingMode)))
 				{
 					return new TypeConverter.StandardValuesCollection(new StepControlMode[]
 					{

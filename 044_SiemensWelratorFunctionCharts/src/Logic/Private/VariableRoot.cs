@@ -30,7 +30,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
             {
                 // TfS#336497: VarName preset is the type name if only the type instance is set
                 DomainObject formalParameter =
-                    context.Object.GetLinkedObject(25502);
+                    context.Object.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
                 // When no display name is returned, the preset is "block_1". Otherwise it is the
                 // lowercased display name plus "_1", so "TY" gives "ty_1".
                 string name = DomainHelper.GetDisplayName(formalParameter) ?? "block";
@@ -159,7 +159,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         
         public override IDomainObjectCollection GetIOVariables(DomainCollectionParams collectionParams)
         {
-            var pouVersion = (OrganizationUnit)this.GetLinkedObject(25502);
+            var pouVersion = (OrganizationUnit)this.GetLinkedObject(DomainObjectIds.VariableRoot.Relations.TypeOrganizationUnit);
             // With no linked organization unit, no IO variable collection is returned.
             return pouVersion?.IOVarDeclaration.GetLinkedObjects(502, collectionParams);
         }

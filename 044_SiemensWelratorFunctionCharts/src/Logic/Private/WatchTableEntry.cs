@@ -31,7 +31,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Shows the variable linked through relation 70501, the id WatchedExpressionRelation
             // implements, so traces can tell entries apart.
-            var linked = GetLinkedObject(70501);
+            var linked = GetLinkedObject(DomainObjectIds.WatchTableEntry.Relations.WatchedExpression);
             return string.Format(@"{0}{1}(-> {2})", DomainType.Name, Implementation.GetDebugTag(), linked);
         }
 
@@ -56,7 +56,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
         {
             // Navigating from an entry opens the watched variable, not the entry; only the target
             // object is set in the context.
-            var expression = GetLinkedObject(70501);
+            var expression = GetLinkedObject(DomainObjectIds.WatchTableEntry.Relations.WatchedExpression);
             return new DomainContext(expression, null, null, null);
         }
 

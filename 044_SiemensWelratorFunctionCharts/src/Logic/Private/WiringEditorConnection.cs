@@ -71,7 +71,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
             // When not replacing, attribute 30001 is carried over from the old assignment. The old
             // assignment is then dropped, so Create adds a new link instead of replacing it.
             if (!replace) {
-                createParams.CopyAttribute(30001, oldAssignment);
+                createParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.Negation, oldAssignment);
                 oldAssignment = null;
             }
             // This takes the same path as Create, but with the first argument true and no write
@@ -86,7 +86,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                 IOAssignment oldAssignment = (oldConnection as WiringEditorConnection)?.m_Assignment;
                 IOAssignmentParams createParams = new IOAssignmentParams();
                 if (!replace) {
-                    createParams.CopyAttribute(30001, oldAssignment);
+                    createParams.CopyAttribute(DomainObjectIds.IOAssignment.Attributes.Negation, oldAssignment);
                     oldAssignment = null;
                 }
                 IEsResult result = IOAssignment.Create(false, HookCallContext.Client, assignable, partner, oldAssignment, createParams);
@@ -156,10 +156,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
             DomainObject part = null;
             // The source side prefers linked object 30501. Both sides fall back to 30502.
             if (m_Source) {
-                part = m_Assignment.GetLinkedObject(30501);
+                part = m_Assignment.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceCfc);
             }
             if (part == null) {
-                part = m_Assignment.GetLinkedObject(30502);
+                part = m_Assignment.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkCfc);
             }
             return (part as WiringChart)?.GetWiringEditorDiagram(partitionId);
         }
@@ -405,7 +405,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private {
                     // Negation is applied only when the value is read from the sink side and
                     // attribute 30001 is exactly true. The static object.Equals gives false for a
                     // null or non-bool attribute.
-                    m_NegateOnlineValue = !source && Equals(true, m_Assignment.GetAttribute(30001));
+                    m_NegateOnlineValue = !source && Equals(true, m_Assignment.GetAttribute(DomainObjectIds.IOAssignment.Attributes.Negation));
                     m_OnlineProxy.AddListener(OnlineCycleType.OperateMode, this);
                 }
             }

@@ -24,7 +24,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 		public override bool IsMatch(IDomainObject obj)
 		{
 			// true.Equals tolerates a null attribute value; only a boxed true hides the object.
-			if(true.Equals(obj.GetAttribute(27001)))
+			if(true.Equals(obj.GetAttribute(DomainObjectIds.VariableMember.Attributes.Disabled)))
 			{
 				return false;
 			}
@@ -149,7 +149,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 				IncludeHardReferences(e.Object);
 				m_Collection.OnCollectionChanged(true);
 			}
-			else if(e.Contains(27001))
+			else if(e.Contains(DomainObjectIds.VariableMember.Attributes.Disabled))
 			{
 				m_Collection.OnCollectionChanged(false);
 			}

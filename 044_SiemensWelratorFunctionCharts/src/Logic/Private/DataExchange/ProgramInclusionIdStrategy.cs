@@ -9,7 +9,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.DataExchange
     public override string GetExportId(DomainObject instance)
     {
       // Get program inclusion id.
-      var program = instance.GetLinkedObject(40501);
+      var program = instance.GetLinkedObject(DomainObjectIds.ProgramInclusion.Relations.AssociatedProgram);
       // Exports the id of the linked program, not of the inclusion itself.
       return base.GetExportId(program);
     }
@@ -19,7 +19,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.DataExchange
       // Resolves as type 6 so that the link is followed to the program. The program's linked
       // statement is then preferred, and the program is used only when none exists.
       var program = base.ResolveExportId(parent, 6, exportId);
-      var statement = program?.GetLinkedObject(6503);
+      var statement = program?.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedStatement);
       return statement ?? program;
     }
   }

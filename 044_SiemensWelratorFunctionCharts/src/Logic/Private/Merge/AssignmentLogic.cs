@@ -19,8 +19,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			// Exportable attributes of the source assignment become creation parameters.
 			InitAttributes(m_AssignmentAtSource, pars);
 
-			Expression source = (Expression)m_AssignmentAtSource.GetLinkedObject(30503);
-			Expression target = (Expression)m_AssignmentAtSource.GetLinkedObject(30504);
+			Expression source = (Expression)m_AssignmentAtSource.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
+			Expression target = (Expression)m_AssignmentAtSource.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
 
 			Expression mergedSource = GetDestinationForAssign(source);
 			Expression mergedTarget = GetDestinationForAssign(target);

@@ -198,7 +198,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			// to casciade-execution phase when needed.
 			if (!InScope( source ))
 			{
-				DomainObject sourceHardRef = source.GetLinkedObject( 30503 );
+				DomainObject sourceHardRef = source.GetLinkedObject( DomainObjectIds.IOAssignment.Relations.SourceExpression );
 				ICoreObject topProgram = GetTopProgram( sourceHardRef );
 				
 				if (m_Controller.HasPendingMerge( topProgram ))
@@ -219,7 +219,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 
 			foreach (IOAssignment assignment in assignments)
 			{
-				var hardRef = assignment.GetLinkedObject( 30504 );
+				var hardRef = assignment.GetLinkedObject( DomainObjectIds.IOAssignment.Relations.SinkExpression );
 				var topProgram = GetTopProgram( hardRef );
 				if (m_Controller.IsEditedOrCreated( topProgram ))
 					result.Add( assignment );

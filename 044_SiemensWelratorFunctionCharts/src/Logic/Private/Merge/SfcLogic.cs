@@ -146,8 +146,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 		{
 			// A missing target on both sides gives two null ids, which count as equal, so nothing
 			// is set.
-			DomainMergeId sourceId = source.GetLinkedObject( 63502 )?.GetMergeId();
-			DomainMergeId destinationId = destination.GetLinkedObject( 63502 )?.GetMergeId();
+			DomainMergeId sourceId = source.GetLinkedObject( DomainObjectIds.Jump.Relations.TargetStep )?.GetMergeId();
+			DomainMergeId destinationId = destination.GetLinkedObject( DomainObjectIds.Jump.Relations.TargetStep )?.GetMergeId();
 
 			if (!Object.Equals( sourceId, destinationId ))
 			{
@@ -193,7 +193,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			MergeController.Phase phase = MergeController.Phase.LocalReference;
 
 			// Check whether there are pending changes in the referenced program; if so then the assignment has to be created in the casciade execution.
-			ICoreObject topProgram = GetReferencedTopProgram( source, 30503 ) ?? GetReferencedTopProgram( source, 30504 );
+			ICoreObject topProgram = GetReferencedTopProgram( source, DomainObjectIds.IOAssignment.Relations.SourceExpression ) ?? GetReferencedTopProgram( source, DomainObjectIds.IOAssignment.Relations.SinkExpression );
 
 			if ((topProgram != null) && m_Controller.HasPendingMerge( topProgram ))
 				phase = MergeController.Phase.Consolidation;
@@ -211,7 +211,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private.Merge
 			DomainObject hardRef = assignment.GetLinkedObject( relationId );
 			if (hardRef is HardReference)
 			{
-				hardRef = hardRef.GetLinkedObject( 47501 );
+				hardRef = hardRef.GetLinkedObject( DomainObjectIds.HardReference.Relations.TargetExpression );
 				return ProgramLogic.GetTopProgram( hardRef );
 			}
 
