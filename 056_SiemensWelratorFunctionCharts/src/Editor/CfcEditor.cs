@@ -3027,7 +3027,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                // The partitions are the linked children of the current partition's parent. Changes
                // to that collection also refresh the caption.
                var parent = m_CurrentPartition.GetParent();
-               m_AllPartitions = parent.GetLinkedObjects( 10505,
+               m_AllPartitions = parent.GetLinkedObjects( DomainObjectIds.Cfc.Relations.Partitions,
                   DomainCollectionKind.LinkedChildObjects );
                m_AllPartitions.CollectionChangedEvent += CurrentPartition_ObjectChangedEvent;
             }

@@ -999,7 +999,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 
             // Create the axes
             IDomainObject domainElement = Tools.MapToDomainObject(m_Payload);
-            m_DynamicCollectionAxis = (domainElement != null) ? domainElement.GetLinkedObjects(73501, DomainCollectionKind.Deduplicate) : null;
+            m_DynamicCollectionAxis = (domainElement != null) ? domainElement.GetLinkedObjects(DomainObjectIds.TrendView.Relations.Axes, DomainCollectionKind.Deduplicate) : null;
             // Items are created in collection order, so index i in m_AxisList matches index i of
             // the collection.
             for (int i=0; m_DynamicCollectionAxis != null && i < m_DynamicCollectionAxis.Count; ++i)

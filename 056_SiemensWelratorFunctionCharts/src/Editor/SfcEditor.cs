@@ -940,14 +940,14 @@ namespace Siemens.Welrator.FunctionCharts.Editor
 			// passes m_Sfc.CurrentSequencer.
 			ELSequencer logic = command.CommandObjects[0] as ELSequencer;
 			CommonGlobals.FontInformation fontInfo = SfcGlobals.GetCommentFont();
-			ObjectParams objectParams = new ObjectParams(35);
-			objectParams.SetAttribute(18, location);
-			objectParams.SetAttribute(19, size);
-			objectParams.SetAttribute(35004, Color.LightYellow.ToArgb());
-			objectParams.SetAttribute(35003, Color.Black.ToArgb());
-			objectParams.SetAttribute(35007, StringAlignment.Center);
-			objectParams.SetAttribute(35001, fontInfo.Name);
-			objectParams.SetAttribute(35002, (int)fontInfo.Size);
+			ObjectParams objectParams = new ObjectParams(DomainObjectIds.TextBlock.Type);
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.Location, location);
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.Size, size);
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.BackColor, Color.LightYellow.ToArgb());
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.TextColor, Color.Black.ToArgb());
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.Alignment, StringAlignment.Center);
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.Font, fontInfo.Name);
+			objectParams.SetAttribute(DomainObjectIds.TextBlock.Attributes.FontSize, (int)fontInfo.Size);
 			ICreationResult result = logic.DomainObject.CreateChild(objectParams);
 
 			// A failed creation is reported as ExecutionFailed, unlike the Failed returned for a

@@ -78,7 +78,7 @@ namespace Siemens.Welrator.FunctionCharts.EditorLogic
 
             // The linked collection is disposed once its items are wrapped. A null result leaves
             // the list empty. Sequencers keep the order in which the collection returns them.
-            using (var seqs = Sfc.GetLinkedObjects(11501))
+            using (var seqs = Sfc.GetLinkedObjects(DomainObjectIds.Sfc.Relations.Sequencers))
             {
                 if (seqs != null)
                 {
