@@ -413,11 +413,11 @@ namespace Siemens.Automation.AutomationInterface
         /// </summary>
         protected override ResultCode AddChildren(IAutomationEnvironment environment, AutomationObjectSmartPointer parent)
         {
-            IAutomationObjectService randomService;
+            IAutomationObjectService objectService;
             ServiceProvider provider = new ServiceProvider();
 
-            randomService = provider.GetService(typeof(IAutomationObjectService)) as IAutomationObjectService;
-            if (randomService == null)
+            objectService = provider.GetService(typeof(IAutomationObjectService)) as IAutomationObjectService;
+            if (objectService == null)
             {
                 return ResultCode.FAILED;
             }
@@ -435,13 +435,13 @@ namespace Siemens.Automation.AutomationInterface
             }
 
             bool creationReported;
-            result = randomService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, parent, out creationReported);
+            result = objectService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, parent, out creationReported);
             if (result != ResultCode.SUCCEEDED)
             {
                 return result;
             }
 
-            return AddObjectTreeElements(buildObj, randomService, environment, m_Handle);
+            return AddObjectTreeElements(buildObj, objectService, environment, m_Handle);
         }
 
         /// <summary>
@@ -449,17 +449,17 @@ namespace Siemens.Automation.AutomationInterface
         /// </summary>
         protected override ResultCode AddThisObject(IAutomationEnvironment environment, AutomationObjectSmartPointer handle)
         {
-            IAutomationObjectService randomService;
+            IAutomationObjectService objectService;
             ServiceProvider provider = new ServiceProvider();
 
-            randomService = provider.GetService(typeof(IAutomationObjectService)) as IAutomationObjectService;
-            if (randomService == null)
+            objectService = provider.GetService(typeof(IAutomationObjectService)) as IAutomationObjectService;
+            if (objectService == null)
             {
                 return ResultCode.FAILED;
             }
 
             bool creationReported;
-            ResultCode result = randomService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, handle, out creationReported);
+            ResultCode result = objectService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, handle, out creationReported);
             return result;
         }
 

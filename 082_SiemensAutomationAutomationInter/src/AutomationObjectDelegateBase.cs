@@ -212,7 +212,7 @@ namespace Siemens.Automation.AutomationInterface
 
             // now evaluate each IdentificationItem of the AdapterType
             int id;
-            string strArg1;
+            string identifierPart;
             if (m_AdapterType == null)
                 return ResultCode.ERROR;
             foreach (AdapterInformation.IdentificationItem item in m_AdapterType.Identification.Identifiers)
@@ -227,9 +227,9 @@ namespace Siemens.Automation.AutomationInterface
                         id = System.Convert.ToInt32(item.Value);
                         if (id == 1)
                         {
-                            if (master.GetObjectName(environment, out strArg1) != ResultCode.SUCCESS)
+                            if (master.GetObjectName(environment, out identifierPart) != ResultCode.SUCCESS)
                                 return ResultCode.ERROR;
-                            identifier = identifier + strArg1;
+                            identifier = identifier + identifierPart;
                             rc = ResultCode.SUCCESS;
                         }
                         else
@@ -238,9 +238,9 @@ namespace Siemens.Automation.AutomationInterface
                             {
                                 if (attribute.Id == id)
                                 {
-                                    if (master.GetAttribute(environment, attribute.Name, out strArg1) != ResultCode.SUCCESS)
+                                    if (master.GetAttribute(environment, attribute.Name, out identifierPart) != ResultCode.SUCCESS)
                                         return ResultCode.ERROR;
-                                    identifier = identifier + strArg1;
+                                    identifier = identifier + identifierPart;
                                     rc = ResultCode.SUCCESS;
                                     break;
                                 }
@@ -250,10 +250,10 @@ namespace Siemens.Automation.AutomationInterface
                     case AdapterInformation.IdentifierType.AttributeName:
                         // A value from GetSpecialAttribute that is empty aborts with ERROR. For
                         // the other item kinds an empty value is simply appended.
-                        strArg1 = GetSpecialAttribute(environment, master, item.Value).ToString();
-                        if (strArg1.Length == 0)
+                        identifierPart = GetSpecialAttribute(environment, master, item.Value).ToString();
+                        if (identifierPart.Length == 0)
                             return ResultCode.ERROR;
-                        identifier = identifier + strArg1;
+                        identifier = identifier + identifierPart;
                         rc = ResultCode.SUCCESS;
                         break;
                     case AdapterInformation.IdentifierType.LinkedObjectName:
@@ -265,9 +265,9 @@ namespace Siemens.Automation.AutomationInterface
                             if (relation.RelationId == id)
                             {
                                 bool isWellKnown;
-                                if (master.GetRelation(environment, relation.Name, out isWellKnown, out strArg1) != ResultCode.SUCCESS)
+                                if (master.GetRelation(environment, relation.Name, out isWellKnown, out identifierPart) != ResultCode.SUCCESS)
                                     return ResultCode.ERROR;
-                                identifier = identifier + strArg1;
+                                identifier = identifier + identifierPart;
                                 rc = ResultCode.SUCCESS;
 
                                 break;

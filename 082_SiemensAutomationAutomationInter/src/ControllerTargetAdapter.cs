@@ -28,11 +28,11 @@ namespace Siemens.Automation.AutomationInterface
       bool doWrite;
       // This node is added to the working context before any child is looked up. If that fails,
       // the service's result code is returned as is.
-      ResultCode resultCode2 = service.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, this.m_Handle, parent, out doWrite);
-      if (resultCode2 != ResultCode.OK)
-        return resultCode2;
-      ObjectTreeElement childTreeElement1 = new ObjectTreeElement();
-      childTreeElement1.SetHandle(this.m_Handle);
+      ResultCode appendResult = service.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, this.m_Handle, parent, out doWrite);
+      if (appendResult != ResultCode.OK)
+        return appendResult;
+      ObjectTreeElement chartsElement = new ObjectTreeElement();
+      chartsElement.SetHandle(this.m_Handle);
       using (ICoreObjectCollection linkedObjects = this.CoreObject.GetLinkedObjects((RelationId) FolderParentData.Folders.Id))
       {
         // If there are no linked folders, or none has the expected name, the node is still added,
@@ -45,24 +45,24 @@ namespace Siemens.Automation.AutomationInterface
             // match.
             if ((coreObject.GetAttributeSet(typeof (ICoreAttributes)) as ICoreAttributes).Name == "FunctionChartsFolder")
             {
-              ObjectTreeElement childTreeElement2 = new ObjectTreeElement(childTreeElement1);
+              ObjectTreeElement folderElement = new ObjectTreeElement(chartsElement);
               // The folder's pointer uses this node's handle as its parent. That lets the folder's
               // tree be built before its children are moved here.
-              AutomationObjectSmartPointer belongingObjectHandle = this.m_ProjectManager.ContextObjects.CreateSmartPointer((object) coreObject, "FolderData", "", childTreeElement1.Handle, this.m_ProjectHandle);
-              childTreeElement2.SetHandle(belongingObjectHandle);
-              ResultCode resultCode3 = childTreeElement2.CreateObjectTree(childTreeElement2, coreObject, "FolderData", "", this.m_ProjectManager, this.m_ProjectHandle);
-              if (resultCode3 != ResultCode.OK)
-                return resultCode3;
+              AutomationObjectSmartPointer belongingObjectHandle = this.m_ProjectManager.ContextObjects.CreateSmartPointer((object) coreObject, "FolderData", "", chartsElement.Handle, this.m_ProjectHandle);
+              folderElement.SetHandle(belongingObjectHandle);
+              ResultCode folderTreeResult = folderElement.CreateObjectTree(folderElement, coreObject, "FolderData", "", this.m_ProjectManager, this.m_ProjectHandle);
+              if (folderTreeResult != ResultCode.OK)
+                return folderTreeResult;
               // The children are re-parented onto this node, and the folder element itself is
               // dropped.
-              foreach (ObjectTreeElement child in childTreeElement2.Children)
-                childTreeElement1.AddChild(child);
+              foreach (ObjectTreeElement child in folderElement.Children)
+                chartsElement.AddChild(child);
               break;
             }
           }
         }
       }
-      return this.AddObjectTreeElements(childTreeElement1, service, environment, this.m_Handle);
+      return this.AddObjectTreeElements(chartsElement, service, environment, this.m_Handle);
     }
     public override ResultCode GetObjectName(
       IAutomationEnvironment environment,

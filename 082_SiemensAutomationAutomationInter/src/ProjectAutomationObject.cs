@@ -21,13 +21,13 @@ namespace Siemens.Automation.AutomationInterface
       childTreeElement.SetHandle(this.m_Handle);
       // The child tree is built before this object is added to the working context. If building
       // fails, nothing has been added yet.
-      ResultCode resultCode2 = childTreeElement.CreateObjectTree(this.CoreObject, this.m_AdapterType.Name, this.m_AdapterType.SpecializedType, this.m_ProjectManager, this.m_ProjectHandle);
-      if (resultCode2 != ResultCode.OK)
-        return resultCode2;
+      ResultCode treeResult = childTreeElement.CreateObjectTree(this.CoreObject, this.m_AdapterType.Name, this.m_AdapterType.SpecializedType, this.m_ProjectManager, this.m_ProjectHandle);
+      if (treeResult != ResultCode.OK)
+        return treeResult;
       bool doWrite;
-      ResultCode resultCode3 = service.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, this.m_Handle, parent, out doWrite);
-      if (resultCode3 != ResultCode.OK)
-        return resultCode3;
+      ResultCode appendResult = service.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, this.m_Handle, parent, out doWrite);
+      if (appendResult != ResultCode.OK)
+        return appendResult;
       return this.AddObjectTreeElements(childTreeElement, service, environment, this.m_Handle);
     }
     /// <summary>

@@ -565,14 +565,14 @@ namespace Siemens.Automation.AutomationInterface
             }
 
             Project newProject = new Project(path, coid, m_TiaProjectManager);
-            ProjectHandle retVal2;
+            ProjectHandle newHandle;
             // The handle is the index the project gets when appended. If the Project constructor
             // throws, nothing is added.
-            retVal2.Handle = m_Projects.Count;
-            retVal2.Valid = true;
+            newHandle.Handle = m_Projects.Count;
+            newHandle.Valid = true;
             m_Projects.Add(newProject);
 
-            return retVal2;
+            return newHandle;
         }
 
         /// <summary>

@@ -49,17 +49,17 @@ namespace Siemens.Automation.AutomationInterface
       // If there is no valid target system, nothing is created and the caller only gets false.
       if (validTargets.Count < 1)
         return false;
-      ITargetMeta target1 = validTargets[0];
+      ITargetMeta targetSystem = validTargets[0];
       IFunctionChartsFrame functionChartsFrame = Tools.LoadFunctionChartsFrame(workingContext);
       // Creation is checked first with DiscreteCheck. The actual creation then passes no
       // parameters. Any failed result returns false and leaves the resource null.
-      ICreationResult creationResult = functionChartsFrame.CanCreateResource((object) target, target1.Name, (ObjectParams) new ResourceParams() { DiscreteCheck = true });
+      ICreationResult creationResult = functionChartsFrame.CanCreateResource((object) target, targetSystem.Name, (ObjectParams) new ResourceParams() { DiscreteCheck = true });
       if (!creationResult.IsOK)
         return false;
-      ICreationResult resource1 = functionChartsFrame.CreateResource((object) target, target1.Name, ((ObjectParams) null));
-      if (!resource1.IsOK)
+      ICreationResult resourceResult = functionChartsFrame.CreateResource((object) target, targetSystem.Name, ((ObjectParams) null));
+      if (!resourceResult.IsOK)
         return false;
-      resource = resource1.Object;
+      resource = resourceResult.Object;
       return true;
     }
   }
