@@ -1622,13 +1622,13 @@ namespace Siemens.Automation.AutomationInterface
                                         // type's attribute name. Empty values are neither written
                                         // nor counted, so they stay unconsumed and are offered to
                                         // the invisible children.
-                                        if (attr.Name == ((DomainIdInfo)domIdInfo).Name && attr.Value.Length > 0)
+                                        if (attr.Name == domIdInfo.Name && attr.Value.Length > 0)
                                         {
                                             // An unchanged value adds no entry but still counts as
                                             // consumed.
-                                            if (MustAttributeValueBeSet(domObj, ((DomainIdInfo)domIdInfo).Id, attr.Value))
+                                            if (MustAttributeValueBeSet(domObj, domIdInfo.Id, attr.Value))
                                             {
-                                                object returnValue = ConvertValue(((DomainIdInfo)domIdInfo).Id, domIdInfo.Type, attr.Value);
+                                                object returnValue = ConvertValue(domIdInfo.Id, domIdInfo.Type, attr.Value);
                                                 // If a value cannot be converted, a warning is
                                                 // logged and collection stops with NoError. Entries
                                                 // collected so far stay in the dictionary, and later
@@ -1642,7 +1642,7 @@ namespace Siemens.Automation.AutomationInterface
                                                 // If the same name arrives twice with a value that
                                                 // differs from the stored one, Dictionary.Add throws
                                                 // ArgumentException.
-                                                domainAttributes.Add(((DomainIdInfo)domIdInfo).Id, returnValue);
+                                                domainAttributes.Add(domIdInfo.Id, returnValue);
                                             }
                                             attrsSet++;
 
@@ -1687,7 +1687,7 @@ namespace Siemens.Automation.AutomationInterface
                         {
                             foreach (DomainAttributeInfo domIdInfo in attrInfos)
                             {
-                                if (attr.name == ((DomainIdInfo)domIdInfo).Name)
+                                if (attr.name == domIdInfo.Name)
                                 {
                                     Dictionary<System.Globalization.CultureInfo, string> attribute = new Dictionary<System.Globalization.CultureInfo, string>();
                                     foreach (CultureDependentAttributeValue value in attr.values)
@@ -1700,7 +1700,7 @@ namespace Siemens.Automation.AutomationInterface
                                             attribute.Add(value.cultureinfo, value.value);
                                         }
                                     }
-                                    domainAttributes.Add(((DomainIdInfo)domIdInfo).Id, attribute);
+                                    domainAttributes.Add(domIdInfo.Id, attribute);
                                     mlAttrsSet++;
 
                                     break;

@@ -48,7 +48,7 @@ namespace Siemens.Automation.AutomationInterface
               ObjectTreeElement folderElement = new ObjectTreeElement(chartsElement);
               // The folder's pointer uses this node's handle as its parent. That lets the folder's
               // tree be built before its children are moved here.
-              AutomationObjectSmartPointer belongingObjectHandle = this.m_ProjectManager.ContextObjects.CreateSmartPointer((object) coreObject, "FolderData", "", chartsElement.Handle, this.m_ProjectHandle);
+              AutomationObjectSmartPointer belongingObjectHandle = this.m_ProjectManager.ContextObjects.CreateSmartPointer(coreObject, "FolderData", "", chartsElement.Handle, this.m_ProjectHandle);
               folderElement.SetHandle(belongingObjectHandle);
               ResultCode folderTreeResult = folderElement.CreateObjectTree(folderElement, coreObject, "FolderData", "", this.m_ProjectManager, this.m_ProjectHandle);
               if (folderTreeResult != ResultCode.OK)
@@ -90,8 +90,8 @@ namespace Siemens.Automation.AutomationInterface
       out IList<MultilingualObjectAttribute> multiLingualAttributes)
     {
       // Both lists are always non-null. When the name is suppressed, both come back empty.
-      attributes = (IList<ObjectAttribute>) new List<ObjectAttribute>();
-      multiLingualAttributes = (IList<MultilingualObjectAttribute>) new List<MultilingualObjectAttribute>();
+      attributes = new List<ObjectAttribute>();
+      multiLingualAttributes = new List<MultilingualObjectAttribute>();
       if (!suppressNameAttribute)
       {
         ObjectAttribute objectAttribute = default (ObjectAttribute);

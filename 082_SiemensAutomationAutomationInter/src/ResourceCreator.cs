@@ -43,7 +43,7 @@ namespace Siemens.Automation.AutomationInterface
     }
     private bool CreateResource(ICoreObject target, out object resource)
     {
-      resource = (object) null;
+      resource = null;
       Siemens.Automation.Basics.IWorkingContext workingContext = Tools.GetWorkingContext(target);
       IList<ITargetMeta> validTargets = Tools.LoadTargetBroker(workingContext).DetermineValidTargetSystems(target);
       // If there is no valid target system, nothing is created and the caller only gets false.
@@ -53,10 +53,10 @@ namespace Siemens.Automation.AutomationInterface
       IFunctionChartsFrame functionChartsFrame = Tools.LoadFunctionChartsFrame(workingContext);
       // Creation is checked first with DiscreteCheck. The actual creation then passes no
       // parameters. Any failed result returns false and leaves the resource null.
-      ICreationResult creationResult = functionChartsFrame.CanCreateResource((object) target, targetSystem.Name, (ObjectParams) new ResourceParams() { DiscreteCheck = true });
+      ICreationResult creationResult = functionChartsFrame.CanCreateResource(target, targetSystem.Name, new ResourceParams() { DiscreteCheck = true });
       if (!creationResult.IsOK)
         return false;
-      ICreationResult resourceResult = functionChartsFrame.CreateResource((object) target, targetSystem.Name, ((ObjectParams) null));
+      ICreationResult resourceResult = functionChartsFrame.CreateResource(target, targetSystem.Name, null);
       if (!resourceResult.IsOK)
         return false;
       resource = resourceResult.Object;
