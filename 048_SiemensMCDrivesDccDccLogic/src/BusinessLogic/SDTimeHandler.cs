@@ -97,7 +97,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             string[] newRsGeneralMinMaxValues = new[] { DataTypeHelper.GetSdTimeCfcString(newMinimumValue), DataTypeHelper.GetSdTimeCfcString(newMaximumValue) };
             // Add throws if the dictionary already holds this key.
-            iecAttributes.Add((int)DomainObjectIds.Common.Attributes.DataTypeSubrange, newRsGeneralMinMaxValues);
+            iecAttributes.Add(DomainObjectIds.Common.Attributes.DataTypeSubrange, newRsGeneralMinMaxValues);
         }
     }
 }

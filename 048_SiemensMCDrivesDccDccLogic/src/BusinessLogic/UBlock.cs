@@ -406,7 +406,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return FunctionBlockInvocation.EnumerateLinkedObjects((int)DomainObjectIds.FbInvocation.Relations.AssociatedTasks);
+                return FunctionBlockInvocation.EnumerateLinkedObjects(DomainObjectIds.FbInvocation.Relations.AssociatedTasks);
             }
         }
 

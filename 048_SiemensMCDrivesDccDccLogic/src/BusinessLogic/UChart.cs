@@ -58,13 +58,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         [PropertyGridAccessibility(false)]
         public bool HasChartId => GetRootChartId() != null;
 
-        public bool Protected => Convert.ToBoolean(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.ReadOnly));
+        public bool Protected => Convert.ToBoolean(Program.GetAttribute(DomainObjectIds.Program.Attributes.ReadOnly));
 
         public bool IsChartKnowHowProtected => CoreAttributeSet.Protection != ProtectionMode.KnowHowProtectionOff;
 
-        public string Optimization => Convert.ToString(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.Optimizable));
+        public string Optimization => Convert.ToString(Program.GetAttribute(DomainObjectIds.Program.Attributes.Optimizable));
 
-        public PageSize PageSize => (PageSize)CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.PageSize);
+        public PageSize PageSize => (PageSize)CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.PageSize);
 
         public IEnumerable<UChartPartition> ChartPartitions
         {
@@ -88,14 +88,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 if (IsRootChart) return 0;
-                return Convert.ToByte(ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.PartitionId));
+                return Convert.ToByte(ChartStatement.GetAttribute(DomainObjectIds.ProgramInclusion.Attributes.PartitionId));
             }
 
             set
             {
                 if (IsRootChart) return;
 
-                ChartStatement.SetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.PartitionId, value);
+                ChartStatement.SetAttribute(DomainObjectIds.ProgramInclusion.Attributes.PartitionId, value);
             }
         }
 
@@ -107,14 +107,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 if (IsRootChart) return new Point(0, 0);
-                    return (Point)ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Location);
+                    return (Point)ChartStatement.GetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Location);
             }
 
             set
             {
                 if (IsRootChart) return;
 
-                ChartStatement.SetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Location, value);
+                ChartStatement.SetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Location, value);
             }
         }
 
@@ -135,8 +135,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         }
         public Size Size
         {
-            get => (Size) ChartStatement.GetAttribute((int)DomainObjectIds.ProgramInclusion.Attributes.Size);
-            set => ChartStatement.SetAttribute((int) DomainObjectIds.ProgramInclusion.Attributes.Size, value);
+            get => (Size) ChartStatement.GetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Size);
+            set => ChartStatement.SetAttribute(DomainObjectIds.ProgramInclusion.Attributes.Size, value);
         }
 
         /// <summary>
@@ -145,29 +145,29 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public int Columns
         {
-            get => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.Columns));
+            get => Convert.ToInt32(CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.Columns));
             set
             {
-                IEsResult result = CfcBody.SetAttribute((int) DomainObjectIds.Cfc.Attributes.Columns, value);
+                IEsResult result = CfcBody.SetAttribute(DomainObjectIds.Cfc.Attributes.Columns, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
 
         public int Rows
         {
-            get => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.Rows));
+            get => Convert.ToInt32(CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.Rows));
             set
             {
-                IEsResult result = CfcBody.SetAttribute((int) DomainObjectIds.Cfc.Attributes.Rows, value);
+                IEsResult result = CfcBody.SetAttribute(DomainObjectIds.Cfc.Attributes.Rows, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
 
-        public MarginMode MarginMode => (MarginMode)CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginMode);
+        public MarginMode MarginMode => (MarginMode)CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.MarginMode);
 
-        public int MarginSize => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginSize));
+        public int MarginSize => Convert.ToInt32(CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.MarginSize));
 
-        public int MarginLines => Convert.ToInt32(CfcBody.GetAttribute((int)DomainObjectIds.Cfc.Attributes.MarginLines));
+        public int MarginLines => Convert.ToInt32(CfcBody.GetAttribute(DomainObjectIds.Cfc.Attributes.MarginLines));
 
         /// <summary>
         /// 16-Bit Id - Consists of the ROOT CHART-ID(most significant Byte / Upper Nibble)
@@ -200,7 +200,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IEsResult result = UStatement.ValidateName(value);
 
-                if (result.IsOK) result = m_Program.SetAttribute((int) DomainObjectIds.Program.Attributes.Name, value);
+                if (result.IsOK) result = m_Program.SetAttribute(DomainObjectIds.Program.Attributes.Name, value);
                 if (!result.IsOK) throw new FailedResultException(result);
             }
         }
@@ -216,7 +216,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IDomainObject resourceObject = m_Program.GetParent();
 
-                while (resourceObject != null && !resourceObject.GetObjectType().IsTypeOf((int) DomainObjectIds.Resource.Type))
+                while (resourceObject != null && !resourceObject.GetObjectType().IsTypeOf(DomainObjectIds.Resource.Type))
                 {
                     resourceObject = resourceObject.GetParent();
                 }
@@ -247,13 +247,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         
         public Boolean IsRootChart { get; private set; }
 
-        public IDomainObject ExternalVarDeclaration => m_Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.ExternalVarDeclaration);
+        public IDomainObject ExternalVarDeclaration => m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.ExternalVarDeclaration);
 
         public IDomainObject ChartInterfacesDeclaration
         {
             get
             {
-                return m_Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.IOVarDeclaration);
+                return m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.IOVarDeclaration);
             }
         }
 
@@ -261,14 +261,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                foreach (IDomainObject chartInterfaceDo in ChartInterfacesDeclaration.EnumerateLinkedObjects((int) DomainObjectIds.IOVarDeclaration.Relations.IOVariables))
+                foreach (IDomainObject chartInterfaceDo in ChartInterfacesDeclaration.EnumerateLinkedObjects(DomainObjectIds.IOVarDeclaration.Relations.IOVariables))
                 {
                     yield return new UChartInterface(chartInterfaceDo);
                 }
             }
         }
 
-        public IDomainObject DefaultRuntimeGroup => Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.AssociatedTask);
+        public IDomainObject DefaultRuntimeGroup => Program.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedTask);
 
         /// <summary>
         /// Stored on this chart's own program, unlike ParameterGuid. Guid.Parse throws when the
@@ -276,11 +276,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public Guid ChartGuid
         {
-            get => Guid.Parse((string) m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid"));
-            set => m_Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("DriveObjectDccPartGuid", value.ToString());
+            get => Guid.Parse((string) m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid"));
+            set => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("DriveObjectDccPartGuid", value.ToString());
         }
 
-        public Boolean IsDcc => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid") != null;
+        public Boolean IsDcc => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("DriveObjectDccPartGuid") != null;
 
         /// <summary>
         /// Always stored on the root chart, so all charts of one tree share it. A missing or
@@ -290,7 +290,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var parameterGuidString = URootChart.Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ParameterGuid") as string;
+                var parameterGuidString = URootChart.Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ParameterGuid") as string;
                 Guid parameterGuid;
                 if (!string.IsNullOrEmpty(parameterGuidString) && Guid.TryParse(parameterGuidString, out parameterGuid))
                 {
@@ -302,27 +302,27 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 }
             }
 
-            private set => URootChart.Program.GetCustomAttributeSet((int)DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ParameterGuid", value.ToString());
+            private set => URootChart.Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ParameterGuid", value.ToString());
         }
         public byte[] BlockAddressArray
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("BlockAddressArray") as IBinaryData).ReadToArray();
-            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("BlockAddressArray", value);
+            get => (m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("BlockAddressArray") as IBinaryData).ReadToArray();
+            set => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("BlockAddressArray", value);
         }
 
         public UInt16? NextFreeBlockAddress
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (UInt16?)m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("NextFreeBlockAddress");
-            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("NextFreeBlockAddress", value);
+            get => (UInt16?)m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("NextFreeBlockAddress");
+            set => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("NextFreeBlockAddress", value);
         }
 
         public UInt16? LastFreeBlockAddress
         {
             // Note: Needs to use same attribute name otherwise dcc handling of older project may be broken
-            get => (UInt16?)m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("LastFreeBlockAddress");
-            set => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("LastFreeBlockAddress", value);
+            get => (UInt16?)m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("LastFreeBlockAddress");
+            set => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("LastFreeBlockAddress", value);
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public int LastOccupiedRunSequenceId => UBlocksInRunSequenceOrder.Count - 1;
 
-        public IDomainObject CfcBody => m_Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.Body);
+        public IDomainObject CfcBody => m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
 
         /// <summary>
         /// Names run from the outermost chart down to this one; the walk stops at the first parent
@@ -357,14 +357,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <summary>
         /// FunctionInvocation (=Blocks of chart)
         /// </summary>
-        public IEnumerable<IDomainObject> FbInvocations => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Statements, new TypeCondition((int) DomainObjectIds.FbInvocation.Type));
+        public IEnumerable<IDomainObject> FbInvocations => CfcBody.EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.Statements, new TypeCondition(DomainObjectIds.FbInvocation.Type));
 
-        public IEnumerable<IDomainObject> Statements => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Statements);
+        public IEnumerable<IDomainObject> Statements => CfcBody.EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.Statements);
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public IEnumerable<UStatement> UStatements => Statements.Select(statementDomainObject => new UStatement(statementDomainObject));
 
-        public IStatement ChartStatement => Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.AssociatedStatement) as IStatement;
+        public IStatement ChartStatement => Program.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedStatement) as IStatement;
 
         /// <summary>
         /// Blocks and sub-chart statements are collected in run order, mixed together. Visitors
@@ -428,16 +428,16 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 foreach (IDomainObject fbInvocation in FbInvocations)
                 {
-                    yield return new UBlock(fbInvocation.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable));
+                    yield return new UBlock(fbInvocation.GetLinkedObject(DomainObjectIds.FbInvocation.Relations.AssociatedVariable));
                 }
             }
         }
 
         public IEnumerable<IBlock> Blocks => UBlocks;
 
-        public IEnumerable<IDomainObject> SubPrograms => m_Program.EnumerateLinkedObjects((int) DomainObjectIds.Program.Relations.NestedPrograms);
+        public IEnumerable<IDomainObject> SubPrograms => m_Program.EnumerateLinkedObjects(DomainObjectIds.Program.Relations.NestedPrograms);
 
-        public IEnumerable<IDomainObject> TextBlocks => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.TextBlocks);
+        public IEnumerable<IDomainObject> TextBlocks => CfcBody.EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.TextBlocks);
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public IEnumerable<UTextBlock> UTextBlocks => TextBlocks.Select(tb => new UTextBlock(tb));
@@ -487,8 +487,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                var externalVarDecl = m_Program.GetLinkedObject((int)DomainObjectIds.Program.Relations.ExternalVarDeclaration);
-                foreach (var extVarDo in externalVarDecl.EnumerateLinkedObjects((int)DomainObjectIds.ExternalVarDeclaration.Relations.ExternalVariables))
+                var externalVarDecl = m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.ExternalVarDeclaration);
+                foreach (var extVarDo in externalVarDecl.EnumerateLinkedObjects(DomainObjectIds.ExternalVarDeclaration.Relations.ExternalVariables))
                 {
                     yield return new UExternalVariable(extVarDo);
                 }
@@ -518,26 +518,26 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         public bool IsCopying
         {
-            get => m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ChartIsCopying") as bool? == true;
+            get => m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).GetAttribute("ChartIsCopying") as bool? == true;
             set 
             {
                 bool? valueToSet = null;
                 if (value)
                     valueToSet = true;
-                m_Program.GetCustomAttributeSet((int) DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ChartIsCopying", valueToSet);
+                m_Program.GetCustomAttributeSet(DomainObjectIds.Program.AttributeSets.TargetAttributes).SetAttribute("ChartIsCopying", valueToSet);
             }
         }
 
-        public string Author => Program.GetAttribute((int) DomainObjectIds.Program.Attributes.Author).ToString();
+        public string Author => Program.GetAttribute(DomainObjectIds.Program.Attributes.Author).ToString();
 
-        public string Version => Convert.ToString(Program.GetAttribute((int)DomainObjectIds.Program.Attributes.Version));
+        public string Version => Convert.ToString(Program.GetAttribute(DomainObjectIds.Program.Attributes.Version));
 
         public string Comment
         {
-            get => Program.GetAttribute((int) DomainObjectIds.Program.Attributes.Comment).ToString();
+            get => Program.GetAttribute(DomainObjectIds.Program.Attributes.Comment).ToString();
             set
             {
-                var resultToComment = Program.SetAttribute((int) DomainObjectIds.Program.Attributes.Comment, value);
+                var resultToComment = Program.SetAttribute(DomainObjectIds.Program.Attributes.Comment, value);
                 if (!resultToComment.IsOK) throw new FailedResultException(resultToComment);
             }
         }
@@ -553,7 +553,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             {
                 IDomainObject prevChartDO = m_Program;
                 IDomainObject parentChartDO = prevChartDO.GetParent();
-                while (parentChartDO != null && !parentChartDO.GetObjectType().IsTypeOf((int)DomainObjectIds.Declarations.Type))
+                while (parentChartDO != null && !parentChartDO.GetObjectType().IsTypeOf(DomainObjectIds.Declarations.Type))
                 {
                     prevChartDO = parentChartDO;
                     parentChartDO = prevChartDO.GetParent();
@@ -632,7 +632,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             }
         }
 
-        private IEnumerable<IDomainObject> Partitions => CfcBody.EnumerateLinkedObjects((int) DomainObjectIds.Cfc.Relations.Partitions);
+        private IEnumerable<IDomainObject> Partitions => CfcBody.EnumerateLinkedObjects(DomainObjectIds.Cfc.Relations.Partitions);
 
         /// <summary>
         /// IsRootChart is worked out once here, from whether the parent is a ChartFolder, and is
@@ -645,7 +645,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             m_CoreAttributeSet = null;
 
             var potentialResource = m_Program.GetParent();
-            this.IsRootChart = potentialResource != null && potentialResource.GetObjectType().IsTypeOf((int) DomainObjectIds.Declarations.Type);
+            this.IsRootChart = potentialResource != null && potentialResource.GetObjectType().IsTypeOf(DomainObjectIds.Declarations.Type);
         }
 
         /// <summary>
@@ -724,7 +724,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // The name is read before the lookup-and-delete below, so the DCC part deletion
             // receives the name from before that child was removed.
             string chartName = Name;
-            ResourceObject.LookupChild(new[] { (int)DomainObjectIds.Task.Type }, Name).Delete();
+            ResourceObject.LookupChild(new[] { DomainObjectIds.Task.Type }, Name).Delete();
 
             //Deletes Dcc Part
             DeleteDriveObjectDccPartExecutor.DeleteDriveObjectChartPart(workingContext, DriveObject, chartName, true);
@@ -774,7 +774,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             var defaultRuntimeGroupDo = DefaultRuntimeGroup;
             // The default runtime group takes the program's new name so both stay equal. OnCreate
             // named it after the root chart, and this code path is reached only for root charts.
-            defaultRuntimeGroupDo.SetAttribute((int) DomainObjectIds.Program.Attributes.Name, m_Program.Name);
+            defaultRuntimeGroupDo.SetAttribute(DomainObjectIds.Program.Attributes.Name, m_Program.Name);
 
             var timeSlices = RtgTimeSliceSettings.GetOrCreate(DriveObject.CoreObject, workingContext);
             timeSlices.OnChartRenamed(m_Program);
@@ -812,13 +812,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             var tasks = new List<TaskDisplayItem>();
 
-            IDomainObject defaultRuntimeGroup = Program.GetLinkedObject((int) DomainObjectIds.Program.Relations.AssociatedTask);
+            IDomainObject defaultRuntimeGroup = Program.GetLinkedObject(DomainObjectIds.Program.Relations.AssociatedTask);
             if (defaultRuntimeGroup != null)
             {
                 tasks.Add(new TaskDisplayItem(defaultRuntimeGroup.Name, new MultiLanguageString("RuntimeGroup")));
             }
 
-            foreach (IDomainObject extraRunTimeGroup in Program.EnumerateLinkedObjects((int) DomainObjectIds.Program.Relations.AdditionalTasks))
+            foreach (IDomainObject extraRunTimeGroup in Program.EnumerateLinkedObjects(DomainObjectIds.Program.Relations.AdditionalTasks))
             {
                 if (defaultRuntimeGroup != null && defaultRuntimeGroup.Name == extraRunTimeGroup.Name)
                     continue;
@@ -862,7 +862,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             foreach (IDomainObject fbi in FbInvocations)
             {
-                IDomainObject uFb = fbi.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
+                IDomainObject uFb = fbi.GetLinkedObject(DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
                 if (uFb.Name.ToUpper(DccConstants.DccCultureInfo).Equals(blockName.ToUpper(DccConstants.DccCultureInfo)))
                     return uFb;
             }
@@ -899,8 +899,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         public IDomainObject GetChartInterfaceByName(string name)
         {
-            Condition nameCondition = new ValueCondition((int)DomainObjectIds.Program.Attributes.Name, Comparison.ALWAYS, name);
-            return ChartInterfacesDeclaration.GetFirstLinkedObject((int)DomainObjectIds.IOVarDeclaration.Relations.IOVariables, nameCondition);
+            Condition nameCondition = new ValueCondition(DomainObjectIds.Program.Attributes.Name, Comparison.ALWAYS, name);
+            return ChartInterfacesDeclaration.GetFirstLinkedObject(DomainObjectIds.IOVarDeclaration.Relations.IOVariables, nameCondition);
         }
 
         /// <summary>
@@ -984,12 +984,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (parent == null)
                 return null;
 
-            var programParams = new OrganizationUnitParams((int)DomainObjectIds.Program.Type);
-            programParams[(int)DomainObjectIds.Program.Attributes.Name] = name;
-            programParams[(int)DomainObjectIds.Program.Attributes.Comment] = comment;
-            programParams[(int)DomainObjectIds.Program.Attributes.Author] = author;
-            programParams[(int)DomainObjectIds.Program.Attributes.Version] = version;
-            programParams.Body = new ObjectParams((int)DomainObjectIds.Cfc.Type);
+            var programParams = new OrganizationUnitParams(DomainObjectIds.Program.Type);
+            programParams[DomainObjectIds.Program.Attributes.Name] = name;
+            programParams[DomainObjectIds.Program.Attributes.Comment] = comment;
+            programParams[DomainObjectIds.Program.Attributes.Author] = author;
+            programParams[DomainObjectIds.Program.Attributes.Version] = version;
+            programParams.Body = new ObjectParams(DomainObjectIds.Cfc.Type);
 
 
             if (folder != null)
@@ -1086,7 +1086,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             ICreationResult uBlockRr = UBlock.CreateBlock(this, blockType, libraryName);
             if (!uBlockRr.IsOK) return uBlockRr;
 
-            IDomainObject blockDo = uBlockRr.Object.GetLinkedObject((int) DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
+            IDomainObject blockDo = uBlockRr.Object.GetLinkedObject(DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
             block = new UBlock(blockDo);
 
             return uBlockRr;
@@ -1151,7 +1151,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         internal static bool IsChart(IDomainObject domainObject)
         {
-            return domainObject.GetObjectType().Id == (int) DomainObjectIds.Program.Type;
+            return domainObject.GetObjectType().Id == DomainObjectIds.Program.Type;
         }
 
         #endregion
@@ -1167,7 +1167,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             var librariesInfo = new Dictionary<Guid, DccOaApplicationDescriptor>();
             foreach (var statement in RecursiveAllStatementsInRunSequenceOrder)
             {
-                if (statement.GetObjectType().Id != (int)DomainObjectIds.FbInvocation.Type)
+                if (statement.GetObjectType().Id != DomainObjectIds.FbInvocation.Type)
                     continue;
 
                 var library = new UStatement(statement).UBlock.GetLibrary();

@@ -182,7 +182,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             get
             {
                 return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
-                    new TypeCondition((int)DomainObjectIds.FunctionBlock.Type));
+                    new TypeCondition(DomainObjectIds.FunctionBlock.Type));
             }
         }
 
@@ -194,7 +194,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UBlockType GetBlockTypeOfName(string name)
         {
             // Matches only objects of type FunctionBlock with exactly this name.
-            IDomainObject functionBlock = Declarations.LookupChild(new int[] { (int)DomainObjectIds.FunctionBlock.Type }, name);
+            IDomainObject functionBlock = Declarations.LookupChild(new int[] { DomainObjectIds.FunctionBlock.Type }, name);
             return functionBlock != null ? new UBlockType(functionBlock) : null;
         }
 
@@ -340,7 +340,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UChartContainer(IDomainObject chartContainer)
         {
             // A null argument also raises ArgumentException, not ArgumentNullException.
-            if (chartContainer == null || chartContainer.GetObjectType().Id != (int)DomainObjectIds.Resource.Type)
+            if (chartContainer == null || chartContainer.GetObjectType().Id != DomainObjectIds.Resource.Type)
                 throw new ArgumentException("ChartContainer must be a Resource object!");
 
             m_Resource = chartContainer;
@@ -359,7 +359,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             // Returns the object itself if it is already a Resource; otherwise it returns the
             // nearest Resource ancestor. It throws when the root is reached without one.
-            while (anyDomainObject.GetObjectType().Id != (int)DomainObjectIds.Resource.Type)
+            while (anyDomainObject.GetObjectType().Id != DomainObjectIds.Resource.Type)
             {
                 anyDomainObject = anyDomainObject.GetParent();
                 if (anyDomainObject == null)
@@ -379,7 +379,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // check.
             Condition filter = BuildValueCondition(typeNames);
             return Declarations.EnumerateLinkedObjects(DomainObjectIds.Declarations.Relations.OrganizationUnits,
-                    new AndCondition(new TypeCondition((int)DomainObjectIds.FunctionBlock.Type), filter))
+                    new AndCondition(new TypeCondition(DomainObjectIds.FunctionBlock.Type), filter))
                 .Select(functionBlockDomainObject => new UBlockType(functionBlockDomainObject));
         }
 
@@ -577,7 +577,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         #region Internal Support Members
         internal static bool IsChartContainer( IDomainObject domainObject)
         {
-            return domainObject.IsTypeOf((int)DomainObjectIds.Resource.Type);
+            return domainObject.IsTypeOf(DomainObjectIds.Resource.Type);
         }
 
         internal void ApplyNVRamWorkaround(
@@ -618,12 +618,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // Build up a condition consisting of multiple conditions connected by an or operator.
             foreach (string typeName in typeNames)
             {
-                ValueCondition valueCondition2 = new ValueCondition((int)DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
+                ValueCondition valueCondition2 = new ValueCondition(DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
 
                 // First condition.
                 if (valueCondition == null)
                 {
-                    valueCondition = new ValueCondition((int)DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
+                    valueCondition = new ValueCondition(DomainObjectIds.Common.Attributes.Name, Comparison.Equal, typeName);
                 }
                 else
                 {

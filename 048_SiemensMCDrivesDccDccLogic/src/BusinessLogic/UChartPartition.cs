@@ -20,14 +20,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     {
       get
       {
-        return this.m_DomainObject.GetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Name).ToString();
+        return this.m_DomainObject.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Name).ToString();
       }
 
       set
       {
         // The store may reject the new name. The rejected result is thrown as
         // FailedResultException rather than being ignored.
-        var result = this.m_DomainObject.SetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Name, value);
+        var result = this.m_DomainObject.SetAttribute(DomainObjectIds.CfcPartition.Attributes.Name, value);
         if (!result.IsOK)
         {
           throw new FailedResultException(result);
@@ -41,7 +41,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
       {
         // Read as a byte with the invariant culture. Convert.ToByte throws OverflowException if
         // the stored value lies outside 0 to 255.
-        return Convert.ToByte(this.m_DomainObject.GetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Id), CultureInfo.InvariantCulture);
+        return Convert.ToByte(this.m_DomainObject.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Id), CultureInfo.InvariantCulture);
       }
     }
 
@@ -49,12 +49,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     {
       get
       {
-        return this.m_DomainObject.GetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Comment).ToString();
+        return this.m_DomainObject.GetAttribute(DomainObjectIds.CfcPartition.Attributes.Comment).ToString();
       }
 
       set
       {
-        var result = this.m_DomainObject.SetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Comment, value);
+        var result = this.m_DomainObject.SetAttribute(DomainObjectIds.CfcPartition.Attributes.Comment, value);
         if (!result.IsOK)
         {
           throw new FailedResultException(result);
@@ -83,7 +83,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         throw new ArgumentNullException("domainObject");
       }
 
-      if (!domainObject.IsTypeOf((int)DomainObjectIds.CfcPartition.Type))
+      if (!domainObject.IsTypeOf(DomainObjectIds.CfcPartition.Type))
       {
         throw new ArgumentException("DomainObject must be a CfcPartition! It was " + domainObject.GetObjectType()?.FullName);
       }
@@ -132,7 +132,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     /// </summary>
     internal static IEsResult CreatePartition(UChart chart, out UChartPartition chartPartition)
     {
-      var objectParams = new ObjectParams((int)DomainObjectIds.CfcPartition.Type);
+      var objectParams = new ObjectParams(DomainObjectIds.CfcPartition.Type);
       chartPartition = null;
       var creationResult = chart.CfcBody.CreateChild(objectParams);
 
@@ -150,9 +150,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
     /// </summary>
     private static UChartPartition CreateUChartPartition(UChart chart, byte id, string name)
     {
-      var objectParams = new ObjectParams((int)DomainObjectIds.CfcPartition.Type);
-      objectParams.SetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Id, id);
-      objectParams.SetAttribute((int)DomainObjectIds.CfcPartition.Attributes.Name, name);
+      var objectParams = new ObjectParams(DomainObjectIds.CfcPartition.Type);
+      objectParams.SetAttribute(DomainObjectIds.CfcPartition.Attributes.Id, id);
+      objectParams.SetAttribute(DomainObjectIds.CfcPartition.Attributes.Name, name);
       var creationResult = chart.CfcBody.CreateChild(objectParams);
 
       if (creationResult.IsOK)

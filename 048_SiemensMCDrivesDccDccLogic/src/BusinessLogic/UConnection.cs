@@ -69,8 +69,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         // Pins are either source or sink depending where the pin is attached to the connection
         // Where the pin is attached is indicated by a linked object with the following meanings
-        internal IDomainObject SinkExpression => m_DomainObject.GetLinkedObject((int)DomainObjectIds.IOAssignment.Relations.SinkExpression);
-        internal IDomainObject SourceExpression => m_DomainObject.GetLinkedObject((int)DomainObjectIds.IOAssignment.Relations.SourceExpression);
+        internal IDomainObject SinkExpression => m_DomainObject.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
+        internal IDomainObject SourceExpression => m_DomainObject.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SourceExpression);
 
         /// <summary>
         /// Decided by the sink side only; with no sink expression the result is false. A BlockPin
@@ -88,9 +88,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
                 switch (sinkObject.GetObjectType().Id)
                 {
-                    case (int)DomainObjectIds.ExternalVariable.Type:
+                    case DomainObjectIds.ExternalVariable.Type:
                         return true;
-                    case (int)DomainObjectIds.VariableMember.Type:
+                    case DomainObjectIds.VariableMember.Type:
                         var pin = new UBlockPin(sinkObject);
                         return pin.IsBico;
                     default:
@@ -106,7 +106,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// accepts, give false. GetExternalContinuation uses this to decide which partner is the
         /// external one.
         /// </summary>
-        public bool IsInputAssignment => m_DomainObject.GetObjectType().Id == (int)DomainObjectIds.InputAssignment.Type;
+        public bool IsInputAssignment => m_DomainObject.GetObjectType().Id == DomainObjectIds.InputAssignment.Type;
 
         #endregion
 
@@ -304,7 +304,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         public static bool IsConnection(IDomainObject domainObject)
         {
-            return domainObject.IsTypeOf((int)DomainObjectIds.OutputAssignment.Type) || domainObject.IsTypeOf((int)DomainObjectIds.InputAssignment.Type);
+            return domainObject.IsTypeOf(DomainObjectIds.OutputAssignment.Type) || domainObject.IsTypeOf(DomainObjectIds.InputAssignment.Type);
         }
 
         #endregion
@@ -335,10 +335,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         internal static IEsResult CanAssign(IDomainObject source, IDomainObject sink, HookCallContext callContext, IList<IDomainObject> rewiredConnections = null)
         {
-            if (source.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type && sink.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type)
+            if (source.GetObjectType().Id == DomainObjectIds.VariableMember.Type && sink.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
             {
-                var sinkType = (IecDataType)sink.GetAttribute((int)DomainObjectIds.VariableMember.Attributes.DataType);
-                var sourceType = (IecDataType)source.GetAttribute((int)DomainObjectIds.VariableMember.Attributes.DataType);
+                var sinkType = (IecDataType)sink.GetAttribute(DomainObjectIds.VariableMember.Attributes.DataType);
+                var sourceType = (IecDataType)source.GetAttribute(DomainObjectIds.VariableMember.Attributes.DataType);
                 var sinkDataType = Drives.Dcc.Common.DataType.DataTypeHelper.ConvertToDcc(sinkType);
                 var sourceDataType = Drives.Dcc.Common.DataType.DataTypeHelper.ConvertToDcc(sourceType);
 
@@ -386,7 +386,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
+            else if (sink.IsTypeOf(DomainObjectIds.IOVariable.Type) && source.IsTypeOf(DomainObjectIds.IOVariable.Type))
             {
                 var sourceChartInterface = new UChartInterface(source);
                 var sinkChartInterface = new UChartInterface(sink);
@@ -398,7 +398,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     return SinamicsResult.OperationNotSupported;
                 }
             }
-            else if (sink.IsTypeOf((int)DomainObjectIds.VariableMember.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
+            else if (sink.IsTypeOf(DomainObjectIds.VariableMember.Type) && source.IsTypeOf(DomainObjectIds.IOVariable.Type))
             {
                 var sinkIOPin = new UBlockPin(sink);
                 var sourceChartInterface = new UChartInterface(source);
@@ -435,7 +435,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
+            else if (sink.IsTypeOf(DomainObjectIds.IOVariable.Type) && source.IsTypeOf(DomainObjectIds.VariableMember.Type))
             {
                 var sinkChartInterface = new UChartInterface(sink);
                 var sourceIOPin = new UBlockPin(source);
@@ -471,15 +471,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     }
                 }
             }
-            else if (sink.IsTypeOf((int)DomainObjectIds.IOVariable.Type) && source.IsTypeOf((int)DomainObjectIds.ExternalVariable.Type))
+            else if (sink.IsTypeOf(DomainObjectIds.IOVariable.Type) && source.IsTypeOf(DomainObjectIds.ExternalVariable.Type))
             {
                 return SinamicsResult.OperationNotSupported;
             }
-            else if (sink.IsTypeOf((int)DomainObjectIds.ExternalVariable.Type) && source.IsTypeOf((int)DomainObjectIds.IOVariable.Type))
+            else if (sink.IsTypeOf(DomainObjectIds.ExternalVariable.Type) && source.IsTypeOf(DomainObjectIds.IOVariable.Type))
             {
                 return SinamicsResult.OperationNotSupported;
             }
-            else if (sink.GetObjectType().Id == (int)DomainObjectIds.ExternalVariable.Type)
+            else if (sink.GetObjectType().Id == DomainObjectIds.ExternalVariable.Type)
             {
                 var externalBlockIO = new UExternalVariable(sink);
                 var sourceBlockPin = new UBlockPin(source);
@@ -513,7 +513,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     return SinamicsResult.OperationNotSupported;
                 }
             }
-            else if (sink.GetObjectType().Id == (int)DomainObjectIds.VariableMember.Type)
+            else if (sink.GetObjectType().Id == DomainObjectIds.VariableMember.Type)
             {
                 var blockIOPin = new UBlockPin(sink);
 
@@ -546,12 +546,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// </summary>
         internal UBlockPin GetSinkPin()
         {
-            if (m_DomainObject.IsTypeOf((int)DomainObjectIds.InputAssignment.Type))
+            if (m_DomainObject.IsTypeOf(DomainObjectIds.InputAssignment.Type))
             {
                 IDomainObject sinkExpression = SinkExpression;
                 if (sinkExpression != null)
                 {
-                    if (sinkExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
+                    if (sinkExpression.IsTypeOf(DomainObjectIds.VariableMember.Type))
                     {
                         return new UBlockPin(sinkExpression);
                     }
@@ -565,7 +565,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             IDomainObject sourceExpression = SourceExpression;
             if (sourceExpression != null)
             {
-                if (sourceExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
+                if (sourceExpression.IsTypeOf(DomainObjectIds.VariableMember.Type))
                 {
                     return new UBlockPin(sourceExpression);
                 }
@@ -585,7 +585,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 IDomainObject sourceExpression = SourceExpression;
                 if (sourceExpression != null)
                 {
-                    if (sourceExpression.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
+                    if (sourceExpression.IsTypeOf(DomainObjectIds.VariableMember.Type))
                     {
                         block = new UBlockPin(sourceExpression);
                     }
@@ -698,7 +698,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         private static int GetAttributeIdOfDataType(IDomainObject chartInterfaceOrPin)
         {
-            return chartInterfaceOrPin.IsTypeOf((int)DomainObjectIds.IOVariable.Type) ? (int)DomainObjectIds.IOVariable.Attributes.DataType : (int)DomainObjectIds.VariableMember.Attributes.DataType;
+            return chartInterfaceOrPin.IsTypeOf(DomainObjectIds.IOVariable.Type) ? DomainObjectIds.IOVariable.Attributes.DataType : DomainObjectIds.VariableMember.Attributes.DataType;
         }
 
         /// <summary>

@@ -79,12 +79,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return m_ExternalVariable.GetAttribute((int)DomainObjectIds.ExternalVariable.Attributes.Name).ToString();
+                return m_ExternalVariable.GetAttribute(DomainObjectIds.ExternalVariable.Attributes.Name).ToString();
             }
 
             set
             {
-                m_ExternalVariable.SetAttribute((int)DomainObjectIds.ExternalVariable.Attributes.Name, value);
+                m_ExternalVariable.SetAttribute(DomainObjectIds.ExternalVariable.Attributes.Name, value);
             }
         }
 
@@ -371,7 +371,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public UExternalVariable(IDomainObject externalVariable)
         {
             // Passing null throws NullReferenceException here, before the type check.
-            if (externalVariable.GetObjectType().Id != (int)DomainObjectIds.ExternalVariable.Type)
+            if (externalVariable.GetObjectType().Id != DomainObjectIds.ExternalVariable.Type)
             {
                 throw new ArgumentException("Object is not an ExternalVariable!");
             }
@@ -385,7 +385,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             switch (id)
             {
-                case (int)DomainObjectIds.Common.ObjectInfo.Status:
+                case DomainObjectIds.Common.ObjectInfo.Status:
                 {
                     if (IsTextualReference)
                     {
@@ -394,15 +394,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                     // A non-textual variable falls through and reports null, meaning no error.
                     break;
                 }
-                case (int)DomainObjectIds.Common.ObjectInfo.ExternalObject:
+                case DomainObjectIds.Common.ObjectInfo.ExternalObject:
                     return new Tuple<string, string, BicoParameterReference>(Name, ParameterText, this.ReferencedParameter);
 
-                case (int)DomainObjectIds.Common.ObjectInfo.DataType:
+                case DomainObjectIds.Common.ObjectInfo.DataType:
                     {
                         BicoTypeInfo bicoDataGenericProperty = new BicoTypeInfo(IsInput, ReferencedParameter.ConnectionType == BicoConnectionType.BINNECTION);
                         return bicoDataGenericProperty;
                     }
-                case (int)DomainObjectIds.Common.ObjectInfo.Name:
+                case DomainObjectIds.Common.ObjectInfo.Name:
                     {
                         string displayedString = this.Name;
                         if (!string.IsNullOrEmpty(ParameterText))
@@ -414,7 +414,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                         return displayedString;
                     }
 
-                case (int)DomainObjectIds.Common.ObjectInfo.Comment:
+                case DomainObjectIds.Common.ObjectInfo.Comment:
                 {
                     return this.HeaderParameterText;
                 }
@@ -440,7 +440,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return (int)DomainObjectIds.ExternalVariable.Type;
+                return DomainObjectIds.ExternalVariable.Type;
             }
         }
 
@@ -656,7 +656,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         internal static bool IsExternalVariable(IDomainObject domainObject)
         {
-            return DomainObjectTools.IsTypeOf(domainObject, (int)DomainObjectIds.ExternalVariable.Type);
+            return DomainObjectTools.IsTypeOf(domainObject, DomainObjectIds.ExternalVariable.Type);
         }
 
         internal void ResolveInputReference(IWorkingContext workingContext, UBlockPin pin, bool forceSync = false)
@@ -858,11 +858,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // "Source" selects assignments whose Source end links to this variable.
             if (whereThisExtVarServesAsSource)
             {
-                assignmentAttribId = (int)DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSource;
+                assignmentAttribId = DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSource;
             }
             else
             {
-                assignmentAttribId = (int)DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSink;
+                assignmentAttribId = DomainObjectIds.ExternalVariable.Relations.IOAssignmentsAsSink;
             }
             return
                 this.m_ExternalVariable.EnumerateLinkedObjects(assignmentAttribId);
@@ -1175,7 +1175,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 // make sure we create a textual reference only for invalid sink or source
                 externalAddress = TextualConnectionMarker + externalAddress;
             }
-            ObjectParams objectParams = new ObjectParams((int)DomainObjectIds.ExternalVariable.Type)
+            ObjectParams objectParams = new ObjectParams(DomainObjectIds.ExternalVariable.Type)
             {
                 [(int)ObjectAttributes.Name] = externalAddress
             };

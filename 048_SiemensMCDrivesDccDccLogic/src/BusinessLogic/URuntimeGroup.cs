@@ -152,7 +152,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public URuntimeGroup(IDomainObject task)
         {
             // A null task fails on GetObjectType before this check.
-            if (task.GetObjectType().Id != (int)DomainObjectIds.Task.Type)
+            if (task.GetObjectType().Id != DomainObjectIds.Task.Type)
                 throw new ArgumentException("DomainObject must be a Task!");
 
             m_RuntimeGroup = task;
@@ -183,11 +183,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// <returns>IDomainObject corresponding to the created RTG</returns>
         public static IDomainObject CreateNewRtg(IDomainObject resource, string rtgName)
         {
-            ObjectParams cpo = new ObjectParams((int)DomainObjectIds.Task.Type);
-            cpo[(int)DomainObjectIds.Common.Attributes.Name] = rtgName;
+            ObjectParams cpo = new ObjectParams(DomainObjectIds.Task.Type);
+            cpo[DomainObjectIds.Common.Attributes.Name] = rtgName;
             // The name is the caller's rtgName, while the comment is always the fixed runtime
             // group text (a string attribute: its text in the project's default language).
-            cpo[(int)DomainObjectIds.Task.Attributes.Comment] = "RuntimeGroup";
+            cpo[DomainObjectIds.Task.Attributes.Comment] = "RuntimeGroup";
             return resource.CreateChild(cpo).Object;
         }
 
@@ -206,7 +206,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             // A Task with this name is reused if one exists, so repeated calls with the same name
             // return the same group. The id is always 0.
-            IDomainObject rtg = resource.LookupChild(new int[] { (int)DomainObjectIds.Task.Type }, rtgName);
+            IDomainObject rtg = resource.LookupChild(new int[] { DomainObjectIds.Task.Type }, rtgName);
             if (rtg == null)
                 rtg = CreateNewRtg(resource, rtgName);
 

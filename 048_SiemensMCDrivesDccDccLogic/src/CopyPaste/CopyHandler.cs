@@ -237,14 +237,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
         int objectType = domainObjectCopyPair.Key.GetObjectType().Id;
         switch (objectType)
         {
-          case (int)DomainObjectIds.Program.Type:
+          case DomainObjectIds.Program.Type:
           {
             UChart destination = new UChart(domainObjectCopyPair.Key);
             UChart source = new UChart(domainObjectCopyPair.Value);
             chartWithSubChartsPairs.Enqueue(new KeyValuePair<UChart, UChart>(destination, source));
             break;
           }
-          case (int)DomainObjectIds.VariableRoot.Type:
+          case DomainObjectIds.VariableRoot.Type:
           {
             // For block copy, immediately get published pin copy.
             UBlock destination = new UBlock(domainObjectCopyPair.Key);
@@ -260,7 +260,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
 
             break;
           }
-          case (int)DomainObjectIds.Resource.Type:
+          case DomainObjectIds.Resource.Type:
           {
             UChartContainer destination = new UChartContainer(domainObjectCopyPair.Key);
             UChartContainer original = new UChartContainer(domainObjectCopyPair.Value);

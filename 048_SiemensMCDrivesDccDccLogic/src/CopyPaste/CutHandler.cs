@@ -47,7 +47,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             }
 
             // Entries that are neither blocks nor charts are ignored.
-            var destinationStatementToSourceStatementMap = destToSrcMap.Where(kvp => kvp.Key.IsTypeOf((int)DomainObjectIds.VariableRoot.Type) || kvp.Key.IsTypeOf((int)DomainObjectIds.Program.Type));
+            var destinationStatementToSourceStatementMap = destToSrcMap.Where(kvp => kvp.Key.IsTypeOf(DomainObjectIds.VariableRoot.Type) || kvp.Key.IsTypeOf(DomainObjectIds.Program.Type));
             return MoveStatements(destinationStatementToSourceStatementMap);
         }
 
@@ -57,12 +57,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             // Stops at the first failure. Statements moved before it stay moved.
             foreach (var destToSourceStatement in destToSourceStatements)
             {
-                if (destToSourceStatement.Key.IsTypeOf((int)DomainObjectIds.Program.Type))
+                if (destToSourceStatement.Key.IsTypeOf(DomainObjectIds.Program.Type))
                 {
                     result = MoveSubChart(destToSourceStatement);
                 }
 
-                else if (destToSourceStatement.Key.IsTypeOf((int)DomainObjectIds.VariableRoot.Type))
+                else if (destToSourceStatement.Key.IsTypeOf(DomainObjectIds.VariableRoot.Type))
                 {
                     result = MoveBlock(destToSourceStatement);
                 }

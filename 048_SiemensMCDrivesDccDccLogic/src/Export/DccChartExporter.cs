@@ -282,7 +282,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Export
             {
                 // The first resource wins. Charts collected before it are discarded, and objects
                 // after it are not examined.
-                if (inputObj.GetObjectType().Id == (int)DomainObjectIds.Resource.Type)
+                if (inputObj.GetObjectType().Id == DomainObjectIds.Resource.Type)
                 {
                     resourceDomainObject = inputObj;
                     chartDomainObjects.Clear();

@@ -47,18 +47,18 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             {
                 switch(domainObject.GetObjectType().Id)
                 {
-                    case (int)DomainObjectIds.Program.Type:
-                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+                    case DomainObjectIds.Program.Type:
+                        if (hookParameter.AttributeId == DomainObjectIds.Common.Attributes.Name)
                             return UStatement.ValidateName(hookParameter.Value);
                         break;
-                    case (int)DomainObjectIds.VariableRoot.Type:
-                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+                    case DomainObjectIds.VariableRoot.Type:
+                        if (hookParameter.AttributeId == DomainObjectIds.Common.Attributes.Name)
                             return UStatement.ValidateName(hookParameter.Value);
                         break;
-                    case (int)DomainObjectIds.ExternalVariable.Type:
+                    case DomainObjectIds.ExternalVariable.Type:
                         // Changing this attribute on an address is always refused, with an
                         // internal result.
-                        if (hookParameter.AttributeId == (int)DomainObjectIds.ExternalVariable.Attributes.Name)   //changing the physical address
+                        if (hookParameter.AttributeId == DomainObjectIds.ExternalVariable.Attributes.Name)   //changing the physical address
                             return new SinamicsResult(SinamicsResultCode.OperationNotSupported, ResultFlags.IsInternal);
                         break;
                 }
@@ -80,25 +80,25 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             IDomainObject domainObject = hookParameter.CfcObject;
             switch (domainObject.GetObjectType().Id)
             {
-                case (int)DomainObjectIds.Program.Type:
+                case DomainObjectIds.Program.Type:
                     {
-                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+                        if (hookParameter.AttributeId == DomainObjectIds.Common.Attributes.Name)
                         {
                             UChart uChart = new UChart(domainObject);
                             result = uChart.OnChangeAttributeName(HookMode.Execute, workingContext);
                         }
                     }
                     break;
-                case (int)DomainObjectIds.VariableRoot.Type:
+                case DomainObjectIds.VariableRoot.Type:
                     {
-                        if (hookParameter.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+                        if (hookParameter.AttributeId == DomainObjectIds.Common.Attributes.Name)
                         {
                             UBlock uBlock = new UBlock(domainObject);
                             result = uBlock.OnChangeAttribute(hookParameter, workingContext);
                         }
                     }
                     break;
-                case (int)DomainObjectIds.VariableMember.Type:
+                case DomainObjectIds.VariableMember.Type:
                     {
                         // The pin wrapper must peel to UBlockPin. Otherwise an exception is
                         // thrown, not an error result.
@@ -130,14 +130,14 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         {
             var id = change.CfcObject.GetObjectType().Id;
             var isRelevant = false;
-            if (id == (int)DomainObjectIds.VariableMember.Type
-                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+            if (id == DomainObjectIds.VariableMember.Type
+                && change.AttributeId == DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
-            if (id == (int)DomainObjectIds.VariableRoot.Type
-                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+            if (id == DomainObjectIds.VariableRoot.Type
+                && change.AttributeId == DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
-            if (id == (int)DomainObjectIds.Program.Type
-                && change.AttributeId == (int)DomainObjectIds.Common.Attributes.Name)
+            if (id == DomainObjectIds.Program.Type
+                && change.AttributeId == DomainObjectIds.Common.Attributes.Name)
                 isRelevant = true;
             if (isRelevant)
             {
@@ -149,7 +149,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
         private bool IsParameterValueChange (OnChangeAttributeHookParameter hookParameter, UBlockPin uBlockPin)
         {
-            return hookParameter.AttributeId == (int) DomainObjectIds.VariableMember.Attributes.Value && uBlockPin.IsPublished;
+            return hookParameter.AttributeId == DomainObjectIds.VariableMember.Attributes.Value && uBlockPin.IsPublished;
         }
     }
 }

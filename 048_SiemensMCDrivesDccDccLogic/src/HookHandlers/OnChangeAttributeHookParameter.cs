@@ -31,7 +31,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             {
                 // Only a comment change is treated as not relevant for online change. Every other
                 // attribute counts as relevant.
-                if (AttributeId == (int)DomainObjectIds.Common.Attributes.Comment)
+                if (AttributeId == DomainObjectIds.Common.Attributes.Comment)
                 {
                     return false;
                 }

@@ -37,7 +37,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
 
             // Protected data and time-slice sync run only when a chart moved. Statement moves
             // inside a chart only notify and record change infos.
-            if (concreteHookParameter.CfcObject.GetObjectType().Id == (int)DomainObjectIds.Declarations.Type)
+            if (concreteHookParameter.CfcObject.GetObjectType().Id == DomainObjectIds.Declarations.Type)
             {
                 // Synchronize the best known sequence order with the KHP chart
                 SyncChartSequenceChangeInKhpChart(concreteHookParameter);

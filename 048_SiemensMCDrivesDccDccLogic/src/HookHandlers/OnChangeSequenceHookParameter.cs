@@ -43,12 +43,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             // Object types other than chart and program statement give an empty map.
             switch (CfcObject.GetObjectType().Id)
             {
-                case (int)DomainObjectIds.Declarations.Type:
+                case DomainObjectIds.Declarations.Type:
                 {
                     return GetMappingOfChangedChartIds();
                 }
 
-                case (int)DomainObjectIds.Cfc.Type:
+                case DomainObjectIds.Cfc.Type:
                 {
                     return GetMappingOfChangedStatementIds();
                 }
@@ -79,7 +79,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         private Dictionary<UStatement, int> GetMappingOfChangedChartIds()
         {
             Dictionary<UStatement, int> result = new Dictionary<UStatement, int>();
-            IDomainObjectCollection linkedCharts = CfcObject.GetLinkedObjects((int)DomainObjectIds.Declarations.Relations.OrderedPrograms);
+            IDomainObjectCollection linkedCharts = CfcObject.GetLinkedObjects(DomainObjectIds.Declarations.Relations.OrderedPrograms);
             // Sequence ids are 1-based by list position. Charts listed with ids 1,3,2 map the
             // second to 2 and the third to 3; the first is unchanged and left out.
             for (int i = 0; i < ((ICollection<IDomainObject>)linkedCharts).Count; i++)

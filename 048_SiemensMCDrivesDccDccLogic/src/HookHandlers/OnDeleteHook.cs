@@ -232,7 +232,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                 // result keeps the OK value from the previous iteration.
                 switch (domainObject.GetObjectType().Id)
                 {
-                    case (int)DomainObjectIds.VariableRoot.Type:
+                    case DomainObjectIds.VariableRoot.Type:
                         UBlock uBlock = new UBlock(domainObject);
                         result = uBlock.OnDelete(workingContext, parameterChangeNotifier);
                         context.DeletedObjectType |= OnDeleteHookParameter.DeletedType.Block;
@@ -241,11 +241,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                             onlineChangeInfos.AddRange(ChangeInfoFactory.CreateDeletionInfo(uBlock));
                         }
                         break;
-                    case (int)DomainObjectIds.VariableMember.Type:
+                    case DomainObjectIds.VariableMember.Type:
                         UBlockPin uBlockPin = new UBlockPin(domainObject);
                         result = uBlockPin.OnDelete(workingContext, parameterChangeNotifier);
                         break;
-                    case (int)DomainObjectIds.Program.Type:
+                    case DomainObjectIds.Program.Type:
                         UChart uChart = new UChart(domainObject);
                         context.DeletedObjectType |= OnDeleteHookParameter.DeletedType.Chart;
                         if (uChart.IsRootChart)
@@ -254,13 +254,13 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                         }
                         result = uChart.OnDelete(workingContext, parameterChangeNotifier);
                         break;
-                    case (int)DomainObjectIds.Resource.Type:
+                    case DomainObjectIds.Resource.Type:
                         UChartContainer uChartContainer = new UChartContainer(domainObject);
                         result = uChartContainer.OnDelete(workingContext, parameterChangeNotifier);
                         context.DeletedObjectType |= OnDeleteHookParameter.DeletedType.ChartContainer;
                         break;
-                    case (int)DomainObjectIds.InputAssignment.Type:
-                    case (int)DomainObjectIds.OutputAssignment.Type:
+                    case DomainObjectIds.InputAssignment.Type:
+                    case DomainObjectIds.OutputAssignment.Type:
                         UConnection uConnection = (UConnection)factory.CreateConnection(domainObject);
                         result = uConnection.OnDelete(context.HookCallContext, bicoHandler);
                         if (collectChangeInfos)
@@ -268,7 +268,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                             onlineChangeInfos.AddRange(ChangeInfoFactory.CreateDeletionInfo(uConnection));
                         }
                         break;
-                    case (int)DomainObjectIds.TextBlock.Type:
+                    case DomainObjectIds.TextBlock.Type:
                         UTextBlock uTextBlock = new UTextBlock(domainObject);
                         if (collectChangeInfos)
                         {
@@ -306,11 +306,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             foreach (IDomainObject deletedCfcObject in context.CfcObjects)
             {
                 IDomainObjectType objectType = deletedCfcObject.GetObjectType();
-                if (objectType.Id == (int)DomainObjectIds.InputAssignment.Type ||
-                    objectType.Id == (int)DomainObjectIds.OutputAssignment.Type)
+                if (objectType.Id == DomainObjectIds.InputAssignment.Type ||
+                    objectType.Id == DomainObjectIds.OutputAssignment.Type)
                 {
                     IDomainObject destinationPin;
-                    if (objectType.Id == (int)DomainObjectIds.InputAssignment.Type)
+                    if (objectType.Id == DomainObjectIds.InputAssignment.Type)
                     {
                         destinationPin = deletedCfcObject.GetLinkedObject(DomainObjectIds.IOAssignment.Relations.SinkExpression);
                     }
@@ -320,7 +320,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
                     }
                     // Only connections whose destination is a block pin with IsBico are
                     // acknowledged. Other destinations, including a null one, are ignored.
-                    if (destinationPin != null && destinationPin.IsTypeOf((int)DomainObjectIds.VariableMember.Type))
+                    if (destinationPin != null && destinationPin.IsTypeOf(DomainObjectIds.VariableMember.Type))
                     {
                         UBlockPin destinationUBlockPin = new UBlockPin(destinationPin);
                         if (destinationUBlockPin.IsBico)
@@ -383,15 +383,15 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
         {
             var objectTypeId = domainObject.GetObjectType().Id;
 
-            if (objectTypeId == (int)DomainObjectIds.VariableMember.Type)
+            if (objectTypeId == DomainObjectIds.VariableMember.Type)
             {
                 return true;
             }
-            if (objectTypeId == (int)DomainObjectIds.VariableRoot.Type)
+            if (objectTypeId == DomainObjectIds.VariableRoot.Type)
             {
                 return true;
             }
-            if (objectTypeId == (int)DomainObjectIds.Program.Type)
+            if (objectTypeId == DomainObjectIds.Program.Type)
             {
                 return true;
             }
@@ -514,7 +514,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.HookHandlers
             //search for a deleted CFC_ChartContainer in the delete hook event list. Only one should be there due to entire target delete event.
             foreach (IDomainObject domainObject in hookParameter.CfcObjects)
             {
-                if (domainObject.GetObjectType().Id == (int)DomainObjectIds.Resource.Type)
+                if (domainObject.GetObjectType().Id == DomainObjectIds.Resource.Type)
                 {
                     if (result == null)
                     {

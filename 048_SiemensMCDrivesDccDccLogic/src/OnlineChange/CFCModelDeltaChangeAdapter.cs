@@ -40,7 +40,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             switch (changeInfo.ObjectTypeId)
             {
 
-                case (int)DomainObjectIds.VariableMember.Type:
+                case DomainObjectIds.VariableMember.Type:
                     // The pin is looked up right away, before any delay. A missing pin therefore
                     // throws at call time, and the deferred action captures the already resolved
                     // pin.
@@ -52,7 +52,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
 
                     switch (changeInfo.AttributeId)
                     {
-                        case (int)DomainObjectIds.VariableMember.Attributes.Value:
+                        case DomainObjectIds.VariableMember.Attributes.Value:
                             PerformWhenAppropriate(
                                 () =>
                                     {

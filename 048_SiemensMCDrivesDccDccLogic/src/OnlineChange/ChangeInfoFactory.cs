@@ -64,8 +64,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             {
                 yield return new BlockSequenceChangeInfo(blockIdentifier, (ushort)sequenceId, isSequenceIdLocal: false);
             }
-            yield return new AttributeChangeInfo((int)DomainObjectIds.FbInvocation.Type, (int)DomainObjectIds.FbInvocation.Attributes.PartitionId, blockIdentifier, newBlock.PartitionId);
-            yield return new AttributeChangeInfo((int)DomainObjectIds.FbInvocation.Type, (int)DomainObjectIds.FbInvocation.Attributes.Location, blockIdentifier, newBlock.Position);
+            yield return new AttributeChangeInfo(DomainObjectIds.FbInvocation.Type, DomainObjectIds.FbInvocation.Attributes.PartitionId, blockIdentifier, newBlock.PartitionId);
+            yield return new AttributeChangeInfo(DomainObjectIds.FbInvocation.Type, DomainObjectIds.FbInvocation.Attributes.Location, blockIdentifier, newBlock.Position);
         }
 
         public static IEnumerable<ChangeInfo> CreateChangeInfo(UTextBlock newTextblock)
@@ -77,9 +77,9 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             yield return new TextblockCreationInfo(
                 textblockIdentifier: textblockIdentifier,
                 textblockInstancePath: newTextblock.UChart.GetPathString().ToLower(DccConstants.DccCultureInfo));
-            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.PartitionId, textblockIdentifier, newTextblock.PartitionId);
-            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.Location, textblockIdentifier, newTextblock.Location);
-            yield return new AttributeChangeInfo((int)DomainObjectIds.TextBlock.Type, (int)DomainObjectIds.TextBlock.Attributes.Size, textblockIdentifier, newTextblock.Size);
+            yield return new AttributeChangeInfo(DomainObjectIds.TextBlock.Type, DomainObjectIds.TextBlock.Attributes.PartitionId, textblockIdentifier, newTextblock.PartitionId);
+            yield return new AttributeChangeInfo(DomainObjectIds.TextBlock.Type, DomainObjectIds.TextBlock.Attributes.Location, textblockIdentifier, newTextblock.Location);
+            yield return new AttributeChangeInfo(DomainObjectIds.TextBlock.Type, DomainObjectIds.TextBlock.Attributes.Size, textblockIdentifier, newTextblock.Size);
         }
 
         /// <summary>
@@ -163,26 +163,26 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
             IDomainObject domainObject = changeDomainInfo.CfcObject;
             switch (domainObject.GetObjectType().Id)
             {
-                case (int)DomainObjectIds.VariableMember.Type:
+                case DomainObjectIds.VariableMember.Type:
                     var uBlockPin = new UBlockPin(domainObject);
                     return InternalModelUtilities.GetPinIdentifier(uBlockPin);
-                case (int)DomainObjectIds.IOVariable.Type:
+                case DomainObjectIds.IOVariable.Type:
                     var uChartInterface = new UChartInterface(domainObject);
                     return InternalModelUtilities.GetChartInterfaceIdentifier(uChartInterface);
                 // Edits on a Statement0 and on a block both address the owning block.
-                case (int)DomainObjectIds.VariableRoot.Type:
-                case (int)DomainObjectIds.FbInvocation.Type:
+                case DomainObjectIds.VariableRoot.Type:
+                case DomainObjectIds.FbInvocation.Type:
                     var generalStatement = new UStatement(domainObject);
                     return InternalModelUtilities.GetBlockIdentifier(generalStatement.UBlock);
-                case (int)DomainObjectIds.TextBlock.Type:
+                case DomainObjectIds.TextBlock.Type:
                     var textBlock = new UTextBlock(domainObject);
                     return InternalModelUtilities.GetTextblockIdentifier(textBlock);
-                case (int)DomainObjectIds.Program.Type:
+                case DomainObjectIds.Program.Type:
                     var chart = new UChart(domainObject);
                     return InternalModelUtilities.GetChartStatementIdentifier(chart);
                 // A library edit is addressed to the chart statement of its chart, not to the
                 // library itself.
-                case (int)DomainObjectIds.ProgramInclusion.Type:
+                case DomainObjectIds.ProgramInclusion.Type:
                     var library = new UStatement(domainObject);
                     return InternalModelUtilities.GetChartStatementIdentifier(library.UChart);
                 default:

@@ -467,7 +467,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
 			IDomainObject createdBlockObject = creationResult.Object;
 			// A block reference is swapped for its linked component, so the later pin lookups run
 			// on the real block.
-			if (createdBlockObject.GetObjectType().Id == (int)DomainObjectIds.FbInvocation.Type)
+			if (createdBlockObject.GetObjectType().Id == DomainObjectIds.FbInvocation.Type)
 			{
 				createdBlockObject = createdBlockObject.GetLinkedObject(DomainObjectIds.FbInvocation.Relations.AssociatedVariable);
 			}

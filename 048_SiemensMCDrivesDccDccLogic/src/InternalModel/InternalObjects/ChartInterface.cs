@@ -103,20 +103,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
         /// <returns>Returns an object containing the information of a chart interface in the form of an <see cref="ObjectParams"/> object.</returns>
         internal ObjectParams GetObjectParams()
         {
-            var actualChartInterfaceData = new ObjectParams((int)DomainObjectIds.IOVariable.Type);
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Name] = Name;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.DataType] = DataType;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Value] = Value;
+            var actualChartInterfaceData = new ObjectParams(DomainObjectIds.IOVariable.Type);
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Name] = Name;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.DataType] = DataType;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Value] = Value;
             // Min and Max go in as a two-element string array in that order.
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.DataTypeSubrange] = new CoreArrayString(new[] { Min, Max });
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.DataTypeSubrange] = new CoreArrayString(new[] { Min, Max });
             // There is no in/out case: any interface that is not an input is written to the output
             // section.
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.SectionType] = IsInput ? SectionType.INTERFACE_INPUT_SECTION : SectionType.INTERFACE_OUTPUT_SECTION;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.ForTest] = ForTest;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Invisible] = IsInvisible;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Unit] = Unit;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Parameterizable] = IsParameterizable;
-            actualChartInterfaceData[(int)DomainObjectIds.IOVariable.Attributes.Comment] = Comment;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.SectionType] = IsInput ? SectionType.INTERFACE_INPUT_SECTION : SectionType.INTERFACE_OUTPUT_SECTION;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.ForTest] = ForTest;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Invisible] = IsInvisible;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Unit] = Unit;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Parameterizable] = IsParameterizable;
+            actualChartInterfaceData[DomainObjectIds.IOVariable.Attributes.Comment] = Comment;
             return actualChartInterfaceData;
         }
 

@@ -122,20 +122,20 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             if (null != parent.Folder.Library)
             {
                 String version = LibraryHelpers.GetFormattedVersionString(parent.Folder.Library.OaDescriptor);
-                attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Version, version);
+                attributes.Add(DomainObjectIds.FunctionBlock.Attributes.Version, version);
 
                 if (!parent.Folder.Library.OaDescriptor.IsStandardLibrary)
                 {
                     String libName = parent.Folder.Library.OaDescriptor.DisplayName;
-                    attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Author, libName);
+                    attributes.Add(DomainObjectIds.FunctionBlock.Attributes.Author, libName);
                 }
             }
 
-            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.CommentDictionary, m_Comment);
+            attributes.Add(DomainObjectIds.FunctionBlock.Attributes.CommentDictionary, m_Comment);
 
             // Unlocalized stuff!
-            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Name, m_Name);
-            attributes.Add((int)DomainObjectIds.FunctionBlock.Attributes.Family, parent.Folder.Name);
+            attributes.Add(DomainObjectIds.FunctionBlock.Attributes.Name, m_Name);
+            attributes.Add(DomainObjectIds.FunctionBlock.Attributes.Family, parent.Folder.Name);
 
             m_Params.Attributes = attributes;
 
@@ -217,8 +217,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
         private static void FinalizeGenericPinInfo(IOVariableParams ioParamsToStoreInfoIn, int genericPinBundleSize)
         {
-            ioParamsToStoreInfoIn.Attributes.Add((int)DomainObjectIds.IOVariable.Attributes.MinInstanceCount, s_DefaultMinGenericPinCount );
-            ioParamsToStoreInfoIn.Attributes.Add((int)DomainObjectIds.IOVariable.Attributes.MaxInstanceCount, genericPinBundleSize);
+            ioParamsToStoreInfoIn.Attributes.Add(DomainObjectIds.IOVariable.Attributes.MinInstanceCount, s_DefaultMinGenericPinCount );
+            ioParamsToStoreInfoIn.Attributes.Add(DomainObjectIds.IOVariable.Attributes.MaxInstanceCount, genericPinBundleSize);
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         {
             switch (id)
             {
-                case (int)DomainObjectIds.FunctionBlock.ObjectInfo.Icon:
+                case DomainObjectIds.FunctionBlock.ObjectInfo.Icon:
                     // The icon file is checked on every request, and a new ImageResource is built
                     // each time. Null means this block has no icon file.
                     string fileName = ReadIconNameFromDcbLib(m_Name);
@@ -661,7 +661,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
 
                     return null;
 
-                case (int)DomainObjectIds.FunctionBlock.ObjectInfo.TooltipHelpId:
+                case DomainObjectIds.FunctionBlock.ObjectInfo.TooltipHelpId:
                     return m_TooltipHelpId;
             }
 
