@@ -544,7 +544,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
          // bytes or length-prefixed.
          if (AttributeChangeCommand.IsValueConfinedNumeric((DeltaChangeOpcode)opcode))
          {
-            valueBytes = new byte[8];
+            valueBytes = new byte[s_ValuePaddingLength];
             m_StreamHelper.ReadNumericField(ref valueBytes, commandByteStream);
          }
          else

@@ -750,7 +750,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             int yCoordinate = 0;
             // Tab within its part, from 0 to 2, matching the three tabs per part used for
             // splitting; it is passed to the X conversion.
-            int tabChartNumber = chartPartitionNumber % 3;
+            int tabChartNumber = chartPartitionNumber % s_TabChartSplittingSize;
 
             try
             {
