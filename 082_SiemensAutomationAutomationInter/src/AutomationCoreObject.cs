@@ -459,8 +459,7 @@ namespace Siemens.Automation.AutomationInterface
             }
 
             bool creationReported;
-            ResultCode result = objectService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, handle, out creationReported);
-            return result;
+            return objectService.AppendWorkingContextObject(environment.Transaction, environment.WorkingContext, m_Handle, handle, out creationReported);
         }
 
         /// <summary>

@@ -722,8 +722,7 @@ namespace Siemens.Automation.AutomationInterface
         }
         public override ResultCode UpdateRelation(IAutomationEnvironment environment, AutomationObjectSmartPointer masterObject, string relationName, string relationPath)
         {
-            ResultCode ret = UpdateChildRelation(environment, DomainObject, m_AdapterType, masterObject, relationName, relationPath);
-            return ret;
+            return UpdateChildRelation(environment, DomainObject, m_AdapterType, masterObject, relationName, relationPath);
         }
 
         /// <summary>

@@ -289,8 +289,7 @@ namespace Siemens.AutomationInterface.UI.Private.DifferenceViewer
             if (m_bInitialized == false)
                 this.InitializeComponent();
 
-            AITreeNode node = m_TreeControl.InsertRootNode(diffAttr);
-            return node;
+            return m_TreeControl.InsertRootNode(diffAttr);
         }
 
         /// <summary>
