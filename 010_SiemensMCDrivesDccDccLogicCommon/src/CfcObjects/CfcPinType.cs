@@ -200,8 +200,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter.CfcObjects
             {
                 // An attribute value that is not a string list yields null, which means no
                 // subrange.
-                var subrange = m_DomainObject.GetAttribute(21) as IList<string>;
-                return subrange;
+                return m_DomainObject.GetAttribute(21) as IList<string>;
             }
         }
 

@@ -108,8 +108,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.PropertyAdapters
             // property.
             if (value is TPropertyType)
             {
-                var typedValue = (TPropertyType)value;
-                return typedValue;
+                return (TPropertyType)value;
             }
 
             // Null becomes default only when TPropertyType is a reference type; for bool or int,

@@ -37,8 +37,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
         {
             string path = Utilities.GetCommandParameters(command)["path"] as string;
 
-            CommandResult importResult = Export(path);
-            return importResult;
+            return Export(path);
         }
         #endregion
         #endregion

@@ -887,8 +887,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 				return new Dictionary<ushort, string>();
 			}
 
-			var doIdToActualStarterSource = MapDoIdsToChartPathsBasedOnYdbChartNames(allStarterSourceFilePaths, doIdTOStarterChartNamesMap);
-			return doIdToActualStarterSource;
+			return MapDoIdsToChartPathsBasedOnYdbChartNames(allStarterSourceFilePaths, doIdTOStarterChartNamesMap);
 		}
 
 		private List<string> GetStarterSourceFilePaths(string uploadDirectory)

@@ -395,8 +395,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             if (chartObject != null)
             {
                 UChart chart = new UChart(chartObject);
-                var rtg = chart.DefaultRuntimeGroup;
-                return rtg;
+                return chart.DefaultRuntimeGroup;
             }
             return null;
         }
@@ -656,8 +655,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             // Writing leaves the position at the end, so the stream is rewound before reading.
             memoryStream.Position = 0;
             // If the top-level object is another allowed type, the "as" cast yields null.
-            var desrObj = binaryFormatter.Deserialize(memoryStream) as Dictionary<int, string>;
-            return desrObj;
+            return binaryFormatter.Deserialize(memoryStream) as Dictionary<int, string>;
         }
 
         /// <summary>

@@ -299,8 +299,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         public static ICoreObject GetDevice(IDomainObject anyDomainObject)
         {
             UChartContainer container = UChartContainer.GetUChartContainer(anyDomainObject);
-            ICoreObject device = container.DriveObject.Device;
-            return device;
+            return container.DriveObject.Device;
         }
 
         #endregion

@@ -84,8 +84,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 return null;
             }
 
-            IDomainObject resource = funcChartsFrame.GetResource(m_DriveObject);
-            return resource;
+            return funcChartsFrame.GetResource(m_DriveObject);
         }
 
         /// <summary>

@@ -399,8 +399,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
                 case DomainObjectIds.Common.ObjectInfo.DataType:
                     {
-                        BicoTypeInfo bicoDataGenericProperty = new BicoTypeInfo(IsInput, ReferencedParameter.ConnectionType == BicoConnectionType.BINNECTION);
-                        return bicoDataGenericProperty;
+                        return new BicoTypeInfo(IsInput, ReferencedParameter.ConnectionType == BicoConnectionType.BINNECTION);
                     }
                 case DomainObjectIds.Common.ObjectInfo.Name:
                     {
@@ -948,8 +947,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
              DccParameterIdentifier headerParamIdentifier = paramRef.HasBitNumber ? 
                                                                 new DccParameterIdentifier(paramRef.ParameterNumber, DccParameterIdentifier.HeaderType.HDR) :
                                                                 new DccParameterIdentifier(paramRef.ParameterNumber, DccParameterIdentifier.HeaderType.B);
-             IDccParameterDescription headerParameterDescr = parameterManager.GetParameterDescription(headerParamIdentifier);
-             return headerParameterDescr;
+             return parameterManager.GetParameterDescription(headerParamIdentifier);
          }
 
         private static ICoreObject GetDriveObjectOfPartnerReference(
@@ -970,8 +968,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             UDevice device = new UDevice(Chart.DriveObject.Device);
             // Passes null as the second argument, unlike GetDriveObjectOfPartnerReference. A null
             // result is treated by callers as a vanished drive object.
-            UDriveObject driveObject = device.GetDriveObjectById(driveObjectId, null);
-            return driveObject;
+            return device.GetDriveObjectById(driveObjectId, null);
         }
 
         private bool RenameReferencedDriveObject(string driveObjectName)
@@ -1253,8 +1250,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 return null;
             }
             IWorkingContext wctx = Utilities.GetWorkingContext(m_ExternalVariable);
-            UBlockPin referencedPin = this.GetBicoReferencedPin(wctx, driveObject);
-            return referencedPin;
+            return this.GetBicoReferencedPin(wctx, driveObject);
         }
 
         internal UBlockPin GetBicoReferencedPin(IWorkingContext workingContext, UDriveObject driveObject)
@@ -1267,8 +1263,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 return null;
             }
 
-            UBlockPin referencedPin = new UBlockPin(referencedPinAsDomainObject);
-            return referencedPin;
+            return new UBlockPin(referencedPinAsDomainObject);
         }
 
         #endregion //Methods

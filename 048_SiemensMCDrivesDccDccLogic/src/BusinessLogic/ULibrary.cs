@@ -60,8 +60,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 }
 
                 // Yields null when the attribute is absent or is not a CoreBlob.
-                CoreBlob fileContent = ((IGenericAttributeSet)attribute).GetAttribute("DcbLibraryZipFile") as CoreBlob;
-                return fileContent;
+                return ((IGenericAttributeSet)attribute).GetAttribute("DcbLibraryZipFile") as CoreBlob;
             }
         }
 

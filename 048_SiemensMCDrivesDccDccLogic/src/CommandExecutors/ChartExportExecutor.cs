@@ -184,8 +184,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
         private static IDomainObject GetDomainObject(ICommand command)
         {
             var firstObject = command.CommandObjects[0];
-            var domainObject = NavigationHelper.TryMapCommandObjectToResourceOrRootChart(firstObject);
-            return domainObject;
+            return NavigationHelper.TryMapCommandObjectToResourceOrRootChart(firstObject);
         }
 
         /// <summary>

@@ -22,8 +22,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CommandExecutors
 			ArgumentForSQ.VerifyNotNull(command, "command");
 			ICommandProcessor commandProcessor = Utilities.LoadCommandProcessor(command.WorkingContext);
 			ICommand newCommand = ConvertToCFCChartOptimizeCommand(command);
-			CommandResult result = commandProcessor.Execute(newCommand).CommandResult;
-			return result;
+			return commandProcessor.Execute(newCommand).CommandResult;
 		}
 
 		protected override bool UpdateCommandUI(ICommand command, ICommandUIUpdate updateUI, IDomainObject domainObject)

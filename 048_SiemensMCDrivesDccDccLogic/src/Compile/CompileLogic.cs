@@ -357,8 +357,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Compile
       var dobParent = pin.GetParent();
       var pinComponent = new UBlockPin(pin);
       var blockComponent = new UBlock(dobParent);
-      var uPinId = new YdbGlobalPinId(pinComponent.PinId, blockComponent.BlockId, rootChartToCompile.RootChartIdDoId);
-      return uPinId;
+      return new YdbGlobalPinId(pinComponent.PinId, blockComponent.BlockId, rootChartToCompile.RootChartIdDoId);
     }
 
     /// <summary>

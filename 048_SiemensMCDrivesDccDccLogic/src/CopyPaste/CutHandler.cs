@@ -94,8 +94,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste
             {
                 return deleteResult;
             }
-            IEsResult createResult = destinationBlock.OnCreate(m_WorkingContext);
-            return createResult;
+            return destinationBlock.OnCreate(m_WorkingContext);
         }
 
         private IEsResult MoveSubChart(KeyValuePair<IDomainObject, IDomainObject> destToSourceStatement)

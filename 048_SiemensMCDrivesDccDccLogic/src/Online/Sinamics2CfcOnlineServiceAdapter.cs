@@ -179,8 +179,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Online
 		/// <returns></returns>
 		private List<ICoreObject> GetDriveDriveObjects(ICoreObject target)
 		{
-			var driveObjects = new UMainNonProgramableTarget(target).GetDevice().GetDriveObjects();
-			return driveObjects;
+			return new UMainNonProgramableTarget(target).GetDevice().GetDriveObjects();
 		}
 
 		/// <summary>

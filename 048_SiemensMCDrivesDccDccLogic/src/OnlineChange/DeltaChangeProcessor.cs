@@ -384,8 +384,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineChange
                         // way back.
                         var dccDataType = this.m_ModelContext.GetPinDataType((PinIdentifier)raw.ObjectIdentifier);
                         var value = DataTypeHelper.InterpretBytesAsGivenType(dccDataType, raw.ValueBytes);
-                        var cfcInitialValueStr = DataTypeHelper.GetCFCStringStorageFormat(value, dccDataType);
-                        return cfcInitialValueStr;
+                        return DataTypeHelper.GetCFCStringStorageFormat(value, dccDataType);
                     }
                 case DeltaChangeOpcode.BlockRename:
                 case DeltaChangeOpcode.PinCommentChange:

@@ -479,8 +479,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 
         private List<ICoreObject> GetOfflineDriveObjects()
         {
-            var driveObjects = new UMainNonProgramableTarget(m_OfflineNonprogrammableTarget).GetDevice().GetDriveObjects();
-            return driveObjects;
+            return new UMainNonProgramableTarget(m_OfflineNonprogrammableTarget).GetDevice().GetDriveObjects();
         }
 
         private void ReleaseParameterReaders()

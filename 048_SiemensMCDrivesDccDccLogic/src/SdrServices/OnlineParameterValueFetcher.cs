@@ -98,8 +98,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.SdrServices
         /// <returns>IDccParameterJobProvider or null if no connection is available</returns>
         private static IDccParameterJobProvider TryGetParameterJobProvider(ICoreObject onlineDriveObjectCore)
         {
-            var manager = DccSyncJob<IDccParameterJobProvider>.ExecuteFuncInMain(() => { return TryGetParameterJobProviderOnMain(onlineDriveObjectCore); }, "DCC param job get");
-            return manager;
+            return DccSyncJob<IDccParameterJobProvider>.ExecuteFuncInMain(() => { return TryGetParameterJobProviderOnMain(onlineDriveObjectCore); }, "DCC param job get");
         }
 
         /// <summary>
@@ -117,8 +116,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.SdrServices
 
             var workingContext = Utilities.GetWorkingContextOfCoreObject(onlineDriveObjectCore);
             var sdrService = Utilities.LoadService<IDriveObjectServiceResolver>(workingContext);
-            var manager = sdrService.GetDriveObjectAs<IDccParameterJobProvider>(onlineDriveObjectCore);
-            return manager;
+            return sdrService.GetDriveObjectAs<IDccParameterJobProvider>(onlineDriveObjectCore);
         }
     }
 }

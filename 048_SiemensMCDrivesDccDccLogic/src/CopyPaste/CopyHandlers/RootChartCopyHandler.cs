@@ -627,8 +627,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.CopyPaste.CopyHandlers
             IDomainObject newExtVar = UExternalVariable.GetOrCreateExternalVariable(m_DccCopyHookContext.WorkingContext, uBlockPin, externalVariable.ReferencedParameter, externalVariable.NameWithoutTextualConnectionMarker, externalVariable.ParameterText, true);
             uBlockPin.IsValid = true;
             var newExprExternalVar = (IExpression)newExtVar;
-            var result = ((IExpression)uBlockPin.DomainObject).Assign(newExprExternalVar);
-            return result;
+            return ((IExpression)uBlockPin.DomainObject).Assign(newExprExternalVar);
         }
 		private IEsResult CreateExternalVariablesOnOutputPartnerAndSetFeadbackMessageFlag()
 		{

@@ -974,8 +974,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
                 ushort parameterNumber = (ushort)uBlockPin.ParameterNumber;
                 if (m_ChartContainer.MapOfUsedParameter.ContainsKey(parameterNumber))
                 {
-                    Parameter parameter = m_ChartContainer.MapOfUsedParameter[parameterNumber];
-                    return parameter;
+                    return m_ChartContainer.MapOfUsedParameter[parameterNumber];
                 }
             }
 

@@ -367,8 +367,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             {
                 int realTabNumber = statement.ChartPartitionNumber.Value;
                 // Three tabs form one chart part: tab 7 gives part 2, which covers tabs 6 to 8.
-                int chartIdForThisStatement = realTabNumber / s_TabChartSplittingSize;
-                return chartIdForThisStatement;
+                return realTabNumber / s_TabChartSplittingSize;
             }
 
             // A Chart is passed as a Statement here, so the recursion climbs until it reaches a

@@ -951,8 +951,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalConverters
             {
                 return extVar;
             }
-            Pin pin = block.MapOfPin[pinName];
-            return pin;
+            return block.MapOfPin[pinName];
         }
 
         /// <summary>

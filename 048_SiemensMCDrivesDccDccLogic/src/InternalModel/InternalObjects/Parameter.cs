@@ -57,8 +57,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
                 // storage string, so a read returns a newly converted value, not the object that
                 // was assigned.
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IParameter).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, Min);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, Min);
             }
             set
             {
@@ -100,8 +99,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IParameter).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, Value);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, Value);
             }
             set
             {
@@ -114,8 +112,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IParameter).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, DefaultValue);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, DefaultValue);
             }
             set
             {

@@ -156,8 +156,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IPin).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, PinValue);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, PinValue);
             }
             set
             {

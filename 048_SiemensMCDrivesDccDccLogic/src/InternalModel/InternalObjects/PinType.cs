@@ -107,8 +107,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IPinType).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, Default);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, Default);
             }
         }
 
@@ -118,8 +117,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IPinType).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, Min);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, Min);
             }
         }
 
@@ -129,8 +127,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.InternalModel.InternalObjects
             get
             {
                 AcxDataType acxDataType = DataTypeHelper.GetAcxDataType((this as IPinType).DataType);
-                object value = DataTypeHelper.ConvertToValueType(acxDataType, Max);
-                return value;
+                return DataTypeHelper.ConvertToValueType(acxDataType, Max);
             }
         }
 

@@ -372,8 +372,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         {
             String tiaDirectory = Utilities.GetTiaDirectory();
             String filePath = Path.Combine(@"Data\Startdrive\FW\OA\", "Dcc");
-            DirectoryInfo directoryInfo = new DirectoryInfo(Path.Combine(tiaDirectory, filePath));
-            return directoryInfo;
+            return new DirectoryInfo(Path.Combine(tiaDirectory, filePath));
         }
 
         /// <summary>

@@ -134,8 +134,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             }
 
             // We choose the library with the highest version
-            var highestDcbLib = SelectHighestVersion(dcbLibs);
-            return highestDcbLib;
+            return SelectHighestVersion(dcbLibs);
         }
 
         /// <summary>
@@ -171,8 +170,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
             // Which libraries can run on the device is decided by the activator for this drive
             // object's core object.
             var dcbLibOaActivator = new DcbLibOaActivator(workingContext, driveObject.CoreObject);
-            var dcbLibs = dcbLibOaActivator.GetDcbStandardLibsThatCanRunOnTheDevice();
-            return dcbLibs;
+            return dcbLibOaActivator.GetDcbStandardLibsThatCanRunOnTheDevice();
         }
 
         /// <summary>
@@ -184,8 +182,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Logic
         private static string GetInstallationRelativePath(IWorkingContext workingContext, IDccOaPackageId highestDcbLib)
         {
             var adapter = new OaInstallationInfoProvider(workingContext);
-            var relativePath = adapter.GetOemOaInstallationPath(highestDcbLib);
-            return relativePath;
+            return adapter.GetOemOaInstallationPath(highestDcbLib);
         }
 
         /// <summary>

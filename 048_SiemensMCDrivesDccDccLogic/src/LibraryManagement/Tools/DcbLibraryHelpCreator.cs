@@ -178,8 +178,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.LibraryManagement.Tools
 
         private static string[] GetXmlFiles(string directory)
         {
-            string[] xmlFiles = Directory.GetFiles(directory, "*.xml");
-            return xmlFiles;
+            return Directory.GetFiles(directory, "*.xml");
         }
 
         /// <summary>

@@ -44,8 +44,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Logic
                         if (pair.Key == val)
                         {
                             // Example: key 3 with text "Cycle" gives "[3] Cycle".
-                            var valueString = string.Format("[{0}] {1}", pair.Key, pair.Value);
-                            return valueString;
+                            return string.Format("[{0}] {1}", pair.Key, pair.Value);
                         }
                     }
                 }
