@@ -298,7 +298,7 @@ namespace Siemens.Automation.AutomationInterface
             if (specializedTypeName == "IntermediateFolder")
             {
                 string name;
-                ResultCode rc = master.GetObjectName(environment, out name);
+                master.GetObjectName(environment, out name);
                 createdObject = CreateIntermediateFolder(environment, CoreObject, name);
                 return ResultCode.SUCCEEDED;
             }

@@ -1330,11 +1330,11 @@ namespace Siemens.Automation.AutomationInterface
 
             if (specializedTypeName == "IntermediateFolder")
             {
-                string t;
-                ResultCode tr = localMaster.GetTypeName(environment, false, out t);
+                string masterTypeName;
+                localMaster.GetTypeName(environment, false, out masterTypeName);
                 // The intermediate folder is named after the master object's type name, which is
                 // taken regardless of language.
-                createdObject = CreateIntermediateFolder(environment, DomainObject, t);
+                createdObject = CreateIntermediateFolder(environment, DomainObject, masterTypeName);
                 return ResultCode.NoError;
             }
 
