@@ -44,7 +44,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement
         /// </summary>
         public SortedDictionary<ushort, DccParameterDescriptionHolder> GetDescriptions()
         {
-            var rtg = RtgTimeSliceSettings.GetOrCreate(m_DriveObjectComposite, m_WorkingContext);
+            RtgTimeSliceSettings.GetOrCreate(m_DriveObjectComposite, m_WorkingContext);
 
             var drive = new UDriveObject(m_DriveObjectComposite);
             var domainChart = drive.FindChart(m_WorkingContext, m_ChartName);

@@ -68,10 +68,8 @@ namespace Siemens.MC.Drives.Dcc.Ydb.PublicData
                 unchecked
                 {
                     // Calculation
-                    ushort val1 = (ushort) (doId1 | (ushort) (ChartId << 8));
-                    ushort val2 = (ushort) (val1 | doId2);
-
-                    return val2;
+                    ushort chartIdHighByte = (ushort) (doId1 | (ushort) (ChartId << 8));
+                    return (ushort) (chartIdHighByte | doId2);
                 }
             }
         }

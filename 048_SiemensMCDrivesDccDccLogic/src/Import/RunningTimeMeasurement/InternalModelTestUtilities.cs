@@ -573,28 +573,23 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import.RunningTimeMeasurement
         /// </summary>
         internal void SetConnection(ref Connection connection, Pin to, ExternalVariable from)
         {
-            ConnectablePartner fromExternalPin = from;
-            ConnectablePartner toPin = to;
-            connection.From = fromExternalPin;
-            connection.To = toPin;
+            connection.From = from;
+            connection.To = to;
 
         }
 
         internal void SetConnection(ref Connection connection, ExternalVariable to, Pin from)
         {
 
-            ConnectablePartner toExternalPin = from;
-            connection.From = toExternalPin;
+            connection.From = from;
             connection.To = to;
         }
 
         internal void SetConnection(ref Connection connection, Pin to, Pin from)
         {
 
-            ConnectablePartner from1 = from;
-            ConnectablePartner to1 = to;
-            connection.From = from1;
-            connection.To = to1;
+            connection.From = from;
+            connection.To = to;
         }
 
         /// <summary>
