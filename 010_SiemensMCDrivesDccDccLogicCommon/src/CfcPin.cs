@@ -318,7 +318,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter
         {
             // Shows whether hooks are suppressed, since that changes how writes through this pin
             // behave.
-            return "a" + (m_TargetSystemHookSuppression != null ? " target-system-hook-disabling " : " ") + "CfcPin wrapping " + ((Object)m_DomainObject).ToString();
+            return "a" + (m_TargetSystemHookSuppression != null ? " target-system-hook-disabling " : " ") + "CfcPin wrapping " + m_DomainObject.ToString();
         }
 
         internal IIecTypeInfo IecTypeInfo

@@ -211,7 +211,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter
         /// <returns>debugging info</returns>
         private String ToDebugString()
         {
-            return "a PostCfcDeletionCorrectingPin decorating " + ((Object)m_DecoratedPin).ToString();
+            return "a PostCfcDeletionCorrectingPin decorating " + m_DecoratedPin.ToString();
         }
 
         /// <summary>

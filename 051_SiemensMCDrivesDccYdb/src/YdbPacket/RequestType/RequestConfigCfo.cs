@@ -80,7 +80,7 @@ namespace Siemens.MC.Drives.Dcc.Ydb.YdbPacket.RequestType
 			{
 				throw new ObjectNullException("actualBlock", "Dcc function block object is null");
 			}
-			var versionStampOfLibraryOfBlock = packageTypes[(int)actualBlock.PackageTypeIndex];
+			var versionStampOfLibraryOfBlock = packageTypes[actualBlock.PackageTypeIndex];
 			DcbLibrary library = null;
 			if (libraries != null)
 			{
