@@ -1235,7 +1235,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         IDomainObject pinDomainObject = ParameterHandler.GetInstance(m_WorkingContext, sinkDriveObject).GetPinByParameterNumber(sinkParameterId.ParameterNumber, true);
         // The pin is built through the layered pin factory of the sink's target system rather than
         // from the domain object directly.
-        UBlockPin pin = ((ILayeredLogic<IPin>)TargetSystemResolver.HackInBLServiceProvider(m_WorkingContext, () => sinkDriveObject).GetService<CompoundFactory>().CreatePin(pinDomainObject)).PeelAs<UBlockPin>();
+        UBlockPin pin = TargetSystemResolver.HackInBLServiceProvider(m_WorkingContext, () => sinkDriveObject).GetService<CompoundFactory>().CreatePin(pinDomainObject).PeelAs<UBlockPin>();
         IDomainObject oldAssignment = pin.GetIOAssignment();
 
         // Returns early when the pin already carries the required connection, so that an unchanged

@@ -102,7 +102,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
             // The decorated block must implement ILayeredLogic<IBlock>, otherwise the cast throws
             // InvalidCastException.
-            return ((ILayeredLogic<IBlock>)m_DecoratedBlock).PeelAs<TSoughtImplementation>();
+            return m_DecoratedBlock.PeelAs<TSoughtImplementation>();
         }
 
         /// <summary>
@@ -180,12 +180,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return ((IDccStatement)m_DecoratedBlock).PositionX;
+                return m_DecoratedBlock.PositionX;
             }
 
             set
             {
-                ((IDccStatement)m_DecoratedBlock).PositionX = value;
+                m_DecoratedBlock.PositionX = value;
             }
         }
 
@@ -197,12 +197,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return ((IDccStatement)m_DecoratedBlock).PositionY;
+                return m_DecoratedBlock.PositionY;
             }
 
             set
             {
-                ((IDccStatement)m_DecoratedBlock).PositionY = value;
+                m_DecoratedBlock.PositionY = value;
             }
         }
 
@@ -214,12 +214,12 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             get
             {
-                return ((IDccStatement)m_DecoratedBlock).PartitionId;
+                return m_DecoratedBlock.PartitionId;
             }
 
             set
             {
-                ((IDccStatement)m_DecoratedBlock).PartitionId = value;
+                m_DecoratedBlock.PartitionId = value;
             }
         }
 
@@ -1022,7 +1022,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         {
             // The layer stack must contain a CfcBlock; if PeelAs returns null, reading
             // DomainObject throws.
-            return ((CfcObject)((ILayeredLogic<IBlock>)cfcBlock).PeelAs<CfcBlock>()).DomainObject;
+            return cfcBlock.PeelAs<CfcBlock>().DomainObject;
         }
 
         private struct StructuredBlockName

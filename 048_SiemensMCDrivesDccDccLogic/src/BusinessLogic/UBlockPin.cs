@@ -158,7 +158,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
                 return candidate;
             }
 
-            return ((ILayeredLogic<IPin>)m_DecoratedPin).PeelAs<TSoughtImplementation>();
+            return m_DecoratedPin.PeelAs<TSoughtImplementation>();
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// it returns true for FP type - BicoInput, PinBiCoInput, PinBiCoInputOutput
         /// and CP type - BiCoInput and BiCoInputOutput
         /// </summary>
-        public bool IsBico => ((IConnectablePartner)m_DecoratedPin).IsBico;
+        public bool IsBico => m_DecoratedPin.IsBico;
 
         public override string ToString()
         {
@@ -558,7 +558,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
             set => SetTargetAttribute( "ParamMaxValue", value );
         }
 
-        public UBlock Block => ( (ILayeredLogic<IBlock>)( (IPin)this ).Block ).PeelAs<UBlock>();
+        public UBlock Block => ( (IPin)this ).Block.PeelAs<UBlock>();
 
         /// <summary>
         /// The parameter of a published pin as a BICO source names it; null when not published.
@@ -1851,7 +1851,7 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
 
         private static IDomainObject HackVariableMemberFromBLPin( IPin cfcPin )
         {
-            var esAdapterPin = ( CfcObject )( (ILayeredLogic<IPin>)cfcPin ).PeelAs<CfcPin>();
+            var esAdapterPin = ( CfcObject )cfcPin.PeelAs<CfcPin>();
             return esAdapterPin.DomainObject;
         }
     }

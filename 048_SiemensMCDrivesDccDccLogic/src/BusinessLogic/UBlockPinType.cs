@@ -303,6 +303,6 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic
         /// reading DomainObject throws NullReferenceException. Unlike UBlock, no layers are peeled
         /// here.
         /// </summary>
-        private static IDomainObject HackDomainObjectFromBLPinType(IPinType cfcPinType) => ((CfcObject)(cfcPinType as CfcPinType)).DomainObject;
+        private static IDomainObject HackDomainObjectFromBLPinType(IPinType cfcPinType) => (cfcPinType as CfcPinType).DomainObject;
     }
 }
