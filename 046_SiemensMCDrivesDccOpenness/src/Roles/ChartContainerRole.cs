@@ -105,7 +105,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
                 // On failure the creation result is returned unchanged and chartRole stays null.
                 if(!result.IsOK)
                 {
-                    return result as IEsResult;
+                    return result;
                 }
                 else
                 {

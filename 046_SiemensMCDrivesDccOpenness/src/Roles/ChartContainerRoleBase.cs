@@ -144,7 +144,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
         /// </summary>
         protected override IBrowsable GetParentRole()
         {
-            var serviceProvider = ((ILayeredLogic<IDriveObject>)DccObject.DriveObject).PeelAs<UDriveObject>().CoreObject as IServiceProvider;
+            var serviceProvider = DccObject.DriveObject.PeelAs<UDriveObject>().CoreObject as IServiceProvider;
 
             var doBrowsable = serviceProvider?.GetService<IBrowsable>();
             Result.VerifyNotNull(doBrowsable, nameof(doBrowsable));

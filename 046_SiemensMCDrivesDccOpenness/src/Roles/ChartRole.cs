@@ -52,7 +52,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
             }
 
             var chart = DccObject as UChart;
-            var dccCfcGraphSource = chart?.Program as IDomainObject;
+            var dccCfcGraphSource = chart?.Program;
             if (dccCfcGraphSource == null)
             {
                 throw new NotImplementedException("The separation is not complete yet, and a legacy type had to be assumed, which failed!");

@@ -80,7 +80,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
 
         private CommandResult ExecuteDeleteConnection(ICommand command)
         {
-            IDeletable deletable = DccObject as IDeletable;
+            IDeletable deletable = DccObject;
             if (deletable != null)
             {
                 return Utilities.CreateCommandResult(deletable.Delete() as IEsResult, command.WorkingContext);

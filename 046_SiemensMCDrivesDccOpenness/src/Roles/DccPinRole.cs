@@ -241,7 +241,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
                 UBlockPin partner = partnerPin.DccObject.PeelAs<UBlockPin>();
 
                 //check validity before connect
-                var result = ((IExpression)dccPin.VariableMember).CanAssign(partner.VariableMember) as ICreationResult;
+                var result = ((IExpression)dccPin.VariableMember).CanAssign(partner.VariableMember);
                 // The connection is checked with CanAssign before anything is changed, so an
                 // invalid pairing leaves both pins untouched.
                 if (!result.IsOK)
@@ -256,7 +256,7 @@ namespace Siemens.MC.Drives.Dcc.Openness.Roles
                     return Utilities.CreateCommandResult(SinamicsResult.OperationNotSupported, WorkingContext);
                 }
 
-                result = (ICreationResult)((IExpression)dccPin.VariableMember).Assign(partner.VariableMember);
+                result = ((IExpression)dccPin.VariableMember).Assign(partner.VariableMember);
 
                 if (! result.IsOK)
                 {
