@@ -90,8 +90,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // Data must be a Dictionary<string, object> holding "RuleConfiguration" as a
             // Dictionary<string, object> and "TargetElement" as an IPlatformWrapper. Other shapes
             // throw on the cast or the key lookup.
-            Dictionary<string, object> ruleAttributes = (Dictionary<string, object>)((Dictionary<string, object>)informationList[0].Data)["RuleConfiguration"];
-            IPlatformWrapper target = (IPlatformWrapper)((Dictionary<string, object>)informationList[0].Data)["TargetElement"];
+            Dictionary<string, object> ruleAttributes = (Dictionary<string, object>)informationList[0].Data["RuleConfiguration"];
+            IPlatformWrapper target = (IPlatformWrapper)informationList[0].Data["TargetElement"];
 
             // The rule's "Type" value names the attribute that holds the property to check. It is
             // kept for ErrorData and member reports.

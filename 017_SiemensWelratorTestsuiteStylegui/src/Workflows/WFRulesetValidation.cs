@@ -56,7 +56,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows
             // Only the first entry is read. Its Data must be a Dictionary<string, object> with a
             // "RuleConfiguration" key holding another Dictionary<string, object>. Otherwise the
             // cast or the key lookup throws.
-            var ruleConfiguration = (Dictionary<string, object>)((Dictionary<string, object>)informationList[0].Data)["RuleConfiguration"];
+            var ruleConfiguration = (Dictionary<string, object>)informationList[0].Data["RuleConfiguration"];
             var result = m_RuleEngine.ValidateRule(ruleConfiguration, false);
             // A null engine result is returned as Draft rather than Finished, so callers can tell
             // that no validation outcome was produced.

@@ -90,13 +90,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			ValidateUndoDescription(undoDescription);
 			foreach (TestsuiteInformation information in informationList)
 			{
-				ICreateParams param = GenerateParams((Dictionary<string, object>)information.Data);
+				ICreateParams param = GenerateParams(information.Data);
 				createParamsList.Add(param);
 				// Entries without a Scope key add nothing, so this list can be shorter than
 				// createParamsList.
-				if (((Dictionary<string, object>)information.Data).ContainsKey("Scope"))
+				if (information.Data.ContainsKey("Scope"))
 				{
-					multipleScopesList.Add((List<object>)((Dictionary<string, object>)information.Data)["Scope"]);
+					multipleScopesList.Add((List<object>)information.Data["Scope"]);
 				}
 			}
 
@@ -105,7 +105,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			ICommandProcessor commandProcessor = (ICommandProcessor)dlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
 			ICommandTarget commandTarget = (ICommandTarget)dlcManager.Load("Common.CoreObject.Operation");
 
-			ICommand addCmd = commandProcessor.CreateCommand(commandId, new List<ICoreObject> { coreObject }, new NameObjectCollection() { { "ObjectParams", createParamsList }, { "RequiresInputValidation", false }, { "UndoDescription", undoDescription }, { "ApplicationContext", ApplicationContext.UI_COMMAND.ToString() }, { "Scope", multipleScopesList }, { "CreateCoreFolder", ((Dictionary<string, object>)informationList[0].Data).ContainsKey("CreateCoreFolder") ? ((Dictionary<string, object>)informationList[0].Data)["CreateCoreFolder"] : string.Empty } }, commandTarget);
+			ICommand addCmd = commandProcessor.CreateCommand(commandId, new List<ICoreObject> { coreObject }, new NameObjectCollection() { { "ObjectParams", createParamsList }, { "RequiresInputValidation", false }, { "UndoDescription", undoDescription }, { "ApplicationContext", ApplicationContext.UI_COMMAND.ToString() }, { "Scope", multipleScopesList }, { "CreateCoreFolder", informationList[0].Data.ContainsKey("CreateCoreFolder") ? informationList[0].Data["CreateCoreFolder"] : string.Empty } }, commandTarget);
 
 			CommandResult result = commandProcessor.Execute(addCmd).CommandResult;
 			// On failure an empty list is returned, and nothing is registered for notifications.
@@ -149,8 +149,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			{
 				// Each entry must carry the source object under CoreObjectData and the new name
 				// under Name. The copy takes the given name, not the source's.
-				ICoreObject coreObject = (ICoreObject)((Dictionary<string, object>)information.Data)["CoreObjectData"];
-				createParamsList.Add(this.GenerateParamFromCoreObjects(coreObject, ((Dictionary<string, object>)information.Data)["Name"].ToString()));
+				ICoreObject coreObject = (ICoreObject)information.Data["CoreObjectData"];
+				createParamsList.Add(this.GenerateParamFromCoreObjects(coreObject, information.Data["Name"].ToString()));
 				SetScopeDataIfRequired(information, coreObject, multipleScopesList);
 			}
 
@@ -159,7 +159,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			ICommandProcessor commandProcessor = (ICommandProcessor)dlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
 			ICommandTarget commandTarget = (ICommandTarget)dlcManager.Load("Common.CoreObject.Operation");
 
-			ICommand addCmd = commandProcessor.CreateCommand(commandId, new List<ICoreObject> { parentCoreObject }, new NameObjectCollection() { { "ObjectParams", createParamsList }, { "RequiresInputValidation", false }, { "UndoDescription", undoDescription }, { "ApplicationContext", ApplicationContext.UI_COMMAND.ToString() }, { "Scope", multipleScopesList }, { "CreateCoreFolder", ((Dictionary<string, object>)informationList[0].Data).ContainsKey("CreateCoreFolder") ? ((Dictionary<string, object>)informationList[0].Data)["CreateCoreFolder"] : string.Empty } }, commandTarget);
+			ICommand addCmd = commandProcessor.CreateCommand(commandId, new List<ICoreObject> { parentCoreObject }, new NameObjectCollection() { { "ObjectParams", createParamsList }, { "RequiresInputValidation", false }, { "UndoDescription", undoDescription }, { "ApplicationContext", ApplicationContext.UI_COMMAND.ToString() }, { "Scope", multipleScopesList }, { "CreateCoreFolder", informationList[0].Data.ContainsKey("CreateCoreFolder") ? informationList[0].Data["CreateCoreFolder"] : string.Empty } }, commandTarget);
 
 			CommandResult result = commandProcessor.Execute(addCmd).CommandResult;
 			if (result.ReturnCode != CommandReturnCodes.SUCCESS)
@@ -234,7 +234,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			}
 
 			// Empty Data is rejected because the method reads CoreObjectData from it.
-			if (((Dictionary<string, object>)information.Data).Count == 0)
+			if (information.Data.Count == 0)
 			{
 				throw new ArgumentException("Input parameter information Data is empty");
 			}
@@ -244,14 +244,14 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			TestsuiteExpandoInformation metaInfoInfo = new TestsuiteExpandoInformation();
 			ValidateUndoDescription(information.UndoDescription);
 			ICoreObject coreObject = (ICoreObject)this.GetCoreObject(id, platformWrapper);
-			ICoreObject updatedCoreObject = (ICoreObject)((Dictionary<string, object>)information.Data)["CoreObjectData"];
+			ICoreObject updatedCoreObject = (ICoreObject)information.Data["CoreObjectData"];
 			// Read here, before Data is cleared, since CoreObjectData is one of the entries that
 			// the clear removes.
 			IGenericAttributeSet genericAttributeSet = (IGenericAttributeSet)updatedCoreObject.GetAttributeSet(typeof(ITestsuiteExpandoAttributes));
-			((Dictionary<string, object>)information.Data).Clear();
+			information.Data.Clear();
 
-			((Dictionary<string, object>)information.Data)["Name"] = CoreObjectExtensions.GetName(updatedCoreObject);
-			((Dictionary<string, object>)information.Data)["Scope"] = new List<object>();
+			information.Data["Name"] = CoreObjectExtensions.GetName(updatedCoreObject);
+			information.Data["Scope"] = new List<object>();
 			rulesInformation.PropertyName = "Rules";
 			rulesInformation.PropertyValue = genericAttributeSet.GetAttribute("Rules");
 			updateInfoExpandoList.Add(rulesInformation);
@@ -259,7 +259,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			metaInfoInfo.PropertyName = "MetaInfo";
 			metaInfoInfo.PropertyValue = genericAttributeSet.GetAttribute("MetaInfo");
 			updateInfoExpandoList.Add(metaInfoInfo);
-			((Dictionary<string, object>)information.Data).Add("Siemens.Welrator.Testsuite.Model.ITestsuiteExpandoAttributes", updateInfoExpandoList);
+			information.Data.Add("Siemens.Welrator.Testsuite.Model.ITestsuiteExpandoAttributes", updateInfoExpandoList);
 
 			IDlcManager dlcManager = this.GetDlcManager(coreObject);
 			ICommandProcessor commandProcessor = (ICommandProcessor)dlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -319,10 +319,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 				// The project-scope command is issued only when the caller put a Scope key in
 				// Data. Otherwise an object without linked scopes returns an empty list. The
 				// caller's Data["Scope"] is overwritten here.
-				if (((Dictionary<string, object>)information.Data).ContainsKey("Scope"))
+				if (information.Data.ContainsKey("Scope"))
 				{
 					ICoreObject coreObject = (ICoreObject)this.GetCoreObject(information.Id, rulesetCoreWrapper);
-					((Dictionary<string, object>)information.Data)["Scope"] = new List<object> { parentCoreObject };
+					information.Data["Scope"] = new List<object> { parentCoreObject };
 					IDlcManager dlcManager = this.GetDlcManager(coreObject);
 					ICommandProcessor commandProcessor = (ICommandProcessor)dlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
 					ICommandTarget commandTarget = (ICommandTarget)dlcManager.Load("Common.CoreObject.Operation");
@@ -389,23 +389,23 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			// Rules and MetaInfo are moved out of Data into one expando list stored under the
 			// attribute-set key. Rules become a blob, while MetaInfo must be a string or the cast
 			// throws.
-			if (((Dictionary<string, object>)information.Data).ContainsKey("Rules"))
+			if (information.Data.ContainsKey("Rules"))
 			{
 				rulesInformation.PropertyName = "Rules";
-				rulesInformation.PropertyValue = GenerateCoreBlobData(((Dictionary<string, object>)information.Data)["Rules"] as XElement);
+				rulesInformation.PropertyValue = GenerateCoreBlobData(information.Data["Rules"] as XElement);
 				updateInfoExpandoList.Add(rulesInformation);
-				((Dictionary<string, object>)information.Data).Remove("Rules");
+				information.Data.Remove("Rules");
 			}
 
-			if (((Dictionary<string, object>)information.Data).ContainsKey("MetaInfo"))
+			if (information.Data.ContainsKey("MetaInfo"))
 			{
 				metaInfoInfo.PropertyName = "MetaInfo";
-				metaInfoInfo.PropertyValue = (string)((Dictionary<string, object>)information.Data)["MetaInfo"];
+				metaInfoInfo.PropertyValue = (string)information.Data["MetaInfo"];
 				updateInfoExpandoList.Add(metaInfoInfo);
-				((Dictionary<string, object>)information.Data).Remove("MetaInfo");
+				information.Data.Remove("MetaInfo");
 			}
 
-			((Dictionary<string, object>)information.Data).Add("Siemens.Welrator.Testsuite.Model.ITestsuiteExpandoAttributes", updateInfoExpandoList);
+			information.Data.Add("Siemens.Welrator.Testsuite.Model.ITestsuiteExpandoAttributes", updateInfoExpandoList);
 			ICoreObject coreObject = (ICoreObject)this.GetCoreObject(id, platformWrapper);
 			IDlcManager dlcManager = this.GetDlcManager(coreObject);
 			ICommandProcessor commandProcessor = (ICommandProcessor)dlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
@@ -414,7 +414,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 
 			// A Scope key selects the scope command, which also defaults an empty scope to the
 			// project. Otherwise the rule update command runs with input validation turned off.
-			if (((Dictionary<string, object>)information.Data).ContainsKey("Scope"))
+			if (information.Data.ContainsKey("Scope"))
 			{
 				command = this.CreateScopeCommand(information, coreObject, commandProcessor, commandTarget);
 			}
@@ -453,7 +453,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 			// A null Scope value is treated like an empty list. An empty list becomes a single
 			// entry holding the enclosing project and is written back into Data before the command
 			// is built.
-			List<object> objList = (List<object>)((Dictionary<string, object>)information.Data)["Scope"] ?? new List<object>();
+			List<object> objList = (List<object>)information.Data["Scope"] ?? new List<object>();
 			if (objList.Count == 0)
 			{
 				ICoreObject parentCoreObject = coreObject.GetParent();
@@ -463,7 +463,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 				}
 
 				objList.Add(parentCoreObject);
-				((Dictionary<string, object>)information.Data)["Scope"] = objList;
+				information.Data["Scope"] = objList;
 			}
 
 			ICommand updateScopeCommand = commandProcessor.CreateCommand(information.CommandId, new List<ICoreObject> { coreObject }, new NameObjectCollection() { { "UpdateInformation", information }, { "UndoDescription", information.UndoDescription } }, commandTarget);
@@ -691,7 +691,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.CoreObjectStorage
 		{
 			// PasteScopeAllowed must be present and boolean, or the lookup or cast throws. Sources
 			// without linked scopes add no entry.
-			if (!(bool)((Dictionary<string, object>)information.Data)["PasteScopeAllowed"])
+			if (!(bool)information.Data["PasteScopeAllowed"])
 			{
 				return;
 			}

@@ -56,13 +56,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.BL.Workflows.ImportExport._Xml
 
                     for (int iCountRuleSets = 0; iCountRuleSets < ruleSets.Count; iCountRuleSets++)
                     {
-                        var rules = ((Dictionary<string, object>)ruleSets[iCountRuleSets].Data)["Rules"] as Dictionary<string, object>;
+                        var rules = ruleSets[iCountRuleSets].Data["Rules"] as Dictionary<string, object>;
                         writer.WriteStartElement("RuleSet");
-                        writer.WriteAttributeString("Name", ((Dictionary<string, object>)ruleSets[iCountRuleSets].Data)["Name"].ToString());
+                        writer.WriteAttributeString("Name", ruleSets[iCountRuleSets].Data["Name"].ToString());
 
                         writer.WriteStartElement("Property");
 
-                        foreach (KeyValuePair<string, string> kvPair in ((Dictionary<string, object>)ruleSets[iCountRuleSets].Data)["Property"] as Dictionary<string, string>)
+                        foreach (KeyValuePair<string, string> kvPair in ruleSets[iCountRuleSets].Data["Property"] as Dictionary<string, string>)
                         {
                             if (kvPair.Key == "Author" || kvPair.Key == "Version" || kvPair.Key == "Comment")
                             {
