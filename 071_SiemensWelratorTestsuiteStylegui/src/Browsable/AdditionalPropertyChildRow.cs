@@ -33,11 +33,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
     public AdditionalPropertyChildRow(IBrowsable additionalPropertyBrowsable, IEnumerable<IPropertyAdapter> propertyAdapters)
     {
-      m_Container = (IPropertyContainer) new BasePropertyContainer(propertyAdapters);
+      m_Container = new BasePropertyContainer(propertyAdapters);
       m_ParentBrowsable = new ParentBrowsable(additionalPropertyBrowsable);
     }
 
-    public IBrowsableTypeInfo GetBrowsableType() => (IBrowsableTypeInfo) this;
+    public IBrowsableTypeInfo GetBrowsableType() => this;
 
     public IBrowsableCollection GetRelatedObjects(
       string[] relationNames,
@@ -51,8 +51,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // Only the first relation name is checked. An empty array throws IndexOutOfRangeException,
       // and any other name yields an empty read-only collection.
       if (relationNames[0] != "ParentAdditionalProperty")
-        return (IBrowsableCollection) new BrowsableCollection(BrowsableCollectionBehavior.ReadOnly);
-      return (IBrowsableCollection) new BrowsableCollection(BrowsableCollectionBehavior.ReadOnly) {
+        return new BrowsableCollection(BrowsableCollectionBehavior.ReadOnly);
+      return new BrowsableCollection(BrowsableCollectionBehavior.ReadOnly) {
         this.m_ParentBrowsable.Parent
       };
     }
@@ -75,7 +75,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
     ImageResource IBrowsableTypeInfo.GetIcon()
     {
-      return (ImageResource) null;
+      return null;
     }
 
     object IServiceProvider.GetService(Type serviceType)

@@ -40,7 +40,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       // Starts true, so an empty input returns true. With expansion on, it still raises the event
       // with an empty list.
       bool allAdded = true;
-      foreach (IAdditionalPropertyDO additionalProperty in (IEnumerable<IAdditionalPropertyDO>) additionalPropertyCollection)
+      foreach (IAdditionalPropertyDO additionalProperty in additionalPropertyCollection)
       {
         IBrowsable browsable = new AdditionalProperty(additionalProperty, ruleBrowsable, this.m_StyleguideConfigInput);
         allAdded &= base.Add(browsable);
@@ -85,7 +85,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         allRemoved &= this.Remove(browsable);
         ((AdditionalProperty) browsable).Dispose();
       }
-      AdditionalPropertyDeletedEventArgs e = new AdditionalPropertyDeletedEventArgs(rule, (IList<IBrowsable>) additionalPropertyToDelete);
+      AdditionalPropertyDeletedEventArgs e = new AdditionalPropertyDeletedEventArgs(rule, additionalPropertyToDelete);
       this.OnAdditionalPropertyDeleted(e);
       return allRemoved;
     }
@@ -109,8 +109,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       Siemens.Welrator.Testsuite.Common.Entity.ChildrenAddedEventArgs e)
     {
       // Matches by domain-object Id. Added ids not present in AdditionalProperties produce no row.
-      List<IAdditionalPropertyDO> all = ((IRuleDO) sender).AdditionalProperties.Where<IAdditionalPropertyDO>((Func<IAdditionalPropertyDO, bool>) (x => e.AddedChildren.Contains(((Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject) x).Id))).ToList<IAdditionalPropertyDO>();
-      this.Add((IList<IAdditionalPropertyDO>) all, this.m_RuleBrowsable);
+      List<IAdditionalPropertyDO> all = ((IRuleDO) sender).AdditionalProperties.Where<IAdditionalPropertyDO>(x => e.AddedChildren.Contains(((Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject) x).Id)).ToList<IAdditionalPropertyDO>();
+      this.Add(all, this.m_RuleBrowsable);
     }
 
     private void RuleDo_AdditionalPropertyDeleted(
@@ -119,7 +119,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
     {
       if (this.Count == 0)
         return;
-      List<IBrowsable> list = this.Cast<IBrowsable>().Where<IBrowsable>((Func<IBrowsable, bool>) (x => e.RemovedChildren.Contains(x.GetService<Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject>().Id))).ToList<IBrowsable>();
+      List<IBrowsable> list = this.Cast<IBrowsable>().Where<IBrowsable>(x => e.RemovedChildren.Contains(x.GetService<Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject>().Id)).ToList<IBrowsable>();
       // Delete throws on an empty list, so no match must return here.
       if (!list.Any<IBrowsable>())
         return;
@@ -143,7 +143,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       this.m_RuleDO.AdditionalPropertyAddedEventHandler -= new Siemens.Welrator.Testsuite.Common.Entity.ChildrenAddedEventHandler(this.RuleDO_AdditionalPropertyAdded);
       this.m_RuleDO.AdditionalPropertyDeletedEventHandler -= new Siemens.Welrator.Testsuite.Common.Entity.ChildrenRemovedEventHandler(this.RuleDo_AdditionalPropertyDeleted);
       this.m_RuleBrowsable = null;
-      this.m_RuleDO = (IRuleDO) null;
+      this.m_RuleDO = null;
       // Base disposal happens only here, because the Dispose(bool) override does nothing.
       base.Dispose(true);
     }

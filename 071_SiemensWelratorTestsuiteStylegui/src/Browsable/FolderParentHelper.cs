@@ -11,7 +11,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
     /// </summary>
     internal static IBrowsable GetStyleguideFolder(this IBrowsable selectedObject)
     {
-      return (IBrowsable) new CoreFolderHelper().GetCoreFolder(selectedObject, "Siemens.Automation.DomainModel.FolderData.StyleguideFolder");
+      return new CoreFolderHelper().GetCoreFolder(selectedObject, "Siemens.Automation.DomainModel.FolderData.StyleguideFolder");
     }
   }
 }
