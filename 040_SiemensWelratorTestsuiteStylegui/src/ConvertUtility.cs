@@ -531,22 +531,22 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
 
             // Rules are matched on their "ID" attribute, while additional properties are matched
             // on "Id". The lookup is case-sensitive and takes the first direct child that matches.
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
             // No existing rule with that id means the new element is appended at the end, so this
             // method also acts as an insert. When a rule is found, the new element is placed right
             // after it and only then is the old one removed, which keeps the rule at its original
             // position in the ruleset.
-            if (ruleror == null)
+            if (existingRuleElement == null)
             {
                 rulesetElement.Add(ruleElement);
                 return;
             }
 
             // Add the ruleElement next to the replaced element
-            ruleror.AddAfterSelf(ruleElement);
+            existingRuleElement.AddAfterSelf(ruleElement);
 
             // Remove the old element
-            ruleror.Remove();
+            existingRuleElement.Remove();
         }
 
         /// <summary>
@@ -567,8 +567,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             }
 
             // A missing rule is a silent no-op, and only the first rule with the id is removed.
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
-            ruleror?.Remove();
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
+            existingRuleElement?.Remove();
         }
 
         /// <summary>
@@ -685,10 +685,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
                 throw new ArgumentNullException(nameof(rulesetElement));
             }
 
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleId);
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleId);
             // Unlike the other lookups in this class, a missing rule throws here instead of
             // returning null.
-            if (ruleror == null)
+            if (existingRuleElement == null)
             {
                 throw new InvalidOperationException("RuleElement cannot be null");
             }
@@ -696,7 +696,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // The copy constructor returns a detached deep copy, so edits by the caller do not
             // reach the ruleset until the element is written back, for example through
             // ReplaceRuleElement.
-            var result = new XElement(ruleror);
+            var result = new XElement(existingRuleElement);
             return result;
         }
 
