@@ -149,9 +149,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                     "Value",
                     valueConfigObject.ResourceType);
 
-                AdditionalPropertyChildRow additionalPropertyRow1 = new AdditionalPropertyChildRow(this, valuePropertyAdapters);               
-                additionalPropertyRow1.GetService<IPropertyContainer>()["Type"].PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(AdditionalProperty_PropertyChanged);
-                m_AdditionalPropertyChildCollection.Add(additionalPropertyRow1);
+                AdditionalPropertyChildRow additionalPropertyValueRow = new AdditionalPropertyChildRow(this, valuePropertyAdapters);               
+                additionalPropertyValueRow.GetService<IPropertyContainer>()["Type"].PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(AdditionalProperty_PropertyChanged);
+                m_AdditionalPropertyChildCollection.Add(additionalPropertyValueRow);
             }
 
             return m_AdditionalPropertyChildCollection;
@@ -489,13 +489,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
             // The Name row always shows the fixed Default_AdditionalProperty text, whatever the
             // instance.
             MultiLanguageString nameColumnValue = MultiLingualStringUtility.ConvertToMultiLanguageString("Default_AdditionalProperty", new List<string>() { "Default_AdditionalProperty" }, typeof(EditorResource));
-            MultiLanguagePropertyAdapter propertyAdapter1 = new MultiLanguagePropertyAdapter(propertyNameId, nameColumnValue, new MultiLanguageConverter(), null, null, this, "Name", new List<string>() { "Default_AdditionalProperty" }, typeof(EditorResource));
-            propertyAdapter1.SetReadOnly(true);
+            MultiLanguagePropertyAdapter nameAdapter = new MultiLanguagePropertyAdapter(propertyNameId, nameColumnValue, new MultiLanguageConverter(), null, null, this, "Name", new List<string>() { "Default_AdditionalProperty" }, typeof(EditorResource));
+            nameAdapter.SetReadOnly(true);
 
             IConfigObject additionalPropertyAttributeConfig = StyleguideConfig.Instance.ConfigObjects["AdditionalPropertyAttributeConfig"];           
             // The Type row edits the "AdditionalProperty" attribute, and its choices are every
             // configured attribute item.
-            MultiLanguagePropertyAdapter propertyAdapter2 = new MultiLanguagePropertyAdapter(
+            MultiLanguagePropertyAdapter typeAdapter = new MultiLanguagePropertyAdapter(
                 "Type",
                 additionalPropertyDo.Attributes["AdditionalProperty"].ConvertToMultiLanguageString(additionalPropertyAttributeConfig.ConfigItems, additionalPropertyAttributeConfig.ResourceType),
                 new MultiLanguageConverter(),
@@ -507,9 +507,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
             // Dispose unsubscribes through m_Container["Type"], so this adapter must stay
             // registered under that name.
-            propertyAdapter2.PropertyChanged += AdditionalPropertyTypePropertyAdapter_PropertyChanged;
+            typeAdapter.PropertyChanged += AdditionalPropertyTypePropertyAdapter_PropertyChanged;
 
-            return new List<IPropertyAdapter>() { propertyAdapter1, propertyAdapter2 };
+            return new List<IPropertyAdapter>() { nameAdapter, typeAdapter };
         }
 
         /// <summary>

@@ -32,17 +32,17 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         throw new ArgumentNullException(nameof (commonObject));
       if (writer == null)
         throw new ArgumentNullException(nameof (writer));
-      IBrowsable service = (IBrowsable) commonObject;
+      IBrowsable additionalPropertyRow = (IBrowsable) commonObject;
       // The row must offer a ParentBrowsable service whose Parent is the rule row. Otherwise this
       // line throws.
-      IBrowsable parent = service.GetService<ParentBrowsable>().Parent;
-      IDomainObject service1 = service.GetService<IDomainObject>();
-      IDomainObject service2 = parent.GetService<IDomainObject>();
+      IBrowsable parent = additionalPropertyRow.GetService<ParentBrowsable>().Parent;
+      IDomainObject additionalPropertyObject = additionalPropertyRow.GetService<IDomainObject>();
+      IDomainObject ruleObject = parent.GetService<IDomainObject>();
       // Example: rule ParentId "P", rule Id "R" and property Id "A" give "P;R;A".
-      string data = service2.ParentId + ";" + service2.Id + ";" + service1.Id;
+      string data = ruleObject.ParentId + ";" + ruleObject.Id + ";" + additionalPropertyObject.Id;
       writer.WriteString(data);
       // The ruleset browsable that owns the row is the return value, not the written string.
-      return RulesetBrowsableUtility.GetRulesetBrowsable(service);
+      return RulesetBrowsableUtility.GetRulesetBrowsable(additionalPropertyRow);
     }
   }
 }

@@ -177,10 +177,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable.Attr
             ruleAttributeRowsCollection.Add(metaRuleProperty);
             // for the meta data condition
             List<string> conditionCollection = GetEnumCollection("ViolationCondition", m_StyleguideConfigInput);
-            IConfigObject conditionCollectryConfigObject = StyleguideConfig.Instance.ConfigObjects["MetaRuleCondition"];
+            IConfigObject conditionConfigObject = StyleguideConfig.Instance.ConfigObjects["MetaRuleCondition"];
             IBrowsable metaRuleCondition = MetadataCreateAttributeBrowsable(new MultiLanguageString("ViolationCondition", typeof(Siemens.Welrator.Testsuite.Styleguide.Common.EditorResource)),
-                MultiLingualStringUtility.ConvertToMultiLanguageString(m_RuleDO.Attributes["ViolationCondition"], conditionCollectryConfigObject.ConfigItems, conditionCollectryConfigObject.ResourceType),
-                conditionCollection, "ViolationCondition", conditionCollectryConfigObject.ResourceType);
+                MultiLingualStringUtility.ConvertToMultiLanguageString(m_RuleDO.Attributes["ViolationCondition"], conditionConfigObject.ConfigItems, conditionConfigObject.ResourceType),
+                conditionCollection, "ViolationCondition", conditionConfigObject.ResourceType);
             // A condition change switches the Value row between editable and read-only.
             metaRuleCondition.GetService<IPropertyContainer>()["Type"].PropertyChanged += new EventHandler<PropertyAdapterUpdateEventArgs>(MetaConditionRuleAttributeAdapter_PropertyChanged);
             ruleAttributeRowsCollection.Add(metaRuleCondition);

@@ -62,35 +62,35 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable.Attr
             // The context row is a choice from a list. Its allowed items and their resource type
             // come from the "PrefixSuffixRuleContext" config object. The stored value is converted
             // to a multi-language string against those items.
-            Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration.IConfigObject contextTypirte = StyleguideConfig.Instance.ConfigObjects["PrefixSuffixRuleContext"];
+            Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration.IConfigObject contextConfigObject = StyleguideConfig.Instance.ConfigObjects["PrefixSuffixRuleContext"];
             // The same config items feed the solution provider and the adapter, so suggestions and
             // accepted entries come from one list.
-            RuleAttributeRow ruleContextdAttribute = new RuleAttributeRow(m_Rule,
+            RuleAttributeRow ruleContextAttribute = new RuleAttributeRow(m_Rule,
                                                rblUtility.CreateRuleAttributePropertyAdapters(new MultiLanguageString("Context", typeof(EditorResource)),
-                                                                                               MultiLingualStringUtility.ConvertToMultiLanguageString(ruleData.Attributes["Context"], contextTypirte.ConfigItems, contextTypirte.ResourceType),
-                                                                                               new TestsuiteSolutionProvider(contextTypirte.ConfigItems, contextTypirte.ResourceType),
+                                                                                               MultiLingualStringUtility.ConvertToMultiLanguageString(ruleData.Attributes["Context"], contextConfigObject.ConfigItems, contextConfigObject.ResourceType),
+                                                                                               new TestsuiteSolutionProvider(contextConfigObject.ConfigItems, contextConfigObject.ResourceType),
                                                                                                new PropertyValidator.ListValidator(false, false, true),
                                                                                                m_Rule,
-                                                                                               contextTypirte.ConfigItems, 
+                                                                                               contextConfigObject.ConfigItems, 
                                                                                                "Context",
-                                                                                               contextTypirte.ResourceType));
-            ruleAttributeCollection.Add(ruleContextdAttribute);
+                                                                                               contextConfigObject.ResourceType));
+            ruleAttributeCollection.Add(ruleContextAttribute);
             #endregion
 
             #region Condition
 
             // This row is built the same way as the context row, with items taken from
             // "PrefixSuffixRuleCondition".
-            Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration.IConfigObject conditionTypirte = StyleguideConfig.Instance.ConfigObjects["PrefixSuffixRuleCondition"];
+            Siemens.Welrator.Testsuite.Common.Services.TargetProvider.Configuration.IConfigObject conditionConfigObject = StyleguideConfig.Instance.ConfigObjects["PrefixSuffixRuleCondition"];
             RuleAttributeRow ruleConditionAttribute = new RuleAttributeRow(m_Rule,
                                                rblUtility.CreateRuleAttributePropertyAdapters(new MultiLanguageString("ViolationCondition", typeof(EditorResource)),
-                                                                                               MultiLingualStringUtility.ConvertToMultiLanguageString(ruleData.Attributes["ViolationCondition"], conditionTypirte.ConfigItems, conditionTypirte.ResourceType),
-                                                                                               new TestsuiteSolutionProvider(conditionTypirte.ConfigItems, conditionTypirte.ResourceType),
+                                                                                               MultiLingualStringUtility.ConvertToMultiLanguageString(ruleData.Attributes["ViolationCondition"], conditionConfigObject.ConfigItems, conditionConfigObject.ResourceType),
+                                                                                               new TestsuiteSolutionProvider(conditionConfigObject.ConfigItems, conditionConfigObject.ResourceType),
                                                                                                new PropertyValidator.ListValidator(false, false, true),
                                                                                                m_Rule,
-                                                                                               conditionTypirte.ConfigItems,
+                                                                                               conditionConfigObject.ConfigItems,
                                                                                                "ViolationCondition",
-                                                                                               conditionTypirte.ResourceType));
+                                                                                               conditionConfigObject.ResourceType));
             ruleAttributeCollection.Add(ruleConditionAttribute);
             #endregion
 
