@@ -231,9 +231,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Storage.Notification
                 // Deletion publishes the full storage data together with the wrapped parent, so
                 // clients get both the content and the location of the ruleset.
                 IStorageData storageData = ConvertUtility.ConvertCoreObjectToStorageData(coreObject);
-                IBroker gablobBroker = Broker.GetActiveInstance(m_InstanceId);
+                IBroker broker = Broker.GetActiveInstance(m_InstanceId);
                 PlatformWrapper platformWrapperData = new PlatformWrapper(coreObject.GetParent());
-                gablobBroker.Publish(new NotificationArgs(platformWrapperData as IPlatformWrapper, storageData), NotificationType.StorageObjectDeleted);
+                broker.Publish(new NotificationArgs(platformWrapperData as IPlatformWrapper, storageData), NotificationType.StorageObjectDeleted);
             }
         }
     }
