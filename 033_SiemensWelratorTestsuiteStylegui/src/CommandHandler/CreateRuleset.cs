@@ -65,7 +65,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             IBaseBrowsingExtension service = command.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBaseBrowsingExtension>();
             RulesetCollection rulesetCollection = null;
             IVirtualFolder virtualFolder = command.CommandObjects[0] as IVirtualFolder;
-            IBrowsable browsable2 = (IBrowsable)command.CommandObjects[0];
+            IBrowsable owner = (IBrowsable)command.CommandObjects[0];
             // For a virtual folder, the ruleset is created under the folder's model parent and the
             // styleguide core folder is requested. Otherwise it is created directly under the
             // selected object with an empty core folder value, and the target collection is that
@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             }
             else
             {
-                browsable = browsable2;
+                browsable = owner;
                 dictionary.Add("CreateCoreFolder", string.Empty);
                 rulesetCollection = (RulesetCollection)service.GetAdditionalChildren(browsable, new string[1] { "AggregatedElements" }, null, null, null);
             }
@@ -87,12 +87,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             // styleguide folder above the selected object and the browsing extension's collection.
             if (virtualFolder != null)
             {
-                browsable2 = FolderParentHelper.GetStyleguideFolder(browsable2);
+                owner = FolderParentHelper.GetStyleguideFolder(owner);
                 rulesetCollection = (RulesetCollection)((IServiceProvider)service).GetService(typeof(IBrowsableCollection));
             }
 
             // The result is OK only when at least one created ruleset was added to the collection.
-            bool added = rulesetCollection.Add(rulesets, browsable2, true).Count > 0;
+            bool added = rulesetCollection.Add(rulesets, owner, true).Count > 0;
             commandResult.ReturnCode = (added ? CommandReturnCodes.OK : CommandReturnCodes.Failed);
             return commandResult;
         }

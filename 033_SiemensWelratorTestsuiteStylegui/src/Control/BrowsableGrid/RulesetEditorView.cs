@@ -121,19 +121,19 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.Control.BrowsableGrid
         protected override System.Windows.Forms.Control CreateViewControl()
         {
             //// get Generic Browser
-            IGenericBrowser generciBowser = this.WorkingContext.DlcResolver.Get<IGenericBrowser>();
+            IGenericBrowser genericBrowser = this.WorkingContext.DlcResolver.Get<IGenericBrowser>();
             // Without a generic browser no grid can be built, so no view control is returned.
-            if (generciBowser == null)
+            if (genericBrowser == null)
             {
                 return null;
             }
 
             //// initialize with session specific dataModel and id
-            generciBowser.InitBrowser(RulesetGenericBrowserId);
+            genericBrowser.InitBrowser(RulesetGenericBrowserId);
 
             // The same rules collection is handed out through GetService as IBrowsableCollection.
             this.m_RuleBrowsableCollection = m_RulesetBrowsable.Rules;
-            EditorSupportCreatorProvider dependecyInjector = new EditorSupportCreatorProvider(generciBowser, this.m_RulesetBrowsable, this.WorkingContext, this);
+            EditorSupportCreatorProvider dependecyInjector = new EditorSupportCreatorProvider(genericBrowser, this.m_RulesetBrowsable, this.WorkingContext, this);
             this.m_RulesetGrid = BrowsableGridCreator.CreateGrid(this.WorkingContext, dependecyInjector, this.SetGridSupport());
 
             if (this.m_RulesetGrid == null)
