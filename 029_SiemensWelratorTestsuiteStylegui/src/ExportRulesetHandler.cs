@@ -52,13 +52,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
 
             // The ruleset id and the file name go in two separate entries, in this order, not as
             // two keys of one Data.
-            TestsuiteInformation testsuiteinfo1 = new TestsuiteInformation();
-            testsuiteinfo1.Data.Add("Ruleset.DomainObjectID", ruleSetDO.Id);
-            testSuiteInformationList.Add(testsuiteinfo1);
+            TestsuiteInformation rulesetInformation = new TestsuiteInformation();
+            rulesetInformation.Data.Add("Ruleset.DomainObjectID", ruleSetDO.Id);
+            testSuiteInformationList.Add(rulesetInformation);
 
-            TestsuiteInformation testsuiteinfo2 = new TestsuiteInformation();
-            testsuiteinfo2.Data.Add("FileName", filePath);
-            testSuiteInformationList.Add(testsuiteinfo2);
+            TestsuiteInformation fileInformation = new TestsuiteInformation();
+            fileInformation.Data.Add("FileName", filePath);
+            testSuiteInformationList.Add(fileInformation);
 
             IWorkflow workflow = session.WorkflowManager.GetWorkflow("Export");
             // No browsable is wrapped; the workflow reaches the ruleset only through the id in the

@@ -619,9 +619,9 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic.CommandHanldingLog
                 {
                     // Children are taken as the project navigator shows them, so the browser is
                     // set to that view first.
-                    IGenericBrowser genericBrowser1 = workingContext.DlcResolver.Get<IGenericBrowser>();
-                    genericBrowser1.InitBrowser("ProjectNavigator");
-                    IBrowsableCollection childrenRuleSetFolderBrowsables = genericBrowser1.GetChildren(browsable);
+                    IGenericBrowser genericBrowser = workingContext.DlcResolver.Get<IGenericBrowser>();
+                    genericBrowser.InitBrowser("ProjectNavigator");
+                    IBrowsableCollection childrenRuleSetFolderBrowsables = genericBrowser.GetChildren(browsable);
 
                     ruleSetBrowsableCollection.AddRange(childrenRuleSetFolderBrowsables.Cast<IBrowsable>());
                     // A folder yields all its children, and the rest of the selection is ignored.
