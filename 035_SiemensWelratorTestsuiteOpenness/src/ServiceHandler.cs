@@ -176,8 +176,7 @@ namespace Siemens.Welrator.Testsuite.Openness
 			}
 			else
 			{
-				var targetCollection = new BrowsableCollection(collectionBehavior);
-				return targetCollection;
+				return new BrowsableCollection(collectionBehavior);
 			}
 		}
 

@@ -63,8 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // Attributes are copied into a new dictionary, so a repeated key in the storage
             // attributes throws ArgumentException. scopesList is null when the storage object has
             // no scope list.
-            var ruleset = new RulesetDA(storageData.ParentId, storageData.Id, storageData.Name, storageData.Attributes.ToDictionary(x => x.Key, x => x.Value), scopesList, storageData.IsReadOnly, cacheName);
-            return ruleset;
+            return new RulesetDA(storageData.ParentId, storageData.Id, storageData.Name, storageData.Attributes.ToDictionary(x => x.Key, x => x.Value), scopesList, storageData.IsReadOnly, cacheName);
         }
 
         /// <summary>
@@ -150,8 +149,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
         /// <returns>Selected XElement</returns>
         private static XElement GetChildXElement(XElement parentXElement, string attributeName)
         {
-            var childXElement = GetChildElementByAttribute(parentXElement, Attribute, Key, attributeName);
-            return childXElement;
+            return GetChildElementByAttribute(parentXElement, Attribute, Key, attributeName);
         }
 
         /// <summary>
@@ -206,8 +204,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // found must carry both key and value attributes. A repeated key makes ToDictionary
             // throw ArgumentException. For example, Attribute children with key="A" value="1" and
             // key="B" value="2" give {A: 1, B: 2}.
-            var metaAttributeInformationAsDictionary = metaXml.Descendants().ToDictionary(childElement => childElement.Attribute(Key).Value, childElement => childElement.Attribute(Value).Value);
-            return metaAttributeInformationAsDictionary;
+            return metaXml.Descendants().ToDictionary(childElement => childElement.Attribute(Key).Value, childElement => childElement.Attribute(Value).Value);
         }
 
         /// <summary>
@@ -696,8 +693,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // The copy constructor returns a detached deep copy, so edits by the caller do not
             // reach the ruleset until the element is written back, for example through
             // ReplaceRuleElement.
-            var result = new XElement(existingRuleElement);
-            return result;
+            return new XElement(existingRuleElement);
         }
 
         /// <summary>

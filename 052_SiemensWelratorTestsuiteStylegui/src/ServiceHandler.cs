@@ -132,8 +132,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness
                 return m_RelationMappers[relationNames[0]].GetCollection(genericBrowser, parent, collectionBehavior);
             }
 
-            var browsableCollection = new BrowsableCollection(collectionBehavior);
-            return browsableCollection;
+            return new BrowsableCollection(collectionBehavior);
         }
 
         public bool SupportsMultiRelationQuery

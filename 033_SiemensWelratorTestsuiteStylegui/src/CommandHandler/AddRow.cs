@@ -107,8 +107,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             // command, since the last UI update may have run for another selection.
             if (!CheckOperationFeasibility(command))
             {
-                CommandResult result = new CommandResult(CommandReturnCodes.Failed);
-                return result;
+                return new CommandResult(CommandReturnCodes.Failed);
             }
 
             try

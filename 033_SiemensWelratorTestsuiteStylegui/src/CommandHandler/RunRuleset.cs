@@ -173,8 +173,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
         private static IInteractiveWorkflow GetExecuteWorkflow(IWorkingContext workingContext)
         {
             var session = StyleguideManager.GetSessionInstance(workingContext);
-            var interactiveWorkflow = session.WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset");
-            return interactiveWorkflow;
+            return session.WorkflowManager.GetInteractiveWorkflow("Application.Styleguide.RunRuleset");
         }
     }
 }

@@ -18,8 +18,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
         /// </summary>
         internal static RulesetCollection GetRulesetCollection(SessionInformation factoryInstance)
         {
-            RulesetCollection styleguideCollection = (RulesetCollection)factoryInstance.WorkingContextProvider.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBrowsableCollection>();
-            return styleguideCollection;
+            return (RulesetCollection)factoryInstance.WorkingContextProvider.WorkingContext.DlcManager.Load("RulesetBrowsingExtension").GetService<IBrowsableCollection>();
         }
 
         internal static RulesetCollection GetRulesetCollection(ISessionInformation session, IBrowsable styleGuideFolder)
