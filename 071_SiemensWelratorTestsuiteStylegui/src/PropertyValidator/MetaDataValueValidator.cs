@@ -1,6 +1,7 @@
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Testsuite.Styleguide.BL.DomainLogic.Internal;
 using Siemens.Welrator.Testsuite.Styleguide.Common;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -113,7 +114,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValida
             {
                 // The limit is 1 to 125 characters. Empty text is already handled above, so in
                 // practice only longer text triggers this, for example 126 characters.
-                if (inputValue.ToString().Length < 1 || inputValue.ToString().Length > 125)
+                if (inputValue.ToString().Length < 1 || inputValue.ToString().Length > MinMaxForRuleConstants.MaxforMetadata)
                 {
                     return SetInvalidErrorInfo(errorInfo, EditorResource.MetadataLengthError);
                 }

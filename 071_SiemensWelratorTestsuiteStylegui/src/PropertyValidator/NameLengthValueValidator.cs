@@ -1,5 +1,6 @@
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Testsuite.Styleguide.Common;
+using Siemens.Welrator.Testsuite.Styleguide.Common.Constants;
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -42,8 +43,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.PropertyValida
             }
 
             // Limits are inclusive: "2" and "127" pass, while "1" and "128" get the length error.
-            int minLength = 2;
-            int maxLength = 127;
+            int minLength = MinMaxForRuleConstants.MinforNameLength;
+            int maxLength = MinMaxForRuleConstants.MaxforNameLength;
 
             if (inputValue == null)
             {
