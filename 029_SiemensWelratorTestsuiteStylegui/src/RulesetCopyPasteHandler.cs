@@ -107,7 +107,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.ViewLogic
             }
             else
             {
-                parentWrapper = new PlatformWrapper((IBrowsable)rootFolder);
+                parentWrapper = new PlatformWrapper(rootFolder);
                 jobDefinition.Data.Add("CreateCoreFolder", string.Empty);
             }
 

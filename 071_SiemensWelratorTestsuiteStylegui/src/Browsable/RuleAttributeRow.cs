@@ -567,7 +567,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
 
             // The CORef attribute carries the parent rule's domain object id, because the row has
             // no id of its own.
-            var ruleId = ((IBrowsable)this.m_ParentBrowsable.Parent).GetService<IDomainObject>().Id;
+            var ruleId = this.m_ParentBrowsable.Parent.GetService<IDomainObject>().Id;
             objectDescription.WriteAttributeString("CORef", ruleId);
         }
 
