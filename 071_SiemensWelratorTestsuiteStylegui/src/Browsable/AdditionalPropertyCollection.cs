@@ -109,8 +109,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
       Siemens.Welrator.Testsuite.Common.Entity.ChildrenAddedEventArgs e)
     {
       // Matches by domain-object Id. Added ids not present in AdditionalProperties produce no row.
-      List<IAdditionalPropertyDO> all = ((IRuleDO) sender).AdditionalProperties.Where<IAdditionalPropertyDO>(x => e.AddedChildren.Contains(((Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject) x).Id)).ToList<IAdditionalPropertyDO>();
-      this.Add(all, this.m_RuleBrowsable);
+      List<IAdditionalPropertyDO> addedAdditionalProperties = ((IRuleDO) sender).AdditionalProperties.Where<IAdditionalPropertyDO>(x => e.AddedChildren.Contains(((Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject) x).Id)).ToList<IAdditionalPropertyDO>();
+      this.Add(addedAdditionalProperties, this.m_RuleBrowsable);
     }
 
     private void RuleDo_AdditionalPropertyDeleted(
@@ -119,11 +119,11 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
     {
       if (this.Count == 0)
         return;
-      List<IBrowsable> list = this.Cast<IBrowsable>().Where<IBrowsable>(x => e.RemovedChildren.Contains(x.GetService<Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject>().Id)).ToList<IBrowsable>();
+      List<IBrowsable> removedRows = this.Cast<IBrowsable>().Where<IBrowsable>(x => e.RemovedChildren.Contains(x.GetService<Siemens.Welrator.Testsuite.Base.BL.DomainLogic.Internal.IDomainObject>().Id)).ToList<IBrowsable>();
       // Delete throws on an empty list, so no match must return here.
-      if (!list.Any<IBrowsable>())
+      if (!removedRows.Any<IBrowsable>())
         return;
-      this.Delete(list);
+      this.Delete(removedRows);
     }
 
     protected override void Dispose(bool disposing)
