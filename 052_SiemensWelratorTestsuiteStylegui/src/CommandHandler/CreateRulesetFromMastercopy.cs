@@ -163,12 +163,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.Openness.CommandHandler
         /// <returns></returns>
         private bool CheckIfObjectsAreCompatible(IEnumerable coreObjectCollection)
         {
-            DataExtractor _dateExtractor = new DataExtractor();
+            DataExtractor dataExtractor = new DataExtractor();
             foreach (IBrowsable masterCopy in coreObjectCollection)
             {
                 // Compares the subtype with the enum member name, ignoring case. Any other
                 // subtype, including null, rejects the collection.
-                if (!string.Equals(_dateExtractor.GetSubType(masterCopy), (ApplicationContext._StyleGuide).ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(dataExtractor.GetSubType(masterCopy), (ApplicationContext._StyleGuide).ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     return false;
                 }
