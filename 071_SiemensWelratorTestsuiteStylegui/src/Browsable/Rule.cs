@@ -525,14 +525,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.BrowsableMgmt.Browsable
                 return m_FactoryInstance.WorkingContextProvider;
             }
 
-            IWorkingContext workingContext = null;
             if (typeof(IWorkingContext) == serviceType)
             {
                 // IWorkingContext comes from the session's view context, while
                 // IWorkingContextProvider comes from the session's provider; the two are different
                 // objects.
-                workingContext = m_FactoryInstance.ViewWorkingContext;
-                return workingContext;
+                return m_FactoryInstance.ViewWorkingContext;
             }
 
             if (typeof(IPropertyContainer) == serviceType)
