@@ -63,8 +63,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // Attributes are copied into a new dictionary, so a repeated key in the storage
             // attributes throws ArgumentException. scopesList is null when the storage object has
             // no scope list.
-            var ruleset = new RulesetDA(storageData.ParentId, storageData.Id, storageData.Name, storageData.Attributes.ToDictionary(x => x.Key, x => x.Value), scopesList, storageData.IsReadOnly, cacheName);
-            return ruleset;
+            return new RulesetDA(storageData.ParentId, storageData.Id, storageData.Name, storageData.Attributes.ToDictionary(x => x.Key, x => x.Value), scopesList, storageData.IsReadOnly, cacheName);
         }
 
         /// <summary>
@@ -150,8 +149,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
         /// <returns>Selected XElement</returns>
         private static XElement GetChildXElement(XElement parentXElement, string attributeName)
         {
-            var childXElement = GetChildElementByAttribute(parentXElement, Attribute, Key, attributeName);
-            return childXElement;
+            return GetChildElementByAttribute(parentXElement, Attribute, Key, attributeName);
         }
 
         /// <summary>
@@ -206,8 +204,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // found must carry both key and value attributes. A repeated key makes ToDictionary
             // throw ArgumentException. For example, Attribute children with key="A" value="1" and
             // key="B" value="2" give {A: 1, B: 2}.
-            var metaAttributeInformationAsDictionary = metaXml.Descendants().ToDictionary(childElement => childElement.Attribute(Key).Value, childElement => childElement.Attribute(Value).Value);
-            return metaAttributeInformationAsDictionary;
+            return metaXml.Descendants().ToDictionary(childElement => childElement.Attribute(Key).Value, childElement => childElement.Attribute(Value).Value);
         }
 
         /// <summary>
@@ -531,22 +528,22 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
 
             // Rules are matched on their "ID" attribute, while additional properties are matched
             // on "Id". The lookup is case-sensitive and takes the first direct child that matches.
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
             // No existing rule with that id means the new element is appended at the end, so this
             // method also acts as an insert. When a rule is found, the new element is placed right
             // after it and only then is the old one removed, which keeps the rule at its original
             // position in the ruleset.
-            if (ruleror == null)
+            if (existingRuleElement == null)
             {
                 rulesetElement.Add(ruleElement);
                 return;
             }
 
             // Add the ruleElement next to the replaced element
-            ruleror.AddAfterSelf(ruleElement);
+            existingRuleElement.AddAfterSelf(ruleElement);
 
             // Remove the old element
-            ruleror.Remove();
+            existingRuleElement.Remove();
         }
 
         /// <summary>
@@ -567,8 +564,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             }
 
             // A missing rule is a silent no-op, and only the first rule with the id is removed.
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
-            ruleror?.Remove();
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleElementId);
+            existingRuleElement?.Remove();
         }
 
         /// <summary>
@@ -685,10 +682,10 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
                 throw new ArgumentNullException(nameof(rulesetElement));
             }
 
-            var ruleror = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleId);
+            var existingRuleElement = GetChildElementByAttribute(rulesetElement, "Rule", "ID", ruleId);
             // Unlike the other lookups in this class, a missing rule throws here instead of
             // returning null.
-            if (ruleror == null)
+            if (existingRuleElement == null)
             {
                 throw new InvalidOperationException("RuleElement cannot be null");
             }
@@ -696,8 +693,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.DAL
             // The copy constructor returns a detached deep copy, so edits by the caller do not
             // reach the ruleset until the element is written back, for example through
             // ReplaceRuleElement.
-            var result = new XElement(ruleror);
-            return result;
+            return new XElement(existingRuleElement);
         }
 
         /// <summary>
