@@ -289,7 +289,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
                     }
                     continue;
                 }
-                else if (((object)selectedObject).GetType().FullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation")
+                else if (selectedObject.GetType().FullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation")
                 {
                     if (!GetTargetOnlineState(selectedObject, out targetState))
                         continue;
@@ -559,7 +559,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             foreach (var scopeBrowsable in selectedScopeBrowsables)
             {
                 var coreobject = (ICoreObject)scopeBrowsable;
-                var fullName = ((object)scopeBrowsable).GetType().FullName;
+                var fullName = scopeBrowsable.GetType().FullName;
                 if ((coreobject.GetObjectType().FullName == "Siemens.Automation.DomainModel.ProjectData")
                     || fullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation"
                     || fullName == "PE.Siemens.Automation.DomainModel.FolderDataImplementation"

@@ -93,7 +93,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (String.Compare(objectSelector, "PLCTagTable_Tags", StringComparison.Ordinal) == 0 ||
                 String.Compare(objectSelector, "PLCTagTable_Constants", StringComparison.Ordinal) == 0)
             {
-                tiaUiObject = ((ITiaUiObject)new SplUiTagTableObject(parentBrowsable, objectSelector, true)).GetChild(childId);
+                tiaUiObject = new SplUiTagTableObject(parentBrowsable, objectSelector, true).GetChild(childId);
             }
             return tiaUiObject;
         }

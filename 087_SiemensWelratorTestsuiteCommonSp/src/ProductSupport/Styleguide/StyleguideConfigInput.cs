@@ -73,9 +73,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
             if (string.Compare(context, "MetaDataRule", true, CultureInfo.CurrentCulture) == 0 && !string.IsNullOrEmpty(enumId))
             {
                 if (string.CompareOrdinal(enumId, "MetaRuleObjectSelector") == 0)
-                    return (IConfigObject)MetaRuleObjectSelector.ObjectSelectorEnum;
+                    return MetaRuleObjectSelector.ObjectSelectorEnum;
                 if (string.CompareOrdinal(enumId, "MetaRuleProperty") == 0)
-                    return (IConfigObject)MetaRuleProperty.Instance;
+                    return MetaRuleProperty.Instance;
             }
             if (string.Compare(context, "AdditionalProperties", true, CultureInfo.CurrentCulture) == 0 && !string.IsNullOrEmpty(enumId))
             {
@@ -85,8 +85,8 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
                     return AdditionalPropertyValueConfig.Instance;
             }
             if (string.Compare(context, "CommonObjectSelector", true, CultureInfo.CurrentCulture) == 0 && !string.IsNullOrEmpty(enumId) && string.CompareOrdinal(enumId, "CommonObjectSelector") == 0)
-                return (IConfigObject)CommonObjectSelector.Instance;
-            return (IConfigObject)null;
+                return CommonObjectSelector.Instance;
+            return null;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           "PLCDataType_Member",
           "PLCTagTable_Tags"
         };
-            if (this.m_PropertiesToObjSelectorMap == null || !object.Equals((object)this.m_PropertyCurrentCultureInfo, (object)CultureInfo.CurrentUICulture))
+            if (this.m_PropertiesToObjSelectorMap == null || !object.Equals(this.m_PropertyCurrentCultureInfo, CultureInfo.CurrentUICulture))
             {
                 this.m_PropertyCurrentCultureInfo = CultureInfo.CurrentUICulture;
                 this.m_PropertiesToObjSelectorMap = new Dictionary<string, List<string>>();
@@ -296,7 +296,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           "OnlyStoreInLoadMemory",
           "DBAccessibleFromOPCUA"
         };
-            if (this.m_PropertiesToViolationMap != null && object.Equals((object)this.m_ViolationConditionCurrentCultureInfo, (object)CultureInfo.CurrentUICulture))
+            if (this.m_PropertiesToViolationMap != null && object.Equals(this.m_ViolationConditionCurrentCultureInfo, CultureInfo.CurrentUICulture))
                 return this.m_PropertiesToViolationMap;
             this.m_ViolationConditionCurrentCultureInfo = CultureInfo.CurrentUICulture;
             this.m_PropertiesToViolationMap = new Dictionary<string, List<string>>();
@@ -327,7 +327,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           IConfigObject propertyEnum,
           IConfigObject valueEnum)
         {
-            if (this.m_AdditionalPropertyPropertiesToValuesMap != null && object.Equals((object)this.m_PropertyCurrentCultureInfo, (object)CultureInfo.CurrentUICulture))
+            if (this.m_AdditionalPropertyPropertiesToValuesMap != null && object.Equals(this.m_PropertyCurrentCultureInfo, CultureInfo.CurrentUICulture))
                 return this.m_AdditionalPropertyPropertiesToValuesMap;
             this.m_PropertyCurrentCultureInfo = CultureInfo.CurrentUICulture;
             this.m_AdditionalPropertyPropertiesToValuesMap = new Dictionary<string, List<string>>();
@@ -414,7 +414,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
         "IEC_ULCOUNTER",
         "IEC_USCOUNTER"
       };
-            return valueEnum.ConfigItems.Where<string>((Func<string, bool>)(item => dataTypeValueItems.Contains(item))).ToList<string>();
+            return valueEnum.ConfigItems.Where<string>(item => dataTypeValueItems.Contains(item)).ToList<string>();
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           IConfigObject propertyEnum,
           IConfigObject valueEnum)
         {
-            if (this.m_AdditionalPropertyPropertiesToOperatorsMap != null && object.Equals((object)this.m_PropertyCurrentCultureInfo, (object)CultureInfo.CurrentUICulture))
+            if (this.m_AdditionalPropertyPropertiesToOperatorsMap != null && object.Equals(this.m_PropertyCurrentCultureInfo, CultureInfo.CurrentUICulture))
                 return this.m_AdditionalPropertyPropertiesToOperatorsMap;
             this.m_PropertyCurrentCultureInfo = CultureInfo.CurrentUICulture;
             this.m_AdditionalPropertyPropertiesToOperatorsMap = new Dictionary<string, List<string>>();

@@ -35,7 +35,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
       {
         if (this.m_List.Count > 0)
           return this.m_List[0];
-        return (string) null;
+        return null;
       }
     }
 
@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
       {
         if (this.m_List.Count > 0)
           return this.m_List[this.m_List.Count - 1];
-        return (string) null;
+        return null;
       }
     }
 
@@ -56,12 +56,12 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
 
     public IEnumerator<string> GetEnumerator()
     {
-      return (IEnumerator<string>) this.m_List.GetEnumerator();
+      return this.m_List.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-      return (IEnumerator) this.GetEnumerator();
+      return this.GetEnumerator();
     }
   }
 }

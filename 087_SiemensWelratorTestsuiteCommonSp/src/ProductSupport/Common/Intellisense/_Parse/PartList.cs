@@ -33,7 +33,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
       {
         if (this.m_List.Count > 0)
           return this.m_List[0];
-        return (Part) null;
+        return null;
       }
     }
 
@@ -43,7 +43,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
       {
         if (this.m_List.Count > 0)
           return this.m_List[this.m_List.Count - 1];
-        return (Part) null;
+        return null;
       }
     }
 
@@ -57,12 +57,12 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Common.I
 
     public IEnumerator<Part> GetEnumerator()
     {
-      return (IEnumerator<Part>) this.m_List.GetEnumerator();
+      return this.m_List.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-      return (IEnumerator) this.GetEnumerator();
+      return this.GetEnumerator();
     }
   }
 }
