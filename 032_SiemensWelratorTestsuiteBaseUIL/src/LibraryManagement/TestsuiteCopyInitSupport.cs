@@ -126,8 +126,8 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.LibraryManagement
             if (subtypeAdapter != null)
             {
                 // A null property value gives a null subtype string, which is passed on as is.
-                initializer.SetSubType(((object)subtypeAdapter.PropertyValue)?.ToString());
-                ImageResource icon = LibraryResourceHelper.GetIconBasedOnSubType(((object)subtypeAdapter.PropertyValue)?.ToString());
+                initializer.SetSubType(subtypeAdapter.PropertyValue?.ToString());
+                ImageResource icon = LibraryResourceHelper.GetIconBasedOnSubType(subtypeAdapter.PropertyValue?.ToString());
                 // When no icon is found for the subtype, a null bitmap is set.
                 initializer.SetBitmapImage(icon?.Bitmap(new Size(m_IconWidth, m_IconHeight)));
             }
@@ -152,7 +152,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.LibraryManagement
             // example, 3 selected objects give a name built from that subtype and the count 3.
             if (subtypeAdapter != null)
             {
-                var subType = ((object)subtypeAdapter.PropertyValue).ToString();
+                var subType = subtypeAdapter.PropertyValue.ToString();
                 // Constructing copy name `MultipleCopy{n} Ruleset(s)
                 var copyName = LibraryResourceHelper.GetDisplayNameForMultpleCopy(subType, browsables.Count);
 
