@@ -95,7 +95,7 @@ namespace Testsuite.Tests
                 var logic = EditorLogic(host, session, testcase, address);
                 logic.PerformValidation(c_Script);
                 var publisher = new ExecutionLogsPublisher();
-                using (new TestResultLogger(publisher, (WorkingContext)host.WorkingContext))
+                using (new TestResultLogger(publisher, host.WorkingContext))
                 using (new LogfileLogger(publisher, host.WorkingContext.DlcManager))
                 {
                     new ExecuteTestcaseHelper(host.WorkingContext, new PreconditionCheck()).ExecuteTestcase(new[] { logic }, session, new Progress(null), publisher);
