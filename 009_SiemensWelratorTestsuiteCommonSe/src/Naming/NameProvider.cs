@@ -260,8 +260,7 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Naming
             // the same way, so round trips are unchanged.
             char[] charValue = inputValue.ToCharArray();
             Array.Reverse(charValue);
-            string reversedString = new string(charValue);
-            return reversedString;
+            return new string(charValue);
         }
         #endregion
     }

@@ -22,8 +22,7 @@ namespace Siemens.Welrator.Testsuite.Common.Services.Utility
                 return inputText;
             }
 
-            string sanitizedText = NormalizeString(inputText);
-            return sanitizedText;
+            return NormalizeString(inputText);
         }
 
         #region PrivateFunctions

@@ -95,8 +95,7 @@ namespace Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes
 				return null;
 			}
 
-			var node = NodeCreatorFactory.NodeDefinition[nodeType](this.PLLogic);
-			return node;
+			return NodeCreatorFactory.NodeDefinition[nodeType](this.PLLogic);
 		}
 
 		/// <summary>

@@ -375,8 +375,7 @@ namespace Siemens.Welrator.Testsuite.Common.NodeCreator.UIdSupport
 			if (this.m_NextUId < int.MaxValue)
 			{
 				long unallocatedIds = int.MaxValue - this.m_NextUId + 1;
-				long availableIds = unallocatedIds - numberOfDemandedIds + this.m_AvailableUIds.Count;
-				return availableIds;
+				return unallocatedIds - numberOfDemandedIds + this.m_AvailableUIds.Count;
 			}
 
 			return this.m_AvailableUIds.Count - numberOfDemandedIds;

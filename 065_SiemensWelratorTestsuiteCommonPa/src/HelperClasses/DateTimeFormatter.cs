@@ -118,7 +118,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             int secs = Convert.ToInt32(temp[2].ToString());
             // Date and time are joined by a hyphen: year-MM-DD-hh:mm:ss.fraction. "D2" pads the
             // year only when it is below 10.
-            string convertedDT = "ldt#".ToUpper()
+            return "ldt#".ToUpper()
                                    + year.ToString("D2") + "-"
                                    + dateTime.Month.ToString("D2") + "-"
                                    + dateTime.Day.ToString("D2") + "-"
@@ -126,7 +126,6 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                                    + mins.ToString("D2") + ":"
                                    + secs.ToString("D2") + "."
                                    + nanoSec.ToString();
-            return convertedDT;
 
         }
 

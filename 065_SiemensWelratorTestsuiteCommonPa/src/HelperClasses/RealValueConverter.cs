@@ -146,8 +146,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     }
                     // Re-pads the incremented fraction so leading zeros stay: "000123" plus one
                     // gives "000124", not "124".
-                    string roundofRealitem2 = valueAfter.ToString(outputPrecisionRequired);
-                    return Tuple.Create(valueBefore.ToString(CultureInfo.InvariantCulture), roundofRealitem2);
+                    return Tuple.Create(valueBefore.ToString(CultureInfo.InvariantCulture), valueAfter.ToString(outputPrecisionRequired));
                 }
                 else
                 {

@@ -48,12 +48,10 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.XmlReaders.Welrator
             // nodes.
             if (!ReadXml(filePath))
             {
-                var invalidNodeFileData = new NodeFileData(filePath);
-                return invalidNodeFileData;
+                return new NodeFileData(filePath);
             }
 
-            INodeFileData nodeData = CreateDataStructure(filePath);
-            return nodeData;
+            return CreateDataStructure(filePath);
         }
 
         private bool ReadXml(string filePath)
@@ -354,8 +352,7 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.XmlReaders.Welrator
         {
             if (!m_IntermediateNodeStructure.ContainsKey(nodeId))
             {
-                ICollection<WelratorNodeModel> emptyChildrenNodeCollection = new List<WelratorNodeModel>();
-                return emptyChildrenNodeCollection;
+                return new List<WelratorNodeModel>();
             }
 
             return m_IntermediateNodeStructure[nodeId];
