@@ -112,10 +112,10 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             // Year 1, the DateTime default, is written as 1970.
             int year = dateTime.Year == 1 ? 1970 : dateTime.Year;
-            string[] temp = userEnteredTimeStamps[0].ToString().Split(':');
-            int hours = Convert.ToInt32(temp[0].ToString());
-            int mins = Convert.ToInt32(temp[1].ToString());
-            int secs = Convert.ToInt32(temp[2].ToString());
+            string[] timeParts = userEnteredTimeStamps[0].ToString().Split(':');
+            int hours = Convert.ToInt32(timeParts[0].ToString());
+            int mins = Convert.ToInt32(timeParts[1].ToString());
+            int secs = Convert.ToInt32(timeParts[2].ToString());
             // Date and time are joined by a hyphen: year-MM-DD-hh:mm:ss.fraction. "D2" pads the
             // year only when it is below 10.
             return "ldt#".ToUpper()
