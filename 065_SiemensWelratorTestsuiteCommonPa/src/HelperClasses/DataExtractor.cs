@@ -7,6 +7,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
     using System.Numerics;
     using System.Text.RegularExpressions;
     using Siemens.Welrator.Testsuite.Common.Entity;
+    using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Constants;
 
     /// <summary>
     /// Predefined type which contain different methods to extract the data from string.
@@ -34,7 +35,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // "2#0010_1010" becomes "00101010". The first two characters are always dropped,
             // whatever they are.
             binaryString = binaryString.Replace("_", string.Empty);
-            return binaryString?.Substring(2, binaryString.Length - 2);
+            return binaryString?.Substring(ConversionConstants.BinPrefixLength, binaryString.Length - ConversionConstants.BinPrefixLength);
         }
 
         /// <summary>
@@ -56,7 +57,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             hexString = hexString.Replace("_", string.Empty);
             // Same as the binary case with a three-character prefix: "16#AB_CD" becomes "ABCD".
-            return hexString?.Substring(3, hexString.Length - 3);
+            return hexString?.Substring(ConversionConstants.HexPrefixLength, hexString.Length - ConversionConstants.HexPrefixLength);
         }
 
         /// <summary>
@@ -104,7 +105,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 // The two-character suffix "ms" is cut, so "12ms" parses as 12.
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -118,7 +119,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -131,7 +132,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -144,7 +145,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -157,7 +158,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[1].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out days))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -165,7 +166,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // recognised.
             if (!hasAnyGroupValue)
             {
-                return -2;
+                return TimeConstants.NoMatch;
             }
 
             // The TimeSpan constructor carries overflowing fields, so 90s counts as 1m30s. For
@@ -217,14 +218,14 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // group(6) - GetMicroSeconds
             if (ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanoseconds, out microseconds) != 0)
             {
-                return -1;
+                return TimeConstants.ConversionError;
             }
 
             // group(5) - GetMillisec
             // group(4) - GetSec
             if (ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out milliseconds, out seconds) != 0)
             {
-                return -1;
+                return TimeConstants.ConversionError;
             }
 
             // group(3) - GetMin
@@ -236,7 +237,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minutes))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -249,7 +250,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hours))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -262,13 +263,13 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[1].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out days))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
             if (!hasAnyGroupValue)
             {
-                return -2;
+                return TimeConstants.NoMatch;
             }
 
             // TimeSpan holds only millisecond precision here, so microseconds and nanoseconds are
@@ -303,7 +304,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[5].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out milliseconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -317,7 +318,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out seconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -348,7 +349,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[7].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out nanoseconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -362,7 +363,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
                 if (!int.TryParse(value.Substring(0, value.Length - 2), out microseconds))
                 {
-                    return -1;
+                    return TimeConstants.ConversionError;
                 }
             }
 
@@ -383,7 +384,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
         {
             if (string.IsNullOrEmpty(value))
             {
-                return -1;
+                return TimeConstants.ConversionError;
             }
 
             // Text after the first dot is taken as a raw nanosecond count, not as a fraction to
@@ -409,7 +410,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             }
             catch (Exception ex) when (ex is ArgumentNullException || ex is OverflowException || ex is FormatException)
             {
-                return -1;
+                return TimeConstants.ConversionError;
             }
 
             return timeStampInMilliseconds;

@@ -4,6 +4,7 @@ using System.Numerics;
 namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 {
     using Resources.Constants;
+    using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.Constants;
     using System.Globalization;
 
     /// <summary>
@@ -155,12 +156,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // for values.
             BigInteger convertedValue = m_Convertor.BinaryToBigInteger(binaryAsString);
 
-            if (convertedValue == -1)
+            if (convertedValue == ConversionConstants.ConversionError)
             {
                 return ErrorCodes.SyntaxErrorOutOfRange;
             }
 
-            if (convertedValue == -2)
+            if (convertedValue == ConversionConstants.InValidInput)
             {
                 return ErrorCodes.InvalidInput;
             }
@@ -184,12 +185,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // Same sentinels as the signed overload: -1 means out of range, -2 invalid input.
             BigInteger convertedValue = m_Convertor.BinaryToBigInteger(binaryAsString);
 
-            if (convertedValue == -1)
+            if (convertedValue == ConversionConstants.ConversionError)
             {
                 return ErrorCodes.SyntaxErrorOutOfRange;
             }
 
-            if (convertedValue == -2)
+            if (convertedValue == ConversionConstants.InValidInput)
             {
                 return ErrorCodes.InvalidInput;
             }
@@ -216,12 +217,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // and -1 and -2 stay sentinels.
             BigInteger convertedValue = m_Convertor.HexToDecimal(hexAsString);
 
-            if (convertedValue == -1)
+            if (convertedValue == ConversionConstants.ConversionError)
             {
                 return ErrorCodes.SyntaxErrorOutOfRange;
             }
 
-            if (convertedValue == -2)
+            if (convertedValue == ConversionConstants.InValidInput)
             {
                 return ErrorCodes.InvalidInput;
             }
@@ -243,12 +244,12 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             var hexAsString = m_DataExtractor.ExtractValueFromHexInput(value);
             BigInteger convertedValue = m_Convertor.HexToDecimal(hexAsString);
 
-            if (convertedValue == -1)
+            if (convertedValue == ConversionConstants.ConversionError)
             {
                 return ErrorCodes.SyntaxErrorOutOfRange;
             }
 
-            if (convertedValue == -2)
+            if (convertedValue == ConversionConstants.InValidInput)
             {
                 return ErrorCodes.InvalidInput;
             }
