@@ -27,7 +27,7 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.XmlReaders.DataModel
             this.Descriptions = descriptions;
             this.AccessLevel = this.GetAccessLevel(accessLevel);
             this.ArrayDimensions = arrayDimensions ?? string.Empty;
-            this.ValueRank = valueRank ?? "-1";
+            this.ValueRank = valueRank ?? Constants.DefaultValueForValueRank;
         }
 
         internal string DisplayName { get; }
@@ -56,7 +56,7 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.XmlReaders.DataModel
         {
             if (accessLevelFromXml == null)
             {
-                return 1;
+                return Constants.DefaultValueForAccessLevel;
             }
 
             int.TryParse(accessLevelFromXml, out var accessLevel);
