@@ -596,7 +596,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             bool hasAnyGroupValue = false;
             if (System.String.IsNullOrEmpty(timeValue))
             {
-                return (-1).ToString();
+                return TimeConstants.ConversionError.ToString();
             }
 
             timeValue = timeValue.ToLower(System.Globalization.CultureInfo.CurrentCulture);
@@ -613,14 +613,14 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // group(6) - GetMicroSeconds
             if (ExtractNanoAndMicroseconds(match, ref hasAnyGroupValue, out nanosecond, out microsecond) != 0)
             {
-                return (-1).ToString();
+                return TimeConstants.ConversionError.ToString();
             }
 
             // group(5) - GetMillisec
             // group(4) - GetSec
             if (ExtractMillisecondsAndSeconds(match, ref hasAnyGroupValue, out millisecond, out second) != 0)
             {
-                return (-1).ToString();
+                return TimeConstants.ConversionError.ToString();
             }
 
             // group(3) - GetMin
@@ -632,7 +632,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[3].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out minute))
                 {
-                    return (-1).ToString();
+                    return TimeConstants.ConversionError.ToString();
                 }
             }
 
@@ -645,7 +645,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[2].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out hour))
                 {
-                    return (-1).ToString();
+                    return TimeConstants.ConversionError.ToString();
                 }
             }
 
@@ -658,13 +658,13 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string value = match.Groups[1].Value;
                 if (!int.TryParse(value.Substring(0, value.Length - 1), out day))
                 {
-                    return (-1).ToString();
+                    return TimeConstants.ConversionError.ToString();
                 }
             }
 
             if (!hasAnyGroupValue)
             {
-                return (-2).ToString();
+                return TimeConstants.NoMatch.ToString();
             }
 
             // Sub-second parts are left out of the TimeSpan, because they are appended as text
