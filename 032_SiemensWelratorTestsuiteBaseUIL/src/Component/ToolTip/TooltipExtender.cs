@@ -134,8 +134,7 @@ namespace Siemens.Welrator.Testsuite.Base.UIL.Component.ToolTip
          else
          {
             HandleToolTipInfoRequest(e);
-            EventHandler<ToolTipInfoEventArgs> local = ToolTipInfoRequestEventHandlers;
-            local?.Invoke(this, e);
+            ToolTipInfoRequestEventHandlers?.Invoke(this, e);
          }
       }
 
