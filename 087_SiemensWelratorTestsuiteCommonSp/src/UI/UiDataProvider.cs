@@ -193,13 +193,13 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
                 // If the PLC has no such interface, the method returns null.
                 if (item.GetName() == "PROFINET interface_1")
                 {
-                    IConfigBase configBase1 = ws.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
+                    IConfigBase interfaceConfig = ws.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
                     // The address, subnet mask and default router are read from the interface's
                     // node object, not from the interface itself.
-                    IConfigBase configBase2 = GetPNNode(configBase1);
-                    IPAddress ipAddress = new IPAddress(configBase2);
-                    IPSubnetMask iPSubnetMask = new IPSubnetMask(configBase2);
-                    IPDefaultRouterAddress iPDefaultRouterAddress = new IPDefaultRouterAddress(configBase2);
+                    IConfigBase nodeConfig = GetPNNode(interfaceConfig);
+                    IPAddress ipAddress = new IPAddress(nodeConfig);
+                    IPSubnetMask iPSubnetMask = new IPSubnetMask(nodeConfig);
+                    IPDefaultRouterAddress iPDefaultRouterAddress = new IPDefaultRouterAddress(nodeConfig);
 
                     // Only the first matching interface is reported.
                     return new NetworkDetails(ipAddress.AsString, iPSubnetMask.AsString, iPDefaultRouterAddress.AsString);          

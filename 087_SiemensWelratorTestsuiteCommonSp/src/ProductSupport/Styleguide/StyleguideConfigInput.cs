@@ -270,7 +270,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           IConfigObject propertiesEnum,
           IConfigObject violationConditionEnum)
         {
-            List<string> similarProperties1 = new List<string>()
+            List<string> textProperties = new List<string>()
         {
           "Author",
           "Comment",
@@ -279,7 +279,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
           "UserDefinedID",
           "Version"
         };
-            List<string> similarProperties2 = new List<string>()
+            List<string> flagProperties = new List<string>()
         {
           "AutomaticNumbering",
           "ManualNumbering",
@@ -300,7 +300,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
                 return this.m_PropertiesToViolationMap;
             this.m_ViolationConditionCurrentCultureInfo = CultureInfo.CurrentUICulture;
             this.m_PropertiesToViolationMap = new Dictionary<string, List<string>>();
-            foreach (string similarProperty in similarProperties1)
+            foreach (string similarProperty in textProperties)
             {
                 if (propertiesEnum.ConfigItems.Contains(similarProperty))
                     this.m_PropertiesToViolationMap.Add(similarProperty, violationConditionEnum.ConfigItems.Where<string>(s =>
@@ -309,7 +309,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Stylegui
             s == "Contains" ||
             s == "NotContains").ToList<string>());
             }
-            foreach (string key in similarProperties2)
+            foreach (string key in flagProperties)
             {
                 if (propertiesEnum.ConfigItems.Contains(key))
                     this.m_PropertiesToViolationMap.Add(key, violationConditionEnum.ConfigItems.Where<string>(s =>
