@@ -46,8 +46,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     // E14 keeps fourteen decimals.
                     return GetStandardValue(value, dataType).ToString("E14", CultureInfo.InvariantCulture);
                 case DataType.Time:
-                    TimerFormatter tf = new TimerFormatter();
-                    return tf.ConvertToTimeFormat(GetStandardValue(value, dataType));
+                    return new TimerFormatter().ConvertToTimeFormat(GetStandardValue(value, dataType));
                 case DataType.Char:
                     // The stored sbyte is turned back into its character, so 65 gives "'A'".
                     // Negative codes throw OverflowException.
