@@ -128,8 +128,8 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
         /// </summary>
         IBrowsableCollection GetDataBlockFilters(string name)
         {
-            var waPresenter = new UiDataProvider();
-            var dbMemberName = waPresenter.GetDbMemberName(m_TargetBrowsable, name);
+            var uiDataProvider = new UiDataProvider();
+            var dbMemberName = uiDataProvider.GetDbMemberName(m_TargetBrowsable, name);
             var filterName = AttributeSetFilters.CoreAttributes.Name.Is(dbMemberName, CaseSensitivity.Insensitive);
             
             var typeFilter = Filters.Filters.TargetType(DataHelper.GetDataBlockDataName());
