@@ -129,11 +129,9 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     ulong.TryParse(ConvertToNumber(value, DataType.ULInt), out ulongVal);
                     return ulongVal;
                 case DataType.Real:
-                    RealValueConverter realConverter = new RealValueConverter();
-                    return realConverter.ProcessRealValue(value);
+                    return new RealValueConverter().ProcessRealValue(value);
                 case DataType.LReal:
-                    RealValueConverter realConverterForLReal = new RealValueConverter();
-                    return realConverterForLReal.ProcessLRealValue(value);
+                    return new RealValueConverter().ProcessLRealValue(value);
                 case DataType.Char:
                     return ConvertToChar(value);
                 case DataType.WChar:

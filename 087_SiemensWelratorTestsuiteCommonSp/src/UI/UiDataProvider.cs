@@ -33,8 +33,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetSupportedBlocks(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetSupportedBlocks(parent, relationNames, filter, sorter, collectionBehavior);
         }
 
         public List<IBrowsable> GetSupportedTarget(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
@@ -42,8 +41,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetSupportedTarget(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetSupportedTarget(parent, relationNames, filter, sorter, collectionBehavior);
         }
         
         public List<IBrowsable> GetTargetFromProjectRoot(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
@@ -51,8 +49,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetTargetFromProjectRoot(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetTargetFromProjectRoot(parent, relationNames, filter, sorter, collectionBehavior);
         }
 
         public IBrowsableCollection GetAllSupportedPlc(IBrowsable folderBrowsable)
@@ -68,8 +65,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
 
         public bool IsAnyTargetOnline(IList<IBrowsable> selectedScopeBrowsables)
         {
-           BrowsableSupport.BrowsableFilter  browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.IsAnyTargetOnline(selectedScopeBrowsables);
+            return new BrowsableSupport.BrowsableFilter().IsAnyTargetOnline(selectedScopeBrowsables);
         }
 
         /// <summary>
@@ -80,8 +76,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
         /// <returns>Collection of TIA UI Browsable objects</returns>
         public IList<IBrowsable> GetChildrenObjects(IList<IBrowsable> selectedScopeBrowsables, string objectSelector)
         {
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetChildrenObjects(selectedScopeBrowsables, objectSelector);
+            return new BrowsableSupport.BrowsableFilter().GetChildrenObjects(selectedScopeBrowsables, objectSelector);
         }
 
         public ITiaUiObject GetTiaUiObject(IBrowsable parentBrowsable, string childId, string objectSelector)
