@@ -181,14 +181,14 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             ICoreObjectCollection coreObjectCollection = coreObject?.GetLinkedObjects(HWObjectData.DeviceItems, GetLinkedObjectsFlags.NeglectImplicitlyClosed);
             if (coreObjectCollection == null)
                 return null;
-            var ws = plcBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
+            var workingContext = plcBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
             foreach (ICoreObject item in coreObjectCollection)
             {
                 // Only the device item with exactly this name, compared case-sensitively, is read.
                 // If the PLC has no such interface, the method returns null.
                 if (item.GetName() == "PROFINET interface_1")
                 {
-                    IConfigBase interfaceConfig = ws.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
+                    IConfigBase interfaceConfig = workingContext.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
                     // The address, subnet mask and default router are read from the interface's
                     // node object, not from the interface itself.
                     IConfigBase nodeConfig = GetPNNode(interfaceConfig);
