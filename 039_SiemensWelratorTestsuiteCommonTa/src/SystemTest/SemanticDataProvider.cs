@@ -43,25 +43,25 @@ namespace Siemens.Welrator.Testsuite.Common.TargetProvider.SystemTest
             // Walks the name part by part: the first part is looked up among the top-level nodes,
             // each later part among the children of the previous match.
             PartList blockNameInParts = SymbolicParser.Parse(name).Parts;
-            INode notedata = null;
+            INode matchedNode = null;
             for (int i = 0; i < blockNameInParts.Count; i++)
             {
                 string elementName = GetElementNameWithoutQuotes(blockNameInParts, i);
 
                 // Matching ignores case; if siblings share a display name, the first one wins.
-                notedata = blockDataNodes.FirstOrDefault(s => string.Equals(s.DisplayName, elementName, StringComparison.InvariantCultureIgnoreCase));
+                matchedNode = blockDataNodes.FirstOrDefault(s => string.Equals(s.DisplayName, elementName, StringComparison.InvariantCultureIgnoreCase));
 
-                if (notedata == null)
+                if (matchedNode == null)
                 {
                     return new BlockVariable(DataErrorCodes.Fail);
                 }
 
-                blockDataNodes = notedata.Children;
+                blockDataNodes = matchedNode.Children;
             }
             // Still null only when the name parsed into no parts.
-            if (notedata != null)
+            if (matchedNode != null)
             {
-                return notedata.ConvertToBlockVariable(name);
+                return matchedNode.ConvertToBlockVariable(name);
             }
             return new BlockVariable(DataErrorCodes.Fail);
         }
