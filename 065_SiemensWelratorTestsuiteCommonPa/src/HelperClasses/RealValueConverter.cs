@@ -25,7 +25,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
 
             // REAL keeps six fractional digits and LREAL fourteen; the format string pads a
             // rounded fraction back to that width.
-            string rounndOffPrecisionArg = "D6";
+            string roundOffPrecisionArg = "D6";
             int roundOff = 6;
             // A failed parse leaves 0, so unparsable text returns 0.
             double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double doubleValue);
@@ -53,15 +53,15 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string valueAfterEOrE = values[0];
                 string exponent = values[1];
 
-                var rounddedOffValue = RoundOffValue(valueBeforeDot, valueAfterEOrE, roundOff, rounndOffPrecisionArg);
-                finalValue = rounddedOffValue.Item1 + "." + rounddedOffValue.Item2 + "E" + exponent;
+                var roundedOffValue = RoundOffValue(valueBeforeDot, valueAfterEOrE, roundOff, roundOffPrecisionArg);
+                finalValue = roundedOffValue.Item1 + "." + roundedOffValue.Item2 + "E" + exponent;
                 return GetFloatValue(finalValue);
             }
             else
             {
                 // "0.1234567" rounds to "0.123457".
-                var rounndOffValue = RoundOffValue(valueBeforeDot, valueAfterDot, roundOff, rounndOffPrecisionArg);
-                finalValue = rounndOffValue.Item1 + "." + rounndOffValue.Item2;
+                var roundedOffValue = RoundOffValue(valueBeforeDot, valueAfterDot, roundOff, roundOffPrecisionArg);
+                finalValue = roundedOffValue.Item1 + "." + roundedOffValue.Item2;
                 return GetFloatValue(finalValue);
             }
         }
@@ -80,7 +80,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             }
 
             // 10^14 still fits in ulong and is exact as a double.
-            string rounndOffPrecisionArg = "D14";
+            string roundOffPrecisionArg = "D14";
             int roundOff = 14;
             double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double doubleValue);
             string[] splitValues = doubleValue.ToString(CultureInfo.InvariantCulture).Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
@@ -100,15 +100,15 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                 string[] values = valueAfterDot.Split(new char[] { 'E', 'e' }, StringSplitOptions.RemoveEmptyEntries);
                 string valueAfterEOrE = values[0];
                 string exponent = values[1];
-                var rounddedOffValue = RoundOffValue(valueBeforeDot, valueAfterEOrE, roundOff, rounndOffPrecisionArg);
-                finalValue = rounddedOffValue.Item1 + "." + rounddedOffValue.Item2 + "E" + exponent;
+                var roundedOffValue = RoundOffValue(valueBeforeDot, valueAfterEOrE, roundOff, roundOffPrecisionArg);
+                finalValue = roundedOffValue.Item1 + "." + roundedOffValue.Item2 + "E" + exponent;
                 return GetDoubleValue(finalValue);
             }
             else
             {
 
-                var rounndOffValue = RoundOffValue(valueBeforeDot, valueAfterDot, roundOff, rounndOffPrecisionArg);
-                finalValue = rounndOffValue.Item1 + "." + rounndOffValue.Item2;
+                var roundedOffValue = RoundOffValue(valueBeforeDot, valueAfterDot, roundOff, roundOffPrecisionArg);
+                finalValue = roundedOffValue.Item1 + "." + roundedOffValue.Item2;
                 return GetDoubleValue(finalValue);
             }
         }
