@@ -180,16 +180,16 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection
             }
 
             string deviceName = deviceItem.InvariantTypeName;
-            ICoreAttributes atrribute = (ICoreAttributes)device.GetAttributeSet(typeof(ICoreAttributes));
+            ICoreAttributes attribute = (ICoreAttributes)device.GetAttributeSet(typeof(ICoreAttributes));
             BrowsableFilter blockFilter = new BrowsableFilter();
-            if (atrribute == null)
+            if (attribute == null)
             {
                 return false;
             }
 
             // This is an exact, case-sensitive subtype comparison. Because of the leading space, a
             // name that starts with "SIPLUS" is not excluded, but "CPU 1 SIPLUS" is.
-            if (atrribute.Subtype == "S71500.CPU" || atrribute.Subtype == "ET200SP.CPU")
+            if (attribute.Subtype == "S71500.CPU" || attribute.Subtype == "ET200SP.CPU")
             {
                 if (!deviceName.ToLower(System.Globalization.CultureInfo.InvariantCulture).Contains(
                         " SIPLUS".ToLower(System.Globalization.CultureInfo.InvariantCulture)))

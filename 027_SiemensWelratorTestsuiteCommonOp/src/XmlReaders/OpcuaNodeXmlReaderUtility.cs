@@ -224,10 +224,10 @@ namespace Siemens.Welrator.Testsuite.Common.OpcuaInjection.XmlReaders
             
             // Drops the last two characters and one rank. For example, "4,8" with rank 2 becomes
             // "4" with rank 1. Throws ArgumentOutOfRangeException for fewer than two characters.
-            var arrayDimmensions = nodeModel.ArrayDimensions.Substring(0, nodeModel.ArrayDimensions.Length - 2);
+            var arrayDimensions = nodeModel.ArrayDimensions.Substring(0, nodeModel.ArrayDimensions.Length - 2);
             var valueRank = int.Parse(nodeModel.ValueRank) - 1;
 
-            return new SimpleArrayType(objectType, dataTypeEnum, arrayDimmensions, valueRank);
+            return new SimpleArrayType(objectType, dataTypeEnum, arrayDimensions, valueRank);
 
         }
 

@@ -64,7 +64,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             "GlobalDataBlock_Static"
         };
 
-        private readonly List<string> m_PlcDataype = new List<string> {
+        private readonly List<string> m_PlcDataType = new List<string> {
                 "PLCDataType",
                 "PLCDataType_Member"
         };
@@ -479,7 +479,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             {
                 return GetRelevantInstanceBlocksForScope(listOfContainerChildren);
             }
-            if (m_PlcDataype.Contains(objectSelector))
+            if (m_PlcDataType.Contains(objectSelector))
             {
                 return listOfContainerChildren.Where(x => x.GetBrowsableType().TypeName.Contains("Siemens.Welrator.Lang.Model.Blocks.UserTypeData")).ToList();
             }

@@ -329,14 +329,14 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.ProductSupport.Applicat
                 return null;
             }
 
-            var identifer = part.Identifier;
-            if (string.IsNullOrEmpty(identifer))
+            var identifier = part.Identifier;
+            if (string.IsNullOrEmpty(identifier))
             {
                 errorCode = ErrorCodes.InvalidInterfaceExpression;
                 return null;
             }
 
-            var selectedMember = GetSelectedMember(container, identifer);
+            var selectedMember = GetSelectedMember(container, identifier);
 
             if (selectedMember != null)
             {
