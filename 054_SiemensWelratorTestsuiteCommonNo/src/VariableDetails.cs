@@ -90,7 +90,7 @@ namespace Siemens.Welrator.Testsuite.Common.NodeCreator
 			string[] leafNode = variableNameInEditor.Split('"');
 			StringBuilder deepText = new StringBuilder();
 
-			bool appendSeperator = variableNameInEditor.EndsWith("\"");
+			bool appendSeparator = variableNameInEditor.EndsWith("\"");
 			foreach (string sourceText in leafNode)
 			{
 				string sourceSubString = sourceText;
@@ -134,7 +134,7 @@ namespace Siemens.Welrator.Testsuite.Common.NodeCreator
 
 			// A quote is appended after every segment, so this drops the one after the final
 			// segment. E.g. "\"Db1\".Var\"" becomes "\"Db1\".Var".
-			if (!appendSeperator || leafNode[leafNode.Length - 1] == string.Empty)
+			if (!appendSeparator || leafNode[leafNode.Length - 1] == string.Empty)
 			{
 				deepText.Length--;
 			}

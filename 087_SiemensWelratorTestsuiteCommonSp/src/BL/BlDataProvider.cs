@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
         {
             // Interface and member selectors load the block together with its children. The
             // whole-block selectors in the next list load it without children.
-            List<string> BlockObjectSelectorsfotInterFace = new List<string> { SplObjectSelector.CodeBlock_Interface_Input_Output_InOut.ToString(),
+            List<string> blockObjectSelectorsForInterface = new List<string> { SplObjectSelector.CodeBlock_Interface_Input_Output_InOut.ToString(),
                                                                                 SplObjectSelector.CodeBlock_Interface_InOut.ToString(),
                                                                                 SplObjectSelector.CodeBlock_Interface_Input.ToString(),
                                                                                 SplObjectSelector.CodeBlock_Interface_Output.ToString(),
@@ -40,14 +40,14 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
                                                                                 SplObjectSelector.PLCDataType_Member.ToString(),
                                                                                 SplObjectSelector.GlobalDataBlock_Static.ToString()};
 
-            List<string> BlockObjectSelectorsfotWithoutInterFace = new List<string>();
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.CodeBlock_FB_FC_OB.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.CodeBlock_FB.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.CodeBlock_FC.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.CodeBlock_OB.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.PLCDataType.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.GlobalDataBlock.ToString());
-            BlockObjectSelectorsfotWithoutInterFace.Add(SplObjectSelector.InstanceDataBlock.ToString());
+            List<string> blockObjectSelectorsWithoutInterface = new List<string>();
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.CodeBlock_FB_FC_OB.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.CodeBlock_FB.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.CodeBlock_FC.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.CodeBlock_OB.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.PLCDataType.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.GlobalDataBlock.ToString());
+            blockObjectSelectorsWithoutInterface.Add(SplObjectSelector.InstanceDataBlock.ToString());
             // Null is rejected explicitly. A non-null object that is not IBrowsable fails the cast
             // below with InvalidCastException.
             if (targetBrowsable == null)
@@ -59,11 +59,11 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
 
             // Whole-block selectors never load children, so skipNestedChildrens is ignored here
             // and forced to false.
-            if (BlockObjectSelectorsfotWithoutInterFace.Contains(objectSelector))
+            if (blockObjectSelectorsWithoutInterface.Contains(objectSelector))
             {
                 return SplObjectFactory.Instance().CreateBlockObject(new SplObjectCreateParameters(targetBrowsableObject, objectSelector, attributeName, loadChildren: false, skipNestedChildrens: false));
             }
-            else if (BlockObjectSelectorsfotInterFace.Contains(objectSelector))
+            else if (blockObjectSelectorsForInterface.Contains(objectSelector))
             {
                 // Only this branch and the tag/constant branch pass the caller's
                 // skipNestedChildrens through.
