@@ -46,8 +46,7 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     // E14 keeps fourteen decimals.
                     return GetStandardValue(value, dataType).ToString("E14", CultureInfo.InvariantCulture);
                 case DataType.Time:
-                    TimerFormatter tf = new TimerFormatter();
-                    return tf.ConvertToTimeFormat(GetStandardValue(value, dataType));
+                    return new TimerFormatter().ConvertToTimeFormat(GetStandardValue(value, dataType));
                 case DataType.Char:
                     // The stored sbyte is turned back into its character, so 65 gives "'A'".
                     // Negative codes throw OverflowException.
@@ -130,11 +129,9 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
                     ulong.TryParse(ConvertToNumber(value, DataType.ULInt), out ulongVal);
                     return ulongVal;
                 case DataType.Real:
-                    RealValueConverter realConverter = new RealValueConverter();
-                    return realConverter.ProcessRealValue(value);
+                    return new RealValueConverter().ProcessRealValue(value);
                 case DataType.LReal:
-                    RealValueConverter realConverterForLReal = new RealValueConverter();
-                    return realConverterForLReal.ProcessLRealValue(value);
+                    return new RealValueConverter().ProcessLRealValue(value);
                 case DataType.Char:
                     return ConvertToChar(value);
                 case DataType.WChar:

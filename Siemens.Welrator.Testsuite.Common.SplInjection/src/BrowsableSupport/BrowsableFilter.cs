@@ -64,7 +64,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             "GlobalDataBlock_Static"
         };
 
-        private readonly List<string> m_PlcDataype = new List<string> {
+        private readonly List<string> m_PlcDataType = new List<string> {
                 "PLCDataType",
                 "PLCDataType_Member"
         };
@@ -289,7 +289,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
                     }
                     continue;
                 }
-                else if (((object)selectedObject).GetType().FullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation")
+                else if (selectedObject.GetType().FullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation")
                 {
                     if (!GetTargetOnlineState(selectedObject, out targetState))
                         continue;
@@ -479,7 +479,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             {
                 return GetRelevantInstanceBlocksForScope(listOfContainerChildren);
             }
-            if (m_PlcDataype.Contains(objectSelector))
+            if (m_PlcDataType.Contains(objectSelector))
             {
                 return listOfContainerChildren.Where(x => x.GetBrowsableType().TypeName.Contains("Siemens.Welrator.Lang.Model.Blocks.UserTypeData")).ToList();
             }
@@ -559,7 +559,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BrowsableSupport
             foreach (var scopeBrowsable in selectedScopeBrowsables)
             {
                 var coreobject = (ICoreObject)scopeBrowsable;
-                var fullName = ((object)scopeBrowsable).GetType().FullName;
+                var fullName = scopeBrowsable.GetType().FullName;
                 if ((coreobject.GetObjectType().FullName == "Siemens.Automation.DomainModel.ProjectData")
                     || fullName == "PE.Siemens.Welrator.HwConfiguration.Model.S7ControllerTargetDataImplementation"
                     || fullName == "PE.Siemens.Automation.DomainModel.FolderDataImplementation"

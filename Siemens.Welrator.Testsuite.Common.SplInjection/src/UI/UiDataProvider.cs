@@ -33,8 +33,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetSupportedBlocks(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetSupportedBlocks(parent, relationNames, filter, sorter, collectionBehavior);
         }
 
         public List<IBrowsable> GetSupportedTarget(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
@@ -42,8 +41,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetSupportedTarget(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetSupportedTarget(parent, relationNames, filter, sorter, collectionBehavior);
         }
         
         public List<IBrowsable> GetTargetFromProjectRoot(IBrowsable parent, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, BrowsableCollectionBehavior collectionBehavior)
@@ -51,8 +49,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (parent == null) throw new ArgumentNullException("parent", "Parent object can not be null");
             if (relationNames == null || relationNames.Length == 0) throw new ArgumentException("Relation names are mandatory");
 
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetTargetFromProjectRoot(parent, relationNames, filter, sorter, collectionBehavior);
+            return new BrowsableSupport.BrowsableFilter().GetTargetFromProjectRoot(parent, relationNames, filter, sorter, collectionBehavior);
         }
 
         public IBrowsableCollection GetAllSupportedPlc(IBrowsable folderBrowsable)
@@ -68,8 +65,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
 
         public bool IsAnyTargetOnline(IList<IBrowsable> selectedScopeBrowsables)
         {
-           BrowsableSupport.BrowsableFilter  browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.IsAnyTargetOnline(selectedScopeBrowsables);
+            return new BrowsableSupport.BrowsableFilter().IsAnyTargetOnline(selectedScopeBrowsables);
         }
 
         /// <summary>
@@ -80,8 +76,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
         /// <returns>Collection of TIA UI Browsable objects</returns>
         public IList<IBrowsable> GetChildrenObjects(IList<IBrowsable> selectedScopeBrowsables, string objectSelector)
         {
-            BrowsableSupport.BrowsableFilter browsableFilter = new BrowsableSupport.BrowsableFilter();
-            return browsableFilter.GetChildrenObjects(selectedScopeBrowsables, objectSelector);
+            return new BrowsableSupport.BrowsableFilter().GetChildrenObjects(selectedScopeBrowsables, objectSelector);
         }
 
         public ITiaUiObject GetTiaUiObject(IBrowsable parentBrowsable, string childId, string objectSelector)
@@ -93,7 +88,7 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             if (String.Compare(objectSelector, "PLCTagTable_Tags", StringComparison.Ordinal) == 0 ||
                 String.Compare(objectSelector, "PLCTagTable_Constants", StringComparison.Ordinal) == 0)
             {
-                tiaUiObject = ((ITiaUiObject)new SplUiTagTableObject(parentBrowsable, objectSelector, true)).GetChild(childId);
+                tiaUiObject = new SplUiTagTableObject(parentBrowsable, objectSelector, true).GetChild(childId);
             }
             return tiaUiObject;
         }
@@ -186,20 +181,20 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.UI
             ICoreObjectCollection coreObjectCollection = coreObject?.GetLinkedObjects(HWObjectData.DeviceItems, GetLinkedObjectsFlags.NeglectImplicitlyClosed);
             if (coreObjectCollection == null)
                 return null;
-            var ws = plcBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
+            var workingContext = plcBrowsable.GetService<IWorkingContextProvider>().WorkingContext;
             foreach (ICoreObject item in coreObjectCollection)
             {
                 // Only the device item with exactly this name, compared case-sensitively, is read.
                 // If the PLC has no such interface, the method returns null.
                 if (item.GetName() == "PROFINET interface_1")
                 {
-                    IConfigBase configBase1 = ws.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
+                    IConfigBase interfaceConfig = workingContext.DlcResolver.Get<IHwcnBasicsFacade>().GetConfigObject(item);
                     // The address, subnet mask and default router are read from the interface's
                     // node object, not from the interface itself.
-                    IConfigBase configBase2 = GetPNNode(configBase1);
-                    IPAddress ipAddress = new IPAddress(configBase2);
-                    IPSubnetMask iPSubnetMask = new IPSubnetMask(configBase2);
-                    IPDefaultRouterAddress iPDefaultRouterAddress = new IPDefaultRouterAddress(configBase2);
+                    IConfigBase nodeConfig = GetPNNode(interfaceConfig);
+                    IPAddress ipAddress = new IPAddress(nodeConfig);
+                    IPSubnetMask iPSubnetMask = new IPSubnetMask(nodeConfig);
+                    IPDefaultRouterAddress iPDefaultRouterAddress = new IPDefaultRouterAddress(nodeConfig);
 
                     // Only the first matching interface is reported.
                     return new NetworkDetails(ipAddress.AsString, iPSubnetMask.AsString, iPDefaultRouterAddress.AsString);          
