@@ -663,19 +663,19 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.CoreStorage
             if (information.Data.ContainsKey("TestcaseData"))
             {
                 // The value must be a string or null; any other type throws InvalidCastException.
-                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "TestcaseData", PropertyValue = (object)(string)information.Data["TestcaseData"] });
+                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "TestcaseData", PropertyValue = (string)information.Data["TestcaseData"] });
                 information.Data.Remove("TestcaseData");
             }
 
             if (information.Data.ContainsKey("ApplicationInternalInfo"))
             {
-                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "ApplicationInternalInfo", PropertyValue = (object)(string)information.Data["ApplicationInternalInfo"] });
+                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "ApplicationInternalInfo", PropertyValue = (string)information.Data["ApplicationInternalInfo"] });
                 information.Data.Remove("ApplicationInternalInfo");
             }
 
             if (information.Data.ContainsKey("MetaInfo"))
             {
-                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "MetaInfo", PropertyValue = (object)(string)information.Data["MetaInfo"] });
+                expandoInformationList.Add(new TestsuiteExpandoInformation { PropertyName = "MetaInfo", PropertyValue = (string)information.Data["MetaInfo"] });
                 information.Data.Remove("MetaInfo");
             }
         }
