@@ -33,16 +33,16 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations.
                 // Uniqueness is checked only against this list, so skipping the Add below would
                 // let two items in one batch get the same name.
                 var uniqueTestcaseName = NameProvider.GiveUniqueName(Pnv.Default_TestcaseName, "_", testcaseNames);
-                var information1 = information.Data.ToDictionary(x => x.Key, y => (object)y.Value);
+                var processedData = information.Data.ToDictionary(x => x.Key, y => (object)y.Value);
                 // The default parameters include the generated Name, so callers need not supply
                 // one.
-                information1.AddRange(GenerateDefaultParams(uniqueTestcaseName));
+                processedData.AddRange(GenerateDefaultParams(uniqueTestcaseName));
                 testcaseNames.Add(uniqueTestcaseName);
 
                 // Add the Name parameter along with the default values
                 processedInformationList.Add(new TestsuiteInformation
                 {
-                    Data = information1,
+                    Data = processedData,
                     CommandId = information.CommandId,
                     Id = information.Id,
                     ParentId = information.ParentId,
