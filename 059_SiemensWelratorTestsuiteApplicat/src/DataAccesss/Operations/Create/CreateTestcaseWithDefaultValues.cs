@@ -33,7 +33,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations.
                 // Uniqueness is checked only against this list, so skipping the Add below would
                 // let two items in one batch get the same name.
                 var uniqueTestcaseName = NameProvider.GiveUniqueName(Pnv.Default_TestcaseName, "_", testcaseNames);
-                var processedData = information.Data.ToDictionary(x => x.Key, y => (object)y.Value);
+                var processedData = information.Data.ToDictionary(x => x.Key, y => y.Value);
                 // The default parameters include the generated Name, so callers need not supply
                 // one.
                 processedData.AddRange(GenerateDefaultParams(uniqueTestcaseName));
