@@ -14,7 +14,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
         /// Shared by all callers and created with a size of 5, so repeated parses of the same text
         /// can reuse one instance instead of parsing again.
         /// </summary>
-        private static readonly PECache<string, AutoCompletionInput> s_Cache = new PECache<string, AutoCompletionInput>(5);
+        private static readonly PECache<string, AutoCompletionInput> s_Cache = new PECache<string, AutoCompletionInput>(c_CacheSize);
 
         /// <summary>
         /// Gets the text for the tokenizer.
