@@ -63,8 +63,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Utility
                 fileLocation = settingService.GetValue<string>(storageLocation);
             }
 
-            IImportExportPayload payload = new ImportExportPayload(mode, fileLocation);
-            return payload;
+            return new ImportExportPayload(mode, fileLocation);
         }
 
         internal void UpdateExportLocation(ISettingsService settingService, string tiaStorageLocationPath, string oldPath, string newPath)
