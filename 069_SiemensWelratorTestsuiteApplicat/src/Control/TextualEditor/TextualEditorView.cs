@@ -288,8 +288,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Control.TextualEdi
         {
             // Yields null when DisplaySettings is null or holds no such setting, and Configure
             // then receives null.
-            var settings = ApplicationTestManager.GetSessionMangerInstance.DisplaySettings ?.GetSetting("AutoCompletionDialog", (IAutoCompletionWindowSettings)null);
-            return settings;
+            return ApplicationTestManager.GetSessionMangerInstance.DisplaySettings ?.GetSetting("AutoCompletionDialog", (IAutoCompletionWindowSettings)null);
         }
 
         /// <summary>
