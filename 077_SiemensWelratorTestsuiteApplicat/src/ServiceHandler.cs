@@ -169,8 +169,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Openness
                 return m_RelationMappers[relationNames[0]].GetCollection(genericBrowser, parentBrowsable, collectionBehavior);
             }
 
-            IBrowsableCollection browsableCollection = new BrowsableCollection(collectionBehavior);
-            return browsableCollection;
+            return new BrowsableCollection(collectionBehavior);
         }
 
         /// <summary>
