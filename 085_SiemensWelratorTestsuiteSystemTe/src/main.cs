@@ -170,8 +170,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness
             }
             else
             {
-                IBrowsableCollection browsableCollection = new BrowsableCollection(collectionBehavior);
-                return browsableCollection;
+                return new BrowsableCollection(collectionBehavior);
             }
         }
 
