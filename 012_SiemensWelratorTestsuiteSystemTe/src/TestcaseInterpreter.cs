@@ -113,8 +113,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter
             // also propagates.
             try
             {
-                var executionResult = InterpretStatements(logicalRoot, testcaseName, executionProgress);
-                return executionResult;
+                return InterpretStatements(logicalRoot, testcaseName, executionProgress);
             }
             finally
             {
