@@ -111,8 +111,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL
                 return null;
             }
 
-            SystemTestcaseDO testcaseDo = new SystemTestcaseDO(testCaseDa,m_OpcuaDataManager);
-            return testcaseDo;
+            return new SystemTestcaseDO(testCaseDa,m_OpcuaDataManager);
         }
 
         public void Delete(string objectId)

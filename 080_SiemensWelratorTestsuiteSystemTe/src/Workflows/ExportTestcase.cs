@@ -52,8 +52,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.Workflows
             bool isExported = m_TestcaseExporter.ExportTestcase(tsList, filepath);
             // The result never carries data; only the status reports whether the exporter
             // succeeded.
-            WorkflowResult workflowResult = new WorkflowResult(GetType().Name, string.Empty) { Result = null, Status = isExported ? Status.Success : Status.Failure };
-            return workflowResult;
+            return new WorkflowResult(GetType().Name, string.Empty) { Result = null, Status = isExported ? Status.Success : Status.Failure };
         }
     }
 }
