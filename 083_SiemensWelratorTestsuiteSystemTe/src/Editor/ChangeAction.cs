@@ -426,8 +426,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Editor
     private string[] RemoveWhiteCharactersLineByLine(string data)
     {
       // Trim also removes '\r', so CRLF and LF text compare equal.
-      var tempArray = data.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => !string.IsNullOrEmpty(x)).ToArray();
-      return tempArray;
+      return data.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => !string.IsNullOrEmpty(x)).ToArray();
     }
 
     /// <summary>
