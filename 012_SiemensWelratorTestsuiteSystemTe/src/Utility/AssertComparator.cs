@@ -110,8 +110,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Utility
             // is the result against the lower bound expectedValue[0].
             dynamic minRangeCompare = valueComparator.CompareValues(actualValue, expectedValue[1]);
             // Both bounds are inclusive. Actual equal to either bound passes.
-            dynamic maxRangeCompare = (minRangeComparision >= 0 && (minRangeCompare <= 0));
-            return maxRangeCompare;//true or false
+            return (minRangeComparision >= 0 && (minRangeCompare <= 0));//true or false
         }
     }
 }
