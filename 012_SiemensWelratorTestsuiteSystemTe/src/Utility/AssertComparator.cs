@@ -108,9 +108,9 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Interpreter.Utility
         {
             // Compares against the upper bound expectedValue[1]. The passed-in minRangeComparision
             // is the result against the lower bound expectedValue[0].
-            dynamic minRangeCompare = valueComparator.CompareValues(actualValue, expectedValue[1]);
+            dynamic maxRangeCompare = valueComparator.CompareValues(actualValue, expectedValue[1]);
             // Both bounds are inclusive. Actual equal to either bound passes.
-            return (minRangeComparision >= 0 && (minRangeCompare <= 0));//true or false
+            return (minRangeComparision >= 0 && (maxRangeCompare <= 0));//true or false
         }
     }
 }
