@@ -103,12 +103,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Utility
                 }
 
                 // Each scope is tagged with the id of its owning testcase.
-                var iEss = new SystemTestScopeDA(
+                var scopeData = new SystemTestScopeDA(
                                                  testcaseId,
                                                  stStorageData.OpcuaAddress,
                                                  stStorageData.TargetFolderPath,
                                                  stStorageData.ServerInterfaceType);
-                scopeDataList.Add(iEss);
+                scopeDataList.Add(scopeData);
             }
 
             return scopeDataList;
