@@ -22,7 +22,7 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.Utility.RunValidators
         /// <summary>
         /// Upper bound of the cycle value, 65535, so the accepted range is 1 to 65535.
         /// </summary>
-        private const int s_UIntMaxLimit = (int)ushort.MaxValue;
+        private const int s_UIntMaxLimit = ushort.MaxValue;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="BaseCycleValidator"/> class.
