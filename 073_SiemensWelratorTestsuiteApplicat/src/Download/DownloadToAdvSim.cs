@@ -54,9 +54,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Download
                     { "AdditionalLoadInfo", "COMPLETE" }
                 };
 
-            var downloadcommandargs = downloadcommandArgs;
             var downloadUILess = new UILessDownload(workingContext);
-            var temp = downloadUILess.Download(downloadcommandargs, (ICoreObject)selectedplcObject);
+            var temp = downloadUILess.Download(downloadcommandArgs, (ICoreObject)selectedplcObject);
 
             // A null result (rejected arguments or a cancelled download) counts as failure, the
             // same as any download error.
