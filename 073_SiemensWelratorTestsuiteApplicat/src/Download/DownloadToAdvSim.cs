@@ -55,11 +55,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Runtime.Download
                 };
 
             var downloadUILess = new UILessDownload(workingContext);
-            var temp = downloadUILess.Download(downloadcommandArgs, (ICoreObject)selectedplcObject);
+            var downloadResult = downloadUILess.Download(downloadcommandArgs, (ICoreObject)selectedplcObject);
 
             // A null result (rejected arguments or a cancelled download) counts as failure, the
             // same as any download error.
-            return temp?.DownloadErrorCount == 0;
+            return downloadResult?.DownloadErrorCount == 0;
 
    
         }
