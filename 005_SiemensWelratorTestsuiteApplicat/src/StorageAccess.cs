@@ -423,7 +423,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.CoreStorage
             ISplWrapper splWrapper = new SplWrapper(new List<object>());
 
             // Scope is set from a wrapper built over a new empty list.
-            information.Data["Scope"] = (List<object>)splWrapper.SplObjects;
+            information.Data["Scope"] = splWrapper.SplObjects;
             information.Data["Name"] = testcaseCoreObject.GetName();
 
             // Only TestcaseData and MetaInfo are copied from the source here;
