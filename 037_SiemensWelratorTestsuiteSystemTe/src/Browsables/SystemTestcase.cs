@@ -171,7 +171,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Browsables
             // build IBrowsableCollection
             BrowsableCollection parentBrowsableCollection = new BrowsableCollection(BrowsableCollectionBehavior.NotPersistent)
             {
-                this.m_ParentInformation.Parent as IBrowsable
+                this.m_ParentInformation.Parent
             };
 
             // Holds only the parent. The parent is added as null if it is not an IBrowsable.

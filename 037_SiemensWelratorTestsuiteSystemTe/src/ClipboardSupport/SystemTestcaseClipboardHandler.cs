@@ -178,7 +178,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.ClipboardSuppo
             {
                 // A library master copy is expanded into the testsuite data read from it. The cast
                 // assumes the provider returns a List of browsables. Any other type adds nothing.
-                validClipboardObject.AddRange(((List<object>)storageObjectProvider.ReadTestsuiteDataFromLibraryObject(copiedBrowsable)).Cast<IBrowsable>().ToList());
+                validClipboardObject.AddRange(storageObjectProvider.ReadTestsuiteDataFromLibraryObject(copiedBrowsable).Cast<IBrowsable>().ToList());
             }
         }
 
