@@ -147,7 +147,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
       // The value is rendered with the invariant culture before formatting, so the machine's
       // decimal separator cannot change the text.
       var actualValue = m_ValueConverter.GetOutputValueFormat(Convert.ToString(validator.ActualValue, CultureInfo.InvariantCulture), args.PlcMemberDataType);
-      var expectedValues = validator.ExpectedValues.Select(x => (string)m_ValueConverter.GetOutputValueFormat(Convert.ToString(x, CultureInfo.InvariantCulture), args.PlcMemberDataType)).ToArray();
+      var expectedValues = validator.ExpectedValues.Select(x => m_ValueConverter.GetOutputValueFormat(Convert.ToString(x, CultureInfo.InvariantCulture), args.PlcMemberDataType)).ToArray();
       var assertMsgId = GetFeedBackMessageId(assertStatus, validator.AssertType);
 
       var assertResult = new AssertResult()

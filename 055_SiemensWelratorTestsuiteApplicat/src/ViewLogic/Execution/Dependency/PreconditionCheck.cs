@@ -195,7 +195,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
                 return false;
 
             // checking whether a supported PLC has the scoped PLC name
-            bool isResult = ((IBrowsableCollection)targetFinderScope).Cast<IBrowsable>()
+            bool isResult = targetFinderScope.Cast<IBrowsable>()
                 .Select(device => device.GetService<IPropertyContainer>())
                 .Select(propertyContainer => propertyContainer["Siemens.Automation.ObjectFrame.ICoreAttributes.Name"].PropertyValue.ToString())
                 .Any(deviceName => deviceName == plcName);
