@@ -68,7 +68,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
         {
             // Nodes are fetched again for the current system test case on every filter call.
             var operations =
-              ((IOpcuaDataManager)new OpcuaDataManager()).GetNodes(this.m_ScopeData.SystemTestcaseId) as List<INode>;
+              new OpcuaDataManager().GetNodes(this.m_ScopeData.SystemTestcaseId) as List<INode>;
 
             // An empty node list ends with no result and keeps the previous Solutions.
             if(operations?.Count == 0)
