@@ -99,7 +99,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
             {
                 // Data must be a Dictionary<string, object> holding a "Name" key. Otherwise the
                 // cast or the key lookup throws.
-                var testsuiteName = ((Dictionary<string, object>)informationList[outerCount].Data)["Name"].ToString();
+                var testsuiteName = informationList[outerCount].Data["Name"].ToString();
 
                 // Unique name generation
                 if (!NameProvider.IsUniqueName(testsuiteName, names))
@@ -112,7 +112,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL
                 names.Add(testsuiteName);
 
                 // Set name after unique generation.
-                ((Dictionary<string, object>)informationList[outerCount].Data)["Name"] = testsuiteName;
+                informationList[outerCount].Data["Name"] = testsuiteName;
             }
 
             // Names are written back into each item's Data before this call, so storage receives

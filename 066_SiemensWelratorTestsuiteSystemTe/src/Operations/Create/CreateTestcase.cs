@@ -144,10 +144,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Create
                         "_",
                         takenNames);
 
-                // This cast throws InvalidCastException unless Data is exactly a
-                // Dictionary<string, object>. The copy keeps the caller's dictionary unmodified
-                // when the defaults are merged in.
-                var param = ((Dictionary<string, object>)information.Data).ToDictionary(x => x.Key, y => y.Value);
+                // The copy keeps the caller's dictionary unmodified when the defaults are merged in.
+                var param = information.Data.ToDictionary(x => x.Key, y => y.Value);
                 param.AddRange(GenerateDefaultParams(validName));
 
                 // Recording the name now keeps entries in the same batch distinct. Without it, two
