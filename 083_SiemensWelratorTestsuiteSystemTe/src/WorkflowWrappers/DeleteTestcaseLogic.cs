@@ -69,7 +69,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers
 
             // The parent is read from the first item only, so all selected testcases are taken to
             // share one parent, and the list must not be empty.
-            var parent = ((ParentBrowsable)testcaseBrowsableList[0].GetService<ParentBrowsable>()).Parent;
+            var parent = testcaseBrowsableList[0].GetService<ParentBrowsable>().Parent;
 
             var workflow = session.WorkflowManager.GetWorkflow("Common.Delete");
             // Tree nodes are removed only after the delete workflow succeeds, so a failed delete

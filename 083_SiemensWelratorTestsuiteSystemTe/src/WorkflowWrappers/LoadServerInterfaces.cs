@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers
             TestsuiteInformation testsuiteInformation = workFlowUtility.ConvertBrowsableToTestsuiteInformationOfScopeData(testcaseBrowsables);
 
             // Runs with no tree node as context; all input is in the scope data.
-            return workflow.Execute((IPlatformWrapper)new PlatformWrapper(null), new List<TestsuiteInformation>() { testsuiteInformation }, false);
+            return workflow.Execute(new PlatformWrapper(null), new List<TestsuiteInformation>() { testsuiteInformation }, false);
         }
     }
 }
