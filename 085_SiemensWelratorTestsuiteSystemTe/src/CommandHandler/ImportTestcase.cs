@@ -385,7 +385,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.Openness.CommandHandler
             testsuiteInformation.Data = commandData;
 
             // This is the same dictionary as commandData, so these entries sit alongside FilePath.
-            var informationData = (Dictionary<string, object>)testsuiteInformation.Data;
+            var informationData = testsuiteInformation.Data;
             // The options are passed as enum names, for example "None". PartialImportAllowed is
             // stored as the string "False", while ExtensionCheckSupport stays a bool.
             informationData.Add("FileImportOptions", loadOption.ToString());
