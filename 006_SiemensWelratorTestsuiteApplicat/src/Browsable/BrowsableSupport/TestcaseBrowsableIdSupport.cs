@@ -46,11 +46,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
             // Only the domain object's Id is written. Resolve reads it back and compares it with
             // Id.ToString().
             writer.WriteString(domainObject.Id);
-            var parentData = browsable.GetService<ParentBrowsable>().Parent;
 
             // The parent folder is returned as the aggregation object. Resolve uses its parent
             // argument as an IBrowsable to find the test folder.
-            return parentData;
+            return browsable.GetService<ParentBrowsable>().Parent;
         }
     }
 }

@@ -166,9 +166,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable
 
             // "AggregatedElements" asks the testcase browsing extension for the folder's
             // aggregated children. The cast requires the extension to return a TestcaseCollection.
-            TestcaseCollection testcases = (TestcaseCollection)testcaseExtension.GetAdditionalChildren(applicationTestFolder, new[] { "AggregatedElements" }, null, null, null);
-
-            return testcases;
+            return (TestcaseCollection)testcaseExtension.GetAdditionalChildren(applicationTestFolder, new[] { "AggregatedElements" }, null, null, null);
         }
 
         /// <summary> Gets the application test folder associated with the testcase.</summary>
