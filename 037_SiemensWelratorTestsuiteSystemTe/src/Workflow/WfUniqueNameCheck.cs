@@ -53,9 +53,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Workflow
             };
 
             // The result is returned unchanged; the caller decides by its Status.
-            IWorkflowResult uniqueNameCheckResult = wfUniqueNameCheck.Execute(platformWrapper, new List<TestsuiteInformation> { testsuiteInformation }, false);
-
-            return uniqueNameCheckResult;
+            return wfUniqueNameCheck.Execute(platformWrapper, new List<TestsuiteInformation> { testsuiteInformation }, false);
         }
     }
 }

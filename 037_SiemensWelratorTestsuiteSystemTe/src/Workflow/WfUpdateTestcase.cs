@@ -138,9 +138,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Workflow
 
             };
 
-            IWorkflowResult workflowResult = workflow.Execute(platformWrapper, new List<TestsuiteInformation> { testsuiteInformation }, false);
-
-            return workflowResult;
+            return workflow.Execute(platformWrapper, new List<TestsuiteInformation> { testsuiteInformation }, false);
         }
 
         #endregion
