@@ -87,9 +87,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense
             dataAccessList.AddRange(DataProvider.GetRunKeywordCollection());
             dataAccessList.AddRange(DataProvider.GetAliasVariablesCollection());
 
-            IntellisenseData id = new IntellisenseData(SearchKind.Custom, dataAccessList);
-
-            return id;
+            return new IntellisenseData(SearchKind.Custom, dataAccessList);
         }
 
     }
