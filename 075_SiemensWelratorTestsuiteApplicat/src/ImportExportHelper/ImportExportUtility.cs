@@ -155,14 +155,10 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
                 return new string[] { };
             }
 
-            string[] values;
-
             char[] splitDataInLine = { ' ', '\r' };
             // Only spaces and carriage returns separate values, so tabs and line feeds stay inside
             // a value. Empty pieces are dropped: "A  B\r" gives [A, B].
-            values = line.ToString().Split(splitDataInLine, StringSplitOptions.RemoveEmptyEntries);
-
-            return values;
+            return line.ToString().Split(splitDataInLine, StringSplitOptions.RemoveEmptyEntries);
         }
 
         //To get the File path for checking extension support
