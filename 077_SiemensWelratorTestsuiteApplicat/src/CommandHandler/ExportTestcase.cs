@@ -206,9 +206,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler
 
             var wfResult = workflow.Execute(new PlatformWrapper(parentBrowsable), new List<TestsuiteInformation> { testsuiteInfo }, false);
 
-            var validationResult = wfResult.Status == Status.Okay;
-
-            return validationResult;
+            return wfResult.Status == Status.Okay;
         }
 
         private static CommandResult CreatePathIfMissing(string path)
