@@ -306,19 +306,19 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.Interpreter
                     // only one side indexes, the identifier match is enough.
                     if (isValid && variablePart.IsArrayAccess && plcMemberPart.IsArrayAccess)
                     {
-                        string plcMemberIndex1, sapMemberIndex1;
+                        string plcMemberIndex, variableIndex;
 
-                        plcMemberIndex1 = plcMemberPart.ArrayAccess.First;
-                        sapMemberIndex1 = variablePart.ArrayAccess.First;
+                        plcMemberIndex = plcMemberPart.ArrayAccess.First;
+                        variableIndex = variablePart.ArrayAccess.First;
 
-                        if (plcMemberIndex1 == null || sapMemberIndex1 == null)
+                        if (plcMemberIndex == null || variableIndex == null)
                         {
                             throw new InvalidOperationException("Index is NULL");
                         }
 
-                        long plcVAlue1 = (long)m_ValueConverter.GetStandardValue(plcMemberIndex1, DataType.Dint);
-                        long plcValue2 = (long)m_ValueConverter.GetStandardValue(sapMemberIndex1, DataType.Dint);
-                        isValid = plcVAlue1 == plcValue2;
+                        long plcMemberIndexValue = (long)m_ValueConverter.GetStandardValue(plcMemberIndex, DataType.Dint);
+                        long variableIndexValue = (long)m_ValueConverter.GetStandardValue(variableIndex, DataType.Dint);
+                        isValid = plcMemberIndexValue == variableIndexValue;
 
                     }
                     if (!isValid)
