@@ -125,12 +125,12 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
             if (customChecker != null)
             {
                 int lenth = dataAdapter.GetStringAndWStringDetails(expressionIdentifierNode.DeepText, m_TargetDataProvider);
-                ErrorCodes errorCode2 = customChecker.ValidateType(valueNode.DeepText, lenth);
+                ErrorCodes customErrorCode = customChecker.ValidateType(valueNode.DeepText, lenth);
 
-                if (errorCode2 != ErrorCodes.NoError)
+                if (customErrorCode != ErrorCodes.NoError)
                 {
                     NodeUtility localNodeUtility = new NodeUtility();
-                    m_ParserResult.ReportError(errorCode2.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(errorCode2, valueNode, lenth, derivedDataType), false);
+                    m_ParserResult.ReportError(customErrorCode.ToString(), valueNode, localNodeUtility.GetAdditionalTextForErrorMessageForStringAndWString(customErrorCode, valueNode, lenth, derivedDataType), false);
                 }
 
                 return;
@@ -144,11 +144,11 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.StatementValidators
                 return;
             }
 
-            ErrorCodes error2 = checker.ValidateType(valueNode.DeepText);
-            if (error2 != ErrorCodes.NoError)
+            ErrorCodes typeErrorCode = checker.ValidateType(valueNode.DeepText);
+            if (typeErrorCode != ErrorCodes.NoError)
             {
                 // The extra text is the resolved type name in upper case.
-                m_ParserResult.ReportError(error2.ToString(), valueNode, new[] { derivedDataType.ToString().ToUpper() }, false);
+                m_ParserResult.ReportError(typeErrorCode.ToString(), valueNode, new[] { derivedDataType.ToString().ToUpper() }, false);
             }
         }
 

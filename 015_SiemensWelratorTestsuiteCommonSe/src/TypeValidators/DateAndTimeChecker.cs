@@ -115,10 +115,10 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
             // before DateTime.Parse and long.Parse can throw on the split parts.
             if (DateTime.TryParse(dateTimeValue, out tempDate))
             {
-                DateTime dateTimeValue1 = DateTime.Parse((string) dateAndTime[0]);
+                DateTime dateTimePart = DateTime.Parse((string) dateAndTime[0]);
                 // The millisecond text is added through the same conversion that produced the
                 // limits, so the comparison uses the same scale.
-                var value = m_DataExtractor.ConvertDateTimeInMilliseconds(dateTimeValue1, long.Parse((string) dateAndTime[1]));
+                var value = m_DataExtractor.ConvertDateTimeInMilliseconds(dateTimePart, long.Parse((string) dateAndTime[1]));
                 // Both limits are inclusive.
                 if (m_MinDateAndTime <= value && value <= m_MaxDateAndTime)
                 {
