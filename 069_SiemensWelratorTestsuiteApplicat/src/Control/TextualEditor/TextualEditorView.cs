@@ -450,13 +450,13 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Control.TextualEdi
             switch (sessionReason)
             {
                 case SessionReason.Undo:
-                    var d1 = new SessionDataUndo();
-                    d1.StoreValue(s_Cursor, m_ViewControl.CaretPositionRC);
-                    return d1;
+                    var undoData = new SessionDataUndo();
+                    undoData.StoreValue(s_Cursor, m_ViewControl.CaretPositionRC);
+                    return undoData;
                 case SessionReason.ViewClose:
-                    var d2 = new SessionDataViewClose();
-                    d2.StoreValue(s_Cursor, m_ViewControl.LastParsedPosition);
-                    return d2;
+                    var viewCloseData = new SessionDataViewClose();
+                    viewCloseData.StoreValue(s_Cursor, m_ViewControl.LastParsedPosition);
+                    return viewCloseData;
                 default:
                     //Die Session sollte nicht gespeichert werden
                     return null;

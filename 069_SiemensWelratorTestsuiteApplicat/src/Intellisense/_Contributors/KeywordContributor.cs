@@ -57,8 +57,8 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Cont
 
             // Surrounding double quotes are stripped from the typed text, so "\"Sta" still matches
             // "Start".
-            string input1 = input.Text.Trim(new[] { '"' });
-            return keyword.Name.StartsWith(input1, StringComparison.InvariantCultureIgnoreCase);
+            string trimmedInput = input.Text.Trim(new[] { '"' });
+            return keyword.Name.StartsWith(trimmedInput, StringComparison.InvariantCultureIgnoreCase);
         }
 
         #endregion
