@@ -483,21 +483,21 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense
         protected string GetTextLeftOfCaret()
         {
             var leftText = string.Empty;
-            var error = string.Empty;
+            var leftNodeText = string.Empty;
             // If GetLeftNode moved to a neighbour, that neighbour's text decides whether a quote
             // opens the name.
             var nodeLeftOfCaretLeft = GetLeftNode();
             if (nodeLeftOfCaretLeft != NodeLeftOfCaret)
             {
-                error = nodeLeftOfCaretLeft.Text;
+                leftNodeText = nodeLeftOfCaretLeft.Text;
             }
-            string tmp = NodeLeftOfCaret.Text.Substring(0, CaretOffset);
+            string textBeforeCaret = NodeLeftOfCaret.Text.Substring(0, CaretOffset);
             // Kept after an opening quote or when the prefix is a valid filter; FilterOffset then
             // becomes its length, e.g. "Mo" gives 2. Otherwise the prefix is dropped and
             // FilterOffset is left unchanged.
-            if (IsQuotingText(error) || IsValidFilter(tmp))
+            if (IsQuotingText(leftNodeText) || IsValidFilter(textBeforeCaret))
             {
-                leftText = tmp;
+                leftText = textBeforeCaret;
                 FilterOffset = leftText.Length;
             }
             return leftText;
