@@ -131,13 +131,13 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.Non
                 throw new ArgumentNullException("feedbackContext");
             }
 
-            MultiLanguageString tempTitle = feedbackContext.TitleMultiLanguageString;
+            MultiLanguageString previousTitle = feedbackContext.TitleMultiLanguageString;
             // The export title is set only for this one message; the old title is put back
             // afterwards.
             MultiLanguageString exportTitle = new MultiLanguageString("ExportMessageTitle", typeof(ImportExportResources));
             feedbackContext.TitleMultiLanguageString = exportTitle;
             feedbackContext.Log("Testsuite.ApplicationTest.FeedbackMessage", errorMessageId, DisplayStrategy.ShowAlways);
-            feedbackContext.TitleMultiLanguageString = tempTitle;
+            feedbackContext.TitleMultiLanguageString = previousTitle;
         }
     }
     /// @endcond

@@ -200,7 +200,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.Und
             datacontainer.ConflictResolution = PasteConflictResolution.Overwrite; //By default
             var result = PasteConflictResolution.Cancel;
             var messageCellUI = new MessageCellUIDlc(datacontainer, "PasteFlatConflict.UserControl");
-            var tempTitle = defaultcontext.TitleMultiLanguageString;
+            var previousTitle = defaultcontext.TitleMultiLanguageString;
             // The default feedback context is shared, so its title is swapped only for this modal
             // dialog. The finally block puts the old title back even if logging throws.
             try
@@ -222,7 +222,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.CommandHandler.Und
             }
             finally
             {
-                defaultcontext.TitleMultiLanguageString = tempTitle;
+                defaultcontext.TitleMultiLanguageString = previousTitle;
             }
             return result;
         }
