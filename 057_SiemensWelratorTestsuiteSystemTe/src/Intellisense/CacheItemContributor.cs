@@ -118,8 +118,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
 
             // Quotes are removed before the case-insensitive prefix test; for example, typed mot
             // matches Motor_1.
-            string temp = data.DisplayName.Replace("\"", string.Empty);
-            return temp.StartsWith(inputString, System.StringComparison.InvariantCultureIgnoreCase);
+            string unquotedName = data.DisplayName.Replace("\"", string.Empty);
+            return unquotedName.StartsWith(inputString, System.StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }

@@ -353,17 +353,17 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.View.Intellisense
         internal static Point GetLocation(PLITextView view)
         {
             IPLICaretHandler caretHandler = view.CaretHandler;
-            var tempPoint = caretHandler.VirtualRCToPX(new Point(caretHandler.CaretPositionRC.X, caretHandler.CaretPositionRC.Y));
+            var caretPoint = caretHandler.VirtualRCToPX(new Point(caretHandler.CaretPositionRC.X, caretHandler.CaretPositionRC.Y));
             var bordersPx = view.OverlayManager;
-            if (tempPoint.X >= bordersPx.BorderLeftPX && tempPoint.Y >= bordersPx.BorderTopPX)
+            if (caretPoint.X >= bordersPx.BorderLeftPX && caretPoint.Y >= bordersPx.BorderTopPX)
             {
                 var resultPoint = view.DetermineCombinedAutoScrollPositions();
-                tempPoint.X += (view.LocationOffset.X + resultPoint.X);
-                tempPoint.Y += (view.LocationOffset.Y + resultPoint.Y);
+                caretPoint.X += (view.LocationOffset.X + resultPoint.X);
+                caretPoint.Y += (view.LocationOffset.Y + resultPoint.Y);
             }
-            tempPoint.X += view.HostSite.Location.X;
-            tempPoint.Y += view.HostSite.Location.Y + view.LineHeightTotalPX - 5;
-            return new Point(tempPoint.X, tempPoint.Y);
+            caretPoint.X += view.HostSite.Location.X;
+            caretPoint.Y += view.HostSite.Location.Y + view.LineHeightTotalPX - 5;
+            return new Point(caretPoint.X, caretPoint.Y);
         }
     }
 
