@@ -36,9 +36,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
             {
                 // Converting to string and then parsing accepts the stored value whether it is the
                 // enum itself or its name.
-                var tempString = testsuiteInformation.Data.First(s => s.Key.Equals("ErrorMessage")).Value.ToString();
-                DataValidationErrorCodes tempError = (DataValidationErrorCodes)Enum.Parse(typeof(DataValidationErrorCodes), tempString);
-                return new List<DataValidationErrorCodes> { tempError };
+                var storedErrorText = testsuiteInformation.Data.First(s => s.Key.Equals("ErrorMessage")).Value.ToString();
+                DataValidationErrorCodes storedError = (DataValidationErrorCodes)Enum.Parse(typeof(DataValidationErrorCodes), storedErrorText);
+                return new List<DataValidationErrorCodes> { storedError };
             }
 
             //name
