@@ -100,23 +100,23 @@ namespace Siemens.Welrator.Testsuite.Common.Semantics.TypeValidators
             }
 
             // The value passes unless one of the limit checks below rejects it.
-            var tempValue = true;
+            var isWithinLimits = true;
             // The sign is taken from the text. A negative value is compared with
             // m_MinLimitInNanosec, which holds the size of the negative limit.
             if (timeValue.StartsWith("-"))
             {
-                tempValue = userProvidedValue <= m_MinLimitInNanosec;
+                isWithinLimits = userProvidedValue <= m_MinLimitInNanosec;
             }
             else
             {
                 // The positive limit is inclusive: exactly 9,223,372,036,854,775,807 ns passes.
                 if (userProvidedValue > m_MaxLimitInNanosec)
                 {
-                    tempValue = false;
+                    isWithinLimits = false;
                 }
             }
 
-            if (tempValue)
+            if (isWithinLimits)
             {
                 return ErrorCodes.SEMANTIC_SUCCESS;
             }
