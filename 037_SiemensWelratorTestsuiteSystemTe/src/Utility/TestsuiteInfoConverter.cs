@@ -35,10 +35,10 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.Utility
             }
 
             var exportTestsuiteInfo = new List<TestsuiteInformation>();
-            foreach (IBrowsable osiBrowsable in selectedTestCases)//Selected browsable
+            foreach (IBrowsable selectedBrowsable in selectedTestCases)//Selected browsable
             {
                 var tsInfo = new TestsuiteInformation();
-                IDomainObject domainObject = osiBrowsable.GetService<IDomainObject>();
+                IDomainObject domainObject = selectedBrowsable.GetService<IDomainObject>();
                 tsInfo.Data = new Dictionary<string, object>
                 {
                         { "TestcaseID", domainObject?.Id },
