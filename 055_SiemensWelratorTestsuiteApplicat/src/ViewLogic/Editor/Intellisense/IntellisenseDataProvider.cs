@@ -116,9 +116,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor.Intell
                     //get the placeHolder Data from Alias declaration
                     string type = GetTypeofAliasMember(alias);
 
-                    DataAccess dla = new DataAccess(name, type, string.Empty, alias.Name);
+                    DataAccess dataAccess = new DataAccess(name, type, string.Empty, alias.Name);
 
-                    lst.Add(dla);
+                    lst.Add(dataAccess);
                 }
             }
 
