@@ -46,6 +46,35 @@ namespace Dcc.Tests
             Assert.True(Contains(File("CREATION.YDB"), new Guid("22222222-2222-3333-4444-555555555555")));
         }
 
+        [Fact]
+        public void Ydb_CreationFileReadBack_GivesEachBlockTheRuntimeGroupItsConfigureRequestNames()
+        {
+            // A chart whose two blocks run in two runtime groups (ADD_MY of the examples' library), its creation file
+            // written as CompileAll writes it and read as YdbHandler reads it, with the groups of the groups file.
+            DcbLibrary library;
+            using (var xml = System.IO.File.OpenRead(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dcc", "UnsignedLibrary", "MyBlocks.xml")))
+            {
+                library = new DcbLibraryParser(xml, isStandardLibrary: false, 1, 0, "MyBlocks").DcbLibrary;
+            }
+            var chart = new Chart(5, 2) { ChartName = "Chart_1", ChartGuid = Guid.NewGuid() };
+            chart.CreationDependencyInfo = new DependencyInfo(new UmcVersionStamp(Guid.NewGuid(), 1, 1));
+            chart.AddRuntimeGroup(new RuntimeGroup(new CfoInstance(5, 2, 0x0001), "Fast"));
+            chart.AddRuntimeGroup(new RuntimeGroup(new CfoInstance(5, 2, 0x0002), "Slow"));
+            ushort package = chart.AddPackageType(new UmcVersionStamp(library.OaDescriptor.Guid, 1, 0));
+            chart.AddBlock(new Block(0x10, "add_1", "Chart_1", package, 1, chart.RuntimeGroups[0], 0x10));
+            chart.AddBlock(new Block(0x11, "add_2", "Chart_1", package, 1, chart.RuntimeGroups[1], 0x10));
+            byte[] creation = new YdbHandler(chart).CreateCreationYdb();
+
+            var stream = new Siemens.MC.Drives.Dcc.Ydb.Stream.YdbStream(new System.IO.MemoryStream(creation));
+            Type containerType = typeof(YdbHandler).Assembly.GetType("Siemens.MC.Drives.Dcc.Ydb.YdbPacket.YdbContainer");
+            object container = Activator.CreateInstance(containerType, stream, Enum.Parse(typeof(YdbHandler).Assembly.GetType("Siemens.MC.Drives.Dcc.Ydb.YdbPacket.YdbFileType"), "Create"));
+            var arguments = new object[] { chart.RuntimeGroups, new List<DcbLibrary> { library }, null };
+            var blocks = (IList<Block>)containerType.GetMethod("AnalyseCreateDataSections").Invoke(container, arguments);
+
+            Assert.Same(chart.RuntimeGroups[0], blocks.Single(block => block.InstanceId == 0x10).RuntimeGroup);
+            Assert.Same(chart.RuntimeGroups[1], blocks.Single(block => block.InstanceId == 0x11).RuntimeGroup);
+        }
+
         private static bool Contains(byte[] ydb, Guid guid)
         {
             string hex = BitConverter.ToString(ydb).Replace("-", string.Empty);

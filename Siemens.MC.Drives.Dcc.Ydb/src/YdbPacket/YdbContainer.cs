@@ -308,9 +308,9 @@ namespace Siemens.MC.Drives.Dcc.Ydb.YdbPacket
                                 throw new ObjectNullException("actualBlock", "Object is null");
                             }
 
-                            // Every configured block is given the first runtime group. With an
-                            // empty list the block keeps the group it already has.
-                            RuntimeGroup actualGroup = runtimeGroups.FirstOrDefault();
+                            // The block is given the runtime group whose instance id the request
+                            // names. Without such a group the block keeps the group it already has.
+                            RuntimeGroup actualGroup = runtimeGroups.FirstOrDefault(group => group.RuntimeGroupInstance.InstanceId == configCfo.RuntimeGroupInstanceId);
                             if (actualGroup != null)
                             {
                                 actualBlock.RuntimeGroup = actualGroup;
