@@ -237,6 +237,18 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void DcbExtensionVersions_TheDialogsHeaders_StandOverTheirViewDataColumns()
+        {
+            // As DcbExtensionVersionsDialogExecutor opens the dialog on the drive object's versions.
+            var versions = Siemens.MC.Drives.Dcc.DccLogic.DcbExtensionVersions.Logic.DcbExtensionVersionListProvider.GetDcbExtensionVersions(m_Host.WorkingContext, Servo1);
+            using (var dialog = new Siemens.MC.Drives.Dcc.DccLogic.DcbExtensionVersions.UI.DcbExtensionVersionsDialog(versions))
+            {
+                var grid = (Siemens.Automation.UI.Controls.Grid.Grid)dialog.Controls.Find("DcbExtensionversionaViewGrid", true).First();
+                Assert.Equal(versions.ColumnIdentifiers.Select(versions.GetColumnCaption), Enumerable.Range(0, 5).Select(i => grid.Body.Columns[i].Text));
+            }
+        }
+
+        [Fact]
         public void AChartIsExportedToDcc_AndImportedIntoAnotherDriveObject()
         {
             var charts = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));

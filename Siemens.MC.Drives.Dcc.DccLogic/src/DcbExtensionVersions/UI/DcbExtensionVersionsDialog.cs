@@ -191,11 +191,11 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.DcbExtensionVersions.UI
             grid.AddColumn(new MultiLanguageString(Resources.DcbExtensionVersionsDialog_OnlineVersionCaption), null);
             grid.Body.Columns[grid.Body.Columns.Count - 1].Width = 90;
 
-            grid.AddColumn(new MultiLanguageString(Resources.DcbExtensionVersionsDialog_OfflineVersionCaption), null);
-            grid.Body.Columns[grid.Body.Columns.Count - 1].Width = 90;
-
             grid.AddColumn(new MultiLanguageString(Resources.DcbExtensionVersionsDialog_OnlineMinSINAMICSVersionCaption), null);
             grid.Body.Columns[grid.Body.Columns.Count - 1].Width = 170;
+
+            grid.AddColumn(new MultiLanguageString(Resources.DcbExtensionVersionsDialog_OfflineVersionCaption), null);
+            grid.Body.Columns[grid.Body.Columns.Count - 1].Width = 90;
 
             grid.AddColumn(new MultiLanguageString(Resources.DcbExtensionVersionsDialog_OfflineMinSINAMICSVersionCaption), null);
             grid.Body.Columns[grid.Body.Columns.Count - 1].Width = 170;
