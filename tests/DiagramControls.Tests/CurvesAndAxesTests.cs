@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using Siemens.Automation.Edd.BaseUI.Controls.DiagramControl;
 using Xunit;
 
@@ -97,6 +98,18 @@ namespace DiagramControls.Tests
             axis.ZoomOut();
             Assert.Equal(Math.Pow(10, -0.2), axis.MinValue, 6);
             Assert.Equal(Math.Pow(10, 2.2), axis.MaxValue, 6);
+        }
+
+        [Fact]
+        public void HorizontalLogarithmicAxisWithAStepOfSeveralDecadesBuildsItsTicks()
+        {
+            AxisControl axis = new AxisControl("x", Positioning.Bottom, "X", 1, 100);
+            axis.Size = new Size(300, 60);
+            // A hang must fail the test, not the run: the axis is switched on a background thread.
+            Thread worker = new Thread(() => axis.AxisMode = Mode.Logarithmic) { IsBackground = true };
+            worker.Start();
+            Assert.True(worker.Join(3000));
+            Assert.Equal(Mode.Logarithmic, axis.AxisMode);
         }
 
         [Fact]

@@ -2815,7 +2815,7 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
                     // Before the first major tick, one minor tick per whole decade.
                     double temporaryValue = m_beginValue - 1;
                     double temporaryPosition = private_getPositionAtValue(temporaryValue);
-                    while (temporaryPosition < Height - LegendBuffer)
+                    while (temporaryPosition > LegendBuffer)
                     {
                         Point_1 = new PointF((float)(temporaryPosition), m_ticBeginPosition);
                         Point_2 = new PointF((float)(temporaryPosition), m_littleTicEndPosition);
