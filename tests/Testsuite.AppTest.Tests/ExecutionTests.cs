@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PlatformHost;
+using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.ObjectFrame;
@@ -75,6 +77,83 @@ namespace Testsuite.AppTest.Tests
             Assert.Contains("Motor.Start: Assert Equal passed: actual value True, expected value True.", log);
             Assert.Contains("Error: Motor.Running: Assert Equal failed: actual value False, expected value True.", log);
             Assert.Equal(TestcaseExecutionStatus.Valid, status);
+        }
+
+        /// <summary>
+        /// The log fills at the first assert result of a passed step: the step's further results go into the new log,
+        /// not under the step entry of the closed one.
+        /// </summary>
+        [Fact]
+        public void APassedStepsResultsAfterAFullLogGoIntoTheNewLog()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            Station(host);
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created);
+            var provider = TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE);
+            Assert.True(new TestcaseScopeLogic(created[0], provider.GetUIDataProvider()).UpdateScope("PLC_1"));
+            var logic = new ApplicationTestLogic(created[0], null, provider);
+            logic.PerformValidation("STEP: \"Start\"\n    \"Motor\".Start := TRUE;\n    RUN(CYCLES := 10);\n    ASSERT.Equal(\"Motor\".Start, TRUE);\n    ASSERT.Equal(\"Motor\".Running, FALSE);\nEND_STEP\n");
+
+            var execute = new ExecuteTestcase(host.WorkingContext, provider.GetUIDataProvider());
+            execute.ResetTestResultTabData(new TestResultTabHandler(host.WorkingContext));
+            execute.GetSelectedTestcase(new[] { created[0] }, session, out _);
+            IProgress progress = new StandardProgressService().BeginProgress(new BeginProgressParameters { ProgressType = ProgressType.Indeterminate });
+            // The first log holds four entries: the application test, the test case, the step and its first result.
+            SmallLogCreator.Logs.Clear();
+            DlcManager.Register("Siemens.Automation.CommonServices.PersistentLogging.LogCreator", typeof(SmallLogCreator));
+            try
+            {
+                execute.Start(new List<ApplicationTestLogic> { logic }, session, ref progress);
+            }
+            finally
+            {
+                DlcManager.Register("Siemens.Automation.CommonServices.PersistentLogging.LogCreator", typeof(Siemens.Automation.CommonServices.PersistentLogging.StandardLogCreator));
+            }
+
+            Assert.Equal(2, SmallLogCreator.Logs.Count);
+            Assert.Equal("\"Start\": Passed", SmallLogCreator.Logs[0][2].Text.ToString());
+            var running = Assert.Single(SmallLogCreator.Logs[1], e => e.Text.ToString().StartsWith("Motor.Running"));
+            for (ILogEntry parent = running.ParentMessage; parent != null; parent = parent.ParentMessage)
+                Assert.True(SmallLogCreator.Logs[1].Contains(parent), parent.Text.ToString() + " is an entry of the closed log");
+        }
+
+        /// <summary>Logs in memory; the first is full at its fourth entry.</summary>
+        private sealed class SmallLogCreator : ServiceDlc, ILogCreator, IWriteableLog, IDisposable
+        {
+            internal static readonly List<List<ILogEntry>> Logs = new List<List<ILogEntry>>();
+
+            public IWriteableLog CreateLog(string name)
+            {
+                Logs.Add(new List<ILogEntry>());
+                return this;
+            }
+
+            public bool IsFull => Logs.Count == 1 && Logs[0].Count == 4;
+
+            public ILogEntry Log(LogEntryData data)
+            {
+                var entry = new Entry(data);
+                Logs[Logs.Count - 1].Add(entry);
+                return entry;
+            }
+
+            public void Dispose()
+            {
+            }
+
+            private sealed class Entry : MessageCell, ILogEntry
+            {
+                private readonly MultilingualText m_Text;
+
+                public Entry(LogEntryData data) : base("Log", data.CoreText.ToString(), MessageClass.Information, null, data.ParentEntry)
+                {
+                    m_Text = data.CoreText;
+                }
+
+                ILogEntry ILogEntry.ParentMessage => ParentMessage as ILogEntry;
+                MultilingualText ILogEntry.Text => m_Text;
+            }
         }
 
         /// <summary>

@@ -245,10 +245,14 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Execution.Dep
             if (NavigableMessages.Count < 1  )
                 return;
             KeyValuePair<string, ILocationNavigator> stepEntry = NavigableMessages.Pop();
-            // A step whose status text ends with the pass status is not repeated. Any other step
-            // is re-published so its further results still have a parent in the new log.
+            // A step whose status text ends with the pass status is not repeated: its further results
+            // go under the testcase entry of the new log. Any other step is re-published so its
+            // further results still have a parent in the new log.
             if (stepEntry.Key.EndsWith(FeedbackWindow.Status_Pass))
+            {
+                m_StepEntry = m_TestcaseEntry;
                 return;
+            }
             m_StepEntry = testsuiteLogger.Log(m_TestcaseEntry, FeedbackService.NotificationType.OutcomeSuccessful,
                                                             stepEntry.Key, null, stepEntry.Value);
         }
