@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Siemens.Automation.Basics;
+using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.Common.TypeConverters;
 using Xunit;
 
 namespace PlcSimAddin.Tests
@@ -36,6 +42,22 @@ namespace PlcSimAddin.Tests
             Assert.Contains("property: PlcSim.SimTable.Adapter.Format = Decimal Unsigned" + Environment.NewLine, output);
             Assert.Contains("%QB6|Decimal Unsigned||||||||||0|False|||0|255|", Cells(file));
             Assert.EndsWith("%MD16|Decimal Signed||||||||||0|False|||-2147483648|2147483647", Cells(file));
+        }
+
+        [Fact]
+        public void AFormatCellClearedByTheGridTakesTheSignedFormat()
+        {
+            // the grid hands the cell's converter null when the field is cleared
+            Assert.Equal(Format.Signed, new Formats().ConvertFrom(null, CultureInfo.InvariantCulture, null));
+        }
+
+        // A row's formats as its converter offers them.
+        private class Formats : FormatTypeConverterBase
+        {
+            protected override Dictionary<Format, MultiLanguageString> GetFormatStandardValues(ITypeDescriptorContext context)
+            {
+                return new Dictionary<Format, MultiLanguageString> { { Format.Unsigned, new MultiLanguageString("Decimal Unsigned") }, { Format.Signed, new MultiLanguageString("Decimal Signed") } };
+            }
         }
 
         [Fact]

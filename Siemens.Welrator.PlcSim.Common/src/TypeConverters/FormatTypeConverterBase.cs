@@ -37,7 +37,7 @@ namespace Siemens.Welrator.PlcSim.Common.TypeConverters
             MultiLanguageString formatName = value as MultiLanguageString;
 
             if (formatName == null)
-                return FormatMappings[Format.Signed];
+                return Format.Signed;
 
             // Names are matched by ResourceId, not text, so any UI language works. Single throws
             // if no entry or several entries share the id.
