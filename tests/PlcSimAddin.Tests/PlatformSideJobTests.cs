@@ -91,6 +91,16 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void AfterATraceWhoseLastSignalHasNoSamplesTheEditorStillAddsAnEmptyRow()
+        {
+            string output = PlatformHostRun.Script("trace-blank-signal.txt");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("> property Action @SequenceGridRow[6]" + nl + "property: Action = Set to value" + nl, output);
+            Assert.Contains("> property Action @SequenceGridRow[7]" + nl + "property: Action = Stop sequence" + nl, output);
+        }
+
+        [Fact]
         public void WithoutTheEngineeringApiTheBrowseDialogIsNotShown()
         {
             string output = PlatformHostRun.Script("tiabrowse-unregistered.txt", null, "MONO_REGISTRY_PATH=" + Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName()));

@@ -259,24 +259,29 @@ public static class TraceImportLogic
             // special-row fix-ups below then run once per trace object.
             sequenceRows.SuppressObjectAddedEvent = true;
 
-            // A trace object with no samples yields null here. The import loop then throws, and
-            // the catch reports TraceNotImported.
-            var timeOptimizedTrace = traceObject.FocusOnValueAndTime();
-            if (hasNegativeTimes)
+            try
             {
-                TraceImportLogic.ImportNegative(timeOptimizedTrace, sequenceRows, name, address, maxOffset,
-                    sequence, fastImport, out error);
+                // A trace object with no samples yields null here. The import loop then throws, and
+                // the catch reports TraceNotImported.
+                var timeOptimizedTrace = traceObject.FocusOnValueAndTime();
+                if (hasNegativeTimes)
+                {
+                    TraceImportLogic.ImportNegative(timeOptimizedTrace, sequenceRows, name, address, maxOffset,
+                        sequence, fastImport, out error);
+                }
+                else
+                {
+                    TraceImportLogic.ImportRegular(sequence, sequenceRows, name, address, timeOptimizedTrace, fastImport,
+                        out error);
+                }
             }
-            else
+            finally
             {
-                TraceImportLogic.ImportRegular(sequence, sequenceRows, name, address, timeOptimizedTrace, fastImport,
-                    out error);
+                sequenceRows.SuppressObjectAddedEvent = false;
+                sequenceRows.EnsureEmptyRowExists();
+                sequenceRows.EnsureCorrectSpecialRowPositioning();
+                sequenceRows.Refresh();
             }
-
-            sequenceRows.SuppressObjectAddedEvent = false;
-            sequenceRows.EnsureEmptyRowExists();
-            sequenceRows.EnsureCorrectSpecialRowPositioning();
-            sequenceRows.Refresh();
         }
         catch (Exception)
         {
