@@ -75,8 +75,8 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
         }
 
         /// <summary>
-        /// Unboxing throws if the attribute is not an ActionType. Restart is written with the same
-        /// code as StopSequence, and values not listed give an empty string.
+        /// Unboxing throws if the attribute is not an ActionType. Values not listed give an empty
+        /// string.
         /// </summary>
         private static string ReadActionAttribute(IDomainGridObject gridObject, string attrib)
         {
@@ -95,7 +95,7 @@ namespace Siemens.Welrator.PlcSim.Application.SequenceTable.DomainGrid
                 case ActionType.Trigger_Condition:
                     return ActionCode.Trigger_Condition;
                 case ActionType.Repeat_Sequence:
-                    return ActionCode.Stop_Sequence;
+                    return ActionCode.Repeat_Sequence;
             }
 
             return string.Empty;
