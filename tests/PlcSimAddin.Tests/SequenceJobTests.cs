@@ -37,6 +37,18 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void ASequenceSetToRepeatIsExportedWithItsRepeatEndRow()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sequence-repeat.xlsx");
+            File.Delete(file);
+            string output = PlatformHostRun.Script("sequence-repeat-export.txt", "PlcSimTaskCard");
+
+            Assert.Contains("property: Action = Repeat sequence" + Environment.NewLine, output);
+            string cells = string.Join("|", Regex.Matches(File.ReadAllText(file), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("|00:00:00.000||||Repeat sequence|", cells);
+        }
+
+        [Fact]
         public void AWorkbookImportedIntoANewSequenceGivesItsSteps()
         {
             string output = PlatformHostRun.Script("sequence-import.txt");
