@@ -72,8 +72,8 @@ public static class TraceImportLogic
 
     /// <summary>
     /// Collects distinct negative times from all trace objects and returns the magnitude of the
-    /// most negative one in whole milliseconds. Example: -250.7 ms and -10 ms give 250. With fewer
-    /// than two distinct negative times the result is 0.
+    /// most negative one in whole milliseconds. Example: -250.7 ms and -10 ms give 250. Without a
+    /// negative time the result is 0.
     /// </summary>
     private static int FindMaxOffset(IEnumerable<TraceObject> traceObjects)
     {
@@ -92,7 +92,7 @@ public static class TraceImportLogic
 
         offsets.Sort();
 
-        if (offsets.Count > 1)
+        if (offsets.Count > 0)
         {
             return (int)Math.Abs(offsets[0].TotalMilliseconds);
         }
