@@ -72,8 +72,8 @@ public static class TraceImportLogic
 
     /// <summary>
     /// Collects distinct negative times from all trace objects and returns the magnitude of the
-    /// most negative one in whole milliseconds. Example: -250.7 ms and -10 ms give 250. With fewer
-    /// than two distinct negative times the result is 0.
+    /// most negative one in whole milliseconds. Example: -250.7 ms and -10 ms give 250. Without a
+    /// negative time the result is 0.
     /// </summary>
     private static int FindMaxOffset(IEnumerable<TraceObject> traceObjects)
     {
@@ -92,7 +92,7 @@ public static class TraceImportLogic
 
         offsets.Sort();
 
-        if (offsets.Count > 1)
+        if (offsets.Count > 0)
         {
             return (int)Math.Abs(offsets[0].TotalMilliseconds);
         }
@@ -259,24 +259,29 @@ public static class TraceImportLogic
             // special-row fix-ups below then run once per trace object.
             sequenceRows.SuppressObjectAddedEvent = true;
 
-            // A trace object with no samples yields null here. The import loop then throws, and
-            // the catch reports TraceNotImported.
-            var timeOptimizedTrace = traceObject.FocusOnValueAndTime();
-            if (hasNegativeTimes)
+            try
             {
-                TraceImportLogic.ImportNegative(timeOptimizedTrace, sequenceRows, name, address, maxOffset,
-                    sequence, fastImport, out error);
+                // A trace object with no samples yields null here. The import loop then throws, and
+                // the catch reports TraceNotImported.
+                var timeOptimizedTrace = traceObject.FocusOnValueAndTime();
+                if (hasNegativeTimes)
+                {
+                    TraceImportLogic.ImportNegative(timeOptimizedTrace, sequenceRows, name, address, maxOffset,
+                        sequence, fastImport, out error);
+                }
+                else
+                {
+                    TraceImportLogic.ImportRegular(sequence, sequenceRows, name, address, timeOptimizedTrace, fastImport,
+                        out error);
+                }
             }
-            else
+            finally
             {
-                TraceImportLogic.ImportRegular(sequence, sequenceRows, name, address, timeOptimizedTrace, fastImport,
-                    out error);
+                sequenceRows.SuppressObjectAddedEvent = false;
+                sequenceRows.EnsureEmptyRowExists();
+                sequenceRows.EnsureCorrectSpecialRowPositioning();
+                sequenceRows.Refresh();
             }
-
-            sequenceRows.SuppressObjectAddedEvent = false;
-            sequenceRows.EnsureEmptyRowExists();
-            sequenceRows.EnsureCorrectSpecialRowPositioning();
-            sequenceRows.Refresh();
         }
         catch (Exception)
         {
