@@ -265,11 +265,10 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Common
 
         protected virtual void Dispose(bool disposing)
         {
-            // Disposing this object calls Delete on its parent item instead of only dropping the
-            // reference. The base Delete does nothing, so the effect depends on the parent's type.
+            // Only the reference to the parent item is dropped; the parent is not this object's
+            // to delete.
             if (m_ParentItem != null)
             {
-                m_ParentItem.Delete();
                 m_ParentItem = null;
             }
             m_DomainGridCollection = null;

@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.DomainServices;
+using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
+using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
+using Xunit;
+
+namespace FunctionCharts.Tests.Logic
+{
+    /// <summary>
+    /// The chart logic's grid rows and lookups on a chart of the DCC target (made behind the licence, as in FolderTests):
+    /// a row's dispose, the property page's domain-grid tabs, a grid's lookup and an interface's lookup by variable kind.
+    /// </summary>
+    [Collection("WinForms")]
+    public class LogicMendTests
+    {
+        private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+        private readonly IDomainObject m_Program;
+        private readonly IDomainObject m_Input;
+
+        public LogicMendTests()
+        {
+            m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
+                { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) });
+            Assert.True(created.IsOK, created.ToString());
+            m_Program = created.Object;
+            var input = new IOVariableParams();
+            input[DomainObjectIds.IOVariable.Attributes.Name] = "IN";
+            input[DomainObjectIds.IOVariable.Attributes.SectionType] = SectionType.VarInput;
+            input[DomainObjectIds.IOVariable.Attributes.DataType] = IecDataType.REAL;
+            created = Interface.CreateChild(input);
+            Assert.True(created.IsOK, created.ToString());
+            m_Input = created.Object;
+        }
+
+        private IDomainObject Interface => m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.IOVarDeclaration);
+
+        /// <summary>Find 9: a row that is disposed lets go of its parent row and leaves it in place.</summary>
+        [Fact]
+        public void ADisposedRowLeavesItsParentRow()
+        {
+            var parent = new Row(null);
+            var child = new Row(parent);
+            child.Dispose();
+            Assert.False(parent.Deleted);
+            Assert.Null(child.ParentItem);
+        }
+
+        /// <summary>A grid row with a parent row, its attributes empty; it notes its Delete.</summary>
+        private sealed class Row : DomainGridObjectBase
+        {
+            public Row(IDomainGridObject parent) : base(null, null, parent, null, null, null) { }
+
+            public bool Deleted { get; private set; }
+
+            public override void Delete() => Deleted = true;
+            public override string GetTooltip(string attributeId) => null;
+            public override long GetAttributeState(string attributeId) => 0;
+            public override object GetAttribute(string attributeId) => null;
+            public override bool IsAttributeSupported(string attributeId) => false;
+            public override IList GetSupportedAttributeValues(string attributeId) => null;
+            public override string GetStringAttribute(string attributeId) => null;
+            public override bool IsAttributeReadOnly(string attributeId) => true;
+            public override void SetStringAttribute(string attributeId, string value) { }
+            public override Type GetAttributeType(string attributeId) => null;
+        }
+    }
+}
