@@ -55,6 +55,17 @@ namespace FunctionCharts.Tests.Logic
             Assert.Null(child.ParentItem);
         }
 
+        /// <summary>Find 11: a struct-variables grid on a chart's input looks up a model object that is none of its rows as no row.</summary>
+        [Fact]
+        public void AStructVariablesGridLooksUpAnObjectThatIsNoRowAsNone()
+        {
+            var factory = (DomainGridFactoryBase)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.DomainGridFactory");
+            IDomainGridObjectCollection rows = factory.GetRootItems(m_Input, "StructVariables", null);
+            rows.ExecuteQuery();
+            Assert.Equal(1, rows.Count);
+            Assert.Null(rows.Lookup(m_Program));
+        }
+
         /// <summary>A grid row with a parent row, its attributes empty; it notes its Delete.</summary>
         private sealed class Row : DomainGridObjectBase
         {

@@ -987,8 +987,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                     // Maps by index. The n-th item of the dynamic collection is taken to be the
                     // n-th row. This relies on rows being built one per collection item, in
-                    // collection order.
-                    int datasetItemIndex = m_DynamicDomainObjectCollection.IndexOf(domainObject);
+                    // collection order. Policies whose query keeps no such collection find no row.
+                    int datasetItemIndex = m_DynamicDomainObjectCollection?.IndexOf(domainObject) ?? -1;
 
                     if (datasetItemIndex >= 0 && datasetItemIndex < ItemList.Count)
                     {
