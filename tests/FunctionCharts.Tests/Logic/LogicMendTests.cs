@@ -55,6 +55,27 @@ namespace FunctionCharts.Tests.Logic
             Assert.Null(child.ParentItem);
         }
 
+        /// <summary>
+        /// Find 10: a property page with two domain-grid tabs keeps the first tab's grid when it makes the second. The page is
+        /// the logic's own and the property view stand-in builds no tabs, so the page's tab builder is called as the property
+        /// view calls it for each domain-grid tab of a page definition.
+        /// </summary>
+        [Fact]
+        public void APropertyPageKeepsTheGridOfItsFirstTab()
+        {
+            Type pageType = typeof(Tools).Assembly.GetType("Siemens.Welrator.FunctionCharts.Logic.Private.CustomPropertyPage");
+            var page = (IDlc)Activator.CreateInstance(pageType);
+            page.Attach(m_Host.WorkingContext);
+            var first = new CustomLayoutUserControl { Text = "First" };
+            var second = new CustomLayoutUserControl { Text = "Second" };
+            pageType.GetMethod("CreateDomainGrid").Invoke(page, new object[] { first });
+            pageType.GetMethod("CreateDomainGrid").Invoke(page, new object[] { second });
+            Control grid = first.Controls.Cast<Control>().Single();
+            Assert.False(grid.IsDisposed);
+            Assert.False(second.Controls.Cast<Control>().Single().IsDisposed);
+            page.Detach();
+        }
+
         /// <summary>Find 11: a struct-variables grid on a chart's input looks up a model object that is none of its rows as no row.</summary>
         [Fact]
         public void AStructVariablesGridLooksUpAnObjectThatIsNoRowAsNone()

@@ -384,10 +384,6 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
 			var xmlFileName = strings;
 
-			// Closes and drops previously registered grids, so afterwards the dictionary holds
-			// only the grid created here.
-			ReleaseGridDictionary();
-
 			// m_PageIsReadOnly is set in CreateViewControl before SetDataObject loads the pages
 			// that create grids.
 			if ( m_PageIsReadOnly )
