@@ -87,6 +87,13 @@ namespace FunctionCharts.Tests.Logic
             Assert.Null(rows.Lookup(m_Program));
         }
 
+        /// <summary>Find 12: a chart's interface looks up its first variable of the kind asked for.</summary>
+        [Fact]
+        public void AnInterfaceLooksUpAVariableByItsKind()
+        {
+            Assert.Equal("IN", Interface.LookupChild(null, VariableKind.User)?.Name);
+        }
+
         /// <summary>A grid row with a parent row, its attributes empty; it notes its Delete.</summary>
         private sealed class Row : DomainGridObjectBase
         {

@@ -36,7 +36,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
         /// <summary>
         /// A string id matches the trimmed name. A VariableKind id returns the first member whose
-        /// attribute 23 differs from it. Any other id, or a type filter without IOVariable, finds
+        /// attribute 23 equals it. Any other id, or a type filter without IOVariable, finds
         /// nothing.
         /// </summary>
         protected override IDomainObject LookupChild(int[] typeIds, Object id)
@@ -51,7 +51,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
                 else if (id is VariableKind)
                 {
-                    condition = new ValueCondition(23, Comparison.NotEqual, id);
+                    condition = new ValueCondition(23, Comparison.Equal, id);
                 }
                 if (condition != null)
                 {
