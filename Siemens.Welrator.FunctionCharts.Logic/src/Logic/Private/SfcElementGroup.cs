@@ -111,7 +111,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
                 case "Elements":
                 {
-                    var elements = new BrowsableCollection();
+                    var elements = new BrowsableCollection(null, sorter, filter, collectionBehavior);
                     
                     int elementTypeId = m_ElementTypeId;
                     DomainObjectTools.DepthFirstSearch(m_Sequencer.Sequence,
