@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Renrebex.Testsuite.Runtime;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
@@ -17,7 +19,12 @@ using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.data;
 using Siemens.Welrator.Testsuite.SystemTest.Parser.Public;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.Execution.Dependency;
 using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement.Loggers;
+using Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.WorkflowWrappers;
 using Xunit;
 
 namespace Testsuite.Tests.SystemTest
@@ -187,6 +194,81 @@ namespace Testsuite.Tests.SystemTest
             // an imported test case is copied and pasted as a created one (its subtype, written GUI, is the one its clipboard reads)
             host.Run("Common.Copy @Conveyor");
             Assert.Contains("Conveyor_1 (TestsuiteData)", host.Run("Common.Paste @Tests"));
+        }
+
+        /// <summary>
+        /// The log fills at the first result of a passed step, as the execute command runs a test case (log file
+        /// logger): the step's further results go into the new log, not under the step entry of the closed one.
+        /// </summary>
+        [Fact]
+        public void APassedStepsResultsAfterAFullLogGoIntoTheNewLog()
+        {
+            Environment.SetEnvironmentVariable("RENREBEX_OPCUA_SERVERS", Path.Combine(s_Data, "Servers.xml"));
+            OpcuaServer.Reset();
+            var host = ProjectTreeJobs.Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            var logic = ProjectTreeJobs.EditorLogic(host, session, created[0], c_Server);
+            logic.PerformValidation(ProjectTreeJobs.c_Script.Replace("Running, TRUE", "Running, FALSE"));
+            var publisher = new ExecutionLogsPublisher();
+            // The first log holds four entries: the system test, the test case, the step and its first result.
+            SmallLogCreator.Logs.Clear();
+            DlcManager.Register("Siemens.Automation.CommonServices.PersistentLogging.LogCreator", typeof(SmallLogCreator));
+            try
+            {
+                using (new LogfileLogger(publisher, host.WorkingContext.DlcManager))
+                {
+                    new ExecuteTestcaseHelper(host.WorkingContext, new PreconditionCheck()).ExecuteTestcase(new[] { logic }, session, new Progress(null), publisher);
+                }
+            }
+            finally
+            {
+                DlcManager.Register("Siemens.Automation.CommonServices.PersistentLogging.LogCreator", typeof(Siemens.Automation.CommonServices.PersistentLogging.StandardLogCreator));
+            }
+
+            Assert.Equal(2, SmallLogCreator.Logs.Count);
+            Assert.Equal("Check: Pass", SmallLogCreator.Logs[0][2].Text.ToString());
+            var running = Assert.Single(SmallLogCreator.Logs[1], e => e.Text.ToString().StartsWith("\"Motor_DB\".Running"));
+            for (ILogEntry parent = running.ParentMessage; parent != null; parent = parent.ParentMessage)
+                Assert.True(SmallLogCreator.Logs[1].Contains(parent), parent.Text.ToString() + " is an entry of the closed log");
+        }
+
+        /// <summary>Logs in memory; the first is full at its fourth entry.</summary>
+        private sealed class SmallLogCreator : ServiceDlc, ILogCreator, IWriteableLog, IDisposable
+        {
+            internal static readonly List<List<ILogEntry>> Logs = new List<List<ILogEntry>>();
+
+            public IWriteableLog CreateLog(string name)
+            {
+                Logs.Add(new List<ILogEntry>());
+                return this;
+            }
+
+            public bool IsFull => Logs.Count == 1 && Logs[0].Count == 4;
+
+            public ILogEntry Log(LogEntryData data)
+            {
+                var entry = new Entry(data);
+                Logs[Logs.Count - 1].Add(entry);
+                return entry;
+            }
+
+            public void Dispose()
+            {
+            }
+
+            private sealed class Entry : MessageCell, ILogEntry
+            {
+                private readonly MultilingualText m_Text;
+
+                public Entry(LogEntryData data) : base("Log", data.CoreText.ToString(), MessageClass.Information, null, data.ParentEntry)
+                {
+                    m_Text = data.CoreText;
+                }
+
+                ILogEntry ILogEntry.ParentMessage => ParentMessage as ILogEntry;
+                MultilingualText ILogEntry.Text => m_Text;
+            }
         }
 
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)

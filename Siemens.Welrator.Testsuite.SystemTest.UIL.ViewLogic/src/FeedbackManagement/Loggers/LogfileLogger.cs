@@ -270,7 +270,8 @@ namespace Siemens.Welrator.Testsuite.SystemTest.UIL.ViewLogic.FeedbackManagement
             // pass status. EndsWith(string) compares using the current culture.
             if (item.Key.EndsWith(FeedbackWindow.Status_Pass))
             {
-                // step level entry already overwritten
+                // a passed step is not repeated: its further statement entries go under the re-logged testcase entry
+                this.m_StepEntry = this.m_TestcaseEntry;
                 return;
             }
 
