@@ -149,11 +149,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                 data = this.GetControlData(logObject);
                 if (CheckCreateControl(data))
                 {
-                    if (data.ServiceName.Length <= 0)
-                    {
-                        control = new WEElement();
-                        control.ParentEditor = m_Editor;
-                    }
+                    // No control service is loaded here, so a layout that names one (DLC) gets
+                    // the plain element as well.
+                    control = new WEElement();
+                    control.ParentEditor = m_Editor;
 
                     control.PostCreate();
                     if (control.Init(this, data, logObject, displayMode, initLocation, pc) == false)

@@ -100,6 +100,20 @@ namespace FunctionCharts.Tests.Kernel
         }
 
         [Fact]
+        public void ALayoutThatNamesAServiceStillGivesItsElement()
+        {
+            // the input parameters' layout names a service (DLC) in its general part
+            string file = Path.Combine(Path.GetTempPath(), "ServiceName.xml");
+            File.WriteAllText(file, File.ReadAllText(LayoutFile("Parameters.xml")).Replace("<DefaultType Name=\"InParameter\" /></BaseType>\n",
+                "<DefaultType Name=\"InParameter\" /></BaseType>\n    <General><DLC>PinControl</DLC></General>\n"));
+            using (var window = new ChartWindow(TwoBlocks(file)))
+            {
+                Assert.NotNull(window.Pin("MUL", "IN1"));
+                Assert.Equal(window.Pin("MUL", "IN1").Bounds.Right, window.Shown("Wire_ADD.OUT1-MUL.IN1").Bounds.Right);
+            }
+        }
+
+        [Fact]
         public void LayoutsComeFromTheirFileOrFallBackToTheBuiltInOnes()
         {
             using (var window = new ChartWindow(TwoBlocks("Rejected.xml")))
