@@ -328,26 +328,26 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                         float yscale = (float)m_Editor.View.Height / (float)this.m_Editor.Height;
 
                         // The larger view-to-editor ratio decides, so both dimensions fit.
-                        // Example: zoom 100, view 2000x1000 and editor 1000x800 give ratios 2 and
+                        // Example: zoom 1, view 2000x1000 and editor 1000x800 give ratios 2 and
                         // 1.25, so 50, which becomes 0.5.
                         if (xscale > yscale)
                         {
-                            value = (m_Editor.View.GetZoom()) / (xscale);
+                            value = 100 * (m_Editor.View.GetZoom()) / (xscale);
                         }
                         else
                         {
-                            value = (m_Editor.View.GetZoom()) / (yscale);
+                            value = 100 * (m_Editor.View.GetZoom()) / (yscale);
                         }
                     }
                     break;
                 // evaluate the zoom value
                 case PredefinedZoomFactor.WholePage:
                     // Only the width is used here, and PageHeight uses only the height.
-                    value = m_Editor.View.GetZoom() * m_Editor.Width / m_Editor.View.Width;
+                    value = 100 * m_Editor.View.GetZoom() * m_Editor.Width / m_Editor.View.Width;
                     break;
                 // evalute the zoom value
                 case PredefinedZoomFactor.PageHeight:
-                    value = m_Editor.View.GetZoom() * m_Editor.Height / m_Editor.View.Height;
+                    value = 100 * m_Editor.View.GetZoom() * m_Editor.Height / m_Editor.View.Height;
                     break;
             }
 
