@@ -322,7 +322,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
             switch (predefinedValue)
             {
                 case PredefinedZoomFactor.BestFit:
-                case PredefinedZoomFactor.PageWidth:
+                case PredefinedZoomFactor.WholePage:
                     {
                         float xscale = (float)m_Editor.View.Width / (float)this.m_Editor.Width;
                         float yscale = (float)m_Editor.View.Height / (float)this.m_Editor.Height;
@@ -341,7 +341,7 @@ namespace Siemens.Welrator.FunctionCharts.Editor
                     }
                     break;
                 // evaluate the zoom value
-                case PredefinedZoomFactor.WholePage:
+                case PredefinedZoomFactor.PageWidth:
                     // Only the width is used here, and PageHeight uses only the height.
                     value = 100 * m_Editor.View.GetZoom() * m_Editor.Width / m_Editor.View.Width;
                     break;

@@ -77,6 +77,37 @@ namespace FunctionCharts.Tests.Editor
             group.Close();
         }
 
+        /// <summary>
+        /// The zoom box's presets on a new chart that is relatively taller than its editor: page width fits the chart's
+        /// width, page height its height, whole page and best fit the whole chart.
+        /// </summary>
+        [Fact]
+        public void BehindTheLicence_TheZoomPresetsFitTheChartToItsEditor()
+        {
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
+                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            EsEditor editor = Open(program.GetLinkedObject(DomainObjectIds.Program.Relations.Body), out IChartLogic chartLogic, out IEditorFrameGroup group).ParentEditor;
+            var converter = ((Siemens.Automation.FrameApplication.WindowManager.ZoomControl.ZoomControlAdapter)editor.GetPropertyAdapter()).ZoomTypeConverter;
+            // the chart's size at zoom 1
+            SizeF chart = new SizeF(editor.View.Width / editor.View.GetZoom(), editor.View.Height / editor.View.GetZoom());
+            Assert.True(chart.Height / editor.Height > chart.Width / editor.Width);
+            SizeF At(Siemens.Automation.Basics.PredefinedZoomFactor preset)
+            {
+                float zoom = (float)converter.ConvertFrom(preset);
+                return new SizeF(chart.Width * zoom, chart.Height * zoom);
+            }
+
+            Assert.Equal(editor.Width, At(Siemens.Automation.Basics.PredefinedZoomFactor.PageWidth).Width, 2);
+            Assert.True(At(Siemens.Automation.Basics.PredefinedZoomFactor.PageWidth).Height > editor.Height);
+            Assert.Equal(editor.Height, At(Siemens.Automation.Basics.PredefinedZoomFactor.PageHeight).Height, 2);
+            Assert.Equal(editor.Height, At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage).Height, 2);
+            Assert.True(At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage).Width < editor.Width);
+            Assert.Equal(At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage), At(Siemens.Automation.Basics.PredefinedZoomFactor.BestFit));
+            group.Close();
+        }
+
         /// <summary>An SFC insert command whose insert fails (a jump right of a step with no next element) leaves no compound operation open on the frame.</summary>
         [Fact]
         public void AFailedSfcInsertClosesItsCompoundOperation()
