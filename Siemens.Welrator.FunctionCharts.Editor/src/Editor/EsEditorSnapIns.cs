@@ -289,11 +289,10 @@ namespace Siemens.Welrator.FunctionCharts.Editor
         {
             switch (command.CommandID)
             {
-                // The goto commands are not claimed here, although Execute handles them when they
-                // reach this class.
+                // The goto commands are claimed here, so that Execute handles them.
                 case "FunctionCharts.GotoControlFlow":
                 case "FunctionCharts.GotoDataFlow":
-                    return false;
+                    return true;
                 case "Application.EditObject":
                 case "FunctionCharts.OptimizeSequenceDialog":
                     return true;

@@ -108,6 +108,22 @@ namespace FunctionCharts.Tests.Editor
             group.Close();
         }
 
+        /// <summary>
+        /// The goto data flow command on a chart, as a chart's grid sends it (no target of its own), is taken and run by the
+        /// chart snap-in; it finds no location here to go to and reports success.
+        /// </summary>
+        [Fact]
+        public void GotoDataFlowOnAChartIsRunByTheChartSnapIn()
+        {
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
+                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+            ICommand command = processor.CreateCommand("FunctionCharts.GotoDataFlow", new System.Collections.ArrayList { program });
+            Assert.Equal(CommandReturnCodes.Succeeded, processor.Execute(command).CommandResult.ReturnCode);
+        }
+
         /// <summary>An SFC insert command whose insert fails (a jump right of a step with no next element) leaves no compound operation open on the frame.</summary>
         [Fact]
         public void AFailedSfcInsertClosesItsCompoundOperation()
