@@ -179,6 +179,8 @@ namespace Siemens.Automation.FrameApplication.ObjectPicker
             get { return m_Value; }
             set
             {
+                if (Equals(m_Value, value))
+                    return;
                 m_Value = value;
                 PropertyChanged?.Invoke(this, new PropertyAdapterUpdateEventArgs());
             }
@@ -530,7 +532,7 @@ namespace Siemens.Automation.FrameApplication.WindowManager.ZoomControl
         }
     }
 
-    // The zoom factor of an editor as a property value; setting it tells the subscribers.
+    // The zoom factor of an editor as a property value; setting it to another value tells the subscribers.
     public partial class ZoomControlAdapter : IPropertyAdapter
     {
         private object m_Value = 1f;
@@ -553,6 +555,8 @@ namespace Siemens.Automation.FrameApplication.WindowManager.ZoomControl
             get { return m_Value; }
             set
             {
+                if (Equals(m_Value, value))
+                    return;
                 m_Value = value;
                 PropertyChanged?.Invoke(this, new PropertyAdapterUpdateEventArgs());
             }

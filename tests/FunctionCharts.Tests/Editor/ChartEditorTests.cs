@@ -105,6 +105,10 @@ namespace FunctionCharts.Tests.Editor
             Assert.Equal(editor.Height, At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage).Height, 2);
             Assert.True(At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage).Width < editor.Width);
             Assert.Equal(At(Siemens.Automation.Basics.PredefinedZoomFactor.WholePage), At(Siemens.Automation.Basics.PredefinedZoomFactor.BestFit));
+            // picked in the zoom box: the adapter takes the preset's value and the view zooms to it
+            float pageWidth = (float)converter.ConvertFrom(Siemens.Automation.Basics.PredefinedZoomFactor.PageWidth);
+            editor.GetPropertyAdapter().PropertyValue = pageWidth;
+            Assert.Equal(pageWidth, editor.View.GetZoom(), 2);
             group.Close();
         }
 
