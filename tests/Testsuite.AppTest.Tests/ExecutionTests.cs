@@ -5,7 +5,6 @@ using System.Linq;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.ObjectFrame;
@@ -22,6 +21,7 @@ using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.FeedbackManagemen
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.FeedbackManagement.Tab;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
+using Testsuite.Tests;
 using Xunit;
 
 namespace Testsuite.AppTest.Tests
@@ -116,44 +116,6 @@ namespace Testsuite.AppTest.Tests
             var running = Assert.Single(SmallLogCreator.Logs[1], e => e.Text.ToString().StartsWith("Motor.Running"));
             for (ILogEntry parent = running.ParentMessage; parent != null; parent = parent.ParentMessage)
                 Assert.True(SmallLogCreator.Logs[1].Contains(parent), parent.Text.ToString() + " is an entry of the closed log");
-        }
-
-        /// <summary>Logs in memory; the first is full at its fourth entry.</summary>
-        private sealed class SmallLogCreator : ServiceDlc, ILogCreator, IWriteableLog, IDisposable
-        {
-            internal static readonly List<List<ILogEntry>> Logs = new List<List<ILogEntry>>();
-
-            public IWriteableLog CreateLog(string name)
-            {
-                Logs.Add(new List<ILogEntry>());
-                return this;
-            }
-
-            public bool IsFull => Logs.Count == 1 && Logs[0].Count == 4;
-
-            public ILogEntry Log(LogEntryData data)
-            {
-                var entry = new Entry(data);
-                Logs[Logs.Count - 1].Add(entry);
-                return entry;
-            }
-
-            public void Dispose()
-            {
-            }
-
-            private sealed class Entry : MessageCell, ILogEntry
-            {
-                private readonly MultilingualText m_Text;
-
-                public Entry(LogEntryData data) : base("Log", data.CoreText.ToString(), MessageClass.Information, null, data.ParentEntry)
-                {
-                    m_Text = data.CoreText;
-                }
-
-                ILogEntry ILogEntry.ParentMessage => ParentMessage as ILogEntry;
-                MultilingualText ILogEntry.Text => m_Text;
-            }
         }
 
         /// <summary>

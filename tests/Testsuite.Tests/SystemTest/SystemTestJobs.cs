@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Renrebex.Testsuite.Runtime;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
@@ -231,44 +230,6 @@ namespace Testsuite.Tests.SystemTest
             var running = Assert.Single(SmallLogCreator.Logs[1], e => e.Text.ToString().StartsWith("\"Motor_DB\".Running"));
             for (ILogEntry parent = running.ParentMessage; parent != null; parent = parent.ParentMessage)
                 Assert.True(SmallLogCreator.Logs[1].Contains(parent), parent.Text.ToString() + " is an entry of the closed log");
-        }
-
-        /// <summary>Logs in memory; the first is full at its fourth entry.</summary>
-        private sealed class SmallLogCreator : ServiceDlc, ILogCreator, IWriteableLog, IDisposable
-        {
-            internal static readonly List<List<ILogEntry>> Logs = new List<List<ILogEntry>>();
-
-            public IWriteableLog CreateLog(string name)
-            {
-                Logs.Add(new List<ILogEntry>());
-                return this;
-            }
-
-            public bool IsFull => Logs.Count == 1 && Logs[0].Count == 4;
-
-            public ILogEntry Log(LogEntryData data)
-            {
-                var entry = new Entry(data);
-                Logs[Logs.Count - 1].Add(entry);
-                return entry;
-            }
-
-            public void Dispose()
-            {
-            }
-
-            private sealed class Entry : MessageCell, ILogEntry
-            {
-                private readonly MultilingualText m_Text;
-
-                public Entry(LogEntryData data) : base("Log", data.CoreText.ToString(), MessageClass.Information, null, data.ParentEntry)
-                {
-                    m_Text = data.CoreText;
-                }
-
-                ILogEntry ILogEntry.ParentMessage => ParentMessage as ILogEntry;
-                MultilingualText ILogEntry.Text => m_Text;
-            }
         }
 
         private static ExecutionStatus Run(string text, string server, out List<StepExecutionResult> steps)
