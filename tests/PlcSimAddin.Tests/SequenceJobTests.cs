@@ -28,7 +28,7 @@ namespace PlcSimAddin.Tests
             File.Delete(file);
             string output = PlatformHostRun.Script("sequence-excel.txt");
 
-            string cells = string.Join("|", Regex.Matches(File.ReadAllText(file), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            string cells = TableJobTests.Cells(file);
             Assert.Contains("00:00:00.500|- - - -|%QW20|Decimal Unsigned|Set to value|301|fill level|False|00:00:01.000|- - - -|%QB24|Decimal Unsigned|Set to value|7||True|", cells);
             Assert.EndsWith("|250", cells);
             string again = output.Substring(output.IndexOf("result: Success Sequence_2", StringComparison.Ordinal));
@@ -44,7 +44,7 @@ namespace PlcSimAddin.Tests
             string output = PlatformHostRun.Script("sequence-repeat-export.txt", "PlcSimTaskCard");
 
             Assert.Contains("property: Action = Repeat sequence" + Environment.NewLine, output);
-            string cells = string.Join("|", Regex.Matches(File.ReadAllText(file), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
+            string cells = TableJobTests.Cells(file);
             Assert.Contains("|00:00:00.000||||Repeat sequence|", cells);
         }
 

@@ -74,7 +74,7 @@ namespace PlcSimAddin.Tests
         }
 
         // The texts of a workbook's cells (SpreadsheetML), joined by "|".
-        private static string Cells(string workbook)
+        internal static string Cells(string workbook)
         {
             return string.Join("|", Regex.Matches(File.ReadAllText(workbook), "<ss:Data[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
         }
