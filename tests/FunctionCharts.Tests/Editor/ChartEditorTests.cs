@@ -50,12 +50,7 @@ namespace FunctionCharts.Tests.Editor
         [Fact]
         public void BehindTheLicence_ANewChartOpensInTheChartEditorOverTheKernel()
         {
-            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
-            ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
-                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) });
-            Assert.True(created.IsOK, created.ToString());
-            IDomainObject body = created.Object.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
+            IDomainObject body = NewChart().GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             var chartLogic = Tools.GetService<IChartLogic>(body);
             // CanBeOpened, once the target system has accepted the chart, unlocks an unprotected chart.
             ((IChartAccessControl)chartLogic).GrantAccess();
@@ -84,10 +79,7 @@ namespace FunctionCharts.Tests.Editor
         [Fact]
         public void BehindTheLicence_TheZoomPresetsFitTheChartToItsEditor()
         {
-            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
-            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
-                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            IDomainObject program = NewChart();
             EsEditor editor = Open(program.GetLinkedObject(DomainObjectIds.Program.Relations.Body), out IChartLogic chartLogic, out IEditorFrameGroup group).ParentEditor;
             var converter = ((Siemens.Automation.FrameApplication.WindowManager.ZoomControl.ZoomControlAdapter)editor.GetPropertyAdapter()).ZoomTypeConverter;
             // the chart's size at zoom 1
@@ -119,10 +111,7 @@ namespace FunctionCharts.Tests.Editor
         [Fact]
         public void GotoDataFlowOnAChartIsRunByTheChartSnapIn()
         {
-            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
-            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
-                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            IDomainObject program = NewChart();
             var processor = (CommandProcessor)m_Host.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
             ICommand command = processor.CreateCommand("FunctionCharts.GotoDataFlow", new System.Collections.ArrayList { program });
             Assert.Equal(CommandReturnCodes.Succeeded, processor.Execute(command).CommandResult.ReturnCode);
@@ -133,9 +122,7 @@ namespace FunctionCharts.Tests.Editor
         public void AFailedSfcInsertClosesItsCompoundOperation()
         {
             var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
-            IDomainObject program = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
-                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) }).Object;
+            IDomainObject program = NewChart();
             IDomainObject body = program.GetLinkedObject(DomainObjectIds.Program.Relations.Body);
             var sfc = new Siemens.Welrator.FunctionCharts.EditorLogic.ELSfc(body, m_Host.WorkingContext, null);
             var step = new Siemens.Welrator.FunctionCharts.EditorLogic.ELStep(null, body, 0, null);
@@ -257,6 +244,17 @@ namespace FunctionCharts.Tests.Editor
         }
 
         /// <summary>The chart opened as EsEditorSnapIns.OpenEditor opens it once the target system has accepted it.</summary>
+        /// <summary>A new CFC chart "Chart_1" on the drive object's resource of the DCC target (made behind the licence).</summary>
+        private IDomainObject NewChart()
+        {
+            var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
+            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(
+                new OrganizationUnitParams(DomainObjectIds.Program.Type) { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) });
+            Assert.True(created.IsOK, created.ToString());
+            return created.Object;
+        }
+
         private CfcEditor Open(IDomainObject body, out IChartLogic chartLogic, out IEditorFrameGroup group)
         {
             chartLogic = Tools.GetService<IChartLogic>(body);
