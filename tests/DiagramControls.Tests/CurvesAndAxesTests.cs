@@ -132,5 +132,22 @@ namespace DiagramControls.Tests
             Assert.Equal(Start.AddMinutes(9), axis.MaxValue);
             Assert.Equal(TimeSpan.FromMinutes(8), axis.AxisRange);
         }
+
+        [Fact]
+        public void LimitLedRedrawnOnAValueUpdateReleasesThePreviousBitmap()
+        {
+            ValueDiagramItem item = new ValueDiagramItem(1.0, 0.0, 10.0, "h", "High", Color.Empty, ValueItemType.HighLimit, "", false, "");
+            // Limit is internal to the controls assembly.
+            Type limitType = typeof(ValueDiagramItem).Assembly.GetType("Siemens.Automation.Edd.BaseUI.Controls.DiagramControl.Limit");
+            object limit = Activator.CreateInstance(limitType, item);
+            limitType.GetMethod("createLED").Invoke(limit, new object[] { 20, 20 });
+            Bitmap first = (Bitmap)limitType.GetMethod("getLED").Invoke(limit, null);
+
+            item.updateItem(5.0, Start);
+
+            Bitmap second = (Bitmap)limitType.GetMethod("getLED").Invoke(limit, null);
+            Assert.Equal(24, second.Width);
+            Assert.Throws<ArgumentException>(() => first.Width);
+        }
     }
 }

@@ -128,6 +128,8 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
         {
             //LED is painted with the Corresponding Color
             //shades going in from the left border
+            if (m_LED != null)
+                m_LED.Dispose();
             m_LED = new Bitmap(width + 4, height + 4);
 
             // The bitmap is width+4 by height+4 and the ellipse starts at 2,2, so the antialiased
