@@ -63,10 +63,6 @@ namespace IPCConfig
         #region Private methods
         private void ReadWorkerThread()
         {
-            // Set on the worker thread, so a CloseConnection that runs before this line can be
-            // undone and the worker keeps running.
-            _pipeActive = true;
-
             // Create a pipe security object so that the IPC server is running with elevated 
             // privileges, but the clients do not have to.
             PipeSecurity sec = new PipeSecurity();
@@ -189,7 +185,9 @@ namespace IPCConfig
             _pipeName += _clientIdentifier;
 
             // The worker loop runs for the life of the connection and is only ended by
-            // CloseConnection.
+            // CloseConnection. The flag is set before the worker starts, so a CloseConnection
+            // that comes before the worker runs still ends it.
+            _pipeActive = true;
             _pipeReadTask = Task.Factory.StartNew(ReadWorkerThread);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO.Pipes;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using IPCConfig;
 using Xunit;
@@ -37,6 +38,22 @@ namespace Ipc.Tests.Rest
                 Array.Copy(frame, 12, client, 0, 16);
                 Assert.NotEqual(Guid.Empty, new Guid(client));
             }
+        }
+
+        [Fact]
+        public void CloseConnection_RightAfterInitConnection_EndsTheWorker()
+        {
+            var connection = new IPCConfigConnection();
+            Task close = null;
+            // InitConnection queues the worker on this exclusive scheduler, so the close begins before the worker runs.
+            Task.Factory.StartNew(() =>
+            {
+                connection.InitConnection();
+                close = Task.Run(() => connection.CloseConnection());
+                Thread.Sleep(500);
+            }, CancellationToken.None, TaskCreationOptions.None, new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler).Wait();
+
+            Assert.True(close.Wait(10000), "CloseConnection did not return");
         }
     }
 }
