@@ -13,7 +13,7 @@ namespace SetupGui.Tests
     /// the steps in SIA_DRIVER_SCRIPT say: "Page:action[:argument]" separated by ";", done in order.
     /// Actions: next, prev, cancel, quit, save (navigation buttons, once enabled); check:NAME,
     /// radio:NAME, text:NAME:VALUE, click:NAME, select:NAME:INDEX (controls of the page); wait:MS;
-    /// state (prints whether Next is enabled).
+    /// state (prints whether Next is enabled); visible:NAME (prints whether a control of the page is shown).
     /// Prints "PAGE name" for each page shown and "EXIT=code" at the end.
     /// </summary>
     public static class SetupDriver
@@ -81,6 +81,9 @@ namespace SetupGui.Tests
                 case "save": return Click(main.m_Navigation, "m_btnSave");
                 case "state":
                     Console.WriteLine("STATE " + step[0] + " Next=" + main.m_Navigation.ButtonNextEnabled);
+                    return true;
+                case "visible":
+                    Console.WriteLine("VISIBLE " + step[0] + " " + step[2] + "=" + Find(main.m_InstallCtrl, step[2]).Visible);
                     return true;
                 case "wait":
                     if (s_WaitUntil == DateTime.MinValue)

@@ -94,6 +94,15 @@ namespace SetupGui.Tests
         }
 
         [Fact]
+        public void ProductLanguage_PlainBundleShowsNoChangeDisabledWarning()
+        {
+            Run run = Setup("SetupLanguage:next;ProductLanguage:visible:m_lblWarning;ProductLanguage:visible:m_pictInfo;ProductLanguage:cancel;Finish:quit", s_Example);
+
+            Assert.Contains("VISIBLE ProductLanguage m_lblWarning=False", run.Output);
+            Assert.Contains("VISIBLE ProductLanguage m_pictInfo=False", run.Output);
+        }
+
+        [Fact]
         public void Maintenance_ModifyAddsTheChosenFeature()
         {
             Run run = Setup("SetupLanguage:next;Maintenance:next;ProductLanguage:next;ProductSelection:click:m_btnTypical;ProductSelection:wait:1500;ProductSelection:next;"

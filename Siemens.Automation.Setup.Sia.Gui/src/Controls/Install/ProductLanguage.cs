@@ -88,9 +88,9 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
                     break;
                 }
             }
-            // The hint is shown only when no product has an edition main package.
-            m_pictInfo.Visible = !warningVisibility;
-            m_lblWarning.Visible = !warningVisibility;
+            // The hint is shown only when a product has an edition main package.
+            m_pictInfo.Visible = warningVisibility;
+            m_lblWarning.Visible = warningVisibility;
         }
 
         void oLanguage_SelectionStateChanged(object sender, SelectionStateChangedEventArgs e)
