@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using Siemens.Automation.Setup;
 using Siemens.Automation.Setup.Sia.Engine.Param;
 using Siemens.Automation.Setup.Sia.Gui;
+using Siemens.Automation.Setup.Sia.Gui.Controls;
 using Siemens.Automation.Setup.Sia.Gui.Controls.Install;
 using Xunit;
 using static Siemens.Automation.Setup.Sia.Gui.Controls.Install.Maintenance;
@@ -61,6 +63,19 @@ namespace SetupGui.Tests
             Assert.True(items["1033_B"].UseExtEditor());
             Assert.Equal(EulaAcceptMode.SingleAcceptReq, items["1033_C"].GetAcceptMode());
             Assert.Equal("Terms C", items["1033_C"].GetEulaName());
+        }
+
+        [Fact]
+        public void ProductTree_ChangingAnExistingNodeReportsSuccess()
+        {
+            ProductTree tree = new ProductTree();
+            tree.m_ctlTreeView.Nodes.Add("EXAMPLE_ENG.Core", "Core");
+
+            Assert.Equal(NodeOperationError.Success, tree.SetNodeText("EXAMPLE_ENG.Core", "Core files"));
+            Assert.Equal("Core files", tree.m_ctlTreeView.Nodes[0].Text);
+            Assert.Equal(NodeOperationError.Success, tree.SetStateIcon("EXAMPLE_ENG.Core", NodeIconMode.Install));
+            Assert.Equal(NodeOperationError.Success, tree.SetCheckIcon("EXAMPLE_ENG.Core", NodeCheckMode.CheckTrue));
+            Assert.Equal(NodeOperationError.NodeNotFound, tree.SetNodeText("EXAMPLE_ENG.None", "None"));
         }
     }
 }

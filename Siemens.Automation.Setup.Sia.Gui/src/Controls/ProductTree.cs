@@ -432,6 +432,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
             {
                 // neuen Text setzen
                 changeNode.Text = text;
+                errorCondition = NodeOperationError.Success;
             }
 
             return errorCondition;
@@ -452,6 +453,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
                 // Also set as SelectedImageKey so the icon does not change when the node is
                 // selected.
                 modifieyNode.SelectedImageKey = state.ToString();
+                errorCondition = NodeOperationError.Success;
             }
 
             return errorCondition;
@@ -476,6 +478,7 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls
                 // The check state exists only as this key. GetCheckState and the accessibility
                 // object parse it back.
                 modifieyNode.StateImageKey = state.ToString();
+                errorCondition = NodeOperationError.Success;
             }
 
             return errorCondition;
