@@ -292,6 +292,22 @@ namespace Dcc.Tests
         }
 
         [Fact]
+        public void ParameterDescriptions_AnArraysIndicesWithTheSameDefault_AreAllReadBack()
+        {
+            // As a know-how protected chart keeps its parameter descriptions (UDccChartData.PersistParameterDescriptions)
+            // and the description provider reads them back.
+            var factory = new ParameterDescriptionFactoryWrapper(((ISdrComponentFactory)ESAdapterUtility.LoadResponsibleBoundaryComponentFactoryDlc(m_Host.WorkingContext, Servo1)).CreateParameterDescriptionFactory());
+            DccParameterDescriptionHolder gain = factory.CreateDccParameterDescriptionHolder(21500, "Gain", acxdatatype.ACX_REAL, acxdisplaytype.ACX_DEC, 1, true, BicoInputType.None, BicoOutputFlags.None, 0.0f, -1.0f, 1.0f);
+            gain.ArrayProperties = new DccArrayParamProperties(new[] { "Gain 1", "Gain 2" }, new object[] { 0.0f, 0.0f });
+            var stored = new ParameterDescriptionExporter().Export(new System.Collections.Generic.SortedDictionary<ushort, DccParameterDescriptionHolder> { [21500] = gain });
+
+            DccArrayParamProperties read = new ParameterDescriptionImporter(stored, factory).Import()[21500].ArrayProperties;
+
+            Assert.Equal(2, read.StaticArraySize);
+            Assert.Equal("Gain 2", read.GetIndexText(1));
+        }
+
+        [Fact]
         public void OpennessRoles_WithoutLicenceAChartIsRefused_BehindTheCheckAChartIsCreatedRenamedAndDeleted()
         {
             // The drive object's container roles as RoleProviderDlc makes them: free (the licence refused), licensed (behind the check).

@@ -133,9 +133,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.Import
             foreach (XElement arrayPropertyElement in arrayPropertyElements.Elements("ArrayProperty"))
             {
                 var arrayProperty = ProcessArrayProperty(arrayPropertyElement);
-                // An entry is kept only if both its text and its default value are new. For
-                // example, a second entry with default "0" is dropped even if its text differs.
-                if (!arrayPropertiesTexts.Contains(arrayProperty.Item1) && !arrayPropertiesDefaultValues.Contains(arrayProperty.Item2))
+                // An entry is kept if its text is new; entries may share a default value, such as "0".
+                if (!arrayPropertiesTexts.Contains(arrayProperty.Item1))
                 {
                     arrayPropertiesTexts.Add(arrayProperty.Item1);
                     arrayPropertiesDefaultValues.Add(arrayProperty.Item2);
