@@ -18,6 +18,7 @@ using Siemens.MC.Drives.Dcc.Common.DataType;
 using Siemens.MC.Drives.Dcc.Common.Progress;
 using Siemens.MC.Drives.Dcc.DccLogic.Common.ESAdapter;
 using Siemens.MC.Drives.Dcc.DccLogic.ParameterManagement;
+using Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration;
 using Siemens.MC.Drives.Dcc.Common.Navigation;
 using Siemens.MC.Drives.Dcc.DccLogic.BusinessLogic;
 using Siemens.MC.Drives.Dcc.DccLogic.RunSequence.Browsing;
@@ -289,6 +290,27 @@ namespace Dcc.Tests
                 Ydb("ACTIVATE.YDB"), Ydb("INST_STRUCT.YDB"), Ydb("GROUPS.YDB"), Ydb("CREATION.YDB"), Ydb("CONNECT.YDB"));
             Assert.Equal("chart_1", read.Chart.ChartName);
             Assert.Equal(part.ChartId, read.Chart.ChartId);
+        }
+
+        [Fact]
+        public void Fingerprints_AChartNotYetOnTheDrive_IsStoredWithItsName()
+        {
+            // The compile stores the charts' fingerprints (p21047/p21048); the online proxy reads them and, after a chart
+            // changed, stores its new fingerprint (RealOnlineDeviceProxy.DeltaUpdateFingerprint), here a chart made since.
+            var container = new UChartContainer(NavigationChartContainer.GetOrCreateChartContainer(m_Host.WorkingContext, Servo1));
+            UChart.CreateChart(container.Declarations, "Chart_1");
+            m_Host.Run("OnlineService.Compile @Drive_1");
+            var info = new ConsistencyInfo();
+            ushort id = new UDriveObject(Servo1).DriveObjectId;
+            Assert.True(info.ReadFingerprintsFromP21048(Servo1, id));
+            IDomainObject chart2 = UChart.CreateChart(container.Declarations, "Chart_2").Object;
+
+            info.RecalculateAndStoreConsistencyInformation(new UDriveObject(Servo1), new System.Collections.Generic.List<IDomainObject> { chart2 });
+
+            var stored = new ConsistencyInfo();
+            Assert.True(stored.ReadFingerprintsFromP21048(Servo1, id));
+            Assert.Equal(new[] { "Chart_1", "Chart_2" }, stored.GetChartSequence(id));
+            Assert.Equal(ConsistencyInfo.CalculateChartFingerprint(new UChart(chart2)), stored.GetChartFingerprint(id, "Chart_2"));
         }
 
         [Fact]

@@ -155,7 +155,8 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 		/// <summary>
 		/// Requires that ReadFingerprintsFromP21048 has stored entries for driveObjectId, otherwise
 		/// the indexers throw KeyNotFoundException. The cached dictionary is updated in place, so
-		/// later lookups see the recalculated fingerprints.
+		/// later lookups see the recalculated fingerprints; a chart new to it is appended to the
+		/// cached name sequence too.
 		/// </summary>
 		internal List<uint> RecalculateConsistencyInformation(int driveObjectId, List<IDomainObject> chartsToRecalculate)
 		{
@@ -163,6 +164,10 @@ namespace Siemens.MC.Drives.Dcc.DccLogic.OnlineTreeIntegration
 			foreach (IDomainObject item in chartsToRecalculate)
 			{
 				Guid fingerprint = CalculateChartFingerprint(new UChart(item));
+				if (!fingerprintByChartName.ContainsKey(item.Name))
+				{
+					m_OnlineChartNamesInSequence[driveObjectId].Add(item.Name);
+				}
 				fingerprintByChartName[item.Name] = fingerprint;
 			}
 			return ConsistencyInfoSerializer.SerializeDriveObjectsDccFingerprints(m_OnlineChartNamesInSequence[driveObjectId], fingerprintByChartName.Values.ToList());
