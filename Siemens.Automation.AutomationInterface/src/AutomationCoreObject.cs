@@ -137,7 +137,7 @@ namespace Siemens.Automation.AutomationInterface
                 }
             }
 
-            return ResultCode.SUCCEEDED;
+            return result;
         }
 
 

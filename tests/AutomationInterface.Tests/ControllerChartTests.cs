@@ -353,6 +353,39 @@ namespace AutomationInterface.Tests
             Assert.Equal("3 Sum", a1.GetInstanceCount(null) + " " + ((IDomainObject)a1).GetAttribute(DomainObjectIds.VariableRoot.Attributes.Comment));
         }
 
+        /// <summary>
+        /// A model whose folders take their subfolder as an invisible child: the attributes of a folder whose subfolder's
+        /// gathering fails (Line_1: its Drives has no subfolder) fail too; those of Drives (no invisible child) are read.
+        /// </summary>
+        [Fact]
+        public void AFoldersAttributesFailWhereItsInvisibleChildsFail()
+        {
+            ICoreObject plc = Controller("PLC_H");
+            AutomationObjectReference reference = Reference(plc, "Conveyor|Belt|Line_1/Drives");
+            string folder = Path.Combine(PlatformEnvironment.RootDirectory, "Data", "AutomationInterface", "AdapterDescription", "S7TIA_Subfolders");
+            XDocument description = XDocument.Load(Path.Combine(folder, "..", "S7TIA", "FunctionCharts.xml"));
+            description.Root.Elements("CoreObjectAdapter").Single(a => (string)a.Attribute("Name") == "FolderData").Element("Children").Add(
+                new XElement("InvisibleChild", new XAttribute("RelationName", "AggregatedElements"), new XElement("IncludeType", new XAttribute("TypeName", "Siemens.Automation.DomainModel.FolderData"), new XAttribute("Adapter", "FolderData"))));
+            Directory.CreateDirectory(folder);
+            description.Save(Path.Combine(folder, "FunctionCharts.xml"));
+            try
+            {
+                AutomationObjectSmartPointer root;
+                IAutomationWorkingContext context = Exchange.DataExchange.OpenAutomationWorkingContextService(reference, AutomationObjectScope.WholeWorkingContext, new DataExchangeModel() { Name = "S7TIA_Subfolders", Version = "V1.0" }, 0, true, out root);
+                var transaction = new Siemens.AutomationInterface.Logic.Private.AutomationTransaction();
+                transaction.Begin(TransactionMode.Read);
+                // Line_1, then its Drives (the core lists both below the controller)
+                Assert.Equal(new[] { true, false }, Exchange.DataExchange.GetChildObjectsService(transaction, context, root, true)
+                    .Where(c => Exchange.DataExchange.GetTypeNameService(transaction, context, c, true) == "FolderData").Select(f => Exchange.DataExchange.GetAttributesService(transaction, context, f, true) == null));
+                transaction.Commit();
+                context.Close(true);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>The controller's block types and charts, each "name:" and its interface's variables "name section data type".</summary>
         private static string Types(ICoreObject plc)
         {
