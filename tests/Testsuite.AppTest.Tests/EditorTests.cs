@@ -3,13 +3,16 @@ using System.IO;
 using System.Linq;
 using PlatformHost;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.TextEditor;
 using Siemens.Automation.CommonServices.TextEditor.PLLogic;
 using Siemens.Automation.CommonServices.TextEditor.Tree;
 using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.AppManagement;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Solutions;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor;
+using Siemens.Welrator.Testsuite.ApplicationTest.UIL.ViewLogic.Editor.Intellisense;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes.StatementNodes;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
@@ -43,6 +46,25 @@ namespace Testsuite.AppTest.Tests
             // Proposals: the assert methods after "ASSERT.", the run arguments inside "RUN(".
             Assert.Contains("GreaterThan", Proposals(logic, logic.LogicalRoot.Descendants().First(n => n.Text == "Equal")));
             Assert.Equal(new[] { "CYCLES", "TIME" }, Proposals(logic, logic.LogicalRoot.Descendants().First(n => n.Text == "CYCLES")));
+        }
+
+        [Fact]
+        public void TheFullCompletionListFollowsTheTextTypedOn()
+        {
+            // The completion of the editor (069) on the scoped PLC: the user opens the full list of data blocks with its
+            // button at "Mo", then types on to "Motor.", a member's path, where no data block is offered any more.
+            Host host = ProjectTreeTests.StartWithFolder();
+            ExecutionTests.Station(host);
+            var provider = new SolutionProvider(TargetRepository.GetTargetRepoInstance.GetDataProvider(ProductSupport.NONE))
+            {
+                WorkingContext = host.WorkingContext,
+                KindOfSearch = SearchKind.DataBlock,
+                ControllerTarget = (IBrowsable)host.Browsable(host.Find("PLC_1"))
+            };
+            provider.SetFilter(new AutoCompletionFilterInfo { FilterReason = AutoCompletionFilterReason.ButtonPressed, FilterText = "Mo" });
+            Assert.Equal("Motor", ((ISolution)provider[0]).SortName);
+            provider.SetFilter(new AutoCompletionFilterInfo { FilterReason = AutoCompletionFilterReason.TextChanged, FilterText = "Motor." });
+            Assert.Equal(0, provider.Count);
         }
 
         private static string[] Proposals(ApplicationTestLogic logic, PLINode caret)

@@ -131,7 +131,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.UIL.View.Intellisense._Solu
 		protected override void SearchFullList(string text) {
 			AutoCompletionInput input = AutoCompletionInput.Parse(text);
 
-			StringBuilder path = new StringBuilder();
+			StringBuilder path = new StringBuilder(text);
 			string actualPath = path.ToString();
 
 			// A search runs only when the path differs from m_LastPath. SearchMatchingOnly and
