@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using PlcSim.Compact.Cpu;
 using PlcSim.Compact.Service;
 using PlcSim.Compact.ViewModel;
@@ -13,8 +14,15 @@ namespace PlcSim.Tests.Compact
     /// project, a family change throws it away.
     /// </summary>
     [Collection(CompactCollection.Name)]
-    public class FamilyAndStorageTests
+    public class FamilyAndStorageTests : IClassFixture<CompactProgram>
     {
+        private readonly CompactProgram Program;
+
+        public FamilyAndStorageTests(CompactProgram program)
+        {
+            Program = program;
+        }
+
         [Fact]
         public void SaveCopiesTheStorageAndAFamilyChangeErasesIt()
         {
@@ -34,6 +42,31 @@ namespace PlcSim.Tests.Compact
             Assert.False(Directory.Exists(folder.FullName));
             Assert.NotSame(storage, persistence.TemporaryStorage);
             Assert.False(persistence.TemporaryStorage.Exists);
+        }
+
+        /// <summary>
+        /// A clear asked for while a second save still copies waits for that save, though the
+        /// first save has ended meanwhile.
+        /// </summary>
+        [Fact]
+        public void AClearWaitsForASaveThatOverlapsAnother()
+        {
+            string folder = Program.Persistence.TemporaryStorage.Get().FullName;
+            File.WriteAllText(Path.Combine(folder, "data.bin"), "retain");
+            string first = Path.Combine(CompactEnvironment.NewTempFolder(), "Simulation");
+            string second = Path.Combine(CompactEnvironment.NewTempFolder(), "Simulation");
+
+            var firstSave = new Thread(() => Program.Compact.SavePersistence(first));
+            var secondSave = new Thread(() => Program.Compact.SavePersistence(second));
+            firstSave.Start();
+            Thread.Sleep(100);
+            secondSave.Start();
+            firstSave.Join();
+            Thread.Sleep(50);
+            Program.Compact.ClearPersistence();
+            secondSave.Join();
+
+            Assert.Equal("retain", File.ReadAllText(Path.Combine(second, "data.bin")));
         }
 
         [Fact]

@@ -75,6 +75,11 @@ namespace PlcSim.Compact.Service
         /// storage is not erased during a save.
         /// </summary>
         private static bool         IsSaving;
+        /// <summary>
+        /// Held for a whole save and for an erase, so saves run one at a time and an erase never
+        /// falls inside one.
+        /// </summary>
+        private static readonly object SaveLock = new object();
 
         #endregion
 
@@ -375,12 +380,14 @@ namespace PlcSim.Compact.Service
         public bool IsConnectedToFullView => Full != null;
 
         /// <summary>
-        /// Sets IsSaving for the whole save so a concurrent ClearPersistence blocks until the copy
-        /// is done. It is reset on both the success and the failure path.
+        /// Holds SaveLock and sets IsSaving for the whole save so a concurrent ClearPersistence or a
+        /// second save blocks until the copy is done. IsSaving is reset on both the success and the
+        /// failure path.
         /// </summary>
         public void SavePersistence(string target)
         {
             using (Log.Method(nameof(SavePersistence), nameof(SavePersistence)))
+            lock (SaveLock)
             {
                 try
                 {
@@ -541,7 +548,8 @@ namespace PlcSim.Compact.Service
         }
 
         /// <summary>
-        /// Polls every 50 ms with no timeout, so it blocks as long as a SavePersistence is running.
+        /// Polls every 50 ms with no timeout, so it blocks as long as a SavePersistence is running;
+        /// the erase itself holds SaveLock, so no save can start during it.
         /// </summary>
         public void ClearPersistence()
         {
@@ -551,7 +559,10 @@ namespace PlcSim.Compact.Service
                 {
                     System.Threading.Thread.Sleep(50);
                 }
-                Persistence.EraseTemporaryStorage();
+                lock (SaveLock)
+                {
+                    Persistence.EraseTemporaryStorage();
+                }
             }
         }
 
