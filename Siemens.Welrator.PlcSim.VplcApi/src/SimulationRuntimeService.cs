@@ -28,6 +28,10 @@ namespace Siemens.Welrator.PlcSim.VplcApi
         private readonly CurrentOperatingMode OperatingMode;
         private readonly ISimulationRuntimeFactory RuntimeFactory;
         private ISimulationRuntimeCallback? Callback;
+        /// <summary>
+        /// 1 once RegisterCallback has subscribed the forwarding handlers to Events.
+        /// </summary>
+        private int HandlersSubscribed;
 
         /// <summary>
         ///     The callback of a client in this process, which calls without a channel (Mono's named pipes carry no
@@ -73,7 +77,13 @@ namespace Siemens.Welrator.PlcSim.VplcApi
             }
 
             // Each handler reads Callback when the event fires. Events therefore follow the
-            // current channel and are dropped once power-off clears it.
+            // current channel and are dropped once power-off clears it. So they are subscribed
+            // on the first registration only; later ones would send each event more than once.
+            if (System.Threading.Interlocked.Exchange(ref this.HandlersSubscribed, 1) == 1)
+            {
+                return;
+            }
+
             this.Events.NetworkAddressChanged += AddressString => this.Callback?.NetworkAddressChanged(AddressString);
             this.Events.ConfigurationChanged += () => this.Callback?.ConfigurationChanged();
             this.Events.FactoryResetRequested +=

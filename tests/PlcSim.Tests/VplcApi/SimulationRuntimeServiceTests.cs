@@ -100,6 +100,22 @@ namespace PlcSim.Tests.VplcApi
         }
 
         [Fact]
+        public void AClientRegisteringTwiceHearsEachEventOnce()
+        {
+            var client = new SimulationRuntimeCallback();
+            int resets = 0;
+            client.MemoryResetRebootRequested += () => resets++;
+            Service.InProcessCallback = client;
+            Service.RegisterCallback();
+            Service.RegisterCallback();
+            Service.PowerOn(Family.S71200, Storage);
+
+            Service.MresCpu();
+
+            Assert.Equal(1, resets);
+        }
+
+        [Fact]
         public void SetValuesThenReadOutput()
         {
             Service.PowerOn(Family.S71500, Storage);
