@@ -1,10 +1,13 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Welrator.ES.Interfaces;
+using Siemens.Welrator.FunctionCharts.Logic.Common;
 using Siemens.Welrator.FunctionCharts.Logic.Interfaces;
 using Xunit;
 
@@ -83,6 +86,19 @@ namespace FunctionCharts.Tests.Logic
         {
             ICreationResult created = m_Resource.CreateChild(new ObjectParams(DomainObjectIds.TrendView.Type) { FolderParams = new[] { "Group" } });
             Assert.True(created.IsOK, created.ToString());
+        }
+
+        /// <summary>Find 43: a chart's proxy that is in no folder is moved into one (FolderHelper.MoveToFolder, as the merge calls it).</summary>
+        [Fact]
+        public void AProxyInNoFolderIsMovedIntoAFolder()
+        {
+            Type helper = typeof(Tools).Assembly.GetType("Siemens.Welrator.FunctionCharts.Logic.Private.FolderHelper");
+            ICoreObject group = m_Host.Find("Drive_1/Servo_1/FunctionChartsFolder/Group");
+            ICoreObject proxy = ((IEnumerable)helper.GetMethod("GetFolderElements").Invoke(null, new object[] { group })).Cast<ICoreObject>().Single();
+            helper.GetMethod("MoveToFolder").Invoke(null, new object[] { proxy, null });
+            Assert.Empty(Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "OrganizationUnits"));
+            helper.GetMethod("MoveToFolder").Invoke(null, new object[] { proxy, group });
+            Assert.Equal(new[] { "Chart_1" }, Related("Drive_1/Servo_1/FunctionChartsFolder/Group", "OrganizationUnits"));
         }
 
         // The names of a folder's related objects in one relation, as the project tree shows them below the folder.

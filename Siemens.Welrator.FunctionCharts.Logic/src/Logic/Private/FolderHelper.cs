@@ -132,7 +132,7 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
 
             if (current != folder)
             {
-                current.RemoveLink(FolderData.AggregatedElements, browsingProxy);
+                current?.RemoveLink(FolderData.AggregatedElements, browsingProxy);
 
                 if (folder is object)
                 {
