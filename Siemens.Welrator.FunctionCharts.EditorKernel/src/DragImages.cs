@@ -81,13 +81,14 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
 			m_Location = new Point(x, y);
       MemoryStream imageStream = new MemoryStream(buffer);
 			Image image = Image.FromStream(imageStream);
-      imageStream.Close();
       // The temporary bitmap is used only as the source for the copy and is disposed once
       // MakeImage has drawn it.
       using(Bitmap bitmap = new Bitmap(image))
 			{
 				MakeImage(bitmap);
 			}
+      // The image reads its source stream until it is copied, so the stream is closed only now.
+      imageStream.Close();
 		}
 
 		/// <summary>
