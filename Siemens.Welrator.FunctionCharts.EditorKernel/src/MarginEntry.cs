@@ -503,10 +503,10 @@ namespace Siemens.Welrator.FunctionCharts.EditorKernel
                     LayoutInput layoutInput = layoutObject as LayoutInput;
                     if (layoutInput != null)
                     {
-                        m_SelectedLayoutInput = layoutInput;
                         bool hit = layoutInput.HitTest(localPoint);
                         if (hit)
                         {
+                            m_SelectedLayoutInput = layoutInput;
                             // A click on an input that is already selected opens its input
                             // control. The first click only selects it.
                             if (layoutInput.Selected)

@@ -133,7 +133,12 @@ namespace FunctionCharts.Tests.Kernel
         bool IAdapterBase.IsVisible() => Visible;
         public RectangleF GetVisibleRect() => new RectangleF(m_Scroll, ClientSize);
         public float CheckZoomFactor(float zoomFactor) => zoomFactor;
-        public IEsInputControl GetInputControl(ControlType type, string attribute, IReadOnlyList<IEL> logObjects, EsInputControlStyle style, string dropDownHeader) => null;
+        /// <summary>The kernel asks for the input control of a field's attribute: logged, none given.</summary>
+        public IEsInputControl GetInputControl(ControlType type, string attribute, IReadOnlyList<IEL> logObjects, EsInputControlStyle style, string dropDownHeader)
+        {
+            Log.Add("Input " + attribute);
+            return null;
+        }
 
         public bool GetClipboardObject(List<IEL> selectedObjects, out IDataObject dataObject, out DragDropEffects effects, Keys keys)
         {

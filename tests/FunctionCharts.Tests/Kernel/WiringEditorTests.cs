@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Siemens.Welrator.FunctionCharts.EditorKernel.Interfaces;
 using Xunit;
 
@@ -59,6 +60,24 @@ namespace FunctionCharts.Tests.Kernel
                 window.Mouse(MouseAction.Down, Center(window.Pin("MUL", "IN2")));
                 Assert.Equal(new[] { "ADD.OUT1-MUL.IN1", "ADD.OUT1-MUL.IN2" }, chart.Wires.Select(w => w.Name));
                 Assert.Equal(window.Pin("MUL", "IN2").Bounds.Right, window.Shown("Wire_ADD.OUT1-MUL.IN2").Bounds.Right);
+            }
+        }
+
+        /// <summary>Find 40: a click on the first of a two-line margin entry's inputs remembers that input, so F2 opens it.</summary>
+        [Fact]
+        public void F2OpensTheMarginEntrysInputThatWasClicked()
+        {
+            var chart = new Chart("Chart1") { TwoLineMargin = true };
+            El add = chart.AddBlock("ADD", new Point(20, 10), 2, 1);
+            chart.Connect(add, "OUT1", new Chart("Chart2").AddBlock("MUL", new Point(20, 10), 2, 1), "IN1");
+            using (var window = new ChartWindow(chart))
+            {
+                // the wire's entry in the right margin: the name on its first line, the comment on its second
+                Rectangle entry = window.Shown("Margin-0-R").GetChild(0).Bounds;
+                window.Mouse(MouseAction.Down, new Point(entry.X + 60, entry.Y + 7));
+                window.Mouse(MouseAction.Up, new Point(entry.X + 60, entry.Y + 7));
+                window.Kernel.DoKeyUp(new KeyEventArgs(Keys.F2));
+                Assert.Equal(new[] { "Input FunctionCharts.Name" }, window.Log);
             }
         }
 
