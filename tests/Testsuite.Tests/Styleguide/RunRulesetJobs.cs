@@ -186,7 +186,7 @@ namespace Testsuite.Tests.Styleguide
         /// The ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
         /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
         /// the selected rule deleted, each through the editor's command target.
-        /// An additional property added to a rule is configured in its rows.
+        /// An additional property added to a rule is configured in its rows; an add that fails is reported as failed.
         /// </summary>
         [Fact]
         public void RulesetEditorGridInsertsRenamesAndDeletesRules()
@@ -233,6 +233,13 @@ namespace Testsuite.Tests.Styleguide
             cells.GetCellData("Type", rows.RowFromIndex(5)).Content.PropertyAdapter.PropertyValue = "IsNotEqual";
             cells.GetCellData("Type", rows.RowFromIndex(6)).Content.PropertyAdapter.PropertyValue = "FB";
             Assert.Equal("AdditionalProperty=BlockType;Operator=IsNotEqual;Value=FB", string.Join(";", ((IBrowsable)rows.RowFromIndex(4)).GetService<IAdditionalPropertyDO>().Attributes.Select(a => a.Key + "=" + a.Value)));
+
+            // While the session has no working context provider (a folder loaded lazily) the other rule's session isn't found:
+            // the add fails and adds nothing.
+            var tagNames = Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Cast<IBrowsable>().Single(row => row.GetService<IRuleDO>()?.Name == "Tag names");
+            StyleguideManager.GetSessionInstance(host.WorkingContext).WorkingContextProvider = null;
+            Assert.Equal(CommandReturnCodes.Failed, run("Testsuite.Ruleset.AddAdditionalProperty", new[] { "Name" }, tagNames));
+            Assert.Empty(tagNames.GetService<IRuleDO>().AdditionalProperties);
         }
 
         private static IEnumerable<Siemens.Automation.UI.Controls.Grid.Grid> Grids(System.Windows.Forms.Control control)
