@@ -138,7 +138,7 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
             }
             catch (NullReferenceException)
             {
-                ((IGridViewOperation)viewframe.View).CreateSelection(AreaDescription.AllColumns, new object[] { AreaDescription.BottomRow }, true);
+                ((IGridViewOperation)viewframe?.View)?.CreateSelection(AreaDescription.AllColumns, new object[] { AreaDescription.BottomRow }, true);
                 return new CommandResult(CommandReturnCodes.Failed);
             }
 

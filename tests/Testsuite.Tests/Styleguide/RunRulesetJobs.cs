@@ -237,7 +237,13 @@ namespace Testsuite.Tests.Styleguide
             // While the session has no working context provider (a folder loaded lazily) the other rule's session isn't found:
             // the add fails and adds nothing.
             var tagNames = Enumerable.Range(0, rows.GetRowCount()).Select(rows.RowFromIndex).Cast<IBrowsable>().Single(row => row.GetService<IRuleDO>()?.Name == "Tag names");
-            StyleguideManager.GetSessionInstance(host.WorkingContext).WorkingContextProvider = null;
+            var session = StyleguideManager.GetSessionInstance(host.WorkingContext);
+            var provider = session.WorkingContextProvider;
+            session.WorkingContextProvider = null;
+            Assert.Equal(CommandReturnCodes.Failed, run("Testsuite.Ruleset.AddAdditionalProperty", new[] { "Name" }, tagNames));
+            // nor while it has no view context, where its editors are looked up
+            session.WorkingContextProvider = provider;
+            session.ViewWorkingContext = null;
             Assert.Equal(CommandReturnCodes.Failed, run("Testsuite.Ruleset.AddAdditionalProperty", new[] { "Name" }, tagNames));
             Assert.Empty(tagNames.GetService<IRuleDO>().AdditionalProperties);
         }
