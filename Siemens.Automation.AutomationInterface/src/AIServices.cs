@@ -314,11 +314,8 @@ namespace Siemens.Automation.AutomationInterface
             xmlRef.AddressType = "XML_FILE_ADDR";
 
             // kepp in mind: these char sequences may not occur in object names, attribute names and attribute data
-            xmlRef.Address = new Byte[xmlFileName.Length + 1];
-            for (int i = 0; i < xmlFileName.Length; i++)
-            {
-                xmlRef.Address[i] = Convert.ToByte(xmlFileName[i]);
-            }
+            // The file name in the system's ANSI code page, ended by a zero byte.
+            xmlRef.Address = System.Text.Encoding.Default.GetBytes(xmlFileName + "\0");
 
             // The call hands back the filter the file was exported with.
             selectedXMLObjects = m_DataExchangeService.GetSelectedObjectsFromXMLFileService(xmlRef, true, out filter);

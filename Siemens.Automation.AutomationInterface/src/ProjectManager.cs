@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Resources;
+using System.Text;
 
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
@@ -22,7 +23,7 @@ namespace Siemens.Automation.AutomationInterface
     /// <summary>
     /// Packs a Reference into a byte array and back. Byte 0 is a tag: 1 Path, 2 PathAndObjectId, 3
     /// DisplayPathAndObjectId, 4 SelectedExportObject, 5 SelectedImportObject. The fields follow in
-    /// a fixed order, one byte per char, each ended by a zero byte.
+    /// a fixed order, in the system's ANSI code page (one byte per ASCII char), each ended by a zero byte.
     /// </summary>
     internal class ObjectReferenceWrapper
     {
@@ -50,8 +51,7 @@ namespace Siemens.Automation.AutomationInterface
         }
 
         /// <summary>
-        /// Every string the chosen type packs must be non-null, and every char must be at most 255,
-        /// or Convert.ToByte throws. None and unknown types return null.
+        /// Every string the chosen type packs must be non-null. None and unknown types return null.
         /// </summary>
         public byte[] MakeReference(Reference reference)
         {
@@ -63,7 +63,7 @@ namespace Siemens.Automation.AutomationInterface
                 case ReferenceType.Path:
                     // The size is the tag, two strings and two terminators. Path "C:\a.txt" (8
                     // chars) and an empty TempDir give 8 + 0 + 3 = 11 bytes: [1, 8 chars, 0, 0].
-                    retVal = new byte[reference.Path.Length + reference.TempDir.Length + 3];
+                    retVal = new byte[Encoding.Default.GetByteCount(reference.Path) + Encoding.Default.GetByteCount(reference.TempDir) + 3];
                     next = CopyString(retVal, reference.Path, 1);
                     retVal[next++] = 0;
                     next = CopyString(retVal, reference.TempDir, next);
@@ -73,7 +73,7 @@ namespace Siemens.Automation.AutomationInterface
                     break;
 
                 case ReferenceType.PathAndObjectId:
-                    retVal = new byte[reference.Path.Length + reference.ObjectId.Length + reference.TempDir.Length + 4];
+                    retVal = new byte[Encoding.Default.GetByteCount(reference.Path) + Encoding.Default.GetByteCount(reference.ObjectId) + Encoding.Default.GetByteCount(reference.TempDir) + 4];
                     next = CopyString(retVal, reference.Path, 1);
                     retVal[next++] = 0;
                     next = CopyString(retVal, reference.ObjectId, next);
@@ -87,8 +87,8 @@ namespace Siemens.Automation.AutomationInterface
                 case ReferenceType.DisplayPathAndObjectId:
                     // The extra 7 is the tag, four terminators, the IsExporting byte, and one
                     // trailing zero after that flag.
-                    retVal = new byte[reference.DisplayPath.Length + reference.Path.Length +
-                        reference.ObjectId.Length + reference.TempDir.Length + 7];
+                    retVal = new byte[Encoding.Default.GetByteCount(reference.DisplayPath) + Encoding.Default.GetByteCount(reference.Path) +
+                        Encoding.Default.GetByteCount(reference.ObjectId) + Encoding.Default.GetByteCount(reference.TempDir) + 7];
                     next = CopyString(retVal, reference.DisplayPath, 1);
                     retVal[next++] = 0;
                     next = CopyString(retVal, reference.Path, next);
@@ -106,7 +106,7 @@ namespace Siemens.Automation.AutomationInterface
                 case ReferenceType.SelectedExportObject:
                     // The extra 3 is the tag, one inner terminator, and the final zero set after
                     // the switch.
-                    retVal = new byte[reference.ObjectId.Length + reference.AdapterName.Length + 3];
+                    retVal = new byte[Encoding.Default.GetByteCount(reference.ObjectId) + Encoding.Default.GetByteCount(reference.AdapterName) + 3];
                     next = CopyString(retVal, reference.ObjectId, 1);
                     retVal[next++] = 0;
                     CopyString(retVal, reference.AdapterName, next);
@@ -117,8 +117,8 @@ namespace Siemens.Automation.AutomationInterface
                 case ReferenceType.SelectedImportObject:
                     // The extra 5 is the tag, three inner terminators, and the final zero set
                     // after the switch.
-                    retVal = new byte[reference.Path.Length + reference.Type.Length +
-                        reference.SpecializedType.Length + reference.ObjectId.Length + 5];
+                    retVal = new byte[Encoding.Default.GetByteCount(reference.Path) + Encoding.Default.GetByteCount(reference.Type) +
+                        Encoding.Default.GetByteCount(reference.SpecializedType) + Encoding.Default.GetByteCount(reference.ObjectId) + 5];
                     next = CopyString(retVal, reference.Path, 1);
                     retVal[next++] = 0;
                     next = CopyString(retVal, reference.Type, next);
@@ -189,8 +189,8 @@ namespace Siemens.Automation.AutomationInterface
         }
 
         /// <summary>
-        /// Reads from index up to the next zero byte, or to the end when there is none, one char
-        /// per byte. Returns the position after the terminator: for [t,'a','b',0] read from index
+        /// Reads from index up to the next zero byte, or to the end when there is none, in the
+        /// system's ANSI code page. Returns the position after the terminator: for [t,'a','b',0] read from index
         /// 1, it yields "ab" and returns 4.
         /// </summary>
         private int ReadString(byte[] array, int index, out string readString)
@@ -206,15 +206,9 @@ namespace Siemens.Automation.AutomationInterface
                 }
             }
 
-            char[] chars = new char[length];
-            for (int i = 0; i < length; ++i)
-            {
-                chars[i] = Convert.ToChar(array[index++]);
-            }
+            readString = Encoding.Default.GetString(array, index, length);
 
-            readString = new string(chars);
-
-            return index + 1;
+            return index + length + 1;
         }
         /// <summary>
         /// Writes value from start without a terminator and returns the index just past it, where
@@ -222,13 +216,7 @@ namespace Siemens.Automation.AutomationInterface
         /// </summary>
         private int CopyString(byte[] retVal, string value, int start)
         {
-            int i = 0;
-            for (i = 0; i < value.Length; ++i)
-            {
-                retVal[i + start] = Convert.ToByte(value[i]);
-            }
-
-            return i + start;
+            return start + Encoding.Default.GetBytes(value, 0, value.Length, retVal, start);
         }
     }
 

@@ -351,7 +351,7 @@ namespace CLIMediator
 
         public static string FileName(AutomationObjectReference reference)
         {
-            return new string(reference.Address.TakeWhile(b => b != 0).Select(b => (char)b).ToArray());
+            return System.Text.Encoding.Default.GetString(reference.Address.TakeWhile(b => b != 0).ToArray());
         }
 
         public static Node FileNode(AutomationObjectSmartPointer handle)

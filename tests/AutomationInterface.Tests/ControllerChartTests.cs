@@ -56,6 +56,15 @@ namespace AutomationInterface.Tests
             Assert.Equal(new[] { "Conveyor|Belt|" }, Charts(plc));
         }
 
+        /// <summary>An exchange file whose path has characters above code 255 (here "工場") is imported.</summary>
+        [Fact]
+        public void ImportFromAPathWithAsianCharactersCreatesTheCharts()
+        {
+            ICoreObject plc = Controller("PLC_J");
+            Assert.Equal(CommandReturnCodes.Success, Openness("Import", plc, "xmlFilePath", ChartFile("\u5DE5\u5834", "Conveyor|Belt|")));
+            Assert.Equal(new[] { "Conveyor|Belt|" }, Charts(plc));
+        }
+
         /// <summary>
         /// Import of an edited file with deletion at the target: a changed comment is taken, a chart deleted in the project
         /// is made again, a new chart is filed in a new folder path, a chart the file lacks is deleted; the folders the

@@ -35,7 +35,7 @@ namespace AutomationInterface.Tests
         /// <summary>A reference to an exchange file, as the clients make them: the file name's bytes and a terminator.</summary>
         public static AutomationObjectReference FileReference(string file)
         {
-            return new AutomationObjectReference() { AddressType = "XML_FILE_ADDR", Address = file.Select(c => (byte)c).Concat(new byte[] { 0 }).ToArray() };
+            return new AutomationObjectReference() { AddressType = "XML_FILE_ADDR", Address = System.Text.Encoding.Default.GetBytes(file + "\0") };
         }
 
         /// <summary>Writes an exchange file with one program whose blocks are given as "name=value" (value of attribute Value).</summary>
