@@ -2,10 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Renrebex.Testsuite.Runtime;
+using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
+using Siemens.Welrator.Testsuite.Base.UIL.Component.Browsable;
+using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Semantic;
 using Siemens.Welrator.Testsuite.Common.NodeCreator.TreeNodes;
 using Siemens.Welrator.Testsuite.Common.OpcuaInjection;
@@ -15,6 +20,7 @@ using Siemens.Welrator.Testsuite.Common.Semantics;
 using Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.SystemTest.BL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.Common.Enum;
+using Siemens.Welrator.Testsuite.SystemTest.Common.StringResources;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter;
 using Siemens.Welrator.Testsuite.SystemTest.Interpreter.data;
 using Siemens.Welrator.Testsuite.SystemTest.Parser.Public;
@@ -157,6 +163,25 @@ namespace Testsuite.Tests.SystemTest
             File.WriteAllText(path, "TEST_CASE \"A\"\nPROPERTY\nPROPERTY\nEND_TEST_CASE\nTEST_CASE \"B\"\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n");
             Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var testcases));
             Assert.Equal("B", Assert.Single(testcases).Data["Name"]);
+        }
+
+        /// <summary>An update with imported values that bring only the author keeps the test case's comment and version.</summary>
+        [Fact]
+        public void ImportedAuthorAloneKeepsTheCommentAndVersion()
+        {
+            var host = ProjectTreeJobs.Start("SystemTest", "SystemTestFolder");
+            var session = SessionManager.GetSessionMangerInstance.GetSessionInstance(host.WorkingContext);
+            Assert.True(new CreateTestcase().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out var created));
+            created[0].GetService<IPropertyContainer>()["Comment"].PropertyValue = "Starts the motor";
+            created[0].GetService<IPropertyContainer>()["Version"].PropertyValue = "1.2";
+            var dal = (IDataAccessManager)session.WorkflowManager.GetType().GetField("m_DalManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.WorkflowManager);
+            var testcase = created[0].GetService<ISystemTestcaseDO>();
+            Assert.True((bool)dal.Execute(new PlatformWrapper(created[0].GetService<ParentBrowsable>().Parent), TestcaseOperation.UpdateTestcaseWithImportedValues, new List<TestsuiteInformation> { new TestsuiteInformation
+            {
+                Id = testcase.Id, CommandId = "Testsuite.Update", Data = new Dictionary<string, object> { { "Author", "Tester" } },
+                UndoDescription = new UndoDescription { ResourceId = "Undo_Import", ResourceAssembly = typeof(Pnv).Assembly.ManifestModule.Name, TypeName = typeof(Pnv).FullName, SupportedValues = new object[] { string.Empty } }
+            } }));
+            Assert.Equal(("Tester", "Starts the motor", "1.2"), (testcase.MetaInfoAttributes["Author"], testcase.MetaInfoAttributes["Comment"], testcase.MetaInfoAttributes["Version"]));
         }
 
         /// <summary>Exported test cases are read back by the import, names with their quotes.</summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using Siemens.Welrator.Testsuite.Base.DAL.StorageAccess.Internal;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Entity.Internal;
+using Siemens.Welrator.Testsuite.SystemTest.DAL.DataAccess;
 using Siemens.Welrator.Testsuite.SystemTest.DAL.Interfaces;
 using Siemens.Welrator.Testsuite.SystemTest.DAL.Utility;
 
@@ -45,10 +46,10 @@ namespace Siemens.Welrator.Testsuite.SystemTest.DAL.Operations.Update
 			if (testsuiteInformation.Data.Any(s => metaInfoAttributes.Contains(s.Key)))
 			{
 				var convertUtility = new ConvertUtility();
-				// Metadata is built on this fixed template rather than on the test case's current
-				// metadata. So the stored value does not start from what the test case had before.
-				var defaultMeta = "<MetaInfo><Attribute key = \"SchemaVersion\" value=\"16.1.0\" /><Attribute key = \"Author\" value=\"\" /><Attribute key = \"Version\" value=\"0.1\" /><Attribute key = \"Comment\" value=\"\" /></MetaInfo>";
-				string metaInformation = convertUtility.SetMetaInformation(defaultMeta, testsuiteInformation);
+				// Metadata is built on the test case's current metadata, so keys the input leaves
+				// out keep their stored values.
+				var metaInfo = ((SystemTestcaseDA)testcaseDa).MetaInformation;
+				string metaInformation = convertUtility.SetMetaInformation(metaInfo, testsuiteInformation);
 				processedData.Add("MetaInfo", metaInformation);
 			}
 
