@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using PlatformHost;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
@@ -12,6 +13,7 @@ using Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper;
 using Siemens.Welrator.Testsuite.ApplicationTest.Openness.CommandHandler;
 using Siemens.Welrator.Testsuite.ApplicationTest.UIL.BrowsableMgmt.Browsable.Utility;
 using Siemens.Welrator.Testsuite.Base.BL.Workflow.Internal;
+using Siemens.Welrator.Testsuite.Base.DAL.DataAccess.Internal;
 using Siemens.Welrator.Testsuite.Base.UIL.ImportExport;
 using Siemens.Welrator.Testsuite.Common.Entity;
 using Siemens.Welrator.Testsuite.Common.Resources.Enums;
@@ -51,6 +53,27 @@ namespace Testsuite.AppTest.Tests
             Assert.True(Import(out var imported));
             import.UpdateTestcaseCollection(session, imported, utility, folder, null);
             Assert.Contains("Motor_Start (TestsuiteData)", host.Tree());
+        }
+
+        /// <summary>An update with imported values that bring only the author keeps the test case's comment and version.</summary>
+        [Fact]
+        public void ImportedAuthorAloneKeepsTheCommentAndVersion()
+        {
+            Host host = ProjectTreeTests.StartWithFolder();
+            var session = ApplicationTestManager.GetSessionInstance(host.WorkingContext);
+            new CreateTestcaseLogic().ExecuteWorkflow(session, (IBrowsable)host.Find("Tests"), out _);
+            var properties = ((IBrowsable)host.Browsable(host.Find("Testcase_1"))).GetService<IPropertyContainer>();
+            properties["Comment"].PropertyValue = "Starts the motor";
+            properties["Version"].PropertyValue = "1.2";
+            var dal = (IDataAccessManager)session.WorkflowManager.GetType().GetField("m_DalManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.WorkflowManager);
+            var update = (Enum)Enum.Parse(dal.GetType().Assembly.GetType("Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations.TestcaseOperation"), "UpdateObject");
+            Assert.True((bool)dal.Execute(new PlatformWrapper((IBrowsable)host.Find("Tests")), update, new List<TestsuiteInformation> { new TestsuiteInformation
+            {
+                Id = ((IBrowsable)host.Browsable(host.Find("Testcase_1"))).GetService<ITestcaseDO>().Id, CommandId = "Testsuite.Update", Data = new Dictionary<string, object> { { "Author", "Tester" } },
+                UndoDescription = new UndoDescription { ResourceId = "Undo_Import", ResourceAssembly = "Siemens.Welrator.Testsuite.ApplicationTest.Common.dll", TypeName = "Siemens.Welrator.Testsuite.ApplicationTest.Common.Resources.Pnv", SupportedValues = new object[] { string.Empty } }
+            } }));
+            properties = ((IBrowsable)host.Browsable(host.Find("Testcase_1"))).GetService<IPropertyContainer>();
+            Assert.Equal(("Tester", "Starts the motor", "1.2"), (properties["Author"].PropertyValue, properties["Comment"].PropertyValue, properties["Version"].PropertyValue));
         }
 
         /// <summary>The Openness export (077) is sent without parameters: it reports the missing file name.</summary>

@@ -51,10 +51,9 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.DAL.DataAccesss.Operations.
             string[] metaInfoAttributes = { "Author", "Comment", "Version" };
             if (testsuiteInformation.Data.Any(s => metaInfoAttributes.Contains(s.Key)))
             {
-                // The merge starts from this fixed template, not from the test case's current
-                // MetaInfo. Properties absent from the import therefore take the template's values
-                // instead of keeping the stored ones.
-                string metaInfoData = ConvertUtility.SetMetaInformation("<MetaInfo><Attribute key = \"SchemaVersion\" value=\"16.1.0\" /><Attribute key = \"Author\" value=\"\" /><Attribute key = \"Version\" value=\"0.1\" /><Attribute key = \"Comment\" value=\"\" /></MetaInfo>",
+                // The merge starts from the test case's current MetaInfo, so properties absent
+                // from the import keep their stored values.
+                string metaInfoData = ConvertUtility.SetMetaInformation(((Testcase)testcaseDa).MetaInformation,
                     testsuiteInformation);
                 dictionary.Add("MetaInfo", metaInfoData);
             }
