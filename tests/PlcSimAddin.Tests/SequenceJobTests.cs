@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.PlcSim.BL.ObjectModel.Model;
+using Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking;
 using Xunit;
 
 namespace PlcSimAddin.Tests
@@ -83,6 +87,30 @@ namespace PlcSimAddin.Tests
             string recording = Regex.Match(output, "Sequence_2/" + Regex.Escape(end) + "(\\S+)").Groups[1].Value;
             Assert.True(TimeSpan.Parse(recording) > TimeSpan.FromSeconds(1), recording);
             Assert.Contains("Sequence_3/" + end + "00:00:00.955" + nl, output);
+        }
+
+        [Fact]
+        public void UnderTheDistanceRuleTwoStepsOnOneAddressAtDifferentTimesShareAGroup()
+        {
+            var address = new StepAddress { Area = Area.Output, BitOffset = 160, BitWidth = 16, Tag = "fill level", TagIsValid = true };
+            var groups = new Dictionary<TrackingKey, string> { [new TrackingKey(0, address, new DistanceRule())] = "step 1" };
+
+            Assert.True(groups.ContainsKey(new TrackingKey(500, address, new DistanceRule())));
+        }
+
+        private class StepAddress : IAddress
+        {
+            public bool AddressIsValid { get; set; }
+            public string AddressUserInput { get; set; }
+            public Area Area { get; set; }
+            public long BitOffset { get; set; }
+            public long BitWidth { get; set; }
+            public DataBlockArea DataBlockArea { get; set; }
+            public long DataBlockNumber { get; set; }
+            public bool IsPeripheral { get; set; }
+            public string Tag { get; set; }
+            public bool TagIsValid { get; set; }
+            public ICoreObject CoreObject => null;
         }
     }
 }

@@ -49,7 +49,8 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking
 
         /// <summary>
         /// A key with a valid non-empty tag hashes by tag; any other key hashes by area, offset and
-        /// width. Time is always mixed in, and unchecked lets the multiplications wrap. Example:
+        /// width. Time is mixed in only under the overlap rule (the distance rule matches keys whose
+        /// times differ), and unchecked lets the multiplications wrap. Example under the overlap rule:
         /// area hash 2, offset 8, width 1, time 0: 794^8=786, 786*397^1=312043,
         /// 312043*397^0=123881071.
         /// </summary>
@@ -70,7 +71,8 @@ namespace Siemens.Welrator.PlcSim.BusinessLogic.SequenceEngine.Tracking
                     hashCode = (hashCode * 397) ^ BitOffset.GetHashCode();
                     hashCode = (hashCode * 397) ^ BitWidth.GetHashCode();
                 }
-                hashCode = (hashCode * 397) ^ Time;
+                if (CustomRule is OverlapRule)
+                    hashCode = (hashCode * 397) ^ Time;
                 return hashCode;
             }
         }
