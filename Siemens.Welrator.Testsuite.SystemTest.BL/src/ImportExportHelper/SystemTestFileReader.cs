@@ -46,6 +46,11 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
         /// </summary>
         private TestcaseBlockType previousBlock = TestcaseBlockType.None;
 
+        /// <summary>
+        /// Where the open property block starts in the test case data
+        /// </summary>
+        private int propertyBlockStart;
+
         #endregion
 
         #region Public Methods
@@ -305,6 +310,7 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
                 blockType = TestcaseBlockType.PropertyBlock;
                 // The PROPERTY marker itself goes into data, so PropertyBlockReader receives the
                 // whole block.
+                propertyBlockStart = data.Length;
                 data.AppendLine(line);
             }
 
@@ -336,11 +342,12 @@ namespace Siemens.Welrator.Testsuite.SystemTest.BL.ImportExportHelper
                 if (!IsPropertySet(testcaseDetails))
                 {
                     var reader = new PropertyBlockReader();
-                    reader.ReadPropertyBlock(data.ToString(), testcaseDetails);
+                    reader.ReadPropertyBlock(data.ToString(propertyBlockStart, data.Length - propertyBlockStart), testcaseDetails);
                     blockType = TestcaseBlockType.TestcaseData;
 
-                    // Cleared so the property text does not end up in TestcaseData.
-                    data = new StringBuilder();
+                    // The property text is cut so it does not end up in TestcaseData. Body lines
+                    // before PROPERTY stay; blank lines alone there (as the export writes) do not.
+                    data.Length = string.IsNullOrWhiteSpace(data.ToString(0, propertyBlockStart)) ? 0 : propertyBlockStart;
                 }
             }
 

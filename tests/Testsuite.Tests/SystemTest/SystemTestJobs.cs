@@ -141,6 +141,22 @@ namespace Testsuite.Tests.SystemTest
             Assert.Equal("raises the version number", Assert.Single(testcases).Data["Comment"]);
         }
 
+        /// <summary>
+        /// Body lines before the PROPERTY block stay in the test case's text and are not read as properties; the
+        /// blank line the export writes before the block is not taken into the text.
+        /// </summary>
+        [Fact]
+        public void ImportKeepsBodyLinesBeforeThePropertyBlock()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tst");
+            File.WriteAllText(path, "TEST_CASE \"C\"\nVAR\nEND_VAR\nPROPERTY\n    AUTHOR : \"Tester\"\nEND_PROPERTY\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n"
+                + "TEST_CASE \"D\"\n\nPROPERTY\n    AUTHOR : \"Tester\"\nEND_PROPERTY\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n");
+            Assert.True(new ImportTestcaseFromFile().ImportTestcases(path, true, out var testcases));
+            Assert.Equal(new[] { "Tester", "Tester" }, testcases.Select(t => (string)t.Data["Author"]));
+            Assert.Equal("VAR\nEND_VAR\nSTEP: \"S\"\nEND_STEP\n", ((string)testcases[0].Data["TestcaseData"]).Replace("\r", ""));
+            Assert.Equal("STEP: \"S\"\nEND_STEP\n", ((string)testcases[1].Data["TestcaseData"]).Replace("\r", ""));
+        }
+
         /// <summary>Test cases are read from a .tst file; a name without quotes is kept with its error.</summary>
         [Fact]
         public void ImportReadsTestcasesAndFlagsNamesWithoutQuotes()
