@@ -59,6 +59,22 @@ namespace Testsuite.AppTest.Tests
             Assert.Equal("Checks the version of the author", testcase.Data["Comment"]);
         }
 
+        /// <summary>
+        /// Body lines before the PROPERTY block stay in the test case's body and are not read as properties; the blank
+        /// line the export writes before the block is not taken into the body.
+        /// </summary>
+        [Fact]
+        public void BodyLinesBeforeThePropertyBlockAreKept()
+        {
+            string file = Write("TEST_CASE \"C\"\nVAR\nEND_VAR\nPROPERTY\nAUTHOR : \"Tester\"\nEND_PROPERTY\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n"
+                + "TEST_CASE \"D\"\n\nPROPERTY\nAUTHOR : \"Tester\"\nEND_PROPERTY\nSTEP: \"S\"\nEND_STEP\nEND_TEST_CASE\n");
+
+            var testcases = new ApplicationTestFileReader().ReadAttFile(file);
+            Assert.Equal(new[] { "Tester", "Tester" }, testcases.ConvertAll(t => (string)t.Data["Author"]));
+            Assert.Equal("VAR\nEND_VAR\nSTEP: \"S\"\nEND_STEP\n", ((string)testcases[0].Data["TestcaseData"]).Replace("\r", ""));
+            Assert.Equal("STEP: \"S\"\nEND_STEP\n", ((string)testcases[1].Data["TestcaseData"]).Replace("\r", ""));
+        }
+
         [Fact]
         public void ParserReadsTheBodyAndReportsAStatementItRejects()
         {

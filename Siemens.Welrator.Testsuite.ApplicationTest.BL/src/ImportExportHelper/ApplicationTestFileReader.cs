@@ -45,6 +45,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
         /// </summary>
         ImportExportUtility m_ImportExportUtility;
 
+        /// <summary>
+        /// Specifies where the open property block starts in the test case data.
+        /// </summary>
+        int m_PropertyBlockStart;
+
         #endregion Declarations
 
         /// <summary>
@@ -288,6 +293,7 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
             else
             {
                 blockType = TestcaseBlockType.Property;                
+                m_PropertyBlockStart = data.Length;
                 data.AppendLine(line);
             }
             
@@ -315,11 +321,11 @@ namespace Siemens.Welrator.Testsuite.ApplicationTest.BL.ImportExportHelper
                 if (!IsPropertySet(testcaseDetails))
                 {
                     PropertyBlockReader propertyBlockReader = new PropertyBlockReader();
-                    propertyBlockReader.ReadPropertyBlock(data.ToString(), testcaseDetails);
+                    propertyBlockReader.ReadPropertyBlock(data.ToString(m_PropertyBlockStart, data.Length - m_PropertyBlockStart), testcaseDetails);
                     blockType = TestcaseBlockType.Testcase;
-                    // Data is cleared so the body starts after END_PROPERTY without the property
-                    // lines.
-                    data = new StringBuilder();
+                    // The property lines are cut so the body goes on after END_PROPERTY without them.
+                    // Body lines before PROPERTY stay; blank lines alone there (as the export writes) do not.
+                    data.Length = string.IsNullOrWhiteSpace(data.ToString(0, m_PropertyBlockStart)) ? 0 : m_PropertyBlockStart;
                 }
             }
             
