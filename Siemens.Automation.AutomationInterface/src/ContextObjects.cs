@@ -872,8 +872,9 @@ namespace Siemens.Automation.AutomationInterface
                 {
                     if (m_Data.TryGetValue(adapter, out ids))
                     {
-                        if (ids.TryGetValue(id, out ret))
+                        if (ids.TryGetValue(id, out AutomationObjectSmartPointer found))
                         {
+                            ret = found;
                             break;
                         }
                     }

@@ -182,6 +182,25 @@ namespace AutomationInterface.Tests
             Assert.Null(Protection(servo, "GetChartProtection", null, null));
         }
 
+        /// <summary>
+        /// The adapter's handle index (ContextObjects.HandleIndex, which GetSmartPointer asks): an id that is not indexed
+        /// under an adapter name that holds other ids gives the invalid handle -1, not handle 0 (the first object's).
+        /// </summary>
+        [Fact]
+        public void AnIdNotIndexedUnderAKnownAdapterNameGivesTheInvalidHandle()
+        {
+            const System.Reflection.BindingFlags internals = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            Type indexType = typeof(Siemens.Automation.AutomationInterface.ContextObjects).GetNestedType("HandleIndex", System.Reflection.BindingFlags.NonPublic);
+            object index = Activator.CreateInstance(indexType, true);
+            var first = new AutomationObjectSmartPointer { Handle = 0, AddressType = AutomationObjectAddressType.AP_AIHandle };
+            indexType.GetMethod("AddHandle", internals).Invoke(index, new object[] { new Siemens.Automation.CommonServices.CommonObjectIdService.CommonObjectId("Conveyor"), "Program", first });
+            Func<string, AutomationObjectSmartPointer> lookUp = name => (AutomationObjectSmartPointer)indexType.GetMethod("GetHandleIndex", internals)
+                .Invoke(index, new object[] { new Siemens.Automation.CommonServices.CommonObjectIdService.CommonObjectId(name), new[] { "Program" } });
+            Assert.Equal(AutomationObjectAddressType.AP_AIHandle, lookUp("Conveyor").AddressType);
+            Assert.Equal(-1, lookUp("Pump").Handle);
+            Assert.Equal(AutomationObjectAddressType.AP_NullHandle, lookUp("Pump").AddressType);
+        }
+
         internal static string Hash(string password)
         {
             using (SHA1 sha1 = SHA1.Create())
