@@ -14,6 +14,7 @@ using Siemens.Welrator.Testsuite.Base.Services;
 using Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses;
 using Siemens.Welrator.Testsuite.Common.Resources.DataType;
 using Siemens.Welrator.Testsuite.Common.Services.TargetProvider;
+using Siemens.Welrator.Testsuite.Common.Services.TargetProvider.BL;
 using Siemens.Welrator.Testsuite.Common.SplInjection;
 using Siemens.Welrator.Testsuite.Common.TargetProvider;
 using Xunit;
@@ -93,6 +94,18 @@ namespace Testsuite.AppTest.Tests
 
             // The block lies in no software unit.
             Assert.Null(db.GetAttribute("Unit").Value);
+        }
+
+        [Fact]
+        public void AControllerObjectTellsItsName()
+        {
+            // 087: the wrapper a block or tag table gives as its parent, read before any attribute.
+            Host host = ProjectTreeTests.StartWithFolder();
+            host.Run("Common.Create Type=Siemens.Automation.DomainModel.ControllerTargetData Name=PLC_1 Subtype=S71500.CPU @Project");
+            Type plcObject = typeof(SplDataProvider).Assembly.GetType("Siemens.Welrator.Testsuite.Common.SplInjection.BL.SplPlcObject");
+            var plc = (ITiaObject)Activator.CreateInstance(plcObject, host.Find("PLC_1"));
+
+            Assert.Equal("PLC_1", plc.Name);
         }
 
         /// <summary>What the platform hands a conversion hook (the hook reads none of it).</summary>

@@ -33,10 +33,9 @@ namespace Siemens.Welrator.Testsuite.Common.SplInjection.BL
         public string Id => m_PlcCoreObject.Id.ToString();
 
         /// <summary>
-        /// Reads the attribute created by the last GetAttribute call with a non-empty id, so it
-        /// depends on that call happening first.
+        /// The controller's own name, read from its core attributes.
         /// </summary>
-        public string Name => m_Attribute.Name;
+        public string Name => ((ICoreAttributes)m_PlcCoreObject.GetAttributeSet(typeof(ICoreAttributes))).Name;
 
         public string Type { get; }
         public List<ITiaObject> Children { get; set; }
