@@ -65,6 +65,13 @@ namespace Testsuite.AppTest.Tests
         }
 
         [Fact]
+        public void ANegativeDurationKeepsItsSignInTheLtimeForm()
+        {
+            // 065: the minus sign the pattern admits, as the millisecond total keeps it.
+            Assert.Equal("-1000005000", new DataExtractor().GetTotalNanoSecondsInLtimeFormat("-1s_5us"));
+        }
+
+        [Fact]
         public void ANegativeRealIsRoundedUnderACultureWithAnotherMinusSign()
         {
             // 065: a user's regional settings may use U+2212 as the minus sign.

@@ -589,7 +589,8 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
         /// <summary>
         /// Returns the total as a digit string: whole seconds followed by three-digit millisecond,
         /// microsecond and nanosecond fields. For example, "1m2s3ms4us5ns" gives "62" + "003004005"
-        /// = "62003004005". The error results are the strings "-1" and "-2".
+        /// = "62003004005", and "-1m2s3ms4us5ns" gives "-62003004005". The error results are the
+        /// strings "-1" and "-2".
         /// </summary>
         public string GetTotalNanoSecondsInLtimeFormat(string timeValue)
         {
@@ -679,7 +680,8 @@ namespace Siemens.Welrator.Testsuite.Common.ParserServiceLibrary.HelperClasses
             // Each field keeps exactly three digits only while its value is between 0 and 999.
             var millisecondsString = GetFormattedThreeDigitValue(millisecond) + GetFormattedThreeDigitValue(microsecond) + GetFormattedThreeDigitValue(nanosecond);
 
-            return ltimeString + millisecondsString;
+            // Include negative time stamp value
+            return (timeValue.Contains("-") ? "-" : string.Empty) + ltimeString + millisecondsString;
         }
 
         /// <summary>
