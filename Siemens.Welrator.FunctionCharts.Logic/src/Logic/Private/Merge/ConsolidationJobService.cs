@@ -46,12 +46,18 @@ internal sealed class ConsolidationJobService : AbstractDlcBase
         throw new InvalidOperationException();
       }
 
-      // Jobs enqueued by a running job also run before the queue is dropped.
-      while (m_Jobs.Count > 0)
+      // Jobs enqueued by a running job also run before the queue is dropped. A job that throws
+      // drops the queue too, so the next merge can open a fresh one.
+      try
       {
-        m_Jobs.Dequeue()();
+        while (m_Jobs.Count > 0)
+        {
+          m_Jobs.Dequeue()();
+        }
       }
-
-      m_Jobs = null;
+      finally
+      {
+        m_Jobs = null;
+      }
     }
 }
