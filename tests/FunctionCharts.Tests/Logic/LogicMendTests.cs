@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -21,6 +22,7 @@ namespace FunctionCharts.Tests.Logic
     public class LogicMendTests
     {
         private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+        private readonly IDomainObject m_Resource;
         private readonly IDomainObject m_Program;
         private readonly IDomainObject m_Input;
 
@@ -28,7 +30,7 @@ namespace FunctionCharts.Tests.Logic
         {
             m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
             var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject resource = m_Resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
             ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
                 { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) });
             Assert.True(created.IsOK, created.ToString());
@@ -84,6 +86,31 @@ namespace FunctionCharts.Tests.Logic
             IDomainGridObjectCollection rows = factory.GetRootItems(m_Input, "StructVariables", null);
             rows.ExecuteQuery();
             Assert.Equal(1, rows.Count);
+            Assert.Null(rows.Lookup(m_Program));
+        }
+
+        /// <summary>
+        /// Find 67: the resource's block-type grid, whose blocks hold the chart before two block types, looks up each block
+        /// type as its own row.
+        /// </summary>
+        [Fact]
+        public void ABlockTypeGridLooksUpEachTypeAsItsOwnRowBehindAChart()
+        {
+            IDomainObject declarations = m_Resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
+            IDomainObject[] types = new[] { "Scale", "Limit" }.Select(name =>
+            {
+                var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
+                type[DomainObjectIds.FunctionBlock.Attributes.Name] = name;
+                ICreationResult made = declarations.CreateChild(type);
+                Assert.True(made.IsOK, made.ToString());
+                return made.Object;
+            }).ToArray();
+            var factory = (DomainGridFactoryBase)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.DomainGridFactory");
+            IDomainGridObjectCollection rows = factory.GetRootItems(m_Resource, "BlockInstances", null);
+            rows.ExecuteQuery();
+            Assert.Equal(2, rows.Count);
+            foreach (IDomainObject type in types)
+                Assert.Equal(type, ((DomainGridObjectBase)rows.Lookup(type))?.DomainObject);
             Assert.Null(rows.Lookup(m_Program));
         }
 

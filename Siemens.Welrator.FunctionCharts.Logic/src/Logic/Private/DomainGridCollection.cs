@@ -787,7 +787,8 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                 }
             }
 
-            DomainCollectionParams reqParams = new DomainCollectionParams(DomainCollectionKind.Sorted, null, parameters);
+            // Charts are left out of the collection too, so its n-th item stays the n-th row.
+            DomainCollectionParams reqParams = new DomainCollectionParams(DomainCollectionKind.Sorted, new NotCondition(new TypeCondition(ObjectTypeChart)), parameters);
 
             IDomainObject block = ContextDomainObject.GetLinkedObject(LinkResourceProgram);
             m_DynamicDomainObjectCollection = block.GetLinkedObjects(LinkProgramBlocks, reqParams);
