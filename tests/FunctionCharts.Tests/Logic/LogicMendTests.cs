@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
@@ -16,7 +17,8 @@ namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
     /// The chart logic's grid rows and lookups on a chart of the DCC target (made behind the licence, as in FolderTests):
-    /// a row's dispose, the property page's domain-grid tabs, a grid's lookup and an interface's lookup by variable kind.
+    /// a row's dispose, the property page's domain-grid tabs, a grid's lookup, a program-sequence grid's rebuild and an interface's
+    /// lookup by variable kind.
     /// </summary>
     [Collection("WinForms")]
     public class LogicMendTests
@@ -112,6 +114,28 @@ namespace FunctionCharts.Tests.Logic
             foreach (IDomainObject type in types)
                 Assert.Equal(type, ((DomainGridObjectBase)rows.Lookup(type))?.DomainObject);
             Assert.Null(rows.Lookup(m_Program));
+        }
+
+        /// <summary>
+        /// Find 69: a chart's program-sequence grid that its statements rebuild after a change without hints shows an
+        /// included program as the program row the query made.
+        /// </summary>
+        [Fact]
+        public void AProgramSequenceGridRebuiltWithoutHintsKeepsAnIncludedProgramsRow()
+        {
+            ICreationResult created = m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.Body).CreateChild(new StatementParams(DomainObjectIds.ProgramInclusion.Type));
+            Assert.True(created.IsOK, created.ToString());
+            var factory = (DomainGridFactoryBase)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.DomainGridFactory");
+            IDomainGridObjectCollection rows = factory.GetRootItems(m_Program, "PolicyProgramSequence", null);
+            rows.ExecuteQuery();
+            Assert.Equal(1, rows.Count);
+            Type queried = rows[0].GetType();
+            object program = ((DomainGridObjectBase)rows[0]).DomainObject;
+            rows.GetType().GetMethod("OnDynamicCollectionChangedEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(rows, new object[] { null, new DomainObjectCollectionChangedEventArgs() });
+            Assert.Equal(1, rows.Count);
+            Assert.Equal(queried, rows[0].GetType());
+            Assert.Equal(program, ((DomainGridObjectBase)rows[0]).DomainObject);
         }
 
         /// <summary>Find 12: a chart's interface looks up its first variable of the kind asked for.</summary>

@@ -1268,9 +1268,9 @@ namespace Siemens.Welrator.FunctionCharts.Logic.Private
                     IDomainObject domainObject = m_DynamicDomainObjectCollection[i];
                     if (domainObject != null)
                     {
-                        // Task sequence rows show a frame symbol as its original source, matching
-                        // the query.
-                        if (Policy == PolicyTaskSequence && domainObject.GetObjectType().Id == ObjectTypeFrameSymbol)
+                        // Rows other than control flow show a frame symbol as its original source,
+                        // matching the query and the insert path.
+                        if (Policy != PolicyControlFlow && domainObject.GetObjectType().Id == ObjectTypeFrameSymbol)
                         {
                             domainObject = domainObject.GetLinkedObject(LinkOriginalSource);
                         }
