@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
@@ -15,12 +17,14 @@ namespace FunctionCharts.Tests.Logic
 {
     /// <summary>
     /// The chart logic's grid rows and lookups on a chart of the DCC target (made behind the licence, as in FolderTests):
-    /// a row's dispose, the property page's domain-grid tabs, a grid's lookup and an interface's lookup by variable kind.
+    /// a row's dispose, the property page's domain-grid tabs, a grid's lookup, a program-sequence grid's rebuild and an interface's
+    /// lookup by variable kind.
     /// </summary>
     [Collection("WinForms")]
     public class LogicMendTests
     {
         private readonly PlatformHost.Host m_Host = PlatformHost.Host.Start(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(Path.GetTempPath(), "FunctionCharts.Tests", Guid.NewGuid().ToString()));
+        private readonly IDomainObject m_Resource;
         private readonly IDomainObject m_Program;
         private readonly IDomainObject m_Input;
 
@@ -28,7 +32,7 @@ namespace FunctionCharts.Tests.Logic
         {
             m_Host.Run("Siemens.MC.Drives.Acx.AddDrive name=Drive_1 driveObjects:strings=Servo_1");
             var frame = (IFunctionChartsFrame)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.FunctionChartsFrame");
-            IDomainObject resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
+            IDomainObject resource = m_Resource = frame.CreateResource(m_Host.Find("Drive_1/Servo_1"), "SinamicsTarget", null).Object;
             ICreationResult created = resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations).CreateChild(new OrganizationUnitParams(DomainObjectIds.Program.Type)
                 { [DomainObjectIds.Program.Attributes.Name] = "Chart_1", Body = new ObjectParams(DomainObjectIds.Cfc.Type) });
             Assert.True(created.IsOK, created.ToString());
@@ -85,6 +89,53 @@ namespace FunctionCharts.Tests.Logic
             rows.ExecuteQuery();
             Assert.Equal(1, rows.Count);
             Assert.Null(rows.Lookup(m_Program));
+        }
+
+        /// <summary>
+        /// Find 67: the resource's block-type grid, whose blocks hold the chart before two block types, looks up each block
+        /// type as its own row.
+        /// </summary>
+        [Fact]
+        public void ABlockTypeGridLooksUpEachTypeAsItsOwnRowBehindAChart()
+        {
+            IDomainObject declarations = m_Resource.GetLinkedObject(DomainObjectIds.Resource.Relations.Declarations);
+            IDomainObject[] types = new[] { "Scale", "Limit" }.Select(name =>
+            {
+                var type = new OrganizationUnitParams(DomainObjectIds.FunctionBlock.Type) { IOVariables = new List<ObjectParams>() };
+                type[DomainObjectIds.FunctionBlock.Attributes.Name] = name;
+                ICreationResult made = declarations.CreateChild(type);
+                Assert.True(made.IsOK, made.ToString());
+                return made.Object;
+            }).ToArray();
+            var factory = (DomainGridFactoryBase)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.DomainGridFactory");
+            IDomainGridObjectCollection rows = factory.GetRootItems(m_Resource, "BlockInstances", null);
+            rows.ExecuteQuery();
+            Assert.Equal(2, rows.Count);
+            foreach (IDomainObject type in types)
+                Assert.Equal(type, ((DomainGridObjectBase)rows.Lookup(type))?.DomainObject);
+            Assert.Null(rows.Lookup(m_Program));
+        }
+
+        /// <summary>
+        /// Find 69: a chart's program-sequence grid that its statements rebuild after a change without hints shows an
+        /// included program as the program row the query made.
+        /// </summary>
+        [Fact]
+        public void AProgramSequenceGridRebuiltWithoutHintsKeepsAnIncludedProgramsRow()
+        {
+            ICreationResult created = m_Program.GetLinkedObject(DomainObjectIds.Program.Relations.Body).CreateChild(new StatementParams(DomainObjectIds.ProgramInclusion.Type));
+            Assert.True(created.IsOK, created.ToString());
+            var factory = (DomainGridFactoryBase)m_Host.WorkingContext.DlcManager.Load("Siemens.Welrator.FunctionCharts.Logic.DomainGridFactory");
+            IDomainGridObjectCollection rows = factory.GetRootItems(m_Program, "PolicyProgramSequence", null);
+            rows.ExecuteQuery();
+            Assert.Equal(1, rows.Count);
+            Type queried = rows[0].GetType();
+            object program = ((DomainGridObjectBase)rows[0]).DomainObject;
+            rows.GetType().GetMethod("OnDynamicCollectionChangedEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(rows, new object[] { null, new DomainObjectCollectionChangedEventArgs() });
+            Assert.Equal(1, rows.Count);
+            Assert.Equal(queried, rows[0].GetType());
+            Assert.Equal(program, ((DomainGridObjectBase)rows[0]).DomainObject);
         }
 
         /// <summary>Find 12: a chart's interface looks up its first variable of the kind asked for.</summary>
