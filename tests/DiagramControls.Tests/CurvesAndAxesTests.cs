@@ -101,6 +101,24 @@ namespace DiagramControls.Tests
         }
 
         [Fact]
+        public void InitInTheAxisCurrentModeKeepsTheGivenRange()
+        {
+            AxisControl linear = new AxisControl("a", Positioning.Left, "A", 0, 10);
+            linear.Size = new Size(60, 300);
+            linear.Init("a", Positioning.Left, "A", true, 0, 30, "", "", Mode.Linear);
+            Assert.Equal(0.0, linear.MinValue, 6);
+            Assert.Equal(30.0, linear.MaxValue, 6);
+
+            AxisControl logarithmic = new AxisControl("b", Positioning.Left, "B", 1, 100);
+            logarithmic.Size = new Size(60, 300);
+            logarithmic.AxisMode = Mode.Logarithmic;
+            logarithmic.Init("b", Positioning.Left, "B", true, 10, 1000, "", "", Mode.Logarithmic);
+            Assert.Equal(Mode.Logarithmic, logarithmic.AxisMode);
+            Assert.Equal(10.0, logarithmic.MinValue, 6);
+            Assert.Equal(1000.0, logarithmic.MaxValue, 6);
+        }
+
+        [Fact]
         public void HorizontalLogarithmicAxisWithAStepOfSeveralDecadesBuildsItsTicks()
         {
             AxisControl axis = new AxisControl("x", Positioning.Bottom, "X", 1, 100);

@@ -209,6 +209,10 @@ namespace Siemens.Automation.Edd.BaseUI.Controls.DiagramControl
             get { return m_mode; }
             set
             {
+                // The range is already in the units of the current mode, so setting that mode
+                // again changes nothing.
+                if (value == m_mode)
+                    return;
                 m_mode = value;
                 // Switching to logarithmic needs m_min > 0. Otherwise m_mode is set back to linear
                 // and the call ends without a repaint.
