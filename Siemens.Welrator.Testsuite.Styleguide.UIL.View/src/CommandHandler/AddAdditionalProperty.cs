@@ -70,6 +70,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 return false;
             }
 
+            // An empty selection has no rule to add a property to, so the command is disabled.
+            if (command.CommandObjects.Count == 0)
+            {
+                updateUi.Enabled = false;
+                return true;
+            }
+
             IBrowsable browsable = command.CommandObjects[0] as IBrowsable;
             if (browsable == null)
             {

@@ -69,6 +69,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 throw new ArgumentNullException("updateUi");
             }
 
+            // An empty selection has no row to add after, so the command is disabled.
+            if (command.CommandObjects.Count == 0)
+            {
+                updateUi.Enabled = false;
+                return true;
+            }
+
             IBrowsable browsable = command.CommandObjects[0] as IBrowsable;
             if (browsable == null)
             {

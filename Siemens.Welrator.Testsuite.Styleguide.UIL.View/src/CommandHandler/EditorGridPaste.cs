@@ -71,6 +71,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
         protected override bool OnUpdateCommandUi(ICommand command, ICommandUIUpdate updateUi)
         {
             ValidateCommandOnUpdateCommandUi(command, updateUi);
+            // An empty selection has no ruleset grid to paste into, so the command is disabled.
+            if (command.CommandObjects.Count == 0)
+            {
+                updateUi.Enabled = false;
+                return true;
+            }
             SessionInformation sessionInformation = StyleguideManager.GetSessionInstance(command.WorkingContext);
             IViewFrame viewFrame;
             // check paste available
@@ -187,9 +193,8 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 throw new ArgumentException("CommandObjects");
             }
 
-            // CommandObjects must hold at least one entry, because the first one identifies the
-            // ruleset whose grid is queried.
-            if (command.CommandObjects[0] == null)
+            // The first entry, when there is one, identifies the ruleset whose grid is queried.
+            if (command.CommandObjects.Count > 0 && command.CommandObjects[0] == null)
             {
                 throw new ArgumentException("command");
             }

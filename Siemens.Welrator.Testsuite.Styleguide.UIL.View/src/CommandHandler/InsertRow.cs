@@ -54,8 +54,12 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 throw new ArgumentNullException("updateUi");
             }
 
-            // Only the first command object is looked at, so CommandObjects must hold at least one
-            // element.
+            // An empty selection disables the command. Otherwise only the first command object is
+            // looked at.
+            if (command.CommandObjects.Count == 0)
+            {
+                return updateUi.Enabled = false;
+            }
             var currentBrowsable = command.CommandObjects[0] as IBrowsable;
             if (currentBrowsable == null) throw new ArgumentException("browsable");
 

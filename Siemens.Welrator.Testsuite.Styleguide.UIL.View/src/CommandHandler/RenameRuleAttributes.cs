@@ -63,6 +63,13 @@ namespace Siemens.Welrator.Testsuite.Styleguide.UIL.View.CommandHandler
                 throw new ArgumentException("CommandObjects");
             }
 
+            // An empty selection has nothing to rename, so the command is disabled.
+            if (command.CommandObjects.Count == 0)
+            {
+                updateUi.Enabled = false;
+                return true;
+            }
+
             // Only the first command object counts. If it is not a browsable, the enabled state is
             // left untouched and the update is still reported as handled.
             var commandObject = command.CommandObjects[0] as IBrowsable;

@@ -186,7 +186,8 @@ namespace Testsuite.Tests.Styleguide
         /// The ruleset editor grid's commands on the editor the open command keeps after the grant: rules inserted
         /// before and after the selected one (empty rows named by the user), the first of them renamed in its Name cell and
         /// the selected rule deleted, each through the editor's command target.
-        /// An additional property added to a rule is configured in its rows; an add that fails is reported as failed.
+        /// An additional property added to a rule is configured in its rows; an add that fails is reported as failed, and
+        /// with nothing selected the add is disabled, as are insert, rename and paste.
         /// </summary>
         [Fact]
         public void RulesetEditorGridInsertsRenamesAndDeletesRules()
@@ -246,6 +247,15 @@ namespace Testsuite.Tests.Styleguide
             session.ViewWorkingContext = null;
             Assert.Equal(CommandReturnCodes.Failed, run("Testsuite.Ruleset.AddAdditionalProperty", new[] { "Name" }, tagNames));
             Assert.Empty(tagNames.GetService<IRuleDO>().AdditionalProperties);
+            // With nothing selected there is no rule to add to, insert at, rename or paste into: the commands are disabled.
+            foreach (string id in new[] { "Testsuite.Ruleset.AddAdditionalProperty", "Testsuite.Ruleset.InsertBefore", "Testsuite.Ruleset.InsertAfter", "Application.Rename", "Common.Paste" })
+            {
+                var none = processor.CreateCommand(id, new ArrayList(), new NameObjectCollection());
+                none.ContextObject = tagNames;
+                var noneUi = new CommandUIUpdate { Enabled = true };
+                target.UpdateCommandUI(none, noneUi);
+                Assert.False(noneUi.Enabled, id);
+            }
         }
 
         private static IEnumerable<Siemens.Automation.UI.Controls.Grid.Grid> Grids(System.Windows.Forms.Control control)
