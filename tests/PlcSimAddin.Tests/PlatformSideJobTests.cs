@@ -111,6 +111,16 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void ATraceWhoseSecondSignalAloneStartsBeforeItsTriggerIsMovedToStartAtZero()
+        {
+            string output = PlatformHostRun.Script("trace-pretrigger-second.txt");
+
+            string nl = Environment.NewLine;
+            Assert.Contains("> property Time @SequenceGridRow[2]" + nl + "property: Time = 00:00:00.100" + nl + "> property Time @SequenceGridRow[3]" + nl
+                + "property: Time = 00:00:00.250" + nl + "> property Time @SequenceGridRow[4]" + nl + "property: Time = 00:00:00.000" + nl, output);
+        }
+
+        [Fact]
         public void WithoutTheEngineeringApiTheBrowseDialogIsNotShown()
         {
             string output = PlatformHostRun.Script("tiabrowse-unregistered.txt", null, "MONO_REGISTRY_PATH=" + Path.Combine(Path.GetTempPath(), "PlcSimAddin.Tests", Path.GetRandomFileName()));

@@ -57,14 +57,16 @@ public static class TraceImportLogic
     #region Offset
 
     /// <summary>
-    /// Only the first trace object is inspected, because the loop returns on its first pass. An
-    /// empty list gives false.
+    /// True when any trace object has a time before the trace start. An empty list gives false.
     /// </summary>
     private static bool HasNegativeTimes(IEnumerable<TraceObject> traceObjects)
     {
         foreach (var t in traceObjects)
         {
-            return t.TraceValues.Any(traceValue => traceValue.GetTimeSinceTraceStart() < TimeSpan.Zero);
+            if (t.TraceValues.Any(traceValue => traceValue.GetTimeSinceTraceStart() < TimeSpan.Zero))
+            {
+                return true;
+            }
         }
 
         return false;
