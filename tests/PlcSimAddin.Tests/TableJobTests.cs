@@ -139,6 +139,15 @@ namespace PlcSimAddin.Tests
         }
 
         [Fact]
+        public void FillValuesAddsRowsOnlyForTheTagsNoRowNamesYet()
+        {
+            string output = PlatformHostRun.Script("fill-values.txt", "PlcSimTaskCard");
+
+            Assert.Contains("property: PlcSim.SimTable.Adapter.Name = \"Tag_B\"" + Environment.NewLine, output);
+            Assert.Contains("error: No object @SimTableRow[3]", output);
+        }
+
+        [Fact]
         public void DateBefore1990IsKeptAsInvalidInputNotWrittenAsAFarFutureDate()
         {
             string output = PlatformHostRun.Script("date-before-1990.txt");

@@ -505,8 +505,9 @@ namespace Siemens.Welrator.PlcSim.SimTable.BrowsableGrid
         /// </summary>
         private CommandResult FillTagValues(ICommand command)
         {
-            // A row is created for every tag that GetAllTags returns.
-            List<TagInstance> tagsToAdd = Ioc.Resolve<TagTree>().GetAllTags().ToList();
+            // A row is created for every tag that GetAllTags returns and no row of the table names.
+            List<string> tagsInTable = GetAllRows(SimTable.CoreObject).Select(row => row.GetAttributes<IAddress>().Tag).ToList();
+            List<TagInstance> tagsToAdd = Ioc.Resolve<TagTree>().GetAllTags().Where(tag => !tagsInTable.Contains(tag.GetFullName())).ToList();
             using (var progress = new ProgressWindow())
             {
                 // The progress is indeterminate and never updated in the loop. It only signals

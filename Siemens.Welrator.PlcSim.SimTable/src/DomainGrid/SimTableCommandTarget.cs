@@ -490,13 +490,14 @@ namespace Siemens.Welrator.PlcSim.SimTable.DomainGrid
 
         private CommandResult FillTagValues(ICommand command)
         {
-            List<TagInstance> list = Ioc.Resolve<TagTree>().GetAllTags().ToList();
+            List<string> tagsInTable = GetAllRows(TableCoreObject).Select(row => row.GetAttributes<IAddress>().Tag).ToList();
+            List<TagInstance> list = Ioc.Resolve<TagTree>().GetAllTags().Where(tag => !tagsInTable.Contains(tag.GetFullName())).ToList();
             SimTableGrid simTableGrid = SimTableGrid.GetBl(TableCoreObject);
             using (ProgressWindow progressWindow = new ProgressWindow())
             {
-                // Every known tag is appended at the end of the table as a new row whose Name is
-                // the tag's full name. Row creation is batched, and the grid is refreshed only
-                // after the batch ends.
+                // Every known tag that no row of the table names yet is appended at the end of the
+                // table as a new row whose Name is the tag's full name. Row creation is batched,
+                // and the grid is refreshed only after the batch ends.
                 progressWindow.Init(WorkingContext, MultiLingual.Load(() => ProgressWindowResources.LoadTagsCaption), null, MultiLingual.Load(() => ProgressWindowResources.LoadTagsProgressText), ProgressType.Value, list.Count, doCancel: false);
                 progressWindow.Begin();
                 simTableGrid.BeginBatchRowCreation();
