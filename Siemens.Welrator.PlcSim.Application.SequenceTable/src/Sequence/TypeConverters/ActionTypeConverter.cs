@@ -149,7 +149,7 @@ namespace Siemens.Welrator.PlcSim.Sequence.TypeConverters
             if(address == null) {
                 return new StandardValuesCollection(keys);
             }
-            // SetFrequency is kept only for a single bit whose area is None.
+            // SetFrequency is kept only for a single output bit.
             var isBeginningBitOfOutput = address.BitWidth == 1 && address.Area == Area.Output;
             if(!isBeginningBitOfOutput) {
                 keys.Remove(ActionType.Set_to_Frequency);
