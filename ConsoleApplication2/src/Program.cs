@@ -89,9 +89,6 @@ namespace ConsoleApplication2
              if (rkKey == null)
              {
                  WriteText("IPC Key " + SubKey + " no exist!");
-                 // Clearing the flag here cancels a restart prompt already earned by SetPPI,
-                 // because Main calls this after the display settings are applied.
-                 reboot = false;
                  return;
              }
 
@@ -108,9 +105,6 @@ namespace ConsoleApplication2
              if (rkKey == null)
              {
                  WriteText("IPC Key " + SubKey + " no exist!");
-                 // Same effect as in MouseSetSettings: a missing TabletTip key suppresses the
-                 // restart prompt even when metrics were written.
-                 reboot = false;
                  return;
              }
 
@@ -491,8 +485,7 @@ namespace ConsoleApplication2
             if (!PPI_DP()) LVDS();
             MouseSetSettings();
             if (GetOSVersionAndCaption()) EnableDesktopModeAutoInvoke();
-            // Without arguments the prompt appears only when metrics were written and no later
-            // step cleared the flag.
+            // Without arguments the prompt appears only when metrics were written.
             if (reboot == true)
             {                
                 MessageBox.Show(Reboot, MScaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);

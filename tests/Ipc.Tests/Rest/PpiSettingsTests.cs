@@ -117,6 +117,20 @@ namespace Ipc.Tests.Rest
         }
 
         [Fact]
+        public void NoArgument_WithoutTheMouseKey_StillAsksForARestartAfterTheMetrics()
+        {
+            using (var program = Prepare(1280, 800, 125))
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(Mouse, false);
+                program.Start(Exe, "");
+                Assert.True(program.WaitForText(Log, "no exist!"));
+                Assert.Equal("-585", Value(Metrics, "CaptionHeight"));
+                Thread.Sleep(2000);
+                Assert.False(program.HasExited);
+            }
+        }
+
+        [Fact]
         public void NoArgument_UnknownPanel_WritesNoMetrics_AndExitsWithoutMessage()
         {
             using (var program = Prepare(1024, 600, 90))
