@@ -151,7 +151,6 @@ namespace Siemens.Automation.Setup.Sia.Gui
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Verzeichnis suchen";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.DialogSearchDir_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Siemens.Automation.Setup;
 using Siemens.Automation.Setup.Sia.Engine.Param;
 using Siemens.Automation.Setup.Sia.Gui;
@@ -76,6 +78,37 @@ namespace SetupGui.Tests
             Assert.Equal(NodeOperationError.Success, tree.SetStateIcon("EXAMPLE_ENG.Core", NodeIconMode.Install));
             Assert.Equal(NodeOperationError.Success, tree.SetCheckIcon("EXAMPLE_ENG.Core", NodeCheckMode.CheckTrue));
             Assert.Equal(NodeOperationError.NodeNotFound, tree.SetNodeText("EXAMPLE_ENG.None", "None"));
+        }
+
+        [Fact]
+        public void DialogSearchDir_ShownGoesToTheStartDirectoryOnce()
+        {
+            // "/" is the only drive here; expanding it fails under MONO_IOMAP ("/\\"), which the tree
+            // reports in a message box, closed here as a user would.
+            int selections = 0;
+            int messages = 0;
+            Timer closer = new Timer { Interval = 200 };
+            closer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    messages++;
+                    box.Close();
+                }
+            };
+            using (DialogSearchDir dialog = new DialogSearchDir { ShowDirectory = "/" })
+            {
+                dialog.ControlTreeviewFolder1.SelectionChanged += (node, text, path) => selections++;
+                closer.Start();
+                dialog.Show();
+                Application.DoEvents();
+                closer.Stop();
+                Assert.Equal("/", dialog.ReturnedDirectory);
+                dialog.Close();
+            }
+
+            Assert.Equal(1, selections);
+            Assert.Equal(1, messages);
         }
     }
 }
