@@ -306,12 +306,13 @@ namespace Siemens.Automation.Setup.Sia.Gui.Controls.Install
                 {
                     try
                     {
-                        // An existing file at the chosen path is overwritten. Only IOException is
-                        // caught here, and its message is logged.
+                        // An existing file at the chosen path is overwritten. IOException and
+                        // UnauthorizedAccessException (a folder without write access) are caught
+                        // here, and their message is logged.
                         File.Copy(m_rtfFile, saveFileDialog.FileName, true);
                         MessageSender.RaiseLogMessage("SecurityReport", LogMessageSeverity.Information, "Save SecurityReport to: "+ saveFileDialog.FileName, "SecurityReport", "Save_Click()");
                     }
-                    catch (System.IO.IOException exc)
+                    catch (Exception exc) when (exc is System.IO.IOException || exc is UnauthorizedAccessException)
                     {
 
                         MessageSender.RaiseLogMessage("SecurityReport", LogMessageSeverity.Error, "Save SecurityReport failed, error: " + exc.Message, "SecurityReport", "Save_Click()");
